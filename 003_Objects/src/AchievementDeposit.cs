@@ -1,0 +1,11 @@
+using System;
+[System.Serializable]
+public class AchievementDeposit
+{
+    public bool isSuccess;
+    public string currencyType;
+    /// <summary>
+    /// The amount of currencyType given.
+    /// </summary>
+    public int value;
+}

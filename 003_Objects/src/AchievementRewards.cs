@@ -1,0 +1,10 @@
+using System;
+[System.Serializable]
+public class AchievementRewards
+{
+    /// <summary>
+    /// Deposits and unlockable ids are granted on completion.
+    /// </summary>
+    public AchievementDeposit[] deposits;
+    public string[] unlockableIds;
+}

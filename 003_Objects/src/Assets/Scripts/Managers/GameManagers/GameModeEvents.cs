@@ -1,0 +1,24 @@
+using Assets.Scripts.Handlers.GameHandlers.GameModeHandlers;
+using Handlers.GameHandlers.GameModeHandlers;
+using Managers.GameManagers;
+
+namespace Assets.Scripts.Managers.GameManagers
+{
+	/// <summary>
+	/// Base for a mode's event handler; TManager is the owning mode manager and TType is the
+	/// struct-constrained event type, such as an event enum.
+	/// </summary>
+	public abstract class GameModeEvents<TManager, TType> where TManager : GameModeManager where TType : struct
+	{
+		/// <summary>
+		/// Manager this module forwards events to, passed in through the constructor.
+		/// </summary>
+		protected TManager master;
+
+		public GameModeEvents(TManager _master)
+		{
+		}
+
+		public abstract void OnGameModeEventReceive(TType _event, object[] _eventData);
+	}
+}

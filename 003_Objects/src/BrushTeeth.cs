@@ -1,0 +1,274 @@
+using System;
+using System.Linq;
+using DG.Tweening;
+using GamepadCursor;
+using Prefabs.UI.Task_Panels.Common;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// Panel where the player drags a brush over the teeth; it is finished once every non-null tooth
+/// shows a sprite whose name contains "clean".
+/// </summary>
+public class BrushTeeth : DraggableTaskPanel, IGamepadCursor
+{
+	[SerializeField]
+	private GameObject broom;
+
+	[SerializeField]
+	private Image[] teeth;
+
+	[SerializeField]
+	private RectTransform broomTrigger;
+
+	[SerializeField]
+	private SfxGroup sfx;
+
+	private DraggableTaskPanel.DraggableItem broomItem;
+
+	private bool brushOnTooth;
+
+	private Vector3 broomLocal;
+
+	protected override void Awake()
+	{
+		base.Awake();
+		// The broom is the only draggable here. On pickup it is raised onto the "TaskComponents"
+		// sorting layer so it draws over the teeth, and its start position is saved so release can
+		// put it back there.
+		this.broomItem = new DraggableTaskPanel.DraggableItem(base.Panel, this.broom.GetComponent<RectTransform>(), delegate
+		{
+			this.canvas.overrideSorting = true;
+			this.canvas.sortingLayerName = "TaskComponents";
+			this.canvas.sortingOrder = 802;
+			AndroidRumble.Vibrate(50L, 255);
+			this.broomLocal = this.broom.transform.localPosition;
+			this.ChangeBroomState(true);
+		}, delegate
+		{
+			this.canvas.overrideSorting = false;
+			AndroidRumble.Vibrate(50L, 255);
+			// Restores the position saved at pickup, so every drag starts from the same place.
+			this.broom.transform.localPosition = this.broomLocal;
+			this.ChangeBroomState(false);
+		}, this.broomTrigger, null, new Canvas[]
+		{
+			base.Panel.Button.canvas,
+			base.TabletPanel.canvas,
+			this.canvas
+		});
+	}
+
+	protected override void OnEnable()
+	{
+		if (GameManager.Instance != null && GameManager.Instance.soundManager != null)
+		{
+			SoundManager.GetInstance().PlaySound(99);
+		}
+		base.OnEnable();
+		// The teeth are only re-rolled when the base class reports the panel as registered.
+		if (!base.Registered)
+		{
+			return;
+		}
+		// Random.Range with ints excludes the upper bound, so between 35 and 40 teeth get the
+		// dirty sprite.
+		int num = UnityEngine.Random.Range(35, 41);
+		int num2 = 0;
+		while (num2 < this.teeth.Length && num2 < num)
+		{
+			this.teeth[num2].sprite = Resources.Load<Sprite>("Teeth/Dirty").texture.ToSprite();
+			num2++;
+		}
+		// The dirty and first-cavity groups add up to 76. For example, 38 dirty teeth leave 38 for
+		// Cavity1, and any teeth past index 75 get Cavity2.
+		int num3 = 76 - num;
+		while (num2 < this.teeth.Length && num2 < num + num3)
+		{
+			this.teeth[num2].sprite = Resources.Load<Sprite>("Teeth/Cavity1").texture.ToSprite();
+			num2++;
+		}
+		while (num2 < this.teeth.Length)
+		{
+			this.teeth[num2].sprite = Resources.Load<Sprite>("Teeth/Cavity2").texture.ToSprite();
+			num2++;
+		}
+		// Shuffling after the fill scatters the three sprite kinds across the mouth instead of
+		// leaving them in contiguous runs.
+		this.teeth.Shuffle<Image>();
+		if (base.Panel.GamepadCursor != null)
+		{
+			// With a gamepad cursor present the panel button is disabled; OnGamepadDisconnected
+			// enables it again.
+			base.Panel.Button.interactable = false;
+		}
+	}
+
+	private void OnDisable()
+	{
+		if (GameManager.Instance != null && GameManager.Instance.soundManager != null)
+		{
+			SoundManager.GetInstance().StopSound(99);
+		}
+	}
+
+	public void ChangeBroomState(bool pickedUp)
+	{
+		bool reducedMotion = this.ReducedMotion;
+		if (reducedMotion)
+		{
+			this.broom.transform.localScale = (pickedUp ? (Vector3.one * 1.15f) : Vector3.one);
+		}
+		else
+		{
+			// Picking up is quicker and overshoots (0.2s OutBack); putting down is slower and
+			// settles (0.4s OutCubic).
+			this.broom.transform.DOScale(pickedUp ? (Vector3.one * 1.15f) : Vector3.one, pickedUp ? 0.2f : 0.4f).SetEase(pickedUp ? Ease.OutBack : Ease.OutCubic);
+		}
+	}
+
+	private void Update()
+	{
+		bool reducedMotion = this.ReducedMotion;
+		if (reducedMotion)
+		{
+			// In reduced motion the broom stays at its saved spot and never counts as brushing, so
+			// only the finished check runs.
+			this.broom.transform.localPosition = this.broomLocal;
+			this.brushOnTooth = false;
+			this.finished = (from x in this.teeth
+			where x != null
+			select x).All((Image x) => x.sprite.name.Contains("clean"));
+		}
+		else
+		{
+			bool dragged = base.Panel.Dragged;
+			if (dragged)
+			{
+				foreach (Image image in this.teeth)
+				{
+					bool flag2 = image == null;
+					if (!flag2)
+					{
+						// Only vertical distance is compared, because X and Z are zeroed. A tooth
+						// within 0.35 units pulls the broom 5% of the remaining gap toward it each
+						// frame.
+						bool flag3 = Vector3.Distance(new Vector3(0f, image.transform.position.y, 0f), new Vector3(0f, this.broom.transform.position.y, 0f)) <= 0.35f;
+						if (flag3)
+						{
+							this.broom.transform.position = Vector3.MoveTowards(this.broom.transform.position, image.transform.position, Vector3.Distance(this.broom.transform.position, image.transform.position) * 0.05f);
+						}
+						float num = Vector3.Distance(new Vector3(0f, image.transform.position.y, 0f), new Vector3(0f, this.broom.transform.position.y, 0f));
+						// The brush animation plays only while the broom is within 0.25 units of a
+						// tooth vertically. The flag makes sure the speed changes once per enter
+						// or exit, not every frame.
+						bool flag4 = num <= 0.25f && !this.brushOnTooth;
+						if (flag4)
+						{
+							this.broom.GetComponentInChildren<Animator>().speed = 1f;
+							this.brushOnTooth = true;
+						}
+						else
+						{
+							bool flag5 = num > 0.25f && this.brushOnTooth;
+							if (flag5)
+							{
+								this.broom.GetComponentInChildren<Animator>().speed = 0f;
+								this.brushOnTooth = false;
+							}
+						}
+					}
+				}
+			}
+			else
+			{
+				// When the broom is not dragged it eases back to its saved spot, and brushing
+				// stops.
+				this.broom.transform.DOLocalMove(this.broomLocal, 0.4f, false).SetEase(Ease.OutCubic);
+				this.brushOnTooth = false;
+			}
+			bool brushOnTooth = this.brushOnTooth;
+			if (brushOnTooth)
+			{
+				// The brushing sound starts once and keeps playing while the broom is on a tooth;
+				// it is stopped as soon as the broom leaves.
+				bool flag6 = !this.sfx.IsPlaying(0);
+				if (flag6)
+				{
+					this.sfx.Play(0, false);
+				}
+			}
+			else
+			{
+				this.sfx.Stop(0);
+			}
+			this.finished = (from x in this.teeth
+			where x != null
+			select x).All((Image x) => x.sprite.name.Contains("clean"));
+		}
+	}
+
+	private void CheckWin()
+	{
+		bool reducedMotion = this.ReducedMotion;
+		if (reducedMotion)
+		{
+			base.Win(true);
+		}
+		else
+		{
+			base.Panel.Button.interactable = false;
+			Sequence sequence = DOTween.Sequence();
+			foreach (Image image in from x in this.teeth
+			where x != null && x.sprite.name.Contains("clean")
+			select x)
+			{
+				// Creates an empty centred anchor on each clean tooth to host the sparkle effect.
+				// Setting sizeDelta to 150 is immediately overridden by the tooth's own size.
+				RectTransform component = new GameObject
+				{
+					transform = 
+					{
+						parent = image.transform,
+						localScale = Vector3.one,
+						localRotation = Quaternion.identity,
+						localPosition = Vector3.zero
+					}
+				}.AddComponent<RectTransform>();
+				component.pivot = new Vector2(0.5f, 0.5f);
+				component.anchorMin = new Vector2(0.5f, 0.5f);
+				component.anchorMax = new Vector2(0.5f, 0.5f);
+				component.sizeDelta = new Vector2(150f, 150f);
+				component.sizeDelta = image.rectTransform.sizeDelta;
+				component.gameObject.AddComponent<LayoutElement>().ignoreLayout = true;
+				ParticleSystem particles = base.EffectsHandler.PlayEffect(2, component, false);
+				// All tooth pops run joined, so the sequence's OnComplete, and with it Win, fires
+				// after the last 0.5s scale finishes.
+				sequence.Join(image.transform.DOScale(Vector3.one * 1.25f, 0.5f).OnComplete(delegate
+				{
+					bool flag = particles != null;
+					if (flag)
+					{
+						particles.Stop();
+					}
+					image.transform.localScale = Vector3.one;
+				}));
+			}
+			sequence.OnComplete(delegate
+			{
+				base.Win(true);
+			});
+		}
+	}
+
+	public void OnGamepadConnected()
+	{
+	}
+
+	public void OnGamepadDisconnected(bool closingPanel)
+	{
+		// The button becomes usable again when the panel is closing or another game is active.
+		base.Panel.Button.interactable = (closingPanel || !base.CurrentGame.Equals(Games.BrushTeeth));
+	}
+}

@@ -1,0 +1,99 @@
+using System.Runtime.CompilerServices;
+using Assets.Scripts.Managers.ConnectionManagers;
+using Assets.Scripts.Managers.GameManagers;
+using Handlers.GameHandlers.PlayerHandlers;
+using Items.Corruption;
+using Managers;
+using Managers.GameManagers;
+using UI;
+using UI.AvatarFrame;
+using UI.EmoticonAndSpeechSystem;
+
+/// <summary>
+/// Classic mode manager; it takes part in rounds and meetings through the interfaces it implements,
+/// and every hook here has an empty body.
+/// </summary>
+public class ClassicManager : GameModeManager, IGameMode, IGameModeWithRounds, IGameModeWithMeetings
+{
+	/// <summary>
+	/// Handler that the Classic-specific network events are routed to.
+	/// </summary>
+	private ClassicEvents eventsModule;
+
+	public void OnGameModePreload()
+	{
+	}
+
+	public void OnGameModeLoad(GameModeUI _ui)
+	{
+	}
+
+	public void OnGameModeUnload()
+	{
+	}
+
+	public void OnGameModeStart()
+	{
+	}
+
+	public void OnGameModeStop()
+	{
+	}
+
+	/// <summary>
+	/// Takes a flag telling apart the first round of a game from any later round.
+	/// </summary>
+	public void OnRoundStart(bool _isFirstRound)
+	{
+	}
+
+	public void OnRoundStop()
+	{
+	}
+
+	public void OnMeetingStart()
+	{
+	}
+
+	public void OnMeetingStop()
+	{
+	}
+
+	/// <summary>
+	/// Reconnection is split into three hooks: the game state, the local player, and everyone else.
+	/// </summary>
+	public void OnReconnectGame(ReconnectionData _data)
+	{
+	}
+
+	public void OnReconnectLocalPlayer(ReconnectionData _data)
+	{
+	}
+
+	public void OnReconnectOtherPlayers(ReconnectionData _data)
+	{
+	}
+
+	public void OnSpectatorInfoReceived(SpectatorInfo _data, object[] _additionalData)
+	{
+	}
+
+	public void OnPlayerDeath(bool _isKillerKnown, PlayableEntity _killer, PlayableEntity _killed)
+	{
+	}
+
+	public void OnPlayerQuit(PlayableEntity _leaver)
+	{
+	}
+
+	public void OnPlayerSpecialDeath(PlayableEntity _killed, EDeathReason _deathReason)
+	{
+	}
+
+	/// <summary>
+	/// Entry point for Classic events; the payload layout depends on the event value.
+	/// </summary>
+	public void OnGameModeEventReceive(EClassicEvent _ev, object[] _data)
+	{
+	}
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+using Objects;
+
+namespace ClawMachine
+{
+    [Serializable]
+    public class FetchGachaMachinesResponse : BackendResponse
+    {
+        public FetchGachaMachinesBody body;
+    }
+
+    public class FetchGachaMachinesBody
+    {
+        /// <summary>
+        /// Keyed by string. Unity's own serializer cannot read a Dictionary, so this map needs a
+        /// serializer that supports one.
+        /// </summary>
+        public Dictionary<string, GachaMachine> clawMachinesList;
+    }
+}

@@ -1,0 +1,73 @@
+using System;
+using Steamworks;
+using UnityEngine;
+using UnityEngine.UI;
+
+public struct ClippyTutorialMessage
+{
+	public TranslationItem Message;
+
+	public string[] Params;
+
+	public ClippyTutorialMessagePosition Position;
+
+	/// <summary>
+	/// These callbacks default to null, so check each one before invoking it.
+	/// </summary>
+	public Action OnShow;
+
+	public Action OnHide;
+
+	public Action OnFinished;
+
+	public ClippyTutorialMessage(TranslationItem _message, ClippyTutorialMessagePosition _position, Action _onShow = null, Action _onHide = null, Action _onFinished = null)
+	{
+		Message = new TranslationItem();
+		Params = null;
+		Position = new ClippyTutorialMessagePosition();
+		OnShow = null;
+		OnHide = null;
+		OnFinished = null;
+	}
+
+	/// <summary>
+	/// This overload differs only by taking a string array for message parameters.
+	/// </summary>
+	public ClippyTutorialMessage(TranslationItem _message, string[] _params, ClippyTutorialMessagePosition _position, Action _onShow = null, Action _onHide = null, Action _onFinished = null)
+	{
+		Message = new TranslationItem();
+		Params = null;
+		Position = new ClippyTutorialMessagePosition();
+		OnShow = null;
+		OnHide = null;
+		OnFinished = null;
+	}
+}
+
+/// <summary>
+/// Because this is a struct, reading Default or TopPosition returns a copy, and editing that copy
+/// leaves the shared statics unchanged.
+/// </summary>
+public struct ClippyTutorialMessagePosition
+{
+	public static ClippyTutorialMessagePosition Default;
+
+	public static ClippyTutorialMessagePosition TopPosition;
+
+	public Vector2 Position;
+
+	public Vector2 MinAnchor;
+
+	public Vector2 MaxAnchor;
+
+	public Vector2 Pivot;
+
+	public ClippyTutorialMessagePosition(Vector2 _position, Vector2 _minAnchor, Vector2 _maxAnchor, Vector2 _pivot)
+	{
+		Position = new Vector2();
+		MinAnchor = new Vector2();
+		MaxAnchor = new Vector2();
+		Pivot = new Vector2();
+	}
+	
+}

@@ -1,0 +1,46 @@
+/// <summary>
+/// Byte-backed, with None at 0 as the default. The Special_ entries sit after the general causes,
+/// and new reasons are added at the end so that existing codes keep their values. Byte backing
+/// limits this to 256 members.
+/// </summary>
+public enum EDeathReason : byte
+{
+	None,
+	Killed,
+	Exploded,
+	LoverSuicide,
+	CupidSuicide,
+	CarrierParasiteSuicide,
+	PelicanKill,
+	VotedOut,
+	Assassinated,
+	DreamKill,
+	HeliumKill,
+	ThrallLatchKill,
+	Special_Space,
+	Special_Teleporter,
+	Special_ShuttleSuffocate,
+	Special_ShuttleCrush,
+	Special_ChandelierCrush,
+	Special_FallOffBridge,
+	Special_BoulderCrush,
+	Special_MummyDeath,
+	Special_LocustsKill,
+	Special_DemonDeath,
+	Special_CrowSuicide,
+	Special_SinEaterSuicide,
+	Special_DownBleedOut,
+	Special_DieToZone,
+	Special_BusSmeared,
+	Special_RollercoasterCrush,
+	Special_RavenSuicide,
+	Special_RollercoasterFall,
+	Special_EnvironmentPlaceKill_Furnance,
+	Special_EnvironmentPlaceKill_Closet,
+	Special_EnvironmentPlaceKill_Lake,
+	Special_EnvironmentPlaceKill_Tiger,
+	Special_EnvironmentPlaceKill_Sinkhole,
+	Special_GodzillaKill,
+	Special_HawkKill,
+	Special_CuckooKill
+}

@@ -1,0 +1,21 @@
+public enum EGameMode : byte
+{
+	/// <summary>
+	/// None and Tutorial sit at the top of the byte range so they stay clear of the real modes,
+	/// which count up from zero.
+	/// </summary>
+	None = byte.MaxValue,
+	Tutorial = 254,
+	Classic = 0,
+	GooseHunt,
+	DineAndDash,
+	TrickOrTreat,
+	HangingOut,
+	Draft,
+	TastesLikeChicken,
+	FowlPlay,
+	Corruption,
+	TaskFarming,
+	HootAndSeek,
+	Sandbox
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Stored as a byte; None is zero, so it is the default of an unset field.
+/// </summary>
+public enum EHeliumLevels : byte
+{
+	None,
+	Normal,
+	Clown
+}

@@ -1,0 +1,26 @@
+public enum EMap : byte
+{
+	/// <summary>
+	/// None is byte.MaxValue, so it stays out of the 0 to COUNT range used by the real maps.
+	/// </summary>
+	None = byte.MaxValue,
+	GooseChapel = 0,
+	MallardManor,
+	NexusColony,
+	BlackSwan,
+	MotherGoose,
+	Lounge,
+	JungleTemple,
+	Basement,
+	AncientSands,
+	Bloodhaven,
+	Eagleton,
+	Carnival,
+	Godzilla,
+	Mall,
+	Custom,
+	/// <summary>
+	/// COUNT equals the number of real maps, 15, and must stay last for that to hold.
+	/// </summary>
+	COUNT
+}

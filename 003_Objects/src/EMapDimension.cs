@@ -1,0 +1,8 @@
+public enum EMapDimension : byte
+{
+	/// <summary>
+	/// Normal is zero, so it is the default dimension.
+	/// </summary>
+	Normal,
+	Underground
+}

@@ -1,0 +1,8 @@
+public enum EMorphType : byte
+{
+	/// <summary>
+	/// NotMorphed is zero, so it is the default state.
+	/// </summary>
+	NotMorphed,
+	MorphedIntoPlayer
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Backed by int, unlike the byte enums here.
+/// </summary>
+public enum EQualitySettings
+{
+	PC_Low,
+	PC_High
+}

@@ -1,0 +1,23 @@
+/// <summary>
+/// Members are numbered from 0 in order, so inserting one shifts every later code.
+/// </summary>
+public enum ETastesLikeChickenEvent : byte
+{
+	REQUEST_PLAYER_TEAM,
+	SEND_TEAM_FORMATION,
+	SET_WINNING_TEAM,
+	DOWN_PLAYER,
+	REVIVE_PLAYER,
+	GRAB_PLAYER,
+	DROP_PLAYER,
+	RESPAWN_PLAYER,
+	START_RESPAWN_TIMER,
+	STOP_RESPAWN_TIMER,
+	ADD_TEAM_KILL,
+	SET_SAFE_ZONE,
+	ENTER_SAFE_ZONE,
+	EXIT_SAFE_ZONE,
+	NEAREST_BODYGUARD,
+	SEND_INVISIBILITY_PLAYERS,
+	SEND_INVISIBILITY_PLAYER_RESPAWN
+}

@@ -1,0 +1,19 @@
+using Epic.OnlineServices.Auth;
+using System;
+
+namespace Epic.OnlineServices.Connect
+{
+	internal static class OnQueryExternalAccountMappingsCallbackInternalImplementation
+	{
+		private static OnQueryExternalAccountMappingsCallbackInternal s_Delegate;
+		public static OnQueryExternalAccountMappingsCallbackInternal Delegate => default(OnQueryExternalAccountMappingsCallbackInternal);
+		/// <summary>
+		/// Data is passed by ref, so the Internal struct layout must match native memory; the
+		/// attribute permits IL2CPP calls.
+		/// </summary>
+		[MonoPInvokeCallback(typeof(OnQueryExternalAccountMappingsCallbackInternal))]
+		public static void EntryPoint(ref QueryExternalAccountMappingsCallbackInfoInternal data)
+		{
+		}
+	}
+}

@@ -1,0 +1,19 @@
+using Epic.OnlineServices.Auth;
+using System;
+
+namespace Epic.OnlineServices.Connect
+{
+	internal static class OnTransferDeviceIdAccountCallbackInternalImplementation
+	{
+		private static OnTransferDeviceIdAccountCallbackInternal s_Delegate;
+		public static OnTransferDeviceIdAccountCallbackInternal Delegate => default(OnTransferDeviceIdAccountCallbackInternal);
+		/// <summary>
+		/// Native code calls this static method with the callback data by ref; IL2CPP builds
+		/// require this attribute.
+		/// </summary>
+		[MonoPInvokeCallback(typeof(OnTransferDeviceIdAccountCallbackInternal))]
+		public static void EntryPoint(ref TransferDeviceIdAccountCallbackInfoInternal data)
+		{
+		}
+	}
+}

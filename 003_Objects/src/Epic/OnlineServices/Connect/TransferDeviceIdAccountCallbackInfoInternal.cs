@@ -1,0 +1,35 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace Epic.OnlineServices.Connect
+{
+	/// <summary>
+	/// Field offsets must match the native callback layout: result at 0, then two pointers at 8 and
+	/// 16.
+	/// </summary>
+	[StructLayout(LayoutKind.Explicit, Pack = 8)]
+	internal struct TransferDeviceIdAccountCallbackInfoInternal : ICallbackInfoInternal, IGettable<TransferDeviceIdAccountCallbackInfo>
+	{
+		[FieldOffset(0)]
+		private Result m_ResultCode;
+		[FieldOffset(8)]
+		private IntPtr m_ClientData;
+
+		[FieldOffset(16)]
+		private IntPtr m_LocalUserId;
+
+		public IntPtr ClientDataPointer => m_ClientData;
+
+		public void Get(out TransferDeviceIdAccountCallbackInfo other)
+		{
+			other = default(TransferDeviceIdAccountCallbackInfo);
+			other.ResultCode = m_ResultCode;
+			// The native client data is a raw pointer, so it stays null here and is exposed
+			// through ClientDataPointer.
+			other.ClientData = null;
+			ProductUserId localUserId = default(ProductUserId);
+			Helper.Get(m_LocalUserId, out localUserId);
+			other.LocalUserId = localUserId;
+		}
+	}
+}

@@ -1,0 +1,20 @@
+using System;
+using Epic.OnlineServices.Platform;
+
+namespace Epic.OnlineServices.PlayerDataStorage
+{
+	internal static class OnDeleteFileCompleteCallbackInternalImplementation
+	{
+		private static OnDeleteFileCompleteCallbackInternal s_Delegate;
+
+		public static OnDeleteFileCompleteCallbackInternal Delegate => default(OnDeleteFileCompleteCallbackInternal);
+
+		/// <summary>
+		/// The attribute lets IL2CPP expose this static method as a native callback target.
+		/// </summary>
+		[AOT.MonoPInvokeCallback(typeof(OnDeleteFileCompleteCallbackInternal))]
+		public static void EntryPoint(ref DeleteFileCallbackInfoInternal data)
+		{
+		}
+	}
+}

@@ -1,0 +1,21 @@
+using System;
+using Epic.OnlineServices.Platform;
+
+namespace Epic.OnlineServices.PlayerDataStorage
+{
+	internal static class OnFileTransferProgressCallbackInternalImplementation
+	{
+		private static OnFileTransferProgressCallbackInternal s_Delegate;
+
+		public static OnFileTransferProgressCallbackInternal Delegate => default(OnFileTransferProgressCallbackInternal);
+
+		/// <summary>
+		/// The attribute is needed for IL2CPP to route native progress notifications into this
+		/// static method.
+		/// </summary>
+		[AOT.MonoPInvokeCallback(typeof(OnFileTransferProgressCallbackInternal))]
+		public static void EntryPoint(ref FileTransferProgressCallbackInfoInternal data)
+		{
+		}
+	}
+}

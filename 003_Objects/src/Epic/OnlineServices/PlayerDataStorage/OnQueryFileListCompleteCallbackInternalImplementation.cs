@@ -1,0 +1,21 @@
+using System;
+using Epic.OnlineServices.Platform;
+
+namespace Epic.OnlineServices.PlayerDataStorage
+{
+	internal static class OnQueryFileListCompleteCallbackInternalImplementation
+	{
+		private static OnQueryFileListCompleteCallbackInternal s_Delegate;
+
+		public static OnQueryFileListCompleteCallbackInternal Delegate => default(OnQueryFileListCompleteCallbackInternal);
+
+		/// <summary>
+		/// This static, attributed entry point is what IL2CPP can hand to native code as a
+		/// callback.
+		/// </summary>
+		[AOT.MonoPInvokeCallback(typeof(OnQueryFileListCompleteCallbackInternal))]
+		public static void EntryPoint(ref QueryFileListCallbackInfoInternal data)
+		{
+		}
+	}
+}

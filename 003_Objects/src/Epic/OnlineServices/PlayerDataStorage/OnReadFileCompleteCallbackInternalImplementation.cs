@@ -1,0 +1,20 @@
+using System;
+using Epic.OnlineServices.Platform;
+
+namespace Epic.OnlineServices.PlayerDataStorage
+{
+	internal static class OnReadFileCompleteCallbackInternalImplementation
+	{
+		private static OnReadFileCompleteCallbackInternal s_Delegate;
+
+		public static OnReadFileCompleteCallbackInternal Delegate => default(OnReadFileCompleteCallbackInternal);
+
+		/// <summary>
+		/// The attribute lets IL2CPP hand this static method to native code as a callback.
+		/// </summary>
+		[AOT.MonoPInvokeCallback(typeof(OnReadFileCompleteCallbackInternal))]
+		public static void EntryPoint(ref ReadFileCallbackInfoInternal data)
+		{
+		}
+	}
+}

@@ -1,0 +1,15 @@
+using Entities;
+using Managers;
+using Managers.GameManagers;
+using Managers.MusicManagers;
+using UI;
+
+/// <summary>
+/// Receives Fowl Play mode events for its manager.
+/// </summary>
+public class FowlPlayEvents : GameModeEvents<FowlPlayManager, EFowlPlayEvent>
+{
+	public override void OnGameModeEventReceive(EFowlPlayEvent _ev, object[] _eventData)
+	{
+	}
+}

@@ -1,0 +1,18 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Empty placeholder; ListenForImpressions never registers or calls the callback.
+/// </summary>
+public class GAFyberIntegration
+{
+	public GAFyberIntegration()
+	{
+		
+	}
+	
+	public static void ListenForImpressions(Action<string> callback)
+	{
+	}
+
+}

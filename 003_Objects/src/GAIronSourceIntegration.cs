@@ -1,0 +1,16 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Empty placeholder; ListenForImpressions never registers or calls the callback.
+/// </summary>
+public class GAIronSourceIntegration
+{
+	public GAIronSourceIntegration()
+	{
+	}
+
+	public static void ListenForImpressions(Action<string> callback)
+	{
+	}
+}

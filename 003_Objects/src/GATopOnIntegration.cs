@@ -1,0 +1,18 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Empty placeholder; ListenForImpressions never registers or calls the callback.
+/// </summary>
+public class GATopOnIntegration
+{
+	public GATopOnIntegration()
+	{
+		
+	}
+	
+	public static void ListenForImpressions(Action<string> callback)
+	{
+	}
+
+}

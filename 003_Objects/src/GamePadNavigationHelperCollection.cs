@@ -1,0 +1,11 @@
+using System;
+
+[Serializable]
+public class GamepadNavigationHelperCollection
+{
+	/// <summary>
+	/// Helpers laid out in columns of columnLength.
+	/// </summary>
+	public GamepadNavigationHelper[] gamepadNavigationHelpers;
+	public int columnLength;
+}

@@ -1,0 +1,754 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Threading;
+using Handlers.GameHandlers.PlayerHandlers;
+using UnityEngine;
+
+namespace Handlers.GameHandlers
+{
+	/// <summary>
+	/// Corpse component: switches colliders, fades with surrounding sprites, handles drag and drop,
+	/// environmental deaths and return to the pool.
+	/// </summary>
+	public class BodyHandler : MonoBehaviour
+	{
+		public string bodyUserId;
+		
+		[SerializeField]
+		private float colliderSize;
+
+		/// <summary>
+		/// Last known position; (-1,-1,-1) as a start so the first collider update is not skipped.
+		/// LateUpdate refreshes it, so FixedUpdate compares against the previous frame's position.
+		/// </summary>
+		private Vector3 origin = new Vector3(-1f, -1f, -1f);
+
+		[SerializeField]
+		private LayerMask layerMask;
+
+		[SerializeField]
+		private LayerMask draggingLayerMask;
+
+		[SerializeField]
+		private PolygonCollider2D polyCollider;
+
+		[SerializeField]
+		private CircleCollider2D dragCollider;
+
+		private float rotationMultiplier = 0.1f;
+
+		private bool colliderSpawned;
+
+		[SerializeField]
+		private SpriteRenderer bloodAndBonesRenderer;
+
+		[SerializeField]
+		private SpriteRenderer bodyRenderer;
+
+		public string currentRoom;
+
+		public BodyType bodyType;
+
+		public bool killedByProfessional;
+
+		public bool bindToShuttle;
+
+		public bool bindToBoat;
+
+		public bool isBeingDragged;
+
+		public bool isInsideWall;
+		
+		public bool isAlternateFrame;
+
+		public bool morticianRevealed;
+
+		public bool isDyingFromEnv;
+
+		private Vector3 fallingPosition = Vector3.zero;
+
+		private EntityReference dragTarget;
+
+		private ContactFilter2D filter;
+
+		public delegate void MapDimensionChange(EMapDimension newDimension);
+
+		/// <summary>
+		/// Lock-free add and remove: retry with CompareExchange until no other thread has swapped
+		/// the delegate in between.
+		/// </summary>
+		public event MapDimensionChange OnMapDimensionChange
+		{
+			add
+			{
+				var handler = onMapDimensionChange;
+				MapDimensionChange mapDimensionChange;
+				do
+				{
+					mapDimensionChange = handler;
+					MapDimensionChange value2 = (MapDimensionChange)Delegate.Combine(mapDimensionChange, value);
+					handler = Interlocked.CompareExchange(ref onMapDimensionChange, value2, mapDimensionChange);
+				}
+				while (handler != mapDimensionChange);
+			}
+			remove
+			{
+				var handler = onMapDimensionChange;
+				MapDimensionChange mapDimensionChange;
+				do
+				{
+					mapDimensionChange = handler;
+					MapDimensionChange value2 = (MapDimensionChange)Delegate.Remove(mapDimensionChange, value);
+					handler = Interlocked.CompareExchange(ref onMapDimensionChange, value2, mapDimensionChange);
+				}
+				while (handler != mapDimensionChange);
+			}
+		}
+
+		public bool blockOpacityUpdate;
+
+		private float _currentOpacity = 1f;
+
+		private float _targetOpacity = 1f;
+
+		private MapDimensionChange onMapDimensionChange;
+
+		private EMapDimension currentDimension;
+
+		private void OnEnable()
+		{
+			dragCollider.gameObject.SetActive(false);
+		}
+
+		/// <summary>
+		/// Returns x = count of hit normals within 0.25 degrees of the angle plus or minus 1
+		/// degree, y = smallest distance from a hit to the point one unit along the angle.
+		/// </summary>
+		private Vector2 CalculateSoundMode(float angle, RaycastHit2D[] hits)
+		{
+			float num = 0f;
+			float num2 = float.PositiveInfinity;
+			Vector2 vector = GetVectorFromAngle(angle - 1f);
+			Vector3 vectorFromAngle = GetVectorFromAngle(angle + 1f);
+			Vector3 vectorFromAngle2 = GetVectorFromAngle(angle);
+			for (int i = 0; i < hits.Length; i++)
+			{
+				Vector2 normal = hits[i].normal;
+				if (Vector2.Angle(normal, vector) < 0.25f)
+				{
+					num += 1f;
+				}
+				if (Vector2.Angle(normal, vectorFromAngle) < 0.25f)
+				{
+					num += 1f;
+				}
+				float num3 = Vector2.Distance(hits[i].point, base.transform.position + vectorFromAngle2);
+				if (num3 < num2)
+				{
+					num2 = num3;
+				}
+			}
+			return new Vector2(num, num2);
+		}
+
+		public Vector3 GetVectorFromAngle(float angle)
+		{
+			// Degrees to radians. Angle 0 points down (0,-1) and 90 points right (1,0).
+			float f = angle * 0.017453292f;
+			return new Vector3(Mathf.Sin(f), -Mathf.Cos(f));
+		}
+
+		public EMapDimension GetMapDimension()
+		{
+			return currentDimension;
+		}
+
+		private void Start()
+		{
+			RefreshBody();
+			PlayerController mainPlayer = PlayerHandler.Instance.GetMainPlayer();
+			if (mainPlayer.GetRole() == EJobs.SECURITY)
+			{
+				OverheadMapHandler.Instance.GenerateLiveRender(bodyRenderer);
+				bloodAndBonesRenderer.color = new Color(0.001f, 0.001f, 0.001f, 1f);
+			}
+			else if (mainPlayer.GetRole() == EJobs.MORTICIAN)
+			{
+				OverheadMapHandler.Instance.GenerateLiveRender(bodyRenderer);
+			}
+
+			UpdateOpacity();
+		}
+
+		/// <summary>
+		/// Order matters: colliders first, then fading from overlays and passageways, then the
+		/// final alpha write.
+		/// </summary>
+		private void FixedUpdate()
+		{
+			UpdateColliders();
+			UpdateOpacityGodzilla();
+			UpdatePassageWaysOpacity();
+			UpdateOpacity();
+		}
+
+		private void LateUpdate()
+		{
+			if (!origin.Equals(transform.position))
+			{
+				origin = transform.position;
+			}
+		}
+
+		public void RefreshBody()
+		{
+			if (bodyType != BodyType.DUMMY)
+			{
+				BodySpriteSetterHelper bodySpriteSetterHelper = GetComponent<BodySpriteSetterHelper>();
+				if (bodySpriteSetterHelper != null)
+				{
+					if (isAlternateFrame)
+					{
+						if (bodyRenderer != null)
+						{
+							bodyRenderer.sprite = bodySpriteSetterHelper.GetSpriteTwo();
+						}
+					}
+					else if (gameObject.layer != 27)
+					{
+						Debug.Log("[BODY HANDLER]: Setting Body To Sprite One");
+						if (bodyRenderer != null)
+						{
+							bodyRenderer.sprite = bodySpriteSetterHelper.GetSpriteOne();
+						}
+					}
+					else
+					{
+						Debug.Log("[BODY HANDLER]: Setting Body To Sprite Two");
+						if (bodyRenderer != null)
+						{
+							bodyRenderer.sprite = bodySpriteSetterHelper.GetSpriteTwo();
+						}
+					}
+				}
+			}
+		}
+
+		public void UpdateColliders(bool forceUpdate = false)
+		{
+			Vector3 vector = transform.position;
+			// Skips work while the body has not moved since the last LateUpdate unless forced.
+			if (origin.Equals(vector) && !forceUpdate)
+			{
+				return;
+			}
+			// A visible, still body uses its polygon collider; a dragged or hidden one uses only
+			// the circle drag collider.
+			if (bodyRenderer.isVisible && bodyRenderer.enabled && !isBeingDragged)
+			{
+				polyCollider.enabled = true;
+				dragCollider.gameObject.SetActive(false);
+			}
+			else
+			{
+				polyCollider.enabled = false;
+				dragCollider.gameObject.SetActive(true);
+			}
+		}
+
+		private void OnDestroy()
+		{
+			foreach (BoatDetectionHandler boatDetectionHandler in FindObjectsOfType<BoatDetectionHandler>())
+			{
+				if (boatDetectionHandler.boundBody == gameObject)
+				{
+					boatDetectionHandler.DestroyBoat(false);
+					break;
+				}
+			}
+		}
+
+		public void TurnInvisibleBody()
+		{
+			GetComponentInChildren<BoxCollider2D>().enabled = false;
+			bodyRenderer.enabled = false;
+			polyCollider.enabled = false;
+		}
+
+		public void TurnVisibleBody()
+		{
+			GetComponentInChildren<BoxCollider2D>().enabled = true;
+			bodyRenderer.enabled = true;
+			polyCollider.enabled = true;
+		}
+
+		public void DestroyBody()
+		{
+			BodyPool.Instance.ReturnBodyToPool(gameObject, transform);
+		}
+
+		public void StartDraggingBody(EntityReference player)
+		{
+			if (bodyType != BodyType.DUMMY && !isBeingDragged)
+			{
+				dragTarget = player;
+				isBeingDragged = true;
+				SetOpacity(0.5f);
+				// Layer 2 while dragged; restored to 15 on drop.
+				gameObject.layer = 2;
+			}
+		}
+
+		public void StopDraggingBody(Vector2 dropLocation, string bodyRoom, bool isEnvKill)
+		{
+			if (!isBeingDragged)
+			{
+				return;
+			}
+			float bodyOpacity;
+			// Environmental drops queue a toast. A second drop while already dying from the
+			// environment hides the body and returns early.
+			if (isEnvKill || isDyingFromEnv)
+			{
+				ToastNotificationHandler.QueueBodyToast(NetworkHandler.GetLocalPlayerID(), "");
+				if (isDyingFromEnv)
+				{
+					SetOpacity(BodyPool.Instance.bodyHiddenOpacity);
+					isBeingDragged = false;
+					isDyingFromEnv = false;
+					transform.parent = null;
+					CursorHandler.Instance.DisableDrag();
+					gameObject.layer = 15;
+					return;
+				}
+				// BodyIsDyingFromEnv always returns true, so this path always uses
+				// bodyShownOpacity.
+				isDyingFromEnv = BodyIsDyingFromEnv(isEnvKill);
+				bodyOpacity = (isDyingFromEnv ? BodyPool.Instance.bodyShownOpacity : BodyPool.Instance.bodyHiddenOpacity);
+			}
+			else
+			{
+				bodyOpacity = BodyPool.Instance.bodyHiddenOpacity;
+			}
+			SetOpacity(bodyOpacity);
+			transform.parent = null;
+			isBeingDragged = false;
+			gameObject.layer = 15;
+			CursorHandler.Instance.DisableDrag();
+		}
+
+		public Vector2 GetNearestValidLocation()
+		{
+			RaycastHit2D[] array = new RaycastHit2D[6];
+			ContactFilter2D contactFilter2D = default(ContactFilter2D);
+			contactFilter2D.SetLayerMask(1024);
+			contactFilter2D.useLayerMask = true;
+			contactFilter2D.useNormalAngle = true;
+			contactFilter2D.useTriggers = true;
+			// First finds the nearest hit named BASE along the diagonal within 1.25 units; with no
+			// hits, point is the default (0,0).
+			int num = Physics2D.Raycast(transform.position, new Vector2(1f, 1f), contactFilter2D, array, 1.25f);
+			Vector2 point = array[0].point;
+			for (int i = 1; i < num; i++)
+			{
+				if (Vector2.Distance(array[i].point, transform.position) < Vector2.Distance(point, transform.position) && array[i].collider.name == "BASE")
+				{
+					point = array[i].point;
+				}
+			}
+			RaycastHit2D[] array2 = new RaycastHit2D[360];
+			int num2 = 0;
+			List<float> list = new List<float>();
+			// Sweeps 360 one-degree rays; only directions where every hit within 5 units is BASE
+			// are kept. The reused array holds at most 6 hits per ray.
+			for (int j = 0; j < 360; j++)
+			{
+				Vector2 vectorFromAngle = GetVectorFromAngle((float)j);
+				int num3 = Physics2D.Raycast(point, vectorFromAngle, filter, array, 5f);
+				bool flag = true;
+				for (int k = 0; k < num3; k++)
+				{
+					if (array[k].collider.name != "BASE")
+					{
+						flag = false;
+						break;
+					}
+				}
+				if (flag)
+				{
+					array2[num2] = Physics2D.Raycast(point, vectorFromAngle, 100f);
+					list.Add((float)j);
+					num2++;
+				}
+			}
+			float[] array3 = new float[list.Count];
+			Vector2[] array4 = new Vector2[list.Count];
+			Vector2[] array5 = new Vector2[list.Count];
+			for (int l = 0; l < list.Count; l++)
+			{
+				array4[l] = CalculateSoundMode(list[l], Physics2D.RaycastAll(array2[l].point, GetVectorFromAngle(list[l] - 90f), 2.5f, layerMask));
+				array3[l] = array4[l].x;
+				array5[l] = array2[l].point;
+			}
+			if (array3.Length == 0)
+			{
+				return point;
+			}
+			// Picks the candidate with the most matching normals, then among ties the one with the
+			// smallest distance from the sound-mode result.
+			float num4 = 0f;
+			Vector2 result = array5[0];
+			for (int m = 0; m < array3.Length; m++)
+			{
+				if (array3[m] > num4)
+				{
+					num4 = array3[m];
+					result = array5[m];
+				}
+			}
+			float num5 = 100000f;
+			for (int n = 0; n < array3.Length; n++)
+			{
+				if (array3[n] >= num4 && array4[n].y < num5)
+				{
+					num5 = array4[n].y;
+					result = array5[n];
+				}
+			}
+			return result;
+		}
+
+		private bool BodyIsDyingFromEnv(bool isEnvKill)
+		{
+			if (isEnvKill)
+			{
+				if (BodyPool.Instance.isRagdollLevel)
+				{
+					AnalyticsHandler.Instance.LogEventFloat("Environmental Kills", "Updated Fixed Duo Star Locations");
+					return true;
+				}
+				// Checks the previous position (origin) for furnace floors and the current one
+				// with radius 0.4 for danger zones; both schedule a fall and pool return.
+				Vector3 vector = transform.transform.position;
+				float num = 0.4f;
+				LayerMask mask = 1 << LayerMask.NameToLayer("Prop");
+				Collider2D collider2D = Physics2D.OverlapCircle(origin, colliderSize, mask);
+				Collider2D collider2D2 = Physics2D.OverlapCircle(vector, num, mask);
+				if (collider2D != null)
+				{
+					FloorInfo component = collider2D.GetComponent<FloorInfo>();
+					if (component != null)
+					{
+						if (component.groundType == EGroundType.FURNACE)
+						{
+							fallingPosition = origin;
+							AmongUsClone.EventSystem.Broadcast<GameObject, Vector3>(ECloneEventType.ADD_BODY_DELAYED, gameObject, fallingPosition);
+							StartCoroutine(BodyFallingIntoFurnace());
+							AnalyticsHandler.Instance.LogEventFloat("Environmental Kills", "Thermals Destroyed The Villagers");
+						}
+						else
+						{
+							AnalyticsHandler.Instance.LogEventFloat("Environmental Kills", "Chilled To Death");
+						}
+					}
+				}
+				if (collider2D2 == null)
+				{
+					return true;
+				}
+				FloorInfo component2 = collider2D2.GetComponent<FloorInfo>();
+				if (component2 != null)
+				{
+					if (component2.groundType == EGroundType.DANGER_ZONE)
+					{
+						fallingPosition = vector;
+						AmongUsClone.EventSystem.Broadcast<GameObject, Vector3>(ECloneEventType.ADD_BODY_DELAYED, gameObject, fallingPosition);
+						StartCoroutine(BodyFallingIntoFurnace());
+						AnalyticsHandler.Instance.LogEventFloat("Environmental Kills", "The Gods Ate The Villagers");
+					}
+					else
+					{
+						AnalyticsHandler.Instance.LogEventFloat("Environmental Kills", "Sucked Into The Black Hole");
+					}
+				}
+			}
+			return true;
+		}
+
+		private IEnumerator BodyFallingIntoFurnace()
+		{
+			// Gives the fall 1.7 realtime seconds before the body returns to the pool.
+			yield return new WaitForSecondsRealtime(1.7f);
+			BodyPool.Instance.ReturnBodyToPool(gameObject, transform);
+			yield break;
+		}
+
+		public void SetOpacity(float opacity, bool instant = false)
+		{
+			_targetOpacity = opacity;
+			if (instant)
+			{
+				_currentOpacity = _targetOpacity;
+			}
+			UpdateOpacity();
+		}
+
+		public void UpdateOpacity()
+		{
+			Color color = bodyRenderer.color;
+			// Blood keeps its alpha ratio to the body: body 0.5 and blood 0.25 gives ratio 0.5, so
+			// a body alpha of 0.8 sets blood to 0.4. A zero body alpha divides by zero.
+			float num = bloodAndBonesRenderer.color.a / bodyRenderer.color.a;
+			color.a = _currentOpacity;
+			bodyRenderer.color = color;
+			Color color2 = bloodAndBonesRenderer.color;
+			color2.a = color.a * num;
+			bloodAndBonesRenderer.color = color2;
+			// Extra ground or roof fading applies only when the dragging mask equals layer 0
+			// alone.
+			if (draggingLayerMask == 1)
+			{
+				LayerMask layerMask = 516;
+				LayerMask mask = layerMask;
+				Collider2D collider2D = Physics2D.OverlapCircle(origin, colliderSize, mask);
+				if (collider2D != null)
+				{
+					GroundRenderHandler component = collider2D.GetComponent<GroundRenderHandler>();
+					if (component != null)
+					{
+						SpriteRenderer component2 = component.GetGameObject().GetComponent<SpriteRenderer>();
+						if (component2 != null)
+						{
+							color.a *= component2.color.a;
+							bodyRenderer.color = color;
+							Color color3 = bloodAndBonesRenderer.color;
+							color3.a = color.a * num;
+							bloodAndBonesRenderer.color = color3;
+							return;
+						}
+						RoofOpacity component3 = component.GetGameObject().GetComponent<RoofOpacity>();
+						if (component3 != null)
+						{
+							color.a *= component3.spriteRenderer.color.a;
+							bodyRenderer.color = color;
+							Color color4 = bloodAndBonesRenderer.color;
+							color4.a = color.a * num;
+							bloodAndBonesRenderer.color = color4;
+
+						}
+					}
+				}
+			}
+		}
+
+		public void UpdateTargetOpacity()
+		{
+			if (blockOpacityUpdate)
+			{
+				return;
+			}
+			RaycastHit2D[] array = null;
+			Vector3 position = base.transform.position;
+			if (array == null)
+			{
+				array = Physics2D.CircleCastAll(position, 0.5f, Vector2.zero);
+			}
+			// Target starts at 0 and takes the highest visible ground, wall or roof alpha under a
+			// 0.5 radius, so a body over nothing fades out.
+			_targetOpacity = 0f;
+			if (array != null && array.Length != 0)
+			{
+				EMapDimension mapDimension = OverheadMapHandler.GetMapDimension();
+				for (int i = 0; i < array.Length; i++)
+				{
+					if (array[i].collider)
+					{
+						GroundRenderHandler component = array[i].collider.GetComponent<GroundRenderHandler>();
+						SpriteRenderer component2 = array[i].transform.GetComponent<SpriteRenderer>();
+						if (component != null)
+						{
+							BaseOpacityHandler baseOpacityHandler = component.GetBaseOpacityHandler();
+							if (baseOpacityHandler.GetMapDimension() == mapDimension)
+							{
+								SpriteRenderer groundRenderer = baseOpacityHandler.GetGroundRenderer();
+								if (groundRenderer.isVisible && groundRenderer.color.a > _targetOpacity)
+								{
+									_targetOpacity = groundRenderer.color.a;
+								}
+								BaseOpacityHandler wallRenderer = baseOpacityHandler.GetWallRenderer();
+								if (wallRenderer.GetMapDimension() == mapDimension)
+								{
+									SpriteRenderer wallsRenderer = wallRenderer.GetWallsRenderer();
+									if (wallsRenderer.isVisible && wallsRenderer.color.a > _targetOpacity)
+									{
+										_targetOpacity = wallsRenderer.color.a;
+									}
+								}
+							}
+						}
+						else if (component2 != null)
+						{
+							RoofOpacity component3 = component2.GetComponent<RoofOpacity>();
+							if (component3 != null && component3.spriteRenderer.color.a > _targetOpacity)
+							{
+								_targetOpacity = component3.spriteRenderer.color.a;
+							}
+						}
+					}
+				}
+			}
+			// Eases 2.5 × deltaTime of the gap per call; at 0.02 s a 1 → 0 target moves 5% each
+			// step.
+			_currentOpacity = Mathf.Lerp(_currentOpacity, _targetOpacity, 2.5f * Time.deltaTime);
+			UpdateOpacity();
+		}
+
+		private bool UpdateOpacityGodzilla()
+		{
+			bool flag = false;
+			if (!isInsideWall)
+			{
+				LayerMask mask = 70;
+				Collider2D collider2D = Physics2D.OverlapCircle(base.transform.position, 0.01f, mask);
+				if (collider2D != null)
+				{
+					SpriteRenderer component = collider2D.GetComponent<SpriteRenderer>();
+					if (component != null)
+					{
+						flag = true;
+						_targetOpacity = component.color.a;
+						_currentOpacity = Mathf.Lerp(_currentOpacity, _targetOpacity, 2.5f * Time.deltaTime);
+						UpdateOpacity();
+						// The ratio here is body over blood, the inverse of UpdateOpacity's.
+						float num = bodyRenderer.color.a / bloodAndBonesRenderer.color.a;
+						Color color = bodyRenderer.color;
+						color.a = _currentOpacity;
+						bodyRenderer.color = color;
+						Color color2 = bloodAndBonesRenderer.color;
+						color2.a = color.a * num;
+						bloodAndBonesRenderer.color = color2;
+					}
+				}
+			}
+			return flag;
+		}
+
+		private bool UpdatePassageWaysOpacity()
+		{
+			Vector3 position = base.transform.position;
+			float num = 9999f;
+			bool flag = false;
+			foreach (PassageWayOpacity passageWayOpacity in FindObjectsOfType<PassageWayOpacity>())
+			{
+				Vector3 vector = position + (bodyRenderer.flipX ? passageWayOpacity.offsetLeft : passageWayOpacity.offsetRight);
+				float distance = Vector2.Distance(position, vector);
+				Vector3 vector2 = vector - position;
+				if (vector2 != Vector3.zero && Quaternion.Angle(Quaternion.LookRotation(vector2), Quaternion.identity) <= passageWayOpacity.rayAngle && KMath.RayTest(position, vector, distance, Color.green))
+				{
+					float num2 = Vector3.Distance(vector, position);
+					// An occluder only restores full opacity when it is farther than the nearest
+					// passageway found earlier in the loop.
+					if (passageWayOpacity.isOccluder && num2 > num)
+					{
+						flag = true;
+						isInsideWall = false;
+						SetOpacity(1f);
+					}
+					else if (!passageWayOpacity.isOccluder)
+					{
+						num = num2;
+						flag = true;
+						isInsideWall = true;
+					}
+				}
+			}
+			return flag;
+		}
+
+		private Vector2 DesiredDragDisplacement()
+		{
+			if (dragTarget == null)
+			{
+				return Vector2.zero;
+			}
+			Transform transform = (dragTarget.GetIsOtherPlayer() ? dragTarget.graph.transform : dragTarget.GetParentPlayer().transform);
+			// Offset towards the dragger, sized to just clear both colliders (radius plus 0.23).
+			return ((Vector2)(transform.position - base.transform.position)).normalized * (colliderSize + 0.23f);
+		}
+
+		private void OnTeleportEvent(EMapDimension newDimension, string teleporterID, bool isLocal)
+		{
+			if (BodyPool.Instance.GetCurrentMapRoom() == null)
+			{
+				return;
+			}
+			// GetRoomById must find currentRoom or this throws.
+			bool flag = BodyPool.Instance.GetCurrentMapRoom().GetRoomById(currentRoom).isBelow;
+			int num = 0;
+			if (isBeingDragged)
+			{
+				dragTarget.GetParentPlayer().RevalidateDraggable();
+				bool isMine = dragTarget.GetParentPlayer().CompareTag("LocalPlayer");
+				CursorHandler.Instance.DisableDrag(isMine);
+				isBeingDragged = false;
+				bool flag2 = NetworkHandler.IsMasterClient() && !NetworkHandler.IsLocalPlayer(bodyUserId);
+				// Layer 13 only for a dragged body in a room below on a local teleport; every
+				// other case puts the body on layer 0.
+				if (flag && isLocal)
+				{
+					num = 13;
+					if (!dragTarget.GetParentPlayer().GetIsOtherPlayer() && flag2)
+					{
+						AnalyticsHandler.Instance.LogEventFloat("Bodies Teleporting Power", "Stairs - Has Body");
+					}
+				}
+			}
+			Debug.Log(bodyUserId);
+			Debug.Log("Finishing Impostor Transform");
+			gameObject.layer = num;
+		}
+
+		public void SetBodyColor(Color color)
+		{
+			bodyRenderer.color = color;
+		}
+
+		public void ChangeBodyOwner(string newOwner)
+		{
+			bodyUserId = newOwner;
+		}
+
+		public bool IsInteractable()
+		{
+			return true;
+		}
+
+		public bool IsReportable()
+		{
+			return true;
+		}
+
+		public bool IsVultureEdible()
+		{
+			return true;
+		}
+
+		public void SetLocalPositionAfterDelay(Vector3 position)
+		{
+			StartCoroutine(SetLocalPositionCor(position));
+		}
+
+		private IEnumerator SetLocalPositionCor(Vector3 position)
+		{
+			yield return new WaitForSecondsRealtime(0.1f);
+			transform.localPosition = position;
+			yield break;
+		}
+
+		public ContactFilter2D GetDraggingLayerFilter()
+		{
+			return filter;
+		}
+	}
+}

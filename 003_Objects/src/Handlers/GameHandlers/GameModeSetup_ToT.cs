@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Handlers.GameHandlers;
+
+public class GameModeSetup_ToT : GameModeSetup
+{
+	/// <summary>
+	/// May be empty; nothing here checks its length.
+	/// </summary>
+	public Sprite[] bloodMoonMummySprites;
+}

@@ -1,0 +1,139 @@
+using Helpers;
+using Managers.GameManagers;
+using Prefabs.UI.Task_Panels;
+using UnityEngine;
+
+namespace Handlers.GameHandlers.SpecialBehaviour
+{
+    /// <summary>
+    /// Two-door airlock. Each open call refuses while the other door is open, so both are never
+    /// opened together.
+    /// </summary>
+    public class AirlockMapFeature : MapFeature
+    {
+        public const int OPEN_AIRLOCK_WAIT_TIME = 15; // time until open airlock door automatically
+        public const float DYING_TO_SPACE_TIME = 3f;
+
+        static readonly int IsOpen = Animator.StringToHash("IsOpen");
+        
+        [Header("Airlock")]
+        [SerializeField]
+        Transform spaceDeathDestination = null;
+        [SerializeField]
+        Transform spaceDeathBodySpawn = null;
+        [SerializeField]
+        Animator innerDoor = null;
+        [SerializeField]
+        Animator outerDoor = null;
+        [SerializeField]
+        OpenCargoBay_IO cargoBayIO = null;
+
+        public Vector3 AirlockSpaceDeathPosition => spaceDeathDestination.position;
+        public Vector3 AirlockSpaceDeathBodyPosition => spaceDeathBodySpawn.position;
+
+        public void SendCloseInnerDoor()
+        {
+        }
+
+        public void CloseInnerDoor(bool instant)
+		{
+            // Closing a door that is already closed is a no-op, which avoids replaying the close
+            // animation.
+            if (innerDoor.GetBool(IsOpen))
+            {
+                innerDoor.SetBool(IsOpen, false);
+                innerDoor.Play("InnerCloseFast");
+                if (instant)
+                {
+                    // An instant change advances the animator one fixed step and freezes it,
+                    // leaving the door at the clip's end pose.
+                    innerDoor.Update(Time.fixedDeltaTime);
+                    innerDoor.speed = 0;
+                }
+            }
+        }
+        
+        public void OpenInnerDoor(bool instant)
+        {
+            if (outerDoor.GetBool(IsOpen))
+            {
+                return;
+            }
+            
+            // Before opening the inner door with the cargo bay shut, the outer door is snapped
+            // closed.
+            if (!cargoBayIO.IsOpen)
+			{
+				outerDoor.SetBool(IsOpen, false);
+				outerDoor.Play("OuterCloseFast");
+				outerDoor.Update(Time.fixedDeltaTime);
+				outerDoor.speed = 0;
+			}
+            
+			innerDoor.SetBool(IsOpen, true);
+			if (instant)
+			{
+				innerDoor.Play("InnerOpenFast");
+				innerDoor.Update(Time.fixedDeltaTime);
+				innerDoor.speed = 0;
+			}
+			else
+			{
+                innerDoor.Play("InnerOpenFast");
+            }
+        }
+
+        public void SendOpenOuterDoor()
+        {
+        }
+
+        public void OpenOuterDoor(bool instant)
+        {
+            if (innerDoor.GetBool(IsOpen))
+            {
+                return;
+            }
+            
+            outerDoor.SetBool(IsOpen, true);
+            if (instant)
+            {
+                outerDoor.Play("OuterOpenFast");
+                outerDoor.Update(Time.fixedDeltaTime);
+                outerDoor.speed = 0;
+            }
+            else
+            {
+                outerDoor.Play("OuterOpenFast");
+            }
+        }
+		
+		public void CloseOuterDoor(bool instant)
+		{
+			if (outerDoor.GetBool(IsOpen))
+			{
+				outerDoor.SetBool(IsOpen, false);
+				outerDoor.Play("OuterCloseFast");
+				if (instant)
+				{
+					outerDoor.Update(Time.fixedDeltaTime);
+					outerDoor.speed = 0;
+				}
+            }
+        }
+
+        /// <summary>
+        /// The argument is ignored and the cargo bay state is toggled; whenever it ends up open,
+        /// both doors snap shut.
+        /// </summary>
+        public void SetCanOpenCargoDoor(bool _open)
+        {
+            cargoBayIO.DoToggleOpen();
+
+			if (cargoBayIO.IsOpen)
+			{
+                CloseOuterDoor(true);
+                CloseInnerDoor(true);
+			}
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Handlers.Sandbox;
+using PartyGoose.Scripts.Models.Utilities;
+using Handlers.PrefabAttachedHandlers;
+using Managers;
+using Objects;
+
+namespace Handlers.LobbyHandlers {
+    /// <summary>
+    /// Base entry for a grid; the type string is the only shared field.
+    /// </summary>
+    public class GridItem {
+        public string type;
+    }
+}

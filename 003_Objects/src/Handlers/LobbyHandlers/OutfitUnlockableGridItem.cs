@@ -1,0 +1,11 @@
+using Objects;
+
+namespace Handlers.LobbyHandlers {
+    /// <summary>
+    /// Grid entry pairing an unlockable with an outfit item tile prefab.
+    /// </summary>
+    public class OutfitUnlockableGridItem : GridItem {
+        public UnlockableInfo unlockableInfo;
+        public OutfitPresetUnlockable unlockablePrefab;
+    }
+}

@@ -1,0 +1,12 @@
+using Handlers.LobbyHandlers;
+
+namespace Handlers.Sandbox
+{
+    #nullable disable
+    /// <summary>
+    /// Empty subclass that gives sandbox cosmetics their own type.
+    /// </summary>
+    public class CosmeticSandboxUnlockable : OutfitPresetUnlockable
+    {
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using Photon.Pun;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.InputSystem;
+
+namespace Handlers.Sandbox
+{
+    public class SandboxWheelOfEffectsUI : MonoBehaviour
+    {
+        /// <summary>
+        /// Serializable so the array shows in the Inspector, where each entry pairs a button with
+        /// its own highlight image.
+        /// </summary>
+        [Serializable]
+        public struct WheelEffectButton
+        {
+            public Button button;
+            public Image highlight;
+        }
+
+        [SerializeField]
+        private WheelEffectButton[] wheelEffectButtons;
+
+        public void OnWheelEffectClicked(int wheelEffect)
+        {
+        }
+
+        public WheelEffectButton[] GetEffectButtons()
+        {
+            return default;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using Handlers.GameHandlers;
+
+public interface IMapHasRoofs
+{
+	/// <summary>
+	/// Returns a RoofHandler. Simple roofs are exposed separately through IMapHasSimpleRoofs.
+	/// </summary>
+	RoofHandler GetRoofs();
+}

@@ -1,0 +1,7 @@
+public interface IMapHasTickets
+{
+	/// <summary>
+	/// The count is a byte, so it ranges from 0 to 255.
+	/// </summary>
+	byte Ticket_GetCurrentNumberOfLocalTickets();
+}

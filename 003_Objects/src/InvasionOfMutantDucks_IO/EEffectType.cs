@@ -1,0 +1,15 @@
+namespace InvasionOfMutantDucks_IO;
+
+public enum EEffectType
+{
+    None,
+    ElectricEffect,
+    CloudExplosion_S,
+    CloudExplosion_M,
+    CloudExplosion_L,
+    /// <summary>
+    /// COUNT must stay last so that its value, 5, equals the number of entries before it, None
+    /// included.
+    /// </summary>
+    COUNT
+}

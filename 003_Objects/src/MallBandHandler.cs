@@ -1,0 +1,168 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Drives the stage band through Idle, PowerOn, Playing and PowerOff. Each state sets the main,
+/// pyro and speaker animators together.
+/// </summary>
+public class MallBandHandler : MonoBehaviour
+{
+    #region Variables
+
+    [SerializeField] private int numOfCycles = default;
+    [SerializeField] private Animator animator = default;
+    [SerializeField] private Animator pyroAnimator = default;
+    [SerializeField] private Animator speakerAnimator = default;
+
+    private MallBandState state = MallBandState.None;
+    private int currentCycle = default;
+    private Coroutine stateCoroutine = default;
+
+    /// <summary>
+    /// These timings are in seconds and are expected to match the clip lengths. The coroutines use
+    /// them instead of reading the animator.
+    /// </summary>
+    private readonly float PowerOn_Time = 2.7f;
+    private readonly float PlayingCycle_Time = 5.2f;
+    private readonly float PowerOff_Time = 2.7f;
+
+    private readonly int IdleOff = Animator.StringToHash("Idle_Off");
+    private readonly int PowerOn = Animator.StringToHash("Power_On");
+    private readonly int PlayingCycle = Animator.StringToHash("Playing_Cycle");
+    private readonly int PowerOff = Animator.StringToHash("Power_Off");
+    private readonly int PyroIdle = Animator.StringToHash("PyroIdle");
+    private readonly int PyroPlay = Animator.StringToHash("PyroPlay");
+    private readonly int SpeakerIdle = Animator.StringToHash("SpeakerIdle");
+    private readonly int SpeakerPlay = Animator.StringToHash("SpeakerPlay");
+
+    #endregion
+
+    #region Initialization
+
+    private void Start()
+    {
+        // Forced, so the idle clip plays even though state starts at None. A None start also fails
+        // the PowerOn guard, so the band cannot start before this runs.
+        SwitchState(MallBandState.Idle, true);
+    }
+
+    #endregion
+
+    #region Methods
+
+    public void InteractWithBand()
+    {
+        switch (state)
+        {
+            case MallBandState.Idle:
+                SwitchState(MallBandState.PowerOn);
+                // Sets the total run time. With numOfCycles = 3 that is 2.7 + 5.2 * 3 = 18.3
+                // seconds, then it powers off. This coroutine is not kept in stateCoroutine, so a
+                // later PowerOff does not stop it. If it fires when the band is already Idle, the
+                // guard ignores it.
+                DelaySwitchState(MallBandState.PowerOff, PowerOn_Time + (PlayingCycle_Time * numOfCycles));
+                break;
+            case MallBandState.PowerOn:
+            case MallBandState.Playing:
+                SwitchState(MallBandState.PowerOff);
+                break;
+        }
+    }
+
+    private void DelaySwitchState(MallBandState newState, float delay)
+    {
+        StartCoroutine(C_SwitchState(newState, delay));
+    }
+
+    private IEnumerator C_SwitchState(MallBandState newState, float delay)
+    {
+        yield return new WaitForSeconds(delay);
+
+        SwitchState(newState);
+    }
+
+    private void SwitchState(MallBandState newState, bool force = false)
+    {
+        // Ignores repeats, so a second tap in the same state does not restart the clips.
+        if (newState == state && !force)
+            return;
+
+        // Playing can only follow PowerOn. A stray coroutine therefore cannot jump straight into
+        // play from Idle or PowerOff.
+        if (newState == MallBandState.Playing && state != MallBandState.PowerOn)
+            return;
+
+        if (newState == MallBandState.PowerOn && state != MallBandState.Idle)
+            return;
+
+        if (newState == MallBandState.PowerOff && state == MallBandState.Idle)
+            return;
+
+        // Any state other than Playing cancels the pending per-cycle PowerOff. Playing is excluded
+        // because it is reached from inside the PowerOn call and sets its own timer below.
+        if (newState != MallBandState.Playing && stateCoroutine != null)
+        {
+            StopCoroutine(stateCoroutine);
+            stateCoroutine = null;
+        }
+
+        state = newState;
+        PlayAnimationByState(newState);
+
+        // PowerOn moves on to Playing at once, in the same call. As a result, state is never left
+        // at PowerOn once this returns.
+        if (newState == MallBandState.PowerOn)
+            SwitchState(MallBandState.Playing);
+
+        if (newState == MallBandState.Playing)
+            stateCoroutine = StartCoroutine(C_SwitchState(MallBandState.PowerOff, PlayingCycle_Time));
+    }
+
+    private void PlayAnimationByState(MallBandState bandState)
+    {
+        switch (bandState)
+        {
+            case MallBandState.Idle:
+                PlayAnimation(animator, IdleOff);
+                break;
+
+            case MallBandState.PowerOn:
+                PlayAnimation(animator, PowerOn);
+                PlayAnimation(pyroAnimator, PyroIdle);
+                PlayAnimation(speakerAnimator, SpeakerIdle);
+                break;
+
+            case MallBandState.Playing:
+                PlayAnimation(animator, PlayingCycle);
+                PlayAnimation(pyroAnimator, PyroPlay);
+                PlayAnimation(speakerAnimator, SpeakerPlay);
+                // Counts cycles; it is reset to 0 on PowerOff.
+                currentCycle++;
+                break;
+
+            case MallBandState.PowerOff:
+                PlayAnimation(animator, PowerOff);
+                PlayAnimation(pyroAnimator, PyroIdle);
+                PlayAnimation(speakerAnimator, SpeakerIdle);
+                currentCycle = 0;
+                break;
+        }
+    }
+
+    private void PlayAnimation(Animator currentAnimator, int animation)
+    {
+        currentAnimator.Play(animation);
+    }
+
+    #endregion
+
+    [System.Serializable]
+    public enum MallBandState
+    {
+        None,
+        Idle,
+        PowerOn,
+        Playing,
+        PowerOff,
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Managers
+{
+    public class AdManager : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,137 @@
+using System.Collections;
+using Assets.Scripts.Handlers.GameHandlers.MapHandlers;
+using Assets.Scripts.Handlers.GameHandlers.PlayerHandlers;
+using Assets.Scripts.Managers.ConnectionManagers;
+using Handlers.GameHandlers.GameModeHandlers;
+using Handlers.GameHandlers.PlayerHandlers;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Events;
+using UI;
+using UI.CommsDevice;
+using Objects;
+using Assets.Scripts.Objects.Catalogues;
+using Assets.Scripts.Objects.Pooling;
+using UnityEngine.Serialization;
+
+namespace Managers.GameManagers
+{
+	public class DineAndDashManager : GameModeManager, IGameMode, IGameModeTimed
+	{
+		private DineAndDashEvents eventsModule;
+
+		public GameObject dineAndDashOverlay;
+
+		/// <summary>
+		/// Length of the countdown, passed as the duration when the timer coroutine is started.
+		/// </summary>
+		public float GameModeTimer;
+
+		public bool startGameModeTimer;
+
+		public bool emergencyActive;
+
+		/// <summary>
+		/// Handle to the running countdown coroutine, kept so it can be stopped later.
+		/// </summary>
+		private Coroutine gameModeTimerCoroutine;
+
+		public void OnGameModePreload()
+		{
+		}
+
+		public void OnGameModeLoad(GameModeUI _ui)
+		{
+		}
+
+		public void OnGameModeUnload()
+		{
+		}
+
+		public void OnLoadGameMode()
+		{
+		}
+
+		public void OnGameModeStart()
+		{
+			// The countdown runs only when startGameModeTimer is set; otherwise the mode starts
+			// with no timer and GameModeTimer goes unused.
+			if (startGameModeTimer)
+			{
+				StartGameModeTimerCoroutine(GameModeTimer);
+			}
+		}
+
+		public void OnGameModeStop()
+		{
+		}
+
+		private void StartGameModeTimerCoroutine(float _duration)
+		{
+		}
+
+		private void StopGameModeTimerCoroutine()
+		{
+		}
+
+		/// <summary>
+		/// Coroutine that counts the timer down from the given duration.
+		/// </summary>
+		private IEnumerator C_DecreaseGameModeTimer(float _duration)
+		{
+			return null;
+		}
+
+		public void OnGameModeTimerUpdate()
+		{
+		}
+
+		public void OnGameModeTimerStart()
+		{
+		}
+
+		public void OnGameModeTimerStop()
+		{
+		}
+
+		public void OnReconnectGame(ReconnectionData _data)
+		{
+		}
+
+		public void OnReconnectLocalPlayer(ReconnectionData _data)
+		{
+		}
+
+		public void OnReconnectOtherPlayers(ReconnectionData _data)
+		{
+		}
+
+		public void OnSpectatorInfoReceived(SpectatorInfo _data, object[] _additionalData)
+		{
+		}
+
+		public void OnPlayerDeath(bool _isKillerKnown, PlayableEntity _killer, PlayableEntity _killed)
+		{
+		}
+
+		public void OnPlayerSpecialDeath(PlayableEntity _killed, EDeathReason _deathReason)
+		{
+		}
+
+		private void OnPlayerDead(PlayableEntity _dead)
+		{
+		}
+
+		public void OnPlayerQuit(PlayableEntity _leaver)
+		{
+		}
+
+		public void OnGameModeEventReceive(EDineAndDashEvent _ev, object[] _data)
+		{
+		}
+
+		private void PlayDeathSound()
+		{
+		}
+	}
+}

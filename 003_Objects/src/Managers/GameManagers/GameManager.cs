@@ -1,0 +1,561 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Assets.Scripts.Api.Scoring;
+using Assets.Scripts.APIs.ColourProviders;
+using Assets.Scripts.APIs.Entitlement;
+using Assets.Scripts.Data.API;
+using Assets.Scripts.Data.API.Insights.Triggers;
+using Assets.Scripts.Extensions;
+using Assets.Scripts.Handlers.GameHandlers;
+using Assets.Scripts.Handlers.GameHandlers.PlayerHandlers;
+using Assets.Scripts.Handlers.GameHandlers.TaskHandlers;
+using Assets.Scripts.Handlers.GameHandlers.VentHandlers;
+using Assets.Scripts.Managers;
+using Assets.Scripts.Managers.ConnectionManagers;
+using Assets.Scripts.Managers.GameModeAndContentManagers;
+using Assets.Scripts.Managers.GameModeAndContentManagers.ContentModeHandlers;
+using Assets.Scripts.Managers.LocalizationManagers;
+using Assets.Scripts.Managers.UI;
+using Assets.Scripts.Objects;
+using Assets.Scripts.Utils;
+using APIs.DragAndDrop;
+using BestHTTP.JSON.LitJson;
+using ExitGames.Client.Photon;
+using Federation.Api.GeoLocation;
+using Handlers.GameHandlers;
+using Handlers.GameHandlers.PlayerHandlers;
+using Handlers.GameHandlers.VentHandlers;
+using Managers.UI;
+using Newtonsoft.Json;
+using Objects;
+using Photon.Chat;
+using Photon.Pun;
+using Photon.Realtime;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Pool;
+using UnityEngine.SceneManagement;
+using UnityEngine.Serialization;
+using UnityEngine.UI;
+using Utils.Timers;
+
+namespace Managers.GameManagers
+{
+	public class GameManager : MonoBehaviour
+	{
+		public GameManager.GameState gameState;
+
+		public GameStartData gameStartData;
+
+		/// <summary>
+		/// Serialized so that the body list shows in the inspector even though the field is
+		/// private.
+		/// </summary>
+		[SerializeField]
+		private List<GameManager.Body> deadBodies;
+
+		/// <summary>
+		/// Holds the player count recorded at initialization, kept separate from any live count.
+		/// </summary>
+		public int playerCountAtInitialization;
+
+		public int baseGameScore;
+
+		public int scoreForWinning;
+
+		public float pointsPerMinuteOfGamePlay;
+
+		private ScorePackage scorePackage;
+
+		/// <summary>
+		/// Maps a string key to an earned amount. It is read and written through GetTokensEarned
+		/// and SetTokensEarned.
+		/// </summary>
+		private Dictionary<string, int> tokensEarned;
+
+		public bool shortGame;
+
+		private float confirmedRolesDelay;
+
+		private bool isPickingRoles;
+
+		public bool rolesAreConfirmed;
+
+		public List<string> confirmedRolesPlayers;
+
+		public bool hasMimic;
+
+		public event GameManager.OnDeath OnBeforePlayerDeath;
+
+		public event GameManager.OnDeath OnPlayerDeath;
+
+		public event GameManager.OnPlayerActionOnOtherPlayer OnPlayerEaten;
+
+		public event Action<PlayableEntity> OnPlayerJoin;
+
+		public event Action<PlayableEntity> OnPlayerQuit;
+
+		public event GameManager.OnRespawn OnPlayerRespawn;
+
+		public event GameManager.OnChangedRoom OnPlayerChangedRoom;
+
+		public event GameManager.OnPlayerRelease OnPlayerPelicanRelease;
+
+		public event GameManager.OnVote OnPlayerVote;
+
+		/// <summary>
+		/// Raiser for OnBeforePlayerDeath. It takes the same arguments as the OnDeath delegate, in
+		/// the same order.
+		/// </summary>
+		public void OnBeforePlayerDeathEvent(bool _isKillerKnown, PlayableEntity _killer, PlayableEntity _killed)
+		{
+		}
+
+		/// <summary>
+		/// Raiser for OnPlayerDeath, with the same argument order as OnBeforePlayerDeath.
+		/// </summary>
+		public void OnPlayerDeathEvent(bool _isKillerKnown, PlayableEntity _killer, PlayableEntity _killed)
+		{
+		}
+
+		public void OnPlayerEatenEvent(PlayableEntity _eater, PlayableEntity _eaten)
+		{
+		}
+
+		public void OnPlayerJoinEvent(PlayableEntity _joiner)
+		{
+		}
+
+		public void OnPlayerQuitEvent(PlayableEntity _leaver)
+		{
+		}
+
+		public void OnPlayerRespawnEvent(PlayableEntity _respawningPlayer)
+		{
+		}
+
+		public void OnPlayerChangedRoomEvent(PlayableEntity _player, string _roomName)
+		{
+		}
+
+		public void OnPlayerPelicanReleaseEvent(List<PlayableEntity> _eatenPlayers)
+		{
+		}
+
+		public void OnPlayerVoteEvent(string _voter, string _voted)
+		{
+		}
+
+		public event Action OnGameLoad;
+
+		public event Action OnGameStart;
+
+		public event Action OnGameEnd;
+
+		public event Action<float> OnGameTimer;
+
+		public void OnGameLoadEvent()
+		{
+		}
+
+		public void OnGameStartEvent()
+		{
+		}
+
+		public void OnGameEndEvent()
+		{
+		}
+
+		public void OnGameTimerEvent(float _duration)
+		{
+		}
+
+		public event Action OnDisconnectGame;
+
+		public void OnDisconnectGameEvent()
+		{
+		}
+
+		public event GameManager.OnReconnection OnReconnectGame;
+
+		public event GameManager.OnReconnection OnReconnectLocalPlayer;
+
+		public event GameManager.OnReconnection OnReconnectOtherPlayers;
+
+		public event GameManager.OnSpectatorInfo OnSpectatorInfoReceived;
+
+		public void OnReconnectGameEvent(ReconnectionData _data)
+		{
+		}
+
+		public void OnReconnectLocalPlayerEvent(ReconnectionData _data)
+		{
+		}
+
+		public void OnReconnectOtherPlayersEvent(ReconnectionData _data)
+		{
+		}
+
+		public void OnSpectatorInfoReceivedEvent(SpectatorInfo _data, object[] _additionalData)
+		{
+		}
+
+		/// <summary>
+		/// The bool is passed through OnRoundStartEvent as _isFirstRound, so subscribers can tell
+		/// the opening round from later ones.
+		/// </summary>
+		public event Action<bool> OnRoundStart;
+
+		public event Action OnRoundStop;
+
+		public event Action OnMeetingStart;
+
+		public event Action OnMeetingStop;
+
+		public event Action<string> OnSabotageStart;
+
+		public event Action<string> OnSabotageStop;
+
+		public event Action<string> OnHuntStart;
+
+		public event Action<string> OnLocalTaskCompleted;
+
+		public event Action<string> OnLocalTaskTargeted;
+
+		public event Action<Interactable> OnLocalInteractableEntered;
+
+		public event Action<Interactable> OnLocalInteractableExited;
+
+		public event Action<VentHandler> OnLocalVentInteractableEntered;
+
+		public event Action<VentHandler> OnLocalVentInteractableExited;
+
+		public event Action<VentHandler> OnLocalEnteredVent;
+
+		public event Action<VentHandler> OnLocalEnteredDifferentVent;
+
+		public event Action<VentHandler> OnLocalExitedVent;
+
+		public void OnHuntStartEvent(string _huntId)
+		{
+		}
+
+		public void OnLocalTaskCompletedEvent(string _taskId)
+		{
+		}
+
+		public void OnLocalTaskTargetedEvent(string _taskId)
+		{
+		}
+
+		public void OnLocalInteractableEnteredEvent(Interactable _interactable)
+		{
+		}
+
+		public void OnLocalInteractableExitedEvent(Interactable _interactable)
+		{
+		}
+
+		public void OnLocalVentInteractableEnteredEvent(VentHandler _vent)
+		{
+		}
+
+		public void OnLocalVentInteractableExitedEvent(VentHandler _vent)
+		{
+		}
+
+		public void OnLocalEnteredVentEvent(VentHandler _vent)
+		{
+		}
+
+		public void OnLocalEnteredDifferentVentEvent(VentHandler _vent)
+		{
+		}
+
+		public void OnLocalExitedVentEvent(VentHandler _vent)
+		{
+		}
+
+		public void OnSabotageStartEvent(string _sabotageId)
+		{
+		}
+
+		public void OnSabotageStopEvent(string _sabotageId)
+		{
+		}
+
+		public void OnMeetingStartEvent()
+		{
+		}
+
+		public void OnMeetingStopEvent()
+		{
+		}
+
+		public void OnRoundStartEvent(bool _isFirstRound)
+		{
+		}
+
+		public void OnRoundStopEvent()
+		{
+		}
+
+		/// <summary>
+		/// Each of these three events is paired with a private raiser, so only this class can fire
+		/// the per-frame, fixed-step and late-frame events.
+		/// </summary>
+		public event Action OnGameUpdate;
+
+		public event Action OnGameFixedUpdate;
+
+		public event Action OnGameLateUpdate;
+
+		/// <summary>
+		/// Private, unlike the other raisers, so outside code cannot trigger a per-frame tick.
+		/// </summary>
+		private void OnGameUpdateEvent()
+		{
+		}
+
+		private void OnGameFixedUpdateEvent()
+		{
+		}
+
+		private void OnGameLateUpdateEvent()
+		{
+		}
+
+		/// <summary>
+		/// Returns List&lt;BodyHandler&gt; elements through Body wrappers, while GetBodies returns
+		/// the handlers directly.
+		/// </summary>
+		public List<GameManager.Body> DeadBodies
+		{
+			get
+			{
+				return null;
+			}
+		}
+
+		public void Initialize()
+		{
+		}
+
+		private void UpdateGameState(GameManager.GameState state)
+		{
+		}
+
+		public void StartGame()
+		{
+		}
+
+		private void FixedUpdate()
+		{
+		}
+
+		private void Update()
+		{
+		}
+
+		private void LateUpdate()
+		{
+		}
+
+		public void PickRoles()
+		{
+		}
+
+		public BodyHandler BodyFromUserId(string userId)
+		{
+			return null;
+		}
+
+		public List<BodyHandler> GetBodies()
+		{
+			return null;
+		}
+
+		/// <summary>
+		/// Two overloads accept either the raw GameObject or its BodyHandler.
+		/// </summary>
+		public void AddBody(GameObject body)
+		{
+		}
+
+		public void AddBody(BodyHandler body)
+		{
+		}
+
+		public void ClearNullBodies()
+		{
+		}
+
+		public void ClearBodies()
+		{
+		}
+
+		public BodyHandler GetBodyPrefabFromBodyType(BodyType bodyType)
+		{
+			return null;
+		}
+
+		public Vector3 GetBodyAlteredPositionFromBodyType(BodyType bodyType, Vector3 position)
+		{
+			return default(Vector3);
+		}
+
+		public void DestroyBodiesTouchingCollider(List<Collider2D> results)
+		{
+		}
+
+		/// <summary>
+		/// The two flags default to false, so callers that pass only the collider list get neither
+		/// the victorian nor the jungle variant.
+		/// </summary>
+		public void SquashBodiesTouchingCollider(List<Collider2D> results, bool victorian = false, bool jungle = false)
+		{
+		}
+
+		private IEnumerator AddGeeseLostCoroutine()
+		{
+			return null;
+		}
+
+		public void SetSessionScore(ScorePackage score)
+		{
+		}
+
+		public ScorePackage GetSessionScore()
+		{
+			return null;
+		}
+
+		public void SetTokensEarned(Dictionary<string, int> tokens)
+		{
+		}
+
+		public Dictionary<string, int> GetTokensEarned()
+		{
+			return null;
+		}
+
+		public void ClearAllRoles()
+		{
+		}
+
+		private void ManageRolesWhenJoining(Player player)
+		{
+		}
+
+		private void HostChanged(ExitGames.Client.Photon.Hashtable properties)
+		{
+		}
+
+		public void GenerateRandomSpawnPositions()
+		{
+		}
+
+		public bool IsReportPenalty(string userId)
+		{
+			return false;
+		}
+
+		public bool IsInOpening()
+		{
+			return false;
+		}
+
+		public bool IsInGame()
+		{
+			return false;
+		}
+
+		public bool IsInLobby()
+		{
+			return false;
+		}
+
+		public bool IsInMeeting()
+		{
+			return false;
+		}
+
+		public GameManager()
+		{
+		}
+
+		/// <summary>
+		/// Tracks one dead body: its handler, the 2D collider used for overlap queries, and the
+		/// time it was created.
+		/// </summary>
+		public class Body
+		{
+			public Body()
+			{
+			}
+
+			public BodyHandler bodyHandler;
+
+			public Collider2D collider;
+
+			public float timeCreated;
+		}
+
+		/// <summary>
+		/// Shared by OnBeforePlayerDeath and OnPlayerDeath. The killer argument comes before the
+		/// victim and is paired with a flag saying whether the killer is known.
+		/// </summary>
+		public delegate void OnDeath(bool _isKillerKnown, PlayableEntity _killer, PlayableEntity _killed);
+
+		/// <summary>
+		/// The perpetrator comes first and the victim second. OnPlayerEaten uses this signature
+		/// with the eater and the eaten player in that order.
+		/// </summary>
+		public delegate void OnPlayerActionOnOtherPlayer(PlayableEntity _perpetrator, PlayableEntity _victim);
+
+		/// <summary>
+		/// One signature serves three events: whole-game, local-player and other-player
+		/// reconnection.
+		/// </summary>
+		public delegate void OnReconnection(ReconnectionData _data);
+
+		/// <summary>
+		/// Carries an untyped object array next to the SpectatorInfo, so handlers must agree on its
+		/// layout themselves.
+		/// </summary>
+		public delegate void OnSpectatorInfo(SpectatorInfo _spectatorInfo, object[] _additionalData);
+
+		public delegate void OnChangedRoom(PlayableEntity player, string roomName);
+
+		public delegate void OnRespawn(PlayableEntity _respawningPlayer);
+
+		/// <summary>
+		/// Receives every eaten player in one list, so a single release can report several players
+		/// at once.
+		/// </summary>
+		public delegate void OnPlayerRelease(List<PlayableEntity> eatenPlayers);
+
+		/// <summary>
+		/// The voter and the voted are passed as strings rather than PlayableEntity references,
+		/// unlike the other player events.
+		/// </summary>
+		public delegate void OnVote(string _voter, string _voted);
+
+		/// <summary>
+		/// Members take implicit values 0 to 7 in declaration order, so inserting or reordering a
+		/// member shifts the numeric value of every member after it.
+		/// </summary>
+		public enum GameState
+		{
+			InLobby,
+			Drafting,
+			InGame,
+			Opening,
+			Discussion,
+			Voting,
+			Waiting,
+			Proceeding
+		}
+	}
+}

@@ -1,0 +1,14 @@
+using Assets.Scripts.Managers;
+using Systems.Matchmaking;
+using TMPro;
+using Unity.Services.Analytics;
+
+using UnityEngine;
+
+namespace Managers.GameManagers
+{
+    /// <summary>
+    /// Holds no fields or methods.
+    /// </summary>
+    public class GlobalTimerManager : MonoBehaviour{}
+}

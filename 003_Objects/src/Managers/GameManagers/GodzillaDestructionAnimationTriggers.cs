@@ -1,0 +1,23 @@
+using DG.Tweening;
+using Game.Factories;
+using TanksMP;
+using UniRx;
+using UnityEngine;
+
+namespace Managers.GameManagers
+{
+	/// <summary>
+	/// Spawning rubble and reporting completion are separate entry points, so either can be
+	/// triggered on its own.
+	/// </summary>
+	public class GodzillaDestructionAnimationTriggers : MonoBehaviour
+	{
+		public void SpawnRubble(int buildingIndex)
+		{
+		}
+		
+		public void OnDestroyAnimationComplete()
+		{
+		}
+	}
+}

@@ -1,0 +1,180 @@
+using Assets.CommonScripts;
+using Assets.Scripts.Application.ApplicationManagers;
+using Assets.Scripts.Application.Settings;
+using Assets.Scripts.Application.Settings.AppDataDefinations;
+using Assets.Scripts.Common.AutoFix;
+using Assets.Scripts.Levels.DataDefinitions;
+using Assets.Scripts.Levels.Miscellaneous;
+using Assets.Scripts.Levels.Scriptables.MapFeatures;
+using Assets.Scripts.Managers.ConnectionManagers;
+using Common;
+using Handlers.GameHandlers;
+using Handlers.GameHandlers.PlayerHandlers;
+using Objects;
+using Photon.Realtime;
+using UnityEngine;
+using Handlers.GameHandlers.SpecialBehaviour;
+
+namespace Managers.GameManagers
+{
+    /// <summary>
+    /// Temple map controller: implements the round, task, meeting, sabotage, passage, door and
+    /// corpse interfaces, but only event routing, passage toggling and panel closing do work here.
+    /// </summary>
+    public class JungleTempleManager : GameplayMapManager, IMap, IMapWithRounds, IMapWithTasks, IMapWithMeetings, IMapWithSabotages, IMapHasPassageWays, IMapHasDoors, IMapHasCorpseSplatter, IMapWithFeatures
+    {
+        //----------------------------------------------------------------------------------------------------------------------------
+        #region MEMBERS
+        [SeparatorAttribute("Prefabs", true)]
+        [SerializeField] private BodyHandler corpseSplatterPrefab;
+
+        /// <summary>
+        /// The passage ways feature is the only entry GetMapFeatures reports, so it must be
+        /// assigned in the scene or feature calls will dereference null.
+        /// </summary>
+        [SeparatorAttribute("PassageWays", true)]
+        [SerializeField] private PassageWaysMapFeature passageWaysFeature;
+
+        /// <summary>
+        /// Map events received for this map are routed through this module.
+        /// </summary>
+        private JungleTempleEvents eventsModule;
+
+        #endregion
+        //----------------------------------------------------------------------------------------------------------------------------
+        public static bool HasInstance { get; }
+        public static JungleTempleManager Instance { get; }
+
+        // ---------------------------------------------------------------------------------------------------------------------------
+        #region ROOM_METHODS
+        public void OnMapLoad()
+        {
+
+        }
+        public void OnMapUnload() { }
+        public void OnMapStart() { }
+        public void OnMapStop() { }
+        #endregion
+        //----------------------------------------------------------------------------------------------------------------------------
+        #region EVENTS_METHODS
+        public void OnRoundStart(bool _isFirstRound) { }
+        public void OnRoundStop() { }
+
+        public void OnMeetingStart() { }
+        public void OnMeetingStop() { }
+
+        public void OnLocalTaskAssign(GameTask taskId) { }
+        /// <summary>
+        /// No task is ever assignable on this map; callers asking per task always get false.
+        /// </summary>
+        public bool IsTaskAssignable(string taskId) { return false; }
+        public void OnLocalTaskCompleted(string taskId) { }
+
+        public void OnSabotageStart(string _sabotageId) { }
+        public void OnSabotageStop(string _sabotageId) { }
+        #endregion
+        //----------------------------------------------------------------------------------------------------------------------------
+        #region UI_METHODS
+        public override void ClosePanels(bool closeAgainAfterASecond)
+        {
+            base.ClosePanels(closeAgainAfterASecond);
+            // A one-second close request delays the tooltip cleanup by 0.1 seconds instead of
+            // running it at once.
+            Invoke("CloseAllToolTipHolder", (!closeAgainAfterASecond) ? 0f : 0.1f);
+        }
+        #endregion
+        //----------------------------------------------------------------------------------------------------------------------------
+        #region RECONNECTION_METHODS
+        public void OnReconnectGame(ReconnectionData _data) { }
+        public void OnReconnectLocalPlayer(ReconnectionData _data) { }
+        public void OnReconnectOtherPlayers(ReconnectionData _data) { }
+        #endregion
+        //----------------------------------------------------------------------------------------------------------------------------
+        #region PLAYER_METHODS
+        public void OnPlayerJoin(PlayableEntity _joiner) { }
+        public void OnPlayerQuit(PlayableEntity _leaver) { }
+
+        public void OnPlayerDeath(bool _isKillerKnown, PlayableEntity _killer, PlayableEntity _killed) { }
+        public void OnPlayerSpecialDeath(PlayableEntity _killed, EDeathReason _deathReason) { }
+        #endregion
+        //----------------------------------------------------------------------------------------------------------------------------
+        #region EVENTS
+        public void OnMapEventReceive(object[] _eventData)
+        {
+            // Raw event payloads go straight to the events module, which decodes the event id and
+            // arguments.
+            eventsModule.OnEvent(_eventData);
+        }
+        #endregion
+        //----------------------------------------------------------------------------------------------------------------------------
+        #region FEATURES
+        public MapFeature[] GetMapFeatures()
+        {
+            // A one-element array: any other map feature is not exposed to callers of this map.
+            return new MapFeature[1] { this.passageWaysFeature };
+        }
+        public void FeatureEnable(EMapFeature _feature)
+        {
+            switch (_feature)
+            {
+                // Enable sets IsEnabled to false before calling Enable; FeatureDisable sets it to
+                // true before Disable. Keep this pairing together if either side changes.
+                case EMapFeature.PassageWays:
+                    passageWaysFeature.IsEnabled = false;
+                    passageWaysFeature.Enable(PlayersManager.LocalPlayer);
+                    break;
+            }
+        }
+        public void FeatureDisable(EMapFeature _feature)
+        {
+            switch (_feature)
+            {
+                case EMapFeature.PassageWays:
+                    passageWaysFeature.IsEnabled = true;
+                    passageWaysFeature.Disable(PlayersManager.LocalPlayer);
+                    break;
+            }
+        }
+        /// <summary>
+        /// Replication only sets the flag and does not call Enable or Disable for the local player.
+        /// </summary>
+        public void FeatureReplication(EMapFeature _feature, bool _isEnabled)
+        {
+            switch (_feature)
+            {
+                case EMapFeature.PassageWays:
+                    passageWaysFeature.IsEnabled = _isEnabled;
+                    break;
+            }
+        }
+        #endregion
+        //----------------------------------------------------------------------------------------------------------------------------
+        #region GETS
+        public PassageWaysMapFeature GetPassageWays() { return passageWaysFeature; }
+        public BodyHandler GetSplatterCorpsePrefab() { return corpseSplatterPrefab; }
+        #endregion
+        //----------------------------------------------------------------------------------------------------------------------------
+        #region AUDIO_GETS
+        // MapWithMeetings
+        public ESoundSFX GetMeetingSound() { return ESoundSFX.None; }
+        public ESoundSFX GetMeetingRecordScratchSound() { return ESoundSFX.None; }
+        public ESoundSFX GetMeetingVotedSound() { return ESoundSFX.None; }
+
+        // MapHasDoors
+        public ESoundSFX GetDoorOpenSound() { return ESoundSFX.None; }
+        public ESoundSFX GetDoorCloseSound() { return ESoundSFX.None; }
+
+        // MapWithSounds
+        public override ESoundSFX GetLightsOnSound() { return ESoundSFX.None; }
+        public override ESoundSFX GetLightsOffSound() { return ESoundSFX.None; }
+
+        public override ESoundSFX GetTaskCompleteSound() { return ESoundSFX.None; }
+        public override ESoundSFX GetTaskFailSound() { return ESoundSFX.None; }
+
+        public override ESoundSFX GetEjectionTextSound() { return ESoundSFX.None; }
+
+        public override ESoundSFX GetEmergencyMeetingSound() { return ESoundSFX.None; }
+        public override ESoundSFX GetEmergencySoundLoop() { return ESoundSFX.None; }
+        #endregion
+    }
+}

@@ -1,0 +1,133 @@
+using Assets.CommonScripts;
+using Assets.Scripts.Application.ApplicationManagers;
+using Assets.Scripts.Application.ApplicationManagers.ConnectionManagers;
+using Assets.Scripts.Application.Settings;
+using Assets.Scripts.Application.Settings.AppDataDefinations;
+using Assets.Scripts.Levels.DataDefinitions;
+using Assets.Scripts.Levels.Miscellaneous;
+using Assets.Scripts.Levels.Room.Environment;
+using Assets.Scripts.Levels.RoomObjects.MapFunctionality.Toys;
+using Assets.Scripts.Levels.Scriptables.RoomEnvironmentProfiles;
+using Assets.Scripts.Managers.ConnectionManagers;
+using Common;
+using Handlers.GameHandlers;
+using Handlers.GameHandlers.PlayerHandlers;
+using Móveis.MovementSystems.Common;
+using Objects.UI;
+using Photon.Realtime;
+using UnityEngine;
+
+namespace Managers.GameManagers
+{
+    /// <summary>
+    /// Lounge events are received but none is handled; every event id is ignored.
+    /// </summary>
+    public class LoungeEvents : MapEvents<LoungeManager, ELoungeEvent>
+    {
+        // ------------------------------------------------------------------------------
+        protected override void OnMapEventReceive(ELoungeEvent _event, object[] _eventData)
+        {
+        }
+        // ------------------------------------------------------------------------------
+    }
+
+    /// <summary>
+    /// Lounge map controller: roofs, doors and the claw machine panel; it has no rounds, tasks or
+    /// meetings.
+    /// </summary>
+    public class LoungeManager : MapManager, IMap, IMapHasRoofs, IMapHasDoors
+    {
+        //----------------------------------------------------------------------------------------------------------------------------
+        #region MEMBERS
+
+        [SeparatorAttribute("Handlers", true)]
+        [SerializeField] private RoofHandler roofHandler;
+
+        private LoungeEvents eventsModule;
+
+        #endregion
+        //----------------------------------------------------------------------------------------------------------------------------
+        public static LoungeManager Instance { get; }
+        /// <summary>
+        /// Overridden so shared manager code can tell this map apart as the lounge.
+        /// </summary>
+        public override bool LoungeMode { get; }
+
+        // ---------------------------------------------------------------------------------------------------------------------------
+        #region ROOM_METHODS
+        public void OnMapLoad() { }
+        public void OnMapUnload() { }
+        public void OnMapStart() { }
+        public void OnMapStop() { }
+        #endregion
+        //----------------------------------------------------------------------------------------------------------------------------
+        #region RECONNECTION_METHODS
+        public void OnReconnectGame(ReconnectionData _data) { }
+        public void OnReconnectLocalPlayer(ReconnectionData _data) { }
+        public void OnReconnectOtherPlayers(ReconnectionData _data) { }
+        #endregion
+        //----------------------------------------------------------------------------------------------------------------------------
+        #region PLAYER_METHODS
+        public void OnPlayerJoin(PlayableEntity _joiner) { }
+        public void OnPlayerQuit(PlayableEntity _leaver) { }
+
+        public void OnPlayerDeath(bool _isKillerKnown, PlayableEntity _killer, PlayableEntity _killed) { }
+        public void OnPlayerSpecialDeath(PlayableEntity _killed, EDeathReason _deathReason) { }
+        #endregion
+        //----------------------------------------------------------------------------------------------------------------------------
+        #region UI_METHODS
+        // ------------------------------------------------------------------------------
+        protected override void UpdateRoom(RoomAdvancedInfo room)
+        {
+            // In UI customer event test mode the refresh rate is set to zero before the profile
+            // panel opens.
+            if (SettingsManager.HasInstance && SettingsManager.Instance.App.TestMode.UICustomerEvent)
+            {
+                Const_CustomerEvent.refreshRateMs = 0;
+            }
+
+            // Open player's panel
+            UIPanelManager.HomeSelectedPlayerProfile = UIPanelManager.LocalPlayerProfile;
+            UIPanelManager.Instance.OpenPanel(EPanelID.VRPlayerProfile, true);
+        }
+        /// <summary>
+        /// Left empty so the base class's fixed update logic does not run in the lounge.
+        /// </summary>
+        protected override void FixedUpdate()
+        {
+        }
+        #endregion
+        // ------------------------------------------------------------------------------
+        #region EVENTS
+        public void OnMapEventReceive(object[] _eventData)
+        {
+            eventsModule.OnEvent(_eventData);
+        }
+        #endregion
+        // -------------------------------------
+        #region GETS
+        public RoofHandler GetRoofs() { return roofHandler; }
+        #endregion
+        // -------------------------------------------------------------
+        #region CLAW MACHINE
+        public void OpenClawMachinePanel()
+        {
+            // Returning early keeps a second request from opening the claw machine panel again
+            // while it is open.
+            if (UIPanelManager.Instance.IsPanelOpen(EPanelID.ClawMachine))
+            {
+                return;
+            }
+
+            UIPanelManager.Instance.OpenPanel(EPanelID.ClawMachine);
+        }
+        #endregion
+        // ------------------------------------------------------------------------------
+        #region AUDIO_GETS
+        // MapHasDoors
+        public ESoundSFX GetDoorOpenSound() { return ESoundSFX.None; }
+        public ESoundSFX GetDoorCloseSound() { return ESoundSFX.None; }
+        #endregion
+        // ------------------------------------------------------------------------------
+    }
+}

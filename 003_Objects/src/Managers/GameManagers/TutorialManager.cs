@@ -1,0 +1,175 @@
+using Assets.Scripts.Managers.MapManagers;
+
+using UnityEngine;
+using UnityEngine.UI;
+using Action = System.Action;
+using TMPro;
+
+using Photon.Realtime;
+
+
+using Settings;
+using Settings.Events;
+using Settings.Meeting;
+
+using Handlers.GameHandlers;
+using Handlers.GameHandlers.PlayerHandlers;
+using Managers.MapManagers;
+using Handlers.GUIManager;
+using Handlers.GameHandlers.SpecialBehaviour;
+using Systems;
+using Handlers.GameHandlers.TasksHandlers;
+using Handlers.GameHandlers.SabotageHandlers;
+
+
+namespace Managers.GameManagers
+{
+    /// <summary>
+    /// Tutorial game mode. Round, meeting, player and reconnection callbacks have empty bodies, so
+    /// only the setup and event forwarding act.
+    /// </summary>
+    public class TutorialManager : GameModeManager, IGameMode, IGameModeWithRounds, IGameModeWithMeetings
+    {
+        /// <summary>
+        /// Receives tutorial events forwarded by OnGameModeEventReceive.
+        /// </summary>
+        private TutorialEvents eventsModule;
+        private GameModeSetup_Tutorial setup;
+
+        /// <summary>
+        /// Static, so it is shared by all instances and holds its value across mode loads until set
+        /// again. Starts as the Fun tutorial.
+        /// </summary>
+        public static ETutorialType TutorialType = ETutorialType.Fun;
+
+        #region Functions
+        #region General
+
+        public void OnGameModePreload()
+        {
+
+        }
+
+        /// <summary>
+        /// The setup object is rebuilt on every load, and its ModesSetup runs right away with this
+        /// manager as owner.
+        /// </summary>
+        public void OnGameModeLoad(GameModeUI _ui)
+        {
+            //Setup
+            setup = new GameModeSetup_Tutorial(this);
+            setup.ModesSetup();
+        }
+
+
+        public void OnGameModeUnload()
+        {
+
+        }
+
+        public void OnGameModeStart()
+        {
+
+        }
+
+        public void OnGameModeStop()
+        {
+
+        }
+
+
+        public void OnRoundStart(bool _isFirstRound)
+        { }
+
+        public void OnRoundStop()
+        { }
+
+        public void OnMeetingStart()
+        { }
+
+        public void OnMeetingStop()
+        { }
+
+        #endregion
+        #region Reconnection
+
+        public void OnReconnectGame(Assets.Scripts.Managers.ConnectionManagers.ReconnectionData _data)
+        { }
+
+        public void OnReconnectLocalPlayer(Assets.Scripts.Managers.ConnectionManagers.ReconnectionData _data)
+        { }
+
+        public void OnReconnectOtherPlayers(Assets.Scripts.Managers.ConnectionManagers.ReconnectionData _data)
+        { }
+
+        #endregion
+        #region Spectators
+
+        public void OnSpectatorInfoReceived(Assets.Scripts.Managers.ConnectionManagers.SpectatorInfo _data, object[] _additionalData)
+        { }
+
+        #endregion
+        #region Players
+
+        public void OnPlayerDeath(bool _isKillerKnown, PlayableEntity _killer, PlayableEntity _killed)
+        {
+        }
+
+        public void OnPlayerQuit(PlayableEntity _leaver)
+        {
+        }
+
+        public void OnPlayerSpecialDeath(PlayableEntity _killed, EDeathReason _deathReason)
+        {
+        }
+
+        #endregion
+
+        #region Game Mode
+
+        #region Events
+
+        /// <summary>
+        /// All tutorial events go to the events module, with their data passed on as is.
+        /// </summary>
+        public void OnGameModeEventReceive(ETutorialEvent _ev, object[] _data)
+        {
+            eventsModule.OnGameModeEventReceive(_ev, _data);
+        }
+
+
+        #endregion
+        #region Data Tutorial Info
+
+        /// <summary>
+        /// Returns null for every tutorial type, so callers must handle a null info.
+        /// </summary>
+        public static Objects.TutorialInfo GenerateTutorialInfo(ETutorialType _tutorialType)
+        {
+            return null;
+        }
+
+        #endregion
+        #region Position and SpawnLocations
+
+        /// <summary>
+        /// Fixed world spawn point for this mode: x 35, y 12.
+        /// </summary>
+        public Vector2 GetDefaultSpawnPosition()
+        {
+            return new Vector2(35f, 12f);
+        }
+
+        /// <summary>
+        /// Name of the starting location. It has to match a location name known to the map side.
+        /// </summary>
+        public string GetDefaultStartingLocation()
+        {
+            return "Basement";
+        }
+
+        #endregion
+        #endregion
+        #endregion
+    }
+}

@@ -1,0 +1,360 @@
+using Assets.Scripts.Managers.MapManagers;
+using UnityEngine;
+using UnityEngine.UIElements;
+using Photon.Realtime;
+
+using Manager = Assets.Scripts.Managers.MapManagers.ModeMapManager;
+using System;
+
+using Settings;
+using Settings.TimeDependentEvents;
+using Settings.Events;
+using Settings.Meeting;
+
+using Systems;
+using Systems.Sound;
+using Managers.GameManagers;
+using Objects;
+using Handlers.GUIManager;
+using GUI;
+using Systems.Achievements;
+using Objects.Achievements;
+
+using Handlers.GameHandlers;
+using Handlers.GameHandlers.PlayerHandlers;
+using Handlers.GameHandlers.TasksHandlers;
+using Handlers.GameHandlers.SabotageHandlers;
+using Handlers.GameHandlers.SpecialBehaviour;
+
+
+namespace Managers.MapManagers
+{
+    #region MapManager
+
+    /// <summary>
+    /// Manager for the desert map. It handles panels, features, passageways, roofs, the sandstorm
+    /// and sounds.
+    /// </summary>
+    public class AncientSandsManager : GameplayMapManager, IMap, IMapWithRounds, IMapWithTasks, IMapWithMeetings, IMapWithSabotages, IMapWithFeatures, IMapHasPassageWays, IMapHasRoofs, IMapHasSimpleRoofs, IMapHasSandstorm, IMapHasDoors
+    {
+        /// <summary>
+        /// Created in OnMapLoad. Map events received before then have no module to reach.
+        /// </summary>
+        private AncientSandsEvents eventsModule;
+
+        #region Variables
+
+        /// <summary>
+        /// The Separator attributes only group fields in the inspector.
+        /// </summary>
+        [Separator("Map Handlers and Objects", true)]
+
+        [SerializeField]
+        private SandstormMapFeature sandstormMapFeature;
+
+
+        /// <summary>
+        /// Must be assigned, because ClosePanels reads IsOpened on it without a null check.
+        /// </summary>
+        public WarlockPanelHandler warlockPanelHandler;
+        public RoofHandler roofHandler;
+        public SimpleRoofHandler simpleRoofHandler;
+        public GameObject magicMirrorVolume;
+
+        [Separator("PassageWays", true)]
+        [SerializeField]
+        private PassageWaysMapFeature passageWaysFeature;
+
+        #endregion
+
+
+        /// <summary>
+        /// Always false, so callers can never reach a live instance through Instance.
+        /// </summary>
+        public static bool HasInstance
+        {
+            get
+            {
+                return false;
+
+            }
+        }
+        /// <summary>
+        /// Always returns null.
+        /// </summary>
+        public static AncientSandsManager Instance
+        {
+            get
+            {
+                return default(AncientSandsManager);
+            }
+        }
+
+        #region Functions
+
+        #region General
+
+
+        /// <summary>
+        /// A new events module is made on each load, and its OnEventsAwake runs before any event is
+        /// forwarded.
+        /// </summary>
+        public void OnMapLoad()
+        {
+            eventsModule = new AncientSandsEvents();
+            eventsModule.OnEventsAwake();
+        }
+
+        public void OnMapUnload()
+        { }
+
+        public void OnMapStart()
+        { }
+
+        public void OnMapStop ()
+        {
+        }
+
+        #endregion
+        #region Round
+
+        public void OnRoundStart(bool _isFirstRound)
+        { }
+
+        public void OnRoundStop()
+        { }
+
+        #endregion
+        #region Meetings
+
+        public void OnMeetingStart()
+        { }
+
+        public void OnMeetingStop()
+        { }
+
+        #endregion
+        #region Local Tasks
+
+        public void OnLocalTaskAssign(GameTask taskId)
+        { }
+
+        public bool IsTaskAssignable(string taskId)
+        {
+            return false;
+        }
+
+        public void OnLocalTaskCompleted(string taskId)
+        { }
+
+        #endregion
+        #region Sabotages
+
+        public void OnSabotageStart(string _sabotageId)
+        { }
+
+        public void OnSabotageStop(string _sabotageId)
+        { }
+
+        #endregion
+        #region Reconnection
+
+        public void OnReconnectGame(Assets.Scripts.Managers.ConnectionManagers.ReconnectionData _data)
+        { }
+
+        public void OnReconnectLocalPlayer(Assets.Scripts.Managers.ConnectionManagers.ReconnectionData _data)
+        { }
+
+        public void OnReconnectOtherPlayers(Assets.Scripts.Managers.ConnectionManagers.ReconnectionData _data)
+        { }
+
+        #endregion
+        #region Players
+
+        public void OnPlayerJoin(PlayableEntity _joiner)
+        {
+        }
+
+        public void OnPlayerQuit(PlayableEntity _leaver)
+        {
+        }
+
+        public void OnPlayerDeath(bool _isKillerKnown, PlayableEntity _killer, PlayableEntity _killed)
+        {
+        }
+
+        public void OnPlayerSpecialDeath(PlayableEntity _killed, EDeathReason _deathReason)
+        {
+        }
+
+        #endregion
+
+        #region Map
+
+        #region Events
+
+        /// <summary>
+        /// Raw event data is passed on, and the module picks the event type out of it.
+        /// </summary>
+        public void OnMapEventReceive(object[] _eventData)
+        {
+            eventsModule.OnMapEventReceive(_eventData);
+        }
+
+
+        #endregion
+        #region Map Panels
+        /// <summary>
+        /// Closes the map's panels. If the flag is set, a second close pass is also scheduled one
+        /// second later.
+        /// </summary>
+        public override void ClosePanels(bool _closeAgainAfterASecond)
+        {
+            if (_closeAgainAfterASecond)
+            {
+                // The base panels are closed at once with the flag passed on.
+                base.ClosePanels(true);
+
+                // Unity's Invoke finds the method by name after a one second delay. The warlock
+                // panel is not closed during this call.
+                Invoke("ClosePanels", 1);
+                return;
+            }
+
+            // Only an open warlock panel is affected. The close message goes out over the network
+            // before the local panel is closed.
+            if (warlockPanelHandler.IsOpened)
+            {
+                ClientSend.ClosePanel(EPanelMessageTarget.Window, nameof(WarlockPanelHandler));
+                warlockPanelHandler.Close();
+            }
+            // The base panels are closed last, without the repeat.
+            base.ClosePanels(false);
+
+        }
+        #endregion
+        #region Map Features
+
+        /// <summary>
+        /// Returns null, not an empty array.
+        /// </summary>
+        public MapFeature[] GetMapFeatures()
+        {
+            return null;
+        }
+
+        public void FeatureEnable(EMapFeature _feature)
+        {
+        }
+
+        public void FeatureDisable(EMapFeature _feature)
+        {
+        }
+
+        public void FeatureReplication(EMapFeature _feature, bool _isEnabled)
+        {
+        }
+
+        #endregion
+        #region Special Map Behaviours
+
+        /// <summary>
+        /// These getters return the fields assigned in the scene, which may be null.
+        /// </summary>
+        public PassageWaysMapFeature GetPassageWays()
+        {
+            return passageWaysFeature;
+        }
+
+        public SandstormMapFeature GetSandstorm()
+        {
+            return sandstormMapFeature;
+        }
+
+        public RoofHandler GetRoofs()
+        {
+            return roofHandler;
+        }
+        public SimpleRoofHandler GetSimpleRoofs()
+        {
+            return simpleRoofHandler;
+        }
+
+
+        #endregion
+        #region Sounds
+        #region Meeting Sound
+        /// <summary>
+        /// This map reuses the Lobby sound set for meetings, doors, lights, tasks, ejection and
+        /// emergencies.
+        /// </summary>
+        public ESoundSFX GetMeetingSound()
+        {
+            return ESoundSFX.Lobby_MeetingStart;
+        }
+        #endregion
+        #region Meeting Object Sounds
+        public ESoundSFX GetMeetingRecordScratchSound()
+        {
+            return ESoundSFX.Lobby_MeetingScratchingRecord;
+        }
+        public ESoundSFX GetMeetingVotedSound()
+        {
+            return ESoundSFX.Lobby_MeetingEmergencyButtonHasVoted;
+        }
+        #endregion
+        #region Door Sounds
+        public ESoundSFX GetDoorOpenSound()
+        {
+            return ESoundSFX.Lobby_DoorOpen;
+        }
+        public ESoundSFX GetDoorCloseSound()
+        {
+            return ESoundSFX.Lobby_DoorClose;
+        }
+        #endregion
+        #region Light Sounds
+        public override ESoundSFX GetLightsOnSound()
+        {
+            return ESoundSFX.Lobby_LightsOn;
+        }
+        public override ESoundSFX GetLightsOffSound()
+        {
+            return ESoundSFX.Lobby_LightsOff;
+        }
+        #endregion
+        #region Tasks Sounds
+        public override ESoundSFX GetTaskCompleteSound()
+        {
+            return ESoundSFX.Lobby_TaskCompleted;
+        }
+        public override ESoundSFX GetTaskFailSound()
+        {
+            return ESoundSFX.Lobby_TaskFailed;
+        }
+        #endregion
+        #region Ejection Sonuds
+        public override ESoundSFX GetEjectionTextSound()
+        {
+            return ESoundSFX.Lobby_EjectionShowText;
+        }
+        #endregion
+        #region Emergency Sounds
+        public override ESoundSFX GetEmergencyMeetingSound()
+        {
+            return ESoundSFX.Lobby_EmergencyMeeting;
+        }
+        public override ESoundSFX GetEmergencySoundLoop()
+        {
+            return ESoundSFX.Lobby_EmergencyLoop;
+        }
+        #endregion
+        #endregion
+
+        #endregion
+
+        #endregion
+    }
+
+    #endregion
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Objects
+{
+    /// <summary>
+    /// Reply wrapper for a submitted bug report; the payload arrives under the key body.
+    /// </summary>
+    [Serializable]
+    public class BugReportResponse : BackendResponse
+    {
+        public BugReportBody body;
+    }
+}

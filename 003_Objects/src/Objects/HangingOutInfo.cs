@@ -1,0 +1,13 @@
+using System;
+
+namespace Objects
+{
+    /// <summary>
+    /// Serializable holder for a single topic string.
+    /// </summary>
+    [Serializable]
+    public class HangingOutInfo
+    {
+        public string topic;
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Objects
+{
+    /// <summary>
+    /// Backend envelope for a new account reply.
+    /// </summary>
+    [Serializable]
+    public class NewUserBackendResponse : BackendResponse
+    {
+        public NewUserResponse body;
+    }
+}

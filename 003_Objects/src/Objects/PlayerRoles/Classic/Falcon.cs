@@ -1,0 +1,66 @@
+using System;
+using Controllers.EffectsProducers;
+using Handlers.GameHandlers.BodyHandlers;
+using Handlers.GameHandlers.Enums;
+using Handlers.GameHandlers.PlayerHandlers;
+using Handlers.GameHandlers.RoleHandlers;
+using Handlers.Interfaces;
+using Managers.BlackjackAndMessiness.GameController;
+using Managers.GameManagers;
+using Managers.GameManagers.RoundManagers;
+using Managers.GameModeManager.Features.BlackjackAndMessiness;
+using Managers.PlayerManagers;
+using Objects.ObjectiveTasks;
+using Objects.PlayerRoles.Controllers;
+using Objects.PlayerRoles.Interfaces;
+using UnityEngine;
+
+namespace Objects.PlayerRoles.Classic
+{
+    /// <summary>
+    /// Solo killer role: no voting, no venting, no secret passageways, and its tasks count as real
+    /// rather than fake.
+    /// </summary>
+    [UnityEngine.Scripting.Preserve]
+    [Managers.PlayerManagers.RegisterRole(RoleType.Falcon)]
+    public class Falcon : ClassicRole, Objects.PlayerRoles.Interfaces.IKillerRole
+    {
+        /// <summary>
+        /// Kill button for this role; it is declared here but not assigned anywhere in this class.
+        /// </summary>
+        private Handlers.GameHandlers.PlayerHandlers.UICooldownButton killButton;
+
+        public override string Name => General.Phrases.Role_Falcon;
+
+        public override string SpotlightText => General.Phrases.Role_Falcon_Spotlight;
+
+        protected override bool CanVent => false;
+
+        public override bool CanVote => false;
+
+        /// <summary>
+        /// Fixed red regardless of instance, unlike Goose whose colour depends on whether Instance
+        /// is set.
+        /// </summary>
+        public override Color Color => Color.red;
+
+        protected override bool CanUseSecretPassageways => false;
+
+        public override bool CanSeeInDark => false;
+
+        public override bool TasksAreFake => false;
+
+        public override bool CanHaveSpecialTasks => false;
+
+        public override ESoundSFX IntroSound => ESoundSFX.IntroFalcon;
+
+        public override string TeamName => General.Phrases.Team_Falcons;
+
+        public override string EjectionText => General.Phrases.Ejected_Falcon;
+
+        /// <summary>
+        /// Zero, the default for int, the same value FortuneTeller sets explicitly.
+        /// </summary>
+        public override int Difficulty => default(System.Int32);
+    }
+}

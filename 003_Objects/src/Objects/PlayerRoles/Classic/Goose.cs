@@ -1,0 +1,60 @@
+using Controllers.EffectsProducers;
+using Handlers.Extentions;
+using Handlers.GameHandlers.BodyHandlers;
+using Handlers.GameHandlers.Enums;
+using Handlers.GameHandlers.PlayerHandlers;
+using Handlers.GameHandlers.RoleHandlers;
+using Handlers.Interfaces;
+using Managers.BlackjackAndMessiness.GameController;
+using Managers.GameManagers;
+using Managers.GameManagers.RoundManagers;
+using Managers.PlayerManagers;
+using Objects.ObjectiveTasks;
+using Objects.PlayerRoles.Interfaces;
+using UnityEngine;
+
+namespace Objects.PlayerRoles.Classic
+{
+    /// <summary>
+    /// Basic cooperative role; ExploreGoose and FortuneTeller derive from it and inherit these
+    /// defaults.
+    /// </summary>
+    [UnityEngine.Scripting.Preserve]
+    [Managers.PlayerManagers.RegisterRole(RoleType.Goose)]
+    public class Goose : ClassicRole
+    {
+    private Handlers.GameHandlers.PlayerHandlers.TargetUpdater remoteReportUpdater;
+
+        public override string Name => General.Phrases.Role_Goose;
+
+        public override string SpotlightText => General.Phrases.Role_Goose_Spotlight;
+
+        /// <summary>
+        /// Green only while Instance is null; once an instance exists the colour is the all-zero
+        /// default, fully transparent black.
+        /// </summary>
+        public override Color Color => this.Instance == null ? Color.green : default(UnityEngine.Color);
+
+        protected override bool CanVent => false;
+
+        protected override bool CanUseSecretPassageways => false;
+
+        public override bool CanSeeInDark => false;
+
+        public override bool TasksAreFake => false;
+
+        public override bool CanHaveSpecialTasks => false;
+
+        public override ESoundSFX IntroSound => ESoundSFX.IntroExplore;
+
+        public override string TeamName => General.Phrases.Team_Goose;
+
+        /// <summary>
+        /// Subclasses share this property, so ExploreGoose gets its own ejection text through a
+        /// type check rather than an override.
+        /// </summary>
+        public override string EjectionText => (this is ExploreGoose ? General.Phrases.Ejected_Explore_Goose : General.Phrases.Ejected_Goose);
+
+        public override int Difficulty => 2;
+    }
+}

@@ -1,0 +1,123 @@
+using Handlers;
+using Handlers.GameHandlers;
+using Managers.PlayerManagers;
+using Managers.Scene;
+using Objects.GameComponents;
+using UnityEngine;
+using UnityEngine.Scripting;
+
+namespace Objects.PlayerRoles.Classic
+{
+	/// <summary>
+	/// Preserved Goose role allowed to use vents, with its own vent cooldown and anchor.
+	/// </summary>
+	[Preserve]
+	[RegisterRole(RoleType.Mechanic)]
+	public class Mechanic : Goose
+	{
+		public override string Name
+		{
+			get
+			{
+				return null;
+			}
+		}
+
+		public override string SpotlightText
+		{
+			get
+			{
+				return null;
+			}
+		}
+
+		public override string OverrideNameText
+		{
+			get
+			{
+				return null;
+			}
+		}
+
+		public override string OverrideSpotlightText
+		{
+			get
+			{
+				return null;
+			}
+		}
+
+		protected override bool CanVent
+		{
+			get
+			{
+				return false;
+			}
+		}
+
+		protected override int VentCooldown
+		{
+			get
+			{
+				return 0;
+			}
+		}
+
+		/// <summary>
+		/// Transform used as the vent reference point; null here.
+		/// </summary>
+		protected override Transform VentAnchor
+		{
+			get
+			{
+				return null;
+			}
+		}
+
+		public override int Difficulty
+		{
+			get
+			{
+				return 0;
+			}
+		}
+
+		public override void Start()
+		{
+		}
+
+		public override void Update()
+		{
+		}
+
+		public override void OnStartRound()
+		{
+		}
+
+		public override void OnDestroy()
+		{
+		}
+
+		public override void OnVentClick()
+		{
+		}
+
+		/// <summary>
+		/// Resets the forced vent-exit countdown before the next vent use.
+		/// </summary>
+		private void ResetForceVentOutTimer()
+		{
+		}
+		
+		/// <summary>
+		/// View distance of 14 units, kept so the normal value can be restored after venting.
+		/// </summary>
+		private float stockViewDist = 14f;
+		/// <summary>
+		/// Float countdown from 300; forceVentOutTime keeps the same 300 as an int so the timer can
+		/// be reset to it.
+		/// </summary>
+		private float forceVentOutTimer = 300f;
+		private int forceVentOutTime = 300;
+	}
+}

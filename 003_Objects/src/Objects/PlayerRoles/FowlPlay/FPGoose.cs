@@ -1,0 +1,69 @@
+using Handlers.GameHandlers;
+using Handlers.GameHandlers.PlayerHandlers;
+using Interfaces;
+using Managers.PlayerManagers;
+using Objects.PlayerRoles.FowlPlayRole;
+using UI;
+using UnityEngine;
+using UnityEngine.Scripting;
+
+namespace Objects.PlayerRoles.FowlPlay;
+
+/// <summary>
+/// Preserve keeps Unity's code stripping from removing this class, which is only reached through
+/// its RegisterRole attribute.
+/// </summary>
+[Preserve]
+[RegisterRole(RoleType.FPGoose)]
+public class FPGoose : FowlPlayRole.FowlPlayRole
+{
+    public UICooldownButton killButton;
+    private UIButton notesButton;
+    
+    /// <summary>
+    /// Display texts are null here, so anything rendering them has to accept null.
+    /// </summary>
+    public override string Name => null;
+    public override string SpotlightText => null;
+    /// <summary>
+    /// default(Color) is transparent black, all four channels zero.
+    /// </summary>
+    public override Color Color => default;
+    protected override bool CanVent => false;
+    public override bool CanSeeInDark => false;
+    protected override bool CanUseSecretPassageways => false;
+    public override bool TasksAreFake => false;
+    public override bool CanHaveSpecialTasks => false;
+    public override ESoundSFX IntroSound => default;
+    public override string TeamName => null;
+    public override string EjectionText => null;
+    public override Color WinColor => default;
+    public override string WinTeamName => null;
+
+    /// <summary>
+    /// Returns false for every winnerRole, so this role never counts as a winner.
+    /// </summary>
+    public override bool DidWin(RoleType winnerRole)
+    {
+        return false;
+    }
+
+    public override void Start()
+    {
+    }
+
+    private void OnKillClick()
+    {
+    }
+
+    private void OnNotesClick()
+    {
+    }
+
+    /// <summary>
+    /// deathReason defaults to None when the caller gives no reason.
+    /// </summary>
+    public override void OnDeath(EDeathReason deathReason = EDeathReason.None)
+    {
+    }
+}

@@ -1,0 +1,33 @@
+using Assets.Scripts;
+using Assets.Scripts.UI;
+using Assets.Scripts.Utilities_and_Extensions.Extensions;
+using Assets.Scripts.Utilities_and_Extensions.Purchasing;
+using FirstPersonPlayer;
+using Handlers.GameHandlers;
+using Handlers.GameHandlers.GameFeaturesHandlers;
+using Handlers.GameHandlers.PlayerHandlers;
+using Handlers.GameHandlers.SabotageHandlers;
+using Handlers.Non_MonoBehaviours;
+using Managers;
+using Managers.PlayerManagers;
+using Stateless.Graph;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.Scripting;
+
+namespace Objects.PlayerRoles.TaskFarming
+{
+    /// <summary>
+    /// Base for farming-mode roles. It sets only the game type text and switches off the spotlight
+    /// override and team-based naming.
+    /// </summary>
+    [Preserve]
+    public abstract class TaskFarmingRole : GGDRole
+    {
+        #region Game Feature
+        public override string GameType => Localization.Instance.GetLocalizedString("ext_tf");
+        public override bool HasSpotlightOverride => false;
+        public override bool TranslationNameRequiresTeam => false;
+        #endregion
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Objects
+{
+    /// <summary>
+    /// Holds only the tutorial state, as one enum value.
+    /// </summary>
+    [Serializable]
+    public class TutorialStatus
+    {
+        public EClippyTutorialState tutorialState;
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Objects
+{
+    /// <summary>
+    /// Backend envelope whose body carries the player account.
+    /// </summary>
+    [Serializable]
+    public class UserBackendResponse : BackendResponse
+    {
+        public UserResponse body;
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Objects
+{
+    /// <summary>
+    /// Backend envelope for a bulk unlock reply.
+    /// </summary>
+    [Serializable]
+    public class UserUnlockAllBackendResponse : BackendResponse
+    {
+        public UserUnlockAllResponse body;
+    }
+}

@@ -1,0 +1,292 @@
+using System;
+using Photon.Pun;
+using UnityEngine;
+using UnityEngine.UI;
+using PhotonHashtable = ExitGames.Client.Photon.Hashtable;
+using Random = UnityEngine.Random;
+
+namespace Prefabs.UI.Task_Panels.Arcade.CarnyCommand;
+
+//
+//  Manages a balloon bunch
+//
+public class CCBalloonCluster : MonoBehaviour
+{
+	/// <summary>
+	/// The order sets the enum values, and those values are what the serialized inspector data
+	/// stores.
+	/// </summary>
+	public enum BalloonColours
+	{
+		Green,
+		Pink,
+	}
+	
+	[Serializable]
+	public struct BalloonInfo
+	{
+		public Vector2 position;
+		public bool active;
+		public BalloonColours newColour;
+	}
+	
+	/// <summary>
+	/// Serializable, and a class rather than a bare array, so it can be stored as a dictionary
+	/// value in the inspector.
+	/// </summary>
+	[Serializable]    //So it shows in the inspector
+	public class BalloonInfoArray
+	{
+		public BalloonInfo[] info;
+
+		public BalloonInfoArray(BalloonInfo[] info)
+		{
+			this.info = info;
+		}
+	}
+	
+	[Serializable]
+	private struct Balloon
+	{
+		public Image balloonString;
+		public Image balloonTop;
+		[SerializeField] private BalloonColours colour;
+
+		/// <summary>
+		/// Reading this getter has side effects: it enables both images and tints them for the
+		/// stored colour. The setter discards its value, so the colour can only be set through the
+		/// serialized field.
+		/// </summary>
+		public BalloonColours Colour
+		{
+			get  { 
+				// With no top image assigned, this returns the stored colour and leaves every
+				// image untouched.
+				if (!balloonTop) {
+					return colour;
+				}
+				balloonTop.enabled = true;
+				balloonString.enabled = true;
+				// In each pair the string is a darker shade of the balloon top's colour.
+				switch (colour)   //Change colour
+				{
+					case BalloonColours.Green:
+						balloonTop.color = new Color(33 / 255f, 168 / 255f, 75 / 255f);
+						balloonString.color = new Color(21 / 255f, 108 / 255f, 48 / 255f);
+						break;
+					case BalloonColours.Pink:
+						balloonTop.color = new Color(220 / 255f, 63 / 255f, 119 / 255f);
+						balloonString.color = new Color(142 / 255f, 41 / 255f, 77 / 255f);
+						break;
+				}
+				return colour; 
+			}
+			set {}
+		}
+	}
+	
+	//
+	//  Handles the balloon node movement states
+	//
+	private abstract class BalloonState
+	{
+		protected CCBalloonCluster balloonObject;
+		protected Balloon[] balloons;
+		
+		//
+		//  Constructor
+		//
+		public BalloonState(CCBalloonCluster balloonObject_, Balloon[] balloons_)
+		{
+			balloonObject = balloonObject_;
+			balloons = balloons_;
+		}
+	
+		//
+		//  Update the movement of the balloons
+		//
+		public virtual void RunMovement()
+		{
+			CheckToDespawn();
+		}
+		
+		//
+		//  Check to despawn balloons that are outside the screen
+		//
+		private void CheckToDespawn()
+		{
+		}
+
+		//
+		//  Update the sprite animation for the balloons
+		//
+		public abstract void OnUpdateSpriteCycle();
+	}
+	
+	//
+	//  When the clown goes to the front of the cart.
+	//
+	private class LossState : BalloonState
+	{
+		private byte currentSpriteIndex;
+
+		public LossState(CCBalloonCluster balloonObject_, Balloon[] balloons_) : base(balloonObject_, balloons_)
+		{
+		}
+		
+		public override void OnUpdateSpriteCycle()
+		{
+		}
+	
+		//
+		//  Move balloons
+		//
+		public override void RunMovement()
+		{
+			base.RunMovement();
+			//If after the sway run
+			bool isBlasted = false;
+			// Any balloon that still has both its top and string images holds the whole cluster in
+			// place. Balloon is a struct, so this loop reads copies, which is fine because it only
+			// reads.
+			foreach (Balloon balloon in balloons)
+			{
+				if (balloon.balloonTop && balloon.balloonString)
+				{
+					isBlasted = true;
+				}
+			}
+			// This moves the cluster along loseBalloonMovement at fallSpeed units per second. For
+			// example, a fallSpeed of 2 with a 0.02 s step moves it 0.04 units.
+			if (!isBlasted)
+			{
+				//Only start moving until after the sway
+				balloonObject.transform.Translate( balloonObject.loseBalloonMovement * ( Time.deltaTime * balloonObject.fallSpeed) );
+			}
+		}
+	}
+
+	//
+	//  Move through the states as the clown is shot
+	//
+	private class KillState : BalloonState
+	{
+		private byte ropeSpriteIndex;
+		private byte balloonPoppedAnimationIndex;
+		private float currentKillFallingPoint;
+
+		public KillState(CCBalloonCluster balloonObject_, Balloon[] balloons_) : base(balloonObject_, balloons_)
+		{
+		}
+		
+		//
+		//  Start each game state sequence
+		//
+		public override void OnUpdateSpriteCycle()
+		{
+		}
+	
+		//
+		//  Move balloons
+		//
+		public override void RunMovement()
+		{
+			base.RunMovement();
+			// The timer only counts down while positive, so it stops at or just below zero.
+			if (currentKillFallingPoint > 0f) {
+				currentKillFallingPoint -= Time.deltaTime;
+			}
+			//Only start moving mid blast
+			balloonObject.transform.Translate( Vector2.down * (Time.deltaTime * balloonObject.fallSpeed) );
+		}
+	}
+
+	private BalloonState balloonState;
+	
+	private Vector2 loseBalloonMovement;
+	private float fallSpeed;
+	
+	[Header("References")]
+	[SerializeField] private CarnyCommand_IO master;
+	[SerializeField] private Balloon[] balloons;
+	
+	[SerializeField] private Utilities.SerializableDictionary<CCClown.ClownType, BalloonInfoArray> balloonClusterInfo;
+	
+	
+	
+	//
+	//  About to start the next game
+	//
+	private void Awake()
+	{
+
+	}
+	
+	//
+	//  Fire off the cycle of sprite animating, called by this and on each of this's child balloons
+	//
+	private void OnUpdateSpriteCycle()
+	{
+		// balloonState must be assigned before this runs.
+		balloonState.OnUpdateSpriteCycle();
+	}
+
+	//
+	//
+	//
+	private void FixedUpdate()
+	{
+		// Inside FixedUpdate, Time.deltaTime returns the fixed timestep, so movement speed does
+		// not depend on frame rate.
+		balloonState.RunMovement();
+	}
+	
+	//
+	//  Generate the cluster info
+	//
+	public void GenerateCluster(CCClown.ClownType clownType)
+	{
+	}
+	
+
+	//
+	//  Handle the cluster when the game is lost
+	//
+	public void OnLose(CCClown.ClownType clownType)
+	{
+
+	}
+	
+	//
+	//  Cannon hit a balloon at once stage of this cluster, invoke blast animations and validation
+	//
+	public void OnKill(CCClown.ClownType clownType)
+	{
+	}
+	
+	//
+	//  Get the direction a balloon will travel after losing
+	//
+	public Vector3 GetLoseBalloonMovement()
+	{
+		return loseBalloonMovement;	
+	}
+	
+	//
+	//  Get the falling speed after the balloon being blasted or the scroll upwards of rising balloons being lost
+	//
+	public float GetFallSpeed()
+	{
+		return fallSpeed;
+	}
+
+	//
+	//  If a cluster is successfully generated, return structure, else return null
+	//
+	public BalloonInfoArray GetBalloonClusterInfo(CCClown.ClownType clownType)
+	{
+		// This is a plain lookup by clown type, so each type used needs an entry in the serialized
+		// dictionary.
+		return balloonClusterInfo[clownType];
+	}
+}

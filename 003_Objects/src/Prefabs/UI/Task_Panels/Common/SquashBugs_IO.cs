@@ -1,0 +1,251 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Prefabs.UI.Task_Panels.Common;
+
+/// <summary>
+/// Bug-swatting panel: bugs spawn from the sides, each one swatted or escaped counts down
+/// remainingTargets, and reaching zero finishes the task.
+/// </summary>
+public class SquashBugs_IO : DraggableTaskPanel
+{
+	private struct Ant
+	{
+		public Image image;
+
+		public Vector2 velocity;
+	}
+
+	[SerializeField]
+	private Transform antParent;
+
+	[SerializeField]
+	private Image antPrefab;
+
+	[SerializeField]
+	private Image squashedAntPrefab;
+
+	[SerializeField]
+	private AudioClip thwapSound;
+
+	[SerializeField]
+	private Image flipper;
+
+	[SerializeField]
+	private Sprite[] flipperSprites;
+
+	private int remainingTargets;
+
+	private List<Ant> antList;
+
+	private float nextAntSpawnTime;
+
+	private bool missedAnt;
+
+	protected override void OnEnable()
+	{
+		base.OnEnable();
+		antList = new List<Ant>();
+	}
+
+	private void OnDisable()
+	{
+		// Destroys only the Image components, not their GameObjects, and the list is not cleared
+		// until OnEnable replaces it.
+		for (int i = 0; i < antList.Count; i++)
+		{
+			Object.Destroy(antList[i].image);
+		}
+	}
+
+	private void Update()
+	{
+		// In safe mode the swatter moves by axis input, and the hit test uses the screen center
+		// instead of the swatter's position.
+		if (SafeArea.IsSafeMode())
+		{
+			missedAnt = false;
+			Vector3 zero = Vector3.zero;
+			if (Input.GetAxisRaw("Horizontal") != 0f || Input.GetAxisRaw("Vertical") != 0f)
+			{
+				Vector2 vector = new Vector2(Input.GetAxisRaw("Horizontal"), Input.GetAxisRaw("Vertical"));
+				zero = new Vector3(vector.x, vector.y) * singleton.xSize * dragSpeed;
+				bool flag = false;
+				// Walks the list from the end so the newest bug is hit first and RemoveAt does not
+				// shift entries not yet visited.
+				for (int num = antList.Count - 1; num >= 0; num--)
+				{
+					Vector2 screenPoint = mainCamera.ViewportToScreenPoint(new Vector3(0.5f, 0.5f));
+					if (RectTransformUtility.RectangleContainsScreenPoint(antList[num].image.rectTransform, screenPoint, mainCamera))
+					{
+						HitAnt(num);
+						missedAnt = false;
+						flag = true;
+						break;
+					}
+				}
+				if (!flag)
+				{
+					missedAnt = true;
+				}
+			}
+			if (zero != Vector3.zero)
+			{
+				flipper.transform.localPosition = ClampedDrag(flipper.transform.localPosition + zero);
+				flipper.sprite = flipperSprites[1];
+			}
+			else
+			{
+				flipper.sprite = flipperSprites[0];
+			}
+		}
+		else
+		{
+			missedAnt = false;
+			for (int i = 0; i < Input.touchCount; i++)
+			{
+				Touch touch = Input.GetTouch(i);
+				// A touch counts only while it lies inside the swatter's rectangle; at most one
+				// bug is hit per touch.
+				if ((touch.phase == TouchPhase.Began || touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Stationary) && flipper.rectTransform.rect.Contains(flipper.rectTransform.InverseTransformPoint(touch.position)))
+				{
+					bool isHit = false;
+					for (int num2 = antList.Count - 1; num2 >= 0; num2--)
+					{
+						isHit = RectTransformUtility.RectangleContainsScreenPoint(antList[num2].image.rectTransform, touch.position);
+						if (isHit)
+						{
+							HitAnt(num2);
+							break;
+						}
+					}
+					if (!isHit)
+					{
+						missedAnt = true;
+					}
+				}
+			}
+			flipper.transform.localPosition = ClampedDrag(GameInput.GetTouchPosition());
+			if (missedAnt)
+			{
+				flipper.sprite = flipperSprites[1];
+			}
+			else
+			{
+				flipper.sprite = flipperSprites[0];
+			}
+		}
+	}
+
+	private void FixedUpdate()
+	{
+		// The timer adds 1 and is compared with 0.5, so a bug spawns every second tick.
+		if (nextAntSpawnTime > 0.5f)
+		{
+			SpawnAnt();
+			nextAntSpawnTime = 0f;
+		}
+		else
+		{
+			nextAntSpawnTime += 1f;
+		}
+		int num = antList.Count;
+		// Iterates downward because RemoveAt inside the loop would otherwise skip entries.
+		while (--num >= 0)
+		{
+			Ant ant = antList[num];
+			antList[num] = ant;
+			if (ant.image.rectTransform != null)
+			{
+				ant.image.rectTransform.anchoredPosition += ant.velocity;
+				// The bounds are 0..1 in world position, so an escaped bug costs a target just as
+				// a swatted one does.
+				if (ant.image.rectTransform.position.x < 0f || ant.image.rectTransform.position.x > 1f || ant.image.rectTransform.position.y < 0f || ant.image.rectTransform.position.y > 1f)
+				{
+					ReduceTargets();
+					RemoveAnt(num);
+				}
+			}
+		}
+	}
+
+	private void HitAnt(int antIndex)
+	{
+		Image image = Object.Instantiate(squashedAntPrefab, antPrefab.transform.parent);
+		image.rectTransform.anchoredPosition = antList[antIndex].image.rectTransform.anchoredPosition;
+		RemoveAnt(antIndex);
+		ReduceTargets();
+		sfx.PlayFastSFX("SquashBugsThwap");
+	}
+
+	private void RemoveAnt(int antIndex)
+	{
+		Object.Destroy(antList[antIndex].image.gameObject);
+		antList.RemoveAt(antIndex);
+	}
+
+	private void ReduceTargets()
+	{
+		remainingTargets--;
+		CheckWinCondition();
+	}
+
+	private void CheckWinCondition()
+	{
+		// Uses <= because escapes and hits can push the count past zero; each later decrement
+		// schedules another finish.
+		if (remainingTargets <= 0)
+		{
+			Invoke("TaskFinished", 1f);
+			TaskSoundManager.Instance.PlayMiniTaskComplete();
+		}
+	}
+
+	private void SpawnAnt()
+	{
+		float num = Mathf.Sign(Random.Range(-1f, 1f));
+		Image image = Object.Instantiate(antPrefab, antPrefab.transform.parent);
+		image.gameObject.SetActive(value: true);
+		// The sign picks a side: a negative sign starts the bug at x 1015, moving left, and a
+		// positive sign starts it at -35, moving right.
+		float x = ((!(num < 0f)) ? (-35f) : 1015f);
+		float y = Random.Range(-55f, 1055f);
+		image.rectTransform.anchoredPosition = new Vector2(x, y);
+		// Horizontal speed goes from 12 to 20 as chaosScore goes from 0 to 1; the Lerp clamps
+		// chaosScore into that range.
+		float x2 = 12f + 8f * Mathf.Lerp(0f, 1f, singleton.chaosScore);
+		float y2 = Random.Range(0.1f, 2f);
+		float num2 = 7f + 3f * Mathf.Lerp(0f, 1f, singleton.chaosScore);
+		if (chaosDir == ChaosDir.UP)
+		{
+			y2 = num2;
+		}
+		else if (chaosDir == ChaosDir.DOWN)
+		{
+			y2 = 0f - num2;
+		}
+		Vector2 velocity = new Vector2(num * x2, y2);
+		// Atan is used because velocity.x is never 0, being 12 or more in size; it faces the
+		// sprite along its path, with +90 degrees for the sprite's own orientation.
+		float angleDegrees = Mathf.Atan(velocity.y / velocity.x) * 57.29578f + 90f;
+		image.rectTransform.localEulerAngles = new Vector3(0f, 0f, angleDegrees);
+		Ant ant = default(Ant);
+		ant.image = image;
+		ant.velocity = velocity;
+		Ant item = ant;
+		antList.Add(item);
+	}
+
+	private Vector2 ClampedDrag(Vector3 pos)
+	{
+		Vector2 zero = Vector2.zero;
+		// Half the play area less half a bug: a 1000-wide parent with 70-wide bugs allows x from
+		// -465 to 465.
+		float num = (antParent.GetComponent<RectTransform>().sizeDelta.x - antPrefab.rectTransform.sizeDelta.x) / 2f;
+		float num2 = (antParent.GetComponent<RectTransform>().sizeDelta.y - antPrefab.rectTransform.sizeDelta.y) / 2f;
+		zero.x = Mathf.Clamp(pos.x, 0f - num, num);
+		zero.y = Mathf.Clamp(pos.y, 0f - num2, num2);
+		return zero;
+	}
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace Prefabs.UI.Task_Panels
+{
+    /// <summary>
+    /// A spawned duck reports pointer hover to the panel so the panel knows the current target.
+    /// </summary>
+    public class DuckHandler : MonoBehaviour, IPointerDownHandler, IPointerExitHandler, IPointerEnterHandler
+    {
+        private ShootDuck_IO parentScript;
+        public float createdScale;
+
+        /// <summary>
+        /// The canvas argument is accepted but not stored.
+        /// </summary>
+        public void Setup(ShootDuck_IO _parentScript, Canvas _parentCanvas)
+            => parentScript = _parentScript;
+
+        public void OnPointerDown(PointerEventData eventData) { }
+
+        public void OnPointerEnter(PointerEventData eventData)
+            => parentScript.ActivateTarget(gameObject);
+
+        public void OnPointerExit(PointerEventData eventData)
+            => parentScript.DeactivateTarget();
+    }
+}

@@ -1,0 +1,466 @@
+using System;
+using System.Collections.Generic;
+using GamepadCursor;
+using Prefabs.UI.Task_Panels.Common;
+using UnityEngine;
+using UnityEngine.UI;
+using Random = UnityEngine.Random;
+
+namespace Prefabs.UI.Task_Panels;
+
+/// <summary>
+/// Knife task: each knife is dragged onto its matching outline, and two placed knives complete the
+/// task.
+/// </summary>
+public class OrganizeKnives_IO : TaskPanel, IGamepadCursor, IGamepadCursorUpdate
+{
+	private int[] _knivesIndices;
+
+	private readonly HashSet<GameObject> _solvedKnives = new HashSet<GameObject>();
+
+	private readonly Dictionary<GameObject, GameObject> _knviesToOutlineMap = new Dictionary<GameObject, GameObject>();
+
+	private RectTransform[] _outlineImages;
+
+	[SerializeField]
+	private GameObject[] _knives;
+
+	[SerializeField]
+	private GameObject[] _outlines;
+
+	[SerializeField]
+	private Canvas canvas;
+
+	[SerializeField]
+	private float padding;
+
+	[SerializeField]
+	private RectTransform mainFrame;
+
+	[SerializeField]
+	private Sprite[] knifeShadowSprites;
+
+	[SerializeField]
+	private Transform _knivesParent;
+
+	[SerializeField]
+	private Vector2[] _knivesOffset;
+
+	[SerializeField]
+	private SfxGroup sfx;
+
+	[SerializeField]
+	private Transform knivesGetter;
+
+	[SerializeField]
+	private GamepadCursor gamepadCursor;
+
+	private float posX;
+
+	private float posY;
+
+	private bool draggingKnife;
+
+	private RectTransform dragItemRct;
+
+	private GameObject activeTarget;
+
+	private GameObject activeKnife;
+
+	private Vector2[] homePos;
+
+	private Vector2[] outlineHomePos;
+
+	private int placementCounter;
+
+	private GameObject selectedKnife;
+
+	protected override void Awake()
+	{
+		// Variant indices come from the first knife's children and are used for every knife, so
+		// every knife needs at least as many children under child 0. GetComponentsInChildren also
+		// counts the parent itself.
+		Transform[] componentsInChildren = _knives[0].transform.GetChild(0).GetComponentsInChildren<Transform>(includeInactive: true);
+		_knivesIndices = new int[_knives.Length];
+		for (int i = 0; i < _knives.Length; i++)
+		{
+			// The variants are rolled once in Awake and kept for every later opening.
+			_knivesIndices[i] = ((componentsInChildren.Length > 1) ? Random.Range(0, componentsInChildren.Length) : 0);
+		}
+	}
+
+	protected override void OnEnable()
+	{
+		canvas.RefreshGamepadCursor(gamepadCursor.gamepadCursor, isActive: true);
+		_solvedKnives.Clear();
+		_panelContentsParent.RespectAndDoTask(delegate
+		{
+			// Without a network connection the panel contents are hidden instead of being set up.
+			if (GamepadHelper.IsNetworkConnected)
+			{
+				dragItemRct = null;
+				draggingKnife = false;
+				for (int i = 0; i < _knives.Length; i++)
+				{
+					_knives[i].transform.GetChild(0).GetChild(_knivesIndices[i]).gameObject.SetActive(value: true);
+				}
+				placementCounter = 0;
+				homePos = new Vector2[_knives.Length];
+				outlineHomePos = new Vector2[_outlines.Length];
+				_outlineImages = new RectTransform[_outlines.Length];
+				for (int j = 0; j < _outlines.Length; j++)
+				{
+					_outlineImages[j] = _outlines[j].GetComponent<RectTransform>();
+				}
+				_knviesToOutlineMap.Clear();
+				for (int k = 0; k < _knives.Length; k++)
+				{
+					// Knife k is paired with outline k, so _outlines must be at least as long as
+					// _knives or Add throws.
+					_knviesToOutlineMap.Add(_knives[k], _outlines[k]);
+				}
+				// These are fractions of the frame: 160 and 182 units over the frame size.
+				posX = 160f / mainFrame.sizeDelta.x;
+				posY = 182f / mainFrame.sizeDelta.y;
+				for (int l = 0; l < _knives.Length; l++)
+				{
+					// Index ranges pick the column: 0-3 and 5-8 go two steps left, 10-12 one step
+					// right, and the rest sit at the center. All of these go to the center when
+					// the frame is 160 wide.
+					float x = ((posX == 1f) ? 0f : (((l <= 3 && l >= 0) || (l <= 8 && l >= 5)) ? ((0f - posX) * 2f) : ((!(l <= 12 && l >= 10)) ? 0f : posX)));
+					// Rows: 0-4 at the top, 5-8 and 10-12 in the middle, and everything else at
+					// the bottom.
+					float y = ((l <= 4 && l >= 0) ? posY : (((l <= 8 && l >= 5) || (l <= 12 && l >= 10)) ? 0f : ((!(l <= 18 && l >= 14)) ? (0f - posY) : (0f - posY))));
+					_knives[l].GetComponent<RectTransform>().localPosition = new Vector2(x, y);
+					homePos[l] = _knives[l].GetComponent<RectTransform>().localPosition;
+				}
+				RectTransform[] outlineImages = _outlineImages;
+				foreach (RectTransform rectTransform in outlineImages)
+				{
+					rectTransform.GetChild(0).gameObject.SetActive(value: false);
+				}
+				for (int n = 0; n < _outlines.Length; n++)
+				{
+					_outlines[n].SetActive(value: false);
+				}
+				foreach (KeyValuePair<GameObject, GameObject> item in _knviesToOutlineMap)
+				{
+					Sprite sprite = item.Key.GetComponent<Image>().sprite;
+					for (int num = 0; num < _outlineImages.Length; num++)
+					{
+						// An outline is shown only when its child sprite equals the knife's
+						// sprite, and only the first match for each knife.
+						if (!(_outlineImages[num].GetChild(0).GetComponent<Image>().sprite != sprite))
+						{
+							_outlines[num].SetActive(value: true);
+							_outlineImages[num].GetChild(0).gameObject.SetActive(value: true);
+							break;
+						}
+					}
+				}
+				for (int num2 = 0; num2 < _outlines.Length; num2++)
+				{
+					outlineHomePos[num2] = _outlines[num2].GetComponent<RectTransform>().localPosition;
+				}
+				// This replaces the grid positions set above: each knife now starts on its own
+				// outline, while homePos still holds the grid position.
+				for (int num3 = 0; num3 < _knives.Length; num3++)
+				{
+					_knives[num3].GetComponent<RectTransform>().localPosition = _outlines[num3].GetComponent<RectTransform>().localPosition;
+					_knives[num3].GetComponent<RectTransform>().rotation = Quaternion.Euler(Vector3.zero);
+				}
+			}
+			else
+			{
+				_panelContentsParent.SetActive(value: false);
+			}
+		});
+	}
+
+	private void OnDisable()
+	{
+		canvas.RefreshGamepadCursor(GamepadHelper.GamepadCursorMethod, isActive: false);
+	}
+
+	private void Update()
+	{
+		if (draggingKnife)
+		{
+			_knives[GetIndex(selectedKnife)].GetComponent<RectTransform>().eulerAngles = new Vector3(0f, 0f, 0f);
+			dragItemRct.localPosition = ClampedDrag(gamepadCursor.gamepadCursor.transform.position);
+		}
+		// Placement is checked only once PickupRandomKnife has added four to the counter for a
+		// selected knife.
+		if (!(placementCounter >= 4) || !(selectedKnife != null))
+		{
+			return;
+		}
+		placementCounter = 0;
+		RectTransform rectTransform = _outlineImages[GetIndex(selectedKnife)];
+		// A knife is placed only when fewer than two are solved and the cursor is inside the
+		// outline. A cursor outside sends it back to its home position.
+		if (_solvedKnives.Count >= 2 || !rectTransform.CheckGamepadCursorInside())
+		{
+			if (rectTransform.CheckGamepadCursorOutside())
+			{
+				activeKnife.GetComponent<RectTransform>().localPosition = homePos[GetIndex(activeKnife)];
+			}
+			return;
+		}
+		Vector2 outlineOffset = _knivesOffset[GetIndex(activeKnife)];
+		activeKnife.GetComponent<RectTransform>().localPosition = rectTransform.localPosition.ToVector2() + outlineOffset;
+		dragItemRct.localRotation = Quaternion.Euler(Vector3.zero);
+		gamepadCursor.ClearSelection();
+		draggingKnife = false;
+		activeTarget = null;
+		activeKnife = null;
+		rectTransform.GetChild(0).gameObject.SetActive(value: false);
+		_outlines[GetIndex(selectedKnife)].SetActive(value: false);
+		_solvedKnives.Add(selectedKnife);
+		// After the first placement the dialog comments depend on whether knife 3 or knife 6 was
+		// the one placed. The second placement completes the task.
+		if (_solvedKnives.Count < 2)
+		{
+			Debug.LogError($"Selected knife is '{selectedKnife.name}' number '{GetIndex(selectedKnife)}' : count '{_solvedKnives.Count}'");
+			bool flag = false;
+			GameObject key = _knives[3];
+			GameObject key2 = _knives[6];
+			if (_solvedKnives.Contains(key))
+			{
+				Main.M.Dialog.Say("I think that knive is red_dot_sight");
+			}
+			else
+			{
+				flag = true;
+			}
+			if (_solvedKnives.Contains(key2))
+			{
+				Main.M.Dialog.Say("I think that knive is Red Beam");
+			}
+			else
+			{
+				flag = true;
+			}
+			if (flag)
+			{
+				Main.M.Dialog.Say("I think that knive is Green Beam");
+			}
+		}
+		else
+		{
+			Completed();
+		}
+	}
+
+	private Vector2 ClampedDrag(Vector3 pos)
+	{
+		// Half the frame size is used as the clamp range, so drags stay inside the frame.
+		Vector2 vector = mainFrame.GetComponent<RectTransform>().sizeDelta * 0.5f;
+		Vector2 vector2 = mainFrame.transform.position.ToVector2() - mainFrame.pivot.Mult(new Vector2(mainFrame.lossyScale.x, mainFrame.lossyScale.y)).Mult(mainFrame.GetComponent<RectTransform>().rect.size);
+		Vector2 vector3 = pos.ToVector2() - vector2;
+		Vector2 vector4 = new Vector2(Maths.Clamp(vector3.x, 0f - vector.x, vector.x), Maths.Clamp(vector3.y, 0f - vector.y, vector.y));
+		// The result is divided by the canvas scale to turn screen offsets into local units.
+		return vector4.Div(canvas.GetCanvasScale());
+	}
+
+	public void PickupRandomKnife()
+	{
+		GameObject[] array = _knives;
+		foreach (GameObject gameObject in array)
+		{
+			GameObject item = gameObject;
+			// The loop stops at the first solved knife, or as soon as any knife is active.
+			if (_knives.IsPresent((GameObject k) => k.activeSelf) || _solvedKnives.Contains(item))
+			{
+				break;
+			}
+			// Knives whose sprite already equals their outline's sprite are skipped.
+			if (!(item.transform.GetChild(0).gameObject.GetComponent<Image>().sprite != _outlines[GetIndex(gameObject)].transform.GetChild(0).gameObject.GetComponent<Image>().sprite))
+			{
+				continue;
+			}
+			PickUpKnife(item);
+			GameObject value;
+			bool num = _knviesToOutlineMap.TryGetValue(activeKnife, out value);
+			activeTarget = value;
+			if (num)
+			{
+				activeTarget.transform.GetChild(0).gameObject.SetActive(value: true);
+				RectTransform component = activeKnife.GetComponent<RectTransform>();
+				Vector2 vector = component.localPosition;
+				vector.x -= 50f * component.rotation.x;
+				vector.y += 50f * component.rotation.y;
+				component.localPosition = vector;
+				RectTransform component2 = activeKnife.GetComponent<RectTransform>();
+				Vector2 vector2 = activeTarget.GetComponent<RectTransform>().localPosition;
+				Vector2 vector3 = _knivesOffset[GetIndex(activeKnife)];
+				vector2 += vector3;
+				// A Lerp factor of 1 returns the target, so the knife snaps onto the outline plus
+				// its offset, and the adjustment made above has no effect.
+				component2.localPosition = Vector2.Lerp(vector, vector2, 1f);
+				selectedKnife = item;
+				// dragItemRct is set only when the mouse button was not pressed this frame.
+				if (!Input.GetMouseButtonDown(0))
+				{
+					dragItemRct = component2;
+				}
+				placementCounter++;
+				break;
+			}
+		}
+	}
+
+	public void PickUpKnife(GameObject item)
+	{
+		markActive(item);
+	}
+
+	public void ReleaseKnife(GameObject item)
+	{
+		draggingKnife = false;
+		markActive(null);
+	}
+
+	public void ReleasePlanetSolved(GameObject item)
+	{
+		// This uses the first outline active in the hierarchy, not the one mapped to the selected
+		// knife.
+		RectTransform rectTransform = _outlineImages.Find((RectTransform rct) => rct.gameObject.activeInHierarchy);
+		if (rectTransform.CheckGamepadCursorInside())
+		{
+			activeKnife.GetComponent<RectTransform>().localPosition = rectTransform.localPosition.ToVector2() + _knivesOffset[GetIndex(activeKnife)];
+			dragItemRct.localRotation = Quaternion.Euler(Vector3.zero);
+			gamepadCursor.ClearSelection();
+			draggingKnife = false;
+			activeTarget = null;
+			activeKnife = null;
+			rectTransform.GetChild(0).gameObject.SetActive(value: false);
+			_outlines[GetIndex(selectedKnife)].SetActive(value: false);
+			_solvedKnives.Add(selectedKnife);
+			if (_solvedKnives.Count < 2)
+			{
+				Debug.LogError($"Selected knife is '{selectedKnife.name}' number '{GetIndex(selectedKnife)}' : count '{_solvedKnives.Count}'");
+				bool flag = false;
+				GameObject key = _knives[3];
+				GameObject key2 = _knives[6];
+				if (_solvedKnives.Contains(key))
+				{
+					Main.M.Dialog.Say("I think that knive is red_dot_sight");
+				}
+				else
+				{
+					flag = true;
+				}
+				if (_solvedKnives.Contains(key2))
+				{
+					Main.M.Dialog.Say("I think that knive is Red Beam");
+				}
+				else
+				{
+					flag = true;
+				}
+				if (flag)
+				{
+					Main.M.Dialog.Say("I think that knive is Green Beam");
+				}
+			}
+			else
+			{
+				Completed();
+			}
+		}
+		else if (rectTransform.CheckGamepadCursorOutside())
+		{
+			activeKnife.GetComponent<RectTransform>().localPosition = homePos[GetIndex(activeKnife)];
+		}
+	}
+
+	public void SetActiveTarget(GameObject target)
+	{
+	}
+
+	public void ReleaseActiveTarget()
+	{
+	}
+
+	public void OnGamepadConnected()
+	{
+	}
+
+	public void OnGamepadDisconnected(bool closingPanel)
+	{
+		foreach (KeyValuePair<GameObject, GameObject> item in _knviesToOutlineMap)
+		{
+			Sprite sprite = item.Key.GetComponent<Image>().sprite;
+			foreach (RectTransform rectTransform in _outlineImages)
+			{
+				if (!(rectTransform.GetChild(0).GetComponent<Image>().sprite != sprite))
+				{
+					rectTransform.GetChild(0).gameObject.SetActive(value: false);
+					_outlines[GetIndex(rectTransform.gameObject)].SetActive(value: false);
+					break;
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// This is the gamepad path and uses the same placement rules as Update.
+	/// </summary>
+	public void OnGamepadUpdate()
+	{
+		if (!(placementCounter >= 4) || !(selectedKnife != null))
+		{
+			return;
+		}
+		placementCounter = 0;
+		RectTransform rectTransform = _outlineImages[GetIndex(selectedKnife)];
+		if (_solvedKnives.Count < 2 && rectTransform.CheckGamepadCursorInside())
+		{
+			activeKnife.GetComponent<RectTransform>().localPosition = rectTransform.localPosition.ToVector2() + _knivesOffset[GetIndex(activeKnife)];
+			dragItemRct.localRotation = Quaternion.Euler(Vector3.zero);
+			gamepadCursor.ClearSelection();
+			draggingKnife = false;
+			activeTarget = null;
+			activeKnife = null;
+			rectTransform.GetChild(0).gameObject.SetActive(value: false);
+			_outlines[GetIndex(selectedKnife)].SetActive(value: false);
+			_solvedKnives.Add(selectedKnife);
+			if (_solvedKnives.Count < 2)
+			{
+				Debug.LogError($"Selected knife is '{selectedKnife.name}' number '{GetIndex(selectedKnife)}' : count '{_solvedKnives.Count}'");
+				bool flag = false;
+				GameObject key = _knives[3];
+				GameObject key2 = _knives[6];
+				if (_solvedKnives.Contains(key))
+				{
+					Main.M.Dialog.Say("I think that knive is red_dot_sight");
+				}
+				else
+				{
+					flag = true;
+				}
+				if (_solvedKnives.Contains(key2))
+				{
+					Main.M.Dialog.Say("I think that knive is Red Beam");
+				}
+				else
+				{
+					flag = true;
+				}
+				if (flag)
+				{
+					Main.M.Dialog.Say("I think that knive is Green Beam");
+				}
+			}
+			else
+			{
+				Completed();
+			}
+		}
+		else if (rectTransform.CheckGamepadCursorOutside())
+		{
+			activeKnife.GetComponent<RectTransform>().localPosition = homePos[GetIndex(activeKnife)];
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using Objects;
+using UnityEngine;
+using Utilities;
+
+public class RoleIconData : RaldeTra
+{
+    /// <summary>
+    /// Lookup from each RoleType to its RoleIcon; a role with no entry has no icon.
+    /// </summary>
+    public SerializableDictionary<RoleType, RoleIcon> roleIcons;
+}

@@ -1,0 +1,11 @@
+using Managers.GameManagers;
+
+/// <summary>
+/// Receives sandbox events for SandboxManager, keyed by ESandboxEvent, with untyped payloads.
+/// </summary>
+public class SandboxEvents : GameModeEvents<SandboxManager, ESandboxEvent>
+{
+    public override void OnGameModeEventReceive(ESandboxEvent _ev, object[] _eventData)
+    {
+    }
+}

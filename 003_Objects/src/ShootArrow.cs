@@ -1,0 +1,414 @@
+using System;
+using System.Threading.Tasks;
+using DG.Tweening;
+using FMODUnity;
+using Prefabs.UI.Task_Panels.Common;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Archery panel: a slider sweeps down the meter and pressing near the target mark fires. The mode
+/// (0 to 3) picks whether a press is a click, the mouse being inside the frame, or the mouse
+/// leaving it.
+/// </summary>
+public class ShootArrow : TaskPanel
+{
+	[SerializeField]
+	private GameObject sliderTarget;
+
+	[SerializeField]
+	private GameObject sliderMeter;
+
+	[SerializeField]
+	private GameObject slider;
+
+	[SerializeField]
+	private Image button;
+
+	[SerializeField]
+	private Sprite[] buttonSprites;
+
+	[SerializeField]
+	private GameObject target;
+
+	[SerializeField]
+	private Animator bowAnimator;
+
+	[SerializeField]
+	private Animator appleAnimator;
+
+	[SerializeField]
+	private Animator missedArrowAnimator;
+
+	[SerializeField]
+	private SfxGroup sfx;
+
+	[SerializeField]
+	private RectTransform mainFrame;
+
+	[SerializeField]
+	private GamepadCursor.GamepadCursor gamepadCursor;
+
+	private int mode;
+
+	private bool arrowShot;
+
+	private float crosshairTime;
+
+	private bool drawingBow;
+
+	private float sliderTargetHeight;
+
+	private Canvas canvas;
+
+	private int drawingHash;
+
+	private int emptyHash;
+
+	private int aimLoopHash;
+
+	private int releaseArrowHash;
+
+	private int hitWithArrowHash;
+
+	private int resetHash;
+
+	protected override void OnEnable()
+	{
+		if (GameManager.Instance != null && GameManager.Instance.soundManager != null)
+		{
+			SoundManager.GetInstance().PlaySound(99);
+		}
+		base.OnEnable();
+		bool reducedMotion = this.ReducedMotion;
+		if (reducedMotion)
+		{
+			// In reduced motion the slider target is moved up to its grandparent, and
+			// sliderTargetHeight stays at its default of 0.
+			this.sliderTarget.transform.SetParent(this.sliderTarget.transform.parent.parent);
+		}
+		else
+		{
+			// The meter height minus 10 is used as the vertical offset of the hit zone.
+			this.sliderTargetHeight = this.sliderMeter.GetComponent<RectTransform>().sizeDelta.y - 10f;
+		}
+		DraggableTaskPanel.DraggableItem draggableItem = new DraggableTaskPanel.DraggableItem(base.Panel, this.sliderTarget.GetComponent<RectTransform>(), null, delegate
+		{
+			this.target.GetComponent<Collider2D>().enabled = false;
+			this.button.enabled = false;
+			this.button.sprite = this.buttonSprites[0];
+			this.PushButton();
+		}, null, null, Array.Empty<Canvas>());
+	}
+
+	private void OnDisable()
+	{
+		if (GameManager.Instance != null && GameManager.Instance.soundManager != null)
+		{
+			SoundManager.GetInstance().StopSound(99);
+		}
+		this.slider.GetComponent<RectTransform>().DOKill(false);
+	}
+
+	private void Update()
+	{
+		// This compares the direction from the point (x, 0, z) to the missed arrow with straight
+		// up. For example, any arrow above Y=0 sits within 0.05 of up and replays the miss sound
+		// every frame while arrowShot is true.
+		bool flag = this.arrowShot && Vector3.Distance((this.missedArrowAnimator.transform.position - new Vector3(this.missedArrowAnimator.transform.position.x, 0f, this.missedArrowAnimator.transform.position.z)).normalized, Vector3.up) <= 0.05f;
+		if (flag)
+		{
+			this.sfx.SetEvent(1, RuntimeUtils.GetLabelIndex("Sound Model Enum", "bow-arrow-miss-vol2"));
+			this.sfx.Play(1, true);
+		}
+		float num = this.slider.GetComponent<RectTransform>().anchoredPosition.y - this.sliderMeter.GetComponent<RectTransform>().sizeDelta.y;
+		// The threshold is the target's lower edge raised by sliderTargetHeight. When the slider
+		// passes below it, tweens with this panel as target are killed.
+		float num2 = this.sliderTarget.GetComponent<RectTransform>().anchoredPosition.y - this.sliderTarget.GetComponent<RectTransform>().sizeDelta.y / 2f + this.sliderTargetHeight;
+		// The 2s linear sweep restarts whenever no tween runs on the slider, and the restart time
+		// is stored for the quick-shot window in PushButton.
+		bool flag2 = !DOTween.IsTweening(this.slider.GetComponent<RectTransform>(), false);
+		if (flag2)
+		{
+			this.crosshairTime = Time.time;
+			bool reducedMotion = this.ReducedMotion;
+			if (reducedMotion)
+			{
+				this.slider.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, this.slider.GetComponent<RectTransform>().anchoredPosition.y);
+				this.target.transform.localPosition = this.slider.transform.localPosition - new Vector3(0f, this.sliderMeter.GetComponent<RectTransform>().sizeDelta.y / 2f, 0f);
+			}
+			else
+			{
+				this.slider.GetComponent<RectTransform>().DOAnchorPosY(-this.sliderMeter.GetComponent<RectTransform>().sizeDelta.y, 2f, false).SetEase(Ease.Linear).OnUpdate(delegate
+				{
+					this.target.transform.localPosition = this.slider.transform.localPosition - new Vector3(0f, this.sliderMeter.GetComponent<RectTransform>().sizeDelta.y / 2f, 0f);
+				});
+			}
+		}
+		bool flag3 = num < num2;
+		if (flag3)
+		{
+			DOTween.Kill(this, false);
+		}
+		// Mode 0 or 3 fires on a click inside the frame. Mode 1 fires whenever the mouse is inside
+		// the frame, and mode 2 fires when it is outside.
+		bool flag4 = (this.mode == 0 || this.mode == 3) && Input.GetMouseButtonDown(0) && this.IsMouseInsideRect(this.mainFrame);
+		if (flag4)
+		{
+			this.PushButton();
+			this.target.GetComponent<Collider2D>().enabled = false;
+		}
+		else
+		{
+			bool flag6 = this.mode == 1 && this.IsMouseInsideRect(this.mainFrame);
+			if (flag6)
+			{
+				this.PushButton();
+				this.target.GetComponent<Collider2D>().enabled = false;
+			}
+			else
+			{
+				bool flag7 = this.mode == 2 && !this.IsMouseInsideRect(this.mainFrame);
+				if (flag7)
+				{
+					this.PushButton();
+					this.target.GetComponent<Collider2D>().enabled = false;
+				}
+			}
+		}
+		bool flag7_1 = this.drawingBow && Input.GetMouseButtonUp(0);
+		if (flag7_1)
+		{
+			this.drawingBow = false;
+			this.bowAnimator.Play(this.aimLoopHash);
+		}
+		bool flag8 = this.drawingBow;
+		if (flag8)
+		{
+			bool reducedMotion2 = this.ReducedMotion;
+			if (!reducedMotion2)
+			{
+				this.target.transform.position = InputHandler.MousePosition + new Vector3(0f, 0f, -this.target.transform.position.z + this.target.GetComponent<RectTransform>().position.z);
+			}
+			// Clamps the target to X between -200 and 200 and Y between -200 and 170, then divides
+			// by 2.5. For example, X=300 becomes 200/2.5=80.
+			this.target.transform.localPosition = new Vector3(((this.target.transform.localPosition.x > 200f) ? 200f : ((this.target.transform.localPosition.x < -200f) ? -200f : this.target.transform.localPosition.x)) / 2.5f, ((this.target.transform.localPosition.y > 170f) ? 170f : ((this.target.transform.localPosition.y < -200f) ? -200f : this.target.transform.localPosition.y)) / 2.5f, this.target.transform.localPosition.z);
+		}
+		// Once the apple's StopAppleMotion clip has played past its end, a new random mode (0 to
+		// 3) is chosen and the target returns to the slider.
+		bool flag9 = this.arrowShot && this.appleAnimator.GetCurrentAnimatorClipInfo(0)[this.appleAnimator.GetCurrentAnimatorClipInfo(0).Length - 1].clip.name.Contains("StopAppleMotion") && this.appleAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime > 1f;
+		if (flag9)
+		{
+			this.arrowShot = false;
+			this.mode = UnityEngine.Random.Range(0, 4);
+			Sequence sequence = DOTween.Sequence();
+			bool reducedMotion3 = this.ReducedMotion;
+			if (reducedMotion3)
+			{
+				this.target.transform.position = this.slider.transform.position;
+				this.target.transform.localPosition = new Vector3(this.target.transform.localPosition.x, this.slider.transform.localPosition.y - this.sliderMeter.GetComponent<RectTransform>().sizeDelta.y / 2f, this.target.transform.localPosition.z);
+			}
+			else
+			{
+				sequence.Append(this.target.transform.DOMove(this.slider.transform.position, 0.4f, false));
+				sequence.Join(this.target.transform.DOLocalMoveY(this.slider.transform.localPosition.y - this.sliderMeter.GetComponent<RectTransform>().sizeDelta.y / 2f, 0.4f, false));
+			}
+			sequence.OnComplete(delegate
+			{
+				this.target.GetComponent<Collider2D>().enabled = true;
+				this.button.sprite = this.buttonSprites[1];
+				Sequence sequence2 = DOTween.Sequence();
+				bool reducedMotion4 = this.ReducedMotion;
+				if (reducedMotion4)
+				{
+					this.sliderMeter.transform.localPosition = this.slider.transform.localPosition - new Vector3(0f, 150f, 0f);
+					// The meter is drawn just after the slider target, and the slider is placed
+					// one meter height above the meter.
+					this.sliderMeter.transform.SetSiblingIndex(this.sliderTarget.transform.GetSiblingIndex() + 1);
+					this.slider.transform.localPosition = this.sliderMeter.transform.localPosition + new Vector3(0f, this.sliderMeter.GetComponent<RectTransform>().sizeDelta.y, 0f);
+				}
+				else
+				{
+					float y = this.sliderMeter.transform.localPosition.y;
+					sequence2.Append(this.sliderMeter.transform.DOLocalMoveY(y - 150f, 0.4f, false));
+					sequence2.AppendCallback(delegate
+					{
+						this.sliderMeter.transform.DOLocalMoveY(Mathf.Round(y), 0.4f, false);
+						this.sliderMeter.transform.SetSiblingIndex(this.sliderTarget.transform.GetSiblingIndex() + 1);
+						this.slider.transform.DOLocalMoveY(this.sliderMeter.transform.localPosition.y + this.sliderMeter.GetComponent<RectTransform>().sizeDelta.y, 0.4f, false);
+					});
+				}
+				sequence2.OnComplete(delegate
+				{
+					this.button.enabled = true;
+					this.drawingBow = false;
+					this.bowAnimator.Play(this.emptyHash);
+					this.button.sprite = this.buttonSprites[0];
+				});
+			});
+		}
+		else
+		{
+			// Outside mode 0, the missed arrow is reset to Prepare once its animation finishes. In
+			// mode 3 this waits until the bow is no longer being drawn.
+			bool flag10 = this.mode != 0 && ((this.mode == 3 && !this.drawingBow) || this.mode != 3) && (this.missedArrowAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1f || this.missedArrowAnimator.GetCurrentAnimatorClipInfo(0)[this.missedArrowAnimator.GetCurrentAnimatorClipInfo(0).Length - 1].clip.name.Contains("Prepare"));
+			if (flag10)
+			{
+				this.missedArrowAnimator.Play(this.resetHash);
+				this.missedArrowAnimator.SetTrigger("Prepare");
+			}
+		}
+	}
+
+	private void PushButton()
+	{
+		DOTween.Kill(this.slider.GetComponent<RectTransform>(), false);
+		// A hit needs the slider within 15 units of the hit line, and also either a press within
+		// 0.125s of the sweep restart or mode 3.
+		bool flag = Mathf.Abs(this.slider.GetComponent<RectTransform>().anchoredPosition.y - (this.sliderTarget.GetComponent<RectTransform>().anchoredPosition.y - this.sliderTarget.GetComponent<RectTransform>().sizeDelta.y / 2f + this.sliderTargetHeight)) <= 15f;
+		if (flag)
+		{
+			bool flag2 = Time.time - this.crosshairTime <= 0.125f || this.mode == 3;
+			if (flag2)
+			{
+				this.sfx.Stop(1);
+				this.sfx.SetEvent(0, RuntimeUtils.GetLabelIndex("Sound Model Enum", "bow-arrow-hit"));
+				this.sfx.Play(0, true);
+				bool reducedMotion = this.ReducedMotion;
+				if (reducedMotion)
+				{
+					this.sliderTarget.transform.SetParent(this.sliderTarget.transform.parent.parent);
+					base.Win(true);
+				}
+				else
+				{
+					Sequence sequence = DOTween.Sequence();
+					// The target pops to 1.1 and shrinks to 0, then the bow fires. Win is called
+					// after the Fire animation ends.
+					sequence.Append(this.sliderTarget.transform.DOScale(1.1f, 0.2f));
+					sequence.Append(this.sliderTarget.transform.DOScale(0f, 0.4f));
+					sequence.AppendCallback(delegate
+					{
+						this.bowAnimator.SetTrigger("Fire");
+						base.StartCoroutine(base.WaitForAnimation(this.bowAnimator, "Fire", delegate
+						{
+							this.appleAnimator.Play(this.hitWithArrowHash);
+							DOVirtual.DelayedCall(0.05f, delegate
+							{
+								this.appleAnimator.speed = 1f;
+							}, false);
+							this.appleAnimator.speed = 1f;
+							base.Win(true);
+						}));
+					});
+				}
+				return;
+			}
+		}
+		DOTween.Kill(this.sliderTarget.transform, false);
+		this.sliderTarget.transform.localScale = Vector3.one;
+		// Modes other than 2 play the miss arrow once the Fire animation ends. Mode 2 bursts
+		// particles and replays the arrow at speed 1000.
+		bool flag3 = this.mode != 2;
+		if (flag3)
+		{
+			bool reducedMotion2 = this.ReducedMotion;
+			if (reducedMotion2)
+			{
+				this.sfx.SetEvent(0, RuntimeUtils.GetLabelIndex("Sound Model Enum", "bow-arrow-miss-vol2"));
+				this.sfx.Play(0, true);
+				this.sliderTarget.transform.SetParent(this.sliderTarget.transform.parent.parent);
+				this.button.enabled = true;
+				this.bowAnimator.Play(this.emptyHash);
+				base.Win(true);
+				// In reduced motion a miss still calls Win, so the panel always completes.
+				return;
+			}
+			base.StartCoroutine(base.WaitForAnimation(this.bowAnimator, "Fire", delegate
+			{
+				this.missedArrowAnimator.GetComponentInChildren<Image>().GetComponent<Animator>().speed = 1f;
+				this.missedArrowAnimator.SetTrigger("Fire");
+				this.arrowShot = true;
+			}));
+		}
+		else
+		{
+			RectTransform component = new GameObject
+			{
+				transform = 
+				{
+					parent = this.sliderTarget.transform,
+					localScale = Vector3.one,
+					localRotation = Quaternion.identity,
+					localPosition = Vector3.zero
+				}
+			}.AddComponent<RectTransform>();
+			component.pivot = new Vector2(0.5f, 0.5f);
+			component.anchorMin = new Vector2(0.5f, 0.5f);
+			component.anchorMax = new Vector2(0.5f, 0.5f);
+			component.sizeDelta = new Vector2(150f, 150f);
+			component.gameObject.AddComponent<LayoutElement>().ignoreLayout = true;
+			ParticleSystem particles = base.EffectsHandler.PlayEffect(2, component, false);
+			this.sliderTarget.transform.localScale = Vector3.zero;
+			bool reducedMotion3 = this.ReducedMotion;
+			if (reducedMotion3)
+			{
+				SoundManager.GetInstance();
+				this.sfx.PlayClip(RuntimeUtils.GetLabelIndex("Sound Model Enum", "bow-arrow-miss-vol2"));
+				this.sliderTarget.transform.SetParent(this.sliderTarget.transform.parent.parent);
+				this.button.enabled = true;
+				this.bowAnimator.Play(this.emptyHash);
+				base.Win(true);
+				return;
+			}
+			base.StartCoroutine(base.WaitForAnimation(this.bowAnimator, "Fire", delegate
+			{
+				this.bowAnimator.SetTrigger("Respond");
+				this.sliderTarget.transform.SetParent(this.sliderTarget.transform.parent.parent);
+				particles.Stop();
+				this.button.enabled = true;
+				this.bowAnimator.Play(this.emptyHash);
+				this.missedArrowAnimator.GetComponentInChildren<Image>().GetComponent<Animator>().speed = 1000f;
+				this.missedArrowAnimator.SetTrigger("Fire");
+				this.button.sprite = this.buttonSprites[0];
+			}));
+			Task.Delay(2000).ContinueWith(delegate
+			{
+				// After 2 s the effect is stopped and its anchor destroyed, on the main-thread
+				// context captured when the delay was scheduled.
+				bool flag4 = particles.gameObject != null;
+				if (flag4)
+				{
+					particles.Stop();
+					UnityEngine.Object.Destroy(component.gameObject);
+				}
+			}, TaskScheduler.FromCurrentSynchronizationContext());
+		}
+		// Completing the slider's tweens snaps it to its end value, so the next Update starts a
+		// fresh sweep.
+		this.slider.GetComponent<RectTransform>().DOComplete(true);
+	}
+
+	private bool IsMouseInsideRect(RectTransform rect)
+	{
+		Vector2 vector = rect.sizeDelta / 2f;
+		Vector2 a = Vector2.zero;
+		bool flag = rect != null && rect.parent != null;
+		if (flag)
+		{
+			// Builds a rectangle the size of the frame, centred at the parent canvas's pixel size
+			// times anchorMin plus the local position, and tests the mouse in that pixel space.
+			a = new Vector2(rect.parent.GetComponent<Canvas>().pixelRect.width * rect.anchorMin.x + rect.localPosition.x, rect.parent.GetComponent<Canvas>().pixelRect.height * rect.anchorMin.y + rect.localPosition.y);
+		}
+		return new Rect(a - vector, vector * 2f).Contains(InputHandler.MousePosition);
+	}
+
+	private void FireArrow()
+	{
+		this.arrowShot = true;
+		this.missedArrowAnimator.speed = 2.5f;
+		this.appleAnimator.speed = 1f;
+		this.missedArrowAnimator.GetComponentInChildren<Image>().GetComponent<Animator>().speed = 1f;
+		this.missedArrowAnimator.SetTrigger("Fire");
+	}
+}

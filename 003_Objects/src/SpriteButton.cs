@@ -1,0 +1,97 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+/// <summary>
+/// A world-space button whose hover, press and release state is driven by SpriteButtonHandler.
+/// </summary>
+public class SpriteButton : MonoBehaviour
+{
+    //Please don't use this, we have TMPro rich-text now for enlargement. A node stack sprite, is a node stack sprite big.
+    [Tooltip("This is bad and you should feel bad. Please let this object scale it's children instead.")]
+    public bool enlargeOnHover = false;
+
+    public UnityEvent onPress;
+    public UnityEvent onUpdate;
+    public UnityEvent onHover;
+    public UnityEvent onRelease;
+
+    public bool interactable = true;
+    private RectTransform bounds;
+
+    private SpriteButtonHandler handler;
+
+    internal bool mouseInside = false;
+    private Vector2 initialScale;
+    private bool initialized = false;
+
+    private float currentScale = 1;
+    private float targetScale = 1;
+
+    // It'd be super rude to directly
+    // modify another object's values.
+    //
+    // The timing is automatically handled, I promise.
+    public void SetMouseInside(bool inside)
+    {
+        mouseInside = inside;
+    }
+
+    // Updates mouseInside and performs
+    // the check for mouseover
+    //
+    // Probably shouldn't be called in
+    // your update methods...
+    public bool IsMouseInsideButton(Vector2 worldMouse)
+    {
+        if (bounds == null)
+            return false;
+
+        // The rect's x and y are subtracted from its width and height. For a centred 2×2 rect (x =
+        // -1), this gives 3.
+        float width = bounds.rect.width - bounds.rect.x;
+        float height = bounds.rect.height - bounds.rect.y;
+
+        Matrix4x4 localToWorld = bounds.transform.localToWorldMatrix;
+        Vector3 cornerPosition = bounds.transform.position - new Vector3(bounds.pivot.x * width, bounds.pivot.y * height);
+
+
+        mouseInside = false;
+
+        // The corner is built in world space and then transformed again by localToWorld, so any
+        // parent scale or offset is applied twice.
+        cornerPosition = localToWorld.MultiplyPoint3x4(cornerPosition);
+        Vector2 size = localToWorld.MultiplyPoint3x4(new Vector3(width, height));
+
+        if (worldMouse.x > cornerPosition.x)
+            if (worldMouse.x < cornerPosition.x + size.x)
+                if (worldMouse.y > cornerPosition.y)
+                    if (worldMouse.y < cornerPosition.y + size.y)
+                        mouseInside = true;
+
+        return mouseInside;
+    }
+
+    private void LateUpdate()
+    {
+        // The scale animation runs only after initialization; targetScale starts at 1, like
+        // currentScale.
+        if (!initialized)
+            return;
+
+        float previousScale = currentScale;
+        if (currentScale != targetScale)
+        {
+            currentScale = Mathf.MoveTowards(currentScale, targetScale, 5 * Time.unscaledDeltaTime);
+
+            // Shifts the position against the growth of the rect's centre, so the button scales
+            // around that centre rather than its pivot.
+            Vector2 offset = ((Vector2) bounds.rect.center) *
+                             ((currentScale - previousScale) * initialScale.x);
+            offset.y *= bounds.lossyScale.y / bounds.lossyScale.x;
+
+            transform.position -= (Vector3) offset;
+
+            transform.localScale = initialScale * currentScale;
+        }
+    }
+}

@@ -1,0 +1,127 @@
+using UnityEngine;
+using Prefabs.UI.Task_Panels.Common;
+
+public class TitheTask : DraggableTaskPanel, GamepadCursor.IGamepadCursor, GamepadCursor.IGamepadCursorUpdate
+{
+	public void ReleaseCoin()
+	{
+	}
+
+	[SerializeField]
+	private RectTransform targetArea;
+    [SerializeField]
+    private RectTransform coinRect;
+    [SerializeField]
+    private SfxGroup sfx;
+    private DraggableItem coin;
+	private Vector2 coinPos;
+	private float completeTime;
+    protected override void Awake()
+	{
+		// The coin's rest position is stored once and restored on each enable.
+		this.coinPos = new Vector2(this.coinRect.localPosition.x, this.coinRect.localPosition.y);
+	}
+
+	protected override void OnEnable()
+	{
+		this.coin = null;
+		this.completeTime = 0f;
+		this.coinRect.localPosition = new Vector3(this.coinPos.x, this.coinPos.y, this.coinRect.localPosition.z);
+		GamepadCursorManager.Instance.RegisterGamepadInterface(this, false);
+	}
+
+	private void OnDisable()
+	{
+		this.sfx.StopSfx();
+	}
+
+	private void Update()
+	{
+		// vector holds the cursor position and vector2 the point 40 units down and left of it in
+		// anchored space, which is what gets tested against the target area.
+		UnityEngine.Vector2 vector;
+		Vector2 vector2;
+		if (this.coin != null)
+		{
+			this.sfx.PlaySfx();
+			this.coinRect.position = ControlHandler.GetMousePos();
+			vector = this.coinRect.position;
+			this.coinRect.anchoredPosition += new Vector2(-40f, -40f);
+			vector2 = this.coinRect.position;
+			// The coin is put back at the cursor after the offset point is read, so only the test
+			// uses the offset.
+			this.coinRect.position = vector;
+			if (RectTransformUtility.RectangleContainsScreenPoint(this.targetArea, vector2))
+			{
+				this.ReleaseCoin();
+				this.coinRect.position = ControlHandler.GetMousePos();
+				vector = this.coinRect.position;
+				this.coinRect.anchoredPosition += new Vector2(-40f, -40f);
+				vector2 = this.coinRect.position;
+				this.coinRect.position = vector;
+				if (RectTransformUtility.RectangleContainsScreenPoint(this.targetArea, vector2))
+				{
+					this.sfx.PlaySfx();
+					// Completion is delayed half a second; returning here skips the deadline check
+					// until a later frame.
+					this.completeTime = Time.time + 0.5f;
+					GamepadCursorManager.Instance.UnregisterGamepadInterface(this, false);
+					return;
+				}
+			}
+		}
+		else
+		{
+			GamepadCursorManager.Instance.RegisterGamepadInterface(this, false);
+		}
+		// Zero means no pending completion; it is cleared before the sequence starts so it fires
+		// once.
+		if (this.completeTime != 0f && this.completeTime <= Time.time)
+		{
+			this.completeTime = 0f;
+			this.RunProgressionSequence(SequenceItemTag.TaskClear, null);
+		}
+	}
+
+	public void GrabCoin()
+	{
+		if (this.sfx)
+		{
+			this.sfx.PlaySfx();
+		}
+	}
+
+	public void OnGamepadConnected()
+	{
+		this.sfx.PlaySfx();
+	}
+
+	public void OnGamepadDisconnected(bool closingPanel)
+	{
+		this.sfx.StopSfx();
+		if (this.coin != null && this.coin.CachedCoroutine != null)
+		{
+			base.StopCoroutine(this.coin.CachedCoroutine);
+			base.StartCoroutine(this.ReturnItemToStartLocation(this.coin, false, false, false));
+			this.sfx.StopSfx();
+			this.coin = null;
+		}
+		if (!closingPanel)
+		{
+			this.coinRect.localPosition = this.coinPos;
+		}
+	}
+
+	public void OnGamepadUpdate()
+	{
+		this.coinRect.position = MainCursor.Instance.CursorObject.transform.position;
+		// Under a gamepad the coin follows the virtual cursor with the same 40 unit offset, and z
+		// is flattened to 0.
+		this.coinRect.anchoredPosition += new Vector2(-40f, -40f);
+		this.coinRect.localPosition = new Vector3(this.coinRect.localPosition.x, this.coinRect.localPosition.y, 0f);
+		if (this.coin != null && SteamHandler.IsRunningSteamVersion)
+		{
+			MainCursor.Instance.SetIsOnDraggableItem(true);
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.Serialization;
+using Utils;
+
+/// <summary>
+/// Favourite and unfavourite sprites shared by unlockable tiles.
+/// </summary>
+public class UnlockableUIData : RaldeTra
+{
+    public Sprite unfavouriteSprite;
+    public Sprite favouriteSprite;
+}

@@ -1,0 +1,31 @@
+using GameAnalyticsSDK.Setup;
+using MoreMountains.Tools;
+using Quobject.EngineIoClientDotNet.Client.Transports;
+using UnityEngine;
+using UnityEngine.UIElements.UIR;
+
+/// <summary>
+/// Toggles both foot splash objects on with Q and off with E.
+/// </summary>
+public class WalkingWaterSplash : MonoBehaviour
+{
+    public GameObject splashFoot1, splashFoot2;
+
+    private void Update()
+    {
+        if (Input.GetKeyDown(KeyCode.Q))
+        {
+            SetStatus(true);
+        }
+        else if (Input.GetKeyDown(KeyCode.E))
+        {
+            SetStatus(false);
+        }
+    }
+
+    private void SetStatus(bool status)
+    {
+        splashFoot1.SetActive(status);
+        splashFoot2.SetActive(status);
+    }
+}

@@ -1,0 +1,15 @@
+namespace AWS.AppSync.Client
+{
+	/// <summary>
+	/// Header for a connection, adding an authorization kind to Authorization.
+	/// </summary>
+	public class Header : Authorization
+	{
+		
+		private AuthType headerType;
+
+				public Header(string Host, string APIKey, AuthType type)
+		{
+		}
+	}
+}

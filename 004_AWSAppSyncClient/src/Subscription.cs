@@ -1,0 +1,29 @@
+using System;
+
+namespace AWS.AppSync.Client
+{
+	public class Subscription
+	{
+		
+		public Action<object> SubscriptionAction;
+
+		
+		/// <summary>
+		/// Error callback, kept apart from the data callback SubscriptionAction.
+		/// </summary>
+		public Action<Exception> SubscriptionExceptionAction;
+
+		
+		public string Message;
+
+		
+		public bool IsSubscribed;
+
+		
+		public Type ReturnType;
+
+				public Subscription()
+		{
+		}
+	}
+}
