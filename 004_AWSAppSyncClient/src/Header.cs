@@ -3,7 +3,7 @@ namespace AWS.AppSync.Client
 	/// <summary>
 	/// Header for a connection, adding an authorization kind to Authorization.
 	/// </summary>
-	public class Header : Authorization
+	public class Header : BetterAuthorization
 	{
 		
 		private AuthType headerType;
