@@ -1,6 +1,5 @@
 using UnityEngine;
 using Photon.Pun;
-using Photonbots;
 using MoreMountains.Feedbacks;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using BestHTTP;
-using ExitGames.Client.Photon.StructWrapping;
 using Rewired.Utils;
 using TMPro;
 using UnityEngine;

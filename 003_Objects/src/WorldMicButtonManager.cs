@@ -1,7 +1,6 @@
 using Managers;
 using Managers.SettingsManagers;
 using ObjRef = Common.Utilities.SerializableProperty.ObjectReference;
-using Photon.Chat.Demo;
 using TMPro;
 using Unity.Services.Analytics;
 using UnityEngine;

@@ -4,7 +4,6 @@ using Velnodex;
 using Handlers.GameHandlers.PlayerHandlers.ProximityHandlers;
 using Handlers.GameHandlers.PlayerHandlers.UI.ActionButtonHandlers;
 using Core.Manager.Network;
-using Photon.Pun.Demo.PunBasics;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;

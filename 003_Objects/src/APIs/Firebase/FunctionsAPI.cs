@@ -10,7 +10,6 @@ using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using UnityEngine.Networking;
 using static UnityEngine.Networking.UnityWebRequest;
-using Photon.Pun.Demo.PunBasics;
 using static UnityEngine.Rendering.DebugUI;
 using Objects;
 

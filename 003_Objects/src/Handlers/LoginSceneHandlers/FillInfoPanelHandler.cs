@@ -4,7 +4,6 @@ using Objects;
 using AWS.Gateway;
 using System.Collections;
 using Photon.Pun;
-using ExitGames.Tools.GoogleTableTool.Arguments;
 using System.Threading.Tasks;
 using UnityEngine.UI;
 

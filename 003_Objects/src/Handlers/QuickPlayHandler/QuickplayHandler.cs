@@ -13,7 +13,6 @@ using Firebase.Auth;
 using Firebase.Messaging;
 using GameAnalyticsSDK;
 using Handlers.Pool;
-using ExitGames.Client.Photon.Structures;
 using TMPro;
 using Unity.VisualScripting;
 using System;

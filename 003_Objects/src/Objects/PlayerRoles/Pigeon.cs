@@ -13,7 +13,6 @@ using Managers.SoundManagers;
 using Managers.UIManagers;
 using Objects.PlayerRoles.Classic;
 using Photon.Pun;
-using Photon.Pun.UtilityScripts;
 using Photon.Realtime;
 using UnityEngine;
 using UnityEngine.Scripting;
