@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 using UnityEngine.UI;
-using BestHTTP.SocketIO3;
 
 /// <summary>
 /// Holds the bowls and utensils of the dish-tidying panel and lays them out differently depending

@@ -1,4 +1,3 @@
-using BestHTTP.SecureProtocol.Org.BouncyCastle.Bcpg;
 using Common;
 using Interfaces;
 using System;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using BestHTTP.Core;
 
 #if UNITY_IOS
 using Unity.Notifications.iOS;

@@ -1,4 +1,3 @@
-using GameAnalyticsSDK.Setup;
 using MoreMountains.Tools;
 using Quobject.EngineIoClientDotNet.Client.Transports;
 using UnityEngine;

@@ -3,7 +3,6 @@ using Managers.SettingsManagers;
 using ObjRef = Common.Utilities.SerializableProperty.ObjectReference;
 using Photon.Chat.Demo;
 using TMPro;
-using Unity.Services.Analytics;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using System;
-using BestHTTP.WebSocket;
 using Cinemachine;
 using MelvoNo.Map;
 using TMPro;

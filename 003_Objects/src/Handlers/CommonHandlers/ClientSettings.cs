@@ -16,7 +16,6 @@ using Photon.Voice;
 using Photon.Voice.Unity;
 using Steamworks;
 using TMPro;
-using Unity.Services.Analytics;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.InputSystem;

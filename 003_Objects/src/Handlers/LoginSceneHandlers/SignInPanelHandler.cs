@@ -13,10 +13,6 @@ using Controllers;
 using UniRx;
 #else
 using UniRx;
-using AppleAuth;
-using AppleAuth.Enums;
-using AppleAuth.Interfaces;
-using AppleAuth.Native;
 using BackendConnection;
 
 #endif

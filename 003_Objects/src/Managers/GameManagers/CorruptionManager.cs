@@ -14,7 +14,6 @@ using UnityEngine.Events;
 using Objects.Skins;
 using UI;
 using Objects.Codes;
-using GameAnalyticsSDK.SimpleJSON;
 using Objects.Abilities;
 using Objects.GameOptions;
 using Random = UnityEngine.Random;

@@ -20,7 +20,6 @@ using Assets.Scripts.Managers.UI;
 using Assets.Scripts.Objects;
 using Assets.Scripts.Utils;
 using APIs.DragAndDrop;
-using BestHTTP.JSON.LitJson;
 using ExitGames.Client.Photon;
 using Federation.Api.GeoLocation;
 using Handlers.GameHandlers;

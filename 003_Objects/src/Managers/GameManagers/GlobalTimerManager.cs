@@ -1,7 +1,6 @@
 using Assets.Scripts.Managers;
 using Systems.Matchmaking;
 using TMPro;
-using Unity.Services.Analytics;
 
 using UnityEngine;
 

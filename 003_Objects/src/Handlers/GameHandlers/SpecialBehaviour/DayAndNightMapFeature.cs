@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using GameAnalyticsSDK.Events;
 using Handlers.Audio;
 using Handlers.PrefabAttachedHandlers;
 using Handlers.PrefabAttachedHandlers.SceneDependant;

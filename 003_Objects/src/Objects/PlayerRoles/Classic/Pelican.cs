@@ -8,7 +8,6 @@ using Handlers;
 using Photon;
 using Objects.MapMechanics;
 using Objects.PlayerRoles;
-using BestHTTP.PlatformSupport.IL2CPP;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 namespace Objects.PlayerRoles.Classic

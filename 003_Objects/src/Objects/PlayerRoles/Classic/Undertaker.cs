@@ -1,4 +1,3 @@
-using BestHTTP.PlatformSupport.IL2CPP;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;

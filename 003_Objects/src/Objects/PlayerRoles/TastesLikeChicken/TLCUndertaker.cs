@@ -5,7 +5,6 @@ using Managers.PlayerManagers;
 using UnityEngine;
 using Handlers.GameHandlers;
 using Assets.Scripts.Utilities_and_Extensions.Extensions;
-using BestHTTP.PlatformSupport.IL2CPP;
 
 namespace Objects.PlayerRoles.TastesLikeChicken
 {

@@ -1,4 +1,3 @@
-using BestHTTP.SecureProtocol.Org.BouncyCastle.Bcpg;
 using System;
 using System.Collections;
 using System.Collections.Generic;

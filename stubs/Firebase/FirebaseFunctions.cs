@@ -1,0 +1,38 @@
+// Stand-in for Firebase Cloud Functions: calls reach a local handler that has no functions, so
+// each call fails as the service does for a function that isn't there.
+using System;
+using System.Threading.Tasks;
+
+namespace Firebase.Functions
+{
+    public enum FunctionsErrorCode
+    {
+        NotFound = 5
+    }
+
+    public sealed class FunctionsException : Exception
+    {
+        public FunctionsErrorCode ErrorCode { get; }
+        public FunctionsException(FunctionsErrorCode code, string message) : base(message) => ErrorCode = code;
+    }
+
+    public sealed class HttpsCallableResult
+    {
+        public object Data { get; }
+    }
+
+    public sealed class HttpsCallableReference
+    {
+        private readonly string name;
+        internal HttpsCallableReference(string name) => this.name = name;
+
+        public Task<HttpsCallableResult> CallAsync(object data) =>
+            Task.FromException<HttpsCallableResult>(new FunctionsException(FunctionsErrorCode.NotFound, $"Function {name} not found."));
+    }
+
+    public sealed class FirebaseFunctions
+    {
+        public static FirebaseFunctions DefaultInstance { get; } = new FirebaseFunctions();
+        public HttpsCallableReference GetHttpsCallable(string name) => new HttpsCallableReference(name);
+    }
+}

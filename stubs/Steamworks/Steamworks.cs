@@ -1,0 +1,55 @@
+// Stand-in for Steamworks.NET: no Steam client runs on this machine, so the API answers as it
+// does when none is there (Init fails, nothing is subscribed, no lobby is joined).
+namespace Steamworks
+{
+    public static class SteamAPI
+    {
+        public static bool IsSteamRunning() => false;
+        public static bool Init() => false;
+        public static void RunCallbacks() { }
+    }
+
+    public static class SteamFriends
+    {
+        public static bool SetRichPresence(string pchKey, string pchValue) => false;
+    }
+
+    public static class SteamApps
+    {
+        public static bool IsSubscribedApp(AppId_t appID) => false;
+    }
+
+    public static class SteamMatchmaking
+    {
+        public static int GetLobbyMemberLimit(CSteamID steamIDLobby) => 0;
+        public static bool SetLobbyMemberLimit(CSteamID steamIDLobby, int cMaxMembers) => false;
+    }
+
+    public struct CSteamID
+    {
+        public ulong m_SteamID;
+        public CSteamID(ulong ulSteamID) => m_SteamID = ulSteamID;
+        public static explicit operator CSteamID(ulong value) => new CSteamID(value);
+        public static explicit operator ulong(CSteamID value) => value.m_SteamID;
+    }
+
+    public struct AppId_t
+    {
+        public uint m_AppId;
+        public AppId_t(uint value) => m_AppId = value;
+        public static explicit operator AppId_t(uint value) => new AppId_t(value);
+        public static explicit operator uint(AppId_t that) => that.m_AppId;
+    }
+
+    public sealed class Callback<T>
+    {
+    }
+
+    public struct GameOverlayActivated_t
+    {
+    }
+
+    public struct FloatingGamepadTextInputDismissed_t
+    {
+    }
+}
