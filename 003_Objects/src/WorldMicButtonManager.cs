@@ -2,7 +2,6 @@ using Managers;
 using Managers.SettingsManagers;
 using ObjRef = Common.Utilities.SerializableProperty.ObjectReference;
 using TMPro;
-using Unity.Services.Analytics;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
