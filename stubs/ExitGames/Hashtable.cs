@@ -20,8 +20,7 @@ namespace ExitGames.Client.Photon
             set { base[key] = value; }
         }
 
-        /// <summary>A copy of this table.</summary>
-        public object Clone() { return new Hashtable(this); }
+        public void AddOrSet(object key, object value) { this[key] = value; }
 
         public override string ToString() { return this.ToStringFull(); }
     }

@@ -48,7 +48,6 @@ namespace Photon.Pun
         public virtual void OnFriendListUpdate(List<FriendInfo> friendList) { }
         public virtual void OnCustomAuthenticationResponse(Dictionary<string, object> data) { }
         public virtual void OnCustomAuthenticationFailed(string debugMessage) { }
-        public virtual void OnLobbyStatisticsUpdate(List<TypedLobbyInfo> lobbyStatistics) { }
         public virtual void OnErrorInfo(ErrorInfo errorInfo) { }
     }
 

@@ -12,8 +12,6 @@ namespace Photon.Pun
 {
     public static class PhotonNetwork
     {
-        public const string PunVersion = "2";
-
         public static readonly LoadBalancingClient NetworkingClient = new LoadBalancingClient();
         public static readonly ServerSettings PhotonServerSettings = new ServerSettings();
 
@@ -26,8 +24,6 @@ namespace Photon.Pun
         private static bool offlineMode;
 
         public static float MinimalTimeScaleToDispatchInFixedUpdate = -1f;
-
-        public static string GameVersion { get; set; }
 
         /// <summary>Always offline in effect (there is no server); setting it connects to this machine, as the library does.</summary>
         public static bool OfflineMode
@@ -59,9 +55,7 @@ namespace Photon.Pun
         public static TypedLobby CurrentLobby { get { return NetworkingClient.CurrentLobby; } }
         public static ClientState NetworkClientState { get { return NetworkingClient.State; } }
         public static bool IsConnected { get { return NetworkingClient.IsConnected; } }
-        public static bool IsConnectedAndReady { get { return NetworkingClient.IsConnectedAndReady; } }
         public static bool InRoom { get { return NetworkingClient.InRoom; } }
-        public static bool InLobby { get { return NetworkingClient.InLobby; } }
         public static string CloudRegion { get { return IsConnected ? NetworkingClient.CloudRegion : null; } }
         public static Player MasterClient { get { return InRoom ? CurrentRoom.GetPlayer(CurrentRoom.MasterClientId) : null; } }
         public static bool IsMasterClient { get { return offlineMode || (InRoom && LocalPlayer.IsMasterClient); } }
@@ -71,14 +65,8 @@ namespace Photon.Pun
             get { return InRoom ? CurrentRoom.Players.Values.OrderBy(p => p.ActorNumber).ToArray() : new Player[0]; }
         }
 
-        public static Player[] PlayerListOthers
-        {
-            get { return PlayerList.Where(p => !p.IsLocal).ToArray(); }
-        }
-
         /// <summary>The players in every room this machine holds.</summary>
         public static int CountOfPlayers { get { return LoadBalancingClient.Rooms.Values.Sum(r => r.PlayerCount); } }
-        public static int CountOfRooms { get { return LoadBalancingClient.Rooms.Count; } }
 
         /// <summary>This machine's clock in milliseconds; the server time of a client that is its own server.</summary>
         public static int ServerTimestamp { get { return (int)clock.ElapsedMilliseconds; } }
@@ -89,9 +77,7 @@ namespace Photon.Pun
 
         public static bool ConnectUsingSettings()
         {
-            var settings = PhotonServerSettings.AppSettings;
-            if (!string.IsNullOrEmpty(GameVersion)) settings.AppVersion = GameVersion;
-            return NetworkingClient.ConnectUsingSettings(settings);
+            return NetworkingClient.ConnectUsingSettings(PhotonServerSettings.AppSettings);
         }
 
         public static bool ConnectToRegion(string region)
@@ -99,8 +85,6 @@ namespace Photon.Pun
             NetworkingClient.AppSettings ??= PhotonServerSettings.AppSettings;
             return NetworkingClient.ConnectToRegionMaster(region);
         }
-
-        public static bool ConnectToBestCloudServer() { return ConnectUsingSettings(); }
 
         public static bool Reconnect() { return NetworkingClient.ReconnectToMaster(); }
 

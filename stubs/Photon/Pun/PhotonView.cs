@@ -44,6 +44,9 @@ namespace Photon.Pun
         public int InstantiationId;
         public object[] InstantiationData;
 
+        /// <summary>Whether the game shows this view's object; kept as the game sets it.</summary>
+        public bool IsVisible { get; set; } = true;
+
         public int ViewID
         {
             get { return viewIdField; }

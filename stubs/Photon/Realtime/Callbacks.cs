@@ -19,7 +19,6 @@ namespace Photon.Realtime
         void OnJoinedLobby();
         void OnLeftLobby();
         void OnRoomListUpdate(List<RoomInfo> roomList);
-        void OnLobbyStatisticsUpdate(List<TypedLobbyInfo> lobbyStatistics);
     }
 
     public interface IMatchmakingCallbacks
@@ -52,9 +51,4 @@ namespace Photon.Realtime
         void OnErrorInfo(ErrorInfo errorInfo);
     }
 
-    public class TypedLobbyInfo : TypedLobby
-    {
-        public int PlayerCount;
-        public int RoomCount;
-    }
 }

@@ -83,7 +83,6 @@ namespace Photon.Realtime
         }
 
         public bool IsConnected { get { return state != ClientState.PeerCreated && state != ClientState.Disconnected; } }
-        public bool IsConnectedAndReady { get { return IsConnected && state != ClientState.Joining && state != ClientState.Leaving; } }
 
         public string NickName { get { return LocalPlayer.NickName; } set { LocalPlayer.NickName = value; } }
 
@@ -283,8 +282,6 @@ namespace Photon.Realtime
             EventReceived?.Invoke(data);
             Fire<IOnEventCallback>(t => t.OnEvent(data));
         }
-
-        public bool OpSetCustomPropertiesOfRoom(Hashtable propertiesToSet) { return InRoom && CurrentRoom.SetCustomProperties(propertiesToSet); }
 
         private bool CanEnterRoom()
         {

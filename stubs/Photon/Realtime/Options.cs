@@ -108,7 +108,6 @@ namespace Photon.Realtime
     {
         public string Code { get; private set; }
         public string Cluster { get; private set; }
-        public string HostAndPort { get; protected internal set; }
         public int Ping { get; set; }
 
         public Region(string code, int ping)
@@ -132,12 +131,9 @@ namespace Photon.Realtime
         public string SummaryToCache { get { return BestRegion == null ? null : BestRegion.Code + ";" + BestRegion.Ping + ";" + string.Join(",", EnabledRegions.ConvertAll(r => r.Code)); } }
     }
 
+    /// <summary>A friend's online state; no friend list is served here, so none is ever made.</summary>
     public class FriendInfo
     {
-        public string UserId { get; protected internal set; }
-        public bool IsOnline { get; protected internal set; }
-        public string Room { get; protected internal set; }
-        public bool IsInRoom { get { return IsOnline && !string.IsNullOrEmpty(Room); } }
     }
 
     public class ErrorInfo

@@ -13,9 +13,7 @@ namespace Photon.Realtime
         public int ActorNumber { get; protected internal set; }
         public readonly bool IsLocal;
         public string UserId { get; protected internal set; }
-        public bool IsInactive { get; protected internal set; }
         public Hashtable CustomProperties { get; set; } = new Hashtable();
-        public object TagObject;
 
         private string nickName = string.Empty;
 
@@ -63,7 +61,6 @@ namespace Photon.Realtime
 
     public class RoomInfo
     {
-        public bool RemovedFromList;
         protected internal Hashtable customProperties = new Hashtable();
         protected internal int maxPlayers;
         protected internal bool isOpen = true;
@@ -106,9 +103,6 @@ namespace Photon.Realtime
         public int MasterClientId { get; protected internal set; }
         public Dictionary<int, Player> Players { get { return players; } }
         public override int PlayerCount { get { return players.Count; } }
-        public string[] ExpectedUsers { get { return expectedUsers; } }
-        public int EmptyRoomTtl { get { return emptyRoomTtl; } }
-        public int PlayerTtl { get { return playerTtl; } }
         public string[] PropertiesListedInLobby { get { return propertiesListedInLobby; } }
 
         public Room(string roomName, RoomOptions options) : base(roomName, options?.CustomRoomProperties)
