@@ -1,0 +1,89 @@
+// Stand-in for the Unity engine: UnityEvent and UnityAction, events whose listeners are added in code (run-time
+// listeners) or set in the inspector (persistent listeners: none here, as no scene or prefab data is loaded).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
+
+    public enum UnityEventCallState { Off, EditorAndRuntime, RuntimeOnly }
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        sealed class Persistent { public Object target; public string methodName; public UnityEventCallState state = UnityEventCallState.RuntimeOnly; }
+
+        readonly List<Persistent> m_Persistent = new List<Persistent>();
+        [NonSerialized] readonly List<Delegate> m_Calls = new List<Delegate>();
+
+        protected void AddCall(Delegate call) { if (call != null) m_Calls.Add(call); }
+        protected void RemoveCall(Delegate call) { int i = m_Calls.LastIndexOf(call); if (i >= 0) m_Calls.RemoveAt(i); }
+        public void RemoveAllListeners() => m_Calls.Clear();
+
+        public int GetPersistentEventCount() => m_Persistent.Count;
+        public Object GetPersistentTarget(int index) => m_Persistent[index].target;
+        public string GetPersistentMethodName(int index) => m_Persistent[index].methodName;
+        public void SetPersistentListenerState(int index, UnityEventCallState state) => m_Persistent[index].state = state;
+
+        /// <summary>Calls every listener (persistent ones that are on, then run-time ones); an exception in one is logged.</summary>
+        protected void Call(object[] args)
+        {
+            foreach (var p in m_Persistent.ToArray())
+            {
+                if (p.state == UnityEventCallState.Off || !p.target) continue;
+                var m = p.target.GetType().GetMethod(p.methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+                if (m == null) continue;
+                try { m.Invoke(p.target, m.GetParameters().Length == 0 ? null : args); }
+                catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException); }
+            }
+            foreach (var call in m_Calls.ToArray())
+                try { call.DynamicInvoke(args); }
+                catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException); }
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) => AddCall(call);
+        public void RemoveListener(UnityAction call) => RemoveCall(call);
+        public void Invoke() => Call(Array.Empty<object>());
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) => AddCall(call);
+        public void RemoveListener(UnityAction<T0> call) => RemoveCall(call);
+        public void Invoke(T0 arg0) => Call(new object[] { arg0 });
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1> call) => AddCall(call);
+        public void RemoveListener(UnityAction<T0, T1> call) => RemoveCall(call);
+        public void Invoke(T0 arg0, T1 arg1) => Call(new object[] { arg0, arg1 });
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1, T2> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1, T2> call) => AddCall(call);
+        public void RemoveListener(UnityAction<T0, T1, T2> call) => RemoveCall(call);
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2) => Call(new object[] { arg0, arg1, arg2 });
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1, T2, T3> call) => AddCall(call);
+        public void RemoveListener(UnityAction<T0, T1, T2, T3> call) => RemoveCall(call);
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3) => Call(new object[] { arg0, arg1, arg2, arg3 });
+    }
+}
