@@ -1,4 +1,3 @@
-using Epic.OnlineServices.Auth;
 
 namespace Epic.OnlineServices.Connect
 {

@@ -1,4 +1,3 @@
-using Epic.OnlineServices.Auth;
 using System;
 using System.Runtime.InteropServices;
 

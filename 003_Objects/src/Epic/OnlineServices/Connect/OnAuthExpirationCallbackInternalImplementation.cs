@@ -1,5 +1,4 @@
 using System;
-using Epic.OnlineServices.Auth;
 
 namespace Epic.OnlineServices.Connect
 {

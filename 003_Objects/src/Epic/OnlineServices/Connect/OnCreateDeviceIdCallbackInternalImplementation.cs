@@ -1,4 +1,3 @@
-using Epic.OnlineServices.Auth;
 using System;
 
 namespace Epic.OnlineServices.Connect

@@ -1,5 +1,4 @@
 using System.Runtime.InteropServices;
-using Epic.OnlineServices.Auth;
 
 namespace Epic.OnlineServices.Connect
 {

@@ -1,0 +1,13 @@
+namespace Epic.OnlineServices
+{
+	/// <summary>
+	/// Result of a call to the SDK; callback infos carry it as ResultCode, and GetResultCode turns
+	/// Success into null.
+	/// </summary>
+	public enum Result
+	{
+		Success = 0,
+		NoConnection = 1,
+		NotFound = 2
+	}
+}
