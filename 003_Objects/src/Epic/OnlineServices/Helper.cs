@@ -204,5 +204,22 @@ namespace Epic.OnlineServices
 			}
 			to = (T)value;
 		}
+
+		/// <summary>
+		/// Reads an array of handles that the native side hands back as a pointer and a count.
+		/// </summary>
+		internal static void Get<T>(IntPtr from, out T[] to, uint count) where T : Handle
+		{
+			to = null;
+			if (from == IntPtr.Zero)
+			{
+				return;
+			}
+			to = new T[count];
+			for (int i = 0; i < count; i++)
+			{
+				Get(Marshal.ReadIntPtr(from, i * IntPtr.Size), out to[i]);
+			}
+		}
 	}
 }

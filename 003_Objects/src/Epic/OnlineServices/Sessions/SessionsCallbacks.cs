@@ -18,7 +18,16 @@ namespace Epic.OnlineServices.Sessions
 		private IntPtr m_ClientData;
 
 		[FieldOffset(16)]
-		private IntPtr m_LocalUserId;
+		private IntPtr m_RegisteredPlayers;
+
+		[FieldOffset(24)]
+		private uint m_RegisteredPlayersCount;
+
+		[FieldOffset(32)]
+		private IntPtr m_SanctionedPlayers;
+
+		[FieldOffset(40)]
+		private uint m_SanctionedPlayersCount;
 
 		public IntPtr ClientDataPointer => m_ClientData;
 
@@ -28,8 +37,10 @@ namespace Epic.OnlineServices.Sessions
 			other.ResultCode = m_ResultCode;
 			Helper.Get(m_ClientData, out object clientData);
 			other.ClientData = clientData;
-			Helper.Get(m_LocalUserId, out ProductUserId localUserId);
-			other.LocalUserId = localUserId;
+			Helper.Get(m_RegisteredPlayers, out ProductUserId[] registeredPlayers, m_RegisteredPlayersCount);
+			other.RegisteredPlayers = registeredPlayers;
+			Helper.Get(m_SanctionedPlayers, out ProductUserId[] sanctionedPlayers, m_SanctionedPlayersCount);
+			other.SanctionedPlayers = sanctionedPlayers;
 		}
 	}
 

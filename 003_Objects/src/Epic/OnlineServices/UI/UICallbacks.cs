@@ -7,24 +7,23 @@ namespace Epic.OnlineServices.UI
 	internal struct OnDisplaySettingsUpdatedCallbackInfoInternal : ICallbackInfoInternal, IGettable<OnDisplaySettingsUpdatedCallbackInfo>
 	{
 		[FieldOffset(0)]
-		private Result m_ResultCode;
-
-		[FieldOffset(8)]
 		private IntPtr m_ClientData;
 
-		[FieldOffset(16)]
-		private IntPtr m_LocalUserId;
+		[FieldOffset(8)]
+		private int m_IsVisible;
+
+		[FieldOffset(12)]
+		private int m_IsExclusiveInput;
 
 		public IntPtr ClientDataPointer => m_ClientData;
 
 		public void Get(out OnDisplaySettingsUpdatedCallbackInfo other)
 		{
 			other = default(OnDisplaySettingsUpdatedCallbackInfo);
-			other.ResultCode = m_ResultCode;
 			Helper.Get(m_ClientData, out object clientData);
 			other.ClientData = clientData;
-			Helper.Get(m_LocalUserId, out EpicAccountId localUserId);
-			other.LocalUserId = localUserId;
+			other.IsVisible = m_IsVisible != 0;
+			other.IsExclusiveInput = m_IsExclusiveInput != 0;
 		}
 	}
 
