@@ -1,3 +1,5 @@
+using System;
+
 namespace Epic.OnlineServices.UI
 {
 	public sealed class UIInterface : Handle
@@ -10,5 +12,27 @@ namespace Epic.OnlineServices.UI
 		public const int GettogglefriendskeyApiLatest = 1;
 		public const int HidefriendsApiLatest = 1;
 		public const int IssocialoverlaypausedApiLatest = 1;
+
+		public UIInterface()
+		{
+		}
+
+		public UIInterface(IntPtr innerHandle)
+			: base(innerHandle)
+		{
+		}
+
+		/// <summary>
+		/// Hides the friends overlay of options.LocalUserId; completionDelegate gets clientData back
+		/// with the result.
+		/// </summary>
+		public void HideFriends(ref HideFriendsOptions options, object clientData, OnHideFriendsCallback completionDelegate)
+		{
+			HideFriendsOptionsInternal optionsInternal = default(HideFriendsOptionsInternal);
+			optionsInternal.Set(ref options);
+			Helper.AddCallback(out IntPtr clientDataPointer, clientData, completionDelegate);
+			Bindings.EOS_UI_HideFriends(InnerHandle, ref optionsInternal, clientDataPointer, OnHideFriendsCallbackInternalImplementation.Delegate);
+			optionsInternal.Dispose();
+		}
 	}
 }

@@ -1,0 +1,42 @@
+// Stand-in for the EOS native library (EOSSDK): the entry points that the C# wrapper calls, answering
+// as the SDK does with no network. It reads the wrapper's options and fills its callback infos by their
+// native layout, as the library does, so it is built into Assembly-CSharp (see the csproj).
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using Epic.OnlineServices.UI;
+
+namespace Epic.OnlineServices
+{
+	internal static class Bindings
+	{
+		/// <summary>
+		/// The head of a completion's info: result, client data, local user.
+		/// </summary>
+		[StructLayout(LayoutKind.Sequential, Pack = 8)]
+		private struct CompletionInfo
+		{
+			public Result ResultCode;
+			public IntPtr ClientData;
+			public IntPtr LocalUserId;
+		}
+
+		/// <summary>
+		/// Reads a pointer field of an options struct at its native offset.
+		/// </summary>
+		private static IntPtr ReadPointer<TOptions>(ref TOptions options, int offset) where TOptions : struct
+		{
+			return Unsafe.ReadUnaligned<IntPtr>(ref Unsafe.AddByteOffset(ref Unsafe.As<TOptions, byte>(ref options), offset));
+		}
+
+		/// <summary>
+		/// The friends overlay needs a signed-in user, and signing in needs the network: the request
+		/// completes at once with NoConnection, for the user it named.
+		/// </summary>
+		internal static void EOS_UI_HideFriends(IntPtr handle, ref HideFriendsOptionsInternal options, IntPtr clientData, OnHideFriendsCallbackInternal completionDelegate)
+		{
+			CompletionInfo info = new CompletionInfo { ResultCode = Result.NoConnection, ClientData = clientData, LocalUserId = ReadPointer(ref options, 8) };
+			completionDelegate(ref Unsafe.As<CompletionInfo, HideFriendsCallbackInfoInternal>(ref info));
+		}
+	}
+}

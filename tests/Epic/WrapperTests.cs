@@ -1,0 +1,71 @@
+using System;
+using System.Runtime.CompilerServices;
+using Epic.OnlineServices;
+using Epic.OnlineServices.Connect;
+using Epic.OnlineServices.UI;
+using Xunit;
+
+namespace Tests.Epic
+{
+    public class WrapperTests
+    {
+        // The head of a callback info as the native library lays it out.
+        private struct NativeCompletion { public Result ResultCode; public IntPtr ClientData; public IntPtr LocalUserId; }
+        private struct NativeNotification { public IntPtr ClientData; public IntPtr Report; }
+
+        [Fact]
+        public void HideFriendsCompletesOnceWithTheUserAndClientDataOffline()
+        {
+            var user = new EpicAccountId(new IntPtr(42));
+            var state = new object();
+            var options = new HideFriendsOptions { LocalUserId = user };
+            int calls = 0;
+            HideFriendsCallbackInfo got = default;
+
+            new UIInterface().HideFriends(ref options, state, (ref HideFriendsCallbackInfo info) => { calls++; got = info; });
+
+            Assert.Equal(1, calls);
+            Assert.Equal(Result.NoConnection, got.ResultCode);
+            Assert.Same(state, got.GetClientData());
+            Assert.Equal(user.InnerHandle, got.LocalUserId.InnerHandle);
+        }
+
+        [Fact]
+        public void CompletionsRunOnceNotificationsEveryTimeUnknownClientDataNever()
+        {
+            int completions = 0, reports = 0;
+            Helper.AddCallback(out IntPtr completionData, "c", (OnHideFriendsCallback)((ref HideFriendsCallbackInfo info) => completions++));
+            Helper.AddCallback(out IntPtr notificationData, "n", (OnMemoryMonitorCallback)((ref MemoryMonitorCallbackInfo info) => { reports++; Assert.Equal("n", info.ClientData); }));
+            var completion = new NativeCompletion { ClientData = completionData };
+            var notification = new NativeNotification { ClientData = notificationData, Report = new IntPtr(7) };
+            var stray = new NativeCompletion { ClientData = new IntPtr(-1) };
+
+            for (int i = 0; i < 2; i++)
+            {
+                OnHideFriendsCallbackInternalImplementation.Delegate(ref Unsafe.As<NativeCompletion, HideFriendsCallbackInfoInternal>(ref completion));
+                OnMemoryMonitorCallbackInternalImplementation.Delegate(ref Unsafe.As<NativeNotification, MemoryMonitorCallbackInfoInternal>(ref notification));
+            }
+            OnHideFriendsCallbackInternalImplementation.Delegate(ref Unsafe.As<NativeCompletion, HideFriendsCallbackInfoInternal>(ref stray));
+
+            Assert.Equal(1, completions);
+            Assert.Equal(2, reports);
+        }
+
+        [Fact]
+        public void IdTokenRoundTripsThroughItsNativeFormUntilDisposed()
+        {
+            var token = new IdToken { ProductUserId = new ProductUserId(new IntPtr(9)), JsonWebToken = "eyJ.tökén✓.sig" };
+            var native = default(IdTokenInternal);
+
+            native.Set(ref token);
+            native.Get(out IdToken back);
+            native.Dispose();
+            native.Get(out IdToken disposed);
+
+            Assert.Equal("eyJ.tökén✓.sig", back.JsonWebToken.ToString());
+            Assert.Equal(new IntPtr(9), back.ProductUserId.InnerHandle);
+            Assert.Null(disposed.JsonWebToken);
+            Assert.Null(disposed.ProductUserId);
+        }
+    }
+}
