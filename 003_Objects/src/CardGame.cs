@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using BestHTTP;
 using ExitGames.Client.Photon.StructWrapping;
-using Rewired.Utils;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;

@@ -2,8 +2,6 @@ using System;
 using System.Runtime.CompilerServices;
 using GamepadCursor;
 using Prefabs.UI.Task_Panels.Common;
-using RewiredConsts;
-using Rewired;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,8 +1,6 @@
 using DG.Tweening;
 using GamepadCursor;
 using Prefabs.UI.Task_Panels.Common;
-using RewiredConsts;
-using Rewired;
 using UnityEngine;
 using UnityEngine.UI;
 

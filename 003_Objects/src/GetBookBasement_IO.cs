@@ -1,7 +1,5 @@
 using GamepadCursor;
 using Prefabs.UI.Task_Panels.Common;
-using RewiredConsts;
-using Rewired;
 using UnityEngine;
 
 public class GetBookBasement_IO : DraggableTaskPanel, IGamepadCursor

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.InputSystem.Controls;
-using UnityEngine.InputSystem.Interactions;
 using UnityEngine.InputSystem.Utilities;
 using TMPro;
 
