@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine: AOT.MonoPInvokeCallback marks a static method that native code calls back
-// (needed by ahead-of-time builds only).
+// Stand-in for Unity's AOT.MonoPInvokeCallbackAttribute: marks a static method handed to native code.
 using System;
 
 namespace AOT
