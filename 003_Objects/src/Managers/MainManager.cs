@@ -39,7 +39,6 @@ using Objects.LeaksHunting;
 using Objects.Shared;
 using Objects.UI;
 using PluginEvents;
-using Photon.Chat;
 using Photon.Realtime;
 using TMPro;
 using UnityEngine;
