@@ -11,17 +11,6 @@ namespace Epic.OnlineServices
 	internal static class Bindings
 	{
 		/// <summary>
-		/// The head of a completion's info: result, client data, local user.
-		/// </summary>
-		[StructLayout(LayoutKind.Sequential, Pack = 8)]
-		private struct CompletionInfo
-		{
-			public Result ResultCode;
-			public IntPtr ClientData;
-			public IntPtr LocalUserId;
-		}
-
-		/// <summary>
 		/// Reads a pointer field of an options struct at its native offset.
 		/// </summary>
 		private static IntPtr ReadPointer<TOptions>(ref TOptions options, int offset) where TOptions : struct
@@ -35,8 +24,8 @@ namespace Epic.OnlineServices
 		/// </summary>
 		internal static void EOS_UI_HideFriends(IntPtr handle, ref HideFriendsOptionsInternal options, IntPtr clientData, OnHideFriendsCallbackInternal completionDelegate)
 		{
-			CompletionInfo info = new CompletionInfo { ResultCode = Result.NoConnection, ClientData = clientData, LocalUserId = ReadPointer(ref options, 8) };
-			completionDelegate(ref Unsafe.As<CompletionInfo, HideFriendsCallbackInfoInternal>(ref info));
+			CompletionInfoHeader info = new CompletionInfoHeader { ResultCode = Result.NoConnection, ClientData = clientData, LocalUserId = ReadPointer(ref options, 8) };
+			completionDelegate(ref Unsafe.As<CompletionInfoHeader, HideFriendsCallbackInfoInternal>(ref info));
 		}
 	}
 }

@@ -9,10 +9,6 @@ namespace Tests.Epic
 {
     public class WrapperTests
     {
-        // The head of a callback info as the native library lays it out.
-        private struct NativeCompletion { public Result ResultCode; public IntPtr ClientData; public IntPtr LocalUserId; }
-        private struct NativeNotification { public IntPtr ClientData; public IntPtr Report; }
-
         [Fact]
         public void HideFriendsCompletesOnceWithTheUserAndClientDataOffline()
         {
@@ -36,16 +32,16 @@ namespace Tests.Epic
             int completions = 0, reports = 0;
             Helper.AddCallback(out IntPtr completionData, "c", (OnHideFriendsCallback)((ref HideFriendsCallbackInfo info) => completions++));
             Helper.AddCallback(out IntPtr notificationData, "n", (OnMemoryMonitorCallback)((ref MemoryMonitorCallbackInfo info) => { reports++; Assert.Equal("n", info.ClientData); }));
-            var completion = new NativeCompletion { ClientData = completionData };
-            var notification = new NativeNotification { ClientData = notificationData, Report = new IntPtr(7) };
-            var stray = new NativeCompletion { ClientData = new IntPtr(-1) };
+            var completion = new CompletionInfoHeader { ClientData = completionData };
+            var notification = new NotificationInfoHeader { ClientData = notificationData };
+            var stray = new CompletionInfoHeader { ClientData = new IntPtr(-1) };
 
             for (int i = 0; i < 2; i++)
             {
-                OnHideFriendsCallbackInternalImplementation.Delegate(ref Unsafe.As<NativeCompletion, HideFriendsCallbackInfoInternal>(ref completion));
-                OnMemoryMonitorCallbackInternalImplementation.Delegate(ref Unsafe.As<NativeNotification, MemoryMonitorCallbackInfoInternal>(ref notification));
+                OnHideFriendsCallbackInternalImplementation.Delegate(ref Unsafe.As<CompletionInfoHeader, HideFriendsCallbackInfoInternal>(ref completion));
+                OnMemoryMonitorCallbackInternalImplementation.Delegate(ref Unsafe.As<NotificationInfoHeader, MemoryMonitorCallbackInfoInternal>(ref notification));
             }
-            OnHideFriendsCallbackInternalImplementation.Delegate(ref Unsafe.As<NativeCompletion, HideFriendsCallbackInfoInternal>(ref stray));
+            OnHideFriendsCallbackInternalImplementation.Delegate(ref Unsafe.As<CompletionInfoHeader, HideFriendsCallbackInfoInternal>(ref stray));
 
             Assert.Equal(1, completions);
             Assert.Equal(2, reports);

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 
 namespace Epic.OnlineServices
 {
@@ -34,6 +35,43 @@ namespace Epic.OnlineServices
 	internal interface ICallbackInfoInternal
 	{
 		IntPtr ClientDataPointer { get; }
+	}
+
+	/// <summary>
+	/// What the native library lays out first in a completion's info: result, client data, local user.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential, Pack = 8)]
+	internal struct CompletionInfoHeader
+	{
+		public Result ResultCode;
+
+		public IntPtr ClientData;
+
+		public IntPtr LocalUserId;
+
+		public void Get<TUserId>(out Result resultCode, out object clientData, out TUserId localUserId) where TUserId : Handle
+		{
+			resultCode = ResultCode;
+			Helper.Get(ClientData, out clientData);
+			Helper.Get(LocalUserId, out localUserId);
+		}
+	}
+
+	/// <summary>
+	/// What the native library lays out first in a notification's info: client data, local user.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential, Pack = 8)]
+	internal struct NotificationInfoHeader
+	{
+		public IntPtr ClientData;
+
+		public IntPtr LocalUserId;
+
+		public void Get<TUserId>(out object clientData, out TUserId localUserId) where TUserId : Handle
+		{
+			Helper.Get(ClientData, out clientData);
+			Helper.Get(LocalUserId, out localUserId);
+		}
 	}
 
 	/// <summary>

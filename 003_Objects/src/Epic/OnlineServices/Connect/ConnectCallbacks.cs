@@ -6,19 +6,11 @@ namespace Epic.OnlineServices.Connect
 	[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
 	internal delegate void OnAuthExpirationCallbackInternal(ref AuthExpirationCallbackInfoInternal data);
 
-	[StructLayout(LayoutKind.Explicit, Pack = 8)]
 	internal struct AuthExpirationCallbackInfoInternal : ICallbackInfoInternal
 	{
-		[FieldOffset(0)]
-		private Result m_ResultCode;
+		private CompletionInfoHeader m_Header;
 
-		[FieldOffset(8)]
-		private IntPtr m_ClientData;
-
-		[FieldOffset(16)]
-		private IntPtr m_LocalUserId;
-
-		public IntPtr ClientDataPointer => m_ClientData;
+		public IntPtr ClientDataPointer => m_Header.ClientData;
 	}
 
 	[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
@@ -36,37 +28,21 @@ namespace Epic.OnlineServices.Connect
 	[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
 	internal delegate void OnLoginCallbackInternal(ref LoginCallbackInfoInternal data);
 
-	[StructLayout(LayoutKind.Explicit, Pack = 8)]
 	internal struct LoginCallbackInfoInternal : ICallbackInfoInternal
 	{
-		[FieldOffset(0)]
-		private Result m_ResultCode;
+		private CompletionInfoHeader m_Header;
 
-		[FieldOffset(8)]
-		private IntPtr m_ClientData;
-
-		[FieldOffset(16)]
-		private IntPtr m_LocalUserId;
-
-		public IntPtr ClientDataPointer => m_ClientData;
+		public IntPtr ClientDataPointer => m_Header.ClientData;
 	}
 
 	[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
 	internal delegate void OnLoginStatusChangedCallbackInternal(ref LoginStatusChangedCallbackInfoInternal data);
 
-	[StructLayout(LayoutKind.Explicit, Pack = 8)]
 	internal struct LoginStatusChangedCallbackInfoInternal : ICallbackInfoInternal
 	{
-		[FieldOffset(0)]
-		private Result m_ResultCode;
+		private CompletionInfoHeader m_Header;
 
-		[FieldOffset(8)]
-		private IntPtr m_ClientData;
-
-		[FieldOffset(16)]
-		private IntPtr m_LocalUserId;
-
-		public IntPtr ClientDataPointer => m_ClientData;
+		public IntPtr ClientDataPointer => m_Header.ClientData;
 	}
 
 	[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
@@ -75,19 +51,11 @@ namespace Epic.OnlineServices.Connect
 	[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
 	internal delegate void OnQueryExternalAccountMappingsCallbackInternal(ref QueryExternalAccountMappingsCallbackInfoInternal data);
 
-	[StructLayout(LayoutKind.Explicit, Pack = 8)]
 	internal struct QueryExternalAccountMappingsCallbackInfoInternal : ICallbackInfoInternal
 	{
-		[FieldOffset(0)]
-		private Result m_ResultCode;
+		private CompletionInfoHeader m_Header;
 
-		[FieldOffset(8)]
-		private IntPtr m_ClientData;
-
-		[FieldOffset(16)]
-		private IntPtr m_LocalUserId;
-
-		public IntPtr ClientDataPointer => m_ClientData;
+		public IntPtr ClientDataPointer => m_Header.ClientData;
 	}
 
 	[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
@@ -102,18 +70,10 @@ namespace Epic.OnlineServices.Connect
 	[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
 	internal delegate void OnVerifyIdTokenCallbackInternal(ref VerifyIdTokenCallbackInfoInternal data);
 
-	[StructLayout(LayoutKind.Explicit, Pack = 8)]
 	internal struct VerifyIdTokenCallbackInfoInternal : ICallbackInfoInternal
 	{
-		[FieldOffset(0)]
-		private Result m_ResultCode;
+		private CompletionInfoHeader m_Header;
 
-		[FieldOffset(8)]
-		private IntPtr m_ClientData;
-
-		[FieldOffset(16)]
-		private IntPtr m_LocalUserId;
-
-		public IntPtr ClientDataPointer => m_ClientData;
+		public IntPtr ClientDataPointer => m_Header.ClientData;
 	}
 }

@@ -32,28 +32,16 @@ namespace Epic.OnlineServices.Ecom
 		}
 	}
 
-	[StructLayout(LayoutKind.Explicit, Pack = 8)]
 	internal struct QueryOwnershipBySandboxIdsCallbackInfoInternal : ICallbackInfoInternal, IGettable<QueryOwnershipBySandboxIdsCallbackInfo>
 	{
-		[FieldOffset(0)]
-		private Result m_ResultCode;
+		private CompletionInfoHeader m_Header;
 
-		[FieldOffset(8)]
-		private IntPtr m_ClientData;
-
-		[FieldOffset(16)]
-		private IntPtr m_LocalUserId;
-
-		public IntPtr ClientDataPointer => m_ClientData;
+		public IntPtr ClientDataPointer => m_Header.ClientData;
 
 		public void Get(out QueryOwnershipBySandboxIdsCallbackInfo other)
 		{
-			other = default(QueryOwnershipBySandboxIdsCallbackInfo);
-			other.ResultCode = m_ResultCode;
-			Helper.Get(m_ClientData, out object clientData);
-			other.ClientData = clientData;
-			Helper.Get(m_LocalUserId, out EpicAccountId localUserId);
-			other.LocalUserId = localUserId;
+			m_Header.Get(out Result resultCode, out object clientData, out EpicAccountId localUserId);
+			other = new QueryOwnershipBySandboxIdsCallbackInfo { ResultCode = resultCode, ClientData = clientData, LocalUserId = localUserId };
 		}
 	}
 
@@ -81,28 +69,16 @@ namespace Epic.OnlineServices.Ecom
 		}
 	}
 
-	[StructLayout(LayoutKind.Explicit, Pack = 8)]
 	internal struct QueryOwnershipCallbackInfoInternal : ICallbackInfoInternal, IGettable<QueryOwnershipCallbackInfo>
 	{
-		[FieldOffset(0)]
-		private Result m_ResultCode;
+		private CompletionInfoHeader m_Header;
 
-		[FieldOffset(8)]
-		private IntPtr m_ClientData;
-
-		[FieldOffset(16)]
-		private IntPtr m_LocalUserId;
-
-		public IntPtr ClientDataPointer => m_ClientData;
+		public IntPtr ClientDataPointer => m_Header.ClientData;
 
 		public void Get(out QueryOwnershipCallbackInfo other)
 		{
-			other = default(QueryOwnershipCallbackInfo);
-			other.ResultCode = m_ResultCode;
-			Helper.Get(m_ClientData, out object clientData);
-			other.ClientData = clientData;
-			Helper.Get(m_LocalUserId, out EpicAccountId localUserId);
-			other.LocalUserId = localUserId;
+			m_Header.Get(out Result resultCode, out object clientData, out EpicAccountId localUserId);
+			other = new QueryOwnershipCallbackInfo { ResultCode = resultCode, ClientData = clientData, LocalUserId = localUserId };
 		}
 	}
 
@@ -130,28 +106,16 @@ namespace Epic.OnlineServices.Ecom
 		}
 	}
 
-	[StructLayout(LayoutKind.Explicit, Pack = 8)]
 	internal struct QueryOwnershipTokenCallbackInfoInternal : ICallbackInfoInternal, IGettable<QueryOwnershipTokenCallbackInfo>
 	{
-		[FieldOffset(0)]
-		private Result m_ResultCode;
+		private CompletionInfoHeader m_Header;
 
-		[FieldOffset(8)]
-		private IntPtr m_ClientData;
-
-		[FieldOffset(16)]
-		private IntPtr m_LocalUserId;
-
-		public IntPtr ClientDataPointer => m_ClientData;
+		public IntPtr ClientDataPointer => m_Header.ClientData;
 
 		public void Get(out QueryOwnershipTokenCallbackInfo other)
 		{
-			other = default(QueryOwnershipTokenCallbackInfo);
-			other.ResultCode = m_ResultCode;
-			Helper.Get(m_ClientData, out object clientData);
-			other.ClientData = clientData;
-			Helper.Get(m_LocalUserId, out EpicAccountId localUserId);
-			other.LocalUserId = localUserId;
+			m_Header.Get(out Result resultCode, out object clientData, out EpicAccountId localUserId);
+			other = new QueryOwnershipTokenCallbackInfo { ResultCode = resultCode, ClientData = clientData, LocalUserId = localUserId };
 		}
 	}
 
@@ -179,28 +143,16 @@ namespace Epic.OnlineServices.Ecom
 		}
 	}
 
-	[StructLayout(LayoutKind.Explicit, Pack = 8)]
 	internal struct RedeemEntitlementsCallbackInfoInternal : ICallbackInfoInternal, IGettable<RedeemEntitlementsCallbackInfo>
 	{
-		[FieldOffset(0)]
-		private Result m_ResultCode;
+		private CompletionInfoHeader m_Header;
 
-		[FieldOffset(8)]
-		private IntPtr m_ClientData;
-
-		[FieldOffset(16)]
-		private IntPtr m_LocalUserId;
-
-		public IntPtr ClientDataPointer => m_ClientData;
+		public IntPtr ClientDataPointer => m_Header.ClientData;
 
 		public void Get(out RedeemEntitlementsCallbackInfo other)
 		{
-			other = default(RedeemEntitlementsCallbackInfo);
-			other.ResultCode = m_ResultCode;
-			Helper.Get(m_ClientData, out object clientData);
-			other.ClientData = clientData;
-			Helper.Get(m_LocalUserId, out EpicAccountId localUserId);
-			other.LocalUserId = localUserId;
+			m_Header.Get(out Result resultCode, out object clientData, out EpicAccountId localUserId);
+			other = new RedeemEntitlementsCallbackInfo { ResultCode = resultCode, ClientData = clientData, LocalUserId = localUserId };
 		}
 	}
 }

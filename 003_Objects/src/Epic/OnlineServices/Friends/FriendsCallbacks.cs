@@ -6,55 +6,31 @@ namespace Epic.OnlineServices.Friends
 	[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
 	internal delegate void OnAcceptInviteCallbackInternal(ref AcceptInviteCallbackInfoInternal data);
 
-	[StructLayout(LayoutKind.Explicit, Pack = 8)]
 	internal struct AcceptInviteCallbackInfoInternal : ICallbackInfoInternal
 	{
-		[FieldOffset(0)]
-		private Result m_ResultCode;
+		private CompletionInfoHeader m_Header;
 
-		[FieldOffset(8)]
-		private IntPtr m_ClientData;
-
-		[FieldOffset(16)]
-		private IntPtr m_LocalUserId;
-
-		public IntPtr ClientDataPointer => m_ClientData;
+		public IntPtr ClientDataPointer => m_Header.ClientData;
 	}
 
 	[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
 	internal delegate void OnBlockedUsersUpdateCallbackInternal(ref OnBlockedUsersUpdateInfoInternal data);
 
-	[StructLayout(LayoutKind.Explicit, Pack = 8)]
 	internal struct OnBlockedUsersUpdateInfoInternal : ICallbackInfoInternal
 	{
-		[FieldOffset(0)]
-		private Result m_ResultCode;
+		private CompletionInfoHeader m_Header;
 
-		[FieldOffset(8)]
-		private IntPtr m_ClientData;
-
-		[FieldOffset(16)]
-		private IntPtr m_LocalUserId;
-
-		public IntPtr ClientDataPointer => m_ClientData;
+		public IntPtr ClientDataPointer => m_Header.ClientData;
 	}
 
 	[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
 	internal delegate void OnFriendsUpdateCallbackInternal(ref OnFriendsUpdateInfoInternal data);
 
-	[StructLayout(LayoutKind.Explicit, Pack = 8)]
 	internal struct OnFriendsUpdateInfoInternal : ICallbackInfoInternal
 	{
-		[FieldOffset(0)]
-		private Result m_ResultCode;
+		private CompletionInfoHeader m_Header;
 
-		[FieldOffset(8)]
-		private IntPtr m_ClientData;
-
-		[FieldOffset(16)]
-		private IntPtr m_LocalUserId;
-
-		public IntPtr ClientDataPointer => m_ClientData;
+		public IntPtr ClientDataPointer => m_Header.ClientData;
 	}
 
 	[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
@@ -63,19 +39,11 @@ namespace Epic.OnlineServices.Friends
 	[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
 	internal delegate void OnRejectInviteCallbackInternal(ref RejectInviteCallbackInfoInternal data);
 
-	[StructLayout(LayoutKind.Explicit, Pack = 8)]
 	internal struct RejectInviteCallbackInfoInternal : ICallbackInfoInternal
 	{
-		[FieldOffset(0)]
-		private Result m_ResultCode;
+		private CompletionInfoHeader m_Header;
 
-		[FieldOffset(8)]
-		private IntPtr m_ClientData;
-
-		[FieldOffset(16)]
-		private IntPtr m_LocalUserId;
-
-		public IntPtr ClientDataPointer => m_ClientData;
+		public IntPtr ClientDataPointer => m_Header.ClientData;
 	}
 
 	[UnmanagedFunctionPointer(CallingConvention.Cdecl)]

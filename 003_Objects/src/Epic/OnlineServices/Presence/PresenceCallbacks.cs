@@ -6,18 +6,10 @@ namespace Epic.OnlineServices.Presence
 	[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
 	internal delegate void SetPresenceCompleteCallbackInternal(ref SetPresenceCallbackInfoInternal data);
 
-	[StructLayout(LayoutKind.Explicit, Pack = 8)]
 	internal struct SetPresenceCallbackInfoInternal : ICallbackInfoInternal
 	{
-		[FieldOffset(0)]
-		private Result m_ResultCode;
+		private CompletionInfoHeader m_Header;
 
-		[FieldOffset(8)]
-		private IntPtr m_ClientData;
-
-		[FieldOffset(16)]
-		private IntPtr m_LocalUserId;
-
-		public IntPtr ClientDataPointer => m_ClientData;
+		public IntPtr ClientDataPointer => m_Header.ClientData;
 	}
 }

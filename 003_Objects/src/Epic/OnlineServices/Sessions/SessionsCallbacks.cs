@@ -73,28 +73,16 @@ namespace Epic.OnlineServices.Sessions
 		}
 	}
 
-	[StructLayout(LayoutKind.Explicit, Pack = 8)]
 	internal struct SendInviteCallbackInfoInternal : ICallbackInfoInternal, IGettable<SendInviteCallbackInfo>
 	{
-		[FieldOffset(0)]
-		private Result m_ResultCode;
+		private CompletionInfoHeader m_Header;
 
-		[FieldOffset(8)]
-		private IntPtr m_ClientData;
-
-		[FieldOffset(16)]
-		private IntPtr m_LocalUserId;
-
-		public IntPtr ClientDataPointer => m_ClientData;
+		public IntPtr ClientDataPointer => m_Header.ClientData;
 
 		public void Get(out SendInviteCallbackInfo other)
 		{
-			other = default(SendInviteCallbackInfo);
-			other.ResultCode = m_ResultCode;
-			Helper.Get(m_ClientData, out object clientData);
-			other.ClientData = clientData;
-			Helper.Get(m_LocalUserId, out ProductUserId localUserId);
-			other.LocalUserId = localUserId;
+			m_Header.Get(out Result resultCode, out object clientData, out ProductUserId localUserId);
+			other = new SendInviteCallbackInfo { ResultCode = resultCode, ClientData = clientData, LocalUserId = localUserId };
 		}
 	}
 
@@ -120,24 +108,16 @@ namespace Epic.OnlineServices.Sessions
 		}
 	}
 
-	[StructLayout(LayoutKind.Explicit, Pack = 8)]
 	internal struct SendSessionNativeInviteRequestedCallbackInfoInternal : ICallbackInfoInternal, IGettable<SendSessionNativeInviteRequestedCallbackInfo>
 	{
-		[FieldOffset(0)]
-		private IntPtr m_ClientData;
+		private NotificationInfoHeader m_Header;
 
-		[FieldOffset(8)]
-		private IntPtr m_LocalUserId;
-
-		public IntPtr ClientDataPointer => m_ClientData;
+		public IntPtr ClientDataPointer => m_Header.ClientData;
 
 		public void Get(out SendSessionNativeInviteRequestedCallbackInfo other)
 		{
-			other = default(SendSessionNativeInviteRequestedCallbackInfo);
-			Helper.Get(m_ClientData, out object clientData);
-			other.ClientData = clientData;
-			Helper.Get(m_LocalUserId, out ProductUserId localUserId);
-			other.LocalUserId = localUserId;
+			m_Header.Get(out object clientData, out ProductUserId localUserId);
+			other = new SendSessionNativeInviteRequestedCallbackInfo { ClientData = clientData, LocalUserId = localUserId };
 		}
 	}
 
@@ -163,24 +143,16 @@ namespace Epic.OnlineServices.Sessions
 		}
 	}
 
-	[StructLayout(LayoutKind.Explicit, Pack = 8)]
 	internal struct SessionInviteAcceptedCallbackInfoInternal : ICallbackInfoInternal, IGettable<SessionInviteAcceptedCallbackInfo>
 	{
-		[FieldOffset(0)]
-		private IntPtr m_ClientData;
+		private NotificationInfoHeader m_Header;
 
-		[FieldOffset(8)]
-		private IntPtr m_LocalUserId;
-
-		public IntPtr ClientDataPointer => m_ClientData;
+		public IntPtr ClientDataPointer => m_Header.ClientData;
 
 		public void Get(out SessionInviteAcceptedCallbackInfo other)
 		{
-			other = default(SessionInviteAcceptedCallbackInfo);
-			Helper.Get(m_ClientData, out object clientData);
-			other.ClientData = clientData;
-			Helper.Get(m_LocalUserId, out ProductUserId localUserId);
-			other.LocalUserId = localUserId;
+			m_Header.Get(out object clientData, out ProductUserId localUserId);
+			other = new SessionInviteAcceptedCallbackInfo { ClientData = clientData, LocalUserId = localUserId };
 		}
 	}
 
@@ -206,24 +178,16 @@ namespace Epic.OnlineServices.Sessions
 		}
 	}
 
-	[StructLayout(LayoutKind.Explicit, Pack = 8)]
 	internal struct SessionInviteReceivedCallbackInfoInternal : ICallbackInfoInternal, IGettable<SessionInviteReceivedCallbackInfo>
 	{
-		[FieldOffset(0)]
-		private IntPtr m_ClientData;
+		private NotificationInfoHeader m_Header;
 
-		[FieldOffset(8)]
-		private IntPtr m_LocalUserId;
-
-		public IntPtr ClientDataPointer => m_ClientData;
+		public IntPtr ClientDataPointer => m_Header.ClientData;
 
 		public void Get(out SessionInviteReceivedCallbackInfo other)
 		{
-			other = default(SessionInviteReceivedCallbackInfo);
-			Helper.Get(m_ClientData, out object clientData);
-			other.ClientData = clientData;
-			Helper.Get(m_LocalUserId, out ProductUserId localUserId);
-			other.LocalUserId = localUserId;
+			m_Header.Get(out object clientData, out ProductUserId localUserId);
+			other = new SessionInviteReceivedCallbackInfo { ClientData = clientData, LocalUserId = localUserId };
 		}
 	}
 
@@ -249,24 +213,16 @@ namespace Epic.OnlineServices.Sessions
 		}
 	}
 
-	[StructLayout(LayoutKind.Explicit, Pack = 8)]
 	internal struct SessionInviteRejectedCallbackInfoInternal : ICallbackInfoInternal, IGettable<SessionInviteRejectedCallbackInfo>
 	{
-		[FieldOffset(0)]
-		private IntPtr m_ClientData;
+		private NotificationInfoHeader m_Header;
 
-		[FieldOffset(8)]
-		private IntPtr m_LocalUserId;
-
-		public IntPtr ClientDataPointer => m_ClientData;
+		public IntPtr ClientDataPointer => m_Header.ClientData;
 
 		public void Get(out SessionInviteRejectedCallbackInfo other)
 		{
-			other = default(SessionInviteRejectedCallbackInfo);
-			Helper.Get(m_ClientData, out object clientData);
-			other.ClientData = clientData;
-			Helper.Get(m_LocalUserId, out ProductUserId localUserId);
-			other.LocalUserId = localUserId;
+			m_Header.Get(out object clientData, out ProductUserId localUserId);
+			other = new SessionInviteRejectedCallbackInfo { ClientData = clientData, LocalUserId = localUserId };
 		}
 	}
 
@@ -294,28 +250,16 @@ namespace Epic.OnlineServices.Sessions
 		}
 	}
 
-	[StructLayout(LayoutKind.Explicit, Pack = 8)]
 	internal struct StartSessionCallbackInfoInternal : ICallbackInfoInternal, IGettable<StartSessionCallbackInfo>
 	{
-		[FieldOffset(0)]
-		private Result m_ResultCode;
+		private CompletionInfoHeader m_Header;
 
-		[FieldOffset(8)]
-		private IntPtr m_ClientData;
-
-		[FieldOffset(16)]
-		private IntPtr m_LocalUserId;
-
-		public IntPtr ClientDataPointer => m_ClientData;
+		public IntPtr ClientDataPointer => m_Header.ClientData;
 
 		public void Get(out StartSessionCallbackInfo other)
 		{
-			other = default(StartSessionCallbackInfo);
-			other.ResultCode = m_ResultCode;
-			Helper.Get(m_ClientData, out object clientData);
-			other.ClientData = clientData;
-			Helper.Get(m_LocalUserId, out ProductUserId localUserId);
-			other.LocalUserId = localUserId;
+			m_Header.Get(out Result resultCode, out object clientData, out ProductUserId localUserId);
+			other = new StartSessionCallbackInfo { ResultCode = resultCode, ClientData = clientData, LocalUserId = localUserId };
 		}
 	}
 
@@ -343,28 +287,16 @@ namespace Epic.OnlineServices.Sessions
 		}
 	}
 
-	[StructLayout(LayoutKind.Explicit, Pack = 8)]
 	internal struct UnregisterPlayersCallbackInfoInternal : ICallbackInfoInternal, IGettable<UnregisterPlayersCallbackInfo>
 	{
-		[FieldOffset(0)]
-		private Result m_ResultCode;
+		private CompletionInfoHeader m_Header;
 
-		[FieldOffset(8)]
-		private IntPtr m_ClientData;
-
-		[FieldOffset(16)]
-		private IntPtr m_LocalUserId;
-
-		public IntPtr ClientDataPointer => m_ClientData;
+		public IntPtr ClientDataPointer => m_Header.ClientData;
 
 		public void Get(out UnregisterPlayersCallbackInfo other)
 		{
-			other = default(UnregisterPlayersCallbackInfo);
-			other.ResultCode = m_ResultCode;
-			Helper.Get(m_ClientData, out object clientData);
-			other.ClientData = clientData;
-			Helper.Get(m_LocalUserId, out ProductUserId localUserId);
-			other.LocalUserId = localUserId;
+			m_Header.Get(out Result resultCode, out object clientData, out ProductUserId localUserId);
+			other = new UnregisterPlayersCallbackInfo { ResultCode = resultCode, ClientData = clientData, LocalUserId = localUserId };
 		}
 	}
 
@@ -392,28 +324,16 @@ namespace Epic.OnlineServices.Sessions
 		}
 	}
 
-	[StructLayout(LayoutKind.Explicit, Pack = 8)]
 	internal struct UpdateSessionCallbackInfoInternal : ICallbackInfoInternal, IGettable<UpdateSessionCallbackInfo>
 	{
-		[FieldOffset(0)]
-		private Result m_ResultCode;
+		private CompletionInfoHeader m_Header;
 
-		[FieldOffset(8)]
-		private IntPtr m_ClientData;
-
-		[FieldOffset(16)]
-		private IntPtr m_LocalUserId;
-
-		public IntPtr ClientDataPointer => m_ClientData;
+		public IntPtr ClientDataPointer => m_Header.ClientData;
 
 		public void Get(out UpdateSessionCallbackInfo other)
 		{
-			other = default(UpdateSessionCallbackInfo);
-			other.ResultCode = m_ResultCode;
-			Helper.Get(m_ClientData, out object clientData);
-			other.ClientData = clientData;
-			Helper.Get(m_LocalUserId, out ProductUserId localUserId);
-			other.LocalUserId = localUserId;
+			m_Header.Get(out Result resultCode, out object clientData, out ProductUserId localUserId);
+			other = new UpdateSessionCallbackInfo { ResultCode = resultCode, ClientData = clientData, LocalUserId = localUserId };
 		}
 	}
 }

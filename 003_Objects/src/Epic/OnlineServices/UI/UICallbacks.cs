@@ -46,24 +46,16 @@ namespace Epic.OnlineServices.UI
 		}
 	}
 
-	[StructLayout(LayoutKind.Explicit, Pack = 8)]
 	internal struct OnShowBlockPlayerCallbackInfoInternal : ICallbackInfoInternal, IGettable<OnShowBlockPlayerCallbackInfo>
 	{
-		[FieldOffset(0)]
-		private IntPtr m_ClientData;
+		private NotificationInfoHeader m_Header;
 
-		[FieldOffset(8)]
-		private IntPtr m_LocalUserId;
-
-		public IntPtr ClientDataPointer => m_ClientData;
+		public IntPtr ClientDataPointer => m_Header.ClientData;
 
 		public void Get(out OnShowBlockPlayerCallbackInfo other)
 		{
-			other = default(OnShowBlockPlayerCallbackInfo);
-			Helper.Get(m_ClientData, out object clientData);
-			other.ClientData = clientData;
-			Helper.Get(m_LocalUserId, out EpicAccountId localUserId);
-			other.LocalUserId = localUserId;
+			m_Header.Get(out object clientData, out EpicAccountId localUserId);
+			other = new OnShowBlockPlayerCallbackInfo { ClientData = clientData, LocalUserId = localUserId };
 		}
 	}
 }
