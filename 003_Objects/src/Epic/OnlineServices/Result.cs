@@ -7,7 +7,6 @@ namespace Epic.OnlineServices
 	public enum Result
 	{
 		Success = 0,
-		NoConnection = 1,
-		NotFound = 2
+		NoConnection = 1
 	}
 }

@@ -8,7 +8,7 @@ namespace Epic.OnlineServices.Connect
 
 	internal struct AuthExpirationCallbackInfoInternal : ICallbackInfoInternal
 	{
-		private CompletionInfoHeader m_Header;
+		private NotificationInfoHeader m_Header;
 
 		public IntPtr ClientDataPointer => m_Header.ClientData;
 	}
@@ -40,7 +40,7 @@ namespace Epic.OnlineServices.Connect
 
 	internal struct LoginStatusChangedCallbackInfoInternal : ICallbackInfoInternal
 	{
-		private CompletionInfoHeader m_Header;
+		private NotificationInfoHeader m_Header;
 
 		public IntPtr ClientDataPointer => m_Header.ClientData;
 	}

@@ -18,7 +18,7 @@ namespace Epic.OnlineServices.Friends
 
 	internal struct OnBlockedUsersUpdateInfoInternal : ICallbackInfoInternal
 	{
-		private CompletionInfoHeader m_Header;
+		private NotificationInfoHeader m_Header;
 
 		public IntPtr ClientDataPointer => m_Header.ClientData;
 	}
@@ -28,7 +28,7 @@ namespace Epic.OnlineServices.Friends
 
 	internal struct OnFriendsUpdateInfoInternal : ICallbackInfoInternal
 	{
-		private CompletionInfoHeader m_Header;
+		private NotificationInfoHeader m_Header;
 
 		public IntPtr ClientDataPointer => m_Header.ClientData;
 	}

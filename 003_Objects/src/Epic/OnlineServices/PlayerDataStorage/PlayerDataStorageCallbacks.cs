@@ -31,7 +31,7 @@ namespace Epic.OnlineServices.PlayerDataStorage
 
 	internal struct FileTransferProgressCallbackInfoInternal : ICallbackInfoInternal
 	{
-		private CompletionInfoHeader m_Header;
+		private NotificationInfoHeader m_Header;
 
 		public IntPtr ClientDataPointer => m_Header.ClientData;
 	}
@@ -64,7 +64,7 @@ namespace Epic.OnlineServices.PlayerDataStorage
 
 	internal struct ReadFileDataCallbackInfoInternal : ICallbackInfoInternal
 	{
-		private CompletionInfoHeader m_Header;
+		private NotificationInfoHeader m_Header;
 
 		public IntPtr ClientDataPointer => m_Header.ClientData;
 	}
@@ -84,7 +84,7 @@ namespace Epic.OnlineServices.PlayerDataStorage
 
 	internal struct WriteFileDataCallbackInfoInternal : ICallbackInfoInternal
 	{
-		private CompletionInfoHeader m_Header;
+		private NotificationInfoHeader m_Header;
 
 		public IntPtr ClientDataPointer => m_Header.ClientData;
 	}
