@@ -3,52 +3,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public struct LayerMask
-    {
-        static readonly string[] names = new string[32];
-
-        static LayerMask()
-        {
-            names[0] = "Default"; names[1] = "TransparentFX"; names[2] = "Ignore Raycast"; names[4] = "Water"; names[5] = "UI";
-        }
-
-        public int value { get; set; }
-
-        public static implicit operator int(LayerMask mask) { return mask.value; }
-
-        public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
-
-        // The project's layer settings aren't here: a layer name the engine doesn't define gets the next free user
-        // layer (8-31) the first time it is asked for, and keeps it.
-        public static int NameToLayer(string layerName)
-        {
-            lock (names)
-            {
-                int free = -1;
-                for (int i = 0; i < 32; i++)
-                {
-                    if (names[i] == layerName) return i;
-                    if (free < 0 && i >= 8 && names[i] == null) free = i;
-                }
-                if (free >= 0 && !string.IsNullOrEmpty(layerName)) names[free] = layerName;
-                return free;
-            }
-        }
-
-        public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? names[layer] ?? "" : ""; }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (var n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer >= 0) mask |= 1 << layer;
-            }
-            return mask;
-        }
-    }
-
     public struct ContactFilter2D
     {
         public bool useTriggers;
