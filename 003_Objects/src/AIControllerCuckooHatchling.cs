@@ -1,5 +1,4 @@
 using System;
-using BezierSolution;
 using GameAnalyticsSDK;
 using Handlers;
 using Handlers.DataHandlers;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
-using Cinemachine.Utility;
 using Coffee.UIExtensions;
 using Handlers.ManagerHandlers;
 using Handlers.PrefabAttachedHandlers;

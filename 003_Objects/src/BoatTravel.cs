@@ -1,7 +1,6 @@
 using UnityEngine;
 using Photon.Pun;
 using Photonbots;
-using MoreMountains.Feedbacks;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 

@@ -3,7 +3,6 @@ using System.Linq;
 using Audio;
 using GamepadCursor;
 using GameConsole;
-using MyBox;
 using PauseMenu;
 using Prefabs.UI.Task_Panels.Common;
 using UnityEngine;

@@ -2,7 +2,6 @@ using DG.Tweening;
 using InputIO;
 using PaletteSwapping;
 using Prefabs.UI.Task_Panels.Common;
-using Sirenix.OdinInspector;
 using System;
 using System.Collections.Generic;
 using Stickers.Shop;

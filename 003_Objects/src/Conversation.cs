@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Audio;
-using Michsky.MUIP;
-using MyBox;
 using Prefabs.UI.Task_Panels.Common;
 using TMPro;
 using UnityEngine;

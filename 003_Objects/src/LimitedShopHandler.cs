@@ -9,7 +9,6 @@ using Global.Settings;
 using Global.Utilities;
 using Handlers.GameHandlers.PlayerHandlers;
 using Interfaces;
-using MoreMountains.NiceVibrations;
 using Schemas;
 using UI;
 using UnityEngine;

@@ -9,7 +9,6 @@ using Handlers.GameHandlers.SpecialBehaviour;
 using Handlers.GameHandlers.SpecialBehaviour.SabotageHandlers;
 using Handlers.Management.GameModeManagers;
 using Handlers.Maps;
-using MKGlowSystem;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Photon.Pun;

@@ -7,7 +7,6 @@ using Handlers.GameHandlers.SpecialBehaviour;
 using Handlers.GameHandlers.SpecialBehaviour.SabotageHandlers;
 using Handlers.Management.GameModeManagers;
 using Handlers.Network;
-using MKGlowSystem;
 using Photon.Pun;
 using Second;
 using UnityEngine;

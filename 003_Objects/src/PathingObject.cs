@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using MoreMountains.Feedbacks;
 
 /// <summary>
 /// Moves a debris object along a randomly chosen path of points, spinning it, and fades it at given

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MoreMountains.Feedbacks;
 
 /// <summary>
 /// Draws a two-point plasma beam from the creature's mouth to a fixed x and tilts the mouth light

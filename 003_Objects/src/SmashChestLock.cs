@@ -1,4 +1,3 @@
-using Cinemachine.Utility;
 using Prefabs.UI.Task_Panels.Common;
 using UnityEngine;
 using UnityEngine.InputSystem;

@@ -1,4 +1,3 @@
-using MoreMountains.Tools;
 using Quobject.EngineIoClientDotNet.Client.Transports;
 using UnityEngine;
 using UnityEngine.UIElements.UIR;

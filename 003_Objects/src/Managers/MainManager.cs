@@ -26,7 +26,6 @@ using Handlers.RoomsHandlers;
 using Handlers.VotingHandlers;
 using Handlers.VotingHandlers.Functions;
 using Handlers.VotingHandlers.SubHandlers;
-using LuminousVector.CameraUtilities.ConstraintController;
 using Managers.ConnectionManagers;
 using Managers.GameManagers;
 using Managers.GameManagers.EventsManagers;

@@ -9,7 +9,6 @@ using UnityEngine;
 using UI.ScreenManagement;
 using UnityEngine.Analytics;
 using UnityEngine.UI;
-using Coffee.UIParticle;
 using GameDevWare.Serialization;
 using UnityEngine.InputSystem;
 using Cursor = UnityEngine.Cursor;

@@ -20,7 +20,6 @@ using AssetBundles;
 using Controls;
 using Controls.Map;
 using Controls.Unique;
-using EasyButtons;
 using GGD.Event;
 using Manager.GameServerHTTP;
 using Mapbox.Utils;

@@ -1,4 +1,3 @@
-using GamingIsLove.Makinom;
 using UI.Login;
 using UnityEngine;
 using UnityEngine.UI;

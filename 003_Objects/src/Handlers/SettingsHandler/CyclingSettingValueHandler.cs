@@ -1,4 +1,3 @@
-using GamingIsLove.Makinom;
 using ModularInputSystem;
 using TMPro;
 using UnityEngine;

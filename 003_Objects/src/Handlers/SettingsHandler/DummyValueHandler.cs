@@ -1,4 +1,3 @@
-using GamingIsLove.Makinom;
 using UnityEngine;
 
 namespace Handlers.SettingsHandler

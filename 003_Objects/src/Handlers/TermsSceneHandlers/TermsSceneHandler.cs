@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using GamingIsLove.Makinom;
-using GamingIsLove.Makinom.Utils;
 using ModularInputSystem;
 using Objects.Firebase;
 using Objects.Login;

@@ -5,7 +5,6 @@ using ACTk.Scripts.MVC;
 using com.norrabex.ao;
 using Cysharp.Threading.Tasks;
 using Managers.GameManagers.LevelObjectModuleManagers;
-using Pixelplacement;
 using UnityEngine;
 using GooseGoosePlugin.Engine.AI;
 using GooseGoosePlugin.Core;

@@ -16,7 +16,6 @@ using Commons.Extensions;
 using Handlers;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
-using MoreMountains.Feedbacks;
 using Photon.Pun;
 using Services;
 using Settings;

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using APIs.Photon;
 using APIs.REST_Management;
 using APIs.REST_Management.ResponseModels;
-using Databrain.Attributes;
 using Handlers.GameHandlers.ActorHandlers;
 using Handlers.GameHandlers.ItemHandlers;
 using Handlers.GameHandlers.MissionsHandlers;

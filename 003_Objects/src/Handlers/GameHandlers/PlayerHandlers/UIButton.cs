@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Freya;
 using Handlers.GameHandlers.Missions;
 using Handlers.GameHandlers.PowerAbilities.Events;
 using Handlers.GameHandlers.TaskHandlers;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Freya;
 using GooseGoosePlugin.Engine.AI;
 using Handlers.GameHandlers.CMS;
 using Handlers.GameHandlers.CMS.Enums;

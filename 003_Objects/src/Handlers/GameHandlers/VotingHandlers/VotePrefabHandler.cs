@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Cinemachine.Utility;
 using Handlers.GameHandlers.TasksHandlers;
 using Managers;
 using TMPro;

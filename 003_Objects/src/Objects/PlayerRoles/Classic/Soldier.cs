@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using NaughtyAttributes;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.MapHandlers;
 using Handlers.GameHandlers.PlayerHandlers;

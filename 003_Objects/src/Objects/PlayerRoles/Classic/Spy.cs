@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
-using NaughtyAttributes;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers.PlayerManagers;

@@ -1,4 +1,3 @@
-using NaughtyAttributes;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers.PlayerManagers;

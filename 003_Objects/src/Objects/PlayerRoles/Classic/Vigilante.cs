@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using NaughtyAttributes;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers.PlayerManagers;
 using UnityEngine;

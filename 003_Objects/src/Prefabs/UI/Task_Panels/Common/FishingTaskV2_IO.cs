@@ -1,6 +1,5 @@
 using System;
 using Generation;
-using GogoGaga.OptimizedRopesAndCables;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
