@@ -1,6 +1,5 @@
 using UnityEngine;
 using Photon.Pun;
-using MoreMountains.Feedbacks;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 
