@@ -34,7 +34,6 @@ namespace UnityEngine
         {
             internal string methodName;
             internal float due, repeat;
-            internal int frame;
         }
 
         /// <summary>Runs frames until maxFrames or Application.Quit; returns the frames run.</summary>
@@ -75,7 +74,6 @@ namespace UnityEngine
             ForEach("Update");
             ResumeCoroutines(Ready);
             RunInvokes();
-            RunStarts();
             ForEach("LateUpdate");
             ResumeCoroutines(c => c.waitFor is WaitForEndOfFrame);
             Raise(FrameEnded);
@@ -295,7 +293,7 @@ namespace UnityEngine
                 Debug.LogError($"Trying to Invoke method: {mb.GetType().Name}.{methodName} couldn't be called.");
                 return;
             }
-            mb.invokes.Add(new InvokeTimer { methodName = methodName, due = Time.time + Math.Max(0f, time), repeat = repeat, frame = Time.frameCount });
+            mb.invokes.Add(new InvokeTimer { methodName = methodName, due = Time.time + Math.Max(0f, time), repeat = repeat });
         }
 
         static void RunInvokes()
@@ -305,7 +303,7 @@ namespace UnityEngine
                 if (mb.invokes.Count == 0 || mb.destroyed) continue;
                 foreach (var timer in mb.invokes.ToArray())
                 {
-                    if (timer.frame >= Time.frameCount && timer.due > Time.time || timer.due > Time.time) continue;
+                    if (timer.due > Time.time) continue;
                     if (timer.repeat > 0f) timer.due += timer.repeat; else mb.invokes.Remove(timer);
                     var m = mb.FindMethod(timer.methodName);
                     if (m != null) Call(mb, m, null);

@@ -34,6 +34,7 @@ namespace UnityEngine
         public Transform transform => (Transform)components[0];
         public GameObject gameObject => this;
         public bool activeSelf => m_Active;
+        public bool active { get => activeInHierarchy; set => SetActive(value); }
         public bool activeInHierarchy => m_Active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public bool isStatic { get; set; }
         public int layer { get => m_Layer; set => m_Layer = value; }
