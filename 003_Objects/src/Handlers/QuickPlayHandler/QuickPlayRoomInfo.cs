@@ -11,7 +11,6 @@ using DG.Tweening;
 using Firebase.Auth;
 using GameAnalyticsSDK;
 using Handlers.Pool;
-using ExitGames.Client.Photon.Structures;
 using TMPro;
 using Unity.VisualScripting;
 using System;
