@@ -10,7 +10,6 @@ using Beebyte.Obfuscator;
 using Cinemachine;
 using CodeStage.AntiCheat.ObscuredTypes;
 using CodeStage.AntiCheat.Detectors;
-using Firebase.Extensions;
 using GameAnalyticsSDK;
 using Velnodex.Access;
 using Velnodex.Friends;

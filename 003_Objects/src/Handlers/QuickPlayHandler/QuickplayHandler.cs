@@ -1,5 +1,4 @@
 using ExitGames.Client.Photon;
-using Firebase.Extensions;
 using Manager;
 using PlayFab;
 using Handlers;
