@@ -16,7 +16,7 @@ namespace Photon.Pun
         public static readonly ServerSettings PhotonServerSettings = new ServerSettings();
 
         /// <summary>The first view id each actor's instantiated views count up from; ids below it are the scene's.</summary>
-        public const int MAX_VIEW_IDS = 1000;
+        private const int MAX_VIEW_IDS = 1000;
 
         private static readonly Stopwatch clock = Stopwatch.StartNew();
         private static readonly Dictionary<int, PhotonView> views = new Dictionary<int, PhotonView>();
@@ -182,7 +182,7 @@ namespace Photon.Pun
         }
 
         /// <summary>The next free view id in the range of the given actor (0: the room's).</summary>
-        public static int AllocateViewID(int ownerId)
+        private static int AllocateViewID(int ownerId)
         {
             int start = ownerId * MAX_VIEW_IDS, last = lastViewIds.TryGetValue(ownerId, out var l) ? l : start;
             for (int i = 1; i < MAX_VIEW_IDS; i++)
@@ -244,7 +244,6 @@ namespace Photon.Pun
     public class ServerSettings
     {
         public AppSettings AppSettings = new AppSettings();
-        public string DevRegion;
         public List<string> RpcList = new List<string>();
     }
 }

@@ -157,14 +157,6 @@ namespace Photon.Realtime
             return players.TryGetValue(actor, out var player) ? player : null;
         }
 
-        public bool SetMasterClient(Player masterClientPlayer)
-        {
-            if (masterClientPlayer == null || !players.ContainsKey(masterClientPlayer.ActorNumber)) return false;
-            MasterClientId = masterClientPlayer.ActorNumber;
-            foreach (var client in Clients) client.Fire<IInRoomCallbacks>(t => t.OnMasterClientSwitched(masterClientPlayer));
-            return true;
-        }
-
         protected internal void FireRoomPropertiesUpdate(Hashtable changed)
         {
             foreach (var client in Clients) client.Fire<IInRoomCallbacks>(t => t.OnRoomPropertiesUpdate(changed));

@@ -14,6 +14,7 @@ using Photon.Pun;
 using Photon.Realtime;
 using Photon.Voice;
 using Photon.Voice.Unity;
+using Photon.Voice.PUN;
 using Steamworks;
 using TMPro;
 using UnityEngine;
