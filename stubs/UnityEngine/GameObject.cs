@@ -207,6 +207,13 @@ namespace UnityEngine
         }
     }
 
+    public class UnityException : Exception
+    {
+        public UnityException() { }
+        public UnityException(string message) : base(message) { }
+        public UnityException(string message, Exception innerException) : base(message, innerException) { }
+    }
+
     public class MissingReferenceException : Exception
     {
         public MissingReferenceException(string message) : base(message) { }

@@ -24,9 +24,23 @@ namespace UnityEngine
                 return p;
             }
 
+            // Unity writes every class or struct as an object of its fields, never as a dictionary or list.
+            protected override JsonContract CreateContract(Type objectType)
+            {
+                if (objectType.IsPrimitive || objectType.IsEnum || objectType == typeof(string) || objectType == typeof(object) || objectType.IsArray
+                    || objectType.IsGenericType && (objectType.GetGenericTypeDefinition() == typeof(List<>) || objectType.GetGenericTypeDefinition() == typeof(Nullable<>)))
+                    return base.CreateContract(objectType);
+                return CreateObjectContract(objectType);
+            }
+
             protected override JsonObjectContract CreateObjectContract(Type objectType)
             {
                 var c = base.CreateObjectContract(objectType);
+                if (typeof(ISerializationCallbackReceiver).IsAssignableFrom(objectType))
+                {
+                    c.OnSerializingCallbacks.Add((o, _) => ((ISerializationCallbackReceiver)o).OnBeforeSerialize());
+                    c.OnDeserializedCallbacks.Add((o, _) => ((ISerializationCallbackReceiver)o).OnAfterDeserialize());
+                }
                 // Unity builds the object without running a constructor with parameters.
                 if (c.DefaultCreator == null && !objectType.IsAbstract) c.DefaultCreator = () => Cloner.New(objectType);
                 return c;

@@ -6,6 +6,13 @@ using System.Reflection;
 
 namespace UnityEngine
 {
+    /// <summary>Told before its fields are saved and after they are loaded (by Instantiate and JsonUtility).</summary>
+    public interface ISerializationCallbackReceiver
+    {
+        void OnBeforeSerialize();
+        void OnAfterDeserialize();
+    }
+
     static class SerializedFields
     {
         static readonly Dictionary<Type, FieldInfo[]> cache = new Dictionary<Type, FieldInfo[]>();
@@ -38,8 +45,8 @@ namespace UnityEngine
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
             if (t.IsArray) return t.GetArrayRank() == 1 && IsSerializableType(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializableType(t.GetGenericArguments()[0]);
-            if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract || t.IsPointer) return false;
-            return t.Assembly == engine || t.IsDefined(typeof(SerializableAttribute), false);
+            if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract || t.IsPointer || t.Namespace?.StartsWith("System") == true) return false;
+            return t.Assembly == engine && t.Namespace?.StartsWith("UnityEngine") == true || t.IsDefined(typeof(SerializableAttribute), false);
         }
     }
 
@@ -114,8 +121,10 @@ namespace UnityEngine
 
         internal static void CopyFields(object from, object to, Dictionary<Object, Object> map, int depth)
         {
+            (from as ISerializationCallbackReceiver)?.OnBeforeSerialize();
             foreach (var f in SerializedFields.Of(from.GetType()))
                 f.SetValue(to, CopyValue(f.GetValue(from), map, depth));
+            (to as ISerializationCallbackReceiver)?.OnAfterDeserialize();
         }
 
         internal static object New(Type t) =>
