@@ -1,0 +1,138 @@
+// Stand-in for Unity's Input System: PlayerInput (enables its action asset's current map while enabled and
+// follows the control scheme of the device last used) and the UI input module's default actions.
+using System;
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+using UnityEngine.InputSystem.UI;
+
+namespace UnityEngine.InputSystem
+{
+    public class PlayerInput : MonoBehaviour
+    {
+        private static readonly List<PlayerInput> active = new List<PlayerInput>();
+        private InputActionMap map;
+
+        [SerializeField] private InputActionAsset m_Actions;
+        [SerializeField] private string m_DefaultActionMap;
+
+        public InputActionAsset actions
+        {
+            get => m_Actions;
+            set
+            {
+                map?.Disable();
+                map = null;
+                m_Actions = value;
+                if (active.Contains(this)) Activate();
+            }
+        }
+
+        public string defaultActionMap { get => m_DefaultActionMap; set => m_DefaultActionMap = value; }
+        public bool neverAutoSwitchControlSchemes { get; set; }
+        public string currentControlScheme { get; private set; }
+        public InputSystemUIInputModule uiInputModule { get; set; }
+        public event Action<PlayerInput> onControlsChanged;
+
+        // Setting it disables the map in use and enables the new one.
+        public InputActionMap currentActionMap
+        {
+            get => map;
+            set
+            {
+                map?.Disable();
+                map = value;
+                if (active.Contains(this)) map?.Enable();
+            }
+        }
+
+        public void SwitchCurrentActionMap(string mapNameOrId) => currentActionMap = m_Actions?.FindActionMap(mapNameOrId, true);
+
+        private void OnEnable()
+        {
+            active.Add(this);
+            if (active.Count == 1) EngineLoop.FrameEnded += FollowDevices;
+            Activate();
+        }
+
+        private void OnDisable()
+        {
+            active.Remove(this);
+            if (active.Count == 0) EngineLoop.FrameEnded -= FollowDevices;
+            map?.Disable();
+        }
+
+        private void Activate()
+        {
+            if (m_Actions == null) return;
+            if (map == null && !string.IsNullOrEmpty(m_DefaultActionMap)) map = m_Actions.FindActionMap(m_DefaultActionMap);
+            map?.Enable();
+            foreach (var scheme in m_Actions.schemeList)
+                if (scheme.SupportedBy(InputSystem.deviceList)) { currentControlScheme = scheme.name; break; }
+        }
+
+        // After a frame, an action performed from a device outside the current scheme moves the player to a
+        // scheme that device can use.
+        private static void FollowDevices()
+        {
+            foreach (var p in active.ToArray())
+            {
+                if (p.m_Actions == null || p.neverAutoSwitchControlSchemes) continue;
+                foreach (var a in p.m_Actions)
+                {
+                    var device = a.WasPerformedThisFrame() ? a.activeControl?.device : null;
+                    if (device == null) continue;
+                    var schemes = p.m_Actions.schemeList;
+                    var current = schemes.Find(s => s.name == p.currentControlScheme);
+                    if (current.name != null && current.requiredDevices.Exists(r => device.IsLayout(r.Trim('<', '>')))) break;
+                    var next = schemes.Find(s => s.requiredDevices.Exists(r => device.IsLayout(r.Trim('<', '>'))));
+                    if (next.name == null) break;
+                    p.currentControlScheme = next.name;
+                    p.onControlsChanged?.Invoke(p);
+                    break;
+                }
+            }
+        }
+    }
+}
+
+namespace UnityEngine.InputSystem.UI
+{
+    public class InputSystemUIInputModule : BaseInputModule
+    {
+        public InputActionAsset actionsAsset { get; private set; }
+
+        // The UI map: pointing, clicking, scrolling, navigating, submitting and canceling from mouse, keyboard and gamepad.
+        public void AssignDefaultActions()
+        {
+            actionsAsset?.Disable();
+            var asset = ScriptableObject.CreateInstance<InputActionAsset>();
+            var map = new InputActionMap("UI") { asset = asset };
+            asset.mapList.Add(map);
+            map.AddAction("Point", InputActionType.PassThrough, "<Pointer>/position");
+            map.AddAction("Click", InputActionType.PassThrough, "<Mouse>/leftButton");
+            map.AddAction("RightClick", InputActionType.PassThrough, "<Mouse>/rightButton");
+            map.AddAction("MiddleClick", InputActionType.PassThrough, "<Mouse>/middleButton");
+            map.AddAction("ScrollWheel", InputActionType.PassThrough, "<Mouse>/scroll");
+            var navigate = map.AddAction("Navigate", InputActionType.PassThrough, "<Gamepad>/leftStick");
+            navigate.bindingList.Add(new InputBinding("<Gamepad>/dpad", "Navigate"));
+            navigate.AddCompositeBinding("2DVector").With("Up", "<Keyboard>/upArrow").With("Down", "<Keyboard>/downArrow")
+                .With("Left", "<Keyboard>/leftArrow").With("Right", "<Keyboard>/rightArrow");
+            map.AddAction("Submit", InputActionType.Button, "<Keyboard>/enter").bindingList.Add(new InputBinding("<Gamepad>/buttonSouth", "Submit"));
+            map.AddAction("Cancel", InputActionType.Button, "<Keyboard>/escape").bindingList.Add(new InputBinding("<Gamepad>/buttonEast", "Cancel"));
+            actionsAsset = asset;
+            if (isActiveAndEnabled) asset.Enable();
+        }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            actionsAsset?.Enable();
+        }
+
+        protected override void OnDisable()
+        {
+            base.OnDisable();
+            actionsAsset?.Disable();
+        }
+    }
+}
