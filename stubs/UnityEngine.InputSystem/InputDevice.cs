@@ -18,6 +18,7 @@ namespace UnityEngine.InputSystem
         public bool added => InputSystem.deviceList.Contains(this);
         public bool enabled { get; internal set; } = true;
         internal readonly List<string> usages = new List<string>();
+        public int deviceId { get; internal set; }
 
         public override object ReadValueAsObject() => null;
         public override float EvaluateMagnitude() => 0;
@@ -186,6 +187,8 @@ namespace UnityEngine.InputSystem
         public ButtonControl rightTrigger { get; private set; }
         public ButtonControl leftStickButton { get; private set; }
         public ButtonControl rightStickButton { get; private set; }
+        public ButtonControl aButton => buttonSouth;
+        public ButtonControl squareButton => buttonWest;
         public StickControl leftStick { get; private set; }
         public StickControl rightStick { get; private set; }
         public DpadControl dpad { get; private set; }

@@ -32,6 +32,7 @@ namespace UnityEngine.InputSystem
 
         private static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
         internal static int frame;
+        private static int lastDeviceId;
         internal static double time => clock.Elapsed.TotalSeconds;
 
         public static ReadOnlyArray<InputDevice> devices => new ReadOnlyArray<InputDevice>(deviceList.ToArray());
@@ -62,6 +63,7 @@ namespace UnityEngine.InputSystem
             }
             var device = (InputDevice)Activator.CreateInstance(type);
             device.layout = layout;
+            device.deviceId = ++lastDeviceId;
             string baseName = name ?? layout;
             device.name = baseName;
             for (int i = 1; deviceList.Exists(d => d.name == device.name); i++) device.name = baseName + i;

@@ -1,9 +1,7 @@
 // Stand-in for Unity's Input System: PlayerInput (enables its action asset's current map while enabled and
-// follows the control scheme of the device last used) and the UI input module's default actions.
+// follows the control scheme of the device last used).
 using System;
 using System.Collections.Generic;
-using UnityEngine.EventSystems;
-using UnityEngine.InputSystem.UI;
 
 namespace UnityEngine.InputSystem
 {
@@ -30,7 +28,6 @@ namespace UnityEngine.InputSystem
         public string defaultActionMap { get => m_DefaultActionMap; set => m_DefaultActionMap = value; }
         public bool neverAutoSwitchControlSchemes { get; set; }
         public string currentControlScheme { get; private set; }
-        public InputSystemUIInputModule uiInputModule { get; set; }
         public event Action<PlayerInput> onControlsChanged;
 
         // Setting it disables the map in use and enables the new one.
@@ -91,48 +88,6 @@ namespace UnityEngine.InputSystem
                     break;
                 }
             }
-        }
-    }
-}
-
-namespace UnityEngine.InputSystem.UI
-{
-    public class InputSystemUIInputModule : BaseInputModule
-    {
-        public InputActionAsset actionsAsset { get; private set; }
-
-        // The UI map: pointing, clicking, scrolling, navigating, submitting and canceling from mouse, keyboard and gamepad.
-        public void AssignDefaultActions()
-        {
-            actionsAsset?.Disable();
-            var asset = ScriptableObject.CreateInstance<InputActionAsset>();
-            var map = new InputActionMap("UI") { asset = asset };
-            asset.mapList.Add(map);
-            map.AddAction("Point", InputActionType.PassThrough, "<Pointer>/position");
-            map.AddAction("Click", InputActionType.PassThrough, "<Mouse>/leftButton");
-            map.AddAction("RightClick", InputActionType.PassThrough, "<Mouse>/rightButton");
-            map.AddAction("MiddleClick", InputActionType.PassThrough, "<Mouse>/middleButton");
-            map.AddAction("ScrollWheel", InputActionType.PassThrough, "<Mouse>/scroll");
-            var navigate = map.AddAction("Navigate", InputActionType.PassThrough, "<Gamepad>/leftStick");
-            navigate.bindingList.Add(new InputBinding("<Gamepad>/dpad", "Navigate"));
-            navigate.AddCompositeBinding("2DVector").With("Up", "<Keyboard>/upArrow").With("Down", "<Keyboard>/downArrow")
-                .With("Left", "<Keyboard>/leftArrow").With("Right", "<Keyboard>/rightArrow");
-            map.AddAction("Submit", InputActionType.Button, "<Keyboard>/enter").bindingList.Add(new InputBinding("<Gamepad>/buttonSouth", "Submit"));
-            map.AddAction("Cancel", InputActionType.Button, "<Keyboard>/escape").bindingList.Add(new InputBinding("<Gamepad>/buttonEast", "Cancel"));
-            actionsAsset = asset;
-            if (isActiveAndEnabled) asset.Enable();
-        }
-
-        protected override void OnEnable()
-        {
-            base.OnEnable();
-            actionsAsset?.Enable();
-        }
-
-        protected override void OnDisable()
-        {
-            base.OnDisable();
-            actionsAsset?.Disable();
         }
     }
 }
