@@ -1,5 +1,4 @@
 using ExitGames.Client.Photon;
-using Firebase.Extensions;
 using Manager;
 using PlayFab;
 using Handlers;
@@ -20,7 +19,6 @@ using AssetBundles;
 using Controls;
 using Controls.Map;
 using Controls.Unique;
-using EasyButtons;
 using GGD.Event;
 using Manager.GameServerHTTP;
 using Mapbox.Utils;
