@@ -8,7 +8,6 @@ using Managers.GameModeManager;
 using Managers.GameModeManager.Features.BlackjackAndMessiness;
 using Managers.PlayerManagers;
 using Objects.ObjectiveTasks;
-using Objects.PlayerRoles.Interfaces;
 using UnityEngine;
 
 namespace Objects.PlayerRoles.Classic;

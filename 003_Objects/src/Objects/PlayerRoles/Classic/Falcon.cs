@@ -12,7 +12,6 @@ using Managers.GameModeManager.Features.BlackjackAndMessiness;
 using Managers.PlayerManagers;
 using Objects.ObjectiveTasks;
 using Objects.PlayerRoles.Controllers;
-using Objects.PlayerRoles.Interfaces;
 using UnityEngine;
 
 namespace Objects.PlayerRoles.Classic
@@ -23,7 +22,7 @@ namespace Objects.PlayerRoles.Classic
     /// </summary>
     [UnityEngine.Scripting.Preserve]
     [Managers.PlayerManagers.RegisterRole(RoleType.Falcon)]
-    public class Falcon : ClassicRole, Objects.PlayerRoles.Interfaces.IKillerRole
+    public class Falcon : ClassicRole, IKillerRole
     {
         /// <summary>
         /// Kill button for this role; it is declared here but not assigned anywhere in this class.

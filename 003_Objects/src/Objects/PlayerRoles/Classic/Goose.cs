@@ -10,7 +10,6 @@ using Managers.GameManagers;
 using Managers.GameManagers.RoundManagers;
 using Managers.PlayerManagers;
 using Objects.ObjectiveTasks;
-using Objects.PlayerRoles.Interfaces;
 using UnityEngine;
 
 namespace Objects.PlayerRoles.Classic

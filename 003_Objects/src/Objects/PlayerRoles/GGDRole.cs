@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Objects.PlayerRoles
+{
+    public abstract class GGDRole : MonoBehaviour
+    {
+    }
+}
