@@ -32,6 +32,43 @@ namespace UnityEngine
         public StateMachineBehaviour[] behaviours { get; set; } = Array.Empty<StateMachineBehaviour>();
     }
 
+    // The legacy animation component: plays its clip as state, with the time spent in it; no pose is set.
+    public class Animation : Behaviour
+    {
+        public AnimationClip clip { get; set; }
+
+        public bool isPlaying { get; private set; }
+
+        public float time { get; private set; }
+
+        static readonly List<Animation> animations = new List<Animation>();
+
+        static Animation()
+        {
+            EngineLoop.FrameEnded += () =>
+            {
+                Animation[] live;
+                lock (animations) { animations.RemoveAll(a => a == null); live = animations.Where(a => a.isActiveAndEnabled && a.isPlaying).ToArray(); }
+                foreach (var a in live)
+                    if ((a.time += Time.deltaTime) >= (a.clip?.length ?? 0f)) a.isPlaying = false;
+            };
+        }
+
+        public Animation() { lock (animations) animations.Add(this); }
+
+        public bool Play()
+        {
+            if (clip == null) return false;
+            isPlaying = true;
+            time = 0f;
+            return true;
+        }
+
+        public void Stop() { isPlaying = false; time = 0f; }
+
+        public void Rewind() { time = 0f; }
+    }
+
     public abstract class StateMachineBehaviour : ScriptableObject
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
