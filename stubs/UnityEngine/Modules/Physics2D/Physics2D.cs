@@ -19,6 +19,8 @@ namespace UnityEngine
         static Dictionary<(Collider2D, Collider2D), Contact> touching = new Dictionary<(Collider2D, Collider2D), Contact>();
         static readonly Dictionary<(Type, string), MethodInfo> handlers = new Dictionary<(Type, string), MethodInfo>();
 
+        const float ContactOffset = 0.01f;
+
         public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
 
         public static bool queriesHitTriggers { get; set; } = true;
@@ -242,6 +244,56 @@ namespace UnityEngine
 
         // ---- The physics step
 
+        // Moves a dynamic body by delta, axis by axis, as far as its solid colliders go before they meet another solid
+        // collider they weren't already in; gives the distance moved. Bodies don't push each other.
+        internal static Vector2 Sweep(Rigidbody2D body, Vector2 delta)
+        {
+            Collider2D[] all = Live();
+            Collider2D[] own = all.Where(c => !c.isTrigger && c.attachedRigidbody == body).ToArray();
+            Vector2 start = body.position;
+            if (own.Length == 0)
+            {
+                body.position = start + delta;
+                return delta;
+            }
+            Rect reach = own.Select(c => c.WorldShape().Bounds()).Aggregate((r, b) => Rect.MinMaxRect(Mathf.Min(r.xMin, b.xMin), Mathf.Min(r.yMin, b.yMin), Mathf.Max(r.xMax, b.xMax), Mathf.Max(r.yMax, b.yMax)));
+            reach = Rect.MinMaxRect(reach.xMin - Mathf.Abs(delta.x), reach.yMin - Mathf.Abs(delta.y), reach.xMax + Mathf.Abs(delta.x), reach.yMax + Mathf.Abs(delta.y));
+            var pairs = new List<(Collider2D own, Shape2D other)>();
+            foreach (var o in own)
+            {
+                Shape2D mine = o.WorldShape();
+                foreach (var c in all)
+                {
+                    if (c.isTrigger || c.attachedRigidbody == body || !CanTouch(o, c)) continue;
+                    Shape2D other = c.WorldShape();
+                    if (other.Bounds().Overlaps(reach) && !mine.Overlaps(other)) pairs.Add((o, other));
+                }
+            }
+            if (pairs.Count == 0)
+            {
+                body.position = start + delta;
+                return delta;
+            }
+            var shapes = own.ToDictionary(c => c, c => c.WorldShape());
+            bool Free(Vector2 offset) { return pairs.All(p => !shapes[p.own].Moved(offset).Overlaps(p.other)); }
+            Vector2 done = Vector2.zero;
+            foreach (var axis in new[] { new Vector2(delta.x, 0f), new Vector2(0f, delta.y) })
+            {
+                if (axis == Vector2.zero) continue;
+                if (Free(done + axis)) { done += axis; continue; }
+                float lo = 0f, hi = 1f;
+                for (int i = 0; i < 12; i++)
+                {
+                    float mid = (lo + hi) * 0.5f;
+                    if (Free(done + axis * mid)) lo = mid;
+                    else hi = mid;
+                }
+                done += axis * lo;
+            }
+            body.position = start + done;
+            return done;
+        }
+
         static void Step()
         {
             float dt = Time.fixedDeltaTime;
@@ -256,17 +308,19 @@ namespace UnityEngine
             var now = new Dictionary<(Collider2D, Collider2D), Contact>();
             Collider2D[] all = Live();
             var shapes = all.ToDictionary(c => c, c => c.WorldShape());
+            var boxes = shapes.ToDictionary(p => p.Key, p => { Rect r = p.Value.Bounds(); return Rect.MinMaxRect(r.xMin - ContactOffset, r.yMin - ContactOffset, r.xMax + ContactOffset, r.yMax + ContactOffset); });
             for (int i = 0; i < all.Length; i++)
                 for (int j = i + 1; j < all.Length; j++)
                 {
                     Collider2D a = all[i], b = all[j];
-                    if (!CanTouch(a, b)) continue;
+                    if (!boxes[a].Overlaps(boxes[b]) || !CanTouch(a, b)) continue;
                     Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
                     bool trigger = a.isTrigger || b.isTrigger;
                     // A trigger needs a body on either side; a collision needs a dynamic body on either side.
                     if (trigger ? ra == null && rb == null : !IsDynamic(ra) && !IsDynamic(rb)) continue;
                     float gap = shapes[a].Distance(shapes[b], out Vector2 pa, out Vector2 pb);
-                    if (gap > 0f) continue;
+                    // Solid colliders that a body was stopped against touch within the contact offset.
+                    if (gap > (trigger ? 0f : ContactOffset)) continue;
                     now[Key(a, b)] = new Contact { Trigger = trigger, Point = (pa + pb) * 0.5f, Normal = (pa - pb).normalized };
                 }
             var before = touching;

@@ -76,7 +76,15 @@ namespace UnityEngine
                 position = target.Value;
                 target = null;
             }
-            else if (velocity != Vector2.zero) position += velocity * dt;
+            else if (velocity != Vector2.zero)
+            {
+                Vector2 moved = bodyType == RigidbodyType2D.Dynamic ? Physics2D.Sweep(this, velocity * dt) : velocity * dt;
+                Vector2 v = velocity;
+                // A dynamic body stops along the axis on which a solid collider blocks it.
+                if (Mathf.Abs(moved.x) < Mathf.Abs(v.x * dt) - 1e-6f) v.x = 0f;
+                if (Mathf.Abs(moved.y) < Mathf.Abs(v.y * dt) - 1e-6f) v.y = 0f;
+                velocity = v;
+            }
             if (angularVelocity != 0f && !freezeRotation) rotation += angularVelocity * dt;
         }
     }
