@@ -34,6 +34,7 @@ namespace UnityEngine
         public Transform transform => (Transform)components[0];
         public GameObject gameObject => this;
         public bool activeSelf => m_Active;
+        public bool active { get => activeInHierarchy; set => SetActive(value); }
         public bool activeInHierarchy => m_Active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public bool isStatic { get; set; }
         public int layer { get => m_Layer; set => m_Layer = value; }
@@ -204,6 +205,13 @@ namespace UnityEngine
             transform.destroyed = true;
             all.Remove(this);
         }
+    }
+
+    public class UnityException : Exception
+    {
+        public UnityException() { }
+        public UnityException(string message) : base(message) { }
+        public UnityException(string message, Exception innerException) : base(message, innerException) { }
     }
 
     public class MissingReferenceException : Exception
