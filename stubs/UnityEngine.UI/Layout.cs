@@ -1,0 +1,104 @@
+// Stand-in for Unity's UnityEngine.UI layout: the layout groups, ContentSizeFitter and LayoutElement
+// are plain components keeping their settings; LayoutUtility reads the preferred sizes the
+// components on a rectangle report.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public interface ILayoutElement
+    {
+        float minWidth { get; }
+        float preferredWidth { get; }
+        float minHeight { get; }
+        float preferredHeight { get; }
+    }
+
+    public abstract class LayoutGroup : UIBehaviour
+    {
+        [SerializeField] protected RectOffset m_Padding = new RectOffset();
+        public RectOffset padding { get => m_Padding; set => m_Padding = value; }
+        public virtual void CalculateLayoutInputHorizontal() { }
+        public virtual void CalculateLayoutInputVertical() { }
+        public virtual void SetLayoutHorizontal() { }
+        public virtual void SetLayoutVertical() { }
+    }
+
+    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
+    {
+        public float spacing { get; set; }
+        public bool childForceExpandWidth { get; set; } = true;
+        public bool childForceExpandHeight { get; set; } = true;
+        public bool childControlWidth { get; set; } = true;
+        public bool childControlHeight { get; set; } = true;
+        public bool reverseArrangement { get; set; }
+    }
+
+    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+
+    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+
+    public class GridLayoutGroup : LayoutGroup
+    {
+        public enum Corner { UpperLeft, UpperRight, LowerLeft, LowerRight }
+        public enum Axis { Horizontal, Vertical }
+        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
+
+        public Corner startCorner { get; set; }
+        public Axis startAxis { get; set; }
+        public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
+        public Vector2 spacing { get; set; }
+        public Constraint constraint { get; set; }
+        public int constraintCount { get; set; } = 2;
+    }
+
+    public class ContentSizeFitter : UIBehaviour
+    {
+        public enum FitMode { Unconstrained, MinSize, PreferredSize }
+        public FitMode horizontalFit { get; set; }
+        public FitMode verticalFit { get; set; }
+    }
+
+    public class LayoutElement : UIBehaviour, ILayoutElement
+    {
+        public bool ignoreLayout { get; set; }
+        public float minWidth { get; set; } = -1f;
+        public float minHeight { get; set; } = -1f;
+        public float preferredWidth { get; set; } = -1f;
+        public float preferredHeight { get; set; } = -1f;
+        public float flexibleWidth { get; set; } = -1f;
+        public float flexibleHeight { get; set; } = -1f;
+    }
+
+    public static class LayoutUtility
+    {
+        // The largest minimum or preferred size that an enabled layout element on rect reports on the axis (0 = width).
+        public static float GetPreferredSize(RectTransform rect, int axis)
+        {
+            float size = 0f;
+            foreach (ILayoutElement element in rect.GetComponents<ILayoutElement>())
+            {
+                if (element is Behaviour b && !b.isActiveAndEnabled) continue;
+                if (element is LayoutElement le && le.ignoreLayout) continue;
+                size = Mathf.Max(size, axis == 0 ? element.minWidth : element.minHeight, axis == 0 ? element.preferredWidth : element.preferredHeight);
+            }
+            return size;
+        }
+
+        public static float GetPreferredWidth(RectTransform rect) => GetPreferredSize(rect, 0);
+        public static float GetPreferredHeight(RectTransform rect) => GetPreferredSize(rect, 1);
+    }
+
+    public static class LayoutRebuilder
+    {
+        // Runs the layout pass of the groups under layoutRoot, children first.
+        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot)
+        {
+            if (layoutRoot == null) return;
+            LayoutGroup[] groups = layoutRoot.GetComponentsInChildren<LayoutGroup>();
+            for (int i = groups.Length - 1; i >= 0; i--) { groups[i].CalculateLayoutInputHorizontal(); groups[i].SetLayoutHorizontal(); }
+            for (int i = groups.Length - 1; i >= 0; i--) { groups[i].CalculateLayoutInputVertical(); groups[i].SetLayoutVertical(); }
+        }
+
+        public static void MarkLayoutForRebuild(RectTransform rect) { }
+    }
+}

@@ -1,0 +1,87 @@
+// Stand-in for Unity's UnityEngine.UI value controls: Slider and Scrollbar keep their value in range
+// and tell their listeners when it changes.
+using System;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public class Slider : Selectable
+    {
+        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+        [Serializable] public class SliderEvent : UnityEvent<float> { }
+
+        [SerializeField] private RectTransform m_FillRect;
+        [SerializeField] private float m_MinValue;
+        [SerializeField] private float m_MaxValue = 1f;
+        [SerializeField] private bool m_WholeNumbers;
+        [SerializeField] protected float m_Value;
+        [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
+
+        public RectTransform fillRect { get => m_FillRect; set => m_FillRect = value; }
+        public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value); } }
+        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value); } }
+        public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value); } }
+        public virtual float value { get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value); }
+        public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+
+        public float normalizedValue
+        {
+            get => Mathf.Approximately(minValue, maxValue) ? 0f : Mathf.InverseLerp(minValue, maxValue, value);
+            set => this.value = Mathf.Lerp(minValue, maxValue, value);
+        }
+
+        public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
+
+        private float ClampValue(float input)
+        {
+            float newValue = Mathf.Clamp(input, minValue, maxValue);
+            return m_WholeNumbers ? Mathf.Round(newValue) : newValue;
+        }
+
+        protected virtual void Set(float input, bool sendCallback = true)
+        {
+            float newValue = ClampValue(input);
+            if (m_Value == newValue) return;
+            m_Value = newValue;
+            if (sendCallback) m_OnValueChanged.Invoke(newValue);
+        }
+    }
+
+    public class Scrollbar : Selectable
+    {
+        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+        [Serializable] public class ScrollEvent : UnityEvent<float> { }
+
+        [SerializeField] private RectTransform m_HandleRect;
+        [SerializeField] private float m_Value;
+        [SerializeField] private float m_Size = 0.2f;
+        [SerializeField] private int m_NumberOfSteps;
+        [SerializeField] private ScrollEvent m_OnValueChanged = new ScrollEvent();
+
+        public RectTransform handleRect { get => m_HandleRect; set => m_HandleRect = value; }
+        public float size { get => m_Size; set => m_Size = Mathf.Clamp01(value); }
+        public int numberOfSteps { get => m_NumberOfSteps; set { m_NumberOfSteps = value; Set(m_Value); } }
+        public ScrollEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+
+        public float value
+        {
+            get
+            {
+                float val = m_Value;
+                if (m_NumberOfSteps > 1) val = Mathf.Round(val * (m_NumberOfSteps - 1)) / (m_NumberOfSteps - 1);
+                return val;
+            }
+            set => Set(value);
+        }
+
+        public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
+
+        private void Set(float input, bool sendCallback = true)
+        {
+            float currentValue = m_Value;
+            m_Value = Mathf.Clamp01(input);
+            if (currentValue == value) return;
+            if (sendCallback) m_OnValueChanged.Invoke(value);
+        }
+    }
+}
