@@ -1,5 +1,3 @@
-using GameAnalyticsSDK.Setup;
-using MoreMountains.Tools;
 using Quobject.EngineIoClientDotNet.Client.Transports;
 using UnityEngine;
 using UnityEngine.UIElements.UIR;

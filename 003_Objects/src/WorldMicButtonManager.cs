@@ -1,9 +1,7 @@
 using Managers;
 using Managers.SettingsManagers;
 using ObjRef = Common.Utilities.SerializableProperty.ObjectReference;
-using Photon.Chat.Demo;
 using TMPro;
-using Unity.Services.Analytics;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
