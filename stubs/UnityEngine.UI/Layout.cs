@@ -72,7 +72,7 @@ namespace UnityEngine.UI
     public static class LayoutUtility
     {
         // The largest minimum or preferred size that an enabled layout element on rect reports on the axis (0 = width).
-        public static float GetPreferredSize(RectTransform rect, int axis)
+        private static float PreferredOnAxis(RectTransform rect, int axis)
         {
             float size = 0f;
             foreach (ILayoutElement element in rect.GetComponents<ILayoutElement>())
@@ -84,8 +84,10 @@ namespace UnityEngine.UI
             return size;
         }
 
-        public static float GetPreferredWidth(RectTransform rect) => GetPreferredSize(rect, 0);
-        public static float GetPreferredHeight(RectTransform rect) => GetPreferredSize(rect, 1);
+        // The callers read the preferred size as a vector (x = width, y = height) and take the axis they ask for.
+        public static Vector2 GetPreferredSize(RectTransform rect, int axis) => new Vector2(PreferredOnAxis(rect, 0), PreferredOnAxis(rect, 1));
+
+        public static float GetPreferredWidth(RectTransform rect) => PreferredOnAxis(rect, 0);
     }
 
     public static class LayoutRebuilder
