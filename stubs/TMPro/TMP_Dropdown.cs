@@ -59,12 +59,10 @@ namespace TMPro
 
         public RectTransform template { get => m_Template; set => m_Template = value; }
         public TMP_Text captionText { get => m_CaptionText; set { m_CaptionText = value; RefreshShownValue(); } }
-        public Image captionImage { get => m_CaptionImage; set { m_CaptionImage = value; RefreshShownValue(); } }
         public TMP_Text itemText { get => m_ItemText; set => m_ItemText = value; }
         public Image itemImage { get => m_ItemImage; set => m_ItemImage = value; }
         public List<OptionData> options { get => m_Options.options; set { m_Options.options = value; RefreshShownValue(); } }
         public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public bool IsExpanded => m_Dropdown != null && m_Dropdown.activeSelf;
 
         public int value { get => m_Value; set => SetValue(value); }
 

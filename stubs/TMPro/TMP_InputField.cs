@@ -28,7 +28,6 @@ namespace TMPro
 
         public TMP_Text textComponent { get => m_TextComponent; set { m_TextComponent = value; UpdateLabel(); } }
         public Graphic placeholder { get => m_Placeholder; set { m_Placeholder = value; UpdateLabel(); } }
-        public int characterLimit { get => m_CharacterLimit; set => m_CharacterLimit = Math.Max(0, value); }
         public bool readOnly { get => m_ReadOnly; set => m_ReadOnly = value; }
         public bool isFocused => m_AllowInput;
         public OnValidateInput onValidateInput { get; set; }
@@ -73,7 +72,6 @@ namespace TMPro
 
         public void ForceLabelUpdate() { UpdateLabel(); }
         public void MoveTextEnd(bool shift) { m_CaretPosition = text.Length; }
-        public void MoveTextStart(bool shift) { m_CaretPosition = 0; }
 
         public void ActivateInputField()
         {

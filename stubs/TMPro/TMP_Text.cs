@@ -24,11 +24,8 @@ namespace TMPro
     {
         public char character;
         public int index;
-        public int lineNumber;
         public bool isVisible;
         public float origin;
-        public float xAdvance;
-        public float baseLine;
         public Vector3 bottomLeft, topRight;
         public TMP_Vertex vertex_BL, vertex_TL, vertex_TR, vertex_BR;
     }
@@ -83,6 +80,7 @@ namespace TMPro
         public float fontSize { get => m_fontSize; set { m_fontSize = value; m_layoutDirty = true; } }
         public FontStyles fontStyle { get; set; }
         public bool richText { get; set; } = true;
+        public bool enableAutoSizing { get; set; }
         public float lineSpacing { get => m_lineSpacing; set { m_lineSpacing = value; m_layoutDirty = true; } }
         public bool enableWordWrapping { get => m_wordWrapping; set { m_wordWrapping = value; m_layoutDirty = true; } }
         public TextOverflowModes overflowMode { get; set; }
@@ -159,17 +157,14 @@ namespace TMPro
                 ref TMP_CharacterInfo ci = ref info.characterInfo[i];
                 ci.character = c;
                 ci.index = i;
-                ci.lineNumber = line;
                 ci.isVisible = !white && i < maxVisibleCharacters && word <= maxVisibleWords;
                 ci.origin = rect.xMin + x;
-                ci.xAdvance = ci.origin + advance;
-                ci.baseLine = bottom + m_fontSize * 0.2f;
                 ci.bottomLeft = new Vector3(ci.origin, bottom, 0f);
-                ci.topRight = new Vector3(ci.xAdvance, top, 0f);
+                ci.topRight = new Vector3(ci.origin + advance, top, 0f);
                 ci.vertex_BL.position = ci.bottomLeft;
                 ci.vertex_TL.position = new Vector3(ci.origin, top, 0f);
                 ci.vertex_TR.position = ci.topRight;
-                ci.vertex_BR.position = new Vector3(ci.xAdvance, bottom, 0f);
+                ci.vertex_BR.position = new Vector3(ci.origin + advance, bottom, 0f);
                 x += advance;
                 if (c == '\n') { CloseLine(info, line++, lineStart, i, x, rect); lineStart = i + 1; x = 0f; }
             }
@@ -205,7 +200,7 @@ namespace TMPro
                 for (int i = li.firstCharacterIndex; i <= li.lastCharacterIndex && i < info.characterCount; i++)
                 {
                     ref TMP_CharacterInfo ci = ref info.characterInfo[i];
-                    ci.origin += dx; ci.xAdvance += dx; ci.baseLine += dy;
+                    ci.origin += dx;
                     ci.bottomLeft += shift; ci.topRight += shift;
                     ci.vertex_BL.position += shift; ci.vertex_TL.position += shift; ci.vertex_TR.position += shift; ci.vertex_BR.position += shift;
                 }

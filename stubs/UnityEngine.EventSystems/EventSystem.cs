@@ -20,7 +20,6 @@ namespace UnityEngine.EventSystems
 
         [SerializeField] private GameObject m_FirstSelected;
         [SerializeField] private bool m_sendNavigationEvents = true;
-        [SerializeField] private int m_DragThreshold = 10;
         private GameObject m_CurrentSelected;
         private BaseInputModule m_CurrentInputModule;
         private bool m_SelectionGuard;
@@ -28,7 +27,6 @@ namespace UnityEngine.EventSystems
 
         public GameObject firstSelectedGameObject { get => m_FirstSelected; set => m_FirstSelected = value; }
         public bool sendNavigationEvents { get => m_sendNavigationEvents; set => m_sendNavigationEvents = value; }
-        public int pixelDragThreshold { get => m_DragThreshold; set => m_DragThreshold = value; }
         public GameObject currentSelectedGameObject => m_CurrentSelected;
         public BaseInputModule currentInputModule => m_CurrentInputModule;
         public bool alreadySelecting => m_SelectionGuard;
@@ -153,7 +151,6 @@ namespace UnityEngine.EventSystems
         public abstract Camera eventCamera { get; }
         public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
         public virtual int sortOrderPriority => int.MinValue;
-        public virtual int renderOrderPriority => int.MinValue;
 
         protected override void OnEnable() { base.OnEnable(); s_Raycasters.Add(this); }
         protected override void OnDisable() { s_Raycasters.Remove(this); base.OnDisable(); }

@@ -113,6 +113,29 @@ namespace UnityEngine
 
         public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) => cam == null ? new Vector2(worldPoint.x, worldPoint.y) : (Vector2)cam.WorldToScreenPoint(worldPoint);
 
+        // The box around child's rectangle and those under it, in root's space.
+        public static Bounds CalculateRelativeRectTransformBounds(Transform root, Transform child)
+        {
+            RectTransform[] rects = child.GetComponentsInChildren<RectTransform>(false);
+            if (rects.Length == 0) return new Bounds(Vector3.zero, Vector3.zero);
+            var corners = new Vector3[4];
+            var min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
+            var max = new Vector3(float.MinValue, float.MinValue, float.MinValue);
+            foreach (RectTransform rect in rects)
+            {
+                rect.GetWorldCorners(corners);
+                foreach (Vector3 corner in corners)
+                {
+                    Vector3 p = root.InverseTransformPoint(corner);
+                    min = Vector3.Min(min, p);
+                    max = Vector3.Max(max, p);
+                }
+            }
+            var bounds = new Bounds(min, Vector3.zero);
+            bounds.Encapsulate(max);
+            return bounds;
+        }
+
         // Nothing is drawn, so no pixel snapping: the rectangle as it stands.
         public static Rect PixelAdjustRect(RectTransform rectTransform, Canvas canvas) => rectTransform.rect;
     }

@@ -19,18 +19,11 @@ namespace UnityEngine.UI
         public RectOffset padding { get => m_Padding; set => m_Padding = value; }
         public virtual void CalculateLayoutInputHorizontal() { }
         public virtual void CalculateLayoutInputVertical() { }
-        public virtual void SetLayoutHorizontal() { }
-        public virtual void SetLayoutVertical() { }
     }
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
         public float spacing { get; set; }
-        public bool childForceExpandWidth { get; set; } = true;
-        public bool childForceExpandHeight { get; set; } = true;
-        public bool childControlWidth { get; set; } = true;
-        public bool childControlHeight { get; set; } = true;
-        public bool reverseArrangement { get; set; }
     }
 
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
@@ -39,24 +32,17 @@ namespace UnityEngine.UI
 
     public class GridLayoutGroup : LayoutGroup
     {
-        public enum Corner { UpperLeft, UpperRight, LowerLeft, LowerRight }
-        public enum Axis { Horizontal, Vertical }
         public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
 
-        public Corner startCorner { get; set; }
-        public Axis startAxis { get; set; }
         public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
         public Vector2 spacing { get; set; }
-        public Constraint constraint { get; set; }
-        public int constraintCount { get; set; } = 2;
+        [SerializeField] private Constraint m_Constraint;
+        [SerializeField] private int m_ConstraintCount = 2;
+        // The number of columns when they are fixed, else none.
+        public int fixedColumnCount => m_Constraint == Constraint.FixedColumnCount ? m_ConstraintCount : 0;
     }
 
-    public class ContentSizeFitter : UIBehaviour
-    {
-        public enum FitMode { Unconstrained, MinSize, PreferredSize }
-        public FitMode horizontalFit { get; set; }
-        public FitMode verticalFit { get; set; }
-    }
+    public class ContentSizeFitter : UIBehaviour { }
 
     public class LayoutElement : UIBehaviour, ILayoutElement
     {
@@ -65,8 +51,6 @@ namespace UnityEngine.UI
         public float minHeight { get; set; } = -1f;
         public float preferredWidth { get; set; } = -1f;
         public float preferredHeight { get; set; } = -1f;
-        public float flexibleWidth { get; set; } = -1f;
-        public float flexibleHeight { get; set; } = -1f;
     }
 
     public static class LayoutUtility
@@ -97,10 +81,8 @@ namespace UnityEngine.UI
         {
             if (layoutRoot == null) return;
             LayoutGroup[] groups = layoutRoot.GetComponentsInChildren<LayoutGroup>();
-            for (int i = groups.Length - 1; i >= 0; i--) { groups[i].CalculateLayoutInputHorizontal(); groups[i].SetLayoutHorizontal(); }
-            for (int i = groups.Length - 1; i >= 0; i--) { groups[i].CalculateLayoutInputVertical(); groups[i].SetLayoutVertical(); }
+            for (int i = groups.Length - 1; i >= 0; i--) groups[i].CalculateLayoutInputHorizontal();
+            for (int i = groups.Length - 1; i >= 0; i--) groups[i].CalculateLayoutInputVertical();
         }
-
-        public static void MarkLayoutForRebuild(RectTransform rect) { }
     }
 }

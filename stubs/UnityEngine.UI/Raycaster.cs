@@ -8,10 +8,6 @@ namespace UnityEngine.UI
 {
     public class GraphicRaycaster : BaseRaycaster
     {
-        public enum BlockingObjects { None, TwoD, ThreeD, All }
-
-        public bool ignoreReversedGraphics { get; set; } = true;
-        public BlockingObjects blockingObjects { get; set; }
         private Canvas canvas => GetComponent<Canvas>();
 
         public override int sortOrderPriority => canvas != null && canvas.renderMode == RenderMode.ScreenSpaceOverlay ? canvas.sortingOrder : base.sortOrderPriority;
@@ -53,8 +49,8 @@ namespace UnityEngine.UI
         public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
         public enum ScreenMatchMode { MatchWidthOrHeight, Expand, Shrink }
 
-        public ScaleMode uiScaleMode { get; set; }
-        public ScreenMatchMode screenMatchMode { get; set; }
+        [SerializeField] private ScaleMode m_UiScaleMode;
+        [SerializeField] private ScreenMatchMode m_ScreenMatchMode;
         public float referencePixelsPerUnit { get; set; } = 100f;
         public float scaleFactor { get; set; } = 1f;
         public Vector2 referenceResolution { get; set; } = new Vector2(800f, 600f);
@@ -67,14 +63,14 @@ namespace UnityEngine.UI
             Canvas canvas = GetComponent<Canvas>();
             if (canvas == null || !canvas.isRootCanvas) return;
             canvas.referencePixelsPerUnit = referencePixelsPerUnit;
-            canvas.scaleFactor = uiScaleMode == ScaleMode.ScaleWithScreenSize ? ScreenSizeScale() : scaleFactor;
+            canvas.scaleFactor = m_UiScaleMode == ScaleMode.ScaleWithScreenSize ? ScreenSizeScale() : scaleFactor;
         }
 
         // The reference resolution fitted to the screen: width and height matched on a log scale, or the screen expanded or shrunk to it.
         private float ScreenSizeScale()
         {
             float w = Screen.width / referenceResolution.x, h = Screen.height / referenceResolution.y;
-            switch (screenMatchMode)
+            switch (m_ScreenMatchMode)
             {
                 case ScreenMatchMode.Expand: return Mathf.Min(w, h);
                 case ScreenMatchMode.Shrink: return Mathf.Max(w, h);

@@ -55,24 +55,13 @@ namespace UnityEngine.UI
         [SerializeField] private RectTransform m_HandleRect;
         [SerializeField] private float m_Value;
         [SerializeField] private float m_Size = 0.2f;
-        [SerializeField] private int m_NumberOfSteps;
         [SerializeField] private ScrollEvent m_OnValueChanged = new ScrollEvent();
 
         public RectTransform handleRect { get => m_HandleRect; set => m_HandleRect = value; }
         public float size { get => m_Size; set => m_Size = Mathf.Clamp01(value); }
-        public int numberOfSteps { get => m_NumberOfSteps; set { m_NumberOfSteps = value; Set(m_Value); } }
         public ScrollEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
-        public float value
-        {
-            get
-            {
-                float val = m_Value;
-                if (m_NumberOfSteps > 1) val = Mathf.Round(val * (m_NumberOfSteps - 1)) / (m_NumberOfSteps - 1);
-                return val;
-            }
-            set => Set(value);
-        }
+        public float value { get => m_Value; set => Set(value); }
 
         public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
 
@@ -80,8 +69,8 @@ namespace UnityEngine.UI
         {
             float currentValue = m_Value;
             m_Value = Mathf.Clamp01(input);
-            if (currentValue == value) return;
-            if (sendCallback) m_OnValueChanged.Invoke(value);
+            if (currentValue == m_Value) return;
+            if (sendCallback) m_OnValueChanged.Invoke(m_Value);
         }
     }
 }
