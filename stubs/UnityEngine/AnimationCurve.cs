@@ -37,20 +37,7 @@ namespace UnityEngine
         }
         public static AnimationCurve Constant(float timeStart, float timeEnd, float value) =>
             new AnimationCurve(new Keyframe(timeStart, value), new Keyframe(timeEnd, value));
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
-            new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
 
-        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
-        public int AddKey(Keyframe key)
-        {
-            if (m_Keys.Any(k => k.time == key.time)) return -1;
-            int i = m_Keys.FindIndex(k => k.time > key.time);
-            if (i < 0) i = m_Keys.Count;
-            m_Keys.Insert(i, key);
-            return i;
-        }
-        public int MoveKey(int index, Keyframe key) { m_Keys.RemoveAt(index); return AddKey(key); }
-        public void RemoveKey(int index) => m_Keys.RemoveAt(index);
 
         public float Evaluate(float time)
         {
@@ -87,19 +74,13 @@ namespace UnityEngine
         public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; }
     }
 
-    public enum GradientMode { Blend, Fixed, PerceptualBlend }
-
     [Serializable]
     public class Gradient
     {
         [SerializeField] GradientColorKey[] m_ColorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
         [SerializeField] GradientAlphaKey[] m_AlphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
 
-        public GradientMode mode { get; set; }
-        public GradientColorKey[] colorKeys { get => (GradientColorKey[])m_ColorKeys.Clone(); set => m_ColorKeys = value.OrderBy(k => k.time).ToArray(); }
-        public GradientAlphaKey[] alphaKeys { get => (GradientAlphaKey[])m_AlphaKeys.Clone(); set => m_AlphaKeys = value.OrderBy(k => k.time).ToArray(); }
 
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) { this.colorKeys = colorKeys; this.alphaKeys = alphaKeys; }
 
         public Color Evaluate(float time)
         {
@@ -115,7 +96,6 @@ namespace UnityEngine
             for (int i = 1; i < count; i++)
                 if (time <= timeOf(i))
                 {
-                    if (mode == GradientMode.Fixed) return valueOf(i);
                     float t = (time - timeOf(i - 1)) / Math.Max(1E-06f, timeOf(i) - timeOf(i - 1));
                     return Vector4.Lerp(valueOf(i - 1), valueOf(i), t);
                 }

@@ -11,19 +11,13 @@ namespace UnityEngine
         static string Setting(string name, string fallback) => Environment.GetEnvironmentVariable(name) is string v && v.Length > 0 ? v : fallback;
 
         public static string version => Setting("ENGINE_APP_VERSION", "1.0");
-        public static string unityVersion => "2022.3";
-        public static string companyName => Setting("ENGINE_COMPANY_NAME", "DefaultCompany");
+        static string companyName => Setting("ENGINE_COMPANY_NAME", "DefaultCompany");
         public static string productName => Setting("ENGINE_PRODUCT_NAME", "Game");
         public static string identifier => "com." + companyName + "." + productName;
         public static bool isPlaying => true;
         public static bool isEditor => false;
-        public static bool isBatchMode => true;
         public static bool isFocused { get; internal set; } = true;
-        public static bool runInBackground { get; set; }
-        public static int targetFrameRate { get; set; } = -1;
-        public static SystemLanguage systemLanguage => SystemLanguage.English;
         public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
-        public static bool isConsolePlatform => false;
         public static RuntimePlatform platform =>
             OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
         public static NetworkReachability internetReachability =>
@@ -40,20 +34,16 @@ namespace UnityEngine
                 return path;
             }
         }
-        public static string temporaryCachePath { get { string p = Path.Combine(Path.GetTempPath(), companyName, productName); Directory.CreateDirectory(p); return p; } }
         public static string dataPath => Setting("ENGINE_DATA_PATH", Path.Combine(AppContext.BaseDirectory, "Data"));
         public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
 
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
-        public static event LogCallback logMessageReceivedThreaded;
         public static event Action quitting;
-        public static event Action<bool> focusChanged;
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
             logMessageReceived?.Invoke(condition, stackTrace, type);
-            logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
         }
 
         /// <summary>Asks the player loop to stop after the current frame.</summary>

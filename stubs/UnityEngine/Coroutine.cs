@@ -92,9 +92,7 @@ namespace UnityEngine
         bool m_Done;
         internal Action work;
         public bool isDone => m_Done;
-        public float progress => m_Done ? 1f : allowSceneActivation ? 0f : 0.9f;
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
+        public float progress => m_Done ? 1f : 0f;
         public event Action<AsyncOperation> completed
         {
             add { if (m_Done) value(this); else m_Completed += value; }
@@ -102,10 +100,10 @@ namespace UnityEngine
         }
         Action<AsyncOperation> m_Completed;
 
-        /// <summary>Called by the player loop each frame; runs the work once scene activation is allowed.</summary>
+        /// <summary>Called by the player loop at the start of the frame after the operation was begun; runs its work.</summary>
         internal bool TryComplete()
         {
-            if (m_Done || !allowSceneActivation) return m_Done;
+            if (m_Done) return true;
             m_Done = true;
             work?.Invoke();
             m_Completed?.Invoke(this);

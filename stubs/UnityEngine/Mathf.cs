@@ -61,12 +61,6 @@ namespace UnityEngine
             if (-maxDelta < delta && delta < maxDelta) return target;
             return MoveTowards(current, current + delta, maxDelta);
         }
-        public static float SmoothStep(float from, float to, float t)
-        {
-            t = Clamp01(t);
-            t = -2f * t * t * t + 3f * t * t;
-            return to * t + from * (1f - t);
-        }
         public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed = Infinity) =>
             SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
         public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
@@ -93,8 +87,6 @@ namespace UnityEngine
             if (delta > 180f) delta -= 360f;
             return delta;
         }
-        public static bool IsPowerOfTwo(int value) => value > 0 && (value & (value - 1)) == 0;
-        public static int NextPowerOfTwo(int value) { int p = 1; while (p < value) p <<= 1; return p; }
 
         /// <summary>Smooth 2D value noise in [0,1], repeatable for the same inputs.</summary>
         public static float PerlinNoise(float x, float y)

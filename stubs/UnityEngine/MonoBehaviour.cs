@@ -14,7 +14,6 @@ namespace UnityEngine
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal readonly List<EngineLoop.InvokeTimer> invokes = new List<EngineLoop.InvokeTimer>();
 
-        public bool useGUILayout { get; set; } = true;
 
         public static void print(object message) => Debug.Log(message);
 
@@ -49,8 +48,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineLoop.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => invokes.Clear();
         public void CancelInvoke(string methodName) => invokes.RemoveAll(i => i.methodName == methodName);
-        public bool IsInvoking() => invokes.Count > 0;
-        public bool IsInvoking(string methodName) => invokes.Exists(i => i.methodName == methodName);
 
         internal MethodInfo FindMethod(string methodName)
         {

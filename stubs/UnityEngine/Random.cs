@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         static System.Random rng = new System.Random(int.TryParse(Environment.GetEnvironmentVariable("ENGINE_RANDOM_SEED"), out var s) ? s : 0);
 
-        public static void InitState(int seed) { rng = new System.Random(seed); }
 
         /// <summary>A float in [0,1], both ends included.</summary>
         public static float value => (float)(rng.Next(0, 16777217) / 16777216.0);
@@ -26,12 +25,5 @@ namespace UnityEngine
                 return new Vector2(Mathf.Cos(angle) * r, Mathf.Sin(angle) * r);
             }
         }
-        public static Vector3 insideUnitSphere
-        {
-            get { Vector3 v; do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f); return v; }
-        }
-        public static Vector3 onUnitSphere => insideUnitSphere.normalized;
-        public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
-        public static Color ColorHSV() => Color.HSVToRGB(value, value, value);
     }
 }

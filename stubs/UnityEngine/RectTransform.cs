@@ -67,15 +67,8 @@ namespace UnityEngine
             }
         }
 
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            int i = (int)axis;
-            var sd = m_SizeDelta;
-            sd[i] = size - ParentRect.size[i] * (m_AnchorMax[i] - m_AnchorMin[i]);
-            m_SizeDelta = sd;
-        }
 
-        public void GetLocalCorners(Vector3[] fourCornersArray)
+        void GetLocalCorners(Vector3[] fourCornersArray)
         {
             var r = rect;
             fourCornersArray[0] = new Vector3(r.xMin, r.yMin);
@@ -93,7 +86,5 @@ namespace UnityEngine
 
         public void ForceUpdateRectTransforms() { }
 
-        public enum Axis { Horizontal, Vertical }
-        public enum Edge { Left, Right, Top, Bottom }
     }
 }

@@ -42,29 +42,6 @@ namespace UnityEngine
             return Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
                 .Select(f => LoadFile(f, systemTypeInstance)).Where(o => o != null).ToArray();
         }
-
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            var request = new ResourceRequest();
-            request.work = () => request.asset = Load(path, type);
-            EngineLoop.pendingOperations.Add(request);
-            return request;
-        }
-
-        public static void UnloadAsset(Object assetToUnload) { }
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            var op = new AsyncOperation();
-            EngineLoop.pendingOperations.Add(op);
-            return op;
-        }
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        public Object asset { get; internal set; }
     }
 
     /// <summary>A text or binary file loaded as an asset.</summary>
@@ -76,7 +53,6 @@ namespace UnityEngine
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
         public string text => System.Text.Encoding.UTF8.GetString(m_Bytes);
         public byte[] bytes => m_Bytes;
-        public long dataSize => m_Bytes.Length;
         public override string ToString() => text;
     }
 }

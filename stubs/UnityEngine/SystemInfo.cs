@@ -10,10 +10,6 @@ namespace UnityEngine
         public static string deviceModel => RuntimeInformation.OSArchitecture.ToString();
         public static string deviceName => Environment.MachineName;
         public static string operatingSystem => RuntimeInformation.OSDescription;
-        public static OperatingSystemFamily operatingSystemFamily =>
-            OperatingSystem.IsWindows() ? OperatingSystemFamily.Windows : OperatingSystem.IsMacOS() ? OperatingSystemFamily.MacOSX : OperatingSystem.IsLinux() ? OperatingSystemFamily.Linux : OperatingSystemFamily.Other;
-        public static int processorCount => Environment.ProcessorCount;
-        public static int systemMemorySize => (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024));
 
         /// <summary>A stable id of this machine and user, kept in the persistent data folder.</summary>
         public static string deviceUniqueIdentifier
@@ -30,5 +26,4 @@ namespace UnityEngine
     }
 
     public enum DeviceType { Unknown, Handheld, Console, Desktop }
-    public enum OperatingSystemFamily { Other, MacOSX, Windows, Linux }
 }

@@ -11,19 +11,14 @@ namespace UnityEngine
 
         public static float deltaTime => m_InFixedStep ? fixedDeltaTime : m_DeltaTime;
         public static float unscaledDeltaTime => m_InFixedStep ? fixedUnscaledDeltaTime : m_UnscaledDeltaTime;
-        public static float smoothDeltaTime => m_DeltaTime;
         public static float time => m_InFixedStep ? m_FixedTime : m_Time;
-        public static float timeAsDouble => time;
         public static float unscaledTime => m_InFixedStep ? m_FixedUnscaledTime : m_UnscaledTime;
         public static float realtimeSinceStartup => m_UnscaledTime;
-        public static double realtimeSinceStartupAsDouble => m_UnscaledTime;
         public static float timeSinceLevelLoad => time - m_LevelLoadTime;
         public static float fixedTime => m_FixedTime;
-        public static float fixedUnscaledTime => m_FixedUnscaledTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float fixedUnscaledDeltaTime => m_TimeScale > 0f ? fixedDeltaTime / m_TimeScale : fixedDeltaTime;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
-        public static bool inFixedTimeStep => m_InFixedStep;
+        const float maximumDeltaTime = 0.3333333f;
         public static int frameCount { get; private set; }
         public static float timeScale
         {

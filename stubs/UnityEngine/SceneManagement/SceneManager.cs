@@ -9,7 +9,6 @@ using UnityEngine.Events;
 namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single, Additive }
-    public enum UnloadSceneOptions { None, UnloadAllEmbeddedSceneObjects }
 
     public struct Scene : IEquatable<Scene>
     {
@@ -23,7 +22,6 @@ namespace UnityEngine.SceneManagement
         public int buildIndex => Data?.buildIndex ?? -1;
         public bool isLoaded => Data?.loaded ?? false;
         public bool IsValid() => Data != null;
-        public int rootCount => GetRootGameObjects().Length;
         public GameObject[] GetRootGameObjects()
         {
             int h = m_Handle;
@@ -61,8 +59,6 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene> sceneUnloaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
-        public static int sceneCount => loadOrder.Count;
-        public static int sceneCountInBuildSettings => buildScenes.Count;
 
         static int AddScene(string name)
         {
@@ -138,7 +134,7 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
         public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex));
-        public static AsyncOperation UnloadSceneAsync(Scene scene, UnloadSceneOptions options = UnloadSceneOptions.None)
+        public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
             if (!scene.isLoaded || loadOrder.Count <= 1) { Debug.LogError("Unloading the last loaded scene or an invalid scene is not supported."); return null; }
             var op = new AsyncOperation();
