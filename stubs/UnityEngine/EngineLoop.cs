@@ -30,6 +30,9 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> messageCache = new Dictionary<(Type, string), MethodInfo>();
         static float fixedAccumulator;
 
+        // The engine starts on the thread that first touches it (the host's main thread).
+        static EngineLoop() { MainThreadContext.Install(); }
+
         internal sealed class InvokeTimer
         {
             internal string methodName;
@@ -50,11 +53,13 @@ namespace UnityEngine
             return frames;
         }
 
-        /// <summary>One frame: Start, FixedUpdate steps, Update, coroutines, Invoke timers, LateUpdate, end of frame, deferred Destroy.</summary>
+        /// <summary>One frame: queued await continuations, Start, FixedUpdate steps, Update, coroutines, Invoke timers, LateUpdate, end of frame, deferred Destroy.</summary>
         public static void RunFrame()
         {
+            MainThreadContext.Install();
             Time.BeginFrame(FrameStep);
             Raise(FrameStarted);
+            MainThreadContext.RunQueued();
             foreach (var op in pendingOperations.ToArray())
                 if (op.TryComplete()) pendingOperations.Remove(op);
             RunStarts();
