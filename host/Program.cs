@@ -12,6 +12,7 @@ namespace Host
         {
             int frames = args.Length > 0 && int.TryParse(args[0], out var n) ? n : 600;
             Debug.Log($"Host: running up to {frames} frames");
+            if (Environment.GetEnvironmentVariable("HOST_INPUT") is string input && input.Length > 0) InputScript.Load(input);
             int run = EngineLoop.Run(frames);
             Debug.Log($"Host: ran {run} frames");
             return 0;

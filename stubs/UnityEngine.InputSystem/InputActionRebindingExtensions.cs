@@ -116,7 +116,7 @@ namespace UnityEngine.InputSystem
                     if (!device.enabled) continue;
                     foreach (var control in device.AllControls())
                     {
-                        if (control.children.Count > 0 || !control.changedThisFrame || !control.IsPressed()) continue;
+                        if (control.children.Count > 0 || control.synthetic || !control.changedThisFrame || !control.IsPressed()) continue;
                         if (Names(cancelingThrough, control)) { Cancel(); return; }
                         if (Names(excluded, control)) continue;
                         selectedControl = control;

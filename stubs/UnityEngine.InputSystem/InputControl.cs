@@ -16,6 +16,8 @@ namespace UnityEngine.InputSystem
         public string displayName { get; internal set; }
         public InputControl parent { get; internal set; }
         public InputDevice device { get; internal set; }
+        // Made from other controls (shift from the two shift keys): never picked when rebinding.
+        internal bool synthetic;
         public string path => parent == null ? "/" + name : parent.path + "/" + name;
 
         public abstract object ReadValueAsObject();
@@ -170,6 +172,7 @@ namespace UnityEngine.InputSystem.Controls
             down = Add<ButtonControl>("down");
             left = Add<ButtonControl>("left");
             right = Add<ButtonControl>("right");
+            if (!(this is DpadControl)) up.synthetic = down.synthetic = left.synthetic = right.synthetic = true;
         }
 
         internal override void ChildChanged(InputControl child)

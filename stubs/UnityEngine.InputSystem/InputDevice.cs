@@ -72,6 +72,7 @@ namespace UnityEngine.InputSystem
             ctrlKey = Add<ButtonControl>("ctrl");
             altKey = Add<ButtonControl>("alt");
             anyKey = Add<ButtonControl>("anyKey");
+            shiftKey.synthetic = ctrlKey.synthetic = altKey.synthetic = anyKey.synthetic = true;
         }
 
         // The combined keys (shift, ctrl, alt, any key) follow the keys they stand for.
@@ -122,6 +123,7 @@ namespace UnityEngine.InputSystem
             position = Add<Vector2Control>("position");
             delta = Add<DeltaControl>("delta");
             press = Add<ButtonControl>("press");
+            press.synthetic = true;
         }
     }
 

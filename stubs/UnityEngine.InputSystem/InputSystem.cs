@@ -98,7 +98,7 @@ namespace UnityEngine.InputSystem
             foreach (var r in rebinds.ToArray()) r.Evaluate();
         }
 
-        // Every control a path names ("<Keyboard>/space", "<Gamepad>/leftStick/x", "/Mouse1/position", "*/{Submit}").
+        // Every control (or device) a path names ("<Keyboard>/space", "<Mouse>", "<Gamepad>/leftStick/x", "/Mouse1/position", "*/leftButton").
         internal static List<InputControl> Resolve(string path, IEnumerable<InputDevice> among = null)
         {
             var found = new List<InputControl>();
@@ -114,7 +114,7 @@ namespace UnityEngine.InputSystem
                 if (!match) continue;
                 InputControl c = d;
                 for (int i = 1; i < parts.Length && c != null; i++) c = c.Find(parts[i]);
-                if (c != null && c != d) found.Add(c);
+                if (c != null) found.Add(c);
             }
             return found;
         }
