@@ -2,6 +2,7 @@
 // follows the control scheme of the device last used).
 using System;
 using System.Collections.Generic;
+using UnityEngine.InputSystem.UI;
 
 namespace UnityEngine.InputSystem
 {
@@ -28,6 +29,7 @@ namespace UnityEngine.InputSystem
         public string defaultActionMap { get => m_DefaultActionMap; set => m_DefaultActionMap = value; }
         public bool neverAutoSwitchControlSchemes { get; set; }
         public string currentControlScheme { get; private set; }
+        public InputSystemUIInputModule uiInputModule { get; set; }
         public event Action<PlayerInput> onControlsChanged;
 
         // Setting it disables the map in use and enables the new one.
