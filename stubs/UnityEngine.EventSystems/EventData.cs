@@ -40,12 +40,20 @@ namespace UnityEngine.EventSystems
 
         public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
+        public GameObject rawPointerPress { get; set; }
+        public GameObject pointerClick { get; set; }
         public GameObject pointerDrag { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
+        public RaycastResult pointerPressRaycast { get; set; }
+        public bool eligibleForClick { get; set; }
+        public Vector2 pressPosition { get; set; }
+        public Vector2 scrollDelta { get; set; }
         public List<GameObject> hovered = new List<GameObject>();
         public int pointerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
+        public bool IsPointerMoving() => delta.sqrMagnitude > 0f;
+        public bool IsScrolling() => scrollDelta.sqrMagnitude > 0f;
         public bool dragging { get; set; }
         public InputButton button { get; set; }
     }

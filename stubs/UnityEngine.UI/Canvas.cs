@@ -131,8 +131,8 @@ namespace UnityEngine
                     max = Vector3.Max(max, p);
                 }
             }
-            var bounds = new Bounds(min, Vector3.zero);
-            bounds.Encapsulate(max);
+            var bounds = new Bounds();
+            bounds.SetMinMax(min, max);
             return bounds;
         }
 
