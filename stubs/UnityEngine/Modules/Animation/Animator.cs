@@ -12,8 +12,6 @@ namespace UnityEngine
     {
         public string name { get; set; }
 
-        public int nameHash => Animator.StringToHash(name);
-
         public AnimatorControllerParameterType type { get; set; }
     }
 
@@ -78,17 +76,11 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        public int shortNameHash { get; internal set; }
-
-        public int fullPathHash { get; internal set; }
+        internal int shortNameHash, fullPathHash, tagHash;
 
         public float length { get; internal set; }
 
         public float normalizedTime { get; internal set; }
-
-        public float speed { get; internal set; }
-
-        public int tagHash { get; internal set; }
 
         public bool IsName(string name)
         {
@@ -206,8 +198,6 @@ namespace UnityEngine
 
         public void SetLayerWeight(int layerIndex, float weight) { layerWeights[layerIndex] = weight; }
 
-        public float GetLayerWeight(int layerIndex) { return layerWeights.TryGetValue(layerIndex, out float w) ? w : layerIndex == 0 ? 1f : 0f; }
-
         public void Play(string stateName) { Play(Hash(stateName), -1, float.NegativeInfinity); }
 
         public void Play(string stateName, int layer) { Play(Hash(stateName), layer, float.NegativeInfinity); }
@@ -259,7 +249,7 @@ namespace UnityEngine
             return new AnimatorStateInfo
             {
                 shortNameHash = state, fullPathHash = stateNames.TryGetValue(state, out var n) ? StringToHash("Base Layer." + n) : state,
-                length = length, normalizedTime = length > 0f ? stateTime / length : 1f, speed = speed
+                length = length, normalizedTime = length > 0f ? stateTime / length : 1f
             };
         }
 

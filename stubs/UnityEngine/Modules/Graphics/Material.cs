@@ -11,7 +11,7 @@ namespace UnityEngine
         // No shader assets are built here: a shader is known by its name.
         public static Shader Find(string name) { return new Shader { name = name }; }
 
-        public static int PropertyToID(string name)
+        internal static int PropertyToID(string name)
         {
             lock (ids)
             {
@@ -24,7 +24,6 @@ namespace UnityEngine
 
         public static void SetGlobalFloat(int nameID, float value) { globals[nameID] = value; }
 
-        public static float GetGlobalFloat(string name) { return globals.TryGetValue(PropertyToID(name), out var v) ? (float)v : 0f; }
     }
 
     public class Material : Object
@@ -48,13 +47,16 @@ namespace UnityEngine
             keywords = new HashSet<string>(source.keywords);
         }
 
+        // The shaders here have one pass; making it current draws nothing.
+        public int passCount => 1;
+
+        public bool SetPass(int pass) { return pass >= 0 && pass < passCount; }
+
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 
         T Get<T>(int id) { return properties.TryGetValue(id, out var v) && v is T t ? t : default; }
-
-        public bool HasProperty(string name) { return properties.ContainsKey(Shader.PropertyToID(name)); }
 
         public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
 
@@ -80,18 +82,12 @@ namespace UnityEngine
 
         public void SetVector(int nameID, Vector4 value) { properties[nameID] = value; }
 
-        public Vector4 GetVector(string name) { return Get<Vector4>(Shader.PropertyToID(name)); }
-
         public void SetTexture(string name, Texture value) { SetTexture(Shader.PropertyToID(name), value); }
 
         public void SetTexture(int nameID, Texture value) { properties[nameID] = value; }
 
         public Texture GetTexture(string name) { return Get<Texture>(Shader.PropertyToID(name)); }
 
-        public void EnableKeyword(string keyword) { keywords.Add(keyword); }
-
         public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
-
-        public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
     }
 }

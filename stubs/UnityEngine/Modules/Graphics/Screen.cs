@@ -17,8 +17,6 @@ namespace UnityEngine
 
         public RefreshRate refreshRateRatio { get; set; }
 
-        public int refreshRate => (int)System.Math.Round(refreshRateRatio.value);
-
         public override string ToString() { return width + " x " + height + " @ " + refreshRateRatio.value + "Hz"; }
     }
 

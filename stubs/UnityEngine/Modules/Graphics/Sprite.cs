@@ -18,7 +18,10 @@ namespace UnityEngine
 
         public Vector4 border { get; private set; }
 
+        // Nothing is packed into an atlas here.
         public bool packed => false;
+
+        public bool isPacked => packed;
 
         public SpritePackingMode packingMode => SpritePackingMode.Rectangle;
 

@@ -53,10 +53,6 @@ namespace UnityEngine
             if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color;
         }
 
-        public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-
-        public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
-
         public void Apply() { }
 
         public void Apply(bool updateMipmaps) { }
@@ -71,12 +67,8 @@ namespace UnityEngine
 
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { ReadPixels(source, destX, destY); }
 
-        public byte[] EncodeToPNG() { return ImageCodec.EncodePng(width, height, pixels); }
-
         // No JPEG codec is at hand: the image is encoded losslessly as PNG, which LoadImage reads back.
-        public byte[] EncodeToJPG() { return EncodeToPNG(); }
-
-        public byte[] EncodeToJPG(int quality) { return EncodeToPNG(); }
+        public byte[] EncodeToJPG(int quality) { return ImageCodec.EncodePng(width, height, pixels); }
 
         public bool LoadImage(byte[] data)
         {

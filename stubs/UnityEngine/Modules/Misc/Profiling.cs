@@ -6,9 +6,9 @@ namespace Unity.Profiling
 {
     public readonly struct ProfilerCategory
     {
-        ProfilerCategory(string name) { Name = name; }
+        readonly string name;
 
-        public string Name { get; }
+        ProfilerCategory(string name) { this.name = name; }
 
         public static ProfilerCategory Render => new ProfilerCategory("Render");
 
@@ -21,19 +21,16 @@ namespace Unity.Profiling
 
     public struct ProfilerRecorder : IDisposable
     {
-        public string statName { get; private set; }
-
-        public ProfilerCategory category { get; private set; }
-
-        public int Capacity { get; private set; }
-
-        public bool IsRunning { get; private set; }
+        string statName;
+        ProfilerCategory category;
+        int capacity;
+        bool running;
 
         public static ProfilerRecorder StartNew(ProfilerCategory category, string statName, int capacity = 1)
         {
-            return new ProfilerRecorder { category = category, statName = statName, Capacity = capacity, IsRunning = true };
+            return new ProfilerRecorder { category = category, statName = statName, capacity = capacity, running = true };
         }
 
-        public void Dispose() { IsRunning = false; }
+        public void Dispose() { running = false; }
     }
 }

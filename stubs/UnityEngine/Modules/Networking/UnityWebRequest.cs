@@ -42,12 +42,10 @@ namespace UnityEngine.Networking
     {
         public const string kHttpVerbGET = "GET";
         public const string kHttpVerbPOST = "POST";
-        public const string kHttpVerbPUT = "PUT";
 
         public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
 
         static readonly HttpClient client = new HttpClient();
-        readonly System.Collections.Generic.Dictionary<string, string> headers = new System.Collections.Generic.Dictionary<string, string>();
         UnityWebRequestAsyncOperation operation;
 
         public UnityWebRequest(string url, string method)
@@ -77,11 +75,7 @@ namespace UnityEngine.Networking
 
         public string error { get; private set; }
 
-        public long responseCode { get; private set; }
-
         public bool isDone => result != Result.InProgress;
-
-        public void SetRequestHeader(string name, string value) { headers[name] = value; }
 
         internal static byte[] Fetch(string url)
         {
@@ -102,13 +96,6 @@ namespace UnityEngine.Networking
                     message.Content = new ByteArrayContent(uploadHandler.data ?? Array.Empty<byte>());
                     if (uploadHandler.contentType != null) message.Content.Headers.TryAddWithoutValidation("Content-Type", uploadHandler.contentType);
                 }
-                foreach (var h in headers)
-                    if (!message.Headers.TryAddWithoutValidation(h.Key, h.Value))
-                    {
-                        message.Content ??= new ByteArrayContent(Array.Empty<byte>());
-                        message.Content.Headers.Remove(h.Key);
-                        message.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
-                    }
                 using var cancel = new System.Threading.CancellationTokenSource();
                 if (timeout > 0) cancel.CancelAfter(TimeSpan.FromSeconds(timeout));
                 using var response = await client.SendAsync(message, cancel.Token).ConfigureAwait(false);
@@ -136,7 +123,7 @@ namespace UnityEngine.Networking
             {
                 if (!work.IsCompleted) return;
                 EngineLoop.FrameStarted -= poll;
-                (result, error, responseCode, byte[] body) = work.Result;
+                (result, error, _, byte[] body) = work.Result;
                 if (body != null) downloadHandler?.Receive(body);
                 operation.TryComplete();
             };

@@ -10,16 +10,7 @@ namespace UnityEngine
 
     public enum ParticleSystemCollisionMode { Collision3D, Collision2D }
 
-    public struct ParticleCollisionEvent
-    {
-        public Vector3 intersection { get; internal set; }
-
-        public Vector3 normal { get; internal set; }
-
-        public Vector3 velocity { get; internal set; }
-
-        public Component colliderComponent { get; internal set; }
-    }
+    public struct ParticleCollisionEvent { }
 
     public class ParticleSystemRenderer : Renderer
     {

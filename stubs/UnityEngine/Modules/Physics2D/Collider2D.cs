@@ -6,12 +6,7 @@ namespace UnityEngine
 {
     public enum CapsuleDirection2D { Vertical, Horizontal }
 
-    public class PhysicsMaterial2D : Object
-    {
-        public float friction { get; set; } = 0.4f;
-
-        public float bounciness { get; set; }
-    }
+    public class PhysicsMaterial2D : Object { }
 
     public abstract class Collider2D : Behaviour
     {

@@ -9,7 +9,6 @@ namespace UnityEngine
 {
     public static class Physics2D
     {
-        public const int AllLayers = -1;
         public const int DefaultRaycastLayers = ~(1 << 2);
 
         static readonly List<Collider2D> colliders = new List<Collider2D>();
@@ -22,8 +21,6 @@ namespace UnityEngine
         const float ContactOffset = 0.01f;
 
         public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
-
-        public static bool queriesHitTriggers { get; set; } = true;
 
         sealed class Contact
         {
@@ -59,7 +56,7 @@ namespace UnityEngine
         static bool InMask(Collider2D c, int layerMask, float minDepth, float maxDepth)
         {
             float z = c.transform.position.z;
-            return (layerMask & (1 << c.gameObject.layer)) != 0 && z >= minDepth && z <= maxDepth && (queriesHitTriggers || !c.isTrigger);
+            return (layerMask & (1 << c.gameObject.layer)) != 0 && z >= minDepth && z <= maxDepth;
         }
 
         static IEnumerable<Collider2D> Matching(int layerMask, float minDepth, float maxDepth)
@@ -108,8 +105,7 @@ namespace UnityEngine
         public static ColliderDistance2D Distance(Collider2D colliderA, Collider2D colliderB)
         {
             if (colliderA == null || colliderB == null || !colliderA.Live || !colliderB.Live) return new ColliderDistance2D();
-            float d = colliderA.WorldShape().Distance(colliderB.WorldShape(), out Vector2 a, out Vector2 b);
-            return new ColliderDistance2D { distance = d, pointA = a, pointB = b, normal = d > 0f ? (b - a).normalized : Vector2.zero, isValid = true };
+            return new ColliderDistance2D { distance = colliderA.WorldShape().Distance(colliderB.WorldShape(), out _, out _), isValid = true };
         }
 
         // ---- Overlap queries

@@ -11,15 +11,6 @@ namespace UnityEngine
         public bool useNormalAngle;
         public float minNormalAngle;
         public float maxNormalAngle;
-        public bool useDepth;
-        public float minDepth;
-        public float maxDepth;
-
-        public ContactFilter2D NoFilter()
-        {
-            this = new ContactFilter2D { useTriggers = true, layerMask = -1, minDepth = float.NegativeInfinity, maxDepth = float.PositiveInfinity, maxNormalAngle = 359.9999f };
-            return this;
-        }
 
         public void SetLayerMask(LayerMask layerMask)
         {
@@ -30,9 +21,7 @@ namespace UnityEngine
         internal bool Accepts(Collider2D c)
         {
             if (!useTriggers && c.isTrigger) return false;
-            if (useLayerMask && (layerMask.value & (1 << c.gameObject.layer)) == 0) return false;
-            float z = c.transform.position.z;
-            return !useDepth || z >= minDepth && z <= maxDepth;
+            return !useLayerMask || (layerMask.value & (1 << c.gameObject.layer)) != 0;
         }
 
         internal bool AcceptsNormal(Vector2 normal)
@@ -84,15 +73,7 @@ namespace UnityEngine
 
     public struct ColliderDistance2D
     {
-        public Vector2 pointA { get; set; }
-
-        public Vector2 pointB { get; set; }
-
-        public Vector2 normal { get; set; }
-
         public float distance { get; set; }
-
-        public bool isOverlapped => distance <= 0f;
 
         public bool isValid { get; set; }
     }
@@ -115,15 +96,6 @@ namespace UnityEngine
 
         public Vector2 relativeVelocity { get; internal set; }
 
-        public int contactCount => contacts.Length;
-
         public ContactPoint2D GetContact(int index) { return contacts[index]; }
-
-        public int GetContacts(ContactPoint2D[] results)
-        {
-            int n = System.Math.Min(results.Length, contacts.Length);
-            System.Array.Copy(contacts, results, n);
-            return n;
-        }
     }
 }

@@ -74,8 +74,6 @@ namespace UnityEngine.Purchasing
 
         public string id { get; }
 
-        public string storeSpecificId => id;
-
         public ProductType type { get; }
     }
 
@@ -84,8 +82,6 @@ namespace UnityEngine.Purchasing
         internal Product(ProductDefinition definition) { this.definition = definition; }
 
         public ProductDefinition definition { get; }
-
-        public bool availableToPurchase => true;
 
         public string receipt { get; internal set; }
 

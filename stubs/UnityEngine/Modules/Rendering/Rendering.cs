@@ -132,7 +132,7 @@ namespace UnityEngine.Rendering.Universal
 
         public float intensity { get; set; } = 1f;
 
-        public float falloffIntensity { get; private set; } = 0.5f;
+        float falloffIntensity = 0.5f;
 
         public float pointLightInnerAngle { get; set; } = 360f;
 
