@@ -8,8 +8,13 @@ namespace AWS.AppSync.Client
 		
 		private AuthType headerType;
 
+		public AuthType type => headerType;
+
 				public Header(string Host, string APIKey, AuthType type)
 		{
+			host = Host;
+			apiKey = APIKey;
+			headerType = type;
 		}
 	}
 }

@@ -39,6 +39,20 @@ namespace AWS.AppSync.Client
 			}
 		}
 
+		/// <summary>
+		/// The subscription id as text: the key messages carry.
+		/// </summary>
+		public string id => subscriptionId.ToString();
+
+		/// <summary>
+		/// The API key a query is sent with.
+		/// </summary>
+		public string ApiKey { get; set; }
+
+		public Subscribe getAsSubscription() => new Subscribe { query = query, variables = new Variables() };
+
+		public string getAsRequestBody() => Newtonsoft.Json.JsonConvert.SerializeObject(getAsSubscription());
+
 				public QueryOptions()
 		{
 		}

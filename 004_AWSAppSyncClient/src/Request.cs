@@ -5,6 +5,9 @@ namespace AWS.AppSync.Client
 	/// </summary>
 	public class Request
 	{
+		public const string GQL_CONNECTION_INIT = "connection_init";
+		public const string GQL_START = "start";
+		public const string GQL_STOP = "stop";
 		
 		private string idValue;
 

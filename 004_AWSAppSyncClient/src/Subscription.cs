@@ -22,6 +22,11 @@ namespace AWS.AppSync.Client
 		
 		public Type ReturnType;
 
+		/// <summary>
+		/// The query id the subscription is started and stopped under.
+		/// </summary>
+		public string id;
+
 				public Subscription()
 		{
 		}

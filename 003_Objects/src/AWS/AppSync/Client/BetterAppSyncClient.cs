@@ -71,13 +71,13 @@ namespace AWS.AppSync.Client {
             
             // This overload always uses user pool auth with no token until one is supplied
             // elsewhere.
-            this.type = AuthType.USER_POOL;
+            this.type = AuthType.UserPool;
             this.authorizationToken = default(string);
 
             subscriptionList = new Dictionary<string, Subscription>();
         }
 
-        public BetterAppSyncClient (string URL, AuthOptions Options)
+        public BetterAppSyncClient (string URL, Header Options)
         {
 	        authorizationToken = null;
             ServicePointManager.ServerCertificateValidationCallback = RemoteCertificateValidationCallback;
@@ -90,10 +90,10 @@ namespace AWS.AppSync.Client {
 
             // The auth type is assigned inside the condition. Other auth types store neither a
             // token nor a key.
-            if ((type = Options.type) == AuthType.USER_POOL) {
-                authorizationToken = Options.jwtToken;
+            if ((type = Options.type) == AuthType.UserPool) {
+                authorizationToken = Options.Authorization;
 
-            } else if (type == AuthType.API_KEY) {
+            } else if (type == AuthType.APIKey) {
                 this.api_key = Options.apiKey;
 
             }
@@ -101,7 +101,7 @@ namespace AWS.AppSync.Client {
             subscriptionList = new Dictionary<string, Subscription>();
         }
 
-        private async Task ConnectWebsocket (AuthType type = AuthType.USER_POOL)
+        private async Task ConnectWebsocket (AuthType type = AuthType.UserPool)
         {
 	        ClientWebSocket websocket = new ClientWebSocket();
 	        CancellationToken cancellationToken = new CancellationToken();
@@ -116,7 +116,7 @@ namespace AWS.AppSync.Client {
 		        await SendInitMessage();
 
 		        // With API key auth and no key, the receive loop is never started.
-		        if (type == AuthType.API_KEY && api_key == null) {
+		        if (type == AuthType.APIKey && api_key == null) {
 			        
 		        } else {
 			        // The receive loop is started without awaiting, so it runs in the background
@@ -193,8 +193,8 @@ namespace AWS.AppSync.Client {
 		        if (sub.Value.SubscriptionAction != null)
 			        sub.Value.SubscriptionAction = null;
 
-		        if (sub.Value.ExceptionAction != null)
-			        sub.Value.ExceptionAction = null;
+		        if (sub.Value.SubscriptionExceptionAction != null)
+			        sub.Value.SubscriptionExceptionAction = null;
 
 	        }
 
@@ -291,20 +291,20 @@ namespace AWS.AppSync.Client {
 	        // away can be routed.
 	        subscriptionList.Add(Query.id, new Subscription {
 		        SubscriptionAction = Subscription,
-		        ExceptionAction = ExceptionHandler,
+		        SubscriptionExceptionAction = ExceptionHandler,
 		        id = Query.id
 	        });
 	        
 	        var tempMessage = new Message() {
 		        type = Request.GQL_START,
 		        id = Query.id,
-		        payload = new AppSyncPayload {
-			        data = subscriptionQuery.subscription,
-			        extensions = new Extension {
-				        authorization = new QueryAuthorization() {
+		        payload = new Payload {
+			        data = JsonConvert.SerializeObject(subscriptionQuery),
+			        extensions = new Extensions {
+				        authorization = new BetterAuthorization() {
 					        host = host,
 					        Authorization = authorizationToken, 
-					        ApiKey = api_key
+					        apiKey = api_key
 				        }
 			        }
 		        }
@@ -393,7 +393,7 @@ namespace AWS.AppSync.Client {
 				        var temp = JsonConvert.DeserializeObject<Objects.RequestState>(messageRecv);
 				        // The exception handler is optional, so an error with no handler is
 				        // discarded.
-				        subscription.ExceptionAction?.Invoke(new Exception(temp.error));
+				        subscription.SubscriptionExceptionAction?.Invoke(new Exception(temp.error));
 			        } else {
 				        Debug.LogError($"Subscription ID:{id} - Couldn't Find");
 			        }
