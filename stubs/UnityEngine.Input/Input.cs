@@ -23,7 +23,6 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -132,7 +131,6 @@ namespace UnityEngine
                     {
                         fingerId = i,
                         position = t.position.ReadValue(),
-                        deltaPosition = delta,
                         phase = t.press.wasPressedThisFrame ? TouchPhase.Began : t.press.wasReleasedThisFrame ? TouchPhase.Ended
                             : delta != Vector2.zero ? TouchPhase.Moved : TouchPhase.Stationary,
                     });

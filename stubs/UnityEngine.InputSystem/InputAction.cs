@@ -73,7 +73,7 @@ namespace UnityEngine.InputSystem
         public string name { get; internal set; }
         public Guid id { get; internal set; } = Guid.NewGuid();
         public InputActionType type { get; internal set; }
-        public string expectedControlType { get; internal set; }
+        internal string expectedControlType;
         public InputActionMap actionMap { get; internal set; }
         public bool enabled { get; private set; }
         public InputActionPhase phase { get; private set; } = InputActionPhase.Disabled;
@@ -119,12 +119,11 @@ namespace UnityEngine.InputSystem
         }
 
         public TValue ReadValue<TValue>() where TValue : struct => Convert<TValue>(currentValue);
-        public object ReadValueAsObject() => currentValue;
         public bool IsPressed() => pressed;
         public bool inProgress => phase == InputActionPhase.Started || phase == InputActionPhase.Performed;
         public bool WasPressedThisFrame() => pressedFrame == InputSystem.frame;
         public bool WasReleasedThisFrame() => releasedFrame == InputSystem.frame;
-        public bool WasPerformedThisFrame() => performedFrame == InputSystem.frame;
+        internal bool WasPerformedThisFrame() => performedFrame == InputSystem.frame;
 
         public int GetBindingIndexForControl(InputControl control)
         {
@@ -291,7 +290,6 @@ namespace UnityEngine.InputSystem
             public bool canceled => phase == InputActionPhase.Canceled;
 
             public TValue ReadValue<TValue>() where TValue : struct => Convert<TValue>(value);
-            public object ReadValueAsObject() => value;
             public bool ReadValueAsButton() => value is Vector2 v ? v.magnitude >= InputControl.PressPoint : Convert<float>(value) >= InputControl.PressPoint;
         }
     }

@@ -31,9 +31,6 @@ namespace UnityEngine.InputSystem
             }
         }
 
-        public InputAction this[string actionNameOrId] =>
-            FindAction(actionNameOrId) ?? throw new KeyNotFoundException($"Cannot find action '{actionNameOrId}' in map '{name}'");
-
         public void Enable() { foreach (var a in actionList) a.Enable(); }
         public void Disable() { foreach (var a in actionList) a.Disable(); }
         public void Dispose() => Disable();
@@ -60,10 +57,9 @@ namespace UnityEngine.InputSystem
         public override string ToString() => name;
     }
 
-    public struct InputControlScheme
+    internal struct InputControlScheme
     {
-        public string name { get; internal set; }
-        public string bindingGroup { get; internal set; }
+        internal string name;
         internal List<string> requiredDevices;
 
         // Usable when every device it requires is present.
@@ -76,8 +72,6 @@ namespace UnityEngine.InputSystem
         internal readonly List<InputActionMap> mapList = new List<InputActionMap>();
         internal readonly List<InputControlScheme> schemeList = new List<InputControlScheme>();
 
-        public ReadOnlyArray<InputActionMap> actionMaps => new ReadOnlyArray<InputActionMap>(mapList.ToArray());
-        public ReadOnlyArray<InputControlScheme> controlSchemes => new ReadOnlyArray<InputControlScheme>(schemeList.ToArray());
         public ReadOnlyArray<InputDevice>? devices { get; set; }
         public bool enabled => mapList.Exists(m => m.enabled);
 
@@ -146,7 +140,7 @@ namespace UnityEngine.InputSystem
                 var required = new List<string>();
                 foreach (var d in s["devices"] ?? new JArray())
                     if (!((bool?)d["isOptional"] ?? false)) required.Add((string)d["devicePath"]);
-                asset.schemeList.Add(new InputControlScheme { name = (string)s["name"], bindingGroup = (string)s["bindingGroup"] ?? (string)s["name"], requiredDevices = required });
+                asset.schemeList.Add(new InputControlScheme { name = (string)s["name"], requiredDevices = required });
             }
             return asset;
         }
@@ -165,7 +159,6 @@ namespace UnityEngine.InputSystem
     public class InputActionReference : ScriptableObject
     {
         public InputAction action { get; private set; }
-        public InputActionAsset asset => action?.actionMap?.asset;
 
         public static InputActionReference Create(InputAction action)
         {
@@ -175,7 +168,5 @@ namespace UnityEngine.InputSystem
             reference.name = action.ToString();
             return reference;
         }
-
-        public static implicit operator InputAction(InputActionReference reference) => reference?.action;
     }
 }

@@ -88,9 +88,7 @@ namespace UnityEngine.InputSystem
 
         public KeyControl this[Key key] => keys[key];
         public ButtonControl shiftKey { get; private set; }
-        public ButtonControl ctrlKey { get; private set; }
-        public ButtonControl altKey { get; private set; }
-        public ButtonControl anyKey { get; private set; }
+        private ButtonControl ctrlKey, altKey, anyKey;
         public KeyControl spaceKey => keys[Key.Space];
         public KeyControl tabKey => keys[Key.Tab];
         public KeyControl hKey => keys[Key.H];
@@ -133,8 +131,8 @@ namespace UnityEngine.InputSystem
 
         public DeltaControl scroll { get; private set; }
         public ButtonControl leftButton { get; private set; }
-        public ButtonControl rightButton { get; private set; }
-        public ButtonControl middleButton { get; private set; }
+        internal ButtonControl rightButton { get; private set; }
+        internal ButtonControl middleButton { get; private set; }
 
         internal override void Build()
         {

@@ -10,7 +10,7 @@ namespace UnityEngine.InputSystem.UI
     {
         private PointerEventData pointer;
 
-        public InputActionAsset actionsAsset { get; private set; }
+        private InputActionAsset actionsAsset;
 
         // The UI map: pointing, clicking, scrolling, navigating, submitting and canceling from mouse, keyboard and gamepad.
         public void AssignDefaultActions()

@@ -44,8 +44,6 @@ namespace UnityEngine.InputSystem
             }
         }
 
-        public void SwitchCurrentActionMap(string mapNameOrId) => currentActionMap = m_Actions?.FindActionMap(mapNameOrId, true);
-
         private void OnEnable()
         {
             active.Add(this);
