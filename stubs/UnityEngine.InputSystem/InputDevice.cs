@@ -72,6 +72,7 @@ namespace UnityEngine.InputSystem
             ctrlKey = Add<ButtonControl>("ctrl");
             altKey = Add<ButtonControl>("alt");
             anyKey = Add<ButtonControl>("anyKey");
+            shiftKey.synthetic = ctrlKey.synthetic = altKey.synthetic = anyKey.synthetic = true;
         }
 
         // The combined keys (shift, ctrl, alt, any key) follow the keys they stand for.
@@ -87,9 +88,7 @@ namespace UnityEngine.InputSystem
 
         public KeyControl this[Key key] => keys[key];
         public ButtonControl shiftKey { get; private set; }
-        public ButtonControl ctrlKey { get; private set; }
-        public ButtonControl altKey { get; private set; }
-        public ButtonControl anyKey { get; private set; }
+        private ButtonControl ctrlKey, altKey, anyKey;
         public KeyControl spaceKey => keys[Key.Space];
         public KeyControl tabKey => keys[Key.Tab];
         public KeyControl hKey => keys[Key.H];
@@ -122,6 +121,7 @@ namespace UnityEngine.InputSystem
             position = Add<Vector2Control>("position");
             delta = Add<DeltaControl>("delta");
             press = Add<ButtonControl>("press");
+            press.synthetic = true;
         }
     }
 
@@ -131,8 +131,8 @@ namespace UnityEngine.InputSystem
 
         public DeltaControl scroll { get; private set; }
         public ButtonControl leftButton { get; private set; }
-        public ButtonControl rightButton { get; private set; }
-        public ButtonControl middleButton { get; private set; }
+        internal ButtonControl rightButton { get; private set; }
+        internal ButtonControl middleButton { get; private set; }
 
         internal override void Build()
         {
