@@ -67,11 +67,8 @@ namespace UnityEngine
         LogType filterLogType { get; set; }
         bool IsLogTypeAllowed(LogType logType);
         void Log(LogType logType, object message);
-        void Log(object message);
-        void Log(string tag, object message);
-        void LogWarning(string tag, object message);
-        void LogError(string tag, object message);
-        void LogException(Exception exception);
+        void Log(LogType logType, object message, Object context);
+        void LogFormat(LogType logType, string format, params object[] args);
     }
 
     sealed class ConsoleLogHandler : ILogHandler
@@ -89,12 +86,9 @@ namespace UnityEngine
 
         public bool IsLogTypeAllowed(LogType logType) =>
             logEnabled && (logType == LogType.Exception || filterLogType == LogType.Exception || logType <= filterLogType);
-        public void Log(LogType logType, object message) { if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, null, "{0}", message); }
-        public void Log(object message) => Log(LogType.Log, message);
-        public void Log(string tag, object message) => Log(LogType.Log, tag + ": " + message);
-        public void LogWarning(string tag, object message) => Log(LogType.Warning, tag + ": " + message);
-        public void LogError(string tag, object message) => Log(LogType.Error, tag + ": " + message);
-        public void LogException(Exception exception) { if (logEnabled) logHandler.LogException(exception, null); }
+        public void Log(LogType logType, object message) => Log(logType, message, null);
+        public void Log(LogType logType, object message, Object context) { if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, context, "{0}", message); }
+        public void LogFormat(LogType logType, string format, params object[] args) => LogFormat(logType, null, format, args);
         public void LogFormat(LogType logType, Object context, string format, params object[] args) { if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, context, format, args); }
         public void LogException(Exception exception, Object context) { if (logEnabled) logHandler.LogException(exception, context); }
     }
