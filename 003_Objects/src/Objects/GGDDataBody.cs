@@ -1,4 +1,5 @@
 using Assets.Scripts.Objects;
+using ClawMachine;
 using UnityEngine;
 
 namespace Objects

@@ -1,10 +1,5 @@
 using System;
 using System.IO;
-using Data.Cosmetics;
-using Enums.SpawnPosition;
-using Handlers.GameHandlers.PlayerHandler;
-using Hydra.HydraCommon.Interfaces;
-using Hydra.HydraCommon.Utils;
 using Managers;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using System;
-using Enums;
 
 namespace Objects
 {

@@ -1,6 +1,4 @@
 using System;
-using Assets.Scripts.Objects.Player;
-using Modules.Core;
 using Objects.PlayerRoles;
 using UnityEngine;
 

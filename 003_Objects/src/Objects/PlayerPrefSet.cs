@@ -1,6 +1,5 @@
 using System;
 using Handlers;
-using Modules.Scene;
 using Newtonsoft.Json;
 using UnityEngine;
 

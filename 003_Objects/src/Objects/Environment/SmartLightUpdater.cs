@@ -1,5 +1,4 @@
 using System;
-using Objects.Statuses;
 using UnityEngine;
 
 namespace Objects.Environment

@@ -1,9 +1,7 @@
 using Handlers.GameHandlers.PlayerHandlers;
-using Handlers.MapHandlers;
 using Managers;
 using Managers.GameManagers;
 using Managers.PlayerManagers;
-using Managers.UIManagers;
 using Objects.PlayerRoles.Classic;
 using Objects.Shared;
 using Photon.Pun;

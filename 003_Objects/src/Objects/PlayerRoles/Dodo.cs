@@ -1,9 +1,6 @@
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
-using Managers.AchievementManagers;
-using Managers.AchievementManagers.Base.DataTypes;
 using Managers.PlayerManagers;
-using Managers.SoundManagers;
 using Objects.PlayerRoles.Classic;
 using Photon.Pun;
 using UnityEngine;

@@ -1,16 +1,9 @@
 using ExitGames.Client.Photon;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
-using Handlers.TaskHandlers;
 using Managers;
-using Managers.AchievementManagers;
-using Managers.AchievementManagers.Base.DataTypes;
 using Managers.GameManagers;
-using Managers.GameManagers.GameTypes;
-using Managers.PhotonManagers;
 using Managers.PlayerManagers;
-using Managers.SoundManagers;
-using Managers.UIManagers;
 using Objects.PlayerRoles.Classic;
 using Photon.Pun;
 using Photon.Realtime;

@@ -1,12 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
-using Handlers.LanguageHandlers;
 using Managers.MapManagers;
 using Managers.PlayerManagers;
 using Objects.Environment;
-using Objects.PlayableObjects;
 using Objects.PlayerRoles.Classic;
-using Objects.Statuses;
 using Photon.Pun;
 using Photon.Realtime;
 using Photon.Voice.Unity;

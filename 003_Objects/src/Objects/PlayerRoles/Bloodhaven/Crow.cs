@@ -1,14 +1,8 @@
-using Characters;
 using Cinemachine;
 using Handlers.GameHandlers.PlayerHandlers;
 using System.Collections.Generic;
 using System.Linq;
-using Handlers.GameHandlers.EasterEgg.Handle;
-using Handlers.GameHandlers.EasterEgg.Trap;
-using Handlers.GameHandlers.PlayerHandlers.Interactable;
-using Input;
 using Managers;
-using Managers.GameEvents.Event;
 using Managers.PlayerManagers;
 using Objects.PlayerRoles.Classic;
 using Photon.Pun;

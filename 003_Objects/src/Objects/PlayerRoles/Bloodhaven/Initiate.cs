@@ -3,16 +3,9 @@ using GameAnalyticsSDK;
 using Handlers;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
-using Handlers.SettingsHandlers;
 using Managers;
-using Managers.Game.Levels;
 using Managers.PlayerManagers;
-using Netcode.P2P.RpcClasses;
-using Objects.Inventory;
-using Objects.MapObjects.Handlers;
 using Objects.PlayerRoles.Classic;
-using UI.Role;
-using UI.Role.Spotlight;
 using UnityEngine;
 using UnityEngine.Scripting;
 

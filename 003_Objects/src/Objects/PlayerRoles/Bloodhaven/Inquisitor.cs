@@ -1,9 +1,7 @@
 using System;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers.PlayerManagers;
-using Netcode.P2P.RpcClasses;
 using Objects.PlayerRoles.Classic;
-using UI.Role.Spotlight;
 using UnityEngine;
 using UnityEngine.Scripting;
 

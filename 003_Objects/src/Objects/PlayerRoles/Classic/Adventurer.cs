@@ -1,7 +1,6 @@
 using UnityEngine;
 using Managers;
 using Managers.PlayerManagers;
-using Roles.Interfaces;
 using UnityEngine.Scripting;
 
 namespace Objects.PlayerRoles.Classic;

@@ -1,4 +1,3 @@
-using Handlers.Audio;
 using Managers;
 using Managers.PlayerManagers;
 using Photon.Pun;

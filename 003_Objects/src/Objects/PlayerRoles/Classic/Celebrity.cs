@@ -1,7 +1,6 @@
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
 using Managers.PlayerManagers;
-using Objects.Parts;
 using UnityEngine;
 using UnityEngine.Scripting;
 using Utilities;

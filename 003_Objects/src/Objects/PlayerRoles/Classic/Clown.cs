@@ -1,14 +1,9 @@
 using System;
 using System.Linq;
 using Handlers;
-using Handlers.GameHandlers.BodyHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
 using Managers.PlayerManagers;
-using Managers.UI;
-using Objects.Parts;
-using UI.Components;
-using UI.Raw;
 using UnityEngine;
 using UnityEngine.Scripting;
 using Logger = Utilities.Logger;

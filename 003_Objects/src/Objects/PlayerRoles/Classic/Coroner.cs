@@ -1,8 +1,5 @@
 using Managers;
 using Managers.PlayerManagers;
-using Managers.UI;
-using UI.Components;
-using UI.Raw;
 using UnityEngine;
 using UnityEngine.Scripting;
 

@@ -1,7 +1,5 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using DG.Tweening;
-using Events;
-using Events.OnButtonClicked;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers.PlayerManagers;
 using TMPro;

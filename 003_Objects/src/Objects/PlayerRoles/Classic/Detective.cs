@@ -1,16 +1,10 @@
 using System.Collections.Generic;
-using Handlers.Scheduling;
 using Handlers;
-using Handlers.Cosmetics;
-using Handlers.Extensions;
-using Handlers.GameHandlers.ColorHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.TaskHandlers;
 using Managers;
 using Managers.MapManagers;
 using Managers.PlayerManagers;
-using Managers.UIManagers;
-using Objects.Entities;
 using UnityEngine;
 
 namespace Objects.PlayerRoles.Classic;

@@ -1,14 +1,10 @@
 using System;
 using System.Linq;
-using Handlers.Scheduling;
-using Handlers.Cosmetics;
-using Handlers.GameHandlers.ColorHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 using Managers.MapManagers;
 using Managers.PlayerManagers;
-using Managers.UIManagers;
 using Object = UnityEngine.Object;
 using UnityEngine;
 

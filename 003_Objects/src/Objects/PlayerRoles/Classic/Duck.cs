@@ -1,18 +1,11 @@
 using Managers.SettingsManagers;
-using Objects.Entities;
 using System;
 using System.Linq;
-using Handlers.Scheduling;
-using Handlers.Cosmetics;
-using Handlers.GameHandlers.ColorHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.VentHandlers;
 using Handlers;
-using Handlers.Extensions;
-using Handlers.GameHandlers.TaskHandlers.Special;
 using JetBrains.Annotations;
 using Managers.PlayerManagers;
-using Managers.UIManagers;
 using UnityEngine;
 
 namespace Objects.PlayerRoles.Classic;

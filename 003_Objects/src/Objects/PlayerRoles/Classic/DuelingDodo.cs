@@ -1,15 +1,9 @@
 using System.Linq;
-using Handlers.Scheduling;
 using Handlers;
-using Handlers.Cosmetics;
-using Handlers.GameHandlers.ColorHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
-using Handlers.GameHandlers.TaskHandlers.Special;
 using Managers;
 using Managers.PlayerManagers;
 using Managers.SettingsManagers;
-using Managers.UIManagers;
-using Objects.Entities;
 using UnityEngine;
 
 namespace Objects.PlayerRoles.Classic;

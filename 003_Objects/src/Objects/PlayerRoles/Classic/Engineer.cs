@@ -1,7 +1,4 @@
 using System.Linq;
-using Handlers.Scheduling;
-using Handlers.Cosmetics;
-using Handlers.GameHandlers.ColorHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.VentHandlers;
 using Managers;

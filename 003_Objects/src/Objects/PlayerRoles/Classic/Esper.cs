@@ -1,8 +1,4 @@
-using Handlers.Extensions;
-using Handlers.Scheduling;
 using Handlers;
-using Handlers.Cosmetics;
-using Handlers.GameHandlers.ColorHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
 using Managers.PlayerManagers;

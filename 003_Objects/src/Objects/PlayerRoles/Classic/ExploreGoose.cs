@@ -1,13 +1,5 @@
-using Handlers.Interfaces;
-using Handlers.MeetingHandlers;
-using Handlers.ShipHandlers;
-using Managers.BlackjackAndMessiness.GameController;
 using Managers.GameManagers;
-using Managers.GameManagers.RoundManagers;
-using Managers.GameModeManager;
-using Managers.GameModeManager.Features.BlackjackAndMessiness;
 using Managers.PlayerManagers;
-using Objects.ObjectiveTasks;
 using UnityEngine;
 
 namespace Objects.PlayerRoles.Classic;

@@ -1,17 +1,7 @@
 using System;
-using Controllers.EffectsProducers;
-using Handlers.GameHandlers.BodyHandlers;
-using Handlers.GameHandlers.Enums;
 using Handlers.GameHandlers.PlayerHandlers;
-using Handlers.GameHandlers.RoleHandlers;
-using Handlers.Interfaces;
-using Managers.BlackjackAndMessiness.GameController;
 using Managers.GameManagers;
-using Managers.GameManagers.RoundManagers;
-using Managers.GameModeManager.Features.BlackjackAndMessiness;
 using Managers.PlayerManagers;
-using Objects.ObjectiveTasks;
-using Objects.PlayerRoles.Controllers;
 using UnityEngine;
 
 namespace Objects.PlayerRoles.Classic
@@ -27,7 +17,7 @@ namespace Objects.PlayerRoles.Classic
         /// <summary>
         /// Kill button for this role; it is declared here but not assigned anywhere in this class.
         /// </summary>
-        private Handlers.GameHandlers.PlayerHandlers.UICooldownButton killButton;
+        private UICooldownButton killButton;
 
         public override string Name => General.Phrases.Role_Falcon;
 
@@ -61,5 +51,9 @@ namespace Objects.PlayerRoles.Classic
         /// Zero, the default for int, the same value FortuneTeller sets explicitly.
         /// </summary>
         public override int Difficulty => default(System.Int32);
+
+        public bool KillTargetPredicate(PlayableEntity target) => target != null && target.PlayerRole != this && !target.IsDead;
+
+        public UIButton GetKillButton() => killButton;
     }
 }

@@ -1,15 +1,6 @@
-using Controllers.EffectsProducers;
-using Handlers.Extentions;
-using Handlers.GameHandlers.BodyHandlers;
-using Handlers.GameHandlers.Enums;
 using Handlers.GameHandlers.PlayerHandlers;
-using Handlers.GameHandlers.RoleHandlers;
-using Handlers.Interfaces;
-using Managers.BlackjackAndMessiness.GameController;
 using Managers.GameManagers;
-using Managers.GameManagers.RoundManagers;
 using Managers.PlayerManagers;
-using Objects.ObjectiveTasks;
 using UnityEngine;
 
 namespace Objects.PlayerRoles.Classic

@@ -1,9 +1,6 @@
 using System.Linq;
-using Gameplay;
 using Handlers.GameHandlers.PlayerHandlers;
-using Localization;
 using Managers;
-using Managers.Language;
 using Managers.PlayerManagers;
 using Objects.UI;
 using TMPro;

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
-using Localization;
 using Managers;
-using Managers.Language;
 using Managers.PlayerManagers;
 using UnityEngine.Scripting;
 

@@ -1,11 +1,6 @@
 using System.Linq;
-using Audio;
-using Gameplay;
 using Handlers.GameHandlers.PlayerHandlers;
-using Localization;
 using Managers;
-using Managers.CooldownManagers;
-using Managers.Language;
 using Managers.PlayerManagers;
 using Objects.UI;
 using UnityEngine;

@@ -1,13 +1,11 @@
 using Handlers;
 using Handlers.GameHandlers;
-using Managers.Environment;
 using Managers.PlayerManagers;
 using Networking;
-using Objects.GameComponents;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Scripting;
-using static Handlers.GameHandlers.PlayerHandlers;
+using Handlers.GameHandlers.PlayerHandlers;
 
 namespace Objects.PlayerRoles.Classic
 {

@@ -1,6 +1,6 @@
 using Managers.PlayerManagers;
 using UnityEngine.Scripting;
-using static Handlers.GameHandlers.PlayerHandlers;
+using Handlers.GameHandlers.PlayerHandlers;
 
 namespace Objects.PlayerRoles.Classic
 {

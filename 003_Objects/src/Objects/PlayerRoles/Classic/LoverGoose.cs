@@ -1,7 +1,7 @@
 using Managers.PlayerManagers;
 using UnityEngine;
 using UnityEngine.Scripting;
-using static Handlers.GameHandlers.PlayerHandlers;
+using Handlers.GameHandlers.PlayerHandlers;
 
 namespace Objects.PlayerRoles.Classic
 {

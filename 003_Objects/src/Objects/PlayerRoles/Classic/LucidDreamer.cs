@@ -1,12 +1,10 @@
 using System;
 using Handlers.GameHandlers;
 using Managers.PlayerManagers;
-using Managers.Scene;
-using Objects.GameComponents;
 using UnityEngine;
 using UnityEngine.Scripting;
 using Utilities;
-using static Handlers.GameHandlers.PlayerHandlers;
+using Handlers.GameHandlers.PlayerHandlers;
 
 namespace Objects.PlayerRoles.Classic
 {

@@ -1,8 +1,6 @@
 using Handlers;
 using Handlers.GameHandlers;
 using Managers.PlayerManagers;
-using Managers.Scene;
-using Objects.GameComponents;
 using UnityEngine;
 using UnityEngine.Scripting;
 

@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
-using AmongUs.GameOptions;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
-using Helpers;
 using Managers;
 using Managers.PlayerManagers;
-using ObjectStructures;
 using UnityEngine;
 using UnityEngine.Scripting;
 

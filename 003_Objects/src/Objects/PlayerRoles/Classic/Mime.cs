@@ -1,13 +1,7 @@
-using AmongUs.GameOptions;
-using AmongUs.Data.Legacy;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
-using Handlers.GameHandlers.SabotageHandlers;
-using Helpers;
-using InnerNet;
 using Managers;
 using Managers.PlayerManagers;
-using ObjectStructures;
 using UnityEngine;
 using UnityEngine.Scripting;
 

@@ -1,9 +1,6 @@
-using AmongUs.GameOptions;
 using Handlers.GameHandlers;
-using Helpers;
 using Managers;
 using Managers.PlayerManagers;
-using ObjectStructures;
 using UnityEngine;
 using UnityEngine.Scripting;
 

@@ -1,11 +1,8 @@
 using System.Linq;
-using AmongUs.GameOptions;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
-using Helpers;
 using Managers;
 using Managers.PlayerManagers;
-using ObjectStructures;
 using UnityEngine;
 using UnityEngine.Scripting;
 

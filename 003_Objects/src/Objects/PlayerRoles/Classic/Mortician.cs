@@ -1,11 +1,8 @@
 using System;
 using System.Linq;
-using AmongUs.GameOptions;
 using Handlers.GameHandlers;
-using Helpers;
 using Managers;
 using Managers.PlayerManagers;
-using ObjectStructures;
 using UnityEngine;
 using UnityEngine.Scripting;
 

@@ -6,8 +6,6 @@ using Photon.Pun;
 using Photon.Realtime;
 using System;
 using System.Collections.Generic;
-using Objects.MapMechanics;
-using Objects.Maps;
 using UnityEngine;
 using UnityEngine.Scripting;
 

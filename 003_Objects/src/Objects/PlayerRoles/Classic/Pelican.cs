@@ -4,9 +4,9 @@ using Photon.Pun;
 using Photon.Realtime;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Scripting;
 using Handlers;
 using Photon;
-using Objects.MapMechanics;
 using Objects.PlayerRoles;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 

@@ -2,13 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Handlers.GameHandlers.PlayerHandlers;
-using Handlers.NetworkingHandlers.Jampacked;
 using Managers;
 using Managers.PlayerManagers;
 using UI;
 using UnityEngine;
 using UnityEngine.UI;
-using Handlers.NetworkingHandlers.Jampacked.Managers;
 using Random = UnityEngine.Random;
 
 namespace Objects.PlayerRoles.Classic;

@@ -1,10 +1,8 @@
 using Handlers.GameHandlers.PlayerHandlers;
-using Handlers.NetworkingHandlers.Jampacked;
 using Managers;
 using Managers.PlayerManagers;
 using TMPro;
 using UI;
-using UI.ClassicUI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,10 +1,8 @@
 using System;
 using Handlers.GameHandlers.PlayerHandlers;
-using Handlers.NetworkingHandlers.Jampacked;
 using Managers;
 using Managers.PlayerManagers;
 using UI;
-using UI.ClassicUI;
 using UnityEngine;
 using Random = UnityEngine.Random;
 using static Managers.NetworkingManager<Managers.RoleManager>;

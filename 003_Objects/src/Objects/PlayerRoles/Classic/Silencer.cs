@@ -4,7 +4,6 @@ using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
 using Managers.PlayerManagers;
 using UI;
-using UI.ClassicUI;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -3,25 +3,18 @@ using UnityEngine;
 using Cinemachine;
 using Coffee.UIExtensions;
 
-using Achievements;
 
-using UI.Controllers;
 
 using Managers;
-using Managers.Services;
 
 using Handlers.GameHandlers.PlayerHandlers;
 
-using Objects.PlayerRoles.VotingRoles;
 
-using Players;
-using Players.SpotlightHelpers;
 
 using Photon.Pun;
 
 using Objects.PlayerRoles.HootAndSeek;
 using Handlers.GameHandlers;
-using UI.Textboxes;
 
 namespace Objects.PlayerRoles.Classic
 {

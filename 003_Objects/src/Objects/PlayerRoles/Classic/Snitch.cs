@@ -1,5 +1,4 @@
 using Managers.PlayerManagers;
-using Players;
 
 namespace Objects.PlayerRoles.Classic
 {

@@ -1,9 +1,6 @@
-using DataAccess;
 using Handlers.GameHandlers.VentHandlers;
 using Managers;
 using Managers.PlayerManagers;
-using Managers.Services;
-using Players;
 using UnityEngine;
 
 namespace Objects.PlayerRoles.Classic

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Handlers.GameHandlers;
-using Handlers.GameHandlers.MapHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
-using Managers.AudioManagers;
 using Managers.PlayerManagers;
 using UnityEngine;
 using UnityEngine.Scripting;

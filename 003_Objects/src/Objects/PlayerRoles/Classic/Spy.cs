@@ -6,7 +6,6 @@ using Managers.PlayerManagers;
 using UnityEngine;
 using UnityEngine.Scripting;
 using Managers;
-using Managers.PlayerManagers.NetworkingManager;
 using Utilities;
 
 namespace Objects.PlayerRoles.Classic

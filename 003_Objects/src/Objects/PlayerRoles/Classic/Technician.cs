@@ -1,5 +1,4 @@
 using Handlers.GameHandlers;
-using Handlers.GameHandlers.MapHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
 using Managers.PlayerManagers;

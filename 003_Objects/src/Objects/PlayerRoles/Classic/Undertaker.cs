@@ -3,6 +3,7 @@ using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
 using Managers.PlayerManagers;
 using UnityEngine;
+using UnityEngine.Scripting;
 using Utilities;
 using PhotonNetwork = Photon.Pun.PhotonNetwork;
 

@@ -1,10 +1,5 @@
-using Handlers.GameHandlers.EasterEgg;
 using Handlers.GameHandlers.PlayerHandlers;
-using Handlers.GameHandlers.EasterEgg.Handle;
-using Input;
 using Managers.PlayerManagers;
-using Managers.UI;
-using MemoryPack;
 using Photon.Pun;
 using UnityEngine;
 

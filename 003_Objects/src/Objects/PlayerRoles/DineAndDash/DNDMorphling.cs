@@ -1,4 +1,3 @@
-using DataProviders;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers.PlayerManagers;

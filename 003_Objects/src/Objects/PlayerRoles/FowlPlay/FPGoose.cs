@@ -1,8 +1,6 @@
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
-using Interfaces;
 using Managers.PlayerManagers;
-using Objects.PlayerRoles.FowlPlayRole;
 using UI;
 using UnityEngine;
 using UnityEngine.Scripting;

@@ -1,19 +1,10 @@
-using Handlers.ElecHandlers;
-using Handlers.ExternalServices;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
-using Handlers.ResourceLoadingHandlers;
-using Localization;
 using Managers.PlayerManagers;
-using Styly.NetworkOptimizer;
 using UnityEngine;
-using Services;
-using Managers.ElecManagers;
 using Objects.PlayerRoles.Classic;
 using UnityEngine.Scripting;
-using UI.SubWindow;
 using Photon.Pun;
-using Objects.Pets;
 using System.Collections;
 using System.Collections.Generic;
 

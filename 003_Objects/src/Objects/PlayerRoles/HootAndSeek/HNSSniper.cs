@@ -1,12 +1,9 @@
 using System;
 using System.Collections;
-using Commands.HootAndSeek;
-using Commands.HootAndSeek.HootMessage;
 using I2.Loc;
 using Managers;
 using Managers.PlayerManagers;
 using Photon.Pun;
-using PlayerRoles;
 using UnityEngine;
 using UnityEngine.Scripting;
 

@@ -1,9 +1,7 @@
 using System;
-using Commands.HootAndSeek;
 using I2.Loc;
 using Managers;
 using Managers.PlayerManagers;
-using PlayerRoles;
 using UnityEngine;
 using UnityEngine.Scripting;
 

@@ -1,16 +1,8 @@
 using Assets.Scripts;
-using Assets.Scripts.UI;
-using Assets.Scripts.Utilities_and_Extensions.Extensions;
-using Assets.Scripts.Utilities_and_Extensions.Purchasing;
-using FirstPersonPlayer;
 using Handlers.GameHandlers;
-using Handlers.GameHandlers.GameFeaturesHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
-using Handlers.GameHandlers.SabotageHandlers;
-using Handlers.Non_MonoBehaviours;
 using Managers;
 using Managers.PlayerManagers;
-using Stateless.Graph;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.Scripting;

@@ -1,7 +1,6 @@
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers.PlayerManagers;
-using Assets.Scripts.UI;
 using UnityEngine.Scripting;
 
 namespace Objects.PlayerRoles.TastesLikeChicken

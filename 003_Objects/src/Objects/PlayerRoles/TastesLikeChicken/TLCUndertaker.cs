@@ -3,8 +3,8 @@ using System.Linq;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers.PlayerManagers;
 using UnityEngine;
+using UnityEngine.Scripting;
 using Handlers.GameHandlers;
-using Assets.Scripts.Utilities_and_Extensions.Extensions;
 
 namespace Objects.PlayerRoles.TastesLikeChicken
 {
