@@ -1,5 +1,6 @@
 using System;
 using Handlers;
+using SettingsHandler = Handlers.SettingsHandler;
 
 namespace Objects;
 

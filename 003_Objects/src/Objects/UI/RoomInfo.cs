@@ -90,7 +90,7 @@ namespace Objects.UI
            // value (-1) gives false.
            streamerMode = plivoCreationDate is > 1700697148 and < 1729987148;
            
-           var mature = FixContent.GetPhotonValueByType(nameof(mature).FirstCharToLower(), properties, -1);
+           var mature = FixContent.GetPhotonValueByType(nameof(this.mature).FirstCharToLower(), properties, -1);
            // Only 1 counts as mature. A missing value falls back to the opposite of
            // familyFriendlyMode.
            this.mature = ((int)mature != -1) ? (int) mature == 1 : !LocalDataHandler.familyFriendlyMode;
