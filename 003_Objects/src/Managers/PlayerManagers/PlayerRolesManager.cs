@@ -417,15 +417,4 @@ namespace Managers.PlayerManagers
             return isNeutral;
         }
     }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public class RegisterRole : Attribute
-    {
-        internal readonly RoleType Type;
-
-        public RegisterRole(RoleType type)
-        {
-            Type = type;
-        }
-    }
 }

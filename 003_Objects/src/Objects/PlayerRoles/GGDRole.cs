@@ -1,3 +1,5 @@
+using System.Reflection;
+using Managers.PlayerManagers;
 using UnityEngine;
 using UnityEngine.Scripting;
 
@@ -11,6 +13,11 @@ namespace Objects.PlayerRoles
     [Preserve]
     public abstract class GGDRole : MonoBehaviour
     {
+        /// <summary>
+        /// The role type named by the class's RegisterRole attribute; None for an unregistered class.
+        /// </summary>
+        public RoleType RoleType => GetType().GetCustomAttribute<RegisterRole>()?.Type ?? RoleType.None;
+
         public abstract string Name { get; }
         public abstract string SpotlightText { get; }
         public abstract Color Color { get; }
@@ -48,9 +55,9 @@ namespace Objects.PlayerRoles
         public virtual bool ShouldShowFakeTaskText() => TasksAreFake;
 
         /// <summary>
-        /// Whether the holder is among the winners when winnerRole wins; a role with no win rule never wins.
+        /// Whether the holder is among the winners when winnerRole wins: by default, when it is its own role type.
         /// </summary>
-        public virtual bool DidWin(RoleType winnerRole) => false;
+        public virtual bool DidWin(RoleType winnerRole) => winnerRole == RoleType;
 
         public virtual void Start() { }
         public virtual void Update() { }
