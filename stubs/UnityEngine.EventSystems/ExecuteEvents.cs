@@ -91,6 +91,8 @@ namespace UnityEngine.EventSystems
         {
             public EventTriggerType eventID = EventTriggerType.PointerClick;
             public TriggerEvent callback = new TriggerEvent();
+            // Event data the game keeps with the entry; the callbacks get the data of the event that fires them.
+            public BaseEventData eventData;
         }
 
         [SerializeField] private List<Entry> m_Delegates;
@@ -113,9 +115,9 @@ namespace UnityEngine.EventSystems
         public virtual void OnSelect(BaseEventData eventData) { Execute(EventTriggerType.Select, eventData); }
         public virtual void OnDeselect(BaseEventData eventData) { Execute(EventTriggerType.Deselect, eventData); }
         public virtual void OnScroll(PointerEventData eventData) { Execute(EventTriggerType.Scroll, eventData); }
-        public virtual void OnMove(AxisEventData eventData) { Execute(EventTriggerType.Move, eventData); }
         public virtual void OnUpdateSelected(BaseEventData eventData) { Execute(EventTriggerType.UpdateSelected, eventData); }
         public virtual void OnInitializePotentialDrag(PointerEventData eventData) { Execute(EventTriggerType.InitializePotentialDrag, eventData); }
+        public virtual void OnMove(AxisEventData eventData) { Execute(EventTriggerType.Move, eventData); }
         public virtual void OnBeginDrag(PointerEventData eventData) { Execute(EventTriggerType.BeginDrag, eventData); }
         public virtual void OnEndDrag(PointerEventData eventData) { Execute(EventTriggerType.EndDrag, eventData); }
         public virtual void OnSubmit(BaseEventData eventData) { Execute(EventTriggerType.Submit, eventData); }
