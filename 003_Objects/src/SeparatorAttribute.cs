@@ -11,6 +11,8 @@ public class SeparatorAttribute : PropertyAttribute
 	public readonly bool WithOffset;
 	public readonly int AboveOffset;
 	
+	public SeparatorAttribute(string title) : this(title, true) { }
+
 	public SeparatorAttribute(string title, bool boldTitle = true)
 	{
 		Title = title;

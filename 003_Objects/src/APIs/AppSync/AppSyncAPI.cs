@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using AWS.AppSync.Client;
-using GraphQL.Client;
 using Objects;
 using UnityEngine;
 

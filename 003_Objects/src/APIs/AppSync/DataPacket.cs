@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using APIs.AppSync.Requests;
 using UnityEngine.Purchasing.MiniJSON;
 using System.Reflection;
 

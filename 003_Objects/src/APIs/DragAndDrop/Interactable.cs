@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using Photon.Pun;
 using Velnodex;
 using Handlers.GameHandlers.PlayerHandlers.ProximityHandlers;
-using Handlers.GameHandlers.PlayerHandlers.UI.ActionButtonHandlers;
-using Core.Manager.Network;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;

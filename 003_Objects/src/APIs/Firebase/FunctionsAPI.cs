@@ -1,6 +1,4 @@
-using APIs.FireStore;
 using Photon.Pun;
-using ScriptableObjects;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

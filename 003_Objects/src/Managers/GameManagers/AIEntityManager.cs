@@ -1,15 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ACTk.Scripts.MVC;
-using com.norrabex.ao;
 using Cysharp.Threading.Tasks;
-using Managers.GameManagers.LevelObjectModuleManagers;
 using UnityEngine;
 using GooseGoosePlugin.Engine.AI;
-using GooseGoosePlugin.Core;
-using Managers.UIManagers.Lobby;
-using OnlineLobbyManagers;
 using UnityEngine.Serialization;
 
 namespace Managers.GameManagers

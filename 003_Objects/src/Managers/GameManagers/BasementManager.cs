@@ -1,5 +1,4 @@
 using Assets.Scripts.Objects;
-using Assets.Scripts.Objects.Map.MapInformation;
 using Cinemachine;
 using Handlers;
 using Handlers.GameHandlers;

@@ -1,8 +1,5 @@
 using Assets.Scripts.Managers.ConnectionManagers;
 using Assets.Scripts.Objects;
-using Assets.Scripts.Objects.Map;
-using Assets.Scripts.Objects.Map.MapInformation;
-using Assets.Scripts.Objects.Systems;
 using Cinemachine;
 using DG.Tweening;
 using Handlers;

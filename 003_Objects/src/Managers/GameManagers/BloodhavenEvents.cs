@@ -1,15 +1,10 @@
 namespace Managers.GameManagers;
 
 using Assets.Scripts.Managers.ConnectionManagers;
-using AWSAppsyncClient;
-using Constants;
-using EventArguments;
-using GameContent.FoodTypes;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.SpecialBehaviour;
 using Handlers.PrefabAttachedHandlers;
-using Helpers;
 using Objects;
 using Photon.Pun;
 using Random = UnityEngine.Random;

@@ -4,24 +4,14 @@ using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Managers.ConnectionManagers;
 using Objects;
-using Abilities;
 using TMPro;
-using Audio;
-using Constants;
-using Effects;
-using Factories;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.SpecialBehaviour;
-using Helpers;
 using UI;
 using Photon.Pun;
 using Photon.Realtime;
-using Sabotages;
-using Tasks;
-using EventArguments;
 using Handlers.PrefabAttachedHandlers;
-using Sounds;
 using UnityEngine;
 
 /// <summary>

@@ -1,16 +1,8 @@
 using APIs.DragAndDrop;
-using Data;
-using Data.Crafting;
-using Data.Pages.Options;
 using Firebase.Auth;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.VentHandlers;
-using Managers.GameManagers.CookoutManagers;
-using Menus;
 using Objects;
-using Objects.Misc;
-using Services;
-using Singletons;
 using System;
 using System.Collections;
 using System.Collections.Generic;

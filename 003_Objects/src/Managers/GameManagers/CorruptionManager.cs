@@ -1,24 +1,14 @@
 using System;
 using UnityEngine;
-using Assets.Scripts.Handlers.UIHandlers;
 using Assets.Scripts.Managers;
 using Assets.Scripts.Managers.ConnectionManagers;
 using Assets.Scripts.Objects;
-using Assets.Scripts.UI;
-using Handlers.GameHandlers.GameModeHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.PrefabAttachedHandlers;
 using GameAnalyticsSDK;
-using Handlers.GameHandlers.PlayerHandlers.ControlHandlers;
 using UnityEngine.Events;
-using Objects.Skins;
 using UI;
-using Objects.Codes;
-using Objects.Abilities;
-using Objects.GameOptions;
 using Random = UnityEngine.Random;
-using Handlers.GameHandlers.PlayerHandlers.MyraxHandler;
-using Handlers.GameHandlers.ProgressionSystem;
 
 namespace Managers.GameManagers
 {

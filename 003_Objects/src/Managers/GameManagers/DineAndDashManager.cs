@@ -1,17 +1,11 @@
 using System.Collections;
-using Assets.Scripts.Handlers.GameHandlers.MapHandlers;
-using Assets.Scripts.Handlers.GameHandlers.PlayerHandlers;
 using Assets.Scripts.Managers.ConnectionManagers;
-using Handlers.GameHandlers.GameModeHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UI;
-using UI.CommsDevice;
 using Objects;
-using Assets.Scripts.Objects.Catalogues;
-using Assets.Scripts.Objects.Pooling;
 using UnityEngine.Serialization;
 
 namespace Managers.GameManagers

@@ -1,20 +1,11 @@
 using UnityEngine;
 
-using Types;
-using Map;
-using Server;
-using Game.Map;
 using Handlers.GameHandlers;
 using Assets.Scripts.Managers.ConnectionManagers;
 using Handlers.GameHandlers.PlayerHandlers;
-using Audio;
 using Handlers.Eagleton;
 using Handlers.GameHandlers.SpecialBehaviour;
 using Objects;
-using Managers.UIManagers;
-using DataModules;
-using Handlers.FieldHandlers;
-using Action.MapActions;
 
 
 namespace Managers.GameManagers

@@ -1,12 +1,7 @@
 using System.Collections.Generic;
-using Assets.Scripts.Handlers.GameHandlers.PlayerHandlers;
-using Assets.Scripts.Handlers.GameHandlers.SpecialBehaviour;
-using Assets.Scripts.Handlers.PrefabAttachedHandlers;
 using Assets.Scripts.Managers.ConnectionManagers;
 using Assets.Scripts.Objects;
-using Handlers.GameHandlers.GameModeHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
-using Handlers.GameHandlers.PlayerHandlers.FowlHandler;
 using Handlers.GameHandlers.SpecialBehaviour;
 using Handlers.PrefabAttachedHandlers;
 using Objects;

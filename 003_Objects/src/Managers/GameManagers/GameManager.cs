@@ -1,31 +1,14 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Api.Scoring;
-using Assets.Scripts.APIs.ColourProviders;
-using Assets.Scripts.APIs.Entitlement;
-using Assets.Scripts.Data.API;
-using Assets.Scripts.Data.API.Insights.Triggers;
-using Assets.Scripts.Extensions;
-using Assets.Scripts.Handlers.GameHandlers;
-using Assets.Scripts.Handlers.GameHandlers.PlayerHandlers;
-using Assets.Scripts.Handlers.GameHandlers.TaskHandlers;
-using Assets.Scripts.Handlers.GameHandlers.VentHandlers;
 using Assets.Scripts.Managers;
 using Assets.Scripts.Managers.ConnectionManagers;
-using Assets.Scripts.Managers.GameModeAndContentManagers;
-using Assets.Scripts.Managers.GameModeAndContentManagers.ContentModeHandlers;
-using Assets.Scripts.Managers.LocalizationManagers;
-using Assets.Scripts.Managers.UI;
 using Assets.Scripts.Objects;
-using Assets.Scripts.Utils;
 using APIs.DragAndDrop;
 using ExitGames.Client.Photon;
-using Federation.Api.GeoLocation;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.VentHandlers;
-using Managers.UI;
 using Newtonsoft.Json;
 using Objects;
 using Photon.Chat;
@@ -37,7 +20,6 @@ using UnityEngine.Pool;
 using UnityEngine.SceneManagement;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
-using Utils.Timers;
 
 namespace Managers.GameManagers
 {

@@ -1,5 +1,4 @@
 using Assets.Scripts.Managers;
-using Systems.Matchmaking;
 using TMPro;
 
 using UnityEngine;

@@ -1,6 +1,4 @@
 using DG.Tweening;
-using Game.Factories;
-using TanksMP;
 using UniRx;
 using UnityEngine;
 

@@ -1,7 +1,5 @@
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
-using Game.Factories;
-using TanksMP;
 using UnityEngine;
 
 namespace Managers.GameManagers

@@ -1,4 +1,3 @@
-using general;
 using UnityEngine;
 
 namespace Managers.GameManagers

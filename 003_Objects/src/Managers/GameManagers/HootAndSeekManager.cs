@@ -3,30 +3,18 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Managers.ConnectionManagers;
-using Managers.GameManagers.HNS;
 using Handlers.PrefabAttachedHandlers;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
 using Cinemachine;
-using UI.Buttons;
-using AIBehaviours;
 using Assets.Scripts.Managers;
-using Commons.Extensions;
 using Handlers;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Photon.Pun;
-using Services;
-using Settings;
-using Settings.UI;
 using TMPro;
 using UI;
-using UI.Device.InputComponents;
-using UI.DynamicElements.Buttons.UIElements;
-using UI.Hud.HnS;
-using UI.Lobby;
-using UI.Lobby.GameModeUIs;
 
 namespace Managers.GameManagers {
 	public partial class HootAndSeekManager : GameModeManager, IGameMode, IGameModeWithAIs, IGameModeTeamBased {

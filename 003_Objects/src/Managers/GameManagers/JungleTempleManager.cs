@@ -1,13 +1,4 @@
-using Assets.CommonScripts;
-using Assets.Scripts.Application.ApplicationManagers;
-using Assets.Scripts.Application.Settings;
-using Assets.Scripts.Application.Settings.AppDataDefinations;
-using Assets.Scripts.Common.AutoFix;
-using Assets.Scripts.Levels.DataDefinitions;
-using Assets.Scripts.Levels.Miscellaneous;
-using Assets.Scripts.Levels.Scriptables.MapFeatures;
 using Assets.Scripts.Managers.ConnectionManagers;
-using Common;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Objects;

@@ -1,14 +1,6 @@
-using Assets.Scripts.Application.ApplicationManagers;
-using Assets.Scripts.Application.Settings;
-using Assets.Scripts.Levels.DataDefinitions;
-using Assets.Scripts.Levels.Miscellaneous;
 using Assets.Scripts.Managers.ConnectionManagers;
-using Assets.Scripts.User.InventoryBackpack.Clothes;
 using Beebyte.Obfuscator;
-using Common;
 using Handlers.GameHandlers.PlayerHandlers;
-using Handlers.GameHandlers.Player_Avatars.Customizations;
-using Móveis.MovementSystems.Common;
 using Photon.Realtime;
 using System.Reflection;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System.Collections;
 using Assets.Scripts.Managers.ConnectionManagers;
-using Events;
 using Handlers.Mall;
 using Objects.UI;
 using UnityEngine;

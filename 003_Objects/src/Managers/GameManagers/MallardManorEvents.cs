@@ -1,4 +1,3 @@
-using Events;
 using Photon.Pun;
 using Photon.Realtime;
 using UnityEngine;

@@ -1,14 +1,7 @@
 using System.Collections.Generic;
-using Data.Items;
 using Handlers.ChatHandlers;
 using Handlers.GameHandlers;
-using Logic;
-using Logic.Attributes;
-using Overseer.AWSGraphQL.Schema;
-using Particles;
-using Patterns.Singleton;
 using UnityEngine;
-using QolOptionsManagement;
 
 namespace Managers.GameManagers
 {

@@ -1,5 +1,4 @@
 using System.Reflection;
-using Assets.Scripts.Handlers.GameHandling.PollingHandler;
 using Beebyte.Obfuscator;
 using Handlers.GameHandlers.SpecialBehaviour;
 

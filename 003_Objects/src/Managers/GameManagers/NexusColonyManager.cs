@@ -1,24 +1,17 @@
-using Audio;
 using System.Linq;
 using AWS.AppSync.Client;
 using UnityEngine;
-using Patterns.Singleton;
-using Handlers.Lobby;
 using Prefabs.UI;
 using Prefabs.UI.Task_Panels;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
-using Logic.Attributes;
 using Handlers.GameHandlers.SpecialBehaviour;
 using ExitGames.Client.Photon;
 using Handlers.Eagleton;
 using Objects;
 using Photon.Pun;
 using Photon.Realtime;
-using Overseer.AWSGraphQL.Schema;
 using Assets.Scripts.Managers.ConnectionManagers;
-using Map;
-using Skins;
 using UnityEngine.UI;
 
 namespace Managers.GameManagers

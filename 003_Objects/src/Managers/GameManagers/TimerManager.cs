@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
-using OverseerM.Events;
 using Photon.Pun;
 using Photon.Realtime;
 using UnityEngine;

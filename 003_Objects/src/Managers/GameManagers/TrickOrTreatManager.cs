@@ -1,7 +1,6 @@
 using Assets.Scripts.Managers.ConnectionManagers;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
-using Managers.Client;
 using Objects.PlayerRoles;
 using System.Collections;
 using System.Collections.Generic;

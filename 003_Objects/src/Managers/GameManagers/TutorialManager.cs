@@ -1,4 +1,3 @@
-using Assets.Scripts.Managers.MapManagers;
 
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,18 +7,11 @@ using TMPro;
 using Photon.Realtime;
 
 
-using Settings;
-using Settings.Events;
-using Settings.Meeting;
 
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers.MapManagers;
-using Handlers.GUIManager;
 using Handlers.GameHandlers.SpecialBehaviour;
-using Systems;
-using Handlers.GameHandlers.TasksHandlers;
-using Handlers.GameHandlers.SabotageHandlers;
 
 
 namespace Managers.GameManagers

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using BestHTTP;
-using Consts;
 using Handlers;
 using Handlers.GameHandlers;
-using ManagerTransitions;
 using Objects;
 using Photon.Pun;
 using UnityEngine;
@@ -13,8 +11,6 @@ using UnityEngine.Networking;
 using UnityEngine.Profiling;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
-using Utils;
-using Services;
 
 namespace Managers.InfoManagers
 {

@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using Objects;
 using UnityEngine;
-using Utils;
 
 namespace Managers.InfoManagers
 {

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Beebyte.Obfuscator;
-using EvreRia.Firebase.Manager_Recovered;
 using Objects;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Assets.Scripts.Managers.MapManagers;
 using UnityEngine;
 using UnityEngine.UIElements;
 using Photon.Realtime;
@@ -6,24 +5,12 @@ using Photon.Realtime;
 using Manager = Assets.Scripts.Managers.MapManagers.ModeMapManager;
 using System;
 
-using Settings;
-using Settings.TimeDependentEvents;
-using Settings.Events;
-using Settings.Meeting;
 
-using Systems;
-using Systems.Sound;
 using Managers.GameManagers;
 using Objects;
-using Handlers.GUIManager;
-using GUI;
-using Systems.Achievements;
-using Objects.Achievements;
 
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
-using Handlers.GameHandlers.TasksHandlers;
-using Handlers.GameHandlers.SabotageHandlers;
 using Handlers.GameHandlers.SpecialBehaviour;
 
 

@@ -1,11 +1,9 @@
-using Assets.Scripts.Managers.MapManagers;
 using UnityEngine;
 using UnityEngine.UI;
 
 
 using Managers.MapManagers;
 using Handlers.GameHandlers.SpecialBehaviour;
-using Handlers.GUIManager;
 using Objects;
 
 namespace Managers.MapManagers

@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using Handlers.GameHandlers;
-using Managers.EntityManagers.NPCs;
-using ManagerTransitions;
 using Objects;
 using Photon.Pun;
 using UnityEngine;
-using Utils;
 
 namespace Managers.PlayerManagers
 {

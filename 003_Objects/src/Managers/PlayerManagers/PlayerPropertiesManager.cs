@@ -5,7 +5,6 @@ using System;
 using System.Linq;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 using PlayerState = Consts.PlayerState;
-using GarraDor;
 using Photon.Pun;
 using Photon.Realtime;
 using UnityEngine.Purchasing;

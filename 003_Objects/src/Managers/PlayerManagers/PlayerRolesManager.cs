@@ -5,12 +5,10 @@ using Managers.PlayerManagers;
 using UnityEngine;
 using Random = UnityEngine.Random;
 using Handlers.GameHandlers.PlayerHandlers;
-using GarraDor;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using Gameplay;
 
 namespace Managers.PlayerManagers
 {

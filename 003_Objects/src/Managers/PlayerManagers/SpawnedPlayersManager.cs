@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Handlers.GameHandlers.PlayerHandlers;
-using Items;
 using UnityEngine;
 
 namespace Managers.PlayerManagers

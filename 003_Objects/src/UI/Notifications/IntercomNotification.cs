@@ -1,6 +1,4 @@
-using Handlers.GameHandlers.MechanicHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
-using UI.Panels;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,4 @@
-using Gameplay.GameControllers.Entities;
 using Handlers.GameHandlers.PlayerHandlers;
-using UI.Icons;
 using UnityEngine;
 using UnityEngine.UI;
 

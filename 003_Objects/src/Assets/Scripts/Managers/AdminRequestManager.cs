@@ -1,7 +1,5 @@
-using AWS.AppSync.Client.Model;
 using BestHTTP;
 using ExitGames.Client.Photon;
-using Net.Packets;
 using Newtonsoft.Json;
 using Photon.Pun;
 using Photon.Realtime;

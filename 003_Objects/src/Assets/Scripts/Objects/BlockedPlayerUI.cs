@@ -1,5 +1,4 @@
 using Assets.Overhaul;
-using Velnodex.Friends;
 using Objects;
 using TMPro;
 using UnityEngine;

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Ad.Objects.Dto;
-using ModelBase;
 using Objects;
 using UnityEngine;
 

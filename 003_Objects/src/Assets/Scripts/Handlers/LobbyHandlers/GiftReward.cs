@@ -1,6 +1,4 @@
 using Assets.Scripts.Managers;
-using Assets.Scripts.Managers.Audio;
-using Assets.Scripts.UServerCode;
 using TMPro;
 using I2.Loc;
 using UnityEngine;

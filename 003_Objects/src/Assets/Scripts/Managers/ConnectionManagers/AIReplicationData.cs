@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Objects.AbilitySystem;
 using UnityEngine;
 namespace Assets.Scripts.Managers.ConnectionManagers
 {

@@ -1,14 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Items.Cosmetics;
-using Assets.Scripts.Items.Cosmetics.SpecialCosmetics;
-using Assets.Scripts.Managers.Audio;
-using Assets.Scripts.Items;
-using Assets.Scripts.Items.Abilities;
-using Assets.Scripts.Items.Cosmetics.SpecialCosmetics.Artifacts;
 using Assets.Scripts.Managers;
-using Assets.Scripts.Phys;
-using Assets.Scripts.Core.UIWidgets;
 using UnityEngine;
 using UnityEngine.Serialization;
 using Object = UnityEngine.Object;

@@ -1,5 +1,3 @@
-using Assets.Scripts.Handlers.GameHandlers.GameModeHandlers;
-using Handlers.GameHandlers.GameModeHandlers;
 using Managers.GameManagers;
 
 namespace Assets.Scripts.Managers.GameManagers
@@ -17,6 +15,7 @@ namespace Assets.Scripts.Managers.GameManagers
 
 		public GameModeEvents(TManager _master)
 		{
+			master = _master;
 		}
 
 		public abstract void OnGameModeEventReceive(TType _event, object[] _eventData);

@@ -1,5 +1,4 @@
 using System;
-using AWS.AppSync.Client.Model;
 using Managers;
 using Newtonsoft.Json;
 using TMPro;

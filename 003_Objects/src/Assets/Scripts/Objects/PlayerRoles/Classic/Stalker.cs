@@ -3,10 +3,8 @@ using Handlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
 using Managers.PlayerManagers;
-using Net.Packets;
 using Newtonsoft.Json;
 using Objects.PlayerRoles.Classic;
-using tv.pareidolia.sonscript;
 using UnityEngine;
 using UnityEngine.Scripting;
 

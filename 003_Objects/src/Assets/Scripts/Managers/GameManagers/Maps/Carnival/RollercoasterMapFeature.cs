@@ -1,23 +1,12 @@
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Models.InventoryItems;
 using Handlers.GameHandlers.PlayerHandlers;
 using UnityEngine;
 using Cinemachine;
 using APIs.DragAndDrop;
-using Managers.ApplicationManagers;
-using Managers.ApplicationManagers.AudioManager;
-using Managers.ConnectionManagers;
 using Managers.GameManagers;
-using Assets.Scripts.Content.Items.Scripts;
-using Assets.Scripts.Controllers.Aberrations;
-using Assets.Scripts.Handlers.GameHandlers;
-using Assets.Scripts.Managers.ApplicationManagers;
 using Assets.Scripts.Managers.GameManagers.Maps;
-using Assets.Scripts.Managers.GameManagers.Maps.Patchwork;
-using Assets.Scripts.Managers.GameManagers.Maps.Terrace;
 using Handlers.GameHandlers;
-using Handlers.GameHandlers.AIHandlers.BaseAI;
 using Photon.Pun;
 using UnityEngine.U2D;
 
