@@ -62,6 +62,7 @@ namespace TMPro
         [SerializeField] protected string m_text = string.Empty;
         [SerializeField] protected TMP_FontAsset m_fontAsset;
         [SerializeField] protected float m_fontSize = 36f;
+        private static Material s_DefaultMaterial;
         private Material m_sharedMaterial, m_fontMaterial;
         private TMP_TextInfo m_textInfo;
         private bool m_layoutDirty = true;
@@ -98,9 +99,10 @@ namespace TMPro
         public float outlineWidth { get; set; }
         public float alpha { get => color.a; set { Color c = color; c.a = value; color = c; } }
 
+        // The material the text shares with its font; with no font asset, TextMeshPro's distance-field one.
         public Material fontSharedMaterial
         {
-            get => m_sharedMaterial != null ? m_sharedMaterial : m_fontAsset != null ? m_fontAsset.material : null;
+            get => m_sharedMaterial != null ? m_sharedMaterial : m_fontAsset != null && m_fontAsset.material != null ? m_fontAsset.material : s_DefaultMaterial ??= new Material(Shader.Find("TextMeshPro/Distance Field"));
             set { m_sharedMaterial = value; m_fontMaterial = null; }
         }
 
@@ -109,7 +111,7 @@ namespace TMPro
         {
             get
             {
-                if (m_fontMaterial == null && fontSharedMaterial != null) m_fontMaterial = new Material(fontSharedMaterial);
+                if (m_fontMaterial == null) m_fontMaterial = new Material(fontSharedMaterial);
                 return m_fontMaterial;
             }
             set { m_fontMaterial = value; m_sharedMaterial = value; }
@@ -264,7 +266,7 @@ namespace TMPro
 
     public class TextMeshPro : TMP_Text
     {
-        public new Renderer renderer => GetComponent<Renderer>();
+        public Renderer renderer => GetComponent<Renderer>();
     }
 
     public abstract class TMP_Asset : ScriptableObject
