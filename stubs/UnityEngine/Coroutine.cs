@@ -101,13 +101,12 @@ namespace UnityEngine
         Action<AsyncOperation> m_Completed;
 
         /// <summary>Called by the player loop at the start of the frame after the operation was begun; runs its work.</summary>
-        internal bool TryComplete()
+        internal void Complete()
         {
-            if (m_Done) return true;
+            if (m_Done) return;
             m_Done = true;
             work?.Invoke();
             m_Completed?.Invoke(this);
-            return true;
         }
     }
 }

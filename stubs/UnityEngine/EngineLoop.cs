@@ -61,7 +61,10 @@ namespace UnityEngine
             Raise(FrameStarted);
             MainThreadContext.RunQueued();
             foreach (var op in pendingOperations.ToArray())
-                if (op.TryComplete()) pendingOperations.Remove(op);
+            {
+                pendingOperations.Remove(op);
+                try { op.Complete(); } catch (Exception e) { Debug.LogException(e); }
+            }
             RunStarts();
 
             fixedAccumulator += Time.deltaTime;

@@ -30,7 +30,7 @@ namespace UnityEngine.Events
         public string GetPersistentMethodName(int index) => m_Persistent[index].methodName;
         public void SetPersistentListenerState(int index, UnityEventCallState state) => m_Persistent[index].state = state;
 
-        /// <summary>Calls every listener (persistent ones that are on, then run-time ones); an exception in one is logged.</summary>
+        /// <summary>Calls every listener (persistent ones that are on, then run-time ones); an exception goes on to the caller.</summary>
         protected void Call(object[] args)
         {
             foreach (var p in m_Persistent.ToArray())
@@ -39,11 +39,11 @@ namespace UnityEngine.Events
                 var m = p.target.GetType().GetMethod(p.methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
                 if (m == null) continue;
                 try { m.Invoke(p.target, m.GetParameters().Length == 0 ? null : args); }
-                catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException); }
+                catch (System.Reflection.TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
             }
             foreach (var call in m_Calls.ToArray())
                 try { call.DynamicInvoke(args); }
-                catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException); }
+                catch (System.Reflection.TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
         }
     }
 
