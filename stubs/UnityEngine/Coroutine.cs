@@ -101,7 +101,7 @@ namespace UnityEngine
         Action<AsyncOperation> m_Completed;
 
         /// <summary>Called by the player loop at the start of the frame after the operation was begun; runs its work.</summary>
-        internal void Complete()
+        internal void TryComplete()
         {
             if (m_Done) return;
             m_Done = true;

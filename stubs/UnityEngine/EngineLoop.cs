@@ -63,7 +63,7 @@ namespace UnityEngine
             foreach (var op in pendingOperations.ToArray())
             {
                 pendingOperations.Remove(op);
-                try { op.Complete(); } catch (Exception e) { Debug.LogException(e); }
+                try { op.TryComplete(); } catch (Exception e) { Debug.LogException(e); }
             }
             RunStarts();
 
