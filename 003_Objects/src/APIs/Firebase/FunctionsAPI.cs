@@ -8,7 +8,6 @@ using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using UnityEngine.Networking;
 using static UnityEngine.Networking.UnityWebRequest;
-using static UnityEngine.Rendering.DebugUI;
 using Objects;
 
 namespace APIs.Firebase

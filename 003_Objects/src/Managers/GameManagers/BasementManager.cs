@@ -5,6 +5,7 @@ using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.SpecialBehaviour;
 using UnityEngine;
+using Managers.MapManagers;
 
 namespace Managers.GameManagers
 {

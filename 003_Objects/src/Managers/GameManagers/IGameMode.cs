@@ -80,3 +80,9 @@ public interface IGameModeWithSabotages
 
     void OnSabotageStop(string _sabotageId);
 }
+/// <summary>
+/// Marks a mode whose players play in teams.
+/// </summary>
+public interface IGameModeTeamBased
+{
+}

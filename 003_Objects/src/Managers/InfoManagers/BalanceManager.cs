@@ -8,7 +8,6 @@ using Objects;
 using Photon.Pun;
 using UnityEngine;
 using UnityEngine.Networking;
-using UnityEngine.Profiling;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 

@@ -3,6 +3,7 @@ using UnityEngine.UI;
 
 
 using Managers.MapManagers;
+using Managers.GameManagers;
 using Handlers.GameHandlers.SpecialBehaviour;
 using Objects;
 
