@@ -246,6 +246,7 @@ namespace UnityEngine
                 bool moved;
                 try { moved = top.MoveNext(); }
                 catch (Exception e) { Debug.LogException(e, co.owner); co.Stop(); return; }
+                if (co.done) return;
                 if (!moved) { co.stack.Pop(); continue; }
                 object y = top.Current;
                 switch (y)
