@@ -1,17 +1,13 @@
-using Handlers.LanguageHandlers;
-using Handlers.WebClients;
 using Managers.MapManagers;
 using Managers.PlayerManagers;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Objects.PlayerRoles.Classic;
-using Objects.Statuses;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using Handlers.AudioHandlers;
 using UnityEngine.Serialization;
 
 

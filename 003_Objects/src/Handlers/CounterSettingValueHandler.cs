@@ -1,10 +1,5 @@
-using Blocks;
-using Handlers.LanguageHandlers;
-using Handlers.PricingHandlers;
-using Handlers.WebClients;
 using Managers.PlayerManagers;
 using Objects.PlayerRoles.Classic;
-using Objects.PlayerRoles.Neutral;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

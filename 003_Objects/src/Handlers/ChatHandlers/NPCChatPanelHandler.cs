@@ -1,9 +1,7 @@
 using System;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Handlers.EffectHandlers;
 using Managers.GameManagers;
 using Objects;
-using ScreenManager;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;

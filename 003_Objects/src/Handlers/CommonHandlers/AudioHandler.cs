@@ -1,8 +1,6 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using Handlers.CommonHandlers;
-using Helpers;
 using Managers;
-using Managers.DataManagers;
 using Managers.SettingsManagers;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,10 +2,8 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using GameAnalyticsSDK;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
-using Managers.ConnectionManagers;
 using Newtonsoft.Json;
 using Objects;
-using Objects.Infos;
 using Photon.Pun;
 using System;
 using System.Collections;
@@ -16,7 +14,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
-using ChatManager = Managers.ConnectionManagers.ChatManager;
 using Random = UnityEngine.Random;
 
 namespace Handlers.CommonHandlers

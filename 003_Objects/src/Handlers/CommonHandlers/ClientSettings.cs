@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using BestHTTP;
-using ComponentUIElements.UnlockableUIHandlers;
 using Firebase;
 using Firebase.Auth;
 using Newtonsoft.Json;

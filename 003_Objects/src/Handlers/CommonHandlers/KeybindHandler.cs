@@ -1,11 +1,8 @@
 using CodeStage.AntiCheat.ObscuredTypes;
-using Helpers;
-using InputManager;
 using Managers;
 using Managers.PlayerManagers;
 using Managers.SettingsManagers;
 using TMPro;
-using UI.SettingsUI;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;

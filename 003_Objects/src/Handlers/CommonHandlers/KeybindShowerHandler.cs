@@ -1,9 +1,6 @@
-using Helpers;
-using InputManager;
 using Managers.PlayerManagers;
 using Managers.SettingsManagers;
 using TMPro;
-using UI.SettingsUI;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;

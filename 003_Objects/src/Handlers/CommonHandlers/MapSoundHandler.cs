@@ -1,11 +1,8 @@
 using System;
 using System.Collections;
-using Abilities;
-using Game.GameServices;
 using Handlers;
 using Managers;
 using Objects;
-using Services;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Scripting;

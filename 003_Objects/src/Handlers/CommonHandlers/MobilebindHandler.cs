@@ -1,7 +1,5 @@
 using CodeStage.AntiCheat.ObscuredTypes;
-using Managers.PopupManagers;
 using TMPro;
-using UI.SettingsUI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.Serialization;

@@ -1,26 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Common.Assets.Scripts.Objects;
-using DWD.BatchRendering;
-using Enums;
-using Flowstate;
-using Localization;
 using Objects;
-using UI.Shop.View;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using DailyCheckin;
-using NetworkHandlers;
-using CoinFlow;
 using Newtonsoft.Json;
-using Handlers.UIHandlers;
 using GameAnalyticsSDK;
-using static Enums.BoostCategory;
 using Action = System.Action;
-using CoinFlow.CurrencyWallet;
-using UI.SeasonPass;
 using Photon.Pun;
 
 

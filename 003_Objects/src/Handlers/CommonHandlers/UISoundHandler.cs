@@ -1,14 +1,9 @@
 using System.Collections.Generic;
 using Assets.Scripts.Objects;
-using Chat.Panels;
-using Enums;
-using Lootboxes;
 using Objects;
 using Photon.Chat;
 using Photon.Pun;
 using TMPro;
-using UI.SeasonPass;
-using UI.Shop.Currency;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;

@@ -1,10 +1,8 @@
-using CMF;
 using Coffee.UIEffects;
 using ExitGames.Client.Photon;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Handlers.ControllerHandlers;
 
 namespace Handlers.Eagleton
 {

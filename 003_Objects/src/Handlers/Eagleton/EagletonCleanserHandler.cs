@@ -1,12 +1,6 @@
 using APIs.DragAndDrop;
-using Handlers.Ability;
-using Handlers.Audio;
-using Handlers.CustomMaps.Mechanics;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
-using Handlers.Network;
-using Handlers.PlayerHandlers;
-using Handlers.Settings;
 using Networking;
 using Photon.Pun;
 using System.Collections;

@@ -1,6 +1,4 @@
-using Handlers.Audio;
 using Handlers.GameHandlers;
-using Handlers.PlayerHandlers;
 using Networking;
 using Photon.Pun;
 using System.Collections;

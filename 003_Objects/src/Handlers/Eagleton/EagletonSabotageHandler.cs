@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using APIs.AnimationSystem;
 using Managers.GameManagers;
 using Photon.Pun;
 using UnityEngine;
@@ -9,7 +8,6 @@ using Managers;
 using Handlers.GameHandlers;
 using System.Linq;
 using Handlers.GameHandlers.PlayerHandlers;
-using Handlers.UIHandlers;
 using UnityEngine.UI;
 
 namespace Handlers.Eagleton

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers.GameManagers;
-using MapInfo;
 using Photon.Pun;
 using Photon.Realtime;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Objects.PhotonHelpers;
 using Objects.PlayerRoles;
 using PhotonHashtable = ExitGames.Client.Photon.Hashtable;
 using Photon.Pun;

@@ -1,4 +1,3 @@
-using Objects.PhotonHelpers;
 using Objects.PlayerRoles;
 using Photon.Pun;
 using TMPro;

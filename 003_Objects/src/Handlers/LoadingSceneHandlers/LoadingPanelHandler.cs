@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.Experimental.Rendering.Universal;
 using UnityEngine.SceneManagement;
-using Utils.AssetManagement;
 using Sprite = UnityEngine.Sprite;
 using Image = UnityEngine.UI.Image;
 

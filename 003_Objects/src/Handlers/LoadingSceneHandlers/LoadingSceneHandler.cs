@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Threading.Tasks;
-using AWSAppSync.Models;
-using CI.QuickSave;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Handlers.LoginSceneHandlers;
 using Managers;

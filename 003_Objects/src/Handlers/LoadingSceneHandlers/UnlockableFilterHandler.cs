@@ -7,12 +7,9 @@ using TMPro;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
-using UXMLocalization;
 
-using ShopDB;
 using Utilities;
 
-using Handlers.UnlockableDB;
 using Handlers.LobbyHandlers;
 using GameAnalyticsSDK;
 

@@ -1,7 +1,3 @@
-using Core.Cosmetics;
-using Core.Painter;
-using Core.Unlockables;
-using Liminality.Cosmetics;
 using System.Collections;
 using System.Collections.Generic;
 using TMPro;

@@ -1,4 +1,3 @@
-using Core.Frameworks.Localization.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

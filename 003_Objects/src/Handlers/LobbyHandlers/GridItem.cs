@@ -1,5 +1,4 @@
 using Handlers.Sandbox;
-using PartyGoose.Scripts.Models.Utilities;
 using Handlers.PrefabAttachedHandlers;
 using Managers;
 using Objects;

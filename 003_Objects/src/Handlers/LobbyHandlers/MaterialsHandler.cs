@@ -1,19 +1,6 @@
-using Core.Cosmetics;
-using Core.Frameworks.Localization;
-using Core.Frameworks.Profile;
-using Core.Frameworks.Progression;
-using Core.Frameworks.Singletons;
-using Core.Frameworks.Store;
-using Core.Painter;
-using Liminality.Cosmetics;
-using Liminality.Cosmetics.Prefabs;
-using Plugins.CosmeticSystem;
-using Plugins.CosmeticSystem.Constants;
-using Services;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
-using static Core.Painter.ColorManager;
 
 namespace Handlers.LobbyHandlers
 {

@@ -1,9 +1,6 @@
-using Core.Painter;
-using Core.Unlockables;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
-using Utils;
 
 namespace Handlers.LobbyHandlers
 {

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Handlers.CommonHandlers.UIHandlers;
 using Managers;
-using Objects.AvatarCustomization;
 using Objects;
 using System.Linq;
 using UnityEngine.InputSystem;

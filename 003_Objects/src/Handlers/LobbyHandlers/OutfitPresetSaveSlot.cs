@@ -1,12 +1,7 @@
 using UnityEngine;
 using System;
 using UnityEngine.UI;
-using Wonderland.PlayerServices;
 using TMPro;
-using Wonderland;
-using PlayerPrefsService;
-using PlayerServices;
-using Tutorial.FTUE;
 using Handlers.CommonHandlers.UIHandlers;
 
 namespace Handlers.LobbyHandlers {

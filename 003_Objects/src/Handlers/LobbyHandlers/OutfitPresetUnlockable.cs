@@ -1,18 +1,11 @@
-using PartyGoose.Scripts.Models.Utilities;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Handlers;
-using Handlers.Caches;
 using Handlers.CommonHandlers.UIHandlers;
 using Managers;
 using UnityEngine.UI;
-using Wonderland.PlayerServices;
 using I2.Loc;
 using Objects;
-using Objects.Offer;
-using Wonderland;
-using PartyGoose.Scripts.UI.Managers;
-using PlayerServices;
 
 namespace Handlers.LobbyHandlers {
     /// <summary>

@@ -6,7 +6,6 @@ using Handlers.CommonHandlers;
 using Handlers.CommonHandlers.UIHandlers;
 using Handlers.LoadingSceneHandlers;
 using Handlers.PrefabAttachedHandlers;
-using Handlers.UtilHandlers;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;

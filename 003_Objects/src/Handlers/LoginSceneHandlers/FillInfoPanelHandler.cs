@@ -1,7 +1,6 @@
 using UnityEngine;
 using TMPro;
 using Objects;
-using AWS.Gateway;
 using System.Collections;
 using Photon.Pun;
 using System.Threading.Tasks;

@@ -4,16 +4,13 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Firebase.Auth;
 using Objects;
-using Panda;
 using TMPro;
 using UnityEngine;
-using Controllers;
 
 #if !UNITY_IOS
 using UniRx;
 #else
 using UniRx;
-using BackendConnection;
 
 #endif
 using UnityEngine.Networking;

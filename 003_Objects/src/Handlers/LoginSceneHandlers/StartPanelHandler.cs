@@ -1,4 +1,3 @@
-using BackendConnection;
 using Handlers;
 using Objects;
 using UnityEngine;

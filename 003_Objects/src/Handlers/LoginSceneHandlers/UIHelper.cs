@@ -1,6 +1,4 @@
 using System;
-using CardEngine.GAssets.Scripts;
-using CI.QuickSave;
 using Coffee.UIExtensions;
 using TMPro;
 using UnityEngine;

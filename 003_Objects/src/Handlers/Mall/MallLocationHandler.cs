@@ -9,7 +9,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Utilities;
 
-using Handlers.InteractionObjectHandlers;
 
 
 namespace Handlers.Mall

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Handlers.ServerCommunication;
 using TMPro;
-using UI.ToggleButton;
 using UnityEngine;
 using UnityEngine.UI;
 

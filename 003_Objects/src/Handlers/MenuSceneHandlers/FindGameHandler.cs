@@ -1,4 +1,3 @@
-using Managers.MenuManagers;
 using Photon.Pun;
 using TMPro;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Databases;
 using UnityEngine;
 using UnityEngine.Audio;
 

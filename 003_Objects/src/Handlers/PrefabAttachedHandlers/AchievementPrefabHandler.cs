@@ -1,6 +1,4 @@
 using TMPro;
-using UI.Screens;
-using UI.Screens.Customize;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

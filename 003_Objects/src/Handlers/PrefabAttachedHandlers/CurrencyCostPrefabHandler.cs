@@ -1,9 +1,6 @@
 using DG.Tweening;
-using SelvaRel.Core.Static;
 using Objects;
 using TMPro;
-using UI.Screens;
-using UI.Screens.Customize;
 using UnityEngine;
 using UnityEngine.UI;
 

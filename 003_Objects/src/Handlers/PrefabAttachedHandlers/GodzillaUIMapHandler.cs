@@ -1,7 +1,6 @@
 using Handlers.GameHandlers.SpecialBehaviour;
 using I2.Loc;
 using Photon.Pun;
-using Services.Abstract;
 using UnityEngine;
 using UnityEngine.UI;
 using Utilities;

@@ -2,8 +2,6 @@ using System.Linq;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.SpecialBehaviour;
 using Managers;
-using Services.Abstract;
-using UI.Interactor;
 using UnityEngine;
 using UnityEngine.UI;
 using Utilities;

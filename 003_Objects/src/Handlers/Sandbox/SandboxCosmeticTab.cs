@@ -1,10 +1,6 @@
 using System;
 using System.Linq;
 using Handlers.LobbyHandlers;
-using Player;
-using UI.Cosmetics.Optimized;
-using UI.Customization;
-using UI.Customization.SelectableCosmeticList;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,10 +1,6 @@
-using Core.Network;
-using Game;
 using Handlers;
 using Managers;
 using Managers.GameManagers;
-using Network;
-using UI.Loading;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,8 +1,6 @@
-using Core.Network;
 using Velnodex;
 using Velnodex.Translation;
 using Handlers;
-using Localization;
 using Managers;
 using Managers.GameManagers;
 using TMPro;

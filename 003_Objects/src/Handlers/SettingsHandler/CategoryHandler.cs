@@ -1,4 +1,3 @@
-using UI.Login;
 using UnityEngine;
 using UnityEngine.UI;
 

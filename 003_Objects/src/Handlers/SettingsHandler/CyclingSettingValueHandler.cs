@@ -1,4 +1,3 @@
-using ModularInputSystem;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
 using Velnodex;
-using Velnodex.Puller;
 using Photon.Pun;
 using Photon.Realtime;
 using Steamworks;
@@ -16,11 +15,7 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using Random = UnityEngine.Random;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
-using BackendData;
-using PlayerData;
 using Objects;
-using Rooms;
-using Screens;
 
 namespace Handlers.SettingsHandler
 {

@@ -1,6 +1,5 @@
 using Objects.PlayerRoles;
 using TMPro;
-using UI.CustomComponents;
 using UnityEngine;
 using UnityEngine.UI;
 

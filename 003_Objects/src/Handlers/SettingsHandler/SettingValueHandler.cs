@@ -1,8 +1,6 @@
 using System;
 using Velnodex;
-using GlobalSettings;
 using Handlers;
-using Handlers.Settings;
 using Managers;
 using UnityEngine;
 using UnityEngine.UI;

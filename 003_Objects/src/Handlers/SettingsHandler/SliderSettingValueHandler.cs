@@ -1,9 +1,5 @@
-using Core.Network;
 using Velnodex;
-using Handlers.Settings;
 using Managers;
-using Network;
-using Player;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;

@@ -2,7 +2,6 @@ using System;
 using Velnodex;
 using Velnodex.Translation;
 using Handlers;
-using Handlers.Lobby.Gamemode;
 using Managers;
 using UnityEngine;
 

@@ -1,12 +1,6 @@
 using System;
 using System.Collections;
-using ModularInputSystem;
-using Objects.Firebase;
-using Objects.Login;
-using Objects.Main;
-using StartSceneManagerSpace;
 using TMPro;
-using UI.Login;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using Cysharp.Threading.Tasks;
-using Events;
 using Objects;
 using System.Collections;
 using TMPro;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Containers;
 using Cysharp.Threading.Tasks;
 using Handlers.LobbyHandlers;
 using Objects;

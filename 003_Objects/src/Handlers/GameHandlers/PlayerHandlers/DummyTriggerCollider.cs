@@ -1,5 +1,4 @@
 using APIs.DragAndDrop;
-using Controllers;
 using UnityEngine;
 
 namespace Handlers.GameHandlers.PlayerHandlers {

@@ -4,15 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using APIs.Photon;
-using APIs.REST_Management;
-using APIs.REST_Management.ResponseModels;
-using Handlers.GameHandlers.ActorHandlers;
-using Handlers.GameHandlers.ItemHandlers;
-using Handlers.GameHandlers.MissionsHandlers;
-using Handlers.GameHandlers.RoomHandlers;
-using Handlers.GameHandlers.SabotageHandlers;
 using Handlers.GameHandlers.VentHandlers;
-using Handlers.GameHandlers.WarpPointHandlers;
 using Handlers.PrefabAttachedHandlers;
 using Managers;
 using Objects;
@@ -23,12 +15,8 @@ using Photon.Realtime;
 using UnityEngine;
 using UnityEngine.UI;
 using Utilities;
-using EntityNames = Const.EntityNames;
 using Log = Utilities.Log;
-using Singleton = Handlers.SingletonHandlers.Singleton;
-using EntityHandler = Handlers.GameHandlers.ActorHandlers.EntityHandler;
 using PlayerRoles = Managers.PlayerRoles;
-using Objects.PlayerRoles.Bloodhaven.Crow;
 
 namespace Handlers.GameHandlers.PlayerHandlers
 {

@@ -1,10 +1,5 @@
 using System;
-using EnemyHandlers;
-using Handlers.AudioHandlers;
-using Handlers.SaveDataHandlers;
-using ScriptableObjects;
 using UnityEngine;
-using Utils.Coroutines;
 using Object = UnityEngine.Object;
 
 namespace Handlers.GameHandlers.PlayerHandlers

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Architecture;
 using Photon.Pun;
 using Photon.Realtime;
 using Photon.Voice.PUN;
 using Photon.Voice.Unity;
-using Tech.Networking;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Serialization;
@@ -14,11 +12,6 @@ using UnityEngine.UI;
 using AOT;
 using Cinemachine;
 using Coffee.UIExtensions;
-using Handlers.GUIHandlers;
-using Handlers.GameHandlers.GameModeHandlers;
-using Handlers.GameHandlers.MumHandlers;
-using UI.Helpers;
-using UI.Popup;
 using Photon.Voice;
 
 namespace Handlers.GameHandlers.PlayerHandlers

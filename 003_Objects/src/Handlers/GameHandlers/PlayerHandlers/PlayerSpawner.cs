@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Handlers.GameHandlers.MumHandlers;
-using UI.Minigame;
 using UnityEngine;
 
 namespace Handlers.GameHandlers.PlayerHandlers

@@ -1,14 +1,5 @@
 using System.Collections;
-using CatalogHandlers;
-using Controllers;
-using Data.EmoteData;
-using Data.GameModes;
-using Data.StingerData;
-using Data.UI.TitleScreen;
-using FriendRelated;
-using GameEntities;
 using Handlers.MenuSceneHandlers;
-using Handlers.ServerCommunication;
 using Photon.Pun;
 using UnityEngine;
 using UnityEngine.Rendering;

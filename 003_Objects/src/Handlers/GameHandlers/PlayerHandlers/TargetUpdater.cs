@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using Objects;
-using Settings;
-using Settings.LogicEntities;
 using UnityEngine;
 
 namespace Handlers.GameHandlers.PlayerHandlers

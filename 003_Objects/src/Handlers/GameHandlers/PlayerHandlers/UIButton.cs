@@ -1,20 +1,12 @@
 using System;
 using System.Linq;
-using Handlers.GameHandlers.Missions;
-using Handlers.GameHandlers.PowerAbilities.Events;
 using Handlers.GameHandlers.TaskHandlers;
-using Handlers.Input;
-using Handlers.UIHandlers;
-using Handlers.UIHandlers.UGUI;
-using Players;
-using TaskInteractions;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Utilities;
-using Utilities.Debug;
 
 namespace Handlers.GameHandlers.PlayerHandlers
 {

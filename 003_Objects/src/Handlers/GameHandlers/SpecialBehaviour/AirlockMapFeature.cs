@@ -1,4 +1,3 @@
-using Helpers;
 using Managers.GameManagers;
 using Prefabs.UI.Task_Panels;
 using UnityEngine;

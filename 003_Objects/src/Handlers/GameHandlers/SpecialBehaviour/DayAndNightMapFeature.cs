@@ -1,12 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using Handlers.Audio;
 using Handlers.PrefabAttachedHandlers;
-using Handlers.PrefabAttachedHandlers.SceneDependant;
-using Helpers.Extensions;
 using Managers;
 using Managers.GameManagers;
-using PurchasedKitModule.AssetManager.UI.Prefabs;
 using UnityEngine;
 using UnityEngine.Rendering.Universal;
 

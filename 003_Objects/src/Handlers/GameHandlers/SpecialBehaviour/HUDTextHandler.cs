@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Types;
 using UnityEngine;
 using Handlers.GameHandlers.PlayerHandlers;
 using Objects.PlayerRoles;

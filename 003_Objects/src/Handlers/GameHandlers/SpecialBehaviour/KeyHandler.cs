@@ -1,5 +1,4 @@
 using System.Linq;
-using Controllers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Photon.Pun;
 using UnityEngine;

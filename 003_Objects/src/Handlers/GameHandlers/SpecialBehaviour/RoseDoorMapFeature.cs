@@ -1,6 +1,5 @@
 using UnityEngine;
 using Managers.GameManagers;
-using Handlers.Audio;
 
 namespace Handlers.GameHandlers.SpecialBehaviour
 {

@@ -1,5 +1,4 @@
 using Assets.Scripts;
-using Handlers.GameHandlers.ButtonHandler.Models;
 using System;
 using System.Collections;
 using System.Collections.Generic;

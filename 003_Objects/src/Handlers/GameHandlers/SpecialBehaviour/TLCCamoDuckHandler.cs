@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Handlers.GameHandlers.PlayerHandlers;
-using Handlers.Audio;
 using Managers;
 using Managers.GameManagers;
-using Misc.CollisionHandlers;
-using Prefabs.GameUI.Camouflage_Crew;
 using UnityEngine;
 
 namespace Handlers.GameHandlers.SpecialBehaviour

@@ -1,12 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Constants;
-using Handlers.GameHandlers.GameInfoHandlers;
-using Handlers.GameHandlers.MapHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
-using UI.Effects;
-using UI.Utilities;
 using System.Collections.Generic;
 using MelvoNo;
 

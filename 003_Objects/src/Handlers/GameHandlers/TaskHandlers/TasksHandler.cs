@@ -3,27 +3,13 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using GooseGoosePlugin.Engine.AI;
-using Handlers.GameHandlers.CMS;
-using Handlers.GameHandlers.CMS.Enums;
-using Handlers.GameHandlers.GameModeSpecifics;
-using Handlers.GameHandlers.LeaderboardsAndStats;
-using Handlers.GameHandlers.Missions;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.SpecialBehaviour.SabotageHandlers;
-using Handlers.Input;
-using Handlers.UIHandlers.TaskVisualiser;
-using Handlers.UIHandlers.UGUI;
-using InnerNet;
 using Managers.GameManagers;
 using Newtonsoft.Json;
 using Objects;
-using RiptideNetworking;
-using Settings;
-using TaskInteractions;
 using UnityEngine;
 using Utilities;
-using Utilities.Debug;
-using Utilities.Multiplayer;
 
 namespace Handlers.GameHandlers.TaskHandlers
 {

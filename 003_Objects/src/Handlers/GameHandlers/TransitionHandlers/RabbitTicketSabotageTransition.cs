@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Objects;
-using Sound;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

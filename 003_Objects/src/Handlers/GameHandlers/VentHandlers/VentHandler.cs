@@ -1,5 +1,4 @@
 using Assets.Scripts;
-using Handlers.GameHandlers.ButtonHandler.Models;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.InputSystem;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Handlers.GameHandlers.TasksHandlers;
 using Managers;
 using TMPro;
 using UnityEngine;

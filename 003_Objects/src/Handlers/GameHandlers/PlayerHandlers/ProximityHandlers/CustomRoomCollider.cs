@@ -1,14 +1,8 @@
 using System;
-using Controllers;
-using Data;
-using Events;
-using Events.MapEvents;
-using Events.SceneEvents;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.PlayerHandlers.ProximityHandlers;
 using Managers;
 using UnityEngine;
-using EventHandler = Events.EventHandler;
 
 namespace Handlers.GameHandlers.PlayerHandlers.ProximityHandlers {
     /// <summary>

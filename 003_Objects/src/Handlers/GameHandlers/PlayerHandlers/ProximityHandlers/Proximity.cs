@@ -1,4 +1,3 @@
-using Controllers;
 using Handlers.GameHandlers.PlayerHandlers;
 using UnityEngine;
 

@@ -1,0 +1,26 @@
+using Objects;
+using UnityEngine;
+
+namespace Handlers.GameHandlers.TaskHandlers
+{
+    /// <summary>
+    /// The panel of one task: which task it spawns for, the task it belongs to, and the sound every
+    /// task panel plays on progress.
+    /// </summary>
+    public class TaskPanelHandler : MonoBehaviour
+    {
+        [SerializeField] private AudioClip progressClip;
+
+        public static AudioClip ProgressClip { get; private set; }
+
+        public string taskIdToSpawn;
+
+        public GameTask parentTask;
+
+        private void Awake()
+        {
+            if (progressClip != null)
+                ProgressClip = progressClip;
+        }
+    }
+}
