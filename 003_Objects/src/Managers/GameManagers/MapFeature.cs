@@ -3,64 +3,62 @@ using UnityEngine;
 
 namespace Managers.GameManagers
 {
-	/// <summary>
-	/// A feature of a map (fog, teleporters, airlock...) that the map's manager lists and switches on
-	/// and off by its identifier, on every client.
-	/// </summary>
-	public abstract class MapFeature : MonoBehaviour
-	{
-		/// <summary>
-		/// The feature's title and description as shown in the sandbox's map feature list.
-		/// </summary>
-		[Serializable]
-		public class UIInfo
-		{
-			public string title;
-			public string description;
-		}
+    /// <summary>
+    /// A feature of a map (fog, teleporters, day and night...) that the map turns on and off, by its
+    /// identifier, on every client.
+    /// </summary>
+    public abstract class MapFeature : MonoBehaviour
+    {
+        /// <summary>
+        /// The title and description a settings panel shows for the feature.
+        /// </summary>
+        [Serializable]
+        public class UIInfo
+        {
+            public string title;
+            public string description;
+        }
 
-		[Header("Map Feature")]
-		[SerializeField] private EMapFeature featureIdentifier;
-		[SerializeField] private UIInfo uiInfo = new UIInfo();
+        [SerializeField]
+        protected EMapFeature featureIdentifier;
 
-		public EMapFeature GetFeatureIdentifier => featureIdentifier;
+        public UIInfo uiInfo;
 
-		public UIInfo GetUIInfo => uiInfo;
+        public EMapFeature GetFeatureIdentifier => featureIdentifier;
 
-		public bool IsEnabled { get; set; }
+        public bool IsEnabled { get; private set; }
 
-		/// <summary>
-		/// Applies an enabled state (read from the map data or replicated): runs the enable or disable
-		/// hook, then the replication hook.
-		/// </summary>
-		public void SetFeature(bool isEnabled)
-		{
-			IsEnabled = isEnabled;
-			if (isEnabled)
-				OnFeatureEnable();
-			else
-				OnFeatureDisable();
-			OnReplication(isEnabled);
-		}
+        /// <summary>
+        /// Turns the feature on or off, as replicated to this client.
+        /// </summary>
+        public void SetFeature(bool isEnabled)
+        {
+            IsEnabled = isEnabled;
+            if (isEnabled)
+                OnFeatureEnable();
+            else
+                OnFeatureDisable();
+            OnReplication(isEnabled);
+        }
 
-		public virtual void OnFeatureEnable()
-		{
-		}
+        public virtual void OnFeatureEnable()
+        {
+        }
 
-		public virtual void OnFeatureDisable()
-		{
-		}
+        public virtual void OnFeatureDisable()
+        {
+        }
 
-		public virtual void OnReplication(bool isEnabled)
-		{
-		}
+        public virtual void OnReplication(bool isEnabled)
+        {
+        }
 
-		public virtual void OnMeetingStart()
-		{
-		}
+        public virtual void OnMeetingStart()
+        {
+        }
 
-		public virtual void OnRoundStart()
-		{
-		}
-	}
+        public virtual void OnRoundStart()
+        {
+        }
+    }
 }
