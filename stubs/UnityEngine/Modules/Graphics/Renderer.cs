@@ -129,6 +129,14 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
+    public class SkinnedMeshRenderer : Renderer { }
+
+    // Legacy 3D text: keeps its text; nothing is drawn.
+    public class TextMesh : Component
+    {
+        public string text { get; set; } = "";
+    }
+
     public class LineRenderer : Renderer
     {
         Vector3[] positions = Array.Empty<Vector3>();
