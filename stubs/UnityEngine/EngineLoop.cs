@@ -61,7 +61,10 @@ namespace UnityEngine
             Raise(FrameStarted);
             MainThreadContext.RunQueued();
             foreach (var op in pendingOperations.ToArray())
-                if (op.TryComplete()) pendingOperations.Remove(op);
+            {
+                pendingOperations.Remove(op);
+                try { op.TryComplete(); } catch (Exception e) { Debug.LogException(e); }
+            }
             RunStarts();
 
             fixedAccumulator += Time.deltaTime;
@@ -243,6 +246,7 @@ namespace UnityEngine
                 bool moved;
                 try { moved = top.MoveNext(); }
                 catch (Exception e) { Debug.LogException(e, co.owner); co.Stop(); return; }
+                if (co.done) return;
                 if (!moved) { co.stack.Pop(); continue; }
                 object y = top.Current;
                 switch (y)

@@ -1,6 +1,4 @@
-using APIs.FireStore;
 using Photon.Pun;
-using ScriptableObjects;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -10,7 +8,6 @@ using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using UnityEngine.Networking;
 using static UnityEngine.Networking.UnityWebRequest;
-using static UnityEngine.Rendering.DebugUI;
 using Objects;
 
 namespace APIs.Firebase

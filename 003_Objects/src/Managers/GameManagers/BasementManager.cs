@@ -1,11 +1,11 @@
 using Assets.Scripts.Objects;
-using Assets.Scripts.Objects.Map.MapInformation;
 using Cinemachine;
 using Handlers;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.SpecialBehaviour;
 using UnityEngine;
+using Managers.MapManagers;
 
 namespace Managers.GameManagers
 {
