@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: the screen's size and resolution are settings; there is no display.
+// Stand-in for the Unity engine: the screen's size and resolution are settings (ENGINE_SCREEN_WIDTH and
+// ENGINE_SCREEN_HEIGHT, default 1920 x 1080); there is no display.
 namespace UnityEngine
 {
     public struct RefreshRate
@@ -22,9 +23,14 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; set; } = 1920;
+        public static int width { get; set; } = Setting("ENGINE_SCREEN_WIDTH", 1920);
 
-        public static int height { get; set; } = 1080;
+        public static int height { get; set; } = Setting("ENGINE_SCREEN_HEIGHT", 1080);
+
+        static int Setting(string name, int fallback)
+        {
+            return int.TryParse(System.Environment.GetEnvironmentVariable(name), out int v) && v > 0 ? v : fallback;
+        }
 
         public static bool fullScreen { get; set; } = true;
 
