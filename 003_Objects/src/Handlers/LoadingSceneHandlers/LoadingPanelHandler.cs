@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
 using UnityEngine;
-using UnityEngine.Experimental.Rendering.Universal;
 using UnityEngine.SceneManagement;
 using Sprite = UnityEngine.Sprite;
 using Image = UnityEngine.UI.Image;

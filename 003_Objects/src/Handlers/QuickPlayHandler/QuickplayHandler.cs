@@ -9,7 +9,6 @@ using DG.Tweening;
 using Firebase.Auth;
 using GameAnalyticsSDK;
 using TMPro;
-using Unity.VisualScripting;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -23,10 +23,7 @@ using UnityEngine.EventSystems;
 using Object = UnityEngine.Object;
 using TMPro;
 using Handlers.CommonHandlers;
-using static Handlers.GameHandlers.PlayerControllerHandler;
-using static Objects.PlayerRoles.RoleConstants;
-using static Handlers.LobbyHandlers.SandboxRoleSelectButton;
-using static Handlers.LobbyHandlers.GameInitializationTabs;
+using static Handlers.Sandbox.SandboxRoleSelectButton;
 using Handlers.Sandbox;
 
 namespace Handlers.Sandbox

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Handlers.GameHandlers.PlayerHandlers
+namespace Handlers.GameHandlers
 {
     /// <summary>
     /// The styles of a name tag: one object a display type, of which only the current one is shown.

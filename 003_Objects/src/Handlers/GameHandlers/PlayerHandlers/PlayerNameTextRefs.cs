@@ -1,7 +1,7 @@
 using TMPro;
 using UnityEngine;
 
-namespace Handlers.GameHandlers.PlayerHandlers
+namespace Handlers.GameHandlers
 {
     /// <summary>
     /// The name tag shown over an entity: the name and role texts, its offset from the entity and the

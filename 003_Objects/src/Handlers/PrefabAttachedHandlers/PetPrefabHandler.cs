@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Handlers.PrefabAttachedHandlers
+{
+    /// <summary>
+    /// Sits on a pet's prefab; the entity that spawned the pet keeps it as its pet controller.
+    /// </summary>
+    public class PetPrefabHandler : MonoBehaviour
+    {
+    }
+}
