@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using Audio;
-using GamepadCursor;
+using static GamepadCursor;
 using GameConsole;
 using PauseMenu;
 using Prefabs.UI.Task_Panels.Common;

@@ -1,5 +1,5 @@
 using System.Linq;
-using GamepadCursor;
+using static GamepadCursor;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using Prefabs.UI.Task_Panels.Common;

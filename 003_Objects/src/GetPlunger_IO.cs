@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.InputSystem;
 using Prefabs.UI.Task_Panels.Common;
-using GamepadCursor;
+using static GamepadCursor;
 
 /// <summary>
 /// Drawer panel: open the drawer, then drag the plunger onto the trigger named "PlungerButton" to

@@ -7,7 +7,7 @@ using UnityEngine.InputSystem.UI;
 using UnityEngine.Events;
 using BriveriaGames.Framework.CA2D.Runtime.BaseScripts;
 
-using GamepadCursor;
+using static GamepadCursor;
 using Prefabs.UI.Task_Panels.Common;
 
 /// <summary>

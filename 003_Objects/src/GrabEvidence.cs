@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.InputSystem;
 using Prefabs.UI.Task_Panels.Common;
-using GamepadCursor;
+using static GamepadCursor;
 
 /// <summary>
 /// Evidence panel: drag the evidence into the trigger named "Mouth" to bag it and complete the

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;
-using GamepadCursor;
+using static GamepadCursor;
 using Prefabs.UI.Task_Panels.Common;
 using Random = UnityEngine.Random;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using GamepadCursor;
+using static GamepadCursor;
 using Prefabs.UI.Task_Panels.Common;
 using UnityEngine;
 using UnityEngine.InputSystem;

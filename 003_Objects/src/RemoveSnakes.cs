@@ -3,7 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using DG.Tweening;
 using FMODUnity;
-using GamepadCursor;
+using static GamepadCursor;
 using Prefabs.UI.Task_Panels.Common;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,6 +1,6 @@
 using Prefabs.UI.Task_Panels.Common;
 using TMPro;
-using GamepadCursor;
+using static GamepadCursor;
 using UnityEngine;
 using UnityEngine.UI;
 

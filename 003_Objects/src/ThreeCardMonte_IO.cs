@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Random = UnityEngine.Random;
 using System;
-using GamepadCursor;
+using static GamepadCursor;
 using Object = UnityEngine.Object;
 
 /// <summary>

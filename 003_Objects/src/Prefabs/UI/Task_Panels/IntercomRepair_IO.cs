@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using Coffee.UIEffects;
-using GamepadCursor;
+using static GamepadCursor;
 using Managers;
 using Misc;
 using Net.PhotonChat;

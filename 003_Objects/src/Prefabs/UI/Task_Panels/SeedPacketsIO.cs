@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Common.Attributes;
 using Cysharp.Threading.Tasks;
-using GamepadCursor;
+using static GamepadCursor;
 using Messages;
 using Miscellaneous;
 using Photon.Pun;

@@ -1,6 +1,6 @@
 using Cysharp.Threading.Tasks;
 using Events.QueuedEffects;
-using GamepadCursor;
+using static GamepadCursor;
 using Messages;
 using Panels;
 using Prefabs.UI.BigScreenUI.BigScreenPanels;

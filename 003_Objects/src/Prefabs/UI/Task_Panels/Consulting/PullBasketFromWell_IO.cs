@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.InputSystem;
-using GamepadCursor;
+using static GamepadCursor;
 using Helpers;
 using Prefabs.UI.Task_Panels.Consulting.System_States;
 using Prefabs.UI.Task_Panels.Common;

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Prefabs.UI.Task_Panels.Consulting.System_States;
 using Prefabs.UI.Task_Panels.Common;
 using Helpers;
-using GamepadCursor;
+using static GamepadCursor;
 
 namespace Prefabs.UI.Task_Panels.Consulting
 {

@@ -1,5 +1,5 @@
 using System;
-using GamepadCursor;
+using static GamepadCursor;
 using Prefabs.UI.Task_Panels.Common;
 using Sfs.Global;
 using Sfs.Scoring;

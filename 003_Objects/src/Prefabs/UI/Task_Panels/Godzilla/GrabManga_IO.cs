@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 using Obnetro.Extensions;
 using Obnetro.Utility;
 using TMPro;
-using GamepadCursor;
+using static GamepadCursor;
 
 namespace Prefabs.UI.Task_Panels.Godzilla
 {

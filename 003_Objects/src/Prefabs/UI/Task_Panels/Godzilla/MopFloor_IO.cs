@@ -3,7 +3,7 @@ using Obnetro.Extensions;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Prefabs.UI.Task_Panels.Common;
-using GamepadCursor;
+using static GamepadCursor;
 
 namespace Prefabs.UI.Task_Panels.Godzilla
 {
