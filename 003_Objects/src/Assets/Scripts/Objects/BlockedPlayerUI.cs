@@ -1,4 +1,5 @@
 using Assets.Overhaul;
+using Velnodex.Friends;
 using Objects;
 using TMPro;
 using UnityEngine;
