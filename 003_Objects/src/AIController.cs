@@ -1,17 +1,10 @@
 using System;
 using System.Collections.Generic;
-using GameAudio;
 using GooseGoosePlugin;
 using GooseGoosePlugin.Engine.AI;
 using Handlers;
-using Handlers.AudioHandlers;
-using Handlers.DataHandlers;
-using Handlers.ExternalServicesHandlers;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
-using Handlers.GameHandlers.ZoneHandlers;
-using Handlers.MapEvents;
-using Handlers.UIHandlers;
 using Managers;
 using Photon.Pun;
 using Photon.Realtime;

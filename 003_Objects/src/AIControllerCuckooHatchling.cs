@@ -1,8 +1,6 @@
 using System;
 using GameAnalyticsSDK;
 using Handlers;
-using Handlers.DataHandlers;
-using Handlers.GameHandlers.ZoneHandlers;
 using Managers;
 using UnityEngine;
 

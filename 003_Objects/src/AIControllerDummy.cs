@@ -1,15 +1,11 @@
 using System;
 using System.Collections.Generic;
-using Com.GooseGoose.GooseGame.UI;
-using Com.GooseGoose.GooseGame.UI.Game;
-using Com.GooseGoose.GooseGame.UI.Game.Components;
 using GooseGoosePlugin;
 using GooseGoosePlugin.Engine.AI;
 using Handlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
 using Photon.Pun;
-using UI.InGame;
 using UnityEngine;
 
 /// <summary>

@@ -2,8 +2,6 @@ using System;
 using GooseGoosePlugin.Engine.AI;
 using Handlers;
 using Handlers.GameHandlers.PlayerHandlers;
-using Handlers.GameHandlers.ZoneHandlers;
-using Handlers.MapEvents;
 using Managers;
 using Photon.Pun;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GooseGoosePlugin.Engine.Firebase.Functions.Auth.Model;
 
 public class AchievementComparer : IComparer<Achievement> {
 	public int Compare(Achievement x, Achievement y)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GooseGoosePlugin.Engine.Firebase.Functions.Auth.Model;
 
 [Serializable]
 public class AchievementInfos

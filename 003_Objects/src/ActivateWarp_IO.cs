@@ -1,4 +1,3 @@
-using InnerNet;
 using Prefabs.UI.Task_Panels.Common;
 using System.Collections;
 using UnityEngine;

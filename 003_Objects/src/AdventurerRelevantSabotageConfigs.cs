@@ -1,4 +1,3 @@
-using Second;
 using UnityEngine;
 
 /// <summary>

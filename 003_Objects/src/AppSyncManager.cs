@@ -1,7 +1,4 @@
 using System;
-using Amazon;
-using Amazon.AppSync;
-using Amazon.AppSync.Model;
 using Newtonsoft.Json.Linq;
 using Objects;
 using Photon.Chat;

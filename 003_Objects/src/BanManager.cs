@@ -7,9 +7,6 @@ using UnityEngine.UI;
 using TMPro;
 using System.Runtime.CompilerServices;
 using Objects;
-using AWSAppsync;
-using Amazon.AppSync.Model;
-using RSG;
 using Newtonsoft.Json.Linq;
 using UnityEngine.Events;
 

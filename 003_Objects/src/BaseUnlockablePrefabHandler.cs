@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using Managers.FirebaseManagers;
 using Newtonsoft.Json;
 using Objects;
-using UI.Handlers.HatShop;
 using Handlers.LobbyHandlers;
 using UnityEngine;
 using UnityEngine.EventSystems;

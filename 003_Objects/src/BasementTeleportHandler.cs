@@ -1,6 +1,5 @@
 using GooseGoosePlugin.Engine.AI;
 using Handlers;
-using Handlers.GameHandlers.PlayerHandlers.Controllers;
 using UnityEngine;
 
 /// <summary>

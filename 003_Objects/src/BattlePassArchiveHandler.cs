@@ -1,4 +1,3 @@
-using Velnodex.BattlePass;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

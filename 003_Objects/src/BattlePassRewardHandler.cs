@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Utils;
 
 /// <summary>
 /// Drives one reward card of the pass: lock, claim and upsell states, the prize reveal animation

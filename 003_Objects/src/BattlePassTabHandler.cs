@@ -5,7 +5,6 @@ using UnityEngine;
 using TMPro;
 using DG.Tweening;
 using UnityEngine.UI;
-using Utils;
 
 /// <summary>
 /// One pass tab: live countdown to the pass end, colours keyed to the claim state, and a

@@ -4,17 +4,10 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using GGExtensions;
 using GooseGoosePlugin.Engine.AI;
 using Handlers;
 using Handlers.GameHandlers.PlayerHandlers;
-using Handlers.GameHandlers.PlayerHandlers.Controllers;
-using Handlers.GameHandlers.UIHandlers;
-using Handlers.IO;
-using Handlers.SpecialHandlers;
 using Objects;
-using Tiles;
-using Tiles.TileActions;
 using UnityEngine;
 
 #endregion

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using DG.Tweening;
-using GamepadCursor;
+using static GamepadCursor;
 using Prefabs.UI.Task_Panels.Common;
 using UnityEngine;
 using UnityEngine.EventSystems;

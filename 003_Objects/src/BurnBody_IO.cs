@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.InputSystem.UI;
-using BriveriaGames.Framework.CA2D.Runtime.BaseScripts;
 using UnityEngine.InputSystem;
 using Prefabs.UI.Task_Panels.Common;
 

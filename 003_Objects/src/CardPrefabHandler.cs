@@ -1,6 +1,4 @@
-using Managers.FirebaseManagers;
 using Objects;
-using UI.Handlers.HatShop;
 using Handlers.LobbyHandlers;
 using UnityEngine;
 using UnityEngine.UI;

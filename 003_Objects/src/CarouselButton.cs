@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UIElements;
 
 /// <summary>
 /// One indicator dot; clicking it jumps the carousel to its stored index.

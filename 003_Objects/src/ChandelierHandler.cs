@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using Second;
 using UnityEngine;
-using Handlers.GameHandlers.PlayerHandlers.Interactables;
-using UnityEngine.LowLevel;
-using UnityEngine.PlayerLoop;
 
 
 public class ChandelierHandler : MonoBehaviour

@@ -1,10 +1,7 @@
 using System;
 using System.Collections;
 using Managers;
-using Managers.ConnectionManagers;
-using Managers.FirebaseManagers;
 using Objects;
-using UI.Handlers.HatShop;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,12 +2,9 @@ using System.Runtime.CompilerServices;
 using Assets.Scripts.Managers.ConnectionManagers;
 using Assets.Scripts.Managers.GameManagers;
 using Handlers.GameHandlers.PlayerHandlers;
-using Items.Corruption;
 using Managers;
 using Managers.GameManagers;
 using UI;
-using UI.AvatarFrame;
-using UI.EmoticonAndSpeechSystem;
 
 /// <summary>
 /// Classic mode manager; it takes part in rounds and meetings through the interfaces it implements,

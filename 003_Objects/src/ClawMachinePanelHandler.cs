@@ -6,7 +6,6 @@ using Objects;
 using UnityEngine;
 using TMPro;
 using Assets.Scripts.Objects;
-using Assets.Scripts.Utils;
 using I2.Loc;
 using UnityEngine.UI;
 using Coffee.UIExtensions;

@@ -1,14 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.AppSync;
-using Assets.Scripts.Controllers.Menus.Gacha;
-using Assets.Scripts.Controllers.Menus.Gacha.Events;
 using Assets.Scripts.Objects;
-using Assets.Scripts.Objects.Traps;
-using Assets.Scripts.Services;
-using Assets.Scripts.Services.FirebaseData;
-using Assets.Scripts.Utilities;
-using Assets.Scripts.Utilities.Effects;
 using Newtonsoft.Json;
 using Objects;
 using TMPro;

@@ -1,15 +1,11 @@
 using System;
 using System.Linq;
-using Audio;
-using GamepadCursor;
-using GameConsole;
-using PauseMenu;
+using static GamepadCursor;
 using Prefabs.UI.Task_Panels.Common;
 using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using UnityEngine.Video;
 using UnityEngine.InputSystem;
 
 public class CleanShuttlePlatform_IO : DraggableTaskPanel, IGamepadCursor

@@ -1,10 +1,7 @@
 using DG.Tweening;
-using InputIO;
-using PaletteSwapping;
 using Prefabs.UI.Task_Panels.Common;
 using System;
 using System.Collections.Generic;
-using Stickers.Shop;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;

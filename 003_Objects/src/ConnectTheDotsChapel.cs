@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using AmongUsClone;
 using Prefabs.UI.Task_Panels.Common;
 
 public class ConnectTheDotsChapel : TaskPanel

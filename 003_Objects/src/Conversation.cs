@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Audio;
 using Prefabs.UI.Task_Panels.Common;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Accessibility;
-using Components;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;

@@ -1,19 +1,10 @@
 using System.Reflection;
 using Beebyte.Obfuscator;
-using Entities;
-using Entities.Interactables;
 using Handlers;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
-using InControl;
-using Items;
-using Items.Artifacts;
-using Items.Corruption;
-using Items.Pickable;
-using Items.Powers;
 using Managers;
 using Managers.GameManagers;
-using UI.FloatingTexts;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using GooseGoosePlugin.Engine.Firebase.Functions.Auth.Model;
 
 [Serializable]
 public class CosmeticSetupData

@@ -1,7 +1,5 @@
-using Core.Network;
 using Objects;
 using TMPro;
-using UI.Utility;
 using UnityEngine;
 using UnityEngine.UI;
 

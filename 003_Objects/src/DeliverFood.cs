@@ -1,4 +1,4 @@
-using GamepadCursor;
+using static GamepadCursor;
 using Prefabs.UI.Task_Panels.Common;
 using System.Collections;
 using UnityEngine;

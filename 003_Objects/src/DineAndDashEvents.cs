@@ -1,4 +1,3 @@
-using Entities;
 using Managers.GameManagers;
 
 /// <summary>

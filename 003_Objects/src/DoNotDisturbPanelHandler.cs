@@ -1,5 +1,3 @@
-using Handlers.GameHandlers.UIHandlers;
-using Handlers.Tutorial;
 using JetBrains.Annotations;
 using TMPro;
 using UnityEngine;

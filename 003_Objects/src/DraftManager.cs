@@ -1,13 +1,10 @@
 using Assets.Scripts.Managers.ConnectionManagers;
 using Assets.Scripts.Managers.GameManagers;
-using Entities;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
-using Items.Corruption;
 using Managers;
 using Managers.GameManagers;
 using UI;
-using UI.EmoticonAndSpeechSystem;
 using UnityEngine;
 
 /// <summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Prefabs.UI.Task_Panels.Common;
 using System.Linq;
-using GamepadCursor;
+using static GamepadCursor;
 
 /// <summary>
 /// Dust panel: drag the duster over dust patches; each white patch it touches turns to dustAlpha

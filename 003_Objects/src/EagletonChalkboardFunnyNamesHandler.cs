@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using TMPro;
-using Common;
-using Interfaces;
 using Utilities;
 using Random = UnityEngine.Random;
 using Object = UnityEngine.Object;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Prefabs.UI.Task_Panels.Common;
-using Messaging;
 using UnityEngine.InputSystem;
 
 /// <summary>

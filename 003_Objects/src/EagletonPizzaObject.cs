@@ -2,7 +2,6 @@ using System;
 using DarkTonic.MasterAudio;
 using Handlers.GameHandlers.PlayerHandlers;
 using UnityEngine;
-using Interfaces;
 using TMPro;
 using UnityEngine.Events;
 

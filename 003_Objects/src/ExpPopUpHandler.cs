@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Objects;
-using Server;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
