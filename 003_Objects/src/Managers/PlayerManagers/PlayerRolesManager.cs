@@ -415,15 +415,4 @@ namespace Managers.PlayerManagers
             return isNeutral;
         }
     }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public class RegisterRole : Attribute
-    {
-        internal readonly RoleType Type;
-
-        public RegisterRole(RoleType type)
-        {
-            Type = type;
-        }
-    }
 }
