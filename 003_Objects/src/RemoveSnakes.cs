@@ -221,7 +221,7 @@ public class RemoveSnakes : DraggableTaskPanel
 						gameObject.GetComponent<Animator>().Play("Death_00");
 						// After 500 ms the dead snake is destroyed on the captured sync context,
 						// so Destroy runs on Unity's main thread.
-						Task.Delay(500).ContinueWith(delegate
+						System.Threading.Tasks.Task.Delay(500).ContinueWith(delegate
 						{
 							UnityEngine.Object.Destroy(gameObject);
 						}, TaskScheduler.FromCurrentSynchronizationContext());

@@ -372,7 +372,7 @@ public class ShootArrow : TaskPanel
 				this.missedArrowAnimator.SetTrigger("Fire");
 				this.button.sprite = this.buttonSprites[0];
 			}));
-			Task.Delay(2000).ContinueWith(delegate
+			System.Threading.Tasks.Task.Delay(2000).ContinueWith(delegate
 			{
 				// After 2 s the effect is stopped and its anchor destroyed, on the main-thread
 				// context captured when the delay was scheduled.

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Objects;
+using Assets.Scripts.Objects;
 
 namespace ClawMachine
 {

@@ -1,6 +1,7 @@
 using System;
 using Firebase;
 using Objects;
+using Assets.Scripts.Objects;
 using UnityEngine;
 
 namespace ClawMachine

@@ -1,5 +1,6 @@
 using System;
 using Objects;
+using Assets.Scripts.Objects;
 
 namespace ClawMachine
 {

@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using Generics;
 using Handlers.GameHandlers.TaskHandlers;
-using ScriptableObjects;
 using Networking;
 using UnityEngine;
 using UnityEngine.UI;
@@ -46,6 +44,9 @@ public abstract class TaskPanel : MonoBehaviour
     protected TaskPanel taskMaster;
 		private bool isClosing;
 		protected Action<bool> onComplete;
+		private Task task;
+		// The panel's task component, added on first use where the prefab holds none.
+		protected Task _task => task ??= TryGetComponent(out Task t) ? t : gameObject.AddComponent<Task>();
 
     protected virtual void Awake() {  }
     
@@ -76,7 +77,7 @@ public abstract class TaskPanel : MonoBehaviour
 			audioSource.Stop();
 			// Stop cuts off any clip still playing, so only the progress clip is heard while the
 			// panel closes.
-			audioSource.PlayOneShot(GameHandlers.TaskPanelHandler.ProgressClip);
+			audioSource.PlayOneShot(TaskPanelHandler.ProgressClip);
 			yield return new WaitForSeconds(delay);
 			transform.gameObject.SetActive(false);
 		}
@@ -111,7 +112,7 @@ public abstract class TaskPanel : MonoBehaviour
 		{
 			yield return new WaitForFixedUpdate();
 			audioSource.Stop();
-			audioSource.PlayOneShot(GameHandlers.TaskPanelHandler.ProgressClip);
+			audioSource.PlayOneShot(TaskPanelHandler.ProgressClip);
 			yield return new WaitForSeconds(delay);
 			transform.gameObject.SetActive(false);
 		}
