@@ -28,7 +28,7 @@ namespace InvasionOfMutantDucks_IO
             deathScreenShake = _deathScreenShake;
         }
 
-        public static EntityStats PlayerDefault() => new EntityStats(3, 1.5f, EEffectType.EXPLOSION, ESoundEffectType.EXPLOSION, 1f);
+        public static EntityStats PlayerDefault() => new EntityStats(3, 1.5f, EEffectType.EXPLOSION, ESoundEffectType.Explosion8Bit, 1f);
         /// <summary>
         /// All zero, so the effect and sound casts map to the members valued 0.
         /// </summary>
