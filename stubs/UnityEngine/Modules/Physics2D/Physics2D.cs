@@ -368,14 +368,7 @@ namespace UnityEngine
                 {
                     MethodInfo method = Handler(script.GetType(), message);
                     if (method == null || script == null) continue;
-                    try
-                    {
-                        method.Invoke(script, method.GetParameters().Length == 0 ? null : args ??= new[] { argument() });
-                    }
-                    catch (TargetInvocationException e)
-                    {
-                        Debug.LogException(e.InnerException);
-                    }
+                    EngineLoop.Call(script, method, method.GetParameters().Length == 0 ? null : args ??= new[] { argument() });
                 }
         }
 
