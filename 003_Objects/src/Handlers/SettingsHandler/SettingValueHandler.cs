@@ -25,7 +25,7 @@ namespace Handlers.SettingsHandler
       /// <summary>
       /// Lazily fetched because a call can arrive before Awake has run.
       /// </summary>
-      private SettingObjectHandler settingObjectHandler
+      protected SettingObjectHandler settingObjectHandler
       {
         get
         {
