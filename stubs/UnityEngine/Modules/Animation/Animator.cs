@@ -39,20 +39,18 @@ namespace UnityEngine
 
         public float time { get; private set; }
 
-        static readonly List<Animation> animations = new List<Animation>();
+        static readonly Registry<Animation> animations = new Registry<Animation>();
 
         static Animation()
         {
             EngineLoop.FrameEnded += () =>
             {
-                Animation[] live;
-                lock (animations) { animations.RemoveAll(a => a == null); live = animations.Where(a => a.isActiveAndEnabled && a.isPlaying).ToArray(); }
-                foreach (var a in live)
+                foreach (var a in animations.Live(a => a.isActiveAndEnabled && a.isPlaying))
                     if ((a.time += Time.deltaTime) >= (a.clip?.length ?? 0f)) a.isPlaying = false;
             };
         }
 
-        public Animation() { lock (animations) animations.Add(this); }
+        public Animation() { animations.Add(this); }
 
         public bool Play()
         {
@@ -100,7 +98,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        static readonly List<Animator> animators = new List<Animator>();
+        static readonly Registry<Animator> animators = new Registry<Animator>();
 
         readonly Dictionary<int, (string name, AnimatorControllerParameterType type, object value)> values = new Dictionary<int, (string, AnimatorControllerParameterType, object)>();
         readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
@@ -111,18 +109,9 @@ namespace UnityEngine
 
         public float speed { get; set; } = 1f;
 
-        static Animator() { EngineLoop.FrameEnded += () => { foreach (var a in Live()) a.Update(Time.deltaTime); }; }
+        static Animator() { EngineLoop.FrameEnded += () => { foreach (var a in animators.Live(a => a.isActiveAndEnabled)) a.Update(Time.deltaTime); }; }
 
-        public Animator() { lock (animators) animators.Add(this); }
-
-        static Animator[] Live()
-        {
-            lock (animators)
-            {
-                animators.RemoveAll(a => a == null);
-                return animators.Where(a => a.isActiveAndEnabled).ToArray();
-            }
-        }
+        public Animator() { animators.Add(this); }
 
         public RuntimeAnimatorController runtimeAnimatorController
         {

@@ -38,7 +38,7 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        static readonly List<AudioSource> sources = new List<AudioSource>();
+        static readonly Registry<AudioSource> sources = new Registry<AudioSource>();
 
         readonly List<float> oneShotsLeft = new List<float>();
         bool playing, paused;
@@ -80,18 +80,9 @@ namespace UnityEngine
         // Seconds into the clip (negative while a scheduled start is still ahead).
         public float time { get; set; }
 
-        static AudioSource() { EngineLoop.FrameEnded += () => { foreach (var s in Live()) s.Advance(Time.unscaledDeltaTime); }; }
+        static AudioSource() { EngineLoop.FrameEnded += () => { foreach (var s in sources.Live(s => s.isActiveAndEnabled)) s.Advance(Time.unscaledDeltaTime); }; }
 
-        public AudioSource() { lock (sources) sources.Add(this); }
-
-        static AudioSource[] Live()
-        {
-            lock (sources)
-            {
-                sources.RemoveAll(s => s == null);
-                return sources.Where(s => s.isActiveAndEnabled).ToArray();
-            }
-        }
+        public AudioSource() { sources.Add(this); }
 
         public bool isPlaying => isActiveAndEnabled && !paused && (playing || oneShotsLeft.Count > 0);
 

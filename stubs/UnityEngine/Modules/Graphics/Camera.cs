@@ -6,20 +6,14 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        static readonly List<Camera> cameras = new List<Camera>();
+        static readonly Registry<Camera> cameras = new Registry<Camera>();
 
         // Half the view's height in world units.
         public float orthographicSize { get; set; } = 5f;
 
-        public Camera()
-        {
-            lock (cameras) cameras.Add(this);
-        }
+        public Camera() { cameras.Add(this); }
 
-        internal static Camera[] all
-        {
-            get { lock (cameras) { cameras.RemoveAll(c => c == null); return cameras.ToArray(); } }
-        }
+        internal static Camera[] all => cameras.Live(c => true);
 
         // The first enabled camera tagged "MainCamera".
         public static Camera main => Array.Find(all, c => c.isActiveAndEnabled && c.CompareTag("MainCamera"));

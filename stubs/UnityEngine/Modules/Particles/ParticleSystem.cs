@@ -19,7 +19,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        static readonly List<ParticleSystem> systems = new List<ParticleSystem>();
+        static readonly Registry<ParticleSystem> systems = new Registry<ParticleSystem>();
 
         readonly List<Particle> particles = new List<Particle>();
         bool playing, paused;
@@ -107,18 +107,9 @@ namespace UnityEngine
             public int numTilesY { get => s.tilesY; set => s.tilesY = value; }
         }
 
-        static ParticleSystem() { EngineLoop.FrameEnded += () => { foreach (var s in Live()) s.Age(Time.deltaTime); }; }
+        static ParticleSystem() { EngineLoop.FrameEnded += () => { foreach (var s in systems.Live(s => s.gameObject.activeInHierarchy)) s.Age(Time.deltaTime); }; }
 
-        public ParticleSystem() { lock (systems) systems.Add(this); }
-
-        static ParticleSystem[] Live()
-        {
-            lock (systems)
-            {
-                systems.RemoveAll(s => s == null);
-                return systems.Where(s => s.gameObject.activeInHierarchy).ToArray();
-            }
-        }
+        public ParticleSystem() { systems.Add(this); }
 
         public MainModule main => new MainModule(this);
 

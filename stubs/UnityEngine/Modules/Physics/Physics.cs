@@ -8,9 +8,9 @@ namespace UnityEngine
 {
     public abstract class Collider : Component
     {
-        static readonly List<Collider> colliders = new List<Collider>();
+        static readonly Registry<Collider> colliders = new Registry<Collider>();
 
-        protected Collider() { lock (colliders) colliders.Add(this); }
+        protected Collider() { colliders.Add(this); }
 
         public bool enabled { get; set; } = true;
 
@@ -19,11 +19,7 @@ namespace UnityEngine
 
         internal static Collider[] Live(int layerMask)
         {
-            lock (colliders)
-            {
-                colliders.RemoveAll(c => c == null);
-                return colliders.Where(c => c.enabled && c.gameObject.activeInHierarchy && (layerMask & (1 << c.gameObject.layer)) != 0).ToArray();
-            }
+            return colliders.Live(c => c.enabled && c.gameObject.activeInHierarchy && (layerMask & (1 << c.gameObject.layer)) != 0);
         }
     }
 

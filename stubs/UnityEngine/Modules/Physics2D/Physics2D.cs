@@ -11,8 +11,8 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
 
-        static readonly List<Collider2D> colliders = new List<Collider2D>();
-        static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
+        static readonly Registry<Collider2D> colliders = new Registry<Collider2D>();
+        static readonly Registry<Rigidbody2D> bodies = new Registry<Rigidbody2D>();
         static readonly HashSet<(Collider2D, Collider2D)> ignored = new HashSet<(Collider2D, Collider2D)>();
         // The pairs touching after the last step, and whether they touched as a trigger.
         static Dictionary<(Collider2D, Collider2D), Contact> touching = new Dictionary<(Collider2D, Collider2D), Contact>();
@@ -30,18 +30,11 @@ namespace UnityEngine
 
         static Physics2D() { EngineLoop.FixedStepDone += Step; }
 
-        internal static void Register(Collider2D collider) { lock (colliders) colliders.Add(collider); }
+        internal static void Register(Collider2D collider) { colliders.Add(collider); }
 
-        internal static void Register(Rigidbody2D body) { lock (colliders) bodies.Add(body); }
+        internal static void Register(Rigidbody2D body) { bodies.Add(body); }
 
-        static Collider2D[] Live()
-        {
-            lock (colliders)
-            {
-                colliders.RemoveAll(c => c == null);
-                return colliders.Where(c => c.Live).ToArray();
-            }
-        }
+        static Collider2D[] Live() { return colliders.Live(c => c.Live); }
 
         static (Collider2D, Collider2D) Key(Collider2D a, Collider2D b) { return a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a); }
 
@@ -293,13 +286,7 @@ namespace UnityEngine
         static void Step()
         {
             float dt = Time.fixedDeltaTime;
-            Rigidbody2D[] live;
-            lock (colliders)
-            {
-                bodies.RemoveAll(b => b == null);
-                live = bodies.Where(b => b.Live).ToArray();
-            }
-            foreach (var body in live) body.Step(dt);
+            foreach (var body in bodies.Live(b => b.Live)) body.Step(dt);
 
             var now = new Dictionary<(Collider2D, Collider2D), Contact>();
             Collider2D[] all = Live();
