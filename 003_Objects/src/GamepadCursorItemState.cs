@@ -8,5 +8,10 @@ public enum GamepadCursorItemState
 	/// </summary>
 	Idle,
 	PickedUp,
-	Locked
+	Locked,
+	Pickup = PickedUp,
+	Hover,
+	Off,
+	Empty,
+	Unusable
 }

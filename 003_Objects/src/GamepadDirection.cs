@@ -10,5 +10,10 @@ public enum GamepadDirection
 	UP,
 	DOWN,
 	LEFT,
-	RIGHT
+	RIGHT,
+	None = NONE,
+	Up = UP,
+	Down = DOWN,
+	Left = LEFT,
+	Right = RIGHT
 }

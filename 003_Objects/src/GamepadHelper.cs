@@ -30,6 +30,8 @@ public class GamepadHelper {
 public class GamepadNavigation {
     public GamepadDirection direction;
     public int nextIndex;
+    /// <summary>The auto-sorted navigation names the next index target.</summary>
+    public int target { get => nextIndex; set => nextIndex = value; }
     /// <summary>
     /// Action fields are not serialized by Unity, so these callbacks must be assigned from code at
     /// runtime.
