@@ -11,7 +11,7 @@ namespace Objects.PlayerRoles
     /// RegisterRole attribute.
     /// </summary>
     [Preserve]
-    public abstract class GGDRole : MonoBehaviour
+    public abstract partial class GGDRole : MonoBehaviour
     {
         /// <summary>
         /// The role type named by the class's RegisterRole attribute; None for an unregistered class.

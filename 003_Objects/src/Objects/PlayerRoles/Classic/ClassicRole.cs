@@ -13,7 +13,6 @@ using Utilities;
 using Button = UnityEngine.UI.Button;
 using Image = UnityEngine.UI.Image;
 using Logger = Utilities.Logger;
-using Tasks = Managers.Tasks;
 
 namespace Objects.PlayerRoles.Classic
 {

@@ -8,7 +8,6 @@ using UnityEngine;
 using UnityEngine.Scripting;
 using Logger = Utilities.Logger;
 using Object = UnityEngine.Object;
-using Tasks = Managers.Tasks;
 
 namespace Objects.PlayerRoles.Classic
 {
