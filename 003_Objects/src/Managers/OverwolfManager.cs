@@ -5,7 +5,6 @@ using UnityEngine;
 using Handlers.GameHandlers.PlayerHandlers;
 using Objects;
 using Objects.PlayerRoles;
-using Randomizer = Objects.Randomizer;
 
 namespace Managers
 {

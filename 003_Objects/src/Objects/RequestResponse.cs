@@ -35,6 +35,10 @@ public class RequestResponse<T> : RequestState
 		return true;
 	}
 
+	public RequestResponse()
+	{
+	}
+
 	public RequestResponse(T data)
 	{
 		this.data = data;

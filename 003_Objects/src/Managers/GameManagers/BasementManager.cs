@@ -68,7 +68,7 @@ namespace Managers.GameManagers
         /// Raw event payloads are forwarded untouched; decoding is left to BasementEvents.
         /// </summary>
         public void OnMapEventReceive(object[] _eventData)
-            => eventsModule.OnEvent(_eventData);
+            => eventsModule.OnMapEventReceive(_eventData);
 
         /// <summary>
         /// A new array is built per call, in the fixed order fog then rose door; a serialized field

@@ -78,7 +78,7 @@ namespace Managers.GameManagers
         public void OnPlayerSpecialDeath(PlayableEntity _killed, EDeathReason _deathReason) {}
 
         public void OnMapEventReceive(object[] _eventData)
-            => eventsModule.OnEvent(_eventData);
+            => eventsModule.OnMapEventReceive(_eventData);
         
         
         /// <summary>

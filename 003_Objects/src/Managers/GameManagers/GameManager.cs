@@ -24,6 +24,15 @@ namespace Managers.GameManagers
 {
 	public class GameManager : MonoBehaviour
 	{
+		/// <summary>
+		/// The game manager of the running game, set when it wakes.
+		/// </summary>
+		public static GameManager instance;
+
+		public static GameManager Instance => instance;
+
+		private void Awake() => instance = this;
+
 		public GameManager.GameState gameState;
 
 		public GameStartData gameStartData;

@@ -22,7 +22,7 @@ namespace Managers.GameManagers
                 case EGodzillaEvent.GODZILLA_START_ATTACK_WARNING:
                     GodzillaMapEvent_StartAttackWarning(_eventData);
                     break;
-                case EGodzillaEvent.DESTROY_BUILDING:
+                case EGodzillaEvent.GODZILLA_DESTROY_BUILDING:
                     GodzillaMapEvent_DestroyBuilding(_eventData);
                     break;
                 case EGodzillaEvent.SPAWN_LITTER:

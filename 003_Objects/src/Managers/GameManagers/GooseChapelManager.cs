@@ -182,7 +182,7 @@ namespace Managers.GameManagers
 				return;
 
 			// The whole payload, id included, is forwarded to the events module.
-			eventsModule.DispatchReceivedEvent(this, _eventData);
+			eventsModule.OnMapEventReceive(_eventData);
 		}
 
 		#endregion

@@ -94,7 +94,7 @@ namespace Managers.GameManagers
         {
             // Raw event payloads go straight to the events module, which decodes the event id and
             // arguments.
-            eventsModule.OnEvent(_eventData);
+            eventsModule.OnMapEventReceive(_eventData);
         }
         #endregion
         //----------------------------------------------------------------------------------------------------------------------------

@@ -89,7 +89,7 @@ namespace Managers.GameManagers
         #region EVENTS
         public void OnMapEventReceive(object[] _eventData)
         {
-            eventsModule.OnEvent(_eventData);
+            eventsModule.OnMapEventReceive(_eventData);
         }
         #endregion
         // -------------------------------------

@@ -102,7 +102,7 @@ namespace Managers.GameManagers
         /// Handle the reception of Photon events
         /// </summary>
         /// <param name="_eventData"> The data stored in the event </param>
-        public void OnMapEventReceive(object[] _eventData) { eventsModule.OnReceiveEvents(_eventData); }
+        public void OnMapEventReceive(object[] _eventData) { eventsModule.OnMapEventReceive(_eventData); }
 
         /// <summary>
         /// Closes all active panels in the round that can be opened by pressing the Tab button when inside of it

@@ -22,7 +22,7 @@ namespace Managers.MapManagers
             switch (_event)
             {
                 // The teleport event data is passed through unchanged to the effect handler.
-                case EBasementEvent.Teleport: CreateTeleportEffect(_eventData); break;
+                case EBasementEvent.TELEPORT_EFFECT: CreateTeleportEffect(_eventData); break;
             }
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using ClawMachine;
 
 namespace Assets.Scripts.Objects
 {
