@@ -117,7 +117,7 @@ namespace InvasionOfMutantDucks_IO
             player.gameObject.SetActive(false);
 
             // Setting up current difficulty
-            currentDifficultyLevel = startingDifficulty.min;
+            currentDifficultyLevel = startingDifficulty.RangeStart;
 
             // Initiate effects
             if (effects != null)
@@ -258,7 +258,7 @@ namespace InvasionOfMutantDucks_IO
                         if (levels[i] != null)
                         {
                             currentLevel = levels[i];
-                            currentDifficultyLevel = startingDifficulty.min;
+                            currentDifficultyLevel = startingDifficulty.RangeStart;
                             CheckAchievements();
                             break;
                         }
@@ -276,7 +276,7 @@ namespace InvasionOfMutantDucks_IO
                     // We reset level indexs and values
                     currentLevelIndex = 0;
                     // The reset goes to 0, not -1, so the next empty check moves to index 1.
-                    currentDifficultyLevel = startingDifficulty.min;
+                    currentDifficultyLevel = startingDifficulty.RangeStart;
 
                     // We exit the game if lose (not by default)
                     if (ifLoseRestartTheGame == false)
@@ -432,7 +432,7 @@ namespace InvasionOfMutantDucks_IO
             if (_hasWon == false)
             {
                 currentLevelIndex = 0;
-                currentDifficultyLevel = startingDifficulty.min;
+                currentDifficultyLevel = startingDifficulty.RangeStart;
             }
 
             // Clear level and skip process to next level...

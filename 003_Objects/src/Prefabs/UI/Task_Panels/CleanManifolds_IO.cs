@@ -168,7 +168,7 @@ namespace Prefabs.UI.Task_Panels
                     dirtPileImages[1].color.a == 0 &&
                     dirtPileImages[2].color.a == 0)
                 {
-                    OnTaskComplete();
+                    CompleteAndClose();
                     handle.SetActive(false);
                     handle.GetComponent<Image>().sprite = blank;
                     bottleAnim.enabled = true;

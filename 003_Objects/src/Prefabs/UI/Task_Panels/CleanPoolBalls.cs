@@ -203,7 +203,7 @@ namespace Prefabs.UI.Task_Panels
                 && audioClipCleanWipes is { Length: >= 1 })
                 AudioManager.Get().PlayAlert("Task_Wash_Dishes",
                     audioClipCleanWipes[Random.Range(0, audioClipCleanWipes.Length)]);
-            OnTaskComplete();
+            CompleteAndClose();
         }
         
         public void OnGamepadConnected()

@@ -303,7 +303,7 @@ namespace Prefabs.UI.Task_Panels
 					}
 				}
 			}
-			CompleteMinigame();
+			CompleteAndClose();
 		}
 
 		private Vector2 ClampedDrag(Vector3 pos)

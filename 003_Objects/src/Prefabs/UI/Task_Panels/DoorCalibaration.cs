@@ -222,7 +222,7 @@ namespace Prefabs.UI.Task_Panels
 			doorLights[1].color = Color.green;
 			doorLights[2].color = Color.green;
 			doorLights[3].color = Color.green;
-			CompleteMinigame();
+			CompleteAndClose();
 		}
 	}
 }

@@ -126,7 +126,7 @@ namespace Prefabs.UI.Task_Panels
                     
                     usedDuringPanel = true;
                     
-                    OnTaskCompleted();
+                    CompleteAndClose();
                 }
                 // Alert other players emergency meeting has been called
                 else

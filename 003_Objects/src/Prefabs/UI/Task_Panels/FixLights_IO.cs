@@ -129,7 +129,7 @@ namespace Prefabs.UI.Task_Panels
 			if (breakers[0].transform.GetChild(0).GetComponent<Image>().sprite == switchSprites[0] && breakers[1].transform.GetChild(0).GetComponent<Image>().sprite == switchSprites[2] && breakers[2].transform.GetChild(0).GetComponent<Image>().sprite == switchSprites[4] && breakers[3].transform.GetChild(0).GetComponent<Image>().sprite == switchSprites[6])
 			{
 				SoundCueData.Instance.Play(3, false);
-				CompleteMinigame();
+				CompleteAndClose();
 			}
 		}
 	}

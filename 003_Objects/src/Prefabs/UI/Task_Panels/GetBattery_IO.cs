@@ -471,7 +471,7 @@ namespace Prefabs.UI.Task_Panels
                 battery.GetComponent<ParticleSystem>().Play();
                 battery.transform.GetChild(0).gameObject.SetActive(true);
 
-                OnTaskCompleted();
+                CompleteAndClose();
                 HitTarget();
                 ReleaseBattery(null);
                 

@@ -357,7 +357,7 @@ namespace Prefabs.UI.Task_Panels
                     "looptype", iTween.LoopType.none, "time", 1f, "oncomplete", "Cleanup", "oncompletetarget", gameObject, 
                     "oncompleteparams", unUsed));
 
-                OnTaskCompleted();
+                CompleteAndClose();
             }
         }
 

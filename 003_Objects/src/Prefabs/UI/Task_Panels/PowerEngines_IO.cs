@@ -202,7 +202,7 @@ namespace Prefabs.UI.Task_Panels
 
                         if (areAllTrue)
                         {
-                            StartCoroutine(WaitForTaskPanelClose(1.5f));
+                            CompleteAndClose(1.5f);
                         }
                     }
                 }

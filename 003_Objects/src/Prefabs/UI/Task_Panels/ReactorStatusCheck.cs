@@ -58,7 +58,7 @@ namespace Prefabs.UI.Task_Panels
 
                 // counter stays at 2, so further clicks start more close coroutines and replay the
                 // sound.
-                StartCoroutine(WaitForTaskPanelClose(1.5f));
+                CompleteAndClose(1.5f);
             }
         }
 

@@ -363,7 +363,7 @@ namespace Prefabs.UI.Task_Panels
             else
             {
                 // All planets have been solved, complete the task
-                _ = StartCoroutine(WaitForTaskPanelClose(1f));
+                CompleteAndClose(1f);
             }
             
             // The item will be moved by its associated outline in the Update method

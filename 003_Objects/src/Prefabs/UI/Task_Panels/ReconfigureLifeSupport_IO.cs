@@ -384,7 +384,7 @@ namespace Prefabs.UI.Task_Panels
 
             // Checking runs on every InputPosHandler, including inactive ones, and the panel then
             // closes with no delay whatever the outcome.
-            _ = StartCoroutine(WaitForTaskPanelClose(0f));
+            CompleteAndClose(0f);
         }
 
         private IEnumerator StartShaking(float time)

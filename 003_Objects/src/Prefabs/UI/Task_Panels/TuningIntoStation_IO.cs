@@ -150,7 +150,7 @@ namespace Prefabs.UI.Task_Panels {
                 holdingR = false;
                 holdingL = false;
                 AudioManager.instance.Play("Station_Tuning");
-                OnTaskComplete();
+                CompleteAndClose();
             }
         }
     }

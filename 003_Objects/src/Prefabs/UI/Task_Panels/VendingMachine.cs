@@ -115,7 +115,7 @@ namespace Prefabs.UI.Task_Panels {
             // fade.
             AudioManager.instance.fadeOutCoroutines.Add(StartCoroutine(AudioManager.instance.FadeOutSFX("ShakeMachine", 0.3f)));
 
-            OnTaskComplete();
+            CompleteAndClose();
         }
 
         public void ShakeMachine() {

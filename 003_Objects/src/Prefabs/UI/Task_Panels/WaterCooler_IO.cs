@@ -67,7 +67,7 @@ namespace Prefabs.UI.Task_Panels {
                     TaskHandler.instance.endCutsceneTime = AudioManager.instance.Play("WaterCooler") - 1;
                     cord.SetActive(true);
                     gamepadCursor.leverCooldown = 0;
-                    OnTaskComplete();
+                    CompleteAndClose();
                     break;
                 case { } when activeSocket == upperSocket && !draggingPlug && !cord.activeSelf:
                     plug.transform.localEulerAngles = new Vector3(0, 0, 200.5f);
@@ -75,7 +75,7 @@ namespace Prefabs.UI.Task_Panels {
                     TaskHandler.instance.endCutsceneTime = AudioManager.instance.Play("WaterCooler") - 1;
                     cord.SetActive(true);
                     gamepadCursor.leverCooldown = 0;
-                    OnTaskComplete();
+                    CompleteAndClose();
                     break;
             }
         }

@@ -157,7 +157,7 @@ namespace Prefabs.UI.Task_Panels {
             // Completes when the count of plants ever sprayed this session equals the count
             // TaskHandler needs. This can fire before the plants are fully green.
             if (count == TaskHandler.instance.totalPlantsNeedingWater) {
-                OnTaskComplete();
+                CompleteAndClose();
             }
         }
 

@@ -403,7 +403,7 @@ namespace Prefabs.UI.Task_Panels.Arcade
             blueDuckAudio.volume = AUDIO_SOUND_VOLUME;
             // The hit target is drawn once per enable, and every progress ratio divides by it, so
             // the configured range must stay at 1 or more for those divisions to be meaningful.
-            currentTargetHitCount = Mathf.RoundToInt(Random.Range(targetHitCount.Min, targetHitCount.Max));
+            currentTargetHitCount = Mathf.RoundToInt(Random.Range(targetHitCount.RangeStart, targetHitCount.RangeEnd));
             currentPhotographsMoodPlaying = 0;
             
             RestartAnimations();

@@ -177,7 +177,7 @@ namespace Prefabs.UI.Task_Panels.Carnival
             // Uses >= because one frame can add more than one point and step past BALLS_TO_SCORE.
             if (score >= BALLS_TO_SCORE)
             {
-                TaskComplete();
+                CompleteAndClose();
                 gamepadCursor.DisableCursor();
             }
         }

@@ -133,7 +133,7 @@ namespace Prefabs.UI.Task_Panels.Carnival
                 taskPanel.ShowMessage();
             }
 
-            TaskFailed();
+            FailAndClose();
         }
 
         private void SetCardMarkerPosition(int cardIndex)

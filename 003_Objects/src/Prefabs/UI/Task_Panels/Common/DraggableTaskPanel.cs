@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Generics;
-using Input_Management;
 using Networking;
 using UI;
 using UnityEngine;

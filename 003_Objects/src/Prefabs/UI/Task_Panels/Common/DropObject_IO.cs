@@ -1,5 +1,4 @@
 using Handlers.GameHandlers;
-using Input_Management;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Generics;
 using Handlers.GameHandlers;
 using Networking;
 using UnityEngine;

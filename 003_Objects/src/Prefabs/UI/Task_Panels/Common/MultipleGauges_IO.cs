@@ -100,7 +100,7 @@ namespace Prefabs.UI.Task_Panels.Common
             /// Reads the Image fillAmount rather than currentGaugeValue, and both bounds are
             /// strict, so a gauge sitting exactly on a limit counts as outside the goal.
             /// </summary>
-            public bool IsInGoal => gauge.fillAmount < goalLimits.MaxValue && gauge.fillAmount > goalLimits.MinValue;
+            public bool IsInGoal => gauge.fillAmount < goalLimits.RangeEnd && gauge.fillAmount > goalLimits.RangeStart;
             #endregion
 
             // --------------------------------------------------------------------------------------------------------------
@@ -116,16 +116,16 @@ namespace Prefabs.UI.Task_Panels.Common
 
                 // Each gauge starts with its own random fill, drain speed, goal position, width
                 // and animation speeds, drawn from the serialized ranges.
-                currentGaugeValue = startGaugeValue.GetRandom();
-                currentGaugeSpeedDecrease = gaugeSpeedDecrease.GetRandom();
-                currentGoalPos = goalPos.GetRandom();
-                currentGoalWidth = goalWidth.GetRandom();
-                currentGaugeWidthSpeed = goalWidthAnimationSpeed.GetRandom();
-                currentGaugePosSpeed = goalPosAnimationSpeed.GetRandom();
+                currentGaugeValue = startGaugeValue.Value;
+                currentGaugeSpeedDecrease = gaugeSpeedDecrease.Value;
+                currentGoalPos = goalPos.Value;
+                currentGoalWidth = goalWidth.Value;
+                currentGaugeWidthSpeed = goalWidthAnimationSpeed.Value;
+                currentGaugePosSpeed = goalPosAnimationSpeed.Value;
 
                 if (isGoalPosAnimated && isRandomlyChangingPosDirectionAnimated)
                 {
-                    float time = changePosDirectionDelay.GetRandom();
+                    float time = changePosDirectionDelay.Value;
                     changePos_nextTime = Time.time + time;
                     changePos_valueRef = UnityEngine.Random.Range(0f, 1f);
                     // A 50% chance of starting in reverse. Update flips the flag again with 50%
@@ -138,7 +138,7 @@ namespace Prefabs.UI.Task_Panels.Common
 
                 if (isGoalWidthAnimated && isRandomlyChangingWidthDirectionAnimated)
                 {
-                    float time = changeWidthDirectionDelay.GetRandom();
+                    float time = changeWidthDirectionDelay.Value;
                     changeWidth_nextTime = Time.time + time;
                     changeWidth_valueRef = UnityEngine.Random.Range(0f, 1f);
                     if (UnityEngine.Random.Range(0f, 1f) >= 0.5)
@@ -266,7 +266,7 @@ namespace Prefabs.UI.Task_Panels.Common
 
                             // The next change is scheduled from the current time plus a new random
                             // delay, so changes come at irregular intervals.
-                            float time = Time.time + changePosDirectionDelay.GetRandom();
+                            float time = Time.time + changePosDirectionDelay.Value;
                             changePos_nextTime = time;
                         }
                         
@@ -276,22 +276,22 @@ namespace Prefabs.UI.Task_Panels.Common
                             currentGoalPos = Mathf.InverseLerp(PingPong(Time.time + (rdmOffset * 10), 1), 0f, 1f);
 
                         // Keeps the ping-pong result inside goalLimits before noise is added.
-                        currentGoalPos = Mathf.Max(Mathf.Min(currentGoalPos, goalLimits.MaxValue), goalLimits.MinValue);
+                        currentGoalPos = Mathf.Max(Mathf.Min(currentGoalPos, goalLimits.RangeEnd), goalLimits.RangeStart);
 
                         //smooth the sliding
                         var animPos = Time.time * rdmOffset * 10.0f * currentGaugePosSpeed;
                         // The noise scale is the position minus 1.75 widths, clamped to
                         // goalLimits. PerlinNoise gives roughly 0..1, so the offset is at most
                         // this value.
-                        float val = Mathf.Max( Mathf.Min(currentGoalPos - currentGoalWidth *1.75f, goalLimits.MaxValue), goalLimits.MinValue);
+                        float val = Mathf.Max( Mathf.Min(currentGoalPos - currentGoalWidth *1.75f, goalLimits.RangeEnd), goalLimits.RangeStart);
                         currentGoalPos = ( currentGoalPos + (Mathf.PerlinNoise(animPos, animPos) * val) );
 
                         // Clamps again because the added noise can push the position past
                         // goalLimits.
-                        if (currentGoalPos > goalLimits.MaxValue)
-                            currentGoalPos = goalLimits.MaxValue;
-                        else if (currentGoalPos  < goalLimits.MinValue)
-                            currentGoalPos = goalLimits.MinValue;
+                        if (currentGoalPos > goalLimits.RangeEnd)
+                            currentGoalPos = goalLimits.RangeEnd;
+                        else if (currentGoalPos  < goalLimits.RangeStart)
+                            currentGoalPos = goalLimits.RangeStart;
                     }
                     else
                         currentGoalPos = Mathf.InverseLerp(PingPong(Time.time, currentGaugePosSpeed), 0, 1);
@@ -308,7 +308,7 @@ namespace Prefabs.UI.Task_Panels.Common
                             if (UnityEngine.Random.Range(0f, 1f) >= 0.5)
                                 changeWidth_reverse = !changeWidth_reverse;
 
-                            float time = Time.time + changeWidthDirectionDelay.GetRandom();
+                            float time = Time.time + changeWidthDirectionDelay.Value;
                             changeWidth_nextTime = time;
                         }
 
@@ -320,7 +320,7 @@ namespace Prefabs.UI.Task_Panels.Common
                         // Clamps to the serialized goalWidth range. The noise added next can raise
                         // the width by up to half of itself; for example, 0.2 can become as much
                         // as 0.3.
-                        currentGoalWidth = Mathf.Max(Mathf.Min(currentGoalWidth, goalWidth.MaxValue), goalWidth.MinValue);
+                        currentGoalWidth = Mathf.Max(Mathf.Min(currentGoalWidth, goalWidth.RangeEnd), goalWidth.RangeStart);
 
                         //smooth the sliding
                         var animPos = Time.time * rdmOffset * 10.0f * currentGaugeWidthSpeed;
@@ -485,7 +485,7 @@ namespace Prefabs.UI.Task_Panels.Common
             {
                 // Returns 1 at the goal edge or inside it, and falls linearly to 0 at a distance
                 // of 1 or more outside.
-                return Mathf.InverseLerp(1, 0, Mathf.Max(goalLimits.MinValue - gauge.fillAmount, gauge.fillAmount - goalLimits.MaxValue));
+                return Mathf.InverseLerp(1, 0, Mathf.Max(goalLimits.RangeStart - gauge.fillAmount, gauge.fillAmount - goalLimits.RangeEnd));
             }
 
             protected float PingPong(float _value, float _length)
@@ -493,9 +493,9 @@ namespace Prefabs.UI.Task_Panels.Common
                 // Maps the 0.._length ping-pong onto goalLimits, rising below 0.5 and falling from
                 // MaxValue above it. The result always stays between the two limits.
                 if (UnityEngine.Mathf.PingPong(_value, _length) < 0.5f)
-                    return UnityEngine.Mathf.Lerp(goalLimits.MinValue, goalLimits.MaxValue, UnityEngine.Mathf.PingPong(_value, _length));
+                    return UnityEngine.Mathf.Lerp(goalLimits.RangeStart, goalLimits.RangeEnd, UnityEngine.Mathf.PingPong(_value, _length));
                 else
-                    return UnityEngine.Mathf.Lerp(goalLimits.MaxValue, goalLimits.MinValue, UnityEngine.Mathf.PingPong(_value, _length));
+                    return UnityEngine.Mathf.Lerp(goalLimits.RangeEnd, goalLimits.RangeStart, UnityEngine.Mathf.PingPong(_value, _length));
             }
             #endregion
 
@@ -636,7 +636,7 @@ namespace Prefabs.UI.Task_Panels.Common
             onValidWin = null;
 
             // A new target hold time is drawn from inGoalsDuration on every reset.
-            durationToStayInGoal = inGoalsDuration.GetRandom();
+            durationToStayInGoal = inGoalsDuration.Value;
             durationStayedInGoal = 0;
 
             this.enabled = true;

@@ -151,7 +151,7 @@ namespace Prefabs.UI.Task_Panels.Godzilla
                 drag.ResetToStartPosition();
 
                 PlaySFXFromAudioManager(SFXIndex.GrabManga_StampSuccess, gameObject);
-                CompleteTask();
+                CompleteAndClose();
             }
             else
             {

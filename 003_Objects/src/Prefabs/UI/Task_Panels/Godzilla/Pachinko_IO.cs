@@ -289,7 +289,7 @@ namespace Prefabs.UI.Task_Panels.Godzilla
                 // and can call CompleteTask again until the canvas gate stops things.
                 ballsCollected = COLLECTED_BALLS_TO_WIN - 1;
                 ScoreEarned();
-                CompleteTask();
+                CompleteAndClose();
                 GameCanvas.interactable = false;
             }
             else
