@@ -25,6 +25,12 @@ namespace UI.Notifications
 
         public Image Icon => icon;
 
+        public Image Background => labelBackground;
+
+        public Image Border => labelBackgroundBorder;
+
+        public TextMeshProUGUI Text => label;
+
         #endregion
 
         #region Helpers

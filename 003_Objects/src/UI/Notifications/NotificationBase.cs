@@ -1,3 +1,4 @@
+using DG.Tweening;
 using Handlers.GameHandlers.PlayerHandlers;
 using UnityEngine;
 using UnityEngine.UI;
@@ -60,6 +61,11 @@ namespace UI.Notifications
         {
             isBeingDespawned = true;
         }
+
+        /// <summary>
+        /// Fades the card out over the despawn time; it stays listed until it is removed.
+        /// </summary>
+        public void FadeOut() => canvasGroup.DOFade(0, DESPAWN_ANIMATION_DURATION);
 
         public void RemoveNotification()
         {
