@@ -6,5 +6,6 @@ public enum FirstCardGameGroup
 	HEARTS,
 	CLUB,
 	SPADE,
-	DIAMOND
+	DIAMOND,
+	TRIANGLE
 }

@@ -4,7 +4,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Header = UnityEngine.HeaderAttribute;
 using Random = UnityEngine.Random;
 
 [Serializable]

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Steamworks;
 using TMPro;
-using BRIDENIA.Utilities;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;

@@ -5,10 +5,10 @@ public class MapsMovingHandler : MonoBehaviour
     [SerializeField] private MapSelectionScrollHandler SelectionHandler;
 
     /// <summary>
-    /// The int is passed straight through as the turn direction.
+    /// Called when the turn animation ends; a non-zero int means it turned left.
     /// </summary>
     public void StopMoving(int left)
     {
-        SelectionHandler.OnTurnButtonClicked(left);
+        SelectionHandler.FinishedMoving(left != 0);
     }
 }
