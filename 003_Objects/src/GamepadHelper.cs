@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// holds it.
 /// </summary>
 [Serializable]
-public class GamepadHelper {
+public class GamepadHelper : MonoBehaviour {
     [Header("Highlight")]
     public Image highlight;
     public bool highlightImage;
@@ -24,6 +24,63 @@ public class GamepadHelper {
 
     [Header("Navigation")]
     public List<GamepadNavigation> explicitNavigations;
+    public int id;
+    public bool isHorizontal;
+    public bool isVertical;
+    public FlyoutEnlarge flyout;
+
+    private bool highlighted;
+    private bool highlightOff;
+
+    public int GetId() => id;
+    public bool IsHorizontal() => isHorizontal;
+    public bool IsVertical() => isVertical;
+    public bool IsButton() => onButtonClick != null || onTaskButtonClick != null;
+    public bool IsInteractable() => onButtonClick == null || onButtonClick.interactable;
+    public virtual bool IsActive() => highlighted;
+    public bool HasFlyout() => flyout != null;
+    public FlyoutEnlarge GetFlyout() => flyout;
+    public RectTransform GetHighLightRect() => highlight != null ? highlight.rectTransform : (RectTransform)transform;
+
+    /// <summary>Shows the highlight while on, unless it is disabled or toggled off.</summary>
+    public void TurnHighlight(bool on) {
+        highlighted = on;
+        if (highlight == null) return;
+        var show = on && !disableHighlight && !highlightOff;
+        if (highlightImage) highlight.enabled = show;
+        else highlight.gameObject.SetActive(show);
+    }
+
+    public void ToggleHighlight(bool off) {
+        highlightOff = off;
+        TurnHighlight(highlighted);
+    }
+
+    public void ResetHighlight() => TurnHighlight(false);
+
+    public virtual void Reset() {
+        highlightOff = false;
+        ResetHighlight();
+    }
+
+    /// <summary>Presses the button, task button or click trigger this helper stands for.</summary>
+    public void Click(BaseEventData eventData = null) {
+        if (onButtonClick != null) onButtonClick.onClick.Invoke();
+        if (onTaskButtonClick != null) onTaskButtonClick.OnClick();
+        if (onEventTriggered != null) onEventTriggered.OnPointerClick(new PointerEventData(EventSystem.current));
+    }
+
+    public void OnSelect(BaseEventData eventData) {
+        if (onEventTriggered != null) onEventTriggered.OnSelect(eventData ?? new BaseEventData(EventSystem.current));
+    }
+
+    public void OnDeselect(BaseEventData eventData) {
+        if (onEventTriggered != null) onEventTriggered.OnDeselect(eventData ?? new BaseEventData(EventSystem.current));
+    }
+
+    /// <summary>Helpers with a thumbstick or mouse-stick picture hide it here; a plain helper has none.</summary>
+    public virtual void StopThumbstickUI(bool left = true) { }
+    public virtual void StopMouseThumbStickUI(bool left = true) { }
 }
 
 [Serializable]

@@ -1768,6 +1768,26 @@ public class GamepadTaskHelper : MonoBehaviour
     }
     
     /// <summary>
+    /// Moves to the nearest shown helper after (Right) or before (Left) currentIndex in the tab; with
+    /// skipNonInteractable, buttons that can't be pressed are passed over. False when none is found.
+    /// </summary>
+    private bool RetrieveNavigateRight(int tab, bool skipNonInteractable) => RetrieveNavigate(tab, skipNonInteractable, 1);
+
+    private bool RetrieveNavigateLeft(int tab, bool skipNonInteractable) => RetrieveNavigate(tab, skipNonInteractable, -1);
+
+    private bool RetrieveNavigate(int tab, bool skipNonInteractable, int step) {
+        var helpers = gamepadHelperCollection[tab].GetHelpers();
+        for (var i = currentIndex + step; i >= 0 && i < helpers.Count; i += step) {
+            if (!helpers[i].gameObject.activeInHierarchy || (skipNonInteractable && helpers[i].IsButton() && !helpers[i].IsInteractable()))
+                continue;
+            currentIndex = i;
+            gamepadHelperCollection[tab].OnNavigation(tab, i);
+            return true;
+        }
+        return false;
+    }
+
+    /// <summary>
     /// index 1 checks the secondary list and returns false when that list is empty. index 0 checks
     /// the primary list. Only buttons can pass.
     /// </summary>
