@@ -2,6 +2,8 @@ namespace Managers.GameManagers
 {
     public partial class AIEntityStatus : AIModule<AIEntityManager>
     {
+        public AIEntityStatus(AIEntityManager _master) : base(_master) { }
+
         public void FreezePlayer(string _targetId)
         {
             // Freezing needs both a successful lookup and a live Avatar; unknown player ids are
