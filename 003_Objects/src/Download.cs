@@ -32,11 +32,14 @@ public abstract class Download
 
         public DownloadDetails(string _directory, string _fileName, string _url, string _remoteHash, int _maxAttempts, bool _storeFile = true)
         {
+            directory = _directory; fileName = _fileName; url = _url; remoteHash = _remoteHash; maxAttempts = _maxAttempts; storeFile = _storeFile;
         }
 
         // Custom DownloadDetails for use when using a custom hashing function.
         public DownloadDetails(string _directory, string _fileName, string _url, string _localHash, string _remoteHash, int _maxAttempts, bool _storeFile = true)
+            : this(_directory, _fileName, _url, _remoteHash, _maxAttempts, _storeFile)
         {
+            localHash = _localHash;
         }
     }
 
@@ -50,14 +53,42 @@ public abstract class Download
     public Download.DownloadDetails downloadDetails;
 
 
+    /// <summary>The downloaded bytes, before they are stored.</summary>
+    public byte[] data;
+    protected bool success, isDownloading;
+
+    protected Download() { }
+
     public Download(string directory, string fileName, string url, string remoteHash, int maxAttempts, bool storeFile = true)
     {
+        downloadDetails = new DownloadDetails(directory, fileName, url, remoteHash, maxAttempts, storeFile);
     }
 
 
     // Custom Download for use when using a custom hashing function.
     public Download(string directory, string fileName, string url, string localHash, string remoteHash, int maxAttempts, bool storeFile = true)
     {
+        downloadDetails = new DownloadDetails(directory, fileName, url, localHash, remoteHash, maxAttempts, storeFile);
+    }
+
+    public bool Downloaded { get { return downloaded; } set { downloaded = value; } }
+    protected string StoragePath { get { return downloadDetails?.directory ?? Application.persistentDataPath; } }
+    protected string fileName { get { return downloadDetails?.fileName; } }
+    protected string url { get { return downloadDetails?.url; } }
+    protected string hash { get { return downloadDetails?.remoteHash; } }
+
+    /// <summary>Whether the file is already stored under StoragePath.</summary>
+    protected bool ExistsOnDiskCheck()
+    {
+        return fileName != null && System.IO.File.Exists(System.IO.Path.Combine(StoragePath, fileName));
+    }
+
+    /// <summary>The lowercase hex MD5 of the file at path, or null when there is no such file.</summary>
+    protected static string HashToMD5Hex(string path)
+    {
+        if (!System.IO.File.Exists(path)) return null;
+        using (var md5 = System.Security.Cryptography.MD5.Create())
+            return BitConverter.ToString(md5.ComputeHash(System.IO.File.ReadAllBytes(path))).Replace("-", "").ToLowerInvariant();
     }
 
     #region Public Functions
