@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-public class AssetBundlesHandler : Catalyst.Singleton<AssetBundlesHandler>
+public class AssetBundlesHandler : Singleton<AssetBundlesHandler>
 {
     [UnityEngine.SerializeField]
     private bool skipManifestCheck = false;
