@@ -155,7 +155,7 @@ namespace APIs.DragAndDrop{
         /// </summary>
         public bool TryGetCurrentProximity(out Proximity proximity){
             foreach(var prox in proximities){
-                if(prox.playerNearby){
+                if(prox.IsInProximity()){
                     proximity = prox;
                     return true;
                 }
