@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Linq;
-using Audio;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -509,8 +509,8 @@ namespace Prefabs.UI.Task_Panels.Arcade
                 {
                     // The listener is removed before it is added so that repeated rounds on the
                     // same transition never register it twice.
-                    transition.onAnimationFinished.RemoveListener(OnTransitionAnimationFinished);
-                    transition.onAnimationFinished.AddListener(OnTransitionAnimationFinished);
+                    transition.OnTransitionAnimationFinished -= OnTransitionAnimationFinished;
+                    transition.OnTransitionAnimationFinished += OnTransitionAnimationFinished;
                     transition.gameObject.SetActive(true);
                 }
                 else
@@ -529,8 +529,8 @@ namespace Prefabs.UI.Task_Panels.Arcade
                 isInTransition = true;
                 if (transition)
                 {
-                    transition.onAnimationFinished.RemoveListener(OnTransitionAnimationFinished);
-                    transition.onAnimationFinished.AddListener(OnTransitionAnimationFinished);
+                    transition.OnTransitionAnimationFinished -= OnTransitionAnimationFinished;
+                    transition.OnTransitionAnimationFinished += OnTransitionAnimationFinished;
                     transition.gameObject.SetActive(true);
                 }
                 else
