@@ -245,10 +245,10 @@ namespace Objects
         }
 
         /// <summary>
-        /// Relies on NotPartOfHunt being the lowest hunt value, so any later enum member counts as
-        /// a hunt task.
+        /// Relies on None being the lowest hunt value, so any later enum member counts as a hunt
+        /// task.
         /// </summary>
-        public bool IsHuntTask() { return huntType > HuntEventInfo.EHuntType.NotPartOfHunt; }
+        public bool IsHuntTask() { return huntType > HuntEventInfo.EHuntType.None; }
 
         /// <summary>
         /// Assumes taskObject is assigned; a null taskObject throws here, as in TurnTaskReal.

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using APIs.DragAndDrop;
+using TMPro;
 using UnityEngine;
 
 namespace Handlers.GameHandlers.TaskHandlers
@@ -14,6 +15,9 @@ namespace Handlers.GameHandlers.TaskHandlers
 
         [HideInInspector]
         public Interactable interactable;
+
+        // The task's name on the object, and the text shown instead while it is being sabotaged.
+        public TMP_Text regTextObject, regRawText, saboTextObject, saboRawText;
 
         private readonly List<string> ForbiddenTasksForGhosts = new List<string>
         {

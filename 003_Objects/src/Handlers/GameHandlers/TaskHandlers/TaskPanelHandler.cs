@@ -17,6 +17,11 @@ namespace Handlers.GameHandlers.TaskHandlers
 
         public GameTask parentTask;
 
+        public bool isCurrentlyOpen => gameObject.activeInHierarchy;
+
+        /// <summary>Hides the panel; a forced close hides it even while its task is running.</summary>
+        public void Close(bool force) => gameObject.SetActive(false);
+
         private void Awake()
         {
             if (progressClip != null)
