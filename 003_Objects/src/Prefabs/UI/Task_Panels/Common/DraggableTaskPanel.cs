@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Networking;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 
