@@ -1,0 +1,80 @@
+using System.Reflection;
+using Prefabs.UI.Task_Panels.Arcade;
+using UnityEngine;
+using UnityEngine.UI;
+using Utilities;
+using Xunit;
+using EAnimation = AnimatedPixelTransitionData.EAnimation;
+
+namespace Tests.Prefabs
+{
+    public class AnimatedPixelTransitionTests
+    {
+        static void Set(object target, string field, object value) =>
+            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+
+        static AnimatedPixelTransition Make(out Image image, AnimatedPixelTransitionData data, EAnimation animation, bool random)
+        {
+            var go = new GameObject("transition");
+            image = go.AddComponent<Image>();
+            image.material = new Material(Shader.Find("Pixel Transition"));
+            var transition = go.AddComponent<AnimatedPixelTransition>();
+            Set(transition, "transitionImage", image);
+            Set(transition, "transitionData", data);
+            Set(transition, "transitionAnimation", animation);
+            Set(transition, "useRandomAnimation", random);
+            Set(transition, "transitionDuration", 0.1f);
+            Set(transition, "transitionCurve", AnimationCurve.Linear(0, 0, 1, 1));
+            Set(transition, "transitionReverseCurve", AnimationCurve.Linear(0, 1, 1, 0));
+            return transition;
+        }
+
+        [Fact]
+        public void APlayedTransitionRaisesProgressOverItsDurationThenReleasesClicksAndTellsItsListeners()
+        {
+            var transition = Make(out Image image, ScriptableObject.CreateInstance<AnimatedPixelTransitionData>(), EAnimation.Simple, false);
+            bool finished = false;
+            transition.OnTransitionAnimationFinished += () => finished = true;
+
+            transition.Play();
+            EngineLoop.RunFrame();
+            EngineLoop.RunFrame();
+            float midway = image.material.GetFloat("_Progress");
+            Assert.InRange(midway, 0.01f, 0.99f);
+            Assert.True(image.raycastTarget);
+            Assert.False(finished);
+
+            for (int i = 0; i < 10; i++) EngineLoop.RunFrame();
+            Assert.True(finished);
+            Assert.False(image.raycastTarget);
+            Assert.False(transition.enabled);
+            Assert.Equal(1f, image.material.GetFloat("_Progress"));
+        }
+
+        [Fact]
+        public void InReverseTheSpriteComesFromTheDataAndWithoutOneNothingPlays()
+        {
+            var data = ScriptableObject.CreateInstance<AnimatedPixelTransitionData>();
+            Sprite cone = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero), radial = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero);
+            data.textures = new SerializableDictionary<EAnimation, AnimatedPixelTransitionData.AnimationData>
+            {
+                [EAnimation.Cone] = new() { sprite = cone, useAsRandom = false },
+                [EAnimation.Radial] = new() { sprite = radial, useAsRandom = true },
+            };
+
+            Make(out Image named, data, EAnimation.Cone, false).Play(true);
+            Assert.Same(cone, named.sprite);
+            Assert.Equal(1f, named.material.GetFloat("_Progress"));
+            Assert.True(named.raycastTarget);
+
+            Make(out Image picked, data, EAnimation.Cone, true).Play(true);
+            Assert.Same(radial, picked.sprite);
+
+            var missing = Make(out Image none, data, EAnimation.Losange, false);
+            missing.Play(true);
+            Assert.Null(none.sprite);
+            Assert.False(none.raycastTarget);
+            Assert.False(missing.enabled);
+        }
+    }
+}
