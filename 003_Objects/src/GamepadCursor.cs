@@ -8,7 +8,7 @@ using UnityEngine.InputSystem.LowLevel;
 using UnityEngine.InputSystem.UI;
 using UnityEngine.UI;
 
-public class GamepadCursor : MonoBehaviour {
+public partial class GamepadCursor : MonoBehaviour {
 
     [Header("Speed")]
     

@@ -1,0 +1,6 @@
+/// <summary>
+/// The Classic mode's network event codes; the mode names none yet.
+/// </summary>
+public enum EClassicEvent : byte
+{
+}
