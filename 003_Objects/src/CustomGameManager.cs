@@ -1,24 +1,29 @@
 using UnityEngine;
 
 /// <summary>
-/// The game's run state as the singletons ask it: whether the game is playing, whether a
-/// duplicate may be torn down, and whether the device is online.
+/// The game's run state as its singletons and panels see it: whether play is on, and whether the game is online.
 /// </summary>
 public static class CustomGameManager
 {
-	public enum NetworkState
-	{
-		Offline,
-		Online
-	}
+    public enum NetworkState
+    {
+        Offline,
+        Online
+    }
 
-	public static NetworkState CurrentNetworkState =>
-		Application.internetReachability == NetworkReachability.NotReachable ? NetworkState.Offline : NetworkState.Online;
+    /// <summary>Online while the device reaches a network.</summary>
+    public static NetworkState CurrentNetworkState =>
+        Application.internetReachability != NetworkReachability.NotReachable ? NetworkState.Online : NetworkState.Offline;
 
-	public static bool IsPlaying(Object caller) => Application.isPlaying;
+    /// <summary>Whether the object may start up now: only while the game is playing.</summary>
+    public static bool IsPlaying(Object obj)
+    {
+        return Application.isPlaying && obj != null;
+    }
 
-	/// <summary>
-	/// A duplicate may be destroyed only while the game runs (not while the editor previews it).
-	/// </summary>
-	public static bool IsFreeToTransition(Object caller) => Application.isPlaying;
+    /// <summary>Whether the object may be torn down for a scene change: while the game is playing.</summary>
+    public static bool IsFreeToTransition(Object obj)
+    {
+        return Application.isPlaying;
+    }
 }
