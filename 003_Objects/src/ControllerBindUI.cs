@@ -16,4 +16,9 @@ public struct ControllerBindUI
 	public bool circleBox;
 	public bool squareBox;
 	public bool noBox;
+
+	/// <summary>The id that binds are looked up by.</summary>
+	public string keyId => id;
+	/// <summary>Whether the bind shows its sprite rather than its text.</summary>
+	public bool useSprite => sprite != null;
 }

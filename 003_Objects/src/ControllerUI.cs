@@ -9,4 +9,7 @@ public struct ControllerUI
 	public string id;
 	public GameObject prefab;
 	public ControllerUITranslation translation;
+
+	/// <summary>The id that GetUI looks entries up by.</summary>
+	public string key => id;
 }
