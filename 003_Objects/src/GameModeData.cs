@@ -1,5 +1,4 @@
 using System;
-using Assets.Code.Generation;
 using Handlers.GameHandlers;
 
 /// <summary>

@@ -1,3 +1,4 @@
+using Assets.Scripts.Managers.GameManagers;
 using Managers.GameManagers;
 
 /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Assets.Develop.Service;
 
 /// <summary>
 /// Describes what was killed: an identifier, its entity type and a one-byte subtype, plus an
