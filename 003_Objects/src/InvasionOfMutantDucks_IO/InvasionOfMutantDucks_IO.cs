@@ -1,8 +1,6 @@
 using MelvoNo.Rails;
-using Prefabs.Tools.Shapes;
 using Prefabs.UI.Task_Panels.Arcade;
 using Prefabs.UI.Task_Panels.Common;
-using UIHandling;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using Utilities;

@@ -1,14 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
 using Prefabs.UI.Task_Panels.Common;
-using Src.Utilities;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
 using System;
-using e;
 
 namespace Prefabs.UI.Task_Panels
 {

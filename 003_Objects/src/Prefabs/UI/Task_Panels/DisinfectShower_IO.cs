@@ -1,6 +1,4 @@
 using System;
-using Core;
-using Core.GameHandlers;
 using Handlers.GameHandlers;
 using Prefabs.UI.Task_Panels.Common;
 using TMPro;

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Core.GameHandlers;
-using Core.LocalGamePlayerInfo;
 using Prefabs.UI.Task_Panels.Common;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,4 @@
 using System;
-using Core.GameHandlers;
-using Core.LocalGamePlayerInfo;
 using Handlers.GameHandlers.SpecialBehaviour;
 using TMPro;
 using UnityEngine;

@@ -1,8 +1,3 @@
-using Core;
-using Core.CosmeticsSystem;
-using Core.GameHandlers;
-using Core.LocalGamePlayerInfo;
-using Core.Phone;
 using Prefabs.UI.Task_Panels.Common;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using System.Collections;
-using Core.Phone;
 using Prefabs.UI.Task_Panels.Common;
 using TMPro;
 using UnityEngine;

@@ -1,7 +1,5 @@
 using System.Collections;
 using Managers;
-using Managers.Loading;
-using Misc;
 using Prefabs.UI.Task_Panels.Common;
 using TMPro;
 using UI;

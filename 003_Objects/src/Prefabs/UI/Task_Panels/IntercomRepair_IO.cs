@@ -3,8 +3,6 @@ using System.Collections;
 using Coffee.UIEffects;
 using static GamepadCursor;
 using Managers;
-using Misc;
-using Net.PhotonChat;
 using Prefabs.UI.Task_Panels.Common;
 using TMPro;
 using UI;

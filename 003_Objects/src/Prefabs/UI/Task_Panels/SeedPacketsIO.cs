@@ -1,9 +1,6 @@
 using System.Collections.Generic;
-using Common.Attributes;
 using Cysharp.Threading.Tasks;
 using static GamepadCursor;
-using Messages;
-using Miscellaneous;
 using Photon.Pun;
 using Prefabs.UI.Task_Panels.Common;
 using Systems.SFX_Management;

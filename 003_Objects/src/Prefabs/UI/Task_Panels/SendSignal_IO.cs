@@ -1,9 +1,5 @@
-using Common.Attributes;
 using Cysharp.Threading.Tasks;
-using Events.QueuedEffects;
 using GameAnalyticsSDK;
-using Miscellaneous;
-using Panels;
 using Photon.Pun;
 using Prefabs.UI.Task_Panels.Common;
 using Systems.SFX_Management;

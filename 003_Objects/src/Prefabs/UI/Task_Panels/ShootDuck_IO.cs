@@ -1,9 +1,5 @@
 using Cysharp.Threading.Tasks;
-using Events.QueuedEffects;
 using static GamepadCursor;
-using Messages;
-using Panels;
-using Prefabs.UI.BigScreenUI.BigScreenPanels;
 using Prefabs.UI.Task_Panels.Common;
 using Systems.SFX_Management;
 using Systems.Tasks_Management;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Prefabs.UI.Task_Panels.Common;
-using Prefabs.UI.Tooltip;
 using UnityEngine;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Prefabs.UI.Task_Panels.Common;
 using UnityEngine;
 using UnityEngine.UI;
-using Prefabs.UI.Intro;
 
 namespace Prefabs.UI.Task_Panels.Carnival {
     public class MemoryCards_IO : TaskPanel {

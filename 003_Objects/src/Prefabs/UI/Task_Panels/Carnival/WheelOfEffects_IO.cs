@@ -1,5 +1,4 @@
 using GameAnalyticsSDK;
-using Handlers.CarnivalGameHandlers;
 using Handlers.GameHandlers.TransitionHandlers;
 using Prefabs.UI.Task_Panels.Common;
 using TMPro;

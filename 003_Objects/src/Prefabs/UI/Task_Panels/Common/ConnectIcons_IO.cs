@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Generation;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using System;
-using Generation;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Handlers.Tutorial;
-using Storyline.Poses;
 using UnityEngine;
 using UnityEngine.UI;
 

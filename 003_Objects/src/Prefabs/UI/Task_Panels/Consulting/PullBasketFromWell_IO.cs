@@ -4,10 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using static GamepadCursor;
-using Helpers;
-using Prefabs.UI.Task_Panels.Consulting.System_States;
 using Prefabs.UI.Task_Panels.Common;
-using Lifts.Door_Progress_Checks;
 
 namespace Prefabs.UI.Task_Panels.Consulting
 {

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using UnityEngine;
 using UnityEngine.UI;
-using Prefabs.UI.Task_Panels.Consulting.System_States;
 using Prefabs.UI.Task_Panels.Common;
-using Helpers;
 using static GamepadCursor;
 
 namespace Prefabs.UI.Task_Panels.Consulting

@@ -1,9 +1,5 @@
 using static GamepadCursor;
 using Prefabs.UI.Task_Panels.Common;
-using Sfs.Data.Static;
-using Sfs.Global;
-using Sfs.Input;
-using Sfs.Utilities;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,5 @@
 using static GamepadCursor;
 using Prefabs.UI.Task_Panels.Common;
-using Sfs.Global;
-using Sfs.Utilities;
 using UnityEngine;
 using UnityEngine.UI;
 

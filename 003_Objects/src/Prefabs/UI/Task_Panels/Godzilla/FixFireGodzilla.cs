@@ -1,6 +1,4 @@
 using Prefabs.UI.Task_Panels.Common;
-using Sfs.Global;
-using Sfs.Utilities;
 using UnityEngine;
 using UnityEngine.UI;
 

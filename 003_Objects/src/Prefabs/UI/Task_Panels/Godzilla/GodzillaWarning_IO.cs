@@ -1,8 +1,6 @@
 using System;
 using static GamepadCursor;
 using Prefabs.UI.Task_Panels.Common;
-using Sfs.Global;
-using Sfs.Scoring;
 using UnityEngine;
 using UnityEngine.UI;
 

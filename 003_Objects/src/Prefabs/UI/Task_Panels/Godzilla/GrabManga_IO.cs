@@ -2,8 +2,6 @@ using Prefabs.UI.Task_Panels.Common;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using Obnetro.Extensions;
-using Obnetro.Utility;
 using TMPro;
 using static GamepadCursor;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Obnetro.Extensions;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Prefabs.UI.Task_Panels.Common;

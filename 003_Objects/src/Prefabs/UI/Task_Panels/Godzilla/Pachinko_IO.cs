@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using DG.Tweening;
-using Obnetro.Extensions;
 
 namespace Prefabs.UI.Task_Panels.Godzilla
 {

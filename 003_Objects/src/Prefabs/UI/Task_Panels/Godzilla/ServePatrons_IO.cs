@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Core.Sound;
-using Core.Task;
 using Prefabs.UI.Task_Panels.Common;
 using TMPro;
 using UnityEngine;

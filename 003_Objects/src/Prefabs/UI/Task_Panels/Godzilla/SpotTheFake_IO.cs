@@ -1,21 +1,12 @@
 using System;
 using System.Collections;
-using Architecture;
-using DataModels.VideoAndAudio;
 using DG.Tweening;
 using GameAnalyticsSDK;
-using Localization;
-using Multiplayer.Scripts;
-using Multiplayer.Scripts.Task;
-using Telemetry;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Serialization;
-using Prefabs.UI.Common;
 using Prefabs.UI.Task_Panels.Common;
-using Tutorial;
 using UnityEngine.UI;
-using UI.MarkSix;
 using Random = UnityEngine.Random;
 namespace Prefabs.UI.Task_Panels.Godzilla
 {

@@ -1,20 +1,11 @@
 using System;
-using Architecture;
-using DataModels.VideoAndAudio;
 using DG.Tweening;
 using GameAnalyticsSDK;
-using Localization;
-using Multiplayer.Scripts;
-using Telemetry;
-using Multiplayer.Scripts.Task;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Serialization;
-using Prefabs.UI.Common;
 using Prefabs.UI.Task_Panels.Common;
-using Tutorial;
 using UnityEngine.UI;
-using UI.MarkSix;
 using Random = UnityEngine.Random;
 
 namespace Prefabs.UI.Task_Panels.Godzilla

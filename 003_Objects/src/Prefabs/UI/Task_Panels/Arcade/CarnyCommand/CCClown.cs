@@ -1,4 +1,3 @@
-using Common.Util;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Prefabs.UI.Task_Panels.Common;
 using Utilities;
 using UnityEngine.InputSystem;
-using static CCBalloonCluster;
+using static Prefabs.UI.Task_Panels.Arcade.CarnyCommand.CCBalloonCluster;
 
 namespace Prefabs.UI.Task_Panels.Arcade.CarnyCommand
 {
