@@ -14,7 +14,7 @@ namespace Prefabs.UI.Task_Panels
 
         public void OnPointerDown(PointerEventData eventData)
         {
-            parentScript.OnSliderDownCallback(transform);
+            parentScript.ChangeHolding(gameObject);
         }
     }
 }
