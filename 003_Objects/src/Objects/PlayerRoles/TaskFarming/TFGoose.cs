@@ -5,7 +5,6 @@ using UnityEngine.InputSystem;
 using Handlers.GameHandlers;
 using Managers;
 using Objects.PlayerRoles.TaskFarming;
-using Handlers.GameHandlers.VentHandlers;
 using UnityEngine.Scripting;
 
 namespace Objects.PlayerRoles.TaskFarming
