@@ -190,6 +190,20 @@ public class DropdownHelper : MonoBehaviour
 		}
 	}
 
+	/// <summary>The helper on the dropdown's object, added when it has none.</summary>
+	public static DropdownHelper Get(TMP_Dropdown dropdown)
+	{
+		return dropdown.TryGetComponent(out DropdownHelper helper) ? helper : dropdown.gameObject.AddComponent<DropdownHelper>();
+	}
+
+	/// <summary>Takes the dropdown and its labels up again, as after the list is rebuilt.</summary>
+	public DropdownHelper Init()
+	{
+		if (this.GetDropdown() != null)
+			this.UpdateDropdownLabels();
+		return this;
+	}
+
 	public TMP_Dropdown GetDropdown()
 	{
 		this.CheckToGetDropdown();

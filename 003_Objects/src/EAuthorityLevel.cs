@@ -8,5 +8,6 @@ public enum EAuthorityLevel : byte
 	Mod,
 	Developer,
 	Admin,
-	BetaTester
+	BetaTester,
+	NotLogged
 }

@@ -1,4 +1,3 @@
-using Dalmetro.UI;
 using UnityEngine;
 
 /// <summary>

@@ -15,6 +15,7 @@ using Handlers.GameHandlers.TaskHandlers;
 using Handlers.LobbyHandlers;
 using Handlers.SettingsHandler;
 using Objects;
+using Objects.Overmind;
 using Objects.UI;
 using TMPro;
 using UnityEngine;

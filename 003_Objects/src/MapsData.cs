@@ -1,6 +1,4 @@
 using System;
-using Assets.Scripts.Managers.MapData;
-using Assets.Scripts.MapLogic;
 using UnityEngine;
 
 /// <summary>

@@ -142,7 +142,7 @@ public partial class MultiSelectDropdown : TMP_Dropdown
     {
         public void OnCancel(BaseEventData eventData)
         {
-            ((MultiSelectDropdown) this.transform.parent.GetComponent<DropdownHelper>().dropdown).HideDropdown();
+            ((MultiSelectDropdown) this.transform.parent.GetComponent<DropdownHelper>().GetDropdown()).HideDropdown();
         }
     }
 
