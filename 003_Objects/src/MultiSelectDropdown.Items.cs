@@ -6,7 +6,7 @@ using UnityEngine;
 /// The open list's items: child 0 of the item list is Select All, child i (i &gt; 0) is option i - 1; a
 /// value is a child index, so 0 stands for Select All (no filter).
 /// </summary>
-public partial class MultiSelectDropdown
+public partial class MultiSelectDropdown : TMPro.TMP_Dropdown
 {
     private GameObject itemList => transform.Find("Dropdown List/Viewport/Content")?.gameObject;
 
