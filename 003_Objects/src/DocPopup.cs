@@ -17,7 +17,7 @@ public class DocPopup : MonoBehaviour {
 	}
 
 	#region Serializes
-	[SeparatorAttribute(text: "Documents")]
+	[SeparatorAttribute("Documents")]
 	[SerializeField] private GameObject documentsContent;
 	[SerializeField] private TMP_Text documentsTitleText;
 	[SerializeField] private TMP_Text documentsContentText;

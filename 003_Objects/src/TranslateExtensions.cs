@@ -10,4 +10,8 @@ public static class TranslateExtensions
 
     /// <summary>Shows the term's text in the current language.</summary>
     public static void SetTextID(this TMP_Text text, string term) => text.text = term.Translate();
+
+    /// <summary>Shows text already in the current language, with items filled into its {0}, {1}... places.</summary>
+    public static void SetLocalizedText(this TMP_Text text, string value, object[] items) =>
+        text.text = items == null ? value : string.Format(value, items);
 }
