@@ -19,7 +19,7 @@ namespace Handlers.GameHandlers.TaskHandlers
 
         public bool isCurrentlyOpen => gameObject.activeInHierarchy;
 
-        /// <summary>Hides the panel; a forced close hides it even while its task is running.</summary>
+        /// <summary>Hides the panel at once, whatever force asks.</summary>
         public void Close(bool force) => gameObject.SetActive(false);
 
         private void Awake()
