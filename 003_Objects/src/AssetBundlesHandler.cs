@@ -91,5 +91,7 @@ public class AssetBundlesHandler : Singleton<AssetBundlesHandler>
     public struct Asset
     {
         private UnityEngine.Object asset;
+
+        public T GetAsset<T>() where T : UnityEngine.Object => asset as T;
     }
 }

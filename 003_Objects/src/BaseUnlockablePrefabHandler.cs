@@ -32,6 +32,10 @@ public class BaseUnlockablePrefabHandler : MonoBehaviour, IPointerClickHandler
         Stingers,
         Cards,
         Banners,
+        HatPirate,
+        ClothesMerc,
+        ClothesSeal,
+        Hat,
     }
 
     [Separator("Unlockable Info", true)]

@@ -12,6 +12,15 @@ public class BetterPhotonTransformView : MonoBehaviour
 
 	public Vector2 LastPosition => lastPosition;
 
+	/// <summary>
+	/// Moves to the position at once, so the next frame does not blend from the old one.
+	/// </summary>
+	public void Teleport(Vector3 position)
+	{
+		transform.position = position;
+		lastPosition = position;
+	}
+
 	private void Awake()
 	{
 		lastPosition = transform.position;

@@ -42,5 +42,6 @@ public enum EDeathReason : byte
 	Special_EnvironmentPlaceKill_Sinkhole,
 	Special_GodzillaKill,
 	Special_HawkKill,
-	Special_CuckooKill
+	Special_CuckooKill,
+	Sabotage
 }

@@ -5,5 +5,6 @@ public enum EHeliumLevels : byte
 {
 	None,
 	Normal,
-	Clown
+	Clown,
+	Helium2 = Clown
 }

@@ -4,5 +4,8 @@ public enum EMapDimension : byte
 	/// Normal is zero, so it is the default dimension.
 	/// </summary>
 	Normal,
-	Underground
+	Underground,
+	Attic,
+	Default = Normal,
+	Basement = Underground
 }

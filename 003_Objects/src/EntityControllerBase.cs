@@ -95,6 +95,8 @@ public abstract class EntityControllerBase : MonoBehaviour
 
     public abstract Vector2[] GetVisibilityOnScreenPoints();
 
-    public abstract void SetInvestigatedIcon(PlayerStatusEffectIconData.EPlayerStatusEffectIcons roleNameIcon, bool active,
-        bool skipInvestigateSet);
+    public virtual void SetInvestigatedIcon(PlayerStatusEffectIconData.EPlayerStatusEffectIcons roleNameIcon, bool active,
+        bool skipInvestigateSet)
+    {
+    }
 }

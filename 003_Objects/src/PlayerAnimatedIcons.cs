@@ -13,7 +13,9 @@ public partial class PlayerAnimatedIcons : MonoBehaviour
     {
         None,
         Danger,
-        Alert
+        Alert,
+        Task,
+        MusicMinigame
     }
 
     // Structure

@@ -1,13 +1,19 @@
 using UnityEngine;
 
-public class PlayerShaderHandler : MonoBehaviour
+public partial class PlayerShaderHandler : MonoBehaviour
 {
     public enum EShaderState
     {
         Default,
         HighlightWhite,
         HighlightGreen,
-        HighlightRed
+        HighlightRed,
+        Invis,
+        Spectator,
+        Alien,
+        Invisalien,
+        Unspeakable,
+        Normal = Default
     }
 
     // --- Constants

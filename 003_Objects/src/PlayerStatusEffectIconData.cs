@@ -30,7 +30,9 @@ public class PlayerStatusEffectIconData : RaldeTra
         Preached,
         ScientistIndicatorScanningOn,
         ScientistIndicatorScanningOff,
-        Cursed
+        Cursed,
+        Crewmate,
+        Impostor
     }
 
     /// <summary>

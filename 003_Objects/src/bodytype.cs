@@ -15,5 +15,6 @@ public enum BodyType : byte
 	Tiger = 9,
 	Sinkhole = 10,
 	Explosion = 11,
-	Unknown = 12
+	Unknown = 12,
+	FallOfBridge = 13
 }

@@ -10,7 +10,7 @@ namespace Objects
     /// remote Entity to display as another type of entity ( goose/duck/bot/...)
     /// </summary>
     [Serializable]
-    public struct MorphData
+    public partial struct MorphData
     {
         /// <summary>
         /// Chooses which constructor branch fills the fields; LocalPlayer and NotSet leave only the

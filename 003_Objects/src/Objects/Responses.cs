@@ -150,7 +150,7 @@ namespace Objects
     }
 
     [Serializable]
-    public class UnlockableInfo
+    public partial class UnlockableInfo
     {
         public Unlockable rawUnlockable;
 

@@ -6,7 +6,7 @@ namespace Objects
     /// </summary>
     [System.Serializable]
     [global::Cpp2ILInjected.Token(Token = "0x2001607")]
-    public class Unlockable : global::System.IComparable<Unlockable>
+    public partial class Unlockable : global::System.IComparable<Unlockable>
     {
         [global::Cpp2ILInjected.Token(Token = "0x4006B0B")]
         [global::Cpp2ILInjected.FieldOffset(Offset = "0x10")]

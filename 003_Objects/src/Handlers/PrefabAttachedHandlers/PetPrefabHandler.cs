@@ -5,7 +5,7 @@ namespace Handlers.PrefabAttachedHandlers
     /// <summary>
     /// Sits on a pet's prefab; the entity that spawned the pet keeps it as its pet controller.
     /// </summary>
-    public class PetPrefabHandler : MonoBehaviour
+    public partial class PetPrefabHandler : MonoBehaviour
     {
     }
 }

@@ -19,6 +19,8 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
         public PlayableEntity PlayableEntity => playableEntity;
 
+        public PlayableEntity Get() => playableEntity;
+
         public bool HasEntity()
         {
             // The Unity bool conversion returns false for a destroyed object as well as for null.

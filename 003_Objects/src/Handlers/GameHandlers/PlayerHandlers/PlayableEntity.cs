@@ -7,11 +7,13 @@ using APIs.Photon;
 using Handlers.GameHandlers.VentHandlers;
 using Handlers.PrefabAttachedHandlers;
 using Managers;
+using Managers.GameManagers;
 using Objects;
 using Objects.PlayerRoles;
 using Objects.PlayerRoles.Classic;
 using Photon.Pun;
 using Photon.Realtime;
+using Shop;
 using UnityEngine;
 using UnityEngine.UI;
 using Utilities;
@@ -24,7 +26,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
     /// Base for every player-like entity: holds per-round state flags, cosmetics, pet, morph and
     /// drag state, and the static registries keyed by user id.
     /// </summary>
-    public abstract class PlayableEntity : EntityControllerBase, IPetOwner
+    public abstract partial class PlayableEntity : EntityControllerBase, IPetOwner
     {
         public const int DEFAULT_TEAM_ID = -1;
 
@@ -1120,12 +1122,12 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
                 var unlockable = shopLevelCoroutine.Unlockable;
 
-                if (!unlockableIds.Contains(unlockable.id))
+                if (!unlockableIds.Contains(unlockable.id.ToString()))
                     continue;
 
                 // Slots are created and filled inside the asset callback, so the per-user
                 // dictionary may fill after this method has returned.
-                OutfitsManager.GetAssetSpriteCallback(unlockable.id, asset =>
+                OutfitsManager.GetAssetSpriteCallback(unlockable.id.ToString(), asset =>
                 {
                     var unlockableType = unlockable.unlockableType;
 
@@ -1137,10 +1139,10 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
                     unlockableSlot.UpdateEquipped(unlockable);
 
-                    if (!unlockableSlot.IsEquipped(unlockable.id))
+                    if (!unlockableSlot.IsEquipped(unlockable.id.ToString()))
                         return;
 
-                    unlockableSlot.UpdateSprite(unlockable.id, asset.GetAsset<Sprite>());
+                    unlockableSlot.UpdateSprite(unlockable.id.ToString(), asset.GetAsset<Sprite>());
                 });
             }
 
@@ -3377,7 +3379,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
                     return;
 
                 // they are not holding you
-                if (EntityBeingDragged.Equals(EntityDragger.Get().EntityData.EntityReference) == false)
+                if (EntityBeingDragged.Equals(this) == false)
                     return;
             }
 

@@ -16,7 +16,7 @@ using Photon.Voice;
 
 namespace Handlers.GameHandlers.PlayerHandlers
 {
-    public class PlayerController : PlayableEntity
+    public partial class PlayerController : PlayableEntity
     {
         /// <summary>
         /// Every spawned controller, keyed by Data.UserId. Spawn adds and Despawn removes, so a

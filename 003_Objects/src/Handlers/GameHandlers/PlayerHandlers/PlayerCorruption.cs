@@ -35,6 +35,11 @@ namespace Handlers.GameHandlers.PlayerHandlers
             remove { onCorruptionChanged -= value; }
         }
 
+        /// <summary>
+        /// The corruption's visible part: the master's corrupt label.
+        /// </summary>
+        public GameObject gameObject => master.GetCorruptLabelObject();
+
         public PlayerCorruption(PlayableEntity _master)
         {
             master = _master;

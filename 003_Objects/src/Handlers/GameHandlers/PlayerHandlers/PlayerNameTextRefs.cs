@@ -31,6 +31,12 @@ namespace Handlers.GameHandlers
             }
         }
 
+        public void SetColor(Color color)
+        {
+            if (nameText != null)
+                nameText.color = color;
+        }
+
         public bool Active
         {
             get => gameObject.activeSelf;

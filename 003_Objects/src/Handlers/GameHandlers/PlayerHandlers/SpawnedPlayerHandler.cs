@@ -9,7 +9,7 @@ namespace Handlers.GameHandlers.PlayerHandlers {
     /// Binds one spawned player object to its PlayableEntity and pushes networked properties, role
     /// and cosmetics onto it; PlayableEntity must be assigned before any method here runs.
     /// </summary>
-    public class SpawnedPlayerHandler : MonoBehaviour {
+    public partial class SpawnedPlayerHandler : MonoBehaviour {
         /// <summary>
         /// Other players are shown under this alias: the spectator alias while the local user
         /// spectates or is eliminated, otherwise a generated default id.

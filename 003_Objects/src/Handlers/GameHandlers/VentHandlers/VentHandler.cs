@@ -9,13 +9,13 @@ namespace Handlers.GameHandlers.VentHandlers
     /// One vent in a linked set. Each connected vent gets its own direction arrow, and the choice
     /// can come from the pointer or from a left stick.
     /// </summary>
-    public class VentHandler : MonoBehaviour
+    public partial class VentHandler : MonoBehaviour
     {
         public static int ventIdCounter = 0;
         public string ventId;
         public VentHandler[] connectedVents;
         private readonly List<VentArrowHandler> ventArrows = new List<VentArrowHandler>();
-        private Animator animator;
+        internal Animator animator;
         private static readonly int OpenVent = Animator.StringToHash("OpenVent");
         public string ventLocation;
         public bool forceRoomUpdateOnExit;

@@ -21,7 +21,7 @@ namespace Objects.PlayerRoles.Bloodhaven
 		/// </summary>
 		public enum CrowState
 		{
-			Normal, Trance, Transformed
+			Normal, Trance, Transformed, Nest = Normal
 		}
 		private const string CST_capacityButton = "corrupt";
 		private const string CST_secondaryCapacityButton = "detectAllCorruptedPlayers";

@@ -7,5 +7,8 @@ public enum InvestigatedState
     /// </summary>
     NotInvestigated,
     InvestigatedWhileMorphed,
-    Investigated
+    Investigated,
+    PoliceCrewmate,
+    PoliceImpostor,
+    None = NotInvestigated
 }

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+namespace Utilities
+{
+    /// <summary>
+    /// Component helpers the game calls on engine objects.
+    /// </summary>
+    public static class ComponentExtensions
+    {
+        public static T GetOrAddComponent<T>(this GameObject gameObject) where T : Component
+        {
+            var component = gameObject.GetComponent<T>();
+            return component != null ? component : gameObject.AddComponent<T>();
+        }
+
+        public static T GetOrAddComponent<T>(this Component owner) where T : Component => owner.gameObject.GetOrAddComponent<T>();
+
+        /// <summary>
+        /// Moves the collider's object (through its body, when it has one) to the position at once.
+        /// </summary>
+        public static void Teleport(this Collider2D collider, Vector2 position)
+        {
+            var body = collider.attachedRigidbody;
+            if (body != null)
+                body.position = position;
+            collider.transform.position = new Vector3(position.x, position.y, collider.transform.position.z);
+        }
+    }
+}
