@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Helpers;
-using Lifts;
 using Prefabs.UI.Task_Panels.Consulting;
 
 /// <summary>

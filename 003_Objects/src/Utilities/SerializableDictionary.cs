@@ -16,6 +16,9 @@ namespace Utilities
         [SerializeField]
         protected List<TValue> _values;
 
+        /// <summary>The entries, read through the name the data classes use.</summary>
+        public Dictionary<TKey, TValue> dictionary => this;
+
         #region Constructors
         public SerializableDictionary()
         {}
