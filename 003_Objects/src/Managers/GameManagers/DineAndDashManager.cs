@@ -58,14 +58,21 @@ namespace Managers.GameManagers
 
 		public void OnGameModeStop()
 		{
+			StopGameModeTimerCoroutine();
 		}
 
 		private void StartGameModeTimerCoroutine(float _duration)
 		{
+			StopGameModeTimerCoroutine();
+			gameModeTimerCoroutine = StartCoroutine(C_DecreaseGameModeTimer(_duration));
 		}
 
 		private void StopGameModeTimerCoroutine()
 		{
+			if (gameModeTimerCoroutine == null) return;
+			StopCoroutine(gameModeTimerCoroutine);
+			gameModeTimerCoroutine = null;
+			OnGameModeTimerStop();
 		}
 
 		/// <summary>
@@ -73,7 +80,16 @@ namespace Managers.GameManagers
 		/// </summary>
 		private IEnumerator C_DecreaseGameModeTimer(float _duration)
 		{
-			return null;
+			GameModeTimer = _duration;
+			OnGameModeTimerStart();
+			while (GameModeTimer > 0f)
+			{
+				yield return null;
+				GameModeTimer = Mathf.Max(0f, GameModeTimer - Time.deltaTime);
+				OnGameModeTimerUpdate();
+			}
+			gameModeTimerCoroutine = null;
+			OnGameModeTimerStop();
 		}
 
 		public void OnGameModeTimerUpdate()

@@ -99,6 +99,7 @@ namespace Managers.GameManagers
 		/// </summary>
 		public void OnBeforePlayerDeathEvent(bool _isKillerKnown, PlayableEntity _killer, PlayableEntity _killed)
 		{
+			OnBeforePlayerDeath?.Invoke(_isKillerKnown, _killer, _killed);
 		}
 
 		/// <summary>
@@ -106,34 +107,42 @@ namespace Managers.GameManagers
 		/// </summary>
 		public void OnPlayerDeathEvent(bool _isKillerKnown, PlayableEntity _killer, PlayableEntity _killed)
 		{
+			OnPlayerDeath?.Invoke(_isKillerKnown, _killer, _killed);
 		}
 
 		public void OnPlayerEatenEvent(PlayableEntity _eater, PlayableEntity _eaten)
 		{
+			OnPlayerEaten?.Invoke(_eater, _eaten);
 		}
 
 		public void OnPlayerJoinEvent(PlayableEntity _joiner)
 		{
+			OnPlayerJoin?.Invoke(_joiner);
 		}
 
 		public void OnPlayerQuitEvent(PlayableEntity _leaver)
 		{
+			OnPlayerQuit?.Invoke(_leaver);
 		}
 
 		public void OnPlayerRespawnEvent(PlayableEntity _respawningPlayer)
 		{
+			OnPlayerRespawn?.Invoke(_respawningPlayer);
 		}
 
 		public void OnPlayerChangedRoomEvent(PlayableEntity _player, string _roomName)
 		{
+			OnPlayerChangedRoom?.Invoke(_player, _roomName);
 		}
 
 		public void OnPlayerPelicanReleaseEvent(List<PlayableEntity> _eatenPlayers)
 		{
+			OnPlayerPelicanRelease?.Invoke(_eatenPlayers);
 		}
 
 		public void OnPlayerVoteEvent(string _voter, string _voted)
 		{
+			OnPlayerVote?.Invoke(_voter, _voted);
 		}
 
 		public event Action OnGameLoad;
@@ -146,24 +155,29 @@ namespace Managers.GameManagers
 
 		public void OnGameLoadEvent()
 		{
+			OnGameLoad?.Invoke();
 		}
 
 		public void OnGameStartEvent()
 		{
+			OnGameStart?.Invoke();
 		}
 
 		public void OnGameEndEvent()
 		{
+			OnGameEnd?.Invoke();
 		}
 
 		public void OnGameTimerEvent(float _duration)
 		{
+			OnGameTimer?.Invoke(_duration);
 		}
 
 		public event Action OnDisconnectGame;
 
 		public void OnDisconnectGameEvent()
 		{
+			OnDisconnectGame?.Invoke();
 		}
 
 		public event GameManager.OnReconnection OnReconnectGame;
@@ -176,18 +190,22 @@ namespace Managers.GameManagers
 
 		public void OnReconnectGameEvent(ReconnectionData _data)
 		{
+			OnReconnectGame?.Invoke(_data);
 		}
 
 		public void OnReconnectLocalPlayerEvent(ReconnectionData _data)
 		{
+			OnReconnectLocalPlayer?.Invoke(_data);
 		}
 
 		public void OnReconnectOtherPlayersEvent(ReconnectionData _data)
 		{
+			OnReconnectOtherPlayers?.Invoke(_data);
 		}
 
 		public void OnSpectatorInfoReceivedEvent(SpectatorInfo _data, object[] _additionalData)
 		{
+			OnSpectatorInfoReceived?.Invoke(_data, _additionalData);
 		}
 
 		/// <summary>
@@ -228,66 +246,82 @@ namespace Managers.GameManagers
 
 		public void OnHuntStartEvent(string _huntId)
 		{
+			OnHuntStart?.Invoke(_huntId);
 		}
 
 		public void OnLocalTaskCompletedEvent(string _taskId)
 		{
+			OnLocalTaskCompleted?.Invoke(_taskId);
 		}
 
 		public void OnLocalTaskTargetedEvent(string _taskId)
 		{
+			OnLocalTaskTargeted?.Invoke(_taskId);
 		}
 
 		public void OnLocalInteractableEnteredEvent(Interactable _interactable)
 		{
+			OnLocalInteractableEntered?.Invoke(_interactable);
 		}
 
 		public void OnLocalInteractableExitedEvent(Interactable _interactable)
 		{
+			OnLocalInteractableExited?.Invoke(_interactable);
 		}
 
 		public void OnLocalVentInteractableEnteredEvent(VentHandler _vent)
 		{
+			OnLocalVentInteractableEntered?.Invoke(_vent);
 		}
 
 		public void OnLocalVentInteractableExitedEvent(VentHandler _vent)
 		{
+			OnLocalVentInteractableExited?.Invoke(_vent);
 		}
 
 		public void OnLocalEnteredVentEvent(VentHandler _vent)
 		{
+			OnLocalEnteredVent?.Invoke(_vent);
 		}
 
 		public void OnLocalEnteredDifferentVentEvent(VentHandler _vent)
 		{
+			OnLocalEnteredDifferentVent?.Invoke(_vent);
 		}
 
 		public void OnLocalExitedVentEvent(VentHandler _vent)
 		{
+			OnLocalExitedVent?.Invoke(_vent);
 		}
 
 		public void OnSabotageStartEvent(string _sabotageId)
 		{
+			OnSabotageStart?.Invoke(_sabotageId);
 		}
 
 		public void OnSabotageStopEvent(string _sabotageId)
 		{
+			OnSabotageStop?.Invoke(_sabotageId);
 		}
 
 		public void OnMeetingStartEvent()
 		{
+			OnMeetingStart?.Invoke();
 		}
 
 		public void OnMeetingStopEvent()
 		{
+			OnMeetingStop?.Invoke();
 		}
 
 		public void OnRoundStartEvent(bool _isFirstRound)
 		{
+			OnRoundStart?.Invoke(_isFirstRound);
 		}
 
 		public void OnRoundStopEvent()
 		{
+			OnRoundStop?.Invoke();
 		}
 
 		/// <summary>
@@ -305,14 +339,17 @@ namespace Managers.GameManagers
 		/// </summary>
 		private void OnGameUpdateEvent()
 		{
+			OnGameUpdate?.Invoke();
 		}
 
 		private void OnGameFixedUpdateEvent()
 		{
+			OnGameFixedUpdate?.Invoke();
 		}
 
 		private void OnGameLateUpdateEvent()
 		{
+			OnGameLateUpdate?.Invoke();
 		}
 
 		/// <summary>
@@ -323,32 +360,44 @@ namespace Managers.GameManagers
 		{
 			get
 			{
-				return null;
+				return deadBodies;
 			}
 		}
 
 		public void Initialize()
 		{
+			deadBodies = new List<GameManager.Body>();
+			tokensEarned = new Dictionary<string, int>();
+			confirmedRolesPlayers = new List<string>();
+			playerCountAtInitialization = PhotonNetwork.PlayerList.Length;
+			UpdateGameState(GameManager.GameState.InLobby);
+			OnGameLoadEvent();
 		}
 
 		private void UpdateGameState(GameManager.GameState state)
 		{
+			gameState = state;
 		}
 
 		public void StartGame()
 		{
+			UpdateGameState(GameManager.GameState.InGame);
+			OnGameStartEvent();
 		}
 
 		private void FixedUpdate()
 		{
+			OnGameFixedUpdateEvent();
 		}
 
 		private void Update()
 		{
+			OnGameUpdateEvent();
 		}
 
 		private void LateUpdate()
 		{
+			OnGameLateUpdateEvent();
 		}
 
 		public void PickRoles()
@@ -357,12 +406,12 @@ namespace Managers.GameManagers
 
 		public BodyHandler BodyFromUserId(string userId)
 		{
-			return null;
+			return GetBodies().Find(body => body != null && body.bodyUserId == userId);
 		}
 
 		public List<BodyHandler> GetBodies()
 		{
-			return null;
+			return deadBodies.ConvertAll(body => body.bodyHandler);
 		}
 
 		/// <summary>
@@ -370,18 +419,24 @@ namespace Managers.GameManagers
 		/// </summary>
 		public void AddBody(GameObject body)
 		{
+			AddBody(body.GetComponent<BodyHandler>());
 		}
 
 		public void AddBody(BodyHandler body)
 		{
+			deadBodies.Add(new GameManager.Body { bodyHandler = body, collider = body.GetComponent<Collider2D>(), timeCreated = Time.time });
 		}
 
 		public void ClearNullBodies()
 		{
+			deadBodies.RemoveAll(body => body.bodyHandler == null);
 		}
 
 		public void ClearBodies()
 		{
+			foreach (GameManager.Body body in deadBodies)
+				if (body.bodyHandler != null) body.bodyHandler.DestroyBody();
+			deadBodies.Clear();
 		}
 
 		public BodyHandler GetBodyPrefabFromBodyType(BodyType bodyType)
@@ -396,6 +451,11 @@ namespace Managers.GameManagers
 
 		public void DestroyBodiesTouchingCollider(List<Collider2D> results)
 		{
+			foreach (GameManager.Body body in deadBodies.FindAll(body => body.bodyHandler != null && results.Contains(body.collider)))
+			{
+				body.bodyHandler.DestroyBody();
+				deadBodies.Remove(body);
+			}
 		}
 
 		/// <summary>
@@ -413,24 +473,29 @@ namespace Managers.GameManagers
 
 		public void SetSessionScore(ScorePackage score)
 		{
+			scorePackage = score;
 		}
 
 		public ScorePackage GetSessionScore()
 		{
-			return null;
+			return scorePackage;
 		}
 
 		public void SetTokensEarned(Dictionary<string, int> tokens)
 		{
+			tokensEarned = tokens;
 		}
 
 		public Dictionary<string, int> GetTokensEarned()
 		{
-			return null;
+			return tokensEarned;
 		}
 
 		public void ClearAllRoles()
 		{
+			rolesAreConfirmed = false;
+			confirmedRolesPlayers?.Clear();
+			hasMimic = false;
 		}
 
 		private void ManageRolesWhenJoining(Player player)
@@ -452,22 +517,22 @@ namespace Managers.GameManagers
 
 		public bool IsInOpening()
 		{
-			return false;
+			return gameState == GameManager.GameState.Opening;
 		}
 
 		public bool IsInGame()
 		{
-			return false;
+			return gameState == GameManager.GameState.InGame;
 		}
 
 		public bool IsInLobby()
 		{
-			return false;
+			return gameState == GameManager.GameState.InLobby;
 		}
 
 		public bool IsInMeeting()
 		{
-			return false;
+			return gameState == GameManager.GameState.Discussion || gameState == GameManager.GameState.Voting;
 		}
 
 		public GameManager()
