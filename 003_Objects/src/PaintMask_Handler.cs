@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using ExtensionMethods;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using Global.RoundSchedule.Rounds;
 using Handlers.GameHandlers;
 using UnityEngine;
 

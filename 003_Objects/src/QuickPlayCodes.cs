@@ -1,13 +1,9 @@
 using ExitGames.Client.Photon;
 using Handlers;
 using Managers;
-using Managers.ConnectionManagers;
-using Managers.ServerSideManagers;
 using Objects;
 using Photon.Pun;
 using Photon.Realtime;
-using UI.Handlers.LobbyHandlers;
-using UI.Handlers.MainHandlers;
 using UnityEngine;
 using UnityEngine.Serialization;
 

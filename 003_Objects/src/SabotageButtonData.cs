@@ -1,5 +1,4 @@
 using Handlers.GameHandlers.SpecialBehaviour.SabotageHandlers;
-using Second;
 using UnityEngine;
 /// <summary>
 /// Editor data for one sabotage button.

@@ -1,11 +1,7 @@
 using System;
-using Handlers.GameHandlers.PlayerHandlers.PlayerAK;
 using Handlers.GameHandlers.SpecialBehaviour.SabotageHandlers;
-using Handlers.Maps;
-using Handlers.Network;
 using Newtonsoft.Json;
 using Photon.Pun;
-using Second;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// enumType is never set by the constructor. Set it with a named argument, for example enumType =
-/// typeof(SomeEnum).
+/// Lets a string field be picked from the names of enumType.
 /// </summary>
 [System.AttributeUsage(System.AttributeTargets.Field)]
 public class SearchableEnumStringAttribute : PropertyAttribute
@@ -11,4 +10,5 @@ public class SearchableEnumStringAttribute : PropertyAttribute
     public SearchableEnumStringAttribute()
     {
     }
+    public SearchableEnumStringAttribute(System.Type enumType) => this.enumType = enumType;
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GooseGoosePlugin.Engine.Extension;
 
 public class SeeThroughMesh : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Resources;
-using InputCtrl;
 using UnityEngine;
 
 public class SocialActions : MonoBehaviour

@@ -18,7 +18,7 @@ public class StyleHandler : MonoBehaviour
         // Start runs.
         foreach(var graphicStyle in graphicsToStyle)
         {
-            graphicStyle.graphic.color = StyleApplier.instance.GetGraphicStyle(styleCategory, graphicStyle.styleType).color;
+            graphicStyle.graphic.color = StyleManager.Instance.GetStyle(styleCategory, graphicStyle.styleType).color;
         }
     }
 }

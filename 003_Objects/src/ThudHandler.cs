@@ -1,4 +1,3 @@
-using Ashsvp;
 using UnityEngine;
 
 public class ThudHandler : MonoBehaviour

@@ -1,6 +1,4 @@
-using Quobject.EngineIoClientDotNet.Client.Transports;
 using UnityEngine;
-using UnityEngine.UIElements.UIR;
 
 /// <summary>
 /// Toggles both foot splash objects on with Q and off with E.
