@@ -1,6 +1,5 @@
 using System;
 using Managers;
-using UI;
 using UnityEngine;
 
 [CreateAssetMenu(fileName = "GameModes", menuName = "Scriptable Data/Game Modes")]
