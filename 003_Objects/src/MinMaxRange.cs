@@ -21,6 +21,10 @@ public class MinMaxRange : MinMaxRange<float>
     public float RangeStart => rangeStart;
     public float RangeEnd => rangeEnd;
     public float RangeMiddle => rangeMiddle;
+    public float min => rangeStart;
+    public float max => rangeEnd;
+    /// <summary>The point a share t (0..1) of the way from the start to the end.</summary>
+    public float Lerp(float t) => Mathf.Lerp(rangeStart, rangeEnd, t);
 
     public MinMaxRange(float _min, float _max)
     {

@@ -37,6 +37,10 @@ public partial class TaskFarmingData
 		return dictionary;
 	}
 
+	// The serialized dictionary's keys.
+	private const byte TasksCompletedKey = 0;
+	private const byte TimeCompletedSecondsKey = 1;
+
 	// Token: 0x040029FC RID: 10748
 	public int tasksCompleted;
 

@@ -22,9 +22,9 @@ public class TutorialStartHandler : MonoBehaviour {
 
         for (int i = 0; i < handlers.Length; i++) {
             if(i == index) {
-                handlers[i].Select(true);
+                handlers[i].SelectButton(true);
             } else {
-                handlers[i].Select(false);
+                handlers[i].SelectButton(false);
             }
         }
     }

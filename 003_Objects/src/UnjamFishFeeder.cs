@@ -85,6 +85,6 @@ public class UnjamFishFeeder : TaskPanel {
     }
 
     public void CompleteTaskAfterAnimation() {
-        StartCoroutine(TaskCompleteDelay(0.25f));
+        CompleteAndClose(0.25f);
     }
 }

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Project-wide layer masks that mouse triggers test against: one for triggers on the UI layer, one
+/// for those in the world. Both take every raycast layer until the game sets them.
+/// </summary>
+public static class global
+{
+    public static int mouseTriggerUILayerMask1 = Physics2D.DefaultRaycastLayers;
+    public static int mouseTriggerLayerMask1 = Physics2D.DefaultRaycastLayers;
+}
