@@ -21,6 +21,12 @@ public class MinMaxRange : MinMaxRange<float>
     public float RangeStart => rangeStart;
     public float RangeEnd => rangeEnd;
     public float RangeMiddle => rangeMiddle;
+    /// <summary>The range's start and end as a vector's x and y.</summary>
+    public float x => rangeStart;
+    public float y => rangeEnd;
+
+    /// <summary>The value at t (0 start, 1 end) along the range.</summary>
+    public float Lerp(float t) => Mathf.Lerp(rangeStart, rangeEnd, t);
 
     public MinMaxRange(float _min, float _max)
     {
