@@ -11,6 +11,7 @@ public class AIEntityPropertiesData
     public RoleType useRole;
     public bool showRole;
 
+    [Newtonsoft.Json.JsonConstructor]
     public AIEntityPropertiesData(string _nameTag, RoleType _useRole, bool _showRole)
     {
         nameTag = _nameTag;

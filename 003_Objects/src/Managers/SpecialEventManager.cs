@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using Assets.Scripts.Objects;
+using ClawMachine;
 using UnityEngine;
 
 namespace Managers
