@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using TMPro;
-using Utils;
+using static Utils;
 
 /// <summary>
 /// Controls the Wipeable Cloth minigame in the Fortune Teller Panel

@@ -8,7 +8,7 @@ using Objects;
 using UnityEngine;
 using UnityEngine.CrashReportHandler;
 using UnityEngine.SceneManagement;
-using Utils;
+using static Utils;
 
 /// <summary>
 /// Keeps this session's warnings and errors in memory and builds bug reports from them along with

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Random = UnityEngine.Random;
 using TMPro;
 using ExitGames.Client.Photon;
-using Utils;
+using static Utils;
 using UnityEngine.InputSystem;
 
 public class MakePopcorn_IO : TaskPanel 

@@ -7,7 +7,6 @@ using Objects;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Utils;
 
 /// <summary>
 /// Chat bubble sized by hand to the screen width. System messages use a fixed colour, while NPC

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.Serialization;
-using Utils;
+using static Utils;
 
 /// <summary>
 /// Favourite and unfavourite sprites shared by unlockable tiles.

@@ -1,4 +1,7 @@
-namespace Utils
+/// <summary>
+/// The game's small shared helpers.
+/// </summary>
+public static partial class Utils
 {
     /// <summary>
     /// The game's log, sorted by what a message is about; it writes through Unity's log with that tag.
