@@ -8,7 +8,6 @@ namespace Objects.PlayerRoles
     /// <summary>
     /// Base of every player role: its texts, colour and abilities, the game's hooks (round, meeting,
     /// death, sabotage) that roles override, and its win rule.
-    /// RegisterRole attribute.
     /// </summary>
     [Preserve]
     public abstract partial class GGDRole : MonoBehaviour
