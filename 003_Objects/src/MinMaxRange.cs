@@ -21,6 +21,8 @@ public class MinMaxRange : MinMaxRange<float>
     public float RangeStart => rangeStart;
     public float RangeEnd => rangeEnd;
     public float RangeMiddle => rangeMiddle;
+    public float min => rangeStart;
+    public float max => rangeEnd;
     /// <summary>The range's start and end as a vector's x and y.</summary>
     public float x => rangeStart;
     public float y => rangeEnd;
