@@ -4,7 +4,6 @@ using Beebyte.Obfuscator;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Handlers;
 using Handlers.GameHandlers.PlayerHandlers;
-using SnowballWars;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
