@@ -49,3 +49,16 @@ public partial class SystemMessageHandler : MonoBehaviour
         StartCoroutine(DisplayRoutine());
     }
 }
+
+public partial class SystemMessageHandler
+{
+    /// <summary>Seconds a system message stays up before its banner hides.</summary>
+    private const float DisplaySeconds = 3f;
+
+    private System.Collections.IEnumerator DisplayRoutine()
+    {
+        gameObject.SetActive(true);
+        yield return new WaitForSeconds(DisplaySeconds);
+        gameObject.SetActive(false);
+    }
+}

@@ -15,7 +15,7 @@ public class VoiceChatManager : Singleton<VoiceChatManager>
     /// Used when no other chat type is chosen; it should be a key in voiceChatHandlers, or no
     /// handler can be looked up for it.
     /// </summary>
-    [SerializeField] private ChatTypes.VoiceChatType defaultType = ChatTypes.VoiceChatType.Photon;
+    [SerializeField] private ChatTypes.VoiceChatType defaultType = ChatTypes.VoiceChatType.PhotonVoice;
     [HeaderAttribute("Debugs")]
     [SerializeField] private bool enableLogs = true;
     [SerializeField] private bool enableDebug = false;
