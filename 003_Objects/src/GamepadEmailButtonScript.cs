@@ -1,14 +1,2 @@
-using UnityEngine;
-
-/// <summary>
-/// Shows its highlight while the gamepad cursor hovers or holds this button.
-/// </summary>
-public class GamepadEmailButtonScript : MonoBehaviour {
-
-    [SerializeField]
-    private GameObject highlight;
-
-    public void SetOn(bool on) {
-        if (highlight != null) highlight.SetActive(on);
-    }
-}
+/// <summary>The gamepad cursor's highlight on an email button.</summary>
+public class GamepadEmailButtonScript : GamepadButtonScript { }
