@@ -72,7 +72,9 @@ namespace Handlers.GameHandlers.PlayerHandlers
             DownLeft,
             DownRight,
             Left,
-            Right
+            Right,
+            West = Left,
+            East = Right
         }
 
         public delegate void MapDimensionChange(EMapDimension newDimension, string teleporterID, bool isLocal);
