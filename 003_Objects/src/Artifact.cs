@@ -1,3 +1,4 @@
+using Managers.GameManagers;
 using System;
 using GooseGoosePlugin.Engine.AI;
 using Handlers.GameHandlers.PlayerHandlers;

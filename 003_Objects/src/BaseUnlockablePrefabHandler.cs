@@ -1,3 +1,4 @@
+using I2.Loc;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Objects;

@@ -1,3 +1,4 @@
+using Managers.GameManagers;
 using GooseGoosePlugin.Engine.AI;
 using Handlers;
 using UnityEngine;

@@ -1,5 +1,6 @@
 #region
 
+using Managers.GameManagers;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

@@ -1,3 +1,4 @@
+using Managers.GameManagers;
 using UnityEngine;
 using Photon.Pun;
 using Handlers.GameHandlers;

@@ -1,3 +1,4 @@
+using Managers.GameManagers;
 using Prefabs.UI.Task_Panels.Common;
 using System.Collections;
 using System.Collections.Generic;

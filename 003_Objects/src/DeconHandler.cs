@@ -1,3 +1,5 @@
+using Managers.GameManagers;
+using I2.Loc;
 using System;
 using UnityEngine;
 

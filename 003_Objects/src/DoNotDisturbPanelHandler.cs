@@ -1,3 +1,4 @@
+using Managers.GameManagers;
 using JetBrains.Annotations;
 using TMPro;
 using UnityEngine;

@@ -1,3 +1,4 @@
+using Managers.GameManagers;
 using UnityEngine;
 using UnityEngine.UI;
 using Prefabs.UI.Task_Panels.Common;
