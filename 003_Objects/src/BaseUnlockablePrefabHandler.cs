@@ -33,6 +33,10 @@ public class BaseUnlockablePrefabHandler : MonoBehaviour, IPointerClickHandler
         Stingers,
         Cards,
         Banners,
+        HatPirate,
+        ClothesMerc,
+        ClothesSeal,
+        Hat,
     }
 
     [Separator("Unlockable Info", true)]
