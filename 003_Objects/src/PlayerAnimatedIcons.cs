@@ -241,3 +241,38 @@ public partial class PlayerAnimatedIcons : MonoBehaviour
         return true;
     }
 }
+
+public partial class PlayerAnimatedIcons
+{
+    // Method that shows one step of "_icon": its multipliers blend toward the ones Play was given,
+    // its sprite follows the framerate, and its scale and rotation follow their curves.
+    private void UpdateAnimation(AnimationIcon _icon)
+    {
+        AnimatedIconClip clip = animations[_icon.animatedIcon];
+        SpriteRenderer renderer = clip.animationRenderer;
+        renderer.enabled = true;
+
+        float blend = Mathf.Clamp01(Time.deltaTime * 10f);
+        _icon.speedMultiplier = Mathf.Lerp(_icon.speedMultiplier, _icon.blendSpeedMultiplier, blend);
+        _icon.animationMultiplier = Mathf.Lerp(_icon.animationMultiplier, _icon.blendAnimationMultiplier, blend);
+
+        float deltaTime = Time.deltaTime * _icon.speedMultiplier;
+        _icon.timeIterator += deltaTime;
+        _icon.timeFrameIterator += deltaTime;
+
+        // One sprite lasts a share of frameStep, squished by the animation multiplier.
+        int spriteCount = clip.sprites.Length;
+        float spriteTime = spriteCount > 0 ? _icon.frameStep * _icon.animationMultiplier / spriteCount : 0f;
+        if (spriteTime > 0f && _icon.timeFrameIterator >= spriteTime)
+        {
+            _icon.frame = (_icon.frame + (int)(_icon.timeFrameIterator / spriteTime)) % spriteCount;
+            _icon.timeFrameIterator %= spriteTime;
+        }
+        renderer.sprite = spriteCount > 0 ? clip.sprites[_icon.frame % spriteCount] : emptyAnimationFrame;
+
+        if (clip.useScaleAnim)
+            renderer.transform.localScale = Vector3.one * (1f + clip.scaleAnimAmplitude * clip.scaleAnimCurve01.Evaluate(Mathf.Repeat(_icon.timeIterator * clip.scaleAnimSpeed, 1f)));
+        if (clip.useRotationAnim)
+            renderer.transform.localEulerAngles = new Vector3(0f, 0f, clip.rotationAnimDegreeAmplitude * clip.rotationAnimCurve01.Evaluate(Mathf.Repeat(_icon.timeIterator * clip.rotationAnimSpeed, 1f)));
+    }
+}
