@@ -18,6 +18,9 @@ public class Clicker_IO : TaskPanel, GamepadTaskHelper.IGamepadTask
 		{
 			[SerializeField]
 			private int clickNumbersRequired;
+
+			/// <summary>States order by the clicks they need, fewest first.</summary>
+			public int CompareTo(State other) => other == null ? 1 : clickNumbersRequired.CompareTo(other.clickNumbersRequired);
 		}
 
 		[Serializable]
@@ -252,5 +255,12 @@ public class Clicker_IO : TaskPanel, GamepadTaskHelper.IGamepadTask
 
 	public void OnGamepadDisconnect()
 	{
+	}
+
+	/// <summary>Remembers the item the gamepad selected, and that the gamepad now drives input.</summary>
+	public void OnGamepadSelect(int index, GamepadHelper item)
+	{
+		lastGamepadSelected = item;
+		lastControllerUsed = EControllerType.Gamepad;
 	}
 }
