@@ -35,31 +35,4 @@ public partial class PlayerAnimatedIcons
     public void HideAllAnimatedIcons() => transform.localScale = Vector3.zero;
 
     public void UnHideAllAnimatedIcons() => transform.localScale = Vector3.one;
-
-    /// <summary>
-    /// Advances one icon by this frame's time: the sprite follows the clip's length (its frame
-    /// step, scaled by the animation multiplier) at the speed multiplier, and the optional scale
-    /// and rotation curves loop at their own speeds.
-    /// </summary>
-    private void UpdateAnimation(AnimationIcon _icon)
-    {
-        AnimatedIconClip clip = animations[_icon.animatedIcon];
-        if (clip.sprites == null || clip.sprites.Length == 0 || clip.animationRenderer == null)
-            return;
-
-        _icon.timeIterator += Time.deltaTime * _icon.blendSpeedMultiplier;
-
-        float duration = _icon.frameStep * _icon.blendAnimationMultiplier;
-        _icon.timeFrameIterator = duration > 0f ? Mathf.Repeat(_icon.timeIterator, duration) / duration : 0f;
-        _icon.frame = Mathf.Min(clip.sprites.Length - 1, (int)(_icon.timeFrameIterator * clip.sprites.Length));
-
-        clip.animationRenderer.enabled = true;
-        clip.animationRenderer.sprite = clip.sprites[_icon.frame] != null ? clip.sprites[_icon.frame] : emptyAnimationFrame;
-
-        Transform target = clip.animationRenderer.transform;
-        if (clip.useScaleAnim && clip.scaleAnimCurve01 != null)
-            target.localScale = Vector3.one * (1f + clip.scaleAnimAmplitude * clip.scaleAnimCurve01.Evaluate(Mathf.Repeat(_icon.timeIterator * clip.scaleAnimSpeed, 1f)));
-        if (clip.useRotationAnim && clip.rotationAnimCurve01 != null)
-            target.localRotation = Quaternion.Euler(0f, 0f, clip.rotationAnimDegreeAmplitude * clip.rotationAnimCurve01.Evaluate(Mathf.Repeat(_icon.timeIterator * clip.rotationAnimSpeed, 1f)));
-    }
 }
