@@ -234,6 +234,11 @@ public class SROptions : INotifyPropertyChanged
 	/// </summary>
 	public void OnPropertyChanged(string propertyName) { }
 
+	/// <summary>
+	/// Tells the panel that every option may have changed (no name), so it reads them all again.
+	/// </summary>
+	public void ReInitializeCommands() => OnPropertyChanged(null);
+
 	private event PropertyChangedEventHandler InterfacePropertyChangedEventHandler;
 
 	/// <summary>

@@ -1,7 +1,7 @@
 using System;
 
 [Serializable]
-public class CosmeticsData
+public partial class CosmeticsData
 {
     public int feather;
     public string hat;

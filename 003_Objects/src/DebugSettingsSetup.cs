@@ -35,6 +35,13 @@ public class DebugSettingsSetup : RaldeTra
 
 	public bool debugMode;
 
+	/// <summary>
+	/// Start-up checks of the main manager: the leak (cheat) detectors, and logging each region found by ping.
+	/// </summary>
+	public bool enableLeakDetection;
+
+	public bool enableRegionPingInfo;
+
 	public bool ignoreMaxPlayersLimit;
 
 	public bool disableWinConditions;

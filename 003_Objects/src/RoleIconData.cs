@@ -2,7 +2,7 @@ using Objects;
 using UnityEngine;
 using Utilities;
 
-public class RoleIconData : RaldeTra
+public partial class RoleIconData : RaldeTra
 {
     /// <summary>
     /// Lookup from each RoleType to its RoleIcon; a role with no entry has no icon.

@@ -33,6 +33,11 @@ public class Singleton<T> : MonoBehaviour where T : Singleton<T>
     }
 
     /// <summary>
+    /// Short name of Instance, as most callers write it.
+    /// </summary>
+    public static T I => Instance;
+
+    /// <summary>
     /// Unlike the Instance getter, this never creates an instance; it uses a plain reference check
     /// and does not treat a destroyed object as null.
     /// </summary>

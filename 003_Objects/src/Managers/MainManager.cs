@@ -4,28 +4,19 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
-using Assets.Scripts.Handlers.GameHandlers.PlayerHandlers;
 using Assets.Scripts.Networking;
 using Beebyte.Obfuscator;
 using Cinemachine;
 using CodeStage.AntiCheat.ObscuredTypes;
 using CodeStage.AntiCheat.Detectors;
 using GameAnalyticsSDK;
-using Velnodex.Access;
 using Velnodex.Friends;
-using Velnodex.Webviews;
 using Handlers;
 using Handlers.CommonHandlers;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
-using Handlers.GameHandlers.SubHandlers;
 using Handlers.LoadingSceneHandlers;
 using Handlers.QuickPlayHandler;
-using Handlers.RoomsHandlers;
-using Handlers.VotingHandlers;
-using Handlers.VotingHandlers.Functions;
-using Handlers.VotingHandlers.SubHandlers;
-using Managers.ConnectionManagers;
 using Managers.GameManagers;
 using Managers.GameManagers.EventsManagers;
 using Managers.InfoManagers;
@@ -33,7 +24,6 @@ using Managers.PlayerManagers;
 using Managers.SettingsManagers;
 using Networking;
 using Objects;
-using Objects.LeaksHunting;
 using Objects.Shared;
 using Objects.UI;
 using PluginEvents;
@@ -298,7 +288,7 @@ namespace Managers
                 return;
             }
             
-            SROptions.Instance.ReInitializeCommands();
+            SROptions.Current.ReInitializeCommands();
         }
         
         [Obfuscation(Exclude = false), ReplaceLiteralsWithName]
@@ -1594,7 +1584,7 @@ namespace Managers
             foreach (PlayableEntityHandle entity in spawnedPlayersManager.GetPlayerEntities())
             {
                 if (entity.customData["Player"] is PlayableEntity e &&
-                    e.photonView.IsMine == false &&
+                    e.PhotonView.IsMine == false &&
                     e != ignoreEntity)
                 {
                     takenColors.Add((int)entity.customData["SelectedColorIndex"]);

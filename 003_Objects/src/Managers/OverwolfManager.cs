@@ -12,7 +12,7 @@ namespace Managers
     /// Base for reporting game events and state to the desktop overlay. Subclasses decide whether
     /// anything is actually sent; callers use the same calls either way.
     /// </summary>
-    public abstract class OverwolfManager : MonoBehaviour
+    public abstract partial class OverwolfManager : MonoBehaviour
     {
         /// <summary>
         /// Set by subclasses once the native library is connected. Most reporting methods return

@@ -25,6 +25,11 @@ namespace Objects {
 
 		private void Start() { }
 
+		/// <summary>
+		/// The game mode the cached data was made for.
+		/// </summary>
+		public int currentGamemode;
+
 		public void Init() { }
 	}
 }

@@ -29,6 +29,16 @@ public class GGDVersion
 
 	public string Version;
 
+	/// <summary>
+	/// This build's version with its hotfix number (dot separated), which version checks compare.
+	/// </summary>
+	public string VersionHotFix;
+
+	/// <summary>
+	/// The kick variables' level from which a region's ping is taken.
+	/// </summary>
+	public int maxForDeviceInfo;
+
 	public string BetaVersion;
 
 	public string IosVersion;

@@ -10,5 +10,10 @@ namespace Objects
     {
         public string abbreviation;
         public string languageName;
+        /// <summary>
+        /// The language's ELanguages name, and its strings once loaded (none for American English).
+        /// </summary>
+        public string id;
+        public string[] strings;
     }
 }

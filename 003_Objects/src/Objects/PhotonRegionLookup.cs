@@ -10,5 +10,10 @@ namespace Objects
     {
         public char letter;
         public int ping;
+        /// <summary>
+        /// Set once the cloud lists the region: whether it is, and the code its ping is listed under.
+        /// </summary>
+        public bool available;
+        public string pingLookUpkey;
     }
 }

@@ -11,6 +11,13 @@ public class RequestResponse<T> : RequestState
 	public string dataAsText;
 
 	/// <summary>
+	/// The payload and whether the request went through, as the managers read them.
+	/// </summary>
+	public T Data { get => data; set => data = value; }
+
+	public bool Success => !isFaulted;
+
+	/// <summary>
 	/// Compares the payload rather than the wrapper, so a null or faulted wrapper never equals any
 	/// value. A non-faulted wrapper needs non-null data.
 	/// </summary>

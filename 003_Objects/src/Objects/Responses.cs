@@ -377,6 +377,11 @@ namespace Objects
     public class GGDVersionBackendResponse : BackendResponse
     {
         public GGDVersionResponse body;
+
+        /// <summary>
+        /// The version the backend serves; a client under it must update.
+        /// </summary>
+        public string VersionMustUpdate => body?.Version?.Version;
     }
 
     [Serializable]

@@ -12,6 +12,7 @@ namespace Objects
     {
         public Sprite sprite;
         public RoleAbilityInfo[] roleAbilityInfos;
+        public RoleAbilityInfo[] abilities => roleAbilityInfos;
 
         /// <summary>
         /// Stores the array reference as given, so later edits to the caller's array show here.

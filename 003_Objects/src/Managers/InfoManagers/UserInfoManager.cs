@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace Managers.InfoManagers
 {
-    public class UserInfoManager : MonoBehaviour
+    public partial class UserInfoManager : MonoBehaviour
     {
         /// <summary>
         /// Maps the backend response to a RequestResponse; only an expired token shows a popup

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Managers.PlayerManagers
 {
-    public class SpawnedPlayersManager : MonoBehaviour
+    public partial class SpawnedPlayersManager : MonoBehaviour
     {
         public Dictionary<string, SpawnedPlayerHandler> spawnedPlayers = new();
 

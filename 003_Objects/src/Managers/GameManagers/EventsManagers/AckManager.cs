@@ -24,5 +24,14 @@ namespace Managers.GameManagers.EventsManagers
         /// </summary>
         private Dictionary<string, List<Objects.PhotonAck>> receivedAcks = new();
         private Dictionary<string, int> userWarnings = new();
+
+        /// <summary>
+        /// Starts counting afresh: no acks and no warnings.
+        /// </summary>
+        public void Initialize()
+        {
+            receivedAcks.Clear();
+            userWarnings.Clear();
+        }
     }
 }

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Managers
+{
+    /// <summary>
+    /// The game chat; the main manager keeps and removes it.
+    /// </summary>
+    public class ChatManager : MonoBehaviour
+    {
+    }
+}

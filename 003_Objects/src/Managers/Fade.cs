@@ -1,0 +1,9 @@
+namespace Managers
+{
+    /// <summary>
+    /// The screen fade between scenes; the main manager removes it when leaving.
+    /// </summary>
+    public class Fade : Singleton<Fade>
+    {
+    }
+}

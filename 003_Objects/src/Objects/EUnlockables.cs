@@ -1,0 +1,10 @@
+namespace Objects
+{
+    /// <summary>
+    /// Kinds of unlockable a player equips.
+    /// </summary>
+    public enum EUnlockables
+    {
+        Username
+    }
+}
