@@ -3524,6 +3524,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
             }
         }
 
+        [PunRPC]
         private void MummyPlayerInstant(bool morph)
         {
             if (transformedObject == null)
@@ -3873,6 +3874,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
             }
         }
 
+        [PunRPC]
         private void RabbitTransformInstant(bool _isRabbit)
         {
             if (transformedObject == null)
@@ -4058,6 +4060,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
             }
         }
 
+        [PunRPC]
         private void CuckooTransformInstant(bool _isCuckoo)
         {
             if (transformedObject == null)
