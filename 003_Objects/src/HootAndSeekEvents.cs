@@ -6,6 +6,8 @@ using Managers.GameManagers;
 /// arrives as an untyped object array.
 /// </summary>
 public class HootAndSeekEvents : GameModeEvents<HootAndSeekManager, EHootAndSeekEvent> {
+  public HootAndSeekEvents(HootAndSeekManager _master) : base(_master) { }
+
   /// <summary>
   /// Any dispatch added here must check the length and element types of _eventData, since nothing
   /// in the signature enforces them.
