@@ -1,3 +1,4 @@
+using I2.Loc;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Objects;
@@ -32,6 +33,10 @@ public class BaseUnlockablePrefabHandler : MonoBehaviour, IPointerClickHandler
         Stingers,
         Cards,
         Banners,
+        HatPirate,
+        ClothesMerc,
+        ClothesSeal,
+        Hat,
     }
 
     [Separator("Unlockable Info", true)]

@@ -150,7 +150,7 @@ namespace Objects
     }
 
     [Serializable]
-    public class UnlockableInfo
+    public partial class UnlockableInfo
     {
         public Unlockable rawUnlockable;
 
@@ -377,6 +377,11 @@ namespace Objects
     public class GGDVersionBackendResponse : BackendResponse
     {
         public GGDVersionResponse body;
+
+        /// <summary>
+        /// The version the backend serves; a client under it must update.
+        /// </summary>
+        public string VersionMustUpdate => body?.Version?.Version;
     }
 
     [Serializable]
