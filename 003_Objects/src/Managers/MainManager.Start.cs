@@ -6,6 +6,18 @@ namespace Managers
     public partial class MainManager
     {
         /// <summary>
+        /// How a sign-in or start-up request of the main manager ended.
+        /// </summary>
+        public enum RequestState
+        {
+            SUCCESS,
+            COOLDOWN,
+            WAIT_FOR_GOOGLE,
+            ERROR_INVALID_SIGNIN,
+            PLAYER_NOT_USING_SERVER_GAG
+        }
+
+        /// <summary>
         /// The local player's shared properties, made once the start-up has signed in.
         /// </summary>
         internal PlayerCustomProperties customData;
