@@ -2,6 +2,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using Managers;
 using Managers.PlayerManagers;
 using Managers.SettingsManagers;
+using Objects;
 using TMPro;
 using UnityEngine;
 using UnityEngine.InputSystem;
