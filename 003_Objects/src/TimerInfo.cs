@@ -111,6 +111,32 @@ public class TimerInfo
 		return (float)Math.Abs(num - startTimeInSeconds);
 	}
 
+	/// <summary>
+	/// A shared timer's start in room time (ms), the time it spent paused and the server clock's offset
+	/// (both ms), as TimerManager keeps them.
+	/// </summary>
+	public TimerInfo(double timestamp, float pausedTimeElapsed, float serverOffset)
+	{
+		this.timestamp = timestamp;
+		this.pausedTimeElapsed = pausedTimeElapsed;
+		this.serverOffset = serverOffset;
+	}
+
+	/// <summary>
+	/// The start pushed back by the time spent paused, on the server clock: room time minus it is the
+	/// running time.
+	/// </summary>
+	public long GetUnpausedStartTimestamp()
+	{
+		return (long)(this.timestamp + this.pausedTimeElapsed + this.serverOffset);
+	}
+
+	public double timestamp;
+
+	public float pausedTimeElapsed;
+
+	public float serverOffset;
+
 	// Token: 0x04002A25 RID: 10789
 	public bool isRunning;
 

@@ -1,0 +1,15 @@
+using Photon.Pun;
+
+namespace Assets.CoreScripts
+{
+	/// <summary>
+	/// The game's network manager: the room's server clock.
+	/// </summary>
+	public class NetworkManager : Singleton<NetworkManager>
+	{
+		public int GetServerTimeInMS()
+		{
+			return PhotonNetwork.ServerTimestamp;
+		}
+	}
+}

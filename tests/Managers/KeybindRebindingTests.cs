@@ -1,0 +1,73 @@
+using System.Reflection;
+using Handlers.CommonHandlers;
+using Managers.SettingsManagers;
+using Objects;
+using TMPro;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests.Managers
+{
+    public class KeybindRebindingTests
+    {
+        static void Set(object target, string field, object value) =>
+            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+
+        static KeybindHandler Make(Keybind type, out SettingsKeybindManager manager, out TextMeshProUGUI text)
+        {
+            manager = new GameObject("settings").AddComponent<SettingsKeybindManager>();
+            var handler = new GameObject("keybind").AddComponent<KeybindHandler>();
+            handler.type = type;
+            Set(handler, "text", text = handler.gameObject.AddComponent<TextMeshProUGUI>());
+            Set(handler, "button", handler.gameObject.AddComponent<Button>());
+            Set(handler, "manager", manager);
+            Set(manager, "handlers", new[] { handler });
+            EngineLoop.RunFrame();
+            return handler;
+        }
+
+        static void Tap(string path)
+        {
+            InputQueue.Press(path);
+            EngineLoop.RunFrame();
+            InputQueue.Release(path);
+            EngineLoop.RunFrame();
+        }
+
+        [Fact]
+        public void ARebindingSkipsBlacklistedKeysThenBindsShowsAndSavesTheNextKey()
+        {
+            var handler = Make((Keybind)41, out var manager, out var text);
+            Assert.Equal("None", text.text);
+
+            manager.StartCoroutine(manager.WaitForKeybind(handler));
+            Tap("<Keyboard>/escape");
+            Tap("<Keyboard>/f1");
+            Assert.False(GeneralSettings.Keybinds.ContainsKey((Keybind)41));
+
+            Tap("<Keyboard>/k");
+            Assert.Equal(KeyCode.K, GeneralSettings.Keybinds[(Keybind)41]);
+            Assert.Equal("K", text.text);
+            Assert.Contains("\"41\":" + (int)KeyCode.K, PlayerPrefs.GetString("GeneralSettings.Keybinds"));
+
+            Tap("<Keyboard>/j");
+            Assert.Equal(KeyCode.K, handler.value);
+        }
+
+        [Fact]
+        public void ARebindingGivesUpAfterItsWaitAndAnExceptionKeyIsNeverBound()
+        {
+            var handler = Make((Keybind)42, out var manager, out _);
+            handler.execptionKeys = new[] { KeyCode.M };
+            manager.StartCoroutine(manager.WaitForKeybind(handler));
+            Tap("<Keyboard>/m");
+            Assert.False(GeneralSettings.Keybinds.ContainsKey((Keybind)42));
+
+            for (float waited = 0; waited < 6f; waited += Time.deltaTime) EngineLoop.RunFrame();
+            Tap("<Keyboard>/l");
+            Assert.False(GeneralSettings.Keybinds.ContainsKey((Keybind)42));
+        }
+    }
+}

@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using Managers.GameManagers;
+using Photon.Pun;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Managers
+{
+    public class SharedTimerTests
+    {
+        static TimerManager Make(double gameModeStart, params (ETimerName name, double start, float paused)[] timers)
+        {
+            var infos = new Dictionary<string, TimerInfo> { { "GAMEMODE_START_TIME", new TimerInfo(gameModeStart, 0f, 0f) }, { "NOT_A_TIMER", new TimerInfo(0, 0f, 0f) } };
+            foreach (var (name, start, paused) in timers) infos[name.ToString()] = new TimerInfo(start, paused, 0f);
+            var manager = new GameObject("timers").AddComponent<TimerManager>();
+            manager.timerInfo = new TimersInfo(infos);
+            return manager;
+        }
+
+        [Fact]
+        public void MeetingCountdownsCountTheirWholeSecondOffsetDownAndMayGoNegativeWhileCooldownsStopAtZero()
+        {
+            double now = PhotonNetwork.Time * 1000;
+            var manager = Make(now - 12000 - 30999,
+                (ETimerName.MEETING_VOTING_END_TIME, now - 12000, 0f),
+                (ETimerName.MEETING_DISCUSSION_END_TIME, now - 37999, 0f),
+                (ETimerName.FALCON_COOLDOWN_END_TIME, now - 37999, 0f),
+                (ETimerName.HAWK_COOLDOWN_END_TIME, now - 2000, 0f));
+
+            Assert.InRange(manager.GetVotingTimeLeft(), 17.8f, 18.01f);
+            Assert.InRange(manager.GetDiscussionTimeLeft(), -33.01f, -32.8f);
+            Assert.Equal(0f, manager.GetFalconCountdownLeft());
+            Assert.InRange(manager.GetHawkCountdownLeft(), 37.8f, 38.01f);
+        }
+
+        [Fact]
+        public void ElapsedTimersLeaveOutTheTimeTheyWerePaused()
+        {
+            double now = PhotonNetwork.Time * 1000;
+            var manager = Make(now, (ETimerName.GAMEPLAY_ELAPSED_TIME, now - 60000, 20000f), (ETimerName.LAST_SABOTAGE_TIME, now - 9000, 0f));
+
+            Assert.InRange(manager.GetGameplayTimeElapsed(), 39.99f, 40.2f);
+            Assert.InRange(manager.GetTimeFromLastSabotage(), 8.99f, 9.2f);
+            Assert.Throws<KeyNotFoundException>(() => manager.GetLobbyTimeElapsed());
+        }
+    }
+}
