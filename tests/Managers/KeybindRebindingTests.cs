@@ -18,6 +18,7 @@ namespace Tests.Managers
         static KeybindHandler Make(Keybind type, out SettingsKeybindManager manager, out TextMeshProUGUI text)
         {
             manager = new GameObject("settings").AddComponent<SettingsKeybindManager>();
+            GeneralSettings.Keybinds.Remove(type);
             var handler = new GameObject("keybind").AddComponent<KeybindHandler>();
             handler.type = type;
             Set(handler, "text", text = handler.gameObject.AddComponent<TextMeshProUGUI>());
@@ -47,22 +48,22 @@ namespace Tests.Managers
             Tap("<Keyboard>/f1");
             Assert.False(GeneralSettings.Keybinds.ContainsKey((Keybind)41));
 
-            Tap("<Keyboard>/k");
-            Assert.Equal(KeyCode.K, GeneralSettings.Keybinds[(Keybind)41]);
-            Assert.Equal("K", text.text);
-            Assert.Contains("\"41\":" + (int)KeyCode.K, PlayerPrefs.GetString("GeneralSettings.Keybinds"));
+            Tap("<Keyboard>/q");
+            Assert.Equal(KeyCode.Q, GeneralSettings.Keybinds[(Keybind)41]);
+            Assert.Equal("Q", text.text);
+            Assert.Contains("\"41\":" + (int)KeyCode.Q, PlayerPrefs.GetString("GeneralSettings.Keybinds"));
 
-            Tap("<Keyboard>/j");
-            Assert.Equal(KeyCode.K, handler.value);
+            Tap("<Keyboard>/z");
+            Assert.Equal(KeyCode.Q, handler.value);
         }
 
         [Fact]
         public void ARebindingGivesUpAfterItsWaitAndAnExceptionKeyIsNeverBound()
         {
             var handler = Make((Keybind)42, out var manager, out _);
-            handler.execptionKeys = new[] { KeyCode.M };
+            handler.execptionKeys = new[] { KeyCode.E };
             manager.StartCoroutine(manager.WaitForKeybind(handler));
-            Tap("<Keyboard>/m");
+            Tap("<Keyboard>/e");
             Assert.False(GeneralSettings.Keybinds.ContainsKey((Keybind)42));
 
             for (float waited = 0; waited < 6f; waited += Time.deltaTime) EngineLoop.RunFrame();

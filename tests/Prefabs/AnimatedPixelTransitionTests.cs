@@ -64,7 +64,8 @@ namespace Tests.Prefabs
 
             Make(out Image named, data, EAnimation.Cone, false).Play(true);
             Assert.Same(cone, named.sprite);
-            Assert.Equal(1f, named.material.GetFloat("_Progress"));
+            // The coroutine takes its first step at once, with the last frame's deltaTime (0 before any frame).
+            Assert.Equal(1f - Time.deltaTime / 0.1f, named.material.GetFloat("_Progress"), 4);
             Assert.True(named.raycastTarget);
 
             Make(out Image picked, data, EAnimation.Cone, true).Play(true);
