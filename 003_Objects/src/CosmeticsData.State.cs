@@ -22,6 +22,9 @@ public partial class CosmeticsData
     public CosmeticsData() : this(Empty()) { }
 
     public int feathers { get => feather; set => feather = value; }
+    public string clothesId => clothes;
+    public string eyesId => eyes;
+    public string petId => pet;
 
     /// <summary>
     /// Copies every worn id and flag of the source into this object.

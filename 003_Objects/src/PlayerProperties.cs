@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 // Token: 0x020005D9 RID: 1497
 [global::System.Serializable]
-public class PlayerProperties
+public partial class PlayerProperties
 {
 	// Token: 0x060023E4 RID: 9188
 	public void InitRun()

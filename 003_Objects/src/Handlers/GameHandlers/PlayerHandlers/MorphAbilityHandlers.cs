@@ -232,14 +232,21 @@ namespace Handlers.GameHandlers.PlayerHandlers
     }
 
     /// <summary>
-    /// Hats with an effect: helium lifts the wearer, and a hat taken off by magic comes back after
-    /// a while.
+    /// Hats with an effect (helium lifts the wearer, a hat taken off by magic comes back after a
+    /// while) and the ids that stand for "none" in each slot.
     /// </summary>
-    public static class CosmeticsHandler
+    public class CosmeticsHandler : MonoBehaviour
     {
         public const float HAT_MAGIC_TIME_IN_SEC = 3f;
+        public const string NoPet = CosmeticsData.CST_EMPTY_PETS;
+        public const string NoClothes = CosmeticsData.CST_EMPTY_CLOTHES;
+        public const string DefaultEyes = CosmeticsData.CST_EMPTY_EYES;
+
+        public static CosmeticsHandler Instance { get; private set; }
 
         public static bool heliumActive;
+
+        private void Awake() => Instance = this;
 
         public static bool IsHeliumActive() => heliumActive;
 
@@ -247,6 +254,8 @@ namespace Handlers.GameHandlers.PlayerHandlers
         {
             entity.CheckHatSprite(null);
         }
+
+        public bool CanUsePet(PlayableEntity entity) => entity != null && entity.CanUsePet;
     }
 }
 
