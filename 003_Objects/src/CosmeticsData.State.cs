@@ -22,9 +22,20 @@ public partial class CosmeticsData
     public CosmeticsData() : this(Empty()) { }
 
     public int feathers { get => feather; set => feather = value; }
+    public string hatId => hat;
     public string clothesId => clothes;
     public string eyesId => eyes;
     public string petId => pet;
+    public string fartId => fart;
+    public string stingerId => stinger;
+    public string cardId => card;
+    public string bannerId => banner;
+
+    /// <summary>
+    /// The chosen title and the colour index of the feathers.
+    /// </summary>
+    public string titleId;
+    public int colorCode;
 
     /// <summary>
     /// Copies every worn id and flag of the source into this object.

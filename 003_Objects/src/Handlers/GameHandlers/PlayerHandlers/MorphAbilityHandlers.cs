@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Handlers.GameHandlers.PlayerHandlers
@@ -255,7 +256,14 @@ namespace Handlers.GameHandlers.PlayerHandlers
             entity.CheckHatSprite(null);
         }
 
+        /// <summary>
+        /// Pets that play as an emote rather than follow the player.
+        /// </summary>
+        public List<string> petEmoteIds = new List<string>();
+
         public bool CanUsePet(PlayableEntity entity) => entity != null && entity.CanUsePet;
+
+        public bool IsPetEmote(string petId) => petId != null && petEmoteIds.Contains(petId);
     }
 }
 

@@ -56,7 +56,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
         protected JobTypes job;
         protected ActivityType activity;
         protected PlayerProperties.Phase activityPhase;
-        protected byte colorId;
+        protected int colorId;
         protected bool noMicMode;
         protected bool voiceBanned;
         protected bool insideSkeld;
@@ -91,7 +91,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
         public void SetDead(bool dead) => isDead = dead;
         public void SetIsTestingMic(bool testing) => isTestingMic = testing;
         public void SetBio(string newBio) => bio = newBio;
-        public void SetColor(byte color) => colorId = color;
+        public void SetColor(int color) => colorId = color;
         public void SetNickname(string newNickname) => Nickname = newNickname;
         public void SetNoMicMode(bool value) => noMicMode = value;
         public void SetVoiceBanned(bool value) => voiceBanned = value;

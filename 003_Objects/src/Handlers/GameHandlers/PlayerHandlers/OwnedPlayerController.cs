@@ -1,0 +1,26 @@
+namespace Handlers.GameHandlers.PlayerHandlers
+{
+    /// <summary>
+    /// The player this client owns: the cosmetics it chose are kept as its unchanged cosmetics, and
+    /// whether it plays in a party.
+    /// </summary>
+    public class OwnedPlayerController : PlayerController
+    {
+        public static OwnedPlayerController localPlayer => PlayableEntity.Instance as OwnedPlayerController;
+
+        public bool inParty;
+
+        public bool IsParty() => inParty;
+
+        public void SetHatId(string id) => UnchangedCosmetics.hat = id;
+        public void SetClothesId(string id) => UnchangedCosmetics.clothes = id;
+        public void SetEyesId(string id) => UnchangedCosmetics.eyes = id;
+        public void SetFartId(string id) => UnchangedCosmetics.fart = id;
+        public void SetPetId(string id) => UnchangedCosmetics.pet = id;
+        public void SetStingerId(string id) => UnchangedCosmetics.stinger = id;
+        public void SetBannerId(string id) => UnchangedCosmetics.banner = id;
+        public void SetCardId(string id) => UnchangedCosmetics.card = id;
+
+        public string GetClothesId() => UnchangedCosmetics.clothes;
+    }
+}
