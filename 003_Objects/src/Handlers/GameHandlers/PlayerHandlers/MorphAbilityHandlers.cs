@@ -264,6 +264,8 @@ namespace Handlers.GameHandlers.PlayerHandlers
         public bool CanUsePet(PlayableEntity entity) => entity != null && entity.CanUsePet;
 
         public bool IsPetEmote(string petId) => petId != null && petEmoteIds.Contains(petId);
+
+        public bool IsPetEmote(Pet pet) => pet != null && (pet.isEmote || IsPetEmote(pet.id));
     }
 }
 

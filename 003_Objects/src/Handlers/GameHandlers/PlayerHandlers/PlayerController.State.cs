@@ -36,6 +36,22 @@ namespace Handlers.GameHandlers.PlayerHandlers
         public KrakenController KrakenController = new KrakenController();
         public PlayerInputManager InputManager = new PlayerInputManager();
         public PlayerAndPetHandler PlayerAndPetHandler = new PlayerAndPetHandler();
+        public PlayerNicknameHandler PlayerNicknameHandler = new PlayerNicknameHandler();
+        public PlayerStingerHandler PlayerStingerHandler = new PlayerStingerHandler();
+        public WhisperHandler WhisperHandler = new WhisperHandler();
+        public ObjectHintHandler ObjectHintHandler = new ObjectHintHandler();
+        public PlayerSyncHandler PlayerSyncHandler = new PlayerSyncHandler();
+
+        public SpawnedPlayerHandler SpawnedPlayer { get; private set; }
+
+        /// <summary>
+        /// Binds the player to its spawned object.
+        /// </summary>
+        public void Initialize(SpawnedPlayerHandler spawnedPlayer)
+        {
+            SpawnedPlayer = spawnedPlayer;
+            spawnedPlayerHandler = spawnedPlayer;
+        }
 
         /// <summary>
         /// A thrall is frozen and cannot act until its thrall time runs out.
@@ -122,5 +138,61 @@ namespace Handlers.GameHandlers.PlayerHandlers
     public class PlayerAndPetHandler
     {
         public Transform FartSoundAnchor;
+    }
+
+    /// <summary>
+    /// The name tag of a player and the friends list it is checked against.
+    /// </summary>
+    public class PlayerNicknameHandler
+    {
+        public PlayableEntity Target { get; private set; }
+        public WellFriendsHandler Friends { get; private set; }
+
+        public void SetPlayerTag(PlayableEntity entity) => Target = entity;
+        public void SetFriendsHandler(WellFriendsHandler friends) => Friends = friends;
+
+        public bool IsFriend => Friends != null && Target != null && Friends.IsFriend(Target.UserID);
+    }
+
+    /// <summary>
+    /// The stinger a player plays when it enters.
+    /// </summary>
+    public class PlayerStingerHandler
+    {
+        public PlayableEntity Target { get; private set; }
+        public string StingerId { get; private set; }
+
+        public void SetPlayerStinger(PlayableEntity entity) => Target = entity;
+
+        public void ChangePlayerStinger(string stingerId)
+        {
+            StingerId = stingerId;
+            if (Target != null)
+                Target.Cosmetics.stinger = stingerId;
+        }
+    }
+
+    public class WhisperHandler
+    {
+        public PlayableEntity Target { get; private set; }
+
+        public void SetWhisperCollider(PlayableEntity entity) => Target = entity;
+    }
+
+    public class ObjectHintHandler
+    {
+        public PlayableEntity Target { get; private set; }
+
+        public void SetObjectHintArrow(PlayableEntity entity) => Target = entity;
+    }
+
+    /// <summary>
+    /// The player's synced voice.
+    /// </summary>
+    public class PlayerSyncHandler
+    {
+        public bool VoicePlaying { get; private set; } = true;
+
+        public void StopVoice() => VoicePlaying = false;
     }
 }
