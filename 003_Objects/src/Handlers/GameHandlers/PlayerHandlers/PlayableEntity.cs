@@ -72,7 +72,9 @@ namespace Handlers.GameHandlers.PlayerHandlers
             DownLeft,
             DownRight,
             Left,
-            Right
+            Right,
+            West = Left,
+            East = Right
         }
 
         public delegate void MapDimensionChange(EMapDimension newDimension, string teleporterID, bool isLocal);
@@ -3522,6 +3524,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
             }
         }
 
+        [PunRPC]
         private void MummyPlayerInstant(bool morph)
         {
             if (transformedObject == null)
@@ -3871,6 +3874,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
             }
         }
 
+        [PunRPC]
         private void RabbitTransformInstant(bool _isRabbit)
         {
             if (transformedObject == null)
@@ -4056,6 +4060,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
             }
         }
 
+        [PunRPC]
         private void CuckooTransformInstant(bool _isCuckoo)
         {
             if (transformedObject == null)
