@@ -83,5 +83,10 @@ namespace Handlers.GameHandlers.PlayerHandlers.ProximityHandlers {
         public Vector2 GetWorldPosCenter() => proximityWorldPosCenter;
 
         public bool IsInProximity() => isInProximity;
+
+        /// <summary>
+        /// Uses the interactable reached through this zone: runs its onClick.
+        /// </summary>
+        public void Action(APIs.DragAndDrop.Interactable interactable, Proximity proximity) => interactable.onClick.Invoke();
     }
 }
