@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Assets.Scripts.Objects;
+using ClawMachine;
 using Objects;
 using UnityEngine;
 
