@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Xunit;
 
-namespace Tests.Achievements
+namespace Tests.TopLevel
 {
     public class AchievementTests
     {
