@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Handlers.GameHandlers.PlayerHandlers
@@ -232,14 +233,21 @@ namespace Handlers.GameHandlers.PlayerHandlers
     }
 
     /// <summary>
-    /// Hats with an effect: helium lifts the wearer, and a hat taken off by magic comes back after
-    /// a while.
+    /// Hats with an effect (helium lifts the wearer, a hat taken off by magic comes back after a
+    /// while) and the ids that stand for "none" in each slot.
     /// </summary>
-    public static class CosmeticsHandler
+    public class CosmeticsHandler : MonoBehaviour
     {
         public const float HAT_MAGIC_TIME_IN_SEC = 3f;
+        public const string NoPet = CosmeticsData.CST_EMPTY_PETS;
+        public const string NoClothes = CosmeticsData.CST_EMPTY_CLOTHES;
+        public const string DefaultEyes = CosmeticsData.CST_EMPTY_EYES;
+
+        public static CosmeticsHandler Instance { get; private set; }
 
         public static bool heliumActive;
+
+        private void Awake() => Instance = this;
 
         public static bool IsHeliumActive() => heliumActive;
 
@@ -247,6 +255,17 @@ namespace Handlers.GameHandlers.PlayerHandlers
         {
             entity.CheckHatSprite(null);
         }
+
+        /// <summary>
+        /// Pets that play as an emote rather than follow the player.
+        /// </summary>
+        public List<string> petEmoteIds = new List<string>();
+
+        public bool CanUsePet(PlayableEntity entity) => entity != null && entity.CanUsePet;
+
+        public bool IsPetEmote(string petId) => petId != null && petEmoteIds.Contains(petId);
+
+        public bool IsPetEmote(Pet pet) => pet != null && (pet.isEmote || IsPetEmote(pet.id));
     }
 }
 
