@@ -13,7 +13,7 @@ public class OpenSarcophagus : Prefabs.UI.Task_Panels.Common.TaskPanel
     protected override void OnEnable()
     {
         // The base OnEnable is not called here, and only the door sound is set up.
-        audioPlayer.clip = openDoorSfx;
+        audioSource.clip = openDoorSfx;
     }
 
     public void OpenDoor()
