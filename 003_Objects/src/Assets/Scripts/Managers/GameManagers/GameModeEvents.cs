@@ -1,6 +1,6 @@
 using Managers.GameManagers;
 
-namespace Assets.Scripts.Managers.GameManagers
+namespace Managers.GameManagers
 {
 	/// <summary>
 	/// Base for a mode's event handler; TManager is the owning mode manager and TType is the
@@ -16,6 +16,13 @@ namespace Assets.Scripts.Managers.GameManagers
 		public GameModeEvents(TManager _master)
 		{
 			master = _master;
+		}
+
+		/// <summary>
+		/// For the modes' event modules that take no master.
+		/// </summary>
+		protected GameModeEvents()
+		{
 		}
 
 		public abstract void OnGameModeEventReceive(TType _event, object[] _eventData);
