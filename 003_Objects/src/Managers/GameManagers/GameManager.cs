@@ -180,6 +180,17 @@ namespace Managers.GameManagers
 			OnDisconnectGame?.Invoke();
 		}
 
+		/// <summary>
+		/// Leaves the game: disconnects from the room's server and tells the listeners. _reason (or null) is logged,
+		/// with whether the player was kicked.
+		/// </summary>
+		public void Disconnect(string _reason, bool _kicked)
+		{
+			Debug.Log($"Disconnect{(_kicked ? " (kicked)" : "")}: {_reason}");
+			PhotonNetwork.Disconnect();
+			OnDisconnectGameEvent();
+		}
+
 		public event GameManager.OnReconnection OnReconnectGame;
 
 		public event GameManager.OnReconnection OnReconnectLocalPlayer;
