@@ -33,11 +33,13 @@ namespace Objects
         }
 
         /// <summary>
-        /// The first listed look, or the normal one when none is listed.
+        /// The first listed look; no morph, or none listed, shows the normal one.
         /// </summary>
         public PlayerShaderHandler.EShaderState DetermineDisplay()
         {
-            return displayAsList != null && displayAsList.Count > 0 ? displayAsList[0] : PlayerShaderHandler.EShaderState.Normal;
+            if (morphType == default(EMorphType) || displayAsList == null || displayAsList.Count == 0)
+                return PlayerShaderHandler.EShaderState.Normal;
+            return displayAsList[0];
         }
     }
 }
