@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Handlers;
+using SettingsHandler = Handlers.SettingsHandler;
 using UnityEngine;
 
 // Token: 0x020005E1 RID: 1505
