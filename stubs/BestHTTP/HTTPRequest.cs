@@ -21,6 +21,7 @@ namespace BestHTTP
         public int StatusCode { get; internal set; }
         public string DataAsText { get; internal set; }
         public bool IsSuccess => StatusCode >= 200 && StatusCode < 300;
+        public bool IsValid => IsSuccess;
     }
 
     public sealed class HTTPRequest

@@ -7,7 +7,7 @@ using UnityEngine.Networking;
 
 namespace APIs.Firebase
 {
-    public class FirebaseAPIsHandler : MonoBehaviour
+    public partial class FirebaseAPIsHandler : MonoBehaviour
     {
         public static bool IsWebGL;
         
