@@ -34,6 +34,26 @@ namespace Tests.Managers
         }
 
         [Fact]
+        public void OnlyTheMasterStartsEveryTimerAtOnce()
+        {
+            var manager = new GameObject("timers").AddComponent<TimerManager>();
+            manager.Initialize();
+            Assert.Null(manager.timerInfo);
+
+            PhotonNetwork.OfflineMode = true;
+            try
+            {
+                manager.Initialize();
+                Assert.InRange(manager.GetTimeElapsed(), 0f, 0.2f);
+                Assert.InRange(manager.GetVotingTimeLeft(), -0.2f, 0f);
+            }
+            finally
+            {
+                PhotonNetwork.OfflineMode = false;
+            }
+        }
+
+        [Fact]
         public void ElapsedTimersLeaveOutTheTimeTheyWerePaused()
         {
             double now = PhotonNetwork.Time * 1000;
