@@ -3,7 +3,8 @@ using UnityEngine;
 namespace Handlers.GameHandlers.SpecialBehaviour.SabotageHandlers
 {
     /// <summary>
-    /// The smog over a map: shown while enabled, until its end timer (in seconds) runs out.
+    /// The smog over a map: shown while enabled, until its end timer (in seconds) runs out, which
+    /// clears it and disables the handler.
     /// </summary>
     public class SmogHandler : MonoBehaviour
     {
@@ -48,6 +49,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour.SabotageHandlers
             {
                 ToggleSmogEnabled(false, false);
                 ClearSmogEffect();
+                enabled = false;
             }
         }
     }
