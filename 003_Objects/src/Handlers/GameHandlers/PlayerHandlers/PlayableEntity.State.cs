@@ -32,6 +32,23 @@ namespace Handlers.GameHandlers.PlayerHandlers
         public string currentRoom_Driver => currentRoom;
         public string RoomName => currentRoom ?? string.Empty;
 
+        [SerializeField] private PlayerCharacter character;
+
+        /// <summary>
+        /// The entity's body and the sounds and light it carries.
+        /// </summary>
+        public PlayerCharacter Character => character;
+        public PlayerCharacter GetCharacter() => character;
+
+        /// <summary>
+        /// The mass of the entity's body.
+        /// </summary>
+        public float mass
+        {
+            get => rigidBody.mass;
+            set => rigidBody.mass = value;
+        }
+
         protected bool isHolding;
         public bool IsHolding => isHolding;
 

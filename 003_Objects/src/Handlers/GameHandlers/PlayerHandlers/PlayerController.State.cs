@@ -18,6 +18,8 @@ namespace Handlers.GameHandlers.PlayerHandlers
         public static new PlayerController Instance => PlayableEntity.Instance as PlayerController;
         public static PlayerController instance => Instance;
 
+        public ERole CurrentRole { get; set; } = ERole.NONE;
+
         public bool HasSemiSlopesFacingRight;
         public bool HighlightActive;
         public bool HasUVLight;
