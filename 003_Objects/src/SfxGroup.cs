@@ -10,9 +10,10 @@ public class SfxGroup : MonoBehaviour
     public AudioClip[] clips = Array.Empty<AudioClip>();
 
     private AudioSource[] sources = Array.Empty<AudioSource>();
+    private int lastPlayed;
 
-    /// <summary>The source of the first clip.</summary>
-    public AudioSource source => Source(0);
+    /// <summary>The source of the clip played last (the first clip's before any has played).</summary>
+    public AudioSource source => Source(lastPlayed);
 
     private AudioSource Source(int index)
     {
@@ -34,6 +35,7 @@ public class SfxGroup : MonoBehaviour
     {
         if (index < 0 || index >= clips.Length) return;
         AudioSource s = Source(index);
+        lastPlayed = index;
         if (!restart && s.isPlaying) return;
         s.loop = loop;
         s.Play();
