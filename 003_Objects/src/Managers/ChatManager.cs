@@ -7,5 +7,14 @@ namespace Managers
     /// </summary>
     public class ChatManager : MonoBehaviour
     {
+        /// <summary>
+        /// How a chat message's translation went, which its toast shows.
+        /// </summary>
+        public enum ChatTranslationType
+        {
+            Success,
+            Error,
+            SystemMessage
+        }
     }
 }
