@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of EAbilityDisruptions that Sniper.cs name.
+/// </summary>
+public enum EAbilityDisruptions
+{
+    Stun
+}

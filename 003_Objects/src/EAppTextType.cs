@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of EAppTextType that MorphData.cs name.
+/// </summary>
+public enum EAppTextType
+{
+    GameText
+}

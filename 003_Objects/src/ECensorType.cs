@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of ECensorType that HNSSniper.cs name.
+/// </summary>
+public enum ECensorType
+{
+    Sniper
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of ECheckEvent that TutorialEvents.cs name.
+/// </summary>
+public enum ECheckEvent
+{
+    KillTask
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The values of EClawMachinePrizeType that ClawMachinePrizePanel.cs name.
+/// </summary>
+public enum EClawMachinePrizeType
+{
+    COSMETIC,
+    COINS
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of EClippyTutorialOrientation that ClippyTutorialManager.cs name.
+/// </summary>
+public enum EClippyTutorialOrientation
+{
+    LEFT
+}

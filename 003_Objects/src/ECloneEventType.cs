@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of ECloneEventType that BodyHandler.cs name.
+/// </summary>
+public enum ECloneEventType
+{
+    ADD_BODY_DELAYED
+}

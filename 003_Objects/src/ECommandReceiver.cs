@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of ECommandReceiver that HNSSniper.cs name.
+/// </summary>
+public enum ECommandReceiver
+{
+    AllClients
+}

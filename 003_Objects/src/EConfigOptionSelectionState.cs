@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of EConfigOptionSelectionState that GameplayMapManager.cs name.
+/// </summary>
+public enum EConfigOptionSelectionState
+{
+    ALL_DISABLED
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The values of ECosmeticOfferCardType that ShopPackHandler.cs name.
+/// </summary>
+public enum ECosmeticOfferCardType
+{
+    Secret,
+    Reveal
+}

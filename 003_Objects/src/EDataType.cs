@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of EDataType that TutorialEvents.cs name.
+/// </summary>
+public enum EDataType
+{
+    Role
+}

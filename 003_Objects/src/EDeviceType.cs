@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of EDeviceType that Cuckoo.cs name.
+/// </summary>
+public enum EDeviceType
+{
+    Vent
+}

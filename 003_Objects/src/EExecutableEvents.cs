@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of EExecutableEvents that TeleporterMapFeature.cs name.
+/// </summary>
+public enum EExecutableEvents
+{
+    TeleportRemote
+}

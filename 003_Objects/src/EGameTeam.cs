@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of EGameTeam that MorphData.cs name.
+/// </summary>
+public enum EGameTeam
+{
+    NotSet
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The values of EGenderType that SandboxSettingHandler.cs name.
+/// </summary>
+public enum EGenderType
+{
+    Male,
+    Female
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// The values of EGraphicTarget that StyleManager.cs name.
+/// </summary>
+public enum EGraphicTarget
+{
+    Image,
+    Text,
+    OutlinedText,
+    Disabled,
+    Base,
+    Custom
+}

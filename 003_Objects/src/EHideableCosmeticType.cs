@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of EHideableCosmeticType that CarnivalManager.cs name.
+/// </summary>
+public enum EHideableCosmeticType
+{
+    FirstPersonItem
+}

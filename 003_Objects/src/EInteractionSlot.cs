@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of EInteractionSlot that NPCManager.cs name.
+/// </summary>
+public enum EInteractionSlot
+{
+    NPC
+}

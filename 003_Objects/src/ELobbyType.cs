@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of ELobbyType that ModeSelectHandler.cs name.
+/// </summary>
+public enum ELobbyType
+{
+    Ranked
+}

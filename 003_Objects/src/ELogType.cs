@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of ELogType that Crow.cs, WitchDoctor.cs name.
+/// </summary>
+public enum ELogType
+{
+    Classical
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of ELostItemStates that MallEvents.cs name.
+/// </summary>
+public enum ELostItemStates
+{
+    RECOGNIZED_Success
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of EMeasureType that AIControllerDummy.cs name.
+/// </summary>
+public enum EMeasureType
+{
+    AI
+}

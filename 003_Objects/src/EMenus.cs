@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of EMenus that AIController.cs name.
+/// </summary>
+public enum EMenus
+{
+    BOARD
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of EMusics that InvasionOfMutantDucks_IO.cs name.
+/// </summary>
+public enum EMusics
+{
+    Gameplay
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// The values of ENPCChatAction that NPCManager.cs name.
+/// </summary>
+public enum ENPCChatAction
+{
+    SET_CHAT,
+    OPEN_CHAT,
+    CHOOSE_OPTION,
+    CLOSE_CHAT,
+    PLAYER_DIALOGUE,
+    END_CHAT
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The values of ENetworkingMode that MapSelectionHandler.cs, SceneTransitionHandler.cs name.
+/// </summary>
+public enum ENetworkingMode
+{
+    Local,
+    Steam
+}

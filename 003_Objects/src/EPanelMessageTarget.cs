@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of EPanelMessageTarget that AncientSandsManager.cs name.
+/// </summary>
+public enum EPanelMessageTarget
+{
+    Window
+}

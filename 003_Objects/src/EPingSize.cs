@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of EPingSize that DuelingDodo.cs name.
+/// </summary>
+public enum EPingSize
+{
+    Normal
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// The values of EPlayableEntityPosition that Professional.cs name.
+/// </summary>
+public enum EPlayableEntityPosition
+{
+    Frontlines,
+    Flanking,
+    Rear
+}

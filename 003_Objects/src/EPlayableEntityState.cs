@@ -1,0 +1,8 @@
+/// <summary>
+/// The values of EPlayableEntityState that VotePrefabHandler.cs name.
+/// </summary>
+public enum EPlayableEntityState
+{
+    Dead,
+    Missing
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of EPlayableEntityType that Hawk.cs name.
+/// </summary>
+public enum EPlayableEntityType
+{
+    HAWK
+}

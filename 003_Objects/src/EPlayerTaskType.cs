@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of EPlayerTaskType that WitchDoctor.cs name.
+/// </summary>
+public enum EPlayerTaskType
+{
+    FakeOutSickbayVisit
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of EPositionID that PickupSpawnManager.cs name.
+/// </summary>
+public enum EPositionID
+{
+    MEETING_EMERGENCY_GATE
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of ERedCapsuleKingRoundState that PlayerTestMovement.cs name.
+/// </summary>
+public enum ERedCapsuleKingRoundState
+{
+    EnigmaState
+}

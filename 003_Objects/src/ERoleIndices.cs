@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of ERoleIndices that HNSOwl.cs name.
+/// </summary>
+public enum ERoleIndices
+{
+    HNSDoge
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of ERoleRequirement that NewSettingsPanelHandler.cs name.
+/// </summary>
+public enum ERoleRequirement
+{
+    Kills
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of ESabotageType that WarlockPanelHandler.cs name.
+/// </summary>
+public enum ESabotageType
+{
+    NONE
+}

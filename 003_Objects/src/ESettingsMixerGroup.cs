@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of ESettingsMixerGroup that CarnivalManager.cs name.
+/// </summary>
+public enum ESettingsMixerGroup
+{
+    GhostAmbience
+}

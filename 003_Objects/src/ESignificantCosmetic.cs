@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of ESignificantCosmetic that SandboxSettingHandler.cs name.
+/// </summary>
+public enum ESignificantCosmetic
+{
+    Default
+}

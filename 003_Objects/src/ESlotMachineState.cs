@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of ESlotMachineState that CarnivalEvents.cs name.
+/// </summary>
+public enum ESlotMachineState
+{
+    PreSpin
+}

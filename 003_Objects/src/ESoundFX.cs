@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of ESoundFX that LoungeDoor.cs name.
+/// </summary>
+public enum ESoundFX
+{
+    extra_PowerDownFAST
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of ESoundParameter that HootAndSeekManager.cs name.
+/// </summary>
+public enum ESoundParameter
+{
+    SENSOR
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The values of ESoundSource that GameplayMapManager.cs, MallEvents.cs name.
+/// </summary>
+public enum ESoundSource
+{
+    Music,
+    Replace
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of ESpriteDirection that BasementTeleportHandler.cs name.
+/// </summary>
+public enum ESpriteDirection
+{
+    Off
+}

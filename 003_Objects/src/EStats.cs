@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of EStats that Artifact.cs name.
+/// </summary>
+public enum EStats
+{
+    Corrupt
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// The values of ETeam that Initiate.cs name.
+/// </summary>
+public enum ETeam
+{
+    Neutral,
+    Cultist,
+    Coffin,
+    Hazard
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of EWebResult that GameplayMapManager.cs name.
+/// </summary>
+public enum EWebResult
+{
+    GENERAL
+}
