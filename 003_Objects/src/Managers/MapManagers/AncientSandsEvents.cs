@@ -12,6 +12,8 @@ namespace Managers.MapManagers
     /// </summary>
     public class AncientSandsEvents : MapEvents<AncientSandsManager, EAncientSandsEvent>
     {
+        private AncientSandsManager mapManager => (AncientSandsManager)MapManager.Instance;
+
         /// <summary>
         /// Events with no case in the switch are ignored.
         /// </summary>
@@ -19,11 +21,11 @@ namespace Managers.MapManagers
         {
             switch (_event)
             {
-                case EAncientSandsEvent.DesertBoatSync: AncientSandsMapEvent_DesertBoatSync(_eventData); break;
-                case EAncientSandsEvent.DesertSandstorm: AncientSandsMapEvent_DesertSandstorm(_eventData); break;
+                case EAncientSandsEvent.SYNC_DESERT_BOAT: AncientSandsMapEvent_DesertBoatSync(_eventData); break;
+                case EAncientSandsEvent.SET_SANDSTORM_ACTIVE: AncientSandsMapEvent_DesertSandstorm(_eventData); break;
 
-                // The Sabotage_MapEvent value goes to the fire update handler.
-                case EAncientSandsEvent.Sabotage_MapEvent: AncientSandsMapEvent_Sabotage_FireUpdate(_eventData); break;
+                // The fire info update goes to the sabotage's fire handler.
+                case EAncientSandsEvent.UPDATE_FIRE_INFO: AncientSandsMapEvent_Sabotage_FireUpdate(_eventData); break;
             }
         }
 
@@ -40,7 +42,7 @@ namespace Managers.MapManagers
             // The sandstorm feature is a serialized field and can be unassigned in the scene.
             // Without this check, the event would throw instead of being skipped.
             if (mapManager.GetSandstorm() != null)
-                mapManager.GetSandstorm().TriggerSandstorm();
+                mapManager.GetSandstorm().StartSandstorm();
         }
 
 
