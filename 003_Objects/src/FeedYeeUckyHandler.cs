@@ -1,3 +1,4 @@
+using Managers.GameManagers;
 using Common;
 using Interfaces;
 using System;

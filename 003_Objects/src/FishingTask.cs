@@ -1,3 +1,4 @@
+using Managers.GameManagers;
 using Objects;
 using Prefabs.UI.Task_Panels.Common;
 using Prefabs.UI.Task_Panels.Minigame_Parent.Prefabs;

@@ -1,3 +1,4 @@
+using Managers.GameManagers;
 using System.Linq;
 using static GamepadCursor;
 using UnityEngine;

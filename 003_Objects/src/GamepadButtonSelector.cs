@@ -1,3 +1,4 @@
+using Managers.GameManagers;
 using System.Collections.Generic;
 using Handlers.MenuSceneHandlers;
 using TMPro;

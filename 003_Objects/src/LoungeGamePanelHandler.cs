@@ -1,3 +1,4 @@
+using Managers.GameManagers;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Interfaces;

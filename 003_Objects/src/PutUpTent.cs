@@ -1,3 +1,4 @@
+using Managers.GameManagers;
 using System;
 using DG.Tweening;
 using static GamepadCursor;

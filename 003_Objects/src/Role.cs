@@ -1,3 +1,4 @@
+using Managers.GameManagers;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;

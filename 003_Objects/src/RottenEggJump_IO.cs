@@ -1,3 +1,4 @@
+using Managers.GameManagers;
 using System.Collections;
 using UnityEngine;
 using Prefabs.UI.Task_Panels.Arcade;

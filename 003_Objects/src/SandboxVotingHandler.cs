@@ -1,3 +1,4 @@
+using Managers.GameManagers;
 using System;
 using Handlers.GameHandlers.VotingHandlers;
 using TMPro;

@@ -1,3 +1,4 @@
+using Managers.GameManagers;
 using Steamworks;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -1,3 +1,4 @@
+using Managers.GameManagers;
 using System;
 using System.Threading.Tasks;
 using DG.Tweening;

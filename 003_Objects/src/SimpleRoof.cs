@@ -1,3 +1,4 @@
+using Managers.GameManagers;
 using UnityEngine;
 using ZalbeDor.Torque;
 

@@ -1,3 +1,4 @@
+using Managers.GameManagers;
 using System.Linq;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;

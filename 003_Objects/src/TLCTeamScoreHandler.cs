@@ -1,3 +1,4 @@
+using Managers.GameManagers;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;

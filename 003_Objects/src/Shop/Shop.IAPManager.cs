@@ -1,3 +1,4 @@
+using Managers.GameManagers;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

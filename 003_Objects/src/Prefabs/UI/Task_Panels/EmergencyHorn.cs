@@ -1,3 +1,4 @@
+using Managers.GameManagers;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

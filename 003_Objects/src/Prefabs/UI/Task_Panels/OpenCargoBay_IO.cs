@@ -1,3 +1,4 @@
+using Managers.GameManagers;
 using Managers;
 using Prefabs.UI.Task_Panels.Common;
 using TMPro;
