@@ -25,6 +25,7 @@ namespace Photon.Voice.Unity
 {
     public class Recorder : MonoBehaviour
     {
+        public byte InterestGroup { get; set; }
     }
 
     public class Speaker : MonoBehaviour

@@ -14,5 +14,7 @@ namespace Handlers.GameHandlers
         private void Awake() => Instance = this;
 
         public Map GetMap() => map;
+
+        public Map CurrentMap => map;
     }
 }

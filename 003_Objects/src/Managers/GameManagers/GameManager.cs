@@ -22,7 +22,7 @@ using UnityEngine.UI;
 
 namespace Managers.GameManagers
 {
-	public class GameManager : MonoBehaviour
+	public partial class GameManager : MonoBehaviour
 	{
 		/// <summary>
 		/// The game manager of the running game, set when it wakes.

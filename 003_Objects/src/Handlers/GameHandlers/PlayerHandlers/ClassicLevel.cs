@@ -282,6 +282,11 @@ namespace Handlers.GameHandlers.PlayerHandlers
     {
         public const float TILE_SIZE = 1f;
 
+        /// <summary>
+        /// The ship's walls and the objects on it.
+        /// </summary>
+        public static int ShipAndObjectsMask => LayerMask.GetMask("Ship", "Objects");
+
         public static int GetNumOfPlayerInLobby() => PhotonNetwork.CurrentRoom?.PlayerCount ?? PlayerController.PlayerControllers.Count;
     }
 

@@ -13,6 +13,7 @@ using AOT;
 using Cinemachine;
 using Coffee.UIExtensions;
 using Photon.Voice;
+using Managers.GameManagers;
 
 namespace Handlers.GameHandlers.PlayerHandlers
 {
@@ -383,7 +384,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
                 // The hearing range is 10.14 units in game and 2 units in the lobby.
                 float maxDistance = 10.14f;
 
-                if (GameManager.Instance.IsInLobby)
+                if (GameManager.Instance.IsInLobby())
                 {
                     maxDistance = 2;
                 }
@@ -465,13 +466,12 @@ namespace Handlers.GameHandlers.PlayerHandlers
             if (!PlayerData.busy)
                 ShouldStopMovement();
 
-            // This adds the random point to the current position rather than assigning it.
-            transform.position += MathUtil.RandomPoint(transform.position, 0.3f);
+            transform.position = MathUtil.RandomPoint(transform.position, 0.3f);
         }
 
         public override EEntityType GetEntityType()
         {
-            return EEntityType.SmartPlayer;
+            return EEntityType.Player;
         }
         
         public override byte GetEntitySubType()

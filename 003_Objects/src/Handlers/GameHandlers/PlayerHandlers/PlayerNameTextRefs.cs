@@ -16,6 +16,10 @@ namespace Handlers.GameHandlers
 
         public Color DefaultColor => defaultColor;
 
+        public TMP_Text NameText => nameText;
+
+        public void SetLabel(string label) => NameRole = label;
+
         /// <summary>
         /// The role line under the name; an empty role hides the line.
         /// </summary>

@@ -24,7 +24,7 @@ namespace Handlers.GameHandlers.VentHandlers
             if (collider != null)
             {
                 OpenDoorHandler doorHandler = collider.GetComponent<OpenDoorHandler>();
-                if (CachedArrays.LocalPlayer?.PlayerControl?.inVent == true && doorHandler != null && !doorHandler.IsOpen)
+                if (CachedArrays.LocalPlayer?.PlayerControl?.InVent == true && doorHandler != null && !doorHandler.IsOpen)
                 {
                     doorHandler.onTriggered.Invoke();
                 }

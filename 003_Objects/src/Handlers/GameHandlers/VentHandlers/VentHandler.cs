@@ -1,4 +1,5 @@
 using Assets.Scripts;
+using Handlers.GameHandlers.PlayerHandlers;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.InputSystem;
@@ -185,7 +186,7 @@ namespace Handlers.GameHandlers.VentHandlers
         {
             // A null player or PlayerControl gives null here, not false, so the code carries on
             // past this check.
-            if (CachedArrays.LocalPlayer?.PlayerControl?.inVent == false)
+            if (CachedArrays.LocalPlayer?.PlayerControl?.InVent == false)
                 return;
 
             var transform = CachedArrays.LocalPlayer?.PlayerControl?.transform.Find("VentArrowContainer");
