@@ -130,6 +130,8 @@ namespace UnityEngine
 
         public void Pause() { paused = playing || oneShotsLeft.Count > 0; }
 
+        public void UnPause() { paused = false; }
+
         // A source of its own plays the clip at the point and is destroyed when it ends.
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1f); }
 

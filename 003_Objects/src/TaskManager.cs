@@ -1,0 +1,81 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The open task panel's service: the button that closes it and where it stands, the tasks
+/// reported complete by name, and the event of the room being unloaded.
+/// </summary>
+public class TaskManager : Singleton<TaskManager>
+{
+    public static event Action OnUnloadRoom;
+
+    /// <summary>
+    /// How many values a task draws at random (the trajectory task's planets).
+    /// </summary>
+    public int RandomAmount;
+    public Button closeButton;
+
+    private static readonly List<string> completedTasks = new List<string>();
+    private Vector3 closePosition;
+
+    /// <summary>
+    /// The names of the tasks the local player completed.
+    /// </summary>
+    public static IReadOnlyList<string> GetPlayerTasks => completedTasks;
+
+    public Transform GetTransform => transform;
+
+    public static void TaskComplete(string taskName, bool finished = true)
+    {
+        if (finished && !completedTasks.Contains(taskName))
+            completedTasks.Add(taskName);
+    }
+
+    /// <summary>
+    /// A wrong answer in the named task: the close button blinks.
+    /// </summary>
+    public static void TaskExclaim(string taskName)
+    {
+        Debug.Log($"[TaskManager] wrong answer in {taskName}");
+        Instance.StartCoroutine(Instance.BlinkButton());
+    }
+
+    public void SetCurrentTaskCloseButton(Button button) => closeButton = button;
+
+    public Vector3 GetClosePosition() => closeButton != null ? closeButton.transform.position : closePosition;
+
+    public void SetClosePosition(Vector3 position)
+    {
+        closePosition = position;
+        if (closeButton != null)
+            closeButton.transform.position = position;
+    }
+
+    /// <summary>
+    /// While held (an item is dragged), the close button does not close the panel.
+    /// </summary>
+    public void HoldEvent(bool hold)
+    {
+        if (closeButton != null)
+            closeButton.interactable = !hold;
+    }
+
+    public void FinishTask()
+    {
+        if (closeButton != null)
+            closeButton.onClick.Invoke();
+    }
+
+    public IEnumerator BlinkButton(float delay = 0f)
+    {
+        yield return new WaitForSeconds(delay);
+        for (int i = 0; i < 6 && closeButton != null; i++)
+        {
+            closeButton.gameObject.SetActive(!closeButton.gameObject.activeSelf);
+            yield return new WaitForSeconds(0.15f);
+        }
+    }
+}
