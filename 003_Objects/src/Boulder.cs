@@ -1,3 +1,4 @@
+using Handlers.GameHandlers;
 using UnityEngine;
 
 public class Boulder : MonoBehaviour
