@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Handlers.GameHandlers.PlayerHandlers;
+using Photon.Realtime;
+
+namespace Managers
+{
+    /// <summary>
+    /// The players in the room and their entities, the local one among them, the players killed
+    /// this round, and the target filters the roles register.
+    /// </summary>
+    public class PlayerManager : Singleton<PlayerManager>
+    {
+        public static bool isTester;
+
+        /// <summary>
+        /// Stands in for the local id offline or in testing.
+        /// </summary>
+        public string testingPlayerId;
+
+        public readonly Dictionary<Player, PlayableEntity> AllPlayers = new Dictionary<Player, PlayableEntity>();
+        public readonly List<PlayableEntity> KilledPlayers = new List<PlayableEntity>();
+        private readonly Dictionary<object, Func<PlayableEntity, bool>> playerPredicates = new Dictionary<object, Func<PlayableEntity, bool>>();
+
+        public PlayableEntity LocalPlayer => AllPlayers.Values.FirstOrDefault(e => e != null && e.IsLocal);
+
+        public string myID => LocalPlayer != null ? LocalPlayer.UserID : testingPlayerId;
+
+        public void AddPlayer(Player player, PlayableEntity entity) => AllPlayers[player] = entity;
+
+        public List<PlayableEntity> GetAllPlayers() => AllPlayers.Values.Where(e => e != null).ToList();
+
+        public PlayableEntity GetEntityByUserID(string userId) => AllPlayers.Values.FirstOrDefault(e => e != null && e.UserID == userId);
+
+        public PlayableEntity GetPlayer(int actorNumber) => AllPlayers.FirstOrDefault(p => p.Key != null && p.Key.ActorNumber == actorNumber).Value;
+
+        public static PlayableEntity GetPlayer(uint actorNumber) => Instance.GetPlayer((int)actorNumber);
+
+        public static PlayableEntity GetPlayer() => Instance.LocalPlayer;
+
+        public void AddPlayerPredicate(object owner, Func<PlayableEntity, bool> predicate) => playerPredicates[owner] = predicate;
+
+        public void RemovePlayerPredicate(object owner) => playerPredicates.Remove(owner);
+    }
+}
