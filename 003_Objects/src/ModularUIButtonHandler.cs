@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using static HelperCore;
 using Coffee.UIEffects;
+using Managers;
 
 /// <summary>
 /// Runs in edit mode so the look previews in the editor while fields are being changed.
