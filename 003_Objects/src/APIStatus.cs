@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of APIStatus that DailyLoginManager.cs name.
+/// </summary>
+public enum APIStatus
+{
+    Success
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The values of AccessibilityOptions that TransitionScreen.cs name.
+/// </summary>
+public enum AccessibilityOptions
+{
+    DisableScreenFlashing,
+    DisableFlashKey
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of AchievementType that TastesLikeChickenRole.cs name.
+/// </summary>
+public enum AchievementType
+{
+    walk_around
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of Anim_Type that SandboxSettingHandler.cs name.
+/// </summary>
+public enum Anim_Type
+{
+    OpenAndCloseColorPanel
+}

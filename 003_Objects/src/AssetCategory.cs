@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of AssetCategory that AIController.cs name.
+/// </summary>
+public enum AssetCategory
+{
+    Level
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// The values of AttachedEntityType that SandboxSettingHandler.cs name.
+/// </summary>
+public enum AttachedEntityType
+{
+    Infected,
+    Civilian,
+    Aggressor
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of BackendType that ShopPackHandler.cs name.
+/// </summary>
+public enum BackendType
+{
+    EITCost
+}

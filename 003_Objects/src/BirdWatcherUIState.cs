@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of BirdWatcherUIState that Roof.cs name.
+/// </summary>
+public enum BirdWatcherUIState
+{
+    Inactive
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of ButtonStatus that SandboxSettingHandler.cs name.
+/// </summary>
+public enum ButtonStatus
+{
+    Selected
+}

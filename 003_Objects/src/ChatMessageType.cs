@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of ChatMessageType that NPCChatPanelHandler.cs name.
+/// </summary>
+public enum ChatMessageType
+{
+    SendFeedbackRequest
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of CommandType that GlobalPanelsHandler.cs name.
+/// </summary>
+public enum CommandType
+{
+    EquipCosmetic
+}

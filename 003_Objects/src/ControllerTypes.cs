@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of ControllerTypes that TeleporterMapFeature.cs name.
+/// </summary>
+public enum ControllerTypes
+{
+    PlayerControls
+}

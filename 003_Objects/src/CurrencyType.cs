@@ -1,0 +1,7 @@
+/// <summary>
+/// The values of CurrencyType that IAPButton.cs name.
+/// </summary>
+public enum CurrencyType
+{
+    IAPMoney
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The values of CurrencyTypes that ClawMachinePrizeTierHandler.cs name.
+/// </summary>
+public enum CurrencyTypes
+{
+    HONK,
+    SIZE
+}
