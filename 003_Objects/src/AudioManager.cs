@@ -26,6 +26,7 @@ public class AudioManager : Singleton<AudioManager>
 
     public new static AudioManager instance => Instance;
     public static AudioManager Get() => Instance;
+    public static AudioManager GetInstance() => Instance;
     public static bool Exists() => Singleton<AudioManager>.instance != null;
 
     public AudioSource Source => sfxSource != null ? sfxSource : (sfxSource = gameObject.AddComponent<AudioSource>());
@@ -56,7 +57,7 @@ public class AudioManager : Singleton<AudioManager>
 
     public float Play(AudioClip clip) => clip == null ? 0f : PlayInDevice(clip.name, clip);
 
-    public float Play(ESoundSFX sfx) => sfxBank != null && sfxBank.genericSfxs != null && sfxBank.genericSfxs.TryGetValue(sfx, out var sound) ? PlayFromBank(sound) : 0f;
+    public float Play(ESoundSFX sfx) => PlayFromBank(BankSound(sfx));
 
     public static void PlayRoleSFX(ESoundSFX sfx) => Instance.Play(sfx);
 
@@ -66,16 +67,47 @@ public class AudioManager : Singleton<AudioManager>
             PlayFromBank(entry);
     }
 
-    private float PlayFromBank(GenericSoundBank.Sound sound)
+    private float PlayFromBank(GenericSoundBank.Sound sound, AudioSource source = null, bool loop = false)
     {
         if (sound == null || sound.isNone || sound.clips == null || sound.clips.Length == 0)
             return 0f;
         var clip = sound.clips[Random.Range(0, sound.clips.Length)];
-        var source = GetPooledObject();
+        source ??= GetPooledObject();
         source.pitch = sound.pitch != null ? sound.pitch.Value : 1f;
-        source.PlayOneShot(clip, sound.volume);
+        if (loop)
+        {
+            source.clip = clip;
+            source.volume = sound.volume;
+            source.loop = true;
+            source.Play();
+        }
+        else
+            source.PlayOneShot(clip, sound.volume);
         return clip != null ? clip.length : 0f;
     }
+
+    private GenericSoundBank.Sound BankSound(ESoundSFX sfx) => sfxBank != null && sfxBank.genericSfxs != null && sfxBank.genericSfxs.TryGetValue(sfx, out var sound) ? sound : null;
+
+    /// <summary>
+    /// A sound every player hears alike; Replace stops the global sound sounding first.
+    /// </summary>
+    public static void PlayGlobalSound(ESoundSFX sfx, ESoundSource? mode = null)
+    {
+        var source = GetAudioSource(nameof(PlayGlobalSound));
+        if (mode == ESoundSource.Replace)
+            source.Stop();
+        Instance.PlayFromBank(Instance.BankSound(sfx), source);
+    }
+
+    public static void PlayGlobalSoundLoop(ESoundSFX sfx) => Instance.PlayFromBank(Instance.BankSound(sfx), GetAudioSource(nameof(PlayGlobalSoundLoop)), true);
+
+    public static void StopGlobalSoundLoop() => GetAudioSource(nameof(PlayGlobalSoundLoop)).Stop();
+
+    public static void PlayMusic(EMusics music) => Instance.PlayMusic(music.ToString());
+
+    public static void PlayOneShot(EAudioClip clip) => Instance.Play(clip.ToString());
+
+    public void PlaySFX(ESoundSFXType sfx) => Play(sfx.ToString());
 
     public void PlaySound(string name) => Play(name);
 

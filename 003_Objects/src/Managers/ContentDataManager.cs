@@ -293,7 +293,7 @@ namespace Managers
     /// <summary>
     /// The HUD: the map dimension shown and the map interface.
     /// </summary>
-    public class UIManager : MonoBehaviour
+    public partial class UIManager : MonoBehaviour
     {
         public class DimensionController
         {
