@@ -5,7 +5,7 @@ namespace Assets.CoreScripts
 	/// <summary>
 	/// The game's network manager: the room's server clock.
 	/// </summary>
-	public class NetworkManager : Singleton<NetworkManager>
+	public partial class NetworkManager : Singleton<NetworkManager>
 	{
 		public int GetServerTimeInMS()
 		{

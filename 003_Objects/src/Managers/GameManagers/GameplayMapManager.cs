@@ -20,6 +20,7 @@ using UnityEngine.Rendering;
 using UnityEngine.SceneManagement;
 using Volume = UnityEngine.Rendering.Volume;
 using Assets.Scripts.Managers.ConnectionManagers;
+using Assets.CoreScripts;
 using UnityEngine.UI;
 using UnityEngine.Serialization;
 using Cinemachine;
