@@ -282,4 +282,9 @@ public enum ESoundSFX
     Map_Carnival_ExtraVotes,
     Map_Carnival_Bomb,
     Map_Carnival_RollercoasterSpeedUp,
+    REPORT_CLOSE,
+    SABOTAGE_PAPERS_DOWN,
+    VOTING_CLOSE,
+    SNITCH_NEW_TASK_END,
+    SNITCH_COMPLETE,
 }

@@ -32,7 +32,7 @@ namespace Managers.GameManagers {
     /// delayed meetings, per-room player audio and the role effects. The sealed load and unload
     /// hooks make every map share one setup order.
     /// </summary>
-    public abstract class GameplayMapManager : MapManager {
+    public abstract partial class GameplayMapManager : MapManager {
         [Separator("Prefabs")]
         [SerializeField] private BodyHandler defaultCorpsePrefab;
         [SerializeField] private BodyHandler explosionCorpsePrefab;

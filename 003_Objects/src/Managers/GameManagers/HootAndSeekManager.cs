@@ -384,7 +384,7 @@ namespace Managers.GameManagers {
 		/// its RectTransform currently is, and the two can differ.
 		/// </summary>
 		[Serializable]
-		public class CrosshairInstance {
+		public partial class CrosshairInstance {
 			public byte id;
 			public GameObject instance;
 			public Vector2 targetPosition;
