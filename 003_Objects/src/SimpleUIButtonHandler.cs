@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// entering play mode.
 /// </summary>
 [ExecuteInEditMode()]
-public class SimpleUIButtonHandler : MonoBehaviour
+public partial class SimpleUIButtonHandler : MonoBehaviour
 {
     [SerializeField]
     public ButtonTypes buttonType;
