@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 namespace Host
@@ -13,9 +15,26 @@ namespace Host
             int frames = args.Length > 0 && int.TryParse(args[0], out var n) ? n : 600;
             Debug.Log($"Host: running up to {frames} frames");
             if (Environment.GetEnvironmentVariable("HOST_INPUT") is string input && input.Length > 0) InputScript.Load(input);
+            RunInitializeOnLoadMethods(RuntimeInitializeLoadType.BeforeSceneLoad);
+            RunInitializeOnLoadMethods(RuntimeInitializeLoadType.AfterSceneLoad);
             int run = EngineLoop.Run(frames);
             Debug.Log($"Host: ran {run} frames");
             return 0;
+        }
+
+        /// <summary>
+        /// Calls the game's [RuntimeInitializeOnLoadMethod] methods of one load type, as Unity does at start.
+        /// </summary>
+        static void RunInitializeOnLoadMethods(RuntimeInitializeLoadType loadType)
+        {
+            var methods = typeof(SROptions).Assembly.GetTypes()
+                .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                .Where(m => m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>()?.loadType == loadType);
+            foreach (var method in methods)
+            {
+                try { method.Invoke(null, null); }
+                catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+            }
         }
     }
 }
