@@ -13,6 +13,7 @@ using Utilities;
 using static DataHelper;
 using static UnlockablesHelper;
 using static GachaMachinesNetworkManager;
+using Managers;
 
 public partial class ClawMachinePanelHandler : MonoBehaviour
 {

@@ -307,6 +307,6 @@ public class EventPopup : MonoBehaviour
 	public void CloseEventPanel()
 	{
 		this.closeButton.gameObject.SetActive(false);
-		UIManager.Instance.CloseEventPanel();
+		Managers.UIManager.Instance.CloseEventPanel();
 	}
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Assets.Scripts.Managers;
 using UnityEngine;
 using UnityEngine.UI;
+using Managers;
 
 /// <summary>
 /// FlightPass Menu Timer. Checks the time of current Flight Pass and checks if player has purchased it.

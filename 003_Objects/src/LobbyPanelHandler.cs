@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using TMPro;
 using Bacon;
 using UnityEngine.EventSystems;
+using Managers;
 
 public class LobbyPanelHandler : Singleton<LobbyPanelHandler>
 {

@@ -4,6 +4,7 @@ using System.Linq;
 using Managers.GameManagers;
 using Photon.Pun;
 using UnityEngine;
+using Managers;
 
 /// <summary>
 /// Sandbox game mode: lets the local player find and possess other playable entities, spawn dummy

@@ -5,7 +5,7 @@ using Prefabs.UI.Task_Panels.Common;
 using static SecretKnock;
 using static PlayerData;
 using static Task;
-using static PlayerManager;
+using static Managers.PlayerManager;
 using static Prefabs.UI.Task_Panels.Common.TaskPanelRepository;
 using static Prefabs.UI.Task_Panels.Common.TaskPanelManager;
 using static GamepadCursor;

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Assets.Scripts.Objects;
 using Assets.Scripts.Ui.Popups;
+using Managers;
 
 public class SpecialOfferMenuTimer : MainMenuTimer
 {

@@ -8,6 +8,7 @@ using Managers.GameManagers;
 using Objects;
 using Objects.Enums;
 using UnityEngine;
+using Managers;
 
 /// <summary>
 /// Event router for the team chase mode. Each case takes its own _data layout, read by position.

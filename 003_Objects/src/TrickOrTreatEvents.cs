@@ -5,6 +5,7 @@ using Managers.GameManagers;
 using Objects;
 using Objects.Enums;
 using UnityEngine;
+using Managers;
 
 /// <summary>
 /// Event router for the Halloween monster mode. Each handler reads its _data fields by position.

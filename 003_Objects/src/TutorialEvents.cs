@@ -7,6 +7,7 @@ using Managers.GameManagers;
 using Objects;
 using Objects.Enums;
 using UnityEngine;
+using Managers;
 
 /// <summary>
 /// Event router for the guided tutorial.

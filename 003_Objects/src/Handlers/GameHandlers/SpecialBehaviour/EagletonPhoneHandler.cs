@@ -5,6 +5,7 @@ using Beebyte.Obfuscator;
 using Handlers.GameHandlers.PlayerHandlers;
 using Photon.Pun;
 using UnityEngine;
+using Managers;
 
 namespace Handlers.GameHandlers.SpecialBehaviour
 {

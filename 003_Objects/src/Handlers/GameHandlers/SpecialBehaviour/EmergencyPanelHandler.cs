@@ -1,6 +1,7 @@
 using System.Collections;
 using Handlers.GameHandlers.PlayerHandlers;
 using UnityEngine;
+using Managers;
 
 namespace Handlers.GameHandlers.SpecialBehaviour
 {

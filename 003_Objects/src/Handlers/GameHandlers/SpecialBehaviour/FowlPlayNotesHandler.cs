@@ -5,6 +5,7 @@ using Handlers.GameHandlers.PlayerHandlers;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Managers;
 
 namespace Handlers.GameHandlers.SpecialBehaviour
 {

@@ -4,6 +4,7 @@ using System.Linq;
 using Handlers.GameHandlers.PlayerHandlers;
 using Photon.Pun;
 using UnityEngine;
+using Managers;
 
 namespace Handlers.GameHandlers.SpecialBehaviour
 {

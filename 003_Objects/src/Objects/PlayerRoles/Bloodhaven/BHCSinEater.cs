@@ -10,6 +10,7 @@ using Photon.Voice.Unity;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Scripting;
+using Managers;
 
 namespace Objects.PlayerRoles.Bloodhaven
 {

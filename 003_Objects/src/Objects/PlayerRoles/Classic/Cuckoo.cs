@@ -6,6 +6,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Scripting;
 using UnityEngine.UI;
+using Managers;
 
 namespace Objects.PlayerRoles.Classic
 {

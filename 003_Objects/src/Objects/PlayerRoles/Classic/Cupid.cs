@@ -3,6 +3,7 @@ using Handlers.GameHandlers.PlayerHandlers;
 using Managers.PlayerManagers;
 using UnityEngine;
 using UnityEngine.Scripting;
+using Managers;
 
 namespace Objects.PlayerRoles.Classic
 {

@@ -7,6 +7,7 @@ using Handlers;
 using JetBrains.Annotations;
 using Managers.PlayerManagers;
 using UnityEngine;
+using Managers;
 
 namespace Objects.PlayerRoles.Classic;
 

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.Scripting;
 using Utilities;
 using Random = UnityEngine.Random;
+using Managers;
 
 namespace Objects.PlayerRoles.Classic
 {

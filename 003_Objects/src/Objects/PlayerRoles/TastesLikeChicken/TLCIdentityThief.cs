@@ -2,6 +2,7 @@ using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers.PlayerManagers;
 using UnityEngine.Scripting;
+using Managers;
 
 namespace Objects.PlayerRoles.TastesLikeChicken
 {

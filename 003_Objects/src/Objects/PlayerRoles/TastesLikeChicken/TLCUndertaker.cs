@@ -5,6 +5,7 @@ using Managers.PlayerManagers;
 using UnityEngine;
 using UnityEngine.Scripting;
 using Handlers.GameHandlers;
+using Managers;
 
 namespace Objects.PlayerRoles.TastesLikeChicken
 {

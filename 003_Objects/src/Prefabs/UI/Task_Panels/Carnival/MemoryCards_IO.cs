@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Prefabs.UI.Task_Panels.Common;
 using UnityEngine;
 using UnityEngine.UI;
+using Managers;
 
 namespace Prefabs.UI.Task_Panels.Carnival {
     public class MemoryCards_IO : TaskPanel {

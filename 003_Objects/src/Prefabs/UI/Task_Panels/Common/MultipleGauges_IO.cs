@@ -1,6 +1,7 @@
 using System;
 using UnityEngine.UI;
 using UnityEngine;
+using Managers;
 
 namespace Prefabs.UI.Task_Panels.Common
 {
