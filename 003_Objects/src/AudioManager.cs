@@ -8,6 +8,14 @@ using UnityEngine;
 /// </summary>
 public class AudioManager : Singleton<AudioManager>
 {
+    /// <summary>
+    /// The UI clicks; each plays the clip of its name.
+    /// </summary>
+    public enum AudioClipType
+    {
+        Menu_NormalButton
+    }
+
     public GenericSoundBank sfxBank;
     public UISoundBank uiBank;
     /// <summary>
@@ -60,6 +68,8 @@ public class AudioManager : Singleton<AudioManager>
     public float Play(ESoundSFX sfx) => PlayFromBank(BankSound(sfx));
 
     public static void PlayRoleSFX(ESoundSFX sfx) => Instance.Play(sfx);
+
+    public static void OnPlayOneShot(Object sender, AudioClipType type) => Instance.Play(type.ToString());
 
     public void PlayUISFX(ESoundUI sound)
     {

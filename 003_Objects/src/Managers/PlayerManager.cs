@@ -23,7 +23,11 @@ namespace Managers
         public readonly List<PlayableEntity> KilledPlayers = new List<PlayableEntity>();
         private readonly Dictionary<object, Func<PlayableEntity, bool>> playerPredicates = new Dictionary<object, Func<PlayableEntity, bool>>();
 
+        public Dictionary<Player, PlayableEntity> PlayersInGameDictionary => AllPlayers;
+
         public PlayableEntity LocalPlayer => AllPlayers.Values.FirstOrDefault(e => e != null && e.IsLocal);
+
+        public static PlayableEntity LocalEntity => Instance.LocalPlayer;
 
         public string myID => LocalPlayer != null ? LocalPlayer.UserID : testingPlayerId;
 
@@ -32,6 +36,8 @@ namespace Managers
         public List<PlayableEntity> GetAllPlayers() => AllPlayers.Values.Where(e => e != null).ToList();
 
         public PlayableEntity GetEntityByUserID(string userId) => AllPlayers.Values.FirstOrDefault(e => e != null && e.UserID == userId);
+
+        public PlayableEntity GetPlayableEntityByUserID(string userId) => GetEntityByUserID(userId);
 
         public PlayableEntity GetPlayer(int actorNumber) => AllPlayers.FirstOrDefault(p => p.Key != null && p.Key.ActorNumber == actorNumber).Value;
 
