@@ -11,7 +11,7 @@ namespace APIs.DragAndDrop{
     /// Lights up when a linked Proximity reports a nearby player, and runs that Proximity's Action
     /// when "Use" is held.
     /// </summary>
-    public class Interactable : MonoBehaviour{
+    public partial class Interactable : MonoBehaviour{
 
         private const float FADE_SPEED = 0.05f;
         /// <summary>

@@ -180,6 +180,14 @@ namespace Managers.GameManagers
 			OnDisconnectGame?.Invoke();
 		}
 
+		/// <summary>Objects kept across scene loads for this match; destroyed when the map unloads.</summary>
+		public readonly List<GameObject> savedDontDestroyObjects = new List<GameObject>();
+
+		public void ClearSavedDontDestroyObjects() {
+			foreach (var saved in savedDontDestroyObjects) if (saved != null) Destroy(saved);
+			savedDontDestroyObjects.Clear();
+		}
+
 		/// <summary>
 		/// Leaves the game: disconnects from the room's server and tells the listeners. _reason (or null) is logged,
 		/// with whether the player was kicked.

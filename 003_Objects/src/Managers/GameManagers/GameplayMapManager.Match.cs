@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Handlers.GameHandlers.TaskHandlers;
+using Objects.UI;
 using UnityEngine;
 
 namespace Managers.GameManagers {
@@ -22,6 +23,19 @@ namespace Managers.GameManagers {
         /// <summary>Hides every vent's arrows when the match stops.</summary>
         private void VentCleanUp() {
             foreach (var vent in ventsList.Values) vent.DisableArrows();
+        }
+
+        /// <summary>Player colours by colour id, for the room arrow.</summary>
+        public Color[] playerColors = new Color[0];
+
+        private void DisableRoomArrows() {
+            foreach (var mapRoom in MapRoom.All) if (mapRoom.arrow != null) mapRoom.arrow.enabled = false;
+        }
+
+        private void EnableRoomArrow(MapRoom mapRoom, int colorId) {
+            if (mapRoom == null || mapRoom.arrow == null) return;
+            if (colorId >= 0 && colorId < playerColors.Length) mapRoom.arrow.color = playerColors[colorId];
+            mapRoom.arrow.enabled = true;
         }
 
         [Serializable] public class LobbyView { public Background background = new Background(); }

@@ -282,7 +282,7 @@ namespace Managers.GameManagers {
                 return;
             }
 
-            Debug.LogWarning($"<color=#55FF55>UPDATE ROOM ARROWS \ngameHost: {gameHost.userName}; \nplayerController.Room(): {((PlayerController)playerController).Room().RoomNameFormatted()}; View room: {room.room.RoomNameFormatted()}</color>");
+            Debug.LogWarning($"<color=#55FF55>UPDATE ROOM ARROWS \ngameHost: {gameHost.Nickname}; \nplayerController.Room(): {((PlayerController)playerController).Room().RoomNameFormatted()}; View room: {room.room.RoomNameFormatted()}</color>");
 
             // Arrows are cleared before the meeting check, so during a meeting none stay visible.
             DisableRoomArrows();

@@ -26,6 +26,7 @@ namespace Objects.UI
         public string maxPlayers;
         public string language;
         public bool isVisible;
+        public MapRoom room;
     }
 
    /// <summary>

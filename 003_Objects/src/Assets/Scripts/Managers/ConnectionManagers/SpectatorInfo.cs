@@ -16,6 +16,7 @@ namespace Assets.Scripts.Managers.ConnectionManagers
     public class SpectatorInfo
     {
         public int dataTime;
+        public string UserId;
         public bool isPublic;
         public SpectatorInitPlayerInfo[] playersInitInfo;
         public SpectatorAIInfo[] AIsInfo;
