@@ -51,6 +51,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
         [SerializeField] private GameObject deadmanInteraction;
         public GameObject pseudoParent;
         public Vector3 MapSpawnDefaultLocation;
+        public Vector2 SpawnPos;
         public float MovementSpeed = 3f;
 
         private bool movementStopped;
