@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Handlers.AudioControl;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
