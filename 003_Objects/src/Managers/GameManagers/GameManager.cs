@@ -22,7 +22,7 @@ using UnityEngine.UI;
 
 namespace Managers.GameManagers
 {
-	public class GameManager : MonoBehaviour
+	public partial class GameManager : MonoBehaviour
 	{
 		/// <summary>
 		/// The game manager of the running game, set when it wakes.
@@ -178,6 +178,14 @@ namespace Managers.GameManagers
 		public void OnDisconnectGameEvent()
 		{
 			OnDisconnectGame?.Invoke();
+		}
+
+		/// <summary>Objects kept across scene loads for this match; destroyed when the map unloads.</summary>
+		public readonly List<GameObject> savedDontDestroyObjects = new List<GameObject>();
+
+		public void ClearSavedDontDestroyObjects() {
+			foreach (var saved in savedDontDestroyObjects) if (saved != null) Destroy(saved);
+			savedDontDestroyObjects.Clear();
 		}
 
 		/// <summary>
