@@ -42,6 +42,8 @@ namespace Handlers.GameHandlers.PlayerHandlers
         }
 
         public static PlayerController LocalPlayerController { get; set; }
+        public static PlayerController Local => LocalPlayerController;
+        public static PlayerController _ActiveLocalPlayer => LocalPlayerController;
 
         private NetworkData data;
         public NetworkData Data => data ??= new NetworkData(this);
@@ -57,6 +59,11 @@ namespace Handlers.GameHandlers.PlayerHandlers
         private bool movementStopped;
 
         public bool IsUI { get; private set; }
+
+        /// <summary>
+        /// The type of the task the player is doing, if any.
+        /// </summary>
+        public string ActiveTaskType { get; set; }
         public ERole Role => CurrentRole;
         public Collider2D Collider => playerCollider;
         protected SpriteRenderer render => spriteBodyRenderer;
@@ -67,6 +74,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
         protected static bool InLobby => GameManager.Instance != null && GameManager.Instance.IsInLobby();
         protected static bool InGame => GameManager.Instance != null && GameManager.Instance.IsInGame();
+        public bool InMeeting => GameManager.Instance != null && GameManager.Instance.IsInMeeting();
 
         public bool IsLocallyAuthorised() => photonView != null && photonView.IsMine;
 
