@@ -13,3 +13,20 @@ public interface IMapWithFeatures
 	/// </summary>
 	void FeatureReplication(EMapFeature _feature, bool _isEnabled);
 }
+
+public static class MapWithFeaturesExtensions
+{
+	/// <summary>The map's feature with the given identifier, or null when the map has none.</summary>
+	public static MapFeature GetMapFeature(this IMapWithFeatures map, EMapFeature feature) =>
+		System.Array.Find(map.GetMapFeatures() ?? new MapFeature[0], f => f != null && f.GetFeatureIdentifier == feature);
+
+	/// <summary>Turns the map's own feature on, on this client.</summary>
+	public static void FeatureEnableLocal(this IMapWithFeatures map, EMapFeature feature) => map.GetMapFeature(feature)?.SetFeature(true);
+
+	/// <summary>Turns the map's own feature off, on this client.</summary>
+	public static void FeatureDisableLocal(this IMapWithFeatures map, EMapFeature feature) => map.GetMapFeature(feature)?.SetFeature(false);
+
+	/// <summary>Applies a replicated state to the map's own feature.</summary>
+	public static void FeatureReplicationLocal(this IMapWithFeatures map, EMapFeature feature, bool isEnabled) =>
+		map.GetMapFeature(feature)?.SetFeature(isEnabled);
+}

@@ -45,7 +45,7 @@ namespace Managers.GameManagers
 		/// <summary>
 		/// True only while the current scene manager is this map.
 		/// </summary>
-		public static bool HasInstance => GameSceneManager.Instance is GooseChapelManager;
+		public static bool HasInstance => GameplayMapManager.Instance is GooseChapelManager;
 
 		public static GooseChapelManager Instance
 		{
@@ -53,7 +53,7 @@ namespace Managers.GameManagers
 			{
 				// Returns null rather than throwing when another map is loaded, so callers must
 				// check.
-				return GameSceneManager.Instance is GooseChapelManager instance ? instance : null;
+				return GameplayMapManager.Instance is GooseChapelManager instance ? instance : null;
 			}
 		}
 

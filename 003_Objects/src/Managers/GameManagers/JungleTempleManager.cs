@@ -112,7 +112,7 @@ namespace Managers.GameManagers
                 // true before Disable. Keep this pairing together if either side changes.
                 case EMapFeature.PassageWays:
                     passageWaysFeature.IsEnabled = false;
-                    passageWaysFeature.Enable(PlayersManager.LocalPlayer);
+                    passageWaysFeature.Enable(PlayerManager.LocalEntity);
                     break;
             }
         }
@@ -122,7 +122,7 @@ namespace Managers.GameManagers
             {
                 case EMapFeature.PassageWays:
                     passageWaysFeature.IsEnabled = true;
-                    passageWaysFeature.Disable(PlayersManager.LocalPlayer);
+                    passageWaysFeature.Disable(PlayerManager.LocalEntity);
                     break;
             }
         }
