@@ -13,6 +13,11 @@ public class TaskManager : Singleton<TaskManager>
     public static event Action OnUnloadRoom;
 
     /// <summary>
+    /// A stage of the game mode's tasks (prepare, start), told to whoever listens.
+    /// </summary>
+    public static event Action<EGameMode, ETaskHandler> OnTaskEvent;
+
+    /// <summary>
     /// How many values a task draws at random (the trajectory task's planets).
     /// </summary>
     public int RandomAmount;
@@ -27,6 +32,8 @@ public class TaskManager : Singleton<TaskManager>
     public static IReadOnlyList<string> GetPlayerTasks => completedTasks;
 
     public Transform GetTransform => transform;
+
+    public static void Event(EGameMode mode, ETaskHandler stage) => OnTaskEvent?.Invoke(mode, stage);
 
     public static void TaskComplete(string taskName, bool finished = true)
     {

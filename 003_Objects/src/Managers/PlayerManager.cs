@@ -19,6 +19,8 @@ namespace Managers
         /// </summary>
         public string testingPlayerId;
 
+        public EPlayerState PlayerState { get; private set; }
+
         public readonly Dictionary<Player, PlayableEntity> AllPlayers = new Dictionary<Player, PlayableEntity>();
         public readonly List<PlayableEntity> KilledPlayers = new List<PlayableEntity>();
         private readonly Dictionary<object, Func<PlayableEntity, bool>> playerPredicates = new Dictionary<object, Func<PlayableEntity, bool>>();
@@ -30,6 +32,8 @@ namespace Managers
         public static PlayableEntity LocalEntity => Instance.LocalPlayer;
 
         public string myID => LocalPlayer != null ? LocalPlayer.UserID : testingPlayerId;
+
+        public void ChangePlayerState(EPlayerState state) => PlayerState = state;
 
         public void AddPlayer(Player player, PlayableEntity entity) => AllPlayers[player] = entity;
 
