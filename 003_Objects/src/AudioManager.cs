@@ -16,6 +16,14 @@ public class AudioManager : Singleton<AudioManager>
         Menu_NormalButton
     }
 
+    /// <summary>
+    /// The background musics; each plays the clip of its name.
+    /// </summary>
+    public enum EBGM
+    {
+        ArcadeSurvival_InGame
+    }
+
     public GenericSoundBank sfxBank;
     public UISoundBank uiBank;
     /// <summary>
@@ -115,6 +123,18 @@ public class AudioManager : Singleton<AudioManager>
 
     public static void PlayMusic(EMusics music) => Instance.PlayMusic(music.ToString());
 
+    public void ForcePlayBGM(EBGM bgm) => PlayMusic(bgm.ToString());
+
+    /// <summary>
+    /// The effect sounds from the point given.
+    /// </summary>
+    public void Play3DSfx(ESoundSFX sfx, Vector3 position)
+    {
+        var sound = BankSound(sfx);
+        if (sound != null && !sound.isNone && sound.clips != null && sound.clips.Length > 0)
+            AudioSource.PlayClipAtPoint(sound.clips[Random.Range(0, sound.clips.Length)], position, sound.volume);
+    }
+
     public static void PlayOneShot(EAudioClip clip) => Instance.Play(clip.ToString());
 
     public void PlaySFX(ESoundSFXType sfx) => Play(sfx.ToString());
@@ -145,14 +165,14 @@ public class AudioManager : Singleton<AudioManager>
     }
 
     /// <summary>
-    /// Plays the clip on the effect source for duration seconds; with follow, the source
-    /// moves to the target first.
+    /// Plays the clip on the effect source for duration seconds; with follow, from a source on
+    /// the target, so the sound moves with it.
     /// </summary>
     public void PlaySFX(AudioClip clip, float duration, float volume, bool loop, bool follow = false, Transform target = null)
     {
         var source = Source;
         if (follow && target != null)
-            source.transform.position = target.position;
+            source = target.GetComponent<AudioSource>() ?? target.gameObject.AddComponent<AudioSource>();
         source.clip = clip;
         source.volume = volume;
         source.loop = loop;
