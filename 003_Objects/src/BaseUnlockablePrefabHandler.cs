@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using Objects;
 using Handlers.LobbyHandlers;
+using Handlers.GameHandlers;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

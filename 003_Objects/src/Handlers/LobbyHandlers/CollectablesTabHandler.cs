@@ -114,6 +114,15 @@ namespace Handlers.LobbyHandlers {
         public void SetNotificationsActive(bool enable) {
 
         }
+
+        /// <summary>Makes this the open tab.</summary>
+        public void Select() => SetToggleActive(true);
+
+        /// <summary>Refills the tab's sub-tabs from the current collectables.</summary>
+        public void SetCollectables() {
+            ClearScrollRects();
+            ShowOrHideEmptySubtabs();
+        }
         #endregion
     }
 }
