@@ -588,7 +588,7 @@ namespace Managers.GameManagers {
         /// room.
         /// </summary>
         public virtual void SetPlayerAudioMixerGroup(PlayableEntity player, AudioMixerGroup group) {
-            RoomAdvanced.AudioSettings settings = PlayerController._ActiveLocalPlayer.Room().roomAdvanced.audioSettings;
+            RoomAdvanced.AudioSettings settings = PlayerController.LocalPlayerController.Room().roomAdvanced.audioSettings;
 
             var audioSource = player.is3dObject ? player.Body3D.SampleAudioSource : player.Body2D.SampleAudioSource;
             audioSource.outputAudioMixerGroup =
@@ -599,27 +599,27 @@ namespace Managers.GameManagers {
 
             // "Same room" means the other player's room location contains the local player's room
             // location.
-            bool playerInRoom = player.Room().location.Contains(PlayerController.Local.Room().location);
+            bool playerInRoom = player.Room().location.Contains(PlayerController.LocalPlayerController.Room().location);
 
             audioSource.reverbZoneMix = playerInRoom ? settings.SameRoomZoneMix : settings.GenericRoomZoneMix;
 
             // Same-room spatial blend applies only when the local room has no portal (hasPortal ==
             // 0). Otherwise the generic blend is used.
-            audioSource.spatialBlend = playerInRoom && PlayerController.Local.Room().hasPortal == 0
+            audioSource.spatialBlend = playerInRoom && PlayerController.LocalPlayerController.Room().hasPortal == 0
                 ? settings.SameRoomSpatialBlend
                 : settings.GenericRoomSpatialBlend;
         }
 
         public virtual void ResetPlayerAudioMixerGroup(PlayableEntity player, bool forceReset = false) {
-            // Settings are read from _ActiveLocalPlayer before the PlayerController.Local check
+            // Settings are read from _ActiveLocalPlayer before the PlayerController.LocalPlayerController check
             // below, so an active local player must exist even on the forced path.
-            RoomAdvanced.AudioSettings settings = PlayerController._ActiveLocalPlayer.Room().roomAdvanced.audioSettings;
+            RoomAdvanced.AudioSettings settings = PlayerController.LocalPlayerController.Room().roomAdvanced.audioSettings;
 
             var audioSource = player.is3dObject ? player.Body3D.SampleAudioSource : player.Body2D.SampleAudioSource;
 
             // With no local player, during a meeting, or when forced, the mixer group is cleared
             // and the generic room values are used.
-            if (!PlayerController.Local || PlayerController.Local.InMeeting || forceReset) {
+            if (!PlayerController.LocalPlayerController || PlayerController.LocalPlayerController.InMeeting || forceReset) {
                 audioSource.outputAudioMixerGroup = null;
                 audioSource.reverbZoneMix = settings.GenericRoomZoneMix;
                 audioSource.spatialBlend = settings.GenericRoomSpatialBlend;
@@ -632,11 +632,11 @@ namespace Managers.GameManagers {
             if (player.IsLocal)
                 return;
 
-            bool playerInRoom = player.Room().location.Contains(PlayerController.Local.Room().location);
+            bool playerInRoom = player.Room().location.Contains(PlayerController.LocalPlayerController.Room().location);
 
             audioSource.reverbZoneMix = playerInRoom ? settings.SameRoomZoneMix : settings.GenericRoomZoneMix;
 
-            audioSource.spatialBlend = playerInRoom && PlayerController.Local.Room().hasPortal == 0
+            audioSource.spatialBlend = playerInRoom && PlayerController.LocalPlayerController.Room().hasPortal == 0
                 ? settings.SameRoomSpatialBlend
                 : settings.GenericRoomSpatialBlend;
         }
@@ -761,7 +761,7 @@ namespace Managers.GameManagers {
                     // Turning greyscale on only sticks while the local player is in the pillow or
                     // jelly-buttons task with its sensory option not fully disabled. Any other
                     // case turns it off but still returns true.
-                    switch (PlayerController.Local)
+                    switch (PlayerController.LocalPlayerController)
                     {
                         case { ActiveTaskType: Shared.TASK_PILLOW } when inPillow.GetOptionSelectionState(Shared.TASK_PILLOW_SEN_GREENTINT)
                                                                  != EConfigOptionSelectionState.ALL_DISABLED:
