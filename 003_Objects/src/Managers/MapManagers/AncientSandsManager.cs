@@ -1,8 +1,6 @@
 using UnityEngine;
-using UnityEngine.UIElements;
 using Photon.Realtime;
 
-using Manager = Assets.Scripts.Managers.MapManagers.ModeMapManager;
 using System;
 
 
@@ -210,10 +208,10 @@ namespace Managers.MapManagers
 
             // Only an open warlock panel is affected. The close message goes out over the network
             // before the local panel is closed.
-            if (warlockPanelHandler.IsOpened)
+            if (warlockPanelHandler.CheckPanelOpen())
             {
                 ClientSend.ClosePanel(EPanelMessageTarget.Window, nameof(WarlockPanelHandler));
-                warlockPanelHandler.Close();
+                warlockPanelHandler.ClosePanel();
             }
             // The base panels are closed last, without the repeat.
             base.ClosePanels(false);
