@@ -122,7 +122,7 @@ namespace Managers.GameManagers
 
             switch (_feature)
             {
-                case EMapFeature.AirLock:
+                case EMapFeature.Airlock:
                     break;
             }
         }
@@ -133,7 +133,7 @@ namespace Managers.GameManagers
 
             switch (_feature)
             {
-                case EMapFeature.AirLock:
+                case EMapFeature.Airlock:
                     break;
             }
         }
@@ -144,7 +144,7 @@ namespace Managers.GameManagers
 
             switch (_feature)
             {
-                case EMapFeature.AirLock:
+                case EMapFeature.Airlock:
                     break;
             }
         }
