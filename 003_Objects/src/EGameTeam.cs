@@ -1,7 +1,10 @@
 /// <summary>
-/// The values of EGameTeam that MorphData.cs name.
+/// The values of EGameTeam that MorphData.cs and RoleHandler name.
 /// </summary>
 public enum EGameTeam
 {
-    NotSet
+    NotSet,
+    Goose,
+    Duck,
+    Dodo
 }

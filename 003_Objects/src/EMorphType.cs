@@ -4,5 +4,12 @@ public enum EMorphType : byte
 	/// NotMorphed is zero, so it is the default state.
 	/// </summary>
 	NotMorphed,
-	MorphedIntoPlayer
+	MorphedIntoPlayer,
+	RemotePlayer,
+	Bot,
+	Host,
+	LocalPlayer,
+	NotSet,
+	Wolf,
+	Raven
 }
