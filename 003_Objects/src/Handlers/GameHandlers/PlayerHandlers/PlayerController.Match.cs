@@ -60,10 +60,8 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
         public bool IsUI { get; private set; }
 
-        /// <summary>
-        /// The type of the task the player is doing, if any.
-        /// </summary>
-        public string ActiveTaskType { get; set; }
+        /// <summary>The id of the task whose panel this client has open (the local player's task), or null.</summary>
+        public string ActiveTaskType => Shared.CurrentTaskPanel?.taskID;
         public ERole Role => CurrentRole;
         public Collider2D Collider => playerCollider;
         protected SpriteRenderer render => spriteBodyRenderer;
