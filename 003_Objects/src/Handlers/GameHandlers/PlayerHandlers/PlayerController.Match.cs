@@ -158,6 +158,9 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
         public PlayerController controller;
 
+        /// <summary>The player the local player's ability is aimed at, if any.</summary>
+        public PlayableEntity target;
+
         public PlayerController PlayerControl => controller;
 
         public bool IsPlayerControllerNearby(int actorNumber)
