@@ -10,6 +10,24 @@ public class CurrencyScorePackage
 	{
 	}
 
+	/// <summary>
+	/// Rebuilds a package sent over the network: one group of four slots per currency, its type
+	/// followed by the session score, the pet bonuses and the bounty.
+	/// </summary>
+	public CurrencyScorePackage(object[] data)
+	{
+		this.currencyScores = new Dictionary<string, CurrencyScore>();
+		for (int i = 0; i + 3 < data.Length; i += 4)
+		{
+			this.currencyScores[(string)data[i]] = new CurrencyScore
+			{
+				sessionScore = (int)data[i + 1],
+				petBonuses = (int)data[i + 2],
+				bounty = (int)data[i + 3]
+			};
+		}
+	}
+
 	// Token: 0x06002406 RID: 9222
 	public int GetValue(string type, string currencyType)
 	{
@@ -37,4 +55,10 @@ public class CurrencyScorePackage
 
 	// Token: 0x040029A6 RID: 10662
 	public Dictionary<string, CurrencyScore> currencyScores;
+
+	/// <summary>The XP of the round, set by the score package that holds this one.</summary>
+	public int xp;
+
+	/// <summary>The XP modifier as a factor (the sent value divided by 1000).</summary>
+	public float globalModifierXP;
 }

@@ -1,3 +1,4 @@
+using Handlers;
 using UnityEngine;
 
 namespace Managers
