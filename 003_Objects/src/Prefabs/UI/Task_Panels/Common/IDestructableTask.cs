@@ -1,5 +1,6 @@
 using DG.Tweening;
 using Handlers.GameHandlers;
+using Managers.GameManagers;
 using Networking;
 using UnityEngine;
 
@@ -10,11 +11,11 @@ public interface IDestructableTask
     void OnDestruction(bool _isDark);
 
     /// <summary>
-    /// Forwards to StateHandler, so every destructable task shares one record of which buildings
-    /// are destroyed.
+    /// Forwards to the Godzilla map's manager, so every destructable task shares one record of which
+    /// buildings are destroyed.
     /// </summary>
     public static bool IsBuildingDestroyed
     (
         int _buildingIndex
-    ) => StateHandler.IsBuildingDestroyed(_buildingIndex);
+    ) => GodzillaManager.Instance.IsBuildingDestroyed(_buildingIndex);
 }

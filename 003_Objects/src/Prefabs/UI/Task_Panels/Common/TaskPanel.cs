@@ -40,7 +40,9 @@ public abstract class TaskPanel : MonoBehaviour
     protected bool HasInitialized {get; private set;}
     protected TaskPanelHandler parentTaskPanelHandler;
     public event Action<bool> OnComplete;
-    protected AudioSource audioSource;
+    private AudioSource source;
+    // The panel's own AudioSource, found on first use: the field is not serialized and nothing else sets it.
+    protected AudioSource audioSource { get => source ? source : source = GetComponent<AudioSource>(); set => source = value; }
     protected TaskPanel taskMaster;
 		private bool isClosing;
 		protected Action<bool> onComplete;
