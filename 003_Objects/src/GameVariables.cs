@@ -35,4 +35,12 @@ public static class GameVariables
     }
 
     public static string GetTranslationKeyByTeamId(int teamId) => "Teams/" + (EGameTeam)teamId;
+
+    /// <summary>
+    /// Keys of the player data a player shares as Photon custom properties.
+    /// </summary>
+    public static class PlayerDataKey
+    {
+        public const string perRoundMusicVolume = "perRoundMusicVolume";
+    }
 }
