@@ -136,3 +136,11 @@ public static class LeanTween
         _ => t => t,
     };
 }
+
+/// <summary>LeanTween's extension methods on components.</summary>
+public static class LeanTweenExt
+{
+    /// <summary>Slides a UI rect's anchored x to the given value.</summary>
+    public static LTDescr LeanMoveX(this RectTransform rectTransform, float to, float time) => new LTDescr(rectTransform.gameObject, time, d =>
+        d.Float(rectTransform.anchoredPosition.x, to, v => rectTransform.anchoredPosition = new Vector2(v, rectTransform.anchoredPosition.y)));
+}

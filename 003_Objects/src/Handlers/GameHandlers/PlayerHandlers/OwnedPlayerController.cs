@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using APIs.DragAndDrop;
+
 namespace Handlers.GameHandlers.PlayerHandlers
 {
     /// <summary>
@@ -11,6 +14,23 @@ namespace Handlers.GameHandlers.PlayerHandlers
         public bool inParty;
 
         public bool IsParty() => inParty;
+
+        /// <summary>
+        /// Interactables whose proximity zone this player stands in, in the order it entered them.
+        /// </summary>
+        public readonly List<Interactable> interactablesInReach = new List<Interactable>();
+
+        /// <summary>
+        /// How many proximity zones this player stands in (each zone adds one on enter).
+        /// </summary>
+        public int LocalizationProximity;
+
+        public void AddInteractable(Interactable interactable)
+        {
+            if (interactable != null && !interactablesInReach.Contains(interactable)) interactablesInReach.Add(interactable);
+        }
+
+        public void RemoveInteractable(Interactable interactable) => interactablesInReach.Remove(interactable);
 
         public void SetHatId(string id) => UnchangedCosmetics.hat = id;
         public void SetClothesId(string id) => UnchangedCosmetics.clothes = id;
