@@ -19,8 +19,12 @@ public enum EMap : byte
 	Godzilla,
 	Mall,
 	Custom,
+	Airship,
+	Outback,
+	Cabin,
+	Moon,
 	/// <summary>
-	/// COUNT equals the number of real maps, 15, and must stay last for that to hold.
+	/// COUNT equals the number of real maps, 19, and must stay last for that to hold.
 	/// </summary>
 	COUNT
 }

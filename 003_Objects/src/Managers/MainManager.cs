@@ -1334,62 +1334,60 @@ namespace Managers
             if (changeUnchangedCosmetics == false)
             {
                 if (cosmeticsData.Hat != UserInfoManager.I.Cosmetics.Hat)
-                    player.cosmeticModuleHandler.ChangeHat(cosmeticsData.Hat, false);
+                    player.SpawnedPlayerHandler.ChangeHat(cosmeticsData.Hat, false);
 
                 if (cosmeticsData.Clothes != UserInfoManager.I.Cosmetics.Clothes)
-                    player.cosmeticModuleHandler.ChangeClothes(cosmeticsData.Clothes, false);
+                    player.SpawnedPlayerHandler.ChangeClothes(cosmeticsData.Clothes, false);
 
                 if (cosmeticsData.Eyes != UserInfoManager.I.Cosmetics.Eyes)
-                    player.cosmeticModuleHandler.ChangeEyes(cosmeticsData.Eyes, false);
+                    player.SpawnedPlayerHandler.ChangeEyes(cosmeticsData.Eyes, false);
 
                 if (cosmeticsData.Fart != UserInfoManager.I.Cosmetics.Fart)
-                    player.cosmeticModuleHandler.ChangeFart(cosmeticsData.Fart, false);
+                    player.SpawnedPlayerHandler.ChangeFart(cosmeticsData.Fart, false);
 
                 if (cosmeticsData.Pet != UserInfoManager.I.Cosmetics.Pet)
                 {
-                    player.cosmeticModuleHandler.ChangePet(cosmeticsData.Pet, false);
+                    player.SpawnedPlayerHandler.ChangePet(cosmeticsData.Pet, false);
                 }
 
                 if (cosmeticsData.Palette != UserInfoManager.I.Cosmetics.Palette)
-                    player.cosmeticModuleHandler.ChangePalette(cosmeticsData.Palette, true);
+                    player.SpawnedPlayerHandler.ChangeColor(cosmeticsData.Palette, true);
 
-                if (player.playerModuleHandler.playerRoomHandler &&
-                    player.playerModuleHandler.playerRoomHandler.playerListItem)
+                if (player.SpawnedPlayerHandler)
                 {
                     if (cosmeticsData.Banner != UserInfoManager.I.Cosmetics.Banner)
-                        player.playerModuleHandler.playerRoomHandler.playerListItem.ChangeBanner(cosmeticsData.Banner, false);
+                        player.SpawnedPlayerHandler.ChangeBanner(cosmeticsData.Banner, false);
 
                     if (cosmeticsData.Card != UserInfoManager.I.Cosmetics.Card)
-                        player.playerModuleHandler.playerRoomHandler.playerListItem.ChangeCard(cosmeticsData.Card, false);
+                        player.SpawnedPlayerHandler.ChangeCard(cosmeticsData.Card, false);
                 }
             }
             else
             {
                 if (cosmeticsData.Hat != "NULL")
-                    player.cosmeticModuleHandler.ChangeHat(cosmeticsData.Hat, false);
+                    player.SpawnedPlayerHandler.ChangeHat(cosmeticsData.Hat, false);
                     
                 if (cosmeticsData.Clothes != "NULL")
-                    player.cosmeticModuleHandler.ChangeClothes(cosmeticsData.Clothes, false);
+                    player.SpawnedPlayerHandler.ChangeClothes(cosmeticsData.Clothes, false);
 
                 if (cosmeticsData.Eyes != "NULL")
-                    player.cosmeticModuleHandler.ChangeEyes(cosmeticsData.Eyes, false);
+                    player.SpawnedPlayerHandler.ChangeEyes(cosmeticsData.Eyes, false);
 
                 if (cosmeticsData.Fart != "NULL")
-                    player.cosmeticModuleHandler.ChangeFart(cosmeticsData.Fart, false);
+                    player.SpawnedPlayerHandler.ChangeFart(cosmeticsData.Fart, false);
 
                 if (cosmeticsData.Pet != "NULL")
-                    player.cosmeticModuleHandler.ChangePet(cosmeticsData.Pet, false);
+                    player.SpawnedPlayerHandler.ChangePet(cosmeticsData.Pet, false);
 
-                player.cosmeticModuleHandler.ChangePalette(cosmeticsData.Palette, true);
+                player.SpawnedPlayerHandler.ChangeColor(cosmeticsData.Palette, true);
 
-                if (player.playerModuleHandler.playerRoomHandler &&
-                    player.playerModuleHandler.playerRoomHandler.playerListItem)
+                if (player.SpawnedPlayerHandler)
                 {
                     if (cosmeticsData.Banner != "NULL")
-                        player.playerModuleHandler.playerRoomHandler.playerListItem.ChangeBanner(cosmeticsData.Banner, false);
+                        player.SpawnedPlayerHandler.ChangeBanner(cosmeticsData.Banner, false);
                 
                     if (cosmeticsData.Card != "NULL")
-                        player.playerModuleHandler.playerRoomHandler.playerListItem.ChangeCard(cosmeticsData.Card, false);
+                        player.SpawnedPlayerHandler.ChangeCard(cosmeticsData.Card, false);
                 }
             }
         }

@@ -18,7 +18,7 @@ namespace Handlers.LoadingSceneHandlers
 	/// <summary>
 	/// Object that is found on login scene which handles the logic of the slot machine logo at the start and loading panel
 	/// </summary>
-	public class LoadingSceneHandler : MonoBehaviour
+	public partial class LoadingSceneHandler : MonoBehaviour
 	{
 		public ObscuredString prefsPassword;
 		public ObscuredString prefsSalt;

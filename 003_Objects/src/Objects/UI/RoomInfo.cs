@@ -16,7 +16,7 @@ namespace Objects.UI
     /// Advanced room information used for lists.
     /// </summary>
     [System.Serializable]
-    public class RoomAdvancedInfo
+    public partial class RoomAdvancedInfo
     {
         public string id;
         public string name;

@@ -21,6 +21,8 @@ namespace Handlers.GameHandlers.PlayerHandlers
         public bool IsDead { get => isDead; set => isDead = value; }
         public bool IsDeadEntity => isDead;
         public bool IsMainPlayer => IsLocal;
+        /// <summary>Whether the entity is bound to its spawned player object (PlayerController.Initialize).</summary>
+        public bool IsInitialized => spawnedPlayerHandler != null;
 
         public int GetSlotNumber() => entityNumber;
         public PlayerController GetPlayerController() => this as PlayerController;

@@ -433,14 +433,14 @@ namespace Handlers.GameHandlers.PlayerHandlers {
         /// <summary>
         /// Banner and card have no visual; they are only stored, and only on owned players.
         /// </summary>
-        private void ChangeBanner(string bannerId, bool changeUnchangedBanner = true) {
+        public void ChangeBanner(string bannerId, bool changeUnchangedBanner = true) {
             if (PlayableEntity is not OwnedPlayerController ownedPlayerController) return;
             if (!changeUnchangedBanner) return;
 
             ownedPlayerController.SetBannerId(bannerId);
         }
 
-        private void ChangeCard(string cardId, bool changeUnchangedCard = true) {
+        public void ChangeCard(string cardId, bool changeUnchangedCard = true) {
             if (PlayableEntity is not OwnedPlayerController ownedPlayerController) return;
             if (!changeUnchangedCard) return;
 
