@@ -1,7 +1,5 @@
-using Entities;
 using Managers;
 using Managers.GameManagers;
-using Managers.MusicManagers;
 using UI;
 
 /// <summary>

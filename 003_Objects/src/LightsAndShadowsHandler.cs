@@ -15,6 +15,18 @@ public class LightsAndShadowsHandler : MonoBehaviour
     [Tooltip("Select a fill color for the mesh.")]
     public Color meshColor;
 
+    /// <summary>
+    /// Takes the renderer, collider, mesh and soft-edge line of this object, then builds the mesh.
+    /// </summary>
+    public void SetUp()
+    {
+        meshRenderer = GetComponent<MeshRenderer>();
+        polyCollider = GetComponent<PolygonCollider2D>();
+        meshToFill = GetComponent<MeshFilter>().mesh;
+        softEdge = GetComponentInChildren<LineRenderer>();
+        CreateMesh();
+    }
+
     public void CreateMesh()
     {
         #region NEW METHOD

@@ -1,4 +1,3 @@
-using UI.Handlers.HatShop;
 using UnityEngine;
 using static BaseUnlockablePrefabHandler;
 
