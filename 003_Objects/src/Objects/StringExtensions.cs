@@ -15,5 +15,11 @@ namespace Objects
         /// </summary>
         public static string Sanitize(this string value) =>
             new string(value.Where(c => char.IsLetterOrDigit(c) || c == '-' || c == '_').ToArray());
+
+        /// <summary>
+        /// The text with its first letter in lower case, as property keys are written.
+        /// </summary>
+        public static string FirstCharToLower(this string value) =>
+            string.IsNullOrEmpty(value) ? value : char.ToLowerInvariant(value[0]) + value.Substring(1);
     }
 }
