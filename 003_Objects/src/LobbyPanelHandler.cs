@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using Bacon;
+using Handlers.GameHandlers.PlayerHandlers;
 using UnityEngine.EventSystems;
 using Managers;
 

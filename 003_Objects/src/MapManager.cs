@@ -22,7 +22,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
 
-public abstract class MapManager : Singleton<MapManager>
+public abstract partial class MapManager : Singleton<MapManager>
 {
 	/// <summary>
 	/// Reasons the lobby gives for letting a game start or not; only CanStart allows it, and every
@@ -34,7 +34,13 @@ public abstract class MapManager : Singleton<MapManager>
 		NotEnoughPlayers,
 		NotEnoughReadyPlayers,
 		UnbalancedTeams,
-		TooManyPlayers
+		TooManyPlayers,
+		// What starts the game on its own: the room filling up, a timer, or a countdown.
+		CAPACITY,
+		TIMER,
+		COUNTDOWN,
+		COUNTDOWN_AFTER_MIN,
+		COUNTDOWN_FORCESTART
 	}
 
 	/// <summary>

@@ -1,0 +1,11 @@
+using Handlers.GameHandlers.PlayerHandlers;
+
+/// <summary>
+/// The lobby's room: how many players it holds out of how many it takes.
+/// </summary>
+public class LobbyManager : Singleton<LobbyManager>
+{
+    public int maxPlayers = 16;
+
+    public string PlayerCountText => $"{PlayerController.ALL_PLAYERS.Count}/{maxPlayers}";
+}
