@@ -22,7 +22,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
 
-public abstract partial class MapManager : Singleton<MapManager>
+public abstract class MapManager : Singleton<MapManager>
 {
 	/// <summary>
 	/// Reasons the lobby gives for letting a game start or not; only CanStart allows it, and every
@@ -42,6 +42,29 @@ public abstract partial class MapManager : Singleton<MapManager>
 		COUNTDOWN_AFTER_MIN,
 		COUNTDOWN_FORCESTART
 	}
+
+	/// <summary>
+	/// The lobby's game mode; CURRENT_MODE is the one the lobby shows.
+	/// </summary>
+	public enum GameMode
+	{
+		DEFAULT,
+		TUTORIAL,
+		EVENT,
+		RACE,
+		SCAVENGER,
+		MUSEUM,
+		TOWER,
+		TOWERSIDE,
+		MYSTERY
+	}
+
+	public static GameMode CURRENT_MODE = GameMode.DEFAULT;
+
+	/// <summary>
+	/// The level loaded with the lobby, with its start conditions.
+	/// </summary>
+	public static LobbyLevelData CurrentlyLoadedLevel => LobbyLevelData.Instance;
 
 	/// <summary>
 	/// Serializable so each map can list its two-floor rooms in the inspector.
