@@ -1,4 +1,3 @@
-using UI;
 using UnityEngine;
 
 namespace Handlers.GameHandlers.PlayerHandlers
