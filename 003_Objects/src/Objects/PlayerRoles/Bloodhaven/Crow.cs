@@ -13,7 +13,7 @@ namespace Objects.PlayerRoles.Bloodhaven
 {
 	[UnityEngine.Scripting.Preserve]
 	[RegisterRole(RoleType.BHCCrow)]
-	public class Crow : ClassicRole, ICorruptionRole, IKillerRole
+	public partial class Crow : ClassicRole, ICorruptionRole, IKillerRole
 	{
 		private const string CST_capacityButton = "corrupt";
 		private const string CST_secondaryCapacityButton = "detectAllCorruptedPlayers";
