@@ -343,7 +343,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
         protected bool isMummy;
 
         // crow
-        protected Objects.PlayerRoles.Bloodhaven.CrowState crowState = Objects.PlayerRoles.Bloodhaven.CrowState.Nest;
+        protected Objects.PlayerRoles.Bloodhaven.Crow.CrowState crowState = Objects.PlayerRoles.Bloodhaven.Crow.CrowState.Nest;
 
         // drone
         protected bool isDroned = false;
@@ -650,7 +650,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
         public bool IsCuckoo { get => isCuckoo; set => isCuckoo = value; }
         public bool IsRaven { get => isRaven; set => isRaven = value; }
         public bool IsMummy { get => isMummy; set => isMummy = value; }
-        public Objects.PlayerRoles.Bloodhaven.CrowState CrowState { get => crowState; set => crowState = value; }
+        public Objects.PlayerRoles.Bloodhaven.Crow.CrowState CrowState { get => crowState; set => crowState = value; }
         public bool IsDroned { get => isDroned; set => isDroned = value; }
         public bool IsRunning { get => isRunning; set => isRunning = value; }
         /// <summary>
