@@ -16,5 +16,7 @@ public enum BodyType : byte
 	Sinkhole = 10,
 	Explosion = 11,
 	Unknown = 12,
-	FallOfBridge = 13
+	FallOfBridge = 13,
+	/// <summary>A stand-in body (tutorials): it keeps one sprite and cannot be dragged.</summary>
+	DUMMY = 14
 }

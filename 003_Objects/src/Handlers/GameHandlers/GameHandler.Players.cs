@@ -35,5 +35,11 @@ namespace Handlers.GameHandlers
         public static NetworkHandler Instance { get; } = new NetworkHandler();
 
         public Dictionary<int, Player> AllPlayerDictionary => PhotonNetwork.CurrentRoom?.Players ?? new Dictionary<int, Player>();
+
+        public static bool IsMasterClient() => PhotonNetwork.IsMasterClient;
+
+        public static string GetLocalPlayerID() => PhotonNetwork.LocalPlayer?.UserId;
+
+        public static bool IsLocalPlayer(string userId) => userId != null && userId == GetLocalPlayerID();
     }
 }

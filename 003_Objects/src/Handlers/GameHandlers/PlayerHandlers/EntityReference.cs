@@ -21,6 +21,13 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
         public PlayableEntity Get() => playableEntity;
 
+        public PlayableEntity GetParentPlayer() => playableEntity;
+
+        /// <summary>The entity's drawn object.</summary>
+        public GameObject graph => playableEntity ? playableEntity.gameObject : null;
+
+        public bool GetIsOtherPlayer() => playableEntity && playableEntity.GetIsOtherPlayer();
+
         public bool HasEntity()
         {
             // The Unity bool conversion returns false for a destroyed object as well as for null.

@@ -60,6 +60,13 @@ namespace Handlers.GameHandlers.PlayerHandlers
         [SerializeField] private GameObject corruptLabelObject;
         public GameObject GetCorruptLabelObject() => corruptLabelObject;
 
+        public bool GetIsOtherPlayer() => !IsLocal;
+
+        /// <summary>
+        /// After a move (a teleport) the entity holds nothing any more.
+        /// </summary>
+        public void RevalidateDraggable() => SetHolding(false);
+
         public void SetHoldingTrue() => SetHolding(true);
         public void SetHoldingFalse() => SetHolding(false);
 

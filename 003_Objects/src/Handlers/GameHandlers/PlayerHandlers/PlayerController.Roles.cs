@@ -9,5 +9,12 @@ namespace Handlers.GameHandlers.PlayerHandlers
         public static Dictionary<string, PlayerController> ALL_PLAYERS => PlayerControllers;
 
         public static bool IsUsingController() => UIManager.InGamepadMode;
+
+        /// <summary>The job the player took on (security sees bodies on the overhead map).</summary>
+        private EJobs job;
+
+        public EJobs GetRole() => job;
+
+        public void ChangeRole(EJobs newJob) => job = newJob;
     }
 }
