@@ -23,11 +23,13 @@ namespace MelvoNo.ColliderExtensions
             //Add the first and last index to the keepers
             _pointIndexsToKeep.Add(_firstPoint);
             // The original last index is kept even when the loop below moves the chord end back
-            // past duplicates of the first point. A closed path therefore keeps its closing point.
+            // past duplicates of the first point. A closed path therefore keeps its closing point,
+            // and the moved chord end (the path's last corner) is kept too.
             _pointIndexsToKeep.Add(_lastPoint);
 
             //The first and the last point cannot be the same
             while (_points[_firstPoint].Equals(_points[_lastPoint])) --_lastPoint;
+            if (!_pointIndexsToKeep.Contains(_lastPoint)) _pointIndexsToKeep.Add(_lastPoint);
 
             // The chord ends must differ, because PerpendicularDistance divides by the chord
             // length.
@@ -60,6 +62,7 @@ namespace MelvoNo.ColliderExtensions
 
             //The first and the last point cannot be the same
             while (_points[_firstPoint].Equals(_points[_lastPoint])) --_lastPoint;
+            if (!_pointIndexsToKeep.Contains(_lastPoint)) _pointIndexsToKeep.Add(_lastPoint);
 
             DouglasPeuckerReductionRecursive(_points, _firstPoint, _lastPoint, _tolerance, ref _pointIndexsToKeep);
 
