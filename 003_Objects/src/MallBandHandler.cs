@@ -116,6 +116,10 @@ public class MallBandHandler : MonoBehaviour
 
         if (newState == MallBandState.Playing)
             stateCoroutine = StartCoroutine(C_SwitchState(MallBandState.PowerOff, PlayingCycle_Time));
+
+        // Once the power-off clip has played the band is idle again and can be started anew.
+        if (newState == MallBandState.PowerOff)
+            stateCoroutine = StartCoroutine(C_SwitchState(MallBandState.Idle, PowerOff_Time));
     }
 
     private void PlayAnimationByState(MallBandState bandState)

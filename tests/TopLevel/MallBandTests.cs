@@ -1,0 +1,68 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.TopLevel
+{
+    public class MallBandTests
+    {
+        static void Set(object target, string field, object value) =>
+            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+
+        static MallBandHandler Make(out Animator main, out Animator pyro)
+        {
+            var go = new GameObject("band");
+            main = go.AddComponent<Animator>();
+            pyro = new GameObject("pyro").AddComponent<Animator>();
+            var band = go.AddComponent<MallBandHandler>();
+            Set(band, "animator", main);
+            Set(band, "pyroAnimator", pyro);
+            Set(band, "speakerAnimator", new GameObject("speaker").AddComponent<Animator>());
+            Set(band, "numOfCycles", 3);
+            EngineLoop.RunFrame();
+            return band;
+        }
+
+        static bool Is(Animator animator, string state) => animator.GetCurrentAnimatorStateInfo(0).IsName(state);
+
+        static void Wait(float seconds)
+        {
+            for (int i = Mathf.CeilToInt(seconds / EngineLoop.FrameStep); i >= 0; i--) EngineLoop.RunFrame();
+        }
+
+        [Fact]
+        public void ATapPlaysOneCycleThenTheBandPowersOffAndIsIdleAgainForTheNextTap()
+        {
+            var band = Make(out Animator main, out Animator pyro);
+            Assert.True(Is(main, "Idle_Off"));
+
+            band.InteractWithBand();
+            Assert.True(Is(main, "Playing_Cycle") && Is(pyro, "PyroPlay"));
+
+            Wait(5.3f);
+            Assert.True(Is(main, "Power_Off") && Is(pyro, "PyroIdle"));
+
+            Wait(2.8f);
+            Assert.True(Is(main, "Idle_Off"));
+            band.InteractWithBand();
+            Assert.True(Is(main, "Playing_Cycle"));
+        }
+
+        [Fact]
+        public void ATapWhilePlayingPowersOffAtOnceAndCancelsTheCycleTimerSoItCannotCutTheNextRunShort()
+        {
+            var band = Make(out Animator main, out _);
+            band.InteractWithBand();
+            band.InteractWithBand();
+            Assert.True(Is(main, "Power_Off"));
+
+            band.InteractWithBand();
+            Assert.True(Is(main, "Power_Off"));
+
+            Wait(2.8f);
+            band.InteractWithBand();
+            Wait(3f);
+            Assert.True(Is(main, "Playing_Cycle"));
+        }
+    }
+}
