@@ -5,7 +5,6 @@ using System.Linq;
 using Objects;
 using Photon.Pun;
 using Shop;
-using UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;

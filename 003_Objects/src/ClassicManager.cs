@@ -4,7 +4,6 @@ using Assets.Scripts.Managers.GameManagers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
 using Managers.GameManagers;
-using UI;
 
 /// <summary>
 /// Classic mode manager; it takes part in rounds and meetings through the interfaces it implements,

@@ -4,7 +4,6 @@ using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
 using Managers.GameManagers;
-using UI;
 using UnityEngine;
 
 /// <summary>

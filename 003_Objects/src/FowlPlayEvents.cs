@@ -1,6 +1,5 @@
 using Managers;
 using Managers.GameManagers;
-using UI;
 
 /// <summary>
 /// Receives Fowl Play mode events for its manager.

@@ -10,7 +10,6 @@ using Global.Utilities;
 using Handlers.GameHandlers.PlayerHandlers;
 using Interfaces;
 using Schemas;
-using UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Utilities;

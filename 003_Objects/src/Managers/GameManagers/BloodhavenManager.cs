@@ -8,7 +8,6 @@ using TMPro;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.SpecialBehaviour;
-using UI;
 using Photon.Pun;
 using Photon.Realtime;
 using Handlers.PrefabAttachedHandlers;

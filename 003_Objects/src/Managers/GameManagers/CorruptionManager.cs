@@ -7,7 +7,6 @@ using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.PrefabAttachedHandlers;
 using GameAnalyticsSDK;
 using UnityEngine.Events;
-using UI;
 using Random = UnityEngine.Random;
 
 namespace Managers.GameManagers

@@ -4,7 +4,6 @@ using Handlers.GameHandlers.PlayerHandlers;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using UI;
 using Objects;
 using UnityEngine.Serialization;
 

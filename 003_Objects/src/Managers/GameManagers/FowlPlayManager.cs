@@ -5,7 +5,6 @@ using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.SpecialBehaviour;
 using Handlers.PrefabAttachedHandlers;
 using Objects;
-using UI;
 
 namespace Managers.GameManagers
 {

@@ -14,7 +14,6 @@ using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Photon.Pun;
 using TMPro;
-using UI;
 
 namespace Managers.GameManagers {
 	public partial class HootAndSeekManager : GameModeManager, IGameMode, IGameModeWithAIs, IGameModeTeamBased {

@@ -6,7 +6,6 @@ using Handlers;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
-using UI;
 using UnityEngine;
 using UnityEngine.Scripting;
 using Utilities;

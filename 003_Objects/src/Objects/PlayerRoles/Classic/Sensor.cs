@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
 using Managers.PlayerManagers;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;

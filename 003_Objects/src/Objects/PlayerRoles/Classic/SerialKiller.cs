@@ -2,7 +2,6 @@ using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
 using Managers.PlayerManagers;
 using TMPro;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@ using System;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
 using Managers.PlayerManagers;
-using UI;
 using UnityEngine;
 using Random = UnityEngine.Random;
 using static Managers.NetworkingManager<Managers.RoleManager>;

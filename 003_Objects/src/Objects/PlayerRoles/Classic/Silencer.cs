@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
 using Managers.PlayerManagers;
-using UI;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -1,6 +1,5 @@
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers.PlayerManagers;
-using UI;
 using UnityEngine;
 using UnityEngine.Scripting;
 

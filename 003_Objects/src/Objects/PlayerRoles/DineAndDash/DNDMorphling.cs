@@ -1,7 +1,6 @@
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers.PlayerManagers;
-using UI;
 using UnityEngine.Scripting;
 
 namespace Objects.PlayerRoles.DineAndDash;

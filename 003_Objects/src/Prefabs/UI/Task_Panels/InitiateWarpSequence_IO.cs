@@ -2,7 +2,6 @@ using System.Collections;
 using Managers;
 using Prefabs.UI.Task_Panels.Common;
 using TMPro;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;

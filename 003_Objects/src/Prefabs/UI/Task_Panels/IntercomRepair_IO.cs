@@ -5,7 +5,6 @@ using static GamepadCursor;
 using Managers;
 using Prefabs.UI.Task_Panels.Common;
 using TMPro;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 
