@@ -45,6 +45,9 @@ namespace Managers
     public class LevelManager : MonoBehaviour
     {
         public List<ShopLevelCoroutine> shopLevelCoroutines = new List<ShopLevelCoroutine>();
+
+        /// <summary>A room's level gate: the level a player needs to join it.</summary>
+        public static int GetLevelGateByLevel(int level) => level;
     }
 
     public class ShopLevelCoroutine

@@ -158,7 +158,8 @@ namespace Photon.Realtime
             CurrentLobby = lobby ?? TypedLobby.Default;
             State = ClientState.JoinedLobby;
             Fire<ILobbyCallbacks>(t => t.OnJoinedLobby());
-            if (CurrentLobby.Type == LobbyType.Default) SendRoomList(CurrentLobby);
+            // A callback may already have left the lobby (e.g. for a room): the list goes only to a client still in it.
+            if (InLobby && CurrentLobby.Type == LobbyType.Default) SendRoomList(CurrentLobby);
             return true;
         }
 
