@@ -3381,7 +3381,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
                     return;
 
                 // they are not holding you
-                if (EntityBeingDragged.Equals(this) == false)
+                if (EntityBeingDragged.Get() != this)
                     return;
             }
 
