@@ -7,7 +7,7 @@ namespace Handlers.SettingsHandler;
 /// <summary>
 /// One setting whose value can follow a recommendation that depends on player count and game mode.
 /// </summary>
-public class SettingObjectHandler : MonoBehaviour
+public partial class SettingObjectHandler : MonoBehaviour
 {
     /// <summary>
     /// Why settings are refreshed; it is passed through to SetRecommendedSetting.

@@ -2,6 +2,7 @@ using System;
 using Velnodex;
 using Handlers;
 using Managers;
+using Managers.SettingsManagers;
 using UnityEngine;
 using UnityEngine.UI;
 
