@@ -1,0 +1,42 @@
+using System.Reflection;
+using Prefabs.UI.Task_Panels.MallardMansion.Gramophone_IO;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Prefabs
+{
+    public class GramophoneNoteHandlerTests
+    {
+        static GameObject Note(int brokenChance, Sprite[] sprites)
+        {
+            var go = new GameObject("note");
+            go.AddComponent<SpriteRenderer>();
+            go.AddComponent<BoxCollider2D>();
+            var note = go.AddComponent<GramophoneNoteHandler>();
+            note.brokenChance = brokenChance;
+            typeof(GramophoneNoteHandler).GetField("sprites", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(note, sprites);
+            return go;
+        }
+
+        [Fact]
+        public void ABrokenNoteCracksStopsCollidingAndLastsOneSecondAWholeOneFiveSeconds()
+        {
+            var player = new GameObject("player") { tag = "Player" };
+            Sprite[] cracks = { Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero), Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero), Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero) };
+            GameObject broken = Note(100, cracks), whole = Note(0, cracks);
+
+            EngineLoop.RunFrame();
+            Assert.False(broken.GetComponent<Collider2D>().enabled);
+            Assert.Contains(broken.GetComponent<SpriteRenderer>().sprite, cracks);
+            Assert.True(whole.GetComponent<Collider2D>().enabled);
+
+            for (int i = 0; i < 65; i++) EngineLoop.RunFrame();
+            Assert.True(broken == null);
+            Assert.False(whole == null);
+
+            for (int i = 0; i < 250; i++) EngineLoop.RunFrame();
+            Assert.True(whole == null);
+            Object.Destroy(player);
+        }
+    }
+}
