@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
+using Handlers;
+using Newtonsoft.Json;
+using Objects;
 using Handlers.GameHandlers.PlayerHandlers;
 using Photon.Realtime;
 
@@ -34,6 +38,24 @@ namespace Managers
         public string myID => LocalPlayer != null ? LocalPlayer.UserID : testingPlayerId;
 
         public void ChangePlayerState(EPlayerState state) => PlayerState = state;
+
+        /// <summary>
+        /// Reports go to the game's backend; a report that can't be sent comes back faulted.
+        /// </summary>
+        public static Task<RequestResponse<EmptyResponse>> ReportPlayer(string reporterUserId, string reportedUserId, string reportType, string description) =>
+            PostReport("report/player", new { reporterUserId, reportedUserId, reportType, description });
+
+        public static Task<RequestResponse<EmptyResponse>> ReportBadChatMessage(string reportedUserId, string chatMessage) =>
+            PostReport("report/chat", new { reportedUserId, chatMessage });
+
+        public static Task<RequestResponse<EmptyResponse>> ReportBadNickname(string reportedUserId, string nickname) =>
+            PostReport("report/nickname", new { reportedUserId, nickname });
+
+        private static Task<RequestResponse<EmptyResponse>> PostReport(string path, object report) =>
+            OverwolfManager.I.TryCatchRequestAsync(SendReport(path, report));
+
+        private static async Task<EmptyResponse> SendReport(string path, object report) =>
+            JsonConvert.DeserializeObject<EmptyResponse>(await VerificationHandler.I.Post(path, JsonConvert.SerializeObject(report)));
 
         public void AddPlayer(Player player, PlayableEntity entity) => AllPlayers[player] = entity;
 
