@@ -51,11 +51,18 @@ namespace Managers
         public static Task<RequestResponse<EmptyResponse>> ReportBadNickname(string reportedUserId, string nickname) =>
             PostReport("report/nickname", new { reportedUserId, nickname });
 
-        private static Task<RequestResponse<EmptyResponse>> PostReport(string path, object report) =>
-            OverwolfManager.I.TryCatchRequestAsync(SendReport(path, report));
-
-        private static async Task<EmptyResponse> SendReport(string path, object report) =>
-            JsonConvert.DeserializeObject<EmptyResponse>(await VerificationHandler.I.Post(path, JsonConvert.SerializeObject(report)));
+        private static async Task<RequestResponse<EmptyResponse>> PostReport(string path, object report)
+        {
+            try
+            {
+                return new RequestResponse<EmptyResponse>(JsonConvert.DeserializeObject<EmptyResponse>(await VerificationHandler.I.Post(path, JsonConvert.SerializeObject(report))));
+            }
+            catch (Exception e)
+            {
+                UnityEngine.Debug.LogWarning($"[PlayerManager] report not sent: {e.Message}");
+                return new RequestResponse<EmptyResponse> { isFaulted = true };
+            }
+        }
 
         public void AddPlayer(Player player, PlayableEntity entity) => AllPlayers[player] = entity;
 
