@@ -98,6 +98,10 @@ namespace Handlers.GameHandlers.PlayerHandlers
             get => GetPlayerSpriteComponent(PlayerSpriteComponents.Body);
             set => SpriteComponents[PlayerSpriteComponents.Body] = value;
         }
+        /// <summary>
+        /// The animator of the body sprite (where PlayerAnimator puts it).
+        /// </summary>
+        public Animator AnimationController => spriteBodyRenderer != null ? spriteBodyRenderer.GetComponent<Animator>() : null;
         protected SpriteRenderer hatSpriteRenderer => GetPlayerSpriteComponent(PlayerSpriteComponents.Hat);
         protected SpriteRenderer clothesBlinkSpriteRenderer => GetPlayerSpriteComponent(PlayerSpriteComponents.Blink);
         protected SpriteRenderer bitsSpriteRenderer => GetPlayerSpriteComponent(PlayerSpriteComponents.Bits);
