@@ -25,14 +25,6 @@ public class RandomRoleHandler : MonoBehaviour
     }
 }
 
-[System.Serializable]
-public class RoleAbilityInfo
-{
-    public Sprite icon;
-    public string description;
-    public string descriptionKey;
-}
-
 public class RoleAbilityInfoHandler : MonoBehaviour
 {
     public Image icon;
