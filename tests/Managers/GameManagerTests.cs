@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using Managers;
+using Managers.GameManagers;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Managers
+{
+    public class GameManagerTests
+    {
+        [Fact]
+        public void AMatchLoadsIntoTheLobbyStartsInGameAndRelaysEveryFrameOfThePlayerLoop()
+        {
+            var game = new GameObject("game").AddComponent<GameManager>();
+            var raised = new List<string>();
+            game.OnGameLoad += () => raised.Add("load");
+            game.OnGameStart += () => raised.Add("start");
+            game.OnGameUpdate += () => raised.Add("update");
+            game.OnGameLateUpdate += () => raised.Add("late");
+            try
+            {
+                Assert.Same(game, GameManager.Instance);
+                game.Initialize();
+                Assert.True(game.IsInLobby());
+                Assert.Empty(game.DeadBodies);
+                game.StartGame();
+                Assert.True(game.IsInGame());
+                Assert.False(game.IsInMeeting());
+                EngineLoop.RunFrame();
+                Assert.Equal(new[] { "load", "start", "update", "late" }, raised);
+
+                game.gameState = GameManager.GameState.Voting;
+                Assert.True(game.IsInMeeting());
+            }
+            finally
+            {
+                Object.DestroyImmediate(game.gameObject);
+            }
+        }
+
+        [Fact]
+        public void AnIdlePlayerIsWarnedOnceAfterNineteenMinutesAndKickedAtTwenty()
+        {
+            var game = new GameObject("game").AddComponent<GameManager>();
+            var kick = new GameObject("auto kick").AddComponent<AutoKickManager>();
+            int disconnects = 0;
+            game.OnDisconnectGame += () => disconnects++;
+            float fixedStep = Time.fixedDeltaTime, scale = Time.timeScale;
+            // Ten simulated seconds a fixed step, one fixed step a frame.
+            Time.fixedDeltaTime = 10f;
+            Time.timeScale = 10f / EngineLoop.FrameStep;
+            try
+            {
+                EngineLoop.RunFrame();
+                for (int i = 0; i < 110; i++) EngineLoop.RunFrame();
+                Assert.DoesNotContain("inactive", NotificationPanel.Instance.OutputText ?? "");
+
+                for (int i = 0; i < 6; i++) EngineLoop.RunFrame();
+                Assert.StartsWith("You've been inactive", NotificationPanel.Instance.OutputText);
+                NotificationPanel.Instance.Close();
+                Assert.Equal(0, disconnects);
+
+                for (int i = 0; i < 6; i++) EngineLoop.RunFrame();
+                Assert.Equal("Kicked for being inactive.", NotificationPanel.Instance.OutputText);
+                Assert.Equal(1, disconnects);
+                for (int i = 0; i < 10; i++) EngineLoop.RunFrame();
+                Assert.Equal(1, disconnects);
+            }
+            finally
+            {
+                Time.fixedDeltaTime = fixedStep;
+                Time.timeScale = scale;
+                Object.DestroyImmediate(kick.gameObject);
+                Object.DestroyImmediate(game.gameObject);
+            }
+        }
+    }
+}
