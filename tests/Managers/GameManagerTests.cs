@@ -72,6 +72,8 @@ namespace Tests.Managers
                 Time.timeScale = scale;
                 Object.DestroyImmediate(kick.gameObject);
                 Object.DestroyImmediate(game.gameObject);
+                // Later tests read the last frame's deltaTime.
+                EngineLoop.RunFrame();
             }
         }
     }
