@@ -21,4 +21,15 @@ public struct ControllerBindUI
 	public string keyId => id;
 	/// <summary>Whether the bind shows its sprite rather than its text.</summary>
 	public bool useSprite => sprite != null;
+
+	/// <summary>
+	/// The look of the bind on a gamepad and on a keyboard: an entry is keyed by its control path, which
+	/// names one device, so both give the entry's own look.
+	/// </summary>
+	public ControllerBindUI GetGamepadBind() => this;
+	public ControllerBindUI GetKeyboardBind() => this;
+	public bool useCircle => circleBox;
+	public bool useSquare => squareBox;
+	public string bindText => alternateText;
+	public Sprite GetSymbol() => sprite;
 }
