@@ -13,16 +13,8 @@ namespace Objects.PlayerRoles.Bloodhaven
 {
 	[UnityEngine.Scripting.Preserve]
 	[RegisterRole(RoleType.BHCCrow)]
-	public class Crow : ClassicRole, ICorruptionRole, IKillerRole
+	public partial class Crow : ClassicRole, ICorruptionRole, IKillerRole
 	{
-		/// <summary>
-		/// Order matters: Update treats any state above Normal as a transformed form via a
-		/// greater-than comparison.
-		/// </summary>
-		public enum CrowState
-		{
-			Normal, Trance, Transformed, Nest = Normal
-		}
 		private const string CST_capacityButton = "corrupt";
 		private const string CST_secondaryCapacityButton = "detectAllCorruptedPlayers";
 		private const string CST_transformedCapacityButton = "aoekill";
