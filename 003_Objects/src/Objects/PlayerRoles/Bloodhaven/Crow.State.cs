@@ -1,9 +1,6 @@
 namespace Objects.PlayerRoles.Bloodhaven
 {
-	/// <summary>
-	/// The crow's forms, which every player entity records (PlayableEntity.CrowState): kept apart from
-	/// the role's body so the entity builds without it.
-	/// </summary>
+	// The crow's states, kept apart from Crow.cs so that the player entity, which holds one, builds without the role.
 	public partial class Crow
 	{
 		/// <summary>
