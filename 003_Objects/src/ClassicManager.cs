@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using Assets.Scripts.Managers.ConnectionManagers;
-using Assets.Scripts.Managers.GameManagers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
 using Managers.GameManagers;

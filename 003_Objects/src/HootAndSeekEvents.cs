@@ -1,4 +1,3 @@
-using Assets.Scripts.Managers.GameManagers;
 using Managers.GameManagers;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using Assets.Scripts.Managers.ConnectionManagers;
-using Assets.Scripts.Managers.GameManagers;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.SpecialBehaviour;
