@@ -5,6 +5,7 @@ using GooseGoosePlugin.Engine.AI;
 using Handlers;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
+using Handlers.GameHandlers.SpecialBehaviour;
 using Managers;
 using Photon.Pun;
 using Photon.Realtime;
@@ -14,7 +15,7 @@ using UnityEngine;
 /// Base for networked computer-controlled characters. Only the Photon owner moves the body and
 /// updates vision and alive lists; other clients hold or blend the last known position.
 /// </summary>
-public class AIController : PlayableEntity, IPetOwner
+public partial class AIController : PlayableEntity, IPetOwner
 {
 	protected const float CST_MIN_DELTA_TO_RUN = 0.005f;
 
@@ -106,11 +107,11 @@ public class AIController : PlayableEntity, IPetOwner
 	{
 		// Only the owner edits the shared alive and spectate lists, so each list change happens
 		// once across clients. The despawn effect still plays on every client.
-		bool photonMine = this.pv.photonView.IsMine;
+		bool photonMine = this.photonView.IsMine;
 		if (photonMine)
 		{
-			Managers.InstanceManager.GameSessionManager.RemoveEntityFromAlivePlayersList(base.Key);
-			Managers.InstanceManager.GameSessionManager.RemoveEntityFromCanBeSpectatedList(base.Key);
+			Managers.InstanceManager.GameSessionManager.RemoveEntityFromAlivePlayersList(base.UserID);
+			Managers.InstanceManager.GameSessionManager.RemoveEntityFromCanBeSpectatedList(base.UserID);
 		}
 		this.DespawnEffect();
 	}
@@ -131,10 +132,10 @@ public class AIController : PlayableEntity, IPetOwner
 	protected override void FixedUpdate()
 	{
 		base.FixedUpdate();
-		bool photonMine = this.pv.photonView.IsMine;
+		bool photonMine = this.photonView.IsMine;
 		if (photonMine)
 		{
-			bool isInVision = Managers.InstanceManager.RaycastManager.AskForPositionInVision(base.GetRoomID(), base.Rigidbody.position);
+			bool isInVision = FogOfWar.Instance.IsPointInsideView(base.Rigidbody.position);
 			if (isInVision)
 			{
 				// While the position is in a player's vision, the entity is kept visible for 10
@@ -145,20 +146,20 @@ public class AIController : PlayableEntity, IPetOwner
 			{
 				// The distance test only runs when an activation distance is set and the view is
 				// not already visible. A distance of 0 turns it off and just records the position.
-				bool checkPlayersDistance = this.networkDistanceActivator > 0f && !this.pv.IsVisible;
+				bool checkPlayersDistance = this.networkDistanceActivator > 0f && !this.photonView.IsVisible;
 				if (checkPlayersDistance)
 				{
 					bool isFarFromPlayer = false;
-					GooseGoosePlugin.Engine.Vector2 position = base.Rigidbody.position.ToVector2();
-					foreach (KeyValuePair<int, GooseGoosePlugin.Engine.Vector2> playerPosition in LevelManager.PositionOfAllPlayers)
+					Vector2 position = base.Rigidbody.position;
+					foreach (KeyValuePair<int, Vector2> playerPosition in LevelManager.PositionOfAllPlayers)
 					{
 						// The local player is skipped, so only remote players decide whether the
 						// entity is far.
 						bool isLocalPlayer = playerPosition.Key == PhotonNetwork.LocalPlayer.ActorNumber;
 						if (!isLocalPlayer)
 						{
-							GooseGoosePlugin.Engine.Vector2 otherPosition = playerPosition.Value;
-							GooseGoosePlugin.Engine.Vector2 distance = GooseGoosePlugin.Engine.Vector2.Distance(position, otherPosition);
+							Vector2 otherPosition = playerPosition.Value;
+							Vector2 distance = position - otherPosition;
 							// Each axis of the returned distance is tested on its own, so being
 							// past the limit on either x or y is enough.
 							bool isFarOnX = Mathf.Abs(distance.x) > this.networkDistanceActivator;
@@ -229,12 +230,12 @@ public class AIController : PlayableEntity, IPetOwner
 			// Free movement uses MovePosition so collisions still apply.
 			if (hasTargetPositions)
 			{
-				this.lastPosition = GooseMath.MoveTowards(this.lastPosition, _targetPosition, step);
+				this.lastPosition = Vector2.MoveTowards(this.lastPosition, _targetPosition, step);
 				base.Rigidbody.position = this.lastPosition;
 			}
 			else
 			{
-				Vector2 nextPosition = GooseMath.MoveTowards(base.Rigidbody.position, _targetPosition, step);
+				Vector2 nextPosition = Vector2.MoveTowards(base.Rigidbody.position, _targetPosition, step);
 				base.Rigidbody.MovePosition(nextPosition);
 			}
 		}
@@ -256,17 +257,17 @@ public class AIController : PlayableEntity, IPetOwner
 	/// </summary>
 	public void NextPosition(Vector2 _targetPosition)
 	{
-		bool notMine = !this.pv.photonView.IsMine;
+		bool notMine = !this.photonView.IsMine;
 		if (!notMine)
 		{
 			bool noTargetPositions = this.currentTargetPositions == null;
 			if (noTargetPositions)
 			{
-				GooseGoosePlugin.Engine.AI.AIController targetController = GooseGoosePlugin.Engine.AI.AIController.GetAIController(this.targetId);
+				AIController targetController = AIController.GetAIController(this.targetId);
 				bool hasTargetController = targetController != null;
 				if (hasTargetController)
 				{
-					this.movement.Direction = GooseGoosePlugin.Engine.Vector2.zero;
+					base.Rigidbody.velocity = Vector2.zero;
 					Vector2 origin = new Vector2(base.transform.position.x, base.transform.position.y);
 					Vector2 destination = new Vector2(targetController.transform.position.x, targetController.transform.position.y);
 					Vector2 middle = (origin + destination) / 2f;
@@ -349,7 +350,7 @@ public class AIController : PlayableEntity, IPetOwner
 									curvePoints.Add(targetPoint);
 								}
 							}
-							nextPosition = GooseMath.EvaluateCurvedPath(curvePoints.ToArray(), progress);
+							nextPosition = AIController.EvaluateCurvedPath(curvePoints.ToArray(), progress);
 						}
 						this.MoveTowards(nextPosition);
 					}
@@ -360,7 +361,7 @@ public class AIController : PlayableEntity, IPetOwner
 
 	public void SetPosition(Vector2 _position)
 	{
-		bool notMine = !this.pv.photonView.IsMine;
+		bool notMine = !this.photonView.IsMine;
 		if (!notMine)
 		{
 			// The body is clamped to a 0.1-by-0.1 box around the given position instead of
@@ -368,7 +369,7 @@ public class AIController : PlayableEntity, IPetOwner
 			Vector2 min = _position - new Vector2(0.05f, 0.05f);
 			Vector2 max = _position + new Vector2(0.05f, 0.05f);
 			Vector2 point = base.Rigidbody.position;
-			base.Rigidbody.position = GooseMath.ClampPoint(point, min, max);
+			base.Rigidbody.position = AIController.ClampPoint(point, min, max);
 			// Both stored positions are synced to the clamped result, so FixedUpdate does not snap
 			// the body back.
 			this.lastPosition = (this.currentPosition = base.Rigidbody.position);
@@ -516,8 +517,8 @@ public class AIController : PlayableEntity, IPetOwner
 	public override Vector2[] GetVisibilityOnScreenPoints()
 	{
 		Bounds fakeBounds = this.GetFakeBounds();
-		Vector2 screenMin = this.pv.pm.PlayerCamera.ViewportToScreenPoint(fakeBounds.min);
-		Vector2 screenMax = this.pv.pm.PlayerCamera.ViewportToScreenPoint(fakeBounds.max);
+		Vector2 screenMin = Camera.main.ViewportToScreenPoint(fakeBounds.min);
+		Vector2 screenMax = Camera.main.ViewportToScreenPoint(fakeBounds.max);
 		bool isOutLeft = fakeBounds.min.x <= 0f;
 		Vector2[] result;
 		if (isOutLeft)
@@ -540,8 +541,8 @@ public class AIController : PlayableEntity, IPetOwner
 					result = new Vector2[]
 					{
 						new Vector2(0f, screenMin.y),
-						Vector2.up * this.pv.pm.PlayerCamera.pixelHeight,
-						new Vector2(screenMax.x, this.pv.pm.PlayerCamera.pixelHeight)
+						Vector2.up * Camera.main.pixelHeight,
+						new Vector2(screenMax.x, Camera.main.pixelHeight)
 					};
 				}
 				else
@@ -566,7 +567,7 @@ public class AIController : PlayableEntity, IPetOwner
 					{
 						new Vector2(screenMin.x, 0f),
 						new Vector2(0f, screenMin.x),
-						new Vector2(this.pv.pm.PlayerCamera.pixelWidth, 0f)
+						new Vector2(Camera.main.pixelWidth, 0f)
 					};
 				}
 				else
@@ -574,7 +575,7 @@ public class AIController : PlayableEntity, IPetOwner
 					result = new Vector2[]
 					{
 						new Vector2(screenMin.x, 0f),
-						Vector2.right * this.pv.pm.PlayerCamera.pixelWidth
+						Vector2.right * Camera.main.pixelWidth
 					};
 				}
 			}
@@ -588,17 +589,17 @@ public class AIController : PlayableEntity, IPetOwner
 					{
 						result = new Vector2[]
 						{
-							new Vector2(screenMin.x, this.pv.pm.PlayerCamera.pixelHeight),
-							new Vector2(screenMax.x, this.pv.pm.PlayerCamera.pixelHeight),
-							new Vector2(this.pv.pm.PlayerCamera.pixelWidth, 0f)
+							new Vector2(screenMin.x, Camera.main.pixelHeight),
+							new Vector2(screenMax.x, Camera.main.pixelHeight),
+							new Vector2(Camera.main.pixelWidth, 0f)
 						};
 					}
 					else
 					{
 						result = new Vector2[]
 						{
-							new Vector2(screenMin.x, this.pv.pm.PlayerCamera.pixelHeight),
-							Vector2.up * this.pv.pm.PlayerCamera.pixelHeight
+							new Vector2(screenMin.x, Camera.main.pixelHeight),
+							Vector2.up * Camera.main.pixelHeight
 						};
 					}
 				}
@@ -609,7 +610,7 @@ public class AIController : PlayableEntity, IPetOwner
 					{
 						result = new Vector2[]
 						{
-							Vector2.right * this.pv.pm.PlayerCamera.pixelWidth,
+							Vector2.right * Camera.main.pixelWidth,
 							new Vector2(screenMax.x, 0f)
 						};
 					}
@@ -630,20 +631,20 @@ public class AIController : PlayableEntity, IPetOwner
 
 	public void GenerateFart(bool _soundOnly)
 	{
-		GooseGoosePlugin.Engine.AI.AIController targetController = GooseGoosePlugin.Engine.AI.AIController.GetAIController(this.targetId);
+		AIController targetController = AIController.GetAIController(this.targetId);
 		// Only the owner triggers the gameplay effect. The voice and pool sounds below play on
 		// every client.
-		bool photonMine = this.pv.photonView.IsMine;
+		bool photonMine = this.photonView.IsMine;
 		if (photonMine)
 		{
 			bool dissipate = !_soundOnly;
 			if (dissipate)
 			{
-				base.DissipateFart(false);
+				base.GenerateFart(null, false);
 			}
 			else
 			{
-				base.FartSound(-1);
+				base.GenerateFart(null, true);
 			}
 		}
 		string textToPlay = (this.type == EAIEntityType.GRUMPY || this.type == EAIEntityType.DUMMY) ? "GRU_1" : "FC_A2";
@@ -657,7 +658,7 @@ public class AIController : PlayableEntity, IPetOwner
 			if (hasTargetController)
 			{
 				zoneID = targetController.CurrentZone;
-				this.vm.PlayVoiceSoundFar(textToPlay, targetController.playersManager.pv, 0.5f, 1f);
+				this.vm.PlayVoiceSoundFar(textToPlay, targetController, 0.5f, 1f);
 			}
 			StringKeyable<AssetBundlesHandler.Asset> pool = AIManager.aiFartsPool.GetRandom(zoneID);
 			bool hasPool = pool != null;
@@ -665,7 +666,7 @@ public class AIController : PlayableEntity, IPetOwner
 			{
 				foreach (AssetBundlesHandler.Asset asset in pool.Values)
 				{
-					this.pv.PlayAudioAsset(asset.AssetName, AssetCategory.Level, asset.RoomId, true, true);
+					this.PlayAudioAsset(asset.AssetName, AssetCategory.Level, asset.RoomId, true, true);
 				}
 			}
 			else
@@ -680,7 +681,7 @@ public class AIController : PlayableEntity, IPetOwner
 	public void DespawnEffect()
 	{
 		// This runs on a static coroutine, so the effect can finish after this object is disabled.
-		CoroutinesHandler.StartStaticCoroutine(this.CWaitAnimatedEffectDespawn(EAnimatedEffect.DISSIPATE, this.despawnEffect), null);
+		CoroutinesHandler.StartStaticCoroutine(this.CWaitAnimatedEffectDespawn(EAnimatedEffect.Poof, this.despawnEffect), null);
 	}
 
 	public void PlayDoorBashSound()

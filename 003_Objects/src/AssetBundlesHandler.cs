@@ -93,5 +93,10 @@ public class AssetBundlesHandler : Singleton<AssetBundlesHandler>
         private UnityEngine.Object asset;
 
         public T GetAsset<T>() where T : UnityEngine.Object => asset as T;
+
+        public string AssetName => asset != null ? asset.name : null;
+
+        /// <summary>The room the asset belongs to; null for every room.</summary>
+        public string RoomId;
     }
 }

@@ -48,6 +48,19 @@ namespace Managers
 
         /// <summary>A room's level gate: the level a player needs to join it.</summary>
         public static int GetLevelGateByLevel(int level) => level;
+
+        /// <summary>Where each player of the room stands, by the actor number that owns its entity.</summary>
+        public static Dictionary<int, Vector2> PositionOfAllPlayers
+        {
+            get
+            {
+                var positions = new Dictionary<int, Vector2>();
+                foreach (PlayableEntity entity in PlayableEntity.PlayableEntities.Values)
+                    if (entity is PlayerController && entity.PhotonView != null)
+                        positions[entity.PhotonView.OwnerActorNr] = entity.transform.position;
+                return positions;
+            }
+        }
     }
 
     public class ShopLevelCoroutine

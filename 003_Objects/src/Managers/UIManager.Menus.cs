@@ -21,5 +21,9 @@ namespace Managers
         }
 
         public void OpenPoliticsPanel() => OpenSubMenu(politicsPanel, false);
+
+        /// <summary>Whether the open sub menu is the given menu (its object is named after it) and shows.</summary>
+        public static bool IsMenuActive(EMenus menu) =>
+            Instance != null && Instance.openSubMenu != null && Instance.openSubMenu.activeInHierarchy && Instance.openSubMenu.name == menu.ToString();
     }
 }

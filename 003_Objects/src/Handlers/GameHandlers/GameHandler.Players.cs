@@ -20,11 +20,7 @@ namespace Handlers.GameHandlers
     /// </summary>
     public class PlayerListHandler
     {
-        public void RemoveEntity(PlayableEntity entity)
-        {
-            if (entity.UserID != null && PlayableEntity.PlayableEntities.TryGetValue(entity.UserID, out var listed) && listed == entity)
-                PlayableEntity.PlayableEntities.Remove(entity.UserID);
-        }
+        public void RemoveEntity(PlayableEntity entity) => entity.UnregisterPlayer();
     }
 
     /// <summary>

@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+
+namespace Managers
+{
+    /// <summary>
+    /// The match's shared services as the AI entities reach them: the rooms' path bookkeeping and the
+    /// session's lists of alive and spectatable entities.
+    /// </summary>
+    public static class InstanceManager
+    {
+        public static readonly RaycastManager RaycastManager = new RaycastManager();
+
+        public static readonly GameSessionManager GameSessionManager = new GameSessionManager();
+    }
+
+    /// <summary>Counts, per room, how often its important paths were asked to be recalculated.</summary>
+    public class RaycastManager
+    {
+        private readonly Dictionary<string, int> pathRevisions = new Dictionary<string, int>();
+
+        public int GetPathRevision(string roomId) => roomId != null && pathRevisions.TryGetValue(roomId, out int revision) ? revision : 0;
+
+        public void RecalculateImportantPaths(string roomId)
+        {
+            if (roomId != null)
+                pathRevisions[roomId] = GetPathRevision(roomId) + 1;
+        }
+    }
+
+    /// <summary>The keys of the session's alive entities and of those that can be spectated.</summary>
+    public class GameSessionManager
+    {
+        public readonly HashSet<string> AlivePlayers = new HashSet<string>();
+
+        public readonly HashSet<string> CanBeSpectated = new HashSet<string>();
+
+        public void RemoveEntityFromAlivePlayersList(string key) => AlivePlayers.Remove(key);
+
+        public void RemoveEntityFromCanBeSpectatedList(string key) => CanBeSpectated.Remove(key);
+    }
+}
