@@ -65,6 +65,9 @@ namespace Managers.GameManagers
 
 		public bool shortGame;
 
+		/// <summary>Whether the match is the tutorial, as the game logic holds it.</summary>
+		public bool isInTutorial => GameLogicManager.Instance != null && GameLogicManager.Instance.InTutorial;
+
 		private float confirmedRolesDelay;
 
 		private bool isPickingRoles;
