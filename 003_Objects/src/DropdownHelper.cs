@@ -67,7 +67,7 @@ public class DropdownHelper : MonoBehaviour
 		}
 		string text = this.GetDropdown().options[arg0].text;
 		this.labelText.SetTextAndTranslate(text, this.mirrorLabel);
-		if (this.selectedSound != ESoundUI.NONE)
+		if (this.selectedSound != ESoundUI.None)
 		{
 			SoundUI.Instance.PlaySound(this.selectedSound);
 		}

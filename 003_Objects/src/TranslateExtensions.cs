@@ -14,4 +14,12 @@ public static class TranslateExtensions
     /// <summary>Shows text already in the current language, with items filled into its {0}, {1}... places.</summary>
     public static void SetLocalizedText(this TMP_Text text, string value, object[] items) =>
         text.text = items == null ? value : string.Format(value, items);
+
+    /// <summary>Shows the term's text in the current language, on the mirror label too when one is given.</summary>
+    public static void SetTextAndTranslate(this TMP_Text text, string term, TMP_Text mirror)
+    {
+        text.text = term.Translate();
+        if (mirror != null)
+            mirror.text = text.text;
+    }
 }
