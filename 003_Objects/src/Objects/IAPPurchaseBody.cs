@@ -7,7 +7,7 @@ namespace Objects
     /// before reading.
     /// </summary>
     [Serializable]
-    public class IAPPurchaseBody
+    public partial class IAPPurchaseBody
     {
         public bool hasDeposits;
 

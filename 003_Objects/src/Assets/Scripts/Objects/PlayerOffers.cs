@@ -141,7 +141,7 @@ namespace Assets.Scripts.Objects
 					if (purchase.reward.mysteryItem != null)
 					{
 						// The receipt carries no exclude tags, so an empty array is set rather
-						// than null, and the inclusion status starts as NotSet.
+						// than null, and the inclusion status starts as None.
 						list.Add(OfferUnlockable.CreateMysteryItemUnlockable(purchase.reward.mysteryItem.mysteryItemId, new OfferMysteryItem
 						{
 							type = purchase.reward.mysteryItem.type,
@@ -149,7 +149,7 @@ namespace Assets.Scripts.Objects
 							multiplier = purchase.reward.mysteryItem.multiplier,
 							tags = purchase.reward.mysteryItem.tags,
 							excludeTags = System.Array.Empty<string>(),
-							rcmInclusionStatus = CMInclusionStatus.NotSet
+							rcmInclusionStatus = CMInclusionStatus.None
 						}));
 					}
 					if (purchase.reward.dustedItems != null)
@@ -310,9 +310,9 @@ namespace Assets.Scripts.Objects
 			return new OfferUnlockable
 			{
 				type = EOfferUnlockableType.Unlockable,
-				id = mysteryItem.id,
+				id = mysteryItem.unlockableId,
 				dusted = true,
-				dustValue = mysteryItem.dustValue ?? 0
+				dustValue = mysteryItem.dustConversion
 			};
 		}
 
