@@ -25,8 +25,8 @@ using Random = UnityEngine.Random;
 public abstract class MapManager : Singleton<MapManager>
 {
 	/// <summary>
-	/// Reasons the lobby gives for letting a game start or not; only CanStart allows it, and every
-	/// other value names one failed condition.
+	/// Reasons the lobby gives for letting a game start or not: CanStart allows it, the values up to
+	/// TooManyPlayers each name one failed condition, and the capitalised ones what starts it on its own.
 	/// </summary>
 	public enum EStartReason
 	{
@@ -35,7 +35,6 @@ public abstract class MapManager : Singleton<MapManager>
 		NotEnoughReadyPlayers,
 		UnbalancedTeams,
 		TooManyPlayers,
-		// What starts the game on its own: the room filling up, a timer, or a countdown.
 		CAPACITY,
 		TIMER,
 		COUNTDOWN,
