@@ -49,6 +49,11 @@ public static class MathExtension
 	{
 		return NearlyEqual(b.x, a.x, epsilon) && NearlyEqual(b.y, a.y, epsilon);
 	}
+	/// <summary>The position moved toward the target by at most the step.</summary>
+	public static Vector3 MoveToTarget(this Vector3 position, Vector3 target, float step)
+	{
+		return Vector3.MoveTowards(position, target, step);
+	}
 	public static Vector2 Rotate(this Vector2 vector2D, float degrees)
 	{
 		// Creates and destroys a temporary GameObject on every call.

@@ -9,7 +9,7 @@ namespace Handlers
 	/// One game mode entry; its sibling index is the mode index, and it owns the settings shown for
 	/// that mode.
 	/// </summary>
-	public class GameModeHandler : MonoBehaviour
+	public partial class GameModeHandler : MonoBehaviour
 	{
 		public string name;
 

@@ -19,6 +19,9 @@ namespace Objects.UI
         public RoomAdvanced roomAdvanced = new RoomAdvanced();
         /// <summary>The arrow that points the game host's room out on the map.</summary>
         public SpriteRenderer arrow;
+        /// <summary>The map dimension the room lies in, and the points a route between dimensions passes.</summary>
+        public EMapDimension dimension;
+        public Vector2[] waypoints = new Vector2[0];
 
         public static IEnumerable<MapRoom> All => rooms.Values;
 
@@ -26,6 +29,31 @@ namespace Objects.UI
         private void OnDestroy() { if (rooms.TryGetValue(roomEnum, out var room) && room == this) rooms.Remove(roomEnum); }
 
         public static MapRoom Get(string roomId) => roomId != null && rooms.TryGetValue(roomId, out var room) ? room : null;
+
+        /// <summary>The first room of the dimension, or null when it has none.</summary>
+        public static MapRoom Find(EMapDimension roomDimension)
+        {
+            foreach (MapRoom room in rooms.Values)
+                if (room.dimension == roomDimension) return room;
+            return null;
+        }
+
+        /// <summary>The waypoint of the dimension's rooms nearest to the position; zero when they have none.</summary>
+        public Vector2 GetNearestWaypoint(Vector2 position, EMapDimension roomDimension)
+        {
+            Vector2 nearest = Vector2.zero;
+            float nearestDistance = float.MaxValue;
+            foreach (MapRoom room in rooms.Values)
+            {
+                if (room.dimension != roomDimension) continue;
+                foreach (Vector2 waypoint in room.waypoints)
+                {
+                    float distance = (waypoint - position).sqrMagnitude;
+                    if (distance < nearestDistance) { nearestDistance = distance; nearest = waypoint; }
+                }
+            }
+            return nearest;
+        }
 
         /// <summary>The id with its underscores as spaces: "Engine_Room" is "Engine Room".</summary>
         public string RoomNameFormatted() => roomEnum?.Replace('_', ' ');

@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using Handlers.GameHandlers.PlayerHandlers;
 using System.Collections.Generic;
 using MelvoNo;
+using Objects.UI;
 
 namespace Handlers.GameHandlers.TaskHandlers
 {
@@ -62,7 +63,7 @@ namespace Handlers.GameHandlers.TaskHandlers
             // by the current map name when the handler starts.
             taskTargetData = Resources.Load<TaskTargetData>("TaskData/TaskData-2023");
 
-            mapTaskTargetData = taskTargetData.GetTaskTargetData(SceneLoaderHandler.currentMapName);
+            mapTaskTargetData = taskTargetData.GetMapTaskTargetData(SceneLoaderHandler.currentMapName);
         }
 
         // Update is called once per frame
@@ -112,7 +113,7 @@ namespace Handlers.GameHandlers.TaskHandlers
                         // player is in, the counterpart dimension's position is used in place of
                         // the target's own position.
                         Vector2 temporaryPosition = thisGameUIHandler.GetCurrentMinimapDimension() ==
-                                                    LocalPlayerHandler.localPlayerBase.currentDimension
+                                                    PlayableEntity.Instance.CurrentMapDimension
                                 ? new Vector2(targetingPosition.x, targetingPosition.z)
                                 : thisGameUIHandler.GetCounterpartMinimapDimension();
 
@@ -219,7 +220,7 @@ namespace Handlers.GameHandlers.TaskHandlers
                         temp = thisImage.color;
                         // Color alpha runs from 0 to 1, so 255 shows at full opacity the same as
                         // 1.
-                        temp.a = ((targetPlayer.transform.position - LocalPlayerHandler.localPlayerBase.transform.position).magnitude <= closeToTaskDelta) ? 0 : 255;
+                        temp.a = ((targetPlayer.transform.position - PlayableEntity.Instance.transform.position).magnitude <= closeToTaskDelta) ? 0 : 255;
                         thisImage.color = temp;
                     }
                 }
@@ -229,7 +230,7 @@ namespace Handlers.GameHandlers.TaskHandlers
             {
                 RecalculateTravelPoints();
 
-                if (targetPlayer != null && targetLocation == null && (Math.Abs(LocalPlayerHandler.localPlayerBase.currentLocation.magnitude - targetLocation.magnitude) <=
+                if (targetPlayer != null && targetLocation == null && (Math.Abs(PlayableEntity.Instance.transform.position.magnitude - targetLocation.magnitude) <=
                         closeToTaskDelta))
                 {
                     thisImage.sprite = gameObject.GetComponent<Image>().sprite;
@@ -240,7 +241,7 @@ namespace Handlers.GameHandlers.TaskHandlers
                 else
                 {
                     // Fetching travelled position
-                    ChangeTargetDimension(LocalPlayerHandler.localPlayerBase.currentDimension);
+                    ChangeTargetDimension(PlayableEntity.Instance.CurrentMapDimension);
                     int totaltravelPoints = travelPoints.Count - 1;
 
                     // At least two travel points are needed; with fewer, the arrow stays where it
@@ -263,7 +264,7 @@ namespace Handlers.GameHandlers.TaskHandlers
 
                     else if (targetPlayer != null)
                     {
-                        float distanceToWaypoint = (targetPlayer.transform.position - LocalPlayerHandler.localPlayerBase.transform.position).magnitude;
+                        float distanceToWaypoint = (targetPlayer.transform.position - PlayableEntity.Instance.transform.position).magnitude;
 
                         temp = thisImage.color;
                         temp.a = (distanceToWaypoint > mapTaskTargetData.playerArrowMaxVisibilityDistance) ? Mathf.Clamp(temp.a + step, 0f, 1f) : Mathf.Clamp(temp.a - step, 0f, 1f);
@@ -277,7 +278,7 @@ namespace Handlers.GameHandlers.TaskHandlers
 
                     else
                     {
-                        if ((transform.position - new Vector3(LocalPlayerHandler.localPlayerBase.currentLocation.x, LocalPlayerHandler.localPlayerBase.currentLocation.z, 0)).magnitude >
+                        if ((transform.position - new Vector3(PlayableEntity.Instance.transform.position.x, PlayableEntity.Instance.transform.position.z, 0)).magnitude >
                             mapTaskTargetData.arrowMaxVisibilityDistance)
                         {
                             temp.a = Mathf.Clamp(temp.a + step, 0f, 255f);
@@ -294,7 +295,7 @@ namespace Handlers.GameHandlers.TaskHandlers
 
                     // The index moves on when the arrow is within 2 units of the local player, not
                     // of the point it is moving to.
-                    if (Vector3.Distance(transform.position, LocalPlayerHandler.localPlayerBase.transform.position) <
+                    if (Vector3.Distance(transform.position, PlayableEntity.Instance.transform.position) <
                         2.0f)
                     {
                         travelPointIndex++;
@@ -317,29 +318,29 @@ namespace Handlers.GameHandlers.TaskHandlers
             }
             
             var mapCollider =
-                Locator.GameUIHandler(gameObject).mapDimensions[LocalPlayerHandler.localPlayerBase.currentDimension].gameObject
+                Locator.GameUIHandler(gameObject).mapDimensions[PlayableEntity.Instance.CurrentMapDimension].gameObject
                     .GetComponent<CircleCollider2D>();
             // Adds the collider's vertical offset to its radius, so that targets outside the
             // circle use the path search.
             var boundaryRadius = Mathf.Abs(mapCollider.offset.y) + mapCollider.radius;
 
-            var localPlayerLocation = LocalPlayerHandler.localPlayerBase.currentLocation;
+            var localPlayerLocation = PlayableEntity.Instance.transform.position;
 
-            var roomDimensions = MapRoom.Find(LocalPlayerHandler.localPlayerBase.currentDimension);
+            var roomDimensions = MapRoom.Find(PlayableEntity.Instance.CurrentMapDimension);
             var nearestFromNPCToPlayer =
                 roomDimensions == null
                     ? Vector2.zero
                     : roomDimensions.GetNearestWaypoint(localPlayerLocation,
-                        LocalPlayerHandler.localPlayerBase.currentDimension);
+                        PlayableEntity.Instance.CurrentMapDimension);
             var nearestFromNPCToTarget =
-                roomDimensions == null ? Vector2.zero : roomDimensions.GetNearestWaypoint(targetPosition, LocalPlayerHandler.localPlayerBase.currentDimension);
+                roomDimensions == null ? Vector2.zero : roomDimensions.GetNearestWaypoint(targetPosition, PlayableEntity.Instance.CurrentMapDimension);
 
 
             // Player and Thrall targets always use the path search; other targets use it only when
             // they lie outside the map boundary.
             if (targetLocation.magnitude > boundaryRadius || targetingType == TargetingType.Player || targetingType == TargetingType.Thrall)
             {
-                travelPoints = LocalPlayerHandler.localPlayerBase.currentDimension == EMapDimension.Regular
+                travelPoints = PlayableEntity.Instance.CurrentMapDimension == EMapDimension.Normal
                     ? new List<Vector2>(new NavMeshPath().Calculate(localPlayerLocation, targetPosition)
                         .CloneCoords()
                         .ConvertAll((p) => new Vector2(p.normal.x, p.normal.z)))
@@ -352,7 +353,7 @@ namespace Handlers.GameHandlers.TaskHandlers
                 // When the player is in a different dimension from the target, the route goes
                 // through the nearest waypoints; if the room is not found, those waypoints are
                 // Vector2.zero.
-                travelPoints = LocalPlayerHandler.localPlayerBase.currentDimension != targetingDimension
+                travelPoints = PlayableEntity.Instance.CurrentMapDimension != targetingDimension
                     ? new List<Vector2> { nearestFromNPCToPlayer, nearestFromNPCToTarget, targetPosition }
                     : new List<Vector2> { localPlayerLocation, targetPosition };
             }
