@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using Managers.GameManagers;
 using Photon.Pun;
+using Photon.Realtime;
 using UnityEngine;
 using Xunit;
+using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 namespace Tests.Managers
 {
@@ -62,6 +64,39 @@ namespace Tests.Managers
             Assert.InRange(manager.GetGameplayTimeElapsed(), 39.99f, 40.2f);
             Assert.InRange(manager.GetTimeFromLastSabotage(), 8.99f, 9.2f);
             Assert.Throws<KeyNotFoundException>(() => manager.GetLobbyTimeElapsed());
+        }
+
+        [Fact]
+        public void ALateJoinerTakesTheRoomsTimersAndSkipsAnEmptyOne()
+        {
+            var host = new LoadBalancingClient();
+            var manager = new GameObject("timers").AddComponent<TimerManager>();
+            try
+            {
+                host.ConnectToRegionMaster("eu");
+                double now = PhotonNetwork.Time * 1000;
+                Hashtable Timer(double at) => new Hashtable { { 0, at }, { 1, 0f }, { 2, 0f } };
+                var timers = new Hashtable
+                {
+                    { "GAMEMODE_START_TIME", Timer(now - 40000) },
+                    { "MEETING_VOTING_END_TIME", Timer(now - 10000) },
+                    { "LOBBY_TIMER", null },
+                };
+                host.OpCreateRoom(new EnterRoomParams { RoomName = "timers-room", RoomOptions = new RoomOptions { CustomRoomProperties = new Hashtable { { ENetworkingEvents.TimersEvent.Format(), timers } } } });
+                PhotonNetwork.ConnectToRegion("eu");
+                PhotonNetwork.JoinRoom("timers-room");
+                Assert.False(PhotonNetwork.IsMasterClient);
+
+                manager.InitializeLateJoin();
+                Assert.InRange(manager.GetVotingTimeLeft(), 19.8f, 20.01f);
+                Assert.Throws<KeyNotFoundException>(() => manager.GetLobbyTimeElapsed());
+            }
+            finally
+            {
+                PhotonNetwork.Disconnect();
+                host.Disconnect();
+                Object.DestroyImmediate(manager.gameObject);
+            }
         }
     }
 }
