@@ -1,7 +1,7 @@
 using System;
 
 [Serializable]
-public struct GachaDateRange
+public partial struct GachaDateRange
 {
 	/// <summary>
 	/// Both bounds are plain longs, and a default struct has both at 0.
