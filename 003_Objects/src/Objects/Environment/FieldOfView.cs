@@ -1,3 +1,4 @@
+using Handlers.GameHandlers.SpecialBehaviour;
 using UnityEngine;
 
 namespace Objects.Environment
