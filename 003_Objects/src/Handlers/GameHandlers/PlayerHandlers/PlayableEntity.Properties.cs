@@ -92,6 +92,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
         public void SetIsTestingMic(bool testing) => isTestingMic = testing;
         public void SetBio(string newBio) => bio = newBio;
         public void SetColor(int color) => colorId = color;
+        public int ColorId => colorId;
         public void SetNickname(string newNickname) => Nickname = newNickname;
         public void SetNoMicMode(bool value) => noMicMode = value;
         public void SetVoiceBanned(bool value) => voiceBanned = value;
