@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using GameAnalyticsSDK;
+using GooseGoosePlugin.Engine.AI;
 using Handlers;
 using Managers;
 using UnityEngine;

@@ -1,16 +1,19 @@
 using System.Collections.Generic;
+using Managers.GameManagers;
 
 namespace Managers
 {
     /// <summary>
-    /// The match's shared services as the AI entities reach them: the rooms' path bookkeeping and the
-    /// session's lists of alive and spectatable entities.
+    /// The match's shared services as the AI entities reach them: the rooms' path bookkeeping, the
+    /// session's lists of alive and spectatable entities, and the timers that run their coroutines.
     /// </summary>
     public static class InstanceManager
     {
         public static readonly RaycastManager RaycastManager = new RaycastManager();
 
         public static readonly GameSessionManager GameSessionManager = new GameSessionManager();
+
+        public static TimerManager TimerManager => StaticInstanceHandler<TimerManager>.Instance;
     }
 
     /// <summary>Counts, per room, how often its important paths were asked to be recalculated.</summary>

@@ -287,5 +287,10 @@ namespace Managers.GameManagers
         private void UpdateTimerInfo(Dictionary<string, TimerInfo> info)
         {
         }
+
+        /// <summary>Runs a routine on the timers' object, so it outlives the caller's own disabling.</summary>
+        public Coroutine AddCoroutine(System.Collections.IEnumerator routine) => StartCoroutine(routine);
+
+        public void RemoveCoroutine(Coroutine coroutine) => StopCoroutine(coroutine);
     }
 }
