@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GooseGoosePlugin;
 using GooseGoosePlugin.Engine.AI;
 using Handlers;
 using Handlers.GameHandlers;
