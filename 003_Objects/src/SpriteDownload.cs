@@ -6,7 +6,7 @@ using UnityEngine.Networking;
 using Debug = Utils.Debug;
 
 [Serializable]
-public class SpriteDownload : Download
+public partial class SpriteDownload : Download
 {
 	public Sprite image;
 

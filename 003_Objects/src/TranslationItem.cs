@@ -12,4 +12,7 @@ public class TranslationItem
 
     /// <summary>The key's translation, or the fallback when there is no key.</summary>
     public string text => string.IsNullOrEmpty(key) ? fallbackValue : LocalizationManager.GetTranslation(key);
+
+    /// <summary>The same text, under the name the offers' banner overrides read.</summary>
+    public string content => text;
 }

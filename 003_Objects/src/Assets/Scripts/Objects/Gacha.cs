@@ -189,7 +189,7 @@ namespace Assets.Scripts.Objects
     }
 
     [Serializable]
-    public class GachaPrize {
+    public partial class GachaPrize {
         public string               type;
         public string               id;
         public GachaNumberRange     amount;
