@@ -33,6 +33,7 @@ namespace Prefabs.UI.Task_Panels.Carnival
         [SerializeField] private AudioClip flipCardSfx;
         
         private int currentCardIndex;
+        private int hiddenCardIndex;
 
         private Coroutine flipCardCoroutine;
 
@@ -60,6 +61,7 @@ namespace Prefabs.UI.Task_Panels.Carnival
                 secondCardIndex = Random.Range(0, NUMBER_OF_CARDS_SUITS);
                 cardMarker.enabled = secondCardIndex != firstCardIndex;
             } while (secondCardIndex == firstCardIndex);
+            hiddenCardIndex = secondCardIndex;
 
             ShowCardBack(secondCardIndex);
             cards[secondCardIndex].cardImage.transform.localPosition = new Vector2(0, 35f);
@@ -79,9 +81,8 @@ namespace Prefabs.UI.Task_Panels.Carnival
 
         public void HigherButtonHit()
         {
-            // The card being compared is picked by the sibling index of the current card's first
-            // child, not by the face-down card's index.
-            int cardHit = cards[currentCardIndex].cardImage.rectTransform.GetChild(0).GetSiblingIndex();
+            // The face-down card is compared with the face-up one.
+            int cardHit = hiddenCardIndex;
 
             // Uses >= so an equal rank also counts as correct. The lower button does the same with
             // <=.
@@ -97,7 +98,7 @@ namespace Prefabs.UI.Task_Panels.Carnival
 
         public void LowerButtonHit()
         {
-            int cardHit = cards[currentCardIndex].cardImage.rectTransform.GetChild(0).GetSiblingIndex();
+            int cardHit = hiddenCardIndex;
 
             if (cards[cardHit].rank <= cards[currentCardIndex].rank)
             {
