@@ -86,4 +86,12 @@ public partial class DestroyVirus_IO : TaskPanel, GamepadCursor.IGamepadCursor, 
 	public void OnGamepadConnected()
 	{
 	}
+
+	public void OnGamepadDisconnected(bool closingPanel)
+	{
+	}
+
+	public void OnGamepadUpdate()
+	{
+	}
 }

@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
 
-public class GamepadTaskHelper : MonoBehaviour
+public partial class GamepadTaskHelper : MonoBehaviour
 {
     #region Variables
 

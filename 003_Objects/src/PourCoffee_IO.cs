@@ -35,4 +35,16 @@ public partial class PourCoffee_IO : DraggableTaskPanel, IGamepadCursor, IGamepa
 	private float potRotation;
 
 	private Vector3 potPos;
+
+	public void OnGamepadConnected()
+	{
+	}
+
+	public void OnGamepadDisconnected(bool closingPanel)
+	{
+	}
+
+	public void OnGamepadUpdate()
+	{
+	}
 }

@@ -112,4 +112,16 @@ public class ThrowPaperIO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUp
         Aiming = 1,
         Released = 2,
     }
+
+    public void OnGamepadConnected()
+    {
+    }
+
+    public void OnGamepadDisconnected(bool closingPanel)
+    {
+    }
+
+    public void OnGamepadUpdate()
+    {
+    }
 }

@@ -35,4 +35,16 @@ public class WipeBathroomMirror_IO : DraggableTaskPanel, IGamepadCursor, IGamepa
     private float lastWipe;
 
     private int nextDrawingIndex;
+
+    public void OnGamepadConnected()
+    {
+    }
+
+    public void OnGamepadDisconnected(bool closingPanel)
+    {
+    }
+
+    public void OnGamepadUpdate()
+    {
+    }
 }

@@ -87,7 +87,7 @@ public class CCCart : MonoBehaviour
 	//
 	private void OnDirectionChanged(ArcadeJoyStick_IO.StickDirection newDirection)
 	{
-		// Centre is a deliberate no-op, so releasing the stick never moves the cart.
+		// None (the stick released) is a deliberate no-op, so releasing the stick never moves the cart.
 		switch (newDirection) {
 			case ArcadeJoyStick_IO.StickDirection.Left:
 				Move(-1);
@@ -95,7 +95,7 @@ public class CCCart : MonoBehaviour
 			case ArcadeJoyStick_IO.StickDirection.Right:
 				Move(1);
 				break;
-			case ArcadeJoyStick_IO.StickDirection.Centre:
+			case ArcadeJoyStick_IO.StickDirection.None:
 				break;
 		}
 	}

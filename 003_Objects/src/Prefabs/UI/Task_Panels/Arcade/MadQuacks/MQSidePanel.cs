@@ -76,7 +76,7 @@ namespace Prefabs.UI.Task_Panels.Arcade.MadQuacks
 
     private void Awake()
     {
-      bonusItems.OnBonusItemEvent += OnBonusItemEvent;
+      bonusItems.OnMQBonusItemEvent += OnBonusItemEvent;
     }
 
     private void OnEnable()
@@ -186,7 +186,7 @@ namespace Prefabs.UI.Task_Panels.Arcade.MadQuacks
     {
       switch (bonusItemEvent)
       {
-        case MQBonusItems.MQTBonusItemEvents.PickedUp:
+        case MQBonusItems.MQTBonusItemEvents.Pickup:
 
           // Pickups after every slot is full add neither an item nor points.
           if (currentBonusItemIndex == bounsItemSlots.Length)
