@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Serialization;
 using Objects;
+using Assets.Scripts.Objects;
 
 [Serializable]
 public class MallFloor
