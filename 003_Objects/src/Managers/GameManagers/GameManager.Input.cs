@@ -1,17 +1,18 @@
-using MapleUtils;
-
 namespace Managers.GameManagers
 {
-	/// <summary>
-	/// The kind of controls the player is using, which the button prompts switch on.
-	/// </summary>
-	public partial class GameManager
-	{
-		public PlayerInputProvider PlayerInputProvider { get; } = new PlayerInputProvider();
-	}
+    public partial class GameManager
+    {
+        /// <summary>Which kind of controls the player drives the game with now.</summary>
+        public PlayerInputProvider PlayerInputProvider { get; } = new PlayerInputProvider();
+    }
 
-	public class PlayerInputProvider
-	{
-		public ControlType CurrentControlType => UIManager.InGamepadMode ? ControlType.GAMEPAD : ControlType.KEYBOARD;
-	}
+    /// <summary>
+    /// The player's current kind of controls: the gamepad while the UI is in gamepad mode, else the
+    /// keyboard.
+    /// </summary>
+    public class PlayerInputProvider
+    {
+        public MapleUtils.ControlType CurrentControlType =>
+            UIManager.InGamepadMode ? MapleUtils.ControlType.GAMEPAD : MapleUtils.ControlType.KEYBOARD;
+    }
 }
