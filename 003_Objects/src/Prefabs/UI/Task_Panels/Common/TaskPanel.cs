@@ -33,7 +33,7 @@ public class FastSFXGroup
     }}
 }
 
-public abstract class TaskPanel : MonoBehaviour
+public abstract partial class TaskPanel : MonoBehaviour
 {
     public const float DEFAULT_CLOSE_DELAY = 0.25f;
 
