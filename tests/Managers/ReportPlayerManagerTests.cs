@@ -1,7 +1,3 @@
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using Handlers;
 using Managers.InfoManagers;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -14,32 +10,19 @@ namespace Tests.Managers
         [Fact]
         public void AReportReachesTheBackendWithItsTypeByName()
         {
-            var port = new TcpListener(IPAddress.Loopback, 0);
-            port.Start();
-            string url = $"http://localhost:{((IPEndPoint)port.LocalEndpoint).Port}/";
-            port.Stop();
-            using var backend = new HttpListener();
-            backend.Prefixes.Add(url);
-            backend.Start();
+            using var backend = new LocalBackend();
             var reports = new GameObject("reports").AddComponent<ReportPlayerManager>();
-            string backendUrl = VerificationHandler.I.backendUrl;
-            VerificationHandler.I.backendUrl = url;
             try
             {
-                var received = backend.GetContextAsync();
                 reports.ReportPlayerBehaviorCoroutine("reporter", "reported", ReportPlayerManager.ReportType.Afk, "idle all round").MoveNext();
 
-                Assert.True(received.Wait(5000));
-                HttpListenerContext context = received.Result;
-                JObject body = JObject.Parse(new StreamReader(context.Request.InputStream).ReadToEnd());
-                context.Response.Close();
-                Assert.Equal("/report/player", context.Request.Url.AbsolutePath);
-                Assert.Equal("Afk", (string)body["reportType"]);
-                Assert.Equal("reported", (string)body["reportedUserId"]);
+                var (path, body) = backend.Answer("{}");
+                Assert.Equal("/report/player", path);
+                Assert.Equal("Afk", (string)JObject.Parse(body)["reportType"]);
+                Assert.Equal("reported", (string)JObject.Parse(body)["reportedUserId"]);
             }
             finally
             {
-                VerificationHandler.I.backendUrl = backendUrl;
                 Object.DestroyImmediate(reports.gameObject);
             }
         }

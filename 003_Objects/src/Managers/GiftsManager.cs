@@ -18,7 +18,7 @@ namespace Managers
                     giftBoxType = giftBoxType,
                 });
 
-            switch (response.Data.value)
+            switch (response.Data.body)
             {
                 case 0:
                     return new RequestResponse<GiftErrorCode>()

@@ -18,6 +18,15 @@ public class RequestResponse<T> : RequestState
 	public bool Success => !isFaulted;
 
 	/// <summary>
+	/// How the request ended (its fault and error), apart from the payload.
+	/// </summary>
+	public RequestState State
+	{
+		get => new RequestState { isFaulted = isFaulted, error = error };
+		set { isFaulted = value.isFaulted; error = value.error; }
+	}
+
+	/// <summary>
 	/// Compares the payload rather than the wrapper, so a null or faulted wrapper never equals any
 	/// value. A non-faulted wrapper needs non-null data.
 	/// </summary>

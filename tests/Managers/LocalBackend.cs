@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using Handlers;
+
+namespace Tests.Managers
+{
+    /// <summary>
+    /// A backend on this machine for the test's requests: the verification handler points at it until disposed.
+    /// </summary>
+    public sealed class LocalBackend : IDisposable
+    {
+        private readonly HttpListener listener = new HttpListener();
+        private readonly string previousUrl = VerificationHandler.I.backendUrl;
+
+        public LocalBackend()
+        {
+            var port = new TcpListener(IPAddress.Loopback, 0);
+            port.Start();
+            string url = $"http://localhost:{((IPEndPoint)port.LocalEndpoint).Port}/";
+            port.Stop();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            VerificationHandler.I.backendUrl = url;
+        }
+
+        /// <summary>Waits for the next request and answers it; returns its path and body.</summary>
+        public (string path, string body) Answer(string response)
+        {
+            var next = listener.GetContextAsync();
+            if (!next.Wait(5000)) throw new TimeoutException("no request reached the backend");
+            HttpListenerContext context = next.Result;
+            string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+            byte[] bytes = Encoding.UTF8.GetBytes(response);
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.Close();
+            return (context.Request.Url.AbsolutePath, body);
+        }
+
+        public void Dispose()
+        {
+            VerificationHandler.I.backendUrl = previousUrl;
+            listener.Close();
+        }
+    }
+}
