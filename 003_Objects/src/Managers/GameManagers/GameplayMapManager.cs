@@ -19,6 +19,7 @@ using UnityEngine.Audio;
 using UnityEngine.Rendering;
 using UnityEngine.SceneManagement;
 using Volume = UnityEngine.Rendering.Volume;
+using SceneManager = UnityEngine.SceneManagement.SceneManager;
 using Assets.Scripts.Managers.ConnectionManagers;
 using Assets.CoreScripts;
 using UnityEngine.UI;
