@@ -27,12 +27,13 @@ namespace Tests.Managers
         }
 
         /// <summary>Waits for the next request and answers it; returns its path and body.</summary>
-        public (string path, string body) Answer(string response)
+        public (string path, string body) Answer(string response, int status = 200)
         {
             var next = listener.GetContextAsync();
             if (!next.Wait(5000)) throw new TimeoutException("no request reached the backend");
             HttpListenerContext context = next.Result;
             string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+            context.Response.StatusCode = status;
             byte[] bytes = Encoding.UTF8.GetBytes(response);
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();

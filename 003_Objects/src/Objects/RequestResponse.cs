@@ -60,6 +60,25 @@ public class RequestResponse<T> : RequestState
 		this.data = data;
 	}
 
+	/// <summary>
+	/// How the backend answered; anything but SUCCESS is a fault.
+	/// </summary>
+	public EApiResponse Status;
+
+	public RequestResponse(EApiResponse status, T data)
+	{
+		Status = status;
+		isFaulted = status != EApiResponse.SUCCESS;
+		this.data = data;
+	}
+
+	public RequestResponse(EApiResponse status, string message)
+	{
+		Status = status;
+		isFaulted = status != EApiResponse.SUCCESS;
+		error = new RequestError { readableMessage = message, errorType = RequestError.ErrorType.Message };
+	}
+
 	protected bool Equals(RequestResponse<T> other)
 	{
 		if (EqualityComparer<T>.Default.Equals(data, other.data) && dataAsText == other.dataAsText)

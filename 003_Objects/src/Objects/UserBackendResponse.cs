@@ -9,5 +9,8 @@ namespace Objects
     public class UserBackendResponse : BackendResponse
     {
         public UserResponse body;
+
+        /// <summary>The account the body carries.</summary>
+        public User ToUser() => body?.User;
     }
 }
