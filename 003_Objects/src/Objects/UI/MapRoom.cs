@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Handlers.GameHandlers.PlayerHandlers;
 using UnityEngine;
 
 namespace Objects.UI
@@ -22,6 +24,10 @@ namespace Objects.UI
         /// <summary>The map dimension the room lies in, and the points a route between dimensions passes.</summary>
         public EMapDimension dimension;
         public Vector2[] waypoints = new Vector2[0];
+        public RoomColours Color;
+
+        /// <summary>The entities standing in this room now.</summary>
+        public IEnumerable<PlayableEntity> PlayersInRoom => PlayableEntity.PlayableEntities.Values.Where(p => p.Room() == this);
 
         public static IEnumerable<MapRoom> All => rooms.Values;
 

@@ -1,4 +1,5 @@
 using System.Linq;
+using Handlers.GameHandlers.TaskHandlers;
 using Objects.PlayerRoles.Classic;
 using UnityEngine;
 
@@ -20,6 +21,8 @@ namespace Handlers.GameHandlers.PlayerHandlers
         public string UserID => Id;
         public bool IsDead { get => isDead; set => isDead = value; }
         public bool IsDeadEntity => isDead;
+        public bool IsAlive => !isDead;
+        public EntityTaskComponent taskComponent => GetComponent<EntityTaskComponent>();
         public bool IsMainPlayer => IsLocal;
         /// <summary>Whether the entity is bound to its spawned player object (PlayerController.Initialize).</summary>
         public bool IsInitialized => spawnedPlayerHandler != null;

@@ -1,6 +1,10 @@
 using System;
 using System.Linq;
+using Handlers.GameHandlers.TaskHandlers;
+using Managers.GameManagers;
 using Objects;
+using Objects.UI;
+using Room = Objects.UI.MapRoom;
 using UnityEngine;
 
 namespace Handlers.GameHandlers.PlayerHandlers
@@ -34,7 +38,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
                 return false;
             }
 
-            return RoomHandler.Instance.GetLocalPlayer().IsAlive;
+            return PlayableEntity.Instance.IsAlive;
         }
 
         public static bool GetCollisionComponent(Collider2D collision, out MonoBehaviour target)
@@ -46,13 +50,13 @@ namespace Handlers.GameHandlers.PlayerHandlers
             if (!LocalPlayerChecks()) return false;
 
             // Do not execute if the collider object is the local player
-            if (collision.name.Contains("PLAYER: " + RoomHandler.Instance.GetLocalPlayer().PlayerId)) return false;
+            if (collision.name.Contains("PLAYER: " + PlayableEntity.Instance.UserID)) return false;
 
             if (collision.gameObject.CompareTag("Player"))
             {
                 // Player collider names are split on spaces and the third word is read as the
                 // entity id, so a name with fewer than three words throws.
-                if (PlayerHandler.Instance.TryGetEntity(collision.name.Split(' ')[2], out var entity))
+                if (PlayableEntity.TryGetEntity(collision.name.Split(' ')[2], out PlayableEntity entity))
                 {
                     target = entity;
                 }
@@ -64,7 +68,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
             if (collision.gameObject.CompareTag("Task"))
             {
-                target = collision.gameObject.GetComponentInChildren<GameTask>();
+                target = collision.gameObject.GetComponentInChildren<TaskObjectHandler>();
             }
 
             if (collision.gameObject.CompareTag("Room"))
@@ -92,7 +96,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
         public static T IsTargetValid<T>(PlayableEntity tester, MonoBehaviour target, bool _takeItSelf = false, bool _useRoomCompatibility = true, Predicate<T> _conditions = null) where T : MonoBehaviour
         {
             if (GameManager.Instance.isMainMenu ||
-                tester is not { IsLocalPlayer: true }) return null;
+                tester is not { IsLocal: true }) return null;
             if (target == null) return null;
 
             var testerTasksComponent = tester.taskComponent;
@@ -102,7 +106,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
             {
                 var playable = (PlayableEntity)target;
                 // A player is only valid if they are alive and in the tester's room.
-                return tester.Room.PlayersInRoom.Contains(playable) && playable.IsAlive ? playable as T : null;
+                return tester.Room().PlayersInRoom.Contains(playable) && playable.IsAlive ? playable as T : null;
             }
 
             if (typeof(T) == typeof(Prop) && target.GetType() == typeof(T) && (_conditions == null || _conditions((T)target)))

@@ -157,7 +157,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
         {
             targetUpdater.AddTargetPredicate(() =>
             {
-                targetUpdater.currentTarget = TargetUpdater.IsTargetValid(RoomHandler.Instance.GetLocalPlayer(), targetUpdater.currentTarget as MonoBehaviour, false, true, predicate != null ? new Predicate<T>(predicate) : null);
+                targetUpdater.currentTarget = TargetUpdater.IsTargetValid(PlayableEntity.Instance, targetUpdater.currentTarget as MonoBehaviour, false, true, predicate != null ? new Predicate<T>(predicate) : null);
                 Interactable = targetUpdater.currentTarget != null;
             });
         }
