@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Net;
-using System.Net.Sockets;
 using System.Net.WebSockets;
 using System.Text;
 using System.Threading;
@@ -45,17 +44,11 @@ namespace Tests.AWS
         [Fact]
         public async Task SubscriptionGetsItsDataAndErrorsUntilComplete()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            var listener = new HttpListener();
-            listener.Prefixes.Add($"http://localhost:{port}/");
-            listener.Start();
+            var listener = LocalBackend.Listen(out string url);
             var received = new BlockingCollection<JObject>();
             _ = Serve(listener, received);
 
-            var client = new BetterAppSyncClient($"ws://localhost:{port}/graphql");
+            var client = new BetterAppSyncClient(url.Replace("http", "ws") + "/graphql");
             Assert.True(await client.Connect<object>());
             Assert.Equal("connection_init", (string)received.Take()["type"]);
 

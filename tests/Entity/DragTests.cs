@@ -1,8 +1,8 @@
-using System.Reflection;
 using Handlers.GameHandlers.PlayerHandlers;
 using Photon.Pun;
 using UnityEngine;
 using Xunit;
+using static Tests.Fields;
 
 namespace Tests.Entity
 {
@@ -16,8 +16,8 @@ namespace Tests.Entity
             var view = go.AddComponent<PhotonView>();
             view.OwnerActorNr = actor;
             // What the prefab's serialized references hold.
-            typeof(PlayableEntity).GetField("photonView", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(player, view);
-            typeof(PlayableEntity).GetField("rigidBody", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(player, go.AddComponent<Rigidbody2D>());
+            Set(player, "photonView", view);
+            Set(player, "rigidBody", go.AddComponent<Rigidbody2D>());
             return player;
         }
 

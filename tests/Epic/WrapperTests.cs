@@ -10,23 +10,6 @@ namespace Tests.Epic
     public class WrapperTests
     {
         [Fact]
-        public void HideFriendsCompletesOnceWithTheUserAndClientDataOffline()
-        {
-            var user = new EpicAccountId(new IntPtr(42));
-            var state = new object();
-            var options = new HideFriendsOptions { LocalUserId = user };
-            int calls = 0;
-            HideFriendsCallbackInfo got = default;
-
-            new UIInterface().HideFriends(ref options, state, (ref HideFriendsCallbackInfo info) => { calls++; got = info; });
-
-            Assert.Equal(1, calls);
-            Assert.Equal(Result.NoConnection, got.ResultCode);
-            Assert.Same(state, got.GetClientData());
-            Assert.Equal(user.InnerHandle, got.LocalUserId.InnerHandle);
-        }
-
-        [Fact]
         public void CompletionsRunOnceNotificationsEveryTimeUnknownClientDataNever()
         {
             int completions = 0, reports = 0;

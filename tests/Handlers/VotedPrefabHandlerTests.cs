@@ -1,4 +1,3 @@
-using System.Reflection;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.VotingHandlers;
 using Managers;
@@ -7,6 +6,7 @@ using Photon.Pun;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Fields;
 
 namespace Tests.Handlers
 {
@@ -16,7 +16,7 @@ namespace Tests.Handlers
         public void AShownVoteTakesItsVotersColour()
         {
             var voter = new GameObject("voter").AddComponent<PlayerController>();
-            typeof(EntityControllerBase).GetField("id", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(voter, "voter-1");
+            Set(voter, "id", "voter-1");
             voter.SetColor(3);
             PlayerManager.Instance.AddPlayer(PhotonNetwork.LocalPlayer, voter);
             var go = new GameObject("vote");

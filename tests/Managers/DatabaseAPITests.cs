@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading.Tasks;
 using APIs.Firebase;
 using UnityEngine;
@@ -18,14 +16,7 @@ namespace Tests.Managers
         /// </summary>
         private static (string url, List<string> seen, Task run) Serve(params (int status, string body)[] answers)
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            string url = $"http://localhost:{port}";
-            var listener = new HttpListener();
-            listener.Prefixes.Add(url + "/");
-            listener.Start();
+            var listener = LocalBackend.Listen(out string url);
             var seen = new List<string>();
             Task run = Task.Run(async () =>
             {

@@ -51,19 +51,18 @@ namespace Tests.Managers
             Time.timeScale = 10f / EngineLoop.FrameStep;
             try
             {
-                EngineLoop.RunFrame();
-                for (int i = 0; i < 110; i++) EngineLoop.RunFrame();
+                EngineLoop.Run(111);
                 Assert.DoesNotContain("inactive", NotificationPanel.Instance.OutputText ?? "");
 
-                for (int i = 0; i < 6; i++) EngineLoop.RunFrame();
+                EngineLoop.Run(6);
                 Assert.StartsWith("You've been inactive", NotificationPanel.Instance.OutputText);
                 NotificationPanel.Instance.Close();
                 Assert.Equal(0, disconnects);
 
-                for (int i = 0; i < 6; i++) EngineLoop.RunFrame();
+                EngineLoop.Run(6);
                 Assert.Equal("Kicked for being inactive.", NotificationPanel.Instance.OutputText);
                 Assert.Equal(1, disconnects);
-                for (int i = 0; i < 10; i++) EngineLoop.RunFrame();
+                EngineLoop.Run(10);
                 Assert.Equal(1, disconnects);
             }
             finally

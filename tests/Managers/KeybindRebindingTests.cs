@@ -1,4 +1,3 @@
-using System.Reflection;
 using Handlers.CommonHandlers;
 using Managers.SettingsManagers;
 using Objects;
@@ -7,14 +6,12 @@ using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Fields;
 
 namespace Tests.Managers
 {
     public class KeybindRebindingTests
     {
-        static void Set(object target, string field, object value) =>
-            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-
         static KeybindHandler Make(Keybind type, out SettingsKeybindManager manager, out TextMeshProUGUI text)
         {
             manager = new GameObject("settings").AddComponent<SettingsKeybindManager>();

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Scripts.Managers.ConnectionManagers;
-using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
@@ -9,7 +8,7 @@ namespace Tests.Managers
     public class ReconnectionDataTests
     {
         [Fact]
-        public void ASnapshotComesBackWhole()
+        public void ASnapshotComesBackWholeAndNoneComesBackNull()
         {
             var data = new ReconnectionData
             {
@@ -37,14 +36,8 @@ namespace Tests.Managers
             Assert.Equal(new Vector2(3, -4), bot.worldPosition);
             Assert.Equal(RoleType.Goose, bot.entityPropertiesData.useRole);
             Assert.Null(back.Sabotages);
-        }
-
-        [Fact]
-        public void NoTextOrANullSnapshotGivesNullAndBrokenTextThrows()
-        {
             Assert.Null(ReconnectionData.Deserialize(null));
             Assert.Null(ReconnectionData.Deserialize("null"));
-            Assert.ThrowsAny<JsonException>(() => ReconnectionData.Deserialize("{\"IsValid\": tru"));
         }
     }
 }

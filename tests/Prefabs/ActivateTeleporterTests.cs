@@ -1,15 +1,12 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Tests.Fields;
 
 namespace Tests.Prefabs
 {
     public class ActivateTeleporterTests
     {
-        static void Set(object target, string field, object value) =>
-            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-
         static GameObject[] Symbols(int count) =>
             Enumerable.Range(0, count).Select(i => { var g = new GameObject("symbol" + i); g.AddComponent<SpriteRenderer>().color = Color.white; return g; }).ToArray();
 
@@ -32,7 +29,7 @@ namespace Tests.Prefabs
             Assert.Equal(Color.red, inner[1].GetComponent<SpriteRenderer>().color);
             Assert.Null(inner[2].GetComponent<SpriteRenderer>().sprite);
 
-            for (int i = 0; i < 70; i++) EngineLoop.RunFrame();
+            EngineLoop.Run(70);
             foreach (var row in new[] { inner, outer })
                 Assert.Equal(3, row.Select(s => s.GetComponent<SpriteRenderer>().sprite).Where(s => s != null).Distinct().Count());
 

@@ -1,18 +1,15 @@
-using System.Reflection;
 using Prefabs.UI.Task_Panels.Arcade;
 using UnityEngine;
 using UnityEngine.UI;
 using Utilities;
 using Xunit;
+using static Tests.Fields;
 using EAnimation = AnimatedPixelTransitionData.EAnimation;
 
 namespace Tests.Prefabs
 {
     public class AnimatedPixelTransitionTests
     {
-        static void Set(object target, string field, object value) =>
-            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-
         static AnimatedPixelTransition Make(out Image image, AnimatedPixelTransitionData data, EAnimation animation, bool random)
         {
             var go = new GameObject("transition");
@@ -37,14 +34,13 @@ namespace Tests.Prefabs
             transition.OnTransitionAnimationFinished += () => finished = true;
 
             transition.Play();
-            EngineLoop.RunFrame();
-            EngineLoop.RunFrame();
+            EngineLoop.Run(2);
             float midway = image.material.GetFloat("_Progress");
             Assert.InRange(midway, 0.01f, 0.99f);
             Assert.True(image.raycastTarget);
             Assert.False(finished);
 
-            for (int i = 0; i < 10; i++) EngineLoop.RunFrame();
+            EngineLoop.Run(10);
             Assert.True(finished);
             Assert.False(image.raycastTarget);
             Assert.False(transition.enabled);

@@ -1,7 +1,7 @@
-using System.Reflection;
 using Prefabs.UI.Task_Panels.Common;
 using UnityEngine;
 using Xunit;
+using static Tests.Fields;
 
 namespace Tests.Prefabs
 {
@@ -22,8 +22,7 @@ namespace Tests.Prefabs
             deeper.gravityScale = 3f;
 
             var panel = go.AddComponent<RiggedBallIntoBasket_IO>();
-            typeof(DraggableTaskPanel).GetField("mainFrame", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(panel, new GameObject("frame", typeof(RectTransform)).GetComponent<RectTransform>());
+            Set(panel, "mainFrame", new GameObject("frame", typeof(RectTransform)).GetComponent<RectTransform>());
             go.SetActive(true);
 
             // Only the direct children of "Physics Objects" are the panel's bodies.

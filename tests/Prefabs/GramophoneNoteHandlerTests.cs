@@ -1,7 +1,7 @@
-using System.Reflection;
 using Prefabs.UI.Task_Panels.MallardMansion.Gramophone_IO;
 using UnityEngine;
 using Xunit;
+using static Tests.Fields;
 
 namespace Tests.Prefabs
 {
@@ -14,7 +14,7 @@ namespace Tests.Prefabs
             go.AddComponent<BoxCollider2D>();
             var note = go.AddComponent<GramophoneNoteHandler>();
             note.brokenChance = brokenChance;
-            typeof(GramophoneNoteHandler).GetField("sprites", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(note, sprites);
+            Set(note, "sprites", sprites);
             return go;
         }
 
@@ -30,11 +30,11 @@ namespace Tests.Prefabs
             Assert.Contains(broken.GetComponent<SpriteRenderer>().sprite, cracks);
             Assert.True(whole.GetComponent<Collider2D>().enabled);
 
-            for (int i = 0; i < 65; i++) EngineLoop.RunFrame();
+            EngineLoop.Run(65);
             Assert.True(broken == null);
             Assert.False(whole == null);
 
-            for (int i = 0; i < 250; i++) EngineLoop.RunFrame();
+            EngineLoop.Run(250);
             Assert.True(whole == null);
             Object.Destroy(player);
         }

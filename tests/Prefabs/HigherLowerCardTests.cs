@@ -5,16 +5,12 @@ using Prefabs.UI.Task_Panels.Common;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Fields;
 
 namespace Tests.Prefabs
 {
     public class HigherLowerCardTests
     {
-        const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
-
-        static void Set(object o, string field, object value) => o.GetType().GetField(field, Private).SetValue(o, value);
-        static int Get(object o, string field) => (int)o.GetType().GetField(field, Private).GetValue(o);
-
         [Fact]
         public void TheRightGuessKeepsThePanelOpenAWrongOneFailsItWithTheMessage()
         {
@@ -42,14 +38,14 @@ namespace Tests.Prefabs
             go.SetActive(true);
 
             // Card i has rank i, so the face-down card is higher exactly when its index is.
-            bool hiddenIsHigher = Get(panel, "hiddenCardIndex") > Get(panel, "currentCardIndex");
+            bool hiddenIsHigher = (int)Get(panel, "hiddenCardIndex") > (int)Get(panel, "currentCardIndex");
             if (hiddenIsHigher) panel.HigherButtonHit(); else panel.LowerButtonHit();
             Assert.Null(done);
 
             if (hiddenIsHigher) panel.LowerButtonHit(); else panel.HigherButtonHit();
             Assert.False(done);
             Assert.Equal("Sorry, you're wrong!", frame.LocalizedMessageSecondary);
-            for (int i = 0; i < 30; i++) EngineLoop.RunFrame();
+            EngineLoop.Run(30);
             Assert.False(go.activeSelf);
         }
     }

@@ -2,6 +2,7 @@ using System.Reflection;
 using MelvoNo.ColliderExtensions;
 using UnityEngine;
 using Xunit;
+using static Tests.Fields;
 
 namespace Tests.Prefabs
 {
@@ -9,7 +10,7 @@ namespace Tests.Prefabs
     {
         static void Validate(PolygonColliderOptimizer optimizer, double tolerance)
         {
-            typeof(PolygonColliderOptimizer).GetField("tolerance", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(optimizer, tolerance);
+            Set(optimizer, "tolerance", tolerance);
             typeof(PolygonColliderOptimizer).GetMethod("OnValidate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(optimizer, null);
         }
 

@@ -1,16 +1,13 @@
-using System.Reflection;
 using Prefabs.UI.Task_Panels;
 using UnityEngine;
 using Xunit;
+using static Tests.Fields;
 using Task = Prefabs.UI.Task_Panels.Common.Task;
 
 namespace Tests.Prefabs
 {
     public class UnclogFountainTests
     {
-        static void Set(object target, string field, object value) =>
-            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-
         static UnclogFountain_IO Make(out GameObject[] items, out GameObject[] anchors, out Transform drain)
         {
             var root = new GameObject("fountain");

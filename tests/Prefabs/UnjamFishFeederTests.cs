@@ -1,6 +1,6 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Tests.Fields;
 
 namespace Tests.Prefabs
 {
@@ -13,8 +13,8 @@ namespace Tests.Prefabs
             go.SetActive(false);
             var animator = go.AddComponent<Animator>();
             var panel = go.AddComponent<UnjamFishFeeder>();
-            typeof(UnjamFishFeeder).GetField("animator", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(panel, animator);
-            typeof(UnjamFishFeeder).GetField("difficulty", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(panel, 1f);
+            Set(panel, "animator", animator);
+            Set(panel, "difficulty", 1f);
             bool? done = null;
             panel.OnComplete += ok => done = ok;
             go.SetActive(true);

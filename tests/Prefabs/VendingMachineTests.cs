@@ -1,9 +1,9 @@
-using System.Reflection;
 using Prefabs.UI.Task_Panels;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Fields;
 
 namespace Tests.Prefabs
 {
@@ -12,12 +12,9 @@ namespace Tests.Prefabs
         static T Part<T>(VendingMachine panel, string field) where T : Component
         {
             var part = new GameObject(field).AddComponent<T>();
-            typeof(VendingMachine).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(panel, part);
+            Set(panel, field, part);
             return part;
         }
-
-        static void Set(VendingMachine panel, string field, object value) =>
-            typeof(VendingMachine).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(panel, value);
 
         [Fact]
         public void IdleShowsTheErrorAndShakingTo100DispensesOnceAndClosesAsDone()
@@ -40,7 +37,7 @@ namespace Tests.Prefabs
             panel.OnComplete += ok => done = ok;
             go.SetActive(true);
 
-            for (int i = 0; i < 160; i++) EngineLoop.RunFrame();
+            EngineLoop.Run(160);
             Assert.True(error.gameObject.activeSelf);
 
             int shakes = 0;
@@ -50,7 +47,7 @@ namespace Tests.Prefabs
             Assert.False(button.enabled);
             Assert.True(done);
 
-            for (int i = 0; i < 30; i++) EngineLoop.RunFrame();
+            EngineLoop.Run(30);
             Assert.False(go.activeSelf);
         }
     }

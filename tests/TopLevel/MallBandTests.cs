@@ -1,14 +1,11 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Tests.Fields;
 
 namespace Tests.TopLevel
 {
     public class MallBandTests
     {
-        static void Set(object target, string field, object value) =>
-            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-
         static MallBandHandler Make(out Animator main, out Animator pyro)
         {
             var go = new GameObject("band");

@@ -5,25 +5,33 @@ using System.Net.Sockets;
 using System.Text;
 using Handlers;
 
-namespace Tests.Managers
+namespace Tests
 {
     /// <summary>
     /// A backend on this machine for the test's requests: the verification handler points at it until disposed.
     /// </summary>
     public sealed class LocalBackend : IDisposable
     {
-        private readonly HttpListener listener = new HttpListener();
+        private readonly HttpListener listener;
         private readonly string previousUrl = VerificationHandler.I.backendUrl;
 
         public LocalBackend()
         {
+            listener = Listen(out string url);
+            VerificationHandler.I.backendUrl = url + "/";
+        }
+
+        /// <summary>A started HTTP listener on a free port of this machine; url is its root, without the closing slash.</summary>
+        public static HttpListener Listen(out string url)
+        {
             var port = new TcpListener(IPAddress.Loopback, 0);
             port.Start();
-            string url = $"http://localhost:{((IPEndPoint)port.LocalEndpoint).Port}/";
+            url = $"http://localhost:{((IPEndPoint)port.LocalEndpoint).Port}";
             port.Stop();
-            listener.Prefixes.Add(url);
+            var listener = new HttpListener();
+            listener.Prefixes.Add(url + "/");
             listener.Start();
-            VerificationHandler.I.backendUrl = url;
+            return listener;
         }
 
         /// <summary>Waits for the next request and answers it; returns its path and body.</summary>
