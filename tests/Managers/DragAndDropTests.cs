@@ -1,4 +1,3 @@
-using System.Reflection;
 using APIs.DragAndDrop;
 using APIs.DragAndDrop.Objects;
 using UnityEngine;
@@ -14,8 +13,7 @@ namespace Tests.Managers
             var go = new GameObject("item", typeof(RectTransform), typeof(CanvasGroup), typeof(DraggableObject)) { tag = tag };
             go.transform.position = home;
             var item = go.AddComponent<Draggable>();
-            // What the engine does on the item's first frame.
-            typeof(Draggable).GetMethod("Start", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(item, null);
+            EngineLoop.RunFrame();
             return item;
         }
 

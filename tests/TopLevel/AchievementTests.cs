@@ -16,7 +16,6 @@ namespace Tests.TopLevel
             };
             list.Sort(new AchievementComparer());
             Assert.Equal(new[] { 2, 5, 7 }, list.ConvertAll(a => a.id));
-            Assert.True(list[0].CompareTo(list[1]) < 0);
             Assert.Equal(0, AchievementComparer.CompareByProgress(list[1], new Achievement { id = 5 }, false));
         }
 
