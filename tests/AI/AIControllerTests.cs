@@ -4,17 +4,12 @@ using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
 using UnityEngine;
 using Xunit;
+using static Tests.Fields;
 
 namespace Tests.AI
 {
     public class AIControllerTests
     {
-        // Nothing of the first commit sets an entity's id yet; the test's bot sets its own.
-        private class Bot : AIControllerSpotter
-        {
-            public void Name(string key) => id = key;
-        }
-
         [Fact]
         public void ADespawnedBotLeavesTheListOnlyWhenGoneAndItsRoomsPathsAreRecalculatedWhenItCouldBlockThem()
         {
@@ -22,9 +17,9 @@ namespace Tests.AI
             maps.GetMap().currentRoomNames.Add("kitchen");
             var holder = new GameObject("bot");
             holder.SetActive(false);
-            var bot = holder.AddComponent<Bot>();
+            var bot = holder.AddComponent<AIControllerSpotter>();
             var stroller = holder.AddComponent<AIControllerStroller>();
-            bot.Name("bot-1");
+            Set(bot, "id", "bot-1");
             bot.SetCurrentRoom("kitchen");
             PlayableEntity.PlayableEntities["bot-1"] = bot;
             try
