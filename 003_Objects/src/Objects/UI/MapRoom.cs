@@ -27,7 +27,7 @@ namespace Objects.UI
         public RoomColours Color;
 
         /// <summary>The entities standing in this room now.</summary>
-        public IEnumerable<PlayableEntity> PlayersInRoom => PlayableEntity.PlayableEntities.Values.Where(p => p.Room() == this);
+        public IEnumerable<PlayableEntity> PlayersInRoom => PlayerController.PlayerControllers.Values.Where(p => p.Room() == this);
 
         public static IEnumerable<MapRoom> All => rooms.Values;
 

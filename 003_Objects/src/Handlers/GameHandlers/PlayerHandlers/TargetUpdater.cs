@@ -102,7 +102,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
             var testerTasksComponent = tester.taskComponent;
 
             //Player colliders have no color as they are allocated on their Transform: Cannot verify for this at run time.
-            if (typeof(T) == typeof(PlayableEntity) && target.GetType() == typeof(T))
+            if (typeof(T) == typeof(PlayableEntity) && target is T)
             {
                 var playable = (PlayableEntity)target;
                 // A player is only valid if they are alive and in the tester's room.
