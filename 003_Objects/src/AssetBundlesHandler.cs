@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-public class AssetBundlesHandler : Singleton<AssetBundlesHandler>
+public partial class AssetBundlesHandler : Singleton<AssetBundlesHandler>
 {
     [UnityEngine.SerializeField]
     private bool skipManifestCheck = false;
