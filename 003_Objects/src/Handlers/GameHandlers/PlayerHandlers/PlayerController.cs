@@ -134,9 +134,11 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
             transform.localScale = Vector3.one;
             
-            // Dictionary.Add throws if this user id is already registered, so Despawn must run
-            // before a respawn.
+            // The entity goes by its owner's user id. Dictionary.Add throws if this user id is
+            // already registered, so Despawn must run before a respawn.
+            id = photonView.Owner.UserId;
             PlayerControllers.Add(Data.UserId, this);
+            PlayableEntities.Add(UserID, this);
             render.enabled = false;
             if (IsLocallyAuthorised())
             {
@@ -145,6 +147,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
                 transform.localScale = Vector3.one;
                 
                 LocalPlayerController = this;
+                IsLocal = true;
                 usernameLabel.text = Data.Name;
 
                 playerTag.SetLabel(ERole.NONE.ToString());
