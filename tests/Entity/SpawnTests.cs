@@ -1,5 +1,6 @@
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
+using Managers;
 using Managers.GameManagers;
 using Photon.Pun;
 using TMPro;
@@ -40,6 +41,7 @@ namespace Tests.Entity
                 Assert.Same(player, found);
                 Assert.Same(player, PlayableEntity.Instance);
                 Assert.Same(player, PlayerController.LocalPlayerController);
+                Assert.Same(player, PlayerManager.Instance.GetPlayer(PhotonNetwork.LocalPlayer.ActorNumber));
 
                 player.Despawn();
                 Assert.False(PlayableEntity.TryGetEntity(userId, out found));

@@ -1,12 +1,9 @@
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.VotingHandlers;
-using Managers;
 using Objects;
-using Photon.Pun;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static Tests.Fields;
 
 namespace Tests.Handlers
 {
@@ -16,9 +13,8 @@ namespace Tests.Handlers
         public void AShownVoteTakesItsVotersColour()
         {
             var voter = new GameObject("voter").AddComponent<PlayerController>();
-            Set(voter, "id", "voter-1");
             voter.SetColor(3);
-            PlayerManager.Instance.AddPlayer(PhotonNetwork.LocalPlayer, voter);
+            PlayableEntity.PlayableEntities["voter-1"] = voter;
             var go = new GameObject("vote");
             go.SetActive(false);
             var vote = go.AddComponent<VotedPrefabHandler>();
@@ -32,7 +28,7 @@ namespace Tests.Handlers
             }
             finally
             {
-                PlayerManager.Instance.AllPlayers.Remove(PhotonNetwork.LocalPlayer);
+                PlayableEntity.PlayableEntities.Remove("voter-1");
                 Object.DestroyImmediate(go);
                 Object.DestroyImmediate(voter.gameObject);
             }

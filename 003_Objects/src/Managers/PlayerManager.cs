@@ -25,13 +25,18 @@ namespace Managers
 
         public EPlayerState PlayerState { get; private set; }
 
-        public readonly Dictionary<Player, PlayableEntity> AllPlayers = new Dictionary<Player, PlayableEntity>();
+        /// <summary>
+        /// The spawned players (PlayerController.PlayerControllers) by their photon owner.
+        /// </summary>
+        public Dictionary<Player, PlayableEntity> AllPlayers => PlayerController.PlayerControllers.Values
+            .Where(p => p != null && p.PhotonView != null && p.PhotonView.Owner != null)
+            .ToDictionary(p => p.PhotonView.Owner, p => (PlayableEntity)p);
         public readonly List<PlayableEntity> KilledPlayers = new List<PlayableEntity>();
         private readonly Dictionary<object, Func<PlayableEntity, bool>> playerPredicates = new Dictionary<object, Func<PlayableEntity, bool>>();
 
         public Dictionary<Player, PlayableEntity> PlayersInGameDictionary => AllPlayers;
 
-        public PlayableEntity LocalPlayer => AllPlayers.Values.FirstOrDefault(e => e != null && e.IsLocal);
+        public PlayableEntity LocalPlayer => PlayableEntity.Instance;
 
         public static PlayableEntity LocalEntity => Instance.LocalPlayer;
 
@@ -64,11 +69,9 @@ namespace Managers
             }
         }
 
-        public void AddPlayer(Player player, PlayableEntity entity) => AllPlayers[player] = entity;
-
         public List<PlayableEntity> GetAllPlayers() => AllPlayers.Values.Where(e => e != null).ToList();
 
-        public PlayableEntity GetEntityByUserID(string userId) => AllPlayers.Values.FirstOrDefault(e => e != null && e.UserID == userId);
+        public PlayableEntity GetEntityByUserID(string userId) => userId != null && PlayableEntity.TryGetEntity(userId, out PlayableEntity entity) ? entity : null;
 
         public PlayableEntity GetPlayableEntityByUserID(string userId) => GetEntityByUserID(userId);
 
