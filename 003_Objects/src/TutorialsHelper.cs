@@ -9,7 +9,7 @@ public class TutorialsHelper : Singleton<TutorialsHelper>
 	/// <summary>
 	/// The backend's current time in UTC; the menus count against it, not against the device's local time.
 	/// </summary>
-	public DateTime GetBackendTimeStamp() => DateTime.UtcNow;
+	public DateTime GetBackendTimeStamp() => GameConnectionManager.GetCurrentDateTime();
 
 	/// <summary>
 	/// True while the backend time lies between the start and end stamps (epoch seconds), both included.
