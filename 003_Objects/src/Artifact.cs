@@ -192,7 +192,7 @@ public class Artifact : MonoBehaviour
             // The pitch stays on the AudioSource afterwards, so later sounds from this source keep
             // it until it is set again.
             this.soundSource.pitch = pickupPitchAccordingToCorruptionCurve.Evaluate(CorruptionManager.GetCorruption());
-            soundSource.PlayOneShot(corruptByArtifactSfxList.RandomItem(), 0.6f);
+            soundSource.PlayOneShot(corruptByArtifactSfxList.GetRandomValue(), 0.6f);
         }
         else if ( this.positionIndex <= 23 ) { Sound.Play( "artifact_spin_class" ); }
         else if ( this.positionIndex <= 37 ) { Sound.Play( "artifact_spin_expert" ); }
@@ -250,12 +250,12 @@ public class Artifact : MonoBehaviour
 
     private void PlayPickupCorruptSound()
     {
-        if      ( CorruptionManager.GetCorruption() <= CorruptionManager.PreCorrupt ) { soundSource.PlayOneShot(pickupSfxList.RandomItem(), 0.6f); }
+        if      ( CorruptionManager.GetCorruption() <= CorruptionManager.PreCorrupt ) { soundSource.PlayOneShot(pickupSfxList.GetRandomValue(), 0.6f); }
         else
         {
             // play sound with pitch according to corruption
             soundSource.pitch = pickupPitchAccordingToCorruptionCurve.Evaluate(CorruptionManager.GetCorruption());
-            soundSource.PlayOneShot(pickupSfxList.RandomItem(), 0.6f);
+            soundSource.PlayOneShot(pickupSfxList.GetRandomValue(), 0.6f);
         }
     }
 

@@ -84,7 +84,7 @@ namespace Prefabs.UI.Task_Panels.Godzilla
                     if (mopSoundUpdateCounter > 0) mopSoundUpdateCounter--;
                     else
                     {
-                        PlaySFXFromAudioManager(mopSounds.RandomItem(), mop.gameObject);
+                        PlaySFXFromAudioManager(mopSounds.GetRandomValue(), mop.gameObject);
                         mopSoundUpdateCounter = MOP_SOUND_UPDATE_INTERVAL;
                     }
 

@@ -170,7 +170,7 @@ namespace Prefabs.UI.Task_Panels.Godzilla
                     // 0.1 s.
                     if (spawnedBalls[i].Rigidbody2D.isKinematic)
                     {
-                        PlaySFXFromAudioManager(ballBounceSound.RandomItem(), null, 0.8f + Random.value * 0.3f);
+                        PlaySFXFromAudioManager(ballBounceSound.GetRandomValue(), null, 0.8f + Random.value * 0.3f);
                         bounceSoundDelay = BALL_SOUND_MIN_DELAY;
                         break;
                     }
