@@ -1,0 +1,7 @@
+/// <summary>
+/// Flight pass dates the passes are checked against.
+/// </summary>
+public static class FlightPassManager
+{
+	public static long FlightPassEndDate(FlightPass pass) => pass.endDate;
+}
