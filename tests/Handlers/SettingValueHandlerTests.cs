@@ -46,5 +46,33 @@ namespace Tests.Handlers
             Assert.False(oppositeToggle.isOn);
             Assert.Equal(0f, opposite.value);
         }
+
+        [Fact]
+        public void ASensitivityChangeUnderAParentSettingIsCopiedToEveryShownSettingButNotToHiddenOnes()
+        {
+            var ui = new GameObject("settings ui").AddComponent<SettingsUIController>();
+            var (source, sourceToggle) = ToggleSetting(104);
+            source.type = BaseSetting.SettingType.SensitivityXK;
+            source.parentToToggle = BaseSetting.SettingType.SensitivityXK;
+            var (shown, shownToggle) = ToggleSetting(105);
+            var (hidden, hiddenToggle) = ToggleSetting(106);
+            hidden.gameObject.SetActive(false);
+            ui.SettingObjects.AddRange(new[] { source, shown, hidden });
+            try
+            {
+                sourceToggle.isOn = true;
+
+                Assert.True(shownToggle.isOn);
+                Assert.Equal(1f, shown.value);
+                Assert.Equal(1f, SettingsController.GetFloatSetting(BaseSetting.SettingType.General, BaseSetting.SettingType.SensitivityYK, 105, 0));
+                Assert.False(hiddenToggle.isOn);
+                Assert.Equal(0f, hidden.value);
+            }
+            finally
+            {
+                foreach (var obj in new Object[] { ui.gameObject, source.gameObject, shown.gameObject, hidden.gameObject })
+                    Object.DestroyImmediate(obj);
+            }
+        }
     }
 }

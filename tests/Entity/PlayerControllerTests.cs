@@ -1,0 +1,41 @@
+using Handlers.GameHandlers.PlayerHandlers;
+using UnityEngine;
+using Xunit;
+using static Tests.Fields;
+
+namespace Tests.Entity
+{
+    public class PlayerControllerTests
+    {
+        [Fact]
+        public void APlayersSeatIsItsPlaceInActorOrderAndOneUnregisteredComesAfterAll()
+        {
+            var players = new PlayerController[4];
+            int[] actors = { 9, 3, 7, 5 };
+            try
+            {
+                for (int i = 0; i < 4; i++)
+                {
+                    var go = new GameObject("actor " + actors[i]);
+                    go.SetActive(false);
+                    players[i] = go.AddComponent<PlayerController>();
+                    Set(players[i], "actorNumber", actors[i]);
+                    if (i < 3) PlayerController.PlayerControllers["seat" + i] = players[i];
+                }
+                Assert.Equal(2, players[0].GetNormalizedActorNumber());
+                Assert.Equal(0, players[1].GetNormalizedActorNumber());
+                Assert.Equal(1, players[2].GetNormalizedActorNumber());
+                Assert.Equal(3, players[3].GetNormalizedActorNumber());
+                Assert.Equal(new[] { "seat1", "seat2", "seat0" }, PlayerController.SortedPlayersByNumber().Keys);
+            }
+            finally
+            {
+                for (int i = 0; i < 4; i++)
+                {
+                    PlayerController.PlayerControllers.Remove("seat" + i);
+                    if (players[i] != null) Object.DestroyImmediate(players[i].gameObject);
+                }
+            }
+        }
+    }
+}
