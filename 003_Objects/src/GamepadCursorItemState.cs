@@ -9,9 +9,9 @@ public enum GamepadCursorItemState
 	Idle,
 	PickedUp,
 	Locked,
-	Pickup = PickedUp,
 	Hover,
 	Off,
 	Empty,
-	Unusable
+	Unusable,
+	Pickup = PickedUp
 }
