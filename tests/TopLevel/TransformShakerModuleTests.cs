@@ -1,0 +1,52 @@
+using UnityEngine;
+using Xunit;
+using static Tests.Fields;
+
+namespace Tests.TopLevel
+{
+    public class TransformShakerModuleTests
+    {
+        static void Wait(float seconds)
+        {
+            for (int i = Mathf.CeilToInt(seconds / EngineLoop.FrameStep); i >= 0; i--) EngineLoop.RunFrame();
+        }
+
+        [Fact]
+        public void AShakeMovesTheObjectOffItsRestEasesBackAndEndsAtRestAndStoppingSnapsBack()
+        {
+            var go = new GameObject("shaken");
+            go.transform.localPosition = new Vector3(5f, 1f, 0f);
+            var shake = ScriptableObject.CreateInstance<TransformShakerModuleParameter>();
+            shake.duration = 0.5f;
+            shake.horizontalMove = shake.verticalMove = AnimationCurve.Constant(0f, 1f, 1f);
+            // Sideways only, by 0.875..1 of the range.
+            shake.horizontalRange = new MinMaxRange(0.5f, 1f);
+            shake.verticalRange = new MinMaxRange(0f, 0f);
+            var shaker = go.AddComponent<TransformShakerModule>();
+            Set(shaker, "defaultShake", shake);
+            Set(shaker, "shakeScale", 2f);
+            Set(shaker, "smoothEndLerp", 0.5f);
+            shaker.CallOnAwake();
+            try
+            {
+                shaker.Shake(1f);
+                Wait(0.3f);
+                Assert.InRange(go.transform.localPosition.x, 6.7f, 7.01f);
+                Assert.Equal(1f, go.transform.localPosition.y);
+
+                Wait(1.5f);
+                Assert.Equal(new Vector3(5f, 1f, 0f), go.transform.localPosition);
+
+                shaker.Shake(1f);
+                Wait(0.2f);
+                Assert.NotEqual(5f, go.transform.localPosition.x);
+                shaker.StopShake();
+                Assert.Equal(new Vector3(5f, 1f, 0f), go.transform.localPosition);
+            }
+            finally
+            {
+                Object.DestroyImmediate(go);
+            }
+        }
+    }
+}
