@@ -1,0 +1,40 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static Tests.Fields;
+
+namespace Tests.TopLevel
+{
+    public class GlitchEffectTests
+    {
+        [Fact]
+        public void TheIntensityFollowsTheCurveOverTheDurationThenDropsToZeroAndHidesTheImage()
+        {
+            var holder = new GameObject("glitch", typeof(RectTransform));
+            holder.SetActive(false);
+            var image = holder.AddComponent<Image>();
+            image.material = new Material(Shader.Find("UI/Default"));
+            var glitch = holder.AddComponent<GlitchEffect>();
+            Set(glitch, "imageToApplyEffect", image);
+            Set(glitch, "duration", 1f);
+            Set(glitch, "delayToRefresh", 0.25f);
+            Set(glitch, "animationCurve", AnimationCurve.Linear(0f, 1f, 1f, 0.5f));
+            Set(glitch, "autoDisable", true);
+            try
+            {
+                holder.SetActive(true);
+                for (int i = Mathf.CeilToInt(0.5f / EngineLoop.FrameStep); i > 0; i--) EngineLoop.RunFrame();
+                Assert.InRange(image.material.GetFloat("_Intensity"), 0.7f, 0.8f);
+                Assert.NotNull(image.material.GetTexture("_NoiseTex"));
+
+                for (int i = Mathf.CeilToInt(0.6f / EngineLoop.FrameStep); i > 0; i--) EngineLoop.RunFrame();
+                Assert.Equal(0f, image.material.GetFloat("_Intensity"));
+                Assert.False(holder.activeSelf);
+            }
+            finally
+            {
+                Object.DestroyImmediate(holder);
+            }
+        }
+    }
+}
