@@ -1,6 +1,7 @@
 using UnityEngine;
 using Xunit;
 using static Tests.Fields;
+using static Tests.Frames;
 using Effect = AnimatedEffects.EffectQueue.Effect;
 
 namespace Tests.TopLevel
@@ -42,9 +43,9 @@ namespace Tests.TopLevel
                 Assert.Equal(new Vector3(3f, 0.2f, 0f), At(first));
                 Assert.Equal(new Vector3(2f, 0.2f, 0f), At(second));
 
-                for (int i = Mathf.CeilToInt(0.9f / EngineLoop.FrameStep); i > 0; i--) EngineLoop.RunFrame();
+                Wait(0.9f);
                 Assert.Equal(new Vector3(3f, 0.2f, 0f), At(first));
-                for (int i = Mathf.CeilToInt(0.2f / EngineLoop.FrameStep); i > 0; i--) EngineLoop.RunFrame();
+                Wait(0.2f);
                 Assert.Equal(BoardManager.outOfBoardPosition, At(first));
                 Assert.Equal(BoardManager.outOfBoardPosition, At(second));
             }

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static Tests.Fields;
+using static Tests.Frames;
 
 namespace Tests.TopLevel
 {
@@ -23,11 +24,11 @@ namespace Tests.TopLevel
             try
             {
                 holder.SetActive(true);
-                for (int i = Mathf.CeilToInt(0.5f / EngineLoop.FrameStep); i > 0; i--) EngineLoop.RunFrame();
+                Wait(0.5f);
                 Assert.InRange(image.material.GetFloat("_Intensity"), 0.7f, 0.8f);
                 Assert.NotNull(image.material.GetTexture("_NoiseTex"));
 
-                for (int i = Mathf.CeilToInt(0.6f / EngineLoop.FrameStep); i > 0; i--) EngineLoop.RunFrame();
+                Wait(0.6f);
                 Assert.Equal(0f, image.material.GetFloat("_Intensity"));
                 Assert.False(holder.activeSelf);
             }

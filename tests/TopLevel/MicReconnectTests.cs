@@ -2,16 +2,12 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 using static Tests.Fields;
+using static Tests.Frames;
 
 namespace Tests.TopLevel
 {
     public class MicReconnectTests
     {
-        static void Wait(float seconds)
-        {
-            for (int i = Mathf.CeilToInt(seconds / EngineLoop.FrameStep); i > 0; i--) EngineLoop.RunFrame();
-        }
-
         [Fact]
         public void ADotIsAddedEachSecondUpToTheMaximumThenItStartsAgainFromOneAndReenablingResetsIt()
         {
