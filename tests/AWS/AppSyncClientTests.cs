@@ -74,5 +74,27 @@ namespace Tests.AWS
             Assert.Equal(1, calls);
             listener.Stop();
         }
+
+        [Fact]
+        public async Task AQueryIsPostedWithItsApiKeyAndItsAnswerIsReadWithItsErrors()
+        {
+            var listener = LocalBackend.Listen(out string url);
+            var client = new BetterAppSyncClient(url + "/graphql");
+            var query = new QueryOptions { SubscriptionId = Guid.NewGuid(), Query = "query { me { name } }", ApiKey = "key-1" };
+
+            var sent = client.SendQueryAsync<JObject>(query);
+            var context = await listener.GetContextAsync().WaitAsync(TimeSpan.FromSeconds(10));
+            Assert.Equal(("/graphql", "key-1"), (context.Request.Url.AbsolutePath, context.Request.Headers["x-api-key"]));
+            Assert.Equal("query { me { name } }", (string)JObject.Parse(new System.IO.StreamReader(context.Request.InputStream).ReadToEnd())["query"]);
+            var answer = Encoding.UTF8.GetBytes("{\"data\":{\"me\":{\"name\":\"Goose\"}},\"errors\":[{\"message\":\"partial\"}]}");
+            context.Response.OutputStream.Write(answer, 0, answer.Length);
+            context.Response.Close();
+
+            var response = await sent.WaitAsync(TimeSpan.FromSeconds(10));
+            Assert.Equal(query.id, response.id);
+            Assert.Equal("Goose", (string)response.data.data["me"]["name"]);
+            Assert.Equal("partial", (string)response.data.errors[0]["message"]);
+            listener.Stop();
+        }
     }
 }
