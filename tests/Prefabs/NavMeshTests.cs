@@ -11,13 +11,16 @@ namespace Tests.Prefabs
             new NavMeshPoint { pointIndex = index, position = new Vector2(x, y), type = type, joinedPoints = new List<int>(joined) };
 
         [Fact]
-        public void AnUpdateRunsAtMostFiveQueuedRoutesAndTheClosestPointSkipsBlockedOnesWhenOnlyWalkableIsAsked()
+        public void AnUpdateRunsAtMostFiveQueuedRoutesAndTheClosestPointIsTheNearestAllowedOne()
         {
             NavMeshPoint open = Point(0, 0, 0, 0, 1, 2, 3), blocked = Point(1, 1, 0, 1, 0), far = Point(2, 3, 0, 0, 0), hole = Point(3, 1, 1, 4, 0);
             var navMesh = new NavMesh(new Dictionary<int, NavMeshPoint> { [10] = open, [11] = blocked, [12] = far, [13] = hole });
             Assert.Equal(3, navMesh.nodeLength);
 
             Assert.Same(open, navMesh.GetClosestNavPoint(new Vector2(1.1f, 0.1f)));
+            // A target right on a point (distance 0) keeps it against every later, farther point.
+            Assert.Same(open, navMesh.GetClosestNavPoint(Vector2.zero));
+            Assert.Same(open, navMesh.GetClosestOpenNavPoint(Vector2.zero, true));
             Assert.Same(blocked, navMesh.GetClosestNavPoint(new Vector2(1.1f, 0.1f), false));
             Assert.Same(hole, navMesh.GetClosestNavPoint(1f, 0.9f, false));
             Assert.Same(open, navMesh.GetClosestOpenNavPoint(new Vector2(1f, 0.9f), true));

@@ -245,13 +245,13 @@ namespace MelvoNo
 			foreach (KeyValuePair<int, NavMeshPoint> navPoint in NavPoints)
 			{
 				NavMeshPoint value = navPoint.Value;
-				// The num > 0 branch compares against the best distance so far; the else branch
-				// takes any allowed point outright.
-				if (num > 0f)
+				// Once a point is picked, later ones must be closer; the else branch takes the first
+				// allowed point outright.
+				if (navMeshPoint != null)
 				{
 					// Manhattan distance: target (0,0) and point (1,2) give 3.
 					float newDist = Math.Abs(value.position.x - targetPosition.x) + Math.Abs(value.position.y - targetPosition.y);
-					if (num > 0f && newDist >= num)
+					if (newDist >= num)
 					{
 						continue;
 					}
@@ -302,10 +302,10 @@ namespace MelvoNo
 			foreach (KeyValuePair<int, NavMeshPoint> navPoint in NavPoints)
 			{
 				NavMeshPoint value = navPoint.Value;
-				if (num > 0f)
+				if (navMeshPoint != null)
 				{
 					float newDist = Math.Abs(value.position.x - targetPosition.x) + Math.Abs(value.position.y - targetPosition.y);
-					if (num > 0f && newDist >= num)
+					if (newDist >= num)
 					{
 						continue;
 					}
