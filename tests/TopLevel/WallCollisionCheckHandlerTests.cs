@@ -10,7 +10,7 @@ namespace Tests.TopLevel
         static GameObject Wall(float x)
         {
             var wall = new GameObject("wall") { layer = LayerMask.NameToLayer("Walls") };
-            wall.transform.position = new Vector3(x, 0f, 0f);
+            wall.transform.position = new Vector3(x, 500f, 0f);
             wall.AddComponent<BoxCollider2D>().size = new Vector2(1f, 4f);
             return wall;
         }
@@ -18,7 +18,7 @@ namespace Tests.TopLevel
         static void Push(Rigidbody2D body, float speed)
         {
             body.velocity = new Vector2(speed, 0f);
-            EngineLoop.Run(30);
+            EngineLoop.Run(60);
         }
 
         [Fact]
@@ -26,7 +26,8 @@ namespace Tests.TopLevel
         {
             GameObject left = Wall(0f), right = Wall(6f);
             var player = new GameObject("player");
-            player.transform.position = new Vector3(3f, 0f, 0f);
+            // Away from what other tests leave about the origin.
+            player.transform.position = new Vector3(3f, 500f, 0f);
             player.AddComponent<BoxCollider2D>();
             var body = player.AddComponent<Rigidbody2D>();
             body.gravityScale = 0f;
