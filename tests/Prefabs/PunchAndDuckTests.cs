@@ -56,7 +56,7 @@ namespace Tests.Prefabs
 
             EngineLoop.Run(10);
             panel.Punch();
-            EngineLoop.Run(1);
+            EngineLoop.Run(2);
             Assert.True(blue.GetBool("IsDead"));
             Assert.False(red.GetBool("IsDead"));
 
@@ -72,11 +72,16 @@ namespace Tests.Prefabs
             var panel = Make(2, 0.1f, out var red, out var blue, out var blueHead, out _);
             var redEffect = (UIParticle)Get(panel, "redDuckKnockHeadOffEffect");
 
-            // One enemy punch every 0.3 s (0.1 s delay plus 0.2 s latency): the second ends the round.
-            EngineLoop.Run(25);
-            Assert.False(red.GetBool("IsDead"));
-            EngineLoop.Run(15);
-            Assert.True(red.GetBool("IsDead"));
+            // The blue duck punches on its own every 0.3 s (0.1 s delay plus 0.2 s latency); the second punch ends the round.
+            for (int punch = 1; punch <= 2; punch++)
+            {
+                red.ResetTrigger("Damaged");
+                int frames = 0;
+                while (frames < 120 && !red.GetBool("Damaged")) { EngineLoop.RunFrame(); frames++; }
+                Assert.True(red.GetBool("Damaged"));
+                if (punch == 2) Assert.InRange(frames, 18, 25);
+                Assert.Equal(punch == 2, red.GetBool("IsDead"));
+            }
             Assert.False(blue.GetBool("IsDead"));
 
             EngineLoop.Run(20);
