@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Assets.Scripts.Objects;
 using ClawMachine;
 using Objects;
+using UnityEngine;
 using Xunit;
 
 namespace Tests.Objects
@@ -100,6 +101,36 @@ namespace Tests.Objects
 
             Assert.Equal("$4.99", usd.GetNonLocalizedPrice());
             Assert.Null(eur.GetNonLocalizedPrice());
+        }
+
+        [Fact]
+        public void AnOfferSellsUnderItsAppStoreIdOnlyWhenBothStoresListItAndIsCurrencyOnlyForOneHeldCurrency()
+        {
+            var ids = new PriceInfoProductIds { appStore = "ios.coins", googlePlay = "android.coins" };
+            var offer = new PlayerOffers { priceInfo = new PriceInfo { productIds = ids }, currency1 = new OfferCurrency { currencyType = "COINS_O", value = 100 } };
+            Assert.Equal("ios.coins", offer.GetStoreId());
+            ids.appStore = null;
+            Assert.Null(offer.GetStoreId());
+            Assert.Equal("android.coins", offer.priceInfo.GetStoreId());
+
+            Assert.False(offer.IsOfferOnlyCurrency());
+            SetBalance("COINS_O", 0);
+            Assert.True(offer.IsOfferOnlyCurrency());
+            offer.unlockableId1 = "hat";
+            Assert.False(offer.IsOfferOnlyCurrency());
+        }
+
+        [Fact]
+        public void AMachinesColoursComeFromItsHexCodesAndAMissingOrUnreadableOneIsWhite()
+        {
+            var machine = new GachaMachine { bgColor = "#FF0000", bgFreePlayColorLeft = "#00FF0080", bgTimerFillColor = "not a colour" };
+
+            machine.ConvertColors();
+
+            Assert.Equal(Color.red, machine.convertedBgColor);
+            Assert.Equal(new Color(0f, 1f, 0f, 128f / 255f), machine.convertedBgFreePlayColorLeft);
+            Assert.Equal(Color.white, machine.convertedBgTimerFillColor);
+            Assert.Equal(Color.white, machine.convertedBgTimerBorderColor);
         }
     }
 }
