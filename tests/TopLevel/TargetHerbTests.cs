@@ -2,17 +2,13 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Frames;
 using static Tests.Fields;
 
 namespace Tests.TopLevel
 {
     public class TargetHerbTests
     {
-        static void Wait(float seconds)
-        {
-            for (int i = Mathf.CeilToInt(seconds / EngineLoop.FrameStep); i >= 0; i--) EngineLoop.RunFrame();
-        }
-
         [Fact]
         public void TheCrossPlaysItsFramesOverTheDurationAndHidingStopsIt()
         {

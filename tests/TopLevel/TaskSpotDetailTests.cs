@@ -1,17 +1,13 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Frames;
 using static Tests.Fields;
 
 namespace Tests.TopLevel
 {
     public class TaskSpotDetailTests
     {
-        static void Wait(float seconds)
-        {
-            for (int i = Mathf.CeilToInt(seconds / EngineLoop.FrameStep); i >= 0; i--) EngineLoop.RunFrame();
-        }
-
         [Fact]
         public void TheCircleFillsFromEmptyOverItsDurationAndStops()
         {

@@ -1,16 +1,12 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Frames;
 
 namespace Tests.TopLevel
 {
     public class TextCountTests
     {
-        static void Wait(float seconds)
-        {
-            for (int i = Mathf.CeilToInt(seconds / EngineLoop.FrameStep); i >= 0; i--) EngineLoop.RunFrame();
-        }
-
         [Fact]
         public void TheShownNumberStepsTowardItsTargetGreenUpRedDownAndJumpsThereWhileHidden()
         {

@@ -1,16 +1,12 @@
 using UnityEngine;
 using Xunit;
+using static Tests.Frames;
 using static Tests.Fields;
 
 namespace Tests.TopLevel
 {
     public class TransformShakerModuleTests
     {
-        static void Wait(float seconds)
-        {
-            for (int i = Mathf.CeilToInt(seconds / EngineLoop.FrameStep); i >= 0; i--) EngineLoop.RunFrame();
-        }
-
         [Fact]
         public void AShakeMovesTheObjectOffItsRestEasesBackAndEndsAtRestAndStoppingSnapsBack()
         {

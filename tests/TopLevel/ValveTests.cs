@@ -1,15 +1,11 @@
 using UnityEngine;
 using Xunit;
+using static Tests.Frames;
 
 namespace Tests.TopLevel
 {
     public class ValveTests
     {
-        static void Wait(float seconds)
-        {
-            for (int i = Mathf.CeilToInt(seconds / EngineLoop.FrameStep); i >= 0; i--) EngineLoop.RunFrame();
-        }
-
         [Fact]
         public void AValveStartsOnOrOffItsValidDirectionAndTurnsOneWrappingStepAtMostEveryOneAndAHalfSeconds()
         {
