@@ -1,3 +1,4 @@
+using System.Linq;
 using Coffee.UIExtensions;
 using Prefabs.UI.Task_Panels.Arcade;
 using UnityEngine;
@@ -87,6 +88,22 @@ namespace Tests.Prefabs
             EngineLoop.Run(20);
             Assert.True(redEffect.gameObject.activeSelf);
             Assert.True(blueHead.enabled);
+        }
+
+        [Fact]
+        public void TheLeadingDucksProgressPicksThePhotographSetAndABandWithoutASetKeepsThePreviousOne()
+        {
+            var panel = Make(4, 100f, out _, out _, out _, out _);
+            var photos = new[] { 0, 1, 2 }.Select(i => new GameObject("photos" + i).AddComponent<ParticleSystem>()).ToArray();
+            Set(panel, "photographs", photos);
+
+            // 1 of 4 hits is 25 %, still the first band; 50 % and 75 % start sets 1 and 2; 100 % has no set 3.
+            foreach (int? playing in new int?[] { null, 1, 2, 2 })
+            {
+                EngineLoop.Run(10);
+                panel.Punch();
+                Assert.Equal(playing, photos.Select((p, i) => (p, i)).Where(x => x.p.isPlaying).Select(x => (int?)x.i).SingleOrDefault());
+            }
         }
     }
 }
