@@ -8,25 +8,18 @@ namespace Tests.Entity
 {
     public class VentTests
     {
-        private static GameObject Inactive(string name)
-        {
-            var go = new GameObject(name);
-            go.SetActive(false);
-            return go;
-        }
-
         [Fact]
         public void TheLocalPlayerHidesInAVentAndComesOutAtIt()
         {
             // The vent and the player stay inactive: only their vent rules run, not a frame of theirs.
-            var vent = Inactive("vent").AddComponent<VentHandler>();
+            var vent = Frames.Inactive("vent").AddComponent<VentHandler>();
             vent.transform.position = new Vector3(4, 5, 0);
             vent.VentState = EVentState.Half;
             vent.attachmentAnchorPoint = new GameObject("anchor");
             vent.animator = vent.gameObject.AddComponent<Animator>();
             var lighting = new GameObject("lighting").AddComponent<RoomLightingHandler>();
             var camera = new GameObject("camera").AddComponent<CameraManager>();
-            var player = Inactive("player").AddComponent<PlayerController>();
+            var player = Frames.Inactive("player").AddComponent<PlayerController>();
             player.IsLocal = true;
             PlayerController.PlayerControllers["me"] = player;
             PlayableEntity entered = null;

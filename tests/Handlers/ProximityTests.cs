@@ -9,30 +9,23 @@ namespace Tests.Handlers
 {
     public class ProximityTests
     {
-        private static GameObject Inactive(string name)
-        {
-            var go = new GameObject(name);
-            go.SetActive(false);
-            return go;
-        }
-
         [Fact]
         public void APlayerWalkingThroughAZoneHasItsInteractableInReachOnlyWhileInsideAndOtherEntitiesCountForTheLocalPlayer()
         {
-            var interactable = Inactive("lever").AddComponent<Interactable>();
+            var interactable = Frames.Inactive("lever").AddComponent<Interactable>();
             var zone = new GameObject("zone").AddComponent<Proximity>();
             var area = zone.gameObject.AddComponent<CircleCollider2D>();
             area.isTrigger = true;
             Set(zone, "parentInteractable", interactable);
             Set(zone, "proximityCollider", area);
-            var owned = Inactive("owned").AddComponent<OwnedPlayerController>();
+            var owned = Frames.Inactive("owned").AddComponent<OwnedPlayerController>();
             var walker = new GameObject("walker");
             walker.transform.position = new Vector3(5, 0, 0);
             walker.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
             walker.AddComponent<BoxCollider2D>();
             var spawned = walker.AddComponent<SpawnedPlayerHandler>();
             spawned.PlayableEntity = owned;
-            var other = Inactive("other").AddComponent<PlayerController>();
+            var other = Frames.Inactive("other").AddComponent<PlayerController>();
             try
             {
                 EngineLoop.Run(2);

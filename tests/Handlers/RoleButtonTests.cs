@@ -11,19 +11,12 @@ namespace Tests.Handlers
 {
     public class RoleButtonTests
     {
-        private static GameObject Inactive(string name)
-        {
-            var go = new GameObject(name);
-            go.SetActive(false);
-            return go;
-        }
-
         [Fact]
         public void AUsedButtonCannotBePressedUntilItsCooldownHasRunOut()
         {
             var properties = new GameObject("properties").AddComponent<GameProperties>();
             properties.PlayerList = new[] { ScriptableObject.CreateInstance<ScriptablePlayer>() };
-            var button = Inactive("ability").AddComponent<UICooldownButton>();
+            var button = Frames.Inactive("ability").AddComponent<UICooldownButton>();
             button.onReady = new UnityEvent();
             try
             {
@@ -60,12 +53,12 @@ namespace Tests.Handlers
             var game = new GameObject("game").AddComponent<GameManager>();
             var map = new GameObject("map").AddComponent<MapHandler>();
             map.GetMap().currentRoomNames.AddRange(new[] { "Kitchen", "Hall" });
-            var kitchen = Inactive("kitchen").AddComponent<MapRoom>();
+            var kitchen = Frames.Inactive("kitchen").AddComponent<MapRoom>();
             kitchen.roomEnum = "Kitchen";
             kitchen.gameObject.SetActive(true);
-            var me = Inactive("me").AddComponent<PlayerController>();
+            var me = Frames.Inactive("me").AddComponent<PlayerController>();
             me.IsLocal = true;
-            var ann = Inactive("ann").AddComponent<PlayerController>();
+            var ann = Frames.Inactive("ann").AddComponent<PlayerController>();
             PlayerController.PlayerControllers["me"] = me;
             PlayerController.PlayerControllers["ann"] = ann;
             var tasks = me.gameObject.AddComponent<EntityTaskComponent>();

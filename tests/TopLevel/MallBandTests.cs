@@ -22,11 +22,6 @@ namespace Tests.TopLevel
 
         static bool Is(Animator animator, string state) => animator.GetCurrentAnimatorStateInfo(0).IsName(state);
 
-        static void Wait(float seconds)
-        {
-            for (int i = Mathf.CeilToInt(seconds / EngineLoop.FrameStep); i >= 0; i--) EngineLoop.RunFrame();
-        }
-
         [Fact]
         public void ATapPlaysOneCycleThenTheBandPowersOffAndIsIdleAgainForTheNextTap()
         {
@@ -36,10 +31,10 @@ namespace Tests.TopLevel
             band.InteractWithBand();
             Assert.True(Is(main, "Playing_Cycle") && Is(pyro, "PyroPlay"));
 
-            Wait(5.3f);
+            Frames.Wait(5.3f);
             Assert.True(Is(main, "Power_Off") && Is(pyro, "PyroIdle"));
 
-            Wait(2.8f);
+            Frames.Wait(2.8f);
             Assert.True(Is(main, "Idle_Off"));
             band.InteractWithBand();
             Assert.True(Is(main, "Playing_Cycle"));
@@ -56,9 +51,9 @@ namespace Tests.TopLevel
             band.InteractWithBand();
             Assert.True(Is(main, "Power_Off"));
 
-            Wait(2.8f);
+            Frames.Wait(2.8f);
             band.InteractWithBand();
-            Wait(3f);
+            Frames.Wait(3f);
             Assert.True(Is(main, "Playing_Cycle"));
         }
     }

@@ -336,7 +336,7 @@ namespace UnityEngine
         static Collision2D MakeCollision(Collider2D self, Collider2D other, Vector2 point, Vector2 normal)
         {
             Rigidbody2D mine = self.attachedRigidbody, theirs = other != null ? other.attachedRigidbody : null;
-            Vector2 velocity = (theirs != null ? theirs.velocity : Vector2.zero) - (mine != null ? mine.velocity : Vector2.zero);
+            Vector2 velocity = (theirs != null ? theirs.impactVelocity : Vector2.zero) - (mine != null ? mine.impactVelocity : Vector2.zero);
             var collision = new Collision2D { collider = other, otherCollider = self, relativeVelocity = velocity };
             collision.contacts = new[] { new ContactPoint2D { point = point, normal = normal, collider = other, otherCollider = self, relativeVelocity = velocity } };
             return collision;

@@ -63,14 +63,18 @@ namespace UnityEngine
 
         public bool IsSleeping() { return !simulated || bodyType == RigidbodyType2D.Static || velocity.sqrMagnitude < 1e-4f && Mathf.Abs(angularVelocity) < 0.1f && force == Vector2.zero && target == null; }
 
+        // The velocity the body had this step before a solid collider stopped it: what a collision reports.
+        internal Vector2 impactVelocity;
+
         internal void Step(float dt)
         {
-            if (bodyType == RigidbodyType2D.Static) { velocity = Vector2.zero; angularVelocity = 0f; return; }
+            if (bodyType == RigidbodyType2D.Static) { velocity = impactVelocity = Vector2.zero; angularVelocity = 0f; return; }
             if (bodyType == RigidbodyType2D.Dynamic)
             {
                 velocity += (Physics2D.gravity * gravityScale + force / mass) * dt;
                 force = Vector2.zero;
             }
+            impactVelocity = velocity;
             if (target != null)
             {
                 position = target.Value;
