@@ -10,6 +10,25 @@ namespace Tests.Prefabs
 {
     public class PachinkoTests
     {
+        // A panel with its lever, launching the given ball prefab onto a board.
+        static Pachinko_IO Launcher(PachinkoBall prefab, out TextMeshProUGUI left, out RectTransform board)
+        {
+            var root = new GameObject("pachinko");
+            root.SetActive(false);
+            root.AddComponent<AudioSource>();
+            var panel = root.AddComponent<Pachinko_IO>();
+            left = new GameObject("left").AddComponent<TextMeshProUGUI>();
+            board = new GameObject("board", typeof(RectTransform)).GetComponent<RectTransform>();
+            prefab.gameObject.SetActive(false);
+            Set(panel, "ballsLeftToCollect", left);
+            Set(panel, "triggerImage", new GameObject("trigger", typeof(RectTransform)).AddComponent<Image>());
+            Set(panel, "triggerArrow", new GameObject("arrow", typeof(RectTransform)).AddComponent<Image>());
+            Set(panel, "ballPrefab", prefab);
+            Set(panel, "ballParent", board);
+            root.SetActive(true);
+            return panel;
+        }
+
         [Fact]
         public void GoalValuesCountDownToThirteenThenTheTaskCompletesAndThePanelStopsTakingInput()
         {
@@ -38,21 +57,9 @@ namespace Tests.Prefabs
         [Fact]
         public void APullLaunchesOneBallTheLeverMustComeBackBeforeTheNextAndABallOffTheBoardIsDroppedUnscored()
         {
-            var root = new GameObject("pachinko");
-            root.SetActive(false);
-            root.AddComponent<AudioSource>();
-            var panel = root.AddComponent<Pachinko_IO>();
-            var left = new GameObject("left").AddComponent<TextMeshProUGUI>();
-            var board = new GameObject("board", typeof(RectTransform)).GetComponent<RectTransform>();
             var prefab = new GameObject("ball prefab");
             Set(prefab.AddComponent<PachinkoBall>(), "rigidBody", prefab.AddComponent<Rigidbody2D>());
-            prefab.SetActive(false);
-            Set(panel, "ballsLeftToCollect", left);
-            Set(panel, "triggerImage", new GameObject("trigger", typeof(RectTransform)).AddComponent<Image>());
-            Set(panel, "triggerArrow", new GameObject("arrow", typeof(RectTransform)).AddComponent<Image>());
-            Set(panel, "ballPrefab", prefab.GetComponent<PachinkoBall>());
-            Set(panel, "ballParent", board);
-            root.SetActive(true);
+            var panel = Launcher(prefab.GetComponent<PachinkoBall>(), out var left, out var board);
 
             panel.PressTrigger();
             panel.PressTrigger();
@@ -66,6 +73,38 @@ namespace Tests.Prefabs
             EngineLoop.Run(400);
             panel.PressTrigger();
             Assert.Equal(1, board.childCount);
+        }
+
+        [Fact]
+        public void ALaunchedBallEnteringAGoalScoresItsValueThenShrinksIntoTheHoleAndIsRemoved()
+        {
+            var prefab = new GameObject("ball prefab") { tag = "Ball" };
+            prefab.AddComponent<CircleCollider2D>().radius = 0.5f;
+            var ball = prefab.AddComponent<PachinkoBall>();
+            Set(ball, "rigidBody", prefab.AddComponent<Rigidbody2D>());
+            var panel = Launcher(ball, out var left, out var board);
+
+            // A goal worth 5 wide enough to hold the launch point at once.
+            var goal = new GameObject("goal");
+            var area = goal.AddComponent<BoxCollider2D>();
+            area.size = new Vector2(100, 100);
+            area.isTrigger = true;
+            Set(goal.AddComponent<PachinkoGoalTrigger>(), "master", panel);
+            Set(goal.GetComponent<PachinkoGoalTrigger>(), "goalValue", (byte)5);
+
+            panel.PressTrigger();
+            Assert.Equal(1, board.childCount);
+            var launched = board.GetChild(0).GetComponent<PachinkoBall>();
+            launched.gameObject.SetActive(true);
+            EngineLoop.Run(2);
+            Assert.Equal("8", left.text);
+            Assert.True(launched.RollingIntoHole);
+            // The launch speed is gone: only what gravity added since the goal stopped the ball.
+            Assert.InRange(launched.Rigidbody2D.velocity.magnitude, 0f, 1f);
+
+            EngineLoop.Run(25);
+            Assert.True(launched == null);
+            Assert.Equal("8", left.text);
         }
     }
 }
