@@ -15,7 +15,7 @@ public delegate void SROptionsPropertyChanged(object sender, string propertyName
 /// by reflection and have no direct callers.
 /// </summary>
 [Preserve]
-public class SROptions : INotifyPropertyChanged
+public partial class SROptions : INotifyPropertyChanged
 {
 	/// <summary>
 	/// Nested here so [DisplayName] inside this class binds to this type without clashing with
@@ -193,7 +193,7 @@ public class SROptions : INotifyPropertyChanged
 	{
 		get
 		{
-			return null;
+			return _current ??= new SROptions();
 		}
 	}
 

@@ -12,7 +12,7 @@ using UnityEngine;
 /// A decoy a player can control. Vision reveals while controlled are limited to one every 50 fixed
 /// ticks.
 /// </summary>
-public class AIControllerDummy : AIController
+public partial class AIControllerDummy : AIController
 {
 	private const float POSITION_THRESHOLD = 0.1f;
 

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The AI entities' shared assets: the fart sound sets each map zone can play.
 /// </summary>
-public static class AIManager
+public static partial class AIManager
 {
 	/// <summary>Null while no sound set is loaded.</summary>
 	public static ZonePool aiFartsPool;

@@ -8,7 +8,7 @@ using Newtonsoft.Json;
 /// The game's web API: match events wait in a queue, and requests post their arguments as JSON to
 /// the configured server (none is set by default, so every request reports an error).
 /// </summary>
-public class APIManager : Singleton<APIManager>
+public partial class APIManager : Singleton<APIManager>
 {
     private static readonly HttpClient http = new HttpClient();
 

@@ -1,7 +1,7 @@
 using System;
 
 [Serializable]
-public class Achievement
+public partial class Achievement
 {
     public int id;
     public string name;

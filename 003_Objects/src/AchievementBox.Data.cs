@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 // The achievement box's data objects, apart from the box so that the backend's responses build without it.
 [Serializable]
-public class UserAchievement
+public partial class UserAchievement
 {
     public long id;
 

@@ -171,7 +171,7 @@ public class AchievementBox : MonoBehaviour {
         if (ObjectStore.Instance.SteamManager == null)
         {
             LoggingManager.Log("Can't initialize achievement manager during an offline session", LogContext.General);
-            return RequestState.Error;
+            return RequestState.ERROR;
         }
         
         var request =  await ManagerRestAdapter.ProcessRequest<AchievementsBackendResponse>(new RequestData
@@ -181,7 +181,7 @@ public class AchievementBox : MonoBehaviour {
             requiresAuth = true
         });
 
-        if (request.requestState != RequestState.Finished)
+        if (request.requestState != RequestState.SUCCESS)
         {
             LoggingManager.Log("Failed to get achievements"+request.requestState, LogContext.General);
             LoggingManager.Notify( NotificationType.AchievementInitFailure);
@@ -192,16 +192,16 @@ public class AchievementBox : MonoBehaviour {
         var response = request.Object;
         LoggingManager.Log("Achievement response "+request.ToString(), LogContext.General);
 
-        if (response.success == false)
+        if (response.isSuccess == false)
         {
             LoggingManager.Log("Achievement response failed "+request.ToString(), LogContext.General);
             LoggingManager.Notify( NotificationType.AchievementInitFailure);
-            return RequestState.Error;
+            return RequestState.ERROR;
         }
         if (response.backendAchievements != null)
             availableAchievements = response.backendAchievements.Select(x => new KeyValuePair<String, Achievement>(Convert.ToString(x.id), x)).ToDictionary(x => x.Key, x => x.Value);
         LoggingManager.Log("Storing achievements", LogContext.General);
-        return RequestState.Finished;
+        return RequestState.SUCCESS;
     }
 
     /// <summary>
@@ -264,7 +264,7 @@ public class AchievementBox : MonoBehaviour {
         if (string.IsNullOrEmpty(UserManager.CurrentUser.Uid))
         {
             LoggingManager.Log("Can't initialize achievement manager. Something went wrong during account initialization. User ID not found", LogContext.General);
-            return RequestState.Error;
+            return RequestState.ERROR;
         }
 
 
@@ -279,7 +279,7 @@ public class AchievementBox : MonoBehaviour {
             }
         });
 
-        if (request.requestState != RequestState.Finished)
+        if (request.requestState != RequestState.SUCCESS)
         {
             LoggingManager.Log("Failed to get user unlockables", LogContext.General);
             LoggingManager.Notify( NotificationType.AchievementInitFailure);
@@ -291,11 +291,11 @@ public class AchievementBox : MonoBehaviour {
         
         LoggingManager.Log("User Achievements "+response.backendAchievements, LogContext.General);
 
-        if (response.success == false)
+        if (response.isSuccess == false)
         {
             LoggingManager.Log("Achievement response failed "+request.ToString(), LogContext.General);
             LoggingManager.Notify( NotificationType.AchievementInitFailure);
-            return RequestState.Error;
+            return RequestState.ERROR;
         }
 
 
@@ -315,7 +315,7 @@ public class AchievementBox : MonoBehaviour {
             x.CheckUnlockables(endGame)    
         );
         
-        return RequestState.Finished;
+        return RequestState.SUCCESS;
     }
 
     /// <summary>
@@ -369,7 +369,7 @@ public class AchievementBox : MonoBehaviour {
                             if (isMagic == false) return;
                             availableAchievements.Add(achievement.Key,new Achievement()
                             {
-                                id = achievement.Value.id,
+                                id = (int)achievement.Value.id,
                                 magic = true,
                                 acceptsMagic = false,
                                 key = "simba_minibos",
@@ -765,7 +765,7 @@ public class AchievementBox : MonoBehaviour {
         var rewards = currentRewards.Key.GetAchievementRewards(currentRewards.Value.value);
         
         // Add notifyTray
-        AddToAchievementQueue(currentAchievement.name, currentAchievement.achievementDescription, (int) currentAchievement.id,
+        AddToAchievementQueue(currentAchievement.name, currentAchievement.description, (int) currentAchievement.id,
             Resources.Load<Sprite>("SeenOnTV/" + currentAchievement.seenOnTv), rewards);
 
     }

@@ -1,6 +1,6 @@
 using System;
 [System.Serializable]
-public class AchievementDeposit
+public partial class AchievementDeposit
 {
     public bool isSuccess;
     public string currencyType;

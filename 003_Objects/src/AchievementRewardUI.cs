@@ -63,13 +63,13 @@ public partial class AchievementRewardUI : MonoBehaviour
             cardBannerObj.SetActive(true);
 
             // Border rewards put the same sprite on both the banner and the border image.
-            bannerObj.sprite = border.sprite = currencyInfo.m_sprite;
+            bannerObj.sprite = border.sprite = currencyInfo.sprite;
         }
         else if (currencyInfo.m_currencyType == CurrencyInfo.CurrencyType.PROFILE_CARD)
         {
             cardBannerObj.SetActive(true);
 
-            cardObj.sprite = currencyInfo.m_sprite;
+            cardObj.sprite = currencyInfo.sprite;
         }
         else if (currencyInfo.m_currencyType == CurrencyInfo.CurrencyType.COSMETIC_ITEM)
         {
@@ -82,7 +82,7 @@ public partial class AchievementRewardUI : MonoBehaviour
         {
             currencyObj.SetActive(true);
 
-            currencySprite.sprite = currencyInfo.m_currencyImage;
+            currencySprite.sprite = currencyInfo.sprite;
             // Positive amounts gain a leading plus, e.g. 50 shows "+50"; zero and negative amounts
             // show as is.
             amountText.text = amount > 0 ? "+" + amount.ToString() : amount.ToString();

@@ -1,6 +1,6 @@
 using System;
 [System.Serializable]
-public class AchievementRewards
+public partial class AchievementRewards
 {
     /// <summary>
     /// Deposits and unlockable ids are granted on completion.

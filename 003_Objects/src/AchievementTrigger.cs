@@ -1,4 +1,5 @@
 using UnityEngine;
+using Managers;
 using UnityEngine.SceneManagement;
 
 /// <summary>

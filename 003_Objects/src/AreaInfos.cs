@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 [Serializable]
-public struct AreaInfos
+public partial class AreaInfos
 {
     public string areaId;
 

@@ -60,7 +60,7 @@ public partial class AssetBundlesHandler : Singleton<AssetBundlesHandler>
         public string hash;
     }
 
-    public class AssetPackageToLoad
+    public partial class AssetPackageToLoad
     {
         public AssetBundlesHandler.AssetToLoad[] assetToLoads;
         private System.Action<AssetBundlesHandler.AssetPackageToLoad> completed;
@@ -88,7 +88,7 @@ public partial class AssetBundlesHandler : Singleton<AssetBundlesHandler>
         private System.Action<AssetBundlesHandler.Asset, T, System.Action> callback;
     }
 
-    public struct Asset
+    public partial struct Asset
     {
         private UnityEngine.Object asset;
 

@@ -6,7 +6,7 @@ using UnityEngine;
 /// The game's sound player: one AudioSource per named sound (a task's device, a loop), the
 /// effect and music sources, and the sound banks that map effect and UI sound ids to clips.
 /// </summary>
-public class AudioManager : Singleton<AudioManager>
+public partial class AudioManager : Singleton<AudioManager>
 {
     /// <summary>
     /// The UI clicks; each plays the clip of its name.

@@ -1,6 +1,6 @@
 /// <summary>
 /// Adds no members, so all behaviour comes from CycleSettingHandler.
 /// </summary>
-public class BackgroundCycleHandler : CycleSettingHandler
+public partial class BackgroundCycleHandler : CycleSettingHandler
 {
 }

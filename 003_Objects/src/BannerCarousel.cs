@@ -87,7 +87,7 @@ public partial class BannerCarousel : MonoBehaviour {
         // Without the current action map no joystick handler is added, and RemoveInputActions then
         // does nothing.
         InputActionMap actionMap =
-            InputSystem.actions.FindActionMap(InputManager.instance.GetCurrentActionMap(), false);
+            InputSystem.actions.FindActionMap(InputManager.Instance.GetCurrentActionMap(), false);
 
         if (actionMap == null)
         {

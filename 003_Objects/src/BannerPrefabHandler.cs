@@ -2,7 +2,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class BannerPrefabHandler : BaseUnlockablePrefabHandler {
+public partial class BannerPrefabHandler : BaseUnlockablePrefabHandler {
     [Header("Banner UI")]
     [SerializeField] Image selectedOutline;
     [SerializeField] Image noneIcon;
@@ -12,9 +12,9 @@ public class BannerPrefabHandler : BaseUnlockablePrefabHandler {
     /// current tab's category. With no showcase data, the banner is never shown as selected.
     /// </summary>
     public override void Initialize(Handlers.LobbyHandlers.CollectablesTabHandler tab) {
-        this.tab = tab;
+        this.currentTab = tab;
         SetRewardImage();
-        SetRarityVisual();
+        SetTier();
 
         if(showcaseData == null) {
             SelectHandlerActive(false);

@@ -14,7 +14,7 @@ using Slider = UnityEngine.UI.Slider;
 using TMPro;
 using Random = UnityEngine.Random;
 
-public class BattlePassPanelHandler : MonoBehaviour, IStorePurchase
+public partial class BattlePassPanelHandler : MonoBehaviour, IStorePurchase
 {
     [Separator("Data", true)] 
     [SerializeField] private Sprite[] rewardSprites;

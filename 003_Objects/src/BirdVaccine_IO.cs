@@ -7,7 +7,7 @@ using UnityEngine.Serialization;
 using UnityEngine.UI;
 using Random = System.Random;
 
-public class BirdVaccine_IO : TaskPanel
+public partial class BirdVaccine_IO : TaskPanel
 {
     [FormerlySerializedAs("_colors")] [SerializeField]
     private Color[] colors;

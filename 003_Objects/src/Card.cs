@@ -3,7 +3,7 @@ using System.Reflection;
 
 [Serializable]
 [Obfuscation(Exclude = true)]
-public class Card
+public partial class Card
 {
 	/// <summary>
 	/// Cards of type Blank cannot be picked for an action in CanSelectActionCard.
@@ -12,7 +12,10 @@ public class Card
 	{
 		Default,
 		Blank,
-		Wild
+		Wild,
+		Character,
+		Tool,
+		Joker
 	}
 
 	[Obfuscation(Exclude = true)]

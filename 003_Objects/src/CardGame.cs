@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using BestHTTP;
+using Photon.Pun;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
@@ -22,7 +23,10 @@ public partial class CardGame : MonoBehaviour
         ProcessSurveillance,
         ProcessTrade,
         ProcessStash,
-        ProcessFraming
+        ProcessFraming,
+        ChooseAction,
+        Trading,
+        ReceiveSurveillanceCard
     }
 
     [NonSerialized] internal List<Card> stash;
@@ -121,7 +125,7 @@ public partial class CardGame : MonoBehaviour
         stash = new List<Card>();
         players = new List<CardGamePlayer>();
         photonHandler = new CardGamePhoton(gameObject, this);
-        logicHandler = new CardGameLogic(this);
+        logicHandler = gameObject.AddComponent<CardGameLogic>();
         translatedStartText = new[]
         {
             "card_game_text_start_1", "card_game_text_start_2", "card_game_text_select_2",
@@ -135,7 +139,7 @@ public partial class CardGame : MonoBehaviour
         // colorIndex starts at -1 to mean "no colour assigned yet".
         for (var i = 0; i < playerCount; i++)
         {
-            var isOnline = PhotonNetwork.in_player_list(i + 1);
+            var isOnline = PhotonNetwork.CurrentRoom != null && PhotonNetwork.CurrentRoom.Players.ContainsKey(i + 1);
 
             var player = new CardGamePlayer
             {
@@ -159,14 +163,14 @@ public partial class CardGame : MonoBehaviour
             if (!CardGameVariables.online) continue;
 
             // A seat with no user_id is treated as a bot and takes the shared bot name.
-            player.playerId = PhotonNetwork.in_room_players[i].user_id != null
-                ? PhotonNetwork.in_room_players[i].user_id
+            player.playerId = PhotonNetwork.PlayerList[i].UserId != null
+                ? PhotonNetwork.PlayerList[i].UserId
                 : CsNetworkManager.bot_name;
 
             // localPlayer is the first seat whose user_id matches the local user name. The null
             // check keeps that first match even if a later seat has the same name.
-            if (localPlayer == null && PhotonNetwork.in_room_players[i].user_id != null &&
-                PhotonNetwork.in_room_players[i].user_id ==
+            if (localPlayer == null && PhotonNetwork.PlayerList[i].UserId != null &&
+                PhotonNetwork.PlayerList[i].UserId ==
                 CsNetworkManager.local_member_player.m_oPublicInfo.m_sUserName)
             {
                 localPlayer = player;
@@ -214,7 +218,7 @@ public partial class CardGame : MonoBehaviour
         }
 
         // Send start text to server so client and other party will have the same value
-        if (CardGameVariables.online && PhotonNetwork.player_index == 1)
+        if (CardGameVariables.online && PhotonNetwork.LocalPlayer.ActorNumber == 1)
         {
             var p = CsNetworkManager.steam
                 ? new[] { startingText.text }
@@ -347,7 +351,7 @@ public partial class CardGame : MonoBehaviour
         // player list.
         var num = CsNetworkManager.steam
             ? CsNetworkManager.instance.no_of_players_connected()
-            : PhotonNetwork.playerList.Length;
+            : PhotonNetwork.PlayerList.Length;
         for (var i = 0; i < num; i++)
         {
             // Online play uses one member frame per connection slot. Offline play uses the single
@@ -911,7 +915,7 @@ public partial class CardGame : MonoBehaviour
             {
                 // Online, only player_index 1 rebuilds the seat list and sends it on, so a single
                 // authority updates the room.
-                if (PhotonNetwork.player_index == 1)
+                if (PhotonNetwork.LocalPlayer.ActorNumber == 1)
                 {
                     // Remove deleted players from room and update network
                     var newPlayers = new List<CardGamePlayer>();
@@ -949,9 +953,9 @@ public partial class CardGame : MonoBehaviour
         if (CardGameVariables.online)
         {
             // Only send the state if you are the same as the photon or else you will spawn duplicates
-            if (remote && (int)newState != (PhotonNetwork.player_index == 1
-                    ? PhotonNetwork.player_index
-                    : PhotonNetwork.player_index - 1) &&
+            if (remote && (int)newState != (PhotonNetwork.LocalPlayer.ActorNumber == 1
+                    ? PhotonNetwork.LocalPlayer.ActorNumber
+                    : PhotonNetwork.LocalPlayer.ActorNumber - 1) &&
                 localPlayer.currentAction?.actionType != CardGameActionType.None)
             {
                 return;
@@ -1004,7 +1008,7 @@ public partial class CardGame : MonoBehaviour
 
             // Only the bubble container matching the None bubble type is emptied here.
             var bubbleType =
-                GetBubbleIndex(new CardGameLogic.ActionBubble(CardGameLogic.ActionBubble.ActionBubbleType.None));
+                GetBubbleIndex(CardGameLogic.ActionBubble.Unselected);
 
             var numBubbles = bubbleParent.GetChild(bubbleType).childCount;
             for (var i = numBubbles; i > 0; i--)
@@ -1048,7 +1052,7 @@ public partial class CardGame : MonoBehaviour
             if (i == 5)
                 str += " Trade";
             else if (i != 6)
-                str += ((CardGameLogic.ActionType)i).ToString();
+                str += ((CardGameLogic.ActionBubble)i).ToString();
         }
     }
 
@@ -1251,7 +1255,7 @@ public partial class CardGame : MonoBehaviour
         {
             var num = CsNetworkManager.steam
                 ? CsNetworkManager.instance.no_of_players_connected()
-                : PhotonNetwork.playerList.Length;
+                : PhotonNetwork.PlayerList.Length;
             for (var j = 0; j < num; j++)
             {
                 var currFrame = PlayerPhone.Instance.memberPlayers[j];
@@ -1293,8 +1297,8 @@ public partial class CardGame : MonoBehaviour
 
                     // Gives a 1-based position in the room player list. When no match is found it
                     // gives 0.
-                    var netId = PhotonNetwork.in_room_players.ToList().FindIndex(x =>
-                        x?.user_id != null && x.user_id == currFrame.user_id) + 1;
+                    var netId = PhotonNetwork.PlayerList.ToList().FindIndex(x =>
+                        x?.UserId != null && x.UserId == currFrame.user_id) + 1;
 
                     // The local player's own name is shown plain. Other names get the (char)16
                     // prefix.
@@ -1304,7 +1308,7 @@ public partial class CardGame : MonoBehaviour
                               CsNetworkManager.local_member_player.m_oPublicInfo.m_sUserName == cardGamePlayer.playerId
                                 ? cardGamePlayer.playerId
                                 : (char)16 + currFrame.user_name
-                            : !cardGamePlayer.isBot && PhotonNetwork.player_index == 1 && netId == 1 ||
+                            : !cardGamePlayer.isBot && PhotonNetwork.LocalPlayer.ActorNumber == 1 && netId == 1 ||
                               CsNetworkManager.local_member_player.m_oPublicInfo.m_sUserName ==
                               cardGamePlayer.playerId
                                 ? cardGamePlayer.playerId
@@ -1316,7 +1320,7 @@ public partial class CardGame : MonoBehaviour
                     // frame.
                     if (CsNetworkManager.bot_references.ContainsValue(currFrame))
                     {
-                        if (PhotonNetwork.player_index == 1)
+                        if (PhotonNetwork.LocalPlayer.ActorNumber == 1)
                         {
                             frame.SetInfo(playerName, currFrame.colorId);
                             foreach (var localLoungeCard in frame.localCards)
@@ -1405,7 +1409,7 @@ public partial class CardGame : MonoBehaviour
 
                     // Offline, player_index 1 or a name match counts as host. Host frames are
                     // destroyed and only non-host frames are filled in.
-                    var isHost = PhotonNetwork.player_index == 1 ||
+                    var isHost = PhotonNetwork.LocalPlayer.ActorNumber == 1 ||
                                  CsNetworkManager.local_member_player.m_oPublicInfo.m_sUserName ==
                                  cardPlayer.playerId;
 

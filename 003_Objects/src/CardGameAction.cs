@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 [Serializable]
 [Obfuscation(Exclude = true)]
-public class CardGameAction
+public partial class CardGameAction
 {
 	/// <summary>
 	/// Not serialized, so every received or dequeued action must have parentGame set again before

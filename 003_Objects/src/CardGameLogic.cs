@@ -9,7 +9,7 @@ using UnityEngine;
 /// Client-side and host-side turn flow: choosing actions, stepping player states, target
 /// validation, win checks and end of match.
 /// </summary>
-public class CardGameLogic : MonoBehaviour
+public partial class CardGameLogic : MonoBehaviour
 {
 	[Obfuscation(Exclude = true)]
 	public enum ActionBubble
@@ -34,7 +34,9 @@ public class CardGameLogic : MonoBehaviour
 		ChoosePlayer = 1,
 		ChooseOwnCard = 2,
 		ChooseOtherCard = 3,
-		Finish = 4
+		Finish = 4,
+		HandlingReception = 5,
+		WaitingForRecoil = 6
 	}
 
 	private CardGame parentGame;

@@ -16,7 +16,7 @@ using UnityEngine;
 // Receives messages and processes them
 // Sends messages to all other clients if host
 
-public class CardGamePhoton
+public partial class CardGamePhoton
 {
     [Obfuscation(Exclude = true)]
     public enum CardGameMessageType
@@ -272,7 +272,7 @@ public class CardGamePhoton
                     player.color = value;
                 }
 
-                parentGame.players = playerListMessage.players;
+                parentGame.players = playerListMessage.players.ToList();
                 parentGame.playerFrames = CardGameGraphics.ins.SetupPlayerFrames(
                     parentGame.players);
                 if (flag) parentGame.TakeTopTile();
@@ -309,7 +309,7 @@ public class CardGamePhoton
                     list.Remove(
                         list.Find(
                             player => player.playerId.Equals(playerLeftMessage.playerId)));
-                    parentGame.players = list.ToArray();
+                    parentGame.players = list;
                     parentGame.playerFrames =
                         CardGameGraphics.ins.SetupPlayerFrames(parentGame.players);
                 }
@@ -356,7 +356,7 @@ public class CardGamePhoton
             case CardGameMessageType.Stash:
             {
                 parentGame.stash =
-                    ((StashMessage)cardGameMessage).stash;
+                    ((StashMessage)cardGameMessage).stash.ToList();
                 CardGameGraphics.ins.ResetStashes();
                 parentGame.TakeTopStash();
                 break;
@@ -373,7 +373,7 @@ public class CardGamePhoton
                 if (submitTradeMessage.cardIndex == -1)
                 {
                     if ((CardGameLogic.ActionBubble)cardGamePlayer.queuedAction.type ==
-                        CardGameLogic.ActionBubble.Surveil)
+                        CardGameLogic.ActionBubble.Surveillance)
                     {
                         CardGamePlayer queuedPlayer = cardGamePlayer.surveillancePlayer;
                         submitTradeMessage.cardIndex = Array.IndexOf(
@@ -511,7 +511,7 @@ public class CardGamePhoton
 
 [Serializable]
 [Obfuscation(Exclude = true)]
-public class CardGamePlayer {
+public partial class CardGamePlayer {
     [Obfuscation(Exclude = true)]
     public List<Card> myCards;
     [Obfuscation(Exclude = true)]

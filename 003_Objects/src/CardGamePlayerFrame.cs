@@ -3,7 +3,7 @@ using System.Linq;
 using Handlers.GameHandlers.PlayerHandlers;
 using UnityEngine;
 
-public class CardGamePlayerFrame : MonoBehaviour
+public partial class CardGamePlayerFrame : MonoBehaviour
 {
     public SpriteRenderer playerFrame;
 
@@ -76,7 +76,7 @@ public class CardGamePlayerFrame : MonoBehaviour
         if (playerDataBase == null)
             return;
         playerName.text = playerDataBase.username.Value;
-        player.SetupPlayer(playableEntity.character.GetCharacterInfo);
+        player.SetupPlayer(playableEntity.Character.GetCharacterInfo);
         SpriteRenderer[] componentsInChildren =
             GetComponentsInChildren<SpriteRenderer>();
         foreach (var spriteRenderer in componentsInChildren)

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Random = UnityEngine.Random;
 
-public class CardGameSoundHandler : MonoBehaviour
+public partial class CardGameSoundHandler : MonoBehaviour
 {
 	[SerializeField] internal AudioSource audioSource;
 		

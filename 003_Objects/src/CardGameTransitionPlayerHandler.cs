@@ -1,7 +1,7 @@
 using Objects;
 using UnityEngine;
 
-public class CardGameTransitionPlayerHandler : MonoBehaviour
+public partial class CardGameTransitionPlayerHandler : MonoBehaviour
 {
     public SpriteRenderer bodyRenderer;
 

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Paged help menu: only pages[openPage] is active at a time. Page 0 has Play and Rules buttons,
 /// and page 1 has a Back button.
 /// </summary>
-public class CardHelpMenuHandler : MonoBehaviour
+public partial class CardHelpMenuHandler : MonoBehaviour
 {
     public GameObject[] pages;
     public SpriteButton[] buttons;

@@ -1,4 +1,5 @@
 using Objects;
+using Handlers.GameHandlers;
 using Handlers.LobbyHandlers;
 using UnityEngine;
 using UnityEngine.UI;

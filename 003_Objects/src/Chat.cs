@@ -3,7 +3,7 @@ using UnityEngine;
 
 // Token: 0x020005D3 RID: 1491
 [global::System.Serializable]
-public class Chat
+public partial class Chat
 {
 	// Token: 0x060023DA RID: 9178
 	public Chat(string id, string userId, ChatType t, string m)

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// Chat bubble that shows the sender's outfit, a trimmed message and a drain bar, then fades and
 /// destroys itself.
 /// </summary>
-public class ChatToastHandler : MonoBehaviour
+public partial class ChatToastHandler : MonoBehaviour
 {
     [Header("Player Icon")] [SerializeField]
     private TMPro.TMP_Text playerNameText;

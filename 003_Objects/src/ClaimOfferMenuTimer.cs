@@ -1,4 +1,5 @@
 using System;
+using Handlers;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -6,6 +6,7 @@ using Objects;
 using UnityEngine;
 using TMPro;
 using Assets.Scripts.Objects;
+using ClawMachine;
 using I2.Loc;
 using UnityEngine.UI;
 using Coffee.UIExtensions;
@@ -14,6 +15,7 @@ using static DataHelper;
 using static UnlockablesHelper;
 using static GachaMachinesNetworkManager;
 using Managers;
+using Managers.SettingsManagers;
 
 public partial class ClawMachinePanelHandler : MonoBehaviour
 {
@@ -28,7 +30,7 @@ public partial class ClawMachinePanelHandler : MonoBehaviour
     [SeparatorAttribute("Gacha Machine Selectors", true)]
     [SerializeField] private SerializableDictionary<string, ClawMachineSprites> clawMachineSprites;
     [System.Serializable]
-    public class ClawMachineSprites
+    public partial class ClawMachineSprites
     {
         [HeaderAttribute("Machine")]
         public Sprite machineForeground;
@@ -146,7 +148,7 @@ public partial class ClawMachinePanelHandler : MonoBehaviour
     private int prizeRevealHash;
     private int prizeRevealDuplicateHash;
     [System.Serializable]
-    public class ClawMachinePrizeAnimation
+    public partial class ClawMachinePrizeAnimation
     {
         public string id;
         public ClawMachineAnimationComponent[] animationComponents;
@@ -917,7 +919,7 @@ public partial class ClawMachinePanelHandler : MonoBehaviour
 
     public IEnumerator C_UnlockMachine(UnlockableInfo unlockable, GachaMachine machine)
     {
-        var backendTask = GachaMachinesNetworkManager.Instance.UnlockGachaMachine(DataHelper.UserData.userData.currentPlant, unlockable.unlockableInfo.key);
+        var backendTask = GachaMachinesNetworkManager.Instance.UnlockGachaMachine(DataHelper.UserData.userData.currentPlant, unlockable.key);
         // One frame is yielded before the response is read. A response or inner response that is
         // null ends the unlock with no changes.
         yield return null;
@@ -1637,5 +1639,6 @@ public partial class ClawMachinePanelHandler : MonoBehaviour
         Idle = 0,
         Dropped = 1,
         PrizeClaimed = 2,
+        CLAW = 3,
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
+using Assets.Scripts.Objects;
 using Handlers.MenuSceneHandlers;
 using I2.Loc;
 using TMPro;

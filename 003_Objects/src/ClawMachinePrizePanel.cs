@@ -15,7 +15,7 @@ using UnityEngine.UI;
 /// character model. Initialize must run before OpenPanel so the tab, arrow and close listeners
 /// exist.
 /// </summary>
-public class ClawMachinePrizePanel : MonoBehaviour
+public partial class ClawMachinePrizePanel : MonoBehaviour
 {
 	[Header("Handlers")]
 	[SerializeField]
@@ -349,12 +349,12 @@ public class ClawMachinePrizePanel : MonoBehaviour
 		{
 			return;
 		}
-		titleText.text = Utilities.GetUnlockableLocalisedTitle(unlockable.uniqueId, unlockable.type);
-		descriptionText.text = Utilities.GetUnlockableLocalisedDescription(unlockable.uniqueId, unlockable.type);
-		ResetGooseCosmetics(unlockable.type);
+		titleText.text = Utilities.Utilities.GetUnlockableLocalisedTitle(unlockable.uniqueId, unlockable.type);
+		descriptionText.text = Utilities.Utilities.GetUnlockableLocalisedDescription(unlockable.uniqueId, unlockable.type);
+		ResetGooseCosmetics(unlockable.type.ToString());
 		// Goose types use character holder 0 and show the skin. Every other type uses holder 1
 		// with rarity art looked up by tierEnum.
-		if (unlockable.type.ToLower() == UnlockableInfo.GOOSE)
+		if (unlockable.type.ToString().ToLower() == UnlockableInfo.GOOSE)
 		{
 			SetGooseActive(0);
 			gooseUIs[0].InitializeGooseSkin(TheBigDuck.instance.FindGoose(unlockable.uniqueId), unlockable.variety);
@@ -366,7 +366,7 @@ public class ClawMachinePrizePanel : MonoBehaviour
 			tierImage.SetNativeSize();
 			// The tier "reward" shows a fixed localisation key; every other tier uses its
 			// TIERED_INHERIT entry.
-			tierText.text = (unlockable.tier == "reward") ? "RARITY_TEXT_VIVID_EVENT" : Utilities.GetUnlockableInfo(unlockable.tier, UnlockableInfo.TIERED_INHERIT).loc;
+			tierText.text = (unlockable.tier == "reward") ? "RARITY_TEXT_VIVID_EVENT" : Utilities.Utilities.GetUnlockableInfo(unlockable.tier, UnlockableInfo.TIERED_INHERIT).loc;
 			titleText.color = ClawMachinePrizeUI.RARITY_TITLE_COLORS[unlockable.tierEnum];
 		}
 	}

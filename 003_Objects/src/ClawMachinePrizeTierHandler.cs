@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Fills one prize card with its chance, its rarity art, its owned mark and its reward display.
 /// </summary>
-public class ClawMachinePrizeTierHandler : MonoBehaviour
+public partial class ClawMachinePrizeTierHandler : MonoBehaviour
 {
 	[System.Serializable]
 	public class PrizeTierCurrencyDisplay
@@ -43,13 +43,13 @@ public class ClawMachinePrizeTierHandler : MonoBehaviour
 	/// </summary>
 	public void InitializePrize(UnlockableBannerTier bannerTier, GachaPossiblePrize prizeTier)
 	{
-		prizePercentage.text = Utilities.FormatPercentage(prizeTier.equippedPercentage / bannerTier.totalWeight);
+		prizePercentage.text = Utilities.Utilities.FormatPercentage(prizeTier.equippedPercentage / bannerTier.totalWeight);
 		randomImage.sprite = ClawMachinePrizeUI.RARITY_RANDOM_SPRITES[prizeTier.prizeTier];
 		tierBackground.sprite = ClawMachinePrizeUI.RARITY_COLORS[prizeTier.prizeTier];
 		tierBackground.SetNativeSize();
 		if (prizeTier.amount < 0)
 		{
-			Dictionary<string, UnlockableInfo> unlockableInfoDic = Utilities.GetUnlockableInfoDic(prizeTier.type);
+			Dictionary<string, UnlockableInfo> unlockableInfoDic = Utilities.Utilities.GetUnlockableInfoDic(prizeTier.type);
 			if (unlockableInfoDic.TryGetValue(prizeTier.unlockableId, out var value) && TheBigDuck.instance.shared_gameData.UnlockablesList.Contains(value.ToString()))
 			{
 				value.status = UnlockableInfo.UnlockableStatus.UNLOCKED;
@@ -104,7 +104,7 @@ public class ClawMachinePrizeTierHandler : MonoBehaviour
 							prizeTierCurrencyDisplay2.background.SetActive(false);
 						}
 					}
-					Dictionary<string, UnlockableInfo> unlockableInfoDic2 = Utilities.GetUnlockableInfoDic(prizeTier.type);
+					Dictionary<string, UnlockableInfo> unlockableInfoDic2 = Utilities.Utilities.GetUnlockableInfoDic(prizeTier.type);
 					if (unlockableInfoDic2.TryGetValue(prizeTier.unlockableId, out var value2))
 					{
 						// Non-currency types index currencyDisplays by the raw type string, so
@@ -121,7 +121,7 @@ public class ClawMachinePrizeTierHandler : MonoBehaviour
 						}
 						// The new badge is hidden when the item is owned in a type that allows
 						// duplicates, or when the banner's pull progress has reached 0.99 or more.
-						if ((TheBigDuck.instance.shared_gameData.UnlockablesList.Contains(value2.ToString()) && !Utilities.GetNoDuplicatesList(prizeTier.type)) || bannerTier.pullProgress >= 0.99f)
+						if ((TheBigDuck.instance.shared_gameData.UnlockablesList.Contains(value2.ToString()) && !Utilities.Utilities.GetNoDuplicatesList(prizeTier.type)) || bannerTier.pullProgress >= 0.99f)
 						{
 							value2.status = UnlockableInfo.UnlockableStatus.UNLOCKED;
 							value2.source = UnlockableInfo.UnlockableSource.SYSTEM;
@@ -141,7 +141,7 @@ public class ClawMachinePrizeTierHandler : MonoBehaviour
 				}
 				currencyDisplays[CurrencyTypes.HONK.ToString()].background.SetActive(true);
 				currencyDisplays[CurrencyTypes.HONK.ToString()].currencyText.transform.parent.gameObject.SetActive(true);
-				currencyDisplays[CurrencyTypes.HONK.ToString()].currencyText.text = Utilities.FormatHonk(Mathf.FloorToInt(Utilities.GetHonksFromTier(2) / 2));
+				currencyDisplays[CurrencyTypes.HONK.ToString()].currencyText.text = Utilities.Utilities.FormatHonk(Mathf.FloorToInt(Utilities.Utilities.GetHonksFromTier(2) / 2));
 				break;
 			default:
 				foreach (var (text5, prizeTierCurrencyDisplay5) in currencyDisplays)
@@ -150,7 +150,7 @@ public class ClawMachinePrizeTierHandler : MonoBehaviour
 				}
 				currencyDisplays[CurrencyTypes.HONK.ToString()].background.SetActive(true);
 				currencyDisplays[CurrencyTypes.HONK.ToString()].currencyText.transform.parent.gameObject.SetActive(true);
-				currencyDisplays[CurrencyTypes.HONK.ToString()].currencyText.text = Utilities.FormatHonk(Utilities.GetHonksFromTier(2));
+				currencyDisplays[CurrencyTypes.HONK.ToString()].currencyText.text = Utilities.Utilities.FormatHonk(Utilities.Utilities.GetHonksFromTier(2));
 				break;
 		}
 	}
@@ -162,10 +162,10 @@ public class ClawMachinePrizeTierHandler : MonoBehaviour
 	/// </summary>
 	public void InitializePrizeForLastPull(UnlockableBannerTier bannerTier, GachaPossiblePrize prizeTier, bool completed, double percentage, bool allCompleted)
 	{
-		prizePercentage.text = Utilities.FormatPercentage(percentage);
+		prizePercentage.text = Utilities.Utilities.FormatPercentage(percentage);
 		randomImage.sprite = ClawMachinePrizeUI.RARITY_RANDOM_SPRITES[prizeTier.prizeTier];
 		tierBackground.sprite = ClawMachinePrizeUI.RARITY_COLORS[prizeTier.prizeTier];
-		if (completed && !Utilities.GetNoDuplicatesList(prizeTier.type))
+		if (completed && !Utilities.Utilities.GetNoDuplicatesList(prizeTier.type))
 		{
 			completedObj.SetActive(true);
 		}
@@ -215,11 +215,11 @@ public class ClawMachinePrizeTierHandler : MonoBehaviour
 							prizeTierCurrencyDisplay2.background.SetActive(false);
 						}
 					}
-					Dictionary<string, UnlockableInfo> unlockableInfoDic = Utilities.GetUnlockableInfoDic(prizeTier.type);
+					Dictionary<string, UnlockableInfo> unlockableInfoDic = Utilities.Utilities.GetUnlockableInfoDic(prizeTier.type);
 					if (unlockableInfoDic.TryGetValue(prizeTier.unlockableId, out var value))
 					{
 						currencyDisplays[prizeTier.type].background.SetActive(true);
-						if (!Utilities.GetNoDuplicatesList(prizeTier.type))
+						if (!Utilities.Utilities.GetNoDuplicatesList(prizeTier.type))
 						{
 							if (TheBigDuck.instance.shared_gameData.UnlockablesList.Contains(value.ToString()) || completed)
 							{
@@ -230,7 +230,7 @@ public class ClawMachinePrizeTierHandler : MonoBehaviour
 							// badge is hidden only when everything is completed.
 							if (completed)
 							{
-								prizePercentage.text = Utilities.FormatPercentage(0.0);
+								prizePercentage.text = Utilities.Utilities.FormatPercentage(0.0);
 								if (allCompleted)
 								{
 									newImage.gameObject.SetActive(false);
@@ -251,7 +251,7 @@ public class ClawMachinePrizeTierHandler : MonoBehaviour
 				}
 				currencyDisplays[CurrencyTypes.HONK.ToString()].background.SetActive(true);
 				currencyDisplays[CurrencyTypes.HONK.ToString()].currencyText.transform.parent.gameObject.SetActive(true);
-				currencyDisplays[CurrencyTypes.HONK.ToString()].currencyText.text = Utilities.FormatHonk(Mathf.FloorToInt(Utilities.GetHonksFromTier(2) / 2));
+				currencyDisplays[CurrencyTypes.HONK.ToString()].currencyText.text = Utilities.Utilities.FormatHonk(Mathf.FloorToInt(Utilities.Utilities.GetHonksFromTier(2) / 2));
 				break;
 			default:
 				foreach (var (text5, prizeTierCurrencyDisplay5) in currencyDisplays)
@@ -260,7 +260,7 @@ public class ClawMachinePrizeTierHandler : MonoBehaviour
 				}
 				currencyDisplays[CurrencyTypes.HONK.ToString()].background.SetActive(true);
 				currencyDisplays[CurrencyTypes.HONK.ToString()].currencyText.transform.parent.gameObject.SetActive(true);
-				currencyDisplays[CurrencyTypes.HONK.ToString()].currencyText.text = Utilities.FormatHonk(Utilities.GetHonksFromTier(2));
+				currencyDisplays[CurrencyTypes.HONK.ToString()].currencyText.text = Utilities.Utilities.FormatHonk(Utilities.Utilities.GetHonksFromTier(2));
 				break;
 		}
 	}

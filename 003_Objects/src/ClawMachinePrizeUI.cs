@@ -6,12 +6,13 @@ using Objects;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using UnlockableType = BaseUnlockablePrefabHandler.UnlockableType;
 
 /// <summary>
 /// Card for one prize in a prize list, bound to either a claw machine prize panel or a mystery item
 /// panel, never both. Selection methods assume the claw machine panel.
 /// </summary>
-public class ClawMachinePrizeUI : MonoBehaviour
+public partial class ClawMachinePrizeUI : MonoBehaviour
 {
 	public UnlockableInfo UnlockableInfo
 	{
@@ -72,21 +73,21 @@ public class ClawMachinePrizeUI : MonoBehaviour
 		{
 			this.SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.Clothes, unlockable);
 		}
-		else if (unlockable.type == UnlockableType.Fart)
+		else if (unlockable.type == UnlockableType.Farts)
 		{
-			this.SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.Fart, unlockable);
+			this.SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.Farts, unlockable);
 		}
-		else if (unlockable.type == UnlockableType.Pet)
+		else if (unlockable.type == UnlockableType.Pets)
 		{
-			this.SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.Pet, unlockable);
+			this.SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.Pets, unlockable);
 		}
-		else if (unlockable.type == UnlockableType.Banner)
+		else if (unlockable.type == UnlockableType.Banners)
 		{
-			this.SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.Banner, unlockable);
+			this.SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.Banners, unlockable);
 		}
-		else if (unlockable.type == UnlockableType.PlayerCard)
+		else if (unlockable.type == UnlockableType.Cards)
 		{
-			this.SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.PlayerCard, unlockable);
+			this.SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.Cards, unlockable);
 		}
 		else
 		{
@@ -140,12 +141,12 @@ public class ClawMachinePrizeUI : MonoBehaviour
 		}
 		else
 		{
-			if (type == BaseUnlockablePrefabHandler.UnlockableType.Fart)
+			if (type == BaseUnlockablePrefabHandler.UnlockableType.Farts)
 			{
 				this.unlockableImage.sprite = this.mysteryItemPanelHandler.fartUnlockablePrefabHandler.GetFartMaterialByDataId(unlockable.dataId);
 				return;
 			}
-			if (type == BaseUnlockablePrefabHandler.UnlockableType.Banner)
+			if (type == BaseUnlockablePrefabHandler.UnlockableType.Banners)
 			{
 				this.unlockableImage.gameObject.SetActive(true);
 				// The dataId must parse as an int, or int.Parse throws. The sprite is staged on
@@ -157,7 +158,7 @@ public class ClawMachinePrizeUI : MonoBehaviour
 				this.unlockableImage.gameObject.SetActive(false);
 				return;
 			}
-			if (type == BaseUnlockablePrefabHandler.UnlockableType.PlayerCard)
+			if (type == BaseUnlockablePrefabHandler.UnlockableType.Cards)
 			{
 				// Same staging as for banners: the card sprite ends up on cardImage, and
 				// unlockableImage is hidden.

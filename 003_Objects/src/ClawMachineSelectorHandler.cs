@@ -12,7 +12,7 @@ using Utilities;
 /// Tile for one gacha machine in the machine list. The machine's display name, matched by
 /// substring, picks which state the tile shows.
 /// </summary>
-public class ClawMachineSelectorHandler : MonoBehaviour
+public partial class ClawMachineSelectorHandler : MonoBehaviour
 {
 	private void Update()
 	{

@@ -5,7 +5,7 @@ using TMPro;
 using System;
 using Photon.Pun;
 
-public class CleansePlayerIO : Prefabs.UI.Task_Panels.Common.TaskPanel {
+public partial class CleansePlayerIO : Prefabs.UI.Task_Panels.Common.TaskPanel {
     public delegate void TestStarted();
     public event TestStarted OnTestStarted;
     public delegate void IOActive(bool newActive);

@@ -10,4 +10,15 @@ public static class ColorExtensions
     public static readonly Color RoleRedLight = FromRGB(255, 102, 102);
 
     public static Color FromRGB(int r, int g, int b) => new Color(r / 255f, g / 255f, b / 255f);
+
+    /// <summary>The colour with its alpha set.</summary>
+    public static Color SetAlpha(this Color color, float alpha)
+    {
+        color.a = alpha;
+        return color;
+    }
+
+    /// <summary>The colour of a hex code ("#RRGGBB", "RRGGBB" or with alpha); white when it is not one.</summary>
+    public static Color HexCodeToColor(this string hex) =>
+        !string.IsNullOrEmpty(hex) && ColorUtility.TryParseHtmlString(hex.StartsWith("#") ? hex : "#" + hex, out var color) ? color : Color.white;
 }

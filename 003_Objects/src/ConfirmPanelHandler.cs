@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 
-public class ConfirmPanelHandler : MonoBehaviour
+public partial class ConfirmPanelHandler : MonoBehaviour
 {
     #region Serialized Fields
     /// <summary>
@@ -30,7 +30,7 @@ public class ConfirmPanelHandler : MonoBehaviour
 
     [SerializeField]
     [SeparatorAttribute("Panel UI", true)]
-    GameObject panel;
+    public GameObject panel;
     [SerializeField]
     RectTransform border;
     [SerializeField]

@@ -8,7 +8,7 @@ using ControlType = MapleUtils.ControlType;
 /// <summary>
 /// This script is used to show keyboard or controller binds based on the player's current setting.
 /// </summary>
-public class ControllerBindShower : MonoBehaviour
+public partial class ControllerBindShower : MonoBehaviour
 {
     [SerializeField] private InputActionReference inputActionReference = null!;
     [SerializeField] private bool staticSize;

@@ -1,7 +1,8 @@
 /// <summary>
-/// The values of ControllerTypes that TeleporterMapFeature.cs name.
+/// Who controls an entity: the local player's controls, or the network for a remote player.
 /// </summary>
 public enum ControllerTypes
 {
-    PlayerControls
+    PlayerControls,
+    Remote
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.InputSystem;
 
-public class ControllerUITaskManager : MonoBehaviour
+public partial class ControllerUITaskManager : MonoBehaviour
 {
     [SerializeField] private List<string> UINeeded = new List<string>();
 
@@ -17,7 +17,7 @@ public class ControllerUITaskManager : MonoBehaviour
         foreach (ControllerUI info in MasterUIList.UIList)
         {
             bool foundController = false;
-            foreach (InputDevice device in UnityEngine.InputSystem.InputSystem.devices)
+            foreach (UnityEngine.InputSystem.InputDevice device in UnityEngine.InputSystem.InputSystem.devices)
             {
                 foreach (string controllerName in info.controllerNames)
                 {
@@ -46,7 +46,7 @@ public class ControllerUITaskManager : MonoBehaviour
             bool overrideFound = false;
             foreach (string overrideControl in info.overrideControllerNames)
             {
-                foreach (InputDevice device in UnityEngine.InputSystem.InputSystem.devices)
+                foreach (UnityEngine.InputSystem.InputDevice device in UnityEngine.InputSystem.InputSystem.devices)
                 {
                     if (device.name.Contains(overrideControl))
                     {

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Value type: copies are independent, so changing a copy does not touch the stored entry.
 /// </summary>
 [Serializable]
-public struct CuckooEggInfo
+public partial struct CuckooEggInfo
 {
 	public CuckooEggInfo(string id, string room, EMapDimension dimension, float x, float y, float size)
 	{

@@ -9,7 +9,7 @@ public class CurrencyCustomizationHandler : MonoBehaviour
 
     [SerializeField] private Image currencySymbol;
 
-    [SerializeField] private TMP_Text currencyText;
+    [SerializeField] public TMP_Text currencyText;
 
     [SerializeField] private Image fillSprite;
 

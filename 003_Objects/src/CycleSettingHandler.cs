@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using TMPro;
 using UnityEngine.SceneManagement;
 
-public class CycleSettingHandler : MonoBehaviour {
+public partial class CycleSettingHandler : MonoBehaviour {
     [HeaderAttribute("UI")]
     public Button button;
 

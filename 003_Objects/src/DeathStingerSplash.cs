@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using TMPro;
+using Handlers.LobbyHandlers;
 
 /// <summary>
 /// Fades in over duration seconds, starts a fade-out of the same length, then deactivates itself.

@@ -5,7 +5,7 @@ using UnityEngine.Networking;
 using UnityEngine.UI;
 
 [Serializable]
-public class DownloadPackage
+public partial class DownloadPackage
 {
     /// <summary>
     /// The package keeps its own list; GetNeededDownloads and GetBatches work from it.

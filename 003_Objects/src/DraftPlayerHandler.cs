@@ -2,7 +2,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class DraftPlayerHandler : MonoBehaviour
+public partial class DraftPlayerHandler : MonoBehaviour
 {
     [SerializeField] private TMP_Text playerName;
     [SerializeField] private TMP_Text status;

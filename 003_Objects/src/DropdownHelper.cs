@@ -8,7 +8,7 @@ using UnityEngine.Events;
 /// Keeps a TMP_Dropdown's options translated and mirrors the selected option into labelText. It can
 /// also resize the panel and override the fade.
 /// </summary>
-public class DropdownHelper : MonoBehaviour
+public partial class DropdownHelper : MonoBehaviour
 {
 	[Separator("UI", true)]
 	[SerializeField]

@@ -43,5 +43,8 @@ public enum EDeathReason : byte
 	Special_GodzillaKill,
 	Special_HawkKill,
 	Special_CuckooKill,
-	Sabotage
+	Sabotage,
+	KilledByGoose,
+	WasEjected,
+	WasKilled
 }

@@ -6,6 +6,8 @@ public enum EGameMode : byte
 	/// </summary>
 	None = byte.MaxValue,
 	Tutorial = 254,
+	/// <summary>The menu's hallway, where players wait outside a match.</summary>
+	MAIN_MENU_HALLWAY = 253,
 	Classic = 0,
 	GooseHunt,
 	DineAndDash,
@@ -17,5 +19,8 @@ public enum EGameMode : byte
 	Corruption,
 	TaskFarming,
 	HootAndSeek,
-	Sandbox
+	Sandbox,
+	Knockout,
+	Disruption,
+	Shutdown
 }

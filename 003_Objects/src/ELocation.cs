@@ -1,5 +1,5 @@
 /// <summary>
-/// The values of ELocation that EmergencyPanelHandler.cs name.
+/// The values of ELocation that EmergencyPanelHandler.cs name; NONE is a room none of them names.
 /// </summary>
 public enum ELocation
 {
@@ -9,5 +9,6 @@ public enum ELocation
     EAGLETON_SECURITY_NEST1,
     EAGLETON_SECURITY_NEST2,
     EAGLETON_SECURITY_NEST3,
-    EAGLETON_SECURITY_NEST4
+    EAGLETON_SECURITY_NEST4,
+    NONE
 }

@@ -1,7 +1,8 @@
 /// <summary>
-/// The values of EPlayerState that TaskCompletionManager.cs name.
+/// A player's state in the match: done with it (ENDED), or playing.
 /// </summary>
 public enum EPlayerState
 {
-    ENDED
+    ENDED,
+    PLAYING
 }

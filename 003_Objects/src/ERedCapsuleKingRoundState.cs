@@ -3,5 +3,6 @@
 /// </summary>
 public enum ERedCapsuleKingRoundState
 {
-    EnigmaState
+    EnigmaState,
+    Ended
 }

@@ -1,7 +1,15 @@
 /// <summary>
-/// The values of ESabotageType that WarlockPanelHandler.cs name.
+/// The sabotages: NONE for no sabotage, then each kind.
 /// </summary>
 public enum ESabotageType
 {
-    NONE
+    NONE,
+    BurnAlive,
+    FreezeAlive,
+    MakeThemBlind,
+    OxygenDepleted,
+    PowerOutage,
+    ReactorMeltDown,
+    ShockAlive,
+    FakeVisor
 }

@@ -1,8 +1,9 @@
 /// <summary>
-/// The values of ETrackType that InvasionOfMutantDucks_IO_Level.cs name.
+/// The music tracks: the menu's, a level's and the login scene's.
 /// </summary>
 public enum ETrackType
 {
     MENU,
-    LEVEL
+    LEVEL,
+    LOGIN
 }

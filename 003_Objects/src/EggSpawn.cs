@@ -2,7 +2,7 @@ using APIs.DragAndDrop;
 using UnityEngine;
 
 /// <summary>A cuckoo egg placed on the map, known by its id; its controller hatches it.</summary>
-public class EggSpawn : MonoBehaviour
+public partial class EggSpawn : MonoBehaviour
 {
     public string Id;
     public EggController eggController;

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Base for map entities: it holds the id, the current and previous room, and reports changes in
 /// on-screen visibility.
 /// </summary>
-public abstract class EntityControllerBase : MonoBehaviour
+public abstract class EntityControllerBase : Handlers.GameHandlers.PlayerHandlers.PlayableMonoBehaviour
 {
     protected string id;
 
@@ -53,7 +53,10 @@ public abstract class EntityControllerBase : MonoBehaviour
         // Only the local entity moves the map's active room, so remote entities never change what
         // the local view shows.
         if (IsLocal)
+        {
             map.SetRoom(_newRoom);
+            Handlers.GameHandlers.EventHandler.RaiseEvent<Handlers.GameHandlers.ILocalRoomChangedEvent>(_newRoom);
+        }
     }
     
     public bool SetCurrentRoom(string _room)

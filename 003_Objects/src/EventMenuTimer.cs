@@ -45,6 +45,6 @@ public class EventMenuTimer : MainMenuTimer
     public void ShowEvent()
     {
         ClearTimerFinishedCallback();
-        eventPopup.Open();
+        eventPopup.OpenEventPanel();
     }
 }

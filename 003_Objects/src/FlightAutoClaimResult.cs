@@ -5,7 +5,7 @@ using Objects;
 /// Returned by the backend; it also appears as an array in EndOfGameResults.autoGrantResults.
 /// </summary>
 [Serializable]
-public class FlightAutoClaimResult
+public partial class FlightAutoClaimResult
 {
 	public FlightAutoClaimResult()
 	{

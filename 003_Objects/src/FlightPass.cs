@@ -5,7 +5,7 @@ using Objects;
 using UnityEngine;
 
 [Serializable]
-public class FlightPass
+public partial class FlightPass
 {
 	public string id; // Unique ID of the Flight Pass.
 	public string flightConfigId; // This will point to the "Flight Pass" feature configuration.

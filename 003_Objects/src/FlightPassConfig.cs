@@ -4,7 +4,7 @@ using System;
 /// Season pass setup: ongoing flights, archived premium ones, and the last auto-grant result.
 /// </summary>
 [Serializable]
-public class FlightPassConfig
+public partial class FlightPassConfig
 {
 	public bool TryGetFlight(string id, out FlightPass flightPass)
 	{

@@ -3,6 +3,7 @@ using Assets.Scripts.Managers;
 using UnityEngine;
 using UnityEngine.UI;
 using Managers;
+using Handlers;
 
 /// <summary>
 /// FlightPass Menu Timer. Checks the time of current Flight Pass and checks if player has purchased it.

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
-public class FriendButton : MonoBehaviour
+public partial class FriendButton : MonoBehaviour
 {
     [SerializeField] public GameObject Notification;
     [SerializeField] public bool ShowForChats;

@@ -3,7 +3,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class FriendGiftUI : MonoBehaviour
+public partial class FriendGiftUI : MonoBehaviour
 {
 	// Fields
 	[SerializeField]

@@ -1,8 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
-using Runtime.DataFlow;
 using UnityEngine;
+using Objects;
 
 /// <summary>
 /// Helpers for quitting the app and describing the platform.

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// (only 1 turns on the goose image), 2 fart, 3 pet, 5 pack, 6 banner, 7 player card, 8 hat, 9
 /// clothes and 10 eyes.
 /// </summary>
-public class GachaCardHandler : MonoBehaviour
+public partial class GachaCardHandler : MonoBehaviour
 {
 	public void SetupGachaCard(GachaPrize prize, OfferSpriteData offerSpriteData, bool useDuplicate)
 	{
@@ -39,7 +39,7 @@ public class GachaCardHandler : MonoBehaviour
 			{
 				this.frame.sprite = offerSpriteData.basicPieceFrames[(int)prize.rarity];
 				this.fartObj.SetActive(true);
-				this.SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.Fart, prize.loadedItem);
+				this.SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.Farts, prize.loadedItem);
 				// ResetFrameSprite puts back the default card. Branches that call it end on the
 				// default frame, not the rarity frame chosen just above.
 				this.ResetFrameSprite();
@@ -48,21 +48,21 @@ public class GachaCardHandler : MonoBehaviour
 			{
 				this.frame.sprite = offerSpriteData.basicPieceFrames[(int)prize.rarity];
 				this.petObj.SetActive(true);
-				this.SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.Pet, prize.loadedItem);
+				this.SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.Pets, prize.loadedItem);
 				this.ResetFrameSprite();
 			}
 			else if (prize.cosmetics == 6)
 			{
 				this.frame.sprite = offerSpriteData.bannerFrames[(int)prize.rarity];
 				this.bannerObj.SetActive(true);
-				this.SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.Banner, prize.loadedItem);
+				this.SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.Banners, prize.loadedItem);
 				this.ResetFrameSprite();
 			}
 			else if (prize.cosmetics == 7)
 			{
 				this.frame.sprite = offerSpriteData.playercardFrames[(int)prize.rarity];
 				this.playerCardObj.SetActive(true);
-				this.SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.PlayerCard, prize.loadedItem);
+				this.SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.Cards, prize.loadedItem);
 			}
 			else if (prize.cosmetics == 5)
 			{
@@ -202,49 +202,49 @@ public class GachaCardHandler : MonoBehaviour
 	{
 		if (type == BaseUnlockablePrefabHandler.UnlockableType.Goose)
 		{
-			if (unlockable.iconUrl != null && unlockable.iconUrl != "")
+			if (unlockable.remoteLink != null && unlockable.remoteLink != "")
 			{
-				GachaLoadingController.Instance.LoadSpriteFromFirebase(this.goose.GetComponent<Image>(), unlockable.iconUrl, 1F);
+				GachaLoadingController.Instance.LoadSpriteFromFirebase(this.goose.GetComponent<Image>(), unlockable.remoteLink, 1F);
 				return;
 			}
 			this.goose.GetComponent<Image>().material = GachaLoadingController.Instance.DefaultInActiveMaterial;
 			return;
 		}
-		else if (type == BaseUnlockablePrefabHandler.UnlockableType.Fart)
+		else if (type == BaseUnlockablePrefabHandler.UnlockableType.Farts)
 		{
-			if (unlockable.iconUrl != null && unlockable.iconUrl != "")
+			if (unlockable.remoteLink != null && unlockable.remoteLink != "")
 			{
-				GachaLoadingController.Instance.LoadSpriteFromFirebase(this.fart, unlockable.iconUrl, 1.1f);
+				GachaLoadingController.Instance.LoadSpriteFromFirebase(this.fart, unlockable.remoteLink, 1.1f);
 				return;
 			}
 		}
 		else
 		{
-			if (type == BaseUnlockablePrefabHandler.UnlockableType.Pet)
+			if (type == BaseUnlockablePrefabHandler.UnlockableType.Pets)
 			{
-				if (unlockable.iconUrl != null && unlockable.iconUrl != "")
+				if (unlockable.remoteLink != null && unlockable.remoteLink != "")
 				{
-					GachaLoadingController.Instance.LoadSpriteFromFirebase(this.pet, unlockable.iconUrl, 1.1f);
+					GachaLoadingController.Instance.LoadSpriteFromFirebase(this.pet, unlockable.remoteLink, 1.1f);
 					return;
 				}
 				this.pet.material = GachaLoadingController.Instance.DefaultInActiveMaterial;
 				return;
 			}
-			else if (type == BaseUnlockablePrefabHandler.UnlockableType.Banner)
+			else if (type == BaseUnlockablePrefabHandler.UnlockableType.Banners)
 			{
-				if (unlockable.iconUrl != null && unlockable.iconUrl != "")
+				if (unlockable.remoteLink != null && unlockable.remoteLink != "")
 				{
-					GachaLoadingController.Instance.LoadSpriteFromFirebase(this.banner, unlockable.iconUrl, 1.1f);
+					GachaLoadingController.Instance.LoadSpriteFromFirebase(this.banner, unlockable.remoteLink, 1.1f);
 					return;
 				}
 				this.banner.material = GachaLoadingController.Instance.DefaultInActiveMaterial;
 				return;
 			}
-			else if (type == BaseUnlockablePrefabHandler.UnlockableType.PlayerCard)
+			else if (type == BaseUnlockablePrefabHandler.UnlockableType.Cards)
 			{
-				if (unlockable.iconUrl != null && unlockable.iconUrl != "")
+				if (unlockable.remoteLink != null && unlockable.remoteLink != "")
 				{
-					GachaLoadingController.Instance.LoadSpriteFromFirebase(this.playerCard, unlockable.iconUrl, 1.1f);
+					GachaLoadingController.Instance.LoadSpriteFromFirebase(this.playerCard, unlockable.remoteLink, 1.1f);
 					return;
 				}
 				this.playerCard.material = GachaLoadingController.Instance.DefaultInActiveMaterial;
@@ -252,17 +252,17 @@ public class GachaCardHandler : MonoBehaviour
 			}
 			else if (type == BaseUnlockablePrefabHandler.UnlockableType.Hat)
 			{
-				if (unlockable.iconUrl != null && unlockable.iconUrl != "")
+				if (unlockable.remoteLink != null && unlockable.remoteLink != "")
 				{
-					GachaLoadingController.Instance.LoadSpriteFromFirebase(this.hat, unlockable.iconUrl, 1.35f);
+					GachaLoadingController.Instance.LoadSpriteFromFirebase(this.hat, unlockable.remoteLink, 1.35f);
 					return;
 				}
 			}
 			else if (type == BaseUnlockablePrefabHandler.UnlockableType.Clothes)
 			{
-				if (unlockable.iconUrl != null && unlockable.iconUrl != "")
+				if (unlockable.remoteLink != null && unlockable.remoteLink != "")
 				{
-					GachaLoadingController.Instance.LoadSpriteFromFirebase(this.clothes, unlockable.iconUrl, 1.35f);
+					GachaLoadingController.Instance.LoadSpriteFromFirebase(this.clothes, unlockable.remoteLink, 1.35f);
 					return;
 				}
 				this.clothes.material = GachaLoadingController.Instance.DefaultInActiveMaterial;
@@ -270,9 +270,9 @@ public class GachaCardHandler : MonoBehaviour
 			}
 			else if (type == BaseUnlockablePrefabHandler.UnlockableType.Eyes)
 			{
-				if (unlockable.iconUrl != null && unlockable.iconUrl != "")
+				if (unlockable.remoteLink != null && unlockable.remoteLink != "")
 				{
-					GachaLoadingController.Instance.LoadSpriteFromFirebase(this.eyes, unlockable.iconUrl, 1.35f);
+					GachaLoadingController.Instance.LoadSpriteFromFirebase(this.eyes, unlockable.remoteLink, 1.35f);
 					return;
 				}
 				this.eyes.material = GachaLoadingController.Instance.DefaultInActiveMaterial;

@@ -1,7 +1,7 @@
 /// <summary>
 /// The game's fixed tuning values, by feature.
 /// </summary>
-public static class GameConstants
+public static partial class GameConstants
 {
 	public static class Weapons
 	{

@@ -30,4 +30,7 @@ public static class GameExtensions
 	/// The key's text in the current language, or fallback when it has none.
 	/// </summary>
 	public static string ToLocalizeOrDefault(this string key, string fallback) => LocalizationManager.Ins.GetEntry(key, fallback);
+
+	/// <summary>Whether two texts are the same, whatever their case.</summary>
+	public static bool EqualsIgnoreCase(this string text, string other) => string.Equals(text, other, StringComparison.OrdinalIgnoreCase);
 }

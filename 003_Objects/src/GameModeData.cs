@@ -5,7 +5,7 @@ using Handlers.GameHandlers;
 /// Full configuration for one mode: menu entry, in-game setup and voice mode.
 /// </summary>
 [Serializable]
-public struct GameModeData
+public partial struct GameModeData
 {
 	public GameModesData.ModeBubble menuInfos;
 

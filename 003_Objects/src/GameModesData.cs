@@ -3,18 +3,18 @@ using Managers;
 using UnityEngine;
 
 [CreateAssetMenu(fileName = "GameModes", menuName = "Scriptable Data/Game Modes")]
-public class GameModesData : RaldeTra
+public partial class GameModesData : RaldeTra
 {
 	[SeparatorAttribute("Data", true)]
-	public Utilities.SerializableDictionary<EGameMode, GameModeData> modesMenu;
+	public Utilities.SerializableDictionary<global::EGameMode, GameModeData> modesMenu;
 
 	/// <summary>
 	/// Modes offered as filters.
 	/// </summary>
-	public EGameMode[] gameModeFilters;
+	public global::EGameMode[] gameModeFilters;
 
 	[Serializable]
-	public class ModeBubble
+	public partial class ModeBubble
 	{
 		public int id;
 

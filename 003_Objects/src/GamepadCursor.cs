@@ -1394,17 +1394,17 @@ public partial class GamepadCursor : MonoBehaviour {
 
             case 1:
                 PlayerPrefs.SetFloat(CONTROLS_SCHEME_KEY, 1);
-                playerInput.actions.devices = new InputDevice[] { Mouse.current, Keyboard.current, Gamepad.current };
+                playerInput.actions.devices = new UnityEngine.InputSystem.InputDevice[] { Mouse.current, Keyboard.current, Gamepad.current };
                 break;
 
             case 2:
                 PlayerPrefs.SetFloat(CONTROLS_SCHEME_KEY, 2);
-                playerInput.actions.devices = new InputDevice[] { Gamepad.current, Mouse.current, Keyboard.current };
+                playerInput.actions.devices = new UnityEngine.InputSystem.InputDevice[] { Gamepad.current, Mouse.current, Keyboard.current };
                 break;
 
             default:
                 PlayerPrefs.SetFloat(CONTROLS_SCHEME_KEY, 0);
-                playerInput.actions.devices = new InputDevice[] { Mouse.current, Keyboard.current, Gamepad.current };
+                playerInput.actions.devices = new UnityEngine.InputSystem.InputDevice[] { Mouse.current, Keyboard.current, Gamepad.current };
                 break;
         }
 
@@ -2106,14 +2106,14 @@ public partial class GamepadCursor : MonoBehaviour {
         
     }
 
-    public interface IGamepadCursor {
+    public partial interface IGamepadCursor {
         
         public void OnGamepadConnected();
         public void OnGamepadDisconnected(bool closingPanel);
 
     }
 
-    public interface IGamepadCursorUpdate {
+    public partial interface IGamepadCursorUpdate {
         
         public void OnGamepadUpdate();
         

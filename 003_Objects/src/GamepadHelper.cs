@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// holds it.
 /// </summary>
 [Serializable]
-public class GamepadHelper : MonoBehaviour {
+public partial class GamepadHelper : MonoBehaviour {
     [Header("Highlight")]
     public Image highlight;
     public bool highlightImage;
@@ -84,7 +84,7 @@ public class GamepadHelper : MonoBehaviour {
 }
 
 [Serializable]
-public class GamepadNavigation {
+public partial class GamepadNavigation {
     public GamepadDirection direction;
     public int nextIndex;
     /// <summary>The auto-sorted navigation names the next index target.</summary>

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
 
-public class GamepadNavHelper : MonoBehaviour
+public partial class GamepadNavHelper : MonoBehaviour
 {
 	/// <summary>
 	/// Serializable so Unity can store and show entries of this type in the Inspector.
@@ -142,7 +142,7 @@ public class GamepadNavHelper : MonoBehaviour
 
 	private Action uiCancelCallback;
 
-	private int currentIndex;
+	public int currentIndex;
 
 	private int currentTab;
 
@@ -214,7 +214,7 @@ public class GamepadNavHelper : MonoBehaviour
 
 	private bool gamepadDetected;
 
-	private bool inPopup;
+	public bool inPopup;
 
 	private GameObject currentSelectedObject;
 

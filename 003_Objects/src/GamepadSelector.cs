@@ -3,7 +3,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class GamepadSelector : MonoBehaviour
+public partial class GamepadSelector : MonoBehaviour
 {
 	[Header("Selectable")]
 	[SerializeField] private EGamepadSelectorType type;

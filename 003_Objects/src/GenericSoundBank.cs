@@ -5,10 +5,10 @@ using UnityEngine;
 using UnityEngine.Serialization;
 using Utilities;
 
-public class GenericSoundBank : RaldeTra
+public partial class GenericSoundBank : RaldeTra
 {
 	[Serializable]
-	public class Sound
+	public partial class Sound
 	{
 		/// <summary>
 		/// Marks an entry that deliberately plays nothing.
@@ -44,7 +44,7 @@ public class SoundBankDictionary : SerializableDictionary<ESoundSFX, GenericSoun
 	public List<GenericSoundBank.Sound> backupValues;
 }
 
-public class MapSoundBank : RaldeTra
+public partial class MapSoundBank : RaldeTra
 {
 	public GenericSoundBank genericBank;
 	/// <summary>
@@ -59,7 +59,7 @@ public class SoundUIBankDictionary : SerializableDictionary<ESoundUI, GenericSou
 {
 }
 
-public class UISoundBank : RaldeTra
+public partial class UISoundBank : RaldeTra
 {
 	public SerializableDictionary<string, GenericSoundBank.Sound> currencySounds;
 	public SerializableDictionary<EUnlockableTier, GenericSoundBank.Sound> unlockableTierSounds;

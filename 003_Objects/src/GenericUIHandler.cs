@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class GenericUIHandler : MonoBehaviour
+public partial class GenericUIHandler : MonoBehaviour
 {
     public const float PANEL_FADE_SPEED = 0.05f;
 

@@ -7,6 +7,7 @@ using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using Utilities;
 using Data;
+using Managers;
 
 public class GiftboxEffects : MonoBehaviour
 {
@@ -478,11 +479,11 @@ public class GiftboxEffects : MonoBehaviour
                 // the player does not already own that Id.
                 shouldAddBack = InventoryType.Item == cachedGift.Value.InvType
                     ? false
-                    : !allUnlockables.ContainsKey(unlockable.Id);
+                    : !allUnlockables.ContainsKey(unlockable.id);
                 break;
             case "ingame_currency":
                 // Ids not listed here map to InventoryType.Null and the GetForMoney product.
-                var currencyMapping = unlockable.Id switch
+                var currencyMapping = unlockable.id switch
                 {
                     "currency_hearts" => (InventoryType.Heart, StoreLoader.HeartProduct),
                     "currency_star_bits" => (InventoryType.Stardust, StoreLoader.StarBitsProduct),
@@ -497,12 +498,12 @@ public class GiftboxEffects : MonoBehaviour
                 Conversion.Instance.AddCurrency(currencyMapping.Item2, 30);
                 break;
             case "bauble":
-                shouldAddBauble = !allUnlockables.ContainsKey(unlockable.Id);
+                shouldAddBauble = !allUnlockables.ContainsKey(unlockable.id);
                 break;
         }
 
         // The promoter is shown only for this one Id and is hidden for every other gift.
-        cardHandler.heartQueenPromoter.SetActive(unlockable.Id == "bauble_heartqueen_01");
+        cardHandler.heartQueenPromoter.SetActive(unlockable.id == "bauble_heartqueen_01");
 
         // Toggling Dialogue panel
         if (!shouldAddBauble && !shouldAddBack) return;
@@ -522,7 +523,7 @@ public class GiftboxEffects : MonoBehaviour
                 // temp equipped list be replaced with that earlier value afterwards.
                 string temp = GetStoredUnlockable("temp", "Bauble", "None");
 
-                UnlockablesController.ToggleUnlockable(cachedGift.Value.Id, "Bauble", "Bauble", !IsUnlockableEquipped(unlockable.Id), true);
+                UnlockablesController.ToggleUnlockable(cachedGift.Value.id, "Bauble", "Bauble", !IsUnlockableEquipped(unlockable.id), true);
                 PlayerPrefsX.SetStringArray("Account_Temp_Equipped_Bauble", ACTools.StringArrayValueReplace("None", temp, PlayerPrefsX.GetStringArray("Account_Temp_Equipped_Bauble", "None")));
 
                 if (MenuController.menuOnAppearance == MenuController.MenuType.INVENTORY)
@@ -535,7 +536,7 @@ public class GiftboxEffects : MonoBehaviour
                 petItem._itemTypeD = ItemController.ItemType.BACK;
                 petItem.AttachItem(PetController.petOnAppearance.transform);
 
-                UnlockablesController.ToggleUnlockable(cachedGift.Value.Id, "BACK+", "Back");
+                UnlockablesController.ToggleUnlockable(cachedGift.Value.id, "BACK+", "Back");
                 break;
         }
     }

@@ -1,5 +1,5 @@
 /// <summary>Values the game reads from anywhere.</summary>
-public static class GlobalVariables
+public static partial class GlobalVariables
 {
     /// <summary>A new random value in [0, 1] on each read.</summary>
     public static float random => UnityEngine.Random.value;

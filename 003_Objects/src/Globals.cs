@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Values shared by the game's UI.
 /// </summary>
-public static partial class Globals
+public partial class Globals
 {
     /// <summary>The hold gauge of a button goes from the first colour to the second as it fills.</summary>
     public static readonly Color ButtonHoldGaugeFillFromColor = Color.white;

@@ -1,4 +1,5 @@
 using Prefabs.UI.Task_Panels.Common;
+using Utilities;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

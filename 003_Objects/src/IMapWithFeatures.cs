@@ -26,6 +26,13 @@ public static class MapWithFeaturesExtensions
 	/// <summary>Turns the map's own feature off, on this client.</summary>
 	public static void FeatureDisableLocal(this IMapWithFeatures map, EMapFeature feature) => map.GetMapFeature(feature)?.SetFeature(false);
 
+	/// <summary>The first of the features that is a T, if any.</summary>
+	public static bool TryGetFeature<T>(this MapFeature[] features, out T feature) where T : MapFeature
+	{
+		feature = System.Array.Find(features, f => f is T) as T;
+		return feature != null;
+	}
+
 	/// <summary>Applies a replicated state to the map's own feature.</summary>
 	public static void FeatureReplicationLocal(this IMapWithFeatures map, EMapFeature feature, bool isEnabled) =>
 		map.GetMapFeature(feature)?.SetFeature(isEnabled);

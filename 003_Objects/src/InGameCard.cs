@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Random = UnityEngine.Random;
 
-public class InGameCard : MonoBehaviour
+public partial class InGameCard : MonoBehaviour
 {
     public SpriteRenderer border;
     public SpriteRenderer decal;

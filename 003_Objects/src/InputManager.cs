@@ -9,7 +9,7 @@ using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-public class InputManager : Singleton<InputManager>
+public partial class InputManager : Singleton<InputManager>
 {
     /// <summary>
     /// Private and kept apart from CONTROLS_SCHEME_KEY. Changing either string means values stored
@@ -971,7 +971,18 @@ public class InputManager : Singleton<InputManager>
         MeetingNextVoter,
         MeetingPreviousVoter,
         ToggleSandboxSettings,
-        SandboxPlayerSettings
+        SandboxPlayerSettings,
+        // The arcade panels' stick and its keyboard directions.
+        UI_MoveDir,
+        KB_UI_MoveUp,
+        KB_UI_MoveDown,
+        KB_UI_MoveLeft,
+        KB_UI_MoveRight,
+        // The controller's main actions, whose "Alternate" bindings the key labels show.
+        ControllerBoost,
+        ControllerHonk,
+        ControllerSlap,
+        ControllerFlap
     }
 
     [Serializable]

@@ -4,12 +4,13 @@ using UnityEngine.InputSystem;
 using UnityEngine.InputSystem.Controls;
 using UnityEngine.InputSystem.Utilities;
 using TMPro;
+using I2.Loc;
 
 /// <summary>
 /// Scene-level manager for interactive rebinding. All rebind state and events are static, so every
 /// instance and every handler shares one rebind in progress and one set of subscribers.
 /// </summary>
-public class InputRebindManager : Singleton<InputRebindManager>
+public partial class InputRebindManager : Singleton<InputRebindManager>
 {
 	[SerializeField]
 	private InputRebindUIHandler[] keyboardRebinds, gamepadRebinds, mobileGamepadRebinds;
@@ -269,7 +270,7 @@ public class InputRebindManager : Singleton<InputRebindManager>
 				actionToRebind.Enable();
 
 				// Prevents binding to certain control types and devices
-				InputControl control = operation.selectedControl;
+				UnityEngine.InputSystem.InputControl control = operation.selectedControl;
 				// Rejects axis controls on keyboard, delta controls, and any path containing
 				// Gamepad or Mouse. SaveBindingOverride has already run by this point; this branch
 				// only refreshes glyphs and shows the effective path.
@@ -302,7 +303,7 @@ public class InputRebindManager : Singleton<InputRebindManager>
 				);
 
 				// Updates the UI icons on rebind
-				bool gamepad = (InputManager.GetSteamDeckInputs() || Input.Controller.isSonyGamePad());
+				bool gamepad = (InputManager.GetSteamDeckInputs() || InputController.isSonyGamePad());
 				// Sony glyphs are also used on Steam Deck.
 				InputManager.UpdateGlyphs(actionToRebind, bindingIndex, gamepad);
 

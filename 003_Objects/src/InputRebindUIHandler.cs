@@ -5,6 +5,8 @@ using UnityEngine.InputSystem;
 using UnityEngine.InputSystem.Controls;
 using UnityEngine.InputSystem.UI;
 using TMPro;
+using I2.Loc;
+using Handlers.GameHandlers.PlayerHandlers;
 
 public class InputRebindUIHandler : MonoBehaviour
 {
@@ -263,7 +265,7 @@ public class InputRebindUIHandler : MonoBehaviour
 
 
 				string currentBinding = InputRebindManager.Instance.GetBindingName(inputActionReference, bindingIndex);
-				found = (Array.Exists(Input.Controller.GetAllInputActions(), element => element == actionName)) ? true : false;
+				found = (Array.Exists(InputController.GetAllInputActions(), element => element == actionName)) ? true : false;
 
 				rebindText.text = "< " + LocalizationManager.GetTranslation("Press Input to bind") + " >";
 				rebindText.color = rebindText.color.SetAlpha(0.4f);
@@ -418,7 +420,7 @@ public class InputRebindUIHandler : MonoBehaviour
 				);
 
 				UpdateBindingInfo();
-				Input.Controller.CheckActionForInputDevices(inputActionReference.action);
+				InputController.CheckActionForInputDevices(inputActionReference.action);
 			}
 		}
 	}

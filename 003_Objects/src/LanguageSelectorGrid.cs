@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using Bacon;
 using Velnodex;
 using Velnodex.Translation;
 using UnityEngine.SceneManagement;
@@ -64,7 +63,7 @@ public partial class LanguageSelectorGrid : MonoBehaviour
 
         if (init)
         {
-            Localizer.CurrentLanguageCode = Translation.Language.ENGLISH;
+            Localizer.CurrentLanguageCode = LanguageCodes.ENGLISH;
             TranslationManager.ChangeLocalization(Localizer.CurrentLanguageCode);
 
             for (int i = 0; i < Localizer.LanguageObjects.Length; i++)
@@ -83,7 +82,7 @@ public partial class LanguageSelectorGrid : MonoBehaviour
     {
         if (init)
         {
-            Localizer.CurrentLanguageCode = Translation.Language.ENGLISH;
+            Localizer.CurrentLanguageCode = LanguageCodes.ENGLISH;
 
             if (TranslationManager.InTranslationMode)
             {
@@ -94,7 +93,7 @@ public partial class LanguageSelectorGrid : MonoBehaviour
             }
             else
             {
-                TranslationManager.ChangeLocalization(Translation.Language.ENGLISH);
+                TranslationManager.ChangeLocalization(LanguageCodes.ENGLISH);
             }
         }
     }

@@ -17,7 +17,7 @@ public class LitterPickup : MonoBehaviour
     
     public void OnTriggerEnter2D(Collider2D other)
     {
-        var player = other.GetComponent<PlayerController_JET>();
+        var player = other.GetComponent<Handlers.GameHandlers.PlayerHandlers.PlayerController>();
         if (player)
         {
             // Always credits the first task's stats entry, and needs taskStats to hold at least

@@ -3,7 +3,7 @@ using Handlers.GameHandlers.PlayerHandlers;
 /// <summary>
 /// The lobby's room: how many players it holds out of how many it takes.
 /// </summary>
-public class LobbyManager : Singleton<LobbyManager>
+public partial class LobbyManager : Singleton<LobbyManager>
 {
     public int maxPlayers = 16;
 

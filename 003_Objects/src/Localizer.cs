@@ -3,7 +3,7 @@ using System;
 /// <summary>
 /// The lobby's text lookups in the current language; parameters fill the text's {0}, {1}... places.
 /// </summary>
-public static class Localizer
+public static partial class Localizer
 {
     public static string GetText(string key) => Loc.GetText(key);
 

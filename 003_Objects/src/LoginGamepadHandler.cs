@@ -4,7 +4,7 @@ using TMPro;
 using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
 
-public class LoginGamepadHandler : MonoBehaviour
+public partial class LoginGamepadHandler : MonoBehaviour
 {	
 	/// <summary>
 	/// Has no effect; the button passed in is not stored.

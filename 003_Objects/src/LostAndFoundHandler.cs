@@ -41,7 +41,7 @@ public class LostAndFoundHandler : MallRoomHandler
         // not modified again during the loop.
         foreach (var item in lostAndFound.Items)
         {
-            if (!PlayerData.Instance.IsLostAndFoundPickedUp(item.ItemId))
+            if (!PlayerData.Instance.IsLostAndFoundPickedUp(item.unlockableId))
             {
                 SetItemInteractable(true);
                 return;

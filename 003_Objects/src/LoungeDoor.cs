@@ -1,11 +1,10 @@
 using System;
 using APIs.Animations;
 using APIs.DragAndDrop;
-using APIs.PlayFab;
 using Coffee.UIExtensions;
 using TMPro;
-using Constants;
 using Handlers.GameHandlers.PlayerHandlers;
+using Handlers.CommonHandlers;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

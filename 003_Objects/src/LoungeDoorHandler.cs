@@ -4,8 +4,8 @@ using System.Threading.Tasks;
 using Coffee.UIExtensions;
 using Photon.Realtime;
 using UnityEngine;
-using Constants;
 using Handlers.GameHandlers.PlayerHandlers;
+using APIs.DragAndDrop;
 
 /// This class handles the networking of knock knocks and the valid states of the doors
 public class LoungeDoorHandler : Singleton<LoungeDoorHandler>

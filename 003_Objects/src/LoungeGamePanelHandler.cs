@@ -1,14 +1,13 @@
 using Managers.GameManagers;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
-using Interfaces;
 using UnityEngine;
 using UnityEngine.Events;
 
 /// <summary>
 /// Lounge game popup kept on screen within the canvas, minus the top and bottom UI bars.
 /// </summary>
-public class LoungeGamePanelHandler : MonoBehaviour
+public partial class LoungeGamePanelHandler : MonoBehaviour
 {
     public GameObject targetPanel;
     public GameObject[] blockingObjects;
@@ -105,7 +104,7 @@ public class LoungeGamePanelHandler : MonoBehaviour
 
         // Without a local player the panel is closed, and ClosePanel does nothing when it is
         // already shut.
-        if (!EntityManager.Instance.HasLocal())
+        if (PlayableEntity.Instance == null)
         {
             ClosePanel();
             return;
@@ -114,7 +113,7 @@ public class LoungeGamePanelHandler : MonoBehaviour
         if (!isOpen)
             return;
 
-        PlayableEntity player = EntityManager.Instance.GetLocalPlayer();
+        PlayableEntity player = PlayableEntity.Instance;
 
         // Closes with action two only when this is the active pane and no text field has focus.
         if (Handlers.GameHandlers.CanvasHandler.Instance.activePane == targetPanel &&

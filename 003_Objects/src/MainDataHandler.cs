@@ -7,9 +7,11 @@ using System.Threading.Tasks;
 using Assets.Scripts.Managers;
 using Managers.InfoManagers;
 using Assets.Scripts.Objects;
-using Assets.Scripts.Utils;
+using ClawMachine;
 using Cinemachine;
 using Objects;
+using Managers;
+using Utilities;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
@@ -391,21 +393,21 @@ public class MainDataHandler : Singleton<MainDataHandler>
         xpBoostRate = ggddata.user == null ? 1 : ggddata.user.xpBoostRate;
         xpBoostRemainingTime = ggddata.user == null ? 0 : ggddata.user.xpBoostRemainingTimeMs;
 
-        PetOfTheWeek petOfTheWeek = ggddata.petOfTheWeek;
+        PetOfTheWeek petOfTheWeek = ggddata.validPetOfTheWeek;
 
         if (petOfTheWeek != null)
         {
             this.petOfTheWeek = new PetOfTheWeek()
             {
                 active = petOfTheWeek.active,
-                refreshesIn = petOfTheWeek.refreshTimeSeconds,
-                pet = petOfTheWeek.pet,
-                vipPeriodDays = petOfTheWeek.vipDays
+                expiresIn = petOfTheWeek.expiresIn,
+                petId = petOfTheWeek.petId,
+                vipPeriodDays = petOfTheWeek.vipPeriodDays
             };
         }
 
         if (ggddata.user == null || GameManager.StatsHandler.statsMultiplier == 0)
-            globalSilverRateModifier = ggddata.globalSilverRateModifier;
+            globalSilverRateModifier = ggddata.globalIncreasedSilverRate;
 
         if (ggddata.user != null)
         {
@@ -699,11 +701,11 @@ public class MainDataHandler : Singleton<MainDataHandler>
 
     public void LoadBanners(BannerData banners)
     {
-        AssetBundlesHandler.GetAssetsFromBundle(bannerData.assetBundleName, new string[banners.data.Count], asset =>
+        AssetBundlesHandler.GetAssetsFromBundle(bannerData.assetBundleName, new string[banners.mainBanners.Length], asset =>
         {
-            for (var index = 0; index < banners.data.Count; index++)
+            for (var index = 0; index < banners.mainBanners.Length; index++)
             {
-                var banner = banners.data[index];
+                var banner = banners.mainBanners[index];
 
                 if (banner.bannerAssetId == asset.content.name)
                     Singleton<SpecialBannersHandler>.Instance.FillBanners(banner, asset);
@@ -836,7 +838,7 @@ public class MainDataHandler : Singleton<MainDataHandler>
                 continue;
             }
 
-            if (offer.Offer.offerTypeEnum == GameOffer.OfferType.BUDGET && offer.Price <= GameManager.ProjectSettings.ultraBudgetMax)
+            if (offer.Offer.offerTypeEnum == OfferType.BUDGET && offer.Price <= ProjectSettings.ultraBudgetMax)
             {
                 availableOffers.RemoveAt(i);
                 i -= 1;
@@ -877,7 +879,7 @@ public class MainDataHandler : Singleton<MainDataHandler>
         List<FE_PlayerOffers> fePlayerOffers = availableOffers.OfType<FE_PlayerOffers>().ToList();
         foreach (FE_PlayerOffers feGoldOffers in fePlayerOffers)
         {
-            if (feGoldOffers.Price > GameManager.ProjectSettings.ultraBudgetMax)
+            if (feGoldOffers.Price > ProjectSettings.ultraBudgetMax)
             {
                 if (feGoldOffers.Items.Length > 1)
                 {
@@ -1169,7 +1171,7 @@ public class MainDataHandler : Singleton<MainDataHandler>
             return;
         }
 
-        var startUnixDate = passes.OrderByDescending(pass => pass.startUnixDate).ToArray()[0].startUnixDate;
+        var startUnixDate = passes.OrderByDescending(pass => pass.startDate).ToArray()[0].startDate;
 
         var claimableLevelToRewardsMap = new Dictionary<int, List<FlightPassReward>>();
         var claimablePremiumLevelToRewardsMap = new Dictionary<int, List<FlightPassReward>>();
@@ -1195,7 +1197,7 @@ public class MainDataHandler : Singleton<MainDataHandler>
 
         var flightPass = new FlightPassConfig.ActiveFlightPass
         {
-            utcEndTime = passes[0].utcEndTime,
+            utcEndTime = passes[0].endDate,
             claimableLevelToRewardsMap = new SerializableDictionary<int, List<FlightPassReward>>(claimableLevelToRewardsMap.OrderBy(kvp => kvp.Key).ToDictionary(x => x.Key, x => x.Value)),
             claimablePremiumLevelToRewardsMap = new SerializableDictionary<int, List<FlightPassReward>>(claimablePremiumLevelToRewardsMap.OrderBy(kvp => kvp.Key).ToDictionary(x => x.Key, x => x.Value)),
             restriction = restriction,
@@ -1232,7 +1234,7 @@ public class MainDataHandler : Singleton<MainDataHandler>
 
             if (getBlocksResponse.requestState == RequestState.SUCCESS)
             {
-                blockList = getBlocksResponse.body.players;
+                blockList = getBlocksResponse.body.blockList;
             }
         }
 
@@ -1241,7 +1243,7 @@ public class MainDataHandler : Singleton<MainDataHandler>
         if (blockList != null)
         {
             foreach (var block in blockList)
-                playerBlockList[block.uid] = block;
+                playerBlockList[block.targetUid] = block;
         }
     }
     #endregion
@@ -1276,7 +1278,7 @@ public class MainDataHandler : Singleton<MainDataHandler>
     
     private void SetTutorialState(TutorialStatus status)
     {
-        var previousTutorialState = PlayerPrefs.HasKey(PrefKeys.TUTORIAL_STATE) ? (EClippyTutorialState) PlayerPrefs.GetInt(PrefKeys.TUTORIAL_STATE) : EClippyTutorialState.INVALID;
+        var previousTutorialState = PlayerPrefs.HasKey(PrefKeys.TUTORIAL_STATE) ? (EClippyTutorialState) PlayerPrefs.GetInt(PrefKeys.TUTORIAL_STATE) : EClippyTutorialState.None;
 
         var tutorialState = (EClippyTutorialState) status;
         if (previousTutorialState < tutorialState)
@@ -1426,7 +1428,7 @@ public class MainDataHandler : Singleton<MainDataHandler>
         Version marketVersion;
 
         bool validVersion = Version.TryParse(Application.version, out appVersion);
-        bool validVersion2 = Version.TryParse(codeRedemptionVersion.versionNumber, out marketVersion);
+        bool validVersion2 = Version.TryParse(codeRedemptionVersion.GetVersionToCheck(), out marketVersion);
 
         if (!validVersion || !validVersion2)
             return false;

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// the editor-only naming and layout.
 /// </summary>
 [ExecuteInEditMode]
-public class MainUIButtonHandler : SimpleUIButtonHandler
+public partial class MainUIButtonHandler : SimpleUIButtonHandler
     {
         public bool GetIsSelected()
         {
@@ -53,7 +53,7 @@ public class MainUIButtonHandler : SimpleUIButtonHandler
 
         [SerializeField] private bool overwriteAutoSizing;
 
-        [SerializeField] private Button button;
+        [SerializeField] public Button button;
         [SerializeField] private Image highlight;
 
         protected override void Awake()

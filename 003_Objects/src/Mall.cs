@@ -12,7 +12,7 @@ public class MallFloor
 }
 
 [Serializable]
-public class MallWarp
+public partial class MallWarp
 {
 	public int floor;
 	public Location location;
@@ -67,7 +67,7 @@ public class MallPackageResponse : BackendResponse
 }
 
 [Serializable]
-public class MallPackage
+public partial class MallPackage
 {
 	/// <summary>
 	/// Keyed by Location, so each location has at most one availability flag.
@@ -87,7 +87,7 @@ public class PeckAndClaw
 }
 
 [Serializable]
-public class LostAndFound
+public partial class LostAndFound
 {
 	public bool hasActive;
 	public LostAndFoundItem item;

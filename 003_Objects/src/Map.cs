@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// A map's rooms by name, and the room the local view shows.
 /// </summary>
 [Serializable]
-public class Map
+public partial class Map
 {
     public List<string> currentRoomNames = new List<string>();
 

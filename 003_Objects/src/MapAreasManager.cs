@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Objects;
 
 /// <summary>
 /// Singleton that decides which map areas and task devices are active and hands out player spawn

@@ -68,7 +68,7 @@ public class MapHelpValue : MonoBehaviour
         }
         // The name is set before the description is checked, so a feature with no description
         // lines still shows its name with empty info text.
-        nameText.text = Physics2dGameController.Instance.Localization.GetText(nameTranslation.translationKey);
+        nameText.text = Physics2dGameController.Instance.Localization.GetText(nameTranslation.key);
         if (mapFeatureTranslation.featureTranslations == null || mapFeatureTranslation.featureTranslations.Count == 0)
         {
             infoText.text = "";
@@ -129,7 +129,7 @@ public class MapHelpValue : MonoBehaviour
         }
         foreach (MapFeatureTranslation genericFeatureTranslation in mapFeatureTranslations)
         {
-            if (genericFeatureTranslation.mapIds.Contains((int)EMap.GENERIC_GAME_MAP))
+            if (genericFeatureTranslation.mapIds.Contains((int)EMap.Random))
             {
                 return genericFeatureTranslation;
             }
@@ -149,7 +149,7 @@ public class MapHelpValue : MonoBehaviour
         bool isDuck = role.IsDuck();
         bool isNeutral = role.IsNeutral();
         bool isMurderer = role.IsMurderer();
-        bool isModerator = PlayerController.LocalPlayer.IsModerator;
+        bool isModerator = Handlers.MenuSceneHandlers.PlayerProfileHandler.Instance?.IsModerator ?? false;
         bool isInLobby = gameMode == EGameMode.MAIN_MENU_HALLWAY;
         if (isModerator && isVelnodex)
         {

@@ -156,7 +156,7 @@ public class MapEvent
 /// Day and night cycle lengths for one game mode on a map.
 /// </summary>
 [Serializable]
-public class MapDayAndNightCycleInfo
+public partial class MapDayAndNightCycleInfo
 {
 	public int gameMode;
 

@@ -22,7 +22,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
 
-public abstract class MapManager : Singleton<MapManager>
+public abstract partial class MapManager : Singleton<MapManager>
 {
 	/// <summary>
 	/// Reasons the lobby gives for letting a game start or not: CanStart allows it, the values up to

@@ -1,4 +1,3 @@
-using Main.Handlers;
 using System;
 using System.Linq;
 using UnityEngine;

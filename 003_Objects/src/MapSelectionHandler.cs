@@ -4,21 +4,19 @@ using UnityEngine;
 using TMPro;
 using System;
 using static TraductionKeysUI;
-using static TraductionKeysKeywords;
 using I2.Loc;
 using UI.GUI;
 using Objects;
 using UnityEngine.SceneManagement;
 using Managers;
 using GameAnalyticsSDK;
-using Main.Sound;
 using UnityEngine.UI;
 
 /// <summary>
 /// Shared base for map selection screens: builds the usable map list and handles play, unlock and
 /// analytics; subclasses lay out the cells.
 /// </summary>
-public abstract class MapSelectionHandler : MonoBehaviour
+public abstract partial class MapSelectionHandler : MonoBehaviour
 {
     [Separator("Map and Game Mode Data", true)]
     [SerializeField] private GameModesData gameModesData;
@@ -39,7 +37,7 @@ public abstract class MapSelectionHandler : MonoBehaviour
         get
         {
             // Defaults to Cadaval when there is no selection.
-            return selectedMap != null ? selectedMap.mapId : EMap.Cadaval;
+            return selectedMap != null ? selectedMap.mapId : EMap.GooseChapel;
         }
     }
 
@@ -75,22 +73,22 @@ public abstract class MapSelectionHandler : MonoBehaviour
             // invitees see only the one map of the match.
             switch (gameModesData.datas[(int)GameManager.instance.GetCurrentGameMode()].selectMap)
             {
-                case GameModesData.EGameMode.LOCAL_MULTI_HOST:
-                case GameModesData.EGameMode.ONLINE_MULTI_HOST:
-                case GameModesData.EGameMode.STEAM_MULTI_HOST:
+                case GameModesData.ESelectMap.LOCAL_MULTI_HOST:
+                case GameModesData.ESelectMap.ONLINE_MULTI_HOST:
+                case GameModesData.ESelectMap.STEAM_MULTI_HOST:
                 {
                     _usableBubbles.AddRange(validMaps);
                 }
                 break;
                 
-                case GameModesData.EGameMode.LOCAL_MULTI_INVITE:
-                case GameModesData.EGameMode.ONLINE_MULTI_INVITE:
-                case GameModesData.EGameMode.STEAM_MULTI_INVITE:
+                case GameModesData.ESelectMap.LOCAL_MULTI_INVITE:
+                case GameModesData.ESelectMap.ONLINE_MULTI_INVITE:
+                case GameModesData.ESelectMap.STEAM_MULTI_INVITE:
                 {
                     // Steam invites look the map up by the lobby's map ID; others take validMaps
                     // at the same index the map has in mapsData.maps, so both lists must be in the
                     // same order.
-                    _usableBubbles.Add(GameManager.instance.GetCurrentGameMode() == GameModesData.EGameMode.STEAM_MULTI_INVITE
+                    _usableBubbles.Add(GameManager.instance.GetCurrentGameMode() == GameModesData.ESelectMap.STEAM_MULTI_INVITE
                         ? validMaps.Find(x => x.mapId == MenuSteamSettings.Instance.SettingsMatch._mapId)
                         : validMaps[mapsData.maps.IndexOf(mapsData.maps.Find(x => x.mapId == GameManager.instance._map))]);
                 }
@@ -151,9 +149,9 @@ public abstract class MapSelectionHandler : MonoBehaviour
         {
             switch (gameModesData.datas[(int)GameManager.instance.GetCurrentGameMode()].selectMap)
             {
-                case GameModesData.EGameMode.LOCAL_MULTI_HOST:
-                case GameModesData.EGameMode.ONLINE_MULTI_HOST:
-                case GameModesData.EGameMode.STEAM_MULTI_HOST:
+                case GameModesData.ESelectMap.LOCAL_MULTI_HOST:
+                case GameModesData.ESelectMap.ONLINE_MULTI_HOST:
+                case GameModesData.ESelectMap.STEAM_MULTI_HOST:
                 {
                     _usableBubbles.AddRange(validMaps);
 
@@ -169,11 +167,11 @@ public abstract class MapSelectionHandler : MonoBehaviour
                 }
                     break;
                 
-                case GameModesData.EGameMode.LOCAL_MULTI_INVITE:
-                case GameModesData.EGameMode.ONLINE_MULTI_INVITE:
-                case GameModesData.EGameMode.STEAM_MULTI_INVITE:
+                case GameModesData.ESelectMap.LOCAL_MULTI_INVITE:
+                case GameModesData.ESelectMap.ONLINE_MULTI_INVITE:
+                case GameModesData.ESelectMap.STEAM_MULTI_INVITE:
                 {
-                    _usableBubbles.Add(GameManager.instance.GetCurrentGameMode() == GameModesData.EGameMode.STEAM_MULTI_INVITE
+                    _usableBubbles.Add(GameManager.instance.GetCurrentGameMode() == GameModesData.ESelectMap.STEAM_MULTI_INVITE
                         ? validMaps.Find(x => x.mapId == MenuSteamSettings.Instance.SettingsMatch._mapId)
                         : validMaps[mapsData.maps.IndexOf(mapsData.maps.Find(x => x.mapId == GameManager.instance._map))]);
                 }

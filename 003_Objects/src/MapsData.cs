@@ -5,10 +5,10 @@ using UnityEngine;
 /// Menu catalogue asset: each map's selection-screen details, unlock requirements and availability
 /// flags.
 /// </summary>
-public class MapsData : RaldeTra
+public partial class MapsData : RaldeTra
 {
 	[Serializable]
-	public class MapBubble
+	public partial class MapBubble
 	{
 		[SeparatorAttribute("Map Ids", true)]
 		public string translationKey;
@@ -44,7 +44,7 @@ public class MapsData : RaldeTra
 	}
 
 	[Serializable]
-	public class MapSelectFeature
+	public partial class MapSelectFeature
 	{
 		public string featureKey;
 		public string featureFallback;

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// Menu Themes Scriptable Object. Holds settings about which themes to pick and what to do when specific dates pass
 /// </summary>
-public class MenuThemes : RaldeTra
+public partial class MenuThemes : RaldeTra
 {
     public MenuThemeData menuThemes;
 
@@ -19,7 +19,7 @@ public class MenuThemes : RaldeTra
     /// Contains the dated theme and background choices and the menu themes/splashes
     /// </summary>
     [Serializable]
-    public class MenuThemeData
+    public partial class MenuThemeData
     {
         public ChosenMenuTheme[] firstChosenThemes;
 
@@ -162,7 +162,7 @@ public class MenuThemes : RaldeTra
     /// Theme Data for a menu splash or menu theme, optionally limited to a list of dates.
     /// </summary>
     [Serializable]
-    public class MenuTheme
+    public partial class MenuTheme
     {
         public string themeName;
         

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Main Menu Timers Handler
 /// </summary>
-public class MenuTimersHandler : MonoBehaviour
+public partial class MenuTimersHandler : MonoBehaviour
 {
     [SerializeField] private List<MainMenuTimer> mainMenuTimers;
 

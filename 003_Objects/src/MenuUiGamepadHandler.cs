@@ -5,6 +5,8 @@ using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
 using UnityEngine.InputSystem.UI;
 using UnityEngine.UI;
+using Data;
+using Objects;
 
 public class MenuUiGamepadHandler : MonoBehaviour
 {

@@ -13,7 +13,7 @@ using UnityEngine.Serialization;
 /// Drives the mute, deafen and push-to-talk widgets from MicInputManager state. Only instances with
 /// isColored set join the shared micButtons list, so the static All* methods reach only those.
 /// </summary>
-public class MicButtonManager : MonoBehaviour
+public partial class MicButtonManager : MonoBehaviour
 {
     /// <summary>
     /// Static list shared by every instance; entries are added in Awake and removed in OnDestroy,
@@ -29,7 +29,7 @@ public class MicButtonManager : MonoBehaviour
     [SerializeField] private EventTrigger deafenTrigger;
     [SerializeField] protected GameObject micKeybindObject;
     [SerializeField] protected GameObject headphoneKeybindObject;
-    [SerializeField] private TextMeshProUGUI micText;
+    [SerializeField] protected TextMeshProUGUI micText;
     [SerializeField] private TextMeshProUGUI deafenText;
     [SerializeField] private Image micImage;
     [SerializeField] private Image headphoneImage;
@@ -115,7 +115,7 @@ public class MicButtonManager : MonoBehaviour
             // The headphone icon also shows while push-to-talk is active and overridden, not only
             // when deafened.
             if (MicInputManager.Instance.Deafened ||
-                MicInputManager.Instance.GetInputType(out bool overridePtt) == MicInputManager.EMicInputType.Ptt && overridePtt)
+                MicInputManager.Instance.GetInputType(out bool overridePtt) == MicInputManager.EMicInputType.PushToTalk && overridePtt)
             {
                 headphoneImageActive = true;
             }
@@ -185,7 +185,7 @@ public class MicButtonManager : MonoBehaviour
         bool deafened = MicInputManager.Instance.Deafened;
         bool usingPtt = false;
 
-        if (MicInputManager.Instance.InputType == MicInputManager.EMicInputType.Ptt)
+        if (MicInputManager.Instance.InputType == MicInputManager.EMicInputType.PushToTalk)
         {
             usingPtt = true;
             // Under push-to-talk the mic counts as muted whenever the talk key is not held,
@@ -258,7 +258,7 @@ public class MicButtonManager : MonoBehaviour
     {
         bool pttKeyDown = GameManager.Instance.TalkingPtt;
 
-        if (inputType == MicInputManager.EMicInputType.Ptt && !pttKeyDown)
+        if (inputType == MicInputManager.EMicInputType.PushToTalk && !pttKeyDown)
             muted = true;
 
         switch (SteamLobby.CurrentLobbyType)

@@ -26,6 +26,10 @@ public class MinMaxRange : MinMaxRange<float>
     /// <summary>The range's start and end as a vector's x and y.</summary>
     public float x => rangeStart;
     public float y => rangeEnd;
+    /// <summary>The range's start and end as one vector (x start, y end).</summary>
+    public Vector2 Range => new Vector2(rangeStart, rangeEnd);
+    /// <summary>A value drawn from the range, as Value draws it.</summary>
+    public float GetRandomValue() => Value;
 
     /// <summary>The value at t (0 start, 1 end) along the range.</summary>
     public float Lerp(float t) => Mathf.Lerp(rangeStart, rangeEnd, t);
@@ -68,6 +72,8 @@ public class MinMaxRangeInt : MinMaxRange<int>
     public int RangeStart => rangeStart;
     public int RangeEnd => rangeEnd;
     public float RangeMiddle => rangeMiddle;
+    /// <summary>A value drawn from the range, as Value draws it.</summary>
+    public int GetRandomValue() => Value;
 
     public MinMaxRangeInt(int _min, int _max)
     {

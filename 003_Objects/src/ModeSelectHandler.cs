@@ -7,9 +7,12 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Button = UnityEngine.UI.Button;
+using Managers;
+using UI.GUI;
+using Handlers.GameHandlers;
 
 [Serializable]
-public class ModeSelectHandler : MonoBehaviour
+public partial class ModeSelectHandler : MonoBehaviour
 {
     public static readonly string LANGUAGE_KEY = "languageKey";
 
@@ -305,7 +308,7 @@ public class ModeSelectHandler : MonoBehaviour
 
             // In ranked lobbies Disruption and Shutdown are locked with lock image 1 and a locked
             // sprite; other modes are left unchanged here.
-            if (NetworkHandler.Ins.Type is ELobbyType.Ranked)
+            if (NetworkHandler.Instance.Type is ELobbyType.Ranked)
             {
                 if (VARIABLE.Key.Equals(EGameMode.Disruption) || VARIABLE.Key.Equals(EGameMode.Shutdown))
                 {

@@ -9,7 +9,7 @@ using Managers;
 /// Runs in edit mode so the look previews in the editor while fields are being changed.
 /// </summary>
 [ExecuteInEditMode]
-public class ModularUIButtonHandler : MonoBehaviour
+public partial class ModularUIButtonHandler : MonoBehaviour
 {
     /// <summary>
     /// Hide hides all parts; UpdateButton has no case for it and relies on the visibility pass.
@@ -38,7 +38,7 @@ public class ModularUIButtonHandler : MonoBehaviour
     [SerializeField] private Image selectedIcon;
     [SerializeField] private Image normalIcon;
     [SerializeField] private Image normalIconShadow;
-    [SerializeField] private Button button;
+    [SerializeField] public Button button;
 
     [Separator("Text Font", true)]
     [SerializeField] private TMP_Asset outlineFont;

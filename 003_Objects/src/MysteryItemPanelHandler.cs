@@ -13,7 +13,7 @@ using UnityEngine.UI;
 /// Preview panel for a mystery offer: lists its prize tiers, shows the top tier as the featured
 /// visual, and previews cosmetics on the goose model.
 /// </summary>
-public class MysteryItemPanelHandler : MonoBehaviour
+public partial class MysteryItemPanelHandler : MonoBehaviour
 {
     [Header("Prize Panel")]
     [SerializeField] private TMPro.TMP_Text machineName;
@@ -47,8 +47,8 @@ public class MysteryItemPanelHandler : MonoBehaviour
             DestroyImmediate(tieredContainer.GetChild(0).gameObject);
 
         this.machineName.SetText(ClawMachineGameManager.GetMachineName());
-        this.titleText.SetText(offer.title);
-        this.descriptionText.SetText(offer.description);
+        this.titleText.SetText(offer.title.text);
+        this.descriptionText.SetText(offer.description.text);
 
         // Populate our list of preview prize.
         foreach (var elInfo in offer.GetPreviewPrizes().OrderBy(x => x.itemTier))

@@ -21,7 +21,7 @@ public class NPCInfo
 /// Placed NPC with a position, colliders, speaker and message state, spawn permission and owner.
 /// </summary>
 [Serializable]
-public class NPC
+public partial class NPC
 {
 	public string id;
 

@@ -4,7 +4,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Scripts.Objects;
-using Assets.Scripts.Tables;
 using Objects.ItemIntegration;
 using static StaticObjects;
 
@@ -12,7 +11,7 @@ using static StaticObjects;
 /// A class that controls the displaying of a card within a
 /// <see cref="ShopConfirmationHandler"/>.
 /// </summary>
-public class OfferCardHandler : MonoBehaviour
+public partial class OfferCardHandler : MonoBehaviour
 {
     /// <summary>
     /// A struct that contains all data used to display a card
@@ -856,7 +855,7 @@ public class OfferCardHandler : MonoBehaviour
             // The match is a prefix test against the enum name, so the first entry whose name
             // starts the key wins. The order of animationObjs decides ties between names that
             // share a prefix.
-            if(type.StartsWith(this.animationObjs[i].ClawMachinePrize.ToString()))
+            if(type.StartsWith(this.animationObjs[i].id))
             {
                 //Get the animation object that matches the unlockable type
                 return this.animationObjs[i];
@@ -954,7 +953,7 @@ public class OfferCardHandler : MonoBehaviour
     private IEnumerator C_RotateCard(bool select)
     {
         //Find the goose unlockable that was set up earlier
-        Objects.UnlockableInfo unlockable = this.goose.GetComponent<BaseUnlockablePrefabHandler>().Unlockable;
+        Objects.UnlockableInfo unlockable = this.goose.GetComponent<BaseUnlockablePrefabHandler>().unlockableInfo;
 
         //Determine if the card can move and has a selection frame
         if(!this.isRotationStatic && this.showFrameWhenSelected)

@@ -5,7 +5,7 @@ using Utilities;
 /// <summary>
 /// Sprite lookups for offer cards.
 /// </summary>
-public class OfferSpriteData : RaldeTra
+public partial class OfferSpriteData : RaldeTra
 {
     [Header("Sprites")]
     public SerializableDictionary<string, Sprite> cosmeticSprites;

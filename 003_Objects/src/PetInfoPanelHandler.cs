@@ -15,7 +15,7 @@ public partial class PetInfoPanelHandler : MonoBehaviour
     {
         for (int i = 0; i < this.translations.Length; i++)
         {
-            translations[i].TranslationItemUpdated();
+            translations[i].UpdateTranslation(false);
         }
     }
 
@@ -30,7 +30,7 @@ public partial class PetInfoPanelHandler : MonoBehaviour
             this.animator.SetBool("Show", true);
             GamepadUiNavigation.Instance.SetContainerActive(this.container.gameObject);
             Utilities.UI.SetClosestSelectable(base.gameObject);
-            this.closeButton.SetupButtonState(ModularUIButtonHandler.EButtonState.NORMAL);
+            this.closeButton.st = ModularUIButtonHandler.ButtonStates.Normal;
         }
     }
 

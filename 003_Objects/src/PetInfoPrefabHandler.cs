@@ -1,6 +1,6 @@
 using System.Text;
 using Managers;
-using UI.Handlers.HatShop;
+using ClawMachine;
 using UnityEngine;
 using UnityEngine.UI;
 using static BaseUnlockablePrefabHandler;

@@ -4,7 +4,7 @@ using Handlers.GameHandlers.SpecialBehaviour;
 using Prefabs.UI.Task_Panels.Common;
 using UnityEngine;
 
-public class PhoneIO : TaskPanel
+public partial class PhoneIO : TaskPanel
 {
 	[SerializeField]
 	private string id;

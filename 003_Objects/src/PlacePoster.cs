@@ -120,7 +120,7 @@ public class PlacePoster : DraggableTaskPanel, GamepadCursor.IGamepadCursor, Gam
             Close();
         }
 
-        if (InputDeviceManager.DeviceType != InputDevice.gamepad)
+        if (InputDeviceManager.DeviceType != InputDevice.Gamepad)
         {
             if (PointInRect(Input.mousePosition, posterMask))
             {

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Draws a two-point plasma beam from the creature's mouth to a fixed x and tilts the mouth light
 /// to match its aim.
 /// </summary>
-public class PlasmaBeamHandler : MonoBehaviour
+public partial class PlasmaBeamHandler : MonoBehaviour
 {
 
     [SerializeField] private float spriteRotationOffset;

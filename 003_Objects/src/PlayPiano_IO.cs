@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Prefabs.UI.Task_Panels.Common;
 using UnityEngine;
-using UnityEngine.Animations;
 
 /// <summary>
 /// Rhythm panel: notes spawn on a speeding schedule, each must be hit by type before its ring
@@ -152,7 +151,7 @@ public class PlayPiano_IO : DraggableTaskPanel {
 
    public void CheckWinCondition() {
       if (notesPlayed >= 48) {
-         FinishLevel();
+         CompleteTask();
       }
    }
 }

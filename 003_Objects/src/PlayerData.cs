@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// The local player's saved record: the flight passes the player holds, by pass type.
 /// </summary>
 [Serializable]
-public class PlayerData
+public partial class PlayerData
 {
 	public Dictionary<string, FlightPass> flightPass = new Dictionary<string, FlightPass>();
 

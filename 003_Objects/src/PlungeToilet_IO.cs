@@ -97,7 +97,7 @@ public class PlungeToilet_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor,
       if (activeTarget != null) {
          if (activeTarget == upperTarget) {
             plungesAcquired++;
-            // Checked before state 2 is set so FinishLevel sees the plunge that just landed.
+            // Checked before state 2 is set so CompleteTask sees the plunge that just landed.
             CheckWinCondition();
 
             animator.SetInteger("plungerState", 2);
@@ -131,7 +131,7 @@ public class PlungeToilet_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor,
 
    private void CheckWinCondition() {
       if (plungesAcquired >= plungesRequired) {
-         FinishLevel();
+         CompleteTask();
       }
    }
 

@@ -113,7 +113,7 @@ public class PolishArmour_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor 
 
    private void CheckWinCondition() {
       if (!taskFinished && stains.All(stain => !stain.activeSelf)) {
-         FinishLevel();
+         CompleteTask();
       }
    }
 

@@ -1,3 +1,5 @@
+using Handlers.GameHandlers;
+using Handlers.GameHandlers.PlayerHandlers;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
@@ -60,13 +62,13 @@ public class PopupGlyphHandler : MonoBehaviour
         startPosition = Camera.main.ScreenToWorldPoint(startPosition);
         targetPosition = Camera.main.ScreenToWorldPoint(targetPosition) + new Vector3(0, 0.2f, 0);
 
-        if (Player.localPlayer == null || Player.localPlayer.controls == null)
+        if (PlayerController.LocalPlayerController == null || PlayerController.LocalPlayerController.controls == null)
         {
-            Debug.LogWarning("Player.localPlayer or controls not found.");
+            Debug.LogWarning("PlayerController.LocalPlayerController or controls not found.");
             return;
         }
 
-        switch (Player.localPlayer.controls.devices)
+        switch (PlayerController.LocalPlayerController.controls.devices)
         {
             case PlayerControls.Devices.keyboardMouse:
                 if (isOnMouse)
@@ -85,7 +87,7 @@ public class PopupGlyphHandler : MonoBehaviour
                 // Drawing starts at the target position, not the start position. z = -10 keeps the
                 // prompt at a fixed depth in front of the scene.
                 position = new Vector3(targetPosition.x, targetPosition.y, -10);
-                glyph.sprite = Player.localPlayer.controls.RequestDeviceSpecificGlyph(
+                glyph.sprite = PlayerController.LocalPlayerController.controls.RequestDeviceSpecificGlyph(
                     PlayerControls.GamepadInput.ActionButton,
                     InputMenuController.VisualControlStyle.XBOX
                 );
@@ -102,7 +104,7 @@ public class PopupGlyphHandler : MonoBehaviour
                 glyphs = GetComponentsInChildren<Image>(true);
                 startPosition = new Vector3(startPosition.x, startPosition.y, -10);
                 position = new Vector3(targetPosition.x, targetPosition.y, -10);
-                glyph.sprite = Player.localPlayer.controls.RequestDeviceSpecificGlyph(
+                glyph.sprite = PlayerController.LocalPlayerController.controls.RequestDeviceSpecificGlyph(
                     PlayerControls.GamepadInput.ActionButton,
                     InputMenuController.VisualControlStyle.XBOX
                 );
@@ -113,12 +115,12 @@ public class PopupGlyphHandler : MonoBehaviour
             case PlayerControls.Devices.ship:
                 // This overwrites the serialized endPos, so later SetPopupLocation calls on this
                 // object use the midair offset.
-                endPos = new Vector3(0, GameHandler.instance.midairPromptYOffset, 0);
+                endPos = new Vector3(0, GameHandler.Instance.midairPromptYOffset, 0);
                 targetPosition = Camera.main.ScreenToWorldPoint(Camera.main.WorldToScreenPoint(Camera.main.transform.position + new Vector3(0, 0, 10)) + endPos);
                 glyphs = GetComponentsInChildren<Image>(true);
                 // startPosition is not pinned to z = -10 in this branch.
                 position = new Vector3(targetPosition.x, targetPosition.y, -10);
-                glyph.sprite = Player.localPlayer.controls.RequestDeviceSpecificGlyph(
+                glyph.sprite = PlayerController.LocalPlayerController.controls.RequestDeviceSpecificGlyph(
                     PlayerControls.GamepadInput.ActionButton,
                     InputMenuController.VisualControlStyle.XBOX
                 );

@@ -110,7 +110,7 @@ public class PourBeer : DraggableTaskPanel, GamepadCursor.IGamepadCursor, Gamepa
     // Update is called once per frame
     void Update()
     {
-        if (InputDeviceManager.DeviceType != InputDevice.gamepad)
+        if (InputDeviceManager.DeviceType != InputDevice.Gamepad)
         {
             if (jugItem.dragging)
             {
@@ -265,7 +265,7 @@ public class PourBeer : DraggableTaskPanel, GamepadCursor.IGamepadCursor, Gamepa
 
     public void ChangPotGrabbedState(bool grabbed)
     {
-        if (InputDeviceManager.DeviceType == InputDevice.gamepad)
+        if (InputDeviceManager.DeviceType == InputDevice.Gamepad)
         {
             // On gamepad the jug image sits 80 above the jug when idle, and just off it when
             // grabbed.
@@ -289,7 +289,7 @@ public class PourBeer : DraggableTaskPanel, GamepadCursor.IGamepadCursor, Gamepa
 
     public void OnGamepadUpdate()
     {
-        if (InputDeviceManager.DeviceType == InputDevice.gamepad)
+        if (InputDeviceManager.DeviceType == InputDevice.Gamepad)
         {
             if (jugItem.gamepadDragging)
             {

@@ -66,7 +66,7 @@ public partial class ProfanityHandler : Singleton<ProfanityHandler>
     private void SetProfanityLists()
     {
         // Mobile builds never download the blocked word lists and rely on the local copies only.
-        if (Platform.IsMobile)
+        if (Application.isMobilePlatform)
         {
             skipDownload = true;
         }

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Data;
 using Firebase.Auth;
 using Managers;
 using Newtonsoft.Json;
@@ -12,7 +13,6 @@ using Photon.Realtime;
 using Steamworks;
 using TMPro;
 using UI.Menu_Panel;
-using UI.Mobile;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -146,7 +146,7 @@ public class QuickSwapAccountUI : MonoBehaviour {
             // undecryptable file throws here.
             var infoBytes = File.ReadAllBytes(GGDManager.SavConstants.AccountInfoPaths[index]);
             var infoJson = JSON.ParseString(GameServices.Encryptor.Decrypt(infoBytes));
-            Debug.Log("infoJson</b>:<color=#00ff00ff> " + Utilities.FormatJson(infoJson) + "</color>");
+            Debug.Log("infoJson</b>:<color=#00ff00ff> " + Utilities.Utilities.FormatJson(infoJson) + "</color>");
             var saveData = JsonConvert.DeserializeObject<SaveObject_ACv3>(infoJson.ToString());
 
             PopupDialog.Pop(Objects.PopupDialog.TYPE.OkCancel)
@@ -313,11 +313,11 @@ public class QuickSwapAccountUI : MonoBehaviour {
             }
 
             // The Global level and character pointers return to their starting ids.
-            Global.SetLevelID("1");
-            Global.SetLevelLastPointId("1-1");
-            Global.SetCharacterLastPointId("1-1");
-            Global.SetNewCharacterId("-1");
-            Global.SetLastLevelInfoSelected("1");
+            Global.Global.SetLevelID("1");
+            Global.Global.SetLevelLastPointId("1-1");
+            Global.Global.SetCharacterLastPointId("1-1");
+            Global.Global.SetNewCharacterId("-1");
+            Global.Global.SetLastLevelInfoSelected("1");
             GameServices.ResetOffenses();
 
             OnToggleDropDown();
@@ -409,7 +409,7 @@ public class QuickSwapAccountUI : MonoBehaviour {
                 var masterData = GGDManager.Instance.GetLevelInfo("1");
                 // The max level is the text before the first '-'. If ExtractMedianFromStageId
                 // returns "12-3", the label ends in "/12".
-                var maxLevel = Utilities.ExtractMedianFromStageId(masterData.MaxLevel).Split('-')[0];
+                var maxLevel = Utilities.Utilities.ExtractMedianFromStageId(masterData.MaxLevel).Split('-')[0];
                 var accountType = string.Empty;
                 var infoSprite = @remove;
                 var isDeletionIcon = false;
@@ -558,7 +558,7 @@ public class QuickSwapAccountUI : MonoBehaviour {
             // The counter rises for every completed call, whether or not it succeeded.
             GameServices.GetSkipRequest()
                 .SetGameServicesCount(GameServices.GetSkipRequest().GetGameServicesCount() + 1);
-            var response = new RequestResponse<UserExistBackendResponse>(taskResult.Data);
+            var response = new RequestResponse<UserExistBackendResponse>(Newtonsoft.Json.Linq.JToken.FromObject(taskResult.Data).ToObject<UserExistBackendResponse>());
 
             if (response.isSuccess) {
                 // GameServices must exist before the splash is hidden and the login is forwarded.
@@ -625,7 +625,7 @@ public class QuickSwapAccountUI : MonoBehaviour {
                             GameServices.GetNetworkSystem()
                                 .SetDebugPingType(UTools.PingType.WAS_NEVER_LOGGED_IN);
 
-                            Utilities.LoadSceneAsynchronouslyMinusNEWSPLASH("TCL");
+                            Utilities.Utilities.LoadSceneAsynchronouslyMinusNEWSPLASH("TCL");
                         }).SetDismissOnMainThread(true).DontDestroyOnLoad().Name("LoginFailureDialogFb1");
                 });
 

@@ -160,8 +160,8 @@ public class RakeLeaves : DraggableTaskPanel, GamepadCursor.IGamepadCursor, Game
    private void CheckWinCondition() {
       if (leaves.Count(l => leafImages[l].color.a == 0) >= 10) {
          // Delayed so the last poof is seen; every raking step while ten are hidden queues another
-         // FinishLevel.
-         Invoke(nameof(FinishLevel), 0.2f);
+         // CompleteTask.
+         Invoke(nameof(CompleteTask), 0.2f);
       }
    }
 

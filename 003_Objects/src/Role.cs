@@ -25,7 +25,7 @@ public class RandomRoleHandler : MonoBehaviour
     }
 }
 
-public class RoleAbilityInfoHandler : MonoBehaviour
+public partial class RoleAbilityInfoHandler : MonoBehaviour
 {
     public Image icon;
     public TextMeshProUGUI description;
@@ -57,21 +57,21 @@ public class RoleAbilityInfoPanel : MonoBehaviour
 
         string localizedRoleNameKey = "";
 
-        // Each role maps to a name key and an ability list. AssassinDuoRole reuses the goose
+        // Each role maps to a name key and an ability list. AssassinDuo reuses the goose
         // entries and adds the first assassin ability.
-        if (roleType is GooseRole)
+        if (roleType == RoleType.Goose)
         {
             localizedRoleNameKey = "ui_infopanel_66_grole";
 
             SetInfo(GameManager.gooseRoleInfo);
         }
-        else if (roleType is AssassinRole)
+        else if (roleType == RoleType.Assassin)
         {
             localizedRoleNameKey = "ui_infopanel_65_hrole";
 
             SetInfo(GameManager.assassinRoleInfo);
         }
-        else if (roleType is AssassinDuoRole)
+        else if (roleType == RoleType.AssassinDuo)
         {
             localizedRoleNameKey = "ui_infopanel_66_grole";
 
@@ -89,9 +89,9 @@ public class RoleAbilityInfoPanel : MonoBehaviour
             SetInfo(null);
         }
 
-        roleNameText.text = LanguageManager.instance.GetTextValue(localizedRoleNameKey).ToUpper();
+        roleNameText.text = Localization.Get(localizedRoleNameKey).ToUpper();
 
-        baseInfoHandler.SetInfo(icon, LanguageManager.instance.GetTextValue(localizedRoleNameKey));
+        baseInfoHandler.SetInfo(icon, Localization.Get(localizedRoleNameKey));
     }
 
     public void SetInfo(RoleAbilityInfo[] roleAbilityInfos)
@@ -113,7 +113,7 @@ public class RoleAbilityInfoPanel : MonoBehaviour
                     continue;
 
                 RoleAbilityInfoHandler spawnedInfoHandler = Instantiate(infoPrefab, infoParent);
-                spawnedInfoHandler.SetInfo(roleAbilityInfos[i].icon, LanguageManager.instance.GetTextValue(roleAbilityInfos[i].descriptionKey));
+                spawnedInfoHandler.SetInfo(roleAbilityInfos[i].icon, Localization.Get(roleAbilityInfos[i].descriptionKey));
                 spawnedInfoList.Add(spawnedInfoHandler);
             }
         }

@@ -322,4 +322,9 @@ public enum RoleType
     Wolfe,
     WolfeAlpha,
     YAKS,
+    VELNODEX,
+    /// <summary>A goose and an assassin playing as one pair.</summary>
+    AssassinDuo,
+    /// <summary>The monster of a Fowl Play match, who catches the others.</summary>
+    FowlPlayMonster
 }

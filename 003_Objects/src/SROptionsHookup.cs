@@ -7,6 +7,7 @@ using UniRx;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using SharedContent;
+using Assets.Scripts.APIs.Photon;
 using Random = UnityEngine.Random;
 /// <summary>
 /// Links debug menu commands sent through MessageBroker to local actions or to admin events sent to
@@ -14,7 +15,7 @@ using Random = UnityEngine.Random;
 /// </summary>
 public class SROptionsHookup
 {
-    private CompositeDisposable _disposables;
+    private CompositeDisposable _disposables = new CompositeDisposable();
 
     /// <summary>
     /// Each subscription is added to _disposables, so disposing that collection ends all of them
@@ -171,42 +172,42 @@ public class SROptionsHookup
 
     public void TeleportPlayersToMeCommand()
     {
-        RaiseAdminEvent(CrewmateAdminChannel.AdminRequestCodes.TELEPORT_PLAYERS_TO_ME);
+        RaiseAdminEvent(AdminRequestCodes.TeleportPlayersToMe);
     }
 
     public void ForcefullyEndGameCommand()
     {
-        RaiseAdminEvent(CrewmateAdminChannel.AdminRequestCodes.END_THE_GAME);
+        RaiseAdminEvent(AdminRequestCodes.ForcefullyEndGame);
     }
 
     private void ForcefullyKillOthersCommand()
     {
-        RaiseAdminEvent(CrewmateAdminChannel.AdminRequestCodes.KILL_THEM_ALL);
+        RaiseAdminEvent(AdminRequestCodes.ForcefullyKillOthers);
     }
     
     private void ForcefullyKickOthersCommand()
     {
-        RaiseAdminEvent(CrewmateAdminChannel.AdminRequestCodes.KICK_OTHERS);
+        RaiseAdminEvent(AdminRequestCodes.ForcefullyKickOthers);
     }
     
     private void ForcefullyTakeHostCommand()
     {
-        RaiseAdminEvent(CrewmateAdminChannel.AdminRequestCodes.TAKE_HOST); // This is actually treated as kicking host
+        RaiseAdminEvent(AdminRequestCodes.ForcefullyTakeHost); // This is actually treated as kicking host
     }
 
     public void ForcefullyCallMeetingCommand()
     {
-        RaiseAdminEvent(CrewmateAdminChannel.AdminRequestCodes.CALL_MEETING);
+        RaiseAdminEvent(AdminRequestCodes.ForcefullyCallMeeting);
     }
     
     public void TriggerHuntsCommand()
     {
-        RaiseAdminEvent(CrewmateAdminChannel.AdminRequestCodes.TRIGGER_HUNTS);
+        RaiseAdminEvent(AdminRequestCodes.TriggerHunts);
     }
 
     public void RevealAllRolesCommand()
     {
-        RaiseAdminEvent(CrewmateAdminChannel.AdminRequestCodes.REVEAL_ALL_ROLES);
+        RaiseAdminEvent(AdminRequestCodes.RevealAllRoles);
     }
 
     public void ShowSuperSpeakerCommand()
@@ -234,14 +235,14 @@ public class SROptionsHookup
         {
             var key = sabotageType switch
             {
-                SabotageType.BurnAlive => RoomProperties.BurnAliveChance,
-                SabotageType.FreezeAlive => RoomProperties.FreezeAliveChance,
-                SabotageType.MakeThemBlind => RoomProperties.MakeThemBlindChance,
-                SabotageType.OxygenDepleted => RoomProperties.OxygenDepletedChance,
-                SabotageType.PowerOutage => RoomProperties.PowerOutageChance,
-                SabotageType.ReactorMeltDown => RoomProperties.ReactorMeltDownChance,
-                SabotageType.ShockAlive => RoomProperties.ShockAliveChance,
-                SabotageType.FakeVisor => RoomProperties.FakeVisorChance,
+                ESabotageType.BurnAlive => RoomProperties.BurnAliveChance,
+                ESabotageType.FreezeAlive => RoomProperties.FreezeAliveChance,
+                ESabotageType.MakeThemBlind => RoomProperties.MakeThemBlindChance,
+                ESabotageType.OxygenDepleted => RoomProperties.OxygenDepletedChance,
+                ESabotageType.PowerOutage => RoomProperties.PowerOutageChance,
+                ESabotageType.ReactorMeltDown => RoomProperties.ReactorMeltDownChance,
+                ESabotageType.ShockAlive => RoomProperties.ShockAliveChance,
+                ESabotageType.FakeVisor => RoomProperties.FakeVisorChance,
                 _ => null
             };
 
@@ -249,42 +250,42 @@ public class SROptionsHookup
             {
                 switch(sabotageType)
                 {
-                    case SabotageType.BurnAlive:
+                    case ESabotageType.BurnAlive:
                     {
                         config.Add(key, SROptions.Current.DebugBurnAliveChance);
                         break;
                     }
-                    case SabotageType.FreezeAlive:
+                    case ESabotageType.FreezeAlive:
                     {
                         config.Add(key, SROptions.Current.DebugFreezeAliveChance);
                         break;
                     }
-                    case SabotageType.MakeThemBlind:
+                    case ESabotageType.MakeThemBlind:
                     {
                         config.Add(key, SROptions.Current.DebugMakeThemBlindChance);
                         break;
                     }
-                    case SabotageType.OxygenDepleted:
+                    case ESabotageType.OxygenDepleted:
                     {
                         config.Add(key, SROptions.Current.DebugOxygenDepletedChance);
                         break;
                     }
-                    case SabotageType.PowerOutage:
+                    case ESabotageType.PowerOutage:
                     {
                         config.Add(key, SROptions.Current.DebugPowerOutageChance);
                         break;
                     }
-                    case SabotageType.ReactorMeltDown:
+                    case ESabotageType.ReactorMeltDown:
                     {
                         config.Add(key, SROptions.Current.DebugReactorMeltDownChance);
                         break;
                     }
-                    case SabotageType.ShockAlive:
+                    case ESabotageType.ShockAlive:
                     {
                         config.Add(key, SROptions.Current.DebugShockAliveChance);
                         break;
                     }
-                    case SabotageType.FakeVisor:
+                    case ESabotageType.FakeVisor:
                     {
                         config.Add(key, SROptions.Current.DebugFakeVisorChance);
                         break;

@@ -11,7 +11,7 @@ public class SandboxDestructionUIButton : MonoBehaviour
 
     public void OnButtonClicked()
     {
-        destructionUI.ChangeUIFocus(buildingIndex);
+        destructionUI.OnDestructionButtonClicked(buildingIndex);
     }
 
     /// <summary>

@@ -45,21 +45,21 @@ public class SceneTransitionHandler : MonoBehaviour
             {
                 if (GameManager.instance.ModeChoosen == NetworkGameController.ModeEnum.HOST)
                 {
-                    loadingBackground.sprite = GameManager.instance.gamemodesData.datas[(int)GameModesData.EGameMode.LOCAL_MULTI_HOST]._gameModeVisual;
-                    _loadingRect.anchoredPosition = GameManager.instance.gamemodesData.datas[(int)GameModesData.EGameMode.LOCAL_MULTI_HOST]._loadingBackgroundPosition;
+                    loadingBackground.sprite = GameManager.instance.gamemodesData.datas[(int)GameModesData.ESelectMap.LOCAL_MULTI_HOST]._gameModeVisual;
+                    _loadingRect.anchoredPosition = GameManager.instance.gamemodesData.datas[(int)GameModesData.ESelectMap.LOCAL_MULTI_HOST]._loadingBackgroundPosition;
                 }
                 else if (GameManager.instance.ModeChoosen == NetworkGameController.ModeEnum.INVITE)
                 {
-                    loadingBackground.sprite = GameManager.instance.gamemodesData.datas[(int)GameModesData.EGameMode.LOCAL_MULTI_INVITE].
+                    loadingBackground.sprite = GameManager.instance.gamemodesData.datas[(int)GameModesData.ESelectMap.LOCAL_MULTI_INVITE].
                         _gameModeVisual;
-                    _loadingRect.anchoredPosition = GameManager.instance.gamemodesData.datas[(int)GameModesData.EGameMode.LOCAL_MULTI_INVITE].
+                    _loadingRect.anchoredPosition = GameManager.instance.gamemodesData.datas[(int)GameModesData.ESelectMap.LOCAL_MULTI_INVITE].
                         _loadingBackgroundPosition;
                 }
                 else if (GameManager.instance.ModeChoosen == NetworkGameController.ModeEnum.RANDOM)
                 {
-                    loadingBackground.sprite = GameManager.instance.gamemodesData.datas[(int)GameModesData.EGameMode.LOCAL_MULTI_RANDOM].
+                    loadingBackground.sprite = GameManager.instance.gamemodesData.datas[(int)GameModesData.ESelectMap.LOCAL_MULTI_RANDOM].
                         _gameModeVisual;
-                    _loadingRect.anchoredPosition = GameManager.instance.gamemodesData.datas[(int)GameModesData.EGameMode.LOCAL_MULTI_RANDOM].
+                    _loadingRect.anchoredPosition = GameManager.instance.gamemodesData.datas[(int)GameModesData.ESelectMap.LOCAL_MULTI_RANDOM].
                         _loadingBackgroundPosition;
                 }
             } break;
@@ -67,23 +67,23 @@ public class SceneTransitionHandler : MonoBehaviour
             {
                 if (GameManager.instance.ModeChoosen == NetworkGameController.ModeEnum.HOST)
                 {
-                    loadingBackground.sprite = GameManager.instance.gamemodesData.datas[(int)GameModesData.EGameMode.STEAM_MULTI_HOST].
+                    loadingBackground.sprite = GameManager.instance.gamemodesData.datas[(int)GameModesData.ESelectMap.STEAM_MULTI_HOST].
                         _gameModeVisual;
-                    _loadingRect.anchoredPosition = GameManager.instance.gamemodesData.datas[(int)GameModesData.EGameMode.STEAM_MULTI_HOST].
+                    _loadingRect.anchoredPosition = GameManager.instance.gamemodesData.datas[(int)GameModesData.ESelectMap.STEAM_MULTI_HOST].
                         _loadingBackgroundPosition;
                 }
                 else if (GameManager.instance.ModeChoosen == NetworkGameController.ModeEnum.INVITE)
                 {
-                    loadingBackground.sprite = GameManager.instance.gamemodesData.datas[(int)GameModesData.EGameMode.STEAM_MULTI_INVITE].
+                    loadingBackground.sprite = GameManager.instance.gamemodesData.datas[(int)GameModesData.ESelectMap.STEAM_MULTI_INVITE].
                         _gameModeVisual;
-                    _loadingRect.anchoredPosition = GameManager.instance.gamemodesData.datas[(int)GameModesData.EGameMode.STEAM_MULTI_INVITE].
+                    _loadingRect.anchoredPosition = GameManager.instance.gamemodesData.datas[(int)GameModesData.ESelectMap.STEAM_MULTI_INVITE].
                         _loadingBackgroundPosition;
                 }
                 else if (GameManager.instance.ModeChoosen == NetworkGameController.ModeEnum.RANDOM)
                 {
-                    loadingBackground.sprite = GameManager.instance.gamemodesData.datas[(int)GameModesData.EGameMode.STEAM_MULTI_RANDOM].
+                    loadingBackground.sprite = GameManager.instance.gamemodesData.datas[(int)GameModesData.ESelectMap.STEAM_MULTI_RANDOM].
                         _gameModeVisual;
-                    _loadingRect.anchoredPosition = GameManager.instance.gamemodesData.datas[(int)GameModesData.EGameMode.STEAM_MULTI_RANDOM].
+                    _loadingRect.anchoredPosition = GameManager.instance.gamemodesData.datas[(int)GameModesData.ESelectMap.STEAM_MULTI_RANDOM].
                         _loadingBackgroundPosition;
                 }
             }

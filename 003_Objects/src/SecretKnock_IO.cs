@@ -16,7 +16,7 @@ using Random = UnityEngine.Random;
 /// Knock-repeat panel. Spawned knocks are kept in door order in the knocks list, and the player
 /// must knock on the opposite door to the one that sounded.
 /// </summary>
-public class SecretKnock_IO : TaskPanel, IGamepadCursor, IGamepadCursorUpdate
+public partial class SecretKnock_IO : TaskPanel, IGamepadCursor, IGamepadCursorUpdate
 {
     [SerializeField] GameObject knockUI;
     [SerializeField] GameObject knockPrefab;

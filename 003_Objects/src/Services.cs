@@ -2,7 +2,7 @@
 /// The game's shared services, reached by name: Logger writes warnings and debug lines to the
 /// engine's log.
 /// </summary>
-public static class Services
+public static partial class Services
 {
     public static class Logger
     {

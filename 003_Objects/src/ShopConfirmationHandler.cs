@@ -6,7 +6,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class ShopConfirmationHandler : MonoBehaviour
+public partial class ShopConfirmationHandler : MonoBehaviour
 {
     /// <summary>
     /// Keyed by int, each entry giving the reveal layout to use for that key.

@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
 using UnityEngine.InputSystem.UI;
 
-public class SimpleScrollingHelper : MonoBehaviour
+public partial class SimpleScrollingHelper : MonoBehaviour
 {
 	private void Start()
 	{

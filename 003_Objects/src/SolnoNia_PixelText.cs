@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Utilities;
 
-public class SolnoNia_PixelText : MonoBehaviour
+public partial class SolnoNia_PixelText : MonoBehaviour
 {
 	/// <summary>
 	/// Members Letter_0..Letter_9 map to integer values 0..9, so a digit casts straight to its key.

@@ -7,7 +7,7 @@ using Utilities;
 /// Plays the numbered and named clips, the music tracks and the UI sounds, and holds the mixer
 /// whose groups and values the map's players are routed through.
 /// </summary>
-public class SoundManager : Singleton<SoundManager>
+public partial class SoundManager : Singleton<SoundManager>
 {
     public enum CardGameClipType
     {

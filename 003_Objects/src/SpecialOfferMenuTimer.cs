@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Assets.Scripts.Objects;
 using Assets.Scripts.Ui.Popups;
+using Handlers;
 using Managers;
 
 public class SpecialOfferMenuTimer : MainMenuTimer
@@ -57,9 +58,9 @@ public class SpecialOfferMenuTimer : MainMenuTimer
                 continue;
                         
             // Don't show if the gem field isn't valid for client or if the client doesn't have the required balance for it
-            if (offer.requiredCurrency == 1 && TrsPlayerPrefs.GetInt("myGems") < offer.requiredBalance)
+            if (offer.requiredCurrency == 1 && UnityEngine.PlayerPrefs.GetInt("myGems") < offer.requiredBalance)
                 continue;
-            if (offer.requiredCurrency == 2 && TrsPlayerPrefs.GetInt("coins") < offer.requiredBalance)
+            if (offer.requiredCurrency == 2 && UnityEngine.PlayerPrefs.GetInt("coins") < offer.requiredBalance)
                 continue;
             
             if (OfferHelper.HasOfferBeenBlocked(offerName))
@@ -122,9 +123,9 @@ public class SpecialOfferMenuTimer : MainMenuTimer
                 continue;
 
             // Don't show if the gem field isn't valid for client or if the client doesn't have the required balance for it
-            if (offer.requiredCurrency == 1 && TrsPlayerPrefs.GetInt("myGems") < offer.requiredBalance)
+            if (offer.requiredCurrency == 1 && UnityEngine.PlayerPrefs.GetInt("myGems") < offer.requiredBalance)
                 continue;
-            if (offer.requiredCurrency == 2 && TrsPlayerPrefs.GetInt("coins") < offer.requiredBalance)
+            if (offer.requiredCurrency == 2 && UnityEngine.PlayerPrefs.GetInt("coins") < offer.requiredBalance)
                 continue;
 
             if (OfferHelper.HasOfferBeenBlocked(offerName))

@@ -2,7 +2,7 @@ using System;
 
 // Token: 0x020005F1 RID: 1521
 [Serializable]
-public class SpectatorInitPlayerInfo
+public partial class SpectatorInitPlayerInfo
 {
 	// Token: 0x06002418 RID: 9240 RVA: 0x005399C0 File Offset: 0x005385C0
 	public SpectatorInitPlayerInfo()

@@ -4,7 +4,7 @@ using UnityEngine.Events;
 /// <summary>
 /// A world-space button whose hover, press and release state is driven by SpriteButtonHandler.
 /// </summary>
-public class SpriteButton : MonoBehaviour
+public partial class SpriteButton : MonoBehaviour
 {
     //Please don't use this, we have TMPro rich-text now for enlargement. A node stack sprite, is a node stack sprite big.
     [Tooltip("This is bad and you should feel bad. Please let this object scale it's children instead.")]

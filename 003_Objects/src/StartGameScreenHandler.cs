@@ -77,6 +77,6 @@ public class StartGamePanelHandler : MonoBehaviour
     private bool hideRoomCode;
 }
 
-public class ThemeCycleHandler : CycleSettingHandler
+public partial class ThemeCycleHandler : CycleSettingHandler
 {
 }

@@ -1,5 +1,5 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
+using Managers.GameManagers;
 
 public class StuckButton : MonoBehaviour
 {

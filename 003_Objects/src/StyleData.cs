@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 [CreateAssetMenu(fileName = "Style Data", menuName = "Scriptable Objects/Style Data")]
-public class StyleData : RaldeTra
+public partial class StyleData : RaldeTra
 {
     [System.Serializable]
     public enum EStyleCategory
@@ -11,6 +11,20 @@ public class StyleData : RaldeTra
         None,
         Map,
         MapShared,
+        Basic,
+        Popup,
+        CloseButton,
+        Background,
+        Highlight,
+        ExtraBg,
+        SecondaryButton,
+        Tutorial,
+        Tooltip,
+        Accent,
+        SecondaryAccent,
+        MapExtra,
+        Special,
+        Timer,
     }
 
     [System.Serializable]
@@ -37,10 +51,16 @@ public class StyleData : RaldeTra
         /// </summary>
         AssassinVotingBackground = 100,
         ControllerHighlightColor,
+
+        /// <summary>The four ranks of a general style category (StyleManager.GetStyle).</summary>
+        Primary = 200,
+        Secondary,
+        Tertiary,
+        Quaternary,
     }
 
     [System.Serializable]
-    public class GraphicStyle
+    public partial class GraphicStyle
     {
         public EStyleType styleType;
         public Graphic graphic;

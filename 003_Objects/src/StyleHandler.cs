@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class StyleHandler : MonoBehaviour
+public partial class StyleHandler : MonoBehaviour
 {
     [SearchableEnum]
     public StyleData.EStyleCategory styleCategory;

@@ -63,8 +63,8 @@ public class TLCScoringPanelHandler : MonoBehaviour
         // With zero or one team the role square shows the survivor role.
         if (teamCount == 1 || teamCount == 0)
         {
-            gamemodeRolePrefab.labelText.text = "SURVIVOR";
-            gamemodeRolePrefab.roleImage.sprite = gamemodeRolePrefab.SurvivorSprite;
+            gamemodeRolePrefab.titleText.text = "SURVIVOR";
+            gamemodeRolePrefab.icon.sprite = gamemodeRolePrefab.SurvivorSprite;
         }
 
         foreach (UnityEngine.UI.ScrollRect scrollrect in gameObject.GetComponentsInChildren<UnityEngine.UI.ScrollRect>())
@@ -80,7 +80,7 @@ public class TLCScoringPanelHandler : MonoBehaviour
                 team.playerId = string.Empty;
 
             string playerId = team.playerId;
-            string playerNameStr = remainingPlayers.ContainsKey(team.playerId) ? remainingPlayers[team.playerId].gamertag : string.Empty;
+            string playerNameStr = remainingPlayers.ContainsKey(team.playerId) ? remainingPlayers[team.playerId].Name : string.Empty;
 
             team.SetPlayer(playerId, playerNameStr);
         }

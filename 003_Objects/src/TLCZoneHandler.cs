@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.SpecialBehaviour;
 using Handlers.GameHandlers.PlayerHandlers;
-using Handlers.VisualsHandlers.Ingame;
 using Photon.Pun;
 using UnityEngine;
 using TMPro;

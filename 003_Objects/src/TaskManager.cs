@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// The open task panel's service: the button that closes it and where it stands, the tasks
 /// reported complete by name, and the event of the room being unloaded.
 /// </summary>
-public class TaskManager : Singleton<TaskManager>
+public partial class TaskManager : Singleton<TaskManager>
 {
     public static event Action OnUnloadRoom;
 

@@ -3,7 +3,7 @@ using UnityEngine;
 
 // Token: 0x020005F9 RID: 1529
 [Serializable]
-public class TeleportLocationInfo
+public partial class TeleportLocationInfo
 {
 	// Token: 0x06002428 RID: 9256 RVA: 0x005399C0 File Offset: 0x005385C0
 	public TeleportLocationInfo()

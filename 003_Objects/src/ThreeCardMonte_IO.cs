@@ -1,3 +1,4 @@
+using DG.Tweening;
 using Prefabs.UI.Task_Panels.Common;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -13,7 +14,7 @@ using Object = UnityEngine.Object;
 /// Three-card shuffle: the queen is shown, cards are swapped in chained pairs, and the player picks
 /// one.
 /// </summary>
-public class ThreeCardMonte_IO : TaskPanel
+public partial class ThreeCardMonte_IO : TaskPanel
 {
     private const int SHUFFLE_COUNT = 15;
 

@@ -5,7 +5,7 @@ using I2.Loc;
 /// A text set in the inspector as a localisation key, with the text shown when the key is empty.
 /// </summary>
 [Serializable]
-public class TranslationItem
+public partial class TranslationItem
 {
     public string key;
     public string fallbackValue;

@@ -4,7 +4,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class TreasureGlyphHandler : MonoBehaviour
+public partial class TreasureGlyphHandler : MonoBehaviour
 {
 	[SerializeField]
 	private GameObject currencyContainer;

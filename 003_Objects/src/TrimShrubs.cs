@@ -174,7 +174,7 @@ public class TrimShrubs : DraggableTaskPanel, IGamepadCursor {
     clippersDrag = null;
     resetClippers = 0f;
 
-    CompletedTask = false;
+    taskFinished = false;
     ToggleCompleted();
 
     Raycast hit = new Raycast();
@@ -219,7 +219,7 @@ public class TrimShrubs : DraggableTaskPanel, IGamepadCursor {
       }
     }
 
-    CompletedTask = true;
+    CompleteTask();
     UpdateProgress(0.5f / Mathf.Max(1, leaves.Length - 1));
 
     clippers.SetActive(false);

@@ -294,7 +294,7 @@ public class TurnOnStove : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpd
         }
         fireSource.Stop();
 
-        CompletedTask = true;
+        CompleteTask();
         UpdateProgress(0.5f);
         ToggleCompleted();
       }

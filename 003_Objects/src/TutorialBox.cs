@@ -4,7 +4,7 @@ using Handlers.SettingsHandler;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class TutorialBox : MonoBehaviour
+public partial class TutorialBox : MonoBehaviour
 {
 	// Fields
 	[Header("Box Header")]

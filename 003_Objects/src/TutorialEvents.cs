@@ -12,7 +12,7 @@ using Managers;
 /// <summary>
 /// Event router for the guided tutorial.
 /// </summary>
-public class TutorialEvents : GameModeEvents<TutorialManager, ETutorialEvent> {
+public partial class TutorialEvents : GameModeEvents<TutorialManager, ETutorialEvent> {
     public override void OnGameModeEventReceive(ETutorialEvent _ev, object[] _data) {
         switch (_ev) {
             case ETutorialEvent.PlayClippy: {

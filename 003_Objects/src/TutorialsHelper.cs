@@ -4,7 +4,7 @@ using System;
 /// Date helper of the menus: the backend clock and the epoch-second date windows of themes, offers and
 /// timers.
 /// </summary>
-public class TutorialsHelper : Singleton<TutorialsHelper>
+public partial class TutorialsHelper : Singleton<TutorialsHelper>
 {
 	/// <summary>
 	/// The backend's current time in UTC; the menus count against it, not against the device's local time.

@@ -15,7 +15,7 @@ using Object = UnityEngine.Object;
 /// Button whose availability is driven by a countdown. State is derived on every read: Paused wins,
 /// then any positive cooldown, otherwise Ready.
 /// </summary>
-public class UICooldownButton : UIButton
+public partial class UICooldownButton : UIButton
 {
     public enum CooldownState
     {

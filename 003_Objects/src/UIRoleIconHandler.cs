@@ -3,7 +3,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class UIRoleIconHandler : MonoBehaviour
+public partial class UIRoleIconHandler : MonoBehaviour
 {
     [Separator("Refs", true)]
     [SerializeField] private Image roleImage;

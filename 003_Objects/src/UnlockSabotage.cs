@@ -111,7 +111,7 @@ public class UnlockSabotage : TaskPanel {
 
     initial = false;
     selectedDot = null;
-    CompletedTask = false;
+    taskFinished = false;
     UpdateProgress(0f);
     GamepadCursorManager.instance.HideCursorWhenTimerUp();
     // Colours are refreshed after the frame ends so activation changes above have taken effect.
@@ -437,7 +437,7 @@ public class UnlockSabotage : TaskPanel {
         // Counts consecutive opaque lines; any transparent line restarts the count, and a run as
         // long as the dot count completes the task.
         if(++colorCount >= dotImgs.Length) {
-          CompletedTask = true;
+          CompleteTask();
           UpdateProgress(1f);
           resetRequested = 0;
           return;

@@ -18,6 +18,14 @@ public static class UnlockersGlobalManager
         return false;
     }
 
+    /// <summary>Whether items of the type are drawn by sprite: one of its own, or a default of the type in the slot.</summary>
+    public static bool IsSpriteUnlocker(BaseUnlockablePrefabHandler.UnlockableType type, int slot)
+    {
+        foreach (var data in SpriteUnlockers.Values)
+            if (data.type == (int)type) return true;
+        return DefaultSpriteUnlockers.ContainsKey(((int)type, slot));
+    }
+
     public static Sprite GetSprite(string uniqueName) =>
         uniqueName != null && SpriteUnlockers.TryGetValue(uniqueName, out var data) ? data.sprite : null;
 

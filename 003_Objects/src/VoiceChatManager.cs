@@ -6,7 +6,7 @@ using Photon.Pun;
 using Utilities;
 using GameAnalyticsSDK;
 
-public class VoiceChatManager : Singleton<VoiceChatManager>
+public partial class VoiceChatManager : Singleton<VoiceChatManager>
 {
     private bool isInitialized = false;
     [HeaderAttribute("Voice Chat")]

@@ -1,7 +1,7 @@
 using System;
 
 [Serializable]
-public class WalletCurrency
+public partial class WalletCurrency
 {
 	/// <summary>
 	/// Settings for a single wallet currency type. The rate limit is kept in milliseconds as a

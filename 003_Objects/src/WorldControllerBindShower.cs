@@ -6,7 +6,7 @@ using TMPro;
 /// <summary>
 /// This script is used to show keyboard or controller binds based on the player's current setting.
 /// </summary>
-public class WorldControllerBindShower : MonoBehaviour
+public partial class WorldControllerBindShower : MonoBehaviour
 {
     [SerializeField] private InputActionReference inputActionReference = null!;
     /// <summary>

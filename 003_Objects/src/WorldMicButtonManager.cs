@@ -1,6 +1,5 @@
 using Managers;
 using Managers.SettingsManagers;
-using ObjRef = Common.Utilities.SerializableProperty.ObjectReference;
 using TMPro;
 using UnityEngine;
 using UnityEngine.InputSystem;
@@ -57,7 +56,7 @@ public class WorldMicButtonManager : MicButtonManager
     {
         // Unmuting also clears deafen, because a deafened player must not end up unmuted but still
         // deafened.
-        micButtonWorld.onClick.AddListener ( () =>
+        micButtonWorld.onPress.AddListener ( () =>
         {
             if (!VoiceChatManager.Instance.IsMuted)
             {
@@ -76,7 +75,7 @@ public class WorldMicButtonManager : MicButtonManager
             UpdateMicText();
         });
 
-        deafenButtonWorld.onClick.AddListener(() =>
+        deafenButtonWorld.onPress.AddListener(() =>
         {
             //Lower priority than mute, so hide mute image if we shouldn't be muted
             VoiceChatManager.Instance.UpcomingIsMuted = !VoiceChatManager.Instance.IsDeafen;

@@ -8,4 +8,8 @@ public static class global
 {
     public static int mouseTriggerUILayerMask1 = Physics2D.DefaultRaycastLayers;
     public static int mouseTriggerLayerMask1 = Physics2D.DefaultRaycastLayers;
+
+    /// <summary>The fill of a standard button, and of one the pointer is over.</summary>
+    public static Color clrStandardButton = new Color(0.2f, 0.2f, 0.2f, 1f);
+    public static Color clrStandardButtonActive = new Color(0.35f, 0.35f, 0.35f, 1f);
 }

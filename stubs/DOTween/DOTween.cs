@@ -90,6 +90,9 @@ namespace DG.Tweening
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T Play<T>(this T t) where T : Tween { t.playing = true; return t; }
+        public static bool IsActive(this Tween t) { return t != null && t.active; }
+        public static bool IsPlaying(this Tween t) { return t != null && t.active && t.playing; }
+        public static void Kill(this Tween t, bool complete = false) { if (t == null) return; if (complete) t.Complete(); t.Kill(); }
 
     }
 }

@@ -32,7 +32,7 @@ namespace DG.Tweening
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
         internal bool independentUpdate, playing = true, active = true, started, complete;
-        internal TweenCallback onStart, onUpdate, onComplete;
+        public TweenCallback onStart, onUpdate, onComplete;
         internal Sequence parent;
 
         protected Tween() { TweenManager.Add(this); }

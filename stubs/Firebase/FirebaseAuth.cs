@@ -1,14 +1,86 @@
-// Stand-in for Firebase Auth: the sign-in service is not rebuilt; nobody is signed in on this machine.
+// Stand-in for Firebase Auth, as the game's sign-in server on this machine: signing in with an email
+// signs in the local player under it (a new address makes a new account, a known one needs its
+// password); there is no mail service, so a verification mail sent counts as verified.
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace Firebase
+{
+    public class FirebaseException : Exception
+    {
+        public int ErrorCode { get; }
+        public FirebaseException(int errorCode, string message) : base(message) => ErrorCode = errorCode;
+    }
+}
+
 namespace Firebase.Auth
 {
+    public enum AuthError
+    {
+        WrongPassword = 12,
+        EmailAlreadyInUse = 8
+    }
+
     public sealed class FirebaseUser
     {
-        public string Email { get; }
+        internal string password;
+
+        public string UserId { get; internal set; }
+        public string Email { get; internal set; }
+        public string DisplayName { get; internal set; }
+        public bool IsEmailVerified { get; internal set; }
+
+        public Task SendEmailVerificationAsync()
+        {
+            IsEmailVerified = true;
+            return Task.CompletedTask;
+        }
+
+        public Task ReloadAsync() => Task.CompletedTask;
+
+        public Task<string> TokenAsync(bool forceRefresh) => Task.FromResult("local-token-" + UserId);
+    }
+
+    public sealed class AuthResult
+    {
+        public FirebaseUser User { get; internal set; }
     }
 
     public sealed class FirebaseAuth
     {
+        private readonly Dictionary<string, FirebaseUser> users = new Dictionary<string, FirebaseUser>();
+
         public static FirebaseAuth DefaultInstance { get; } = new FirebaseAuth();
-        public FirebaseUser CurrentUser => null;
+        public FirebaseUser CurrentUser { get; private set; }
+
+        public Task<AuthResult> SignInWithEmailAndPasswordAsync(string email, string password)
+        {
+            if (users.TryGetValue(email, out FirebaseUser user) && user.password != password)
+                return Task.FromException<AuthResult>(new FirebaseException((int)AuthError.WrongPassword, "The password is invalid."));
+            return Task.FromResult(SignIn(user ?? Add(email, password)));
+        }
+
+        public Task<AuthResult> CreateUserWithEmailAndPasswordAsync(string email, string password)
+        {
+            if (users.ContainsKey(email))
+                return Task.FromException<AuthResult>(new FirebaseException((int)AuthError.EmailAlreadyInUse, "The email address is already in use by another account."));
+            return Task.FromResult(SignIn(Add(email, password)));
+        }
+
+        public void SignOut() => CurrentUser = null;
+
+        private FirebaseUser Add(string email, string password) => users[email] = new FirebaseUser
+        {
+            UserId = "local-" + (users.Count + 1),
+            Email = email,
+            password = password
+        };
+
+        private AuthResult SignIn(FirebaseUser user)
+        {
+            CurrentUser = user;
+            return new AuthResult { User = user };
+        }
     }
 }

@@ -6,5 +6,7 @@ namespace I2.Loc
     {
         public static string GetTranslation(string Term) => Term;
         public static string GetTermTranslation(string Term) => GetTranslation(Term);
+        // Whether any translation source is loaded: none is here.
+        public static bool HasData() => false;
     }
 }

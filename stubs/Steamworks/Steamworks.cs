@@ -14,6 +14,13 @@ namespace Steamworks
         public static bool SetRichPresence(string pchKey, string pchValue) => false;
     }
 
+    public static class SteamUserStats
+    {
+        public static bool SetAchievement(string pchName) => false;
+        public static bool ClearAchievement(string pchName) => false;
+        public static bool StoreStats() => false;
+    }
+
     public static class SteamApps
     {
         public static bool IsSubscribedApp(AppId_t appID) => false;

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's legacy input class (Input, KeyCode, Touch, TouchPhase). It reads the same
 // devices as the Input System stand-in, so what the input queue (UnityEngine.InputSystem.InputQueue)
 // presses, releases and moves is seen here too. The axes and buttons are the engine's default ones.
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using UnityEngine.InputSystem;
@@ -107,6 +108,9 @@ namespace UnityEngine
             foreach (var c in Controls(a[2])) if (Math.Abs(c.ReadValue()) > Math.Abs(value)) value = c.ReadValue();
             return value;
         }
+
+        // Any key or mouse button held (the keyboard's "anyKey" control follows every key).
+        public static bool anyKey => Any(Controls(new[] { "<Keyboard>/anyKey", "<Mouse>/leftButton", "<Mouse>/rightButton", "<Mouse>/middleButton" }).OfType<ButtonControl>(), b => b.isPressed);
 
         public static bool mousePresent => Mouse.current != null;
         public static Vector3 mousePosition => Mouse.current != null ? (Vector3)Mouse.current.position.ReadValue() : Vector3.zero;

@@ -39,6 +39,10 @@ namespace UnityEngine.UI
 
         public virtual void SetNativeSize() { }
 
+        // Marks the graphic's material to be rebuilt before it is next drawn.
+        protected bool m_MaterialDirty;
+        public virtual void SetMaterialDirty() { m_MaterialDirty = true; }
+
         // Fades the renderer's alpha to alpha over duration seconds.
         public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
         {

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: Application, facts and settings of the running program. Settings come from
 // environment variables: ENGINE_APP_VERSION, ENGINE_COMPANY_NAME, ENGINE_PRODUCT_NAME, ENGINE_PERSISTENT_DATA_PATH,
-// ENGINE_DATA_PATH.
+// ENGINE_DATA_PATH, ENGINE_SYSTEM_LANGUAGE.
 using System;
 using System.IO;
 
@@ -14,6 +14,9 @@ namespace UnityEngine
         static string companyName => Setting("ENGINE_COMPANY_NAME", "DefaultCompany");
         public static string productName => Setting("ENGINE_PRODUCT_NAME", "Game");
         public static string identifier => "com." + companyName + "." + productName;
+        /// <summary>The system's language, as the setting ENGINE_SYSTEM_LANGUAGE names it (English by default).</summary>
+        public static SystemLanguage systemLanguage =>
+            Enum.TryParse(Setting("ENGINE_SYSTEM_LANGUAGE", "English"), out SystemLanguage language) ? language : SystemLanguage.Unknown;
         public static bool isPlaying => true;
         public static bool isEditor => false;
         public static bool isFocused { get; internal set; } = true;

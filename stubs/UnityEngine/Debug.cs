@@ -32,6 +32,8 @@ namespace UnityEngine
         public static void Log(object message, Object context) => Write(LogType.Log, message);
         public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogFormat(Object context, string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
+        // The option only says whether a stack trace goes with the line; this console writes none.
+        public static void LogFormat(LogType logType, LogOption logOptions, Object context, string format, params object[] args) => Write(logType, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
         public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
         public static void LogError(object message) => Write(LogType.Error, message);
@@ -53,6 +55,8 @@ namespace UnityEngine
     }
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
+
+    public enum LogOption { None = 0, NoStacktrace = 1 }
 
     public interface ILogHandler
     {

@@ -29,6 +29,15 @@ namespace UnityEngine
             get => m_Parent == null ? m_LocalPosition : m_Parent.localToWorldMatrix.MultiplyPoint3x4(m_LocalPosition);
             set => localPosition = m_Parent == null ? value : m_Parent.worldToLocalMatrix.MultiplyPoint3x4(value);
         }
+        /// <summary>Turns the transform so its forward points at the target.</summary>
+        public void LookAt(Transform target) => LookAt(target.position);
+
+        public void LookAt(Vector3 worldPosition)
+        {
+            Vector3 forward = worldPosition - position;
+            if (forward.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(forward);
+        }
+
         public Quaternion rotation
         {
             get => m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation;

@@ -14,7 +14,7 @@ namespace ClawMachine
     }
 
     [Serializable]
-    public class GachaPlayWinnings
+    public partial class GachaPlayWinnings
     {
         public GachaPrize[] prizes;
         public GachaCost[] costs;

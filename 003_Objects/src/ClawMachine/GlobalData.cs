@@ -39,7 +39,7 @@ namespace ClawMachine
     }
     
     [Serializable]
-    public class PetModifiers
+    public partial class PetModifiers
     {
         public string currencyType;
         public bool isGlobalModifier;
@@ -48,7 +48,7 @@ namespace ClawMachine
     }
     
     [Serializable]
-    public class PetOfTheWeek
+    public partial class PetOfTheWeek
     {
         /// <summary>
         /// A const is copied into calling code when it compiles, so changing it requires rebuilding

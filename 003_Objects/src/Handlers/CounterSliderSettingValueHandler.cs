@@ -9,7 +9,7 @@ namespace Handlers
 	/// Slider-backed setting whose range is recomputed from the player count in online contexts;
 	/// minimumValues and maximumValues are indexed by player count starting at five players.
 	/// </summary>
-	public class CounterSliderSettingValueHandler : SettingsHandler.SettingValueHandler
+	public partial class CounterSliderSettingValueHandler : SettingsHandler.SettingValueHandler
 	{
 		[Header("This array defines the minimum possible values for this setting", order = 0)]
 		[Space(-10, order = 1)]
@@ -72,10 +72,10 @@ namespace Handlers
 			var maxSliderValue = Mathf.Ceil(slider.maxValue);
 			var initialMaxSliderValue = maxSliderValue;
 
-			if(settingsHandler.launchContext == SettingsHandler.LaunchContext.MATCHMAKING || 
-					settingsHandler.launchContext == SettingsHandler.LaunchContext.LOBBY || 
-					settingsHandler.launchContext == SettingsHandler.LaunchContext.PARTY || 
-					settingsHandler.launchContext == SettingsHandler.LaunchContext.DEBUG)
+			if(settingsHandler.launchContext == GameSettingsHandler.LaunchContext.MATCHMAKING || 
+					settingsHandler.launchContext == GameSettingsHandler.LaunchContext.LOBBY || 
+					settingsHandler.launchContext == GameSettingsHandler.LaunchContext.PARTY || 
+					settingsHandler.launchContext == GameSettingsHandler.LaunchContext.DEBUG)
 			{
 				// At least five players are assumed, so index numPlayers - 5 is never negative;
 				// for example, three connected players still read entry 0.
@@ -115,13 +115,13 @@ namespace Handlers
 
 				// The shared adaptive value is clamped into [minimumVal, maximumVal] on every
 				// refresh, so it follows player count changes.
-				Handlers.SettingsHandler.Instance.cachedAdaptiveValue = Mathf.Min(Mathf.Max(Handlers.SettingsHandler.Instance.cachedAdaptiveValue, minimumVal), maximumVal);
+				GameSettingsHandler.Instance.cachedAdaptiveValue = Mathf.Min(Mathf.Max(GameSettingsHandler.Instance.cachedAdaptiveValue, minimumVal), maximumVal);
 
 				// the max value is the maximum value from the maximum values array OR the number of players - the final boss role (-1)
 				maxSliderValue = Mathf.Min(Mathf.Max(numPlayers, maximumVal), numPlayers - 1);
 			}
 
-			if(settingObjectHandler.settingObject.settingType == SettingsHandler.SettingsObject.SettingType.BOOLEAN)
+			if(settingObjectHandler.settingObject.settingType == GameSettingsHandler.SettingsObject.SettingType.BOOLEAN)
 			{
 				maxSliderValue = 1;
 			}
@@ -153,7 +153,7 @@ namespace Handlers
 							}
 							else
 							{
-								counter.text = TranslationManager.Instance.GetTranslation(valueTexts[i].translationKey);
+								counter.text = TranslationManager.GetTranslation(valueTexts[i].translationKey);
 							}
 						}
 						else
@@ -190,14 +190,14 @@ namespace Handlers
 			// and MaxPlayers is deliberately left untouched here.
 			if (settingObjectHandler.settingObject.settingID.Equals("FillWithBots"))
 			{
-				SetValueToUI(Handlers.SettingsHandler.Instance.cachedFillWithBotsValue);
+				SetValueToUI(GameSettingsHandler.Instance.cachedFillWithBotsValue);
 			}
 			else if (settingObjectHandler.settingObject.settingID.Equals("MaxPlayers"))
 			{
 			}
 			else
 			{
-				SetValueToUI(Handlers.SettingsHandler.Instance.cachedSettings[settingObjectHandler.settingIndex].optionsIndices[currentIndex]);
+				SetValueToUI(GameSettingsHandler.Instance.cachedSettings[settingObjectHandler.settingIndex].optionsIndices[currentIndex]);
 			}
 		}
 

@@ -10,7 +10,7 @@ namespace Handlers
     /// What the start-up got from the backend (broadcasts, the player's country) and what it sends
     /// back; requests go through the verification handler's backend.
     /// </summary>
-    public class DataHandler : Singleton<DataHandler>
+    public partial class DataHandler : Singleton<DataHandler>
     {
         public Hashtable broadcastMessageData;
         public Hashtable privateBroadcastData;

@@ -47,12 +47,12 @@ namespace Handlers
 
 				gameMapToggle.onValueChanged.AddListener(SelectGameMap);
 
-				if (SettingsHandler.Instance.launchContext == SettingsHandler.LaunchContext.MENU)
+				if (GameSettingsHandler.Instance.launchContext == GameSettingsHandler.LaunchContext.MENU)
 				{
 					// From the main menu, a random map is preselected; the upper bound is
 					// childCount - 1, so it depends on how RandomRange treats that bound.
-					SettingsHandler.Instance.cachedGameMapIndex = RandomExtensions.RandomRange(0, transform.parent.childCount - 1);
-					GamemapProperties.Instance.CurrentGameMap = SettingsHandler.Instance.cachedGameMapIndex;
+					GameSettingsHandler.Instance.cachedGameMapIndex = RandomExtensions.RandomRange(0, transform.parent.childCount - 1);
+					GamemapProperties.Instance.CurrentGameMap = GameSettingsHandler.Instance.cachedGameMapIndex;
 				}
 
 				// The toggle is switched on only when the parent object is named after this map's
@@ -75,12 +75,12 @@ namespace Handlers
 		public void PromptToChangeMap()
 		{
 			// Only hosts, and only entries with a name, may open the change prompt.
-			if (name.Length <= 0 || !SettingsHandler.Instance.HasHostPermissions())
+			if (name.Length <= 0 || !GameSettingsHandler.Instance.HasHostPermissions())
 			{
 				return;
 			}
 
-			var menuScene = FindObjectOfType<MenuScene.MenuSceneManager>(true);
+			var menuScene = FindObjectOfType<global::MenuScene.MenuSceneManager>(true);
 
 			if(menuScene)
 				menuScene.OpenGameMapPrompt(this);
@@ -91,7 +91,7 @@ namespace Handlers
 			if (isOn)
 			{
 				GamemapProperties.Instance.CurrentGameMap = transform.GetSiblingIndex();
-				SettingsHandler.Instance.cachedGameMapIndex = GamemapProperties.Instance.CurrentGameMap;
+				GameSettingsHandler.Instance.cachedGameMapIndex = GamemapProperties.Instance.CurrentGameMap;
 			}
 		}
 

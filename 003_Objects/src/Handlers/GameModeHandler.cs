@@ -112,9 +112,9 @@ namespace Handlers
 				// appended after them.
 				var category = categories[settings[j].settingObject.categoryIndex];
 
-				var objs = category.settingsObjects.ToList();
+				var objs = category.settingObjectHandlers.ToList();
 				objs.Add(settings[j]);
-				category.settingsObjects = objs.ToArray();
+				category.settingObjectHandlers = objs.ToArray();
 			}
 
 			// The object is deactivated after loading, so its settings show only through their
@@ -130,7 +130,7 @@ namespace Handlers
 			{
 				var gameModeProperties = FindObjectOfType<GameModeProperties>();
 				gameModeProperties.CurrentGameMode = transform.GetSiblingIndex();
-				SettingsHandler.Instance.cachedGameModeIndex = gameModeProperties.CurrentGameMode;
+				GameSettingsHandler.Instance.cachedGameModeIndex = gameModeProperties.CurrentGameMode;
 			}
 		}
 
@@ -140,14 +140,14 @@ namespace Handlers
 			{
 				GameObject.FindObjectOfType<RolesHandler>().SetGameModeHandler(mode);
 
-				if (SettingsHandler.Instance.launchContext == SettingsHandler.LaunchContext.MENU)
+				if (GameSettingsHandler.Instance.launchContext == GameSettingsHandler.LaunchContext.MENU)
 				{
 					SpectatorManager.Instance.SetSpectateState(SpectatorManager.SpectateState.WAITING_IN_LOBBY);
-					MenuScene.MenuSceneManager.Instance.SetMenuState(MenuScene.MenuSceneManager.MenuState.CONNECTING);
+					global::MenuScene.MenuSceneManager.Instance.SetMenuState(global::MenuScene.MenuSceneManager.MenuState.CONNECTING);
 					TransitionManager.Instance.Transition();
 					// The handler is subscribed after Transition() is called, and it is added on
 					// every selection, so repeated selections add it more than once.
-					TransitionManager.Instance.onTransitionStart += MenuScene.MenuSceneManager.Instance.GameStart;
+					TransitionManager.Instance.onTransitionStart += global::MenuScene.MenuSceneManager.Instance.GameStart;
 				}
 			}
 		}

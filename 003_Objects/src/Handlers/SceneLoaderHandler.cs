@@ -15,6 +15,12 @@ namespace Handlers
     public static class Scenes
     {
         public const string Headquarter = "Headquarter";
+        public const string MainMenu = "MainMenu";
+        public const string Login = "Login";
+        public const string Lobby = "Lobby";
+
+        /// <summary>The build index of the scene the game starts in.</summary>
+        public const int StartScene = 0;
 
         public static EMap currentMap => SceneLoaderHandler.currentMapName;
     }

@@ -3,7 +3,7 @@ using System;
 namespace InvasionOfMutantDucks_IO;
 
 [Serializable]
-public struct AgentsPool
+public partial struct AgentsPool
 {
     /// <summary>
     /// Unity cannot serialize nested arrays, but an array of this wrapper can be serialized.

@@ -11,5 +11,16 @@ public enum EEnemyIncomingDirection
     /// </summary>
     InstantLeft,
     InstantRight,
-    InstantTop
+    InstantTop,
+    // The wave system's spawn points around the screen's edge.
+    TopLeft,
+    TopCenter,
+    TopRight,
+    RightUp,
+    RightDown,
+    BottomRight,
+    BottomCenter,
+    BottomLeft,
+    LeftDown,
+    LeftUp
 }

@@ -11,7 +11,7 @@ namespace InvasionOfMutantDucks_IO
     /// Level prefabs are instantiated once in Awake and only one is active at a time. Difficulty
     /// goes up by one each time a level is started.
     /// </summary>
-    public class InvasionOfMutantDucks_IO : TaskPanel
+    public partial class InvasionOfMutantDucks_IO : TaskPanel
     {
         #region Attributes
 
@@ -95,7 +95,7 @@ namespace InvasionOfMutantDucks_IO
                 levels[i] = Instantiate(_prefabs[i], transform);
                 levels[i].Setup(gameBorders); // We indicates where are the levels walls
 
-                levels[i].OnLevelEnded.AddListener(OnLevelEnded); // We register to know when the level has ended
+                levels[i].OnLevelEnded += OnLevelEnded; // We register to know when the level has ended
                 levels[i].gameObject.SetActive(false); // Deactivate so there won't be any spawn or activity regarding the Level
                 // Each level sits 100 units further along z, by index.
                 levels[i].transform.position += new Vector3(0f, 0f, i * 100f); // We move the Levels so they are not atop of eachother
@@ -199,7 +199,7 @@ namespace InvasionOfMutantDucks_IO
 
                 if (transition != null)
                 {
-                    transition.OnTransitionAnimationFinished.RemoveListener(OnTransitionAnimationFinished);
+                    transition.OnTransitionAnimationFinished -= OnTransitionAnimationFinished;
                     transition.EndTransition();
                 }
             }
@@ -316,7 +316,7 @@ namespace InvasionOfMutantDucks_IO
 
             if (player != null && player.Equals(player))
             {
-                currentLevel.SetSpawnOrder(player.GetComponent<Agent>());
+                currentLevel.SetSpawnOrder(player.GetComponent<InvasionOfMutantDucks_IO_AgentBase>());
             }
 
             if (projectiles != null)
@@ -382,7 +382,7 @@ namespace InvasionOfMutantDucks_IO
             {
                 if (transition != null)
                 {
-                    transition.OnTransitionAnimationFinished.RemoveListener(OnTransitionAnimationFinished);
+                    transition.OnTransitionAnimationFinished -= OnTransitionAnimationFinished;
                 }
             }
         }
@@ -450,7 +450,7 @@ namespace InvasionOfMutantDucks_IO
                         // then reloads the level.
                         isInTransition = true;
 
-                        transition.OnTransitionAnimationFinished.AddListener(OnTransitionAnimationFinished);
+                        transition.OnTransitionAnimationFinished += OnTransitionAnimationFinished;
                         transition.BeginTransition();
                     }
                     else

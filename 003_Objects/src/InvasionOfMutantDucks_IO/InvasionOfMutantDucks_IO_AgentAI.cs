@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using MelvoNo.Rails;
 
 namespace InvasionOfMutantDucks_IO {
-	public class InvasionOfMutantDucks_IO_AgentAI : InvasionOfMutantDucks_IO_AgentBase {
+	public partial class InvasionOfMutantDucks_IO_AgentAI : InvasionOfMutantDucks_IO_AgentBase {
 		#region Fields
 
 		[Header("Additional damage output")]
@@ -70,7 +70,7 @@ namespace InvasionOfMutantDucks_IO {
 					// 0.03. The target here is the rail start, and the next pass overwrites it
 					// only if the loop continues.
 					if (isLooping) {
-						targetPosition		= rail.positions.Evaluate(0);
+						targetPosition		= rail.GetPosition(0);
 						progress			-= 1.0f;
 					} else {
 						// A non-wrapping rail ends the agent here. Clean starts a fade coroutine
@@ -80,7 +80,7 @@ namespace InvasionOfMutantDucks_IO {
 					}
 				} else if (_isProgressValid && progress < 0) {
 					if (isLooping) {
-						targetPosition		= rail.positions.Evaluate(1);
+						targetPosition		= rail.GetPosition(1);
 						progress			+= 1.0f;
 					} else {
 						Clean();
@@ -88,7 +88,7 @@ namespace InvasionOfMutantDucks_IO {
 					}
 				} else {
 					//Move to current position
-					targetPosition = rail.positions.Evaluate(progress);
+					targetPosition = rail.GetPosition(progress);
 				}
 
 				// Leave at once without pingpong, or with pingpong once progress is back in range.

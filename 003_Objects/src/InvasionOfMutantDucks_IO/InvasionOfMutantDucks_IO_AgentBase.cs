@@ -10,7 +10,7 @@ using UnityEngine.Rendering.Universal;
 
 
 namespace InvasionOfMutantDucks_IO {
-	public abstract class InvasionOfMutantDucks_IO_AgentBase : MonoBehaviour {
+	public abstract partial class InvasionOfMutantDucks_IO_AgentBase : MonoBehaviour {
 		#region Constants & Statics
 
 		private const string CST_PARAM_SHADER_BLACKNWHITE = "_BlackAndWhiteEffectBlend";

@@ -3,7 +3,7 @@ using UnityEngine.InputSystem;
 using UnityEngine.UI;
 
 namespace InvasionOfMutantDucks_IO {
-	public class InvasionOfMutantDucks_IO_AgentPlayer : InvasionOfMutantDucks_IO_AgentBase {
+	public partial class InvasionOfMutantDucks_IO_AgentPlayer : InvasionOfMutantDucks_IO_AgentBase {
 		#region Constants & Statics
 
 		private const string CST_ANIM_PARAM_MOVE_X		= "MoveX";

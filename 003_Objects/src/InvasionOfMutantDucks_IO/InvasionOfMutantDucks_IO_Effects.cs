@@ -7,7 +7,7 @@ namespace InvasionOfMutantDucks_IO
     using UnityEngine;
     using Utilities;
 
-    public class InvasionOfMutantDucks_IO_Effects : MonoBehaviour
+    public partial class InvasionOfMutantDucks_IO_Effects : MonoBehaviour
     {
         #region Types.
         [Serializable]
@@ -310,7 +310,7 @@ namespace InvasionOfMutantDucks_IO
         {
             if (this.shakerModule != null)
             {
-                this.shakerModule.StartShake(_intensity);
+                this.shakerModule.Shake(_intensity);
             }
             else
             {

@@ -5,7 +5,7 @@ namespace InvasionOfMutantDucks_IO
 
     // Public types.
     #region Assets
-    public class InvasionOfMutantDucks_IO_GameBalancing : RaldeTra
+    public partial class InvasionOfMutantDucks_IO_GameBalancing : RaldeTra
     {
         #region Common data members.
         public EntityStats playerStats;

@@ -9,7 +9,7 @@ namespace InvasionOfMutantDucks_IO
     /// <summary>
     /// Class which manages a level during gameplay.
     /// </summary>
-    public class InvasionOfMutantDucks_IO_Level : MonoBehaviour
+    public partial class InvasionOfMutantDucks_IO_Level : MonoBehaviour
     {
         #region ATTRIBUTES
 

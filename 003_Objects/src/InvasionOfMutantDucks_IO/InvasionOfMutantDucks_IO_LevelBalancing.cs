@@ -6,7 +6,7 @@ namespace InvasionOfMutantDucks_IO
     /// <summary>
     /// A ScriptableObject containing data about the balancing for a level (waves, timing, enemies spawn, scoring, etc.).
     /// </summary>
-    public class InvasionOfMutantDucks_IO_LevelBalancing : RaldeTra
+    public partial class InvasionOfMutantDucks_IO_LevelBalancing : RaldeTra
     {
         //ATTRIBUTES
 
@@ -15,7 +15,7 @@ namespace InvasionOfMutantDucks_IO
         //SUBSTRUCTS
 
         [System.Serializable]
-        public struct Wave
+        public partial struct Wave
         {
             /// <summary>
             /// Threads of a wave are separated by waveThreadDelay seconds.
@@ -25,7 +25,7 @@ namespace InvasionOfMutantDucks_IO
             public float waveThreadDelay; //Delay between each wave thread.
 
             [System.Serializable]
-            public struct WaveThread
+            public partial struct WaveThread
             {
                 /// <summary>
                 /// Groups within a thread are spawned in list order, groupDelay apart, each with

@@ -8,7 +8,7 @@ namespace InvasionOfMutantDucks_IO
     /// Represents stats for an entity (player, enemies).
     /// </summary>
     [System.Serializable]
-    public struct EntityStats
+    public partial struct EntityStats
     {
         public int          lifeMax;
         public float        speed;

@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace InvasionOfMutantDucks_IO
 {
-	public class InvasionOfMutantDucks_IO_WavesSystem : MonoBehaviour, IRailsHolder
+	public partial class InvasionOfMutantDucks_IO_WavesSystem : MonoBehaviour, IRailsHolder
 	{
 		[SerializeField] private RectOffset			spawnMargin;
 		[SerializeField] private Rails				rails;
@@ -241,13 +241,13 @@ namespace InvasionOfMutantDucks_IO
 					
 					Rail 						rail;
 					// Skips the random pick when the rail set holds only one rail.
-					if (this.level.ActiveRails[j].Rails.Rails.Length == 1)
+					if (this.level.ActiveRails[j].GetRails().Count() == 1)
 					{
-						rail = this.level.ActiveRails[j].Rails.Rails[0];
+						rail = this.level.ActiveRails[j].GetRails()[0];
 					}
 					else
 					{
-						rail = this.level.ActiveRails[j].Rails.Rails[Random.Range(0, this.level.ActiveRails[j].Rails.Rails.Length)];
+						rail = this.level.ActiveRails[j].GetRails()[Random.Range(0, this.level.ActiveRails[j].GetRails().Count())];
 					}
 					Vector3		spawnedLocation = this.DefineSpawnPosition(rndDir, rail);
 
@@ -425,13 +425,13 @@ namespace InvasionOfMutantDucks_IO
 		public Vector3	GetPosition(int _railIndex, float _progress)
 		{
 			// Out-of-range indices log a warning and return zero.
-			if (_railIndex < 0 || _railIndex >= this.rails.RailCount)
+			if (_railIndex < 0 || _railIndex >= this.rails.Count())
 			{
 				Debug.LogWarning("The index is not associated to an existing rail");
 				return Vector3.zero;
 			}
 
-			Rail	rail = this.rails.Rails[_railIndex];
+			Rail	rail = this.rails[_railIndex];
 			float	railIndex = rail.EvaluateRailIndex(_progress);
 			float	currentProgress = rail.EvaluateProgress(railIndex);
 			int		startIndex = Mathf.FloorToInt(railIndex);

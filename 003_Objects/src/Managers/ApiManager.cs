@@ -17,7 +17,7 @@ namespace Managers
     /// Calls the game's API on the backend the verification handler signs in to; a call that fails
     /// comes back faulted with its error.
     /// </summary>
-    public class ApiManager
+    public partial class ApiManager
     {
         public static readonly ApiManager Singleton = new ApiManager();
 

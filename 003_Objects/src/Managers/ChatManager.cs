@@ -5,7 +5,7 @@ namespace Managers
     /// <summary>
     /// The game chat; the main manager keeps and removes it.
     /// </summary>
-    public class ChatManager : MonoBehaviour
+    public partial class ChatManager : MonoBehaviour
     {
         /// <summary>
         /// How a chat message's translation went, which its toast shows.

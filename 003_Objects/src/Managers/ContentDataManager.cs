@@ -42,7 +42,7 @@ namespace Managers
     /// <summary>
     /// Base of a level's manager: the shop level coroutines that hand out unlockables while it runs.
     /// </summary>
-    public class LevelManager : MonoBehaviour
+    public partial class LevelManager : MonoBehaviour
     {
         public List<ShopLevelCoroutine> shopLevelCoroutines = new List<ShopLevelCoroutine>();
 
@@ -255,7 +255,7 @@ namespace Managers
         }
     }
 
-    public class AchievementsManager : MonoBehaviour
+    public partial class AchievementsManager : MonoBehaviour
     {
         public enum ProAchievementOption
         {
@@ -294,7 +294,7 @@ namespace Managers
         private void Awake() => Instance = this;
     }
 
-    public class GameplayManager : MonoBehaviour
+    public partial class GameplayManager : MonoBehaviour
     {
         public static GameplayManager Instance { get; private set; }
 

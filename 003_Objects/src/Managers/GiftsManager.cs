@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Managers
 {
-    public class GiftsManager : MonoBehaviour
+    public partial class GiftsManager : MonoBehaviour
     {
         public async Task<RequestResponse<GiftErrorCode>> SendGift(string friendId, string unlockableId, string giftBoxType, string gifterNickname, string giftMessage)
         {
@@ -47,6 +47,9 @@ namespace Managers
         {
             OK,
             ALREADY_OWN,
+            DailyLimitReached,
+            CantSendGifttoSelf,
+            InsufficientBalance,
         }
     }
 }

@@ -4,7 +4,7 @@ namespace Managers
     /// The game's text lookup by translation key: the key's entry in the current language, or the given
     /// fallback text when the key is empty or has no entry.
     /// </summary>
-    public class LocalizationManager
+    public partial class LocalizationManager
     {
         public static LocalizationManager Ins { get; } = new LocalizationManager();
 

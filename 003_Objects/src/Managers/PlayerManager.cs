@@ -14,7 +14,7 @@ namespace Managers
     /// The players in the room and their entities, the local one among them, the players killed
     /// this round, and the target filters the roles register.
     /// </summary>
-    public class PlayerManager : Singleton<PlayerManager>
+    public partial class PlayerManager : Singleton<PlayerManager>
     {
         public static bool isTester;
 

@@ -6,7 +6,7 @@ namespace Managers
     /// <summary>
     /// Keeps the room the player is in, and the last one after leaving it.
     /// </summary>
-    public class RoomManager : MonoBehaviourPunCallbacks
+    public partial class RoomManager : MonoBehaviourPunCallbacks
     {
         public Room cachedRoom;
 

@@ -7,7 +7,7 @@ namespace Managers
     /// <summary>
     /// The local player's unlockables: what they own and what they have equipped.
     /// </summary>
-    public class UnlockablesManager : Singleton<UnlockablesManager>
+    public partial class UnlockablesManager : Singleton<UnlockablesManager>
     {
         [Serializable]
         public class OwnedUnlockable

@@ -6,6 +6,8 @@ namespace MapleUtils
     public enum ControlType
     {
         KEYBOARD,
-        GAMEPAD
+        GAMEPAD,
+        Keyboard = KEYBOARD,
+        Gamepad = GAMEPAD
     }
 }

@@ -8,7 +8,7 @@ namespace Objects
     /// Server announcement; the dates are raw longs whose unit is set by the backend.
     /// </summary>
     [System.Serializable]
-    public class Announcements
+    public partial class Announcements
     {
         public string key, announcement;
 

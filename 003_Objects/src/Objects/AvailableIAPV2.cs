@@ -3,7 +3,7 @@ using System;
 namespace Objects
 {
     [Serializable]
-    public class AvailableIAPV2
+    public partial class AvailableIAPV2
     {
         /// <summary>
         /// Price is a string, so it can be shown as sent without float rounding.

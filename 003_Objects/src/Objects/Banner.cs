@@ -6,7 +6,7 @@ namespace Objects
     /// A main banner with an optional image for each language.
     /// </summary>
     [Serializable]
-    public class Banner
+    public partial class Banner
     {
         public string bannerColor;
 

@@ -6,7 +6,7 @@ namespace Objects
     /// All banner groups for one screen; either array may be null when the reply omits its key.
     /// </summary>
     [Serializable]
-    public class BannerData
+    public partial class BannerData
     {
         public BannerImage headerBanner;
 

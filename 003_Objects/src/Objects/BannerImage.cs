@@ -6,7 +6,7 @@ namespace Objects
     /// An image reference where the hash marks its version and sprite holds the loaded result.
     /// </summary>
     [Serializable]
-    public class BannerImage
+    public partial class BannerImage
     {
         public string fileName;
 

@@ -6,7 +6,7 @@ namespace Objects
     /// Reply wrapper for a submitted bug report; the payload arrives under the key body.
     /// </summary>
     [Serializable]
-    public class BugReportResponse : BackendResponse
+    public partial class BugReportResponse : BackendResponse
     {
         public BugReportBody body;
     }

@@ -7,7 +7,7 @@ namespace Objects {
 	/// spriteAssetKey are separate ways to reach the icon.
 	/// </summary>
 	[Serializable]
-	public class CurrencyInfo {
+	public partial class CurrencyInfo {
 		public string id;
 
 		public string name;

@@ -6,7 +6,7 @@ namespace Objects
     /// One chat line; isMe marks lines sent by the local player.
     /// </summary>
     [Serializable]
-    public class FriendMessage
+    public partial class FriendMessage
     {
         public bool isMe;
         public long timestamp;

@@ -8,7 +8,7 @@ namespace Objects
     /// Field names must match the JSON keys, because Newtonsoft maps them by name.
     /// </summary>
     [System.Serializable]
-    public class GGDDataBody
+    public partial class GGDDataBody
     {
         public UnlockablesInfoBody ggdUnlockables;
         public System.Collections.Generic.Dictionary<string, UserUnlockable> userUnlockables;

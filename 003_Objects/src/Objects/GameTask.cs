@@ -14,7 +14,7 @@ namespace Objects
     /// taskPanel are picked from it at runtime.
     /// </summary>
     [Serializable]
-    public class GameTask
+    public partial class GameTask : MonoBehaviour
     {
         public string taskId;
         public string taskDisplayName;

@@ -6,7 +6,7 @@ namespace Objects
     /// Serializable holder for a single topic string.
     /// </summary>
     [Serializable]
-    public class HangingOutInfo
+    public partial class HangingOutInfo
     {
         public string topic;
     }

@@ -6,7 +6,7 @@ namespace Objects
     /// Language abbreviation plus display name.
     /// </summary>
     [Serializable]
-    public class Language
+    public partial class Language
     {
         public string abbreviation;
         public string languageName;

@@ -6,7 +6,7 @@ namespace Objects
     /// Backend envelope for a new account reply.
     /// </summary>
     [Serializable]
-    public class NewUserBackendResponse : BackendResponse
+    public partial class NewUserBackendResponse : BackendResponse
     {
         public NewUserResponse body;
     }

@@ -9,7 +9,7 @@ namespace Objects;
 /// their string ids.
 /// </summary>
 [Serializable]
-public class PlayableEntityInfo
+public partial class PlayableEntityInfo
 {
 	public string playerId;
 

@@ -6,7 +6,7 @@ namespace Objects;
 /// Failure detail for a request. errorType marks whether it is an Exception or a Message error.
 /// </summary>
 [Serializable]
-public class RequestError
+public partial class RequestError
 {
 	public enum ErrorType
 	{

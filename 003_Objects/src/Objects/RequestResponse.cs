@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace Objects;
 
 [Serializable]
-public class RequestResponse<T> : RequestState
+public partial class RequestResponse<T> : RequestState
 {
 	public T data;
 

@@ -7,7 +7,7 @@ namespace Objects;
 /// result as unequal.
 /// </summary>
 [Serializable]
-public class RequestState
+public partial class RequestState
 {
 	public bool isFaulted;
 

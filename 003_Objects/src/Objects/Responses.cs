@@ -35,7 +35,7 @@ namespace Objects
     }
 
     [Serializable]
-    public class EarlyAccessPackage
+    public partial class EarlyAccessPackage
     {
         public string allAccessTimestamp;
         public string unlockableId;
@@ -241,7 +241,7 @@ namespace Objects
     }
 
     [Serializable]
-    public class LoginBonusResponseBody
+    public partial class LoginBonusResponseBody
     {
         public int remainingTime;
 
@@ -285,7 +285,7 @@ namespace Objects
     }
 
     [Serializable]
-    public class UserAchievementsResponse : BackendResponse
+    public partial class UserAchievementsResponse : BackendResponse
     {
         public UserAchievementsResponseBody body;
     }
@@ -326,7 +326,7 @@ namespace Objects
     }
 
     [Serializable]
-    public class BanStatusResponseBody
+    public partial class BanStatusResponseBody
     {
         public bool isBanned;
 
@@ -358,7 +358,7 @@ namespace Objects
     }
 
     [Serializable]
-    public class AchievementsBackendResponse : BackendResponse
+    public partial class AchievementsBackendResponse : BackendResponse
     {
         public AchievementsResponse body;
     }

@@ -6,7 +6,7 @@ namespace Objects
     /// Starting role and base display names for the three teams.
     /// </summary>
     [Serializable]
-    public class SandboxInfo
+    public partial class SandboxInfo
     {
         public RoleType startingRole;
         public string baseGooseTranslatedName;

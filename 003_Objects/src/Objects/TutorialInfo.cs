@@ -6,7 +6,7 @@ namespace Objects
     /// Wraps the selected tutorial type.
     /// </summary>
     [Serializable]
-    public class TutorialInfo
+    public partial class TutorialInfo
     {
         public ETutorialType tutorialType;
     }

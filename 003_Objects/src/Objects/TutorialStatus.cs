@@ -6,7 +6,7 @@ namespace Objects
     /// Holds only the tutorial state, as one enum value.
     /// </summary>
     [Serializable]
-    public class TutorialStatus
+    public partial class TutorialStatus
     {
         public EClippyTutorialState tutorialState;
     }

@@ -5,7 +5,7 @@ namespace Objects
     /// </summary>
     [System.Serializable]
     [global::Cpp2ILInjected.Token(Token = "0x200160B")]
-    public class UnlockableCost
+    public partial class UnlockableCost
     {
         /// <summary>
         /// Both prices are long values. Nothing here checks that they are not negative.

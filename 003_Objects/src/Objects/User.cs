@@ -6,7 +6,7 @@ namespace Objects;
 /// Player profile record.
 /// </summary>
 [Serializable]
-public class User
+public partial class User
 {
 	public string DataRegistration;
 

@@ -6,7 +6,7 @@ namespace Objects;
 /// Record of an owned or gifted item.
 /// </summary>
 [Serializable]
-public class UserUnlockable
+public partial class UserUnlockable
 {
 	public string gameName;
 

@@ -6,7 +6,7 @@ namespace Objects
     /// </summary>
     [System.Serializable]
     [global::Cpp2ILInjected.Token(Token = "0x2001600")]
-    public class UserWallet
+    public partial class UserWallet
     {
         /// <summary>
         /// The current balance is kept apart from the lifetime totals. Spending lowers this value

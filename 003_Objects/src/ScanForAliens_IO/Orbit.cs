@@ -5,7 +5,7 @@ using UnityEngine.UI;
 namespace ScanForAliens_IO
 {
     [Serializable]
-    public class Orbit
+    public partial class Orbit
     {
         /// <summary>
         /// Must equal the property names declared in the orbit shader; a mismatch leaves the drawn
@@ -55,7 +55,7 @@ namespace ScanForAliens_IO
     /// Width and height pair.
     /// </summary>
     [Serializable]
-    public struct Box
+    public partial struct Box
     {
         public float width;
         public float height;

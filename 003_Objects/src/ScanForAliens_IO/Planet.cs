@@ -9,7 +9,7 @@ namespace ScanForAliens_IO
     /// rather than as a separate component.
     /// </summary>
     [Serializable]
-    public class Planet
+    public partial class Planet
     {
         [SerializeField] private GameObject gameObject;
         [SerializeField] private RectTransform pivot;

@@ -12,7 +12,7 @@ using LogType = Architecture.LogType;
 
 namespace ScanForAliens_IO
 {
-    public class ScanForAliens_IO : TaskPanel, GamepadTaskHelper.IGamepadTask
+    public partial class ScanForAliens_IO : TaskPanel, GamepadTaskHelper.IGamepadTask
     {
         [Separator("Refs")]
         [SerializeField]
@@ -676,7 +676,7 @@ namespace ScanForAliens_IO
         }
     }
 
-    public class ScanForAliens_IO_PlanetsSystem : MonoBehaviour
+    public partial class ScanForAliens_IO_PlanetsSystem : MonoBehaviour
 	{
 		[Header("Pools")]
 		[SerializeField] private RectTransform root;
@@ -716,7 +716,7 @@ namespace ScanForAliens_IO
 			// Shuffled indices give distinct orbits. The count is re-rolled on every loop check,
 			// so the number of orbits is not a single draw and must stay within
 			// systemOrbits.Length.
-			var orbitIndices = Enumerable.Range(0, systemOrbits.Length).ToList().Shuffle();
+			var orbitIndices = Enumerable.Range(0, systemOrbits.Length).ToArray().ReturnShuffle();
 			for (var i = 0; i < orbitsCount.GetRandomValue(); i++)
 			{
 				Orbit orbit   = systemOrbits[orbitIndices[i]];
@@ -757,10 +757,10 @@ namespace ScanForAliens_IO
 			if (activeOrbits.Count < 1)
 				return;
 			
-			PlanetConfiguration[] __planetsConfig = planetsConfig.ShuffleAndCopy();
+			PlanetConfiguration[] __planetsConfig = planetsConfig.ReturnShuffle();
 
 			int __nPlanets = planetsCountPerOrbit.GetRandomValue();
-			int[] __positions = Enumerable.Range(0, activeOrbits.Count).ToArray().ShuffleAndCopy();
+			int[] __positions = Enumerable.Range(0, activeOrbits.Count).ToArray().ReturnShuffle();
 			
 			"".Log(LogType.Level);
 
@@ -872,7 +872,7 @@ namespace ScanForAliens_IO
 			{
 				Planet standalonePlanet = null;
 
-				PlanetConfiguration[] __planetsConfig = planetsConfig.ShuffleAndCopy();
+				PlanetConfiguration[] __planetsConfig = planetsConfig.ReturnShuffle();
 				// Adds one planet per configuration on each round, so the total is the count times
 				// the number of configs.
 				for (var remaining = __nStandalonePlanets; --remaining >= 0;)

@@ -136,7 +136,7 @@ namespace Shop
 	}
 	
 	[System.Serializable]
-	public class IAPCatalog
+	public partial class IAPCatalog
 	{
 		public string productId;
 		public ProductType productType;

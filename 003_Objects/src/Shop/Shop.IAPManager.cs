@@ -469,7 +469,7 @@ namespace Shop
             if (validateResult.Result.status == 200 && validateResult.Result.body != null)
             {
                 var validationResponse = validateResult.Result.body;
-                switch (validationResponse.success)
+                switch (validationResponse.isSuccess)
                 {
                     //All purchases are successful...
                     case true:
@@ -478,7 +478,7 @@ namespace Shop
 
                     //The server is done processing, and this particular purchase was declined. An error-message should be rendered
                     case false:
-                        onPurchaseItemFailed?.Invoke(Target, validationResponse.body.message);
+                        onPurchaseItemFailed?.Invoke(Target, validationResponse.statusText);
                         break;
                 }
             }

@@ -2,6 +2,8 @@ namespace SolnoNia;
 
 public enum ECollectableType
 {
+    /// <summary>No type; -1 so COUNT still counts the real types.</summary>
+    None = -1,
     Pellet,
     BigPellet,
     FishBone,

@@ -6,6 +6,8 @@ namespace SolnoNia;
 /// </summary>
 public enum EDirection
 {
+    /// <summary>No direction (standing still); -1 so the four directions keep 0 to 3.</summary>
+    None = -1,
     Left,
     Up,
     Right,

@@ -1,10 +1,13 @@
 namespace SolnoNia;
 
 /// <summary>
-/// It has the same members as EAgentState, Normal 0 and Frenzy 1, so cast between them explicitly.
+/// Normal 0 and Frenzy 1 match EAgentState's members, so cast between them explicitly; None (no
+/// level running) and Respawn (an enemy coming back after frenzy mode) are the level's own.
 /// </summary>
 public enum EGameState
 {
     Normal,
-    Frenzy
+    Frenzy,
+    None,
+    Respawn
 }

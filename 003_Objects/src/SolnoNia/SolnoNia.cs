@@ -11,7 +11,7 @@ namespace SolnoNia
     /// Task panel running a maze-chase minigame: cycles through the levels array, drives one player
     /// and the AI agents, and fits a UI mask to each maze.
     /// </summary>
-    public class SolnoNia : TaskPanel
+    public partial class SolnoNia : TaskPanel
     {
         #region Behaviour
 
@@ -246,15 +246,15 @@ namespace SolnoNia
             timerText.transform.parent.position = new Vector2(totalX / player.transform.parent.childCount + (0.3f * player.transform.parent.childCount), lowestY - 2.6f);
             // **********************
 
-            joystick.OnScreenDirection = Direction == EDirection.NONE ? Prefabs.UI.Task_Panels.Arcade.ArcadeJoyStick_IO.StickDirection.CENTER : ConvertStickDirection(Direction);
+            joystick.OnScreenDirection = Direction == EDirection.None ? Prefabs.UI.Task_Panels.Arcade.ArcadeJoyStick_IO.StickDirection.None : ConvertStickDirection(Direction);
 
             // Play Tune ?
             switch (joystick.Direction)
             {
-                case Prefabs.UI.Task_Panels.Arcade.ArcadeJoyStick_IO.StickDirection.UP:
-                case Prefabs.UI.Task_Panels.Arcade.ArcadeJoyStick_IO.StickDirection.DOWN:
-                case Prefabs.UI.Task_Panels.Arcade.ArcadeJoyStick_IO.StickDirection.LEFT:
-                case Prefabs.UI.Task_Panels.Arcade.ArcadeJoyStick_IO.StickDirection.RIGHT:
+                case Prefabs.UI.Task_Panels.Arcade.ArcadeJoyStick_IO.StickDirection.Up:
+                case Prefabs.UI.Task_Panels.Arcade.ArcadeJoyStick_IO.StickDirection.Down:
+                case Prefabs.UI.Task_Panels.Arcade.ArcadeJoyStick_IO.StickDirection.Left:
+                case Prefabs.UI.Task_Panels.Arcade.ArcadeJoyStick_IO.StickDirection.Right:
                     {
                         Debug.LogError($"PIPM: You should specify a proper joystick representation via the Direction property.");
                         break;
@@ -309,11 +309,11 @@ namespace SolnoNia
 
             if (IsUsingNativeInputs(out var _input))
             {
-                Direction = _input.x > 0 ? EDirection.RIGHT
-                    : _input.x < 0 ? EDirection.LEFT
-                    : _input.y > 0 ? EDirection.UP
-                    : _input.y < 0 ? EDirection.DOWN
-                    : EDirection.NONE;
+                Direction = _input.x > 0 ? EDirection.Right
+                    : _input.x < 0 ? EDirection.Left
+                    : _input.y > 0 ? EDirection.Up
+                    : _input.y < 0 ? EDirection.Down
+                    : EDirection.None;
             }
 
             // Play Tune ?
@@ -504,23 +504,23 @@ namespace SolnoNia
             {
                 switch (player.CurrentMoveDirection)
                 {
-                    case EDirection.UP:
+                    case EDirection.Up:
                         if (input.x != 0) return;
                         else if (input.y == -1) return;
                         break;
-                    case EDirection.RIGHT:
+                    case EDirection.Right:
                         if (input.x == -1) return;
                         else if (input.y != 0) return;
                         break;
-                    case EDirection.DOWN:
+                    case EDirection.Down:
                         if (input.x != 0) return;
                         else if (input.y == 1) return;
                         break;
-                    case EDirection.LEFT:
+                    case EDirection.Left:
                         if (input.x == 1) return;
                         else if (input.y != 0) return;
                         break;
-                    case EDirection.NONE:
+                    case EDirection.None:
                         if (input.x == 1) return;
                         if (input.y == -1) return;
                         if (input.x == -1) return;

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace SolnoNia
 {
-    public class SolnoNia_AgentAI : SolnoNia_AgentBase
+    public partial class SolnoNia_AgentAI : SolnoNia_AgentBase
     {
         /// <summary>
         /// Contact is tested within contactRadius, only against the layers in layerMaskContact.

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 namespace SolnoNia
 {
-    public abstract class SolnoNia_AgentBase : MonoBehaviour
+    public abstract partial class SolnoNia_AgentBase : MonoBehaviour
     {
         /// <summary>
         /// These strings must match the skin material's shader property names exactly, or the

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace SolnoNia
 {
-    public class SolnoNia_AgentPlayer : SolnoNia_AgentBase
+    public partial class SolnoNia_AgentPlayer : SolnoNia_AgentBase
     {
         /// <summary>
         /// Sound effects and their audio source are per agent type, so the player and chasers hold

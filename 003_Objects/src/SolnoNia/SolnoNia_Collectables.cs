@@ -14,7 +14,7 @@ namespace SolnoNia
     /// on navmesh grid cells, then reports collections to the level. Load must run before any
     /// collision callback, since those dereference master.
     /// </summary>
-    public class SolnoNia_Collectables : MonoBehaviour
+    public partial class SolnoNia_Collectables : MonoBehaviour
     {
         [SerializeField, Separator("Refs", true)] private SerializableDictionary<ECollectableType, CollectablePool> standaloneCollectablesPool;
         [SerializeField] private ParticleSystem collectablesParticleSystem;

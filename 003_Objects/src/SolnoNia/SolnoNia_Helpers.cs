@@ -9,19 +9,19 @@ namespace SolnoNia
         /// <summary>
         /// Only axis-aligned input maps exactly: after normalizing, each component is rounded to
         /// one decimal place. Zero or diagonal input, such as (1,1) becoming (0.7,0.7), falls back
-        /// to LEFT.
+        /// to Left.
         /// </summary>
         public static EDirection GetDirection(Vector2 _direction)
         {
             EDirection _finalDirection;
-            _finalDirection = EDirection.LEFT;
+            _finalDirection = EDirection.Left;
             Vector2 _dirNormalized;
             _dirNormalized = _direction.normalized;
             _dirNormalized = new Vector2((float)Math.Round(_dirNormalized.x, 1), (float)Math.Round(_dirNormalized.y, 1));
-            if(_dirNormalized == new Vector2(-1, 0)) _finalDirection = EDirection.LEFT;
-            if(_dirNormalized == new Vector2(0, 1)) _finalDirection = EDirection.UP;
-            if(_dirNormalized == new Vector2(1, 0)) _finalDirection = EDirection.RIGHT;
-            if(_dirNormalized == new Vector2(0, -1)) _finalDirection = EDirection.DOWN;
+            if(_dirNormalized == new Vector2(-1, 0)) _finalDirection = EDirection.Left;
+            if(_dirNormalized == new Vector2(0, 1)) _finalDirection = EDirection.Up;
+            if(_dirNormalized == new Vector2(1, 0)) _finalDirection = EDirection.Right;
+            if(_dirNormalized == new Vector2(0, -1)) _finalDirection = EDirection.Down;
             return _finalDirection;
         }
         public static Vector2 GetDirectionVector(EDirection _direction)
@@ -31,23 +31,23 @@ namespace SolnoNia
             
             switch(_direction)
             {
-                case EDirection.LEFT:
+                case EDirection.Left:
                     _finalDirection = Vector2.left;
                     break;
                 
-                case EDirection.UP:
+                case EDirection.Up:
                     _finalDirection = Vector2.up;
                     break;
                 
-                case EDirection.RIGHT:
+                case EDirection.Right:
                     _finalDirection = Vector2.right;
                     break;
                 
-                case EDirection.DOWN:
+                case EDirection.Down:
                     _finalDirection = Vector2.down;
                     break;
                 
-                // An unknown value is treated as LEFT rather than zero, so callers always get a
+                // An unknown value is treated as Left rather than zero, so callers always get a
                 // unit vector.
                 default:
                     _finalDirection = Vector2.left;
@@ -63,19 +63,19 @@ namespace SolnoNia
             
             switch(_direction)
             {
-                case EDirection.LEFT:
+                case EDirection.Left:
                     _finalDirection = Vector2Int.left;
                     break;
                 
-                case EDirection.UP:
+                case EDirection.Up:
                     _finalDirection = Vector2Int.up;
                     break;
                 
-                case EDirection.RIGHT:
+                case EDirection.Right:
                     _finalDirection = Vector2Int.right;
                     break;
                 
-                case EDirection.DOWN:
+                case EDirection.Down:
                     _finalDirection = Vector2Int.down;
                     break;
                 
@@ -109,7 +109,7 @@ namespace SolnoNia
         }
     }
     [System.Serializable]
-    public class Node
+    public partial class Node
     {
         [SerializeField] private Vector2Int gridPosition;
         [SerializeField] private bool isExit;
@@ -158,7 +158,7 @@ namespace SolnoNia
         public Node Parent { get => parent; set => parent = value; }
     }
     [System.Serializable]
-    public struct RectPadding
+    public partial struct RectPadding
     {
         public float left, right, top, bottom;
         public RectPadding(float _left, float _right, float _top, float _bottom)
@@ -170,7 +170,7 @@ namespace SolnoNia
         }
     }
     [System.Serializable]
-    public struct SpawnConfiguration
+    public partial struct SpawnConfiguration
     {
         public bool isDebugHidden;
         public EDirection playerStartDirection;
@@ -190,6 +190,6 @@ namespace SolnoNia
         /// The empty configuration has null spawn collections, so it must not be loaded before real
         /// spawn data is set.
         /// </summary>
-        public static SpawnConfiguration None() { return new SpawnConfiguration(false, EDirection.LEFT, Vector2Int.zero, null, null); }
+        public static SpawnConfiguration None() { return new SpawnConfiguration(false, EDirection.Left, Vector2Int.zero, null, null); }
     }
 }

@@ -6,7 +6,7 @@ using Utilities;
 
 namespace SolnoNia
 {
-    public class SolnoNia_Level : MonoBehaviour
+    public partial class SolnoNia_Level : MonoBehaviour
     {
         #region FIELDS
         //Refs
@@ -140,7 +140,7 @@ namespace SolnoNia
                 _AI.Init(this, _nearestAINodePos, balancing.AISpeed);
             }
 
-            gameState = EGameState.RUNNING;
+            gameState = EGameState.Normal;
             isLevelFinished = false;
 
             //Waiting for the start
@@ -165,7 +165,7 @@ namespace SolnoNia
         //Destroy the current level
         public void StopLevel()
         {
-            gameState = EGameState.NONE;
+            gameState = EGameState.None;
             isLevelFinished = true;
 
             StopFrenzyModeCoroutine();
@@ -239,10 +239,10 @@ namespace SolnoNia
 
 
             //Update player and AIs
-            player.Update();
+            player.Refresh();
 
             for (int _i = AIs.Count - 1; _i >= 0; _i--)
-                AIs[_i].Update();
+                AIs[_i].Refresh();
         }
 
         #region CALLBACKS
@@ -258,10 +258,10 @@ namespace SolnoNia
             SolnoNia_AgentAI _pelicanAI = _AI as SolnoNia_AgentAI;
             switch(gameState)
             {
-                case EGameState.RUNNING:
+                case EGameState.Normal:
                     new Timer(3, (t) =>
                     {
-                        gameState = EGameState.RUNNING;
+                        gameState = EGameState.Normal;
                         _pelicanAI.SetColor(spawn.AIColor);
 
                         //Using another AISpawn: Using a raw mod to link it with the current spawn AI (even if there is too much AIs)
@@ -271,8 +271,8 @@ namespace SolnoNia
                     });
                     break;
 
-                case EGameState.FRENZY_MODE:
-                    gameState = EGameState.RESPAWN;
+                case EGameState.Frenzy:
+                    gameState = EGameState.Respawn;
 
                     //Using the farest walkable respawn point
                     Vector2Int _nearestAINodePosRaw = navmesh.GetFarestWalkableNodePos(_AI.transform.position);
@@ -309,7 +309,7 @@ namespace SolnoNia
             StopFrenzyModeCoroutine();
 
             //Update some stuffs that depend on the game mode
-            gameState = EGameState.FRENZY_MODE;
+            gameState = EGameState.Frenzy;
 
 
             //Save the current balancing for this frenzy mode (in particular, player and AI speed)
@@ -388,7 +388,7 @@ namespace SolnoNia
             //Restore settings when we're still running (not end of the level)
             if(isLevelFinished == false)
             {
-                gameState = EGameState.RUNNING;
+                gameState = EGameState.Normal;
 
                 collectables.ToggleNormalCollectablesAvailability(false);
                 collectables.ToggleSpecialCollectablesAvailability(false);

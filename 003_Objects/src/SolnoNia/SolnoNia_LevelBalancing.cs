@@ -4,7 +4,7 @@ using Utilities;
 
 namespace SolnoNia
 {
-    public class SolnoNia_LevelBalancing : RaldeTra
+    public partial class SolnoNia_LevelBalancing : RaldeTra
     {
         #region FIELDS
         [Separator("General")]

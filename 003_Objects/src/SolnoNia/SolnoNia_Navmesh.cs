@@ -5,7 +5,7 @@ using Utilities;
 
 namespace SolnoNia
 {
-    public class SolnoNia_Navmesh : MonoBehaviour
+    public partial class SolnoNia_Navmesh : MonoBehaviour
     {
         #region FIELDS
         //Debug

@@ -5,10 +5,10 @@ using Utilities;
 
 namespace SolnoNia
 {
-    public class SolnoNia_StandaloneCollectable : MonoBehaviour
+    public partial class SolnoNia_StandaloneCollectable : MonoBehaviour
     {
         #region FIELDS
-        [SerializeField] private ECollectableType collectableType = ECollectableType.NONE;
+        [SerializeField] private ECollectableType collectableType = ECollectableType.None;
         private Action<ECollectableType, SolnoNia_StandaloneCollectable> onCollision = default;
         #endregion
 
@@ -32,7 +32,7 @@ namespace SolnoNia
             if (!_collision.IsNull())
             {
                 // Only a living pelican triggers a pickup; other colliders are ignored.
-                var _pelicanPerso = _collision.GetComponent<SolnoNia_Pelican>();
+                var _pelicanPerso = _collision.GetComponent<SolnoNia_AgentPlayer>();
 
                 //Collide pelican
                 if (!_pelicanPerso.IsNull() && _pelicanPerso.IsAlive())

@@ -33,7 +33,7 @@ namespace SolnoNia
 		{
 			// The navmesh's own cell minus teleportTo, so teleportTo acts as a relative offset,
 			// not an absolute cell.
-			Vector2Int vector2Int = navmesh.GetGridPos();
+			Vector2Int vector2Int = navmesh.WorldToGrid(navmesh.transform.position);
 			return new Vector2Int(vector2Int.x - teleportTo.x, vector2Int.y - teleportTo.y);
 		}
 
@@ -42,7 +42,7 @@ namespace SolnoNia
 		{
 			Gizmos.DrawSphere(base.transform.position, 0.2f);
 			Gizmos.DrawWireSphere(base.transform.position, radiusCheck);
-			Vector2 pos = navmesh.GetPosition(teleportTo);
+			Vector2 pos = navmesh.GridToWorld(teleportTo);
 			Gizmos.color = Color.white;
 			Gizmos.DrawSphere(pos, 0.2f);
 			Gizmos.color = Color.cyan;
@@ -55,12 +55,12 @@ namespace SolnoNia
 				// The cell-based spheres are drawn only when the computed grid x is zero or more.
 				if (GetGridPos().x >= 0)
 				{
-					Gizmos.DrawSphere(navmesh.GetPosition(GetGridPos()), 0.5f);
+					Gizmos.DrawSphere(navmesh.GridToWorld(GetGridPos()), 0.5f);
 				}
 				Gizmos.color = Color.magenta;
 				if (GetGridPos().x >= 0)
 				{
-					Gizmos.DrawSphere(navmesh.GetPosition(GetTeleportGridPos()), 0.5f);
+					Gizmos.DrawSphere(navmesh.GridToWorld(GetTeleportGridPos()), 0.5f);
 				}
 			}
 		}

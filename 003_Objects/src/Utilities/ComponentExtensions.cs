@@ -15,6 +15,23 @@ namespace Utilities
 
         public static T GetOrAddComponent<T>(this Component owner) where T : Component => owner.gameObject.GetOrAddComponent<T>();
 
+        /// <summary>Whether the object has a T; gives it.</summary>
+        public static bool HasComponent<T>(this GameObject gameObject, out T component) where T : Component
+        {
+            component = gameObject != null ? gameObject.GetComponent<T>() : null;
+            return component != null;
+        }
+
+        public static bool HasComponent<T>(this GameObject gameObject) where T : Component => gameObject.HasComponent<T>(out _);
+
+        public static bool HasComponent<T>(this Component owner, out T component) where T : Component
+        {
+            component = null;
+            return owner != null && owner.gameObject.HasComponent(out component);
+        }
+
+        public static bool HasComponent<T>(this Component owner) where T : Component => owner.HasComponent<T>(out _);
+
         /// <summary>
         /// Moves the collider's object (through its body, when it has one) to the position at once.
         /// </summary>

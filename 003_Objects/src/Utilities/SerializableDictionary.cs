@@ -8,7 +8,7 @@ namespace Utilities
     /// serialization.
     /// </summary>
     [System.Serializable]
-    public class SerializableDictionary<TKey, TValue> : Dictionary<TKey, TValue>, ISerializationCallbackReceiver
+    public partial class SerializableDictionary<TKey, TValue> : Dictionary<TKey, TValue>, ISerializationCallbackReceiver
     {
         [SerializeField]
         protected List<TKey> _keys;

@@ -55,6 +55,9 @@ namespace Photon.Pun
         public static TypedLobby CurrentLobby { get { return NetworkingClient.CurrentLobby; } }
         public static ClientState NetworkClientState { get { return NetworkingClient.State; } }
         public static bool IsConnected { get { return NetworkingClient.IsConnected; } }
+
+        /// <summary>Connected and not in the middle of an operation: every operation completes when asked here.</summary>
+        public static bool IsConnectedAndReady { get { return NetworkingClient.IsConnected; } }
         public static bool InRoom { get { return NetworkingClient.InRoom; } }
         public static string CloudRegion { get { return IsConnected ? NetworkingClient.CloudRegion : null; } }
         public static Player MasterClient { get { return InRoom ? CurrentRoom.GetPlayer(CurrentRoom.MasterClientId) : null; } }
@@ -63,6 +66,12 @@ namespace Photon.Pun
         public static Player[] PlayerList
         {
             get { return InRoom ? CurrentRoom.Players.Values.OrderBy(p => p.ActorNumber).ToArray() : new Player[0]; }
+        }
+
+        /// <summary>The room's players but the local one.</summary>
+        public static Player[] PlayerListOthers
+        {
+            get { return PlayerList.Where(p => p != LocalPlayer).ToArray(); }
         }
 
         /// <summary>The players in every room this machine holds.</summary>
@@ -94,6 +103,8 @@ namespace Photon.Pun
             offlineMode = false;
         }
 
+        public static bool InLobby { get { return NetworkingClient.InLobby; } }
+
         public static bool JoinLobby() { return JoinLobby(null); }
 
         public static bool JoinLobby(TypedLobby typedLobby) { return NetworkingClient.OpJoinLobby(typedLobby); }
@@ -121,6 +132,11 @@ namespace Photon.Pun
         }
 
         public static bool JoinRandomRoom() { return NetworkingClient.OpJoinRandomRoom(null); }
+
+        public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers)
+        {
+            return NetworkingClient.OpJoinRandomRoom(new OpJoinRandomRoomParams { ExpectedCustomRoomProperties = expectedCustomRoomProperties, ExpectedMaxPlayers = expectedMaxPlayers });
+        }
 
         public static bool LeaveRoom(bool becomeInactive = true)
         {

@@ -11,7 +11,7 @@ namespace Handlers.CommonHandlers
     /// Sets the voice mix level from user settings and applies a per-user volume override for a
     /// remote voice-chat player.
     /// </summary>
-    public class AudioHandler : Singleton<AudioHandler>
+    public partial class AudioHandler : Singleton<AudioHandler>
     {
         public int userVol;
         

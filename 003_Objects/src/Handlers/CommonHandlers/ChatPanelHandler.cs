@@ -1,7 +1,9 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using GameAnalyticsSDK;
 using Handlers.GameHandlers.PlayerHandlers;
+using Assets.CoreScripts;
 using Managers;
+using Managers.GameManagers;
 using Newtonsoft.Json;
 using Objects;
 using Photon.Pun;
@@ -319,7 +321,7 @@ namespace Handlers.CommonHandlers
                     // The local player's own message uses the normal prefab only when the sender
                     // is a PlayerHandler with a non-zero match position. Otherwise it falls into
                     // the flipped prefab like a remote player's.
-                    if (sentByMe && sender is PlayerHandler playerHandler && !playerHandler.GetCurrentMatchPosition().Equals(Vector3.zero))
+                    if (sentByMe && sender is PlayerController playerHandler && !playerHandler.GetCurrentMatchPosition().Equals(Vector3.zero))
                     {
                         newMessageObj = Instantiate(messagePrefab, messagesHolder);
                         idValue = "id";
@@ -378,7 +380,7 @@ namespace Handlers.CommonHandlers
                     msgHandler.SetNameColour(colour, isGhost);
 
                     // Message
-                    string displayedSenderName = sender.isSussyBaka ? ((IngamePlayerHandler)sender).GetSussyDisplayName : sender.DisplayName;
+                    string displayedSenderName = sender.isSussyBaka ? ((PlayerController)sender).GetSussyDisplayName : sender.DisplayName;
                     if (sender.botInfo)
                     {
                         displayedSenderName = sender.botInfo.settings.displayName;

@@ -14,6 +14,8 @@ using Photon.Realtime;
 using Photon.Voice;
 using Photon.Voice.Unity;
 using Photon.Voice.PUN;
+using PlayFab;
+using MapleUtils;
 using Steamworks;
 using TMPro;
 using UnityEngine;
@@ -1614,8 +1616,8 @@ public partial class ClientSettings : MonoBehaviour
             mobileTouchControls.SetActive(true);
         }
 
-        joystickFixedToggle.Selected = prefValue == 0;
-        joystickFloatingToggle.Selected = prefValue == 1;
+        if (prefValue == 0) joystickFixedToggle.Selected(); else joystickFixedToggle.Deselected();
+        if (prefValue == 1) joystickFloatingToggle.Selected(); else joystickFloatingToggle.Deselected();
     }
 
     #endregion
@@ -2090,7 +2092,7 @@ public partial class ClientSettings : MonoBehaviour
     }
 
     // Shows the Account's Documentation Popups
-    public void ShowDocPopup(int index) => docPopup.SetDocPopupActive((DocPopup.Doc)index);
+    public void ShowDocPopup(int index) => docPopup.ShowContent(index);
     
     public void Logout()
     {

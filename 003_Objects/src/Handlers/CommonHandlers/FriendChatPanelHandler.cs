@@ -16,6 +16,7 @@ using UnityEngine.InputSystem;
 using UnityEngine.InputSystem.Utilities;
 using UnityEngine.UI;
 using Image = UnityEngine.UI.Image;
+using Velnodex.Friends;
 
 namespace Handlers.CommonHandlers
 {

@@ -4,6 +4,8 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
+using Objects;
+using static InputManager;
 
 namespace Handlers.CommonHandlers
 {

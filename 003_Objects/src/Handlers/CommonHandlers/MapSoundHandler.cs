@@ -11,7 +11,7 @@ using UnityEngine.Audio;
 
 namespace Handlers.CommonHandlers
 {
-    public class MapSoundHandler : BaseSoundHandler<ESoundSFX>
+    public partial class MapSoundHandler : BaseSoundHandler<ESoundSFX>
     {
         public const float PITCH_DEFAULT = 1;
         public const float BACKGROUND_MUSIC_FADE_IN_DURATION = 0.25f;
@@ -422,36 +422,36 @@ namespace Handlers.CommonHandlers
             }
             PlayLoopSFX_SpatialBlend_1(ESoundSFX.SabotageAction_Lights_Out, 0);
 
-            MapManager.instance.specialFoleySFX.outputAudioMixerGroup = sfxGlobalMixer;
+            MapManager.Instance.specialFoleySFX.outputAudioMixerGroup = sfxGlobalMixer;
 
             StartCoroutine(_VaryPitchWithTime(3, 1.0f));
         }
 
         public void PlayMaterialFoundSound(CurrencyInfo currencyInfo)
         {
-            if (currencyInfo.CurrencyType.Equals(ECurrencyType.EvidenceCandle))
+            if (currencyInfo.CurrencyKind.Equals(ECurrencyType.EvidenceCandle))
             {
                 PlaySound_SFX(ESoundSFX.Gameplay_CandleEvidence_Get);
             }
-            else if (currencyInfo.CurrencyType.Equals(ECurrencyType.HMSCandlePortion))
+            else if (currencyInfo.CurrencyKind.Equals(ECurrencyType.HMSCandlePortion))
             {
                 PlaySound_SFX(ESoundSFX.Gameplay_CandlePortion_Get);
             }
-            else if (currencyInfo.CurrencyType.Equals(ECurrencyType.WaxVial))
+            else if (currencyInfo.CurrencyKind.Equals(ECurrencyType.WaxVial))
             {
                 PlaySound_SFX(ESoundSFX.Gameplay_WaxVial_Get);
             }
-            else if (currencyInfo.CurrencyType.Equals(ECurrencyType.Mushroom))
+            else if (currencyInfo.CurrencyKind.Equals(ECurrencyType.Mushroom))
             {
                 PlaySound_SFX(ESoundSFX.Gameplay_Mushroom_Get);
             }
-            else if (currencyInfo.CurrencyType.Equals(ECurrencyType.MagicBeans))
+            else if (currencyInfo.CurrencyKind.Equals(ECurrencyType.MagicBeans))
             {
                 // Magic Bean SFX removed from use
                 // Merge those sfx of MagicBean into Mushroom
                 PlaySound_SFX(ESoundSFX.Gameplay_Mushroom_Get);
             }
-            else if (currencyInfo.CurrencyType.Equals(ECurrencyType.ImpCollect))
+            else if (currencyInfo.CurrencyKind.Equals(ECurrencyType.ImpCollect))
             {
                 PlaySound_SFX(ESoundSFX.Gameplay_ImpPotion_Get);
             }
@@ -459,7 +459,7 @@ namespace Handlers.CommonHandlers
             {
                 // Any other currency type falls back to the generic pickup sound and is logged.
                 PlaySound_SFX(ESoundSFX.Gameplay_Currency_Get);
-                Debug.Log($"Currency Found: CHECK CALLER FOR ERROR || Type: {currencyInfo.CurrencyType}");
+                Debug.Log($"Currency Found: CHECK CALLER FOR ERROR || Type: {currencyInfo.CurrencyKind}");
             }
         }
 
@@ -551,9 +551,9 @@ namespace Handlers.CommonHandlers
         {
             // Both raven calls do nothing unless the spawn manager is active. A clip started while
             // it was active is therefore left playing if it becomes inactive.
-            if (MapManager.instance.RavenSpawnManager.Active)
+            if (MapManager.Instance.RavenSpawnManager.Active)
             {
-                specialAudioSource.clip = MapManager.instance.RavenSpawnManager.RavenVO;
+                specialAudioSource.clip = MapManager.Instance.RavenSpawnManager.RavenVO;
                 specialAudioSource.loop = false;
                 specialAudioSource.Play();
             }
@@ -561,7 +561,7 @@ namespace Handlers.CommonHandlers
 
         public void StopRavenHunt()
         {
-            if (MapManager.instance.RavenSpawnManager.Active)
+            if (MapManager.Instance.RavenSpawnManager.Active)
             {
                 specialAudioSource.Stop();
                 specialAudioSource.loop = false;
@@ -588,7 +588,7 @@ namespace Handlers.CommonHandlers
         public void PlaySound_SFX(ESoundSFX _sound, float _delay = 0.0f, float _volumeScale = 1.0f, int _forcedIndex = -1, bool _cutPreviousSfxClips = false, bool _skipCache = false)
         {
             // An unknown sound returns silently and is not queued.
-            if (!sounds.Find(_sound, out SoundBank.Sound sound)) return;
+            if (!sounds.Find(_sound, out GenericSoundBank.Sound sound)) return;
             // While the foley source is inactive, the request is queued with all its arguments
             // instead of played. It returns before SPEED is changed.
             if (!foley_source.isActiveAndEnabled)
@@ -608,7 +608,7 @@ namespace Handlers.CommonHandlers
         {
             if (isOn)
             {
-                if (!sounds.Find(ESoundSFX.Game_Bomb_Ticking, out SoundBank.Sound ticksfx)) return;
+                if (!sounds.Find(ESoundSFX.Game_Bomb_Ticking, out GenericSoundBank.Sound ticksfx)) return;
                 // If scare_source is already playing anything, the tick is not started and the
                 // current clip stays.
                 if (!scare_source.isPlaying)
@@ -687,11 +687,11 @@ namespace Handlers.CommonHandlers
                     break;
 
                 default:
-                    DebugTools.Log("PlayVentEnterOrExit() Failed! Invalid Vent Name Input bro. Test: " + ventName.ToLower());
+                    Debug.Log("PlayVentEnterOrExit() Failed! Invalid Vent Name Input bro. Test: " + ventName.ToLower());
                     return;
             }
 
-            if (sounds.Find(ESoundSFX.Ability_Vent_Sound, out SoundBank.Sound sound))
+            if (sounds.Find(ESoundSFX.Ability_Vent_Sound, out GenericSoundBank.Sound sound))
             {
                 if (!ReferenceEquals(roomEffectAudioSource, null))
                 {
@@ -726,7 +726,7 @@ namespace Handlers.CommonHandlers
 
         public void PlayRoleIntro(ESoundSFX _sfx)
         {
-            if (sounds.Find(_sfx, out SoundBank.Sound sound))
+            if (sounds.Find(_sfx, out GenericSoundBank.Sound sound))
             {
                 if (!ReferenceEquals(roomEffectAudioSource, null))
                 {
@@ -736,7 +736,7 @@ namespace Handlers.CommonHandlers
                     roomEffectAudioSource.PlayOneShot(sound.clip);
                 }
             }
-            else DebugTools.Log("Cannot find intro SFX, idiot.");
+            else Debug.Log("Cannot find intro SFX, idiot.");
         }
     }
 }

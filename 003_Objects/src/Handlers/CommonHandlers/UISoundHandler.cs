@@ -15,7 +15,7 @@ namespace Handlers.CommonHandlers
     /// Plays interface sounds from the serialized sound bank and keeps one delegate per sound for
     /// each control type, so the listener can be removed later.
     /// </summary>
-    public class UISoundHandler : BaseSoundHandler<ESoundUI>
+    public partial class UISoundHandler : BaseSoundHandler<ESoundUI>
     {
         [Separator("UI Sounds", true)] 
         [SerializeField] private UISoundBank sounds;
@@ -52,11 +52,11 @@ namespace Handlers.CommonHandlers
             // plays alone.
             EUnlockableTier tier = _sound switch
             {
-                ESoundUI.ui_unlock_lbTier2 => EUnlockableTier.Tier2,
-                ESoundUI.ui_unlock_lbTier3 => EUnlockableTier.Tier3,
-                ESoundUI.ui_unlock_lbTier4 => EUnlockableTier.Tier4,
-                ESoundUI.ui_unlock_lbTier5 => EUnlockableTier.Tier5,
-                ESoundUI.ui_unlock_lbTier6 => EUnlockableTier.Tier6,
+                ESoundUI.ui_unlock_lbTier2 => EUnlockableTier.Uncommon,
+                ESoundUI.ui_unlock_lbTier3 => EUnlockableTier.Rare,
+                ESoundUI.ui_unlock_lbTier4 => EUnlockableTier.UltraRare,
+                ESoundUI.ui_unlock_lbTier5 => EUnlockableTier.Epic,
+                ESoundUI.ui_unlock_lbTier6 => EUnlockableTier.Legendary,
                 _ => EUnlockableTier.Default,
             };
 
@@ -78,10 +78,10 @@ namespace Handlers.CommonHandlers
             float _delay = 0, float _volumeScale = 1,
             int _forcedIndex = -1, bool _cutPreviousSfxClips = false, bool _skipCache = false)
         {
-            // Tier6 gets its own sound; Tier2 to Tier5 and any other tier share the Tier1 sound.
+            // Legendary (tier 6) gets its own sound; tiers 2 to 5 and any other tier share the Tier1 sound.
             switch (_tier)
             {
-                case EUnlockableTier.Tier6:
+                case EUnlockableTier.Legendary:
                     PlaySound_UI(ESoundUI.ui_unlock_lbTier6_other, _delay, _volumeScale, _forcedIndex,
                         _cutPreviousSfxClips, _skipCache);
                     break;
@@ -140,17 +140,17 @@ namespace Handlers.CommonHandlers
 
         public void PlayDeafenSound(bool isDeafened)
         {
-            var sound = isDeafened ? ESoundUI.ui_account_mute_on : ESoundUI.ui_account_mute_off;
+            var sound = isDeafened ? ESoundUI.Deafen : ESoundUI.UnDeafen;
             PlaySound_UI(sound);
         }
         
         public void PlayMuteSound(bool isMuted)
         {
-            var sound = isMuted ? ESoundUI.ui_account_mic_off : ESoundUI.ui_account_mic_on;
+            var sound = isMuted ? ESoundUI.Mute : ESoundUI.UnMute;
             PlaySound_UI(sound);
         }
 
-        public void PlayClickSound() => PlaySound_UI(ESoundUI.ui_global_click_soft);
+        public void PlayClickSound() => PlaySound_UI(ESoundUI.Click);
 
         #region ActionListeners
 
@@ -187,7 +187,7 @@ namespace Handlers.CommonHandlers
         {
             // Only the mic volume slider, and only in the lobby or main menu, is divided by that
             // scene's slider maximum before scaling.
-            if(_sound == ESoundUI.ui_account_gear_micVolume && AudioHandler.Instance.SceneName is SceneName.Lobby or SceneName.MainMenu)
+            if(_sound == ESoundUI.ui_account_gear_micVolume && AudioHandler.Instance.SceneName is Scenes.Lobby or Scenes.MainMenu)
                 _value /= SettingsMenu.Instance.ingameMicrophoneSlider.maxValue;
                 
             // The value is rounded in steps of 10 before scaling: 47 gives round(4.7) = 5, so 5 *

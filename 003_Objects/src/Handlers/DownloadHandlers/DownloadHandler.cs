@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
+using Handlers.GameHandlers.PlayerHandlers;
 
 namespace Handlers.DownloadHandlers
 {
@@ -149,7 +150,8 @@ namespace Handlers.DownloadHandlers
                                 downloadBatchIndex++;
                             }
                         } );
-                    yield return new WaitUntil( () => string.IsNullOrWhiteSpace( errorText ) == false);
+                    // Goes on only without an error; a failed batch stays here under the reset popup.
+                    yield return new WaitUntil( () => string.IsNullOrWhiteSpace( errorText ) == true);
                 }
 
                 // A package's completion action runs only after all its batches have been

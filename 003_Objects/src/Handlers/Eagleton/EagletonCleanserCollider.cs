@@ -2,6 +2,7 @@ using Coffee.UIEffects;
 using ExitGames.Client.Photon;
 using UnityEngine;
 using UnityEngine.UI;
+using Handlers.GameHandlers.PlayerHandlers;
 
 
 namespace Handlers.Eagleton

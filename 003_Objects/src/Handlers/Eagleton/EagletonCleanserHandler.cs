@@ -14,7 +14,7 @@ namespace Handlers.Eagleton {
 	/// Tracks the cleanser machine's shared cooldown and switches the machine on or off for every
 	/// player through RPCs on the cleanser view.
 	/// </summary>
-	public class EagletonCleanserHandler : MonoBehaviour {
+	public partial class EagletonCleanserHandler : MonoBehaviour {
 
         [Header("References")]
         [SerializeField] CleansePlayerIO cleansePlayerIO;
@@ -75,7 +75,7 @@ namespace Handlers.Eagleton {
 
             switch (mapEvent) {
 
-                case EEagletonEvent.CLEANSER_COOLDOWN:
+                case EEagletonEvent.Cleanser_Cooldown:
 
                     OnCleanserCooldownEvent(eventArgs);
                     return true;

@@ -12,7 +12,7 @@ namespace Handlers.Eagleton {
     /// Drives the map's pressurized doors: animator state, colliders, the shared SmartTimer, door
     /// sound and a view effect while a door opens.
     /// </summary>
-    public class EagletonPressurizedDoors : MonoBehaviour {
+    public partial class EagletonPressurizedDoors : MonoBehaviour {
 
         [System.Serializable]
         private class PressurizedDoor {

@@ -70,7 +70,7 @@ namespace Handlers.Eagleton
         {
             if (PlayableEntity.EntityID.TryGetPlayableEntity(
                     GameManager.Instance.localPlayer.PlayerID, 
-                    out PlayableEntity localPlayerEntity) && localPlayerEntity is PlayerEntity playerEntity && 
+                    out PlayableEntity localPlayerEntity) && localPlayerEntity is PlayerController playerEntity && 
                 busSpriteRenderer.transform.parent.gameObject.activeSelf)
             {
                 // Local accumulators, so a hit on any one collider keeps the shared flag true even
@@ -129,12 +129,12 @@ namespace Handlers.Eagleton
         private void CheckToKillPlayerBus(PlayableEntity entity, Collider2D busKillCollider)
         {
             /* Ignore ghosts and already dead players */
-            if (entity.IsDead || entity is GhostEntity) 
+            if (entity.IsDead || entity.IsGhost) 
                 return;
 
             // Needs the local player's own team entity, because the immunity rule below depends on
             // the local role.
-            if (!PlayerMappings.TryGetPlayerEntity(PhotonNetwork.LocalPlayer, out PlayerEntity targetTeamInstance, EntityMapTypes.LocalTeamer))
+            if (!PlayerMappings.TryGetPlayerEntity(PhotonNetwork.LocalPlayer.UserId, out PlayableEntity targetTeamInstance, EntityMapTypes.Teamers, true))
             {
                 if (GameIntegrityChecker.Instance.enableCriticalPrintDebugLogs)
                     Debug.LogWarning($"[Handler.Eagleton_Bus_Kill_Check] Failed to get local player entity! (A).");
@@ -144,7 +144,7 @@ namespace Handlers.Eagleton
             // Rule: when the local player is not an Imposter, an Imposter player entity is never
             // KO'd by the bus here.
             if (targetTeamInstance?.Authority != EntityAuthorities.Imposter && 
-                entity is PlayerEntity && entity.CharacterID.Authority is EntityAuthorities.Imposter)
+                entity is PlayerController && entity.CharacterID.Authority is EntityAuthorities.Imposter)
             {
                 return;
             }
@@ -610,17 +610,17 @@ namespace Handlers.Eagleton
                     OnES_SubstationSabotage();
                     break;
                 }
-                case EEagletonEvent.ES_SubstationSabotageEventLightOff:
+                case EEagletonEvent.Substation_LightOff:
                 {
                     ES_SubstationSabotageEventLightOff();
                     break;
                 }
-                case EEagletonEvent.ES_SubstationSabotageEventLightOn:
+                case EEagletonEvent.Substation_LightOn:
                 {
                     ES_SubstationSabotageEventLightOn();
                     break;
                 }
-                case EEagletonEvent.ES_BusSpawn:
+                case EEagletonEvent.Bus_Spawn:
                 {
                     ES_BusSpawn(eventArgs);
                     break;

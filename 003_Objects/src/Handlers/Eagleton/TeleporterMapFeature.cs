@@ -6,6 +6,7 @@ using APIs.DragAndDrop;
 using ExitGames.Client.Photon;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
+using Managers;
 using Managers.GameManagers;
 using Photon.Pun;
 using Photon.Realtime;
@@ -53,7 +54,7 @@ namespace Handlers.Eagleton
                     // Returns true if the current mode appears anywhere in this teleporter's
                     // default list. An empty list means the teleporter is never enabled by
                     // default.
-                    if (mode.EqualsAny(gameMode)) 
+                    if (mode == gameMode) 
                         return true;
                 }
                 
@@ -91,7 +92,7 @@ namespace Handlers.Eagleton
 
         public override void OnFeatureEnable()
         {
-            gameManager.GameEvents.OnRoundStart += OnRoundStart;
+            gameManager.OnRoundStart += OnRoundStart;
             
             // Teleporters that are disabled for the current mode get no listeners, so enabling
             // them later with SetActive leaves them without hover or use actions.
@@ -110,7 +111,7 @@ namespace Handlers.Eagleton
                 // Outlines the group only when one of the hovering controllers is local.
                 kvp.Value.InteractableObject().OnHover.AddListener(
                     multiController => kvp.Value.InteractableObject().GetComponent<SpriteOutlineController>()
-                        .ToggleGroupOutline(multiController.Any(c => c.isLocalController)));
+                        .ToggleGroupOutline(multiController.Any(c => c.IsLocal)));
 
                 kvp.Value.InteractableObject().OnAction.AddListener(
                     multiController =>
@@ -123,7 +124,7 @@ namespace Handlers.Eagleton
 
         public override void OnFeatureDisable()
         {
-            gameManager.GameEvents.OnRoundStart -= OnRoundStart;
+            gameManager.OnRoundStart -= OnRoundStart;
         }
         
         protected void OnRoundStart(bool _isFirstRound)
@@ -215,7 +216,7 @@ namespace Handlers.Eagleton
             teleporterCooldownCoroutine = StartCoroutine(RunCooldown()); 
             // running cooldowns continue even when teleporter is disabled.
             
-            gameManager.MapController.MapFeatures.TryGetFeature(out MapAudioMapFeature audioFeature);
+            gameManager.MapFeatures.TryGetFeature(out MapAudioMapFeature audioFeature);
             // Assumes a MapAudioMapFeature is present; the TryGet result is not checked.
             audioFeature.PlayAudioClip(selected.TeleportSFX());
 
@@ -239,20 +240,20 @@ namespace Handlers.Eagleton
         /// <summary>    
         /// Generic teleport method to be used by any script. Handles teleporter cooldown, audio, animations, etc.
         /// </summary>
-        /// <param name="userId">Should really always use PlayerEntity.EntityId.EntityGuid as value</param>
+        /// <param name="userId">The player's user id</param>
         /// <param name="teleporterId">Teleporter id</param>
         /// <param name="networked">Whether the teleport is also sent to the other players</param>
         public virtual void GenericTeleport(string userId, string teleporterId, bool networked = true)
         {
             // Fail condition: cannot find player by entityID
-            if (!PlayerMappings.TryGetPlayerEntity(userId, out PlayerEntity playerEntity, EntityMapTypes.Any, true)) return;
+            if (!PlayerMappings.TryGetPlayerEntity(userId, out PlayableEntity playerEntity, EntityMapTypes.Any, true)) return;
 
             // The flag is cleared again at the end of this same call, so other players only see it
             // true while the method is running.
             playerEntity.IsTeleporting = true;
             
             // Owner technically isnt required
-            playerEntity.CharacterObject.GetPhotonView()?.TransferOwnership(PhotonNetwork.LocalPlayer);
+            playerEntity.gameObject.GetPhotonView()?.TransferOwnership(PhotonNetwork.LocalPlayer);
             
             // Fail condition: cannot find destination via search ID!
             if (teleporters.TryGetValue(teleporterId, out TeleportLocation teleportLocation))
@@ -268,7 +269,7 @@ namespace Handlers.Eagleton
                     bool stopAudio = true;
                     // The audio stops only if every team member is teleporting; one player who is
                     // not teleporting keeps it playing.
-                    foreach (PlayerEntity players in PlayerMappings.PlayerEntities(EntityMapTypes.Teamers))
+                    foreach (PlayableEntity players in PlayerMappings.PlayerEntities(EntityMapTypes.Teamers))
                     {
                         if (players.IsTeleporting == false)
                         {
@@ -331,18 +332,18 @@ namespace Handlers.Eagleton
             }
 
             // Update Player Position and Map Dimension
-            player.CharacterObject.transform.position = TeleporterMapExtentionsionMapFeature.RandomPointInTeleporter(desTeleportLocation.WorldLocation());
+            player.gameObject.transform.position = TeleporterMapExtentionsionMapFeature.RandomPointInTeleporter(desTeleportLocation.WorldLocation());
 
-            player.ThisMapDimension = desTeleportLocation.TeleporterDimension();
+            player.CurrentMapDimension = desTeleportLocation.TeleporterDimension();
             // Sets the live map dimension from whichever player teleported, even if that player is
             // not the local one.
-            gameManager.liveMapDimension = player.ThisMapDimension;
+            UIManager.Instance.MapDimensionController.MapDimension = player.CurrentMapDimension;
             player.LastTeleporterInvokedID = destinationTeleporterId;
         }
         
         public void TeleportControllerRemote(PlayableEntity player, string teleporterId)
         {
-            Debug.Log($"{player.ThisObject.name} is using teleporter ID {teleporterId}");
+            Debug.Log($"{player.name} is using teleporter ID {teleporterId}");
             foreach (KeyValuePair<string, TeleportLocation> teleporter in teleporters)
             {
                 // Records the teleporter whose destination is the given ID; when several
@@ -439,7 +440,7 @@ namespace Handlers.Eagleton
         public TeleportLocationInfo[] GetTeleportLocationInfos()
         {
             // When the extension feature exists, its extended list replaces this one entirely.
-            if (gameManager.MapController.MapFeatures.TryGetFeature(out TeleporterMapExtentionsionMapFeature extMapFeature))
+            if (gameManager.MapFeatures.TryGetFeature(out TeleporterMapExtentionsionMapFeature extMapFeature))
                 return extMapFeature.GetTeleportLocationInfosExtended();
             
             List<TeleportLocationInfo> locationInfos = new ();
@@ -450,9 +451,9 @@ namespace Handlers.Eagleton
                 
                 locationInfos.Add(new TeleportLocationInfo
                 {
-                    Dimension = teleporterKeyValPair.Value.TeleporterDimension(),
+                    teleporterDimension = teleporterKeyValPair.Value.TeleporterDimension(),
                     HasAccess = true,
-                    Identifier = teleporterKeyValPair.Key,
+                    teleporterID = teleporterKeyValPair.Key,
                 });
             }
 

@@ -27,7 +27,7 @@ namespace Handlers.Eagleton
         /// </summary>
         public override void OnFeatureEnable()
         {
-            gameManager.GameEvents.OnRoundStart += OnRoundStart;
+            gameManager.OnRoundStart += OnRoundStart;
             
             foreach (KeyValuePair<string, TeleportLocation> teleporter in teleporters)
             {
@@ -48,7 +48,7 @@ namespace Handlers.Eagleton
                     
                     teleporter.Value.InteractableObject().OnHover.AddListener(
                         multiController => teleporter.Value.InteractableObject().GetComponent<SpriteOutlineController>()
-                            .ToggleGroupOutline(multiController.Any(c => c.isLocalController)));
+                            .ToggleGroupOutline(multiController.Any(c => c.IsLocal)));
 
                     teleporter.Value.InteractableObject().OnAction.AddListener(
                         multiController =>

@@ -11,7 +11,7 @@ namespace Handlers.GameHandlers
 	/// Corpse component: switches colliders, fades with surrounding sprites, handles drag and drop,
 	/// environmental deaths and return to the pool.
 	/// </summary>
-	public class BodyHandler : MonoBehaviour
+	public partial class BodyHandler : MonoBehaviour
 	{
 		public string bodyUserId;
 		

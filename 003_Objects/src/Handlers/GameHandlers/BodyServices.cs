@@ -8,7 +8,7 @@ namespace Handlers.GameHandlers
     /// <summary>
     /// The local player's side of the match.
     /// </summary>
-    public class PlayerHandler
+    public partial class PlayerHandler
     {
         public static PlayerHandler Instance { get; } = new PlayerHandler();
 

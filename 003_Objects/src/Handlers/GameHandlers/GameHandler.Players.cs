@@ -30,6 +30,9 @@ namespace Handlers.GameHandlers
     {
         public static NetworkHandler Instance { get; } = new NetworkHandler();
 
+        /// <summary>The kind of lobby the player is in.</summary>
+        public ELobbyType Type;
+
         public Dictionary<int, Player> AllPlayerDictionary => PhotonNetwork.CurrentRoom?.Players ?? new Dictionary<int, Player>();
 
         public static bool IsMasterClient() => PhotonNetwork.IsMasterClient;

@@ -5,7 +5,7 @@ namespace Handlers.GameHandlers
     /// <summary>
     /// Holds the map the match is played on.
     /// </summary>
-    public class MapHandler : MonoBehaviour
+    public partial class MapHandler : MonoBehaviour
     {
         public static MapHandler Instance { get; private set; }
 

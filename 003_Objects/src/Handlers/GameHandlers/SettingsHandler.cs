@@ -4,7 +4,9 @@ namespace Handlers.GameHandlers
 {
     public enum SettingsType
     {
-        ChatVisibilityOption
+        ChatVisibilityOption,
+        SabotageOption,
+        GameplayOption
     }
 
     /// <summary>Whether the chat is shown over the game.</summary>
@@ -16,7 +18,7 @@ namespace Handlers.GameHandlers
     /// <summary>
     /// The match's option groups, one per settings type; a group not set yet is its defaults.
     /// </summary>
-    public class SettingsHandler
+    public partial class SettingsHandler
     {
         public static SettingsHandler Instance { get; } = new SettingsHandler();
 

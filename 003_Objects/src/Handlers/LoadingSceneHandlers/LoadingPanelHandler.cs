@@ -33,13 +33,13 @@ namespace Handlers.LoadingSceneHandlers
 
             switch (sceneName)
             {
-                case CardEngine.Utils.Constants.Scenes.MainMenu:
+                case Scenes.MainMenu:
                     spriteLoaded += () => background.color = new Color(0.2431719f, 0.3152645f, 0.9056604f);
                     break;
-                case CardEngine.Utils.Constants.Scenes.Login:
+                case Scenes.Login:
                     spriteLoaded += () => background.color = new Color(0.1725489f, 0.1725489f, 0.1725489f);
                     break;
-                case CardEngine.Utils.Constants.Scenes.Lobby:
+                case Scenes.Lobby:
                     spriteLoaded += () => background.color = new Color32(48, 31, 220, 255);
                     break;
                 default:

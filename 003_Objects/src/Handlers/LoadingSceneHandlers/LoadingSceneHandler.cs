@@ -50,12 +50,12 @@ namespace Handlers.LoadingSceneHandlers
 				StartCoroutine(FixMyCanvas());
 				return;
 			}
-			if (PlayerDataManager.Playerdata == null)
-				PlayerDataManager.Playerdata = new PlayerData();
+			if (PlayerDataManager.playerData == null)
+				PlayerDataManager.playerData = new PlayerData();
 
 			try
 			{
-				PlayerDataManager.Playerdata.Preferences = JsonConvert.DeserializeObject<Preferences>(GSaveManager.CurrentSave().Read<string>("preferences"), new JsonSerializerSettings
+				PlayerDataManager.playerData.Preferences = JsonConvert.DeserializeObject<Preferences>(GSaveManager.CurrentSave().Read<string>("preferences"), new JsonSerializerSettings
 				{
 					TypeNameHandling = TypeNameHandling.Auto
 				});
@@ -80,7 +80,7 @@ namespace Handlers.LoadingSceneHandlers
 
 			try
 			{
-				PlayerDataManager.Playerdata.Extra_Data =  JsonConvert.DeserializeObject<ExtraData>(GSaveManager.CurrentSave().Read<string>("extraData"), new JsonSerializerSettings
+				PlayerDataManager.playerData.Extra_Data =  JsonConvert.DeserializeObject<ExtraData>(GSaveManager.CurrentSave().Read<string>("extraData"), new JsonSerializerSettings
 				{
 					TypeNameHandling = TypeNameHandling.Auto
 				});
@@ -92,9 +92,9 @@ namespace Handlers.LoadingSceneHandlers
 #endif
 			}
 
-			if (PlayerDataManager.Playerdata.Extra_Data == null)
+			if (PlayerDataManager.playerData.Extra_Data == null)
 			{
-				PlayerDataManager.Playerdata.Extra_Data = new ExtraData();
+				PlayerDataManager.playerData.Extra_Data = new ExtraData();
 			}
 
 			SocialWrapper.Account_.UserName.Value = prefsPassword;
@@ -132,7 +132,7 @@ namespace Handlers.LoadingSceneHandlers
 			StartCoroutine(SocialWrapper.OnSignInSilently(check));
 			try
 			{
-				if (PlayerDataManager.Playerdata.Preferences is {musicEnable: true}) SoundManager.Instance.PlayMusic(MusicType.MainMenu);
+				if (PlayerDataManager.playerData.Preferences is {musicEnable: true}) SoundManager.Instance.PlayTrack(ETrackType.MENU);
 			}
 			catch (Exception e)
 			{

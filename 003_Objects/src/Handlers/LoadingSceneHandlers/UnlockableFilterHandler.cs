@@ -202,13 +202,13 @@ namespace Handlers.LoadingSceneHandlers
                 if (categoryFilterOptions[i] == null)
                     continue;
 
-                if (categoryFiltersOnOpen.Contains(categoryFilterOptions[i].Key))
+                if (categoryFiltersOnOpen.Contains(categoryFilterOptions[i].nameKey))
                 {
-                    categoryFilterOptions[i].CategoryOptionToggle.isOn = true;
+                    categoryFilterOptions[i].toggle.isOn = true;
                 }
                 else
                 {
-                    categoryFilterOptions[i].CategoryOptionToggle.isOn = false;
+                    categoryFilterOptions[i].toggle.isOn = false;
                 }
             }
 
@@ -459,7 +459,7 @@ namespace Handlers.LoadingSceneHandlers
                 if (categoryFilterOptions[i] == null)
                     continue;
 
-                categoryFilterOptions[i].CategoryOptionToggle.isOn = false;
+                categoryFilterOptions[i].toggle.isOn = false;
             }
         }
 
@@ -477,9 +477,9 @@ namespace Handlers.LoadingSceneHandlers
                 if (option == null)
                     continue;
 
-                if (option.CategoryOptionToggle.isOn)
+                if (option.toggle.isOn)
                 {
-                    items.Add(option.Key);
+                    items.Add(option.nameKey);
                 }
             }
 
@@ -537,7 +537,7 @@ namespace Handlers.LoadingSceneHandlers
 
                 var categoryOption = categoryFilterOptions[i];
                 // Copying the option into a local gives each lambda its own handler to capture.
-                categoryOption.CategoryOptionToggle.onValueChanged.AddListener((isOn) => { OnCategoryFilterSelected(categoryOption, isOn); });
+                categoryOption.toggle.onValueChanged.AddListener((isOn) => { OnCategoryFilterSelected(categoryOption, isOn); });
             }
         }
 
@@ -548,7 +548,7 @@ namespace Handlers.LoadingSceneHandlers
                 if (categoryFilterOptions[i] == null)
                     continue;
 
-                categoryFilterOptions[i].CategoryOptionToggle.onValueChanged.RemoveAllListeners();
+                categoryFilterOptions[i].toggle.onValueChanged.RemoveAllListeners();
             }
         }
 
@@ -571,15 +571,15 @@ namespace Handlers.LoadingSceneHandlers
                 if (categoryFilterOptions[i] == null)
                     continue;
 
-                if (categoryFilterOptions[i].Key == categoryOption.Key)
+                if (categoryFilterOptions[i].nameKey == categoryOption.nameKey)
                 {
-                    TurnOffCategoryFilter("cat_"+GameAnalyticsHandler.GetCorrectCategoryToLog(categoryFilterOptions[i].Key));
+                    TurnOffCategoryFilter("cat_"+GameAnalyticsHandler.GetCorrectCategoryToLog(categoryFilterOptions[i].nameKey));
                     continue;
                 }
 
-                if (categoryFilterOptions[i].CategoryOptionToggle.isOn)
+                if (categoryFilterOptions[i].toggle.isOn)
                 {
-                    TurnOffCategoryFilter("cat_" + GameAnalyticsHandler.GetCorrectCategoryToLog(categoryFilterOptions[i].Key));
+                    TurnOffCategoryFilter("cat_" + GameAnalyticsHandler.GetCorrectCategoryToLog(categoryFilterOptions[i].nameKey));
                     continue;
                 }
 
@@ -603,7 +603,7 @@ namespace Handlers.LoadingSceneHandlers
                 {
                     if (count == 0)
                     {
-                        categoryFilters[i] = categoryOption.Key;
+                        categoryFilters[i] = categoryOption.nameKey;
                     }
                     else
                     {

@@ -3,7 +3,7 @@ using System;
 namespace Handlers.LoadingSceneHandlers;
 
 [Serializable]
-public struct UnlockableFilterTabOption
+public partial struct UnlockableFilterTabOption
 {
     /// <summary>
     /// This array is null in a default instance, not an empty array.

@@ -8,7 +8,7 @@ namespace Handlers.LobbyHandlers {
     /// One top-level collectables tab. It owns its sub-tabs, notification markers and options for
     /// purchases and empty sub-tabs.
     /// </summary>
-    public class CollectablesTabHandler : MonoBehaviour {
+    public partial class CollectablesTabHandler : MonoBehaviour {
         #region Variables
 
         [Header("Tab Info")]

@@ -7,7 +7,7 @@ namespace Handlers.LobbyHandlers
 	/// SelectOption, ResetTranslation and ClearListeners are virtual so subclasses such as
 	/// EventOptionHandler can override them.
 	/// </summary>
-	public class FilterOptionHandler : MonoBehaviour
+	public partial class FilterOptionHandler : MonoBehaviour
 	{
 		public FilterOption filterOption;
 

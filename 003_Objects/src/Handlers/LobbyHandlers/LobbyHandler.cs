@@ -5,7 +5,7 @@ namespace Handlers.LobbyHandlers
     /// <summary>
     /// The lobby screen and its collectables tabs.
     /// </summary>
-    public class LobbyHandler : MonoBehaviour
+    public partial class LobbyHandler : MonoBehaviour
     {
         public CollectablesTabHandler FavouriteCollectablesTab;
     }

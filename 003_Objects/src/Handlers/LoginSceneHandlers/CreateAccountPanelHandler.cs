@@ -90,11 +90,11 @@ namespace Handlers.LoginSceneHandlers
 
             if (allConditionsMatched)
             {
-                createAccountGameObject.ButtonInteractability = true;
+                createAccountGameObject.interactable = true;
             }
             else
             {
-                createAccountGameObject.ButtonInteractability = false;
+                createAccountGameObject.interactable = false;
             }
         }
 
@@ -229,7 +229,7 @@ namespace Handlers.LoginSceneHandlers
         private void OnSignUpFailed(RequestError exception)
         {
             Notification newNotification = new Notification();
-            newNotification.message = exception.message;
+            newNotification.message = exception.readableMessage;
             newNotification.messageType = TypeOfNotification.Error;
 
             NotificationSystemHandler.Instance.CreateNotification(newNotification);            

@@ -51,11 +51,11 @@ namespace Handlers.LoginSceneHandlers
 
             if (allConditionsMatched)
             {
-                continueGameObject.ButtonInteractability = true;
+                continueGameObject.interactable = true;
             }
             else
             {
-                continueGameObject.ButtonInteractability = false;
+                continueGameObject.interactable = false;
             }
         }
 
@@ -126,7 +126,7 @@ namespace Handlers.LoginSceneHandlers
             string nickname = nicknameIF.text.Replace(" ", "");
             
             //save nickname
-            FirebaseManager.Instance.BRARATOFirebaseAuthManager.user.Nickname = nickname;
+            FirebaseManager.Instance.BRARATOFirebaseAuthManager.user.NickName = nickname;
 
             // Passes the shared user object, so the token set on success lands on the auth
             // manager's user.
@@ -188,7 +188,7 @@ namespace Handlers.LoginSceneHandlers
             Notification newNotification = new Notification();
             // Email and UserId are read from the auth manager's current user, not from the object
             // passed to the coroutine.
-            newNotification.message = "User: " + FirebaseManager.Instance.BRARATOFirebaseAuthManager.user.Email + " userId " + FirebaseManager.Instance.BRARATOFirebaseAuthManager.user.UserId + " has been registered successfully in MASSA.";
+            newNotification.message = "User: " + FirebaseManager.Instance.BRARATOFirebaseAuthManager.user.Email + " userId " + FirebaseManager.Instance.BRARATOFirebaseAuthManager.user.UserID + " has been registered successfully in MASSA.";
             newNotification.messageType = TypeOfNotification.Success;
 
             NotificationSystemHandler.Instance.CreateNotification(newNotification);    
@@ -197,7 +197,7 @@ namespace Handlers.LoginSceneHandlers
         private void OnSignUpFailed(RequestError exception)
         {
             Notification newNotification = new Notification();
-            newNotification.message = exception.message;
+            newNotification.message = exception.readableMessage;
             newNotification.messageType = TypeOfNotification.Error;
 
             NotificationSystemHandler.Instance.CreateNotification(newNotification);            

@@ -56,7 +56,7 @@ namespace Handlers.LoginSceneHandlers
             EasyMedia.OnSignInSuccessful += () => { logoutButton.SetActive(CheckLoginType.ignore_EasyMedia || CheckLoginType.Check); };
 
             EasyFirebase.targetScene = "UI_MainMenu";
-            SoundManager.Instance.PlayMusic(MusicType.Login);
+            SoundManager.Instance.PlayTrack(ETrackType.LOGIN);
 
 
 

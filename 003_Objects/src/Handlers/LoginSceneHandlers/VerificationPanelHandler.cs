@@ -64,7 +64,7 @@ namespace Handlers.LoginSceneHandlers
         private void OnVerifyCheckFailed(RequestError exception)
         {
             ActivateVerificationCooldown();
-            verificationText.text = $"Hesap doğrulanırken hata oluştu: {exception.ErrorMessage}";
+            verificationText.text = $"Hesap doğrulanırken hata oluştu: {exception.readableMessage}";
         }
 
         private void OnSendVerificationEmailSuccess()
@@ -81,7 +81,7 @@ namespace Handlers.LoginSceneHandlers
         private void OnSendVerificationEmailFailed(RequestError exception)
         {
             ActivateVerificationCooldown();
-            verificationText.text = $"Mail gönderilirken hata oluştu: {exception.ErrorMessage}";
+            verificationText.text = $"Mail gönderilirken hata oluştu: {exception.readableMessage}";
         }
 
         private void ActivateVerificationCooldown()

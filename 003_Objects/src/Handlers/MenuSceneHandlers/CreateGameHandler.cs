@@ -38,14 +38,14 @@ namespace Handlers.MenuSceneHandlers {
         public Slider GetMaxPlayerSlider() => maxPlayerSlider;
 
         private void OnEnable() {
-            modeSelectHandler.ModeUpdated += UpdateModeSelected;
+            ModeSelectHandler.OnModeSelected += UpdateModeSelected;
             modeSelectHandler.MapUpdated += UpdateMapSelected;
 
             modeSelectHandler.GameIsPrivateUpdated += OnPrivatePublicSettingChanged;
         }
 
         private void OnDisable() {
-            modeSelectHandler.ModeUpdated -= UpdateModeSelected;
+            ModeSelectHandler.OnModeSelected -= UpdateModeSelected;
             modeSelectHandler.MapUpdated -= UpdateMapSelected;
 
             modeSelectHandler.GameIsPrivateUpdated -= OnPrivatePublicSettingChanged;
@@ -54,7 +54,7 @@ namespace Handlers.MenuSceneHandlers {
         #region Actions
         
         public void TransitionedTo() {
-            OnPrivatePublicSettingChanged(modeSelectHandler.IsPrivate);
+            OnPrivatePublicSettingChanged(modeSelectHandler.IsPrivate());
         }
 
         /// <summary>
@@ -62,21 +62,21 @@ namespace Handlers.MenuSceneHandlers {
         /// slider.
         /// </summary>
         private void UpdateModeSelected(object sender, GameModesData.ModeBubble modeBubble) {
-            modeImage.sprite = modeBubble.DisplayImage;
-            modeNameText.text = modeBubble.Name;
-            mapImage.sprite = modeBubble.defaultBubble.DisplayImage;
-            mapNameText.text = modeBubble.defaultBubble.Name;
+            modeImage.sprite = modeBubble.icon;
+            modeNameText.text = modeBubble.name;
+            mapImage.sprite = modeBubble.defaultBubble.smallMapIcon;
+            mapNameText.text = modeBubble.defaultBubble.name;
 
-            mapBetaBanner.SetActive(modeBubble.defaultBubble.IsBeta);
+            mapBetaBanner.SetActive(modeBubble.defaultBubble.isMapInBeta);
 
             UpdateMaxPlayerSlider(modeBubble, true);
         }
 
         private void UpdateMapSelected(object sender, MapsData.MapBubble gamemodeBubble) {
-            mapImage.sprite = gamemodeBubble.DisplayImage;
-            mapNameText.text = gamemodeBubble.Name;
+            mapImage.sprite = gamemodeBubble.smallMapIcon;
+            mapNameText.text = gamemodeBubble.name;
             
-            mapBetaBanner.SetActive(gamemodeBubble.IsBeta);
+            mapBetaBanner.SetActive(gamemodeBubble.isMapInBeta);
         }
 
         private void OnPrivatePublicSettingChanged(bool gameIsPrivate) {
@@ -93,13 +93,13 @@ namespace Handlers.MenuSceneHandlers {
         {
             if(modeBubble.TeamModeActive)
             {
-                maxPlayerSlider.value = modeBubble.maxPlayers.Min;
-                maxPlayerSlider.minValue = modeBubble.maxPlayers.Min;
-                maxPlayerSlider.maxValue = modeBubble.maxPlayers.Max;
+                maxPlayerSlider.value = modeBubble.maxPlayerRange.RangeStart;
+                maxPlayerSlider.minValue = modeBubble.maxPlayerRange.RangeStart;
+                maxPlayerSlider.maxValue = modeBubble.maxPlayerRange.RangeEnd;
 
                 var steps = new List<int>();
 
-                for (int i = modeBubble.maxPlayers.Min; i <= modeBubble.maxPlayers.Max; i++)
+                for (int i = modeBubble.maxPlayerRange.RangeStart; i <= modeBubble.maxPlayerRange.RangeEnd; i++)
                 {
                     if (i % 2 == 0) steps.Add(i);
                 }
@@ -110,8 +110,8 @@ namespace Handlers.MenuSceneHandlers {
             }
 
             // Both bounds are at least 1, so a 0 min or max still leaves a usable slider.
-            int adjustedMin = Mathf.Max(1, modeBubble.maxPlayers.Min);
-            int adjustedMax = Mathf.Max(1, modeBubble.maxPlayers.Max);
+            int adjustedMin = Mathf.Max(1, modeBubble.maxPlayerRange.RangeStart);
+            int adjustedMax = Mathf.Max(1, modeBubble.maxPlayerRange.RangeEnd);
 
             maxPlayerSlider.minValue = adjustedMin;
             maxPlayerSlider.maxValue = adjustedMax;

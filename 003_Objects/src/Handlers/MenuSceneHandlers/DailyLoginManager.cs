@@ -14,7 +14,7 @@ namespace Handlers.MenuSceneHandlers
     /// Drives the daily login reward panels: the seven day icons, the unlock countdown, the chest
     /// animation and crediting the returned deposits.
     /// </summary>
-    public class DailyLoginManager : MonoBehaviour
+    public partial class DailyLoginManager : MonoBehaviour
     {
      
         public static DailyLoginManager Instance;
@@ -228,21 +228,21 @@ namespace Handlers.MenuSceneHandlers
             
             RequestResponse<LoginBonusResponseBody> result = task.Result;
 
-            if (result.Status == APIStatus.Success)
+            if (result.Status == EApiResponse.SUCCESS)
             {
                 // Happens before the deposits are handled, so ResourceManager.DailyRewards may
                 // already differ from dayAfter in the checks below.
                 PlayerStatisticsHandler.Statistics.SetDailyRewards(1);
                 
-                if (result.Body.deposits != null && result.Body.deposits.Length > 0)
+                if (result.Data.deposits != null && result.Data.deposits.Length > 0)
                 {
                     initialTreasureAnimator.Play("TreasureChestOpen");
                     loopTreasureAnimator.Play("TreasureChestOpen");
-                    foreach (LoginBonusDeposit deposit in result.Body.deposits)
+                    foreach (LoginBonusDeposit deposit in result.Data.deposits)
                     {
                         // Deposits whose key has no configured CurrencyIcon are skipped entirely:
                         // no delay, no panel and no local credit.
-                        CurrencyIcon icon = Array.Find(currencyIcons, x => x.type == deposit.key);
+                        CurrencyIcon icon = Array.Find(currencyIcons, x => x.type == deposit.currencyType);
                         if (icon != default)
                         {
                             yield return new WaitForSeconds(0.5f);
@@ -255,9 +255,9 @@ namespace Handlers.MenuSceneHandlers
                                         // Credits the local totals only while DailyRewards equals
                                         // the server's dayAfter, so a deposit already applied by
                                         // another path is not added twice.
-                                        if (ResourceManager.DailyRewards == result.Body.dayAfter)
+                                        if (ResourceManager.DailyRewards == result.Data.dayAfter)
                                         {
-                                            switch (deposit.key)
+                                            switch (deposit.currencyType)
                                             {
                                                 case WalletCurrency.gold:
                                                 {
@@ -298,7 +298,7 @@ namespace Handlers.MenuSceneHandlers
                             yield return new WaitUntil(() => !openedPanel);
                             // Set only after the first panel closes, so later deposits in the same
                             // response pass the dayAfter check above.
-                            ResourceManager.DailyRewards = result.Body.dayAfter;
+                            ResourceManager.DailyRewards = result.Data.dayAfter;
                             SetChestOpen(false);
                             yield return new WaitForSeconds(0.5f);
                         }

@@ -6,7 +6,7 @@ namespace Handlers.MenuSceneHandlers
     /// <summary>
     /// One day slot in the seven day reward strip.
     /// </summary>
-    public class DailyUnlockRewardHandler : MonoBehaviour
+    public partial class DailyUnlockRewardHandler : MonoBehaviour
     {
         public TextMeshProUGUI dayText;
         public GameObject blocker;

@@ -1,3 +1,5 @@
+using Assets.CoreScripts;
+using MenuScene;
 using Photon.Pun;
 using TMPro;
 using UnityEngine;
@@ -35,7 +37,7 @@ namespace Handlers.MenuSceneHandlers
             // A map's label is the name of its first interactable bubble; Find returns null when
             // none is interactable, so each map needs at least one.
             mapFilterDropdown.Configure(data.eMaps, 
-                (index, map) => map.mapBubbles.Find(m => m.interactable).mapName.StringValue());
+                (index, map) => map.mapBubbles.Find(m => m.interactable).mapName.text);
             
             languageFilterDropdown.options.Clear();
             // The first option, index 0, means no language filter, so language indices sit one
@@ -84,7 +86,7 @@ namespace Handlers.MenuSceneHandlers
             if (PhotonNetwork.CurrentRoom == room.room) return;
             SetJoinGameButton(true);
             selectedRoom = room;
-            selectedRoom.JoinRoomBtn.Animator.SetBool("Pop",true);
+            selectedRoom.JoinRoomBtn.animator.SetBool("Pop",true);
             selectedRoom.ButtonAnimator.enabled = true;
             foreach (RoomPrefabHandler roomHandler in NetworkManager.Instance.roomPrefabs)
             {
@@ -92,7 +94,7 @@ namespace Handlers.MenuSceneHandlers
                 // turned off.
                 if (roomHandler.room == PhotonNetwork.CurrentRoom ||
                     roomHandler.room == selectedRoom.room) continue;
-                roomHandler.JoinRoomBtn.Animator.SetBool("Pop",false);
+                roomHandler.JoinRoomBtn.animator.SetBool("Pop",false);
             }
         }
 
@@ -105,7 +107,7 @@ namespace Handlers.MenuSceneHandlers
                 SetJoinGameButton(false);
                 selectedRoom = null;
                 foreach (RoomPrefabHandler roomHandler in NetworkManager.Instance.roomPrefabs)
-                    roomHandler.JoinRoomBtn.Animator.SetBool("Pop",false);
+                    roomHandler.JoinRoomBtn.animator.SetBool("Pop",false);
             }
         }
 
@@ -138,7 +140,7 @@ namespace Handlers.MenuSceneHandlers
         public void SetRefreshButton(bool interactable) => refreshRoomsButton.SetInteractable(interactable);
 
         public ModularUIButtonHandler.ButtonTypes GetRefreshButtonType()
-            => refreshRoomsButton.myModularButtonSmall.type;
+            => refreshRoomsButton.buttonType;
         
         public void ToggleFilterMenu() => SelectFilterButton
             (!filterMenu.activeSelf && NetworkManager.Instance.unfilteredRooms.Count == 0);

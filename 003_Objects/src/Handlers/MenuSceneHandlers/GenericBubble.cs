@@ -6,7 +6,7 @@ namespace Handlers.MenuSceneHandlers
     /// <summary>
     /// A selectable bubble with a label, a parameter line (such as a price) and an on/off switch.
     /// </summary>
-    public class GenericBubble : MonoBehaviour
+    public partial class GenericBubble : MonoBehaviour
     {
         [SerializeField] private TMP_Text label;
         [SerializeField] private TMP_Text parameterText;

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using Handlers.CommonHandlers;
 using Handlers.GameHandlers;
 using Handlers.LobbyHandlers;
 using Managers;
@@ -101,7 +102,7 @@ namespace Handlers.MenuSceneHandlers
                 // The wait is the current UTC time minus the returned time, in milliseconds. A
                 // positive result stops the coroutine before the gift list is built, so the scroll
                 // view stays empty while the daily limit applies.
-                dailyGiftWaitTime = (long) (DateTime.UtcNow - getTimeTask.Result.ResultData).TotalMilliseconds;
+                dailyGiftWaitTime = (long) (DateTime.UtcNow - getTimeTask.Result.Data).TotalMilliseconds;
                 if (dailyGiftWaitTime > 0)
                 {
                     yield break;
@@ -120,7 +121,7 @@ namespace Handlers.MenuSceneHandlers
             var giftables = new List<Objects.GiftableInfo>(PlayerData.Instance.GiftablesData);
             if (nonExistingGiftablesTask.Result.Success)
             {
-                PlayerData.Instance.GiftablesData = giftables.Except(nonExistingGiftablesTask.Result.ResultData.nonExistingGiftables).ToArray();
+                PlayerData.Instance.GiftablesData = giftables.Except(nonExistingGiftablesTask.Result.Data.nonExistingGiftables).ToArray();
             }
 
             InitializeGiftsScrollView();
@@ -140,7 +141,7 @@ namespace Handlers.MenuSceneHandlers
                     // the UI changes are queued to run after the next update.
                     UIManager.Instance.AddFunctionAfterUpdate(() =>
                     {
-                        var wallet = task.Result.Success ? task.Result.ResultData : PlayerData.Instance.Wallet;
+                        var wallet = task.Result.Success ? task.Result.Data : PlayerData.Instance.Wallet;
 
                         goldOwnedText.text = wallet.gold.ToString();
 
@@ -310,7 +311,7 @@ namespace Handlers.MenuSceneHandlers
 
             if (response.Success)
             {
-                if (response.ResultData == GiftsManager.GiftErrorCode.None)
+                if (response.Data == GiftsManager.GiftErrorCode.OK)
                 {
                     ClosePanel();
                     GiftPopup.Instance.Open(friendId, selectedGiftBoxId, selectedGiftId, giftMessageIF.text,
@@ -322,7 +323,7 @@ namespace Handlers.MenuSceneHandlers
                     // is still called with it.
                     string notificationText = default;
 
-                    switch (response.ResultData)
+                    switch (response.Data)
                     {
                         case GiftsManager.GiftErrorCode.DailyLimitReached:
                             notificationText = "Daily gift limit reached!";

@@ -12,7 +12,7 @@ namespace Handlers.MenuSceneHandlers
     /// One map tile in the map grid; forwards hover, selection and clicks to MapSelectionHandler by
     /// index.
     /// </summary>
-    public class MapSelectionGridElement : MonoBehaviour
+    public partial class MapSelectionGridElement : MonoBehaviour
     {
         [Separator("Logic UI")] 
         [SerializeField] private EventTrigger pointerTrigger;
@@ -77,7 +77,7 @@ namespace Handlers.MenuSceneHandlers
     /// <summary>
     /// Plain view references for a map entry in the scroll list; it has no logic.
     /// </summary>
-    public class MapSelectionScrollElement : MonoBehaviour
+    public partial class MapSelectionScrollElement : MonoBehaviour
     {
         public Image mapImage;
         public GameObject lockedIcon;

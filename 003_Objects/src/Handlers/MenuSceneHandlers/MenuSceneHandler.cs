@@ -141,8 +141,8 @@ namespace Handlers.MenuSceneHandlers
         private const string PUBLIC_WARNING_SKIP_KEY = "PublicWarningSkip";
         public MainUIButtonHandler TryOnlineButton;
 
-        [SerializeField] private EGameMode selectedGamemode = EGameMode.Standard;
-        private EMap selectedMap = EMap.Unknown;
+        [SerializeField] private EGameMode selectedGamemode = EGameMode.Classic;
+        private EMap selectedMap = EMap.None;
 
         //Tutorial
         [Header("Tutorial")]
@@ -299,7 +299,7 @@ namespace Handlers.MenuSceneHandlers
             selectedMap = map;
 
             //Create Normal Room
-            if (doWarning && (!doNotCheckPublicity && !isPrivate || !doNotCheckMaturity && map != EMap.Funk_n_Junk))
+            if (doWarning && (!doNotCheckPublicity && !isPrivate || !doNotCheckMaturity && map != EMap.Lounge))
             {
                 // These builders only wrap the creation in a delegate. Nothing runs until
                 // createPublic or createMature is invoked below.
@@ -374,15 +374,15 @@ namespace Handlers.MenuSceneHandlers
                     ));
                 });
                 
-                // A public room on a map other than Funk_n_Junk runs both delegates. Each one
+                // A public room on a map other than the lounge runs both delegates. Each one
                 // calls CreateRoom and starts its own polling loop, so the room creation path runs
                 // twice here.
-                if (!doNotCheckPublicity && !isPrivate && map != EMap.Funk_n_Junk)
+                if (!doNotCheckPublicity && !isPrivate && map != EMap.Lounge)
                 {
                     createPublic();
                     createMature();
                 }
-                else if (!doNotCheckMaturity && map != EMap.Funk_n_Junk)
+                else if (!doNotCheckMaturity && map != EMap.Lounge)
                     createMature();
             }
             else
@@ -426,7 +426,7 @@ namespace Handlers.MenuSceneHandlers
             // stays in bounds as long as the list is not empty; an empty list throws here.
             var r = GameCreator.Instance.CreateHandler.JoinGameRegions[UnityEngine.Random.Range(0, GameCreator.Instance.CreateHandler.JoinGameRegions.Count)];
             GameCreator.Instance.CreateHandler.CreateGameRegion = r;
-            GameCreator.Instance.CreateHandler.LocationIndex = (int)EMap.Funk_n_Junk;
+            GameCreator.Instance.CreateHandler.LocationIndex = (int)EMap.Lounge;
 
             var hangingOutInfo = new Objects.HangingOutInfo(null);
             GameCreator.Instance.CreateHandler.HangingOutInfo = hangingOutInfo;
@@ -463,7 +463,7 @@ namespace Handlers.MenuSceneHandlers
             // that it doesn't prompt again.
             if (doWarning && (
                     !doNotCheckPublicity && !isPrivateGame ||
-                    !doNotCheckMaturity && GameCreator.Instance.CreateHandler.LocationIndex != (int)EMap.Funk_n_Junk
+                    !doNotCheckMaturity && GameCreator.Instance.CreateHandler.LocationIndex != (int)EMap.Lounge
                 ))
             {
                 AttachPublicGameWarning(true, () => 
@@ -496,7 +496,7 @@ namespace Handlers.MenuSceneHandlers
                 GameCreator.Instance.RoomsFromSearch[GameCreator.Instance.CreateHandler.RoomSelected];
 
             //Mature
-            var maturityCheckNeeded = GameCreator.JoinGameData.Data["location_index"] != (int)EMap.Funk_n_Junk;
+            var maturityCheckNeeded = GameCreator.JoinGameData.Data["location_index"] != (int)EMap.Lounge;
             //Voice Chat
             var voiceChatSkip = GameCreator.JoinGameData.Data["lobby_type"] != 0;
 
@@ -617,7 +617,7 @@ namespace Handlers.MenuSceneHandlers
             // only once the value has fallen below zero.
             if (onlineCheckTime >= 0)
             {
-                CreateRoomNew(true, false, EGameMode.Standard, map);
+                CreateRoomNew(true, false, EGameMode.Classic, map);
             }
             else
             {
@@ -630,13 +630,13 @@ namespace Handlers.MenuSceneHandlers
                 // above.
                 PhotonNetworkController.Instance.PreferredRegion = regionsDropdown.value;
 
-                CreateRoomNew(true, false, EGameMode.Standard, map);
+                CreateRoomNew(true, false, EGameMode.Classic, map);
             }  
         }
 
         public void Tutorial(ETutorialType tutorial)
         {
-            CreateRoomNew(false, false, EGameMode.Standard, EMap.Funk_n_Junk, null, null, new TutorialInfo(tutorial));
+            CreateRoomNew(false, false, EGameMode.Classic, EMap.Lounge, null, null, new TutorialInfo(tutorial));
         }
 
         //Login button press.
@@ -1033,7 +1033,7 @@ namespace Handlers.MenuSceneHandlers
                 
                 if (PlayerData.GetOutfitAsCostume() == null)
                 {
-                    selectedGamemode = EGameMode.Standard;
+                    selectedGamemode = EGameMode.Classic;
                     
                     PlayerData.Instance.SnapshotInfo.Gamemode = selectedGamemode;
                     PlayerData.Instance.AccountInfo.CostumeInfo.GamemodeInEquipment = selectedGamemode;
@@ -1041,7 +1041,7 @@ namespace Handlers.MenuSceneHandlers
             }
             else
             {
-                selectedGamemode = EGameMode.Standard;
+                selectedGamemode = EGameMode.Classic;
                 
                 PlayerData.Instance.SnapshotInfo.Gamemode = selectedGamemode;
                 

@@ -159,7 +159,7 @@ namespace Handlers.MenuSceneHandlers
           // non-empty.
           this.menuBackgroundThemes[0] = new MenuThemes.MenuTheme
           {
-            name = fileName,
+            themeName = fileName,
             texture = asset.GetAllAssetsLoaded<Texture2D>().FirstOrDefault<Texture2D>()
           };
         };

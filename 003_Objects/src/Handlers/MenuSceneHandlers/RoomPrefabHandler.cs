@@ -5,7 +5,7 @@ using TMPro;
 using Objects.UI;
 namespace Handlers.MenuSceneHandlers;
 
-public class RoomPrefabHandler : MonoBehaviour
+public partial class RoomPrefabHandler : MonoBehaviour
 {
 	/// <summary>
 	/// Public for scripts to fill in but hidden from the Inspector, so it is only set at runtime.

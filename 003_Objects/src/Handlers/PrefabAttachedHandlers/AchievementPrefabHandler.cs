@@ -82,7 +82,7 @@ namespace Handlers.PrefabAttachedHandlers
             var rewardContainer = TryGetComponent(out TOCContentTab.AchievementsData data) ? data.Reward : null;
             
 
-            var userAchievement = SelvaRel.Game.Manager.AchievementsManager.Instance.GetAchievement(achievementInfo.name);
+            var userAchievement = Managers.AchievementsManager.Instance.GetAchievement(achievementInfo.name);
             bool hasRedeemed = userAchievement == null ? false : userAchievement.redeemed;
            
             var runeIcon = UIScreenManager.Instance.RuneController.RuneIcon;

@@ -8,7 +8,7 @@ namespace Handlers.PrefabAttachedHandlers
     /// Map screen variant that adds day and night pips with an optional glow on each; the day and
     /// night pip arrays are exposed to other code through the getters below.
     /// </summary>
-    public class BloodhavenUIMapHandler : UIMapHandler
+    public partial class BloodhavenUIMapHandler : UIMapHandler
     {
         #region Private
 

@@ -8,7 +8,7 @@ using Utilities;
 
 namespace Handlers.PrefabAttachedHandlers
 {
-    public class UIMapHandler : MonoBehaviour
+    public partial class UIMapHandler : MonoBehaviour
     {
         [SerializeField] private SerializableDictionary<EMapDimension, MiniMapHandler.BaseMiniMapLayer> miniMaps;
 

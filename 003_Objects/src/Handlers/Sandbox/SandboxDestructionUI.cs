@@ -7,7 +7,7 @@ using UnityEngine.UI;
 namespace Handlers.Sandbox
 {
     #nullable disable
-    public class SandboxDestructionUI : MonoBehaviour
+    public partial class SandboxDestructionUI : MonoBehaviour
     {
       [SerializeField]
       private SandboxDestructionUIButton[] buildingButtons;

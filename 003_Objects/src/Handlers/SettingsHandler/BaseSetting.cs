@@ -13,7 +13,8 @@ namespace Handlers.SettingsHandler
         {
             General,
             SensitivityXK,
-            SensitivityYK
+            SensitivityYK,
+            FOV
         }
     }
 }

@@ -7,7 +7,7 @@ namespace Handlers.SettingsHandler
     /// <summary>
     /// Setting that cycles through possibleValues; the stored value is the index into that array.
     /// </summary>
-    public class CyclingSettingValueHandler : SettingValueHandler
+    public partial class CyclingSettingValueHandler : SettingValueHandler
     {
         public Button button;
         public TextMeshProUGUI text;

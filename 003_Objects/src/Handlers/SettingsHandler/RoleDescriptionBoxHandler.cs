@@ -291,7 +291,7 @@ namespace Handlers.SettingsHandler
 
                 GamepadNavHelper.SetGridEmpty();
                 GamepadNavHelper.Tick();
-                GamepadNavHelper.inPopup = false;
+                gamepadNavHelper.inPopup = false;
 
                 gamepadNavHelper.enabled = false;
             }

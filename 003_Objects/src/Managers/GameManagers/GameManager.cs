@@ -339,6 +339,8 @@ namespace Managers.GameManagers
 		public void OnRoundStartEvent(bool _isFirstRound)
 		{
 			OnRoundStart?.Invoke(_isFirstRound);
+			if (_isFirstRound)
+				Handlers.GameHandlers.EventHandler.RaiseEvent<Handlers.GameHandlers.IGameStartEvent>();
 		}
 
 		public void OnRoundStopEvent()

@@ -52,7 +52,7 @@ namespace Managers.GameManagers
 			isAttacking = true;
 			// Only the chapel manager shows the animation and beam; elsewhere just the flag
 			// changes.
-			if (CurrentGamePlayManager.Instance is GooseChapelManager)
+			if (GameplayMapManager.Instance is GooseChapelManager)
 			{
 				godzillaSpawnLocations[currentPlasmaBeamIndex].SetBool(GODZILLA_ATTACK_BOOL_ID, true);
 				plasmaBeams[currentPlasmaBeamIndex].gameObject.SetActive(true);
@@ -61,7 +61,7 @@ namespace Managers.GameManagers
 
 		public void SetPlasmaBeamEndPosition(Transform endPosition)
 		{
-			if (CurrentGamePlayManager.Instance is GooseChapelManager)
+			if (GameplayMapManager.Instance is GooseChapelManager)
 			{
 				plasmaBeams[currentPlasmaBeamIndex].SetBeamEndPosition(endPosition.position.x);
 			}
@@ -70,7 +70,7 @@ namespace Managers.GameManagers
 		public void StopAttacking()
 		{
 			isAttacking = false;
-			if (CurrentGamePlayManager.Instance is GooseChapelManager)
+			if (GameplayMapManager.Instance is GooseChapelManager)
 			{
 				godzillaSpawnLocations[currentPlasmaBeamIndex].SetBool(GODZILLA_ATTACK_BOOL_ID, false);
 				// The beam is stopped through its handler rather than deactivated, unlike the

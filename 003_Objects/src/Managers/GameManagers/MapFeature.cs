@@ -28,6 +28,9 @@ namespace Managers.GameManagers
 
         public bool IsEnabled { get; private set; }
 
+        /// <summary>The game manager of the running game.</summary>
+        protected GameManager gameManager => GameManager.Instance;
+
         /// <summary>
         /// Turns the feature on or off, as replicated to this client.
         /// </summary>

@@ -155,7 +155,7 @@ namespace Managers.GameManagers {
     }
 
     /// <summary>The map's main UI animator (task announcements), driven by name.</summary>
-    public class AnimationManager : MonoBehaviour {
+    public partial class AnimationManager : MonoBehaviour {
         private static AnimationManager instance;
         public Animator animator;
 

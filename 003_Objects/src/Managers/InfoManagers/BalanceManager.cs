@@ -34,12 +34,12 @@ namespace Managers.InfoManagers
                 return latestBalance[key];
             }
 
-            if (latestBalance.ContainsKey(key + "_" + ApiManager.Instance.GetUserId()))
+            if (latestBalance.ContainsKey(key + "_" + ApiManager.Singleton.GetUserId()))
             {
-                return latestBalance[key + "_" + ApiManager.Instance.GetUserId()];
+                return latestBalance[key + "_" + ApiManager.Singleton.GetUserId()];
             }
 
-            return new UserWallet() { currencyName = key, balance = 0 };
+            return new UserWallet() { currencyName = key, value = 0 };
         }
 
         public CurrencyInfo GetCurrencyInfo(string key)
@@ -56,12 +56,12 @@ namespace Managers.InfoManagers
 
             foreach (var i in currencyInfos)
             {
-                if (i.currencyName == key)
+                if (i.id == key)
                 {
                     return i;
                 }
 
-                if (i.currencyName == key + "_" + ApiManager.Instance.GetUserId())
+                if (i.id == key + "_" + ApiManager.Singleton.GetUserId())
                 {
                     return i;
                 }
@@ -79,7 +79,7 @@ namespace Managers.InfoManagers
                 key = ApiManager.PAX;
             }
 
-            long val = GetWallet(key).balance;
+            long val = GetWallet(key).value;
 
             switch (val)
             {
@@ -97,11 +97,11 @@ namespace Managers.InfoManagers
         {
             if (!latestBalance.ContainsKey(key))
             {
-                latestBalance.Add(key, new UserWallet { currencyName = key, balance = value });
+                latestBalance.Add(key, new UserWallet { currencyName = key, value = value });
             }
             else
             {
-                latestBalance[key].balance = value;
+                latestBalance[key].value = value;
             }
         }
 
@@ -115,7 +115,7 @@ namespace Managers.InfoManagers
                 {
                     string id = i.Key.Split("_")[1];
 
-                    if (id != ApiManager.Instance.GetUserId() && !i.Key.Contains("PAXPREMIUM"))
+                    if (id != ApiManager.Singleton.GetUserId() && !i.Key.Contains("PAXPREMIUM"))
                     {
                         continue;
                     }
@@ -129,11 +129,11 @@ namespace Managers.InfoManagers
 
                 if (!latestBalance.ContainsKey(key))
                 {
-                    latestBalance.Add(key, new UserWallet { currencyName = key, balance = i.Value.balance });
+                    latestBalance.Add(key, new UserWallet { currencyName = key, value = i.Value.value });
                 }
                 else
                 {
-                    latestBalance[key].balance = i.Value.balance;
+                    latestBalance[key].value = i.Value.value;
                 }
 
                 if (key != ApiManager.GEESE)
@@ -141,7 +141,7 @@ namespace Managers.InfoManagers
                     continue;
                 }
 
-                var current = Mathf.Max(Saver.GetInt("geeseCount"), (int)i.Value.balance);
+                var current = Mathf.Max(Saver.GetInt("geeseCount"), (int)i.Value.value);
 
                 Saver.SaveInt("geeseCount", current);
                 Debug.Log(current);
@@ -152,11 +152,11 @@ namespace Managers.InfoManagers
         {
             if (!latestBalance.ContainsKey(key))
             {
-                latestBalance.Add(key, new UserWallet { currencyName = key, balance = value });
+                latestBalance.Add(key, new UserWallet { currencyName = key, value = value });
             }
             else
             {
-                latestBalance[key].balance += value;
+                latestBalance[key].value += value;
             }
         }
 
@@ -179,9 +179,9 @@ namespace Managers.InfoManagers
                 return $"{beforeCostString}<s><size={spriteSize + 20}%> </size><size={100}%>{(convertToReadableCost ? GetConvertedCost(unlockableCost.topSeasonRating) : unlockableCost.topSeasonRating)}</size></s>{(onSale ? $"<size={105}%> </size>" : "")} <sprite index={26}> {topRating}";
             }
 
-            string cost = convertToReadableCost ? GetConvertedCost(onSale ? unlockableCost.onSaleCost : unlockableCost.cost) : (onSale ? unlockableCost.onSaleCost : unlockableCost.cost) + "";
+            string cost = convertToReadableCost ? GetConvertedCost(onSale ? unlockableCost.saleCost : unlockableCost.cost) : (onSale ? unlockableCost.saleCost : unlockableCost.cost) + "";
 
-            if (unlockableCost.currency == ApiManager.PAXPREMIUM)
+            if (unlockableCost.currencyType == ApiManager.PAXPREMIUM)
             {
                 cost = $"{cost}</size>{(currencyOnLeft ? "<size=90%>" : "<size=0%>")}" +
                        $"<align=\"{(currencyOnLeft ? "right" : "left")}\"><sprite" +
@@ -250,7 +250,7 @@ namespace Managers.InfoManagers
 
                 Debug.LogError(errMsg);
 
-                return new RequestResponse<Dictionary<string, UserWallet>>(errMsg);
+                return new RequestResponse<Dictionary<string, UserWallet>>(EApiResponse.FAILURE_BAD_REQUEST, errMsg);
             }
 
             var body = response.Data.ToBody<Dictionary<string, UserWallet>>();
@@ -258,7 +258,7 @@ namespace Managers.InfoManagers
 
             Debug.Log("balance was received");
 
-            var balance = result.Body;
+            var balance = result.Data;
 
             if (balance == null || (hasBalance && !ignoreHasBalance))
             {
@@ -288,7 +288,7 @@ namespace Managers.InfoManagers
 
                 Debug.LogError(errMsg);
 
-                return new RequestResponse<LoginBonusResponseBody>(errMsg);
+                return new RequestResponse<LoginBonusResponseBody>(EApiResponse.FAILURE_BAD_REQUEST, errMsg);
             }
 
             var body = loginBonusResponse.Data.ToBody<LoginBonusResponseBody>();

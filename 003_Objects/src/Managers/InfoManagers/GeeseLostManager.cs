@@ -15,7 +15,7 @@ namespace Managers.InfoManagers
                 return new RequestState
                 {
                     type = RequestState.Type.FAILED,
-                    msg = $"Something went wrong geese lost : {result.Body}"
+                    message = $"Something went wrong geese lost : {result.Body}"
                 };
             }
 
@@ -38,7 +38,7 @@ namespace Managers.InfoManagers
                 return new RequestResponse<int>(result.Status, 0);
             }
 
-            return new RequestResponse<int>(result.Status, body.losts);
+            return new RequestResponse<int>(result.Status, body.dailyLost);
         }
     }
 }

@@ -4,11 +4,11 @@ using ExitGames.Client.Photon;
 using System;
 using System.Linq;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
-using PlayerState = Consts.PlayerState;
 using Photon.Pun;
 using Photon.Realtime;
 using UnityEngine.Purchasing;
 using Newtonsoft.Json;
+using Handlers.GameHandlers;
 
 namespace Managers.PlayerManagers
 {
@@ -98,9 +98,9 @@ namespace Managers.PlayerManagers
                 { Key.P_NOMICMODE, properties.noMicMode.ToString().ToLower() },
                 { Key.P_CANUSEPET, properties.canUsePet.ToString().ToLower() },
                 { Key.P_USERTAG, properties.userTag },
-                { Key.P_FLIGHTPASSID, properties.flightPassId },
+                { Key.P_FLIGHTPASSID, properties.selectedFlightPass },
                 { Key.P_SIMULATION, $"{properties.simulationAllowed}" },
-                { Key.P_IS_BOT, properties.isBot ? "1" : "0" }
+                { Key.P_IS_BOT, properties.IsBot ? "1" : "0" }
             };
 
             foreach ((string key, string value) in deltaChange)
@@ -143,7 +143,7 @@ namespace Managers.PlayerManagers
                 { Key.P_MAP, map },
                 { Key.P_NICKNAME, nickname },
                 { Key.P_NOMICMODE, $"{noMicMode}" },
-                { Key.P_PLAYERSTATE, $"{(int)PlayerState.PLAYING}" },
+                { Key.P_PLAYERSTATE, $"{(int)EPlayerState.PLAYING}" },
                 { Key.P_SIMULATION, Saver.GetInt(Key.simulationConfig + Validation.startWorldKey).ToString() },
                 { Key.P_IS_BOT, GarraDor.Settings.GetBoolValue("IS_BOT_ACC") ? "1" : "0" }
             });
@@ -152,7 +152,7 @@ namespace Managers.PlayerManagers
         public Dictionary<string, string> BaseProperties()
         {
             string nickname = ServiceHandler.GetInterface<PlayerNameTags>()
-                                   .GetPlayerName(Validation.IsSpotMatch() ? GameHandler.Instance.CurrentSpotMatch.thisPlayerName : ApiManager.Instance.AccountData.name);
+                                   .GetPlayerName(Validation.IsSpotMatch() ? GameHandler.Instance.CurrentSpotMatch.thisPlayerName : ApiManager.Singleton.AccountData.name);
 
             string noMicMode = "";
             string map = $"{Saver.GetInt("startingPlanet")}";
@@ -208,7 +208,7 @@ namespace Managers.PlayerManagers
                 { Key.P_NOMICMODE, playerProperties.noMicMode.ToString().ToLower() },
                 { Key.P_CANUSEPET, playerProperties.canUsePet.ToString().ToLower() },
                 { Key.P_USERTAG, playerProperties.userTag },
-                { Key.P_FLIGHTPASSID, playerProperties.flightPassId },
+                { Key.P_FLIGHTPASSID, playerProperties.selectedFlightPass },
                 { Key.P_SIMULATION, $"{playerProperties.simulationAllowed}" },
             };
 
@@ -260,16 +260,16 @@ namespace Managers.PlayerManagers
 
             return new PlayerProperties
             {
-                playerState = (PlayerState)playerState,
+                playerState = (EPlayerState)playerState,
                 map = map,
                 nickname = nickname,
                 navMode = navMode,
                 noMicMode = noMicMode,
                 canUsePet = canUsePet,
                 userTag = userTag,
-                flightPassId = flightPassId,
+                selectedFlightPass = flightPassId,
                 simulationAllowed = simulation,
-                isBot = isBot,
+                IsBot = isBot,
                 spectatorInfos = spectInfos.ToArray(),
                 sanctionOnReconnect = false
             };
@@ -319,16 +319,16 @@ namespace Managers.PlayerManagers
 
             return new PlayerProperties
             {
-                playerState = (PlayerState)playerState,
+                playerState = (EPlayerState)playerState,
                 map = map,
                 nickname = nickname,
                 navMode = navMode,
                 noMicMode = noMicMode,
                 canUsePet = canUsePet,
                 userTag = userTag,
-                flightPassId = flightPassId,
+                selectedFlightPass = flightPassId,
                 simulationAllowed = simulation,
-                isBot = isBot,
+                IsBot = isBot,
                 spectatorInfos = spectInfos.ToArray(),
                 sanctionOnReconnect = sanctionOnReconnect
 
@@ -387,16 +387,16 @@ namespace Managers.PlayerManagers
 
                 var props = new PlayerProperties
                 {
-                    playerState = (PlayerState)playerState,
+                    playerState = (EPlayerState)playerState,
                     map = map,
                     nickname = nickname,
                     navMode = navMode,
                     noMicMode = noMicMode,
                     canUsePet = canUsePet,
                     userTag = userTag,
-                    flightPassId = flightPass,
+                    selectedFlightPass = flightPass,
                     simulationAllowed = simulation,
-                    isBot = isBot,
+                    IsBot = isBot,
                     spectatorInfos = spectInfos.ToArray(),
                     sanctionOnReconnect = sanctionOnReconnect
                 };

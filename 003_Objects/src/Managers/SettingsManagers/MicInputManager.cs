@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Managers.SettingsManagers
 {
-	public class MicInputManager : MonoBehaviour
+	public partial class MicInputManager : MonoBehaviour
 	{
 		/// <summary>
 		/// Backed by a byte, so the values must stay within 0 to 255.

@@ -6,7 +6,7 @@ namespace Managers.SettingsManagers
     /// <summary>
     /// The float settings the setting widgets write, kept per (type, focus, control mode).
     /// </summary>
-    public static class SettingsController
+    public partial class SettingsController
     {
         private static readonly Dictionary<(BaseSetting.SettingType, int, int), float> floatSettings = new Dictionary<(BaseSetting.SettingType, int, int), float>();
 

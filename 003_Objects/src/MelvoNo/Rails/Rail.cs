@@ -9,7 +9,7 @@ namespace MelvoNo.Rails
     /// 3n points the last segment ends back on point 0 through LoopIndex.
     /// </summary>
     [System.Serializable]
-    public class Rail
+    public partial class Rail
     {
         #region Attributes
 

@@ -24,7 +24,7 @@ namespace Objects.UI
     /// <summary>
     /// The row object with player information for the player list.
     /// </summary>
-    public class PlayerRow : MonoBehaviour
+    public partial class PlayerRow : MonoBehaviour
     {
         #region Instance
 

@@ -33,7 +33,7 @@ namespace Objects.UI
    /// Small version of the room information for the lil GUIs.
    /// </summary>
    [System.Serializable]
-   public class RoomInfo
+   public partial class RoomInfo
    {
        public int c0;
     

@@ -8,7 +8,7 @@ namespace Velnodex.Translation
     /// can lose saved data.
     /// </summary>
     [Serializable]
-    public class Translation
+    public partial class Translation
     {
         public Translation(string language, bool remoteAsset = false)
         {

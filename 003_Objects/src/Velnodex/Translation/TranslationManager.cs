@@ -20,7 +20,7 @@ namespace Velnodex.Translation
     }
 
     [Serializable]
-    public class LanguageObject
+    public partial class LanguageObject
     {
         /// <summary>
         /// Can be compared with the SHA512 string of a downloaded file.
@@ -47,7 +47,7 @@ namespace Velnodex.Translation
     /// <summary>
     /// Fills whichever TextMeshPro or legacy Text label is assigned with the text for TranslateKey.
     /// </summary>
-    public class TranslationHelper : MonoBehaviour
+    public partial class TranslationHelper : MonoBehaviour
     {
         [SerializeField] TextMeshProUGUI TextMPObject;
 

@@ -70,6 +70,9 @@ namespace UnityEngine
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+
+        // Each frame the animator spends in a state, after its time has moved.
+        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
     public struct AnimatorStateInfo
@@ -251,7 +254,11 @@ namespace UnityEngine
             return clip == null ? Array.Empty<AnimatorClipInfo>() : new[] { new AnimatorClipInfo { clip = clip, weight = 1f } };
         }
 
-        public void Update(float deltaTime) { stateTime += deltaTime * speed; }
+        public void Update(float deltaTime)
+        {
+            stateTime += deltaTime * speed;
+            if (state != 0) Behaviours(b => b.OnStateUpdate(this, GetCurrentAnimatorStateInfo(0), 0));
+        }
 
         public void StopPlayback() { }
 

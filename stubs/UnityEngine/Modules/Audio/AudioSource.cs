@@ -114,6 +114,9 @@ namespace UnityEngine
             if (playing) time = -(float)Math.Max(0.0, dspTime - AudioSettings.dspTime);
         }
 
+        // Starts the clip after the delay, in seconds.
+        public void PlayDelayed(float delay) { PlayScheduled(AudioSettings.dspTime + Math.Max(0f, delay)); }
+
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 
         public void PlayOneShot(AudioClip clip, float volumeScale)

@@ -60,6 +60,9 @@ namespace UnityEngine.Networking
             this.uploadHandler = uploadHandler;
         }
 
+        /// <summary>A GET request of the url whose answer is kept in a buffer.</summary>
+        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
+
         public string url { get; set; }
 
         public string method { get; set; }

@@ -28,6 +28,7 @@ namespace UnityEngine
         bool mainLoop = true, shapeEnabled = true, emissionEnabled = true;
         float mainSimulationSpeed = 1f;
         ParticleSystemCollisionMode collisionMode;
+        bool collisionEnabled;
         int tilesX = 1, tilesY = 1;
 
         public struct Particle
@@ -94,6 +95,8 @@ namespace UnityEngine
             internal CollisionModule(ParticleSystem system) { s = system; }
 
             public ParticleSystemCollisionMode mode { get => s.collisionMode; set => s.collisionMode = value; }
+
+            public bool enabled { get => s.collisionEnabled; set => s.collisionEnabled = value; }
         }
 
         public struct TextureSheetAnimationModule

@@ -23,6 +23,8 @@ namespace Assets.Scripts.Objects
         LimitedTime,
         Exclusive,
         NoTier = 999,
-        Default = 1000
+        Default = 1000,
+        Gog = 1001,
+        Premium = 1002
     }
 }

@@ -7,7 +7,7 @@ using ClawMachine;
 namespace Assets.Scripts.Objects
 {
     [Serializable]
-    public class GachaMachine {
+    public partial class GachaMachine {
         // Mandatory parameteres
         public string   machineId;
         public string   licenseId;
@@ -129,7 +129,7 @@ namespace Assets.Scripts.Objects
     }
 
     [Serializable]
-    public struct GachaNumberRange {
+    public partial struct GachaNumberRange {
         public int min;
         public int max;
 
@@ -175,13 +175,13 @@ namespace Assets.Scripts.Objects
     }
 
     [Serializable]
-    public class GachaMachineStats {
+    public partial class GachaMachineStats {
         public int currentPull;
         public int totalPulls;
     }
 
     [Serializable]
-    public class GachaPossiblePrize {
+    public partial class GachaPossiblePrize {
         public string               type;
         public string               id;
         public GachaNumberRange     amount;

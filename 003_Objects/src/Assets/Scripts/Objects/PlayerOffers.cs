@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Assets.Scripts.Objects
 {
 	[System.Serializable]
-	public class PlayerOffers
+	public partial class PlayerOffers
 	{
 		public string GetStoreId()
 		{
@@ -274,7 +274,7 @@ namespace Assets.Scripts.Objects
 	}
 
 	[System.Serializable]
-	public struct OfferUnlockable
+	public partial struct OfferUnlockable
 	{
 		public static OfferUnlockable CreateCurrencyUnlockable(string currencyType, int amount)
 		{
@@ -464,7 +464,7 @@ namespace Assets.Scripts.Objects
 	}
 
 	[System.Serializable]
-	public class OfferStyle
+	public partial class OfferStyle
 	{
 		public bool HasBackgroundSprite()
 		{
@@ -493,7 +493,7 @@ namespace Assets.Scripts.Objects
 	}
 
 	[System.Serializable]
-	public class OfferCard
+	public partial class OfferCard
 	{
 		public bool HasLabel()
 		{
@@ -613,7 +613,7 @@ namespace Assets.Scripts.Objects
 	}
 
 	[System.Serializable]
-	public class UnlockableBannerTier
+	public partial class UnlockableBannerTier
 	{
 		public string GetHeaderOverride(string key)
 		{
@@ -686,7 +686,7 @@ namespace Assets.Scripts.Objects
 	}
 
 	[System.Serializable]
-	public class GiftOffers : PlayerOffers
+	public partial class GiftOffers : PlayerOffers
 	{
 		public string purchasedAt;
 

@@ -9,7 +9,7 @@ namespace Handlers.CommonHandlers.UIHandlers
     /// A goose drawn in the UI, one image a cosmetic type; shows the cosmetics chosen for it, with a
     /// one-step undo of the last previewed one.
     /// </summary>
-    public class GooseCosmeticUIHandler : MonoBehaviour
+    public partial class GooseCosmeticUIHandler : MonoBehaviour
     {
         [Serializable]
         public class CosmeticSlot

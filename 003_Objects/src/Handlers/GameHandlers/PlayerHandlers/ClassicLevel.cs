@@ -103,13 +103,18 @@ namespace Handlers.GameHandlers.PlayerHandlers
     public enum ETaskType
     {
         Default,
-        TaskStation
+        TaskStation,
+        TimedShort,
+        FinishShipTasks,
+        Special,
+        SpecialObject,
+        WaitForBodyDispose
     }
 
     /// <summary>
     /// A task on the map: whether it is done and which entity stands near it.
     /// </summary>
-    public class TaskHandler : MonoBehaviour
+    public partial class TaskHandler : MonoBehaviour
     {
         public ETaskType taskType;
         public bool showPlayerNameIcon = true;
@@ -197,7 +202,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
     /// <summary>
     /// Entity lookups by user id and Photon actor number.
     /// </summary>
-    public static class EntityHandler
+    public static partial class EntityHandler
     {
         public static string GetUserIdFromPhotonActorNumber(int actorNumber)
         {
@@ -278,7 +283,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
         public static Tuple<string, Vector2> Read(string key) => nodes.TryGetValue(key, out var node) ? node : null;
     }
 
-    public static class Constants
+    public static partial class Constants
     {
         public const float TILE_SIZE = 1f;
 

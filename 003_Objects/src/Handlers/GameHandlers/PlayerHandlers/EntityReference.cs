@@ -8,7 +8,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
     /// <summary>
     /// Holds one PlayableEntity given at construction; it cannot be replaced later.
     /// </summary>
-    public class EntityReference
+    public partial class EntityReference
     {
         private PlayableEntity playableEntity;
 

@@ -13,5 +13,5 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
     public class Prop : MonoBehaviour { }
 
-    public class GlobalGameTask : MonoBehaviour { }
+    public partial class GlobalGameTask : MonoBehaviour { }
 }

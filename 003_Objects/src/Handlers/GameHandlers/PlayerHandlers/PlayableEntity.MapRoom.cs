@@ -15,7 +15,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
     }
 
     /// <summary>One of a player's bodies; its audio source plays the player's voice and steps.</summary>
-    public class PlayerBody : MonoBehaviour
+    public partial class PlayerBody : MonoBehaviour
     {
         public AudioSource SampleAudioSource;
     }

@@ -11,7 +11,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
     /// </summary>
     public abstract partial class PlayableEntity
     {
-        protected bool isDead;
+        public bool isDead;
 
         /// <summary>
         /// The entity this client plays: the spawned player controller that is local.
@@ -29,7 +29,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
         public int GetSlotNumber() => entityNumber;
         public PlayerController GetPlayerController() => this as PlayerController;
-        protected PlayerController playerController => this as PlayerController;
+        public PlayerController playerController => this as PlayerController;
 
         /// <summary>
         /// The room this entity is in (driven by its room updates).

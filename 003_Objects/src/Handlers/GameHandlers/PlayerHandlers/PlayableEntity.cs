@@ -482,7 +482,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
         [SerializeField]
         protected SpawnedPlayerHandler spawnedPlayerHandler;
         [SerializeField]
-        protected PhotonView photonView;
+        public PhotonView photonView;
         [SerializeField]
         Rigidbody2D rigidBody;
         [SerializeField]

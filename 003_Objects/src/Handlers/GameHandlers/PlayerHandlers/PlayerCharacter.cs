@@ -14,7 +14,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
     /// <summary>
     /// The player's body: its sound sources and the light cone it sees by.
     /// </summary>
-    public class PlayerCharacter : MonoBehaviour
+    public partial class PlayerCharacter : MonoBehaviour
     {
         public AudioSource[] sfx;
         [SerializeField] private LightCone lightCone;

@@ -152,7 +152,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
     /// <summary>
     /// The local player: its controller, and which players stand within its interaction box.
     /// </summary>
-    public class LocalPlayer
+    public partial class LocalPlayer
     {
         public static LocalPlayer Instance { get; } = new LocalPlayer();
 
@@ -224,7 +224,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
     /// <summary>
     /// Shuffles packages between players; while shuffling every player counts as running.
     /// </summary>
-    public class PackageHandler : MonoBehaviour
+    public partial class PackageHandler : MonoBehaviour
     {
         public static PackageHandler Instance { get; private set; }
 

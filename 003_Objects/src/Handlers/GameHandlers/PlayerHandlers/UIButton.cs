@@ -10,7 +10,7 @@ using Utilities;
 
 namespace Handlers.GameHandlers.PlayerHandlers
 {
-    public class UIButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
+    public partial class UIButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         public delegate void InteractableChanged(bool isActive);
 

@@ -9,7 +9,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
     /// A button with a numeric badge; the badge is hidden at zero and the count never goes below
     /// zero.
     /// </summary>
-    public class UICounterButton : UIButton
+    public partial class UICounterButton : UIButton
     {
         [SerializeField] private TextMeshProUGUI counterText;
         [SerializeField] private Image counterTextBackground;

@@ -2,9 +2,11 @@ using System.Collections.Generic;
 using System.Linq;
 using Handlers.PrefabAttachedHandlers;
 using Managers;
+using Handlers.GameHandlers.PlayerHandlers;
 using Managers.GameManagers;
 using UnityEngine;
 using UnityEngine.Rendering.Universal;
+using Utilities;
 
 namespace Handlers.GameHandlers.SpecialBehaviour
 {
@@ -111,7 +113,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
             cycleTimes = GetMapDayAndNightCycleInfo();
             CycleChange(CycleState.Day);
             
-            ManagementRef.ManagementServices.GetManager<VisualCorruptionManager>().OnCorruptionChange += OnVisualCorruptionChange;
+            ManagementServices.GetManager<VisualCorruptionManager>().OnCorruptionChange += OnVisualCorruptionChange;
         }
 
         void OnVisualCorruptionChange(bool newCorruptionState, bool playSound)
@@ -131,7 +133,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
             
             // While corrupted, only the state is recorded, so the visuals can be rebuilt later by
             // ResetToGlobalCycle.
-            if (ManagementRef.ManagementServices.GetManager<VisualCorruptionManager>().IsCorrupted)
+            if (ManagementServices.GetManager<VisualCorruptionManager>().IsCorrupted)
             {
                 localCycleState = cycleState_;
                 return;
@@ -142,10 +144,10 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 
             // Full-light scenery is used only in the daytime on this one map; every other case
             // uses the low-light material.
-            bool scenerayFullLight = (cycleState_ == CycleState.Day) && (MonoBehaviourHelper.GetGameManager().GetMapHandler.GetMap == "GG2_Monument");
+            bool scenerayFullLight = (cycleState_ == CycleState.Day) && (MonoBehaviourHelper.GetGameManager().GetMapHandler.GetMap().name == "GG2_Monument");
 
             // Set this asset bundle only to the camera for sceneray
-            ManagementRef.ManagementServices.GetManager<AssetManagerBH>().CurrentAssetBundleReference.ExecuteOnce((loadedAssetBundle) => 
+            ManagementServices.GetManager<AssetManagerBH>().CurrentAssetBundleReference.ExecuteOnce((loadedAssetBundle) => 
             {
                 MonoBehaviourHelper.GetCamera().VisualsCamera.GetComponent<UniversalAdditionalCameraData>().scriptableRenderer.SetActiveRenderPassByName("BloodhavenPixelPass", true);
                 Camera sceneryCamera = MonoBehaviourHelper.GetCamera().VisualsCamera;
@@ -210,7 +212,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
                             : cycleTimes.nightTimeSortingLayer);
                 });
 
-            ManagementRef.ManagementServices.GetManager<GameManager>().GetCorpsePool().ReloadConfiguration(cycleTimes.defaultSortingLayer);
+            ManagementServices.GetManager<GameManager>().GetCorpsePool().ReloadConfiguration(cycleTimes.defaultSortingLayer);
             
             // UI Icons
             SetupMiniMapElements(localCycleState);            
@@ -248,11 +250,11 @@ namespace Handlers.GameHandlers.SpecialBehaviour
                 
                 foreach (var indicator in dayClockIndicators)
                 {
-                    indicator.transform.GetChild(clockIndicatorChildIndex).gameObject.SetActive(day);
+                    indicator.Anchor.GetChild(clockIndicatorChildIndex).gameObject.SetActive(day);
                 }
                 foreach (var indicator in nightClockIndicators)
                 {
-                    indicator.transform.GetChild(clockIndicatorChildIndex).gameObject.SetActive(!day);
+                    indicator.Anchor.GetChild(clockIndicatorChildIndex).gameObject.SetActive(!day);
                 }
                 
                 foreach (var animator in dayNightAnimators)
@@ -331,7 +333,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
             
             for (int infoIndex = 0; infoIndex < infos.Length; ++infoIndex)
             {
-                if (infos[infoIndex].IsGameModeUsingInfo(MonoBehaviourHelper.GetGameManager().GetGameMode))
+                if (infos[infoIndex].IsGameModeUsingInfo(MonoBehaviourHelper.GetGameManager().modeOfPlay))
                 {
                     return infos[infoIndex];
                 }

@@ -6,6 +6,7 @@ using Handlers.GameHandlers.PlayerHandlers;
 using Photon.Pun;
 using UnityEngine;
 using Managers;
+using Managers.GameManagers;
 
 namespace Handlers.GameHandlers.SpecialBehaviour
 {
@@ -13,7 +14,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 	/// Keeps the map phones in step across players: tracks who holds each phone and turns phone
 	/// input on or off as the round, meetings and death change.
 	/// </summary>
-	public class EagletonPhoneHandler : MonoBehaviour
+	public partial class EagletonPhoneHandler : MonoBehaviour
 	{
 		protected void Awake()
 		{

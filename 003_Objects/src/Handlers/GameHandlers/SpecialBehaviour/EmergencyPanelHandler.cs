@@ -2,6 +2,7 @@ using System.Collections;
 using Handlers.GameHandlers.PlayerHandlers;
 using UnityEngine;
 using Managers;
+using Managers.GameManagers;
 
 namespace Handlers.GameHandlers.SpecialBehaviour
 {

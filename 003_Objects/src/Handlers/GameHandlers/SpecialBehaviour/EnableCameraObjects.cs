@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Managers.GameManagers;
 
 namespace Handlers.GameHandlers.SpecialBehaviour
 {
@@ -22,7 +23,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 						Services.Logger.Warn("[DH5478] Security parent is not set from the inspector! Cannot disable / enable the security parent.");
 						return;
 					}
-					this.securityParent.SetActive(mapData.Gamemode == EGameMode.CLASSIC);
+					this.securityParent.SetActive(mapData.Gamemode == EGameMode.Classic);
 				}
 			}));
 			GameManager gameManager2 = GameManager.Instance;
@@ -35,7 +36,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 						Services.Logger.Warn("[DH5478] Security parent is not set from the inspector! Cannot disable / enable the security parent.");
 						return;
 					}
-					this.securityParent.SetActive(mapData.Gamemode == EGameMode.CLASSIC);
+					this.securityParent.SetActive(mapData.Gamemode == EGameMode.Classic);
 				}
 			}));
 			ActionEvents.OnActionsRebound += this.CheckRestrictActions;

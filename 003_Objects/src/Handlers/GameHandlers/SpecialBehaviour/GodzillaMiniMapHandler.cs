@@ -7,7 +7,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 	/// <summary>
 	/// Minimap variant that plays explosions on buildings and swaps them to destroyed images.
 	/// </summary>
-	public class GodzillaMiniMapHandler : MiniMapHandler
+	public partial class GodzillaMiniMapHandler : MiniMapHandler
 	{
 		public override void OnGameStart()
 		{

@@ -85,13 +85,13 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 		{
 			if (string.IsNullOrEmpty(_id))
             {
-                LogWrapper.LogError("Id of added text was invalid!");
+                Utilities.Log.PrintError("Id of added text was invalid!");
                 return;
             }
 			// Duplicate ids are rejected, so an existing entry keeps its text, priority and color.
 			if (hudTexts.ContainsKey(_id))
 			{
-				LogWrapper.LogError($"Id of {_id} already registered. If this is correct, please use {nameof(EditText)} instead.");
+				Utilities.Log.PrintError($"Id of {_id} already registered. If this is correct, please use {nameof(EditText)} instead.");
 				return;
 			}
 
@@ -115,7 +115,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 		{
 			if (!hudTexts.ContainsKey(_id))
 			{
-				LogWrapper.LogError($"Id of {_id} not registered. If this is correct, please use {nameof(AddText)} instead. \n Got id " + _id);
+				Utilities.Log.PrintError($"Id of {_id} not registered. If this is correct, please use {nameof(AddText)} instead. \n Got id " + _id);
 				return;
 			}
 			hudTexts[_id].text = _text;
@@ -143,7 +143,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 			{
 				// Only an error is logged; the new text is still added, but not as highest
 				// priority.
-				if(_setHighestPriority) LogWrapper.LogError($"Cannot default a new text to highest priority");
+				if(_setHighestPriority) Utilities.Log.PrintError($"Cannot default a new text to highest priority");
 				AddText(_id, _text, _priority);
 			}
 			else
@@ -160,7 +160,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 		{
 			if (!hudTexts.ContainsKey(_id))
             {
-                LogWrapper.LogError($"Id of {_id} not registered. Please add or edit a text");
+                Utilities.Log.PrintError($"Id of {_id} not registered. Please add or edit a text");
                 return;
             }
 			// Enabling and disabling both rerun the priority selection, so the shown text can
@@ -177,7 +177,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 		{
 			if (!hudTexts.ContainsKey(_id))
 			{
-				LogWrapper.LogError($"Id of {_id} not registered. Please add or edit a text");
+				Utilities.Log.PrintError($"Id of {_id} not registered. Please add or edit a text");
 				return;
 			}
 			hudTexts[_id].enabled = false;

@@ -13,7 +13,7 @@ namespace Handlers.GameHandlers.TaskHandlers
     /// Mini-task where ducks carrying accessory combinations cross the pond and the player must
     /// click the one whose combination equals the poster duck's.
     /// </summary>
-    public class DuckPond_IO : DraggableTaskPanel
+    public partial class DuckPond_IO : DraggableTaskPanel
     {
         public DuckPond_IO_Duck duckPrefab;
         public DuckPond_IO_Duck posterDuck;

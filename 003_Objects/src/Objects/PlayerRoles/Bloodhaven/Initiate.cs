@@ -107,7 +107,7 @@ namespace Objects.PlayerRoles.Bloodhaven
 				CmdClientRPC.PlayDenySound();
 				return;
 			}
-			if (this.ritualButton.IsOnCooldown())
+			if (this.ritualButton.IsOnCooldown)
 			{
 				return;
 			}

@@ -7,7 +7,7 @@ namespace Objects.PlayerRoles.Classic;
 
 [Preserve]
 [RegisterRole(RoleType.Assassin)]
-public class Assassin : Duck
+public partial class Assassin : Duck
 {
     public int shotsRemaining;
     public bool hasShotThisRound;
@@ -38,13 +38,13 @@ public class Assassin : Duck
         {
             case nameof(IncrementShotCount):
             {
-                AudioManagers.Instance.PlaySound(ESoundSFXType.Shoot);
+                AudioManager.Instance.PlaySFX(ESoundSFXType.Shoot);
                 
                 // A player already dead is not killed again; the shoot sound still plays for
                 // everyone.
                 if (!PlayerControl.IsDead())
                 {
-                    AudioManagers.Instance.PlaySound(ESoundSFXType.AssassinShoot);
+                    AudioManager.Instance.PlaySFX(ESoundSFXType.AssassinShoot);
                     // Buffered, so players joining later also see the kill.
                     PlayerControl.photonView.RPC(nameof(PlayerControl.RPCKillPlayerWithoutReport), RpcTarget.AllBuffered, Name);
                     return;

@@ -5,7 +5,9 @@ using APIs.DragAndDrop;
 using Handlers;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
+using Handlers.GameHandlers.VotingHandlers;
 using Managers;
+using Managers.GameManagers;
 using UnityEngine;
 using UnityEngine.Scripting;
 using Utilities;
@@ -16,7 +18,7 @@ using Logger = Utilities.Logger;
 namespace Objects.PlayerRoles.Classic
 {
     [Preserve]
-    public abstract class ClassicRole : GGDRole
+    public abstract partial class ClassicRole : GGDRole
     {
         public UIButton reportButton;
         public UICooldownButton markButton;
@@ -107,7 +109,7 @@ namespace Objects.PlayerRoles.Classic
                 reportCooldown.StartCooldown();
             }
             
-            if (markButton.Cooldown is Cooldown bombCooldown)
+            if (((UIButton)markButton).Cooldown is Cooldown bombCooldown)
             {
                 bombCooldown.SubscribeToTimer(0, cooldown =>
                 {
@@ -373,7 +375,7 @@ namespace Objects.PlayerRoles.Classic
                         // transport task.
                         if (!target.IsMoving && target.CurrentTransporter is AITaskTransportPlayer task)
                         {
-                            AIManager.Instance.InterruptTransportationTask(target, task);
+                            AIManager.InterruptTransportationTask(target, task);
                             return true;
                         }
                     }
@@ -552,10 +554,10 @@ namespace Objects.PlayerRoles.Classic
                     if (!localTargetOfBombGotRole)
                     {
                         // begin normal player
-                        if (targetOfBomb.player != null)
+                        if (targetOfBomb.GameplayPlayer != null)
                         {
-                            if (targetOfBomb.player.hudCanvas != null)
-                                targetOfBomb.player.hudCanvas.SetMarkButton(MarkButtonState.CanBomb);
+                            if (targetOfBomb.GameplayPlayer.hudCanvas != null)
+                                targetOfBomb.GameplayPlayer.hudCanvas.SetMarkButton(MarkButtonState.CanBomb);
 
                             LayoutView.Instance.GetCardUIFromID(targetOfBomb.PlayerId, out CardUI cardUI);
                             {
@@ -650,7 +652,7 @@ namespace Objects.PlayerRoles.Classic
 
                     // display target disappeard when kidnapper bomb has been removed
                     if (targetOfBomb != null && !targetOfBomb.HasComponent<AIControllerDummy>() &&
-                        targetOfBomb.player != null)
+                        targetOfBomb.GameplayPlayer != null)
                     {
                         // translatable
                         const string key = "KidnapTargetDisappeared";
@@ -717,10 +719,10 @@ namespace Objects.PlayerRoles.Classic
                         markedPlayers.Remove(targetOfBomb);
 
                     // begin normal player
-                    if (targetOfBomb.player != null)
+                    if (targetOfBomb.GameplayPlayer != null)
                     {
-                        if (targetOfBomb.player.hudCanvas != null)
-                            targetOfBomb.player.hudCanvas.SetMarkButton(MarkButtonState.Unavailable);
+                        if (targetOfBomb.GameplayPlayer.hudCanvas != null)
+                            targetOfBomb.GameplayPlayer.hudCanvas.SetMarkButton(MarkButtonState.Unavailable);
 
                         LayoutView.Instance.GetCardUIFromID(targetOfBomb.PlayerId, out CardUI cardUI);
                         {

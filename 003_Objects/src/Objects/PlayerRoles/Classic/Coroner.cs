@@ -1,3 +1,4 @@
+using Handlers;
 using Managers;
 using Managers.PlayerManagers;
 using UnityEngine;
@@ -7,7 +8,7 @@ namespace Objects.PlayerRoles.Classic
 {
     [Preserve]
     [RegisterRole(RoleType.Coroner)]
-    public class Coroner : Goose
+    public partial class Coroner : Goose
     {
         /// <summary>
         /// Upper bound for the count; remaining votes are this minus the current count.

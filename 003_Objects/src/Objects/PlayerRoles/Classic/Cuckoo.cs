@@ -296,8 +296,8 @@ namespace Objects.PlayerRoles.Classic
 			// For example, heldTime 1.5 with maxHeldTime 3 gives 50. The circle grows one size
 			// step each time the percentage passes the elapsed fraction, and never beyond M_125cm.
 			var percentHeld = heldTime / maxHeldTime * 100;
-			if (percentHeld >= CircleManager.Elapsed * 100 && CircleManager.Size < CircleManager.Size.M_125cm)
-				CircleManager.ShowCircle("CuckooEggPlacement", CircleManager.Size + 1);
+			if (percentHeld >= CircleManager.Elapsed * 100 && CircleManager.CurrentSize < CircleManager.Size.M_125cm)
+				CircleManager.ShowCircle("CuckooEggPlacement", CircleManager.CurrentSize + 1);
 		}
 
 		private void OnLayEggEnd(float heldTime)
@@ -309,13 +309,13 @@ namespace Objects.PlayerRoles.Classic
 			// cannot be retried at once.
 			if (CanLayEgg() == false)
 			{
-				layEggButton.Cooldown();
+				layEggButton.StartCooldown();
 				return;
 			}
 
 			if (CancelAbility)
 			{
-				layEggButton.Cooldown();
+				layEggButton.StartCooldown();
 				return;
 			}
 
@@ -526,7 +526,7 @@ namespace Objects.PlayerRoles.Classic
 		private void OnKillClick()
 		{
 			// A kill puts the egg button on a 5 s cooldown.
-			layEggButton.Cooldown(5f);
+			layEggButton.StartCooldown(5f);
 			SetLayEggCount();
 		}
 

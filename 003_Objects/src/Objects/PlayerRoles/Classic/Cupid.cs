@@ -266,7 +266,7 @@ namespace Objects.PlayerRoles.Classic
 
 		public void ResetMark() => markedOne = false;
 
-		public void SetMarkDefaultCooldown() => markPlayerButton.Cooldown(FirstMarkCooldown);
+		public void SetMarkDefaultCooldown() => markPlayerButton.StartCooldown(FirstMarkCooldown);
 
 		/// <summary>
 		/// Sets the colors of the linked players.

@@ -40,7 +40,7 @@ namespace Objects.PlayerRoles.Classic
 		{
 			base.OnStartRound();
 
-			VoteButton.Cooldown();
+			VoteButton.StartCooldown();
 			ReducedVision();
 		}
 
@@ -52,7 +52,7 @@ namespace Objects.PlayerRoles.Classic
 			killButton.IsEnabled = enable;
 			if (enable)
 			{
-				killButton.Cooldown(CalculateKillCooldown());
+				killButton.StartCooldown(CalculateKillCooldown());
 			}
 		}
 
@@ -103,7 +103,7 @@ namespace Objects.PlayerRoles.Classic
 			}
 
 			// The cooldown after a kill attempt is capped at 5 s.
-			killButton.Cooldown(Math.Min(CalculateKillCooldown(), 5));
+			killButton.StartCooldown(Math.Min(CalculateKillCooldown(), 5));
 		}
 
 		private int CalculateKillCooldown()

@@ -42,7 +42,7 @@ namespace Objects.PlayerRoles.Classic
 				// a fake-task type or fake-task kills are allowed. Otherwise the cooldown is 0.
 				bool shouldHaveCooldown = LocalData.ImpostersKillHaveCooldown && (IsFakeTaskType(buttonTarget) && LocalData.ImpostorsKillTheirFakeTasks || !IsFakeTaskType(buttonTarget));
 				cooldown = shouldHaveCooldown ? LocalData.Reference.KillCooldown.Value : 0f;
-				button.Cooldown(cooldown);
+				button.StartCooldown(cooldown);
 				GetReady(buttonTarget);
 			};
 
@@ -74,7 +74,7 @@ namespace Objects.PlayerRoles.Classic
 			cooldown = LocalData.Reference.KillCooldown.Value;
 			// The button is ready at once at round start. The stored cooldown is refreshed from
 			// the settings.
-			button.Cooldown(0);
+			button.StartCooldown(0);
 
 			Utils.Log($"[Demolitionist-OnStartRound] Kill button initialized.");
 		}
@@ -87,7 +87,7 @@ namespace Objects.PlayerRoles.Classic
 			if (button)
 				button.DeActivate();
 
-			button.Cooldown(0);
+			button.StartCooldown(0);
 			Utils.Log($"[Demolitionist-OnDeath] OnDeath over for {PlayerId} for role {Role}.");
 		}
 
@@ -109,7 +109,7 @@ namespace Objects.PlayerRoles.Classic
 			if (target == null)
 			{
 				Utils.Log($"[Demolitionist-OnBombClick] Can't find target!!");
-				button.Cooldown();
+				button.StartCooldown();
 				return;
 			}
 
@@ -167,7 +167,7 @@ namespace Objects.PlayerRoles.Classic
 					Utils.Log($"[Demolitionist-BombWasPlanted] traitor stache was not found.");
 					CircleManager.HideAllCircles();
 					circle.Destroy();
-					button.Cooldown();
+					button.StartCooldown();
 					return;
 				}
 

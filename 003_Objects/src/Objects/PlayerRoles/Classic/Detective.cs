@@ -125,7 +125,7 @@ public class Detective : Goose
     /// </summary>
     private bool fgm(PlayableEntity target)
     {
-        if (target.GetComponent<Ghost>() != null || !target.IsAlive() || target.Role == null)
+        if (target.GetComponent<Ghost>() != null || !target.IsAlive || target.Role == null)
             return false;
 
         return target.Role.PrimaryRole != PrimaryRole;

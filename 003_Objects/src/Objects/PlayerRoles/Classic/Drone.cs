@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers;
+using Managers;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 using Managers.MapManagers;
 using Managers.PlayerManagers;

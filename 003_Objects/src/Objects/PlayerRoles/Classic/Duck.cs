@@ -16,7 +16,7 @@ namespace Objects.PlayerRoles.Classic;
 /// always returns false.
 /// </summary>
 [RegisterRole(RoleType.Duck)]
-public class Duck : ClassicRole, IKillerRole
+public partial class Duck : ClassicRole, IKillerRole
 {
     // Buttons
     protected UICooldownButton killButton;
@@ -221,7 +221,7 @@ public class Duck : ClassicRole, IKillerRole
         // KillTarget is dereferenced here without a null check.
         if (KillTarget.GetComponent<Ghost>() != null && killButton.IsReady)
         {
-            killButton.Cooldown.ActivateCooldown(30f);
+            killButton.ActivateCooldown(30f);
             return;
         }
 
@@ -232,11 +232,11 @@ public class Duck : ClassicRole, IKillerRole
         {
             // With WouldlikeToLoad, an invalid target resets to a zero short cooldown instead of
             // using the full kill cooldown.
-            killButton.Cooldown.SetShortCooldown(0);
+            killButton.SetShortCooldown(0);
             return;
         }
 
-        killButton.Cooldown.ActivateCooldown();
+        killButton.ActivateCooldown();
         DoKillTarget();
     }
 

@@ -1,4 +1,5 @@
 using System.Linq;
+using Data;
 using Handlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
@@ -202,7 +203,7 @@ public class DuelingDodo : Dodo, IKillerRole
     {
         // A missing target or a failed SetKillTarget uses no cooldown.
         if (KillTarget == null || !SetKillTarget()) return;
-        killButton.Cooldown.ActivateCooldown();
+        killButton.ActivateCooldown();
         DoKillTarget();
     }
 
@@ -211,7 +212,7 @@ public class DuelingDodo : Dodo, IKillerRole
     /// </summary>
     public void RevealTarget()
     {
-        if (!ClientManager.LocalRealPlayer.IsDead())
+        if (!ClientManager.LocalRealPlayer.IsDead)
             return;
 
         var usableTargets = ClientManager.Instance.OtherClients.Where(x => x.IsAlive());
@@ -252,7 +253,7 @@ public class DuelingDodo : Dodo, IKillerRole
             return false;
 
         if (usedKillTargets.Contains(target) || target.GetComponent<Ghost>() != null ||
-            target.IsDead())
+            target.IsDead)
             return false;
 
         // A body is a valid target only if no collectable has its name tag in its current system;

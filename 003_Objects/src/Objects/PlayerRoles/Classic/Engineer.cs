@@ -1,4 +1,5 @@
 using System.Linq;
+using Data;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.VentHandlers;
 using Managers;
@@ -13,7 +14,7 @@ namespace Objects.PlayerRoles.Classic;
 /// the "Long" layer.
 /// </summary>
 [RegisterRole(RoleType.Engineer)]
-public class Engineer : Goose
+public partial class Engineer : Goose
 {
     private float stockViewDist;
     public const float VENT_ORTHOGRAPHIC_SIZE = 5.5f;

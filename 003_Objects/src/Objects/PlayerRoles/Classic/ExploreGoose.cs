@@ -1,3 +1,4 @@
+using Managers;
 using Managers.GameManagers;
 using Managers.PlayerManagers;
 using UnityEngine;

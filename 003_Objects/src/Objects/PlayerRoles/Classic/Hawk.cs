@@ -17,7 +17,7 @@ namespace Objects.PlayerRoles.Classic
     /// </summary>
     [Preserve]
     [RegisterRole(RoleType.Hawk)]
-    public class Hawk : ClassicRole
+    public partial class Hawk : ClassicRole
     {
         #region Fields
 
@@ -100,9 +100,9 @@ namespace Objects.PlayerRoles.Classic
             
             // The Hawk moves 8% faster while calm. OnHuntEnded removes this same 1.08 modifier, so
             // the two values have to stay equal or the speed boost will never be removed.
-            Handlers.EntityHandler.GetPlayer().CalmSpeedMultiplier.AddModifier(1.08f);
+            EntityHandler.GetPlayer().CalmSpeedMultiplier.AddModifier(1.08f);
             // The player starts out audible. OnHuntEnded sets IsSilent back to true.
-            Handlers.EntityHandler.GetPlayer().IsSilent = false;
+            EntityHandler.GetPlayer().IsSilent = false;
             
             #region AtomicBreath
 
@@ -150,7 +150,7 @@ namespace Objects.PlayerRoles.Classic
             base.OnDeath(deathReason);
 
             // Only the cooldown button is disabled on death. The counter button stays as it is.
-            InGamePanel.Instance.DisableCooldownButton(Handlers.EntityHandler.GetPlayer().IsReady);
+            InGamePanel.Instance.DisableCooldownButton(EntityHandler.GetPlayer().IsReady);
         }
 
         /// <inheritdoc cref="ClassicRole.OnEndGame" />
@@ -165,11 +165,11 @@ namespace Objects.PlayerRoles.Classic
             base.OnStartGame();
             Overlays.Instance.Display(Language.Instance.GetString(LocalizationKeys.HAWK_INTRO), false);
 
-            if (Handlers.EntityHandler.GetPlayer() is not null)
+            if (EntityHandler.GetPlayer() is not null)
             {
                 // The scan action is routed to OnAtomicBreath. That method checks the ready and
                 // unlocked state itself, so a scan cannot get past those gates.
-                Handlers.EntityHandler.GetPlayer().OnScanCalled.AddListener(OnAtomicBreath);
+                EntityHandler.GetPlayer().OnScanCalled.AddListener(OnAtomicBreath);
             }
             
             // Removes any leftover blur from every entity when the game starts, so blindness from
@@ -247,7 +247,7 @@ namespace Objects.PlayerRoles.Classic
             
             StartAtomicBreath(atomicBreathCollider.gameObject);
             Overlays.Instance.Display(Language.Instance.GetString(LocalizationKeys.ATOMIC_BREATH_CALLED));
-            MainCameraMovement movement = Handlers.EntityHandler.GetPlayer().PlayerCamera;
+            MainCameraMovement movement = EntityHandler.GetPlayer().PlayerCamera;
             movement.BruteForceChangeSize(ATOMIC_BREATH_CAMERA_SIZE);
 
             AudioManager.Instance.Play(ESoundSFX.AtomicBreath);
@@ -281,7 +281,7 @@ namespace Objects.PlayerRoles.Classic
             
             // The counter is unlocked even when the player is not ready. Only the button
             // activation and the overlay message wait for IsReady.
-            if (!Handlers.EntityHandler.GetPlayer().IsReady) return;
+            if (!EntityHandler.GetPlayer().IsReady) return;
             
             atomicBreathCooldownButton.ToggleActivation(true);
             Overlays.Instance.Display(Language.Instance.GetString(LocalizationKeys.ATOMIC_BREATH_UNLOCKED), false);
@@ -298,7 +298,7 @@ namespace Objects.PlayerRoles.Classic
                 _player.OnKillReady(); // Needed to execute events
             }
 
-            PlayableEntity player = Handlers.EntityHandler.GetPlayer();
+            PlayableEntity player = EntityHandler.GetPlayer();
             if (player is null) return;
             StartCoroutine(OnKillReadyCoroutine(player));
         }
@@ -307,8 +307,8 @@ namespace Objects.PlayerRoles.Classic
         {
             // Undoes the speed boost and the silence change made in Start. The 1.08 must match the
             // value added there.
-            Handlers.EntityHandler.GetPlayer().CalmSpeedMultiplier.RemoveModifier(1.08f);
-            Handlers.EntityHandler.GetPlayer().IsSilent = true;
+            EntityHandler.GetPlayer().CalmSpeedMultiplier.RemoveModifier(1.08f);
+            EntityHandler.GetPlayer().IsSilent = true;
         }
 
         public void StartAtomicBreath(GameObject atomicBreath)
@@ -490,7 +490,7 @@ namespace Objects.PlayerRoles.Classic
             List<PlayableEntity> deadPlayers = EntityHandler.GetDeadPlayers();
             // Stops any BlindVision that is repeating on the local player, so the breath flash is
             // not layered on top of an ongoing blind effect.
-            foreach (VisionBehaviour visionBehaviour in Handlers.EntityHandler.GetPlayer().Vision.Behaviours)
+            foreach (VisionBehaviour visionBehaviour in EntityHandler.GetPlayer().Vision.Behaviours)
             {
                 if (visionBehaviour.Type == BlindVision.TYPE) visionBehaviour.Repeating = false;
             }
@@ -499,7 +499,7 @@ namespace Objects.PlayerRoles.Classic
             // flash is brighter (1 instead of 0.6) when that player's role can see in the dark.
             for (int i = deadPlayers.Count - 1; i >= 0; i--)
             {
-                StartCoroutine(Handlers.EntityHandler.GetPlayer().Vision
+                StartCoroutine(EntityHandler.GetPlayer().Vision
                    .Flash(Color.white, deadPlayers[i].Role.CanSeeInDark ? 1f : 0.6f, 0.3f, Mathf.Infinity));
                 break;
             }

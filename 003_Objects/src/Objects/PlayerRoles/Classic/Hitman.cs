@@ -14,7 +14,7 @@ namespace Objects.PlayerRoles.Classic
     /// </summary>
     [Preserve]
     [RegisterRole(RoleType.Hitman)]
-    public class Hitman : Duck
+    public partial class Hitman : Duck
     {
         #region Fields
 

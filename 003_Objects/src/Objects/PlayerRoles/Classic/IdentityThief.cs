@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Managers;
+using Objects.UI;
 using Managers.PlayerManagers;
 using UnityEngine.Scripting;
 
@@ -12,7 +13,7 @@ namespace Objects.PlayerRoles.Classic
     /// </summary>
     [Preserve]
     [RegisterRole(RoleType.IdentityThief)]
-    public class IdentityThief : Duck
+    public partial class IdentityThief : Duck
     {
         #region Properties
 

@@ -14,7 +14,7 @@ namespace Objects.PlayerRoles.Classic
     /// </summary>
     [Preserve]
     [RegisterRole(RoleType.Invisibility)]
-    public class Invisibility : Duck
+    public partial class Invisibility : Duck
     {
         #region Fields
 

@@ -18,7 +18,7 @@ namespace Objects.PlayerRoles.Classic
     /// </summary>
     [Preserve]
     [RegisterRole(RoleType.Lobbyist)]
-    public class Lobbyist : Goose, IKillerRole
+    public partial class Lobbyist : Goose, IKillerRole
     {
         #region Constants
         

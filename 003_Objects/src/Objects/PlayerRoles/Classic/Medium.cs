@@ -3,6 +3,7 @@ using System.Linq;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
+using Managers.GameManagers;
 using Managers.PlayerManagers;
 using UnityEngine;
 using UnityEngine.Scripting;
@@ -10,7 +11,7 @@ using UnityEngine.Scripting;
 namespace Objects.PlayerRoles.Classic {
     [Preserve]
     [RegisterRole(RoleType.Medium)]
-    public class Medium : Goose {
+    public partial class Medium : Goose {
         private UICooldownButton button;
 
         public override string Name => "Medium";

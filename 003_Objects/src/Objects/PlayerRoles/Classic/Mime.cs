@@ -12,7 +12,7 @@ namespace Objects.PlayerRoles.Classic {
     /// </summary>
     [Preserve]
     [RegisterRole(RoleType.Mime)]
-    public class Mime : Duck {
+    public partial class Mime : Duck {
         private const float PRE_MIME_DURATION = 5f;
         private const float MIME_DURATION = 10f;
         /// <summary>

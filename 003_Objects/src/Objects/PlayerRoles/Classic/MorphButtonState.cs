@@ -8,5 +8,9 @@ public enum MorphButtonState
     Sample,
     Morph,
     Morphed,
-    CoolingDown
+    CoolingDown,
+    NoSample,
+    HasSample,
+    READY,
+    SEARCHING
 }

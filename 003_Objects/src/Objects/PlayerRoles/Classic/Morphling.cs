@@ -9,7 +9,7 @@ using UnityEngine.Scripting;
 namespace Objects.PlayerRoles.Classic {
     [Preserve]
     [RegisterRole(RoleType.Morphling)]
-    public class Morphling : Duck {
+    public partial class Morphling : Duck {
         private UICooldownButton button;
         private MorphButtonState state;
         /// <summary>

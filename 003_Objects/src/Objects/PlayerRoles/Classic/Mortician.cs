@@ -1,7 +1,9 @@
 using System;
 using System.Linq;
 using Handlers.GameHandlers;
+using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
+using Managers.GameManagers;
 using Managers.PlayerManagers;
 using UnityEngine;
 using UnityEngine.Scripting;
@@ -9,7 +11,7 @@ using UnityEngine.Scripting;
 namespace Objects.PlayerRoles.Classic {
     [Preserve]
     [RegisterRole(RoleType.Mortician)] 
-    public class Mortician : Goose {
+    public partial class Mortician : Goose {
         /// <summary>
         /// The number of seconds one examination lasts before the body goes back to normal.
         /// </summary>

@@ -2,6 +2,7 @@ using System.Linq;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
+using Managers.GameManagers;
 using Managers.PlayerManagers;
 using UnityEngine;
 using UnityEngine.Scripting;
@@ -9,7 +10,7 @@ using UnityEngine.Scripting;
 namespace Objects.PlayerRoles.Classic {
     [Preserve]
     [RegisterRole(RoleType.Ninja)]
-    public class Ninja : Duck {
+    public partial class Ninja : Duck {
         public override string Name => "Ninja";
         public override string SpotlightText => "KILL! SNEAK! KILL!";
 

@@ -12,7 +12,7 @@ namespace Objects.PlayerRoles.Classic;
 
 [UnityEngine.Scripting.Preserve]
 [RegisterRole(RoleType.Sensor)]
-public class Sensor : Goose {
+public partial class Sensor : Goose {
 	public override string Name => "Sensor";
 	public override string SpotlightText => GeneralStrings.Spotlights.SensorSpotlightText;
 	public override int Difficulty => 1;

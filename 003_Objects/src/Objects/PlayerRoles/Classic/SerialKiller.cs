@@ -9,7 +9,7 @@ namespace Objects.PlayerRoles.Classic;
 
 [UnityEngine.Scripting.Preserve]
 [RegisterRole(RoleType.SerialKiller)]
-public class SerialKiller : Duck {
+public partial class SerialKiller : Duck {
 	public override string Name => "Serial Killer";
 	public override string SpotlightText => GeneralStrings.Spotlights.SerialKillerSpotlightText;
 	public override bool HasSpotlightOverride => false;
@@ -26,13 +26,13 @@ public class SerialKiller : Duck {
 			// Delayed so KillButton exists from the base setup before its click handler is
 			// replaced.
 			Coroutines.Delay(() => {
-				KillButton.OnClick = () => NetworkingManager<RoleManager>.InvokeActionForDuration(() => 
+				KillButton.OnClick.AddListener(() => NetworkingManager<RoleManager>.InvokeActionForDuration(() => 
 					Player.PlayerProcess(x => {
 						if (x.IsTargetable) {
 							x.SetOutline(!x.isDead, Color.red);
 						}
 					})
-				);
+				));
 				KillButton.SetOnCooldown();
 			});
 
@@ -60,7 +60,7 @@ public class SerialKiller : Duck {
 		cooldown = 10;
 		Owner.SetCooldown(cooldown);
 
-		KillButton.Text = "Kill";
+		KillButton.Text.text = "Kill";
 		KillButton.SetInteractable(false);
 		KillButton.MaxCooldownOverride = cooldown;
 		KillButton.OnClickOverride = null;

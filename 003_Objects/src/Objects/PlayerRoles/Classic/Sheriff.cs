@@ -10,7 +10,7 @@ namespace Objects.PlayerRoles.Classic;
 
 [UnityEngine.Scripting.Preserve]
 [RegisterRole(RoleType.Sheriff)]
-public class Sheriff : Goose, IKillerRole {
+public partial class Sheriff : Goose, IKillerRole {
 	public override string Name => "Sheriff";
 	public override string SpotlightText => GeneralStrings.Spotlights.SheriffSpotlightText;
 	public override int Difficulty => 2;
@@ -23,13 +23,13 @@ public class Sheriff : Goose, IKillerRole {
 		if (Owner.IsMe()) {
 			// Clicking outlines every targetable player for a while, in red, or in cyan for
 			// players matched by VisibilityOverrides.
-			killButton.OnClick = () => NetworkingManager<RoleManager>.InvokeActionForDuration(() => 
+			killButton.OnClick.AddListener(() => NetworkingManager<RoleManager>.InvokeActionForDuration(() => 
 				Player.PlayerProcess(x => {
 					if (x.IsTargetable) {
 						x.SetOutline(!x.isDead, VisibilityOverrides.IsDevOnlyPlayer(x) ? Color.cyan : Color.red);
 					}
 				})
-			);
+			));
 			killButton.SetOnCooldown();
 		}
 	}

@@ -10,7 +10,7 @@ namespace Objects.PlayerRoles.Classic;
 
 [UnityEngine.Scripting.Preserve]
 [RegisterRole(RoleType.Silencer)]
-public class Silencer : Duck {
+public partial class Silencer : Duck {
     public override string Name => "Silencer";
     public override string SpotlightText => GeneralStrings.Spotlights.SilencerSpotlightText;
     /// <summary>
@@ -32,7 +32,7 @@ public class Silencer : Duck {
         
         if (Owner.IsMe()) {
             Coroutines.Delay(() => {
-                KillButton.OnClick = () => NetworkingManager<RoleManager>.InvokeActionForDuration(() => 
+                KillButton.OnClick.AddListener(() => NetworkingManager<RoleManager>.InvokeActionForDuration(() => 
                     Player.PlayerProcess(x => {
                         // Every immunity except SilencerKill blocks the outline, so players immune
                         // only to silencing are still highlighted.
@@ -44,7 +44,7 @@ public class Silencer : Duck {
                             x.SetOutline(!x.isDead, Input.GetKey(KeyCode.LeftShift) ? Color.cyan : Color.magenta);
                         }
                     })
-                );
+                ));
                 KillButton.SetOnCooldown();
                 KillButton.ColortintOnAvailable = true;
             });
@@ -58,7 +58,7 @@ public class Silencer : Duck {
 
         if (!Owner.IsMe()) return;
 
-        KillButton.Text = "Silence";
+        KillButton.Text.text = "Silence";
         // Random.Range with int arguments excludes the upper bound, so the cooldown is 15 to 24
         // seconds; it is rolled again after each click.
         KillButton.MaxCooldownOverride = Random.Range(15, 25);

@@ -16,7 +16,7 @@ namespace Objects.PlayerRoles.Classic
 	/// </summary>
 	[Preserve]
 	[RegisterRole(RoleType.Spy)]
-	public class Spy : Duck
+	public partial class Spy : Duck
 	{
 		private List<string> revealedPlayers = new List<string>();
 

@@ -14,7 +14,7 @@ namespace Objects.PlayerRoles.Classic
 	/// </summary>
 	[Preserve]
 	[RegisterRole(RoleType.Survivalist)]
-	public class Survivalist : Goose
+	public partial class Survivalist : Goose
 	{
 		enum HideButtonState { Ready, Hidden, CoolingDown }
 

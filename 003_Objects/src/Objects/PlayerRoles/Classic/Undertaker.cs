@@ -15,7 +15,7 @@ namespace Objects.PlayerRoles.Classic
 	/// </summary>
 	[Preserve]
 	[RegisterRole(RoleType.Undertaker)]
-	public class Undertaker : Duck
+	public partial class Undertaker : Duck
 	{
 		private UICooldownButton dragButton;
 		public bool isDragging;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers.PlayerManagers;
 using UnityEngine;

@@ -9,5 +9,9 @@ public enum MorphButtonState
     Sample,
     Morph,
     Morphed,
-    CoolingDown
+    CoolingDown,
+    NoSample,
+    HasSample,
+    READY,
+    SEARCHING
 }

@@ -1,4 +1,5 @@
 using System;
+using Handlers.GameHandlers;
 using Handlers.GameHandlers.SpecialBehaviour;
 using TMPro;
 using UnityEngine;

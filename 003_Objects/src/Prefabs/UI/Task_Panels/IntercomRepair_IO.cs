@@ -32,7 +32,7 @@ namespace Prefabs.UI.Task_Panels
         private GameObject activeSocket;
 
         [SerializeField] private TextMeshProUGUI screenText;
-        [SerializeField] private GamepadCursor.GamepadCursor gamepadCursor;
+        [SerializeField] private GamepadCursor gamepadCursor;
         [SerializeField] public AudioClip[] sfx;
 
         [SerializeField] private Sprite[] buttonSprites;

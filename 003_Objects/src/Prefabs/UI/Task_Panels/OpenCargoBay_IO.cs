@@ -13,7 +13,7 @@ namespace Prefabs.UI.Task_Panels
     /// Cargo bay lever: holding it steps through the frames. At frame 11 the door opens if that is
     /// allowed, otherwise a countdown is shown.
     /// </summary>
-    public class OpenCargoBay_IO : TaskPanel
+    public partial class OpenCargoBay_IO : TaskPanel
     {
         [SerializeField] private GameObject lever;
         [SerializeField] private Sprite[] leverAnimation;

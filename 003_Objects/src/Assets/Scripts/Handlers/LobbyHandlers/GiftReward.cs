@@ -12,7 +12,7 @@ namespace Assets.Scripts.Handlers.LobbyHandlers
     /// Shows a gift: the chest animator, the reward picture and a message; Update hides all three
     /// once the timer set elsewhere runs out.
     /// </summary>
-    public class GiftReward : MonoBehaviour
+    public partial class GiftReward : MonoBehaviour
     {
         [SerializeField] private Animator chestAnimator;
         [SerializeField] private Image rewardSprite;

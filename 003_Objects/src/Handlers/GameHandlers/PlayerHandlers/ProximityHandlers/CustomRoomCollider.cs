@@ -38,7 +38,7 @@ namespace Handlers.GameHandlers.PlayerHandlers.ProximityHandlers {
         private void OnGameStart() {
             var localPlayer = OwnedPlayerController.localPlayer;
             if (localPlayer == null) return;
-            OnLocalRoomChange(localPlayer.GetRoomName());
+            OnLocalRoomChange(localPlayer.RoomName);
         }
 
         private void OnLocalRoomChange(string roomName) {

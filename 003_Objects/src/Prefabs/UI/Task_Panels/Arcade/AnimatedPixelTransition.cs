@@ -10,7 +10,7 @@ namespace Prefabs.UI.Task_Panels.Arcade
     /// transitionCurve or in reverse through transitionReverseCurve. It raises a finish event at
     /// the end.
     /// </summary>
-    public class AnimatedPixelTransition : MonoBehaviour
+    public partial class AnimatedPixelTransition : MonoBehaviour
     {
 
         // Shader properties cached

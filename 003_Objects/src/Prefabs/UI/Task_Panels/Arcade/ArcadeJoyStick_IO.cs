@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 namespace Prefabs.UI.Task_Panels.Arcade
 {
-    public class ArcadeJoyStick_IO : MonoBehaviour
+    public partial class ArcadeJoyStick_IO : MonoBehaviour
     {
         [Header("References")]
         [SerializeField] private Image uprightImage;
@@ -84,7 +84,7 @@ namespace Prefabs.UI.Task_Panels.Arcade
 
             
             
-            if (DeviceInfo.IsMobile())
+            if (InputManager.IsMobile())
             {
                 //if we are using a mobile device, we have to scale the pushed stick down
                 //because the eventZone is scaled down by the canvas which would otherwise
@@ -161,25 +161,25 @@ namespace Prefabs.UI.Task_Panels.Arcade
                return; 
             }
             
-            if (InputManager.Instance.GetKeyPressed(InputManager.EInputAction_GameControls.KB_UI_MoveRight))
+            if (InputManager.Instance.IsKeyPressed(InputManager.EInputAction_GameControls.KB_UI_MoveRight))
             {
                 PushJoystickAndUpdateVisual(StickDirection.Right);
                 return;
             }
 
-            if (InputManager.Instance.GetKeyPressed(InputManager.EInputAction_GameControls.KB_UI_MoveUp))
+            if (InputManager.Instance.IsKeyPressed(InputManager.EInputAction_GameControls.KB_UI_MoveUp))
             {
                 PushJoystickAndUpdateVisual(StickDirection.Up);
                 return;
             }
 
-            if (InputManager.Instance.GetKeyPressed(InputManager.EInputAction_GameControls.KB_UI_MoveDown))
+            if (InputManager.Instance.IsKeyPressed(InputManager.EInputAction_GameControls.KB_UI_MoveDown))
             {
                 PushJoystickAndUpdateVisual(StickDirection.Down);
                 return;
             }
 
-            if (InputManager.Instance.GetKeyPressed(InputManager.EInputAction_GameControls.KB_UI_MoveLeft))
+            if (InputManager.Instance.IsKeyPressed(InputManager.EInputAction_GameControls.KB_UI_MoveLeft))
             {
                 PushJoystickAndUpdateVisual(StickDirection.Left);
                 return;

@@ -8,7 +8,7 @@ namespace Prefabs.UI.Task_Panels.Arcade
 	/// Serializable so Unity can save it as an inspector field on components.
 	/// </summary>
 	[Serializable]
-	public struct EnvironmentAnimation
+	public partial struct EnvironmentAnimation
     {
         public Image image;
 

@@ -7,7 +7,7 @@ namespace Prefabs.UI.Task_Panels.Arcade
     /// Wrapper so that arrays of sprites can be serialized as one element.
     /// </summary>
     [Serializable]
-    public class SpriteArray
+    public partial class SpriteArray
     {
         public Sprite[] sprites;
 

@@ -5,9 +5,9 @@ using UnityEngine.UI;
 
 namespace Prefabs.UI.Task_Panels.Common;
 
-public abstract class DraggableTaskPanel : TaskPanel
+public abstract partial class DraggableTaskPanel : TaskPanel
 {
-    public class DraggableItem
+    public partial class DraggableItem
     {
 				internal bool IsDragging;
 				internal bool InPlace;

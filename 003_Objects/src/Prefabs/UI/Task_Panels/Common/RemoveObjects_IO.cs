@@ -236,7 +236,7 @@ public class RemoveObjects_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 	{
 		if (removedObject == 0)
 		{
-			Vector2 canvasPosition = Utilities.CanvasPosition;
+			Vector2 canvasPosition = Utilities.Utilities.CanvasPosition;
 			Vector2 anchoredPosition = objectsToRemove[0].image.rectTransform.anchoredPosition;
 			// The first object is collected when the pointer comes within 80 units of its anchor
 			// plus the collect offset.
@@ -252,7 +252,7 @@ public class RemoveObjects_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 			objectsToRemove[0].image.enabled = false;
 			dragging = false;
 			complete = true;
-			GameObject poof = Utilities.PoolAndWarpToMouseDrag(poofPrefab, draggableItem.ObjImage.rectTransform.parent.parent, 0f, 40f);
+			GameObject poof = Utilities.Utilities.PoolAndWarpToMouseDrag(poofPrefab, draggableItem.ObjImage.rectTransform.parent.parent, 0f, 40f);
 			RectTransform poofImageRect = poof.GetComponent<Poofable>().GetImage().gameObject.GetComponent<RectTransform>();
 			poofImageRect.gameObject.GetComponent<RectTransform>().SetAsLastSibling();
 			poofImageRect.rotation = objectsToRemove[0].image.rectTransform.rotation;
@@ -264,7 +264,7 @@ public class RemoveObjects_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 			// object.
 			removedObject++;
 		}
-		else if (complete || !(Vector2.Distance(Utilities.CanvasPosition, objectsToRemove[removedObject].image.rectTransform.anchoredPosition) <= 15f))
+		else if (complete || !(Vector2.Distance(Utilities.Utilities.CanvasPosition, objectsToRemove[removedObject].image.rectTransform.anchoredPosition) <= 15f))
 		{
 			// Missing the target puts a wrongly chosen object back at its reset slot for the
 			// current stage.
@@ -305,7 +305,7 @@ public class RemoveObjects_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 			objectsToRemove[collectedIndex].image.enabled = false;
 			draggableItem.shadow.outline.enabled = false;
 			draggableItem.shadow.enabled = false;
-			GameObject poof = Utilities.PoolAndWarpToMouseDrag(poofPrefab, draggableItem.ObjImage.rectTransform.parent.parent, 0f, 40f);
+			GameObject poof = Utilities.Utilities.PoolAndWarpToMouseDrag(poofPrefab, draggableItem.ObjImage.rectTransform.parent.parent, 0f, 40f);
 			RectTransform poofImageRect = poof.GetComponent<Poofable>().GetImage().gameObject.GetComponent<RectTransform>();
 			poofImageRect.gameObject.GetComponent<RectTransform>().SetAsLastSibling();
 			poofImageRect.rotation = objectsToRemove[collectedIndex].image.rectTransform.rotation;

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 namespace Prefabs.UI.Task_Panels.Common;
 
 [Serializable]
-public class FastSFXGroup
+public partial class FastSFXGroup
 {
     [SerializeField]
     private Utilities.SerializableDictionary<string, AudioClip> pairs = new();
@@ -40,7 +40,7 @@ public abstract partial class TaskPanel : MonoBehaviour
     protected bool HasInitialized {get; private set;}
     protected TaskPanelHandler parentTaskPanelHandler;
     public event Action<bool> OnComplete;
-    private AudioSource source;
+    protected AudioSource source;
     // The panel's own AudioSource, found on first use: the field is not serialized and nothing else sets it.
     protected AudioSource audioSource { get => source ? source : source = GetComponent<AudioSource>(); set => source = value; }
     protected TaskPanel taskMaster;

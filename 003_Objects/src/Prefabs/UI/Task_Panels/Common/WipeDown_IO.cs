@@ -145,7 +145,7 @@ public class WipeDown_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 
 	public void WipeDebris(Image stain)
 	{
-		Vector2 toolPosition = Utilities.CanvasPosition;
+		Vector2 toolPosition = Utilities.Utilities.CanvasPosition;
 		// The pointer is shifted half the tool's size to the right and down, so the test is made
 		// from the tool's centre.
 		toolPosition += new Vector2(wipeTool.rectTransform.sizeDelta.x / 2f, (0f - wipeTool.rectTransform.sizeDelta.y) / 2f);
@@ -174,7 +174,7 @@ public class WipeDown_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 		{
 			if (debrisImage != stain)
 			{
-				Vector2 canvasPosition = Utilities.CanvasPosition;
+				Vector2 canvasPosition = Utilities.Utilities.CanvasPosition;
 				// Subtracting the negated half size gives the same centre shift as above.
 				canvasPosition -= new Vector2((0f - wipeTool.rectTransform.sizeDelta.x) / 2f, (0f - wipeTool.rectTransform.sizeDelta.y) / 2f);
 				Vector2 debrisPosition = debrisImage.rectTransform.anchoredPosition;

@@ -19,7 +19,7 @@ namespace Prefabs.UI.Task_Panels.Consulting
 
         protected Canvas canvas = null;                                             // Reference to canvas
         [SerializeField] protected RectTransform mainFrame = null;                  // Reference to main frame rect transform
-        [SerializeField] protected GamepadCursor.GamepadCursor gamepadCursor = null;    // Reference to the gamepad cursor controller
+        [SerializeField] protected GamepadCursor gamepadCursor = null;    // Reference to the gamepad cursor controller
 
         [Header("Task")]
         [SerializeField] private WellPath[] wellPaths = null;   // Array of well paths the player can pull alongside

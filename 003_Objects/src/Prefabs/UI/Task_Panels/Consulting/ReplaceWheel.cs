@@ -66,7 +66,7 @@ namespace Prefabs.UI.Task_Panels.Consulting
         [Space(10)]
         [Header("Controller")]
         [SerializeField] private RectTransform mainFrame = null;                  // Reference to main frame rect transform
-        [SerializeField] private GamepadCursor.GamepadCursor gamepadCursor = null;    // Reference to the gamepad cursor controller
+        [SerializeField] private GamepadCursor gamepadCursor = null;    // Reference to the gamepad cursor controller
 
         //Sound
         [Header("Sound")]
@@ -249,8 +249,8 @@ namespace Prefabs.UI.Task_Panels.Consulting
                 //Rotate to the failure state if we're on the right wheel while the exit timer runs out
                 if (!isOnBrokenWheel && exitTimer <= 0.0f)
                 {
-                    // Throws unless a MinigameController is among this object's parents.
-                    var bar = GetComponentInParent<MinigameController>();
+                    // Throws unless a MiniGameController is among this object's parents.
+                    var bar = GetComponentInParent<MiniGameController>();
 
                     bar.IterateMistakes();
 

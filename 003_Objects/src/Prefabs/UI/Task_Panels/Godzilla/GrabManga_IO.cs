@@ -11,7 +11,7 @@ namespace Prefabs.UI.Task_Panels.Godzilla
     /// Panel where the player drags a book off a shelf into the buy area; a sticky note shows which
     /// book's symbol was picked for this opening.
     /// </summary>
-    public class GrabManga_IO : DraggableTaskPanel, IGamepadCursor
+    public partial class GrabManga_IO : DraggableTaskPanel, IGamepadCursor
     {
         private const int EMPTY_MANGA_INDEX = -1;
         private const float BUY_AREA_X = 540f;
@@ -83,12 +83,12 @@ namespace Prefabs.UI.Task_Panels.Godzilla
             chosenMangaIndex = Random.Range(0, mangaBooks.Length);
             stickyNoteSymbol.sprite = mangaBooks[chosenMangaIndex].symbol;
 
-            Gamepad.OnPanelOpened(this);
+            GamepadCursor?.OnPanelOpened(this);
         }
 
         private void OnDisable()
         {
-            Gamepad.OnPanelClosed();
+            GamepadCursor?.OnPanelClosed();
         }
 
         private void Update()

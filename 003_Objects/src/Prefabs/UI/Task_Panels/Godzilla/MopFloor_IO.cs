@@ -53,12 +53,12 @@ namespace Prefabs.UI.Task_Panels.Godzilla
             base.OnEnable();
             // Saved each time the panel opens, so it holds the drag position at that moment.
             mopResetPosition = draggableItem.Position;
-            Gamepad.OnPanelOpened(this);
+            GamepadCursor?.OnPanelOpened(this);
         }
 
         private void OnDisable()
         {
-            Gamepad.OnPanelClosed();
+            GamepadCursor?.OnPanelClosed();
         }
 
         private void Update()
@@ -95,7 +95,7 @@ namespace Prefabs.UI.Task_Panels.Godzilla
                         isMoppingSpill = false;
                         // Once the spill is gone the panel stops taking input and the mop is let
                         // go.
-                        TransitionCanvasGroup.interactable = false;
+                        GameCanvas.interactable = false;
                         StopDraggableItem();
                     }
                 }

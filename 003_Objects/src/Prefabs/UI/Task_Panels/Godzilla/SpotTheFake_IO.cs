@@ -13,7 +13,7 @@ namespace Prefabs.UI.Task_Panels.Godzilla
 	/// <summary>
 	/// Tap-the-fake chore. Only PickCorrectItem does anything; wrong picks are ignored.
 	/// </summary>
-	public class SpotTheFake_IO : TaskPanel, IDestructableTask
+	public partial class SpotTheFake_IO : TaskPanel, IDestructableTask
 	{
 		private byte BACKGROUND_DARK_COLOR_RED;
 		private byte BACKGROUND_DARK_COLOR_GREEN;

@@ -10,7 +10,7 @@ namespace Prefabs.UI.Task_Panels.Arcade.CarnyCommand;
 //
 //  Manages a balloon bunch
 //
-public class CCBalloonCluster : MonoBehaviour
+public partial class CCBalloonCluster : MonoBehaviour
 {
 	/// <summary>
 	/// The order sets the enum values, and those values are what the serialized inspector data
@@ -20,6 +20,8 @@ public class CCBalloonCluster : MonoBehaviour
 	{
 		Green,
 		Pink,
+		Orange,
+		Purple,
 	}
 	
 	[Serializable]
@@ -35,7 +37,7 @@ public class CCBalloonCluster : MonoBehaviour
 	/// value in the inspector.
 	/// </summary>
 	[Serializable]    //So it shows in the inspector
-	public class BalloonInfoArray
+	public partial class BalloonInfoArray
 	{
 		public BalloonInfo[] info;
 

@@ -7,7 +7,7 @@ using PhotonHashtable = ExitGames.Client.Photon.Hashtable;
 
 namespace Prefabs.UI.Task_Panels.Arcade.CarnyCommand;
 
-public class CCCart : MonoBehaviour
+public partial class CCCart : MonoBehaviour
 {
 	public enum CartSections
 	{
@@ -16,7 +16,10 @@ public class CCCart : MonoBehaviour
 		Pink,
 		Front,
 		Back,
-		Bullet
+		Bullet,
+		Red,
+		Yellow,
+		Blue
 	}
 	
 	public delegate void ShootCannon(byte numberOfGreenBombs, byte numberOfPinkBombs);
@@ -103,7 +106,7 @@ public class CCCart : MonoBehaviour
 	//
 	//  Move the animator into the right position in the animation timeline which will then move the cart to that position on the rail
 	//
-	private void Move(sbyte direction)
+	public void Move(sbyte direction)
 	{
 		//If nothing is changing
 		if (direction == 0) return;

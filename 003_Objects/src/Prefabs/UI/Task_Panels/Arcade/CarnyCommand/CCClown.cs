@@ -7,7 +7,7 @@ namespace Prefabs.UI.Task_Panels.Arcade.CarnyCommand
     /// Each Lose, Kill and Despawn event carries this clown's serialized index so a single listener
     /// can tell the clowns apart.
     /// </summary>
-    public class CCClown : MonoBehaviour
+    public partial class CCClown : MonoBehaviour
     {
         //--------------------------------------
 
@@ -205,7 +205,9 @@ namespace Prefabs.UI.Task_Panels.Arcade.CarnyCommand
         {
             Lose,
             Kill,
-            Despawn
+            Despawn,
+            ClownStartedMoving,
+            ClownPopped
         }
 
         public enum ClownType

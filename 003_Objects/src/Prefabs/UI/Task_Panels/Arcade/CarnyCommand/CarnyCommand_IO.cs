@@ -10,7 +10,7 @@ using static Prefabs.UI.Task_Panels.Arcade.CarnyCommand.CCBalloonCluster;
 
 namespace Prefabs.UI.Task_Panels.Arcade.CarnyCommand
 {
-    public class CarnyCommand_IO : TaskPanel
+    public partial class CarnyCommand_IO : TaskPanel
     {
         #region Sprite Cycles
 
@@ -135,7 +135,7 @@ namespace Prefabs.UI.Task_Panels.Arcade.CarnyCommand
 
         private Canvas parentCanvas = null;
 
-        private CartPositions lastCartPosition = CartPositions.Center;
+        private CartPositions lastCartPosition = CartPositions.Middle;
         private byte currentFramesOnSprite = 0;
         private byte enviromentCurrentSpriteIndex = 0;
         private byte clownSpawnTimer = 0;
@@ -375,12 +375,12 @@ namespace Prefabs.UI.Task_Panels.Arcade.CarnyCommand
         {
             switch (clownEvent)
             {
-                case CCClown.ClownEvents.ClownExited:
+                case CCClown.ClownEvents.Despawn:
                     {
                         OnClownDespawn(index);
                         return;
                     }
-                case CCClown.ClownEvents.ClownScored:
+                case CCClown.ClownEvents.Lose:
                     {
                         // Rail indicators 1 and 2 come back only once no balloons remain active in
                         // the cluster. This mirrors the hiding done when the cannon fires.
@@ -399,7 +399,7 @@ namespace Prefabs.UI.Task_Panels.Arcade.CarnyCommand
                         UpdateClownSpawnTimer();
                         return;
                     }
-                case CCClown.ClownEvents.ClownDownedEnded:
+                case CCClown.ClownEvents.Kill:
                     {
                         downedClowns++;
                         // The >= check means the win still triggers if the count passes the
@@ -973,7 +973,7 @@ namespace Prefabs.UI.Task_Panels.Arcade.CarnyCommand
             if (isGameOver)
                 return;
 
-            cart.MoveCart(CartPositions.Left);
+            cart.Move(-1);
             if (clownTutorialIndex == 0)
             {
                 HighlightButton(loadBombButtons[BalloonColours.Orange]);
@@ -989,7 +989,7 @@ namespace Prefabs.UI.Task_Panels.Arcade.CarnyCommand
             if (isGameOver)
                 return;
 
-            cart.MoveCart(CartPositions.Right);
+            cart.Move(1);
             if (clownTutorialIndex == 0)
             {
                 HighlightButton(loadBombButtons[BalloonColours.Orange]);
@@ -1012,7 +1012,7 @@ namespace Prefabs.UI.Task_Panels.Arcade.CarnyCommand
             if (cart.CannonBalloonCount == 0)
                 return;//manual check to avoid the miss.
 
-            cart.FireCannon();
+            cart.ActivateCannon();
             PlaySfx("Arcade_Cannon_Fire");
 
             // Tutorial steps: the first cart move sets the index to 1, the first shot after that

@@ -8,7 +8,7 @@ namespace Prefabs.UI.Task_Panels.Arcade.MadQuacks
     /// Moving object that also reports each physics tick on which its image reaches past the bounds
     /// of the player collider's parent rect.
     /// </summary>
-    public class MQFloatingObject : MQMovingObject
+    public partial class MQFloatingObject : MQMovingObject
     {
         [Header("Floating Object Refs")]
 	    [SerializeField] protected Collider2D playerCollider;
@@ -16,7 +16,8 @@ namespace Prefabs.UI.Task_Panels.Arcade.MadQuacks
         
         public enum FloatingObjectEvents
         {
-            HitMapEdge
+            HitMapEdge,
+            HitRightSide
         }
         
         /// <summary>

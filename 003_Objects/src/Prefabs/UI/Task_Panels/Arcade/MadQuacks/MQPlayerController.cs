@@ -9,7 +9,7 @@ namespace Prefabs.UI.Task_Panels.Arcade.MadQuacks
   /// Moves a duck on a Rigidbody2D in the direction reported by the joystick and swaps sprites per
   /// direction; it also plays the win flash.
   /// </summary>
-  public class MQPlayerController : MonoBehaviour
+  public partial class MQPlayerController : MonoBehaviour
   {
     [Header("References")]
     [SerializeField]
@@ -37,14 +37,14 @@ namespace Prefabs.UI.Task_Panels.Arcade.MadQuacks
     private void Awake()
     {
       isDead = false;
-      joystick.onAngleChanged += OnDirectionChanged;
+      joystick.OnDirectionChanged += OnDirectionChanged;
     }
 
     private void OnEnable()
     {
-      // Index 1 of the NORTH set is the idle pose; this throws if NORTH is missing or holds fewer
+      // Index 1 of the Up set is the idle pose; this throws if Up is missing or holds fewer
       // than two sprites.
-      player.sprite = playerSpritesInDirections[ArcadeJoyStick_IO.StickDirection.NORTH].sprites[1];
+      player.sprite = playerSpritesInDirections[ArcadeJoyStick_IO.StickDirection.Up].sprites[1];
     }
 
     private void FixedUpdate()
@@ -91,7 +91,7 @@ namespace Prefabs.UI.Task_Panels.Arcade.MadQuacks
 
     private void OnDirectionChanged(ArcadeJoyStick_IO.StickDirection newDirection)
     {
-      if (newDirection == ArcadeJoyStick_IO.StickDirection.NONE)
+      if (newDirection == ArcadeJoyStick_IO.StickDirection.None)
       {
         StopMove();
         return;
@@ -124,7 +124,7 @@ namespace Prefabs.UI.Task_Panels.Arcade.MadQuacks
 
     private void StopMove()
     {
-      currentDirection = ArcadeJoyStick_IO.StickDirection.NONE;
+      currentDirection = ArcadeJoyStick_IO.StickDirection.None;
       isMoving = false;
     }
 
@@ -158,7 +158,7 @@ namespace Prefabs.UI.Task_Panels.Arcade.MadQuacks
       {
         player.sprite = winSprite;
         yield return new WaitForSeconds(.2f);
-        player.sprite = playerSpritesInDirections[ArcadeJoyStick_IO.StickDirection.NORTH].sprites[1];
+        player.sprite = playerSpritesInDirections[ArcadeJoyStick_IO.StickDirection.Up].sprites[1];
         yield return new WaitForSeconds(.2f);
       }
     }

@@ -6,7 +6,7 @@ namespace Prefabs.UI.Task_Panels.Arcade.MadQuacks;
 /// An inclusive min and exclusive max, as Random.Range reads them for ints.
 /// </summary>
 [Serializable]
-public struct MQRange
+public partial struct MQRange
 {
 	public int min;
 

@@ -8,7 +8,7 @@ namespace Prefabs.UI.Task_Panels.Arcade.MadQuacks
   /// Runs the countdown digits and clock needle, the decaying score and the bonus item slots, and
   /// raises TimerEnded once the needle passes its last stage.
   /// </summary>
-  public class MQSidePanel : MonoBehaviour
+  public partial class MQSidePanel : MonoBehaviour
   {
     public delegate void MQTimerEvent(MQTimerEvents timerEvent);
 

@@ -95,7 +95,7 @@ public class MQToxicRiver : MonoBehaviour
 			for (int num = floatingObjects.Length - 1; num >= 0; num--)
 			{
 				floatingObjects[num].SetID((byte)num);
-				floatingObjects[num].OnMovingObjectEvent += OnFloatingObjectEvent;
+				floatingObjects[num].OnFloatingObjectEvent += OnFloatingObjectEvent;
 				floatingObjects[num].gameObject.SetActive(value: false);
 				idleFloatingObjectIDs.Add((byte)num);
 			}

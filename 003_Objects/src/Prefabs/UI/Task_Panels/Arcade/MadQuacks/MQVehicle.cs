@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Prefabs.UI.Task_Panels.Arcade.MadQuacks;
 
-public class MQVehicle : MQMovingObject
+public partial class MQVehicle : MQMovingObject
 {
     public delegate void VehicleEvent(VehicleEvents vehicleEvent, byte vehicleID);
 
@@ -23,7 +23,7 @@ public class MQVehicle : MQMovingObject
 
     [Header("Vehicle Settings")]
     [SerializeField]
-    private byte vehicleID;
+    internal byte vehicleID;
 
     private VehicleEvent onVehicleEvent;
 

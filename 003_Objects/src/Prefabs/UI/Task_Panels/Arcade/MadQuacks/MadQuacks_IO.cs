@@ -13,7 +13,7 @@ namespace Prefabs.UI.Task_Panels.Arcade.MadQuacks;
 /// Task panel for the duck-crossing minigame: drives vehicle spawning, sprite cycling, win
 /// detection and the death-to-reset sequence.
 /// </summary>
-public class MadQuacks_IO: TaskPanel
+public partial class MadQuacks_IO: TaskPanel
 {
     private enum PlayerDeathReason
     {
@@ -174,7 +174,7 @@ public class MadQuacks_IO: TaskPanel
         {
             // The shared counter is wrapped per animation, so pieces with different sprite counts
             // loop independently; with 4 sprites, counter 9 shows sprite 1.
-            var i = (int)(environmentCurrentSpriteIndex % EnvironmentAnimations[index].sprites.Count);
+            var i = (int)(environmentCurrentSpriteIndex % EnvironmentAnimations[index].sprites.Length);
             EnvironmentAnimations[index].environmentPiece.sprite = EnvironmentAnimations[index].sprites[i];
         }
 
@@ -245,7 +245,7 @@ public class MadQuacks_IO: TaskPanel
 
                 var vehicle = vehicles[i];
 
-                var isTrapped = PhysicsHelper.AreCollidersTouching(vehicles[indexForVehicle - 1].GetComponent<BoxCollider2D>(), vehicle.GetComponent<BoxCollider2D>());
+                var isTrapped = Physics2D.IsTouching(vehicles[indexForVehicle - 1].GetComponent<BoxCollider2D>(), vehicle.GetComponent<BoxCollider2D>());
 
                 if (isTrapped == false)
                 {
@@ -389,10 +389,10 @@ public class MadQuacks_IO: TaskPanel
     {
         switch (vehicleEvent)
         {
-            case MQVehicle.VehicleEvents.OnGoOutOfBounds:
+            case MQVehicle.VehicleEvents.HitMapEdge:
                 DespawnVehicle(vehicleID);
                 break;
-            case MQVehicle.VehicleEvents.OnRanIntoPlayer:
+            case MQVehicle.VehicleEvents.HitPlayer:
                 // The direction points from the vehicle to the player, so the explosion is pushed
                 // slightly away from the impact.
                 PlayerDied(PlayerDeathReason.HitByVehicle, (player.transform.position - vehicles[vehicleID - 1].transform.position).normalized);

@@ -4,7 +4,7 @@ using UnityEngine;
 namespace Prefabs.UI.Task_Panels.Arcade.MadQuacks;
 
 [Serializable]
-public struct ObjectSpawnPosition
+public partial struct ObjectSpawnPosition
 {
 	public Vector2 position;
 

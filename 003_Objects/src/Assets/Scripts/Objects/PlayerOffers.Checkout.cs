@@ -1,0 +1,11 @@
+namespace Assets.Scripts.Objects
+{
+	/// <summary>The offer as the store's checkout names it.</summary>
+	public partial class PlayerOffers
+	{
+		public string name => title?.text;
+
+		/// <summary>The offer's price as written in dollars ("4.99").</summary>
+		public string price => priceInfo?.GetNonLocalizedPrice();
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class ClawMachinePanelHandler
+{
+    public partial class ClawMachinePrizeAnimation
+    {
+        /// <summary>The image the prize animation plays in, its poof picture, and the reveal's VFX and card colours.</summary>
+        public Image AnimationSprite;
+        public Sprite PrizeAnimation;
+        public Color VFXColorObject;
+        public Color CardColorObject;
+    }
+}

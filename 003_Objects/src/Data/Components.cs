@@ -1,0 +1,9 @@
+namespace Data
+{
+    /// <summary>
+    /// The scene's shared component host, on which the menus run coroutines that outlive their panels.
+    /// </summary>
+    public class Components : Singleton<Components>
+    {
+    }
+}

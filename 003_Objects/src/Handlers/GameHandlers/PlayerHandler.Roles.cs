@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Handlers.GameHandlers.PlayerHandlers;
+using UnityEngine;
+
+namespace Handlers.GameHandlers
+{
+    public partial class PlayerHandler
+    {
+        /// <summary>The living players (not the local one) within range of the local player that the predicate accepts.</summary>
+        public static List<PlayableEntity> GetTargetsInRange(float range, Func<PlayableEntity, bool> predicate)
+        {
+            var local = PlayableEntity.Instance;
+            if (local == null) return new List<PlayableEntity>();
+            return PlayerController.PlayerControllers.Values
+                .Where(p => p != null && p != local && p.IsAlive)
+                .Where(p => Vector2.Distance(p.transform.position, local.transform.position) <= range)
+                .Where(p => predicate == null || predicate(p))
+                .Cast<PlayableEntity>().ToList();
+        }
+
+        /// <summary>The body nearest to the local player within range that the predicate accepts; false when none.</summary>
+        public static bool GetNearestBody(float range, out BodyHandler body, Func<BodyHandler, bool> predicate = null)
+        {
+            body = null;
+            var local = PlayableEntity.Instance;
+            if (local == null) return false;
+            body = UnityEngine.Object.FindObjectsOfType<BodyHandler>()
+                .Where(b => Vector2.Distance(b.transform.position, local.transform.position) <= range)
+                .Where(b => predicate == null || predicate(b))
+                .OrderBy(b => Vector2.Distance(b.transform.position, local.transform.position))
+                .FirstOrDefault();
+            return body != null;
+        }
+    }
+}

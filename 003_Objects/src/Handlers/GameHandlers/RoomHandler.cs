@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using System.Linq;
+using Handlers.GameHandlers.PlayerHandlers;
+
+namespace Handlers.GameHandlers
+{
+    /// <summary>The players in the room: every playable entity, by user id or by slot letter (A is slot 0).</summary>
+    public class RoomHandler
+    {
+        public static RoomHandler Instance { get; } = new RoomHandler();
+
+        public List<PlayableEntity> players => PlayableEntity.PlayableEntities.Values.Where(p => p != null).ToList();
+
+        /// <summary>The player with the user id, else the player in the slot a single letter names.</summary>
+        public PlayableEntity GetPlayerWithID(string id)
+        {
+            if (id != null && PlayableEntity.PlayableEntities.TryGetValue(id, out PlayableEntity player))
+                return player;
+            if (id != null && id.Length == 1 && id[0] >= 'A' && id[0] <= 'Z')
+                return players.FirstOrDefault(p => p.GetSlotNumber() == id[0] - 'A');
+            return null;
+        }
+
+        public PlayableEntity GetLocalPlayer() => PlayableEntity.Instance;
+    }
+}

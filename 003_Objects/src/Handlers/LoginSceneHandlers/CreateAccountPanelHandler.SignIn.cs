@@ -1,0 +1,43 @@
+using System.Collections;
+using System.Threading.Tasks;
+using Objects;
+using UnityEngine;
+
+namespace Handlers.LoginSceneHandlers
+{
+    public partial class CreateAccountPanelHandler
+    {
+        /// <summary>An address: something, an @, a domain with a dot.</summary>
+        private const string EMAIL_REGEX = @"^[^@\s]+@[^@\s]+\.[^@\s]+$";
+
+        /// <summary>
+        /// Signs in with the email and password typed, then registers the signed-in user with the
+        /// backend under the names typed.
+        /// </summary>
+        private IEnumerator SignInCoroutine()
+        {
+            Task<RequestState> signIn = FirebaseData.Instance.SignInWithEmailAndPasswordAsync(emailIF.text, passwordIF.text);
+            yield return new WaitUntil(() => signIn.IsCompleted);
+
+            if (!signIn.Result.isSuccess)
+            {
+                OnSignUpFailed(new RequestError { readableMessage = signIn.Result.message, errorType = RequestError.ErrorType.Message });
+                yield break;
+            }
+
+            newUser = FirebaseManager.Instance.BRARATOFirebaseAuthManager.user;
+            newUser.FirstName = firstNameIF.text;
+            newUser.LastName = lastNameIF.text;
+            newUser.NickName = nicknameIF.text;
+            yield return CreateNewUserBRARATOCoroutine();
+        }
+
+        /// <summary>Leaves the panel for the start panel on the next frame.</summary>
+        private IEnumerator CancelCoroutine()
+        {
+            yield return null;
+            UIHelper.Instance.ClosePanels();
+            UIHelper.Instance.OpenStartPanel();
+        }
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Something that belongs to a machine's theme.
+/// </summary>
+public interface IThemedObject
+{
+	string theme { get; }
+}

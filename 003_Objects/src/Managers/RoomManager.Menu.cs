@@ -1,0 +1,34 @@
+using System;
+using Photon.Pun;
+using Objects;
+using Photon.Realtime;
+
+namespace Managers
+{
+    public partial class RoomManager
+    {
+        /// <summary>Whether the player has just come back from a game (the menu tidies up once).</summary>
+        public static bool JustPlayed;
+
+        /// <summary>Whether the player is in a sandbox room.</summary>
+        public static bool IsOnSandbox;
+
+        /// <summary>Run once when the room closes or its game has been played.</summary>
+        public static Action OnRoomClosedOrGamePlayed;
+
+        /// <summary>Creates the game the creation handler is set up for: a room in its region, on its map.</summary>
+        public void StartGame()
+        {
+            CreateRoomHandler handler = GameCreator.Instance.CreateHandler;
+            IsOnSandbox = handler.IsSandbox;
+            PhotonNetwork.CreateRoom(null, new RoomOptions
+            {
+                CustomRoomProperties = new ExitGames.Client.Photon.Hashtable
+                {
+                    [RoomInfoKeys.SELECTED_MAP] = handler.LocationIndex,
+                    ["region"] = handler.CreateGameRegion
+                }
+            });
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>A chat message's text, with its sender's name, its id and its style.</summary>
+public class MessageHandler : MonoBehaviour
+{
+    /// <summary>A message shows at most this many characters.</summary>
+    public const int CST_MAX_MESSAGE_LENGTH = 120;
+
+    [SerializeField] private TMP_Text messageText;
+
+    public string SenderName { get; private set; }
+    public string MessageId { get; private set; }
+    public string Style { get; private set; }
+    public bool IsGhost { get; private set; }
+
+    /// <summary>Shows the message (cut to the longest length), in italics for a ghost.</summary>
+    public void SetText(string message, bool isGhost, string senderName, string messageId, string style)
+    {
+        SenderName = senderName;
+        MessageId = messageId;
+        Style = style;
+        IsGhost = isGhost;
+        string shown = message.Length > CST_MAX_MESSAGE_LENGTH ? message.Substring(0, CST_MAX_MESSAGE_LENGTH) : message;
+        messageText.text = isGhost ? $"<i>{shown}</i>" : shown;
+    }
+}
+
+/// <summary>A player's chat message: its background and the sender's name and colour.</summary>
+public class UserMessageHandler : MonoBehaviour
+{
+    [SerializeField] private Image background;
+    [SerializeField] private TMP_Text nameText;
+
+    public void SetBackgroundImage(Color color)
+    {
+        if (background != null)
+            background.color = color;
+    }
+
+    /// <summary>The sender's name, in italics for a ghost.</summary>
+    public void SetNameText(string senderName, bool isGhost)
+    {
+        if (nameText != null)
+            nameText.text = isGhost ? $"<i>{senderName}</i>" : senderName;
+    }
+
+    /// <summary>The name's colour; a ghost's name is half see-through.</summary>
+    public void SetNameColour(Color color, bool isGhost)
+    {
+        if (nameText != null)
+            nameText.color = isGhost ? new Color(color.r, color.g, color.b, color.a * 0.5f) : color;
+    }
+}

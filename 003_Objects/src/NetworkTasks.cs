@@ -1,0 +1,27 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// The tasks completed through the network's task list: completing one records it and tells the
+/// listeners, then the panel is closed.
+/// </summary>
+public static class NetworkTasks
+{
+    public const string DailyReport = "DailyReport";
+    public const string ShowerDrain = "ShowerDrain";
+
+    private static readonly HashSet<string> completed = new HashSet<string>();
+
+    /// <summary>Raised with each task completed.</summary>
+    public static event Action<string> OnTaskCompleted;
+
+    public static bool IsCompleted(string task) => completed.Contains(task);
+
+    /// <summary>Completes the task, then closes its panel at once.</summary>
+    public static void CompleteTask(string task, Action<float> close)
+    {
+        completed.Add(task);
+        OnTaskCompleted?.Invoke(task);
+        close?.Invoke(0f);
+    }
+}

@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System.Linq;
+using Handlers.GameHandlers.PlayerHandlers;
+using UnityEngine;
+
+namespace Objects.PlayerRoles.Classic
+{
+    /// <summary>
+    /// The duck's kill: its button, the players it picks from, and the kill timer.
+    /// </summary>
+    public partial class Duck
+    {
+        /// <summary>Set while the duck sabotages (its sabotage is being bought or runs).</summary>
+        protected bool UseRippers;
+
+        /// <summary>Seconds until the duck may kill again, and the cooldown a kill starts.</summary>
+        protected float killTimer;
+        protected float killTimerTarget;
+
+        /// <summary>The entity the kill button is aimed at.</summary>
+        protected PlayableEntity killButtonTarget;
+
+        public UICooldownButton KillButton
+        {
+            get => killButton;
+            set => killButton = value;
+        }
+
+        /// <summary>Every player in the match.</summary>
+        protected List<PlayableEntity> AllPlayers => PlayerController.PlayerControllers.Values.Where(p => p != null).Cast<PlayableEntity>().ToList();
+
+        /// <summary>The ids of the players holding a jester role.</summary>
+        protected List<string> AllJesterPlayers => PlayableEntity.PlayableEntities.Values
+            .Where(e => e != null && e.PlayerRole != null && e.PlayerRole.GetType().Name == "Jester")
+            .Select(e => e.UserID).ToList();
+
+        /// <summary>Counts the kill timer down, and shows it on the kill button.</summary>
+        protected void UpdateKillButtonCooldown()
+        {
+            if (killTimer > 0f) killTimer = Mathf.Max(0f, killTimer - Time.deltaTime);
+            if (killButton == null) return;
+            killButton.isCoolingDown = killTimer > 0f;
+            killButton.CooldownInSeconds = killTimer;
+        }
+    }
+}

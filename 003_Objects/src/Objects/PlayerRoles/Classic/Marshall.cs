@@ -1,0 +1,14 @@
+using UnityEngine.Scripting;
+
+namespace Objects.PlayerRoles.Classic
+{
+    /// <summary>
+    /// A goose the ninja never picks as a target.
+    /// </summary>
+    [Preserve]
+    public class Marshall : Goose
+    {
+        public override string Name => "Marshall";
+        public override string SpotlightText => "Keep the peace; the ninja can't touch you.";
+    }
+}

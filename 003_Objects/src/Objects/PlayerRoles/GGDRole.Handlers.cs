@@ -1,0 +1,54 @@
+using System;
+using Handlers.GameHandlers.PlayerHandlers;
+using UnityEngine;
+
+namespace Objects.PlayerRoles
+{
+    /// <summary>
+    /// The role as the HUD and the transition screens show it: its name, colour, pictures and its
+    /// game role.
+    /// </summary>
+    public abstract partial class GGDRole
+    {
+        /// <summary>The pictures a role is shown with on the HUD.</summary>
+        [Serializable]
+        public class RoleDisplayInfo
+        {
+            public Sprite displayMug;
+        }
+
+        /// <summary>The team pictures shown to the voters.</summary>
+        [Serializable]
+        public class VoterMugshots
+        {
+            public Sprite architectIcon;
+        }
+
+        /// <summary>The role's place among the gallows mode's roles.</summary>
+        public class GameRole
+        {
+            private readonly GGDRole role;
+
+            public GameRole(GGDRole role) => this.role = role;
+
+            /// <summary>The gallows role of the same name as the role's type (None when it has none).</summary>
+            public Constants.GGDRole STORED_GAME_ROLE =>
+                Enum.TryParse(role.RoleType.ToString(), out Constants.GGDRole gameRole) ? gameRole : Constants.GGDRole.None;
+        }
+
+        public RoleDisplayInfo displayInfo = new RoleDisplayInfo();
+
+        public VoterMugshots voterMugshots = new VoterMugshots();
+
+        /// <summary>The role's first picture on the end screen.</summary>
+        public Sprite screenSprite1;
+
+        public GameRole gameRole => new GameRole(this);
+
+        public string roleName => Name;
+
+        public Color roleColor => Color;
+
+        public RoleType roleType => RoleType;
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Where the player stands with an offer, as the offers' state number gives it.
+/// </summary>
+public enum OfferState
+{
+	Inactive,
+	Active,
+	Claimed
+}

@@ -1,0 +1,8 @@
+using UnityEngine.InputSystem;
+
+/// <summary>The devices the local player plays with.</summary>
+public class PlayerInputManager : Singleton<PlayerInputManager>
+{
+    /// <summary>The gamepad in use, none when no gamepad is plugged in.</summary>
+    public Gamepad Gamepad => Gamepad.current;
+}

@@ -1,0 +1,83 @@
+using UnityEngine;
+
+namespace Prefabs.UI.Task_Panels.Common;
+
+/// <summary>
+/// The drag state the panel games share: the items held, whether one is down, where it was picked up,
+/// the pointer while dragging, and the panel's buttons and sounds.
+/// </summary>
+public abstract partial class DraggableTaskPanel
+{
+    /// <summary>The panel's draggable items.</summary>
+    protected DraggableItem[] draggableItems = new DraggableItem[0];
+
+    /// <summary>The group of the panel's buttons (switched off while the game ends).</summary>
+    [SerializeField]
+    protected CanvasGroup buttonCanvasGroup;
+
+    /// <summary>Set while an item is held.</summary>
+    protected bool itemDown;
+
+    /// <summary>Set while the player grabs the panel's tool.</summary>
+    protected bool isGrabbing;
+
+    /// <summary>Whether the player may pick items up.</summary>
+    protected bool canDrag = true;
+
+    /// <summary>Where (anchored) the held item was when it was picked up.</summary>
+    protected Vector2 originalMousePosition;
+
+    /// <summary>The transform of the canvas the panel is drawn in.</summary>
+    protected Transform canvasTransform => canvas != null ? canvas.transform : GetComponentInParent<Canvas>()?.transform;
+
+    /// <summary>The pointer dragging now: the gamepad's cursor while a panel cursor is live, else the mouse.</summary>
+    protected Vector3 lastDragMousePosition
+    {
+        get
+        {
+            GamepadCursor cursor = GamepadCursorManager.Instance.GetCursor();
+            return cursor != null ? cursor.CurrentPosition() : Input.mousePosition;
+        }
+    }
+
+    /// <summary>Whether a gamepad is plugged in.</summary>
+    protected bool IsGamepadConnected() => GamepadCursorManager.Instance.IsGamepadConnected();
+
+    /// <summary>Picks the item up as the draggable (made on first use); the item is then down.</summary>
+    protected void ClickItem(GameObject item, ref DraggableItem draggable, bool ignoreBody = false)
+    {
+        draggable ??= new DraggableItem(this);
+        if (item.transform is RectTransform rect)
+            originalMousePosition = rect.anchoredPosition;
+
+        draggable.PickUp(item, ignoreBody);
+        itemDown = true;
+    }
+
+    /// <summary>Lets go of the held item; nothing is down any more.</summary>
+    protected void ReleaseItem(ref DraggableItem draggable)
+    {
+        draggable?.Release();
+        itemDown = false;
+    }
+
+    /// <summary>Ends every drag of the panel: all its items are let go.</summary>
+    protected void ResetDrag()
+    {
+        foreach (DraggableItem item in draggableItems)
+            item?.Release();
+
+        itemDown = false;
+        isGrabbing = false;
+    }
+
+    /// <summary>Closes the panel.</summary>
+    protected void ClosePanel() => Close();
+
+    /// <summary>Silences every sound of the panel.</summary>
+    protected void StopAllSounds()
+    {
+        foreach (AudioSource source in GetComponentsInChildren<AudioSource>(true))
+            source.Stop();
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Lets the seat see the colours of others' cards.
+/// </summary>
+public class SleuthSeeCardColors : MonoBehaviour
+{}

@@ -1,0 +1,20 @@
+using System;
+
+/// <summary>
+/// Switching the language the game is read in.
+/// </summary>
+public partial class TranslationManager
+{
+    /// <summary>Set while the game runs in translation mode (the translators' tool).</summary>
+    public static bool InTranslationMode;
+
+    /// <summary>Raised with the new language's ISO code.</summary>
+    public static event Action<string> LocalizationChanged;
+
+    /// <summary>Makes the language of the ISO code the one in use.</summary>
+    public static void ChangeLocalization(string languageISO)
+    {
+        Localizer.CurrentLanguageCode = languageISO;
+        LocalizationChanged?.Invoke(languageISO);
+    }
+}
