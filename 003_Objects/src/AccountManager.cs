@@ -4,7 +4,7 @@ using UnityEngine;
 /// The player's account records: its wins and losses (the last game's result is counted once the
 /// menu is back), and the version of the account data loaded.
 /// </summary>
-public class AccountManager : Singleton<AccountManager>
+public partial class AccountManager : Singleton<AccountManager>
 {
     /// <summary>Counted up each time the account's settings are loaded again.</summary>
     public static int loadingVersion;

@@ -1,5 +1,6 @@
 using System;
 using Newtonsoft.Json.Linq;
+using Managers;
 using Objects;
 using Photon.Chat;
 using Photon.Pun;

@@ -27,7 +27,7 @@ public class AssassinRoleGuessHandler : MonoBehaviour
 
         roleFrame.color = Color.Lerp(role.GetColor(), Color.white, 0.5f);
 
-        roleText.text = role.GetLocalizedEnumString();
+        roleText.text = role.LocalizedRoleName();
 
         // Old listeners are removed so a reused button sends only one guess.
         button.onClick.RemoveAllListeners();

@@ -6,7 +6,7 @@ using Photon.Pun;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class BannedDraftRolesHandler : MonoBehaviour
+public partial class BannedDraftRolesHandler : SettingObjectHandler
 {
     public Dictionary<RoleType, DraftBanRoleHandler> draftBanRoles = new();
 

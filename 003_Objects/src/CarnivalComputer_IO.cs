@@ -43,7 +43,7 @@ public class CarnivalComputer_IO : TaskPanel
 	public void OnClickRestart()
 	{
 		// Play reset sound
-		SoundInstance audio = AudioPlayer.PlaySFX(resetButtonSFX);
+		AudioInstance audio = AudioPlayer.PlaySFX(resetButtonSFX);
 		audio.SetParent(transform);
 		audio.SetRangeMode(minDistance: transform.position.x, maxDistance:gameDistance);
 
@@ -58,7 +58,7 @@ public class CarnivalComputer_IO : TaskPanel
 
         yield return new WaitForSeconds(1.99f);
         loadingAnimator.SetTrigger(Load);
-		SoundInstance audio = AudioPlayer.PlaySFX(pcStartingSFX);
+		AudioInstance audio = AudioPlayer.PlaySFX(pcStartingSFX);
 		audio.SetParent(transform);
 		audio.SetRangeMode(minDistance: transform.position.x, maxDistance:gameDistance);
 

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using TMPro;
 using Prefabs.UI.Task_Panels.Common;
 
-public class ChapelConversation : TaskPanel
+public partial class ChapelConversation : TaskPanel
 {
     public enum MessageType
     {

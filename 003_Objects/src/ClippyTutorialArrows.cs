@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Assets.Scripts.Objects;
 using UnityEngine;
 
-public class ClippyTutorialArrows : MonoBehaviour
+public partial class ClippyTutorialArrows : MonoBehaviour
 {
 	/// <summary>
 	/// Pairs a tutorial hint message with the arrow objects shown for it.

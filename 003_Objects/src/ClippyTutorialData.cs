@@ -3,7 +3,7 @@ using Steamworks;
 using UnityEngine;
 using UnityEngine.UI;
 
-public struct ClippyTutorialMessage
+public partial struct ClippyTutorialMessage
 {
 	public TranslationItem Message;
 

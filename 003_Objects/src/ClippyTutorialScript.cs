@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class ClippyTutorialScript
+public partial class ClippyTutorialScript
 {
 	public EClippyTutorialScript Script;
 

@@ -15,7 +15,7 @@ public class ObjectiveSpec
 /// <summary>
 /// The game's design data: each mode's objectives, and the object the menu last selected.
 /// </summary>
-public static class DMG
+public static partial class DMG
 {
     /// <summary>
     /// A mode's design data.
@@ -28,7 +28,7 @@ public static class DMG
     /// <summary>
     /// The design data sets.
     /// </summary>
-    public class DataSets
+    public partial class DataSets
     {
         /// <summary>The modes' data, by mode (made on first use).</summary>
         public readonly ModeTable Modes = new ModeTable();

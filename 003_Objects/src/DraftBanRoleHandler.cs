@@ -3,7 +3,7 @@ using Handlers.SettingsHandler;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class DraftBanRoleHandler : MonoBehaviour
+public partial class DraftBanRoleHandler : MonoBehaviour
 {
     [Header("Handlers")]
     public RoleSquareHandler roleSquareHandler;

@@ -9,5 +9,6 @@ public enum EAnimatedEffect
 	Despawn_Mummy,
 	Despawn_Demon,
 	Poof,
+	TorchSmoke,
 	COUNT
 }

@@ -68,5 +68,12 @@ public enum EClippyTutorialMessage
 	CLAWMACHINETUTORIAL_PECKANDCLAW_INTRO,
 	CLAWMACHINETUTORIAL_PECKANDCLAW_DETAILS,
 	CLAWMACHINETUTORIAL_PECKANDCLAW_MACHINE,
-	CLAWMACHINETUTORIAL_PECKANDCLAW_REWARD
+	CLAWMACHINETUTORIAL_PECKANDCLAW_REWARD,
+	/// <summary>
+	/// Each tutorial's closing message, after the claw machine steps.
+	/// </summary>
+	GooseTutorial_Outro,
+	MenuTutorial_Outro,
+	DuckTutorial_Outro,
+	ClawMachineTutorial_Outro
 }

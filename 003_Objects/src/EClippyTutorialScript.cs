@@ -1,6 +1,7 @@
 /// <summary>
 /// Byte-backed, with each tutorial in its own block: goose 0 to 14, menu from 25, duck from 50 and
-/// claw machine from 75. Finished is pinned at 100 so it stays above every step value.
+/// claw machine from 75. Finished is pinned at 100 so it stays above every step value; the
+/// messages within the steps come after it.
 /// </summary>
 [System.Serializable]
 public enum EClippyTutorialScript : byte
@@ -36,5 +37,89 @@ public enum EClippyTutorialScript : byte
 	ClawMachineTutorial_Intro = 75,
 	ClawMachineTutorial_PeckAndClaw,
 	ClawMachineTutorial_Completed,
-	Finished = 100
+	Finished = 100,
+	/// <summary>
+	/// The messages within the goose steps, numbered from 101 (a message's number is its index in
+	/// its script; gaps leave room for the messages between the named ones).
+	/// </summary>
+	GooseTutorial_Intro_Start = 101,
+	GooseTutorial_Intro_Movement5 = 106,
+	GooseTutorial_Intro_Movement7 = 108,
+	GooseTutorial_Intro_Selection7 = 115,
+	GooseTutorial_Intro_End = 116,
+	GooseTutorial_SensorAbility_Charges = 117,
+	GooseTutorial_ActionsAndTask_Task1 = 118,
+	GooseTutorial_ActionsAndTask_Task2 = 119,
+	GooseTutorial_ActionsAndTask_DuringScan = 120,
+	GooseTutorial_ActionsAndTask_Task8 = 125,
+	GooseTutorial_FoundTask_Task = 126,
+	GooseTutorial_FoundTask_Task2 = 127,
+	GooseTutorial_WaterCooler_Selection = 128,
+	GooseTutorial_WaterCooler_Selection4 = 131,
+	GooseTutorial_WaterCooler_Moving = 132,
+	GooseTutorial_AfterScan_Tasks = 133,
+	GooseTutorial_AfterScan_CreationCompleted = 134,
+	GooseTutorial_TaskProgress_Duck5 = 139,
+	GooseTutorial_TaskProgress_EmergencyMeeting = 140,
+	GooseTutorial_ClosePanel1 = 141,
+	GooseTutorial_ClosePanel_MeetingChat3 = 142,
+	GooseTutorial_ClosePanel3 = 143,
+	GooseTutorial_ClosePanel_End = 144,
+	GooseTutorial_ChatParts_End = 145,
+	GooseTutorial_MiniMap_Exclamation = 146,
+	GooseTutorial_MiniMap_End = 147,
+	GooseTutorial_MiniMap_Meeting = 148,
+	GooseTutorial_LightActions = 149,
+	GooseTutorial_HelpPanel = 150,
+	GooseTutorial_HelpPanel_End = 151,
+	/// <summary>
+	/// The messages within the duck steps, from 160, in the order the duck tutorial shows them.
+	/// </summary>
+	DuckTutorial_Intro_Established = 160,
+	DuckTutorial_Kill,
+	DuckTutorial_Kill_Decoy,
+	DuckTutorial_Kill_WorkTasks,
+	DuckTutorial_Kill_End,
+	DuckTutorial_Kill_IntroductionPlayer,
+	DuckTutorial_SabotageAbility,
+	DuckTutorial_SabotageAbility_End,
+	DuckTutorial_SabotageAbility_End2,
+	DuckTutorial_SabotageAbility_GoStart,
+	DuckTutorial_SabotageAbilityIntro_GoStart,
+	DuckTutorial_SabotageAbility_Complete,
+	DuckTutorial_SabotagePanel_Animator,
+	DuckTutorial_SabotagePanel_GoSabotage,
+	DuckTutorial_SabotageSelected_Exclamation,
+	DuckTutorial_SabotageUnlocked_Available,
+	DuckTutorial_SabotageUnlocked_Completed,
+	DuckTutorial_UnlockA1,
+	DuckTutorial_UnlockA1_GoRight,
+	DuckTutorial_UnlockA1_PressInteract,
+	DuckTutorial_UnlockA1_Completed,
+	DuckTutorial_UnlockA1_Animator,
+	DuckTutorial_PressN,
+	DuckTutorial_PressN_Panel,
+	DuckTutorial_PressN_End,
+	DuckTutorial_CallSabotage,
+	DuckTutorial_CallSabotage_Animator,
+	DuckTutorial_CallSabotage_Critical1,
+	DuckTutorial_CallSabotage_Maze,
+	DuckTutorial_CallSabotagePostKill,
+	DuckTutorial_CallSabotagePostKill_Completed,
+	DuckTutorial_VentReplacement,
+	DuckTutorial_VentReplacement_Wires,
+	DuckTutorial_VentReplacement_GoVent,
+	DuckTutorial_VentReplacement_InVent,
+	DuckTutorial_VentReplacement_MAVents,
+	DuckTutorial_VentReplacement_VentsClosed,
+	DuckTutorial_VentReplacement_Ducks,
+	DuckTutorial_VentReplacement_Completed,
+	DuckTutorial_VentTutorial,
+	DuckTutorial_VentTutorial_Intro,
+	DuckTutorial_VentTutorial_PressInteract,
+	DuckTutorial_VentTutorial_InVent,
+	DuckTutorial_VentTutorial_GoVent,
+	DuckTutorial_VentTutorial_GoVentTasks,
+	DuckTutorial_VentTutorial_Completed,
+	DuckTutorial_VentTutorial_Completed_Comment
 }

@@ -46,5 +46,6 @@ public enum EDeathReason : byte
 	Sabotage,
 	KilledByGoose,
 	WasEjected,
-	WasKilled
+	WasKilled,
+	ItWasAccident
 }

@@ -22,5 +22,19 @@ public enum EGameMode : byte
 	Sandbox,
 	Knockout,
 	Disruption,
-	Shutdown
+	Shutdown,
+	/// <summary>The room settings' modes: the host's own, the master mode, the sizes and the special modes.</summary>
+	Host,
+	Master,
+	Large,
+	ExtraLarge,
+	Reveal,
+	Test,
+	Forced13A,
+	Chaos,
+	Revival,
+	Normal,
+	/// <summary>The sheep and wolf mode; it spawns no pickups.</summary>
+	SHEEP_WOLF,
+	PropHunt
 }

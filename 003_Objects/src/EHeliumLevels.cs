@@ -6,5 +6,7 @@ public enum EHeliumLevels : byte
 	None,
 	Normal,
 	Clown,
-	Helium2 = Clown
+	Helium2 = Clown,
+	Floating,
+	RolePowerManipulated
 }

@@ -3,5 +3,6 @@
 /// </summary>
 public enum EInputType
 {
-    YellowStick
+    YellowStick,
+    Keyboard
 }

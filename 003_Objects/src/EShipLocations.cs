@@ -3,5 +3,6 @@
 /// </summary>
 public enum EShipLocations
 {
-    Minigame
+    Minigame,
+    Ship
 }

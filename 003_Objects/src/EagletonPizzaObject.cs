@@ -34,7 +34,7 @@ public class EagletonPizzaObject : MonoBehaviour
                 Handlers.GameHandlers.PathingHandler.Instance.DestroyObject(pathingObject);
             } 
             else 
-                Object.Destroy(gameObject);
+                UnityEngine.Object.Destroy(gameObject);
         }      
     }
 

@@ -15,4 +15,20 @@ public class EventPickupInfo
 	public int positionId;
 
 	public bool isActive;
+
+	/// <summary>The spawn position of the pickup (its positionId).</summary>
+	[Newtonsoft.Json.JsonIgnore]
+	public int pickupPositionId
+	{
+		get => positionId;
+		set => positionId = value;
+	}
+
+	/// <summary>The pickup prefab shown at the position (its prefabId).</summary>
+	[Newtonsoft.Json.JsonIgnore]
+	public int eventPickupIndex
+	{
+		get => prefabId;
+		set => prefabId = value;
+	}
 }

@@ -1,3 +1,4 @@
+using Assets.Scripts.Objects;
 using I2.Loc;
 using System;
 using TMPro;

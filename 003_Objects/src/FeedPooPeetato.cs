@@ -12,7 +12,7 @@ using Random = UnityEngine.Random;
 /// Feeding panel: the task passes once every food except the last one (the spear) has touched the
 /// mouth.
 /// </summary>
-public class FeedPooPeetato : TaskPanel, GamepadCursor.IGamepadCursorUpdate
+public partial class FeedPooPeetato : TaskPanel, GamepadCursor.IGamepadCursorUpdate
 {
     [SerializeField] private RectTransform mainFrame;
     [SerializeField] private RectTransform[] foods;

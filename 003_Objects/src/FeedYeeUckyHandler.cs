@@ -1,6 +1,4 @@
 using Managers.GameManagers;
-using Common;
-using Interfaces;
 using System;
 using UnityEngine;
 using Utilities;
@@ -12,7 +10,7 @@ using Handlers.GameHandlers;
 /// Spawns offering food across rooms; after four foods are consumed, the monster appears and this
 /// handler turns itself off.
 /// </summary>
-public class FeedYeeUckyHandler : Singleton<FeedYeeUckyHandler>
+public partial class FeedYeeUckyHandler : Singleton<FeedYeeUckyHandler>
 {
     [SerializeField] public MayanFood[] foodPrefabs;
     [SerializeField] public Transform[] foodSpawnPositions;

@@ -10,7 +10,7 @@ using Handlers.GameHandlers;
 /// Match-striking panel: the match is dragged against a fire collider, and enough accumulated
 /// movement while in contact lights the torch chosen by targetTorch.
 /// </summary>
-public class FixMayanLights : MonoBehaviour, GamepadCursor.IGamepadCursor
+public partial class FixMayanLights : MonoBehaviour, GamepadCursor.IGamepadCursor
 {
 	[SerializeField] private Collider2D matchCollider, matchBoxCollider;
 	[SerializeField] private Image matchHead;

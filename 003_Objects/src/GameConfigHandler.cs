@@ -8,7 +8,7 @@ public enum TaskProgressIndicatorType
 }
 
 /// <summary>The running game's configuration: its kind and its map's settings.</summary>
-public class GameConfigHandler : MonoBehaviour
+public partial class GameConfigHandler : MonoBehaviour
 {
     [System.Serializable]
     public class MapConfiguration

@@ -5,7 +5,7 @@ using UnityEngine.InputSystem;
 /// <summary>
 /// The players' controllers, by actor number: what each pressed this frame.
 /// </summary>
-public class GameInputManager : Singleton<GameInputManager>
+public partial class GameInputManager : Singleton<GameInputManager>
 {
     /// <summary>
     /// A player's controller. The local player's reads the devices: action two is the gamepad's east button or Escape.

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The game's core: the handler that holds the modes and maps of the match being set up.
 /// </summary>
-public static class GameKernel
+public static partial class GameKernel
 {
     private static GameKernelHandler handler;
 

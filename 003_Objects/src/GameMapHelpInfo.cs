@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// Pairs a map with the help entries listed for it.
 /// </summary>
 [Serializable]
-public class GameMapHelpInfo
+public partial class GameMapHelpInfo
 {
     public EMap map;
     public List<MapHelpValue> includedHelpInfo;

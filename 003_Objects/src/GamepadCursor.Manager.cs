@@ -22,4 +22,10 @@ public partial class GamepadCursor
         cursorImage.sprite = showingCustomImage ? sprite : ownCursorSprite;
         cursorRect.localScale = Vector3.one * (showingCustomImage ? scale : 1f);
     }
+
+    /// <summary>The panel starts getting the gamepad's callbacks (through the cursor manager).</summary>
+    public static void AddGamepadCursorListener(IGamepadCursor panel) => GamepadCursorManager.Instance.RegisterGamepadInterface(panel);
+
+    /// <summary>The panel stops getting the gamepad's callbacks.</summary>
+    public static void RemoveGamepadCursorListener(IGamepadCursor panel) => GamepadCursorManager.Instance.UnregisterGamepadInterface(panel);
 }

@@ -69,7 +69,7 @@ public partial class GamepadNavHelper : MonoBehaviour
 	private bool isScrollRect;
 
 	[SerializeField]
-	private ScrollRect scrollRect;
+	public ScrollRect scrollRect;
 
 	[SerializeField]
 	private float scrollOffset;

@@ -22,7 +22,7 @@ public class GamepadNavigationGridCollection
 }
 
 [Serializable]
-public class GamepadNavigationGridElement
+public partial class GamepadNavigationGridElement : MonoBehaviour
 {		
 	[Header("Highlight")]
 	public TMP_Text textHighlight;

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Random = UnityEngine.Random;
 
 [Serializable]
-public class GamepadNavigationHelper
+public partial class GamepadNavigationHelper : MonoBehaviour
 {
 	[Header("Highlight")]
 	public TMP_Text textHighlight;

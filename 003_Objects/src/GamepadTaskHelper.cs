@@ -200,7 +200,7 @@ public partial class GamepadTaskHelper : MonoBehaviour
         }
     }
 
-    void OnDisable()
+    public void OnDisable()
     {
         RemoveInputActions();
     }
@@ -268,7 +268,10 @@ public partial class GamepadTaskHelper : MonoBehaviour
             use.performed -= UseClicked;
 
         if (rStick != null)
+        {
             rStick.performed -= RStickRotated;
+            rStick.performed -= RightStickScrolled;
+        }
 
         if (close != null)
             close.performed -= CloseClicked;

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
-public class GenericPopupHandler : MonoBehaviour
+public partial class GenericPopupHandler : MonoBehaviour
 {
     /// <summary>
     /// Layout chosen for a popup; None is the first member and so the default value of a
@@ -24,6 +24,9 @@ public class GenericPopupHandler : MonoBehaviour
         Large_Image_TwoButtons,
         Error_Details,
         Checkbox,
+        OneButton,
+        TwoButtons,
+        Auxiliary,
     }
 
     /// <summary>
@@ -51,7 +54,7 @@ public class GenericPopupHandler : MonoBehaviour
     /// used, so readers should check the fields that match variant.
     /// </summary>
     [Serializable]
-    public class PopupDetails
+    public partial class PopupDetails
     {
         public PopupVariant variant;
         public string header;

@@ -10,7 +10,7 @@ using Handlers.GameHandlers;
 /// Skull puzzle: skulls are rotated and swapped until all six sit at their target positions, which
 /// reveals the idol.
 /// </summary>
-public class GetFakeIdol : TaskPanel
+public partial class GetFakeIdol : TaskPanel
 {
 	[SerializeField] private Image[] skulls;
 	[SerializeField] private Sprite[] skullSprites;

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// A goose model's cosmetics: the one worn in each cosmetic kind.
 /// </summary>
-public class GooseController : MonoBehaviour
+public partial class GooseController : MonoBehaviour
 {
 	public Dictionary<string, string> currentUnlockables = new Dictionary<string, string>();
 }

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// while the button is interactable, and entries 2 and 3 are used while it is not.
 /// </summary>
 [DisallowMultipleComponent]
-public class HelpPanelButton : MonoBehaviour
+public partial class HelpPanelButton : MonoBehaviour
 {
     [SerializeField] private Color[] colorSet;
     [SerializeField] private HelpPanelHandler.EHelpPanelButton buttonId;

@@ -1,15 +1,7 @@
 using Cinemachine;
 using Common;
 using DarkTonic.MasterAudio;
-using Global.Minigames.Codebreaker;
-using Global.MMO.ProgressionSystem;
-using Global.MMO.Timer.Enums;
-using Global.RoundSchedule.Rounds;
-using Global.Settings;
-using Global.Utilities;
 using Handlers.GameHandlers.PlayerHandlers;
-using Interfaces;
-using Schemas;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Utilities;

@@ -28,7 +28,7 @@ public class LootBoxGamepadSelector : MonoBehaviour, ISelectHandler, IDeselectHa
 	private void Awake()
 	{ //set component references
         levelLootBox = GetComponent<Objects.LevelLootBox>();
-		onMouseUp = levelLootBox.OnMouseUp.GetComponent<OnMouseUp>();
+		onMouseUp = levelLootBox.MouseClickEvent.GetComponent<OnMouseUp>();
 	}
 
 	private void OnEnable()

@@ -7,7 +7,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class MapHelpValue : MonoBehaviour
+public partial class MapHelpValue : MonoBehaviour
 {
     [Separator("ID", true)]
     public string id;

@@ -1,6 +1,7 @@
 using Handlers.GameHandlers.PlayerHandlers;
 using Photon.Pun;
 using UnityEngine;
+using Managers;
 
 /// <summary>
 /// Shows the upper or lower mask depending on whether the tracked player is above a y threshold,

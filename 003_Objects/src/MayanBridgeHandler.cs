@@ -1,18 +1,14 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Handlers.AudioHandlers;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
-using Handlers.GameHandlers.PlayerHandlers.PlayerAK;
 using Handlers.GameHandlers.SpecialBehaviour;
 using Handlers.GameHandlers.SpecialBehaviour.SabotageHandlers;
 using Handlers.Management.GameModeManagers;
-using Handlers.Maps;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Photon.Pun;
-using Second;
 using UnityEngine;
 using UnityEngine.Rendering;
 using Behaviour = UnityEngine.Behaviour;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class MayanFood : MonoBehaviour
+public partial class MayanFood : MonoBehaviour
 {
     public int positionIndex;
     public int foodIndex;

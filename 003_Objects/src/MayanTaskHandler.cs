@@ -93,7 +93,7 @@ public class MayanTaskHandler : Singleton<MayanTaskHandler>
 			}
 			if(tasks.Count>0)
 			{
-				taskName = tasks[UnityEngine.Random.Range(0, tasks.Count)].id;
+				taskName = tasks[UnityEngine.Random.Range(0, tasks.Count)].taskId;
 			} else
 			{
 				taskName = $"MAYAN GOD{index + 1}";
@@ -104,7 +104,7 @@ public class MayanTaskHandler : Singleton<MayanTaskHandler>
 		}
 		Analytics.Instance.GodChant(taskName);
 		SetGod(index);
-		Utilities.PlayLocalSound(GMHandler.Instance.PartyAudioClipping.reaction);
+		Utilities.Utilities.PlayLocalSound(GMHandler.Instance.PartyAudioClipping.reaction);
 		// Feeding starts one second after the god is set, giving the reaction sound time to play.
 		Invoke(nameof(StartFeedGod), 1);
 	}

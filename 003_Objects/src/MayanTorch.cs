@@ -4,7 +4,7 @@ using Velnodex.Interactables;
 using APIs.DragAndDrop;
 using UnityEngine;
 
-public class MayanTorch : MonoBehaviour
+public partial class MayanTorch : MonoBehaviour
 {
     private int isTorchOnHash;
     [NonSerialized] public bool isLit;

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
  
-public class OnMouseUp : MonoBehaviour, IPointerUpHandler, IPointerDownHandler, IPointerClickHandler
+public partial class OnMouseUp : MonoBehaviour, IPointerUpHandler, IPointerDownHandler, IPointerClickHandler
 {
     //The events to execute when the pointer is released or the item is clicked.
     public UnityEvent OnPointerUpAction, OnPointerClickAction;

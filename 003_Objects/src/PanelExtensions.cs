@@ -115,4 +115,59 @@ public static class PanelExtensions
 
     /// <summary>The colour moved toward another by the fraction given.</summary>
     public static Color Lerped(this Color _from, Color _to, float _t) => Color.Lerp(_from, _to, _t);
+
+    /// <summary>Whether the value lies between the two bounds, both included.</summary>
+    public static bool Between(this float _value, float _min, float _max) => _value >= _min && _value <= _max;
+
+    /// <summary>
+    /// Shows a panel's contents and runs the task's setup; with no contents object (none set in the
+    /// panel) the fallback runs in its place.
+    /// </summary>
+    public static void RespectAndDoTask(this GameObject _contents, Action _doTask, Action _fallback = null)
+    {
+        if (_contents != null)
+        {
+            _contents.SetActive(true);
+            _doTask?.Invoke();
+        }
+        else
+        {
+            _fallback?.Invoke();
+        }
+    }
+
+    /// <summary>
+    /// Puts the gamepad cursor on the canvas and shows it (isActive), or hides it; the cursor shown
+    /// becomes the one the gamepad drives (GamepadHelper.GamepadCursorMethod).
+    /// </summary>
+    public static void RefreshGamepadCursor(this Canvas _canvas, RectTransform _cursor, bool isActive)
+    {
+        if (_cursor == null) return;
+        if (isActive)
+        {
+            if (_canvas != null && _cursor.parent != _canvas.transform)
+                _cursor.SetParent(_canvas.transform, true);
+            _cursor.SetAsLastSibling();
+            GamepadHelper.GamepadCursorMethod = _cursor;
+        }
+        else if (GamepadHelper.GamepadCursorMethod == _cursor)
+        {
+            GamepadHelper.GamepadCursorMethod = null;
+        }
+        _cursor.gameObject.SetActive(isActive);
+    }
+
+    /// <summary>Whether the gamepad's cursor is over the rect (false with no cursor).</summary>
+    public static bool CheckGamepadCursorInside(this RectTransform _rect)
+    {
+        RectTransform _cursor = GamepadHelper.GamepadCursorMethod;
+        return _cursor != null && RectTransformUtility.RectangleContainsScreenPoint(_rect, _cursor.position);
+    }
+
+    /// <summary>Whether the gamepad's cursor is away from the rect (false with no cursor).</summary>
+    public static bool CheckGamepadCursorOutside(this RectTransform _rect)
+    {
+        RectTransform _cursor = GamepadHelper.GamepadCursorMethod;
+        return _cursor != null && !RectTransformUtility.RectangleContainsScreenPoint(_rect, _cursor.position);
+    }
 }

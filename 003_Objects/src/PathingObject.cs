@@ -5,7 +5,7 @@ using DG.Tweening;
 /// Moves a debris object along a randomly chosen path of points, spinning it, and fades it at given
 /// points before restarting with a new random skin and path.
 /// </summary>
-public class PathingObject : MonoBehaviour
+public partial class PathingObject : MonoBehaviour
 {
     [System.Serializable]
     private struct Path

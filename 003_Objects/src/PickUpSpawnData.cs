@@ -13,4 +13,8 @@ public class PickUpSpawnData : RaldeTra
     [Separator("Artifacts", true)]
     public int pickupCooldownTime;
     public int activePickupCount;
+
+    /// <summary>Whether the pickups serve the lobby tutorial: each spawn resets the tutorial's pickup mode.</summary>
+    [Separator("Tutorial", true)]
+    public bool TutorialMode;
 }

@@ -8,7 +8,7 @@ using Schemas.Events;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class Pickup : MonoBehaviour
+public partial class Pickup : MonoBehaviour
 {
     [SerializeField] private Collider2D pickupCollider;
     [SerializeField] private GameObject pickupVisualObject;

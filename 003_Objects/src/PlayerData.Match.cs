@@ -42,6 +42,9 @@ public partial class PlayerData
     public string PlayerId => Entity != null ? Entity.UserID : null;
     public string Nickname => Entity != null ? Entity.Name : string.Empty;
 
+    /// <summary>The room the player stands in.</summary>
+    public string RoomName => Entity != null ? Entity.RoomName : string.Empty;
+
     /// <summary>Whether the player may see who killed the owner (a killer's effect).</summary>
     public bool CanSeeOwnerKiller;
 

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Holds the local player's saved record and writes it to the player prefs.
 /// </summary>
-public static class PlayerDataManager
+public static partial class PlayerDataManager
 {
 	private const string PlayerDataKey = "playerData";
 

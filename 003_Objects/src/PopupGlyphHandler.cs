@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// Floating input-button prompt that rises and fades in. Call SetPopupLocation with a screen
 /// position, then CreatePopup to convert it and pick the glyph for the current control device.
 /// </summary>
-public class PopupGlyphHandler : MonoBehaviour
+public partial class PopupGlyphHandler : MonoBehaviour
 {
     public bool isOnMouse;
     public bool overrideControllerLocation;

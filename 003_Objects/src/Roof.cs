@@ -42,18 +42,18 @@ public class Roof : MonoBehaviour
 	private void Awake()
 	{
 		blackImage.color = transparent;
-		state = RoofHandler.RoofState.Inside;
+		state = RoofHandler.RoofState.MovingInside;
 	}
 
 	public void ChangeRoofActive(bool newState)
 	{
 		if (newState == false)
 		{
-			handler.ChangeRoofState(RoofHandler.RoofState.Inside);
+			handler.ChangeRoofState(RoofHandler.RoofState.MovingInside);
 		}
 		else
 		{
-			handler.ChangeRoofState(RoofHandler.RoofState.Outside);
+			handler.ChangeRoofState(RoofHandler.RoofState.MovingOutside);
 		}
 	}
 
@@ -63,11 +63,11 @@ public class Roof : MonoBehaviour
 		{
 			// Unknown states fall through to Inside and leave the masks alone.
 			default:
-			case RoofHandler.RoofState.Inside:
-			case RoofHandler.RoofState.Far:
+			case RoofHandler.RoofState.MovingInside:
+			case RoofHandler.RoofState.MovingFarAway:
 				break;
-			case RoofHandler.RoofState.Outside:
-			case RoofHandler.RoofState.Close:
+			case RoofHandler.RoofState.MovingOutside:
+			case RoofHandler.RoofState.MovingNearby:
 				// Masks are fed the player's position only while the state is Outside or Close, so
 				// the shaders can cut out the area around the player.
 				Vector2 position = CameraHandler.PlayerTransform.position;
@@ -95,7 +95,7 @@ public class Roof : MonoBehaviour
 		{
 			if (BirdWatcherController.UIState != BirdWatcherUIState.Inactive)
 			{
-				bool doClassicAnimation = Utilities.IsClassicMode() || BirdWatcherController.IsTripleVisor;
+				bool doClassicAnimation = Utilities.Utilities.IsClassicMode() || BirdWatcherController.IsTripleVisor;
 				if (lockActiveState == false)
 				{
 					switch (BirdWatcherController.JustChangedVisorType)
@@ -135,11 +135,11 @@ public class Roof : MonoBehaviour
 	{
 		switch (state)
 		{
-			case RoofHandler.RoofState.Inside:
-			case RoofHandler.RoofState.Far:
-			case RoofHandler.RoofState.Close:
+			case RoofHandler.RoofState.MovingInside:
+			case RoofHandler.RoofState.MovingFarAway:
+			case RoofHandler.RoofState.MovingNearby:
 				break;
-			case RoofHandler.RoofState.Outside:
+			case RoofHandler.RoofState.MovingOutside:
 				if (isBlackTransitioning)
 				{
 					// Once the alpha is within 0.1 of opaque, it snaps to opaque and the
@@ -171,23 +171,23 @@ public class Roof : MonoBehaviour
 
 	public bool IsInside()
 	{
-		return state == RoofHandler.RoofState.Inside;
+		return state == RoofHandler.RoofState.MovingInside;
 	}
 	public void GoInside()
 	{
-		state = RoofHandler.RoofState.Inside;
+		state = RoofHandler.RoofState.MovingInside;
 	}
 	public void GoOutside()
 	{
-		state = RoofHandler.RoofState.Outside;
+		state = RoofHandler.RoofState.MovingOutside;
 	}
 	public void GoFarAway()
 	{
-		state = RoofHandler.RoofState.Far;
+		state = RoofHandler.RoofState.MovingFarAway;
 	}
 	public void GoCloser()
 	{
-		state = RoofHandler.RoofState.Close;
+		state = RoofHandler.RoofState.MovingNearby;
 	}
 
 	public void SwitchRoofSprite(Sprite sprite)

@@ -9,7 +9,7 @@ using UnityEngine;
 /// Sacrifice pairing: the first non-impostor to touch the bell is remembered, and the second is
 /// sacrificed, which reveals the first.
 /// </summary>
-public class SacrificeBell : MonoBehaviour
+public partial class SacrificeBell : MonoBehaviour
 {
 	public void OnTriggerEnter2D(Collider2D other)
 	{

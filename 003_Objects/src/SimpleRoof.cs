@@ -6,7 +6,7 @@ using ZalbeDor.Torque;
 /// A roof that fades its black cover unless the local player is under it or is a ghost allowed to
 /// see inside.
 /// </summary>
-public class SimpleRoof : MonoBehaviour {        
+public partial class SimpleRoof : MonoBehaviour {        
     public string _name;
     public SpriteRenderer _blackImage;
     public SpriteRenderer _simpleRoofMask;
@@ -41,7 +41,7 @@ public class SimpleRoof : MonoBehaviour {
 
         if (isNotLocalPlayerNearby){
             if (CameraHandler.LocalPlayerInGhostMode()
-                && (_visibleToGhosts || Utilities.IsSpectating())){
+                && (_visibleToGhosts || Utilities.Utilities.IsSpectating())){
                 // Lerping at deltaTime times 10 covers most of the gap in about a tenth of a
                 // second, whatever the frame rate.
                 _blackImage.color = Color.Lerp(_blackImage.color, _transparent, Time.deltaTime * 10);

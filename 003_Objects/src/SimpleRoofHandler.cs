@@ -1,4 +1,4 @@
-using Second;
+using Handlers.GameHandlers;
 using UnityEngine;
 
 /// <summary>
@@ -31,7 +31,7 @@ public class SimpleRoofHandler : MonoBehaviour
         {
             if (enterSimpleRoof)
             {
-                if(simpleRoof.roomName == roofName)
+                if(simpleRoof._name == roofName)
 				{
                     simpleRoof.Hide(this._fadeTime);
                 }
@@ -75,7 +75,7 @@ public class SimpleRoofHandler : MonoBehaviour
         {
             foreach (string roofName in roomNames)
 			{
-                if (simpleRoofs[i].roomName == roofName)
+                if (simpleRoofs[i]._name == roofName)
                 {
                     if (isBirdwatcherOn)
                     {
@@ -116,7 +116,7 @@ public class SimpleRoofHandler : MonoBehaviour
         {
             foreach (string roofName in roomNames)
             {
-                if (simpleRoofs[i].roomName == roofName)
+                if (simpleRoofs[i]._name == roofName)
                 {
                     simpleRoofs[i].gameObject.SetActive(status);
                     if(status)

@@ -11,7 +11,7 @@ using Random = UnityEngine.Random;
 /// Panel where a held pot is thrown into the other pots; pieces scatter, and hitting the
 /// MasterPiece shows the emerald and marks progress.
 /// </summary>
-public class SmashPots : DraggableTaskPanel, GamepadCursor.IGamepadCursor, GamepadCursor.IGamepadCursorUpdate
+public partial class SmashPots : DraggableTaskPanel, GamepadCursor.IGamepadCursor, GamepadCursor.IGamepadCursorUpdate
 {
     [Separator("Refs", true)] [SerializeField] private Image[] pots;
     [SerializeField] private GameObject emerald;

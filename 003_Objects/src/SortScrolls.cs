@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Utilities;
 using UnityEngine.UI;
 using Prefabs.UI.Task_Panels.Common;
 
@@ -8,7 +9,7 @@ using Prefabs.UI.Task_Panels.Common;
 /// Scroll sorting panel. Each scroll must end up locked to the drag trigger matching its shuffled
 /// sprite, and it can be picked up by mouse or by gamepad cursor.
 /// </summary>
-public class SortScrolls : DraggableTaskPanel, GamepadCursor.IGamepadPickup {
+public partial class SortScrolls : DraggableTaskPanel, GamepadCursor.IGamepadPickup {
     [SerializeField]
     private Image[] forwardScrolls;
     [SerializeField]

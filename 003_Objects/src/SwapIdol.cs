@@ -11,7 +11,7 @@ using UnityEngine.UI;
 /// Panel where the real idol is swapped for the fake; completing it plays the glow and shrink
 /// animation and triggers the door exit.
 /// </summary>
-public class SwapIdol : DraggableTaskPanel, IGamepadPickup
+public partial class SwapIdol : DraggableTaskPanel, IGamepadPickup
 {
     [SerializeField] Sprite[] realIdolSprites;
     [SerializeField] Sprite[] fakeIdolSprites;

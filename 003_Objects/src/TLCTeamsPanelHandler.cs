@@ -17,7 +17,7 @@ using UnityEngine.InputSystem;
 using UnityEngine.UI;
 
 
-public class TLCTeamsPanelHandler : MonoBehaviour, IGamepadCursor, IGamepadPickup
+public partial class TLCTeamsPanelHandler : MonoBehaviour, IGamepadCursor, IGamepadPickup
 {
     [SerializeField] private float padding = 5f;
     [SerializeField] private RectTransform mainFrame;

@@ -119,7 +119,7 @@ public class TitheTask : DraggableTaskPanel, GamepadCursor.IGamepadCursor, Gamep
 		// is flattened to 0.
 		this.coinRect.anchoredPosition += new Vector2(-40f, -40f);
 		this.coinRect.localPosition = new Vector3(this.coinRect.localPosition.x, this.coinRect.localPosition.y, 0f);
-		if (this.coin != null && SteamHandler.IsRunningSteamVersion)
+		if (this.coin != null && SteamManager.Initialized)
 		{
 			MainCursor.Instance.SetIsOnDraggableItem(true);
 		}

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The alerts shown to the player over the UI, each at the object it is about (or in the middle).
 /// </summary>
-public class TooltipHandler : MonoBehaviour
+public partial class TooltipHandler : MonoBehaviour
 {
 	public class Alert
 	{

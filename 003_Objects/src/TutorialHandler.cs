@@ -4,7 +4,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class TutorialHandler : MonoBehaviour
+public partial class TutorialHandler : MonoBehaviour
 {
     [Header("Shared")]
     [SerializeField] private TextMeshProUGUI headerText;

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Cooldown button with an extra number badge. A count of zero or less hides the badge.
 /// </summary>
-public class UICounterCooldownButton : UICooldownButton
+public partial class UICounterCooldownButton : UICooldownButton
 {
     [SerializeField] private Image counterTextBackground;
 

@@ -6,7 +6,10 @@ using UnityEngine;
 /// </summary>
 public static partial class Utils
 {
-    public static void Log(string message) => Debug.Log(message);
+    public static void Log(string message) => UnityEngine.Debug.Log(message);
+
+    /// <summary>Whether a roll of one in the number given comes up (always for 1 or less).</summary>
+    public static bool RollAChance(uint oneIn) => oneIn <= 1 || UnityEngine.Random.Range(0, (int)oneIn) == 0;
 
     /// <summary>Where the world position shows, as an anchored position under the canvas transform.</summary>
     public static Vector2 WorldToAnchor(Transform canvas, Vector3 worldPosition)

@@ -16,6 +16,7 @@ namespace GameAnalyticsSDK
         public static void NewDesignEvent(string eventName) { }
         public static void NewDesignEvent(string eventName, float eventValue) { }
         public static void NewDesignEvent(string eventName, string eventValue) { }
+        public static void NewDesignEvent(string eventName, System.Collections.Generic.IDictionary<string, object> customFields) { }
         public static void NewErrorEvent(GAErrorSeverity severity, string message) { }
     }
 }

@@ -79,6 +79,8 @@ namespace TMPro
 
         public TMP_FontAsset font { get => m_fontAsset; set { m_fontAsset = value; m_sharedMaterial = null; m_fontMaterial = null; } }
         public float fontSize { get => m_fontSize; set { m_fontSize = value; m_layoutDirty = true; } }
+        /// <summary>Extra space between letters, in hundredths of an em (kept; the grid layout ignores it).</summary>
+        public float characterSpacing { get; set; }
         public FontStyles fontStyle { get; set; }
         public bool richText { get; set; } = true;
         public bool enableAutoSizing { get; set; }

@@ -20,6 +20,8 @@ namespace UnityEngine
         public int sqrMagnitude => x * x + y * y;
 
         public void Set(int newX, int newY) { x = newX; y = newY; }
+        public void Scale(Vector2Int scale) { x *= scale.x; y *= scale.y; }
+        public static Vector2Int Scale(Vector2Int a, Vector2Int b) => new Vector2Int(a.x * b.x, a.y * b.y);
         public static float Distance(Vector2Int a, Vector2Int b) => (a - b).magnitude;
         public static Vector2Int RoundToInt(Vector2 v) => new Vector2Int(Mathf.RoundToInt(v.x), Mathf.RoundToInt(v.y));
         public static Vector2Int FloorToInt(Vector2 v) => new Vector2Int(Mathf.FloorToInt(v.x), Mathf.FloorToInt(v.y));

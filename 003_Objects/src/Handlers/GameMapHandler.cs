@@ -6,7 +6,7 @@ namespace Handlers
     /// <summary>
     /// One selectable map entry; its sibling index is the map index used by GamemapProperties.
     /// </summary>
-    public class GameMapHandler : MonoBehaviour
+    public partial class GameMapHandler : MonoBehaviour
 	{
 		public string name;
 

@@ -5,7 +5,7 @@ namespace Handlers
     /// <summary>
     /// The text of a key in the current language, or the fallback text when it has none.
     /// </summary>
-    public static class LocalizationHandler
+    public static partial class LocalizationHandler
     {
         public static string Localize(string key, string fallback = null)
         {

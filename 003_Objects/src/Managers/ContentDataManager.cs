@@ -285,7 +285,7 @@ namespace Managers
         }
     }
 
-    public class NetworkingManager : MonoBehaviour
+    public partial class NetworkingManager : MonoBehaviour
     {
         public static NetworkingManager Instance { get; private set; }
 

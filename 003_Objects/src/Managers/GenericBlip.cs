@@ -82,5 +82,8 @@ namespace Managers
         {
             if (gameObject != null) Object.Destroy(gameObject);
         }
+
+        /// <summary>Destroys the object.</summary>
+        public static void Destroy(this GameObject gameObject) => SafeDestroy(gameObject);
     }
 }

@@ -17,7 +17,7 @@ namespace Managers
     /// The HUD: the use and kill buttons the role buttons are copied from (made the first time
     /// the HUD is asked for).
     /// </summary>
-    public class HudManager : MonoBehaviour
+    public partial class HudManager : MonoBehaviour
     {
         private static HudManager instance;
 

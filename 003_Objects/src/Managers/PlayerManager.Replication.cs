@@ -42,6 +42,21 @@ namespace Managers
         /// <summary>Raised with every replication sent.</summary>
         public event Action<string[]> OnReplicationSent;
 
+        /// <summary>
+        /// The players of the other clients.
+        /// </summary>
+        public class RemotePlayers
+        {
+            /// <summary>Whether the reference is to another client's player.</summary>
+            public bool IsPlayer(EntityReference reference)
+            {
+                var entity = reference?.Get();
+                return entity != null && entity.IsPlayer && !entity.IsLocal;
+            }
+        }
+
+        public static RemotePlayers Remote { get; } = new RemotePlayers();
+
         /// <summary>Every entity in the match.</summary>
         public IEnumerable<PlayableEntity> PlayableEntities => PlayableEntity.PlayableEntities.Values.Where(e => e != null).ToList();
 
@@ -55,6 +70,21 @@ namespace Managers
 
         public PlayableEntity GetPlayableEntityFromPlayerControlFriendCode(string friendCode) =>
             friendCode != null && PlayableEntity.TryGetEntity(friendCode, out PlayableEntity entity) ? entity : null;
+
+        /// <summary>The player of that user id; null when none.</summary>
+        public PlayableEntity GetPlayer(string userId) => GetPlayableEntityFromPlayerControlFriendCode(userId);
+
+        /// <summary>The colour name written in its own colour (rich text).</summary>
+        public string GetColorString(string htmlColor) => $"<color={htmlColor}>{htmlColor}</color>";
+
+        /// <summary>The tag of a random player's profile picture (from the players' Photon properties).</summary>
+        public string GetRandomPlayerProfilePicture()
+        {
+            var players = PlayableEntities.Where(e => e.Player.playerProps != null).ToList();
+            if (players.Count == 0) return string.Empty;
+            var picture = players[UnityEngine.Random.Range(0, players.Count)].Player.Get<int>(EPlayerProperty.PlayerProfilePicture);
+            return "<sprite=" + picture + ">";
+        }
 
         public PlayableEntity GetModdedPlayerById(string playerId) => GetPlayableEntityFromPlayerControlFriendCode(playerId);
 

@@ -20,13 +20,6 @@ namespace Managers
         PlayerOnFloor = 10
     }
 
-    /// <summary>Where on the ship the local player is.</summary>
-    public enum EShipLocations
-    {
-        Ship,
-        Minigame
-    }
-
     /// <summary>
     /// A device of a stache (a vent...).
     /// </summary>

@@ -6,7 +6,7 @@ namespace Objects
     /// </summary>
     [System.Serializable]
     [global::Cpp2ILInjected.Token(Token = "0x20015FD")]
-    public class GGDTutorialOptions
+    public partial class GGDTutorialOptions
     {
         [global::Cpp2ILInjected.Token(Token = "0x4006AE2")]
         [global::Cpp2ILInjected.FieldOffset(Offset = "0x10")]

@@ -8,7 +8,7 @@ namespace Objects
 	/// Chest slot on the level track; the reward sprite, colours, tick and click handler are set
 	/// per slot at runtime.
 	/// </summary>
-	public class LevelLootBox : MonoBehaviour
+	public partial class LevelLootBox : MonoBehaviour
 	{
 		[SerializeField]
 		public Image BackFill, Border, CheckMark, RewardItemImage;

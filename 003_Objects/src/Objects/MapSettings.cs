@@ -9,7 +9,7 @@ namespace Objects
     /// Per-map game modes, sabotage combination count, excluded settings and vent flag.
     /// </summary>
     [Serializable]
-    public class MapSettings
+    public partial class MapSettings
     {
         public GameModeHandler[] gameModeHandlers;
         public int sabotageCombinations;

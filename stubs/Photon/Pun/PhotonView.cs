@@ -70,6 +70,7 @@ namespace Photon.Pun
         public Player Owner { get { return PhotonNetwork.CurrentRoom?.GetPlayer(ownerActorNr); } }
 
         public Player Controller { get { return IsRoomView || Owner == null ? PhotonNetwork.MasterClient : Owner; } }
+        public int ControllerActorNr { get { return Controller != null ? Controller.ActorNumber : 0; } }
 
         /// <summary>Whether this client controls the view: its owner, or the master client for room objects (or out of a room).</summary>
         public bool IsMine

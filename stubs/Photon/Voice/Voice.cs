@@ -26,6 +26,9 @@ namespace Photon.Voice.Unity
     public class Recorder : MonoBehaviour
     {
         public byte InterestGroup { get; set; }
+        /// <summary>Whether the recorder records and transmits: plain state, no audio device here.</summary>
+        public bool RecordingEnabled { get; set; }
+        public bool TransmitEnabled { get; set; }
     }
 
     public class Speaker : MonoBehaviour

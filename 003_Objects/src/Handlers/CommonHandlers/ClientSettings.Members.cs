@@ -114,4 +114,12 @@ public partial class ClientSettings
         cachedReportId = Guid.NewGuid().ToString("N");
         BugLog.Submit();
     }
+
+    /// <summary>Shows the open settings panel's texts again in the language now in use.</summary>
+    public static void RefreshTranslations()
+    {
+        var panel = FindObjectOfType<ClientSettings>(true);
+        if (panel != null)
+            panel.SetBugMainCategories();
+    }
 }

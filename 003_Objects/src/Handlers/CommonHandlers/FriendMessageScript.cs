@@ -15,6 +15,15 @@ namespace Handlers.CommonHandlers
         public Animator animator;
         public Animation light;
         public GamepadNavHelper gamepadNavHelper;
+
+        /// <summary>The kind of message: 0 a chat message, 1 to 3 the system's kinds.</summary>
+        public int type;
+
+        [Header("Buttons")]
+        public UnityEngine.UI.Button messageButton;
+        public UnityEngine.UI.Button blockButton;
+        public UnityEngine.UI.Button reportButton;
+        public UnityEngine.UI.Button removeButton;
     }
 
     /// <summary>A goose of the menus: its colour.</summary>

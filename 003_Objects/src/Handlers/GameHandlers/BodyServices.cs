@@ -36,7 +36,7 @@ namespace Handlers.GameHandlers
     /// <summary>
     /// Game events sent to analytics as "category:event".
     /// </summary>
-    public class AnalyticsHandler
+    public partial class AnalyticsHandler
     {
         public static AnalyticsHandler Instance { get; } = new AnalyticsHandler();
 

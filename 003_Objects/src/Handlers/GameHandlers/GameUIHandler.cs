@@ -7,7 +7,7 @@ namespace Handlers.GameHandlers
     /// The in-game UI's minimap: one layer per map dimension, each placed by its reference transform; world
     /// positions are drawn on the layer of the dimension it shows.
     /// </summary>
-    public class GameUIHandler : MonoBehaviour
+    public partial class GameUIHandler : MonoBehaviour
     {
         public SerializableDictionary<EMapDimension, MinimapDimension> mapDimensions = new SerializableDictionary<EMapDimension, MinimapDimension>();
 

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Handlers.GameHandlers;
 
-public class RoofHandler : MonoBehaviour
+public partial class RoofHandler : MonoBehaviour
 {
 	public enum RoofState
 	{

@@ -10,5 +10,6 @@ public enum ERoomUIType
 {
     Standard,
     HangingOut,
-    ChatTranslation
+    ChatTranslation,
+    RoomFull
 }

@@ -9,13 +9,16 @@ using Photon.Pun;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using AnalyticsHandler = Handlers.GameHandlers.AnalyticsHandler;
+using General = Objects.PlayerRoles.General;
+using NetworkingManager = Managers.NetworkingManager;
 
 namespace Handlers.MenuSceneHandlers {
 	/// <summary>
 	/// Lobby room list screen: builds one row per room, sorts and hides rows, and keeps filter
 	/// choices for this session in static fields so they survive reloading the scene.
 	/// </summary>
-	public class RoomsListHandler : MonoBehaviour {
+	public partial class RoomsListHandler : MonoBehaviour {
 		/// <summary>
 		/// Flags enum: a sort state is one column flag combined with Ascending or Descending, for
 		/// example Name | Descending = 33. SortRooms matches only those exact pairs.
@@ -372,22 +375,22 @@ namespace Handlers.MenuSceneHandlers {
 
 					// Full rooms (playerCount >= maxPlayers) use the RoomFull prefab.
 					// GetRoomUIPrefab falls back to roomPrefabs[0].
-					RoomPrefabHandler newRoomHandler = Instantiate(GetRoomUIPrefab(room.playerCount >= room.maxPlayers ? ERoomUIType.RoomFull : ERoomUIType.Normal)
-						.gameObject, roomsContainer).GetComponent<RoomPrefabHandler>();
+					RoomPrefabHandler newRoomHandler = Instantiate(GetRoomUIPrefab(room.PlayerCount >= room.MaxPlayers ? ERoomUIType.RoomFull : ERoomUIType.Standard)
+						.roomPrefab, roomsContainer).GetComponent<RoomPrefabHandler>();
 
 					roomHandlers.Add(newRoomHandler);
 					newRoomHandler.roomInfoResult = room;
 
-					newRoomHandler.nameText.SetLSBasedOnCount(room.name);
-					newRoomHandler.mapNameText.SetText("Level_" + (string)room.customProperties[RoomProperties.Map]);
+					newRoomHandler.nameText.SetLSBasedOnCount(room.Name);
+					newRoomHandler.mapNameText.SetText("Level_" + (string)room.CustomProperties[RoomProperties.Map]);
 					for (int i = 0; i < GameModes.ValidGameModes.Length; i++) {
-						if (room.customProperties[RoomProperties.Mode].ToString() == GameModes.ValidGameModes[i]) {
+						if (room.CustomProperties[RoomProperties.Mode].ToString() == GameModes.ValidGameModes[i]) {
 							newRoomHandler.modeText.SetLSBasedOnCount("Game Mode_" + GameModes.ValidGameModes[i]);
 							break;
 						}
 					}
 					
-					newRoomHandler.playerCountText.SetText($"{room.playerCount}/{room.maxPlayers}");
+					newRoomHandler.playerCountText.SetText($"{room.PlayerCount}/{room.MaxPlayers}");
 					// Every row shows the same number: the average ping over all regions, wrapped
 					// modulo 1000. Example: pings 120 and 380 give 250ms.
 					float ping = (float)NetworkingManager.GetRegionPings().Average(i => int.Parse(i.Value.ToString())) % 1000;
@@ -398,20 +401,20 @@ namespace Handlers.MenuSceneHandlers {
 					Color.RGBToHSV(Color.Lerp(Color.green, Color.red, redScale), out float h, out float s, out float v);
 					
 					newRoomHandler.pingText.text = $"<color=#{((Color)Color.HSVToRGB(h, s, v)).ToHexRGBA()}>{ping}ms";
-					newRoomHandler.roomEntryList = room.customProperties[RoomProperties.RoomEntryList].ToString()
+					newRoomHandler.roomEntryList = room.CustomProperties[RoomProperties.RoomEntryList].ToString()
 						.Split(NetworkingManager.RoomEntrySplitter).ToList();
 					newRoomHandler.JoinButton.SetUIButtonLabel("Join".L(), true);
 					
 					string newLocalHostID = null;
-					if (room.customProperties.TryGetValue(RoomProperties.LocalHostId, out object localHostID)) {
+					if (room.CustomProperties.TryGetValue(RoomProperties.LocalHostId, out object localHostID)) {
 						newLocalHostID = ((string) localHostID)?.Replace("\r\n", "")
 							.Replace("\t", "").Trim();
 					}
 					
 					if (usingFilters) {
-						var roomId = newRoomHandler.roomInfoResult.name;
-						var roomRegion = $"{newRoomHandler.roomInfoResult.customProperties[RoomProperties.Region]} / {NetworkingManager.GetClosestRegion()}";
-						var hostMsg = $"Host ID: {newLocalHostID} :: {newRoomHandler.roomInfoResult.customProperties[RoomProperties.Host]}";
+						var roomId = newRoomHandler.roomInfoResult.Name;
+						var roomRegion = $"{newRoomHandler.roomInfoResult.CustomProperties[RoomProperties.Region]} / {NetworkingManager.GetClosestRegion()}";
+						var hostMsg = $"Host ID: {newLocalHostID} :: {newRoomHandler.roomInfoResult.CustomProperties[RoomProperties.Host]}";
 						var joineeIds = $"Joinees:{(newRoomHandler.roomEntryList.Any() ? "\n" : " NONE")}";
 						
 						foreach (var entry in newRoomHandler.roomEntryList) {
@@ -430,13 +433,13 @@ namespace Handlers.MenuSceneHandlers {
 					StartCoroutine(newRoomHandler.SetImage());
 
 					// Hides object from room search if it doesn't have the map included in the filter
-					if (mapFilterDropdown.clickedValue is not (-1 or 0) && (string)room.customProperties[RoomProperties.Map] != mapFilterDropdown.options[mapFilterDropdown.clickedValue].name) {
+					if (mapFilterDropdown.clickedValue is not (-1 or 0) && (string)room.CustomProperties[RoomProperties.Map] != mapFilterDropdown.options[mapFilterDropdown.clickedValue].text) {
 						newRoomHandler.gameObject.SetActive(false);
 					}
 
 					// Same as above, for the game mode filter
 					string categorizedGameMode = null;
-					string testGm = (string)room.customProperties[RoomProperties.Mode];
+					string testGm = (string)room.CustomProperties[RoomProperties.Mode];
 					var gameModesSO = LocalizationHandler.Instance.gameModes;
 					for (int i = 0; i < gameModesSO.Length; i++) {
 						// When several entries match, the last matching entry wins.
@@ -450,7 +453,7 @@ namespace Handlers.MenuSceneHandlers {
 					if (gameModeFilterDropdown.clickedValues.Count > 0 && !gameModeFilterDropdown.clickedValues.Contains(1)) {
 						bool contains = false;
 						foreach (int i in gameModeFilterDropdown.clickedValues) {
-							contains = gameModeFilterDropdown.options[i].name == categorizedGameMode;
+							contains = gameModeFilterDropdown.options[i].text == categorizedGameMode;
 							if (contains) { break; }
 						}
 
@@ -586,8 +589,8 @@ namespace Handlers.MenuSceneHandlers {
 
 			if (currentSortingType.HasFlag(Sort.Players)) {
 				playersSortedRoomsList = ascending
-					? roomHandlers.OrderBy(r => r.roomInfoResult.playerCount).ToList()
-					: roomHandlers.OrderByDescending(r => r.roomInfoResult.playerCount).ToList();
+					? roomHandlers.OrderBy(r => r.roomInfoResult.PlayerCount).ToList()
+					: roomHandlers.OrderByDescending(r => r.roomInfoResult.PlayerCount).ToList();
 			}
 
 			if (currentSortingType.HasFlag(Sort.Map)) {
@@ -816,7 +819,7 @@ namespace Handlers.MenuSceneHandlers {
 			// The map name goes inside single quotes, so any embedded quote is doubled to keep the
 			// literal closed.
 			if (mapFilterDropdown != null && mapFilterDropdown.clickedValue > 0) {
-				newFilter.Append($" AND {RoomProperties.RoomIsFacade}{RoomProperties.DotMapNameKey} = '{mapFilterDropdown.options[mapFilterDropdown.clickedValue].name.Replace("'", "''")}'");
+				newFilter.Append($" AND {RoomProperties.RoomIsFacade}{RoomProperties.DotMapNameKey} = '{mapFilterDropdown.options[mapFilterDropdown.clickedValue].text.Replace("'", "''")}'");
 			}
 
 			if (languageFilterDropdown != null && languageFilterDropdown.value > 0) {
@@ -925,7 +928,7 @@ namespace Handlers.MenuSceneHandlers {
 			}
 			
 			if (mapFilterDropdown != null && mapFilterDropdown.clickedValue > 0) {
-				filter += $"'{NetworkingManager.FormatFilter(newRoomFilter,$"{RoomProperties.RoomIsFacade}{RoomProperties.DotMapNameKey} = '{mapFilterDropdown.options[mapFilterDropdown.clickedValue].name.Replace("'", "''")}'")}'\n";
+				filter += $"'{NetworkingManager.FormatFilter(newRoomFilter,$"{RoomProperties.RoomIsFacade}{RoomProperties.DotMapNameKey} = '{mapFilterDropdown.options[mapFilterDropdown.clickedValue].text.Replace("'", "''")}'")}'\n";
 			}
 
 			if (languageFilterDropdown != null && languageFilterDropdown.value > 0) {
@@ -1088,7 +1091,7 @@ namespace Handlers.MenuSceneHandlers {
 
 		private RoomUIPrefab GetRoomUIPrefab(ERoomUIType roomUIType) {
 			foreach(RoomUIPrefab uiPrefab in roomPrefabs) {
-				if(uiPrefab.type == roomUIType) {
+				if(uiPrefab.roomUIType == roomUIType) {
 					return uiPrefab;
 				}
 			}

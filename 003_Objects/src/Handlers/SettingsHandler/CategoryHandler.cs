@@ -6,7 +6,7 @@ namespace Handlers.SettingsHandler
     /// <summary>
     /// One settings category: a toggle, its container of settings and, for gamepad, a scroll area.
     /// </summary>
-    public class CategoryHandler : MonoBehaviour
+    public partial class CategoryHandler : MonoBehaviour
     {
         [Header("UI")] public string id;
         public Toggle toggle;

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Handlers.SettingsHandler;
 
-public class HelpValueGamemodeHandler : MonoBehaviour
+public partial class HelpValueGamemodeHandler : MonoBehaviour
 {
 	/// <summary>
 	/// Game modes this marker is tied to. It is public, so Unity serializes it and it is set per

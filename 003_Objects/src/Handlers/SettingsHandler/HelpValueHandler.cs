@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 namespace Handlers.SettingsHandler;
 
-public class HelpValueHandler : MonoBehaviour
+public partial class HelpValueHandler : MonoBehaviour
 {
 	/// <summary>
 	/// Public, so Unity serializes it and each instance's value is set in the inspector.

@@ -16,6 +16,8 @@ using UnityEngine.EventSystems;
 using Random = UnityEngine.Random;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 using Objects;
+using Data;
+using Schemas;
 
 namespace Handlers.SettingsHandler
 {
@@ -748,9 +750,9 @@ namespace Handlers.SettingsHandler
                     var typeString = !setting.name.EndsWith("RoleSettings")
                         ? RoomClient.CurrentRoom.CitizenSearcherHandler.RoleSettingsByType[type]
                         : setting.name[..^"RoleSettings".Length];
-                    if (PlayerData.PlayerDataManager.PlayerData.StarredRoleSettings.PossibleRoles.Contains(typeString))
+                    if (PlayerDataManager.PlayerData.StarredRoleSettings.PossibleRoles.Contains(typeString))
                         setting.gameObject.transform.SetAsFirstSibling();
-                    setting.starToggle.isOn = PlayerData.PlayerDataManager.PlayerData.StarredRoleSettings.PossibleRoles
+                    setting.starToggle.isOn = PlayerDataManager.PlayerData.StarredRoleSettings.PossibleRoles
                         .Contains(typeString);
                 }
                 
@@ -1600,7 +1602,7 @@ namespace Handlers.SettingsHandler
                 {
                     gamepadNavHelper.sliderOffset = (y != -1 ? -1 : 0) + (x2 != -1 ? -1 : 0);
                 }
-                gamepadNavHelper.Reset();
+                GamepadNavHelper.Reset();
             }
 
             if (UIMenuHandler.Instance.GetCurrentScreen() is UIMenuHandler.Screens.Room)
@@ -2296,7 +2298,7 @@ namespace Handlers.SettingsHandler
                 var child2 = child.GetComponent<SeriativeSettingObjectHandler>();
                 GamepadNavigationGridElement gridElement = null;
 
-                if (child2 is InputSettingObjetHandler or RawInputSettingObjectHandler)
+                if (child2 is InputSettingObjectHandler or RawInputSettingObjectHandler)
                 {
                     var setting2 = child2.GetComponent<SeriativeSettingObjectHandler>();
                     setting2.input.gameObject.SetActive(false);
@@ -2385,7 +2387,7 @@ namespace Handlers.SettingsHandler
         {
             foreach (var _object in controllerUIs)
             {
-                _object.SetActive(active && PlayerData.PlayerDataManager.PlayerData.IsControllerUI);
+                _object.SetActive(active && PlayerDataManager.PlayerData.IsControllerUI);
             }
 
             RefreshSettingsNavigation();

@@ -54,7 +54,7 @@ namespace Handlers.SettingsHandler
     /// Owns the in-memory preset list and its row objects; PresetRows and Presets share the same
     /// keys, and every change to Presets is written back to PlayerPrefs as one JSON string.
     /// </summary>
-    public class PresetPanelHandler : MonoBehaviour
+    public partial class PresetPanelHandler : MonoBehaviour
     {
         public static PresetPanelHandler Instance;
 

@@ -9,7 +9,7 @@ namespace Handlers.SettingsHandler;
 /// Tile entry for one role; the override name key and sprite replace the role's own text and image
 /// when set.
 /// </summary>
-public partial class RoleSquareHandler : MonoBehaviour
+public partial class RoleSquareHandler : GamepadNavigationGridElement
 {
     public bool isSetting;
 

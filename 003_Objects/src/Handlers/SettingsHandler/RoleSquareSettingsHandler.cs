@@ -9,7 +9,7 @@ namespace Handlers.SettingsHandler;
 /// Tile for a role on the settings screen, holding the role's selection state and, on role
 /// settings, the list of roles excluded per game mode.
 /// </summary>
-public class RoleSquareSettingsHandler : MonoBehaviour
+public partial class RoleSquareSettingsHandler : SettingObjectHandler
 {
     [Header("Role UI")]
     public RoleType role;

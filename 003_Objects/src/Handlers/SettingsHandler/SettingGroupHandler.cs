@@ -7,7 +7,7 @@ namespace Handlers.SettingsHandler;
 /// Groups setting objects apart from other children so one set can be shown while the other is
 /// hidden.
 /// </summary>
-public class SettingGroupHandler : MonoBehaviour
+public partial class SettingGroupHandler : MonoBehaviour
 {
     private bool otherSettingsActive;
 

@@ -17,7 +17,9 @@ public partial class SettingObjectHandler : MonoBehaviour
         TotalPlayersChanged,
         GamemodeChanged,
         GameEnded,
-        ReceivedSettings
+        ReceivedSettings,
+        GameModeChanged,
+        InitialSettings
     }
 
     public string id;

@@ -13,10 +13,12 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
+using NetworkManager = Assets.CoreScripts.NetworkManager;
+using PlayerHandler = Handlers.GameHandlers.PlayerHandler;
 
 namespace Managers.GameManagers
 {
-    public class ClippyTutorialManager : MonoBehaviour
+    public partial class ClippyTutorialManager : MonoBehaviour
     {
         [Separator("Options", true)]
         [SerializeField] private bool skipTutorial;
@@ -271,36 +273,36 @@ namespace Managers.GameManagers
         {
             if (currentIndex >= (int)EClippyTutorialScript.GooseTutorial_ClosePanel_MeetingChat3 && currentIndex <= (int)EClippyTutorialScript.GooseTutorial_ClosePanel3)
             {
-                if (interactable is GameTask task)
+                if (interactable.GetComponent<GameTask>() is GameTask task)
                 {
-                    if (task.id == CST_TASK_WATERCOOLER_REPAIR)
+                    if (task.taskId == CST_TASK_WATERCOOLER_REPAIR)
                     {
                         gooseTutorial_WaterCooler.interactable = task.interactable;
-                        task.interactable = null;
+                        task.interactable = false;
 
-                        GameplayManager.Instance.CmdTryGameTaskStep(gooseTutorial_WaterCooler.id, "1");
+                        GameplayManager.Instance.CmdTryGameTaskStep(gooseTutorial_WaterCooler.taskId, "1");
                     }
                     else
                     {
-                        task.interactable = null; /// no tasks
+                        task.interactable = false; /// no tasks
                     }
                 }
                 else if (interactable is ServerPanel panel)
                 {
-                    panel.interactable = null;
+                    panel.interactable = false;
                 }
                 else
                 {
-                    interactable.interactable = null;
+                    interactable.interactable = false;
                 }
             }
             else if (currentIndex >= (int)EClippyTutorialScript.DuckTutorial_PressN && currentIndex <= (int)EClippyTutorialScript.DuckTutorial_CallSabotagePostKill)
             {
-                if (interactable is GameTask task)
+                if (interactable.GetComponent<GameTask>() is GameTask task)
                 {
-                    task.interactable = null;
+                    task.interactable = false;
 
-                    if (task.id == CST_TASK_UNLOCK_O2)
+                    if (task.taskId == CST_TASK_UNLOCK_O2)
                     {
                         GetLocalButton("use").isOn = false;
                     }
@@ -312,7 +314,7 @@ namespace Managers.GameManagers
         {
             if (currentIndex >= (int)EClippyTutorialScript.DuckTutorial_VentReplacement_Wires && currentIndex <= (int)EClippyTutorialScript.DuckTutorial_VentReplacement_MAVents)
             {
-                vent.interactable = null;
+                vent.interactable = false;
 
                 if (WorldManager.Instance.LocalPlayer.aiHandler.state == EAIState.WANDER)
                 {
@@ -384,7 +386,7 @@ namespace Managers.GameManagers
                     {
                         PlayableEntity entity = aiEntity.aiEntities[i];
 
-                        if (entity.identity.playerRole == Role.SPY)
+                        if (entity.identity.playerRole == RoleType.Spy)
                         {
                             aiEntity.tutorialPlayer = entity.name;
 
@@ -403,7 +405,7 @@ namespace Managers.GameManagers
                 {
                     PeckClawManager.Instance.ToggleInput(true);
 
-                    HUDManager.Instance.HandleSabotageCompleted(sabotageId);
+                    HudManager.Instance.HandleSabotageCompleted(sabotageId);
                 }
             }
         }
@@ -689,7 +691,7 @@ namespace Managers.GameManagers
                             // press from triggering it at once.
                             WorldManager.Instance.LocalPlayer.gameEntity.interactor.InteractRaycast();
 
-                            HUDManager.Instance.SetCooldown(EInputActions.USE, CST_USE_COOLDOWN);
+                            HudManager.Instance.SetCooldown(EInputActions.USE, CST_USE_COOLDOWN);
 
                             DisableLocalMovement(false);
                         }
@@ -778,13 +780,13 @@ namespace Managers.GameManagers
                             // gooseTutorial_WaterCooler must have been set by
                             // StartClippyScript_GooseTutorial_WaterCoolerTask and not cleared by a
                             // hide callback.
-                            GameplayManager.Instance.AllowTask(gooseTutorial_WaterCooler.id);
+                            GameplayManager.Instance.AllowTask(gooseTutorial_WaterCooler.taskId);
 
                             InputMaster.Instance.actionEvent.AddListener((action) =>
                             {
                                 if (action == EInputActions.USE)
                                 {
-                                    TaskUI taskUI = MenuManager.Instance.GetTaskFlowUI(gooseTutorial_WaterCooler.id);
+                                    TaskUI taskUI = MenuManager.Instance.GetTaskFlowUI(gooseTutorial_WaterCooler.taskId);
 
                                     DisableLocalMovement(false);
                                     WorldManager.Instance.LocalPlayer.CancelTaskFlow();
@@ -814,7 +816,7 @@ namespace Managers.GameManagers
 
                                             WorldManager.Instance.LocalPlayer.handler.AddWorldAction(WorldAction.USETASK);
 
-                                            GameplayManager.Instance.AllowTask(gooseTutorial_WaterCooler.id);
+                                            GameplayManager.Instance.AllowTask(gooseTutorial_WaterCooler.taskId);
                                         }
                                     };
                                 }
@@ -1179,7 +1181,7 @@ namespace Managers.GameManagers
 
                             // duckTutorial_UnlockO2 is only set by OnLocalTaskTargeted for the O2
                             // task; it must already be targeted before this step.
-                            GameplayManager.Instance.AllowTask(duckTutorial_UnlockO2.id);
+                            GameplayManager.Instance.AllowTask(duckTutorial_UnlockO2.taskId);
 
                             InputMaster.Instance.actionEvent.AddListener((action) =>
                             {
@@ -1187,7 +1189,7 @@ namespace Managers.GameManagers
                                 {
                                     WorldManager.Instance.LocalPlayer.handler.RemoveWorldAction(WorldAction.USETASK);
 
-                                    TaskUI unlockO2 = MenuManager.Instance.GetTaskFlowUI(duckTutorial_UnlockO2.id);
+                                    TaskUI unlockO2 = MenuManager.Instance.GetTaskFlowUI(duckTutorial_UnlockO2.taskId);
 
                                     // Input delay and timer are zeroed so the task panel responds
                                     // to keys as soon as it opens.
@@ -1213,7 +1215,7 @@ namespace Managers.GameManagers
 
                                             WorldManager.Instance.LocalPlayer.handler.AddWorldAction(WorldAction.USETASK);
 
-                                            GameplayManager.Instance.AllowTask(duckTutorial_UnlockO2.id);
+                                            GameplayManager.Instance.AllowTask(duckTutorial_UnlockO2.taskId);
                                         }
                                     };
                                 }
@@ -1434,7 +1436,7 @@ namespace Managers.GameManagers
                             WorldManager.Instance.LocalPlayer.handler.RemoveWorldAction(WorldAction.VENT);
                             // Clicks the vent button for the player once movement and the vent
                             // action are restored.
-                            vent.OnClick();
+                            vent.OnClick.Invoke();
 
                             ClippyTutorialArrows box = currentArrows.FlipUndo().SetVisibility(false, true, false, false, false, false, false, false, false, false, false, false, false, false);
 
@@ -2478,9 +2480,9 @@ namespace Managers.GameManagers
             // null.
             UIButton uiButton = WorldManager.Instance.LocalPlayer.uiButtons[key];
 
-            return NetworkLogger.Validate(uiButton.reference != null, "(Unity) " + gameObject.name + ".GetLocalCooldownButton() - '" + key + "' : is null."
+            return NetworkLogger.Validate(uiButton != null, "(Unity) " + gameObject.name + ".GetLocalCooldownButton() - '" + key + "' : is null."
                 , EDebugType.COMPONENTS)
-                ? uiButton.reference as UICooldownButton : null;
+                ? uiButton as UICooldownButton : null;
         }
 
         private UIButton GetLocalButton(string key)
@@ -2490,7 +2492,7 @@ namespace Managers.GameManagers
 
             UIButton uiButton = WorldManager.Instance.LocalPlayer.uiButtons[key];
 
-            return NetworkLogger.Validate(uiButton.reference != null, "(Unity) " + gameObject.name + ".GetLocalButton() - '" + key + "' : is null."
+            return NetworkLogger.Validate(uiButton != null, "(Unity) " + gameObject.name + ".GetLocalButton() - '" + key + "' : is null."
                 , EDebugType.COMPONENTS)
                 ? uiButton : null;
         }

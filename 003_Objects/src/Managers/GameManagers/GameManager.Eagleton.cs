@@ -87,8 +87,32 @@ namespace Managers.GameManagers
         /// <summary>Raised when the map chosen first is replaced by another.</summary>
         public Action<MapData> OnOverrideOriginalMap;
 
-        public void CurrentMapChanged(MapData mapData) => OnCurrentMapChanged?.Invoke(mapData);
+        private MapData currentMapData;
 
-        public void OverrideOriginalMap(MapData mapData) => OnOverrideOriginalMap?.Invoke(mapData);
+        /// <summary>
+        /// The map and mode of the game. Until a map has been set, it holds no map and the mode
+        /// the game mode controller has.
+        /// </summary>
+        public MapData CurrentMapData =>
+            currentMapData ?? new MapData { Gamemode = Handlers.GameModeController.CurrentGameMode };
+
+        /// <summary>
+        /// Whether a game is of the classic mode: the given map data, or with null the current
+        /// one.
+        /// </summary>
+        public bool IsClassicGamemode(MapData mapData = null) =>
+            (mapData ?? CurrentMapData).Gamemode == EGameMode.Classic;
+
+        public void CurrentMapChanged(MapData mapData)
+        {
+            currentMapData = mapData;
+            OnCurrentMapChanged?.Invoke(mapData);
+        }
+
+        public void OverrideOriginalMap(MapData mapData)
+        {
+            currentMapData = mapData;
+            OnOverrideOriginalMap?.Invoke(mapData);
+        }
     }
 }

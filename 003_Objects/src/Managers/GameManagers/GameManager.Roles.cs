@@ -4,6 +4,22 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
+namespace Managers
+{
+    /// <summary>The match statistics the game logs.</summary>
+    public enum Statistic
+    {
+        AbilitiesUsed,
+        Kills
+    }
+
+    /// <summary>What a role did (the value a statistic logs).</summary>
+    public enum RoleAction
+    {
+        AbilityUsed = 1
+    }
+}
+
 namespace Managers.GameManagers
 {
     /// <summary>
@@ -38,6 +54,15 @@ namespace Managers.GameManagers
 
         /// <summary>Whether the camera shows the meeting table rather than the map.</summary>
         public bool CameraOnMeeting { get; private set; }
+
+        private readonly Dictionary<(Statistic, string), int> statistics = new Dictionary<(Statistic, string), int>();
+
+        /// <summary>Adds the value to the player's statistic.</summary>
+        public void LogStatistic(Statistic statistic, string playerId, int value) =>
+            statistics[(statistic, playerId)] = GetStatistic(statistic, playerId) + value;
+
+        public int GetStatistic(Statistic statistic, string playerId) =>
+            statistics.TryGetValue((statistic, playerId), out var value) ? value : 0;
 
         public bool IsGamepadConnected() => UnityEngine.InputSystem.Gamepad.current != null;
 

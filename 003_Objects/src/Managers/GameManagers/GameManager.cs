@@ -164,11 +164,13 @@ namespace Managers.GameManagers
 		public void OnGameStartEvent()
 		{
 			OnGameStart?.Invoke();
+			Hub.EventManager.OnGameBegan.Raise();
 		}
 
 		public void OnGameEndEvent()
 		{
 			OnGameEnd?.Invoke();
+			Hub.EventManager.OnGameEnded.Raise();
 		}
 
 		public void OnGameTimerEvent(float _duration)
@@ -417,6 +419,7 @@ namespace Managers.GameManagers
 		private void Update()
 		{
 			OnGameUpdateEvent();
+			UpdateReportCooldown();
 		}
 
 		private void LateUpdate()

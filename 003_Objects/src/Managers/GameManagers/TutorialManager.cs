@@ -20,7 +20,7 @@ namespace Managers.GameManagers
     /// Tutorial game mode. Round, meeting, player and reconnection callbacks have empty bodies, so
     /// only the setup and event forwarding act.
     /// </summary>
-    public class TutorialManager : GameModeManager, IGameMode, IGameModeWithRounds, IGameModeWithMeetings
+    public partial class TutorialManager : GameModeManager, IGameMode, IGameModeWithRounds, IGameModeWithMeetings
     {
         /// <summary>
         /// Receives tutorial events forwarded by OnGameModeEventReceive.

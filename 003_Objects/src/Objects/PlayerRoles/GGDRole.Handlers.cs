@@ -50,5 +50,23 @@ namespace Objects.PlayerRoles
         public Color roleColor => Color;
 
         public RoleType roleType => RoleType;
+
+        /// <summary>Whether the role's holder is a ghost.</summary>
+        public bool IsGhost => Owner != null && Owner.IsGhost;
+
+        /// <summary>The role the holder had before this one (None when it had none).</summary>
+        public RoleType PreviousRole = RoleType.None;
+
+        /// <summary>Whether the role sees through a visor (the mutants').</summary>
+        public bool HasVisor;
+
+        /// <summary>
+        /// Whether the role is bound to neither side (a neutral role): such a holder is kept off
+        /// the pickups that only the classic mode allows.
+        /// </summary>
+        public bool IsUnbound => IsNeutral();
+
+        /// <summary>Whether the holder is human (not an imposter).</summary>
+        public bool IsHuman => Owner == null || !Owner.IsImpostor;
     }
 }

@@ -24,6 +24,17 @@ namespace Objects.PlayerRoles
         /// <summary>Whether others don't see what the role is.</summary>
         public bool IsSecret => !IsRoleNameShown();
 
+        /// <summary>Whether the role may use the vents, and the secret passageways.</summary>
+        public bool VentAllowed => CanVent;
+        public bool SecretPassagewaysAllowed => CanUseSecretPassageways;
+
+        /// <summary>The entity holding the role, and its user id.</summary>
+        public Handlers.GameHandlers.PlayerHandlers.PlayableEntity role => Owner;
+        public string player => PlayerId;
+
+        /// <summary>Whether the role plays against the crew (it kills).</summary>
+        public bool IsEvil => IsKiller();
+
         /// <summary>Whether the role poses as another; NonSecretActiveRole is the one it poses as.</summary>
         public virtual bool IsSecretRole => false;
 

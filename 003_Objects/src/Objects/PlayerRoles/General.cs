@@ -3,7 +3,7 @@ namespace Objects.PlayerRoles
     /// <summary>
     /// The game's general texts.
     /// </summary>
-    public static class General
+    public static partial class General
     {
         /// <summary>
         /// The roles' names, spotlight lines, teams and ejection lines.

@@ -31,3 +31,23 @@ namespace Objects.PlayerRoles
         public override string ToString() => ActiveRole.ToString();
     }
 }
+
+namespace Objects.PlayerRoles
+{
+    /// <summary>
+    /// What the game manager tells of a player's role: its type, and whether it may vent or use
+    /// the secret passageways.
+    /// </summary>
+    public class PlayerRoleInfo
+    {
+        private readonly GGDRole role;
+
+        public PlayerRoleInfo(GGDRole role) => this.role = role;
+
+        public RoleType Role => role != null ? role.RoleType : RoleType.None;
+
+        public bool CanVent() => role != null && role.VentAllowed;
+
+        public bool CanUseSecretPassageways() => role != null && role.SecretPassagewaysAllowed;
+    }
+}

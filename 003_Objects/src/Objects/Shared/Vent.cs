@@ -6,7 +6,7 @@ namespace Objects.Shared;
 /// A plain class rather than a struct, so every holder of a Vent shares one instance. ventPosition
 /// is a 2D point.
 /// </summary>
-public class Vent
+public partial class Vent
 {
 	public string ventId;
 

@@ -11,7 +11,7 @@ namespace Objects.UI
     /// outer one's location as the start of its own), whether it has a portal, and its audio.
     /// Rooms register by id, so a player's current room name finds its room.
     /// </summary>
-    public class MapRoom : MonoBehaviour
+    public partial class MapRoom : MonoBehaviour
     {
         private static readonly Dictionary<string, MapRoom> rooms = new Dictionary<string, MapRoom>();
 

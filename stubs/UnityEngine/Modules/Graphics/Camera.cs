@@ -11,6 +11,9 @@ namespace UnityEngine
         // Half the view's height in world units.
         public float orthographicSize { get; set; } = 5f;
 
+        // The layers whose objects get mouse events from this camera (all of them at first).
+        public int eventMask { get; set; } = -1;
+
         public Camera() { cameras.Add(this); }
 
         internal static Camera[] all => cameras.Live(c => true);

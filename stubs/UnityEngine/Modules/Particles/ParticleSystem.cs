@@ -27,6 +27,7 @@ namespace UnityEngine
         int mainMaxParticles = 1000;
         bool mainLoop = true, shapeEnabled = true, emissionEnabled = true;
         float mainSimulationSpeed = 1f;
+        MinMaxCurve mainGravityModifier;
         ParticleSystemCollisionMode collisionMode;
         bool collisionEnabled;
         int tilesX = 1, tilesY = 1;
@@ -68,6 +69,18 @@ namespace UnityEngine
             public bool loop { get => s.mainLoop; set => s.mainLoop = value; }
 
             public float simulationSpeed { get => s.mainSimulationSpeed; set => s.mainSimulationSpeed = value; }
+
+            public MinMaxCurve gravityModifier { get => s.mainGravityModifier; set => s.mainGravityModifier = value; }
+        }
+
+        /// <summary>A value that may vary over a particle's life; here always a constant.</summary>
+        public struct MinMaxCurve
+        {
+            public float constant { get; set; }
+
+            public MinMaxCurve(float constant) { this.constant = constant; }
+
+            public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
         }
 
         public struct ShapeModule

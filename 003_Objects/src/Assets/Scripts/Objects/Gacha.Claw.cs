@@ -139,3 +139,23 @@ namespace Assets.Scripts.Objects
         public override string ToString() => min == max ? max.ToString() : min + "-" + max;
     }
 }
+
+namespace Assets.Scripts.Objects
+{
+    public partial class GachaMachine
+    {
+        /// <summary>The festival's title and description keys, whether the description is used as it is, and its lines.</summary>
+        public string localisationTitle;
+
+        public string localisationContent;
+
+        public bool usePremadeText;
+
+        public GachaContent[] festivalContent = new GachaContent[0];
+
+        /// <summary>Whether the festival sets its own end (availabilityDates' end) rather than running on.</summary>
+        public bool overrideEndTime;
+
+        public System.DateTime endTime => System.DateTimeOffset.FromUnixTimeMilliseconds(availabilityDates.endDate).UtcDateTime;
+    }
+}

@@ -4,6 +4,7 @@ using System.Collections;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Handlers.GameHandlers;
 
 namespace Handlers.CommonHandlers.UIHandlers
 {

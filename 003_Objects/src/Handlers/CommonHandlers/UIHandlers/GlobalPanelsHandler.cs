@@ -18,7 +18,7 @@ namespace Handlers.CommonHandlers.UIHandlers
     /// Scene-wide entry point for generic popups, error panels, the shop status popup and a set of
     /// global panels.
     /// </summary>
-    public class GlobalPanelsHandler : Singleton<GlobalPanelsHandler>
+    public partial class GlobalPanelsHandler : Singleton<GlobalPanelsHandler>
     {
         #region UnityInspector
 
@@ -512,7 +512,7 @@ namespace Handlers.CommonHandlers.UIHandlers
 
         public void OpenAdminPanel(string userId)
         {
-            adminPanel.SetupPrompt(userId);
+            adminPanel.EnableAdminPanel(userId);
         }
 
 

@@ -192,7 +192,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
     /// <summary>
     /// The entity the camera and the HUD follow.
     /// </summary>
-    public static class EntityManager
+    public partial class EntityManager
     {
         public static PlayableEntity FocusedEntity { get; private set; }
 

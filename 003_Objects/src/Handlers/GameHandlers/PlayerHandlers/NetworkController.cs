@@ -3,7 +3,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
     /// <summary>
     /// Finds the players' objects by their network actor.
     /// </summary>
-    public static class NetworkController
+    public static partial class NetworkController
     {
         /// <summary>The player entity of the actor, or null when the actor has none.</summary>
         public static PlayableEntity GetPlayerObject(int actorNumber)

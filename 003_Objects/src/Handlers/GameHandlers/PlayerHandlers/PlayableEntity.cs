@@ -474,7 +474,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
         [Header("Headers")]
         [SerializeField]
         private PlayerShaderHandler playerShader;
-        protected PlayerNameTextRefs playerName = null;
+        public PlayerNameTextRefs playerName = null;
         [SerializeField]
         protected PlayerAnimator playerAnimator;
         [SerializeField]

@@ -1,3 +1,5 @@
+using Objects;
+
 namespace Handlers.GameHandlers.PlayerHandlers
 {
     public partial class PlayerCharacter

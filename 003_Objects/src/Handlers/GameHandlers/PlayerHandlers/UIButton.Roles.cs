@@ -44,6 +44,9 @@ namespace Handlers.GameHandlers.PlayerHandlers
         /// <summary>The label under the button (the first text on it).</summary>
         public TMP_Text Label => label != null ? label : label = GetComponentInChildren<TMP_Text>(true);
 
+        /// <summary>The button's Unity Button.</summary>
+        public Button Button => GetButton();
+
         public Button GetButton() => button != null ? button : button = GetComponent<Button>();
 
         public void SetText(string text)

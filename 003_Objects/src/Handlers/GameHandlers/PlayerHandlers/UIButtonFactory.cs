@@ -13,9 +13,13 @@ namespace Handlers.GameHandlers.PlayerHandlers
     {
         public static UIButton CreateButton(string name, string text, Action onClick) => Create<UIButton>(name, text, onClick);
 
-        public static UICooldownButton CreateCooldownButton(string name, string text, Action onClick)
+        public static UICooldownButton CreateCooldownButton(string name, string text, Action onClick) =>
+            CreateCooldownButton<UICooldownButton>(name, text, onClick);
+
+        /// <summary>A cooldown button of type T, with the countdown text and its background.</summary>
+        public static T CreateCooldownButton<T>(string name, string text, Action onClick) where T : UICooldownButton
         {
-            var button = Create<UICooldownButton>(name, text, onClick);
+            var button = Create<T>(name, text, onClick);
             button.gameObject.AddComponent<Canvas>();
 
             var background = new GameObject(name + " Timer Background");

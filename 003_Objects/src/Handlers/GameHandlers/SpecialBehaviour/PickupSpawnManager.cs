@@ -5,6 +5,7 @@ using Handlers.GameHandlers.PlayerHandlers;
 using Photon.Pun;
 using UnityEngine;
 using Managers;
+using Managers.GameManagers;
 
 namespace Handlers.GameHandlers.SpecialBehaviour
 {
@@ -50,7 +51,9 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 			if (this.pickUpSpawnData == null)
 			{
 				Services.Logger.Warn("No pickup spawn data found, using default values.");
-				this.pickUpSpawnData = new PickUpSpawnData();
+				// A ScriptableObject made with new has no native object, so Unity compares it equal
+				// to null; CreateInstance makes a real one.
+				this.pickUpSpawnData = ScriptableObject.CreateInstance<PickUpSpawnData>();
 			}
 			Hub.EventManager.OnGameBegan.Handle(this.OnStartGame);
 			Hub.EventManager.OnGameEnded.Handle(this.OnEndGame);
@@ -118,7 +121,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 		{
 			// These are the same modes as disabledGamemodes: switching to one removes pickups, and
 			// any other mode spawns the default set if none exist.
-			if (gamemode == EGameMode.FOWL_PLAY || gamemode == EGameMode.SHEEP_WOLF || gamemode == EGameMode.HIDE_N_SEEK || gamemode == EGameMode.TUTORIAL)
+			if (gamemode == EGameMode.FowlPlay || gamemode == EGameMode.SHEEP_WOLF || gamemode == EGameMode.HootAndSeek || gamemode == EGameMode.Tutorial)
 			{
 				this.OnEndGame();
 				return;
@@ -272,7 +275,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 			}
 			else
 			{
-				base.photonView.RPC("DisablePickupInPositionRPC", RpcTarget.MasterClient, new object[]
+				photonView.RPC("DisablePickupInPositionRPC", RpcTarget.MasterClient, new object[]
 				{
 					positionIndex
 				});
@@ -295,7 +298,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 			}
 			else
 			{
-				base.photonView.RPC("EnablePickupInPositionRPC", RpcTarget.MasterClient, new object[]
+				photonView.RPC("EnablePickupInPositionRPC", RpcTarget.MasterClient, new object[]
 				{
 					positionIndex
 				});
@@ -341,10 +344,10 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 
 		private readonly EGameMode[] disabledGamemodes = new EGameMode[]
 		{
-			EGameMode.FOWL_PLAY,
+			EGameMode.FowlPlay,
 			EGameMode.SHEEP_WOLF,
-			EGameMode.HIDE_N_SEEK,
-			EGameMode.TUTORIAL
+			EGameMode.HootAndSeek,
+			EGameMode.Tutorial
 		};
 
 		[SeparatorAttribute("Artifacts", true)]

@@ -51,7 +51,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
             if (shuttleMapFeature == null || panelAnimator == null || button == null || buttonImages == null)
                 return;
 
-            if (panelAnimator.gameObject.transform.localPosition != ToPosition)
+            if ((Vector2)panelAnimator.gameObject.transform.localPosition != ToPosition)
             {
                 panelAnimator.gameObject.transform.localPosition = Vector2.MoveTowards(panelAnimator.gameObject.transform.localPosition, ToPosition, 4f * Time.deltaTime);
             }
@@ -72,7 +72,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 
             if (shuttleMapFeature.IsActive && !IsMoving)
             {
-                PlayerControl pc = CachedArrays.LocalPlayer?.PlayerControl;
+                var pc = CachedArrays.LocalPlayer?.PlayerControl;
                 if (pc == null)
                 {
                     return;

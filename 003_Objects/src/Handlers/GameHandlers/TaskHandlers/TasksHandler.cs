@@ -3,11 +3,13 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using GooseGoosePlugin.Engine.AI;
+using Assets.CoreScripts;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.SpecialBehaviour.SabotageHandlers;
 using Managers.GameManagers;
 using Newtonsoft.Json;
 using Objects;
+using Objects.UI;
 using UnityEngine;
 using Utilities;
 
@@ -91,7 +93,7 @@ namespace Handlers.GameHandlers.TaskHandlers
 
             GameTask[] currentPlayerTasks = null;
             EntityTaskComponent entityTasksComponent = null;
-            foreach (var player in activePlayers.FindAll(p1 => p1.IsLocalPlayer || GameManager.Instance.IsLobby() || p1 is AIController))
+            foreach (var player in activePlayers.FindAll(p1 => p1.IsLocalPlayer || GameManager.Instance.IsInLobby() || p1 is AIController))
             {
                 if (player is AIController)
                 {
@@ -219,12 +221,12 @@ namespace Handlers.GameHandlers.TaskHandlers
                 var hauntInHomes = LobbyEventsManager.HasLobbyEvent(ELobbyEventType.ApriloryHouse);
                 // Generate a task pool to pick from (this does not take into account tasks that can only be done once per game (shared))
                 var tasksList = new List<GameTask>();
-                mapHandler ??= GameplayMapManager.GameplayMapManagerInstance;
+                mapHandler ??= GameplayMapManager.Instance;
                 foreach (var gameTask in tasks)
                 {
                     // The flag says whether the sabotage cooldown exceeds MIN_TIMER;
                     // CanTaskBeSelected decides what it means.
-                    if (!Utilities.CanTaskBeSelected(gameTask, ManualSabotageManager.MIN_TIMER < SettingsHandler.Instance.GetValue<SabotageOptions>(SettingsType.SabotageOption).sabotageCooldownDuration)) continue;
+                    if (!Utilities.Utilities.CanTaskBeSelected(gameTask, ManualSabotageManager.MIN_TIMER < SettingsHandler.Instance.GetValue<SabotageOptions>(SettingsType.SabotageOption).sabotageCooldownDuration)) continue;
 
                     //If the room isn't enabled don't select, or if the task is during a lobby event that is enabled
                     if (gameTask.taskCategory == TaskCategory.Sabotage ||
@@ -270,7 +272,7 @@ namespace Handlers.GameHandlers.TaskHandlers
 
                 // The sorted list is only used in debug mode, where the fixed task key must exist
                 // in tasksDictionary or the lookup throws.
-                if (Utilities.DebugTasks())
+                if (Utilities.Utilities.DebugTasks())
                 {
                     tasksList.Clear();
                     tasksList.Add(tasksDictionary["42+Hallway_Lobby"]);
@@ -333,10 +335,10 @@ namespace Handlers.GameHandlers.TaskHandlers
             // Generate a task pool to pick from (this does not take into account tasks that can only be done once per game (shared))
             var tasksList = new List<GameTask>();
             var lobbyEvent = LobbyEventsManager.GetEventByType(ELobbyEventType.MonsterMasher);
-            mapHandler ??= GameplayMapManager.GameplayMapManagerInstance;
+            mapHandler ??= GameplayMapManager.Instance;
             foreach (var gameTask in tasks)
             {
-                if (!Utilities.CanTaskBeSelected(gameTask, ManualSabotageManager.MIN_TIMER < SettingsHandler.Instance.GetValue<SabotageOptions>(SettingsType.SabotageOption).sabotageCooldownDuration)) continue;
+                if (!Utilities.Utilities.CanTaskBeSelected(gameTask, ManualSabotageManager.MIN_TIMER < SettingsHandler.Instance.GetValue<SabotageOptions>(SettingsType.SabotageOption).sabotageCooldownDuration)) continue;
 
                 if (mapHandler.GetRoomWithID(gameTask.assignedRoomId).Enabled &&
                     !(LobbyEventsManager.IsBlackoutEventActive(lobbyEvent) &&
@@ -430,7 +432,7 @@ namespace Handlers.GameHandlers.TaskHandlers
                     
                 if (SettingsHandler.Instance.GameplayIs(GameplayOptions.GameplayOption.TEST_ENV))
                 {
-                    LogUtils.LogDebug($"Adding Task <color=orange>'{assignedTask.name}'</color> to <color=green>Player {playerId}</color>.");
+                    Log.Debug($"Adding Task <color=orange>'{assignedTask.name}'</color> to <color=green>Player {playerId}</color>.");
                 }
 
                 // The DB key is per sort index, so two tasks with the same index for one player
@@ -515,7 +517,7 @@ namespace Handlers.GameHandlers.TaskHandlers
                         StartCoroutine(PlaySFXAfterDelay(soundFXDelay, value));
                         if (value.TargetUpdater.currentTarget != null)
                         {
-                            RoomHandler.Instance.GetLocalPlayer().taskComponent.ReadInteraction(value.TargetUpdater.currentTarget.gameObject);
+                            RoomHandler.Instance.GetLocalPlayer().taskComponent.ReadInteraction(((Component)value.TargetUpdater.currentTarget).gameObject);
                         }
                     }
                 }
@@ -535,7 +537,7 @@ namespace Handlers.GameHandlers.TaskHandlers
                 else
                 {
                     RemoveAssignedTaskFromLists(id);
-                    if (GameManager.Instance.isForcingTasks && Utilities.IsMinigame() && !remote)
+                    if (GameManager.Instance.isForcingTasks && Utilities.Utilities.IsMinigame() && !remote)
                     {
                         MinigameConductorRemote.Instance.SendCurrentScores(value.id);
                     }

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 namespace Handlers.GameHandlers.VotingHandlers;
 
-public class AssassinPanelHandler : MonoBehaviour
+public partial class AssassinPanelHandler : MonoBehaviour
 {
 	public Transform roleContainer;
 

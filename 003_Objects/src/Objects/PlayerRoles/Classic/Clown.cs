@@ -3,6 +3,7 @@ using System.Linq;
 using Handlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
+using Managers.GameManagers;
 using Managers.PlayerManagers;
 using UnityEngine;
 using UnityEngine.Scripting;
@@ -13,7 +14,7 @@ namespace Objects.PlayerRoles.Classic
 {
     [Preserve]
     [RegisterRole(RoleType.Clown)]
-    public class Clown : Duck
+    public partial class Clown : Duck
     {
         /// <summary>
         /// Seconds before the prank button becomes usable again.
@@ -42,12 +43,12 @@ namespace Objects.PlayerRoles.Classic
             {
                 // Checked only when the cooldown ends: at 6 or below the timer turns red, and at 3
                 // or below it turns magenta with the fuse-out label.
-                if (heliumPrank.Cooldown.CooldownTime <= 6)
+                if (heliumPrank.CooldownTime <= 6)
                 {
                     heliumPrank.TimerTextColor(Color.red);
                 }
 
-                if (heliumPrank.Cooldown.CooldownTime <= 3)
+                if (heliumPrank.CooldownTime <= 3)
                 {
                     heliumPrank.TimerTextColor(Color.magenta);
                     heliumPrank.txt_electricity.text = "Placed USB Device:\n<color=red>FUSE OUT</color>";
@@ -181,7 +182,7 @@ namespace Objects.PlayerRoles.Classic
             {
                 CardUI card = view.GetCardUIFromID(PlayerId);
                 if (card != null)
-                    foreach (Image image in card.shoesContainer.images)
+                    foreach (var image in card.shoesContainer.images)
                         image.flipX = false;
             }
         }

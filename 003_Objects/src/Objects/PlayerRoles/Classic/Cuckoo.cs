@@ -12,7 +12,7 @@ namespace Objects.PlayerRoles.Classic
 {
 	[RegisterRole(RoleType.Cuckoo)]
 	[Preserve]
-	public class Cuckoo : ClassicRole
+	public partial class Cuckoo : ClassicRole
 	{
 		/// <summary>
 		/// Cooldowns in seconds, passed to the kill and lay-egg buttons when they are created in

@@ -9,7 +9,7 @@ namespace Objects.PlayerRoles.Classic
 {
 	[RegisterRole(RoleType.Cupid)]
 	[Preserve]
-	public class Cupid : Duck
+	public partial class Cupid : Duck
 	{
 		/// <summary>
 		/// Cooldown in seconds applied at round start and when the mark button is created.

@@ -10,7 +10,7 @@ namespace Objects.PlayerRoles.Classic
 {
 	[RegisterRole(RoleType.Delusional)]
 	[Preserve]
-	public class Delusional : Duck
+	public partial class Delusional : Duck
 	{
 		public override string Name => "Delusional";
 

@@ -11,7 +11,7 @@ namespace Objects.PlayerRoles.Classic
 {
 	[RegisterRole(RoleType.Demolitionist)]
 	[Preserve]
-	public class Demolitionist : Duck
+	public partial class Demolitionist : Duck
 	{
 		private UICooldownButton button;
 

@@ -34,6 +34,19 @@ namespace Objects.PlayerRoles.Classic
             .Where(e => e != null && e.PlayerRole != null && e.PlayerRole.GetType().Name == "Jester")
             .Select(e => e.UserID).ToList();
 
+        /// <summary>Whether the local player sees the duck's impostor outline.</summary>
+        public bool ImpostorOutlineSeenByMe { get; private set; }
+
+        /// <summary>Whether the player of that id is linked to the duck (a cupid's pairs).</summary>
+        public bool IsPlayerLinked(string playerId) => this is Cupid cupid && cupid.IsPlayerLinked(playerId);
+
+        /// <summary>The local player sees the duck as an impostor (outlined red).</summary>
+        public void SetImpostorOutlineSeenByMe()
+        {
+            ImpostorOutlineSeenByMe = true;
+            Owner?.SetOutline(true, Color.red);
+        }
+
         /// <summary>Counts the kill timer down, and shows it on the kill button.</summary>
         protected void UpdateKillButtonCooldown()
         {

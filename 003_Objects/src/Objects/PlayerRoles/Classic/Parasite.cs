@@ -1,6 +1,8 @@
 using Handlers;
+using Objects.Shared;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
+using Managers.GameManagers;
 using Managers.PlayerManagers;
 using Photon.Pun;
 using Photon.Realtime;
@@ -17,7 +19,7 @@ namespace Objects.PlayerRoles.Classic
     /// </summary>
     [Preserve]
     [RegisterRole(RoleType.Parasite)]
-    public class Parasite : Duck
+    public partial class Parasite : Duck
     {
         /// <summary>
         /// Cooldown lengths in seconds, set on both buttons when they are created in Start.
@@ -299,7 +301,7 @@ namespace Objects.PlayerRoles.Classic
             // Uses only the first vent whose parent Room is named ParasiteInside; if none matches,
             // nothing is sent.
             foreach (Vent v in vents)
-                if (v.gameObject.GetComponentInParent<Room>().RoomName == PARASITE_INSIDE_ROOM_NAME)
+                if (v.gameObject.GetComponentInParent<Objects.UI.MapRoom>().RoomName == PARASITE_INSIDE_ROOM_NAME)
                 {
                     photonView.RPC(nameof(StateMediator.RpcToAllEvents), RpcTarget.AllBuffered, "INHERIT",
                         $"{VentManager.VentEvent},{playableEntity.Player.playerId},{v.VentIndex},{-1},{0}");

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Managers;
+using Managers.GameManagers;
 using UnityEngine;
 using Handlers;
 using Handlers.GameHandlers.PlayerHandlers;

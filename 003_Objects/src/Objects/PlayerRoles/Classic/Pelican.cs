@@ -1,4 +1,5 @@
 using Managers;
+using Managers.GameManagers;
 using Managers.PlayerManagers;
 using Photon.Pun;
 using Photon.Realtime;
@@ -18,7 +19,7 @@ namespace Objects.PlayerRoles.Classic
     /// </summary>
     [Preserve]
     [RegisterRole(RoleType.Pelican)]
-    public class Pelican : ClassicRole
+    public partial class Pelican : ClassicRole
     {
          // buttons
         private UICooldownButton eatButton;
@@ -270,7 +271,7 @@ namespace Objects.PlayerRoles.Classic
                                                                                                       .Instance
                                                                                                       .testingPlayerId]
                                                                                           .transform.position) <= 5)
-                .Select(x => x.Key).ToList();
+                .Select(x => x.Key.UserId).ToList();
 
             int adjustment = 0;
             foreach (string key in value)

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Managers;
+using Managers.GameManagers;
 using Managers.PlayerManagers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Photon.Pun;

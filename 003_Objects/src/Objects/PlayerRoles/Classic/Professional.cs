@@ -1,6 +1,7 @@
 using Handlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
+using Managers.GameManagers;
 using Managers.PlayerManagers;
 using Photon.Pun;
 using System;
@@ -124,7 +125,7 @@ namespace Objects.PlayerRoles.Classic
                         PhotonNetwork.LocalPlayer.Get<string>(EPlayerProperty.PlayerId) switch
                         {
                             var a when playableEntity.playableEntityPosition != EPlayableEntityPosition.Frontlines &&
-                                       Utils.Instance.RollAChance(10u) => ". . .",
+                                       Utils.RollAChance(10u) => ". . .",
                             var a when playableEntity.playableEntityPosition == EPlayableEntityPosition.Frontlines &&
                                        (Math.Abs(playableEntity.transform.position.x -
                                                  GameManager.Instance.GetLocalPlayerEntity().transform.position.x) <

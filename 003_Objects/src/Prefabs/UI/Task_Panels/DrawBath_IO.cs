@@ -54,6 +54,9 @@ public class DrawBath_IO : TaskPanel
 	[SerializeField]
 	private Vector3 tubWaterStartPos;
 
+	[SerializeField]
+	private GamepadTaskHelper gamepadTaskHelper;
+
 	protected override void Awake()
 	{
 		completed = false;
@@ -197,7 +200,7 @@ public class DrawBath_IO : TaskPanel
 				if (waterAnimator.GetBool("Steam") && steamOverlayCanvas.alpha >= 0.5f && !completed)
 				{
 					completed = true;
-					Completed();
+					CompleteTask();
 				}
 			}
 		}

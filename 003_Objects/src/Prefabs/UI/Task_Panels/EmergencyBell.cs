@@ -1,6 +1,7 @@
 using Prefabs.UI.Task_Panels.Common;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Prefabs.UI.Task_Panels;
@@ -46,6 +47,24 @@ public class EmergencyBell : EmergencyButtonIO
 
 	private string[] statusTexts;
 
+	/// <summary>The emergency button the bell shows (scaled to nothing while the bell is unusable).</summary>
+	[SerializeField]
+	private Transform emergencyButton;
+
+	/// <summary>The button that rings the bell.</summary>
+	[SerializeField]
+	private Button bellButton;
+
+	/// <summary>The meeting time text shown last.</summary>
+	private string meetingTime;
+
+	/// <summary>On a switch to the gamepad the bell's button is selected, so the pad can press it.</summary>
+	private void GamepadHelper_ControllerSwitched(bool usingGamepad)
+	{
+		if (usingGamepad && bellButton != null && bellButton.interactable && EventSystem.current != null)
+			EventSystem.current.SetSelectedGameObject(bellButton.gameObject);
+	}
+
 	private void Awake()
 	{
 		SetRinging(state: false);
@@ -73,7 +92,7 @@ public class EmergencyBell : EmergencyButtonIO
 					emergencyButton.localScale = new Vector3(1f, 1f, 1f);
 					bellDisableDelay = 0f;
 				}
-				remainingText.text = (meetingTime = "Emergency Interrupt " + StringFormating.GetTimePlayedShort(timeRemain));
+				remainingText.text = (meetingTime = "Emergency Interrupt " + StringFormating.GetTimePlayedShort(timeRemaining));
 			}
 			else
 			{

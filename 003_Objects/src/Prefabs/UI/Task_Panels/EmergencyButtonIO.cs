@@ -14,12 +14,12 @@ namespace Prefabs.UI.Task_Panels
 	public class EmergencyButtonIO : MonoBehaviour
 	{
 		[SerializeField]
-		private GameObject button;
+		protected GameObject button;
 
 		private Image buttonSprite;
 
 		[SerializeField]
-		private Sprite[] buttonImages;
+		protected Sprite[] buttonImages;
 
 		[SerializeField]
 		private float buttonDownDuration;

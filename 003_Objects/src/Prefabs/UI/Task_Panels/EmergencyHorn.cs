@@ -1,3 +1,4 @@
+using Data;
 using Managers.GameManagers;
 using TMPro;
 using UnityEngine;
@@ -17,9 +18,60 @@ namespace Prefabs.UI.Task_Panels
         [SerializeField] private string meetingText;
         [SerializeField] private string meetingTextKey;
 
+        /// <summary>The room the horn panel stands in; using the horn closes that room's remote panel.</summary>
+        public enum PanelType
+        {
+            COMMAND,
+            GARDEN,
+            TRAINING,
+            MEDBAY,
+            SECURITY
+        }
+
+        [SerializeField] private PanelType panelType;
+        [SerializeField] private GameObject commRemotePanel;
+        [SerializeField] private GameObject gardenRemotePanel;
+        [SerializeField] private GameObject trainingRemotePanel;
+        [SerializeField] private GameObject medRemotePanel;
+        [SerializeField] private GameObject secRemotePanel;
+
+        /// <summary>Set once the horn's use has been sent over the network for this panel.</summary>
+        private bool remoteClosed;
+
+        /// <summary>After an alert the horn waits until AlertCooldown.</summary>
+        public bool AlertOnCooldown;
+        public System.DateTime AlertCooldown;
+
+        /// <summary>The frame of the button animation, and when it last changed.</summary>
+        private int buttonFrame;
+        private System.DateTime imgTimeStamp;
+
         private bool hornUsable;
         private bool usedDuringPanel;
         private string[] statusTexts;
+
+        /// <summary>Starts an alert cooldown of the seconds given.</summary>
+        public void StartAlertCooldown(float seconds)
+        {
+            AlertCooldown = System.DateTime.Now.AddSeconds(seconds);
+            AlertOnCooldown = true;
+        }
+
+        /// <summary>
+        /// Brings the horn to the state of the moment on opening: a finished alert cooldown ends, the
+        /// remote may be closed again, and the button shows its first frame.
+        /// </summary>
+        private void UpdateButtonStatus()
+        {
+            if (AlertOnCooldown && System.DateTime.Now >= AlertCooldown)
+                AlertOnCooldown = false;
+            remoteClosed = false;
+            usedDuringPanel = false;
+            buttonFrame = 0;
+            imgTimeStamp = System.DateTime.Now;
+            if (button != null && buttonImages != null && buttonImages.Length > 0)
+                button.GetComponent<Image>().sprite = buttonImages[0];
+        }
 
         private void Awake()
         {
@@ -42,7 +94,7 @@ namespace Prefabs.UI.Task_Panels
             }
 
             // Rebuilt every frame so a language change applies at once.
-            statusTexts = new[] { StringManager.GetString("emergency_01"), meetingText };
+            statusTexts = new[] { TextTranslator.Translate("emergency_01"), meetingText };
 
             // When an emergency is active and no meeting flag is set, the flag is set first so
             // VoteForSkip runs only once.
@@ -68,21 +120,21 @@ namespace Prefabs.UI.Task_Panels
                     // Shows 10 minus the seconds since AlertCooldown. While the cooldown runs that
                     // value is negative, so e.g. 4 s before the end the text reads 14.0s.
                     var dif = 10f - System.DateTime.Now.Subtract(AlertCooldown).TotalSeconds;
-                    statusText.text = StringManager.GetString("emergency_04");
+                    statusText.text = TextTranslator.Translate("emergency_04");
                     remainingText.text = $"{dif:0.0}s.";
                     hornUsable = false;
                 }
                 else if (GameManager.Instance.isNotVent)
                 {
                     var dif = 10f - System.DateTime.Now.Subtract(AlertCooldown).TotalSeconds;
-                    statusText.text = StringManager.GetString("use_vent_02");
+                    statusText.text = TextTranslator.Translate("use_vent_02");
                     remainingText.text = $"{dif:0.0}s.";
                     hornUsable = false;
                 }
                 else
                 {
                     var dif = 10f - System.DateTime.Now.Subtract(AlertCooldown).TotalSeconds;
-                    statusText.text = StringManager.GetString("emergency_02");
+                    statusText.text = TextTranslator.Translate("emergency_02");
                     remainingText.text = $"{dif:0.0}s.";
                     hornUsable = false;
                 }
@@ -90,7 +142,7 @@ namespace Prefabs.UI.Task_Panels
             else if (GameManager.Instance.reportOnCooldown)
             {
                 var dif = 10f - GameManager.Instance.reportTimer;
-                statusText.text = StringManager.GetString("cooldown_report");
+                statusText.text = TextTranslator.Translate("cooldown_report");
                 remainingText.text = $"{dif:0.0}s.";
                 hornUsable = false;
             }
@@ -99,20 +151,20 @@ namespace Prefabs.UI.Task_Panels
                 // Time left until 10 seconds after the unclog time, e.g. unclogged 3 s ago gives
                 // 7.0s.
                 var dif = GameManager.Instance.unclogTimestamp.AddSeconds(10) - System.DateTime.Now;
-                statusText.text = StringManager.GetString("unclog_vent_02");
+                statusText.text = TextTranslator.Translate("unclog_vent_02");
                 remainingText.text = $"{dif.TotalSeconds:0.0}s.";
                 hornUsable = false;
             }
             else if (GameManager.Instance.isTimeSkipRunning)
             {
                 var dif = GameManager.Instance.skipTime.AddSeconds(10) - System.DateTime.Now;
-                statusText.text = StringManager.GetString("timeskip");
+                statusText.text = TextTranslator.Translate("timeskip");
                 remainingText.text = $"{dif.TotalSeconds:0.0}s.";
                 hornUsable = false;
             }
             else if (GameManager.Instance.isSkip)
             {
-                statusText.text = StringManager.GetString("emergency_03");
+                statusText.text = TextTranslator.Translate("emergency_03");
                 remainingText.text = GameManager.Instance.voteCount.ToString();
                 hornUsable = false;
             }
@@ -124,7 +176,7 @@ namespace Prefabs.UI.Task_Panels
             }
             else
             {
-                remainingText.text = StringManager.GetString("emergency_01"); //Ready to Use
+                remainingText.text = TextTranslator.Translate("emergency_01"); //Ready to Use
                 statusText.text = "";
                 hornUsable = true;
             }
@@ -139,13 +191,13 @@ namespace Prefabs.UI.Task_Panels
             //Style & Animation
             if (hornUsable)
             {
-                Image img = buttonImage.GetComponent<Image>();
+                Image img = button.GetComponent<Image>();
                 if (imgTimeStamp.AddSeconds(0.15f) <= System.DateTime.Now)
                 {
                     imgTimeStamp = System.DateTime.Now;
                     buttonFrame = (buttonFrame + 1) % 2;
-                    img.sprite = buttonSprites[buttonFrame];
-                    hornImage.sprite = buttonSprites[buttonFrame];
+                    img.sprite = buttonImages[buttonFrame];
+                    hornImage.sprite = buttonImages[buttonFrame];
                 }
 
                 statusText.color = Color.green;

@@ -1,6 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Prefabs.UI.Task_Panels.Common;
+using Handlers.GameHandlers.PlayerHandlers;
+using Objects;
 
 namespace Prefabs.UI.Task_Panels
 {
@@ -30,6 +32,23 @@ namespace Prefabs.UI.Task_Panels
         [SerializeField] private TMPro.TextMeshProUGUI remainingText;
         [SerializeField] private string meetingText;
         [SerializeField] private string meetingTextKey;
+
+        /// <summary>Called on a click of the switch; listeners can be swapped (see OnDestruction).</summary>
+        public System.Action PanelClick;
+
+        /// <summary>Raised once the switch has called the meeting.</summary>
+        public UnityEngine.Events.UnityEvent PanelComplete = new UnityEngine.Events.UnityEvent();
+
+        /// <summary>Set by a press of the switch; cleared every physics step.</summary>
+        private bool holdingInput;
+
+        /// <summary>A press of the switch (from its button).</summary>
+        public void PressSwitch() => holdingInput = true;
+
+        /// <summary>Closes the panel after the usual short delay.</summary>
+        private void CompleteAndClose() => Invoke(nameof(ClosePanel), TaskPanel.DEFAULT_CLOSE_DELAY);
+
+        private void ClosePanel() => gameObject.SetActive(false);
 
         private bool holdingLever;
         private bool switchUsable;

@@ -138,8 +138,8 @@ public class InventoryCheck : TaskPanel
 			animatorCross.gameObject.SetActive(value: true);
 			animatorCross.StopPlayback();
 			animatorCross.Play("InteractCross", 0, 0f);
-			SetActive(animatorCross.transform.GetChild(2).gameObject, active: false);
-			Main.M.SfxGroup.SpawnOneShot(audioClipCross.PickRandom());
+			animatorCross.transform.GetChild(2).gameObject.SetActive(false);
+			Main.M.SfxGroup.SpawnOneShot(audioClipCross.GetRandomElement());
 			WinCondition();
 		}
 		else if (count < 3)
@@ -156,7 +156,7 @@ public class InventoryCheck : TaskPanel
 	{
 		if (count == 3)
 		{
-			Completed();
+			CompleteTask();
 		}
 	}
 

@@ -1,3 +1,4 @@
+using Data;
 using Prefabs.UI.Task_Panels.Common;
 using UnityEngine;
 using UnityEngine.UI;

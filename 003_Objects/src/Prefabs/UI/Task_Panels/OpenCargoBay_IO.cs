@@ -4,7 +4,7 @@ using Prefabs.UI.Task_Panels.Common;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Enums = DataManager.Enums;
+using Data;
 using Task = Prefabs.UI.Task_Panels.Common.Task;
 
 namespace Prefabs.UI.Task_Panels

@@ -1,3 +1,4 @@
+using Data;
 using System;
 using Prefabs.UI.Task_Panels.Common;
 using UnityEngine;
@@ -95,15 +96,15 @@ namespace Prefabs.UI.Task_Panels
 
             SetHomePositionBoxes();
 
-            // topArray holds a paper sprite index per paper, 0 to 2 from U.Random(0, 3). papers
+            // topArray holds a paper sprite index per paper, 0 to 2 from UnityEngine.Random.Range(0, 3). papers
             // and boxes need 4 entries for the loops below.
-            topArray = new[] { U.Random(0, 3), U.Random(0, 3), U.Random(0, 3), U.Random(0, 3) };
+            topArray = new[] { UnityEngine.Random.Range(0, 3), UnityEngine.Random.Range(0, 3), UnityEngine.Random.Range(0, 3), UnityEngine.Random.Range(0, 3) };
             solutionArray = new[]
             {
-                StringManager.GetString("manifest_02"),
-                StringManager.GetString("manifest_03"),
-                StringManager.GetString("manifest_04"),
-                StringManager.GetString("manifest_05")
+                TextTranslator.Translate("manifest_02"),
+                TextTranslator.Translate("manifest_03"),
+                TextTranslator.Translate("manifest_04"),
+                TextTranslator.Translate("manifest_05")
             };
             var select = UnityEngine.Random.Range(0, topArray.Length);
 
@@ -166,40 +167,40 @@ namespace Prefabs.UI.Task_Panels
         {
             // 1430 / 0.09 is about 15888.9, times a random 0 to 0.09, plus 5675. Each later top
             // uses the next band of 10 on the random range.
-            var top1 = ((9765 - 8335) / ((float)9 / 100)) * ((float)Convert.ToDouble(U.Random(0, 10)) / 100) + 5840 - 165;
-            var top2 = ((9765 - 8335) / ((float)9 / 100)) * ((float)Convert.ToDouble(U.Random(10, 20)) / 100) + 5840 -
+            var top1 = ((9765 - 8335) / ((float)9 / 100)) * ((float)Convert.ToDouble(UnityEngine.Random.Range(0, 10)) / 100) + 5840 - 165;
+            var top2 = ((9765 - 8335) / ((float)9 / 100)) * ((float)Convert.ToDouble(UnityEngine.Random.Range(10, 20)) / 100) + 5840 -
                       165;
-            var top3 = ((9765 - 8335) / ((float)9 / 100)) * ((float)Convert.ToDouble(U.Random(20, 30)) / 100) + 5840 -
+            var top3 = ((9765 - 8335) / ((float)9 / 100)) * ((float)Convert.ToDouble(UnityEngine.Random.Range(20, 30)) / 100) + 5840 -
                       165;
-            var top4 = ((9765 - 8335) / ((float)9 / 100)) * ((float)Convert.ToDouble(U.Random(30, 40)) / 100) + 5840 -
+            var top4 = ((9765 - 8335) / ((float)9 / 100)) * ((float)Convert.ToDouble(UnityEngine.Random.Range(30, 40)) / 100) + 5840 -
                       165;
-            var top5 = ((9765 - 8335) / ((float)9 / 100)) * ((float)Convert.ToDouble(U.Random(40, 50)) / 100) + 5840 -
+            var top5 = ((9765 - 8335) / ((float)9 / 100)) * ((float)Convert.ToDouble(UnityEngine.Random.Range(40, 50)) / 100) + 5840 -
                       165;
-            var top6 = ((9765 - 8335) / ((float)9 / 100)) * ((float)Convert.ToDouble(U.Random(50, 60)) / 100) + 5840 -
+            var top6 = ((9765 - 8335) / ((float)9 / 100)) * ((float)Convert.ToDouble(UnityEngine.Random.Range(50, 60)) / 100) + 5840 -
                       165;
-            var top7 = ((9765 - 8335) / ((float)9 / 100)) * ((float)Convert.ToDouble(U.Random(60, 70)) / 100) + 5840 -
+            var top7 = ((9765 - 8335) / ((float)9 / 100)) * ((float)Convert.ToDouble(UnityEngine.Random.Range(60, 70)) / 100) + 5840 -
                       165;
-            var top8 = ((9765 - 8335) / ((float)9 / 100)) * ((float)Convert.ToDouble(U.Random(70, 80)) / 100) + 5840 -
+            var top8 = ((9765 - 8335) / ((float)9 / 100)) * ((float)Convert.ToDouble(UnityEngine.Random.Range(70, 80)) / 100) + 5840 -
                       165;
-            var top9 = ((9765 - 8335) / ((float)9 / 100)) * ((float)Convert.ToDouble(U.Random(80, 90)) / 100) + 5840 -
+            var top9 = ((9765 - 8335) / ((float)9 / 100)) * ((float)Convert.ToDouble(UnityEngine.Random.Range(80, 90)) / 100) + 5840 -
                       165;
 
             // The integer division gives 257, times the index, plus 8545: for example index 2
             // gives 9059.
-            var paper1 = ((9065 - 8550) / 2) * Convert.ToDouble(U.Random(0, 1)) + 8545;
-            var paper2 = ((9065 - 8550) / 2) * Convert.ToDouble(U.Random(1, 2)) + 8545;
-            var paper3 = ((9065 - 8550) / 2) * Convert.ToDouble(U.Random(2, 3)) + 8545;
-            var paper4 = ((9065 - 8550) / 2) * Convert.ToDouble(U.Random(3, 4)) + 8545;
-            var paper5 = ((9065 - 8550) / 2) * Convert.ToDouble(U.Random(4, 5)) + 8545;
-            var paper6 = ((9065 - 8550) / 2) * Convert.ToDouble(U.Random(5, 6)) + 8545;
-            var paper7 = ((9065 - 8550) / 2) * Convert.ToDouble(U.Random(6, 7)) + 8545;
-            var paper8 = ((9065 - 8550) / 2) * Convert.ToDouble(U.Random(7, 8)) + 8545;
-            var paper9 = ((9065 - 8550) / 2) * Convert.ToDouble(U.Random(8, 9)) + 8545;
+            var paper1 = ((9065 - 8550) / 2) * Convert.ToDouble(UnityEngine.Random.Range(0, 1)) + 8545;
+            var paper2 = ((9065 - 8550) / 2) * Convert.ToDouble(UnityEngine.Random.Range(1, 2)) + 8545;
+            var paper3 = ((9065 - 8550) / 2) * Convert.ToDouble(UnityEngine.Random.Range(2, 3)) + 8545;
+            var paper4 = ((9065 - 8550) / 2) * Convert.ToDouble(UnityEngine.Random.Range(3, 4)) + 8545;
+            var paper5 = ((9065 - 8550) / 2) * Convert.ToDouble(UnityEngine.Random.Range(4, 5)) + 8545;
+            var paper6 = ((9065 - 8550) / 2) * Convert.ToDouble(UnityEngine.Random.Range(5, 6)) + 8545;
+            var paper7 = ((9065 - 8550) / 2) * Convert.ToDouble(UnityEngine.Random.Range(6, 7)) + 8545;
+            var paper8 = ((9065 - 8550) / 2) * Convert.ToDouble(UnityEngine.Random.Range(7, 8)) + 8545;
+            var paper9 = ((9065 - 8550) / 2) * Convert.ToDouble(UnityEngine.Random.Range(8, 9)) + 8545;
 
             // 2490 / 4 = 622.5 per step, plus 1055, so a random 0 to 4 gives x from 1055 to 3545.
-            var side1 = ((3680 - 1190) / (float)4) * Convert.ToDouble(U.Random(0, 5)) + 1190 - 135;
-            var side2 = ((3680 - 1190) / (float)4) * Convert.ToDouble(U.Random(0, 5)) + 1190 - 135;
-            var side3 = ((3680 - 1190) / (float)4) * Convert.ToDouble(U.Random(0, 5)) + 1190 - 135;
+            var side1 = ((3680 - 1190) / (float)4) * Convert.ToDouble(UnityEngine.Random.Range(0, 5)) + 1190 - 135;
+            var side2 = ((3680 - 1190) / (float)4) * Convert.ToDouble(UnityEngine.Random.Range(0, 5)) + 1190 - 135;
+            var side3 = ((3680 - 1190) / (float)4) * Convert.ToDouble(UnityEngine.Random.Range(0, 5)) + 1190 - 135;
 
             //Right
             papers[0].transform.position = new Vector2((float)paper1, (float)top1 + 75);

@@ -208,7 +208,7 @@ public class OrganizeKnives_IO : TaskPanel, IGamepadCursor, IGamepadCursorUpdate
 			return;
 		}
 		Vector2 outlineOffset = _knivesOffset[GetIndex(activeKnife)];
-		activeKnife.GetComponent<RectTransform>().localPosition = rectTransform.localPosition.ToVector2() + outlineOffset;
+		activeKnife.GetComponent<RectTransform>().localPosition = (Vector2)rectTransform.localPosition + outlineOffset;
 		dragItemRct.localRotation = Quaternion.Euler(Vector3.zero);
 		gamepadCursor.ClearSelection();
 		draggingKnife = false;
@@ -248,7 +248,7 @@ public class OrganizeKnives_IO : TaskPanel, IGamepadCursor, IGamepadCursorUpdate
 		}
 		else
 		{
-			Completed();
+			CompleteTask();
 		}
 	}
 
@@ -256,11 +256,11 @@ public class OrganizeKnives_IO : TaskPanel, IGamepadCursor, IGamepadCursorUpdate
 	{
 		// Half the frame size is used as the clamp range, so drags stay inside the frame.
 		Vector2 vector = mainFrame.GetComponent<RectTransform>().sizeDelta * 0.5f;
-		Vector2 vector2 = mainFrame.transform.position.ToVector2() - mainFrame.pivot.Mult(new Vector2(mainFrame.lossyScale.x, mainFrame.lossyScale.y)).Mult(mainFrame.GetComponent<RectTransform>().rect.size);
-		Vector2 vector3 = pos.ToVector2() - vector2;
-		Vector2 vector4 = new Vector2(Maths.Clamp(vector3.x, 0f - vector.x, vector.x), Maths.Clamp(vector3.y, 0f - vector.y, vector.y));
+		Vector2 vector2 = (Vector2)mainFrame.transform.position - Vector2.Scale(Vector2.Scale(mainFrame.pivot, new Vector2(mainFrame.lossyScale.x, mainFrame.lossyScale.y)), mainFrame.GetComponent<RectTransform>().rect.size);
+		Vector2 vector3 = (Vector2)pos - vector2;
+		Vector2 vector4 = new Vector2(Mathf.Clamp(vector3.x, 0f - vector.x, vector.x), Mathf.Clamp(vector3.y, 0f - vector.y, vector.y));
 		// The result is divided by the canvas scale to turn screen offsets into local units.
-		return vector4.Div(canvas.GetCanvasScale());
+		return vector4 / canvas.transform.localScale.x;
 	}
 
 	public void PickupRandomKnife()
@@ -270,7 +270,7 @@ public class OrganizeKnives_IO : TaskPanel, IGamepadCursor, IGamepadCursorUpdate
 		{
 			GameObject item = gameObject;
 			// The loop stops at the first solved knife, or as soon as any knife is active.
-			if (_knives.IsPresent((GameObject k) => k.activeSelf) || _solvedKnives.Contains(item))
+			if (Array.Exists(_knives, (GameObject k) => k.activeSelf) || _solvedKnives.Contains(item))
 			{
 				break;
 			}
@@ -310,6 +310,29 @@ public class OrganizeKnives_IO : TaskPanel, IGamepadCursor, IGamepadCursorUpdate
 		}
 	}
 
+	/// <summary>The place of a knife in _knives, or of an outline in _outlines; -1 for anything else.</summary>
+	private int GetIndex(GameObject item)
+	{
+		int index = Array.IndexOf(_knives, item);
+		return index >= 0 ? index : Array.IndexOf(_outlines, item);
+	}
+
+	/// <summary>
+	/// Makes the knife the one held and dragged, drawn over the others; null lets go of it.
+	/// </summary>
+	private void markActive(GameObject item)
+	{
+		activeKnife = item;
+		if (item == null)
+		{
+			return;
+		}
+		selectedKnife = item;
+		dragItemRct = item.GetComponent<RectTransform>();
+		draggingKnife = true;
+		item.transform.SetAsLastSibling();
+	}
+
 	public void PickUpKnife(GameObject item)
 	{
 		markActive(item);
@@ -325,10 +348,10 @@ public class OrganizeKnives_IO : TaskPanel, IGamepadCursor, IGamepadCursorUpdate
 	{
 		// This uses the first outline active in the hierarchy, not the one mapped to the selected
 		// knife.
-		RectTransform rectTransform = _outlineImages.Find((RectTransform rct) => rct.gameObject.activeInHierarchy);
+		RectTransform rectTransform = Array.Find(_outlineImages, (RectTransform rct) => rct.gameObject.activeInHierarchy);
 		if (rectTransform.CheckGamepadCursorInside())
 		{
-			activeKnife.GetComponent<RectTransform>().localPosition = rectTransform.localPosition.ToVector2() + _knivesOffset[GetIndex(activeKnife)];
+			activeKnife.GetComponent<RectTransform>().localPosition = (Vector2)rectTransform.localPosition + _knivesOffset[GetIndex(activeKnife)];
 			dragItemRct.localRotation = Quaternion.Euler(Vector3.zero);
 			gamepadCursor.ClearSelection();
 			draggingKnife = false;
@@ -366,7 +389,7 @@ public class OrganizeKnives_IO : TaskPanel, IGamepadCursor, IGamepadCursorUpdate
 			}
 			else
 			{
-				Completed();
+				CompleteTask();
 			}
 		}
 		else if (rectTransform.CheckGamepadCursorOutside())
@@ -417,7 +440,7 @@ public class OrganizeKnives_IO : TaskPanel, IGamepadCursor, IGamepadCursorUpdate
 		RectTransform rectTransform = _outlineImages[GetIndex(selectedKnife)];
 		if (_solvedKnives.Count < 2 && rectTransform.CheckGamepadCursorInside())
 		{
-			activeKnife.GetComponent<RectTransform>().localPosition = rectTransform.localPosition.ToVector2() + _knivesOffset[GetIndex(activeKnife)];
+			activeKnife.GetComponent<RectTransform>().localPosition = (Vector2)rectTransform.localPosition + _knivesOffset[GetIndex(activeKnife)];
 			dragItemRct.localRotation = Quaternion.Euler(Vector3.zero);
 			gamepadCursor.ClearSelection();
 			draggingKnife = false;
@@ -455,7 +478,7 @@ public class OrganizeKnives_IO : TaskPanel, IGamepadCursor, IGamepadCursorUpdate
 			}
 			else
 			{
-				Completed();
+				CompleteTask();
 			}
 		}
 		else if (rectTransform.CheckGamepadCursorOutside())

@@ -124,7 +124,7 @@ namespace Prefabs.UI.Task_Panels
 
 			// The gamepad cursor position is used only while that cursor is active and enabled;
 			// otherwise the mouse drives the drag.
-			dragItemRct.position = ClampedDrag(gamepadCursor && gamepadCursor.isActiveAndEnabled ? gamepadCursor.GetPosition() : Input.mousePosition);
+			dragItemRct.position = ClampedDrag(gamepadCursor && gamepadCursor.isActiveAndEnabled ? (Vector3)gamepadCursor.GetPosition() : Input.mousePosition);
 		}
 
 		private void CheckWinCondition()

@@ -148,7 +148,7 @@ public class ConnectIcons_IO : TaskPanel, IDestructableTask
 
 	private void FixedUpdate()
 	{
-		if (ControlsInput.IsUsingGamepad() && GamepadTaskHelper.Instance != null && GamepadTaskHelper.Instance.GetGamepadTask() != null && GamepadTaskHelper.Instance.GetGamepadTask() == this)
+		if (PlayerInputManager.IsCurrentlyUsingGamepad && GamepadTaskHelper.Instance != null && GamepadTaskHelper.Instance.GetGamepadTask() != null && GamepadTaskHelper.Instance.GetGamepadTask() == this)
 		{
 			if (!GamepadTaskHelper.IsGamepadSelectingItem())
 			{

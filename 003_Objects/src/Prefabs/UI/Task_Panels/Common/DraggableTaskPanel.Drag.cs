@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace Prefabs.UI.Task_Panels.Common;
 
@@ -79,5 +81,51 @@ public abstract partial class DraggableTaskPanel
     {
         foreach (AudioSource source in GetComponentsInChildren<AudioSource>(true))
             source.Stop();
+    }
+
+    /// <summary>The object under the pointer, updated by UpdateHitState.</summary>
+    protected GameObject hitItem;
+
+    /// <summary>The object the pointer holds: the hit object when the button went down, until it is let go.</summary>
+    protected GameObject grabbedItem;
+
+    /// <summary>Reads what the pointer is over, and grabs it when the button goes down (lets go when it comes up).</summary>
+    protected void UpdateHitState()
+    {
+        hitItem = null;
+        if (EventSystem.current != null)
+        {
+            PointerEventData pointer = new PointerEventData(EventSystem.current) { position = Input.mousePosition };
+            List<RaycastResult> results = new List<RaycastResult>();
+            EventSystem.current.RaycastAll(pointer, results);
+            if (results.Count > 0)
+                hitItem = results[0].gameObject;
+        }
+
+        if (Input.GetMouseButtonDown(0))
+            grabbedItem = hitItem;
+        else if (Input.GetMouseButtonUp(0))
+            grabbedItem = null;
+    }
+
+    /// <summary>Clears the pointer's hit and held objects and lets go of every item.</summary>
+    protected void ResetScene()
+    {
+        hitItem = null;
+        grabbedItem = null;
+        ResetDrag();
+    }
+
+    /// <summary>A shuffled copy of the items (Knuth's shuffle, from the engine's random state).</summary>
+    protected T[] KnuthShuffle<T>(T[] items)
+    {
+        T[] shuffled = (T[])items.Clone();
+        for (int i = shuffled.Length - 1; i > 0; i--)
+        {
+            int j = Random.Range(0, i + 1);
+            (shuffled[i], shuffled[j]) = (shuffled[j], shuffled[i]);
+        }
+
+        return shuffled;
     }
 }

@@ -10,6 +10,14 @@ namespace Prefabs.UI.Task_Panels.Common;
 /// </summary>
 public class SquashBugs_IO : DraggableTaskPanel
 {
+	/// <summary>Which way the chaos pushes new bugs: not at all, up or down.</summary>
+	private enum ChaosDir
+	{
+		NONE,
+		UP,
+		DOWN
+	}
+
 	private struct Ant
 	{
 		public Image image;
@@ -34,6 +42,16 @@ public class SquashBugs_IO : DraggableTaskPanel
 
 	[SerializeField]
 	private Sprite[] flipperSprites;
+
+	[SerializeField]
+	private FastSFXGroup sfx;
+
+	/// <summary>How fast the swatter moves under the stick in safe mode, in layout units.</summary>
+	[SerializeField]
+	private float dragSpeed = 10f;
+
+	[SerializeField]
+	private ChaosDir chaosDir;
 
 	private int remainingTargets;
 
@@ -76,8 +94,8 @@ public class SquashBugs_IO : DraggableTaskPanel
 				// shift entries not yet visited.
 				for (int num = antList.Count - 1; num >= 0; num--)
 				{
-					Vector2 screenPoint = mainCamera.ViewportToScreenPoint(new Vector3(0.5f, 0.5f));
-					if (RectTransformUtility.RectangleContainsScreenPoint(antList[num].image.rectTransform, screenPoint, mainCamera))
+					Vector2 screenPoint = Camera.ViewportToScreenPoint(new Vector3(0.5f, 0.5f));
+					if (RectTransformUtility.RectangleContainsScreenPoint(antList[num].image.rectTransform, screenPoint, Camera))
 					{
 						HitAnt(num);
 						missedAnt = false;

@@ -178,6 +178,24 @@ namespace Prefabs.UI.Task_Panels.Godzilla
 			return toySprites[0];
 		}
 
+		/// <summary>
+		/// The bought toy vanishes from the list in a poof: the poof spawns over the list slot of
+		/// that toy type, with its noise.
+		/// </summary>
+		private void Poof(int toyType)
+		{
+			foreach (ToyBox slot in toysOnList)
+			{
+				if ((int) slot.type != toyType)
+					continue;
+				if (poofPrefab != null)
+					Instantiate(poofPrefab, slot.image.transform.position, Quaternion.identity, slot.image.transform.parent);
+				break;
+			}
+			if (poofNoise != null)
+				audioSource.PlayOneShot(poofNoise);
+		}
+
 		public void PickUpToy(GameObject toy)
 		{
 			drag.CurRectTransform = toy.GetComponent<RectTransform>();

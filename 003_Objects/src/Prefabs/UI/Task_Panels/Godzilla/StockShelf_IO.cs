@@ -288,7 +288,63 @@ namespace Prefabs.UI.Task_Panels.Godzilla
 		}
 
 		/// <summary>
-		/// Defined but not called anywhere in this class.
+		/// Sinks each depositing bag into its row from the deposit start height; a bag that reaches
+		/// the pull start height is deposited and hidden, and the task checks for completion. A bag
+		/// being pulled up rises until the pull end height.
+		/// </summary>
+		private void ChipBagAnimateMechanics()
+		{
+			for (int i = 0; i < chipBags.Length; i++)
+			{
+				RectTransform rt = chipBags[i].image.rectTransform;
+				Vector2 pos = rt.anchoredPosition;
+				if (chipBags[i].isDepositing)
+				{
+					pos.y = Mathf.Min(pos.y, CHIP_BAG_DEPOSIT_ANIMATION_START_Y) - CHIP_BAG_ANIMATION_Y_SPEED;
+					rt.anchoredPosition = pos;
+					if (pos.y <= CHIP_BAG_PULL_START_ANIMATION_Y)
+					{
+						chipBags[i].isDepositing = false;
+						chipBags[i].isDeposited = true;
+						chipBags[i].image.gameObject.SetActive(false);
+						PlayBagSound();
+						CheckForComplete();
+					}
+				}
+				else if (chipBags[i].isPullingUp)
+				{
+					pos.y = Mathf.Min(pos.y + CHIP_BAG_ANIMATION_Y_SPEED, CHIP_BAG_PULL_END_ANIMATION_Y);
+					rt.anchoredPosition = pos;
+					if (pos.y >= CHIP_BAG_PULL_END_ANIMATION_Y)
+					{
+						chipBags[i].isPullingUp = false;
+						PlayBagSound();
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Takes the first shown bag of the type that is still to stock with the gamepad, and puts
+		/// the cursor on it; false when there is none.
+		/// </summary>
+		private bool GamepadGrabChipBag(int chipBagType)
+		{
+			for (int i = 0; i < chipBags.Length; i++)
+			{
+				if ((int) chipBags[i].type != chipBagType || chipBags[i].isDeposited || chipBags[i].IsInteractable() || !chipBags[i].image.gameObject.activeSelf)
+					continue;
+				PickUpChipBag(chipBags[i].image);
+				gamepadCursor.ToggleControl(false, false);
+				gamepadCursor.SetCursorPosition(chipBags[i].image.transform.position);
+				gamepadCursor.ToggleControl(false, true);
+				return true;
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// Called once a bag finishes depositing (ChipBagAnimateMechanics).
 		/// </summary>
 		private void CheckForComplete()
 		{

@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json;
+
+namespace Handlers.CommonHandlers.UIHandlers
+{
+    /// <summary>
+    /// What the game's server holds for the client: whether a purchase is still being processed,
+    /// and the texts' translations (from "translations" on the game's backend).
+    /// </summary>
+    public static class ServerSettings
+    {
+        public static bool UserPurchaseRequestPending;
+
+        /// <summary>Gets the translations (language to its texts); null reaches the callback when they can't be had.</summary>
+        public static async void RetrieveTranslations(Action<Dictionary<string, string>> callback)
+        {
+            Dictionary<string, string> translations = null;
+            try
+            {
+                translations = JsonConvert.DeserializeObject<Dictionary<string, string>>(await VerificationHandler.I.Get("translations"));
+            }
+            catch (Exception e)
+            {
+                UnityEngine.Debug.LogWarning($"[ServerSettings] translations not retrieved: {e.Message}");
+            }
+            callback?.Invoke(translations);
+        }
+    }
+
+    /// <summary>The game's interface: the inventory's directory.</summary>
+    public class GameUIManager : Singleton<GameUIManager>
+    {
+        [UnityEngine.SerializeField] private UnityEngine.GameObject inventoryDirectory;
+
+        public void CloseInventoryDirectory()
+        {
+            if (inventoryDirectory != null)
+                inventoryDirectory.SetActive(false);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Objects.UI
+{
+    public partial class MapRoom
+    {
+        /// <summary>The room's name (its enum name).</summary>
+        public string RoomName => roomEnum;
+    }
+}

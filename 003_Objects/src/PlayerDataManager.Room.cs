@@ -1,0 +1,5 @@
+public static partial class PlayerDataManager
+{
+    /// <summary>The local player's saved data.</summary>
+    public static PlayerData PlayerData => playerData;
+}

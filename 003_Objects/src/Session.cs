@@ -1,0 +1,10 @@
+using System;
+
+/// <summary>
+/// The player's session on the game's cloud: its id.
+/// </summary>
+[Serializable]
+public class Session
+{
+	public string _id;
+}
