@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 using Prefabs.UI.Task_Panels.Common;
 using UnityEngine;
 
-public class AlignSatellites_IO : TaskPanel
+public partial class AlignSatellites_IO : TaskPanel
 {
 	protected override void OnEnable()
 	{
@@ -77,7 +77,7 @@ public class AlignSatellites_IO : TaskPanel
 		if (Mathf.Abs(Mathf.DeltaAngle(this.right.SolutionAngle, this.right.KnobObj.transform.localEulerAngles.z)) <= 2.5f && Mathf.Abs(Mathf.DeltaAngle(this.left.SolutionAngle, this.left.KnobObj.transform.localEulerAngles.z)) <= 2.5f)
 		{
 			this.solved = true;
-			AudioController.Play("TaskSolved");
+			AudioManager.PlaySFX("TaskSolved");
 			this.lineR.SetActive(false);
 			this.lineL.SetActive(false);
 			base.StartCoroutine(this.Solved());

@@ -8,7 +8,7 @@ using UnityEngine;
 /// Collectible trigger whose pickup either clears corruption or plays a pickup sound, depending on
 /// its position index and on the tag of the collider.
 /// </summary>
-public class Artifact : MonoBehaviour
+public partial class Artifact : MonoBehaviour
 {
     [Separator("Refs")]
     [SerializeField] private Collider2D artifactCollider;

@@ -1,4 +1,4 @@
-using I2.Loc;
+using Managers;
 using System.Collections.Generic;
 using System.Linq;
 using Handlers.SettingsHandler;

@@ -1,3 +1,5 @@
+using Handlers.GameHandlers;
+using Managers;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -40,25 +42,25 @@ public partial class BaseSoundHandler<TClipType> : MonoBehaviour
 
     protected void Internal_PlaySound(TClipType _soundType, GenericSoundBank.Sound _sound, float _delay = 0, float _volumeScale = 1, int _forcedIndex = -1, bool _cutPreviousSfxClips = false, bool _skipCache = false)
     {
-        if (_sound.sounds.Length == 0)
+        if (_sound.clips.Length == 0)
         {
             return;
         }
 
         int clipIndex = -1;
-        if (_sound.sounds.Length >= 2)
+        if (_sound.clips.Length >= 2)
         {
             // Range with an int upper bound is exclusive, so the clamp never changes the value. A
             // clip equal to _forcedIndex is stepped to the next one, wrapping around.
-            clipIndex = Mathf.Clamp(UnityEngine.Random.Range(0, _sound.sounds.Length), 0, _sound.sounds.Length - 1);
+            clipIndex = Mathf.Clamp(UnityEngine.Random.Range(0, _sound.clips.Length), 0, _sound.clips.Length - 1);
 
             if (clipIndex == _forcedIndex)
             {
-                clipIndex = (clipIndex + 1) % _sound.sounds.Length;
+                clipIndex = (clipIndex + 1) % _sound.clips.Length;
             }
         }
 
-        AudioClip clip = clipIndex != -1 ? _sound.sounds[clipIndex] : _sound.sounds[0];
+        AudioClip clip = clipIndex != -1 ? _sound.clips[clipIndex] : _sound.clips[0];
 
         // The same category and clip playing twice at once is dropped, unless the cut flag
         // replaces the cached entry.
@@ -146,12 +148,12 @@ public partial class BaseSoundHandler<TClipType> : MonoBehaviour
 
     protected void Internal_PlayPitchedSound(TClipType _soundType, GenericSoundBank.Sound _sound, float _pitch = 1, float _volumeScale = 1, bool _cutPreviousSfxClips = false, bool _skipCache = false)
     {
-        if(_sound.sounds.Length == 0)
+        if(_sound.clips.Length == 0)
         {
             return;
         }
 
-        AudioClip clip = _sound.sounds[0];
+        AudioClip clip = _sound.clips[0];
 
         if (!_skipCache && !Internal_AddSoundToCache(_soundType, clip, 0, _cutPreviousSfxClips))
         {
@@ -195,7 +197,7 @@ public partial class BaseSoundHandler<TClipType> : MonoBehaviour
 
         // A temporary source from the sound bank supplies the settings, which are copied onto the
         // loop source; then the temporary source is destroyed.
-        AudioClip clip = _sound.sounds.Length == 1 ? _sound.sounds[0] : _sound.sounds[UnityEngine.Random.Range(0, _sound.sounds.Length)];
+        AudioClip clip = _sound.clips.Length == 1 ? _sound.clips[0] : _sound.clips[UnityEngine.Random.Range(0, _sound.clips.Length)];
         AudioSource tempSource = _sound.AssignAudioSource(clip, gameObject);
 
         audioSource.pitch = tempSource.pitch;
@@ -250,7 +252,7 @@ public partial class BaseSoundHandler<TClipType> : MonoBehaviour
     {
         // This counts as playing whenever the assigned clip belongs to the sound, even after
         // playback has ended.
-        return audioSource.clip != null && _sound.sounds.Contains(audioSource.clip);
+        return audioSource.clip != null && _sound.clips.Contains(audioSource.clip);
     }
 
     private partial struct ClipCache

@@ -63,6 +63,14 @@ public class BaseUnlockablePrefabHandler : MonoBehaviour, IPointerClickHandler
         JellyCrewOrnament,
         GenericOrnament,
         SuitFreeChange,
+        Outfit,
+        Icon,
+        Banner,
+        Bits,
+        Emote,
+        OutfitTop,
+        HeadCostume,
+        HairAccessory
     }
 
     [Separator("Unlockable Info", true)]

@@ -12,7 +12,7 @@ using UnityEngine.UI;
 /// Panel where the player drags a brush over the teeth; it is finished once every non-null tooth
 /// shows a sprite whose name contains "clean".
 /// </summary>
-public class BrushTeeth : DraggableTaskPanel, IGamepadCursor
+public partial class BrushTeeth : DraggableTaskPanel, IGamepadCursor
 {
 	[SerializeField]
 	private GameObject broom;
@@ -79,7 +79,7 @@ public class BrushTeeth : DraggableTaskPanel, IGamepadCursor
 		int num2 = 0;
 		while (num2 < this.teeth.Length && num2 < num)
 		{
-			this.teeth[num2].sprite = Resources.Load<Sprite>("Teeth/Dirty").texture.ToSprite();
+			this.teeth[num2].sprite = Resources.Load<Sprite>("Teeth/Dirty").texture.ConvertToSprite();
 			num2++;
 		}
 		// The dirty and first-cavity groups add up to 76. For example, 38 dirty teeth leave 38 for
@@ -87,12 +87,12 @@ public class BrushTeeth : DraggableTaskPanel, IGamepadCursor
 		int num3 = 76 - num;
 		while (num2 < this.teeth.Length && num2 < num + num3)
 		{
-			this.teeth[num2].sprite = Resources.Load<Sprite>("Teeth/Cavity1").texture.ToSprite();
+			this.teeth[num2].sprite = Resources.Load<Sprite>("Teeth/Cavity1").texture.ConvertToSprite();
 			num2++;
 		}
 		while (num2 < this.teeth.Length)
 		{
-			this.teeth[num2].sprite = Resources.Load<Sprite>("Teeth/Cavity2").texture.ToSprite();
+			this.teeth[num2].sprite = Resources.Load<Sprite>("Teeth/Cavity2").texture.ConvertToSprite();
 			num2++;
 		}
 		// Shuffling after the fill scatters the three sprite kinds across the mouth instead of

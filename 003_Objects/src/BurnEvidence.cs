@@ -93,8 +93,8 @@ public class BurnEvidence : DraggableTaskPanel, GamepadCursor.IGamepadCursor, Ga
             {
                 burning = false;
                 animator.enabled = false;
-                taskPanelHandler.parentTask.isInteracting = false;
-                taskPanelHandler.parentTask.Completed();
+                parentTaskPanelHandler.parentTask.isInteracting = false;
+                parentTaskPanelHandler.parentTask.Completed();
             }
         }
     }

@@ -220,7 +220,7 @@ public class ChargingStation_IO : TaskPanel
         PlayFinishedSound();
 
         needleSpeed = 0;
-        EndTask(DidWin());
+        Win(DidWin());
     }
     private bool DidWin()
     {

@@ -18,7 +18,7 @@ public class PaintingDetailPossiblity
 /// Panel with two paintings made of matching detail slots; one randomly chosen slot differs and the
 /// player must pick it.
 /// </summary>
-public class CheckForForgeries : TaskPanel
+public partial class CheckForForgeries : TaskPanel
 {
     [SerializeField] private PaintingDetailPossiblity[] detailPossibilites;
 

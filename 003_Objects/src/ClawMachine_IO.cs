@@ -11,7 +11,7 @@ using UnityEngine.InputSystem;
 /// Panel for one claw machine screen: play, unlock, claw steering and the info panel, switching
 /// input between the "Minigame" and "UI" action maps when a gamepad is in use.
 /// </summary>
-public class ClawMachine_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor, GamepadCursor.IGamepadCursorUpdate
+public partial class ClawMachine_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor, GamepadCursor.IGamepadCursorUpdate
 {
     public string MachineName;
     public Animator ClawAnimation;

@@ -76,8 +76,8 @@ public class ClearCobwebs : DraggableTaskPanel
                 // Check all webs are cleared
                 if (webs.All(x => x.Cleared == true))
                 {
-                        taskPanelHandler.parentTask.isInteracting = false;
-                        taskPanelHandler.parentTask.Completed();
+                        parentTaskPanelHandler.parentTask.isInteracting = false;
+                        parentTaskPanelHandler.parentTask.Completed();
                 }
         }
     

@@ -9,7 +9,7 @@ using System.Linq;
 ///<summary>
 ///This panel contains functionality for collecting dishes.
 ///</summary>
-public class CollectDishes : DraggableTaskPanel, GamepadCursor.IGamepadCursor, GamepadCursor.IGamepadCursorUpdate
+public partial class CollectDishes : DraggableTaskPanel, GamepadCursor.IGamepadCursor, GamepadCursor.IGamepadCursorUpdate
 {
     /// <summary>
     /// Tray target that dishes are parented to when dropped.

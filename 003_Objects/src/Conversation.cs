@@ -258,7 +258,7 @@ public partial class Conversation : TaskPanel
                 } else if (Time.time >= requestedEndTime)
                 {
                     EndCall();
-                    TaskHandler.CompleteTask();
+                    CompleteAndClose();
                     callStarted = false;
                 }
                 

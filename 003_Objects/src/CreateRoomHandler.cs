@@ -9,7 +9,7 @@ using UnityEngine;
 /// and their settings, the rooms found to join (quick play's and the search's), and the regions
 /// games are joined in.
 /// </summary>
-public class CreateRoomHandler : MonoBehaviour
+public partial class CreateRoomHandler : MonoBehaviour
 {
     /// <summary>Run when the handler is ready to create games (set by the menu, invoked and kept).</summary>
     public static Action CreateHandlerReadyOnceAction;

@@ -113,8 +113,8 @@ public class CuckooSmashEgg_IO : DraggableTaskPanel, GamepadCursor.IGamepadCurso
         // We use the first 'Draggable Item' object as the hammer
         void LoadHammer()
         {
-            // The hammer must be the first entry of dragItems, and the list must not be empty.
-            hammer = dragItems[0];
+            // The hammer must be the first entry of draggableItems, and the list must not be empty.
+            hammer = draggableItems[0];
         }
 
         LoadHammer();

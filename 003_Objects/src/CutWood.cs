@@ -31,7 +31,7 @@ public class CutWood : DraggableTaskPanel
 
         // The first drag item is taken to be the axe; the panel relies on it being set up that
         // way.
-        axeItem = dragItems[0];
+        axeItem = draggableItems[0];
         // Piece start positions are cached once so every OnEnable can put the pieces back after
         // they were unparented and thrown.
         pieceLocals = new Vector3[pieceBodies.Length];
@@ -70,7 +70,7 @@ public class CutWood : DraggableTaskPanel
         axeRot = 0f;
         // The idle axe leans toward -30 degrees; a swing flips the target to 25.3.
         targetAxeRot = -30f;
-        MoveDrag(axeItem.ItemObject, beforeStand.position, true);
+        MoveDrag(axeItem.Obj, beforeStand.position, true);
     }
 
     private void OnDisable()
@@ -89,10 +89,10 @@ public class CutWood : DraggableTaskPanel
         axeCutWood = RectAABB2D(axeTrigger, logRect, out var intersection, axeCutWood? 0.1f : 0f);
 
         // wasAxeInWood makes one entry count as one chop; it clears only after the overlap ends.
-        if (!wasAxeInWood && canDrag && DraggedObject != null && axeCutWood)
+        if (!wasAxeInWood && canDrag && grabbedObject != null && axeCutWood)
         {
-            var distX = Mathf.Abs(DraggedObject.transform.position.x - beforeStand.position.x);
-            var distY = Mathf.Abs(DraggedObject.transform.position.y - beforeStand.position.y);
+            var distX = Mathf.Abs(grabbedObject.transform.position.x - beforeStand.position.x);
+            var distY = Mathf.Abs(grabbedObject.transform.position.y - beforeStand.position.y);
 
             // A hit counts only within 1.5 world units of the start stand on each axis, which
             // rejects overlaps from a drag that started elsewhere.
@@ -111,7 +111,7 @@ public class CutWood : DraggableTaskPanel
                 var delay = DOVirtual.DelayedCall(0.5f, () =>
                 {
                     sfx.FullStop();
-                    MoveDrag(axeItem.ItemObject, afterStand.position, false);
+                    MoveDrag(axeItem.Obj, afterStand.position, false);
                     canDrag = true;
                 }, false).SetTarget(this).SetUpdate(true);
             }

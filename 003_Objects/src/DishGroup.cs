@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// Holds the bowls and utensils of the dish-tidying panel and lays them out differently depending
 /// on whether the socket manager reports stealth mode.
 /// </summary>
-public class DishGroup : MonoBehaviour
+public partial class DishGroup : MonoBehaviour
 {
     #region Plate
     [SerializeField] Image plate;

@@ -1,3 +1,4 @@
+using Objects;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Fingerprint-dusting panel: dragging the duster onto the print area starts the prints animation.
 /// </summary>
-public class DustForPrints : DraggableTaskPanel, GamepadCursor.IGamepadCursor {
+public partial class DustForPrints : DraggableTaskPanel, GamepadCursor.IGamepadCursor {
 
     [SerializeField] Image duster;
     [SerializeField] Transform dusterPoint;

@@ -69,8 +69,7 @@ public class DustGeneric : DraggableTaskPanel
     private void OnDisable()
     {
         // Clear cursor if actively being used
-        EventSystem.RemoveGamepadCursor(this, 0);
-        EventSystem.RemoveGamepadCursorUpdate(this);
+        GamepadCursor.Disable(this);
     }
     
     void Update()

@@ -36,5 +36,16 @@ public enum EGameMode : byte
 	Normal,
 	/// <summary>The sheep and wolf mode; it spawns no pickups.</summary>
 	SHEEP_WOLF,
-	PropHunt
+	PropHunt,
+	/// <summary>The haunted house's modes: the hunt and hide-and-seek (and their tutorials), the harvest, the expert
+	/// run, and the laboratory, maths match, garden and Bloodhaven maps' modes.</summary>
+	Hunt,
+	TutorialHunt,
+	TutorialHideSeek,
+	Harvest,
+	Expert,
+	Laboratory,
+	MathMatch,
+	Garden,
+	Bloodhaven
 }

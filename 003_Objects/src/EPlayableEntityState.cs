@@ -4,5 +4,7 @@
 public enum EPlayableEntityState
 {
     Dead,
-    Missing
+    Missing,
+    /// <summary>A living player.</summary>
+    Alive
 }

@@ -395,4 +395,7 @@ public enum ESoundSFX
     Gameplay_Currency_Get,
     Game_Bomb_Ticking,
     Ability_Vent_Sound,
+    Map_Carnival_RollercoasterLoop,
+    Map_Carnival_DropDown,
+    Map_Carnival_GeesePoof,
 }

@@ -6,5 +6,7 @@ public enum ETeam
     Neutral,
     Cultist,
     Coffin,
-    Hazard
+    Hazard,
+    /// <summary>The villagers' (non-evil roles') side.</summary>
+    Villager
 }

@@ -5,5 +5,6 @@ public enum ETutorialType : byte
 	/// </summary>
 	None,
 	Goose,
-	Duck
+	Duck,
+	Fun
 }

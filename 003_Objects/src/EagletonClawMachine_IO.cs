@@ -8,7 +8,7 @@ using UnityEngine.InputSystem;
 /// Claw machine panel: the joystick transform doubles as the claw's horizontal position, and
 /// dropping it picks at most one prize within a horizontal window under it.
 /// </summary>
-public class EagletonClawMachine_IO : DraggableTaskPanel, GamepadTaskHelper.IGamepadTask
+public partial class EagletonClawMachine_IO : DraggableTaskPanel, GamepadTaskHelper.IGamepadTask
 {
     public Animator ClawAnimation;
     public Transform ClawParent;
@@ -117,7 +117,7 @@ public class EagletonClawMachine_IO : DraggableTaskPanel, GamepadTaskHelper.IGam
         );
         if (isMusicPlaying)
         {
-            SFXManager.GetInstance().StopMusic();
+            AudioManager.GetInstance().StopMusic();
             isMusicPlaying = false;
         }
         HandleMask.color = new Color(
@@ -156,7 +156,7 @@ public class EagletonClawMachine_IO : DraggableTaskPanel, GamepadTaskHelper.IGam
             GetComponent<EagletonClawMachine_Audio>().victimGetSound.Play();
             if (isMusicPlaying)
             {
-                SFXManager.GetInstance().StopMusic();
+                AudioManager.GetInstance().StopMusic();
                 isMusicPlaying = false;
             }
             PushButtonDown.transform.localScale = new Vector3(0.95f, 0.95f, 1);
@@ -187,7 +187,7 @@ public class EagletonClawMachine_IO : DraggableTaskPanel, GamepadTaskHelper.IGam
             }
             if (successEgg != null)
             {
-                SFXManager.GetInstance().PlaySound("Success_Eagleton");
+                AudioManager.GetInstance().PlaySound("Success_Eagleton");
                 successEgg.GetComponent<CircleCollider2D>().enabled = true;
 
                 // The grabbed prize is reparented under the claw so it follows the drop animation.
@@ -223,7 +223,7 @@ public class EagletonClawMachine_IO : DraggableTaskPanel, GamepadTaskHelper.IGam
                 ProcessWin();
                 if (isMusicPlaying)
                 {
-                    SFXManager.GetInstance().StopMusic();
+                    AudioManager.GetInstance().StopMusic();
                     isMusicPlaying = false;
                 }
                 ResetClawPosition = false;
@@ -312,7 +312,7 @@ public class EagletonClawMachine_IO : DraggableTaskPanel, GamepadTaskHelper.IGam
         );
             if (!isMusicPlaying)
             {
-                SFXManager.GetInstance().PlayMusic("Eagleton_Clawmachine");
+                AudioManager.GetInstance().PlayMusic("Eagleton_Clawmachine");
                 isMusicPlaying = true;
             }
 
@@ -376,7 +376,7 @@ public class EagletonClawMachine_IO : DraggableTaskPanel, GamepadTaskHelper.IGam
             // With no input the music stops and every prize fades toward invisible.
             if (isMusicPlaying)
             {
-                SFXManager.GetInstance().StopMusic();
+                AudioManager.GetInstance().StopMusic();
                 isMusicPlaying = false;
             }
             for (int i = 0; i < eggOrgPositions.Length; i++)
@@ -437,7 +437,7 @@ public class EagletonClawMachine_IO : DraggableTaskPanel, GamepadTaskHelper.IGam
             // when the player pressed early.
             if (DropEggEarly || successEgg.transform.localPosition.y > Joystick.localPosition.y - 0.5f)
             {
-                SFXManager.GetInstance().PlaySound("Success_Eagleton");
+                AudioManager.GetInstance().PlaySound("Success_Eagleton");
                 successEgg.GetComponent<CircleCollider2D>().enabled = true;
 
                 successEgg.transform.parent = ClawParent;

@@ -53,7 +53,7 @@ public class EggStatue_IO : TaskPanel
         // also plays it.
         if (!TaskDataUtility.GetValue(taskData, "ClickSFXHelper.prevent_click_sound", out bool preventClickSFX) || !preventClickSFX)
         {
-            SFXManager.GetInstance().PlaySound(sfx.sfxGroup[0].sfxName);
+            AudioManager.GetInstance().PlaySound(sfx.sfxGroup[0].sfxName);
         }
 
         target.gameObject.SetActive(true);
@@ -255,7 +255,7 @@ public class EggStatue_IO : TaskPanel
         {
             MissTarget();
         }
-        SFXManager.GetInstance().StopMusic();
+        AudioManager.GetInstance().StopMusic();
     }
 
     private void HitTarget()

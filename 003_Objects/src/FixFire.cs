@@ -87,8 +87,7 @@ public class FixFire : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpdate
 
     private void OnDisable()
     {
-        EventSystem.RemoveGamepadCursor(this, 0);
-        EventSystem.RemoveGamepadCursorUpdate(this);
+        GamepadCursor.RemoveGamepadCursorListener(this);
     }
 
     void Update()

@@ -3,6 +3,7 @@ using Prefabs.UI.Task_Panels.Common;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using LanguageManager = Managers.LocalizationManager;
 
 public class FixStabilizeReactor_IO : TaskPanel
 {
@@ -28,7 +29,7 @@ public class FixStabilizeReactor_IO : TaskPanel
 
     private float stabilizedDelay;
     
-    private Handlers.GameHandlers.TaskHandlers.TaskPanelHandler otherTaskPanel;
+    private TaskPanel otherTaskPanel;
 
     private bool buttonHeld;
 
@@ -43,7 +44,7 @@ public class FixStabilizeReactor_IO : TaskPanel
         }
         // Both panels look up the South panel as their partner, so on the South panel itself the
         // partner is its own panel.
-        Handlers.GameHandlers.TaskHandlers.GetTaskPanel(Prefabs.UI.Panels.Faces.PanelType.FixStabilizeReactorSouth, out otherTaskPanel);
+        Handlers.GameHandlers.TaskHandlers.TaskPanelHandler.GetTaskPanel(Prefabs.UI.Panels.Faces.PanelType.FixStabilizeReactorSouth, out otherTaskPanel);
     }
 
     protected override void OnEnable()

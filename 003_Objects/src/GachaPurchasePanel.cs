@@ -5,6 +5,7 @@ using UnityEngine;
 using DG.Tweening;
 using GameAnalyticsSDK;
 using Objects;
+using Assets.Scripts.Objects;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using Managers.GameManagers;

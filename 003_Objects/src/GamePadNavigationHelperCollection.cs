@@ -1,7 +1,7 @@
 using System;
 
 [Serializable]
-public class GamepadNavigationHelperCollection
+public partial class GamepadNavigationHelperCollection
 {
 	/// <summary>
 	/// Helpers laid out in columns of columnLength.

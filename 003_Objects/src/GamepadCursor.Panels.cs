@@ -51,7 +51,7 @@ public partial class GamepadCursor
     private bool looping;
     private bool leverMode;
     private bool wasMouseControlled = true;
-    private GameObject heldObject;
+    public GameObject heldObject { get; private set; }
 
     public event Action GamepadConnectEvent { add => gamepadConnected += value; remove => gamepadConnected -= value; }
     public event Action<bool> GamepadDisconnectEvent { add => gamepadDisconnected += value; remove => gamepadDisconnected -= value; }

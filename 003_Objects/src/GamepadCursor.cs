@@ -46,7 +46,7 @@ public partial class GamepadCursor : MonoBehaviour {
     [Header("Objects")]
     
     [SerializeField]
-    private RectTransform cursorRect;
+    public RectTransform cursorRect;
 
     [SerializeField]
     private Image cursorImage;

@@ -75,6 +75,9 @@ public partial class GamepadTaskHelper
         return views;
     }
 
+    /// <summary>The direction the (first) gamepad's left stick points in.</summary>
+    public Vector2 GetDirection() => GetDirectionPlayer1();
+
     /// <summary>The helper on the object becomes the current one and alone is highlighted.</summary>
     public void HightlightLocation(GameObject location)
     {

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Core.API;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// Tap-to-fill gauge task: the gauge drains each frame until it sits inside a goal band, and the
 /// task only counts as met once it has stayed there for a rolled duration.
 /// </summary>
-public class Gauge_IO : TaskPanel
+public partial class Gauge_IO : TaskPanel
 {
 	/// <summary>  Orientation of the Gauge </summary>
 	protected enum GaugeType

@@ -61,8 +61,7 @@ public class GetPlunger_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorU
     
     private void OnDisable()
     {
-        EventSystem.RemoveGamepadCursor(this, 0);
-        EventSystem.RemoveGamepadCursorUpdate(this);
+        GamepadCursor.RemoveGamepadCursorListener(this);
     }
 
     void Update()
@@ -71,7 +70,7 @@ public class GetPlunger_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorU
         if (Input.GetMouseButtonDown(0) && isActiveAndEnabled)
         {
             //Check drawer bounds for overlap
-            Bounds drawerBounds = drawer.rectTransform.GetWorldRect();
+            Bounds drawerBounds = drawer.rectTransform.GetWorldSpaceBounds();
 
             // A press on the drawer opens it only when the plunger's listing button is not
             // clicked, so grabbing the plunger inside the drawer does not count as a drawer click.

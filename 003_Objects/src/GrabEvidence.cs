@@ -50,8 +50,7 @@ public class GrabEvidence : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUp
     
     private void OnDisable()
     {
-        EventSystem.RemoveGamepadCursor(this, 0);
-        EventSystem.RemoveGamepadCursorUpdate(this);
+        GamepadCursor.RemoveGamepadCursorListener(this);
     }
 
     void Update()

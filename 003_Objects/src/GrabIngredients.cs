@@ -121,8 +121,7 @@ public class GrabIngredients : DraggableTaskPanel
 
     private void OnDisable()
     {
-        EventSystem.RemoveGamepadCursor(this, 0);
-        EventSystem.RemoveGamepadCursorUpdate(this);
+        GamepadCursorManager.Instance.RemoveGamepadAccess(this);
     }
 
     void Update()
@@ -138,10 +137,10 @@ public class GrabIngredients : DraggableTaskPanel
     {
         if (grabbedFood != null)
         {
-            Bounds fridgeBounds = panelContainer.GetComponent<RectTransform>().GetWorldRect();
+            Bounds fridgeBounds = panelContainer.GetComponent<RectTransform>().GetWorldSpaceBounds();
             // Child 3 of the container is the paper; a drop over it never counts, even inside the
             // fridge.
-            Bounds paperBounds = panelContainer.GetChild(3).GetComponent<RectTransform>().GetWorldRect();
+            Bounds paperBounds = panelContainer.GetChild(3).GetComponent<RectTransform>().GetWorldSpaceBounds();
 
             // Index of the grabbed image within foods; it becomes foods.Length when the image is
             // not found.
@@ -275,7 +274,7 @@ public class GrabIngredients : DraggableTaskPanel
         foodItem.IsDragging = true;
         // The shared draggable is pointed at whichever food was grabbed, so only one food is
         // dragged at a time.
-        foodItem.RectTransform = foods[currentFoodPic].GetComponent<RectTransform>();
+        foodItem.CurRectTransform = foods[currentFoodPic].GetComponent<RectTransform>();
         // Outline sprites are indexed by slot, so foodOutlines needs an entry for every food slot.
         food.GetComponent<Image>().sprite = (foodOutlines[currentFoodPic]);
     }

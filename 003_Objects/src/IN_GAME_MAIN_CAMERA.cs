@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>The game's main camera: whether it moves with the player (dynamic) and whether bullet time is on.</summary>
-public class IN_GAME_MAIN_CAMERA : MonoBehaviour
+public partial class IN_GAME_MAIN_CAMERA : MonoBehaviour
 {
     public static IN_GAME_MAIN_CAMERA Instance { get; private set; }
 

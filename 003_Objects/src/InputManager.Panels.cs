@@ -48,6 +48,27 @@ public partial class InputManager
         }
     }
 
+    /// <summary>The kinds of control the player can use.</summary>
+    public enum control
+    {
+        MOUSE,
+        GAMEPAD
+    }
+
+    /// <summary>The control the player uses now (what the panels show hints for and drag with).</summary>
+    public static control selectInput = control.MOUSE;
+
+    /// <summary>Raised when the control shown changes.</summary>
+    public static event System.Action<control> OnControlDisplaySwitched;
+
+    /// <summary>Switches the control the player uses, and the hints shown for it.</summary>
+    public static void SwitchControlDisplay(control _control)
+    {
+        if (selectInput == _control) return;
+        selectInput = _control;
+        OnControlDisplaySwitched?.Invoke(_control);
+    }
+
     private static InputAction KeyAction(EInputAction_GameControls _control, string _key) =>
         new InputAction(_control.ToString(), InputActionType.Button, "<Keyboard>/" + _key);
 }

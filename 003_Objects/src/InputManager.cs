@@ -982,7 +982,12 @@ public partial class InputManager : Singleton<InputManager>
         ControllerBoost,
         ControllerHonk,
         ControllerSlap,
-        ControllerFlap
+        ControllerFlap,
+        // The ghost and transformed-form powers of the Bloodhaven roles.
+        GhostPower3,
+        GhostPower4,
+        GhostPower5,
+        GhostPower6
     }
 
     [Serializable]

@@ -1,7 +1,7 @@
 using Photon.Pun;
 
 /// <summary>Tells what this client is: the master client is the server; and finds its network manager.</summary>
-public static class InstanceFinder
+public static partial class InstanceFinder
 {
     public static bool IsServer => PhotonNetwork.IsMasterClient;
 

@@ -6,7 +6,7 @@ using Prefabs.UI.Task_Panels.Consulting;
 /// A falling note: it fades in until played, becomes playable when it enters a tagged track, and
 /// reports a miss if it leaves a track unplayed.
 /// </summary>
-public class KnockNote : MonoBehaviour
+public partial class KnockNote : MonoBehaviour
 {
     #region  Variables
 

@@ -1,7 +1,7 @@
 /// <summary>
 /// The local player's profile as this device keeps it: their progress (level).
 /// </summary>
-public class LocalPlayerData
+public partial class LocalPlayerData
 {
 	public class ProfileData
 	{

@@ -5,7 +5,7 @@ using Sydevia.Ecs;
 using Sydevia.Ecs.Systems;
 using UnityEngine;
 
-public class LootChestController : MonoBehaviour
+public partial class LootChestController : MonoBehaviour
 {
 	#region Variables
 

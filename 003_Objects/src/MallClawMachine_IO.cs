@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Assets.Scripts.Objects;
 using static GamepadCursor;
 using Prefabs.UI.Task_Panels.Common;
 using TMPro;

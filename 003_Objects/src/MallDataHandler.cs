@@ -1,7 +1,7 @@
 using UnityEngine;
 using Utilities;
 
-public class MallDataHandler : MonoBehaviour
+public partial class MallDataHandler : MonoBehaviour
 {
     #region Variables
 

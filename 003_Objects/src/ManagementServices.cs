@@ -15,10 +15,10 @@ public static class ManagementServices
 }
 
 /// <summary>Reaches the game's managers, cameras and players from anywhere.</summary>
-public static class MonoBehaviourHelper
+public static partial class MonoBehaviourHelper
 {
     /// <summary>The game's cameras.</summary>
-    public class Cameras
+    public partial class Cameras
     {
         /// <summary>The camera that draws the scene.</summary>
         public Camera VisualsCamera => Camera.main;

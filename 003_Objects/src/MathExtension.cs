@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-public static class MathExtension
+public static partial class MathExtension
 {
 	public static float Lerp(float a, float b, float t)
 	{

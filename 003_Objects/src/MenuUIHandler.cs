@@ -15,4 +15,16 @@ public class MenuUIHandler : Singleton<MenuUIHandler>
 
     /// <summary>A screen taller than wide is laid out as a phone's.</summary>
     public bool OnMobileDimensions() => Screen.height > Screen.width;
+
+    /// <summary>Hides the panel, taking it out of the menu's input first (its canvas group, if any, stops blocking).</summary>
+    public static void SpecialHide(GameObject panel)
+    {
+        var group = panel.GetComponent<CanvasGroup>();
+        if (group != null)
+        {
+            group.interactable = false;
+            group.blocksRaycasts = false;
+        }
+        panel.SetActive(false);
+    }
 }

@@ -388,7 +388,7 @@ public class MenuUiGamepadHandler : MonoBehaviour
             // The filter button is selected immediately and then selected again by the coroutine
             // after popups close. A popup closing later can steal focus in between, and the
             // coroutine corrects that.
-            MenuUiHandler.SpecialHide(filterPanel.gameObject);
+            MenuUIHandler.SpecialHide(filterPanel.gameObject);
             EventSystem.current.SetSelectedGameObject(filterButton.gameObject);
             StartCoroutine(SelectBeforePopupAfterDelay());
         });

@@ -13,7 +13,7 @@ public abstract class MinMaxRange<T>
 }
 
 [Serializable]
-public class MinMaxRange : MinMaxRange<float>
+public partial class MinMaxRange : MinMaxRange<float>
 {
     [SerializeField]
     private float rangeStart, rangeEnd, rangeMiddle;

@@ -10,10 +10,10 @@ public static class MyControlsManager
     public static int GetPlayerCount() => LocalPlayer.AllPlayers.Count;
 
     /// <summary>The device last used: the gamepad if one is plugged in, else the keyboard.</summary>
-    public static InputDevice GetActiveDevice() => (InputDevice)Gamepad.current ?? Keyboard.current;
+    public static UnityEngine.InputSystem.InputDevice GetActiveDevice() => (UnityEngine.InputSystem.InputDevice)Gamepad.current ?? Keyboard.current;
 
     /// <summary>The local player playing with the device (the first local player when none is paired with it).</summary>
-    public static LocalPlayer GetLocalPlayerFromInputDevice(InputDevice device)
+    public static LocalPlayer GetLocalPlayerFromInputDevice(UnityEngine.InputSystem.InputDevice device)
     {
         var player = LocalPlayer.AllPlayers.FirstOrDefault(p =>
         {

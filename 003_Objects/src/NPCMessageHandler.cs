@@ -12,7 +12,7 @@ using UnityEngine.UI;
 /// Chat bubble sized by hand to the screen width. System messages use a fixed colour, while NPC
 /// messages take their colours and gradient material from the NPC's look.
 /// </summary>
-public class NPCMessageHandler : MonoBehaviour {
+public partial class NPCMessageHandler : MonoBehaviour {
 	[HideInInspector] public string message;
 	[HideInInspector] public string sender;
 	bool isLocal;

@@ -61,4 +61,9 @@ public class NewMain : PlayableEntity
 
     /// <summary>Sends a sabotage's data to the room.</summary>
     public void SendSabotageDataEvent(string sabotage, string data) => SabotageDataSent?.Invoke(sabotage, data);
+
+    /// <summary>A player entity (of the plain kind, sub type 0).</summary>
+    public override EEntityType GetEntityType() => EEntityType.Player;
+
+    public override byte GetEntitySubType() => 0;
 }

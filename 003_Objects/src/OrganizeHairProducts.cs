@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Linq;
 using UnityEngine;
+using Objects;
 using UnityEngine.UI;
 
 /// <summary>

@@ -2,9 +2,7 @@ using System;
 using DarkTonic.MasterAudio;
 using Global.RoundSchedule.Rounds;
 using Handlers.GameHandlers.PlayerHandlers;
-using Interfaces;
 using Photon.Pun;
-using Schemas.Events;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -19,7 +17,7 @@ public partial class Pickup : MonoBehaviour
     protected virtual void OnTriggerEnter2D(Collider2D other)
     {
         // Ignores anything that is not on the player layer and ignores hidden pickups.
-        if (other.gameObject.layer != Common.PlayerMask || !IsVisible()) 
+        if (other.gameObject.layer != GlobalLayers.Player || !IsVisible()) 
         {
             return; 
         }
@@ -36,7 +34,7 @@ public partial class Pickup : MonoBehaviour
         {
             // A negative collected count in a pickup round is brought back to zero before the
             // local player picks anything up.
-            if (Handlers.GameHandlers.Round.Instance is PickupRound.PickupRound pickupRound && pickupRound.PickedUpPickups() < 0) 
+            if (Handlers.GameHandlers.Round.Instance is PickupRound pickupRound && pickupRound.PickedUpPickups() < 0) 
             {
                 pickupRound.SetPickupsCollectedByPlayer(0);
             }
@@ -47,7 +45,7 @@ public partial class Pickup : MonoBehaviour
 
     protected virtual void OnTriggerExit2D(Collider2D other)
     {
-        if (other.gameObject.layer != Common.PlayerMask) 
+        if (other.gameObject.layer != GlobalLayers.Player) 
         {
             return;
         }
@@ -82,12 +80,12 @@ public partial class Pickup : MonoBehaviour
 
         // On the master client, a bot counts its pickup here whether or not the room check passes
         // afterwards.
-        if (Handlers.GameHandlers.NetworkHandler.Instance.IsMasterClient() && player is { localPlayerBot: not null })
+        if (Handlers.GameHandlers.NetworkHandler.IsMasterClient() && player is { localPlayerBot: not null })
         {
             player.localPlayerBot.CollectPickup(1);
 
-            if (Handlers.GameHandlers.Round.Instance == PickupRound.PickupRound.Instance)
-                PickupRound.PickupRound.Instance.CollectPickup();
+            if (Handlers.GameHandlers.Round.Instance == PickupRound.Instance)
+                PickupRound.Instance.CollectPickup();
         }
 
         return playerPosition == positionIndex;

@@ -8,7 +8,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
 
-public class PlayDodgeball_IO : TaskPanel
+public partial class PlayDodgeball_IO : TaskPanel
 {
     [Serializable]
     public class EnemyProjectileInfo
@@ -150,7 +150,7 @@ public class PlayDodgeball_IO : TaskPanel
 
         // Set hand hold.
         handHoldRectTransform.localRotation = Quaternion.identity;
-        Enum.TryParse(Prefabs.Account.Manager.AccountManager.Instance.GetHandedness, out SearchString handedness);
+        Enum.TryParse(AccountManager.Instance.GetHandedness, out SearchString handedness);
         // Any handedness other than handLeft, including a string that fails to parse, keeps the
         // unmirrored scale.
         if (handedness == SearchString.handLeft)

@@ -60,7 +60,7 @@ public class PlayerControllerBase_TPS : MonoBehaviour
 }
 
 /// <summary>The third-person photon player's shared data.</summary>
-public static class PhotonPlayer_TPS
+public partial class PhotonPlayer_TPS
 {
     public static class Data
     {

@@ -6,7 +6,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class PlayerReportingHandler : MonoBehaviour {
+public partial class PlayerReportingHandler : MonoBehaviour {
     [Header("Reporting Panel")]
     [SerializeField] GameObject blockPanel;
     [SerializeField] Assets.Scripts.Objects.UI.BlockOptionToggle[] blockOptionToggles;

@@ -13,6 +13,8 @@ public static class ProjectContext
 /// <summary>Writes to the engine's log, with or without the stack trace.</summary>
 public class ProjectLogger
 {
+    public void Log(string _message) => Debug.Log(_message);
+
     public void LogError(string _message, LogOption _option = LogOption.None) =>
         Debug.LogFormat(LogType.Error, _option, null, "{0}", _message);
 }

@@ -4,7 +4,6 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using TMPro;
 using Objects;
-using Main.Handlers;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;

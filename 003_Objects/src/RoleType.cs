@@ -326,5 +326,7 @@ public enum RoleType
     /// <summary>A goose and an assassin playing as one pair.</summary>
     AssassinDuo,
     /// <summary>The monster of a Fowl Play match, who catches the others.</summary>
-    FowlPlayMonster
+    FowlPlayMonster,
+    /// <summary>A hunter of a Tastes Like Chicken match.</summary>
+    TLCHunter
 }

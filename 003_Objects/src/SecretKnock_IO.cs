@@ -2,12 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Prefabs.UI.Task_Panels.Common;
-using static SecretKnock;
 using static PlayerData;
-using static Task;
 using static Managers.PlayerManager;
 using static Prefabs.UI.Task_Panels.Common.TaskPanelRepository;
-using static Prefabs.UI.Task_Panels.Common.TaskPanelManager;
 using static GamepadCursor;
 using System;
 using Random = UnityEngine.Random;
@@ -48,7 +45,7 @@ public partial class SecretKnock_IO : TaskPanel, IGamepadCursor, IGamepadCursorU
 
     void Update()
     {
-        if (taskEnded) { return; }
+        if (taskFinished) { return; }
 
         currentSpawnKnockDelay -= Time.deltaTime;
 
@@ -103,14 +100,14 @@ public partial class SecretKnock_IO : TaskPanel, IGamepadCursor, IGamepadCursorU
         // order mirrors door position. Destroyed notes are pruned first so indices stay valid.
         if(randomSpawn == 0)
         {
-            AudioManager.Play(knockSound, AudioType.SFX);
+            AudioManager.PlaySFX(knockSound, 1f, 1f);
 
             knocks.RemoveAll(c => c == null);
             knocks.Add(knockClone);
         }
         else
         {
-            AudioManager.Play(knockSound2, AudioType.SFX);
+            AudioManager.PlaySFX(knockSound2, 1f, 1f);
 
             knocks.RemoveAll(c => c == null);
             knocks.Insert(0, knockClone);
@@ -150,9 +147,9 @@ public partial class SecretKnock_IO : TaskPanel, IGamepadCursor, IGamepadCursorU
         else
         {
             if(doorSide == 0)
-                AudioManager.Play(knockSound, AudioType.SFX);
+                AudioManager.PlaySFX(knockSound, 1f, 1f);
             else
-                AudioManager.Play(knockSound2, AudioType.SFX);
+                AudioManager.PlaySFX(knockSound2, 1f, 1f);
 
             foreach (Image barObj in knock.bars)
             {
@@ -199,7 +196,7 @@ public partial class SecretKnock_IO : TaskPanel, IGamepadCursor, IGamepadCursorU
 
     public void CheckWinCondition()
     {
-        base.TryCompleteTask();
+        base.CompleteTask();
         FindFirstObjectByType<HallwaySabotageBG>().ToggleWindState(2, 1.75f);
     }
 

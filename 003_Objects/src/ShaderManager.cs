@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// Makes the UI's mask materials: copies of a material set up to draw inside out of a mask (a rect or a sprite),
 /// and materials with one of the shader's variants turned on.
 /// </summary>
-public static class ShaderManager
+public static partial class ShaderManager
 {
     public const string InvertedMaskShader = "UI/InvertedMask";
 

@@ -2,9 +2,6 @@ using System;
 
 public partial class ShopConfirmationHandler
 {
-    /// <summary>The offer card selected now.</summary>
-    public OfferCardHandler selectedCard;
-
     /// <summary>Raised when another card is selected.</summary>
     public event Action<OfferCardHandler> CardChanged;
 

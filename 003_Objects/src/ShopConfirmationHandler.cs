@@ -28,7 +28,7 @@ public partial class ShopConfirmationHandler : MonoBehaviour
     private OfferCardHandler[] allLayoutOfferCards;
 
     [SerializeField]
-    private OfferCardHandler selectedCard;
+    public OfferCardHandler selectedCard;
 
     [SerializeField]
     private RectTransform selectedCardRect;

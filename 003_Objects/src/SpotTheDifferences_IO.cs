@@ -113,7 +113,7 @@ public partial class SpotTheDifferences_IO : TaskPanel, IDestructableTask
 	private void SetupDifferences()
 	{
 		//- Amount of differnt diff info needed
-		var maxDiffCount = Mathf.Max(leftPossibleDiff.maxValue, rightPossibleDiff.maxValue);
+		var maxDiffCount = Mathf.Max(leftPossibleDiff.RangeEnd, rightPossibleDiff.RangeEnd);
 
 		if(!generateRightDiffsFirst)
 		{
@@ -148,7 +148,7 @@ public partial class SpotTheDifferences_IO : TaskPanel, IDestructableTask
 			}
 
 			//- DETAILS WITHOUT DIFF
-			var    amountOfRandomCommonDetailsLeft   = Random.Range(leftPossibleDiff.minValue, leftPossibleDiff.maxValue);
+			var    amountOfRandomCommonDetailsLeft   = Random.Range(leftPossibleDiff.RangeStart, leftPossibleDiff.RangeEnd);
 			// The count is capped at the free indices, so the rejection loop below can always
 			// finish.
 			amountOfRandomCommonDetailsLeft = Mathf.Min(amountOfRandomCommonDetailsLeft, allDetails.Length - indexToIgnoreLeft.Count);
@@ -169,7 +169,7 @@ public partial class SpotTheDifferences_IO : TaskPanel, IDestructableTask
 			}
 
 			//- Save in Data the right amount of Diff
-			var max = Mathf.Min(indexToIgnoreLeft.Count, leftPossibleDiff.maxValue);
+			var max = Mathf.Min(indexToIgnoreLeft.Count, leftPossibleDiff.RangeEnd);
 			IncreaseSizeDiffDetails(max);
 
 			//- DIFF DETAILS
@@ -182,7 +182,7 @@ public partial class SpotTheDifferences_IO : TaskPanel, IDestructableTask
 				allDetails[details[i].Index].Show(false);
 			}
 			//- DETAILS WITHOUT DIFF
-			var amountOfRandomCommonDetailsRight = Random.Range(rightPossibleDiff.minValue, rightPossibleDiff.maxValue);
+			var amountOfRandomCommonDetailsRight = Random.Range(rightPossibleDiff.RangeStart, rightPossibleDiff.RangeEnd);
 			amountOfRandomCommonDetailsRight = Mathf.Min(amountOfRandomCommonDetailsRight, allDetails.Length - indexToIgnoreRight.Count);
 			int counterRight                      = 0;
 			while (counterRight < amountOfRandomCommonDetailsRight)
@@ -316,10 +316,10 @@ public partial class SpotTheDifferences_IO : TaskPanel, IDestructableTask
 		[Space]
 		[SerializeField] private TaskSpotDetail rightDetail;
 
-		public RectTransform TransformLeftDetail  => leftDetail.RectTransform;
-		public RectTransform TransformRightDetail => rightDetail.RectTransform;
-		public Image         ImageLeftDetail      => leftDetail.Image;
-		public Image         ImageRightDetail     => rightDetail.Image;
+		public RectTransform TransformLeftDetail  => leftDetail.GetRectTransform();
+		public RectTransform TransformRightDetail => rightDetail.GetRectTransform();
+		public Image         ImageLeftDetail      => leftDetail.GetImage();
+		public Image         ImageRightDetail     => rightDetail.GetImage();
 
 		public void InitDetails()
 		{

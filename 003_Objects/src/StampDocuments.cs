@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// Document-stamping panel: the stamp is dragged like other panel items and can also be steered
 /// with a gamepad cursor.
 /// </summary>
-public class StampDocuments : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpdate
+public partial class StampDocuments : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpdate
 {
 	[SerializeField]
 	private GameObject documentPaper;
@@ -135,7 +135,7 @@ public class StampDocuments : DraggableTaskPanel, IGamepadCursor, IGamepadCursor
 	{
 	}
 
-    public class NumberRuleItem
+    public partial class NumberRuleItem
     {
         #region Is used in StampDocuments
 
@@ -185,7 +185,7 @@ public class StampDocuments : DraggableTaskPanel, IGamepadCursor, IGamepadCursor
         #endregion
     }
 
-    public class StringsRuleItem
+    public partial class StringsRuleItem
     {
         #region Is used in StampDocuments
         /// <summary>

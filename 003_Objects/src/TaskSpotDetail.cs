@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// One detail slot of a painting, with an optional circle that fills in when the slot is
 /// highlighted.
 /// </summary>
-public class TaskSpotDetail : MonoBehaviour
+public partial class TaskSpotDetail : MonoBehaviour
 {
      public string detailId;
 

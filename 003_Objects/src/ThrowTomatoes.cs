@@ -87,7 +87,7 @@ public class ThrowTomatoes : TaskPanel
             if (crosshairTime > 1.5f)
             {
                 if(Mathf.Approximately(FontManager.Instance.FontSizeMultiplier, 1f))
-                    Task.IsCompleting = true;
+                    CompleteTask();
                 else
                     FireTomato();
 
@@ -171,7 +171,7 @@ public class ThrowTomatoes : TaskPanel
 
                 if (tomatoesHit >= 1)
                 {
-                    Task.IsCompleting = true;
+                    CompleteTask();
                     TimerProgress_IO.State = TimerProgress_IO.ETimerProgressState.Winning;
                 }
                 else
@@ -208,7 +208,7 @@ public class ThrowTomatoes : TaskPanel
     private void PlaySound()
     {
         soundSource.clip = sfxList[UnityEngine.Random.Range(0, sfxList.Length)];
-        soundSource.pitch = Random.Range(randomSfxPitch.Min, randomSfxPitch.Max);
+        soundSource.pitch = Random.Range(randomSfxPitch.min, randomSfxPitch.max);
         soundSource.Play();
     }
 

@@ -3,6 +3,8 @@ using Objects;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Velnodex.Translation;
+using static BaseUnlockablePrefabHandler;
 
 public partial class TreasureGlyphHandler : MonoBehaviour
 {
@@ -42,15 +44,15 @@ public partial class TreasureGlyphHandler : MonoBehaviour
 		xpContainer.SetActive(false);
 
 		currencyIcon.sprite = currencyIconSprite;
-		currencyCount.text = deposit.amount.ToString();
+		currencyCount.text = deposit.value.ToString();
 
 		AnimationState animationPlayed = AnimationState.None;
 
-		if (deposit.currency == "coins")
+		if (deposit.currencyType == "coins")
 		{
 			animationPlayed = AnimationState.Yellow;
 		}
-		else if (deposit.currency == "gems")
+		else if (deposit.currencyType == "gems")
 		{
 			animationPlayed = AnimationState.Purple;
 		}
@@ -100,7 +102,7 @@ public partial class TreasureGlyphHandler : MonoBehaviour
 		{
 			FirebaseManager.Instance.GetObjectVariationByUnlockFlag(unlockable.type, unlockable.flag, s, asset =>
 			{
-				unlockableName.text = TranslationManager.Instance.GetTranslation(asset.unfound_name);
+				unlockableName.text = TranslationManager.GetTranslation(asset.unfound_name);
 
 				if (s == Staleness.old)
 					unlockableName.faceColor = new Color32(255, 179, 0, 255);

@@ -48,7 +48,7 @@ public partial class TutorialBox : MonoBehaviour
 
 // Helper type used by TutorialBox
 [Serializable]
-public class TutorialItem
+public partial class TutorialItem
 {
 	[Header("Role Info")]
 	public string title; // 0x10

@@ -1,4 +1,6 @@
 using System.Collections;
+using FuzzySharp;
+using Managers.GameManagers;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
@@ -267,8 +269,8 @@ public partial class TutorialHandler : MonoBehaviour
                 roleDescContainer.SetActive(true);
                 roleWithAbilityContainer.SetActive(false);
 
-                roleTitle.text = item.roleName;
-                roleDesc.text = item.roleDesc;
+                roleTitle.text = item.title;
+                roleDesc.text = item.description;
                 mapsText.text = "Maps: " + maps;
                 roleContainer.gameObject.SetActive(true);
 
@@ -278,15 +280,15 @@ public partial class TutorialHandler : MonoBehaviour
                     // sandbox button is disabled so a locked role cannot be played.
                     roleSprite.color = new Color(roleSprite.color.r, roleSprite.color.g, roleSprite.color.b,
                         item.lockImageAlphaProportion);
-                    sandboxButton.Disable();
+                    sandboxButton.SetInteractable(false);
                 }
                 else
                 {
                     roleSprite.color = new Color(roleSprite.color.r, roleSprite.color.g, roleSprite.color.b, 1f);
-                    sandboxButton.Enable();
+                    sandboxButton.SetInteractable(true);
                 }
 
-                roleSprite.sprite = item.sprite;
+                roleSprite.sprite = item.image;
                 break;
 
             case 1:
@@ -304,7 +306,7 @@ public partial class TutorialHandler : MonoBehaviour
                         roleSpriteVisual.color.b, item.lockImageAlphaProportion);
                     roleAbilityVisual.color = new Color(roleAbilityVisual.color.r, roleAbilityVisual.color.g,
                         roleAbilityVisual.color.b, item.lockImageAlphaProportion);
-                    sandboxButton.Disable();
+                    sandboxButton.SetInteractable(false);
                 }
                 else
                 {
@@ -312,13 +314,13 @@ public partial class TutorialHandler : MonoBehaviour
                         roleSpriteVisual.color.b, 1f);
                     roleAbilityVisual.color = new Color(roleAbilityVisual.color.r, roleAbilityVisual.color.g,
                         roleAbilityVisual.color.b, 1f);
-                    sandboxButton.Enable();
+                    sandboxButton.SetInteractable(true);
                 }
 
-                roleTitle.text = item.roleName;
-                roleDesc.text = item.roleDesc;
+                roleTitle.text = item.title;
+                roleDesc.text = item.description;
 
-                roleSpriteVisual.sprite = item.sprite;
+                roleSpriteVisual.sprite = item.image;
                 roleAbilityVisual.transform.localPosition = item.roleIconPosition;
                 roleAbilityVisual.sprite = item.roleAbilityUISprite;
                 mapsText.text = "Maps: " + maps;
@@ -352,7 +354,7 @@ public partial class TutorialHandler : MonoBehaviour
                 roleWithAbilityContainer.SetActive(false);
                 roleDesc.gameObject.SetActive(false);
                 roleDescVisualContainer.SetActive(true);
-                roleDescVisual.text = item.roleDesc;
+                roleDescVisual.text = item.description;
                 break;
             }
         }

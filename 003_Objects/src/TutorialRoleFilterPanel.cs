@@ -380,16 +380,16 @@ public class TutorialRoleFilterPanel : MonoBehaviour {
     /// again.
     /// </summary>
     void SetupGamepadNavigation(bool enable) {
-        List<GamepadNavigationGridElement> actionBarElements = new List<GamepadNavigationGridElement>();
+        List<GamepadNavigationGridLink> actionBarElements = new List<GamepadNavigationGridLink>();
 
-        actionBarElements.Add(new GamepadNavigationGridElement() {
+        actionBarElements.Add(new GamepadNavigationGridLink() {
             element = applyModularButton.GetComponent<RectTransform>(),
             left = resetAllModularButton.GetComponent<RectTransform>(),
             down = tabs[currentIndex].GetComponent<RectTransform>(),
             backTo = resetAllModularButton.GetComponent<RectTransform>()
         });
 
-        actionBarElements.Add(new GamepadNavigationGridElement() {
+        actionBarElements.Add(new GamepadNavigationGridLink() {
             element = resetAllModularButton.GetComponent<RectTransform>(),
             right = applyModularButton.GetComponent<RectTransform>(),
             down = tabs[currentIndex].GetComponent<RectTransform>(),
@@ -510,9 +510,9 @@ public class TutorialRoleFilterPanel : MonoBehaviour {
         // Do Loop Until Grid Is Filled
         while (true) {
             // Set Lefside Navigation Grid Panel
-            List<GamepadNavigationGridElement> leftSideList = new List<GamepadNavigationGridElement>();
+            List<GamepadNavigationGridLink> leftSideList = new List<GamepadNavigationGridLink>();
 
-            GamepadNavigationGridElement gridTabElement = new GamepadNavigationGridElement();
+            GamepadNavigationGridLink gridTabElement = new GamepadNavigationGridLink();
             gridTabElement.element = tabs[currentIndex].GetComponent<RectTransform>();
             gridTabElement.up = applyModularButton.GetComponent<RectTransform>();
             gridTabElement.down = applyModularButton.GetComponent<RectTransform>();

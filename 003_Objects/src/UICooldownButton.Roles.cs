@@ -273,4 +273,62 @@ public partial class UICooldownButton
             OnCooldownOver?.Invoke();
         }
     }
+
+    /// <summary>Whether the button's action has something to act on now.</summary>
+    public bool canInteract { get; private set; }
+
+    /// <summary>The button's caption.</summary>
+    public TMP_Text buttonText => Label;
+
+    /// <summary>The Unity button under the game's button.</summary>
+    public Button ButtonRef => Button;
+
+    /// <summary>The key label on the button; null while it has none.</summary>
+    public Objects.HideTextOnClickUIKeybind Keybind { get; private set; }
+
+    /// <summary>How the button glows once ready: from start to end seconds, between the two intensities.</summary>
+    public (float start, float end, float minIntensity, float maxIntensity) GlowTimeFrame { get; private set; } = (0f, 1f, 1f, 1.5f);
+
+    /// <summary>
+    /// Sets whether there is something to act on, and whether the button is active (it can be
+    /// pressed when either holds); a warning tints it red.
+    /// </summary>
+    public void SetButtonState(bool canInteract, bool isActive, bool isWarning = false)
+    {
+        this.canInteract = canInteract;
+        Interactable = canInteract || isActive;
+        SetColor(isWarning ? Color.red : Interactable ? Color.white : Color.gray);
+    }
+
+    public void SetKeybind(Objects.HideTextOnClickUIKeybind keybind)
+    {
+        Keybind = keybind;
+        keybind?.Attach(this);
+    }
+
+    public void SetGlowTimeFrame(float start = 0f, float end = 1f, float minIntensity = 1f, float maxIntensity = 1.5f)
+    {
+        if (!glowHooked)
+        {
+            glowHooked = true;
+            OnCooldownOver += () => StartCoroutine(Glow());
+        }
+        GlowTimeFrame = (start, end, minIntensity, maxIntensity);
+    }
+
+    private bool glowHooked;
+
+    /// <summary>Pulses the button's size between the intensities over the glow time frame.</summary>
+    private IEnumerator Glow()
+    {
+        var frame = GlowTimeFrame;
+        yield return new WaitForSeconds(frame.start);
+        for (float time = 0f; time < frame.end - frame.start; time += Time.deltaTime)
+        {
+            float intensity = Mathf.Lerp(frame.minIntensity, frame.maxIntensity, (Mathf.Sin(time * Mathf.PI * 2f) + 1f) / 2f);
+            transform.localScale = Vector3.one * intensity;
+            yield return null;
+        }
+        transform.localScale = Vector3.one;
+    }
 }

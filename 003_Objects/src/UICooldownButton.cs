@@ -24,7 +24,7 @@ public partial class UICooldownButton : UIButton
         Ready
     }
 
-    [SerializeField] private TextMeshProUGUI cooldownText;
+    [SerializeField] public TextMeshProUGUI cooldownText;
     [NonSerialized] public ObscuredFloat DefaultCooldown;
 
     [NonSerialized] public bool Paused;

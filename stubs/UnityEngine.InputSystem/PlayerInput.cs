@@ -27,6 +27,19 @@ namespace UnityEngine.InputSystem
         }
 
         public string defaultActionMap { get => m_DefaultActionMap; set => m_DefaultActionMap = value; }
+
+        /// <summary>The devices the player plays with: the plugged-in gamepad, keyboard and mouse.</summary>
+        public Utilities.ReadOnlyArray<InputDevice> devices
+        {
+            get
+            {
+                var list = new List<InputDevice>();
+                if (Gamepad.current != null) list.Add(Gamepad.current);
+                if (Keyboard.current != null) list.Add(Keyboard.current);
+                if (Mouse.current != null) list.Add(Mouse.current);
+                return new Utilities.ReadOnlyArray<InputDevice>(list.ToArray());
+            }
+        }
         public bool neverAutoSwitchControlSchemes { get; set; }
         public string currentControlScheme { get; private set; }
         public InputSystemUIInputModule uiInputModule { get; set; }

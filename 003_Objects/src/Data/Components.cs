@@ -3,7 +3,7 @@ namespace Data
     /// <summary>
     /// The scene's shared component host, on which the menus run coroutines that outlive their panels.
     /// </summary>
-    public class Components : Singleton<Components>
+    public partial class Components : Singleton<Components>
     {
     }
 }

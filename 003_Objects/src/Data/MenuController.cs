@@ -3,7 +3,7 @@ namespace Data
     /// <summary>
     /// The menu's state: which screen it shows, and whether the player is finding lobbies or creating a game.
     /// </summary>
-    public class MenuController : Singleton<MenuController>
+    public partial class MenuController : Singleton<MenuController>
     {
         public enum MenuType
         {

@@ -38,8 +38,8 @@ namespace Managers
                         string unlockableId = "okay_okay";
                         string gifterNickname = "Özel Kod";
                         string giftMessage = "Hoş Geldin Hediyesi 🎁";
-                        MonoSingleton<GiftsManager>.Instance.SendGift(MonoSingleton<UserManager>.Instance.User.id, unlockableId, GiftBoxType.godlike.ToString(), gifterNickname, giftMessage);
-                        MonoSingleton<NewsManager>.Instance.AddNews(new News() { title = "Hoş Geldin Hediyesi 🎁", message = "Kazandığın hediye paketini Giftbox kısmından açmayı unutma!", pushNotificationType = PushNotificationType.OpenGiftBox, pushNotificationData = "yeni_gift_box", expireDate = DateTime.Now.AddDays(10) }, true);
+                        GiftsManager.Instance.SendGift(UserManager.CurrentUser.Uid, unlockableId, GiftBoxType.godlike.ToString(), gifterNickname, giftMessage);
+                        NewsManager.Instance.AddNews(new News() { title = "Hoş Geldin Hediyesi 🎁", message = "Kazandığın hediye paketini Giftbox kısmından açmayı unutma!", pushNotificationType = PushNotificationType.OpenGiftBox, pushNotificationData = "yeni_gift_box", expireDate = DateTime.Now.AddDays(10) }, true);
                         break;
                     default:
                         break;
@@ -58,9 +58,9 @@ namespace Managers
                     var handle = AddressableManager.Singleton.LoadSceneAsync(AddressableManager.Singleton.storeSceneAddress, LoadSceneMode.Single, true);
                     handle.Completed += (result) =>
                     {
-                        if (UIManager.Singleton.GetMainMenuPanel())
+                        if (UIManager.Instance.GetMainMenuPanel())
                         {
-                            MonoSingleton<UIManager>.Instance.OpenStorePanel(UIManager.Singleton.GetMainMenuPanel());
+                            UIManager.Instance.OpenStorePanel(UIManager.Instance.GetMainMenuPanel());
                         }
                     };
                 }
@@ -69,7 +69,7 @@ namespace Managers
                     var handle = AddressableManager.Singleton.LoadSceneAsync(AddressableManager.Singleton.commonSceneAddress, LoadSceneMode.Single, true);
                     handle.Completed += (result) =>
                     {
-                        MonoSingleton<UIManager>.Instance.OpenProfilePanel(UIManager.Singleton.GetMainMenuPanel(), MonoSingleton<UserManager>.Instance.User);
+                        UIManager.Instance.OpenProfilePanel(UIManager.Instance.GetMainMenuPanel(), UserManager.CurrentUser);
                     };
                 }
             }

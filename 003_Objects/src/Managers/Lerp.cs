@@ -72,12 +72,16 @@ namespace Managers
     /// <summary>
     /// Runs the simple timers on the shared coroutine runner.
     /// </summary>
-    public static class Timer
+    public static partial class Timer
     {
         private static readonly List<SimpleTimer> timers = new List<SimpleTimer>();
         private static bool running;
 
         public static IReadOnlyList<SimpleTimer> Running => timers;
+
+        /// <summary>Calls the action once after the seconds, unless the owner is gone by then.</summary>
+        public static void Schedule(MonoBehaviour owner, float seconds, Action action) =>
+            Add(new SimpleTimer(seconds, false, () => { if (owner != null) action?.Invoke(); }));
 
         public static void Add(SimpleTimer timer)
         {

@@ -10,6 +10,9 @@ namespace Managers
         /// <summary>The key's text in the current language, or the key itself when it has none.</summary>
         public string GetString(string key) => GetEntry(key, key);
 
+        /// <summary>A task's text (its key under "Tasks/"), or the key itself when it has none.</summary>
+        public string GetTaskText(string key) => GetEntry("Tasks/" + key, key);
+
         /// <summary>The key's text in the current language, or the key itself when it has none.</summary>
         public static string Localize(string key) => Ins.GetString(key);
     }

@@ -74,6 +74,10 @@ namespace Managers
         /// <summary>The player of that user id; null when none.</summary>
         public PlayableEntity GetPlayer(string userId) => GetPlayableEntityFromPlayerControlFriendCode(userId);
 
+        /// <summary>The player holding a role of that type; null when none does.</summary>
+        public PlayableEntity GetPlayer(RoleType roleType) =>
+            PlayableEntities.FirstOrDefault(e => e.PlayerRole != null && e.PlayerRole.RoleType == roleType);
+
         /// <summary>The colour name written in its own colour (rich text).</summary>
         public string GetColorString(string htmlColor) => $"<color={htmlColor}>{htmlColor}</color>";
 

@@ -9,8 +9,9 @@ namespace Managers
     {
         public static RoomChatController Instance { get; } = new RoomChatController();
 
-        public readonly List<string> Messages = new List<string>();
+        public readonly List<(string message, bool fromPlayer)> Messages = new List<(string, bool)>();
 
-        public void AddMessage(string message) => Messages.Add(message);
+        /// <summary>Adds the message (a player's, or the game's when fromPlayer is false).</summary>
+        public void AddMessage(string message, bool fromPlayer = true) => Messages.Add((message, fromPlayer));
     }
 }

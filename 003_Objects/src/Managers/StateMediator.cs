@@ -136,21 +136,6 @@ namespace Managers
     }
 
     /// <summary>
-    /// The meeting: the players helium lifted during it.
-    /// </summary>
-    public class MeetingManager
-    {
-        public static MeetingManager Instance { get; } = new MeetingManager();
-
-        public readonly HashSet<PlayableEntity> Heliumed = new HashSet<PlayableEntity>();
-
-        public void AddHelium(PlayableEntity player)
-        {
-            if (player != null) Heliumed.Add(player);
-        }
-    }
-
-    /// <summary>
     /// The end of the game: the count of the local player's side (the impostors it knows of).
     /// </summary>
     public class EndGameManager

@@ -8,7 +8,7 @@ namespace Objects
     /// reason on failure.
     /// </summary>
     [System.Serializable]
-    public class BackendResponse
+    public partial class BackendResponse
     {
         public bool isSuccess;
         public string statusText;

@@ -3,7 +3,7 @@ using System;
 namespace Objects
 {
     [Serializable]
-    public class ExperienceCatchUpResponse : BackendResponse
+    public partial class ExperienceCatchUpResponse : BackendResponse
     {
         public ExperienceCatchUp body;
     }

@@ -26,7 +26,7 @@ namespace Objects
     }
 
     [Serializable]
-    public class LoginBonusUnlockable
+    public partial class LoginBonusUnlockable
     {
         public string unlockableId;
     }
@@ -44,7 +44,7 @@ namespace Objects
     /// Boost rate and remaining time; the time is a long, so it can exceed int range.
     /// </summary>
     [Serializable]
-    public class LoginBonusXPBoost
+    public partial class LoginBonusXPBoost
     {
         public int xpBoostRate;
         public long xpBoostRemainingTime;

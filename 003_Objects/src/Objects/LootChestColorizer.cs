@@ -7,7 +7,7 @@ namespace Objects
 	/// <summary>
 	/// Tints the open lid, front and closed lid fills of a chest with one colour.
 	/// </summary>
-	public class LootChestColorizer : MonoBehaviour
+	public partial class LootChestColorizer : MonoBehaviour
 	{
 		[SerializeField]
 		public Image OpenTopFill, ChestFrontFill, ClosedTopFill;

@@ -8,7 +8,7 @@ namespace Objects
 	/// <summary>
 	/// Popup showing a loot name with its possible rewards drawn by a RewardGrid.
 	/// </summary>
-	public class LootInfoPopup : MonoBehaviour
+	public partial class LootInfoPopup : MonoBehaviour
 	{
 		[SerializeField]
 		public TextMeshProUGUI LootName;

@@ -58,7 +58,7 @@ namespace Objects
     /// as its own.
     /// </summary>
     [Serializable]
-    public class AdRewardData : BackendResponse
+    public partial class AdRewardData : BackendResponse
     {
         /// <summary>
         /// With only a private parameterless constructor, code outside this class cannot create an
@@ -107,7 +107,7 @@ namespace Objects
     }
 
     [Serializable]
-    public class LootPrize
+    public partial class LootPrize
     {
         public List<AchievementDeposit> deposits;
 

@@ -35,6 +35,8 @@ namespace Schemas
     [Serializable]
     public class Room
     {
+        /// <summary>The room's name, as the players' current room names it.</summary>
+        public string name;
         public int positionIndex;
         public RoomPiece[] currentPieces = new RoomPiece[0];
         public MayanFood foodInRoom;

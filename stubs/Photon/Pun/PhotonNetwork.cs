@@ -138,6 +138,13 @@ namespace Photon.Pun
             return NetworkingClient.OpJoinRandomRoom(new OpJoinRandomRoomParams { ExpectedCustomRoomProperties = expectedCustomRoomProperties, ExpectedMaxPlayers = expectedMaxPlayers });
         }
 
+        /// <summary>The master client makes the player's client leave the room (a kick); false for anyone else.</summary>
+        public static bool CloseConnection(Player kickPlayer)
+        {
+            if (!IsMasterClient || kickPlayer == null || kickPlayer.Client == null) return false;
+            return kickPlayer.Client.OpLeaveRoom(false);
+        }
+
         public static bool LeaveRoom(bool becomeInactive = true)
         {
             if (!InRoom) return false;

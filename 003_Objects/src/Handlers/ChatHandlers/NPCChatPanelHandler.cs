@@ -323,7 +323,7 @@ namespace Handlers.ChatHandlers
             // Raises this canvas and the main canvas above their resting order. ClosePanel
             // restores this canvas to 2.
             GetComponent<Canvas>().sortingOrder = 10;
-            Managers.UI.GameUIManager.MainCanvas.sortingOrder = 12;
+            CommonHandlers.UIHandlers.GameUIManager.MainCanvas.sortingOrder = 12;
             Managers.UI.MenuActionsHandler.Instance.gameObject.SetActive(false);
             
             // The loading panel and blocker stay up until one of the branches below finishes.
@@ -343,7 +343,7 @@ namespace Handlers.ChatHandlers
                 SetWaitingOnNickname(true);
 
                 Chat tempMessage = new Chat();
-                var chatStuff = Handlers.LocalizationHandler.GetStat("CHATSYSTEM", "CHAT.REQUESTNAME");
+                var chatStuff = LocalizationGeneralHandler.GetLocalizedString("CHATSYSTEM", "CHAT.REQUESTNAME");
                     
                 tempMessage.message = chatStuff;
                 tempMessage.messageType = "ch";
@@ -445,7 +445,7 @@ namespace Handlers.ChatHandlers
             
             // The main canvas's first child is not re-shown while DJ play is running.
             if (!HelperFunctions.CurrentlyPlayingDJ())
-                Managers.UI.GameUIManager.MainCanvas.transform.GetChild(0).gameObject.SetActive(true);
+                CommonHandlers.UIHandlers.GameUIManager.MainCanvas.transform.GetChild(0).gameObject.SetActive(true);
             
             // The scale is zeroed before deactivating, so an open animation starts from zero next
             // time.
@@ -454,7 +454,7 @@ namespace Handlers.ChatHandlers
             Managers.UI.MenuActionsHandler.Instance.gameObject.SetActive(true);
             
             // Returns the active container to containers[1].
-            Managers.UI.GameUIManager.ContainerManager.activeContainer = Managers.UI.GameUIManager.ContainerManager.containers[1];
+            CommonHandlers.UIHandlers.GameUIManager.ContainerManager.activeContainer = CommonHandlers.UIHandlers.GameUIManager.ContainerManager.containers[1];
             // Disables the stick action, so Update stops handling gamepad input until navigation
             // is enabled again.
             EnableNavigation(false);
@@ -588,7 +588,7 @@ namespace Handlers.ChatHandlers
                     var systemMessage = SpawnSystemMessage(chat.chatId, chat.senderId, messageKey);
                     
                     // {0} in the localized text receives the nickname.
-                    systemMessage.SetMessage(string.Format(LocalizationHandler.GetStat("CHATSYSTEM", messageKey), nickname));
+                    systemMessage.SetMessage(string.Format(LocalizationGeneralHandler.GetLocalizedString("CHATSYSTEM", messageKey), nickname), false);
                     systemMessage.SetContainer(0);
                     SetCanSendMessage(canSendMessage, chatOwner);
                     
@@ -600,7 +600,7 @@ namespace Handlers.ChatHandlers
                         // The result code comes from chat.message, which may differ from
                         // messageKey after SwitchPlaceholderDetails.
                         if (chat.message == "SUCCESS")
-                            systemMessage.SetMessage(string.Format(systemMessage.messageText.text, ""));
+                            systemMessage.SetMessage(string.Format(systemMessage.messageText.text, ""), false);
                         else
                         {
                             // Result codes other than these two leave the text as it is.
@@ -855,7 +855,7 @@ namespace Handlers.ChatHandlers
                             break;
                     }
                     
-                    spawnedMessage.SetMessage(message);
+                    spawnedMessage.SetMessage(message, false);
 
                     UnityEvent reenable = new UnityEvent();
                     reenable.AddListener(EnableCreateNicknameButton);
@@ -956,7 +956,7 @@ namespace Handlers.ChatHandlers
                             break;
                     }
 
-                    spawnedMessage.SetMessage(message);
+                    spawnedMessage.SetMessage(message, false);
 
                     UnityEvent reenable = new UnityEvent();
                     reenable.AddListener(EnableFeedbackSendButton);
@@ -1044,7 +1044,7 @@ namespace Handlers.ChatHandlers
             }
             else if (!feedbackPanel.activeInHierarchy)
             {
-                var versionText = LocalizationHandler.GetStat("OPTIONS", "OPTIONS.VERSION");
+                var versionText = LocalizationGeneralHandler.GetLocalizedString("OPTIONS", "OPTIONS.VERSION");
                 var versionObj = chatTabsHolder.GetChild(1).GetChild(0).GetChild(0);
                 // Removes the localized prefix from the displayed text, leaving only the current
                 // version suffix.
@@ -1066,7 +1066,7 @@ namespace Handlers.ChatHandlers
                 {
                     var chatOption = chatTabsHolder.GetChild(1).GetChild(1).GetChild(i).GetComponent<Button>();
 
-                    var optionText = LocalizationHandler.GetStat("OPTIONS", "OPTIONS." + chatOption.name);
+                    var optionText = LocalizationGeneralHandler.GetLocalizedString("OPTIONS", "OPTIONS." + chatOption.name);
 
                     if (chatOption.name == "VersionInfo")
                     {

@@ -116,9 +116,9 @@ namespace Handlers.CommonHandlers
 		{
 			// Unknown language means localization has not run, so all text is set before the
 			// lookups below.
-			if (Localization.Localization.CurrentLang == SystemLanguage.Unknown)
+			if (Localization.CurrentLang == SystemLanguage.Unknown)
 			{
-				Localization.Localization.SetAllText();
+				Localization.SetAllText();
 			}
 			if (GameState.WelcomeTutorialPlayed && GameState.PlayerLevel != 0 && Settings.Status.EnableDailyCheckin)
 			{

@@ -36,6 +36,9 @@ namespace Handlers.GameHandlers
 
         public int GetNumber(Int32OptionNames option) => (int)Get(option.ToString());
 
+        /// <summary>The option of that name (its default when unset, 0 when it has none).</summary>
+        public float GetSetting(string name) => Get(name);
+
         public void SetFloat(FloatOptionNames option, float value) => values[option.ToString()] = value;
 
         public void SetNumber(Int32OptionNames option, int value) => values[option.ToString()] = value;
@@ -51,6 +54,10 @@ namespace Handlers.GameHandlers
         public GameOptions CurrentOptions { get; } = new GameOptions();
 
         public GameOptions GetCurrentGameOptions() => CurrentOptions;
+
+        /// <summary>The setting of that id, as a value of the enum T.</summary>
+        public T GetSettingAsEnum<T>(string settingId) where T : struct, Enum =>
+            (T)Enum.ToObject(typeof(T), (int)CurrentOptions.GetSetting(settingId));
     }
 
     /// <summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Handlers.GameHandlers;
 
-public class GameModeSetup_Tutorial : GameModeSetup
+public partial class GameModeSetup_Tutorial : GameModeSetup
 {
 	/// <summary>
 	/// Each location string pairs with the Vector2 position declared after it.

@@ -9,6 +9,9 @@ namespace Handlers.GameHandlers
     public partial class PlayerHandler
     {
         /// <summary>The living players (not the local one) within range of the local player that the predicate accepts.</summary>
+        /// <summary>This client's player.</summary>
+        public PlayableEntity localPlayer => PlayableEntity.Instance;
+
         public static List<PlayableEntity> GetTargetsInRange(float range, Func<PlayableEntity, bool> predicate)
         {
             var local = PlayableEntity.Instance;

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using Handlers.GameHandlers.PlayerHandlers;
+using Objects.UI;
+using Photon.Pun;
 
 namespace Handlers.GameHandlers
 {
@@ -22,5 +24,17 @@ namespace Handlers.GameHandlers
         }
 
         public PlayableEntity GetLocalPlayer() => PlayableEntity.Instance;
+
+        /// <summary>The room's own data: whether the local player owns (hosts) it, and whether it has voice chat.</summary>
+        public class RoomData
+        {
+            public bool isOwner => PhotonNetwork.IsMasterClient;
+
+            public bool voiceChat => PhotonNetwork.CurrentRoom != null
+                && PhotonNetwork.CurrentRoom.CustomProperties.TryGetValue(PhotonNetController.voiceChatByte, out object value)
+                && value is int on && on == 1;
+        }
+
+        public readonly RoomData roomData = new RoomData();
     }
 }

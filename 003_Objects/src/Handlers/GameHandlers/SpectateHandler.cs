@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Handlers.GameHandlers;
 
-public class SpectateHandler : MonoBehaviour
+public partial class SpectateHandler : MonoBehaviour
 {
 	/// <summary>
 	/// A struct, so copying current copies its controller field rather than sharing one Target.

@@ -7,7 +7,7 @@ namespace Handlers.LobbyHandlers {
     /// <summary>
     /// Base entry for a grid; the type string is the only shared field.
     /// </summary>
-    public class GridItem {
+    public class GridItem : UnityEngine.MonoBehaviour {
         public string type;
     }
 }

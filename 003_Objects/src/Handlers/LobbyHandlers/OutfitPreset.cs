@@ -8,7 +8,7 @@ namespace Handlers.LobbyHandlers
 	/// Serializable and referencing Newtonsoft.Json, so presets can be saved as JSON.
 	/// </summary>
 	[Serializable]
-	public class OutfitPreset
+	public partial class OutfitPreset
 	{
 		public string Id;
 

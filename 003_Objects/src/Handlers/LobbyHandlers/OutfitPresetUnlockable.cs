@@ -12,7 +12,7 @@ namespace Handlers.LobbyHandlers {
     /// Selectable outfit item tile with an image, a placeholder image, a loading animation and a
     /// favourite button.
     /// </summary>
-    public class OutfitPresetUnlockable : MonoBehaviour {
+    public partial class OutfitPresetUnlockable : MonoBehaviour {
         public UnlockableInfo unlockableInfo;
         public Image unlockableImage;
         public Image noneImage;

@@ -4,7 +4,7 @@ namespace Handlers.LobbyHandlers {
     /// <summary>
     /// Grid entry pairing an unlockable with an outfit item tile prefab.
     /// </summary>
-    public class OutfitUnlockableGridItem : GridItem {
+    public partial class OutfitUnlockableGridItem : GridItem {
         public UnlockableInfo unlockableInfo;
         public OutfitPresetUnlockable unlockablePrefab;
     }

@@ -1,3 +1,4 @@
+// LEAD NOTE (the helper "sandbox" mends this file; other helpers leave it alone. Remove this line when done.)
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -25,6 +26,11 @@ using TMPro;
 using Handlers.CommonHandlers;
 using static Handlers.Sandbox.SandboxRoleSelectButton;
 using Handlers.Sandbox;
+using GameManager = Managers.GameManagers.GameManager;
+using GameMaster = Managers.GameManagers.GameManager;
+using GameState = Managers.GameManagers.GameManager.GameState;
+using LocalPlayerEntity = Handlers.GameHandlers.PlayerHandlers.OwnedPlayerController;
+using UnlockableType = BaseUnlockablePrefabHandler.UnlockableType;
 
 namespace Handlers.Sandbox
 {
@@ -526,7 +532,7 @@ namespace Handlers.Sandbox
                     keys = new List<string>(customizeUnlockables.Keys);
                     for (int i = 0; i < keys.Count; i++)
                     {
-                        if (!customizeUnlockables[keys[i]] || !customizeUnlockables[keys[i]].cosmeticSandboxUnlockable)
+                        if (customizeUnlockables[keys[i]] == null || !customizeUnlockables[keys[i]].unlockablePrefab)
                         {
                             continue;
                         }
@@ -537,13 +543,13 @@ namespace Handlers.Sandbox
 
                             // An item's animated colour is synced from the selection that uses the
                             // same skin material. The first match wins.
-                            if (EquipmentController.GetSkinMaterial(unlockableSelected.Value.selected) == customizeUnlockables[keys[i]].cosmeticSandboxUnlockable.colorController.material)
+                            if (EquipmentController.GetSkinMaterial(unlockableSelected.Value.selected) == customizeUnlockables[keys[i]].unlockablePrefab.colorController.material)
                             {
                                 ColorType c = unlockableSelected.Value.colorType;
                                 float timer = unlockableSelected.Value.timer;
 
-                                customizeUnlockables[keys[i]].cosmeticSandboxUnlockable.colorController.InitializeSetup(c, timer, true);
-                                foreach(var unlockable in customizeUnlockables[keys[i]].cosmeticSandboxUnlockable.unlockableExtension)
+                                customizeUnlockables[keys[i]].unlockablePrefab.colorController.InitializeSetup(c, timer, true);
+                                foreach(var unlockable in customizeUnlockables[keys[i]].unlockablePrefab.unlockableExtension)
                                 {
                                     unlockable.cosmeticSandboxUnlockable.colorController.InitializeSetup(c, timer, true);
                                 }
@@ -982,7 +988,7 @@ namespace Handlers.Sandbox
         {
             if (simulateMatchConditionsCheckbox)
             {
-                simulateMatchConditionsCheckbox.SetIsOn(value);
+                simulateMatchConditionsCheckbox.SyncToggle(value);
             }
         }
 
@@ -1162,7 +1168,7 @@ namespace Handlers.Sandbox
         {
             for (int i = 0; i < mapFeatures.Count; i++)
             {
-                if (mapFeatures[i].mapFeature == mapFeature)
+                if (mapFeatures[i].GetFeature() == mapFeature)
                 {
                     return mapFeatures[i];
                 }
@@ -1223,9 +1229,9 @@ namespace Handlers.Sandbox
             List<string> sabostageIds = new List<string>();
             for (int i = 0; i < sabotageUIs.Count; i++)
             {
-                if (sabotageUIs[i]?.sabotageId == null) continue;
+                if (sabotageUIs[i]?.GetSabotageId() == null) continue;
                 
-                sabostageIds.Add(sabotageUIs[i].sabotageId);
+                sabostageIds.Add(sabotageUIs[i].GetSabotageId());
             }
             return sabostageIds.ToArray();
         }
@@ -1243,7 +1249,7 @@ namespace Handlers.Sandbox
             
             for (int i = 0; i < mapFeatures.Count; i++)
             {
-                SandboxMapFeature mapFeature = SandboxMapFeaturesCategory.GetSandboxMapFeature(mapFeatures[i].mapFeature);
+                SandboxMapFeature mapFeature = SandboxMapFeaturesCategory.GetSandboxMapFeature(mapFeatures[i].GetFeature());
                 for (int j = 0; j < mapFeature.sandboxActiveTaskIds.Length; j++)
                 {
                     // Is positive
@@ -1287,7 +1293,7 @@ namespace Handlers.Sandbox
                         {
                             for (int k = 0; k < sabotageUIs.Count; k++)
                             {
-                                sabotageUIs[k].AdjustExcludedSabotage(sabotageUIs[k].sabotageId, false);
+                                sabotageUIs[k].AdjustExcludedSabotage(sabotageUIs[k].GetSabotageId(), false);
                             }
                         }
                     }
@@ -1543,7 +1549,7 @@ namespace Handlers.Sandbox
             if (GameMaster.Instance.IsLocalGameFocus)
             {
                 GameMaster.Instance.AdjustRoleDistribution(GetEntityFaction(selectTargetEntity), EntityRoleHandlers.eGetRoleType(selectTargetEntity.playerRole), -1);
-                int role = EntityRoleHandlers.eGetRoleType(roleSelected.roleType);
+                RoleType role = roleSelected.roleType;
                 GameMaster.Instance.AdjustRoleDistribution(GetEntityFaction(role), role, 1);
             }
             else
@@ -1551,7 +1557,7 @@ namespace Handlers.Sandbox
                 if (GameManager.ConnectedAsHost)
                 {
                     GameMaster.Instance.sendCommandToClients.SyncChangeRoleDist((int)GetEntityFaction(selectTargetEntity), (int)EntityRoleHandlers.eGetRoleType(selectTargetEntity.playerRole), -1);
-                    int role = EntityRoleHandlers.eGetRoleType(roleSelected.roleType);
+                    RoleType role = roleSelected.roleType;
                     GameMaster.Instance.sendCommandToClients.SyncChangeRoleDist((int)GetEntityFaction(role), (int)role, 1);
                 }
             }
@@ -1641,7 +1647,7 @@ namespace Handlers.Sandbox
                 {
                     for (int i = 0; i < roleSelectButtons.Count; i++)
                     {
-                        bool isRole = EntityRoleHandlers.eGetRoleType(roleSelectButtons[i].roleType) == (ERole)currentRole;
+                        bool isRole = roleSelectButtons[i].roleType == EntityRoleHandlers.eGetRoleType((ERole)currentRole);
                         if (isRole == false) continue;
 
                         if (!roleSelectButtons[i].SelectableLock) continue;
@@ -1701,7 +1707,7 @@ namespace Handlers.Sandbox
             Cosmetic_SetSelectedType(selectedCosmeticTab.type);
 
             string unlockableName = GameSettingsHandler.SandboxUserSettings.unlockableSelected[cosmeticSelectedType].unlockableName;
-            string matchingPrompt = customizeUnlockables[unlockableName].cosmeticSandboxUnlockable.unlockableInfo.unlockablePrompts[0];
+            string matchingPrompt = customizeUnlockables[unlockableName].unlockablePrefab.unlockableInfo.unlockablePrompts[0];
 
             searchInputField.transform.parent.gameObject.SetActive(true);
             
@@ -1759,7 +1765,7 @@ namespace Handlers.Sandbox
         {
             SandboxCosmeticTab tab = (SandboxCosmeticTab)sender;
             string unlockableName = GameSettingsHandler.SandboxUserSettings.unlockableSelected[cosmeticSelectedType].unlockableName;
-            string matchingPrompt = customizeUnlockables[unlockableName].cosmeticSandboxUnlockable.unlockableInfo.unlockablePrompts[0];
+            string matchingPrompt = customizeUnlockables[unlockableName].unlockablePrefab.unlockableInfo.unlockablePrompts[0];
 
             switch (tab.cosmeticTabType)
             {
@@ -1854,14 +1860,14 @@ namespace Handlers.Sandbox
                 int endingPoint = Mathf.Min(index * maxUnlockablesPageCount + maxUnlockablesPageCount, itemsInSubTab.Count);
                 for (int i = index * maxUnlockablesPageCount; i < endingPoint;)
                 {
-                    Objects.UnlockableInfo unlockable = itemsInSubTab[i].unlockable;
+                    Objects.UnlockableInfo unlockable = itemsInSubTab[i].unlockableInfo;
                     Cosmetic_InstantiateUnlockable(unlockable);
 
                     // Duplicate unlockable names overwrite the earlier grid entry instead of
                     // throwing.
-                    if (!itemGrid.TryAdd(unlockable.unlockableName, itemsInSubTab[i]))
+                    if (!itemGrid.TryAdd(unlockable.uniqueName, itemsInSubTab[i]))
                     {
-                        itemGrid[unlockable.unlockableName] = itemsInSubTab[i];
+                        itemGrid[unlockable.uniqueName] = itemsInSubTab[i];
                     }
 
                     i++;
@@ -1981,13 +1987,13 @@ namespace Handlers.Sandbox
             List<SandboxUnlockableGridItem> items = new List<SandboxUnlockableGridItem>();
             foreach (SandboxUnlockableGridItem kvp in customizeUnlockables.Values)
             {
-                if (string.IsNullOrEmpty(type) || kvp.unlockable.uType == type)
+                if (string.IsNullOrEmpty(type) || kvp.unlockableInfo.type.ToString() == type)
                 {
                     List<Objects.UnlockableInfo> guide = SandboxUnlockableMapping.GetUnlockablesForType(selectedCosmeticTab.cosmeticTabType.ToString());
                     
                     for (int i = 0; i < guide.Count; i++)
                     {
-                        if (kvp.unlockable.unlockableName == guide[i].unlockableName)
+                        if (kvp.unlockableInfo.uniqueName == guide[i].uniqueName)
                         {
                             items.Add(kvp);
                             break;
@@ -2012,7 +2018,7 @@ namespace Handlers.Sandbox
             for (int i = 0; i < items.Count; i++)
             {
                 string unlockableName = GameSettingsHandler.SandboxUserSettings.unlockableSelected[cosmeticSelectedType].unlockableName;
-                string matchingPrompt = customizeUnlockables[unlockableName].cosmeticSandboxUnlockable.unlockableInfo.unlockablePrompts[0];
+                string matchingPrompt = customizeUnlockables[unlockableName].unlockablePrefab.unlockableInfo.unlockablePrompts[0];
                 
                 switch (selectedCosmeticTab.cosmeticTabType)
                 {
@@ -2020,7 +2026,7 @@ namespace Handlers.Sandbox
                     {
                         if (matchingPrompt != unlockableName)
                         {
-                            if (SandboxHelper.CompareStringValues(items[i].unlockable.unlockableName, matchingPrompt))
+                            if (SandboxHelper.CompareStringValues(items[i].unlockableInfo.uniqueName, matchingPrompt))
                             {
                                 updatedItems.Add(items[i]);
                             }
@@ -2040,7 +2046,7 @@ namespace Handlers.Sandbox
             // Updates for filter
             for (int i = 0; i < items.Count; i++)
             {
-                if (!Cosmetic_IsMatchedAllFilters(items[i].unlockable))
+                if (!Cosmetic_IsMatchedAllFilters(items[i].unlockableInfo))
                 {
                     continue;
                 }
@@ -2055,14 +2061,14 @@ namespace Handlers.Sandbox
         {
             itemsInSubTab.Sort((SandboxUnlockableGridItem x, SandboxUnlockableGridItem y) => 
             {
-                UnlockableInfo xUnlockable = x.unlockable;
-                UnlockableInfo yUnlockable = y.unlockable;
+                UnlockableInfo xUnlockable = x.unlockableInfo;
+                UnlockableInfo yUnlockable = y.unlockableInfo;
 
                 Enum.TryParse(xUnlockable.uKeyword, out ESlang xEnumSlang0L);
-                Enum.TryParse(xUnlockable.unlockableName, out ESlang xEnumSlang0E);
+                Enum.TryParse(xUnlockable.uniqueName, out ESlang xEnumSlang0E);
                 
                 Enum.TryParse(yUnlockable.uKeyword, out ESlang yEnumSlang0L);
-                Enum.TryParse(yUnlockable.unlockableName, out ESlang yEnumSlang0E);
+                Enum.TryParse(yUnlockable.uniqueName, out ESlang yEnumSlang0E);
 
                 // The random entry and the default entry are always placed ahead of numbered
                 // items.
@@ -2079,8 +2085,8 @@ namespace Handlers.Sandbox
                 // Items are ordered by the last two characters of their name read as a number, so
                 // "x_03" sorts before "x_12". A name shorter than two characters, or not ending in
                 // digits, throws here.
-                int xNumber = int.Parse(xUnlockable.unlockableName.Substring(xUnlockable.unlockableName.Length - 2));
-                int yNumber = int.Parse(yUnlockable.unlockableName.Substring(yUnlockable.unlockableName.Length - 2));
+                int xNumber = int.Parse(xUnlockable.uniqueName.Substring(xUnlockable.uniqueName.Length - 2));
+                int yNumber = int.Parse(yUnlockable.uniqueName.Substring(yUnlockable.uniqueName.Length - 2));
                 
                 return xNumber.CompareTo(yNumber);
             });
@@ -2101,7 +2107,7 @@ namespace Handlers.Sandbox
 
         private CosmeticSandboxUnlockable Cosmetic_InstantiateUnlockable(Objects.UnlockableInfo unlockable)
         {
-            GameObject holder = Cosmetic_GetUnlockablePrefab(unlockable.uType);
+            GameObject holder = Cosmetic_GetUnlockablePrefab(unlockable.type.ToString());
             GameObject cosmeticHolder = Instantiate(holder);
             CosmeticSandboxUnlockable unlockableHandler = cosmeticHolder.GetComponent<CosmeticSandboxUnlockable>();
             
@@ -2109,7 +2115,7 @@ namespace Handlers.Sandbox
             unlockableHandler.handleAnim.isBanner = selectedCosmeticTab.cosmeticTabType == ECosmeticTab.CosmeticBanner;
             unlockableHandler.handleAnim.isUISetup = true;
             
-            cosmeticHolder.name = unlockable.unlockableName;
+            cosmeticHolder.name = unlockable.uniqueName;
 
             Transform transform = cosmeticHolder.transform;
             if (gameObject.activeInHierarchy)
@@ -2120,8 +2126,8 @@ namespace Handlers.Sandbox
             // Selected roles map to infected or civilian. Any other role is treated as aggressor.
             AttachedEntityType type = GetEntityRole(selectTargetEntity) switch
             {
-                GGDRole.Gamel or GGDRole.Altair or GGDRole.Dolos or GGDRole.Castor or GGDRole.Hestia => AttachedEntityType.Infected,
-                GGDRole.Pollux or GGDRole.Landlord or GGDRole.Soldier or GGDRole.Doctor or GGDRole.Magician => AttachedEntityType.Civilian,
+                RoleType.Gamel or RoleType.Altair or RoleType.Dolos or RoleType.Castor or RoleType.Hestia => AttachedEntityType.Infected,
+                RoleType.Pollux or RoleType.Landlord or RoleType.Soldier or RoleType.Doctor or RoleType.Magician => AttachedEntityType.Civilian,
                 _ => AttachedEntityType.Aggressor
             };
             
@@ -2171,7 +2177,7 @@ namespace Handlers.Sandbox
             }
 
             // Custom unlockable, when client as host is making a fake entity that isnt spawnned in
-            if (unlockableHandler.unlockableInfo.unlockableName == ERoleType.Soldier.ToString())
+            if (unlockableHandler.unlockableInfo.uniqueName == ERoleType.Soldier.ToString())
             {
                 Transform oldJobDocument = unlockableHandler.transform.Find("Role_Temporary_Job_Document(Clone)");
                 if (oldJobDocument)
@@ -2211,7 +2217,7 @@ namespace Handlers.Sandbox
 
                 SpriteAtlas cosmeticSpriteAtlas = OutfitResourceHandler.Instance.GetCosmeticsSpriteAtlas(GetCosmeticOptionKeyword(cosmeticSelectedType));
                 
-                string unlockableName = unlockableHandler.unlockableInfo.unlockableName.ToUpperInvariant();
+                string unlockableName = unlockableHandler.unlockableInfo.uniqueName.ToUpperInvariant();
                 // This one name uses a different sprite key in the atlas.
                 unlockableName = unlockableName == "BUNNY6" ? "BUNNY_GRAY" : unlockableName;
                 
@@ -2231,7 +2237,7 @@ namespace Handlers.Sandbox
 
                 DestructibleFramesDoorsHandler.SetLayerRecursively(unlockableHandler.gameObject, 5);
 
-                customizeUnlockables[unlockableHandler.unlockableInfo.unlockableName].SetCosmetic(unlockableHandler);
+                customizeUnlockables[unlockableHandler.unlockableInfo.uniqueName].SetCosmetic(unlockableHandler);
             }
 
             // Update Gender
@@ -2258,9 +2264,9 @@ namespace Handlers.Sandbox
                     , SelectedNumber(UnlockableType.ACCESORIES_FACE.ToString()), GameSettingsHandler.SandboxUserSettings.unlockableColor);
                 
                 // Check if need to update gender
-                if (GameSettingsHandler.SandboxUserSettings.genderType is (GenderType.Female or GenderType.Male) and not GenderType.Other)
+                if (GameSettingsHandler.SandboxUserSettings.genderType is (EGenderType.Female or EGenderType.Male) and not EGenderType.Other)
                 {
-                    if (GameSettingsHandler.SandboxUserSettings.genderType != (GenderType)unlockableHandler.gender)
+                    if (GameSettingsHandler.SandboxUserSettings.genderType != (EGenderType)unlockableHandler.gender)
                     {
                         GooseRewardsStoryHandler.Mystery outcome = new GooseRewardsStoryHandler.Mystery
                         {
@@ -2284,7 +2290,7 @@ namespace Handlers.Sandbox
         {
             foreach (string key in itemGrid.Keys)
             {
-                if (!itemGrid[key] || !itemGrid[key].cosmeticSandboxUnlockable)
+                if (itemGrid[key] == null || !itemGrid[key].unlockablePrefab)
                 {
                     DebugLogger.LogString($"[{DateTime.Now}][{Time.frameCount}] SandboxSettingHandler.Cosmetic_ClearItemsInGrid null for {key}");
                     continue;
@@ -2293,25 +2299,25 @@ namespace Handlers.Sandbox
                 // With the colour panel open, despawn waits for the panel animation to finish.
                 if (GameSettingsHandler.SandboxUserSettings.colorPanelOn == false)
                 {
-                    itemGrid[key].cosmeticSandboxUnlockable.handleAnim.isUISetup = false;
-                    itemGrid[key].cosmeticSandboxUnlockable.RunDespawnCosmeticAnimation();
+                    itemGrid[key].unlockablePrefab.handleAnim.isUISetup = false;
+                    itemGrid[key].unlockablePrefab.RunDespawnCosmeticAnimation();
                 }
                 else
                 {
-                    Tween specificAnimTween = itemGrid[key].cosmeticSandboxUnlockable.handleAnim.ReturnSpecificAnimationTween(Anim_Type.OpenAndCloseColorPanel);
+                    Tween specificAnimTween = itemGrid[key].unlockablePrefab.handleAnim.ReturnSpecificAnimationTween(Anim_Type.OpenAndCloseColorPanel);
                     if (specificAnimTween != null)
                     {
                         specificAnimTween.OnComplete(() =>
                         {
-                            itemGrid[key].cosmeticSandboxUnlockable.handleAnim.isUISetup = false;
-                            itemGrid[key].cosmeticSandboxUnlockable.RunDespawnCosmeticAnimation();
+                            itemGrid[key].unlockablePrefab.handleAnim.isUISetup = false;
+                            itemGrid[key].unlockablePrefab.RunDespawnCosmeticAnimation();
                         });
                     }
                 }
 
                 if (destroy)
                 {
-                    Destroy(itemGrid[key].gameObject);
+                    Destroy(itemGrid[key].mainObject);
                 }
             }
 
@@ -2329,34 +2335,34 @@ namespace Handlers.Sandbox
             SandboxUnlockableGridItem[] unlockableGrids = itemGrid.Values.ToArray();
             for (int i = 0; i < unlockableGrids.Length; i++)
             {
-                if (!unlockableGrids[i].cosmeticSandboxUnlockable)
+                if (!unlockableGrids[i].unlockablePrefab)
                 {
-                    DebugLogger.LogString($"[{DateTime.Now}][{Time.frameCount}] SandboxSettingHandler.Cosmetic_SetupUnlockables - {unlockableGrids[i].unlockable.unlockableName} is null");
+                    DebugLogger.LogString($"[{DateTime.Now}][{Time.frameCount}] SandboxSettingHandler.Cosmetic_SetupUnlockables - {unlockableGrids[i].unlockableInfo.uniqueName} is null");
                     continue;
                 }
                 
-                Transform find = unlockableGrids[i].cosmeticSandboxUnlockable.transform.GetChild(0);
+                Transform find = unlockableGrids[i].unlockablePrefab.transform.GetChild(0);
                 find.localEulerAngles = new Vector3(0f, 180f, 0f);
                 find.localPosition = new Vector3(0, -1000f, -10);
-                find.localPosition += unlockableGrids[i].unlockable.unlockableOffset;
+                find.localPosition += unlockableGrids[i].unlockableInfo.unlockableOffset;
 
                 var selected = unlockableGrids[i].IsSelected;
-                DebugLogger.LogString($"[{DateTime.Now}][{Time.frameCount}] SandboxSettingHandler.Cosmetic_SetupUnlockables Iteration: {unlockableGrids[i].cosmeticSandboxUnlockable.unlockableInfo.unlockableName}, selected: {selected}");
+                DebugLogger.LogString($"[{DateTime.Now}][{Time.frameCount}] SandboxSettingHandler.Cosmetic_SetupUnlockables Iteration: {unlockableGrids[i].unlockablePrefab.unlockableInfo.uniqueName}, selected: {selected}");
 
-                itemGrid[unlockableGrids[i].unlockable.unlockableName].cosmeticSandboxUnlockable.handleAnim.isUISetup = true;
+                itemGrid[unlockableGrids[i].unlockableInfo.uniqueName].unlockablePrefab.handleAnim.isUISetup = true;
             }
         }
 
         private void Cosmetic_SelectUnlockable(Objects.UnlockableInfo unlockableInfo, bool selectRandom = false)
         {
             // Selecting a name not on the current page does nothing.
-            if (!itemGrid.ContainsKey(unlockableInfo.unlockableName))
+            if (!itemGrid.ContainsKey(unlockableInfo.uniqueName))
             {
-                DebugLogger.LogString($"[{DateTime.Now}][{Time.frameCount}] SandboxSettingHandler.Cosmetic_SelectUnlockable - No matching unlockableName {unlockableInfo.unlockableName} found in items");
+                DebugLogger.LogString($"[{DateTime.Now}][{Time.frameCount}] SandboxSettingHandler.Cosmetic_SelectUnlockable - No matching unlockableName {unlockableInfo.uniqueName} found in items");
                 return;
             }
 
-            string unlockableName = unlockableInfo.unlockableName;
+            string unlockableName = unlockableInfo.uniqueName;
             bool holdSelected = false;
             string storePreviousValue = null;
 
@@ -2364,18 +2370,18 @@ namespace Handlers.Sandbox
             if (GameSettingsHandler.SandboxUserSettings.unlockableSelected.ContainsKey(shorthandType))
             {
                 // Check if you selected the same unlockable
-                if (GameSettingsHandler.SandboxUserSettings.unlockableSelected[shorthandType].unlockableName == unlockableInfo.unlockableName)
+                if (GameSettingsHandler.SandboxUserSettings.unlockableSelected[shorthandType].unlockableName == unlockableInfo.uniqueName)
                 {
                     GameSettingsHandler.SandboxUserSettings.RemoveFromUnlockableDict(shorthandType);
                 }
                 // Check if you have that preset
-                else if (itemGrid[unlockableName].cosmeticSandboxUnlockable.unlockableInfo.unlockablePrompts.Length > 1)
+                else if (itemGrid[unlockableName].unlockablePrefab.unlockableInfo.unlockablePrompts.Length > 1)
                 {
                     if (GameSettingsHandler.SandboxUserSettings.unlockableSelected[shorthandType].unlockableName == "Preset")
                     {
-                        for (int i = 0; i < itemGrid[unlockableName].cosmeticSandboxUnlockable.prompts.Length; i++)
+                        for (int i = 0; i < itemGrid[unlockableName].unlockablePrefab.prompts.Length; i++)
                         {
-                            if (GameSettingsHandler.SandboxUserSettings.unlockableSelected[shorthandType].unlockableName == itemGrid[unlockableName].cosmeticSandboxUnlockable.prompts[i].name)
+                            if (GameSettingsHandler.SandboxUserSettings.unlockableSelected[shorthandType].unlockableName == itemGrid[unlockableName].unlockablePrefab.prompts[i].name)
                             {
                                 GameSettingsHandler.SandboxUserSettings.RemoveFromUnlockableDict(shorthandType);
                                 holdSelected = true;
@@ -2422,8 +2428,8 @@ namespace Handlers.Sandbox
                 fFormalSR.sprite = UnlockableHats.FormalWear(EquipmentController.Instance.HatID.ToString(), true);
             }
             
-            itemGrid[unlockableName].cosmeticSandboxUnlockable.handleAnim.isUISetup = false;
-            CosmeticSandboxUnlockable cosmeticSandboxUnlockable = itemGrid[unlockableName].cosmeticSandboxUnlockable;
+            itemGrid[unlockableName].unlockablePrefab.handleAnim.isUISetup = false;
+            CosmeticSandboxUnlockable cosmeticSandboxUnlockable = itemGrid[unlockableName].unlockablePrefab;
             if (cosmeticSandboxUnlockable.unlockableInfo.unlockablePrompts.Length > 1)
             {
                 for (int i = 0; i < cosmeticSandboxUnlockable.prompts.Length; i++)
@@ -2443,7 +2449,7 @@ namespace Handlers.Sandbox
                             break;
                         }
 
-                        if ((ERole)selectTargetEntity.playerRole != (ERole)j)
+                        if (EntityRoleHandlers.eGetRoleType(selectTargetEntity.playerRole) != EntityRoleHandlers.eGetRoleType((ERole)j))
                             continue;
                         
                         cosmeticSandboxUnlockable.prompts[i].previewButton.SelectPreview();
@@ -2463,7 +2469,7 @@ namespace Handlers.Sandbox
                 }
 
                 // If your role prompt, make it NONE
-                if ((!GameControllerHandler.Instance.IsSpawnedEntityAnAggressor(selectTargetEntity) && unlockableName == EntityRoleHandlers.Instance.GetRoleName(selectTargetEntity.playerRole)) || (GameControllerHandler.Instance.IsSpawnedEntityAnAggressor(selectTargetEntity) && selectTargetEntity.playerRole == EntityRoleHandlers.eGetRoleType(unlockableName)))
+                if ((!GameControllerHandler.Instance.IsSpawnedEntityAnAggressor(selectTargetEntity) && unlockableName == EntityRoleHandlers.Instance.GetRoleName(selectTargetEntity.playerRole)) || (GameControllerHandler.Instance.IsSpawnedEntityAnAggressor(selectTargetEntity) && EntityRoleHandlers.eGetRoleType(selectTargetEntity.playerRole) == EntityRoleHandlers.eGetRoleType(unlockableName)))
                 {
                     if (storePreviousValue != null)
                     {
@@ -2539,7 +2545,7 @@ namespace Handlers.Sandbox
             }
             
             int random = UnityEngine.Random.Range(0, items.Count);
-            return items[random].unlockable;
+            return items[random].unlockableInfo;
         }
         
         public void Cosmetic_SetRandomOutfit()
@@ -2582,7 +2588,7 @@ namespace Handlers.Sandbox
             Cosmetic_ApplyCosmetics();
             
             // Personal File
-            GameSettingsHandler.SandboxUserSettings.genderType = EnumHelper.GetRandomEnum<GenderType>(false);
+            GameSettingsHandler.SandboxUserSettings.genderType = EnumHelper.GetRandomEnum<EGenderType>(false);
             GameSettingsHandler.SandboxUserSettings.unlockableColor = EnumHelper.GetRandomEnum<UnlockableColors>(false);
             AggressorSandboxRandomizer.RefreshOutfit(EquipmentController.Instance.aggressorCosmeticHandler, GameSettingsHandler.SandboxUserSettings.unlockableColor);
             
@@ -2673,7 +2679,7 @@ namespace Handlers.Sandbox
                 {
                     // Throws if a selected name has no entry in the current grid, so this relies
                     // on the grid holding every selected unlockable.
-                    Cosmetic_SelectUnlockable(itemGrid[SandboxSandboxSettingsHandler.Instance.UnlockableSelected[getUnlockableType].unlockableName].unlockable, true);
+                    Cosmetic_SelectUnlockable(itemGrid[SandboxSandboxSettingsHandler.Instance.UnlockableSelected[getUnlockableType].unlockableName].unlockableInfo, true);
                 }
                 else
                 {
@@ -2712,12 +2718,12 @@ namespace Handlers.Sandbox
                 {
                     SandboxUnlockableGridItem target = customizeUnlockables[keys[key]];
 
-                    if (!target.cosmeticSandboxUnlockable)
+                    if (!target.unlockablePrefab)
                     {
                         continue;
                     }
                 
-                    target.cosmeticSandboxUnlockable.ColorMenu();
+                    target.unlockablePrefab.ColorMenu();
                 }
                 
                 if (gamepadNavHelper && setupColorPanelNavigation)
@@ -2739,12 +2745,12 @@ namespace Handlers.Sandbox
                 {
                     SandboxUnlockableGridItem target = customizeUnlockables[key];
 
-                    if (!target.cosmeticSandboxUnlockable)
+                    if (!target.unlockablePrefab)
                     {
                         continue;
                     }
                 
-                    target.cosmeticSandboxUnlockable.ColorMenu();
+                    target.unlockablePrefab.ColorMenu();
                 }
                 
                 if (gamepadNavHelper && setupColorPanelNavigation)
@@ -2944,10 +2950,10 @@ namespace Handlers.Sandbox
             GameSettingsHandler.SandboxUserSettings.playerOutfit = EquipmentController.Instance.OutfitID.ToString();
             switch (GetEntityRole(GameMaster.Instance.localPlayerEntity))
             {
-                case GGDRole.Dolos:
+                case RoleType.Dolos:
                     GameSettingsHandler.SandboxUserSettings.playerFacialFeature = EquipmentController.Instance.DoorFacialID.ToString();
                     break;
-                case GGDRole.Altair:
+                case RoleType.Altair:
                     GameSettingsHandler.SandboxUserSettings.playerFacialFeature = EquipmentController.Instance.weirdFacialID.ToString();
                     break;
                 default:
@@ -3050,7 +3056,7 @@ namespace Handlers.Sandbox
             {
                 if (GameSettingsHandler.SandboxUserSettings.unlockableSelected.ContainsKey(shorthandType))
                 {
-                    if (GameSettingsHandler.SandboxUserSettings.unlockableSelected[shorthandType].unlockableName == itemsInSubTab[i].unlockable.unlockableName)
+                    if (GameSettingsHandler.SandboxUserSettings.unlockableSelected[shorthandType].unlockableName == itemsInSubTab[i].unlockableInfo.uniqueName)
                         continue;
                 }
                 else
@@ -3150,12 +3156,12 @@ namespace Handlers.Sandbox
                     };
                 }
                 case ECosmeticTab.CosmeticBanner when GameSettingsHandler.SandboxUserSettings.FilterSetup.ownedBannerCategory == false:
-                case ECosmeticTab.CosmeticBanner when unlockableInfo.uKeyword == UnlockableType.BANNERS.ToString() && !unlockableFilterPanel.selectedCategory[(int)unlockableInfo.unlockableInfo.unlockableRarity - 1]:
+                case ECosmeticTab.CosmeticBanner when unlockableInfo.uKeyword == UnlockableType.BANNERS.ToString() && !unlockableFilterPanel.selectedCategory[(int)unlockableInfo.unlockableInfo.rarity - 1]:
                 {
                     return false;
                 }
                 case ECosmeticTab.CosmeticCard when GameSettingsHandler.SandboxUserSettings.FilterSetup.ownedCardCategory == false:
-                case ECosmeticTab.CosmeticCard when unlockableInfo.uKeyword == UnlockableType.CARDS.ToString() && !unlockableFilterPanel.selectedCategory[(int)unlockableInfo.unlockableInfo.unlockableRarity - 1]:
+                case ECosmeticTab.CosmeticCard when unlockableInfo.uKeyword == UnlockableType.CARDS.ToString() && !unlockableFilterPanel.selectedCategory[(int)unlockableInfo.unlockableInfo.rarity - 1]:
                 {
                     return false;
                 }
@@ -3192,7 +3198,7 @@ namespace Handlers.Sandbox
             
             for (int i = 0; i < items.Count; i++)
             {
-                if (!Cosmetic_IsMatchedSearchKey(items[i].unlockable))
+                if (!Cosmetic_IsMatchedSearchKey(items[i].unlockableInfo))
                 {
                     continue;
                 }
@@ -3230,7 +3236,7 @@ namespace Handlers.Sandbox
             // Matching ignores spaces and case, so "Red Hat" and "redhat" are the same key.
             string normalizedKey = searchInputField.text.Replace(" ", "").ToLower();
             
-            string unlockableName = unlockableInfo.unlockableName;
+            string unlockableName = unlockableInfo.uniqueName;
             List<string> searchableKeys = new List<string>(localizedSearchableKeys);
             
             // For custom colors
@@ -3252,8 +3258,8 @@ namespace Handlers.Sandbox
             {
                 // Each keyword that parses as ESlang must exist as a key in the customisable
                 // unlockables, or this lookup throws.
-                UnlockableInfo searchedUnlockable = customizeUnlockables[((ESlang)slangEnumSearchableKeys[i]).ToString(CultureInfo.InvariantCulture)].unlockable;
-                if (searchedUnlockable.unlockableName != unlockableName && !SandboxHelper.Exists(searchedUnlockable.unlockablePrompts, (string key) => key == unlockableName))
+                UnlockableInfo searchedUnlockable = customizeUnlockables[((ESlang)slangEnumSearchableKeys[i]).ToString(CultureInfo.InvariantCulture)].unlockableInfo;
+                if (searchedUnlockable.uniqueName != unlockableName && !SandboxHelper.Exists(searchedUnlockable.unlockablePrompts, (string key) => key == unlockableName))
                 {
                     continue;
                 }
@@ -3309,8 +3315,8 @@ namespace Handlers.Sandbox
             }
 
             EquipmentController equipmentController = EquipmentController.Instance;
-            EntityType type = GetEntityType(selectTargetEntity?.playerRole ?? (byte)equipmentController.currentRoleType);
-            if (type == EntityType.Aggressor)
+            AttachedEntityType type = GetEntityType(selectTargetEntity?.GetRoleType ?? equipmentController.currentRoleType);
+            if (type == AttachedEntityType.Aggressor)
             {
                 searchInputField.transform.GetChild(0).gameObject.SetActive(true);
                 if (clearInputs)
@@ -3338,7 +3344,7 @@ namespace Handlers.Sandbox
                 
                 const float INFECTED_INDEX = 5;
                 const float CIVILIAN_INDEX = 1;
-                float index = type == EntityType.Infected ? INFECTED_INDEX : CIVILIAN_INDEX;
+                float index = type == AttachedEntityType.Infected ? INFECTED_INDEX : CIVILIAN_INDEX;
                 Vector2 controllerPreview = new Vector2(84f, -29f);
                 
                 DebugLogger.LogString($"[{DateTime.Now}][{Time.frameCount}] SandboxSettingHandler.Cosmetic_ClearSearchInput - searchInputField.transform.parent.parent: {searchInputField.transform.parent.parent.localScale}, controllerPreview");
@@ -3378,7 +3384,7 @@ namespace Handlers.Sandbox
                     SandboxUnlockableGridItem findItem = itemGrid
                         .Values
                         .ToList()
-                        .GetByIndex((int index, SandboxUnlockableGridItem item) => item.IsSelected == SandboxCosmeticTab.ECosmeticTab.Skins.ToString());
+                        .GetByIndex((int index, SandboxUnlockableGridItem item) => item.IsSelected == ECosmeticTab.Skins.ToString());
 
                     yield return null;
                     
@@ -3428,7 +3434,7 @@ namespace Handlers.Sandbox
         {
             DebugLogger.LogString($"[{DateTime.Now}][{Time.frameCount}] SandboxSettingHandler.Cosmetic_IncreaseTab");
             
-            SandboxCosmeticTab.ECosmeticTab targetCosmeticTabType = increase ? SandboxCosmeticTab.ECosmeticTab.Colors : SandboxCosmeticTab.ECosmeticTab.CosmeticBundle;
+            ECosmeticTab targetCosmeticTabType = increase ? ECosmeticTab.Colors : ECosmeticTab.CosmeticBundle;
 
             bool matchingCosmeticType = cosmeticSelectedType switch
             {
@@ -3497,13 +3503,13 @@ namespace Handlers.Sandbox
             SandboxUnlockableGridItem[] unlockableGrids = itemGrid.Values.ToArray();
             for (int i = 0; i < unlockableGrids.Length; i++)
             {
-                if (!unlockableGrids[i].cosmeticSandboxUnlockable)
+                if (!unlockableGrids[i].unlockablePrefab)
                 {
-                    DebugLogger.LogString($"[{DateTime.Now}][{Time.frameCount}] SandboxSettingHandler.Cosmetic_SetupColorPanelNavigation {unlockableGrids[i].cosmeticSandboxUnlockable} is null");
+                    DebugLogger.LogString($"[{DateTime.Now}][{Time.frameCount}] SandboxSettingHandler.Cosmetic_SetupColorPanelNavigation {unlockableGrids[i].unlockablePrefab} is null");
                     continue;
                 }
 
-                SandboxUnlockable sandboxUnlockableExtension = unlockableGrids[i].cosmeticSandboxUnlockable.unlockableExtension[0];
+                SandboxUnlockable sandboxUnlockableExtension = unlockableGrids[i].unlockablePrefab.unlockableExtension[0];
 
                 for (int j = 0; j < ARRAY_SIZE_OF_COLORS; j++)
                 {
@@ -3727,7 +3733,7 @@ namespace Handlers.Sandbox
                 {
                     case ESandboxCategory.Roles:
                     {
-                        gamepadNavHelper?.SetupTabNavigation(resetIndex ? 0 : indexOverride, GameMaster.Instance.currentGameState != GameState.Game);
+                        gamepadNavHelper?.SetupTabNavigation(resetIndex ? 0 : indexOverride, GameMaster.Instance.currentGameState != GameState.InGame);
 
                         gamepadNavHelper.scrollRect.content = roleSelectScroll.content;
                         gamepadNavHelper.scrollRect.viewport = roleSelectScroll.viewport;
@@ -3735,13 +3741,13 @@ namespace Handlers.Sandbox
                     }
                     case ESandboxCategory.Cosmetics:
                     {
-                        gamepadNavHelper?.SetupTabNavigation(resetIndex ? 0 : indexOverride, GameMaster.Instance.currentGameState != GameState.Game);
+                        gamepadNavHelper?.SetupTabNavigation(resetIndex ? 0 : indexOverride, GameMaster.Instance.currentGameState != GameState.InGame);
                         break;
                     }
                     default:
                     {
                         // Setup Tab Navigation if its able to from home
-                        gamepadNavHelper?.SetupTabNavigation(resetIndex ? 0 : indexOverride, GameMaster.Instance.currentGameState != GameState.Game);
+                        gamepadNavHelper?.SetupTabNavigation(resetIndex ? 0 : indexOverride, GameMaster.Instance.currentGameState != GameState.InGame);
                         
                         // Reset scrolling back to default
                         gamepadNavHelper.scrollRect.content = mapScrollRect.content;

@@ -60,7 +60,7 @@ public partial class SettingObjectHandler : MonoBehaviour
 
     private void OnEnable() { }
 
-    private void Start() { }
+    public void Start() { }
 
     public void EnableSetting() { }
 

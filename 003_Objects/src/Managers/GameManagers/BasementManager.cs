@@ -14,7 +14,7 @@ namespace Managers.GameManagers
     /// deliberately empty; map-specific work goes through the events module and the feature
     /// switches below.
     /// </summary>
-    public class BasementManager : GameplayMapManager, IMap, IMapWithRounds, IMapWithTasks, IMapWithMeetings, IMapWithSabotages, IMapHasRoofs, IMapHasDoors, IMapHasVents, IMapWithFeatures
+    public partial class BasementManager : GameplayMapManager, IMap, IMapWithRounds, IMapWithTasks, IMapWithMeetings, IMapWithSabotages, IMapHasRoofs, IMapHasDoors, IMapHasVents, IMapWithFeatures
     {
         private BasementEvents eventsModule;
         

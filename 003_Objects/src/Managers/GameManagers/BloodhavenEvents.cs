@@ -13,7 +13,7 @@ using Random = UnityEngine.Random;
 /// Handlers for networked map events on this map; each reads its payload from _eventData starting
 /// at index 1.
 /// </summary>
-public class BloodhavenEvents: MapEvents<BloodhavenManager, EBloodhavenEvent>
+public partial class BloodhavenEvents: MapEvents<BloodhavenManager, EBloodhavenEvent>
 {
     [System.Reflection.ObfuscationAttribute(Exclude = false)]
     [Beebyte.Obfuscator.ReplaceLiteralsWithNameAttribute]

@@ -102,7 +102,7 @@ public class BloodhavenManager : GameplayMapManager, IMap, IMapWithRounds, IMapW
 		// it is.
 		foreach (var playable in EntityManager.Instance.PlayableEntitys)
 		{
-			if (playable.IsLocalEntity)
+			if (playable.IsLocal)
 			{
 				UIMiniMapHandler.miniMapPlayerObject.transform.SetParent(playable.BodyPartHandler.GetBodyPart(BodyPartType.Core).transform);
 				UIMiniMapHandler.miniMapPlayerObject.transform.localPosition = Vector3.zero;

@@ -74,6 +74,25 @@ namespace Managers.GameManagers
 
         #endregion
 
+        #region Party
+
+        /// <summary>The kind of game played: a party while the local player plays in one.</summary>
+        public static Game.type gameType =>
+            Handlers.GameHandlers.PlayerHandlers.OwnedPlayerController.localPlayer != null && Handlers.GameHandlers.PlayerHandlers.OwnedPlayerController.localPlayer.IsParty()
+                ? Game.type.party : Game.type.classic;
+
+        /// <summary>The player this client controls; none while there is none.</summary>
+        public Handlers.GameHandlers.PlayerHandlers.OwnedPlayerController localPlayerController =>
+            Handlers.GameHandlers.PlayerHandlers.OwnedPlayerController.localPlayer;
+
+        public static Handlers.GameHandlers.PlayerHandlers.OwnedPlayerController FindPlayerWithLocalController() =>
+            Handlers.GameHandlers.PlayerHandlers.OwnedPlayerController.localPlayer;
+
+        /// <summary>The analytics of the party's tasks.</summary>
+        public readonly TaskAnalytics mGameAnalytics = new TaskAnalytics();
+
+        #endregion
+
         #region Cargo bay
 
         /// <summary>The main role of the local player.</summary>

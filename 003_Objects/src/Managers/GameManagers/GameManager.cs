@@ -111,6 +111,7 @@ namespace Managers.GameManagers
 		public void OnPlayerDeathEvent(bool _isKillerKnown, PlayableEntity _killer, PlayableEntity _killed)
 		{
 			OnPlayerDeath?.Invoke(_isKillerKnown, _killer, _killed);
+			PlayableEntity.RaiseDeathEvent(_isKillerKnown, _killer, _killed);
 		}
 
 		public void OnPlayerEatenEvent(PlayableEntity _eater, PlayableEntity _eaten)
@@ -276,6 +277,7 @@ namespace Managers.GameManagers
 		public void OnLocalTaskCompletedEvent(string _taskId)
 		{
 			OnLocalTaskCompleted?.Invoke(_taskId);
+			EventManager.Raise(new LocalPlayerTaskCompletedEvent { TaskId = _taskId });
 		}
 
 		public void OnLocalTaskTargetedEvent(string _taskId)
@@ -331,11 +333,13 @@ namespace Managers.GameManagers
 		public void OnMeetingStartEvent()
 		{
 			OnMeetingStart?.Invoke();
+			MeetingManager.MeetingCalled();
 		}
 
 		public void OnMeetingStopEvent()
 		{
 			OnMeetingStop?.Invoke();
+			MeetingManager.MeetingEnded();
 		}
 
 		public void OnRoundStartEvent(bool _isFirstRound)

@@ -9,7 +9,7 @@ namespace Managers.GameManagers
     /// Spawns NPCs from JSON, keeps a chat panel and the latest model for each NPC keyed by name,
     /// and applies incoming NPC chat events.
     /// </summary>
-    public class NPCManager : Singleton<NPCManager>
+    public partial class NPCManager : Singleton<NPCManager>
     {
         [SerializeField] private List<NPCHandler> npcData;
         

@@ -5,7 +5,12 @@ using UnityEngine;
 
 namespace Managers.GameManagers {
     /// <summary>The phase of a match as this client sees it.</summary>
-    public enum EGameState { Lobby, Tutorial, WarmUp, Playing, Meeting, Ended }
+    /// <summary>
+    /// The states of a match. After Ended come the meeting's own steps (lobby, intermission,
+    /// waiting, menu, map vote), and last the vote's result, so every state from TestingResult on
+    /// shows the result.
+    /// </summary>
+    public enum EGameState { Lobby, Tutorial, WarmUp, Playing, Meeting, Ended, StartLobby, Intermission, Waiting, MainMenu, StartMapVoting, TestingResult }
 
     /// <summary>
     /// The networked side of a match: the map in play, the game host, the negative tasks handed out,

@@ -2,6 +2,7 @@ using Assets.Scripts.Managers.ConnectionManagers;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Objects.PlayerRoles;
+using Photon.Pun;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -120,11 +121,11 @@ namespace Managers.GameManagers
 			// The game can end, or the events module can go away, during the wait. Without this
 			// check the caution event could be sent after the game is over or through a destroyed
 			// component.
-			if (!GameController.gameEnded && (bool)EventsModule)
+			if (GameManager.Instance.IsInGame() && eventsModule != null)
 			{
 				// AllViaServer sends the event through the server, so every client, the sender
 				// included, receives it in the same order.
-				EventsModule.SendGameModeEvent(ETrickOrTreatEvent.CAUTION, PhotonTargets.AllViaServer);
+				eventsModule.SendGameModeEvent(ETrickOrTreatEvent.CAUTION, RpcTarget.AllViaServer);
 			}
 		}
 

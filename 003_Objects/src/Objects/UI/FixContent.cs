@@ -5,7 +5,7 @@ namespace Objects.UI
     /// <summary>
     /// Reads a room's Photon properties, whatever the type of their keys (byte or string).
     /// </summary>
-    public static class FixContent
+    public static partial class FixContent
     {
         /// <summary>
         /// The value stored under key, or fallback when the room has no such property.

@@ -8,7 +8,7 @@ namespace Objects.UI
     /// The data kept on this device: its saved settings, the family-friendly choice and the last
     /// map a room may name.
     /// </summary>
-    public static class LocalDataHandler
+    public static partial class LocalDataHandler
     {
         public static int maxMap = (int)EMap.COUNT - 1;
         public static bool familyFriendlyMode;

@@ -10,7 +10,7 @@ namespace Objects.UI
         public const string C0Byte = nameof(C0Byte), mapLoadByte = nameof(mapLoadByte), type = nameof(type),
             hgOut = nameof(hgOut), languageByte = nameof(languageByte), levelGateByte = nameof(levelGateByte),
             smallPatch = nameof(smallPatch), voiceChatByte = nameof(voiceChatByte), hostName = nameof(hostName),
-            translationTypeReal = nameof(translationTypeReal);
+            translationTypeReal = nameof(translationTypeReal), playerMasterCheatKey = nameof(playerMasterCheatKey);
 
         public static int GetPing() => PhotonNetwork.GetPing();
     }

@@ -5,7 +5,10 @@ using System.Linq;
 
 using ExitGames.Client.Photon;
 
+using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
+
+using Managers.GameManagers;
 
 using Newtonsoft.Json;
 
@@ -18,6 +21,8 @@ using TMPro;
 
 using UnityEngine;
 using UnityEngine.UI;
+
+using Utilities;
 
 namespace Objects.UI
 {
@@ -253,7 +258,7 @@ namespace Objects.UI
             hostTransferIcon.SetActive(player.isHost);
 
             // The row is the local player's when the hashed id matches the Photon UserId.
-            var localPlayer = PhotonNetworkController.Instance.hashedId == player.photonPlayer.UserId;
+            var localPlayer = PhotonNetworkController.Instance.hashedId == player.owner.UserId;
 
             // Admin means AdminConsoleLevel 4 or higher. SetMicStatus and MutePlayer use the same
             // threshold.
@@ -357,7 +362,7 @@ namespace Objects.UI
 
             // A GlobalVolume is created here so the saved dictionary never holds null for this
             // friend.
-            if (RoomInfoObject.current.volume == null) RoomInfoObject.current.volume = new GlobalVolume();
+            if (RoomInfoObject.current.volume == null) RoomInfoObject.current.volume = new GlobalVolume((int)volume.value);
             var userVolumeData = LocalDataHandler.GetSetting<string>(SettingsCalls.VolumeData);
 
             // Existing JSON is merged so other friends' entries survive, and only friendId is
@@ -405,7 +410,7 @@ namespace Objects.UI
                     // handler per click.
                     blockMicButton.onClick.RemoveAllListeners();
                     blockMicButton.onClick.AddListener(delegate { BlockMic(); });
-                    blockMicModular.ChangeButtonText("MICBLOCK");
+                    blockMicModular.SetTextObj("MICBLOCK", "MICBLOCK");
                     
                     if(gamepadNavHelper) gamepadNavHelper.enableNavigation = true;
 
@@ -416,7 +421,7 @@ namespace Objects.UI
                     blockMicButton.interactable = true;
                     blockMicButton.onClick.RemoveAllListeners();
                     blockMicButton.onClick.AddListener(delegate { BlockMic(); });
-                    blockMicModular.ChangeButtonText("MICUNBLOCK");
+                    blockMicModular.SetTextObj("MICUNBLOCK", "MICUNBLOCK");
 
                     micBlockedIndicator.SetActive(true);
                     if (gamepadNavHelper) gamepadNavHelper.enableNavigation = false;
@@ -469,7 +474,7 @@ namespace Objects.UI
                 // Normal toggles to Blocked. Any other status, including Disabled, becomes Normal.
                 currentStatus = currentStatus == MicStatus.Normal ? MicStatus.Blocked : MicStatus.Normal;
                 playerName.color = 
-                    this.currentStatus == MicStatus.Normal ? Color.white : ColorExtension.HexToColor("#00FFFF");
+                    this.currentStatus == MicStatus.Normal ? Color.white : ColorExtensions.HexCodeToColor("#00FFFF");
                 
                 SetMicStatus(currentStatus, default);
 
@@ -572,7 +577,7 @@ namespace Objects.UI
             
             NetworkingHandler.BroadcastEvent(NetEvent.EventType.MutePlayer, new Tuple<string, bool>(userId, mute));
             // Red marks muted. Cyan marks unmuted, the same colour used for a blocked chat.
-            playerName.color = ColorExtension.HexToColor(mute ? "#FF0000" : "#00FFFF");
+            playerName.color = ColorExtensions.HexCodeToColor(mute ? "#FF0000" : "#00FFFF");
         }
 
         /// <summary>
@@ -637,26 +642,26 @@ namespace Objects.UI
                 if (cosmetics.HasBeakCustomization(BeakItem.BeakSide.Top))
                 {
                     if (isClosetTournament)
-                        beakSprite = isClosetTournament.unlockables[cosmetics.GetCustomIntForBeak(BeakItem.BeakSide.Top)].icon;
+                        beakSprite = isClosetTournament.unlockables[cosmetics.GetCustomIntForBeak(BeakItem.BeakSide.Top)].sprite;
                     else
                     {
                         var beak = storeHandler.storeData[(int)Wearable.WearableType.Beak].items[cosmetics.GetCustomIntForBeak(BeakItem.BeakSide.Top)];
                         
                         beakType = beak.GetCustomData<BeakItem>().side;
-                        beakSprite = beak.icon;
+                        beakSprite = beak.sprite;
                     }
                 }
 
                 if (cosmetics.HasBeakCustomization(BeakItem.BeakSide.Bottom))
                 {
                     if (isClosetTournament)
-                        beakSprite = isClosetTournament.unlockables[cosmetics.GetCustomIntForBeak(BeakItem.BeakSide.Bottom)].icon;
+                        beakSprite = isClosetTournament.unlockables[cosmetics.GetCustomIntForBeak(BeakItem.BeakSide.Bottom)].sprite;
                     else
                     {
                         var beak = storeHandler.storeData[(int)Wearable.WearableType.Beak].items[cosmetics.GetCustomIntForBeak(BeakItem.BeakSide.Bottom)];
                         
                         beakType = beak.GetCustomData<BeakItem>().side;
-                        beakSprite = beak.icon;
+                        beakSprite = beak.sprite;
                     }
                 }
 
@@ -669,7 +674,7 @@ namespace Objects.UI
                 else
                 {
                     // Without beak customization, headCosmetic indexes the Beak store list.
-                    hat.sprite = storeHandler.storeData[(int)Wearable.WearableType.Beak].items[cosmetics.headCosmetic].icon;
+                    hat.sprite = storeHandler.storeData[(int)Wearable.WearableType.Beak].items[cosmetics.headCosmetic].sprite;
                 }
 
                 // Skin customization is ignored when gooseCosmetic is 0.
@@ -678,18 +683,18 @@ namespace Objects.UI
                     Sprite skinSprite;
 
                     if (isClosetTournament)
-                        skinSprite = isClosetTournament.unlockables[cosmetics.GetCustomIntForSkin()].icon;
+                        skinSprite = isClosetTournament.unlockables[cosmetics.GetCustomIntForSkin()].sprite;
                     else
                     {
                         var skin = storeHandler.storeData[(int)Wearable.WearableType.Skin].items[cosmetics.GetCustomIntForSkin()];
-                        skinSprite = skin.icon;
+                        skinSprite = skin.sprite;
                     }
                     
                     clothes.sprite = skinSprite;
                 }
                 else
                 {
-                    clothes.sprite = storeHandler.storeData[(int)Wearable.WearableType.Skin].items[cosmetics.gooseCosmetic].icon;    
+                    clothes.sprite = storeHandler.storeData[(int)Wearable.WearableType.Skin].items[cosmetics.gooseCosmetic].sprite;    
                 }
 
                 if (cosmetics.HasEyeCustomization())
@@ -697,18 +702,18 @@ namespace Objects.UI
                     Sprite eyeSprite;
 
                     if (isClosetTournament)
-                        eyeSprite = isClosetTournament.unlockables[cosmetics.GetCustomIntForEyes()].icon;
+                        eyeSprite = isClosetTournament.unlockables[cosmetics.GetCustomIntForEyes()].sprite;
                     else
                     {
                         var eyes = storeHandler.storeData[(int)Wearable.WearableType.Eyes].items[cosmetics.GetCustomIntForEyes()];
-                        eyeSprite = eyes.icon;
+                        eyeSprite = eyes.sprite;
                     }
                     
                     eyes.sprite = eyeSprite;
                 }
                 else
                 {
-                    eyes.sprite = storeHandler.storeData[(int)Wearable.WearableType.Eyes].items[cosmetics.eyePatch].icon;
+                    eyes.sprite = storeHandler.storeData[(int)Wearable.WearableType.Eyes].items[cosmetics.eyePatch].sprite;
                 }
             }
         }
@@ -725,7 +730,7 @@ namespace Objects.UI
                 case BaseUnlockablePrefabHandler.UnlockableType.Hat:
                 case BaseUnlockablePrefabHandler.UnlockableType.Icon:
 
-                    hat.sprite = unlockable.icon;
+                    hat.sprite = unlockable.sprite;
                     break;
 
                 case BaseUnlockablePrefabHandler.UnlockableType.Outfit:
@@ -735,19 +740,19 @@ namespace Objects.UI
                     if (unlockable.GetType() == typeof(OutfitItem))
                     {
                         var outfit = (OutfitItem)unlockable;
-                        clothes.sprite = outfit.icon;
+                        clothes.sprite = outfit.sprite;
                     }
                     else if (unlockable.GetType() == typeof(ClothingItem))
                     {
                         var clothing = (ClothingItem)unlockable;
-                        clothes.sprite = clothing.icon;
+                        clothes.sprite = clothing.sprite;
                     }
 
                     break;
 
                 case BaseUnlockablePrefabHandler.UnlockableType.Eyes:
 
-                    eyes.sprite = unlockable.icon;
+                    eyes.sprite = unlockable.sprite;
                     break;
             }
         }

@@ -5,6 +5,9 @@ namespace Objects.UI
     /// </summary>
     public enum SettingsCalls
     {
-        VoiceChat
+        VoiceChat,
+        AdminConsoleLevel,
+        VolumeData,
+        PlayerMaster
     }
 }

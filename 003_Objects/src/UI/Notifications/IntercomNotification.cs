@@ -23,10 +23,7 @@ namespace UI.Notifications
 
         public override void Show()
         {
-            // The hard cast assumes the entity currently being visited is an IntercomMechanic; any
-            // other type throws InvalidCastException here.
-            IntercomMechanic intercom =
-                (IntercomMechanic) EntityHandler.Instance.EntitiesController.CurrentlyVisitingIntercom;
+            IntercomMechanic intercom = IntercomMechanic.CurrentlyVisiting;
 
             SetPlayer(intercom.Recipient);
             SetSineWaveColor(intercom.Owner.IntercomColor);
@@ -47,7 +44,7 @@ namespace UI.Notifications
         /// </summary>
         public void SetPlayer(PlayableEntity entity)
         {
-            Player player = (Player) entity.Table.User;
+            PlayableEntity player = entity;
 
             if (player.Cosmetics.ActiveCosmetics.TryGetValue(HatData.COSMETIC_ID, out string hatId))
                 SetCosmeticSprite(hatId, hat);

@@ -23,8 +23,7 @@ namespace UI.Notifications
         /// </summary>
         public void SetPlayer(PlayableEntity entity)
         {
-            // Hard cast; throws InvalidCastException if the table's user is not a Player.
-            Player player = (Player) entity.Table.User;
+            PlayableEntity player = entity;
 
             if (player.Cosmetics.ActiveCosmetics.TryGetValue(HatData.COSMETIC_ID, out string hatId))
                 SetCosmeticSprite(hatId, hat);

@@ -51,6 +51,8 @@ namespace UnityEngine
 
         public bool loop { get; set; }
 
+        public int priority { get; set; } = 128;
+
         public bool mute { get; set; }
 
         public bool playOnAwake { get; set; } = true;

@@ -51,6 +51,11 @@ namespace UnityEngine
             return ViewportToScreenPoint(new Vector3((local.x / (orthographicSize * aspect) + 1f) * 0.5f, (local.y / orthographicSize + 1f) * 0.5f, local.z));
         }
 
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            return ScreenToViewportPoint(WorldToScreenPoint(position));
+        }
+
         public Ray ScreenPointToRay(Vector3 position)
         {
             return new Ray(ScreenToWorldPoint(new Vector3(position.x, position.y, 0f)), transform.rotation * Vector3.forward);

@@ -89,5 +89,9 @@ namespace UnityEngine
         public Texture GetTexture(string name) { return Get<Texture>(Shader.PropertyToID(name)); }
 
         public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
+
+        public void EnableKeyword(string keyword) { keywords.Add(keyword); }
+
+        public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
     }
 }

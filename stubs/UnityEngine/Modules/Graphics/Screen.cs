@@ -34,6 +34,9 @@ namespace UnityEngine
 
         public static bool fullScreen { get; set; } = true;
 
+        // No notch or rounded corners here: the whole screen is safe.
+        public static Rect safeArea => new Rect(0f, 0f, width, height);
+
         public static RefreshRate refreshRate { get; set; } = new RefreshRate { numerator = 60, denominator = 1 };
 
         public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRateRatio = refreshRate };

@@ -27,6 +27,7 @@ namespace UnityEngine
         int mainMaxParticles = 1000;
         bool mainLoop = true, shapeEnabled = true, emissionEnabled = true;
         float mainSimulationSpeed = 1f;
+        float mainDuration = 5f;
         MinMaxCurve mainGravityModifier;
         ParticleSystemCollisionMode collisionMode;
         bool collisionEnabled;
@@ -69,6 +70,9 @@ namespace UnityEngine
             public bool loop { get => s.mainLoop; set => s.mainLoop = value; }
 
             public float simulationSpeed { get => s.mainSimulationSpeed; set => s.mainSimulationSpeed = value; }
+
+            /// <summary>How long the system plays one cycle, in seconds (5 by default).</summary>
+            public float duration { get => s.mainDuration; set => s.mainDuration = value; }
 
             public MinMaxCurve gravityModifier { get => s.mainGravityModifier; set => s.mainGravityModifier = value; }
         }

@@ -1,5 +1,7 @@
+using Assets.CoreScripts;
 using BestHTTP;
 using ExitGames.Client.Photon;
+using Managers;
 using Newtonsoft.Json;
 using Photon.Pun;
 using Photon.Realtime;

@@ -4,6 +4,7 @@ using Objects;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Utilities;
 
 namespace Assets.Scripts.Objects
 {
@@ -28,8 +29,8 @@ namespace Assets.Scripts.Objects
         {
             friendManager = manager;
             data = player;
-            nameText.text = data.username;
-            if (string.IsNullOrWhiteSpace(data.time))
+            nameText.text = data.name;
+            if (string.IsNullOrWhiteSpace(data.createdAt))
             {
                 dateText.text = "Date Unavailable";
             }
@@ -38,7 +39,7 @@ namespace Assets.Scripts.Objects
                 // Expects "yyyy-MM-ddT…": the text from the first 'T' onward is cut, then
                 // reordered to MM/dd/yyyy. It throws if there is no 'T' or the date part is under
                 // ten characters.
-                string date = data.time.Remove(data.time.IndexOf('T'));
+                string date = data.createdAt.Remove(data.createdAt.IndexOf('T'));
                 date = $"{date.Substring(5, 2)}/{date.Substring(8, 2)}/{date.Substring(0, 4)}";
                 
                 dateText.text = $"Added: {date}";
@@ -68,7 +69,7 @@ namespace Assets.Scripts.Objects
             
             if (showPlayerName)
             {
-                nameText.text = data.username;
+                nameText.text = data.name;
                 showNameImage.sprite = showNameVisuals[1];
             }
             else
@@ -81,8 +82,8 @@ namespace Assets.Scripts.Objects
         public void ShowNote() => VelnodexLogger.Info("Noteies");
         public void RemovePlayer() => VelnodexLogger.Info("Goodbyeee");
         
-        public string GetName() => data.username;
-        public string GetDate() => data.time;
+        public string GetName() => data.name;
+        public string GetDate() => data.createdAt;
         
         /// <summary>
         /// Needs at least four buttons. Index 0 is the row's own target, and indices 3 and 2 fill

@@ -28,10 +28,33 @@ namespace Handlers.CommonHandlers.UIHandlers
         }
     }
 
-    /// <summary>The game's interface: the inventory's directory.</summary>
+    /// <summary>A container of the interface's windows.</summary>
+    [System.Serializable]
+    public class UIContainer
+    {
+        public UnityEngine.GameObject container;
+    }
+
+    /// <summary>The interface's containers, and the one the player works in.</summary>
+    [System.Serializable]
+    public class ContainerManager
+    {
+        public UIContainer[] containers = new UIContainer[0];
+
+        public UIContainer activeContainer;
+    }
+
+    /// <summary>The game's interface: its main canvas, its containers and the inventory's directory.</summary>
     public class GameUIManager : Singleton<GameUIManager>
     {
         [UnityEngine.SerializeField] private UnityEngine.GameObject inventoryDirectory;
+        [UnityEngine.SerializeField] private UnityEngine.Canvas mainCanvas;
+        [UnityEngine.SerializeField] private ContainerManager containerManager = new ContainerManager();
+
+        /// <summary>The canvas of the game's interface.</summary>
+        public static UnityEngine.Canvas MainCanvas => Instance.mainCanvas != null ? Instance.mainCanvas : Instance.mainCanvas = Instance.GetComponentInParent<UnityEngine.Canvas>();
+
+        public static ContainerManager ContainerManager => Instance.containerManager;
 
         public void CloseInventoryDirectory()
         {

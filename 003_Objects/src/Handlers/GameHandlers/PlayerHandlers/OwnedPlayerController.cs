@@ -7,7 +7,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
     /// The player this client owns: the cosmetics it chose are kept as its unchanged cosmetics, and
     /// whether it plays in a party.
     /// </summary>
-    public class OwnedPlayerController : PlayerController
+    public partial class OwnedPlayerController : PlayerController
     {
         public static OwnedPlayerController localPlayer => PlayableEntity.Instance as OwnedPlayerController;
 

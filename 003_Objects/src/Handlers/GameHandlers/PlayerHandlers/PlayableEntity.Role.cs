@@ -24,6 +24,9 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
         public string PlayerId => UserID;
 
+        /// <summary>The user id of the entity's player.</summary>
+        public string GetUserId() => UserID;
+
         /// <summary>The role the entity holds (it compares equal to its role type).</summary>
         public GGDRole Role => PlayerRole;
 

@@ -292,7 +292,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
         public bool aboutToQuitForError;
 
         [NonSerialized]
-        protected GGDRole playerRole;
+        public GGDRole playerRole;
         protected bool isPlayerRoleSet;
         protected bool facingRight;
 

@@ -37,8 +37,18 @@ namespace Handlers.GameHandlers.PlayerHandlers
             public SpriteRenderer hatImage;
         }
 
+        /// <summary>The ids of the cosmetics the player wears.</summary>
+        public class CosmeticIds
+        {
+            public string ShoeID;
+        }
+
         public string playerId;
         public bool hasOwnHat;
+        public CosmeticIds PlayerCosmetics = new CosmeticIds();
+
+        /// <summary>Whether an AI wears the cosmetics.</summary>
+        public bool IsBot => GetComponent<AIController>() != null;
         public Cosmetic myCosmetic = new Cosmetic();
         public List<HatOrientation> hatOrientations = new List<HatOrientation>();
         public GameObject hatHolder;

@@ -7,7 +7,9 @@ namespace Handlers.GameHandlers.PlayerHandlers
     {
         Custom,
         VentInteractable,
-        FindTarget
+        FindTarget,
+        TASK_TYPE_BATTERY,
+        TASK_TYPE_GARBAGE_CHUTE
     }
 
     /// <summary>

@@ -121,6 +121,23 @@ namespace Handlers.GameHandlers.PlayerHandlers
         /// <summary>Calls the action each time the countdown ends.</summary>
         public void AddReadyAction(Action action) => Cooldown.OnCooldownOver += action;
 
+        /// <summary>Whether the button is shown and clickable.</summary>
+        public bool IsAvailable => gameObject.activeInHierarchy && Interactable;
+
+        /// <summary>Whether the button's countdown is over.</summary>
+        public bool IsReady() => Cooldown.IsReady;
+
+        public bool isOnCooldown => !Cooldown.IsReady;
+
+        /// <summary>The button's target as a T; null when it has none (or another kind).</summary>
+        public T GetTarget<T>() where T : class => targetUpdater.currentTarget as T;
+
+        /// <summary>Starts the full countdown.</summary>
+        public void StartCooldown() => Cooldown.StartCooldown();
+
+        /// <summary>Ends the countdown at once.</summary>
+        public void ResetCooldown() => Cooldown.ResetCooldown();
+
         /// <summary>Colours the button's background.</summary>
         public void SetColor(Color backgroundColor) => SetColor(null, backgroundColor);
 
@@ -129,5 +146,26 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
         /// <summary>The card was taken off the button.</summary>
         public void RemoveCard() => OnRemoveCard?.Invoke();
+
+        private GameObject notificationTick;
+
+        /// <summary>Raised on a click, before the click's listeners run.</summary>
+        public event Action OnClickPre;
+
+        /// <summary>The colour of the button's picture.</summary>
+        public Color color => GetComponent<Image>() != null ? GetComponent<Image>().color : Color.white;
+
+        /// <summary>Shows (or hides) the tick over the button; a ticked button can't be pressed.</summary>
+        public void SetNotificationTick(bool shown = true)
+        {
+            if (notificationTick == null)
+            {
+                notificationTick = new GameObject("Notification Tick");
+                notificationTick.transform.SetParent(transform, false);
+                notificationTick.AddComponent<Image>();
+            }
+            notificationTick.SetActive(shown);
+            Interactable = !shown;
+        }
     }
 }

@@ -138,6 +138,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
             button.onClick.RemoveAllListeners();
             button.onClick.AddListener(() =>
             {
+                OnClickPre?.Invoke();
                 onClick?.Invoke();
                 // A serialized UnityEvent is normally non-null, so onPressed only runs when
                 // onClick is unset.

@@ -6,7 +6,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
     /// <summary>
     /// Toggles a single fog sprite with the feature; a missing sprite makes both toggles no-ops.
     /// </summary>
-    public class FogMapFeature : MapFeature
+    public partial class FogMapFeature : MapFeature
     {
         [Header("Fog")]
         [SerializeField]

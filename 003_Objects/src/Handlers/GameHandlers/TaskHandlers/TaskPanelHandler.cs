@@ -7,7 +7,7 @@ namespace Handlers.GameHandlers.TaskHandlers
     /// The panel of one task: which task it spawns for, the task it belongs to, and the sound every
     /// task panel plays on progress.
     /// </summary>
-    public class TaskPanelHandler : MonoBehaviour
+    public partial class TaskPanelHandler : MonoBehaviour
     {
         [SerializeField] private AudioClip progressClip;
 

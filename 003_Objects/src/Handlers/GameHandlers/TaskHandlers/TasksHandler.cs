@@ -15,7 +15,7 @@ using Utilities;
 
 namespace Handlers.GameHandlers.TaskHandlers
 {
-    public class TasksHandler : MonoBehaviour
+    public partial class TasksHandler : MonoBehaviour
     {
         public static bool CanTargetTasks;
 

@@ -3,6 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Managers;
+using Managers.GameManagers;
+using Data;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Serialization;
@@ -76,7 +78,7 @@ namespace Handlers.GameHandlers.VotingHandlers
             public float maskBottomSize;
             public Vector2 gooseScale;
 
-            public void SetGridLayout(GridLayoutGroup gridLayout, List<VotedPrefabHandler> votes)
+            public void SetGridLayout(GridLayoutGroup gridLayout, List<string> votes)
             {
                 gridLayout.cellSize = cellSize;
                 gridLayout.spacing = spacing;
@@ -318,7 +320,7 @@ namespace Handlers.GameHandlers.VotingHandlers
                         isRevealRoleColor = true;
                         break;
                 }
-            else if (GameManager.Instance.GameState >= EGameState.TestingResult)
+            else if (NetGameManager.GetGameStateLocal() >= EGameState.TestingResult)
                 isRevealRoleColor = true;
             
             // A missing player is treated the same as a dead one for display purposes.
@@ -352,7 +354,7 @@ namespace Handlers.GameHandlers.VotingHandlers
             {
                 playerName.text = "Skip";
                 playerNameBackground.gameObject.SetActive(false);
-                highlight.color = highlight.color.WithNewAlpha(0);
+                highlight.color = highlight.color.SetAlpha(0);
                 roleIconObj.SetActive(true);
                 SetAliveStatus(EPlayerAliveStatus.Alive);
                 
@@ -386,7 +388,7 @@ namespace Handlers.GameHandlers.VotingHandlers
             playerNameBackground.color = playerBackgroundColor;
             roleFrame.color = roleFrameColor;
             voteButton.GetComponent<Image>().color = playerBackgroundColor;
-            highlight.color = highlight.color.WithNewAlpha(0);
+            highlight.color = highlight.color.SetAlpha(0);
             var playerHP = PlayersManager.Instance.GetPlayerEntityFromPlayerEntityByIdInGame(playerId);
             
             // If no in-game entity exists for playerId, the role label and icon keep whatever they
@@ -501,10 +503,10 @@ namespace Handlers.GameHandlers.VotingHandlers
             {
                 RoleType.Goose => isDead ? new Color32(254, 254, 254, 255) : new Color32(48, 119, 180, 255),
                 RoleType.Assassin => isDead ? new Color32(51, 47, 47, 255) : new Color32(182, 55, 59, 255),
-                _ => ColorFuncs.hexToColor("#62AF50"),
+                _ => ACTools.HexToColor("62AF50"),
             };
             
-            return role.WithNewAlpha(1) == new Color(0, 0, 0) ? (false, default, default, default) : (true, role, isDead ? new Color32(0, 0, 0, 255) : new Color32(255, 255, 255, 255), isDead ? new Color32(255, 255, 255, 255) : new Color32(255, 255, 255, 255));
+            return role.SetAlpha(1) == new Color(0, 0, 0) ? (false, default, default, default) : (true, role, isDead ? new Color32(0, 0, 0, 255) : new Color32(255, 255, 255, 255), isDead ? new Color32(255, 255, 255, 255) : new Color32(255, 255, 255, 255));
         }
 
         /// <summary>
@@ -1113,7 +1115,7 @@ namespace Handlers.GameHandlers.VotingHandlers
             updateVoteDisplay = true;
             masterSyncedVoteCount = 0;
             
-            highlight.color = highlight.color.WithNewAlpha(0);
+            highlight.color = highlight.color.SetAlpha(0);
 
             statusEffectIcon.SetActive(false);
             foreach (var statusEffect in statusEffectIcons)

@@ -20,7 +20,7 @@ namespace Objects.PlayerRoles.Bloodhaven
     /// </summary>
     [Preserve]
     [RegisterRole(RoleType.BHCSinEater)]
-    public class BHCSinEater : Duck, ICorruptionRole {
+    public partial class BHCSinEater : Duck, ICorruptionRole {
 
         /// <summary>
         /// Upper end of the artifact gauge. The fill is value divided by this, so 10 gives a full

@@ -9,7 +9,7 @@ namespace Objects.PlayerRoles.Classic
         private float shoeSize = 1f;
 
         /// <summary>The cosmetics of the player the clown plays as (its holder's).</summary>
-        private PlayerCosmeticsHandler RepresentingPlayer => this.GetOrAddComponent<PlayerCosmeticsHandler>();
+        private PlayerCosmeticsHandler RepresentingPlayer => Owner != null ? Owner.GetOrAddComponent<PlayerCosmeticsHandler>() : this.GetOrAddComponent<PlayerCosmeticsHandler>();
 
         /// <summary>The clown's name as the room's language writes it.</summary>
         private string GetTranslationName() => Name;

@@ -55,5 +55,24 @@ namespace Objects.PlayerRoles.Classic
             killButton.isCoolingDown = killTimer > 0f;
             killButton.CooldownInSeconds = killTimer;
         }
+
+        /// <summary>Seconds the high priest's shot text stays over the duck.</summary>
+        public const float ShotIncrementFXDuration = 1.5f;
+
+        /// <summary>Whether the kill timer runs.</summary>
+        protected bool isCoolingDown => killTimer > 0f;
+
+        /// <summary>Seconds left of the kill timer.</summary>
+        protected float CurrentCooldown => killTimer;
+
+        /// <summary>Shows the text over the duck for a moment (the artifacts gathered toward a shot).</summary>
+        protected void PlayHighPriestShotIncrementFX(string text)
+        {
+            var fx = new GameObject("High Priest Shot Increment");
+            fx.transform.SetParent(Owner != null ? Owner.transform : transform, false);
+            fx.transform.localPosition = Vector3.up;
+            fx.AddComponent<TMPro.TextMeshPro>().text = text;
+            Destroy(fx, ShotIncrementFXDuration);
+        }
     }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Handlers.GameHandlers;
 using Managers;
 using Managers.GameManagers;
 using Managers.PlayerManagers;
@@ -10,7 +11,7 @@ namespace Objects.PlayerRoles.Classic;
 
 [Preserve]
 [RegisterRole(RoleType.Preacher)]
-public class Preacher : Duck, ICorruptionRole
+public partial class Preacher : Duck, ICorruptionRole
 {
     public override string Name => "preacherName".Translate();
     public override string SpotlightText => "preacherSpotlight".Translate();

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using Handlers.GameHandlers;
+using Handlers.GameHandlers.TaskHandlers;
+using Managers;
 using Managers.PlayerManagers;
 using Photon.Pun;
 using UnityEngine;
@@ -14,7 +16,7 @@ namespace Objects.PlayerRoles.DineAndDash;
 /// </summary>
 [Preserve]
 [RegisterRole(RoleType.DNDVulture)]
-public class DNDVulture : DineAndDashRole
+public partial class DNDVulture : DineAndDashRole
 {
     public override string Name => "dndVultureRoleName".Translate();
     public override string SpotlightText => "dndVultureSpotlightText".Translate();

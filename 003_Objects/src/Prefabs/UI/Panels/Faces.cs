@@ -6,7 +6,9 @@ namespace Prefabs.UI.Panels
         public enum PanelType
         {
             None,
-            CuckooSmashEgg
+            CuckooSmashEgg,
+            FixStabilizeReactorNorth,
+            FixStabilizeReactorSouth
         }
     }
 

@@ -15,6 +15,8 @@ namespace Prefabs.UI.Task_Panels
     /// </summary>
     public class CalibrateLasers_IO : TaskPanel, GamepadTaskHelper.IGamepadTaskSelectAndDrop
     {
+        /// <summary>The number of the ward room the panel stands in (shown in its header in local multiplayer).</summary>
+        [SerializeField] private int SubRoomType;
         [SerializeField] private Color[] colors;
         [SerializeField] private GameObject[] nodes;
         [SerializeField] private Image[] nodesSymbols;
@@ -178,7 +180,7 @@ namespace Prefabs.UI.Task_Panels
                 return;
             }
 
-            if (PuzzleMode)
+            if (puzzleMode)
             {
                 if (activeNode != null && activeTarget == null)
                 {
@@ -472,7 +474,7 @@ namespace Prefabs.UI.Task_Panels
 
             if (_isConnected)
             {
-                End();
+                OnTaskCompleted();
 
                 gameObject.transform.parent.GetComponent<Image>().sprite = bgSprites[1];
             }
@@ -561,7 +563,7 @@ namespace Prefabs.UI.Task_Panels
         {
             if (QuitConfirmed)
             {
-                Quit();
+                Close();
             }
             else
             {

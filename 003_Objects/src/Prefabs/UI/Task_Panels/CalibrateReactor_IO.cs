@@ -7,6 +7,7 @@ using UnityEngine.Serialization;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
 using System;
+using Managers;
 
 namespace Prefabs.UI.Task_Panels
 {
@@ -182,7 +183,7 @@ namespace Prefabs.UI.Task_Panels
 
                                 e.SceneData.Instance.Audio.SfxManager.Play(
                                     e.SceneData.Instance.Audio.fx.taskError2, 0f, 1.0f);
-                                if (PuzzleMode) analytics.Instance.PostTutorialEvent("power_b_9_no_slider");
+                                if (puzzleMode) analytics.Instance.PostTutorialEvent("power_b_9_no_slider");
                             }
                             else
                             {
@@ -259,7 +260,7 @@ namespace Prefabs.UI.Task_Panels
                 puzzleTwoStartNum.gameObject.SetActive(false);
                 puzzleOneSolved = false;
 
-                End(false);
+                OnTaskCompleted(false);
             }
         }
 
@@ -291,10 +292,10 @@ namespace Prefabs.UI.Task_Panels
                     () =>
                     {
                         var _playerEntity = PlayerManager.GetPlayer();
-                        _playerEntity.GetComponent<Player>().CmdTaskProgress();
+                        _playerEntity.IncrementTotalCompletedTasks();
 
                         // Close Panel
-                        ClosePanel();
+                        Close();
                     });
 
                 calibratorAnimator.SetBool("Win", true);

@@ -13,6 +13,7 @@ namespace Prefabs.UI.Task_Panels
 		[SerializeField] private GameObject pillow;
 		[SerializeField] private Sprite[] pillowSprites;
 		[SerializeField] private AudioClip[] sfx;
+		[SerializeField] private ChatText chatText;
 		private int targetHitCount;
 		private int currentHitCount;
 		private Image pillowImage;

@@ -1,4 +1,6 @@
 using Managers.GameManagers;
+using Handlers.GameHandlers.PlayerHandlers;
+using static Prefabs.UI.Task_Panels.Common.TaskPanelRepository;
 using System.Collections;
 using System.Collections.Generic;
 using TMPro;
@@ -184,7 +186,7 @@ namespace Prefabs.UI.Task_Panels
 					displayText.text = trashCount.ToString();
 					if(trashCount == 20){
 						// turn on trash finished trash icon
-						Done();
+						StartCoroutine(Done());
 					}
 				}
 			}

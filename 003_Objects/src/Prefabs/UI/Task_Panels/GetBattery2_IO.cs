@@ -1,4 +1,6 @@
 using Managers.GameManagers;
+using Handlers.GameHandlers.PlayerHandlers;
+using static Prefabs.UI.Task_Panels.Common.TaskPanelRepository;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
@@ -30,6 +32,8 @@ namespace Prefabs.UI.Task_Panels
 		[SerializeField] private Transform targetAnchor;
 
 		[SerializeField] private GamepadCursor gamepadCursor;
+		/// <summary>The camera space the dragged battery's position is put in; none keeps the canvas space.</summary>
+		[SerializeField] private Transform CameraPos;
 		EdgeCollider2D pouchCollider;
 		Rigidbody2D batteryBody;
 		Vector2 homePos;

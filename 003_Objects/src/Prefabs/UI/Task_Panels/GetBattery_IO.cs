@@ -6,6 +6,8 @@ using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
 using Photon.Pun;
 using Prefabs.UI.Task_Panels.Common;
+using Data;
+using Objects;
 using TouchPhase = UnityEngine.TouchPhase;
 
 namespace Prefabs.UI.Task_Panels
@@ -47,6 +49,9 @@ namespace Prefabs.UI.Task_Panels
         private Vector2 homePos;
         
         private bool parentSwitched;
+
+        /// <summary>Whether the panel may be closed (cleared when the lid is shut).</summary>
+        private bool canClose = true;
         
         protected override void Awake()
         {
@@ -67,7 +72,7 @@ namespace Prefabs.UI.Task_Panels
             // whether or not the task finishes.
             Destroy(transform.parent.gameObject, 5f * 60f);
             
-            bool chk = task.CheckCompletion();
+            bool chk = _task.IsComplete;
             // The lid is shown open only when the task already reports completion on enable.
             lidAnim.SetBool("LidOpened", chk);
 
@@ -134,7 +139,7 @@ namespace Prefabs.UI.Task_Panels
 
         private void Update()
         {
-            if (!task.CheckCompletion())
+            if (!_task.IsComplete)
             {
                 // Mouse
                 if (SystemInfo.deviceType != DeviceType.Handheld || (GameSettings.HoldMode && Gamepad.all.Count > 0))
@@ -483,6 +488,21 @@ namespace Prefabs.UI.Task_Panels
                 }
             }
         }
+
+        /// <summary>The lid flashes green three times for a success.</summary>
+        private IEnumerator c_SuccessFlash()
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                lidSprite.color = Color.green;
+                yield return new WaitForSeconds(0.1f);
+                lidSprite.color = Color.white;
+                yield return new WaitForSeconds(0.1f);
+            }
+        }
+
+        /// <summary>The tween that carried the used object away ended: the object is removed.</summary>
+        private void Cleanup(GameObject unUsed) => Destroy(unUsed);
 
         private IEnumerator ParentChange()
         {

@@ -7,6 +7,8 @@ using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
 using Photon.Pun;
 using Prefabs.UI.Task_Panels.Common;
+using Data;
+using Objects;
 using TouchPhase = UnityEngine.TouchPhase;
 
 namespace Prefabs.UI.Task_Panels
@@ -49,7 +51,7 @@ namespace Prefabs.UI.Task_Panels
             // As with the battery panel, the parent is destroyed 300 s after each enable.
             Destroy(transform.parent.gameObject, 5f * 60f);
             
-            bool chk = task.CheckCompletion();
+            bool chk = _task.IsComplete;
             
             if (Gamepad.all.Count > 0)
             {
@@ -67,7 +69,7 @@ namespace Prefabs.UI.Task_Panels
         private void Update()
         {
             // Mouse
-            if (!task.CheckCompletion())
+            if (!_task.IsComplete)
             {
                 // Same input split as the battery panel, but the frame here is never reparented,
                 // so there is no halved-offset branch.
@@ -320,6 +322,9 @@ namespace Prefabs.UI.Task_Panels
                 }
             }
         }
+
+        /// <summary>The tween that carried the used object away ended: the object is removed.</summary>
+        private void Cleanup(GameObject unUsed) => Destroy(unUsed);
 
         private void OnTriggerEnter2D(Collider2D collider)
         {

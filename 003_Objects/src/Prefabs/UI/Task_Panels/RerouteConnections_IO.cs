@@ -347,7 +347,7 @@ namespace Prefabs.UI.Task_Panels
                         this.activeTarget = (GameObject)null;
                         this.wire = (GameObject)null;
                         this.wireRect = (RectTransform)null;
-                        MusicManager.PlayLocalSfx(this.sfx[0]);
+                        AudioManager.PlaySFX(this.sfx[0], 1f, 1f);
                         for (var symbolIndex = 0; symbolIndex < this.nodesSymbols.Length; ++symbolIndex)
                         {
                             this.nodesSymbols[symbolIndex].color = new Color(this.nodesSymbols[symbolIndex].color.r, this.nodesSymbols[symbolIndex].color.g, this.nodesSymbols[symbolIndex].color.b, 1f);
@@ -362,7 +362,7 @@ namespace Prefabs.UI.Task_Panels
             // home in every call with a node.
             if (!(_an != null))
                 return;
-            MusicManager.PlayLocalSfx(this.sfx[1]);
+            AudioManager.PlaySFX(this.sfx[1], 1f, 1f);
             _an.transform.localPosition = new Vector2(0.0f, 0.0f);
         }
 
@@ -380,7 +380,7 @@ namespace Prefabs.UI.Task_Panels
             }
             if (allConnected == false)
                 return;
-            ResultSuccess();
+            CompleteTask();
         }
 
         public void AcquireTarget(GameObject target) => this.activeTarget = target;

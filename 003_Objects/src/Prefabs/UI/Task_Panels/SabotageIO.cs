@@ -68,7 +68,7 @@ namespace Prefabs.UI.Task_Panels
             {
                 // "X" deletes the last digit; on an empty entry it only plays the sound.
                 case "X":
-                    MusicManager.PlayLocalSfx(this.sfx[1], 0.7f);
+                    AudioManager.PlaySFX(this.sfx[1], 0.7f, 1f);
                     if (this.displayCode.Length <= 0)
                         break;
                     this.displayCode = this.displayCode.Substring(0, this.displayCode.Length - 1);
@@ -82,14 +82,14 @@ namespace Prefabs.UI.Task_Panels
                         if (this.displayCode == this.targetCode)
                             this.gooseArm.GetComponent<Animator>().SetTrigger("Check");
                         else
-                            MusicManager.PlayLocalSfx(this.sfx[2]);
+                            AudioManager.PlaySFX(this.sfx[2], 1f, 1f);
                     }
                     // Buttons are disabled first so no more input arrives during the closing
                     // tween.
                     ChangeInteractable(this.buttons, false);
                     LeanTween.scale(this.numberss, Vector3.zero, 0.2f).setEase(LeanTweenType.easeInExpo);
                     LeanTween.scale(this.gooseArm.gameObject.GetComponent<RectTransform>(), new Vector3(0.7f, 0.7f, 1f), 0.2f).setEase(LeanTweenType.easeInExpo);
-                    LeanTween.scale(this.xformUI, Vector3.zero, 0.15f).setEase(LeanTweenType.easeInExpo).setOnComplete((Action)(() => ResultSuccess()));
+                    LeanTween.scale(this.xformUI, Vector3.zero, 0.15f).setEase(LeanTweenType.easeInExpo).setOnComplete((Action)(() => CompleteTask()));
                     break;
                 default:
                     // Digits beyond the sixth are ignored.

@@ -34,6 +34,11 @@ namespace Prefabs.UI.Task_Panels
         private GameObject led;
         [SerializeField]
         private AudioClip[] sfx;
+        /// <summary>The scanner's number labels; the fourth shows the number of the card scanned.</summary>
+        [SerializeField]
+        private Text[] labs;
+        [SerializeField]
+        private ResultUI resultUI;
         [SerializeField]
         private GamepadCursor gamepadCursor;
         private Image ledImage;
@@ -234,20 +239,20 @@ namespace Prefabs.UI.Task_Panels
                         return;
                     }
                 }
-                MusicManager.PlayLocalSfx(this.sfx[0]);
+                AudioManager.PlaySFX(this.sfx[0], 1f, 1f);
                 // A miss counts toward the lockout and returns the card home.
                 this.countOfScans++;
                 this.failedScans++;
                 this.dragItemRct.localPosition = this.homePos;
             }
             else
-                MusicManager.PlayLocalSfx(this.sfx[1], 0.5f);
+                AudioManager.PlaySFX(this.sfx[1], 0.5f, 1f);
         }
 
         private void Win(GameObject item)
         {
-            MusicManager.PlayLocalSfx(this.sfx[2]);
-            ResultSuccess();
+            AudioManager.PlaySFX(this.sfx[2], 1f, 1f);
+            CompleteTask();
             item.SetActive(false);
             led.GetComponent<Image>().material = null;
             goose.GetComponent<Animator>().SetTrigger("Scanned");
@@ -269,7 +274,7 @@ namespace Prefabs.UI.Task_Panels
             this.canBeChecked = true;
         }
 
-        public void ResetIO() => ResultSuccess();
+        public void ResetIO() => CompleteTask();
 
         public void OnGamepadConnected()
         {

@@ -47,6 +47,18 @@ namespace Prefabs.UI.Task_Panels
 
 		[SerializeField] private GamepadCursor gamepadCursor;
 
+		private readonly ProjectLogger _logger = ProjectContext.GetLogger();
+
+		/// <summary>The gamepad in use; none while the player has no gamepad.</summary>
+		private static UnityEngine.InputSystem.Gamepad activeGamepad => UnityEngine.InputSystem.Gamepad.current;
+
+		/// <summary>One packet image goes from the list for each match made, so the list shows the packets left.</summary>
+		private void ReduceSeedPackets()
+		{
+			for (var i = 0; i < seedImages.Length; i++)
+				seedImages[i].gameObject.SetActive(i >= winCount);
+		}
+
 		protected override void Awake()
 		{
 			SetHomePositions();

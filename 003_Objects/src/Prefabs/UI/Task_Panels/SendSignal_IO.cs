@@ -16,6 +16,8 @@ namespace Prefabs.UI.Task_Panels
 		[SerializeField] private GameObject _button;
 		[SerializeField] private GameObject _signal;
 		[SerializeField] private TextMeshProUGUI text;
+		/// <summary>The panel's backgrounds, one for each player's actor number.</summary>
+		[SerializeField] private Sprite[] miscSprites;
 
 		//Animations
 		private Animator signalAnimator;
@@ -114,6 +116,9 @@ namespace Prefabs.UI.Task_Panels
 				CheckWinCondition();
 		}
 
+		private void CheckWinCondition()
+			=> gameObject.SendGameEvent();
+
 		private void SignalSent()
 		{
 			if (_button.GetComponent<Button>().interactable)
@@ -135,7 +140,7 @@ namespace Prefabs.UI.Task_Panels
 			{
 				SignalSent();
 				SendAnalytics();
-				WinLogic();
+				CompleteTask();
 				return;
 			}
 

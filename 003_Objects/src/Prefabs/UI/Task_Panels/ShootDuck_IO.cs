@@ -49,6 +49,11 @@ namespace Prefabs.UI.Task_Panels
         private int targetCount;
         private GameObject activeTarget;
 
+        /// <summary>Set after a shot while the shots recharge; the shots come back laserDuration / 10 seconds later.</summary>
+        private bool respawnLaser;
+        private int shotsCount = 4;
+        private bool duckIsMoving;
+
 #region MonoBehaviour Functions
 
         protected override void OnEnable()

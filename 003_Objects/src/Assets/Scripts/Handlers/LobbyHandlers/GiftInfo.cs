@@ -4,7 +4,7 @@ namespace Assets.Scripts.Handlers.LobbyHandlers {
 	/// plain strings.
 	/// </summary>
 	[System.Serializable]
-	public class GiftInfo {
+	public partial class GiftInfo {
 		public UnityEngine.Sprite sprite;
 		public string id;
 		public string type;

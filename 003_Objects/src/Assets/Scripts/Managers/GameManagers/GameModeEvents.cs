@@ -6,7 +6,7 @@ namespace Managers.GameManagers
 	/// Base for a mode's event handler; TManager is the owning mode manager and TType is the
 	/// struct-constrained event type, such as an event enum.
 	/// </summary>
-	public abstract class GameModeEvents<TManager, TType> where TManager : GameModeManager where TType : struct
+	public abstract partial class GameModeEvents<TManager, TType> where TManager : GameModeManager where TType : struct
 	{
 		/// <summary>
 		/// Manager this module forwards events to, passed in through the constructor.

@@ -1,4 +1,5 @@
 using System;
+using Assets.CoreScripts;
 using Managers;
 using Newtonsoft.Json;
 using TMPro;
@@ -37,7 +38,7 @@ public class BlockOptionToggle : MonoBehaviour
 
 		// An empty translation key means the row shows the player's nickname. Otherwise it shows
 		// the translated text.
-		var textToSet = string.IsNullOrEmpty(translation.key) ? nickname : translation.GetText();
+		var textToSet = string.IsNullOrEmpty(translation.key) ? nickname : translation.text;
 		// This overwrites the format string in place, so a second call would find no placeholder
 		// left.
 		text.text = string.Format(text.text, textToSet);
@@ -74,7 +75,7 @@ public class BlockOptionToggle : MonoBehaviour
 
 		if (playSound)
 		{
-			MusicManager.Instance.PlaySound("UITransition");
+			AudioManager.Instance.PlaySound("UITransition");
 		}
 	}
 

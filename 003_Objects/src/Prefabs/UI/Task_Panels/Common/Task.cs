@@ -7,7 +7,7 @@ namespace Prefabs.UI.Task_Panels.Common
     /// The task a panel works on: its progress, whether it is complete, and who hears of the
     /// completion. It sits on the panel's game object.
     /// </summary>
-    public class Task : MonoBehaviour
+    public partial class Task : MonoBehaviour
     {
         public UnityEvent OnCompletedTask = new();
 

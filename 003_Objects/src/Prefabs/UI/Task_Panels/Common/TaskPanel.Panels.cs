@@ -37,6 +37,40 @@ public abstract partial class TaskPanel
     protected bool automaticallyReloadSceneOnShowStolen = true;
     protected bool automaticallyReloadSceneOnShowInvalid = true;
 
+    /// <summary>Whether the panel runs as the tutorial's puzzle.</summary>
+    [SerializeField] protected bool puzzleMode;
+
+    /// <summary>Set once the player confirmed leaving the panel.</summary>
+    protected bool QuitConfirmed;
+
+    /// <summary>The player confirms leaving the panel (from its quit prompt).</summary>
+    public void ConfirmQuit() => QuitConfirmed = true;
+
+    /// <summary>The panel's transform, and its rect transform (the panel's UI root).</summary>
+    protected Transform xform => transform;
+    protected RectTransform xformUI => (RectTransform)transform;
+
+    /// <summary>The mouse's position on the screen.</summary>
+    protected Vector3 mousePosition => Input.mousePosition;
+
+    /// <summary>Whether the panel writes what it does to the log.</summary>
+    [SerializeField] protected bool loggingEnabled;
+
+    /// <summary>Switches off (or back on) the raycasts of every graphic under the root, so they don't catch the pointer.</summary>
+    protected static void DisableRaycastInChildren(Transform root, bool disable)
+    {
+        foreach (UnityEngine.UI.Graphic graphic in root.GetComponentsInChildren<UnityEngine.UI.Graphic>(true))
+            graphic.raycastTarget = !disable;
+    }
+
+    /// <summary>Whether the panel's gamepad cursor or helper is switched off when the panel ends.</summary>
+    [SerializeField] protected bool gamepadDisableAtEnd = true;
+
+    protected bool GetGamepadDisableAtEnd() => gamepadDisableAtEnd;
+
+    /// <summary>Reports the panel's task as played to the analytics.</summary>
+    protected void SendAnalytics() => GameAnalyticsSDK.GameAnalytics.NewDesignEvent("Task:Complete:" + (string.IsNullOrEmpty(taskName) ? name : taskName));
+
     /// <summary>The object that holds the panel's contents (shown when the task is set up, see RespectAndDoTask).</summary>
     [SerializeField] protected GameObject _panelContentsParent;
 
@@ -56,7 +90,7 @@ public abstract partial class TaskPanel
     }
 
     /// <summary>The game ended: a win completes the task, a loss fails it; either way the panel closes.</summary>
-    protected void OnTaskCompleted(bool _success)
+    protected void OnTaskCompleted(bool _success = true)
     {
         if (_success) CompleteAndClose();
         else FailAndClose();

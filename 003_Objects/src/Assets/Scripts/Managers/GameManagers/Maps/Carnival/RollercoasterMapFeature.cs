@@ -18,7 +18,7 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
     /// entities standing on the track while the cart runs. It also moves the camera and sets the
     /// volume and pan of the ride loop.
     /// </summary>
-    public class RollercoasterMapFeature : MapFeature
+    public partial class RollercoasterMapFeature : MapFeature
     {
         //------ ANIMATOR BOOLEANS -----//
         private const string IS_CART_MOVING_BOOL = "isCartMoving";
@@ -197,23 +197,23 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
             previousOptionalObjectiveStatus = true;
             
             TriggerIdle(isNorth);
-            // The explore flag is !hasActiveGame, so the platform interactables are only reset
+            // The explore flag is !IsInGame(), so the platform interactables are only reset
             // during an active game.
-            ResetRollercoaster(!AuthManager.hasActiveGame, isNorth);
+            ResetRollercoaster(!GameManager.Instance.IsInGame(), isNorth);
             
             killCollider.enabled = true;
             blockerCollider.enabled = false;
 
             currentCameraPositionIndex = 0;
 
-            if (!AuthManager.hasActiveGame)
+            if (!GameManager.Instance.IsInGame())
                 return;
 
             ResetCamera();
 
             // With exactly one losable round the camera stays at the start framing set by
             // ResetCamera and is not moved to position 1.
-            if (GameHandler.gameHandler.roundsLoseable == 1)
+            if (GameHandler.Instance.roundsLoseable == 1)
                 return;
 
             SetCameraPosition(1);
@@ -339,7 +339,7 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
             SetCartLayerToDeathStinger();
             
             TriggerIdle(_isNorth);
-            AudioManager.sharedInstance.PlaySoundOnAudioSource(MusicAndSoundFXAudioMixerController.carnivalSFX, MusicAndSoundFXAudioMixerController.ROLLERCOASTER_LOOP, audioSource);
+            AudioManager.Instance.PlaySoundOnAudioSource(MusicAndSoundFXAudioMixerController.carnivalSFX, MusicAndSoundFXAudioMixerController.ROLLERCOASTER_LOOP, audioSource);
             
             if (effectAnimPrefab != null && effectAnimPrefab.transform.childCount > 0)
             {
@@ -373,7 +373,7 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
             SetCartIsMoving(false);
             
             TriggerMove(_isNorth);
-            AudioManager.sharedInstance.PlaySoundOnAudioSource(MusicAndSoundFXAudioMixerController.carnivalSFX, MusicAndSoundFXAudioMixerController.ROLLERCOASTER_LOOP, audioSource);
+            AudioManager.Instance.PlaySoundOnAudioSource(MusicAndSoundFXAudioMixerController.carnivalSFX, MusicAndSoundFXAudioMixerController.ROLLERCOASTER_LOOP, audioSource);
             
             SetSpeed(_speed);
             SetIsAtNorthPlatform(_isNorth);
@@ -415,15 +415,15 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
         public void ResetRollercoasterInteractable(bool isNorthInteractableActive, bool isSouthInteractableActive)
         {
             if (northPlatformInteractable != null)
-                northPlatformInteractable.OnClickToggle(isNorthInteractableActive);
+                northPlatformInteractable.ForceSetInteractable(isNorthInteractableActive);
 
             if (southPlatformInteractable != null)
-                southPlatformInteractable.OnClickToggle(isSouthInteractableActive);
+                southPlatformInteractable.ForceSetInteractable(isSouthInteractableActive);
         }
 
         public void SwitchCameraPosition()
         {
-            AudioManager.sharedInstance.PlaySoundFXClipOneShot(MusicAndSoundFXAudioMixerController.carnivalSFX, MusicAndSoundFXAudioMixerController.UI_DROPDOWN);
+            AudioManager.Instance.PlaySoundFXClipOneShot(MusicAndSoundFXAudioMixerController.carnivalSFX, MusicAndSoundFXAudioMixerController.UI_DROPDOWN);
             SetCameraPosition(1);
         }
 
@@ -467,10 +467,10 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
             CinemachineVirtualCamera cinemachineVirtualCamera = cinemachineBrain.ActiveVirtualCamera as CinemachineVirtualCamera;
             
             // Only the first countPlayable entries of the shared playable list are checked.
-            int len = APIs.DragAndDrop.Extensions.countPlayable;
+            int len = global::APIs.DragAndDrop.Extensions.countPlayable;
             for (int i = 0; i < len; ++i)
             {
-                PlayableEntity entity = APIs.DragAndDrop.Extensions.playable[i];
+                PlayableEntity entity = global::APIs.DragAndDrop.Extensions.playable[i];
                 
                 if (killCollider.IsTouching(entity.entityHitBox))
                     CheckToKillPlayer(entity);
@@ -542,9 +542,9 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
             {
                 case EntityState.Player.PLAY:
                 case EntityState.Player.EXPLORE:
-                    // The PLAY and EXPLORE states are assumed to belong to LocalPlayer instances;
+                    // The PLAY and EXPLORE states are assumed to belong to PlayerController instances;
                     // any other type makes the cast null.
-                    LocalPlayer localPlayer = entity as LocalPlayer;
+                    PlayerController localPlayer = entity as PlayerController;
 
                     localPlayer.DieOnCart();
                     break;
@@ -602,7 +602,7 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
 
                     // Even after a kill, an AI that is jammed, invincible or guarding an egg is
                     // not despawned.
-                    if (aiVision.jammerModule.jammerIsActive || aiVision.isInvincible == true || aiVision.eggSpawn != null)
+                    if (aiVision.jammerModule.jammerIsActive || aiVision.invincible == true || aiVision.eggSpawn != null)
                         return;
 
                     aiVision.Despawn();
@@ -617,7 +617,7 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
         /// </summary>
         private void CheckToSmashEgg(EggSpawn eggSpawn)
         {
-            LocalPlayer localPlayer = PlayerHandler.GetCurrentPlayer(PlayerHandler.FETCH_STATE.READONLY);
+            PlayerController localPlayer = PlayerHandler.GetCurrentPlayer(PlayerHandler.FETCH_STATE.READONLY);
             AIEntity aiEntity = eggSpawn.guardingAI;
 
             AIVisionObject aiVisionObject = aiEntity.handlers.vision.visionObject;
@@ -649,13 +649,13 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
             if (isCartMoving == false)
                 return;
 
-            AudioManager.sharedInstance.PlaySoundOnAudioSource(MusicAndSoundFXAudioMixerController.carnivalSFX, MusicAndSoundFXAudioMixerController.ROLLERCOASTER_LOOP, audioSource);
+            AudioManager.Instance.PlaySoundOnAudioSource(MusicAndSoundFXAudioMixerController.carnivalSFX, MusicAndSoundFXAudioMixerController.ROLLERCOASTER_LOOP, audioSource);
             
             float distanceToUse = AUDIO_PLAYER_SOUND_RANGE;
             float volumeToUse = 0.5f;
             float panToUse = 0f;
         
-            LocalPlayer localPlayer = PlayerHandler.GetCurrentPlayer(PlayerHandler.FETCH_STATE.READONLY);
+            PlayerController localPlayer = PlayerHandler.GetCurrentPlayer(PlayerHandler.FETCH_STATE.READONLY);
             
             if (localPlayer.entityState.state == EntityState.Player.SPECTATE)
             {
@@ -747,10 +747,10 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
         /// </summary>
         public void AttemptToBoardRollercoaster()
         {
-            if (GameHandler.GetGameMode() == GameMode.TUTORIAL)
+            if (MapManager.CURRENT_MODE == MapManager.GameMode.TUTORIAL)
                 return;
 
-            if (PlayerControllerHandler.usingMobileController)
+            if (InputManager.IsMobile())
             {
                 MobileLogRoutine("Use your mouse to board the Rollercoaster");
                 return;
@@ -766,7 +766,7 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
 
         public static bool CanPlayerGetInSeat()
         {
-            if (GameController.gameController == null || Util.GetLocalPlayer().ImpartState() != EntityState.Player.PLAY)
+            if (GameHandler.Instance == null || PlayerHandler.GetCurrentPlayer().ImpartState() != EntityState.Player.PLAY)
                 return false;
 
             return true;
@@ -784,7 +784,7 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
 
             isBound = true;
 
-            LocalPlayer player = PlayerHandler.GetCurrentPlayer(PlayerHandler.FETCH_STATE.READONLY);
+            PlayerController player = PlayerHandler.GetCurrentPlayer(PlayerHandler.FETCH_STATE.READONLY);
             ThirdPersonPlayerController controller = player.GetComponent<ThirdPersonPlayerController>();
             
             GameObject playerGameObject = player.gameObject;
@@ -804,7 +804,7 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
             
             // Finishing the objective while grounded marks the player GAME_END, but line 701 then
             // sets PLAY again.
-            if (GameHandler.gameHandler.objective.state == Objective.State.COMPLETE && controller.groundCheck)
+            if (GameHandler.Instance.objective.state == Objective.State.COMPLETE && controller.groundCheck)
                 player.entityState.Set(EntityState.Player.GAME_END);
 
             Renderer[] meshRenderers = playerGameObject.GetComponentsInChildren<MeshRenderer>();
@@ -816,7 +816,7 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
                     // Renderer.materials returns per-renderer instances, so the shader swap does
                     // not touch the shared material assets.
                     Material outlineMaterial = renderer.materials[j];
-                    outlineMaterial.shader = ShaderController.standardShader;
+                    outlineMaterial.shader = ShaderManager.standardShader;
                 }                
             }
 
@@ -832,7 +832,7 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
             serverSprite.SetActive(true);
             serverSprite.transform.localPosition = new Vector3(0f, 3.25f, -0.2f);
 
-            GameObject editGeeseOptions = Util.Find(playerGameObject, "Edit Geese Customization");
+            GameObject editGeeseOptions = playerGameObject.transform.Find("Edit Geese Customization")?.gameObject;
             if (editGeeseOptions != null)
                 editGeeseOptions.SetActive(false);        
 
@@ -854,7 +854,7 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
 
             Collider2D _cartTriggerCollider = cartObject.GetComponent<Collider2D>(); ;
 
-            player.bindClones.Add(new LocalPlayer.SpriteClone()
+            player.bindClones.Add(new PlayerController.SpriteClone()
             {
                 source = player.GetComponent<SpriteRenderer>(),
                 target = serverSprite.GetComponent<SpriteRenderer>()
@@ -870,7 +870,7 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
                 // Cart 0 or 1 is chosen by isNorth. Unbinding picks the cart the same way, so
                 // isNorth must not change while a player is seated, or the wrong pair gets its
                 // ignore flag cleared.
-                foreach (Collider2D _cartCollider in carts[GameController.gameController.rollercoasterMapFeature.isNorth ? 0 : 1].cart.GetComponent<GeeseVisibilityHandler>().colliders)
+                foreach (Collider2D _cartCollider in carts[isNorth ? 0 : 1].cart.GetComponent<GeeseVisibilityHandler>().colliders)
                 {
                     Physics2D.IgnoreCollision(_playerCollider, _cartCollider);
                 }
@@ -911,13 +911,13 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
 
         public void AttemptToLeaveRollercoaster()
         {
-            if (PlayerControllerHandler.usingMobileController)
+            if (InputManager.IsMobile())
             {
                 MobileLogRoutine("Only use E/mouse to unbind from the Rollercoaster");
                 return;
             }
 
-            LocalPlayer player = PlayerHandler.GetCurrentPlayer(PlayerHandler.FETCH_STATE.READONLY);
+            PlayerController player = PlayerHandler.GetCurrentPlayer(PlayerHandler.FETCH_STATE.READONLY);
             // A player in SPECTATE_REVIVE stays in the seat.
             if (player.entityState.state != EntityState.Player.SPECTATE_REVIVE)
                 RemovePlayerFromRollercoaster(player, player.seat);
@@ -925,12 +925,12 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
 
         /// <summary>
         /// Unseats an entity and restores what BindToCart changed. The method reads fields of
-        /// player, the LocalPlayer cast, so it expects a LocalPlayer. movePlayer = false leaves the
+        /// player, the PlayerController cast, so it expects a PlayerController. movePlayer = false leaves the
         /// player where the seat was.
         /// </summary>
         public void RemovePlayerFromRollercoaster(PlayableEntity targetPlayer, int seatId, bool movePlayer = true)
         {
-            LocalPlayer player = targetPlayer as LocalPlayer;
+            PlayerController player = targetPlayer as PlayerController;
             bool isLocalPlayer = player != null;
 
             // A local player who is not bound has nothing to undo.
@@ -972,10 +972,10 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
             {
                 // For a non-local entity, any EXPLORE entity in the playable list counts as
                 // controlling and suppresses the unbind and the controller hand-back below.
-                int len = APIs.DragAndDrop.Extensions.countPlayable;
+                int len = global::APIs.DragAndDrop.Extensions.countPlayable;
                 for (int i = 0; i < len; ++i)
                 {
-                    PlayableEntity entity = APIs.DragAndDrop.Extensions.playable[i];
+                    PlayableEntity entity = global::APIs.DragAndDrop.Extensions.playable[i];
 
                     if (entity.entityState.state == EntityState.Player.EXPLORE)
                     {
@@ -997,7 +997,7 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
 
             foreach (Collider2D _playerCollider in player.playerHitBoxes)
             {
-                foreach (Collider2D _cartCollider in carts[GameController.gameController.rollercoasterMapFeature.isNorth ? 0 : 1].cart.GetComponent<GeeseVisibilityHandler>().colliders)
+                foreach (Collider2D _cartCollider in carts[isNorth ? 0 : 1].cart.GetComponent<GeeseVisibilityHandler>().colliders)
                 {
                     Physics2D.IgnoreCollision(_playerCollider, _cartCollider, false);
                 }
@@ -1013,7 +1013,7 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
             foreach (Transform t in targetPlayer.gameObject.transform)
                 t.gameObject.SetActive(true);
 
-            GameObject serverSprite = Util.Find(player.gameObject, "ServerSprite");
+            GameObject serverSprite = player.gameObject.transform.Find("ServerSprite").gameObject;
             serverSprite.SetActive(false);
             
             SpriteRenderer[] foundFakeGeeseBodySprites = player.gameObject.GetComponentsInChildren<SpriteRenderer>();
@@ -1049,7 +1049,7 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
                 for (int j = 0; j < renderer.sharedMaterials.Length; j++)
                 {
                     Material outlineMaterial = renderer.materials[j];
-                    outlineMaterial.shader = ShaderController.fringeShader;
+                    outlineMaterial.shader = ShaderManager.fringeShader;
                 }
             }
 
@@ -1086,7 +1086,7 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
         /// </summary>
         private void UnbindFromCart()
         {
-            LocalPlayer player = PlayerHandler.GetCurrentPlayer(PlayerHandler.FETCH_STATE.READONLY_IGNORE_AI);
+            PlayerController player = PlayerHandler.GetCurrentPlayer(PlayerHandler.FETCH_STATE.READONLY_IGNORE_AI);
 
             player.gameObject.GetComponent<BindableSprite>().bindable = player.gameObject;
 
@@ -1095,7 +1095,7 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
 
             foreach (Collider2D _playerCollider in player.playerHitBoxes)
             {
-                foreach (Collider2D _cartCollider in carts[GameController.gameController.rollercoasterMapFeature.isNorth ? 0 : 1].cart.GetComponent<GeeseVisibilityHandler>().colliders)
+                foreach (Collider2D _cartCollider in carts[isNorth ? 0 : 1].cart.GetComponent<GeeseVisibilityHandler>().colliders)
                 {
                     Physics2D.IgnoreCollision(_playerCollider, _cartCollider, false);
                 }
@@ -1111,7 +1111,7 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
             foreach (Transform t in player.gameObject.transform)
                 t.gameObject.SetActive(true);
 
-            GameObject serverSprite = Util.Find(player.gameObject, "ServerSprite");
+            GameObject serverSprite = player.gameObject.transform.Find("ServerSprite").gameObject;
             serverSprite.SetActive(false);
 
             SpriteRenderer[] foundFakeGeeseBodySprites = player.gameObject.GetComponentsInChildren<SpriteRenderer>();
@@ -1147,7 +1147,7 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
                 for (int j = 0; j < renderer.sharedMaterials.Length; j++)
                 {
                     Material outlineMaterial = renderer.materials[j];
-                    outlineMaterial.shader = ShaderController.fringeShader;
+                    outlineMaterial.shader = ShaderManager.fringeShader;
                 }
             }
         }
@@ -1181,7 +1181,7 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
         /// </summary>
         public void ClickedOnPlatformInteractable()
         {
-            if (PlayerControllerHandler.usingMobileController)
+            if (InputManager.IsMobile())
             {
                 MobileLogRoutine("Only use mouse to leave the Rollercoaster (Hold it or any key once before activating.)");
                 return;
@@ -1211,18 +1211,18 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
         {
             if (isNorth)
             {
-                northPlatformInteractable.OnClickToggle(false);
+                northPlatformInteractable.ForceSetInteractable(false);
                 northPlatformExposedTrack.enabled = true;
 
-                southPlatformInteractable.OnClickToggle(true);
+                southPlatformInteractable.ForceSetInteractable(true);
                 southPlatformExposedTrack.enabled = false;
                 return;
             }
 
-            northPlatformInteractable.OnClickToggle(true);
+            northPlatformInteractable.ForceSetInteractable(true);
             northPlatformExposedTrack.enabled = false;
 
-            southPlatformInteractable.OnClickToggle(false);
+            southPlatformInteractable.ForceSetInteractable(false);
             southPlatformExposedTrack.enabled = true;
         }
 
@@ -1232,7 +1232,7 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
             southPlatformInteractable.gameObject.SetActive(false);
 
             SetIsAtNorthPlatform(true);
-            ResetRollercoaster(!AuthManager.hasActiveGame, true);
+            ResetRollercoaster(!GameManager.Instance.IsInGame(), true);
         }
 
         private void ActivateSouthPlatform()
@@ -1241,7 +1241,7 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
             southPlatformInteractable.gameObject.SetActive(true);
 
             SetIsAtNorthPlatform(false);
-            ResetRollercoaster(!AuthManager.hasActiveGame, false);
+            ResetRollercoaster(!GameManager.Instance.IsInGame(), false);
         }
 
         private void ResetCamera()
@@ -1388,7 +1388,7 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
             poof.transform.position = position;
             isPoofing = true;
 
-            AudioManager.sharedInstance.PlaySoundFXClipOneShot(MusicAndSoundFXAudioMixerController.carnivalSFX, MusicAndSoundFXAudioMixerController.GEESE_POOF);
+            AudioManager.Instance.PlaySoundFXClipOneShot(MusicAndSoundFXAudioMixerController.carnivalSFX, MusicAndSoundFXAudioMixerController.GEESE_POOF);
         }
 
         public bool IsNorth()
@@ -1434,7 +1434,7 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
                 SilenceAudio();
                 SetCartIsMoving(true);
 
-                AudioManager.sharedInstance.PlaySoundOnAudioSource(MusicAndSoundFXAudioMixerController.carnivalSFX, MusicAndSoundFXAudioMixerController.ROLLERCOASTER_LOOP, audioSource);
+                AudioManager.Instance.PlaySoundOnAudioSource(MusicAndSoundFXAudioMixerController.carnivalSFX, MusicAndSoundFXAudioMixerController.ROLLERCOASTER_LOOP, audioSource);
 
                 TriggerMove(isNorth);
 

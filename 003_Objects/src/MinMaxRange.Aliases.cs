@@ -1,0 +1,15 @@
+/// <summary>The range's ends under the names the older panels read them by.</summary>
+public partial class MinMaxRange
+{
+    /// <summary>The range's start.</summary>
+    public float minValue => RangeStart;
+
+    /// <summary>The range's end.</summary>
+    public float maxValue => RangeEnd;
+
+    /// <summary>The range's start, as the x of a vector.</summary>
+    public float XAsFloat => RangeStart;
+
+    /// <summary>The range's end, as the y of a vector.</summary>
+    public float YAsFloat => RangeEnd;
+}

@@ -1,0 +1,6 @@
+/// <summary>How the backend says a request went.</summary>
+public enum ResultEnum
+{
+    Failure,
+    Success
+}

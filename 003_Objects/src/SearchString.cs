@@ -1,0 +1,6 @@
+/// <summary>The account's handedness values, as the account stores them.</summary>
+public enum SearchString
+{
+    handRight,
+    handLeft
+}
