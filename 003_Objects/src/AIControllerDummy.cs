@@ -43,7 +43,7 @@ public partial class AIControllerDummy : AIController
 		this.ProximityPrompt.mode = ((this.interactiveAI != null) ? this.interactiveAI.ownerTriggerMode : 0);
 		this.ButtonUI.TriggerButton.onClick.AddListener(delegate()
 		{
-			SessionPlayer player = StaticInstanceHandler<PlayersManager>.Instance.Entities.GetPlayer<SessionPlayer>(StaticInstanceHandler<PlayersManager>.Instance.GetPlayerByActorId(this.aiController.GetTargetId()));
+			PlayerController player = PlayersManager.Instance.Entities.GetPlayer<PlayerController>(PlayersManager.Instance.GetPlayerByActorId(this.aiController.GetTargetId()));
 			GameClientUI.Instance.ShowPlayerSettingsOptions(new PlayerSettingsButtonController.PlayerSettingsButtonData(player, this.onPlayerReportingButtonPressed, this.onUnmutingButtonPressed, true, null));
 		});
 		// The local player's own decoy skips the mesh agent and is tracked on the map.
@@ -76,16 +76,16 @@ public partial class AIControllerDummy : AIController
 		}
 		// Control is handed back to the local player and sent buffered to everyone before the base
 		// despawn unregisters the entity.
-		bool isControlled = the_game_manager.playWithRoles && StaticInstanceHandler<PlayersManager>.Instance.Player.isControlled;
+		bool isControlled = the_game_manager.playWithRoles && PlayersManager.Instance.Player.isControlled;
 		if (isControlled)
 		{
-			SessionPlayer player = StaticInstanceHandler<PlayersManager>.Instance.Entities.GetPlayer<SessionPlayer>(StaticInstanceHandler<PlayersDataManager>.Instance.Session.CurrentPlayerID);
+			PlayerController player = PlayersManager.Instance.Entities.GetPlayer<PlayerController>(StaticInstanceHandler<PlayersDataManager>.Instance.Session.CurrentPlayerID);
 			player.ControlMode = EControlMode.Player;
 			player.pv.RPC("SetControlled", RpcTarget.AllBuffered, new object[]
 			{
 				false
 			});
-			StaticInstanceHandler<PlayersManager>.Instance.Player.ControlMode = EControlMode.Player;
+			PlayersManager.Instance.Player.ControlMode = EControlMode.Player;
 		}
 		base.Despawn(_stopReason, _stopEffect);
 	}
@@ -101,7 +101,7 @@ public partial class AIControllerDummy : AIController
 	{
 		// Outside the level state nothing runs, including base physics. This override does not
 		// call base.FixedUpdate.
-		bool notInLevel = post_init.gameState != EGameState.LEVEL;
+		bool notInLevel = Managers.GameManagers.NetGameManager.GetGameStateLocal() != Managers.GameManagers.EGameState.Playing;
 		if (!notInLevel)
 		{
 			int fixedDeltaTimeClosestTo = PhysicalConstants.GetFixedDeltaTimeClosestTo(Time.fixedTime);
@@ -148,12 +148,12 @@ public partial class AIControllerDummy : AIController
 						this.lastControlledPosition = averagePosition;
 						return;
 					}
-					Vector3 position = CameraHelper.GetViewportToScreenPoint(StaticInstanceHandler<PlayersManager>.Instance.PlayerCamera, averagePosition);
-					Vector3 worldPositionByRaycast = CameraHelper.ScreenPointToWorldPositionByRaycast(StaticInstanceHandler<PlayersManager>.Instance.PlayerCamera, position);
+					Vector3 position = CameraHelper.GetViewportToScreenPoint(PlayersManager.Instance.PlayerCamera, averagePosition);
+					Vector3 worldPositionByRaycast = CameraHelper.ScreenPointToWorldPositionByRaycast(PlayersManager.Instance.PlayerCamera, position);
 					// The reveal point keeps the body's x and is lowered by Y_OFFSET again.
 					worldPositionByRaycast.x = base.Rigidbody.position.x;
 					worldPositionByRaycast.y += Y_OFFSET;
-					StaticInstanceHandler<Managers.RaycastManager>.Instance.RevealPointInVisionIntoPartitionForPhotonId(StaticInstanceHandler<PlayersDataManager>.Instance.Session.CurrentPlayerID, fixedDeltaTimeClosestTo, worldPositionByRaycast.ToVector2(), false);
+					Managers.InstanceManager.RaycastManager.RevealPointInVisionIntoPartitionForPhotonId(StaticInstanceHandler<PlayersDataManager>.Instance.Session.CurrentPlayerID, fixedDeltaTimeClosestTo, worldPositionByRaycast.ToVector2(), false);
 					this.lastControlledPosition = averagePosition;
 				}
 			}
@@ -162,7 +162,7 @@ public partial class AIControllerDummy : AIController
 
 	public override void OnGivenBomb()
 	{
-		bool isGoose = StaticInstanceHandler<PlayersManager>.Instance.Player.TeamDataController.Team == EPlayerTeam.GOOSE;
+		bool isGoose = PlayersManager.Instance.Player.TeamDataController.Team == EPlayerTeam.GOOSE;
 		if (isGoose)
 		{
 			this.goose.RefreshRoleSpecificTexts();
@@ -184,7 +184,7 @@ public partial class AIControllerDummy : AIController
 			}
 			else
 			{
-				StaticInstanceHandler<BombsManager>.Instance.OnPlayerEnterRoom(StaticInstanceHandler<PlayersManager>.Instance.Player);
+				StaticInstanceHandler<BombsManager>.Instance.OnPlayerEnterRoom(PlayersManager.Instance.Player);
 				BombsManager.ManualExplode();
 				this.goose.SetSabotageEventExceptionsForTuto(() => BombsManager.IsFirstTimeBombSpawned, () => BombsManager.IsFirstTimeDetonated);
 			}
@@ -194,7 +194,7 @@ public partial class AIControllerDummy : AIController
 	protected override void SetupUI()
 	{
 		base.SetupUI();
-		this.playerName = GameConstants.Dummy.DUMMY_NAME;
+		this.Nickname = GameConstants.Dummy.DUMMY_NAME;
 		this.playerNameText.color = Color.white;
 		bool notSimulated = !PlayersManager.debug_simulateAI;
 		if (notSimulated)
@@ -217,7 +217,7 @@ public partial class AIControllerDummy : AIController
 	public void AddTrackOnMap()
 	{
 		// While the player is controlling the decoy in lobby room "00", map tracking is skipped.
-		bool isControlledInLobby = this.isBeingControlled && StaticInstanceHandler<PlayersManager>.Instance.Player.Teleporter.RoomID == "00";
+		bool isControlledInLobby = this.isBeingControlled && PlayersManager.Instance.Player.Teleporter.RoomID == "00";
 		if (!isControlledInLobby)
 		{
 			// Any existing tracker for this key is removed before it is added again, so repeated
@@ -227,7 +227,7 @@ public partial class AIControllerDummy : AIController
 			{
 				StaticInstanceHandler<GameMapController>.Instance.EntityTracker.RemoveTarget(base.Key.ToString());
 			}
-			bool noGoose = GameConstants.IsOnlySimulated || !StaticInstanceHandler<PlayersManager>.Instance.Entities.TryGetValue(base.Key, out this.goose);
+			bool noGoose = GameConstants.IsOnlySimulated || !PlayersManager.Instance.Entities.TryGetValue(base.Key, out this.goose);
 			if (noGoose)
 			{
 				this.goose = null;
@@ -235,7 +235,7 @@ public partial class AIControllerDummy : AIController
 			else
 			{
 				// The local player's victim target is kept off the map.
-				bool isVictimTarget = base.Key == StaticInstanceHandler<PlayersManager>.Instance.LocalPlayer.victimTarget;
+				bool isVictimTarget = base.Key == PlayersManager.Instance.Player.victimTarget;
 				if (!isVictimTarget)
 				{
 					StaticInstanceHandler<GameMapController>.Instance.UpdateDummyPositionOnMap(base.Key, this.goose, 3);
@@ -256,7 +256,7 @@ public partial class AIControllerDummy : AIController
 		this.isBeingControlled = _isControlled;
 		// Control only changes when it is being granted and the local player's mode is below
 		// ControlDummy. Setting it to false only clears the local flag.
-		bool takesControl = StaticInstanceHandler<PlayersManager>.Instance.Player.ControlMode < EControlMode.ControlDummy && _isControlled;
+		bool takesControl = PlayersManager.Instance.Player.ControlMode < EControlMode.ControlDummy && _isControlled;
 		if (takesControl)
 		{
 			bool isMine = this.pv.photonView.IsMine;

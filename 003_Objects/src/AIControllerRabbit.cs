@@ -58,7 +58,7 @@ public class AIControllerRabbit : AIController
 					}
 					else
 					{
-						AIController otherController = GooseGoosePlugin.Engine.AI.AIController.GetAIController(other.GetComponent<PlayableEntity>().Key);
+						AIController otherController = AIController.GetAIController(other.GetComponent<PlayableEntity>().Key);
 						bool hasOtherController = otherController != null;
 						if (hasOtherController)
 						{

@@ -6,7 +6,7 @@ using UnityEngine;
 /// Class used to replicate an entity !
 /// </summary>
 [Serializable]
-public class AIEntityData
+public partial class AIEntityData
 {
     public int entityNumber;
     public string uniqueId;

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Class used to save player data
 /// </summary>
 [Serializable]
-public class AIEntityPropertiesData
+public partial class AIEntityPropertiesData
 {
     public string nameTag;
     public RoleType useRole;

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Sound helpers that respect the player's sound switch and a source's clip.
 /// </summary>
-public static class AudioSourceExtensions
+public static partial class AudioSourceExtensions
 {
 	/// <summary>Plays the clip once when the sound is on; a missing clip plays nothing.</summary>
 	public static void PlayOneShff(this AudioSource source, AudioClip clip, bool soundOn)

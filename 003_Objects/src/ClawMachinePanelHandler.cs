@@ -563,7 +563,7 @@ public partial class ClawMachinePanelHandler : MonoBehaviour
         }
 
         // Free play here means the key has a non-null entry in freeGachaMachineData.
-        bool isFreePlay = UserData.userData.freeGachaMachineData.TryGetValue(key, out var freeMachine) && freeMachine != null;
+        bool isFreePlay = DataHelper.UserData.userData.freeGachaMachineData.TryGetValue(key, out var freeMachine) && freeMachine != null;
 
         // Check that hover machine is in right position on selected machine
         // (A weird case for when you select a new machine and slide the cursor right away)
@@ -857,9 +857,9 @@ public partial class ClawMachinePanelHandler : MonoBehaviour
             {
                 // Once a free machine's free pulls reach zero or below, the free button shows the
                 // machine's unlock cost instead of a pull count.
-                if (UserData.userData.availableFreePulls.TryGetValue(key, out var freeMachine) && freeMachine.Amount <= 0)
+                if (DataHelper.UserData.userData.availableFreePulls.TryGetValue(key, out var freeMachine) && freeMachine.Amount <= 0)
                 {
-                    this.freePlayButton.actionPanelScriptableObj.data = DataHelper.UserData.userData.gachaUnlockablesOrder[UserData.userData.gachaUnlockablesOrder.IndexKey(key)];
+                    this.freePlayButton.actionPanelScriptableObj.data = DataHelper.UserData.userData.gachaUnlockablesOrder[DataHelper.UserData.userData.gachaUnlockablesOrder.IndexKey(key)];
                     this.freePlayButton.buttonTextLabel.textMesh.text = this.freePlayButton.actionPanelScriptableObj.data.ToString();
                 }
                 else
@@ -898,7 +898,7 @@ public partial class ClawMachinePanelHandler : MonoBehaviour
                     this.playButton.actionPanelScriptableObj.data = machine; //this is here to allow the play button to at least try and play the tutorial machine downloads
                 // gachaUnlockablesOrder is indexed by the key's position. A key missing from it
                 // may fail here.
-                if (this.unlockButton != null) this.unlockButton.actionPanelScriptableObj.data = DataHelper.UserData.userData.gachaUnlockablesOrder[UserData.userData.gachaUnlockablesOrder.IndexKey(key)];
+                if (this.unlockButton != null) this.unlockButton.actionPanelScriptableObj.data = DataHelper.UserData.userData.gachaUnlockablesOrder[DataHelper.UserData.userData.gachaUnlockablesOrder.IndexKey(key)];
                 break;
         }
 
@@ -972,7 +972,7 @@ public partial class ClawMachinePanelHandler : MonoBehaviour
             LogHelper.Error("Claw machine not found: {0}", this.selectedMachine);
             return;
         }
-        UnlockableInfo gachaUnlockable = DataHelper.UserData.userData.gachaUnlockablesOrder[UserData.userData.gachaUnlockablesOrder.IndexKey(machineToPlay.machineKey)];
+        UnlockableInfo gachaUnlockable = DataHelper.UserData.userData.gachaUnlockablesOrder[DataHelper.UserData.userData.gachaUnlockablesOrder.IndexKey(machineToPlay.machineKey)];
         // Check player bal
         if (this.freePlayButton.gameObject.activeSelf == false)
         {
@@ -1065,7 +1065,7 @@ public partial class ClawMachinePanelHandler : MonoBehaviour
         // results, and subtract the provided dust by the orbs obtained by the duplicate. 
 
         winnings.offerUnlockables = new List<OfferUnlockable>();
-        UnlockablesOrder userUnlockables = UserData.userData.gachaUnlockablesOrder;
+        UnlockablesOrder userUnlockables = DataHelper.UserData.userData.gachaUnlockablesOrder;
         // The loop walks from the end so the last entry can be recognized: it gets index 2, and
         // every other entry gets index 1.
         for (var i = userUnlockables.values.Count - 1; i >= 0; i--)
@@ -1094,7 +1094,7 @@ public partial class ClawMachinePanelHandler : MonoBehaviour
                 {
                     // A buddy duplicate becomes dust at buddyOrbForDust times BUDDY_AS_ORB,
                     // rounded. For example, 3 orbs times 2.5 gives 7.5, which rounds to 8.
-                    offerUnlockable.cost = Mathf.RoundToInt(UserData.userData.buddyOrbForDust * DataHelper.GachaDustValues.BUDDY_AS_ORB);
+                    offerUnlockable.cost = Mathf.RoundToInt(DataHelper.UserData.userData.buddyOrbForDust * DataHelper.GachaDustValues.BUDDY_AS_ORB);
                 }
                 else
                 {
@@ -1146,13 +1146,13 @@ public partial class ClawMachinePanelHandler : MonoBehaviour
 
     private bool CanPlayMachine(GachaMachine machine)
     {
-        if (machine.currency.Equals(LGConstants.PREMIUM_CURRENCY) && !UserData.userData.CanChargePremiumCurrency(machine.price))
+        if (machine.currency.Equals(LGConstants.PREMIUM_CURRENCY) && !DataHelper.UserData.userData.CanChargePremiumCurrency(machine.price))
         {
             TooltipHandler.Instance.AddAlert(this.unlockButton.gameObject, this.unlockButton.buttonTextLabel.localizedKey);
             return false;
         }
 
-        if (machine.currency.Equals(LGConstants.BASE_CURRENCY) && !UserData.userData.CanChargeCash(machine.price))
+        if (machine.currency.Equals(LGConstants.BASE_CURRENCY) && !DataHelper.UserData.userData.CanChargeCash(machine.price))
         {
             TooltipHandler.Instance.AddAlert(this.unlockButton.gameObject, this.unlockButton.buttonTextLabel.localizedKey);
             return false;
@@ -1423,7 +1423,7 @@ public partial class ClawMachinePanelHandler : MonoBehaviour
 
     private bool IsUnlockableEquipped(string unlockableId)
     {
-        var equipped = UserData.userData.equippedItems.GetEquippedItems(PlayerEquippedItems.OfferSource.CLAW_MACHINE);
+        var equipped = DataHelper.UserData.userData.equippedItems.GetEquippedItems(PlayerEquippedItems.OfferSource.CLAW_MACHINE);
 
         int slotIndex;
         UnlockableInfo unlockable;

@@ -1,4 +1,6 @@
 using Managers.GameManagers;
+using ClawMachine;
+using Assets.Scripts.Objects;
 using Prefabs.UI.Task_Panels.Common;
 using System.Collections;
 using System.Collections.Generic;
@@ -194,7 +196,7 @@ public partial class ClawMachine_IO : DraggableTaskPanel, GamepadCursor.IGamepad
         {
             EventsManager.Instance.Notify(new LogQuestUpdateEvent(data));
         }
-        playButton.UpdateButtonState();
+        playButton.UpdateButton();
         AudioManager.Instance.PlaySound("quest_complete");
         FontHandler.MainInstance.UpdateFonts(playButton.transform);
 
@@ -364,7 +366,7 @@ public partial class ClawMachine_IO : DraggableTaskPanel, GamepadCursor.IGamepad
 
         eggAnimation.transform.GetChild(0).GetComponent<Image>().color = eggAnimation.transform.GetChild(0).GetChild(0).GetComponent<Image>().color = EggColors[currencyIndex];
         // long.Parse throws when the amount is not a whole number.
-        eggAnimation.transform.GetChild(0).GetChild(1).GetComponent<TMP_Text>().text = "x" + Utilities.FormatNumberToSuffix(long.Parse(deposit.amount));
+        eggAnimation.transform.GetChild(0).GetChild(1).GetComponent<TMP_Text>().text = "x" + Utilities.Utilities.FormatNumberToSuffix(long.Parse(deposit.amount));
         LayoutRebuilder.ForceRebuildLayoutImmediate(eggAnimation.transform.GetChild(0).GetChild(1) as RectTransform);
         eggAnimation.transform.GetChild(1).GetComponent<Image>().sprite = currencyIconSprite;
         // The color is cached so other code can reuse it without reading the image back.
@@ -380,7 +382,7 @@ public partial class ClawMachine_IO : DraggableTaskPanel, GamepadCursor.IGamepad
         Sprite unlockableSprite = Sprite.Create((Texture2D)Resources.Load("Products/" + unlockable.GetUnlockableBundlePath() + "/" + unlockablePath), new Rect(0, 0, ((Texture2D)Resources.Load("Products/" + unlockable.GetUnlockableBundlePath() + "/" + unlockablePath)).width, ((Texture2D)Resources.Load("Products/" + unlockable.GetUnlockableBundlePath() + "/" + unlockablePath)).height), new Vector2(0.5f, 0.5f));
 
         eggAnimation.transform.GetChild(0).GetChild(1).GetComponent<TMP_Text>().text = "";
-        eggAnimation.transform.GetChild(0).GetChild(1).GetComponent<TMP_Text>().color = UIHandler.Instance.themeSO.currentSetting.graphicColor;
+        eggAnimation.transform.GetChild(0).GetChild(1).GetComponent<TMP_Text>().color = Handlers.GameHandlers.PlayerHandlers.UIHandler.Instance.themeSO.currentSetting.graphicColor;
         eggAnimation.transform.GetChild(1).GetComponent<Image>().sprite = unlockableSprite;
         eggAnimation.transform.GetChild(0).GetComponent<Image>().color = new Color32(0, 0, 0, 0);
         // Unlockable eggs have transparent backgrounds and empty amount text.

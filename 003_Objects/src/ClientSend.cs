@@ -5,7 +5,7 @@ using Photon.Realtime;
 /// <summary>
 /// Messages the local client sends to the other clients in the room, as Photon events.
 /// </summary>
-public static class ClientSend
+public static partial class ClientSend
 {
     /// <summary>The event codes of the messages.</summary>
     public enum EEventCode : byte

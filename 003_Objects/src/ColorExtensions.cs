@@ -18,6 +18,18 @@ public static class ColorExtensions
         return color;
     }
 
+    /// <summary>The graphic's alpha is set.</summary>
+    public static void SetAlpha(this UnityEngine.UI.Graphic graphic, float alpha) => graphic.color = graphic.color.SetAlpha(alpha);
+
+    /// <summary>The colour with its alpha set (same as SetAlpha).</summary>
+    public static Color Alpha(this Color color, float alpha) => color.SetAlpha(alpha);
+
+    /// <summary>The colour with its alpha divided by the divisor.</summary>
+    public static Color WithDividedAlpha(this Color color, float divisor) => color.SetAlpha(color.a / divisor);
+
+    /// <summary>The colour with its alpha multiplied by the factor.</summary>
+    public static Color WithMultipliedAlpha(this Color color, float factor) => color.SetAlpha(color.a * factor);
+
     /// <summary>The colour of a hex code ("#RRGGBB", "RRGGBB" or with alpha); white when it is not one.</summary>
     public static Color HexCodeToColor(this string hex) =>
         !string.IsNullOrEmpty(hex) && ColorUtility.TryParseHtmlString(hex.StartsWith("#") ? hex : "#" + hex, out var color) ? color : Color.white;

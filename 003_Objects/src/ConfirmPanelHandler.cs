@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
+using Handlers.GameHandlers;
 
 public partial class ConfirmPanelHandler : MonoBehaviour
 {
@@ -91,7 +92,7 @@ public partial class ConfirmPanelHandler : MonoBehaviour
     /// </summary>
     public void OpenPanel(Objects.UnlockableInfo unlockableInfo, int buyingIndex, string tab, System.Action<int> buyAction, System.Action<int> cancelAction = null, bool forceConfirm = false)
     {
-        confirmTexts[0].text = "Are you sure you would like to buy\n\"" + unlockableInfo.unlock.GetDisplayName(true) + "\" for \n" + 
+        confirmTexts[0].text = "Are you sure you would like to buy\n\"" + unlockableInfo.rawUnlockable.GetDisplayName(true) + "\" for \n" + 
             unlockableInfo.GetCost(buyingIndex) + " <sprite name=" + unlockableInfo.GetCurrencyType(buyingIndex) + ">";
         // The second buy option is shown only when the item has a non-blank free currency at this
         // index.
@@ -161,7 +162,7 @@ public partial class ConfirmPanelHandler : MonoBehaviour
 
         bool enableConfirm = false;
         
-        if (CanPurchase(Handlers.LobbyHandlers.CurrentTabPanel.GetComponent<Handlers.LobbyHandlers.CollectablesTabHandler>())) //Sorry, don't know the better way to do this
+        if (CanPurchase(Handlers.LobbyHandlers.LobbyHandler.CurrentTabPanel.GetComponent<Handlers.LobbyHandlers.CollectablesTabHandler>())) //Sorry, don't know the better way to do this
         {
             enableConfirm = true;
         }
@@ -422,7 +423,7 @@ public partial class ConfirmPanelHandler : MonoBehaviour
                             break;
 
                         default:
-                            if (CanPurchase(Handlers.LobbyHandlers.CurrentTabPanel.GetComponent<Handlers.LobbyHandlers.CollectablesTabHandler>()))
+                            if (CanPurchase(Handlers.LobbyHandlers.LobbyHandler.CurrentTabPanel.GetComponent<Handlers.LobbyHandlers.CollectablesTabHandler>()))
                                 bottomItem.StandardSetup();
                             else bottomItem.ForceSetShopIndicator(false);
                             bottomItem.hoverIndicator.StandardSetup();
@@ -440,7 +441,7 @@ public partial class ConfirmPanelHandler : MonoBehaviour
 
         // Without override or an affordable purchase, the whole confirm block stays hidden and the
         // method ends.
-        if (enableOverride || CanPurchase(Handlers.LobbyHandlers.CurrentTabPanel.GetComponent<Handlers.LobbyHandlers.CollectablesTabHandler>())) //Sorry, don't know the better way to do this
+        if (enableOverride || CanPurchase(Handlers.LobbyHandlers.LobbyHandler.CurrentTabPanel.GetComponent<Handlers.LobbyHandlers.CollectablesTabHandler>())) //Sorry, don't know the better way to do this
         {
             enableConfirm = true;
         } else
@@ -450,7 +451,7 @@ public partial class ConfirmPanelHandler : MonoBehaviour
             return;
         }
 
-        actionKnowledge = Handlers.LobbyHandlers.CurrentTabPanel?.GetComponent<ShopTabHandler>().
+        actionKnowledge = Handlers.LobbyHandlers.LobbyHandler.CurrentTabPanel?.GetComponent<ShopTabHandler>().
             CheckTabHandlerTypeWithinClawMachine(panelHandler)?.GetDependency()?.
             FindActionKnowledgeByActionType(
                 new System.Func<DependencyTypeReference, bool>((dependencyType) => {
@@ -464,10 +465,10 @@ public partial class ConfirmPanelHandler : MonoBehaviour
 
         // While the timeout action is enabled and the claw is in CLAW state, only "Waiting..." is
         // shown and every button is hidden.
-        if (Handlers.LobbyHandlers.CurrentTabPanel?.GetComponent<ShopTabHandler>().
+        if (Handlers.LobbyHandlers.LobbyHandler.CurrentTabPanel?.GetComponent<ShopTabHandler>().
             CheckTabHandlerTypeWithinClawMachine(panelHandler)?.GetDependency().GetActionKnowledgeEnabled(DependencyAction.Timeout, actionKnowledge) == true
             &&
-            panelHandler.GetPanelStateInClaw() == ClawMachineState.CLAW)
+            panelHandler.GetPanelStateInClaw() == ClawMachinePanelHandler.ClawMachineState.CLAW)
         {
             confirmTexts[0].text = "Waiting...";
             confirmButtons[0].transform.parent.gameObject.SetActive(false);
@@ -496,7 +497,7 @@ public partial class ConfirmPanelHandler : MonoBehaviour
         // sprite alone.
         if (!string.IsNullOrWhiteSpace(cachedCurrencyType))
         {
-            string currentPurchasable = Handlers.LobbyHandlers.CurrentTabPanel.GetComponentInChildren<ClawMachineItemBottom>()?.GetCurrentDisplayedPurchaseItem();
+            string currentPurchasable = Handlers.LobbyHandlers.LobbyHandler.CurrentTabPanel.GetComponentInChildren<ClawMachineItemBottom>()?.GetCurrentDisplayedPurchaseItem();
 
             if (string.IsNullOrWhiteSpace(currentPurchasable))
                 confirmTexts[0].text = "Are you sure you would like to buy for \n" + cachedCost + " <sprite name=" + cachedCurrencyType + ">";
@@ -505,7 +506,7 @@ public partial class ConfirmPanelHandler : MonoBehaviour
         }
         else
         {
-            string currentPurchasable = Handlers.LobbyHandlers.CurrentTabPanel.GetComponentInChildren<ClawMachineItemBottom>()?.GetCurrentDisplayedPurchaseItem();
+            string currentPurchasable = Handlers.LobbyHandlers.LobbyHandler.CurrentTabPanel.GetComponentInChildren<ClawMachineItemBottom>()?.GetCurrentDisplayedPurchaseItem();
 
             if (string.IsNullOrWhiteSpace(currentPurchasable))
                 confirmTexts[0].text = "Are you sure you would like to buy for <sprite name=" + cachedFreeCurrencyType + ">";
@@ -599,7 +600,7 @@ public partial class ConfirmPanelHandler : MonoBehaviour
                 return true;
 
             default:
-                string currentPurchasable = Handlers.LobbyHandlers.CurrentTabPanel.GetComponentInChildren<ClawMachineItemBottom>()?.GetCurrentDisplayedPurchaseItem();
+                string currentPurchasable = Handlers.LobbyHandlers.LobbyHandler.CurrentTabPanel.GetComponentInChildren<ClawMachineItemBottom>()?.GetCurrentDisplayedPurchaseItem();
 
                 long cachedFreeCost = 0;
 
@@ -631,7 +632,7 @@ public partial class ConfirmPanelHandler : MonoBehaviour
                             return true;
 
                         default:
-                            int amount = Mathf.Clamp(Handlers.LobbyHandlers.CurrentTabPanel.GetComponentInChildren<ClawMachineItemBottom>().currentDisplayInventoryItemIndex, 0, tab?.brokenPacks.Count - 1 ?? 0);
+                            int amount = Mathf.Clamp(Handlers.LobbyHandlers.LobbyHandler.CurrentTabPanel.GetComponentInChildren<ClawMachineItemBottom>().currentDisplayInventoryItemIndex, 0, tab?.brokenPacks.Count - 1 ?? 0);
 
                             string itemName = tab?.brokenPacks[amount].GetItemName();
 

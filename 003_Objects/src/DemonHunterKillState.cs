@@ -5,5 +5,7 @@ public enum DemonHunterKillState : byte
 {
 	WaitingCapacity,
 	HasCapacity,
-	UsedCapacity
+	UsedCapacity,
+	/// <summary>The demon hunter's normal bloodlust, drawn as 1 (0 is the light one).</summary>
+	Normal = HasCapacity
 }

@@ -1,5 +1,5 @@
 /// <summary>
-/// None is -1 so the first real effect is 0, and COUNT then equals the number of real effects, 5.
+/// None is -1 so the first real effect is 0, and COUNT then equals the number of real effects.
 /// </summary>
 public enum EAnimatedEffect
 {
@@ -10,5 +10,6 @@ public enum EAnimatedEffect
 	Despawn_Demon,
 	Poof,
 	TorchSmoke,
+	DEMONSUCK,
 	COUNT
 }

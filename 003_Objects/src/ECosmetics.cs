@@ -1,10 +1,10 @@
 /// <summary>
-/// The values of ECosmetics that SandboxSettingHandler.cs name.
+/// The values of ECosmetics that SandboxSettingHandler.cs name; Max counts the kinds before it.
 /// </summary>
 public enum ECosmetics
 {
-    Max,
+    Default,
     L,
     S,
-    Default
+    Max
 }

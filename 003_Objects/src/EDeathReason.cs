@@ -47,5 +47,9 @@ public enum EDeathReason : byte
 	KilledByGoose,
 	WasEjected,
 	WasKilled,
-	ItWasAccident
+	ItWasAccident,
+	/// <summary>The player was kicked from the match.</summary>
+	Kicked,
+	/// <summary>The player fell (off the map or into a hole).</summary>
+	Fall
 }

@@ -1,8 +1,10 @@
 /// <summary>
-/// The values of EFaction that SandboxSettingHandler.cs name.
+/// The sides a role plays for, as the sandbox's role select groups them.
 /// </summary>
 public enum EFaction
 {
     Aggressors,
-    Doors
+    Doors,
+    Civilians,
+    Infected
 }

@@ -47,5 +47,7 @@ public enum EGameMode : byte
 	Laboratory,
 	MathMatch,
 	Garden,
-	Bloodhaven
+	Bloodhaven,
+	/// <summary>The true-lies mode: polls whose options are true or false.</summary>
+	TrueLies
 }

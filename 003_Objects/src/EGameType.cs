@@ -3,5 +3,6 @@
 /// </summary>
 public enum EGameType
 {
-    GAME_TYPE_DOUBLE_CROSSHAIR
+    GAME_TYPE_DOUBLE_CROSSHAIR,
+    GAME_TYPE_NORMAL
 }

@@ -4,5 +4,6 @@
 public enum EGenderType
 {
     Male,
-    Female
+    Female,
+    Other
 }

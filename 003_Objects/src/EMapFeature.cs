@@ -13,5 +13,9 @@ public enum EMapFeature : byte
 	Fog,
 	RoseDoor,
 	Shuttle,
-	Airlock
+	Airlock,
+	/// <summary>Buildings that can be destroyed (and rebuilt in the sandbox).</summary>
+	DestroyableBuildings,
+	/// <summary>Revealers that show hidden players.</summary>
+	Revealers
 }

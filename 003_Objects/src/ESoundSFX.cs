@@ -398,4 +398,7 @@ public enum ESoundSFX
     Map_Carnival_RollercoasterLoop,
     Map_Carnival_DropDown,
     Map_Carnival_GeesePoof,
+    // The hide-and-seek scope's toggles.
+    Toggle1,
+    Toggle2,
 }

@@ -5,9 +5,9 @@ using UnityEngine;
 /// Base for map entities: it holds the id, the current and previous room, and reports changes in
 /// on-screen visibility.
 /// </summary>
-public abstract class EntityControllerBase : Handlers.GameHandlers.PlayerHandlers.PlayableMonoBehaviour
+public abstract partial class EntityControllerBase : Handlers.GameHandlers.PlayerHandlers.PlayableMonoBehaviour
 {
-    protected string id;
+    public string id;
 
     public string Id => id;
 

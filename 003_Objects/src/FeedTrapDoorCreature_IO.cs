@@ -219,7 +219,7 @@ public class FeedTrapDoorCreature_IO : DraggableTaskPanel, GamepadCursor.IGamepa
 
     private void RandomizeFood()
     {
-        int newRandomValue = Sample();
+        int newRandomValue = Sample(foodSprites.Length);
 
         currentFoodIndex = newRandomValue;
         // Sample() presumably picks an index within foodSprites, which must be non-empty.

@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
 
-public class FixResetShuttle : TaskPanel
+public partial class FixResetShuttle : TaskPanel
 {
     [SerializeField] private AudioClip blipSfx;
     [SerializeField] private Image layoutImage;
@@ -63,7 +63,7 @@ public class FixResetShuttle : TaskPanel
 
         lastSquare = null;
 
-        gamepadTaskHelper.Initialize(taskHelper);
+        gamepadTaskHelper.InitTask(this);
         if (isGamepad)
             gamepadTaskHelper.UpdateGamepadMask(mainFrame);
     }

@@ -3,7 +3,6 @@ using Prefabs.UI.Task_Panels.Common;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using LanguageManager = Managers.LocalizationManager;
 
 public class FixStabilizeReactor_IO : TaskPanel
 {

@@ -301,7 +301,7 @@ public partial class FlightPass
 }
 
 [Serializable]
-public class FlightPassReward {
+public partial class FlightPassReward {
 	public LoginBonusDeposit currency;
 	public bool isPremium;
 	public int requiredMiles;

@@ -6,7 +6,7 @@ using Objects;
 /// Collects the unlockables and deposits of the rewards claimed automatically for the current pass.
 /// </summary>
 [Serializable]
-public class FlightPassCurrentAutoClaims
+public partial class FlightPassCurrentAutoClaims
 {
 	public FlightPassCurrentAutoClaims()
 	{

@@ -12,7 +12,7 @@ using static Utils;
 /// <summary>
 /// Controls the Wipeable Cloth minigame in the Fortune Teller Panel
 /// </summary>
-public class FortuneTeller_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor
+public partial class FortuneTeller_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 {
     // Variables ---------------------------------------------------------------------------
 

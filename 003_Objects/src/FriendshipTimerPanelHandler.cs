@@ -1,6 +1,5 @@
 using TMPro;
 using Velnodex.Temple.Friendships;
-using Velnodex.Translation;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GlobalCanvas;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -5,6 +5,8 @@ using System.Text;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Objects;
+using ClawMachine;
+using Handlers.CommonHandlers;
 using UnityEngine;
 using UnityEngine.CrashReportHandler;
 using UnityEngine.SceneManagement;

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// Sandbox HUD covering bottom buttons, zoom, the crosshair for steering dummy characters and
 /// gamepad navigation.
 /// </summary>
-public class GameModeUI_Sandbox : GameModeUI
+public partial class GameModeUI_Sandbox : GameModeUI
 {
     /// <summary>
     /// Zoom step per update while a zoom button is held; keep it small so holding the button zooms

@@ -142,8 +142,15 @@ public partial class GamepadCursor
 
     public static void HideCursor() => SetAllVisible(false);
 
-    /// <summary>Every cursor shows while the gamepad is in use, and hides otherwise.</summary>
-    public static void SetGamepadState(bool usingGamepad) => SetAllVisible(usingGamepad);
+    /// <summary>While false, SetGamepadState changes nothing (a panel holds the state it set).</summary>
+    public static bool canChangeGamepadState = true;
+
+    /// <summary>Every cursor shows while the gamepad is in use, and hides otherwise (unless the state is locked).</summary>
+    public static void SetGamepadState(bool usingGamepad)
+    {
+        if (canChangeGamepadState)
+            SetAllVisible(usingGamepad);
+    }
 
     public Vector2 GetPosition() => cursorRect.position;
 

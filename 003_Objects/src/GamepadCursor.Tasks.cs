@@ -111,6 +111,27 @@ public partial class GamepadCursor
         }
     }
 
+    /// <summary>The state of the live cursor's use button (released when no cursor is live).</summary>
+    public static GamepadButtonState CurrentButtonState
+    {
+        get
+        {
+            GamepadCursor cursor = Instance;
+            if (cursor == null || !cursor.mouseStateThisFrame) return GamepadButtonState.Released;
+            return cursor.previousMouseState ? GamepadButtonState.NuttingHeld : GamepadButtonState.Pressed;
+        }
+    }
+
+    /// <summary>Where the cursor was last put (by the gamepad or a panel).</summary>
+    public Vector2 GetLastUsedPosition() => cursorRect != null ? (Vector2)cursorRect.position : lastPosition;
+
+    /// <summary>Whether the gamepad moves between the panel's items (navigation) rather than freely.</summary>
+    public bool useNavigation
+    {
+        get => canNavigate;
+        set => canNavigate = value;
+    }
+
     /// <summary>The cursor's screen position.</summary>
     public Vector2 CursorPosition
     {
@@ -253,6 +274,14 @@ public partial class GamepadCursor
         SetHoldingItem(clickDown);
         return position;
     }
+}
+
+/// <summary>The state of a gamepad cursor's use button: up, pressed this frame, or held down.</summary>
+public enum GamepadButtonState
+{
+    Released,
+    Pressed,
+    NuttingHeld
 }
 
 /// <summary>

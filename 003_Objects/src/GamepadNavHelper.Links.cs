@@ -30,9 +30,9 @@ public partial class GamepadNavHelper
 
 			if (link.element.TryGetComponent(out Selectable selectable))
 			{
-				selectable.navigation = new Navigation
+				selectable.navigation = new UnityEngine.UI.Navigation
 				{
-					mode = Navigation.Mode.Explicit,
+					mode = UnityEngine.UI.Navigation.Mode.Explicit,
 					selectOnUp = SelectableOf(link.up),
 					selectOnDown = SelectableOf(link.down),
 					selectOnLeft = SelectableOf(link.left),

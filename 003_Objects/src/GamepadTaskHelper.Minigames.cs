@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using Prefabs.UI.Task_Panels.Common;
 using UnityEngine;
 using UnityEngine.UI;
@@ -45,6 +46,43 @@ public partial class GamepadTaskHelper
 
     /// <summary>The point the gamepad turns a crank with: the helper's cursor.</summary>
     public RectTransform CrankAnchor => cursor;
+
+    /// <summary>The helper's cursor is kept in the frame: it goes under it, at its centre.</summary>
+    public void UpdateGamepadMask(RectTransform frame)
+    {
+        if (cursor == null || frame == null) return;
+        cursor.SetParent(frame, false);
+        cursor.anchoredPosition = Vector2.zero;
+        cursor.SetAsLastSibling();
+    }
+
+    private readonly List<GamepadCursorNavigation> navigationButtons = new List<GamepadCursorNavigation>();
+
+    /// <summary>The navigations the helper moves through besides its own helpers.</summary>
+    public IReadOnlyList<GamepadCursorNavigation> NavigationButtons => navigationButtons;
+
+    /// <summary>The navigation joins the ones the helper moves through (once).</summary>
+    public void AddNavigationButton(GamepadCursorNavigation navigation)
+    {
+        if (navigation != null && !navigationButtons.Contains(navigation))
+            navigationButtons.Add(navigation);
+    }
+
+    /// <summary>Whether the helper is live (its object shows).</summary>
+    public bool Exists() => this != null && isActiveAndEnabled;
+
+    /// <summary>The gamepad cursor under the helper (none when it has none).</summary>
+    public GamepadCursor gamepad => GetComponentInChildren<GamepadCursor>(true);
+
+    /// <summary>The helpers of the panel's buttons, in order (the root list of the helper).</summary>
+    public List<GamepadHelper> RootComponentList => gamepadHelpers;
+
+    /// <summary>The panel's select hook gets the gamepad's selections; navigation starts at the first button.</summary>
+    public void OnSetup(Action<int, GamepadHelper> onSelect)
+    {
+        SetGamepadActions(null, null, onSelect);
+        Init();
+    }
 
     /// <summary>Controller navigation on (the first item selected) or off (nothing highlighted).</summary>
     public void SetControllerNav(bool set)

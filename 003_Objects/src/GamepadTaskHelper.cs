@@ -203,6 +203,7 @@ public partial class GamepadTaskHelper : MonoBehaviour
     public void OnDisable()
     {
         RemoveInputActions();
+        OnDisabled?.Invoke();
     }
 
     /// <summary>

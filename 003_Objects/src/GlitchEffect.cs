@@ -10,7 +10,7 @@ using Random = UnityEngine.Random;
 /// Drives a per-image glitch shader through a "_NoiseTex" noise texture and an "_Intensity" value
 /// sampled from a curve.
 /// </summary>
-public class GlitchEffect : MonoBehaviour 
+public partial class GlitchEffect : MonoBehaviour 
 {
     #region VARIABLES
 #pragma warning disable

@@ -258,7 +258,7 @@ public class GoalKeeper_IO : TaskPanel, GamepadTaskHelper.IGamepadTask
                 // 50 the sum is 100, and a roll of 45 falls past 20 but within 50, so the second
                 // style is picked. If every frequency is 0, the roll is 0 and matches the first
                 // style.
-                float randomValue = Prefabs.Random.Range(Vector2.right * 0f, Vector2.right * shootStylesFreqSum).x;
+                float randomValue = UnityEngine.Random.Range(0f, shootStylesFreqSum);
                 float currentShootStylesFreqSum = 0f;
                 for (int g = 0; g < shootStyles.Length; g++)
                 {
@@ -624,7 +624,7 @@ public class GoalKeeper_IO : TaskPanel, GamepadTaskHelper.IGamepadTask
         OnTargetSelect(_index);
     }
 
-    private enum EShootStyle
+    public enum EShootStyle
     {
         Line = 0,
         Curve,
@@ -633,7 +633,7 @@ public class GoalKeeper_IO : TaskPanel, GamepadTaskHelper.IGamepadTask
     }
 
     [Serializable]
-    private struct ShootStyle
+    public struct ShootStyle
     {
         [SerializeField, Range(0, 100)] private float frequency;
         [SerializeField] private EShootStyle style;

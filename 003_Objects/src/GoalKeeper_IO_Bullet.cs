@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 [System.Serializable]
-public class GoalKeeper_IO_Bullet : MonoBehaviour
+public partial class GoalKeeper_IO_Bullet : MonoBehaviour
 {
     /// <summary>
     /// NonSerialized keeps Unity from saving this flag in the scene or prefab, so every loaded

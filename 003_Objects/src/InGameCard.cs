@@ -1,4 +1,5 @@
 using System;
+using Handlers.GameHandlers.PlayerHandlers;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -53,11 +53,11 @@ public class InputFieldGamepadHandler : MonoBehaviour, ISelectHandler, IDeselect
 		image = GetComponent<Image>();
 
 		thisSelectable = GetComponent<Selectable>();
-        dpadAction = Player.inputAsset.FindAction("D-Pad");
-		lJoystickAction = Player.inputAsset.FindAction("L-Joystick");
-		eastButtonAction = Player.inputAsset.FindAction("GamepadEastButton");
-		northButtonAction = Player.inputAsset.FindAction("GamepadNorthButton");
-		southButtonAction = Player.inputAsset.FindAction("GamepadSouthButton");
+        dpadAction = T1Input.inputAsset.FindAction("D-Pad");
+		lJoystickAction = T1Input.inputAsset.FindAction("L-Joystick");
+		eastButtonAction = T1Input.inputAsset.FindAction("GamepadEastButton");
+		northButtonAction = T1Input.inputAsset.FindAction("GamepadNorthButton");
+		southButtonAction = T1Input.inputAsset.FindAction("GamepadSouthButton");
 
 		// Presses are ignored until a select event has run with a gamepad active.
 		releasedAfterSelecting = false;
@@ -135,7 +135,7 @@ public class InputFieldGamepadHandler : MonoBehaviour, ISelectHandler, IDeselect
 		northButtonAction.performed -= NorthButtonPressed;
 		southButtonAction.performed -= SouthButtonPressed;
 
-		// These actions come from the shared Player.inputAsset, so disabling them here disables
+		// These actions come from the shared T1Input.inputAsset, so disabling them here disables
 		// them for every listener of that asset.
 		dpadAction.Disable();
 		lJoystickAction.Disable();
@@ -147,8 +147,8 @@ public class InputFieldGamepadHandler : MonoBehaviour, ISelectHandler, IDeselect
 	private void DpadPressed(InputAction.CallbackContext context)
 	{
 		// Vertical moves are handled only after a gamepad select and while
-		// Player.voiceChatUI.InputValueIsActive is true.
-		if (releasedAfterSelecting && Player.voiceChatUI.InputValueIsActive)
+		// T1Input.voiceChatUI.InputValueIsActive is true.
+		if (releasedAfterSelecting && T1Input.voiceChatUI.InputValueIsActive)
 		{
 			float y = context.ReadValue<Vector2>().y;
 
@@ -216,7 +216,7 @@ public class InputFieldGamepadHandler : MonoBehaviour, ISelectHandler, IDeselect
 	/// </summary>
 	private void JoyStickPressed(InputAction.CallbackContext context)
 	{
-		if (releasedAfterSelecting && Player.voiceChatUI.InputValueIsActive)
+		if (releasedAfterSelecting && T1Input.voiceChatUI.InputValueIsActive)
 		{
 			Vector2 lsJoystick = context.ReadValue<Vector2>();
 

@@ -27,7 +27,7 @@ public partial class InputManager : Singleton<InputManager>
 
     [SeparatorAttribute("Input and Default", true)]
     [SerializeField]
-    private PlayerInput playerInput;
+    public PlayerInput playerInput;
 
     [SerializeField]
     private InputManager.EInputScheme defaultInputScheme;
@@ -984,6 +984,7 @@ public partial class InputManager : Singleton<InputManager>
         ControllerSlap,
         ControllerFlap,
         // The ghost and transformed-form powers of the Bloodhaven roles.
+        GhostPower1,
         GhostPower3,
         GhostPower4,
         GhostPower5,

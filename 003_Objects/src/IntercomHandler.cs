@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// Drives the intercom task panel; Space needs a press-and-hold and release before the step counts,
 /// Retro broadcasts on every press.
 /// </summary>
-public class IntercomHandler : MonoBehaviour
+public partial class IntercomHandler : MonoBehaviour
 {
     private enum IntercomType : byte
     {

@@ -1,4 +1,3 @@
-using Panels.Sword;
 using Prefabs.UI.Task_Panels.Common;
 using UnityEngine;
 

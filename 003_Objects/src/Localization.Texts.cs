@@ -4,6 +4,9 @@ using UnityEngine;
 /// <summary>The language the texts are in, and the refresh of every shown text.</summary>
 public partial class Localization
 {
+    /// <summary>The text of a key in the current language.</summary>
+    public static string GetLocalizationString(string key) => Get(key);
+
     /// <summary>The language of the texts (Unknown until SetAllText has run).</summary>
     public static SystemLanguage CurrentLang { get; private set; } = SystemLanguage.Unknown;
 

@@ -1,8 +1,5 @@
-using Chat;
 using Objects;
 using Sydevia.ApplicationCore.Controller;
-using Sydevia.Ecs;
-using Sydevia.Ecs.Systems;
 using UnityEngine;
 
 public partial class LootChestController : MonoBehaviour

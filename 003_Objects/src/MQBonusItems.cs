@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// Places bonus items at free spots inside the spawn ranges while the game is in Play, cycles their
 /// idle sprites, and raises Pickup when the player's collider touches an active item.
 /// </summary>
-public class MQBonusItems : MonoBehaviour
+public partial class MQBonusItems : MonoBehaviour
 {
     [HeaderAttribute("References")]
     [SerializeField] private Prefabs.UI.Task_Panels.Arcade.MadQuacks.MadQuacks_IO master;

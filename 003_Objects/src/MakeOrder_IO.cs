@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using DG.Tweening;
+using Utilities;
 using Prefabs.UI.Task_Panels.Common;
 using TMPro;
 using UnityEngine;
@@ -383,7 +385,7 @@ public class MakeOrder_IO : TaskPanel, GamepadTaskHelper.IGamepadTask, GamepadCu
 		selectedIngredient = null;
 
 		for (int i = 0; i < sfx.audioSources.Length; i++) {
-			sfx.audioSources[i].volume = sfx.initialVolume * Data.Get<MixerManager>().volumeFx;
+			sfx.audioSources[i].volume = sfx.initialVolume * Data.Services.Get<MixerManager>().volumeFx;
 		}
 
 		grabberImage.sprite = grabberStates[(int)WinConditionState.Undefined];

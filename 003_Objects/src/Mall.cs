@@ -6,7 +6,7 @@ using Objects;
 using Assets.Scripts.Objects;
 
 [Serializable]
-public class MallFloor
+public partial class MallFloor
 {
 	public List<Location> locations;
 }
@@ -23,7 +23,7 @@ public partial class MallWarp
 /// A player's current mall floor and location, plus the scene prefix.
 /// </summary>
 [Serializable]
-public class PlayerMallLocation
+public partial class PlayerMallLocation
 {
 	public int floor;
 	public Location location;

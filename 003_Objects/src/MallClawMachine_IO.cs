@@ -86,8 +86,8 @@ public class MallClawMachine_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCu
     public void OnGamepadUpdate()
     {
         if (gamepadTaskHelper == null) return;
-        Vector2 next = ClampedDrag(FluidGamepadCursor.Instance.GetLastUsedPosition()) + new Vector2(180f, -39f);
-        gamepadTaskHelper.isDrag = FluidGamepadCursor.CurrentButtonState == GamepadButtonState.NuttingHeld;
+        Vector2 next = ClampedDrag(GamepadCursor.Instance.GetLastUsedPosition()) + new Vector2(180f, -39f);
+        gamepadTaskHelper.isDrag = GamepadCursor.CurrentButtonState == GamepadButtonState.NuttingHeld;
         gamepadTaskHelper.primedKeyImage.color = gamepadTaskHelper.isDrag ? gamepadTaskHelper.primedKeyColor : new Color32(149,149,149, 255);
         gamepadTaskHelper.neutralKeyImage.gameObject.SetActive(gamepadTaskHelper.isDrag);
         gamepadTaskHelper.primedKeyImage.gameObject.SetActive(!gamepadTaskHelper.isDrag);

@@ -13,3 +13,11 @@ public partial class MinMaxRange
     /// <summary>The range's end, as the y of a vector.</summary>
     public float YAsFloat => RangeEnd;
 }
+
+/// <summary>The int range's ends as the order panels read them.</summary>
+public partial class MinMaxRangeInt
+{
+    public int Min => RangeStart;
+
+    public int Max => RangeEnd;
+}

@@ -60,7 +60,7 @@ public partial class MinMaxRange : MinMaxRange<float>
 }
 
 [Serializable]
-public class MinMaxRangeInt : MinMaxRange<int>
+public partial class MinMaxRangeInt : MinMaxRange<int>
 {
     [SerializeField]
     private int rangeStart, rangeEnd;

@@ -9,6 +9,7 @@ public static class NetworkTasks
 {
     public const string DailyReport = "DailyReport";
     public const string ShowerDrain = "ShowerDrain";
+    public const string TrashAndRecycling = "TrashAndRecycling";
 
     private static readonly HashSet<string> completed = new HashSet<string>();
 
@@ -23,5 +24,13 @@ public static class NetworkTasks
         completed.Add(task);
         OnTaskCompleted?.Invoke(task);
         close?.Invoke(0f);
+    }
+
+    /// <summary>Completes the task, then calls the panel's completion.</summary>
+    public static void CompleteTask(string task, Action onCompleted)
+    {
+        completed.Add(task);
+        OnTaskCompleted?.Invoke(task);
+        onCompleted?.Invoke();
     }
 }

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// Puzzle where each of four fill flasks must end up matching one of four target colours, each
 /// target being the half-and-half mix of two source colours.
 /// </summary>
-public class OrganizePotions_IO : TaskPanel
+public partial class OrganizePotions_IO : TaskPanel
 {
     protected Canvas canvas;
     [SerializeField]

@@ -116,6 +116,29 @@ public static class PanelExtensions
     /// <summary>The colour moved toward another by the fraction given.</summary>
     public static Color Lerped(this Color _from, Color _to, float _t) => Color.Lerp(_from, _to, _t);
 
+    /// <summary>The component of the type on the object; throws when the object has none.</summary>
+    public static T GetRequiredComponent<T>(this Component _owner) where T : Component
+    {
+        T _component = _owner.GetComponent<T>();
+        if (_component == null)
+            throw new InvalidOperationException($"{_owner.name} needs a {typeof(T).Name}.");
+        return _component;
+    }
+
+    /// <summary>The world-space box the rect covers (flat on the rect's plane).</summary>
+    public static Bounds GetWorldRect(this RectTransform _rect)
+    {
+        Vector3[] _corners = new Vector3[4];
+        _rect.GetWorldCorners(_corners);
+        Bounds _bounds = new Bounds(_corners[0], Vector3.zero);
+        for (int i = 1; i < 4; i++)
+            _bounds.Encapsulate(_corners[i]);
+        return _bounds;
+    }
+
+    /// <summary>The text in a rich-text size tag (for TextMesh Pro).</summary>
+    public static string FontSize(this string _text, int _size) => $"<size={_size}>{_text}</size>";
+
     /// <summary>Whether the value lies between the two bounds, both included.</summary>
     public static bool Between(this float _value, float _min, float _max) => _value >= _min && _value <= _max;
 

@@ -1,3 +1,5 @@
+using ClawMachine;
+using Handlers;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

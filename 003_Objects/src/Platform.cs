@@ -5,6 +5,9 @@ using UnityEngine;
 /// </summary>
 public static class Platform
 {
+    /// <summary>The mobile "I Spy" build, by name.</summary>
+    public const string ISpyMobile = "ISpyMobile";
+
     /// <summary>
     /// The "I Spy" build.
     /// </summary>

@@ -40,6 +40,9 @@ public partial class PlayerData
 
     /// <summary>The player's user id, and the name it plays under.</summary>
     public string PlayerId => Entity != null ? Entity.UserID : null;
+
+    /// <summary>The id of the player owning the entity.</summary>
+    public string ownerId => PlayerId;
     public string Nickname => Entity != null ? Entity.Name : string.Empty;
 
     /// <summary>The room the player stands in.</summary>

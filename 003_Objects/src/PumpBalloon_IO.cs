@@ -5,6 +5,8 @@ using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
+using DG.Tweening;
+using Utilities;
 
 public class PumpBalloon_IO : TaskPanel
 {

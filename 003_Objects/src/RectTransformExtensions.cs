@@ -21,4 +21,15 @@ public static class RectTransformExtensions
         rect.GetWorldCorners(corners);
         return Rect.MinMaxRect(corners[0].x, corners[0].y, corners[2].x, corners[2].y);
     }
+
+    public static void SetAnchoredPosition(this RectTransform rect, Vector2 position) => rect.anchoredPosition = position;
+
+    public static void SetSizeDelta(this RectTransform rect, Vector2 size) => rect.sizeDelta = size;
+
+    /// <summary>Sets the rect's width and height, keeping its anchors.</summary>
+    public static void SetSize(this RectTransform rect, Vector2 size)
+    {
+        rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, size.x);
+        rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, size.y);
+    }
 }

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// Drives a ripple shader from a list of droplets. Only the first droplet reaches the material,
 /// although up to five are computed.
 /// </summary>
-public class RippleEffect : MonoBehaviour
+public partial class RippleEffect : MonoBehaviour
 {
     [System.Serializable]
     private class Droplet

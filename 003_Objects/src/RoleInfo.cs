@@ -5,7 +5,7 @@ using SettingsHandler = Handlers.SettingsHandler;
 using UnityEngine;
 
 // Token: 0x020005E1 RID: 1505
-public static class RoleInfo
+public partial class RoleInfo
 {
 	// Token: 0x06002401 RID: 9217
 	static RoleInfo()
@@ -46,7 +46,7 @@ public static class RoleInfo
 	public static readonly Dictionary<RoleType, Color[]> SpecialRoleFrameColors;
 
 	// Token: 0x020005E2 RID: 1506
-	public struct DuoRole
+	public partial struct DuoRole
 	{
 		// Token: 0x06002402 RID: 9218
 		public DuoRole(RoleType _type, Type _role, bool _allowDuplicate, bool _allowAssassinateTarget = true)

@@ -152,6 +152,7 @@ public enum RoleType
     GOOSE,
     GOOSE_AND_DUCKS_LIKE,
     Gamel,
+    Hestia,
     Gardener,
     Ghost,
     Glitch,
@@ -328,5 +329,20 @@ public enum RoleType
     /// <summary>The monster of a Fowl Play match, who catches the others.</summary>
     FowlPlayMonster,
     /// <summary>A hunter of a Tastes Like Chicken match.</summary>
-    TLCHunter
+    TLCHunter,
+    /// <summary>The terror creature of a Tastes Like Chicken match.</summary>
+    TLCTherror,
+    /// <summary>The roles of the crewmate/impostor settings (the role dictionary's).</summary>
+    Clairvoyant,
+    Jester,
+    Lookout,
+    Lovers,
+    Monarch,
+    Romantic,
+    Scout,
+    Warlock,
+    /// <summary>The hide-and-seek dog: a hunter the owls' speed skill slows and speeds.</summary>
+    HNSDoge,
+    /// <summary>A sandbox dummy: an AI body a player can possess.</summary>
+    Pony
 }

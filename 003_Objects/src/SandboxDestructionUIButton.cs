@@ -2,10 +2,10 @@ using Handlers.Sandbox;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class SandboxDestructionUIButton : MonoBehaviour
+public partial class SandboxDestructionUIButton : MonoBehaviour
 {
     [SerializeField] private SandboxDestructionUI destructionUI;
-    [SerializeField] private int buildingIndex;
+    [SerializeField] public int buildingIndex;
     [SerializeField] private Button button;
     [SerializeField] private Image[] destroyedUIs;
 

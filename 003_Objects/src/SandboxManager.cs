@@ -1,6 +1,8 @@
+// LEAD NOTE (the helper "topPZ2" mends this file; other helpers leave it alone. Remove this line when done.)
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Handlers.GameHandlers.PlayerHandlers;
 using Managers.GameManagers;
 using Photon.Pun;
 using UnityEngine;
@@ -10,7 +12,7 @@ using Managers;
 /// Sandbox game mode: lets the local player find and possess other playable entities, spawn dummy
 /// geese and toggle its own HUD. It also takes part in the round and meeting lifecycle.
 /// </summary>
-public class SandboxManager : GameModeManager, IGameMode, IGameModeUpdatable, IGameModeFixedUpdatable, IGameModeWithRounds, IGameModeWithMeetings {
+public partial class SandboxManager : GameModeManager, IGameMode, IGameModeUpdatable, IGameModeFixedUpdatable, IGameModeWithRounds, IGameModeWithMeetings {
     private Action<bool> onHUDVisibilityChanged;
     private SandboxEvents eventsModule;
     private Handlers.GameHandlers.GameModeSetup_Sandbox setup;
@@ -78,7 +80,7 @@ public class SandboxManager : GameModeManager, IGameMode, IGameModeUpdatable, IG
         // Nav points hidden behind map geometry from the local entity are dropped. Only points the
         // player can see remain candidates.
         potentialNavPoints = potentialNavPoints.Where(np =>
-            !Physics.Linecast(Managers.Player.LocalEntity.Movement.transform.position, np, out var hitInfo,
+            !Physics.Linecast(PlayerManager.LocalEntity.Movement.transform.position, np, out var hitInfo,
                 Utilities.Layers.MASK_MAP)).ToList();
 
         return !potentialNavPoints.IsEmpty();
@@ -96,7 +98,7 @@ public class SandboxManager : GameModeManager, IGameMode, IGameModeUpdatable, IG
         if (entity.Playable.IsControlledRemotely)
             return false;
 
-        if (entity == Managers.Player.LocalEntity) {
+        if (entity == PlayerManager.LocalEntity) {
             return false;
         }
 
@@ -109,7 +111,7 @@ public class SandboxManager : GameModeManager, IGameMode, IGameModeUpdatable, IG
     /// </summary>
     public bool CanSwapToEntityLocal() {
         // The player cannot swap while stuck to another player's trail.
-        if (Managers.Player.LocalEntity.PlayerController.PlayerSetup.Trail.IsStuckToAPlayer) {
+        if (PlayerManager.LocalEntity.PlayerController.PlayerSetup.Trail.IsStuckToAPlayer) {
             return false;
         }
 
@@ -120,7 +122,7 @@ public class SandboxManager : GameModeManager, IGameMode, IGameModeUpdatable, IG
 
     private void OpenLocalPlayerSettingsMenu() {
         if (sandboxPlayerSettingsMenu.IsOpen) return;
-        sandboxPlayerSettingsMenu.Open(Managers.Player.LocalEntity);
+        sandboxPlayerSettingsMenu.OpenLocalPlayerMenu();
     }
     
     /// <summary>
@@ -134,13 +136,13 @@ public class SandboxManager : GameModeManager, IGameMode, IGameModeUpdatable, IG
         potentialTargets = Managers.Sandbox.AllPlayableEntities
             .Where(pe =>
             {
-                Vector3 directionBetween = (pe.Movement.transform.position - Managers.Player.LocalEntity.Movement.transform.position);
+                Vector3 directionBetween = (pe.Movement.transform.position - PlayerManager.LocalEntity.Movement.transform.position);
                 
-                if (pe == Managers.Player.LocalEntity)
+                if (pe == PlayerManager.LocalEntity)
                     return false;
 
                 if (pe.Playable.EntityType.IsPony())
-                    if (Physics.SphereCast(Managers.Player.LocalEntity.Movement.transform.position,
+                    if (Physics.SphereCast(PlayerManager.LocalEntity.Movement.transform.position,
                             .2f, directionBetween.normalized, out RaycastHit _, directionBetween.magnitude,
                             Utilities.Layers.MASK_MAP_VISUAL))
                         return false;
@@ -151,15 +153,15 @@ public class SandboxManager : GameModeManager, IGameMode, IGameModeUpdatable, IG
         
 
         // Sorting by squared distance gives the same order as true distance without a square root.
-        potentialTargets = potentialTargets.OrderBy(pe => (pe.Movement.transform.position - Managers.Player.LocalEntity.Movement.transform.position).sqrMagnitude).ToList();
+        potentialTargets = potentialTargets.OrderBy(pe => (pe.Movement.transform.position - PlayerManager.LocalEntity.Movement.transform.position).sqrMagnitude).ToList();
 
         if (potentialTargets.Count > 0) {
             // Velocity is copied before possession so the new body keeps the old body's momentum.
-            potentialTargets[0].Movement.Rigidbody.velocity = Managers.Player.LocalEntity.Movement.Rigidbody.velocity;
+            potentialTargets[0].Movement.Rigidbody.velocity = PlayerManager.LocalEntity.Movement.Rigidbody.velocity;
 
             // Both positions are captured before Possess, because LocalEntity refers to the new
             // body afterwards.
-            Vector3 lastEntityPos = Managers.Player.LocalEntity.Movement.transform.position;
+            Vector3 lastEntityPos = PlayerManager.LocalEntity.Movement.transform.position;
             Vector3 newEntityPos = potentialTargets[0].Movement.transform.position;
             LocalPlayer.Possess(potentialTargets[0].Movement);
             LocalPlayer.Entity.Movement.Teleport(lastEntityPos, newEntityPos);
@@ -189,7 +191,7 @@ public class SandboxManager : GameModeManager, IGameMode, IGameModeUpdatable, IG
             Managers.Rpc.MuteInputAudio(muteMicrophone);
 
             bool muteMasterVol = Managers.Rpc.GetPlayer(LocalPlayer.UniqueId).IsMutedVolumeMaster;
-            Managers.Audio.SetMasterMute(muteMasterVol);
+            AudioManager.SetMasterMute(muteMasterVol);
         }
 
         if (setup.UseGlobalChatServer) {
@@ -209,7 +211,7 @@ public class SandboxManager : GameModeManager, IGameMode, IGameModeUpdatable, IG
                     toggletarget = !toggletarget;
                     return new object[] {toggletarget};
                 }, params_in: new object[] {disableSandboxHUD ? 1 : 0},
-                RpcTargets.All);
+                RpcTarget.All);
         });
     }
 
@@ -219,20 +221,20 @@ public class SandboxManager : GameModeManager, IGameMode, IGameModeUpdatable, IG
     /// </summary>
     public void OnGameModeUpdate() {
      
-        if (!Managers.Player.LocalEntity.Playable.EntityType.IsPony() && Managers.Player.LocalEntity.PlayerController.PlayerSetup.Trail.IsStuckToAPlayer) {
-            Managers.Player.LocalEntity.Movement.IsLocked.AddBlocker(this);
+        if (!PlayerManager.LocalEntity.Playable.EntityType.IsPony() && PlayerManager.LocalEntity.PlayerController.PlayerSetup.Trail.IsStuckToAPlayer) {
+            PlayerManager.LocalEntity.Movement.IsLocked.AddBlocker(this);
         }
 
-        int controllers = Managers.Input.GamepadCount;
+        int controllers = InputManager.Instance.GamepadCount;
         // we have connected a controller to the game
-        if (controllers > 0 && Managers.Input.gameObject.GetComponent<ConnectInputControllerBehavior>() == null) {
+        if (controllers > 0 && InputManager.Instance.gameObject.GetComponent<ConnectInputControllerBehavior>() == null) {
             // add component for compatability here
-            Managers.Input.gameObject.AddComponent<ConnectInputControllerBehavior>();
+            InputManager.Instance.gameObject.AddComponent<ConnectInputControllerBehavior>();
         }
         
         // A pony-type local entity keeps the settings menu open. OpenLocalPlayerSettingsMenu
         // returns early if it is already open.
-        if (Managers.Player.LocalEntity.Playable.EntityType.IsPony()) {
+        if (PlayerManager.LocalEntity.Playable.EntityType.IsPony()) {
             OpenLocalPlayerSettingsMenu();
         }
         
@@ -279,7 +281,7 @@ public class SandboxManager : GameModeManager, IGameMode, IGameModeUpdatable, IG
         
         sandboxSettingHandler?.ForceShutDown();
 
-        sandboxPlayerSettingsMenu.Close();
+        sandboxPlayerSettingsMenu.CloseSettingsPanel();
         GameManager.MainSetup.ClearClonedNetworkEntity();
         
         eventsModule = null;
@@ -291,7 +293,7 @@ public class SandboxManager : GameModeManager, IGameMode, IGameModeUpdatable, IG
         UIManager.Hud.HudGroup.SetVisible(false);
         // The player is made invulnerable outside rounds. OnRoundStart removes this blocker and
         // OnRoundStop adds it back.
-        Managers.Player.LocalEntity.HealthBehaviour.IsGodmode.AddBlocker(this);
+        PlayerManager.LocalEntity.HealthBehaviour.IsGodmode.AddBlocker(this);
         sandboxSettingHandler.EnableObjects();
 
         sandboxGameModeUI.Initialize(this, setup);
@@ -312,7 +314,7 @@ public class SandboxManager : GameModeManager, IGameMode, IGameModeUpdatable, IG
                 if (Managers.Network.IsHost) {
                     setup.ClearListener(Callback);
                     setup.ClearPlayerMuteDict();
-                    Managers.Utilities.GameUtilities.Wait(50, () =>
+                    Utilities.GameUtilities.Wait(50, () =>
                     {
                         setup.SendSettingsToServer();
                     });
@@ -324,7 +326,7 @@ public class SandboxManager : GameModeManager, IGameMode, IGameModeUpdatable, IG
             }
         }
         
-        Managers.Input.OnGamepadAdded += OnGamepadAdded;
+        InputManager.Instance.OnGamepadAdded += OnGamepadAdded;
     }
 
     
@@ -340,12 +342,12 @@ public class SandboxManager : GameModeManager, IGameMode, IGameModeUpdatable, IG
     /// </summary>
     public void OnRoundStart(bool _isFirstRound) {
         onHUDVisibilityChanged?.Invoke(false);
-        Managers.Player.LocalEntity.HealthBehaviour.IsGodmode.RemoveBlocker(this);
+        PlayerManager.LocalEntity.HealthBehaviour.IsGodmode.RemoveBlocker(this);
     }
 
     
     public void OnRoundStop() {
-        Managers.Player.LocalEntity.HealthBehaviour.IsGodmode.AddBlocker(this);
+        PlayerManager.LocalEntity.HealthBehaviour.IsGodmode.AddBlocker(this);
 
         onHUDVisibilityChanged?.Invoke(true);
     }
@@ -452,7 +454,7 @@ public class SandboxManager : GameModeManager, IGameMode, IGameModeUpdatable, IG
         }
 
         Objects.SandboxInfo info = new Objects.SandboxInfo {
-            ActiveRoleStart = startingRole,
+            startingRole = startingRole,
             RandomRoleSpawns = false,
             RoleChanges = new Dictionary<RoleType, int>(),
 

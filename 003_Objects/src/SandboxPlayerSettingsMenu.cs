@@ -3,7 +3,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class SandboxPlayerSettingsMenu : MonoBehaviour
+public partial class SandboxPlayerSettingsMenu : MonoBehaviour
 {
     #region Private Const Fields
 

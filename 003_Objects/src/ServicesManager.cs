@@ -103,6 +103,9 @@ public class ServicesClient
     public Task<RequestResponse<EmptyResponse>> ViewGift(string giftId) => Call<EmptyResponse>("viewGift", new { giftId });
 
     public Task<RequestResponse<Dictionary<string, string>>> GetUnlockableLoadout() => Call<Dictionary<string, string>>("getUnlockableLoadout");
+
+    /// <summary>Files a bug report.</summary>
+    public Task<RequestResponse<BugReportResponse>> GenerateLog(BugReport report) => Call<BugReportResponse>("generateLog", report);
 }
 
 /// <summary>The answer of getGGD: the game data.</summary>

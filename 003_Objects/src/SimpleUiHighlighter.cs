@@ -8,7 +8,7 @@ using UnityEngine.EventSystems;
 /// Implementing these handler interfaces makes the EventSystem call OnSelect, OnDeselect and
 /// OnCancel on this object.
 /// </summary>
-public class SimpleUiHighlighter : MonoBehaviour, ISelectHandler, IEventSystemHandler, IDeselectHandler, ICancelHandler
+public partial class SimpleUiHighlighter : MonoBehaviour, ISelectHandler, IEventSystemHandler, IDeselectHandler, ICancelHandler
 {
 	private void Awake()
 	{

@@ -36,7 +36,7 @@ public class SortBooksInShelves : DraggableTaskPanel, IGamepadCursor
         base.OnEnable();
 
     private void OnDisable() => 
-        Cursor.visible = true;
+        UnityEngine.Cursor.visible = true;
 
     private void Update()
     {
@@ -66,7 +66,7 @@ public class SortBooksInShelves : DraggableTaskPanel, IGamepadCursor
 
         // The hardware cursor is hidden while a book is held and shown again on release or
         // disable.
-        Cursor.visible = false;
+        UnityEngine.Cursor.visible = false;
     }
 
     public void ReleaseBook()
@@ -76,7 +76,7 @@ public class SortBooksInShelves : DraggableTaskPanel, IGamepadCursor
         bookItem.EndDrag();
         bookItem = null;
 
-        Cursor.visible = true;
+        UnityEngine.Cursor.visible = true;
     }
 
     private void CheckWin()

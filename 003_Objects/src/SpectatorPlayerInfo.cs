@@ -2,7 +2,7 @@ using System;
 
 // Token: 0x020005F2 RID: 1522
 [Serializable]
-public class SpectatorPlayerInfo
+public partial class SpectatorPlayerInfo
 {
 	// Token: 0x06002419 RID: 9241 RVA: 0x005399C0 File Offset: 0x005385C0
 	public SpectatorPlayerInfo()

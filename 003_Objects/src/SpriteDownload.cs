@@ -71,6 +71,7 @@ public partial class SpriteDownload : Download
 					data = www.downloadHandler.data;
 					success = true;
 					CheckHashAndStoreFile();
+					OnDownloadCompleted();
                 }
                 else
 				{

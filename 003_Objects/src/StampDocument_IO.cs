@@ -29,7 +29,7 @@ public class StampDocument_IO : DraggableTaskPanel
     }
 
     private void OnDisable() =>
-        Cursor.visible = true;
+        UnityEngine.Cursor.visible = true;
 
     private void Update()
     {
@@ -57,7 +57,7 @@ public class StampDocument_IO : DraggableTaskPanel
     /// </summary>
     public void PointerUp()
     {
-        Cursor.visible = true;
+        UnityEngine.Cursor.visible = true;
         drag.GetComponent<Image>().raycastTarget = true;
         drag.EndDrag();
         drag = null;

@@ -2,7 +2,7 @@ using System;
 
 // Token: 0x020005F3 RID: 1523
 [Serializable]
-public class TLCPlayerData
+public partial class TLCPlayerData
 {
 	// Token: 0x0600241A RID: 9242 RVA: 0x00757B50 File Offset: 0x00756750
 	public TLCPlayerData(string _userId, int _teamId, int _kills, int _downs, int _revives, int _saves, int _dragged)

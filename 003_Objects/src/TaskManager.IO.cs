@@ -8,6 +8,16 @@ using System.Collections.Generic;
 /// </summary>
 public partial class TaskManager
 {
+    /// <summary>The carnival's tasks.</summary>
+    public static class Carnival
+    {
+        public enum TaskType
+        {
+            None,
+            Dunktank_IO
+        }
+    }
+
     /// <summary>How the panels are driven now.</summary>
     public TaskHandlingMode taskHandlingMode = TaskHandlingMode.ManualControl;
 

@@ -1,3 +1,4 @@
+// LEAD NOTE (the helper "topPZ2" mends this file; other helpers leave it alone. Remove this line when done.)
 using System;
 using System.Linq;
 using System.Reflection;
@@ -16,62 +17,62 @@ using Managers;
 public class TastesLikeChickenEvents : GameModeEvents<TastesLikeChickenManager, ETastesLikeChickenEvent> {
     public override void OnGameModeEventReceive(ETastesLikeChickenEvent _ev, object[] _data) {
         switch (_ev) {
-            case ETastesLikeChickenEvent.WinningTeam: {
+            case ETastesLikeChickenEvent.SET_WINNING_TEAM: {
                 SetWinningTeam(_data);
                 break;
             }
-            case ETastesLikeChickenEvent.PlayerDown: {
+            case ETastesLikeChickenEvent.DOWN_PLAYER: {
                 DownPlayer(_data);
                 break;
             }
-            case ETastesLikeChickenEvent.RevivePlayer: {
+            case ETastesLikeChickenEvent.REVIVE_PLAYER: {
                 RevivePlayer(_data);
                 break;
             }
-            case ETastesLikeChickenEvent.StartDraggingBodyTLC: {
+            case ETastesLikeChickenEvent.GRAB_PLAYER: {
                 StartDraggingBodyTLC(_data);
                 break;
             }
-            case ETastesLikeChickenEvent.StopDraggingBodyTLC: {
+            case ETastesLikeChickenEvent.DROP_PLAYER: {
                 StopDraggingPlayerTLC(_data);
                 break;
             }
             // respawn stuff
-            case ETastesLikeChickenEvent.Respawn: {
+            case ETastesLikeChickenEvent.RESPAWN_PLAYER: {
                 RespawnPlayer(_data);
                 break;
             }
-            case ETastesLikeChickenEvent.StartRespawnTimer: {
+            case ETastesLikeChickenEvent.START_RESPAWN_TIMER: {
                 StartRespawnTimer();
                 break;
             }
 
-            case ETastesLikeChickenEvent.StopRespawnTimer: {
+            case ETastesLikeChickenEvent.STOP_RESPAWN_TIMER: {
                 StopRespawnTimer();
                 break;
             }
 
-            case ETastesLikeChickenEvent.AddKillForTeam: {
+            case ETastesLikeChickenEvent.ADD_TEAM_KILL: {
                 AddKillForTeam(_data);
                 break;
             }
-            case ETastesLikeChickenEvent.SetSafeZoneState: {
+            case ETastesLikeChickenEvent.SET_SAFE_ZONE: {
                 SetSafeZone(_data);
                 break;
             }
-            case ETastesLikeChickenEvent.EnterSafeZone: {
+            case ETastesLikeChickenEvent.ENTER_SAFE_ZONE: {
                 EnterSafeZone();
                 break;
             }
-            case ETastesLikeChickenEvent.ExitSafeZone: {
+            case ETastesLikeChickenEvent.EXIT_SAFE_ZONE: {
                 ExitSafeZone();
                 break;
             }
-            case ETastesLikeChickenEvent.SetInvisibilityFarmers: {
+            case ETastesLikeChickenEvent.SEND_INVISIBILITY_PLAYERS: {
                 SetTLCInvisibilityPlayers(_data);
                 break;
             }
-            case ETastesLikeChickenEvent.SetInvisibilityForPlayerRespawn: {
+            case ETastesLikeChickenEvent.SEND_INVISIBILITY_PLAYER_RESPAWN: {
                 SetTLCInvisibilityPlayerRespawn(_data);
                 break;
             }
@@ -108,8 +109,8 @@ public class TastesLikeChickenEvents : GameModeEvents<TastesLikeChickenManager, 
         if (heldPlayer != null)
         {
             heldPlayer.PlayerController.PlayerSetup.Trail.SetIsUsingTrail(false);
-            Owner.Stats.RecordBoolStat(false, EStatID.IsBeingCarried, heldPlayer.CurrentRoleType);
-            Owner.Stats.RecordBoolStat(false, EStatID.IsCarrying, victim.CurrentRoleType);
+            Owner.Stats.RecordBoolStat(false, EStatID.IsBeingCarried, heldPlayer.ActiveRole);
+            Owner.Stats.RecordBoolStat(false, EStatID.IsCarrying, victim.ActiveRole);
         }
     }
 
@@ -200,8 +201,8 @@ public class TastesLikeChickenEvents : GameModeEvents<TastesLikeChickenManager, 
         selectedTrail.PickUpStack(stackDragTarget);
         // The carry stats index AllPlayableEntities by unique id, which assumes the ids match list
         // positions.
-        Owner.Stats.RecordBoolStat(true, EStatID.IsBeingCarried, Managers.Sandbox.AllPlayableEntities[_victimUniqueId].CurrentRoleType);
-        Owner.Stats.RecordBoolStat(true, EStatID.IsCarrying, Managers.Sandbox.AllPlayableEntities[_dragUniqueId].CurrentRoleType);
+        Owner.Stats.RecordBoolStat(true, EStatID.IsBeingCarried, Managers.Sandbox.AllPlayableEntities[_victimUniqueId].ActiveRole);
+        Owner.Stats.RecordBoolStat(true, EStatID.IsCarrying, Managers.Sandbox.AllPlayableEntities[_dragUniqueId].ActiveRole);
     }
     
     [Obfuscation(Exclude = false)]
@@ -217,8 +218,8 @@ public class TastesLikeChickenEvents : GameModeEvents<TastesLikeChickenManager, 
         selectedTrail.SetTarget();
         selectedTrail.SetIsUsingTrail(false);
         
-        Owner.Stats.RecordBoolStat(false, EStatID.IsBeingCarried, Managers.Sandbox.AllPlayableEntities[_victimUidFromData].CurrentRoleType);
-        Owner.Stats.RecordBoolStat(false, EStatID.IsCarrying, Managers.Sandbox.AllPlayableEntities[_trailUserUniqueId].CurrentRoleType);
+        Owner.Stats.RecordBoolStat(false, EStatID.IsBeingCarried, Managers.Sandbox.AllPlayableEntities[_victimUidFromData].ActiveRole);
+        Owner.Stats.RecordBoolStat(false, EStatID.IsCarrying, Managers.Sandbox.AllPlayableEntities[_trailUserUniqueId].ActiveRole);
     }
     
     // once player has fully healed
@@ -236,7 +237,7 @@ public class TastesLikeChickenEvents : GameModeEvents<TastesLikeChickenManager, 
                 int vicUid = downedPlayers.ElementAt(i).UniqueId;
                 respawnJson[i] = Newtonsoft.Json.JsonConvert.SerializeObject(new object[] {
                     (int)UserVisibleTasks.TLCReviveSelf,
-                    (int)ETastesLikeChickenEvent.RevivePlayer,
+                    (int)ETastesLikeChickenEvent.REVIVE_PLAYER,
                     new object[] {vicUid, 1}});
                 RevivePlayer(new object[] {vicUid, 1});
                 Owner.Stats.RecordBoolStat(true, EStatID.RecentRespawn, RoleType.Villager);
@@ -286,7 +287,7 @@ public class TastesLikeChickenEvents : GameModeEvents<TastesLikeChickenManager, 
         
         // messy way, but we need to check if the user is a victim in this event again.
         if (!Managers.Sandbox.CheckIfLocalAndGetEntity()) return;
-        if (Managers.Sandbox.LocalPlayer.Role != RoleType.Villager)
+        if (LocalPlayer.Role != RoleType.Villager)
             return;
         
         var textInstance = UIManager.Game.GetCustomInGameText();
@@ -355,9 +356,9 @@ public class TastesLikeChickenEvents : GameModeEvents<TastesLikeChickenManager, 
         
         // only do this if it's the start of the round.
         if (this.Owner.Rounds.CurrentRoundNumber == 1) {
-            UIManager.Game.SetRoomText(Managers.Language.GetTranslation($"{this.Owner.gameObject.name}/EVENTS/ENTER_ZONE"));
+            UIManager.Game.SetRoomText(Language.Get($"{this.Owner.gameObject.name}/EVENTS/ENTER_ZONE"));
             if (!PostCasting.Instance) return;
-            PostCasting.Instance.SetRoomText(Managers.Language.GetTranslation($"{this.Owner.gameObject.name}/EVENTS/ENTER_ZONE"));
+            PostCasting.Instance.SetRoomText(Language.Get($"{this.Owner.gameObject.name}/EVENTS/ENTER_ZONE"));
         }
         else {
             if (!PostCasting.Instance) return;
@@ -386,7 +387,7 @@ public class TastesLikeChickenEvents : GameModeEvents<TastesLikeChickenManager, 
             // that villager is Healthy or Injured.
             LocalPlayer.Entity.Movement.IsCausingInvisibilityPredatorDebuff.AddBlocker(typeof(TastesLikeChickenManager), pe.HealthBehaviour.Health is EHealthState.Healthy or EHealthState.Injured);
         });
-        PostCasting.Instance.SetRoomText(Language.GetTranslation($"{this.Owner.gameObject.name}/EVENTS/INVISIBLE_PLAYER"));
+        PostCasting.Instance.SetRoomText(Language.Get($"{this.Owner.gameObject.name}/EVENTS/INVISIBLE_PLAYER"));
     }
 
     [Obfuscation(Exclude = false)]

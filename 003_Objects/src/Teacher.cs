@@ -9,7 +9,7 @@ using UnityEngine;
 /// (chores can't be picked up meanwhile), the reactions the player's chores draw, the chores
 /// reported to the class's settings, and the classroom's dish panel.
 /// </summary>
-public class Teacher : MonoBehaviour
+public partial class Teacher : MonoBehaviour
 {
     /// <summary>Set while the teacher disciplines a pupil.</summary>
     public bool BeingDisciplined;
@@ -37,7 +37,7 @@ public class Teacher : MonoBehaviour
     private void PlayerReaction(int reaction) => OnPlayerReaction?.Invoke(reaction);
 
     /// <summary>The chores the class was told the player did.</summary>
-    public class TeacherSettings
+    public partial class TeacherSettings
     {
         public readonly List<GameTask.TaskTypes> TasksDone = new List<GameTask.TaskTypes>();
 

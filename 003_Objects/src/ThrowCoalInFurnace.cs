@@ -48,7 +48,7 @@ public class ThrowCoalInFurnace : DraggableTaskPanel
     }
 
     private void OnDisable() =>
-        Cursor.visible = true;
+        UnityEngine.Cursor.visible = true;
 
     private void Update()
     {
@@ -87,7 +87,7 @@ public class ThrowCoalInFurnace : DraggableTaskPanel
     {
         if(shovelHasCoal)
         {
-            Cursor.visible = true;
+            UnityEngine.Cursor.visible = true;
             // A swing delay of -1 means the swing has not started, so the sound plays only on its
             // first frame.
             if (swingDelay == -1f)
@@ -135,7 +135,7 @@ public class ThrowCoalInFurnace : DraggableTaskPanel
         }
         else
         {
-            Cursor.visible = true;
+            UnityEngine.Cursor.visible = true;
             shovelItem.moveable = false;
             shovelItem.GetComponent<Image>().raycastTarget = true;
             shovelItem.EndDrag();

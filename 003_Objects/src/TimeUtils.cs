@@ -16,6 +16,13 @@ public static class TimeUtils
 	public static Coroutine DelayExecution(MonoBehaviour owner, Action action, float delay) =>
 		owner.StartCoroutine(Delayed(action, delay));
 
+	/// <summary>
+	/// Runs the action on the owner's object after delay seconds (such as Destroy), unless the
+	/// owner is disabled or destroyed first.
+	/// </summary>
+	public static Coroutine DelayExecution(MonoBehaviour owner, Action<UnityEngine.Object> action, float delay) =>
+		owner.StartCoroutine(Delayed(() => action(owner.gameObject), delay));
+
 	private static IEnumerator Delayed(Action action, float delay)
 	{
 		yield return new WaitForSeconds(delay);

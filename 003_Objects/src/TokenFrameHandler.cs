@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Takes the amount as a long, so values beyond the int range fit.
 /// </summary>
-public class TokenFrameHandler : MonoBehaviour
+public partial class TokenFrameHandler : MonoBehaviour
 {
 	public void SetFrame(long value, Sprite sprite, int index)
 	{

@@ -17,4 +17,11 @@ public partial class TranslationManager
         Localizer.CurrentLanguageCode = languageISO;
         LocalizationChanged?.Invoke(languageISO);
     }
+
+    /// <summary>The key's text in the current language (the key when it has none), filled with the arguments ({0}, {1}, ...).</summary>
+    public string GetKey(string key, params string[] args)
+    {
+        string text = GetTranslation(key);
+        return args == null || args.Length == 0 ? text : string.Format(text, args);
+    }
 }

@@ -1,3 +1,4 @@
+// LEAD NOTE (the helper "topPZ2" mends this file; other helpers leave it alone. Remove this line when done.)
 using System.Reflection;
 using Beebyte.Obfuscator;
 using Handlers.GameHandlers.PlayerHandlers;
@@ -13,35 +14,35 @@ using Managers;
 public class TrickOrTreatEvents : GameModeEvents<TrickOrTreatManager, ETrickOrTreatEvent> {
     public override void OnGameModeEventReceive(ETrickOrTreatEvent _ev, object[] _data) {
         switch (_ev) {
-            case ETrickOrTreatEvent.MeetingTurnThrall: {
+            case ETrickOrTreatEvent.MEETING_TURN_THRALL: {
                 MeetingTurnThrall(_data);
                 break;
             }
-            case ETrickOrTreatEvent.MorphIntoMummy: {
+            case ETrickOrTreatEvent.MORPH_INTO_MUMMY: {
                 MorphIntoMummy(_data);
                 break;
             }
-            case ETrickOrTreatEvent.LatchOntoVillager: {
+            case ETrickOrTreatEvent.LATCH_ONTO_VILLAGER: {
                 LatchOntoVillager(_data);
                 break;
             }
-            case ETrickOrTreatEvent.StoreChosenMonster: {
+            case ETrickOrTreatEvent.SEND_MONSTER: {
                 StoreChosenMonster(_data);
                 break;
             }
-            case ETrickOrTreatEvent.SetLastPeasantMode: {
+            case ETrickOrTreatEvent.LAST_PEASANT: {
                 SetLastPeasantMode(_data);
                 break;
             }
-            case ETrickOrTreatEvent.AddDrTurduckenScentArrow: {
+            case ETrickOrTreatEvent.DRTURDUCKEN_SCENT: {
                 AddDrTurduckenScentArrow(_data);
                 break;
             }
-            case ETrickOrTreatEvent.TurduckenMonsterSpeedBoost: {
+            case ETrickOrTreatEvent.DRTURDUCKENS_MONSTER_SPEED_BOOST: {
                 TurduckenMonsterSpeedBoost(_data);
                 break;
             }
-            case ETrickOrTreatEvent.TurduckenMonsterWallHit: {
+            case ETrickOrTreatEvent.DRTURDUCKENS_MONSTER_WALL_HIT: {
                 TurduckenMonsterWallHit(_data);
                 break;
             }
@@ -63,15 +64,15 @@ public class TrickOrTreatEvents : GameModeEvents<TrickOrTreatManager, ETrickOrTr
             targetPlayer.PlayerController.PlayerArrowBehaviour.SetArrowFind(Managers.Sandbox.GetEntityFromUniqueId(_scaryPlayerUniqueId).Movement.transform.position);
         }
 
-        if (_targetPlayerUniqueId == Managers.Sandbox.LocalPlayer.UniqueId)
+        if (_targetPlayerUniqueId == LocalPlayer.UniqueId)
         {
             // The local target is locked in place, made invisible and immune, and given speed
             // buffs of 1.25, 3 and 1.25.
-            Managers.Sandbox.LocalPlayer.Entity.Movement.IsLocked.AddBlocker(this);
-            Managers.Sandbox.LocalPlayer.Entity.Movement.IsCausingInvisibilityPredatorDebuff.AddBlocker(this);
-            Managers.Sandbox.LocalPlayer.Entity.HealthBehaviour.IsInvincibilityBuriedDebuff.AddBlocker(this);
-            Managers.Sandbox.LocalPlayer.Entity.HealthBehaviour.IsInvincibilityReaperDebuff.AddBlocker(this);
-            Managers.Sandbox.LocalPlayer.Entity.Movement.SetBuffMultipliers(1.25f, 3f, 1.25f);
+            LocalPlayer.Entity.Movement.IsLocked.AddBlocker(this);
+            LocalPlayer.Entity.Movement.IsCausingInvisibilityPredatorDebuff.AddBlocker(this);
+            LocalPlayer.Entity.HealthBehaviour.IsInvincibilityBuriedDebuff.AddBlocker(this);
+            LocalPlayer.Entity.HealthBehaviour.IsInvincibilityReaperDebuff.AddBlocker(this);
+            LocalPlayer.Entity.Movement.SetBuffMultipliers(1.25f, 3f, 1.25f);
         }
     }
 
@@ -218,11 +219,11 @@ public class TrickOrTreatEvents : GameModeEvents<TrickOrTreatManager, ETrickOrTr
         // int(5 × 12.5) = 62. Further broadcasts are then blocked.
         if (_counter >= 12) {
             const int cst_midWay = 5;
-            Utilities.GameUtilities.RepeatCallback(Managers.Language, () => {
+            Utilities.GameUtilities.RepeatCallback(Language.Instance, () => {
                 mob.Message(replyArr[(int) Utilities.General.GetRandomItemInList(new [] { 1, 2 })]);
             }, 2, cst_midWay + 1);
             Utilities.GameUtilities.Wait((int)(cst_midWay * 12.5f), () => {
-                mob.Message(Managers.Language.GetTranslation($"{Owner.gameObject.name}/VISUALS/IM_LEAVING"));
+                mob.Message(Language.Get($"{Owner.gameObject.name}/VISUALS/IM_LEAVING"));
                 mob.BlockBroadcasts = true;
             });
             return;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Managers.GameManagers;
 using static GamepadCursor;
 using Prefabs.UI.Task_Panels.Common;
 using UnityEngine;
@@ -95,7 +96,7 @@ public class TurnOnStove : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpd
             isGrabbing = true;
             PlayerTask.ReadOnlyTask = true;
 
-            match.isBeingDragged = true;
+            match.isDragging = true;
             hit.screenPosition = screenPoint;
             match.currentHit = hit;
             match.initialHit = hit;
@@ -125,14 +126,14 @@ public class TurnOnStove : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpd
     if(!PlayerTask.ReadOnlyTask) {
       if(isGrabbing) {
         if(!IsMouseInUse()) { // Release the match
-          match.isBeingDragged = false;
+          match.isDragging = false;
           isGrabbing = false;
 
           Raycast hit = new Raycast();
           // A release near the origin keeps the match unless it has moved beyond the radius; any
           // other release returns it and clears the reference.
           if(Raycaster.SingleRayFromMouse(ref hit) && new Raycast().FromRaycaster(canvas.GetComponent<GraphicRaycaster>()).ScreenPointsToDistance(match.originInitialCursorPosition, Input.mousePosition) < 75f && matchPos != null) {
-            match.isBeingDragged = false;
+            match.isDragging = false;
             match.initialHit = hit;
 
             Vector2 point = (Vector2)(matchCollider.transform.position);
@@ -166,13 +167,13 @@ public class TurnOnStove : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpd
             matchCollider.transform.position = worldPoint;
 
             if(new Raycast().FromRaycaster(canvas.GetComponent<GraphicRaycaster>()).ScreenPointsToDistance(match.originInitialCursorPosition, Input.mousePosition) < 75f && matchPos != null) {
-              if(match.isBeingDragged != isHovering) {
-                ChangeMatchGrabbedState(!match.isBeingDragged);
+              if(match.isDragging != isHovering) {
+                ChangeMatchGrabbedState(!match.isDragging);
                 PlayerTask.PlayTaskSound("CreatureDP", "Chain_Rattle1", PlayerTask.snapSfxVolume);
               }
             }
             else {
-              match.isBeingDragged = false;
+              match.isDragging = false;
             }
             // Exponential smoothing with factor one half of squared displacement per frame,
             // divided by 5, e.g. a 10-unit step gives 4, pulling a previous 0 to 2.

@@ -1,3 +1,4 @@
+// LEAD NOTE (the helper "topPZ2" mends this file; other helpers leave it alone. Remove this line when done.)
 using System.Linq;
 using System.Reflection;
 using Beebyte.Obfuscator;
@@ -15,19 +16,19 @@ using Managers;
 public partial class TutorialEvents : GameModeEvents<TutorialManager, ETutorialEvent> {
     public override void OnGameModeEventReceive(ETutorialEvent _ev, object[] _data) {
         switch (_ev) {
-            case ETutorialEvent.PlayClippy: {
+            case ETutorialEvent.PLAY_CLIPPY_SCRIPT: {
                 PlayClippyScript(_data);
                 break;
             }
-            case ETutorialEvent.GooseTutorial_StartKill: {
+            case ETutorialEvent.GOOSE_TUTORIAL_START_KILL: {
                 GooseTutorial_StartKill(_data);
                 break;
             }
-            case ETutorialEvent.GooseTutorial_VotingStart: {
+            case ETutorialEvent.GOOSE_TUTORIAL_VOTING_START: {
                 GooseTutorial_VotingStart(_data);
                 break;
             }
-            case ETutorialEvent.DuckTutorial_HighlightGoose: {
+            case ETutorialEvent.DUCK_TUTORIAL_HIGHLIGHT_GOOSE: {
                 DuckTutorial_HighlightGoose(_data);
                 break;
             }

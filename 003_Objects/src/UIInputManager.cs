@@ -4,7 +4,7 @@ using UnityEngine.InputSystem;
 /// The UI's input actions: the "UI" map and the "Flashlight" map (its Toggle on F or the gamepad's north
 /// button), switched on while the flashlight can be used.
 /// </summary>
-public class UIInputManager
+public partial class UIInputManager
 {
     private const string DefaultControls =
         "{\"name\":\"UIControls\",\"maps\":[" +

@@ -15,6 +15,10 @@ public class UI_Audio_Manager : Singleton<UI_Audio_Manager>
 
     public void Client_OnPickedMetal() => Play("PickedMetal");
 
+    public void PlayWrong() => Play("Wrong");
+
+    public void PlayGunshot() => Play("Gunshot");
+
     private void Play(string clipName)
     {
         AudioClip clip = SoundManager.Instance.GetSound(clipName);

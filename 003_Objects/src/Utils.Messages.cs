@@ -1,3 +1,4 @@
+using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using TMPro;
 using UnityEngine;

@@ -35,4 +35,13 @@ public static class RectTransformSizeExtensions
     public static void SetPosX(this RectTransform rect, float x) => rect.anchoredPosition = new Vector2(x, rect.anchoredPosition.y);
 
     public static void SetPosY(this RectTransform rect, float y) => rect.anchoredPosition = new Vector2(rect.anchoredPosition.x, y);
+
+    public static void SetAnchoredPositionY(this RectTransform rect, float y) => rect.SetPosY(y);
+}
+
+/// <summary>Rects read as other values.</summary>
+public static class RectExtensions
+{
+    /// <summary>The rect's x, y, width and height as a colour's red, green, blue and alpha.</summary>
+    public static Color ToColor(this Rect rect) => new Color(rect.x, rect.y, rect.width, rect.height);
 }

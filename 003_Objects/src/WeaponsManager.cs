@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Tells the listeners of the match's weapons about noises made in the world.
 /// </summary>
-public class WeaponsManager : MonoBehaviour
+public partial class WeaponsManager : MonoBehaviour
 {
 	/// <summary>Source, weapon, how far the noise carries, and whether an AI entity made it.</summary>
 	public event Action<PlayableEntity, EWeapons, float, bool> OnNoise;

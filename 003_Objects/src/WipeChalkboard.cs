@@ -5,12 +5,13 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using CyleTia.Managers;
+using DG.Tweening;
 
 /// <summary>
 /// Chalkboard panel: each click with the cloth over the drawing moves it to the next sprite, and
 /// clicking past the last sprite completes the task.
 /// </summary>
-public class WipeChalkboard : DraggableTaskPanel, IGamepadCursor
+public partial class WipeChalkboard : DraggableTaskPanel, IGamepadCursor
 {
     [SerializeField] private Image drawing;
     [SerializeField] private Sprite[] drawingSprites;
@@ -45,7 +46,7 @@ public class WipeChalkboard : DraggableTaskPanel, IGamepadCursor
     }
 
     private void OnDisable() =>
-        Cursor.visible = true;
+        UnityEngine.Cursor.visible = true;
 
     private void Update()
     {
@@ -58,19 +59,19 @@ public class WipeChalkboard : DraggableTaskPanel, IGamepadCursor
             if(hasCloth)
             {
                 heldItem.rect.anchoredPosition = Vector2.Lerp(heldItem.rect.anchoredPosition, anchoredPos + heldItem.offset, .25f);
-                Cursor.visible = false;
+                UnityEngine.Cursor.visible = false;
             }
             else
             {
                 heldItem.rect.anchoredPosition = Vector2.Lerp(heldItem.rect.anchoredPosition, anchoredPos + heldItem.offset, .25f);
-                Cursor.visible = true;
+                UnityEngine.Cursor.visible = true;
             }
         }
         else
         {
             if (RectTransformUtility.RectangleContainsScreenPoint(drawing.rectTransform, Input.mousePosition))
             {
-                Cursor.visible = false;
+                UnityEngine.Cursor.visible = false;
                 heldItemImage.rectTransform.position = Input.mousePosition;
                 heldItemImage.enabled = true;
 
@@ -127,7 +128,7 @@ public class WipeChalkboard : DraggableTaskPanel, IGamepadCursor
             }
             else
             {
-                Cursor.visible = true;
+                UnityEngine.Cursor.visible = true;
                 heldItemImage.enabled = false;
             }
 
@@ -166,7 +167,7 @@ public class WipeChalkboard : DraggableTaskPanel, IGamepadCursor
 
     #region GamepadCursor
 
-    public void OnGamepadConnected() => GamepadCursorController.SwitchSelection(closeButton);
+    public void OnGamepadConnected() => GamepadCursorController.Instance.SwitchSelection(closeButton);
 
     public void OnGamepadDisconnected(bool closingPanel)
     {

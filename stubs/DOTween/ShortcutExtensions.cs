@@ -14,6 +14,10 @@ namespace DG.Tweening
         public static Tweener DOFade(this AudioSource target, float endValue, float duration)
         { return DOTween.To(() => target.volume, v => target.volume = v, endValue, duration).On(target); }
 
+        /// <summary>Tweens the source's pitch.</summary>
+        public static Tweener DOPitch(this AudioSource target, float endValue, float duration)
+        { return DOTween.To(() => target.pitch, v => target.pitch = v, endValue, duration).On(target); }
+
         private static float Snap(float v, bool snapping) { return snapping ? (float)Math.Round(v) : v; }
 
         private static Vector3 Snap(Vector3 v, bool snapping) { return snapping ? new Vector3(Snap(v.x, true), Snap(v.y, true), Snap(v.z, true)) : v; }

@@ -31,6 +31,7 @@ namespace DG.Tweening
         internal int loops = 1;
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
+        internal UnityEngine.AnimationCurve easeCurve;
         internal bool independentUpdate, playing = true, active = true, started, complete;
         public TweenCallback onStart, onUpdate, onComplete;
         internal Sequence parent;
@@ -53,7 +54,7 @@ namespace DG.Tweening
             if (done && loops > 0) { loop = loops - 1; inLoop = duration; }
             float t = duration > 0f ? inLoop / duration : 1f;
             if (loopType == LoopType.Yoyo && loop % 2 == 1) { t = 1f - t; inLoop = duration - inLoop; }
-            Apply(inLoop, Evaluate(ease, t));
+            Apply(inLoop, easeCurve != null ? easeCurve.Evaluate(t) : Evaluate(ease, t));
             onUpdate?.Invoke();
             if (done && !complete) { complete = true; onComplete?.Invoke(); }
             else if (!done) complete = false;

@@ -175,6 +175,18 @@ namespace UnityEngine.InputSystem
         public static Gamepad current { get; private set; }
         public static ReadOnlyArray<Gamepad> all => new ReadOnlyArray<Gamepad>(InputSystem.deviceList.FindAll(d => d is Gamepad).ConvertAll(d => (Gamepad)d).ToArray());
 
+        /// <summary>The speeds the rumble motors were last set to (0 to 1): the low-frequency (left) and high-frequency (right) motor.</summary>
+        public float lowFrequencyMotorSpeed { get; private set; }
+        public float highFrequencyMotorSpeed { get; private set; }
+
+        public void SetMotorSpeeds(float lowFrequency, float highFrequency)
+        {
+            lowFrequencyMotorSpeed = lowFrequency;
+            highFrequencyMotorSpeed = highFrequency;
+        }
+
+        public void ResetHaptics() => SetMotorSpeeds(0f, 0f);
+
         public ButtonControl buttonSouth { get; private set; }
         public ButtonControl buttonNorth { get; private set; }
         public ButtonControl buttonEast { get; private set; }

@@ -38,6 +38,9 @@ namespace UnityEngine.InputSystem
         public static ReadOnlyArray<InputDevice> devices => new ReadOnlyArray<InputDevice>(deviceList.ToArray());
         public static event Action<InputDevice, InputDeviceChange> onDeviceChange;
 
+        /// <summary>Raised after each frame of input has been applied.</summary>
+        public static event Action onAfterUpdate;
+
         // The project-wide actions.
         public static InputActionAsset actions { get; set; }
 
@@ -96,6 +99,7 @@ namespace UnityEngine.InputSystem
             foreach (var e in events) e();
             foreach (var a in enabledActions.ToArray()) a.Evaluate();
             foreach (var r in rebinds.ToArray()) r.Evaluate();
+            onAfterUpdate?.Invoke();
         }
 
         // Every control (or device) a path names ("<Keyboard>/space", "<Mouse>", "<Gamepad>/leftStick/x", "/Mouse1/position", "*/leftButton").

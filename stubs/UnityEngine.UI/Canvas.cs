@@ -16,6 +16,7 @@ namespace UnityEngine
         private float m_ScaleFactor = 1f;
         public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
+        public float planeDistance { get; set; } = 100f;
         public bool overrideSorting { get; set; }
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";

@@ -39,8 +39,11 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, false, position, rotation);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, false, position, rotation);
 
-        /// <summary>Destroys the object after the current frame (or after t seconds).</summary>
-        public static void Destroy(Object obj, float t = 0f)
+        /// <summary>Destroys the object after the current frame.</summary>
+        public static void Destroy(Object obj) => Destroy(obj, 0f);
+
+        /// <summary>Destroys the object after t seconds (after the current frame for 0).</summary>
+        public static void Destroy(Object obj, float t)
         {
             if (IsNull(obj)) return;
             EngineLoop.ScheduleDestroy(obj, t);

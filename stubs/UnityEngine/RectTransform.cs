@@ -13,6 +13,17 @@ namespace UnityEngine
         public Vector2 pivot { get => m_Pivot; set => m_Pivot = value; }
         public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
 
+        public enum Axis { Horizontal, Vertical }
+
+        /// <summary>Makes the rect the size along the axis, keeping its anchors (the size less the anchors' stretch).</summary>
+        public void SetSizeWithCurrentAnchors(Axis axis, float size)
+        {
+            if (axis == Axis.Horizontal)
+                m_SizeDelta.x = size - ParentRect.size.x * (m_AnchorMax.x - m_AnchorMin.x);
+            else
+                m_SizeDelta.y = size - ParentRect.size.y * (m_AnchorMax.y - m_AnchorMin.y);
+        }
+
         Rect ParentRect => parent is RectTransform p ? p.rect : new Rect(0f, 0f, 0f, 0f);
 
         // Where anchoredPosition is measured from, in the parent's local space.

@@ -7,6 +7,8 @@ using Xunit;
 
 namespace Tests.Epic
 {
+    using Helper = global::Epic.OnlineServices.Helper;
+
     public class WrapperTests
     {
         [Fact]

@@ -19,7 +19,7 @@ namespace ClawMachine
     }
     
     [Serializable]
-    public class FrontPanelData
+    public partial class FrontPanelData
     {
         public bool isUnlocked;
         public GachaCost costToPlay;

@@ -6,7 +6,7 @@ using UnityEngine;
 namespace ClawMachine
 {
     [Serializable]
-    public class GameLogs
+    public partial class GameLogs
     {
         /// <summary>
         /// This field is private and not marked for serialization, so it is not written out
@@ -40,7 +40,7 @@ namespace ClawMachine
     }
 
     [Serializable]
-    public class ReportSystemInfo
+    public partial class ReportSystemInfo
     {
         public string os;
         public string processor;

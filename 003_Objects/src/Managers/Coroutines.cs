@@ -28,6 +28,8 @@ namespace Managers
     /// </summary>
     public class RoleManager
     {
+        /// <summary>The roles' difficulty stars.</summary>
+        public readonly RoleDifficultyStar hasDifficultyStar = new RoleDifficultyStar();
     }
 
     /// <summary>

@@ -14,10 +14,12 @@ namespace Managers
         public static readonly GameSessionManager GameSessionManager = new GameSessionManager();
 
         public static TimerManager TimerManager => StaticInstanceHandler<TimerManager>.Instance;
+
+        public static WeaponsManager WeaponsManager => StaticInstanceHandler<WeaponsManager>.Instance;
     }
 
     /// <summary>Counts, per room, how often its important paths were asked to be recalculated.</summary>
-    public class RaycastManager
+    public partial class RaycastManager
     {
         private readonly Dictionary<string, int> pathRevisions = new Dictionary<string, int>();
 
@@ -31,7 +33,7 @@ namespace Managers
     }
 
     /// <summary>The keys of the session's alive entities and of those that can be spectated.</summary>
-    public class GameSessionManager
+    public partial class GameSessionManager
     {
         public readonly HashSet<string> AlivePlayers = new HashSet<string>();
 

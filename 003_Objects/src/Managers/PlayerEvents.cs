@@ -8,7 +8,7 @@ namespace Managers
     /// The local player's events: its kill ability unlocking, a hunt starting, the game ending;
     /// the abilities it starts and ends, and the replication it sends for its role.
     /// </summary>
-    public static class PlayerEvents
+    public static partial class PlayerEvents
     {
         /// <summary>The kills a player needs before its kill ability unlocks.</summary>
         public const int KILLS_TO_UNLOCK = 5;

@@ -62,7 +62,7 @@ namespace Managers
     /// The players of the match as the meeting's cards see them: their entities and infos by id
     /// or by their place in the match, the local player, and the votes each one got.
     /// </summary>
-    public class PlayersManager
+    public partial class PlayersManager
     {
         private static PlayersManager instance;
 

@@ -378,7 +378,7 @@ namespace Managers
         {
             return player.Id == PlayerVariables.LocalPlayerInGame.Id
                 ? Player(player)
-                : PlayerVariables.CurrentPlayer is PlayableEntity playable && playable.GetRole().IsImpostor &&
+                : PlayerVariables.CurrentPlayer is PlayableEntity playable && playable.IsImpostor &&
                   playable.LinkedPlayer.Id == player.Id
                     ? Player(player)
                     : Player(PlayerVariables.CurrentGames[0].playerHandler.GetNeighbours(PlayerVariables.LocalPlayerInGame.Id, exDead: true)

@@ -95,4 +95,11 @@ namespace Objects
             _ => 0f
         };
     }
+
+    /// <summary>Translates keys.</summary>
+    public static class StringLanguageExtensions
+    {
+        /// <summary>The key's text in the current language.</summary>
+        public static string Language(this string key) => Localization.Instance.GetLocalizedString(key);
+    }
 }

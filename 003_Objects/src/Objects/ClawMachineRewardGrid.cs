@@ -10,7 +10,7 @@ namespace Objects
 	/// Prize-machine version of RewardGrid, adding a prize prefab, a seasonal header and a gacha
 	/// info panel.
 	/// </summary>
-	public class ClawMachineRewardGrid : MonoBehaviour
+	public partial class ClawMachineRewardGrid : MonoBehaviour
 	{
 		[SerializeField]
 		private Sprite Silver;

@@ -7,6 +7,8 @@ namespace Objects
 {
     public partial class GameSettings
     {
+        /// <summary>The role dictionary's fields are found by role name whatever its case.</summary>
+        private const System.Reflection.BindingFlags FieldFlags = System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.IgnoreCase;
         
         /// <summary>
         /// The settings of the roles. When the host updates a slider, the dictionary is modified, and then the ui text and slider value are switched.
@@ -21,19 +23,19 @@ namespace Objects
         {
             var roleSettings = EmptyRoleDict();
             var chObj = typeof(RoleDictionary);
-            for (var i = 0; i < RoleSettings.CompleteRoleOrder.Length; i++)
+            for (var i = 0; i < Objects.RoleSettings.CompleteRoleOrder.Length; i++)
             {
                 // Roles in the blacklist are skipped, which must match ConvertRolesToDictionary;
                 // otherwise this side would ask for keys that were never written.
-                if(AdvancedRoleParameters.BlackList.All(a => a.Item1 != RoleSettings.CompleteRoleOrder[i]))
+                if(AdvancedRoleParameters.BlackList.All(a => a.Item1 != Objects.RoleSettings.CompleteRoleOrder[i]))
                 {
-                    var rName = Enum.GetName(typeof(RoleType), RoleSettings.CompleteRoleOrder[i]);
-                    // Only valid role types are read. Field lookup uses the enum name, so each
-                    // RoleType name must match a public field of RoleDictionary exactly, or
+                    var rName = Enum.GetName(typeof(RoleType), Objects.RoleSettings.CompleteRoleOrder[i]);
+                    // Only valid role types are read. Field lookup uses the enum name whatever its
+                    // case, so each RoleType name must name a public field of RoleDictionary, or
                     // GetField returns null and the next call throws.
-                    if (!RoleInfo.ValidRoleTypes.Contains(RoleSettings.CompleteRoleOrder[i])) continue;
+                    if (!RoleInfo.ValidRoleTypes.Contains(Objects.RoleSettings.CompleteRoleOrder[i])) continue;
 
-                    var info = chObj.GetField(rName).GetValue(roleSettings);
+                    var info = chObj.GetField(rName, FieldFlags).GetValue(roleSettings);
                     var roleInfo = info as RoleInfo;
 
                     // Values arrive as floats and are cast to int, which drops any fraction, for
@@ -45,16 +47,16 @@ namespace Objects
 
                     // Written back through reflection after editing. If RoleDictionary fields hold
                     // value types, this write-back is what keeps the change.
-                    chObj.GetField(rName).SetValue(roleSettings, roleInfo);
+                    chObj.GetField(rName, FieldFlags).SetValue(roleSettings, roleInfo);
                 }
             }
 
             // Duo roles are handled after the normal pass and overwrite it: their counts are fixed
             // at one crewmate and no impostors, and only chance and team come from the map.
-            foreach (var dr in RoleSettings.DuoRoles)
+            foreach (var dr in Objects.RoleSettings.DuoRoles)
             {
                 var rName = Enum.GetName(typeof(RoleType), dr.type);
-                var info = chObj.GetField(rName).GetValue(roleSettings);
+                var info = chObj.GetField(rName, FieldFlags).GetValue(roleSettings);
                 var roleInfo = info as RoleInfo;
                 
                 roleInfo.Chance = (int)dict[$"{rName}Chance"];
@@ -64,7 +66,7 @@ namespace Objects
                 // means different teams. This matches the 0/1 written in ConvertRolesToDictionary.
                 roleInfo.GetDuoRoleInfo().sameTeam = (int)dict[$"{rName}Team"] == 0;
                 
-                chObj.GetField(rName).SetValue(roleSettings, roleInfo);
+                chObj.GetField(rName, FieldFlags).SetValue(roleSettings, roleInfo);
             }
             
             return roleSettings;
@@ -101,14 +103,14 @@ namespace Objects
         public static void ConvertRolesToDictionary(RoleDictionary roleSettings, Dictionary<string, float> endDict)
         {
             var chObj = typeof(RoleDictionary);
-            for (var i = 0; i < RoleSettings.CompleteRoleOrder.Length; i++)
+            for (var i = 0; i < Objects.RoleSettings.CompleteRoleOrder.Length; i++)
             {
-                if(AdvancedRoleParameters.BlackList.All(a => a.Item1 != RoleSettings.CompleteRoleOrder[i]))
+                if(AdvancedRoleParameters.BlackList.All(a => a.Item1 != Objects.RoleSettings.CompleteRoleOrder[i]))
                 {
-                    var rName = Enum.GetName(typeof(RoleType), RoleSettings.CompleteRoleOrder[i]);
-                    if (!RoleInfo.ValidRoleTypes.Contains(RoleSettings.CompleteRoleOrder[i])) continue;
+                    var rName = Enum.GetName(typeof(RoleType), Objects.RoleSettings.CompleteRoleOrder[i]);
+                    if (!RoleInfo.ValidRoleTypes.Contains(Objects.RoleSettings.CompleteRoleOrder[i])) continue;
                     
-                    var info = chObj.GetField(rName).GetValue(roleSettings);
+                    var info = chObj.GetField(rName, FieldFlags).GetValue(roleSettings);
                     var roleInfo = info as RoleInfo;
                 
                     endDict[$"{rName}NumberOfCrewmates"] = roleInfo.NumberOfCrewmates;
@@ -118,10 +120,10 @@ namespace Objects
                 }
             }
             
-            foreach (var dr in RoleSettings.DuoRoles)
+            foreach (var dr in Objects.RoleSettings.DuoRoles)
             {
                 var rName = Enum.GetName(typeof(RoleType), dr.type);
-                var info = chObj.GetField(rName).GetValue(roleSettings);
+                var info = chObj.GetField(rName, FieldFlags).GetValue(roleSettings);
                 var roleInfo = info as RoleInfo;
                 var duoInfo = roleInfo.GetDuoRoleInfo();
 
@@ -450,7 +452,7 @@ namespace Objects
                 return true;
             }
 
-            var sameRolesDuo = RoleSettings.GetSameRolesOfSameDuo(type);
+            var sameRolesDuo = Objects.RoleSettings.GetSameRolesOfSameDuo(type);
             foreach (var a in sameRolesDuo)
             {
                 foreach (var ban in AdvancedRoleParameters.BlackList.Where(ban => ban.Item1 == a))
@@ -476,7 +478,7 @@ namespace Objects
                 return true;
             }
             
-            foreach (var a in AdvancedRoleParameters.BlackList.Where(a => RoleSettings.GetSameDuoRole(type) == a.Item1))
+            foreach (var a in AdvancedRoleParameters.BlackList.Where(a => Objects.RoleSettings.GetSameDuoRole(type) == a.Item1))
             {
                 gamemodeId = a.Item2;
                 return true;

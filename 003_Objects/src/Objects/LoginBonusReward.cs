@@ -19,7 +19,7 @@ namespace Objects
     /// Currency credited by a login bonus, as a type string and an int amount.
     /// </summary>
     [Serializable]
-    public class LoginBonusDeposit
+    public partial class LoginBonusDeposit
     {
         public string currencyType;
         public int value;

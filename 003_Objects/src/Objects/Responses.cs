@@ -211,7 +211,7 @@ namespace Objects
     /// responses read as 0, and string bodies read as null.
     /// </summary>
     [Serializable]
-    public class StringResponse : BackendResponse
+    public partial class StringResponse : BackendResponse
     {
         public string body;
     }

@@ -10,7 +10,7 @@ namespace Objects
 	/// Lays out reward entries from sprites and prefabs assigned in the inspector; MainMenu picks
 	/// the menu variant.
 	/// </summary>
-	public class RewardGrid : MonoBehaviour
+	public partial class RewardGrid : MonoBehaviour
 	{
 		[SerializeField]
 		private Sprite Silver;

@@ -7,7 +7,7 @@ namespace Objects {
 	/// Concrete subclass, because Unity cannot serialize an open generic type.
 	/// </summary>
 	[Serializable]
-	public class RoleDictionary : Utilities.SerializableDictionary<RoleType, SettingsHandler.MaybeToggleSettingValueHandler.MaybeState>
+	public partial class RoleDictionary : Utilities.SerializableDictionary<RoleType, SettingsHandler.MaybeToggleSettingValueHandler.MaybeState>
 	{
 		public RoleDictionary()
 		{

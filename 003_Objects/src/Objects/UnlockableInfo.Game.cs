@@ -7,5 +7,8 @@ namespace Objects
 
         /// <summary>Whether the cosmetic is animated (not a single picture).</summary>
         public bool isAnimation;
+
+        /// <summary>The cosmetic's unique id (its id).</summary>
+        public string UID => id;
     }
 }

@@ -7,7 +7,7 @@ namespace Utilities
     /// <summary>
     /// Starts coroutines that don't belong to any one object (they run on the shared coroutine runner).
     /// </summary>
-    public static class CoroutineHandler
+    public static partial class CoroutineHandler
     {
         public static Coroutine Start(IEnumerator routine) => CoroutinesHandler.StartStaticCoroutine(routine, null);
 

@@ -11,6 +11,8 @@ namespace Utilities
 
         public static void LogMessage(object message) => UnityEngine.Debug.Log(message);
 
+        public static void LogString(object message) => UnityEngine.Debug.Log(message);
+
         public static void LogWarning(object message) => UnityEngine.Debug.LogWarning(message);
 
         public static void PrintError(object message) => UnityEngine.Debug.LogError(message);

@@ -7,6 +7,18 @@ namespace Utilities
     /// </summary>
     public static partial class Utilities
     {
+        /// <summary>The result a server response's text carries: its "result" value when it has one, else the text itself ("" for none).</summary>
+        public static string ParseResponse(string response)
+        {
+            if (string.IsNullOrEmpty(response)) return string.Empty;
+            const string key = "\"result\":\"";
+            int start = response.IndexOf(key, System.StringComparison.Ordinal);
+            if (start < 0) return response.Trim();
+            start += key.Length;
+            int end = response.IndexOf('"', start);
+            return end < 0 ? response.Substring(start) : response.Substring(start, end - start);
+        }
+
         public static bool Approximately(float _a, float _b) => Mathf.Approximately(_a, _b);
 
         /// <summary>One element picked at random.</summary>

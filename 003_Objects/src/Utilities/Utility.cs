@@ -6,7 +6,7 @@ using Objects;
 namespace Utilities
 {
     /// <summary>The game's texts kept outside the code (its secondary texts), by key.</summary>
-    public static class Utility
+    public static partial class Utility
     {
         /// <summary>The secondary text of the key in the current language.</summary>
         public static string GetSecondaryTextFromJSON(string key) => Localization.Get(key);

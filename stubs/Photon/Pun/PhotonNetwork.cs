@@ -97,6 +97,9 @@ namespace Photon.Pun
 
         public static bool Reconnect() { return NetworkingClient.ReconnectToMaster(); }
 
+        /// <summary>Loads the scene (the real PUN also has the other clients follow when scene syncing is on).</summary>
+        public static void LoadLevel(string levelName) { UnityEngine.SceneManagement.SceneManager.LoadScene(levelName); }
+
         public static void Disconnect()
         {
             NetworkingClient.Disconnect();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using AWS.AppSync.Client;
+using BestHTTP;
 using Objects;
 using UnityEngine;
 
@@ -67,7 +68,7 @@ namespace APIs.AppSync
 			try
 			{
 				var tokenResponse = await FetchJWTToken();
-				if (tokenResponse.requestState == false || string.IsNullOrEmpty(tokenResponse.response.str))
+				if (tokenResponse.isFaulted || string.IsNullOrEmpty(tokenResponse.response.str))
 				{
 					isInitializing = false;
 					return RequestState.defaultResponse;
@@ -103,14 +104,14 @@ namespace APIs.AppSync
 			try
 			{
 				var initializeState = await InitializeIfNeeded();
-				if (initializeState.requestState == false)
+				if (initializeState.isFaulted)
 					return RequestState.defaultResponse;
 
 				var queryOptions = AppSyncQueries.GeneratePublishQuery(channel, dataObject);
 				var queryResponse = await client.PublishAsync<object>(queryOptions);
 
-				onPublishFinished?.Invoke(new RequestState(queryResponse.requestState, queryResponse.response));
-				return new RequestState(queryResponse.requestState, queryResponse.response);
+				onPublishFinished?.Invoke(new RequestState(!queryResponse.isFaulted, queryResponse.response));
+				return new RequestState(!queryResponse.isFaulted, queryResponse.response);
 			}
 			catch(Exception e)
 			{
@@ -124,14 +125,14 @@ namespace APIs.AppSync
 			try
 			{
 				var initializeState = await InitializeIfNeeded();
-				if (initializeState.requestState == false)
+				if (initializeState.isFaulted)
 					return RequestState.defaultResponse;
 
 				var queryOptions = AppSyncQueries.GeneratePublishQueryPersistence(channel, dataObject);
 				var queryResponse = await client.PublishAsync<object>(queryOptions);
 
-				onPublishFinished?.Invoke(new RequestState(queryResponse.requestState, queryResponse.response));
-				return new RequestState(queryResponse.requestState, queryResponse.response);
+				onPublishFinished?.Invoke(new RequestState(!queryResponse.isFaulted, queryResponse.response));
+				return new RequestState(!queryResponse.isFaulted, queryResponse.response);
 			}
 			catch (Exception e)
 			{
@@ -145,14 +146,14 @@ namespace APIs.AppSync
 			try
 			{
 				var initializeState = await InitializeIfNeeded();
-				if (initializeState.requestState == false)
+				if (initializeState.isFaulted)
 					return RequestResponse<DataPacket>.defaultResponse;
 
 				var queryOptions = AppSyncQueries.GenerateQueryQuery(channel);
 				var queryResponse = await client.QueryAsync<object>(queryOptions);
 
-				onQueryFinished?.Invoke(new RequestResponse<DataPacket>(queryResponse.requestState, queryResponse.response as DataPacket));
-				return new RequestResponse<DataPacket>(queryResponse.requestState, queryResponse.response as DataPacket);
+				onQueryFinished?.Invoke(new RequestResponse<DataPacket>(!queryResponse.isFaulted, queryResponse.response as DataPacket));
+				return new RequestResponse<DataPacket>(!queryResponse.isFaulted, queryResponse.response as DataPacket);
 			}
 			catch (Exception e)
 			{
@@ -166,7 +167,7 @@ namespace APIs.AppSync
 			try
 			{
 				var initializeState = await InitializeIfNeeded();
-				if (initializeState.requestState == false)
+				if (initializeState.isFaulted)
 					return RequestState.defaultResponse;
 
 				var queryOptions = AppSyncQueries.GenerateSubscriptionQuery(channel);
@@ -193,11 +194,11 @@ namespace APIs.AppSync
 				// The key is the query text plus the channel name. Subscribing twice to the same
 				// channel makes Add throw, which the catch turns into the default response while
 				// the copied client stays subscribed and untracked.
-				subscriptionQueries.Add(queryOptions.Query.OriginalString + $"{channel}", new KeyValuePair<Guid, Action<DataPacket>>(customGUID, callback));
-				subscriptionClients.Add(queryOptions.Query.OriginalString + $"{channel}", subSubscriptionClient);
-				onSubscribeFinished?.Invoke(new RequestState(subscriptionState.requestState, subscriptionState.response));
+				subscriptionQueries.Add(queryOptions.Query + $"{channel}", new KeyValuePair<Guid, Action<DataPacket>>(customGUID, callback));
+				subscriptionClients.Add(queryOptions.Query + $"{channel}", subSubscriptionClient);
+				onSubscribeFinished?.Invoke(new RequestState(!subscriptionState.isFaulted, subscriptionState.response));
 
-				return new RequestState(subscriptionState.requestState);
+				return new RequestState(!subscriptionState.isFaulted);
 			}
 			catch (Exception e)
 			{
@@ -222,7 +223,7 @@ namespace APIs.AppSync
 			try
 			{
 				var initializeState = await InitializeIfNeeded();
-				if (initializeState.requestState == false)
+				if (initializeState.isFaulted)
 					return RequestState.defaultResponse;
 
 				// Channels are cut into groups of GROUPING_LIMIT by position: with 450 entries the
@@ -264,12 +265,12 @@ namespace APIs.AppSync
 					// UnsubscribeFromMultipleChannels and DeInitialize still close it; only
 					// successful groups add their channels to groupedSubscriptionChannels.
 					groupedSubscriptionClients.Add(guid, subSubscriptionClient);
-					if (subscriptionState.requestState)
+					if (!subscriptionState.isFaulted)
 					{
 						groupedSubscriptionChannels.AddRange(splitChannelsCallbacks.Keys);
 					}
 
-					onSubscribeFinished?.Invoke(new RequestState(subscriptionState.requestState, subscriptionState.response));
+					onSubscribeFinished?.Invoke(new RequestState(!subscriptionState.isFaulted, subscriptionState.response));
 				}
 
 				// This reports success even if every group failed; per-group results reach the
@@ -288,7 +289,7 @@ namespace APIs.AppSync
 			try
 			{
 				var initializeState = await InitializeIfNeeded();
-				if (initializeState.requestState == false)
+				if (initializeState.isFaulted)
 					return RequestState.defaultResponse;
 
 				// The lookup is a substring match on the composite key, so the first key that

@@ -14,7 +14,7 @@ namespace APIs.AppSync
 
 	[Serializable]
 	[Obfuscation(Exclude = true)]
-	public class DataPacket
+	public partial class DataPacket
     {
 		public string senderId;
 		public DataPacketObject data;
@@ -26,7 +26,7 @@ namespace APIs.AppSync
 	/// </summary>
 	[Serializable]
 	[Obfuscation(Exclude = true)]
-	public class DataPacketObject
+	public partial class DataPacketObject
     {
 		public bool accepted;
 		public DataPacketStatusObject status;

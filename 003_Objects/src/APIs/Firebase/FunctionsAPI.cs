@@ -185,12 +185,12 @@ namespace APIs.Firebase
         {
 
             RequestResponse<T> response;
-            response = await RequestHelpers.CallFunction(CST_CF_URL, functionName, jsonData,
+            response = await RequestHelpers.CallFunction<T, object>(CST_CF_URL, functionName, jsonData,
                 FirebaseAuthHelpers.AccessToken, queries, false);
 
             if (!response.completedRequest && !await FirebaseAuthHelpers.CheckAccessToken(response.httpResponse, refreshIdTokenOnFallback))
             {
-                response = await RequestHelpers.CallFunction(CST_CF_URL, functionName, jsonData,
+                response = await RequestHelpers.CallFunction<T, object>(CST_CF_URL, functionName, jsonData,
                     FirebaseAuthHelpers.AccessToken, queries, false);
                 if (!response.completedRequest)
                 {

@@ -12,7 +12,7 @@ namespace APIs.Firebase
     /// <summary>
     /// A Firebase request's end and, on success, its data.
     /// </summary>
-    public class RequestResponse<T>
+    public partial class RequestResponse<T>
     {
         public RequestState state;
         public T Data;

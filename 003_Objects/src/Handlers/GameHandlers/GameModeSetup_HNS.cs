@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Handlers.GameHandlers;
 
-public class GameModeSetup_HNS : GameModeSetup
+public partial class GameModeSetup_HNS : GameModeSetup
 {
 	/// <summary>
 	/// Found and unfound detection each take a separate colour.

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Handlers.GameHandlers;
 
-public class GameModeSetup_Sandbox : GameModeSetup
+public partial class GameModeSetup_Sandbox : GameModeSetup
 {
 	public SandboxSettingHandler sandboxSettingHandler;
 

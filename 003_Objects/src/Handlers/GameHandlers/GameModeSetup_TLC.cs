@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Handlers.GameHandlers;
 
-public class GameModeSetup_TLC : GameModeSetup
+public partial class GameModeSetup_TLC : GameModeSetup
 {
 	/// <summary>
 	/// Plain GameObject, so no component type is enforced when assigning.

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Handlers.GameHandlers;
 
-public class GameModeSetup_ToT : GameModeSetup
+public partial class GameModeSetup_ToT : GameModeSetup
 {
 	/// <summary>
 	/// May be empty; nothing here checks its length.

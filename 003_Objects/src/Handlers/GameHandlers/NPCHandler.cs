@@ -1,5 +1,5 @@
 namespace Handlers.GameHandlers {
-    public class NPCHandler : UnityEngine.MonoBehaviour {
+    public partial class NPCHandler : UnityEngine.MonoBehaviour {
         [UnityEngine.SerializeField]
         private NPCInfo npcInfo;
         /// <summary>

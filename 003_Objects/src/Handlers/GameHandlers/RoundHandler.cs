@@ -4,7 +4,7 @@ using UnityEngine;
 namespace Handlers.GameHandlers
 {
     /// <summary>The round being played: the rules it runs under, and whether its scene has no room.</summary>
-    public class RoundHandler : MonoBehaviour
+    public partial class RoundHandler : MonoBehaviour
     {
         public static RoundHandler instance;
 

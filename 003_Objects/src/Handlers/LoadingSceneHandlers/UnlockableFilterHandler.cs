@@ -21,7 +21,7 @@ namespace Handlers.LoadingSceneHandlers
     /// keeps a single category selection in CategoryFilters, and pushes toggle states into each
     /// sub-tab's options on apply.
     /// </summary>
-    public class UnlockableFilterHandler : MonoBehaviour
+    public partial class UnlockableFilterHandler : MonoBehaviour
     {
         [Serializable]
         public class ColorOptionData

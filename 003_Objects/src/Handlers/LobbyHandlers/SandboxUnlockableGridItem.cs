@@ -5,7 +5,7 @@ namespace Handlers.LobbyHandlers {
     /// <summary>
     /// Grid entry pairing an unlockable with a sandbox cosmetic prefab.
     /// </summary>
-    public class SandboxUnlockableGridItem : GridItem {
+    public partial class SandboxUnlockableGridItem : GridItem {
         public UnlockableInfo unlockableInfo;
         public CosmeticSandboxUnlockable unlockablePrefab;
     }

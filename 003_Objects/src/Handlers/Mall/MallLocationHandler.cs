@@ -8,6 +8,9 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Utilities;
+using Managers;
+using Managers.GameManagers;
+using EventHandler = Handlers.GameHandlers.EventHandler;
 
 
 

@@ -60,7 +60,7 @@ namespace Handlers.PrefabAttachedHandlers
         
         public Vector2 WorldPositionToMinimapPosition(Vector2 worldPosition)
         {
-            return miniMapHandlerObj.GetMapPosition(worldPosition);
+            return miniMapHandlerObj.WorldPositionToMinimapPosition(worldPosition);
         }
 
         #region Position Updates
@@ -72,7 +72,7 @@ namespace Handlers.PrefabAttachedHandlers
 
             // Runs every frame and assumes miniMapHandlerObj has been set, which this class never
             // does itself.
-            myLocation = miniMapHandlerObj.GetMapPosition(miniMapHandlerObj.GetParentTransform().position);
+            myLocation = miniMapHandlerObj.WorldPositionToMinimapPosition(miniMapHandlerObj.GetParentTransform().position);
 
             map.SetFloat("_Unit_Grid_X", myLocation.x);
             map.SetFloat("_Unit_Grid_Y", myLocation.y);
@@ -80,15 +80,15 @@ namespace Handlers.PrefabAttachedHandlers
             // targetImages and bloodMoonImages each need at least two entries, and both entries in
             // a pair are kept at the same position.
             targetImages[0].transform.localPosition = targetImages[1].transform.localPosition =
-                miniMapHandlerObj.GetMapPosition(miniMapHandlerObj.GetPirateCenter().position);
-            esperImage.transform.localPosition = miniMapHandlerObj.GetMapPosition(miniMapHandlerObj.GetNearestObjective(true));
+                miniMapHandlerObj.WorldPositionToMinimapPosition(miniMapHandlerObj.GetPirateCenter().position);
+            esperImage.transform.localPosition = miniMapHandlerObj.WorldPositionToMinimapPosition(miniMapHandlerObj.GetNearestObjective(true));
             ManageSpecialBlips();
             
             // manage sabotage icon size
             var sabotageDist =
                 Vector2.Distance(
-                    miniMapHandlerObj.GetMapPosition(miniMapHandlerObj.GetParentTransform().position / 10),
-                    miniMapHandlerObj.GetMapPosition(GameplayManager.Instance.GetSabotageTransform().position / 10));
+                    miniMapHandlerObj.WorldPositionToMinimapPosition(miniMapHandlerObj.GetParentTransform().position / 10),
+                    miniMapHandlerObj.WorldPositionToMinimapPosition(GameplayManager.Instance.GetSabotageTransform().position / 10));
             // With _Show_Icon at 0 the icons grow as the player nears the sabotage; the 0.55 floor
             // caps size at about 18/0.55 ≈ 33 px.
             sabotageImage.rectTransform.sizeDelta = targetImages[0].rectTransform.sizeDelta = targetImages[1].rectTransform.sizeDelta = map.GetFloat("_Show_Icon") == 0
@@ -102,7 +102,7 @@ namespace Handlers.PrefabAttachedHandlers
             // Hiding the parent during minigames overrides the enabled flags set above.
             bloodMoonParent.SetActive(!MinigameEventManager.Instance.IsMinigameActive());
             bloodMoonImages[0].transform.localPosition = bloodMoonImages[1].transform.localPosition =
-                miniMapHandlerObj.GetMapPosition(miniMapHandlerObj.GetParentTransform().position);
+                miniMapHandlerObj.WorldPositionToMinimapPosition(miniMapHandlerObj.GetParentTransform().position);
         }
         #endregion
 
@@ -176,7 +176,7 @@ namespace Handlers.PrefabAttachedHandlers
                 safeZoneMaterial.SetFloat("_isCutout", 1);
                 var holePosition = (Vector2)safeZones[3].transform.position - safeZoneParentPos;
                 safeZoneMaterial.SetVector("_cutoutPosition",
-                    miniMapHandlerObj.GetMapPosition(holePosition));
+                    miniMapHandlerObj.WorldPositionToMinimapPosition(holePosition));
                 safeZoneMaterial.SetFloat("_cutoutSize",
                     safeZones[3].GetRadius() * rangePerArea / map.rectTransform.rect.width);
             }

@@ -6,7 +6,7 @@ namespace Handlers.Sandbox
     /// <summary>
     /// Empty subclass that gives sandbox cosmetics their own type.
     /// </summary>
-    public class CosmeticSandboxUnlockable : OutfitPresetUnlockable
+    public partial class CosmeticSandboxUnlockable : OutfitPresetUnlockable
     {
     }
 }

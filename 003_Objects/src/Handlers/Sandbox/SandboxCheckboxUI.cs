@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 namespace Handlers.Sandbox
 {
-    public class SandboxCheckboxUI : MonoBehaviour
+    public partial class SandboxCheckboxUI : MonoBehaviour
     {
         [SerializeField]
         private Toggle toggle;

@@ -6,7 +6,7 @@ namespace Handlers.Sandbox
     /// <summary>
     /// The sandbox's cheats in force; the whole set is kept in the player's prefs between sessions.
     /// </summary>
-    public static class SandboxController
+    public static partial class SandboxController
     {
         private const string SANDBOX_CHEATS_PREF = "SandboxCheats";
 

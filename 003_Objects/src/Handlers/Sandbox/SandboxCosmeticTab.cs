@@ -7,7 +7,7 @@ using UnityEngine.UI;
 namespace Handlers.Sandbox
 {
     #nullable disable
-    public class SandboxCosmeticTab : OutfitPresetCosmeticTab
+    public partial class SandboxCosmeticTab : OutfitPresetCosmeticTab
     {
         [Header("Sandbox")]
         [SerializeField]

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 namespace Handlers.Sandbox
 {
-    public class SandboxMapFeatureUI : MonoBehaviour
+    public partial class SandboxMapFeatureUI : MonoBehaviour
     {
         [SerializeField]
         private TextMeshProUGUI title;

@@ -6,7 +6,7 @@ using TMPro;
 
 namespace Handlers.Sandbox
 {
-    public class SandboxRoleSelectButton : MonoBehaviour
+    public partial class SandboxRoleSelectButton : MonoBehaviour
     {
         /// <summary>
         /// The four visual states a role button can show: normal, picked and enabled, picked and

@@ -7,7 +7,7 @@ using Utilities;
 
 namespace Handlers.Sandbox
 {
-    public class SandboxSabotageUI : MonoBehaviour
+    public partial class SandboxSabotageUI : MonoBehaviour
     {
         [System.Serializable]
         public struct SandboxSabotageIconData

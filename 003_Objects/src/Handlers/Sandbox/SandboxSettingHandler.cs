@@ -1,4 +1,3 @@
-// LEAD NOTE (the helper "sandbox" mends this file; other helpers leave it alone. Remove this line when done.)
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -31,10 +30,12 @@ using GameMaster = Managers.GameManagers.GameManager;
 using GameState = Managers.GameManagers.GameManager.GameState;
 using LocalPlayerEntity = Handlers.GameHandlers.PlayerHandlers.OwnedPlayerController;
 using UnlockableType = BaseUnlockablePrefabHandler.UnlockableType;
+using DebugLogger = Utilities.Log;
+using CoroutineBridgeHandler = CoroutinesHandler;
 
 namespace Handlers.Sandbox
 {
-    public class SandboxSettingHandler : MonoBehaviour
+    public partial class SandboxSettingHandler : MonoBehaviour
     {
         #region VARIABLES
 
@@ -257,7 +258,7 @@ namespace Handlers.Sandbox
             gooseCosmeticUIHandler.Init(default);
             
             unlockableFilterPanel.Init();
-            unlockableFilterPanel.onFilterApplied += Cosmetic_OnFilterApplied;
+            unlockableFilterPanel.OnFilterApplied += Cosmetic_OnFilterApplied;
             modularButtonHelper.SetupButton(filterButton, unlockableFilterPanel.ToggleFilterPanel, false, "close_filter");
             
             modularButtonHelper.SetupButton(randomOutfitButton, Cosmetic_SetRandomOutfit);
@@ -272,7 +273,7 @@ namespace Handlers.Sandbox
             colorButtonX = colorButtons.Select(c => c.GetComponentInChildren<TextMeshProUGUI>()).ToArray();
 
             // Tutorial
-            closeTutorialButton.Button.onClick.AddListener(ClosePanel);
+            closeTutorialButton.button.onClick.AddListener(ClosePanel);
 
             // Tab input handlers are hooked up half a second after Awake.
             DOVirtual.DelayedCall(DEFAULT_DELAY_IN_SECONDS, () =>
@@ -298,7 +299,7 @@ namespace Handlers.Sandbox
             
             if (unlockableFilterPanel)
             {
-                unlockableFilterPanel.onFilterApplied -= Cosmetic_OnFilterApplied;
+                unlockableFilterPanel.OnFilterApplied -= Cosmetic_OnFilterApplied;
             }
         }
 
@@ -532,7 +533,7 @@ namespace Handlers.Sandbox
                     keys = new List<string>(customizeUnlockables.Keys);
                     for (int i = 0; i < keys.Count; i++)
                     {
-                        if (customizeUnlockables[keys[i]] == null || !customizeUnlockables[keys[i]].unlockablePrefab)
+                        if (!customizeUnlockables[keys[i]] || !customizeUnlockables[keys[i]].unlockablePrefab)
                         {
                             continue;
                         }
@@ -648,7 +649,7 @@ namespace Handlers.Sandbox
             }
             else
             {
-                MainMusicManagerHandler.Instance.PlayEffect(AudioClipHandler.Instance.optionSelectedPanelSound);
+                AudioManager.PlaySound(AudioClipHandler.Instance.optionSelectedPanelSound);
             }
         }
 
@@ -809,7 +810,7 @@ namespace Handlers.Sandbox
                 return;
             }
 
-            DebugLogger.LogString($"[{DateTime.Now}][{Time.frameCount}] SandboxSettingHandler.SetSelectTarget - uniqueId {_playableEntity.uniqueId} selectTargetEntity {(selectTargetEntity == null ? null : selectTargetEntity.uniqueId)}");
+            DebugLogger.LogString($"[{DateTime.Now}][{Time.frameCount}] SandboxSettingHandler.SetSelectTarget - uniqueId {_playableEntity.UserID} selectTargetEntity {(selectTargetEntity == null ? null : selectTargetEntity.UserID)}");
             for (int i = 0; i < gooseBannerUnlockableHolder.childCount; i++)
             {
                 GameObject turnOnBannerObj = gooseBannerUnlockableHolder.GetChild(i).gameObject;
@@ -949,7 +950,7 @@ namespace Handlers.Sandbox
         /// </summary>
         public void DisableAllUIElements()
         {
-            bool playableEntityEnabledUi = GameMaster.Instance.localPlayerEntity.localEntity.sandboxPlayerStates.sandboxStateData.state == ESandboxState.Answering;
+            bool playableEntityEnabledUi = GameMaster.Instance.localPlayerEntity.localEntity.sandboxPlayerStates.sandboxState == ESandboxState.Answering;
             
             simulateMatchConditionsCheckbox.InitializeWithValue(playableEntityEnabledUi, true);
             
@@ -996,7 +997,7 @@ namespace Handlers.Sandbox
         {
             DebugLogger.LogString($"[{DateTime.Now}]][{Time.frameCount}] SandboxSettingHandler.RefreshAllTasks");
             // A connected player in the Idle sandbox state cannot reset tasks.
-            if (GameManager.ConnectedToGameServer && GameMaster.Instance.localPlayerEntity.localEntity.saveHandler.entitySandboxState == ESandboxState.Idle)
+            if (GameManager.ConnectedToGameServer && GameMaster.Instance.localPlayerEntity.localEntity.sandboxPlayerStates.sandboxState == ESandboxState.Idle)
             {
                 return;
             }
@@ -1007,7 +1008,7 @@ namespace Handlers.Sandbox
             }
             else
             {
-                MainMusicManagerHandler.Instance.PlayEffect(AudioClipHandler.Instance.applyButtonSound);
+                AudioManager.PlaySound(AudioClipHandler.Instance.applyButtonSound);
             }
 
             // Tasks reset locally when solo, standalone, or host. Other connected players only
@@ -1050,7 +1051,7 @@ namespace Handlers.Sandbox
         {
             PlayableEntity playableEntity = GameMaster.Instance.localPlayerEntity;
             
-            bool isInactiveLocalState = playableEntity.localEntity && playableEntity.localEntity.sandboxPlayerStates.sandboxStateData.state == ESandboxState.Idle;
+            bool isInactiveLocalState = playableEntity.localEntity && playableEntity.localEntity.sandboxPlayerStates.sandboxState == ESandboxState.Idle;
             bool isSandboxPlayer = playableEntity.isSandboxPlayer;
 
             // Only sandbox players outside the Idle state can toggle the roof.
@@ -1065,7 +1066,7 @@ namespace Handlers.Sandbox
             }
             else
             {
-                MainMusicManagerHandler.Instance.PlayEffect(AudioClipHandler.Instance.applyButtonSound);
+                AudioManager.PlaySound(AudioClipHandler.Instance.applyButtonSound);
             }
 
             SandboxSandboxSettingsHandler.Instance.toggleMatchConditions = enable;
@@ -1093,7 +1094,7 @@ namespace Handlers.Sandbox
             }
             else
             {
-                MainMusicManagerHandler.Instance.PlayEffect(AudioClipHandler.Instance.applyButtonSound);
+                AudioManager.PlaySound(AudioClipHandler.Instance.applyButtonSound);
             }
 
             bool isConnectedToHost = GameManager.ConnectedToGameServer;
@@ -1308,7 +1309,7 @@ namespace Handlers.Sandbox
         /// </summary>
         private void CheckForMapSpecificPages()
         {
-            bool hasDestructibles = GameMaster.Instance.mapManager.destructionManager.totalDestructibles > 0;
+            bool hasDestructibles = GameModeController.Instance.HasMapFeature(EMapFeature.DestroyableBuildings);
             bool hasWheelOfFates = WheelOfEffectsEvent.Instance;
             
             if (hasDestructibles)
@@ -1416,38 +1417,38 @@ namespace Handlers.Sandbox
             }
             roleSelectButtons = new List<SandboxRoleSelectButton>();
         
-            bool aggressorSelect = roleFactionButtons[0].ButtonStatus == ButtonStatus.Selected;
-            bool civilianSelect = roleFactionButtons[1].ButtonStatus == ButtonStatus.Selected;
+            bool aggressorSelect = roleFactionButtons[0].GetIsSelected();
+            bool civilianSelect = roleFactionButtons[1].GetIsSelected();
         
             if (aggressorSelect)
             {
-                SpawnRoleSelectButton(RoleType.Chaser, ESandboxRoleSelectButtonState.Selected);
-                SpawnRoleSelectButton(RoleType.Gamel, ESandboxRoleSelectButtonState.Selected);
-                SpawnRoleSelectButton(RoleType.Castor, ESandboxRoleSelectButtonState.Selected);
-                SpawnRoleSelectButton(RoleType.Altair, ESandboxRoleSelectButtonState.Selected);
-                SpawnRoleSelectButton(RoleType.Dolos, ESandboxRoleSelectButtonState.Selected);
+                SpawnRoleSelectButton(RoleType.Chaser, ESandboxRoleSelectButtonState.Normal);
+                SpawnRoleSelectButton(RoleType.Gamel, ESandboxRoleSelectButtonState.Normal);
+                SpawnRoleSelectButton(RoleType.Castor, ESandboxRoleSelectButtonState.Normal);
+                SpawnRoleSelectButton(RoleType.Altair, ESandboxRoleSelectButtonState.Normal);
+                SpawnRoleSelectButton(RoleType.Dolos, ESandboxRoleSelectButtonState.Normal);
             }
             else if (civilianSelect)
             {
-                SpawnRoleSelectButton(RoleType.Soldier, ESandboxRoleSelectButtonState.Selected);
-                SpawnRoleSelectButton(RoleType.Doctor, ESandboxRoleSelectButtonState.Selected);
-                SpawnRoleSelectButton(RoleType.Landlord, ESandboxRoleSelectButtonState.Selected);
-                SpawnRoleSelectButton(RoleType.Magician, ESandboxRoleSelectButtonState.Selected);
-                SpawnRoleSelectButton(RoleType.Pollux, ESandboxRoleSelectButtonState.Selected);
+                SpawnRoleSelectButton(RoleType.Soldier, ESandboxRoleSelectButtonState.Normal);
+                SpawnRoleSelectButton(RoleType.Doctor, ESandboxRoleSelectButtonState.Normal);
+                SpawnRoleSelectButton(RoleType.Landlord, ESandboxRoleSelectButtonState.Normal);
+                SpawnRoleSelectButton(RoleType.Magician, ESandboxRoleSelectButtonState.Normal);
+                SpawnRoleSelectButton(RoleType.Pollux, ESandboxRoleSelectButtonState.Normal);
             }
             else
             {
-                SpawnRoleSelectButton(RoleType.Soldier, ESandboxRoleSelectButtonState.Selected);
-                SpawnRoleSelectButton(RoleType.Doctor, ESandboxRoleSelectButtonState.Selected);
-                SpawnRoleSelectButton(RoleType.Landlord, ESandboxRoleSelectButtonState.Selected);
-                SpawnRoleSelectButton(RoleType.Magician, ESandboxRoleSelectButtonState.Selected);
-                SpawnRoleSelectButton(RoleType.Pollux, ESandboxRoleSelectButtonState.Selected);
+                SpawnRoleSelectButton(RoleType.Soldier, ESandboxRoleSelectButtonState.Normal);
+                SpawnRoleSelectButton(RoleType.Doctor, ESandboxRoleSelectButtonState.Normal);
+                SpawnRoleSelectButton(RoleType.Landlord, ESandboxRoleSelectButtonState.Normal);
+                SpawnRoleSelectButton(RoleType.Magician, ESandboxRoleSelectButtonState.Normal);
+                SpawnRoleSelectButton(RoleType.Pollux, ESandboxRoleSelectButtonState.Normal);
                 
-                SpawnRoleSelectButton(RoleType.Chaser, ESandboxRoleSelectButtonState.Selected);
-                SpawnRoleSelectButton(RoleType.Gamel, ESandboxRoleSelectButtonState.Selected);
-                SpawnRoleSelectButton(RoleType.Castor, ESandboxRoleSelectButtonState.Selected);
-                SpawnRoleSelectButton(RoleType.Altair, ESandboxRoleSelectButtonState.Selected);
-                SpawnRoleSelectButton(RoleType.Dolos, ESandboxRoleSelectButtonState.Selected);
+                SpawnRoleSelectButton(RoleType.Chaser, ESandboxRoleSelectButtonState.Normal);
+                SpawnRoleSelectButton(RoleType.Gamel, ESandboxRoleSelectButtonState.Normal);
+                SpawnRoleSelectButton(RoleType.Castor, ESandboxRoleSelectButtonState.Normal);
+                SpawnRoleSelectButton(RoleType.Altair, ESandboxRoleSelectButtonState.Normal);
+                SpawnRoleSelectButton(RoleType.Dolos, ESandboxRoleSelectButtonState.Normal);
             }
             
             DebugLogger.LogString($"[{DateTime.Now}]][{Time.frameCount}] SandboxSettingHandler.PopulateRoleSelectContainer FINISHED");
@@ -1484,11 +1485,11 @@ namespace Handlers.Sandbox
             DebugLogger.LogString($"[{DateTime.Now}]][{Time.frameCount}] SandboxSettingHandler.RoleSelect_SelectRoleToChangeTo");
             if (roleSelected)
             {
-                roleSelected.RoleSelectButtonState = ESandboxRoleSelectButtonState.Selected;
+                roleSelected.RoleSelectButtonState = ESandboxRoleSelectButtonState.Normal;
             }
         
             roleSelected = sandboxRoleButton;
-            roleSelected.RoleSelectButtonState = ESandboxRoleSelectButtonState.Highlighted;
+            roleSelected.RoleSelectButtonState = ESandboxRoleSelectButtonState.PickedEnabled;
         }
         
         private void RoleSelect_SetRoleInfo()
@@ -1573,13 +1574,13 @@ namespace Handlers.Sandbox
         public void RoleSelect_ChangeRoleSelectFaction(int faction)
         {
             DebugLogger.LogString($"[{DateTime.Now}]][{Time.frameCount}] SandboxSettingHandler.RoleSelect_ChangeRoleSelectFaction this: {faction}");
-            roleFactionButtons[faction].OnSelect();
-            roleFactionButtons[faction == 0 ? 1 : 0].OnUnSelect();
+            roleFactionButtons[faction].SelectButton(true);
+            roleFactionButtons[faction == 0 ? 1 : 0].SelectButton(false);
             
             PopulateRoleSelectContainer();
             
             // Based on surveillance sabotage, hide map
-            int aggressorFactionIndex = SandboxHelper.IndexOf((int)EFaction.Aggressors, gamepadNavHelper.tabs[0].faction);
+            int aggressorFactionIndex = SandboxHelper.IndexOf(gamepadNavHelper.tabs[0].faction, (int)EFaction.Aggressors);
             
             SandboxMapFeatureUI sandboxMapFeatureUI = GetSandboxMapFeatureUI(EMapFeature.Revealers);
             if (sandboxMapFeatureUI != null)
@@ -1704,7 +1705,7 @@ namespace Handlers.Sandbox
             mapScrollRect.velocity = Vector2.zero;
             
             Cosmetic_SetPageInfo();
-            Cosmetic_SetSelectedType(selectedCosmeticTab.type);
+            Cosmetic_SetSelectedType(selectedCosmeticTab.CosmeticType);
 
             string unlockableName = GameSettingsHandler.SandboxUserSettings.unlockableSelected[cosmeticSelectedType].unlockableName;
             string matchingPrompt = customizeUnlockables[unlockableName].unlockablePrefab.unlockableInfo.unlockablePrompts[0];
@@ -2225,17 +2226,17 @@ namespace Handlers.Sandbox
 
                 if (GameManager.ConnectedToGameServer)
                 {
-                    FeatureLockedTooltip featureLockedTooltip = temporary.transform.EnsureComponent<FeatureLockedTooltip>();
-                    featureLockedTooltip.eventTrigger = temporary.transform.EnsureComponent<EventTrigger>();
+                    FeatureLockedTooltip featureLockedTooltip = global::Utilities.ComponentExtensions.GetOrAddComponent<FeatureLockedTooltip>(temporary.transform);
+                    featureLockedTooltip.eventTrigger = global::Utilities.ComponentExtensions.GetOrAddComponent<EventTrigger>(temporary.transform);
                     featureLockedTooltip.OnAwake();
                     featureLockedTooltip.LongPressWipe(warningText);
                 }
 
                 // Layer 5 is Unity's built-in UI layer.
-                DestructibleFramesDoorsHandler.SetLayerRecursively(temporary.gameObject, 5);
+                temporary.gameObject.SetLayerAllChildren(5);
                 temporary.transform.localPosition = new Vector3(0f, -1.5f, 10f);
 
-                DestructibleFramesDoorsHandler.SetLayerRecursively(unlockableHandler.gameObject, 5);
+                unlockableHandler.gameObject.SetLayerAllChildren(5);
 
                 customizeUnlockables[unlockableHandler.unlockableInfo.uniqueName].SetCosmetic(unlockableHandler);
             }
@@ -2290,7 +2291,7 @@ namespace Handlers.Sandbox
         {
             foreach (string key in itemGrid.Keys)
             {
-                if (itemGrid[key] == null || !itemGrid[key].unlockablePrefab)
+                if (!itemGrid[key] || !itemGrid[key].unlockablePrefab)
                 {
                     DebugLogger.LogString($"[{DateTime.Now}][{Time.frameCount}] SandboxSettingHandler.Cosmetic_ClearItemsInGrid null for {key}");
                     continue;
@@ -2317,7 +2318,7 @@ namespace Handlers.Sandbox
 
                 if (destroy)
                 {
-                    Destroy(itemGrid[key].mainObject);
+                    Destroy(itemGrid[key].gameObject);
                 }
             }
 
@@ -2766,9 +2767,9 @@ namespace Handlers.Sandbox
             else
             {
                 if (open)
-                    AudioTrackHandler.Instance.PlayEffect(AudioClipHandler.Instance.colorMenuOpenSound);
+                    AudioManager.PlaySound(AudioClipHandler.Instance.colorMenuOpenSound);
                 else
-                    AudioTrackHandler.Instance.PlayEffect(AudioClipHandler.Instance.colorMenuCloseSound);
+                    AudioManager.PlaySound(AudioClipHandler.Instance.colorMenuCloseSound);
             }
         }
 
@@ -3035,7 +3036,7 @@ namespace Handlers.Sandbox
             int findCosmeticTabIndex = -1;
             for (int i = 0; i < cosmeticTabs.Count; i++)
             {
-                if (!cosmeticTabs[i].IsSelected)
+                if (!cosmeticTabs[i].isSelected)
                 {
                     continue;
                 }
@@ -3661,7 +3662,7 @@ namespace Handlers.Sandbox
             MainUIButtonHandler oppositeButton = next ? previousPageButton : nextPageButton;
             // The page only changes while the opposite button is non-interactable. That button is
             // then re-enabled.
-            bool active = oppositeButton.MainUIButton.interactable == false;
+            bool active = oppositeButton.Button.interactable == false;
 
             resultPageNumber += next ? 1 : -1;
             if (active)
@@ -3669,7 +3670,7 @@ namespace Handlers.Sandbox
                 Tutorial_SetPage(resultPageNumber);
             }
 
-            oppositeButton.SetButtonEnabled(true);
+            oppositeButton.SetInteractable(true);
         }
         #endregion
 

@@ -6,7 +6,7 @@ using UnityEngine.InputSystem;
 
 namespace Handlers.Sandbox
 {
-    public class SandboxWheelOfEffectsUI : MonoBehaviour
+    public partial class SandboxWheelOfEffectsUI : MonoBehaviour
     {
         /// <summary>
         /// Serializable so the array shows in the Inspector, where each entry pairs a button with

@@ -156,7 +156,7 @@ public class RoleChanceHandler : MonoBehaviour
 }
 
 /// <summary>The settings screen: its role panel, its goose chance, the panel shown and its help popup.</summary>
-public class SettingsHandler : MonoBehaviour
+public partial class SettingsHandler : MonoBehaviour
 {
 	public static SettingsHandler Instance { get; private set; }
 

@@ -11,7 +11,17 @@ public class MaybeToggleSettingValueHandler : SettingValueHandler
 	{
 		No,
 		Yes,
-		Maybe
+		Maybe,
+		/// <summary>The chance steps of a role setting: off and on are No and Yes; the rest give a role its chance.</summary>
+		OFF = No,
+		ON = Yes,
+		PLS20 = Maybe + 1,
+		PLS40,
+		PLS60,
+		PLS80,
+		NORMAL,
+		LOW,
+		HIGH
 	}
 
 	public Button button;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Cysharp.Threading.Tasks;
 using UnityEngine;
 using GooseGoosePlugin.Engine.AI;
 using UnityEngine.Serialization;
@@ -12,7 +11,7 @@ namespace Managers.GameManagers
     /// Pools AI controllers per type under one parent transform each, reusing despawned controllers
     /// before instantiating new ones up to the configured cap.
     /// </summary>
-    public class AIEntityManager : Singleton<AIEntityManager>
+    public partial class AIEntityManager : Singleton<AIEntityManager>
     {
         [SeparatorAttribute("Refs", true)]
         [SerializeField] private Transform parentAI;
@@ -261,7 +260,7 @@ namespace Managers.GameManagers
                     AIController aiPrefab = null;
                     for (int i = 0; i < cache.Prefabs.Length; i++)
                     {
-                        if (cache.Prefabs[i].AIType == _data.AIType)
+                        if (cache.Prefabs[i].GetAIEntityType() == _data.AIType)
                         {
                             aiPrefab = cache.Prefabs[i];
                             break;
@@ -275,21 +274,21 @@ namespace Managers.GameManagers
                         // The new instance is registered under the server's unique id and placed
                         // at the spawn point before Spawn runs.
                         foundAIController = (AIController) inst.GetComponent<UIMasterController>().Register(_data.UniqueId);
-                        foundAIController.teleport(_spawnPosition);
+                        foundAIController.SetPosition(_spawnPosition);
                     }
                 }
             }
 
             // cached ai controller found, start respawn procedure
-            if (foundAIController?.GetAIType() == _data.AIType)
+            if (foundAIController?.GetAIEntityType() == _data.AIType)
             {
                 // start spawning procedure
-                foundAIController.Spawn(_data, _speed, _canBeSpectate, _despawnEffect, _properties, _cosmetics);
+                foundAIController.Spawn(_data, _spawnPosition, _speed, _canBeSpectate, _despawnEffect, _properties, _cosmetics);
 
                 // re-arrange order of the AIEntities parent
-                var index = foundAIController.GetSiblingIndex();
+                var index = foundAIController.transform.GetSiblingIndex();
                 // Moves the controller one sibling slot earlier; index 0 stays at 0.
-                foundAIController.SetSiblingIndex(index == 0 ? 0 : index - 1);
+                foundAIController.transform.SetSiblingIndex(index == 0 ? 0 : index - 1);
 
                 // re-arrange all AI entities controllers BASED on the ORDER of the parents
                 {
@@ -318,13 +317,13 @@ namespace Managers.GameManagers
         /// </summary>
         public void DespawnAIEntity(AIEntityData _data, EAIStopReason _stopReason, bool _stopEffect)
         {
-            var controller = GetAIControllers(_data.AIType).FirstOrDefault(n => n.uniqueId == _data.UniqueId);
+            var controller = GetAIControllers(_data.AIType).FirstOrDefault(n => n.id == _data.UniqueId);
             controller?.Despawn(_stopReason, _stopEffect);
         }
 
         public void MoveAIEntity(AIEntityData _data, Vector2 _position, string _targetId)
         {
-            var controller = GetAIControllers(_data.AIType).FirstOrDefault(n => n.uniqueId == _data.UniqueId);
+            var controller = GetAIControllers(_data.AIType).FirstOrDefault(n => n.id == _data.UniqueId);
             controller?.Move(_position, _targetId);
         }
 
@@ -333,7 +332,7 @@ namespace Managers.GameManagers
             // Looks up by the parent's children rather than the pool list, so a controller not yet
             // in the pool can still be teleported.
             if (AIControllerExists(_data.AIType, _data.UniqueId, out var _controller))
-                _controller.teleport(_position);
+                _controller.SetPosition(_position);
         }
 
         #endregion
@@ -355,7 +354,7 @@ namespace Managers.GameManagers
 
         public void OnAIEntityGenerateEffect(AIEntityData _data, AIEntityEffectData _effect)
         {
-            var controller = GetAIControllers(_data.AIType).FirstOrDefault(n => n.uniqueId == _data.UniqueId);
+            var controller = GetAIControllers(_data.AIType).FirstOrDefault(n => n.id == _data.UniqueId);
             if (controller != null)
             {
                 // The controller stops before the activating item gets the effect, so the item
@@ -371,10 +370,10 @@ namespace Managers.GameManagers
 
         public void OnAIEntityPropertyUpdate(AIEntityData _data, AIEntityPropertiesData _properties)
         {
-            var controller = GetAIControllers(_data.AIType).FirstOrDefault(n => n.uniqueId == _data.UniqueId);
+            var controller = GetAIControllers(_data.AIType).FirstOrDefault(n => n.id == _data.UniqueId);
             if (controller != null)
             {
-                controller.ApplyProperties(_properties);
+                controller.UpdateProperties(_properties);
             }
         }
 
@@ -441,9 +440,8 @@ namespace Managers.GameManagers
                     List<AIController> activeAIControllers = AIEntities[_AIType];
                     for (int i_ai = 0; i_ai < activeAIControllers.Count; i_ai++)
                     {
-                        // Speed updates run fire-and-forget; this loop does not wait for any of
-                        // them.
-                        activeAIControllers[i_ai].UpdateSpeed(_speedModifier).Forget();
+                        // Each AI of the type takes the speed modifier.
+                        activeAIControllers[i_ai].UpdateGlobalModifiers(_speedModifier);
                     }
                 }
                 // update ALL ais
@@ -453,7 +451,7 @@ namespace Managers.GameManagers
                     {
                         for (int i_ai = 0; i_ai < i_aiList.Value.Count; i_ai++)
                         {
-                            i_aiList.Value[i_ai].UpdateSpeed(_speedModifier).Forget();
+                            i_aiList.Value[i_ai].UpdateGlobalModifiers(_speedModifier);
                         }
                     }
                 }
@@ -586,7 +584,7 @@ namespace Managers.GameManagers
                 {
                     for (int i = 0; i < aiControllers.Count; i++)
                         if (aiControllers[i].gameObject.activeSelf)
-                            result |= aiControllers[i].IsTargetedBy(_targetedUserId); // if targetId passed and found, result will be true
+                            result |= aiControllers[i].HasThisTarget(_targetedUserId); // if targetId passed and found, result will be true
                 }
             }
 
@@ -608,7 +606,7 @@ namespace Managers.GameManagers
                         for (int i = 0; i < aiParent.childCount; i++)
                         {
                             var child = aiParent.GetChild(i);
-                            if (child != null && child.TryGetComponent(out entity) && entity.uniqueId == _uniqueId)
+                            if (child != null && child.TryGetComponent(out entity) && entity.id == _uniqueId)
                                 return true;
                         }
                 }
@@ -695,7 +693,7 @@ namespace Managers.GameManagers
                 {
                     for (int i = 0; i < aiControllers.Count; i++)
                     {
-                        if (aiControllers[i].uniqueId == _uniqueId)
+                        if (aiControllers[i].id == _uniqueId)
                         {
                             _foundAIController = aiControllers[i];
                             break;

@@ -64,7 +64,7 @@ namespace Managers.GameManagers
         /// Assigning a task locally opens its panel entry by task ID and IO type; the completion
         /// hook does nothing, so closing is handled elsewhere.
         /// </summary>
-        public void OnLocalTaskAssign(Objects.GameTask task) => IOActivator.Instance.ActivateEntry(task.ID, task.IOType);
+        public void OnLocalTaskAssign(Objects.GameTask task) => IOActivator.Instance.ActivateEntry(task.taskId, task.IOType);
         public bool IsTaskAssignable(string taskId) => true;
         public void OnLocalTaskCompleted(string taskId) {}
         public void OnSabotageStart(string _sabotageId) {}
@@ -95,14 +95,14 @@ namespace Managers.GameManagers
         /// </summary>
         public override void ResetIOs()
         {
-            dailyReport.Reset();
-            intercomFix.Reset();
-            testHotWater.Reset();
-            sendSignal.Reset();
-            genomeSequencer.Reset();
-            reactorStatusCheck.Reset();
-            initiateWarpSequence.Reset();
-            scanIdCard.Reset();
+            dailyReport.ResetIO();
+            intercomFix.ResetIO();
+            testHotWater.ResetIO();
+            sendSignal.ResetIO();
+            genomeSequencer.ResetIO();
+            reactorStatusCheck.ResetIO();
+            initiateWarpSequence.ResetIO();
+            scanIdCard.ResetIO();
         }
         
         /// <summary>

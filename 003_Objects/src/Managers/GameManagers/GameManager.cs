@@ -640,7 +640,8 @@ namespace Managers.GameManagers
 			Discussion,
 			Voting,
 			Waiting,
-			Proceeding
+			Proceeding,
+			ConnectToGame
 		}
 	}
 }

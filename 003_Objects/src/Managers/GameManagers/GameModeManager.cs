@@ -9,7 +9,7 @@ namespace Managers.GameManagers
     /// Base of the game mode managers (ClassicManager, DraftManager, SandboxManager...): each is named
     /// after its mode.
     /// </summary>
-    public abstract class GameModeManager : MonoBehaviour
+    public abstract partial class GameModeManager : MonoBehaviour
     {
         /// <summary>
         /// The mode this manager runs, read from its name (FowlPlayManager runs FowlPlay).

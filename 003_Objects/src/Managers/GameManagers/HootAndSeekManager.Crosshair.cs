@@ -5,6 +5,10 @@ namespace Managers.GameManagers {
 		/// <summary>True while a sniper scope is being dragged; the map manager shakes the screen meanwhile.</summary>
 		public static bool movingScope;
 
+		/// <summary>The crosshair made for a player: the single one, and the one of double-crosshair rooms.</summary>
+		public GameObject crosshairPlaceholder;
+		public GameObject doubleCrosshairPlaceholder;
+
 		/// <summary>Puts the visual task panel back at its first place among its siblings.</summary>
 		public void ResetVisualTaskPanelOrder() {
 			if (VisualTaskPanel.Instance != null) VisualTaskPanel.Instance.ResetOrder();

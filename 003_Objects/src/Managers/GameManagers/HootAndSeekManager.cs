@@ -12,6 +12,7 @@ using Assets.Scripts.Managers;
 using Handlers;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
+using MEC;
 using Photon.Pun;
 using TMPro;
 

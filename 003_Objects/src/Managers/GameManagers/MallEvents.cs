@@ -1,4 +1,5 @@
 using Assets.Scripts.Managers.ConnectionManagers;
+using Assets.Scripts.Objects;
 using Beebyte.Obfuscator;
 using Handlers.GameHandlers.PlayerHandlers;
 using Photon.Realtime;
@@ -11,7 +12,7 @@ namespace Managers.GameManagers
     /// <summary>
     /// Decodes mall events by id; unknown ids fall through the switch and do nothing.
     /// </summary>
-    public class MallEvents : MapEvents<MallManager, EMallEvent>
+    public partial class MallEvents : MapEvents<MallManager, EMallEvent>
     { 
         // ------------------------------------------------------------------------------
         protected override void OnMapEventReceive(EMallEvent _event, object[] _eventData)
@@ -20,12 +21,12 @@ namespace Managers.GameManagers
             {
                 // Payload layouts are positional; each handler casts fixed indices, so senders
                 // must keep the same order and types.
-                case EMallEvent.NewLocation: NewLocation(_eventData); break;
-                case EMallEvent.PlayerLocation: PlayerLocations(_eventData); break;
+                case EMallEvent.NEW_LOCATION: NewLocation(_eventData); break;
+                case EMallEvent.PLAYER_LOCATIONS: PlayerLocations(_eventData); break;
 
-                case EMallEvent.UpdateMallPackage: RefreshMallPackage(_eventData); break;
-                case EMallEvent.PlayGacha: PlayGacha(_eventData); break;
-                case EMallEvent.RequestLostAndFoundItem: PickupLostAndFoundItem(_eventData); break;
+                case EMallEvent.REFRESH_MALL_PACKAGE: RefreshMallPackage(_eventData); break;
+                case EMallEvent.PLAY_GACHA: PlayGacha(_eventData); break;
+                case EMallEvent.PICK_UP_LOST_AND_FOUND_ITEM: PickupLostAndFoundItem(_eventData); break;
             }
         }
         /// <summary>

@@ -11,7 +11,7 @@ namespace Managers.GameManagers
     /// Mall map manager: loads the lobby scene additively beside the map, spawns the local player
     /// and forwards map events to the MallEvents component.
     /// </summary>
-    public class MallManager : MapManager, IMap, IMapHasDoors
+    public partial class MallManager : MapManager, IMap, IMapHasDoors
     {
         [SerializeField, Separator("Handlers")]
         private MallLocationHandler locationHandler;

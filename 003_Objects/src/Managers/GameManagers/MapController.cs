@@ -3,12 +3,34 @@ using UnityEngine;
 
 namespace Managers.GameManagers
 {
-    /// <summary>
-    /// The map in play as the map handlers reach it: its root objects, its features and its
-    /// visual corruption.
-    /// </summary>
-    public class MapController
+    /// <summary>An object of the map the geese use on their own (a closet, a garage), with its animator.</summary>
+    public class MapGooseObject : MonoBehaviour
     {
+        public bool IsClosetPreset;
+
+        public bool IsGaragePreset;
+
+        public Animator animator => GetComponent<Animator>();
+    }
+
+    /// <summary>
+    /// The map in play as the map handlers reach it: its root objects, its features, its visual
+    /// corruption, and its closets' and garages' visuals.
+    /// </summary>
+    public partial class MapController
+    {
+        /// <summary>The controller of the map in play (null without a game manager).</summary>
+        public static MapController Instance => GameManager.Instance != null ? GameManager.Instance.MapController : null;
+
+        /// <summary>Whether the closets' and garages' visuals are shown.</summary>
+        public bool toggleClosetVisual = true;
+
+        public bool toggleGarageVisual = true;
+
+        /// <summary>The map's objects the geese use on their own.</summary>
+        public System.Collections.Generic.List<MapGooseObject> localGeeseObjects =>
+            new System.Collections.Generic.List<MapGooseObject>(UnityEngine.Object.FindObjectsOfType<MapGooseObject>());
+
         /// <summary>The map's root objects, found by their component.</summary>
         public class Roots
         {

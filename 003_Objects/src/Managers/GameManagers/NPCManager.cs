@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Assets.Scripts.Managers.SecurityManagers;
 using Handlers.ChatHandlers;
 using Handlers.GameHandlers;
 using UnityEngine;
@@ -49,7 +50,7 @@ namespace Managers.GameManagers
                 handler.NPCData = npc;
                 
                 chatHandler.SetNPCData(npc, handler.npcModel);
-                npcChats.Add(npc.Name, chatHandler);
+                npcChats.Add(npc.name, chatHandler);
                 
                 if (!npc.Path.IsNullOrEmpty())
                 {
@@ -73,7 +74,7 @@ namespace Managers.GameManagers
                     handler.movementHandler.SetPath(pathfinding.ToArray());
                 }
                 
-                this.npcs.Add(npc.Name, handler.NPCData);
+                this.npcs.Add(npc.name, handler.NPCData);
             }
             
             // Extra NPCs
@@ -94,10 +95,10 @@ namespace Managers.GameManagers
                 handler.NPCData = npc;
                 // The name is set before the dictionaries are keyed on it; with i = 2 the key is
                 // "Extra NPC 2". It is set on the model that npc also refers to.
-                handler.NPCData.Name = "Extra NPC " + i;
+                handler.NPCData.name = "Extra NPC " + i;
                 
                 chatHandler.SetNPCData(npc, handler.npcModel);
-                npcChats.Add(npc.Name, chatHandler);
+                npcChats.Add(npc.name, chatHandler);
 
                 List<Vector3> positions = new ();
                 // Takes up to five distinct random points and removes each one, so later extras
@@ -117,7 +118,7 @@ namespace Managers.GameManagers
                     handler.movementHandler.SetPath(pathfinding.ToArray());
                 }
 
-                this.npcs.Add(npc.Name, handler.NPCData);
+                this.npcs.Add(npc.name, handler.NPCData);
             }
         }
         
@@ -138,20 +139,20 @@ namespace Managers.GameManagers
                     NPC data = (NPC)photonEvent[1];
                     // The scene object is found by the NPC's name, so the spawned object must
                     // carry that name for the bubble to show.
-                    GameObject npcChat = GameObject.Find(data.Name);
+                    GameObject npcChat = GameObject.Find(data.name);
                     if (npcChat && npcChat.TryGetComponent(out NPCHandler npcHandler))
                     {
                         npcHandler.TriggerBubbleMessage(data.Message);
-                        npcs[data.Name] = data;
+                        npcs[data.name] = data;
                     }
                     break;
                 }
                 case EventCodes.NPCSendMessage:
                 {
                     NPC data = (NPC)photonEvent[1];
-                    if (npcChats.TryGetValue(data.Name, out NPCChatPanelHandler npcChat))
+                    if (npcChats.TryGetValue(data.name, out NPCChatPanelHandler npcChat))
                     {
-                        npcs[data.Name] = data;
+                        npcs[data.name] = data;
                         // The second argument is true when the message offers no options.
                         npcChat.StreamNPCChatMessage(data, data.Options == null ||
                                                            data.Options.Length == 0);
@@ -167,7 +168,7 @@ namespace Managers.GameManagers
                     NPC data = npcChat.GetModel();
                     data.State = (ENPCChatState)photonEvent[2];
 
-                    npcs[data.Name] = data;
+                    npcs[data.name] = data;
                     
                     // Only COMPLETED closes the panel; other states just update the stored model.
                     if (data.State == ENPCChatState.COMPLETED)
@@ -205,7 +206,7 @@ namespace Managers.GameManagers
                     NPC data1 = npcChats[npcName].GetModel();
                     data1.State = _state;
                     
-                    npcs[data1.Name] = data1;
+                    npcs[data1.name] = data1;
 
                     npcChats[npcName].SetState(data1.State);
                     break;
@@ -235,11 +236,11 @@ namespace Managers.GameManagers
             string chosenName = (string) data[2];
             int pronounValue = (int) data[3];
 
-            GameObject npcChat = GameObject.Find(model.Name);
+            GameObject npcChat = GameObject.Find(model.name);
             if (npcChat)
             {
                 if (npcChat.TryGetComponent(out NPCHandler npcHandler)) npcHandler.TriggerBubbleMessage(chosenName);
-                if (npcChats.TryGetValue(model.Name, out NPCChatPanelHandler npcChatPanel)) npcChatPanel.CreateNickname(chosenName, pronounValue);
+                if (npcChats.TryGetValue(model.name, out NPCChatPanelHandler npcChatPanel)) npcChatPanel.CreateNickname(chosenName, pronounValue);
             }
         }
 
@@ -249,14 +250,14 @@ namespace Managers.GameManagers
         public void OnNPCFeedback(object[] data)
         {
             NPC model = (NPC) data[1];
-            GameObject npcChat = GameObject.Find(model.Name);
+            GameObject npcChat = GameObject.Find(model.name);
             if (npcChat && npcChat.TryGetComponent(out NPCHandler npcHandler))
             {
                 npcHandler.TriggerBubbleMessage(model.Feedback);
-                npcs[model.Name] = model;
+                npcs[model.name] = model;
             }
 
-            if (npcChats.TryGetValue(model.Name, out NPCChatPanelHandler npcChatPanel))
+            if (npcChats.TryGetValue(model.name, out NPCChatPanelHandler npcChatPanel))
                 npcChatPanel.StreamNPCFeedback(model.Feedback);
         }
 
@@ -304,7 +305,7 @@ namespace Managers.GameManagers
                 // Every chat is set back to READY, whatever state it was in.
                 data.State = ENPCChatState.READY;
                 
-                npcs[data.Name] = data;
+                npcs[data.name] = data;
             }
         }
         

@@ -6,6 +6,7 @@ using Prefabs.UI.Task_Panels;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.SpecialBehaviour;
+using Handlers.GameHandlers.SpecialBehaviour.SabotageHandlers;
 using ExitGames.Client.Photon;
 using Handlers.Eagleton;
 using Objects;
@@ -13,6 +14,7 @@ using Photon.Pun;
 using Photon.Realtime;
 using Assets.Scripts.Managers.ConnectionManagers;
 using UnityEngine.UI;
+using Utilities;
 
 namespace Managers.GameManagers
 {
@@ -66,9 +68,9 @@ namespace Managers.GameManagers
             // Only the master client reads feature states from the map data; other clients receive
             // them through FeatureReplication, so each feature is set once per room.
             if(PhotonNetwork.IsMasterClient)
-                GetMapFeatures().Do(feature => feature.SetFeature(Data.GetMapFeature(feature.GetFeatureIdentifier)));
+                GetMapFeatures().ForEach(feature => feature.SetFeature(Data.GetMapFeature(feature.GetFeatureIdentifier)));
             // Runs on every client, master or not, so door state starts fresh locally.
-            DoorHandler.ResetAll();
+            DoorsHandler.ResetAll();
         }
 
         /// <summary>
@@ -134,13 +136,13 @@ namespace Managers.GameManagers
             // Each panel is null-checked because any of them may be left unassigned in the
             // inspector.
             base.ResetIOs();
-            if (dailyReport) dailyReport.ResetInfo();
-            if (intercomFix) intercomFix.ResetInfo();
-            if (testHotWater) testHotWater.ResetInfo();
-            if (sendSignal) sendSignal.ResetInfo();
-            if (genomeSequencer) genomeSequencer.ResetInfo();
-            if (initiateWarpSequence) initiateWarpSequence.ResetInfo();
-            if (scanIdCard) scanIdCard.ResetInfo();
+            if (dailyReport) dailyReport.ResetIO();
+            if (intercomFix) intercomFix.ResetIO();
+            if (testHotWater) testHotWater.ResetIO();
+            if (sendSignal) sendSignal.ResetIO();
+            if (genomeSequencer) genomeSequencer.ResetIO();
+            if (initiateWarpSequence) initiateWarpSequence.ResetIO();
+            if (scanIdCard) scanIdCard.ResetIO();
         }
 
         /// <summary>
@@ -159,9 +161,9 @@ namespace Managers.GameManagers
         public void FeatureEnable(EMapFeature _feature)
         {
             // Sent to all clients, this one included, so the local state changes through the same
-            // RPC path as everyone else's; if gameManager is null, nothing is sent and nothing
+            // RPC path as everyone else's; if the map has no photon view, nothing is sent and nothing
             // changes.
-            gameManager?.photonView.RPC(nameof(FeatureReplication), 
+            photonView?.RPC(nameof(FeatureReplication), 
                 RpcTarget.All,
                 _feature, 
                 true);
@@ -169,7 +171,7 @@ namespace Managers.GameManagers
         
         public void FeatureDisable(EMapFeature _feature)
         {
-            gameManager?.photonView.RPC(nameof(FeatureReplication), 
+            photonView?.RPC(nameof(FeatureReplication), 
                 RpcTarget.All,
                 _feature, 
                 false);
@@ -263,8 +265,8 @@ namespace Managers.GameManagers
         /// </summary>
         public void StopAllIntercoms()
         {
-            Intercom[] intercoms = FindObjectsOfType<Intercom>();
-            foreach (Intercom intercom in intercoms)
+            IntercomHandler[] intercoms = FindObjectsOfType<IntercomHandler>();
+            foreach (IntercomHandler intercom in intercoms)
             {
                 intercom.StopPlaying();
             }

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 namespace Managers.GameManagers
 {
-	public class TrickOrTreatManager : GameModeManager, IGameMode, IGameModeUpdatable, IGameModeTimed, IGameModeWithRounds
+	public partial class TrickOrTreatManager : GameModeManager, IGameMode, IGameModeUpdatable, IGameModeTimed, IGameModeWithRounds
 	{
 		public static string MUMMY_HAT_ID;
 		public static string MUMMY_CLOTHES_ID;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Handlers.GameHandlers;
+using Handlers.GameHandlers.PlayerHandlers;
 using Objects;
 using Photon.Pun;
 using UnityEngine;
@@ -45,7 +46,7 @@ namespace Managers.PlayerManagers
 
             if (item.isActive && item.itemId.Id() == "bd0")
             {
-                playerInfo.extraInfo.robux = LevelManager.Instance().GetTreeValue();
+                playerInfo.extraInfo.robux = LevelManager.Instance.GetTreeValue();
             }
 
             if (playerInfo.extraInfo.gameMode is { itemId: "bdb" } or { itemId: "bdd" })

@@ -1,4 +1,5 @@
 using Handlers.SettingsHandler;
+using static Managers.GarraDor;
 using Managers;
 using Objects.PlayerRoles;
 using Managers.PlayerManagers;

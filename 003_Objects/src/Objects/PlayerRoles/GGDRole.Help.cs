@@ -8,7 +8,7 @@ namespace Objects.PlayerRoles
     public abstract partial class GGDRole
     {
         /// <summary>The roles that play on their own side.</summary>
-        private static readonly RoleType[] NeutralRoles = { RoleType.VIRUS, RoleType.MURDERER, RoleType.SERIAL_KILLER, RoleType.SCANDAL, RoleType.CHAOS };
+        public static readonly RoleType[] NeutralRoles = { RoleType.VIRUS, RoleType.MURDERER, RoleType.SERIAL_KILLER, RoleType.SCANDAL, RoleType.CHAOS };
 
         /// <summary>The role's icon.</summary>
         public Sprite icon;

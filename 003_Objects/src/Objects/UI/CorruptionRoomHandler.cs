@@ -81,6 +81,9 @@ namespace Objects.UI
             return artifact;
         }
 
+        /// <summary>Whether the room is cursed: an artifact in it is corrupted.</summary>
+        public bool IsCursed() => GetAllArtifacts().Any(a => a.IsCorrupted);
+
         /// <summary>Shows the room's corrupted crow artifacts again.</summary>
         public void LoadCrowCorruption()
         {

@@ -20,7 +20,8 @@ namespace UnityEngine
         public bool LoadAudioData() { return true; }
     }
 
-    public static class AudioListener
+    // The listener is a component (on the camera); its volume is the whole game's.
+    public sealed class AudioListener : Behaviour
     {
         public static float volume { get; set; } = 1f;
     }

@@ -54,10 +54,6 @@ namespace Assets.Scripts.Objects
 			return (longest.Key, longest.Value);
 		}
 
-		/// <summary>The mystery items the offer may give, as prizes to preview (one per mystery item, its tier from the item's).</summary>
-		public IEnumerable<UnlockableInfo> GetPreviewPrizes() =>
-			(mysteryItemMap ?? new Dictionary<string, OfferMysteryItem>()).Select(pair => new UnlockableInfo { id = pair.Key, itemType = pair.Value.type, itemTier = pair.Value.tier });
-
 		/// <summary>
 		/// A copy of the offer with the player's owned items of it looked up in userUnlockables.
 		/// </summary>

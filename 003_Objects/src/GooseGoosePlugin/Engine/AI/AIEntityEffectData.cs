@@ -4,7 +4,7 @@ using UnityEngine;
 namespace GooseGoosePlugin.Engine.AI
 {
 	[Serializable]
-	public class AIEntityEffectData
+	public partial class AIEntityEffectData
 	{
 		public EAIEffectType effectType;
 

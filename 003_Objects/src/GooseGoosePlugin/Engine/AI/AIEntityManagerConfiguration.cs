@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace GooseGoosePlugin.Engine.AI
 {
-	public class AIEntityManagerConfiguration : RaldeTra
+	public partial class AIEntityManagerConfiguration : RaldeTra
 	{
 		/// <summary>
 		/// Maps each AI entity kind to the prefab spawned for it; a kind with no entry has no

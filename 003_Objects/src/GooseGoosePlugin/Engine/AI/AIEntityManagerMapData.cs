@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace GooseGoosePlugin.Engine.AI
 {
-	public class AIEntityManagerMapData : RaldeTra
+	public partial class AIEntityManagerMapData : RaldeTra
 	{
 		/// <summary>
 		/// Spawn points for AI entities on this map, in 2D world space.

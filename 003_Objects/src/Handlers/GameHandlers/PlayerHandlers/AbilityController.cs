@@ -19,6 +19,9 @@ namespace Handlers.GameHandlers.PlayerHandlers
         public EAbilityType Type { get; set; } = EAbilityType.None;
         public GameObject SpawnedOn { get; set; }
 
+        /// <summary>Whether the ability may be cast on the map.</summary>
+        public ECanCastSkillInMap ability { get; set; }
+
         /// <summary>Ends the ability: what it spawned is let go.</summary>
         public void Despawn() => SpawnedOn = null;
 

@@ -13,6 +13,19 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
         public PlayableEntity GetEntity() => playableEntity;
 
+        /// <summary>The entity held, when there is one.</summary>
+        public bool TryGetToPlayer(out PlayableEntity entity)
+        {
+            entity = playableEntity;
+            return entity != null;
+        }
+
+        /// <summary>Where the entity held stands.</summary>
+        public UnityEngine.Vector3 Position => playableEntity != null ? playableEntity.transform.position : UnityEngine.Vector3.zero;
+
+        /// <summary>The user id of the entity held's owner.</summary>
+        public string ownerID => playableEntity != null ? playableEntity.UserID : null;
+
         public static implicit operator EntityReference(PlayableEntity entity) => new EntityReference(entity);
 
         public static implicit operator EntityReference(string userId) => new EntityReference(userId);

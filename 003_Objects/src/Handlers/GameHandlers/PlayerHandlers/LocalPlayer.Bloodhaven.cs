@@ -30,7 +30,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
         public static KillButtonHandler KillButtonHandler { get; } = new KillButtonHandler();
 
-        private static PlayableEntity Entity => PlayableEntity.Instance;
+        public static PlayableEntity Entity => PlayableEntity.Instance;
 
         public static string PlayerId => Entity != null ? Entity.PlayerId : null;
 
@@ -78,6 +78,18 @@ namespace Handlers.GameHandlers.PlayerHandlers
             baseOrthographicSize ??= camera.orthographicSize;
             camera.orthographicSize = baseOrthographicSize.Value * roleFOV;
         }
+
+        /// <summary>Gives the main camera its normal view back.</summary>
+        public static void ClearRoleFOV() => SetRoleFOV(1f);
+
+        /// <summary>The local player tries to kill the target (the server checks the kill).</summary>
+        public static void AttemptKill(PlayableEntity target)
+        {
+            if (Entity != null && target != null) Entity.Player.CmdCheckMurder(target.Player);
+        }
+
+        /// <summary>The local player as its entity.</summary>
+        public static implicit operator PlayableEntity(LocalPlayer localPlayer) => localPlayer != null ? Entity : null;
 
         public static void SetKillButtonFOVVisibility(bool visible) => KillButtonFOVVisible = visible;
 

@@ -31,7 +31,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
     }
 
     /// <summary>Marks the local player's inventory (a spawned copy of another player never carries one).</summary>
-    public class Inventory : MonoBehaviour
+    public partial class Inventory : MonoBehaviour
     {
     }
 }

@@ -85,6 +85,22 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
         public Collider2D Collider => bodyCollider;
 
+        public Color32 Colour => PlayerColor;
+
+        public bool IsInVent => InVent;
+
+        /// <summary>Whether the entity only shows a look (no player plays it).</summary>
+        public bool IsCosmeticOnly => !IsPlayer;
+
+        /// <summary>Whether something shields the entity from kills.</summary>
+        public bool IsSheltered => KillImmunity != KillImmunityFlags.None;
+
+        /// <summary>Set while a meeting's armour protects the entity.</summary>
+        public bool HasMeetingArmour;
+
+        /// <summary>Whether the entity holds a task of that kind.</summary>
+        public bool HasTask(EPlayerTaskType type) => taskComponent != null && taskComponent.tasks.Any(t => t != null && t.taskId == type.ToString());
+
         public bool isTargetable => IsTargetable;
 
         /// <summary>Whether the entity may interact with the target (any target when null).</summary>

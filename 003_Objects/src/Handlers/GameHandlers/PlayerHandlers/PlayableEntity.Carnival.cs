@@ -9,5 +9,8 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
         /// <summary>The box the entity is hit in: its body's collider.</summary>
         public Collider2D entityHitBox => myInteractable;
+
+        /// <summary>Where the entity stands.</summary>
+        public Vector3 GetPosition() => transform.position;
     }
 }

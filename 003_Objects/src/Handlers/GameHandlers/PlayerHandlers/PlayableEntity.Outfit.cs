@@ -15,9 +15,6 @@ namespace Handlers.GameHandlers.PlayerHandlers
         /// <summary>Whether an AI plays the entity.</summary>
         public bool IsBot => this is AIController;
 
-        /// <summary>Whether the entity has taken another's look.</summary>
-        public bool Morph => IsMorphed;
-
         /// <summary>Whether the entity has spawned and is set up.</summary>
         public bool IsReady => IsInitialized;
 

@@ -10,11 +10,13 @@ namespace Handlers.GameHandlers.PlayerHandlers
     /// </summary>
     public abstract partial class PlayableEntity
     {
-        private PlayerData data;
+        private PlayerData dataRecord;
         private bool isBombed;
 
         /// <summary>The entity's record in the match.</summary>
-        public PlayerData Data => data ??= new PlayerData(this);
+        public PlayerData Data => data;
+
+        public PlayerData data => dataRecord ??= new PlayerData(this);
 
         /// <summary>The record of the player that owns the entity.</summary>
         public PlayerData Owner => Data;

@@ -487,7 +487,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
         Rigidbody2D rigidBody;
         [SerializeField]
         protected BetterPhotonTransformView transformView;
-        protected VentHandler currentVent;
+        public VentHandler currentVent;
 
         [Header("Colliders")]
         public CapsuleCollider2D bodyCollider;

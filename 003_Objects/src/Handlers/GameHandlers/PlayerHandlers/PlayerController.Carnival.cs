@@ -33,8 +33,6 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
         public Collider2D[] playerHitBoxes => GetComponentsInChildren<Collider2D>();
 
-        public Vector3 GetPosition() => transform.position;
-
         /// <summary>What the player is doing.</summary>
         public EntityState.Player ImpartState() => entityState.state;
 

@@ -118,8 +118,8 @@ namespace Handlers.GameHandlers.PlayerHandlers
             Vector2 direction = Gamepad.current != null ? Gamepad.current.leftStick.ReadValue() : Vector2.zero;
             Keyboard keyboard = Keyboard.current;
             if (keyboard != null)
-                direction += new Vector2((keyboard[Key.D].isPressed ? 1 : 0) - (keyboard[Key.A].isPressed ? 1 : 0),
-                    (keyboard[Key.W].isPressed ? 1 : 0) - (keyboard[Key.S].isPressed ? 1 : 0));
+                direction += new Vector2((keyboard[UnityEngine.InputSystem.Key.D].isPressed ? 1 : 0) - (keyboard[UnityEngine.InputSystem.Key.A].isPressed ? 1 : 0),
+                    (keyboard[UnityEngine.InputSystem.Key.W].isPressed ? 1 : 0) - (keyboard[UnityEngine.InputSystem.Key.S].isPressed ? 1 : 0));
             return Vector2.ClampMagnitude(direction, 1f);
         }
 

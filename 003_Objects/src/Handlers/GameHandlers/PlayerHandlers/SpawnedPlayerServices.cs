@@ -133,7 +133,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
         public string titleText;
     }
 
-    public class Pet : Wellcosme
+    public partial class Pet : Wellcosme
     {
         public bool isEmote;
     }

@@ -9,7 +9,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
     /// A button with a gauge reading that decays over time and becomes usable while the reading
     /// sits inside the sweet spot.
     /// </summary>
-    public class UIGaugeButton : UIButton
+    public partial class UIGaugeButton : UIButton
     {
         public delegate void GaugeUpdate();
         [SerializeField] private TextMeshProUGUI readingText;

@@ -73,7 +73,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour{
         }
         
         [Serializable]
-        public struct BaseMiniMapLayer
+        public partial struct BaseMiniMapLayer
         {
             public float xFactor;
             public float yFactor;

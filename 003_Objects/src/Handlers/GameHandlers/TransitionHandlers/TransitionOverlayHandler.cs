@@ -8,7 +8,7 @@ namespace Handlers.GameHandlers.TransitionHandlers {
     /// Shows the current player's body sprite and name, and fades out through UITransition once a
     /// state change drops alpha to zero.
     /// </summary>
-    public    class TransitionOverlayHandler : MonoBehaviour {
+    public partial class TransitionOverlayHandler : MonoBehaviour {
         public Image                             goose;
         public TextMeshProUGUI                   name;
         public CanvasGroup                       canvasGroup;

@@ -13,7 +13,7 @@ namespace Handlers.GameHandlers.TransitionHandlers {
     /// One podium figure: cosmetics, body colour, ghost or role look, name and role tags, award and
     /// task-count labels.
     /// </summary>
-    public    class TransitionPlayerHandler : MonoBehaviour {
+    public partial class TransitionPlayerHandler : MonoBehaviour {
         public PlayableEntityInfo playerInfo;
         public Image              body;
         public Image              bits;

@@ -5,6 +5,7 @@ using System.Linq;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.VotingHandlers;
 using Managers;
+using Managers.GameManagers;
 using Objects;
 using Objects.PlayerRoles;
 using TMPro;
@@ -358,7 +359,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
             // Offline, with no local role, any end-of-round or result state is forced back to Idle
             // each frame.
             if (!NetworkedManager.Instance.IsOnline 
-                && !Managers.GameManager.Instance.Role.HasLocalRole()
+                && !Managers.GameManagers.GameManager.Instance.HasLocalRole()
                 && (transitionAnimator.GetInteger("State") == EjectNoOneScreenT
                 || transitionAnimator.GetInteger("State") == EjectionScreenT
                 || transitionAnimator.GetInteger("State") == WinScreenT
@@ -387,7 +388,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
             {
                 // Placeholder and label rows can still appear among voters; matching them by
                 // display text keeps them from being tinted.
-                if ((Managers.GameManager.IsIntroTaskFarming() || Managers.GameManager.IsIntroTrueLies()) && voter.playerName.text == "Gary") continue;
+                if ((Managers.GameManagers.GameManager.IsIntroTaskFarming() || Managers.GameManagers.GameManager.IsIntroTrueLies()) && voter.playerName.text == "Gary") continue;
                 
                 if (voter.playerName.text == "Skipped" ||
                     voter.playerName.text == "Noone")
@@ -521,7 +522,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
         private void UpdateOverlayState()
         {
             VoteData voteData = VotingHandler.Instance.voteData;
-            foreach (PlayableEntity player in Managers.GameManager.players)
+            foreach (PlayableEntity player in Managers.GameManagers.GameManager.Instance.GetListPlayers())
             {
                 // Spectators and a crow impostor whose level metadata is missing are hidden, not
                 // warned about.
@@ -575,14 +576,14 @@ namespace Handlers.GameHandlers.TransitionHandlers
                 }
                 
                 // True-lies intro hides every indication after the alive pass.
-                if (Managers.GameManager.IsIntroTrueLies())
+                if (Managers.GameManagers.GameManager.IsIntroTrueLies())
                 {
                     toh.SetVisualIndication(false);
                 }
             }
             
             // The whole overlay layer stays off during the task-farming intro.
-            Overlay(Managers.GameManager.IsIntroTaskFarming() is false);
+            Overlay(Managers.GameManagers.GameManager.IsIntroTaskFarming() is false);
         }
 
         public void Emergency(Color playerColor, bool sacrifice = false)
@@ -602,8 +603,8 @@ namespace Handlers.GameHandlers.TransitionHandlers
             }
             
             //Changing Sprite
-            gooseEmergencyBody.sprite = SkinPieceDictionaryHolder.Instance.GetEmergencyBodyById(Managers.GameManager.Instance.GetLocalPlayer().Props.BodyId);
-            gooseEmergencyFace.sprite = SkinPieceDictionaryHolder.Instance.GetEyeById(Managers.GameManager.Instance.GetLocalPlayer().Props.EyesId);
+            gooseEmergencyBody.sprite = SkinPieceDictionaryHolder.Instance.GetEmergencyBodyById(Managers.GameManagers.GameManager.Instance.GetLocalPlayer().Props.BodyId);
+            gooseEmergencyFace.sprite = SkinPieceDictionaryHolder.Instance.GetEyeById(Managers.GameManagers.GameManager.Instance.GetLocalPlayer().Props.EyesId);
 
             //Text/Colors
             text.text = sacrifice ? "Ducks, flying geese and pigeons have called a meeting!" : "Driven insane by the long hours and low pay, the geese are revolting and will be calling a meeting after each goose death, use your <b>abilities</b> to find them and eject them!";
@@ -715,7 +716,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
 
         public void SpotLightScreen(bool isIntro, RoleType spotlightRoleType, string[] awards, string winExtraData)
         {
-            if (!Managers.GameManager.IsTaskFarming())
+            if (!Managers.GameManagers.GameManager.IsTaskFarming())
             {
                 GGDRole role = GGDRoleDictionary.availableTypeRoles[spotlightRoleType];
                 SpotLightScreen(isIntro, role, awards, winExtraData);
@@ -726,7 +727,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
         {
             // userIndex text is parsed as a byte, so it must hold 0–255 digits or Parse throws.
             // The result indexes winningPlayers, which must have that entry.
-            bool isDuck = GetComponent<Managers.GameManager>().winningPlayers[byte.Parse(transitionPlayerPrefab
+            bool isDuck = GetComponent<Managers.GameManagers.GameManager>().winningPlayers[byte.Parse(transitionPlayerPrefab
                 .GetComponent<TransitionPlayerHandler>().userIndex.text)];
 
             TransitionPlayerHandler justMeTransform = justMe.transform.GetChild(0).GetComponent<TransitionPlayerHandler>();
@@ -745,7 +746,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
                 if (HubManager.Instance.playerSettingsContainer.addCrowsUserInfo.Contains(justMeTransform.id.text) 
                     && SocialsService.instance is not null
                     && !SocialsService.instance.IsAlreadyAnAlly(justMeTransform.id.text)
-                    && !Managers.GameManager.Instance.IsRemainingAllyCountMax())
+                    && !Managers.GameManagers.GameManager.Instance.IsRemainingAllyCountMax())
                 {
                     ConfirmationWindow confirmationWindow = Instantiate(SocialsService.instance.confirmationWindowPrefab, HubManager.Instance.canvases)
                         .GetComponent<ConfirmationWindow>();
@@ -802,7 +803,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
                         // Outside the intro the gold colours and loser text apply only when the
                         // local player is the winning player. Otherwise the role colour set above
                         // stays.
-                        if (Managers.GameManager.Instance.IsWinningPlayerLocalPlayer())
+                        if (Managers.GameManagers.GameManager.Instance.IsWinningPlayerLocalPlayer())
                         {
                             winText.color = new Color(1, 0.686f, 0f);
 
@@ -867,7 +868,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
                             break;
                         }
 
-                        if (Managers.GameManager.Instance.IsWinningPlayerLocalPlayer())
+                        if (Managers.GameManagers.GameManager.Instance.IsWinningPlayerLocalPlayer())
                         {
                             winText.color = new Color(.70196f, 1, .12549f);
 
@@ -932,7 +933,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
                             break;
                         }
 
-                        if (Managers.GameManager.Instance.IsWinningPlayerLocalPlayer())
+                        if (Managers.GameManagers.GameManager.Instance.IsWinningPlayerLocalPlayer())
                         {
                             winText.color = new Color(1, 0.874f, .30980f);
 
@@ -972,7 +973,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
 
                 if (isIntro)
                 {
-                    RoleType localPlayerRoleType = Managers.GameManager.Instance.GetLocalPlayer().Role.roleType;
+                    RoleType localPlayerRoleType = Managers.GameManagers.GameManager.Instance.GetLocalPlayer().Role.roleType;
                     // A random complaint is chosen for the local role, so its list must not be
                     // empty.
                     string desc = RoleWRendCollection.RoleComplaints[localPlayerRoleType][UnityEngine.Random.Range(0, 
@@ -981,7 +982,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
 
                     // In the intro the colours follow the local player's role, not the spotlighted
                     // one.
-                    if (Managers.GameManager.Instance.GetLocalPlayer().Role.roleType is RoleType.Crewmate or RoleType.Miner or RoleType.SillyGoose or RoleType.Bulldog)
+                    if (Managers.GameManagers.GameManager.Instance.GetLocalPlayer().Role.roleType is RoleType.Crewmate or RoleType.Miner or RoleType.SillyGoose or RoleType.Bulldog)
                     {
                         //127, 219, 31
                         if (ColorUtility.TryParseHtmlString("#7FDB1F", out Color roleNameColor))
@@ -990,7 +991,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
                         if (ColorUtility.TryParseHtmlString("#26370B", out Color roleNameColorShadow))
                             winText.fontMaterial.SetColor("_UnderlayColor", roleNameColorShadow);
                         
-                        if (Managers.GameManager.Instance.IsWinningPlayerLocalPlayer())
+                        if (Managers.GameManagers.GameManager.Instance.IsWinningPlayerLocalPlayer())
                         {
                             winText.text = "GOOD LUCK!";
                             roleText.text = desc;
@@ -1014,7 +1015,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
                         if (ColorUtility.TryParseHtmlString("#680107", out Color roleNameColorShadow))
                             winText.fontMaterial.SetColor("_UnderlayColor", roleNameColorShadow);
                         
-                        if (Managers.GameManager.Instance.IsWinningPlayerLocalPlayer())
+                        if (Managers.GameManagers.GameManager.Instance.IsWinningPlayerLocalPlayer())
                         {
                             winText.text = "GOOD LUCK!";
                             roleText.text = desc;
@@ -1044,8 +1045,8 @@ namespace Handlers.GameHandlers.TransitionHandlers
                     
                     // When screen flashing is turned off, the accessibility effect runs on the
                     // local player's handler.
-                    if (AccessibilityOptions.DisableScreenFlashing)
-                        EffectDatabase.Instance.effectDictionary[AccessibilityOptions.DisableFlashKey].DoEffect(Managers.GameManager.Instance.GetLocalPlayer().Scripts.PlayerHandler, true, MessageEffect.EventEffectCall.ACCESSIBILITY_OPTION_DISABLE_FLASH);
+                    if (AccessibilitySettings.IsEnabled(AccessibilityOptions.DisableScreenFlashing))
+                        EffectDatabase.Instance.effectDictionary[AccessibilityOptions.DisableFlashKey.ToString()].DoEffect(Managers.GameManagers.GameManager.Instance.GetLocalPlayer().Scripts.PlayerHandler, true, MessageEffect.EventEffectCall.ACCESSIBILITY_OPTION_DISABLE_FLASH);
                     
                     // In recap the replay background is cleared and the camera adjustment is
                     // skipped.
@@ -1182,7 +1183,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
             // ejectionStrings, so ejectionTranslationKeys needs at least as many entries.
             StartCoroutine(PrintOutEjectionText(GameManager.Instance.hostGameSettingsData.BlockRandomized ?
                 string.Format(Localization.GetLocalizationString(ejectionTranslationKeys[UnityEngine.Random.Range(0, ejectionStrings.Length)]), playerName, descriptor)
-                : string.Format(Localization.GetLocalizationString(ejectionTranslationKeys[Managers.GameManager.Instance.GetJellyBeanValue(0, ejectionStrings.Length - 1)]), playerName, descriptor)));
+                : string.Format(Localization.GetLocalizationString(ejectionTranslationKeys[Managers.GameManagers.GameManager.Instance.GetJellyBeanValue(0, ejectionStrings.Length - 1)]), playerName, descriptor)));
             audioSource.PlayOneShot(sfxList[4]);
 
             ejectedGooseObject.GetComponent<GooseHATController>().rockParent = ejectionRock;
@@ -1208,7 +1209,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
                 // comes from jailStrings. jailStringsTranslationKeys must be at least that long.
                 StartCoroutine(PrintOutEjectionText(!GameManager.Instance.hostGameSettingsData.BlockRandomized ?
                     Localization.GetLocalizationString(jailStringsTranslationKeys[UnityEngine.Random.Range(0, jailStrings.Length)])
-                    : Localization.GetLocalizationString(jailStringsTranslationKeys[Managers.GameManager.Instance.GetJellyBeanValue(0, jailStrings.Length - 1)])));
+                    : Localization.GetLocalizationString(jailStringsTranslationKeys[Managers.GameManagers.GameManager.Instance.GetJellyBeanValue(0, jailStrings.Length - 1)])));
             }
             else
             {
@@ -1394,7 +1395,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
             }
 
             //If the game is networked, run this code for the host to return everyone to the Lobby.
-            if (NetworkedManager.Instance.IsOnline && Managers.GameManager.Instance.GetListPlayers().Count > 1)
+            if (NetworkedManager.Instance.IsOnline && Managers.GameManagers.GameManager.Instance.GetListPlayers().Count > 1)
             {
                 // t is read only in the DraftFailed branch, after the section move request.
                 var t = new MessageToClientAfterTransition
@@ -1481,7 +1482,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
             roleText.text = "Don't Drop The Soap";
             
             gameModeText.text = gameModePrecursorText +
-                EnumExtension.GetDescription(Managers.GameManager.Instance.gameModeType);
+                EnumExtension.GetDescription(Managers.GameManagers.GameManager.Instance.gameModeType);
 
             SoundManager.Instance.PlayTransitionLoop(TransitionSceneEnum.GoJail);
         }
@@ -1536,7 +1537,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
 
                     // The run ends when the index reaches the player count minus one. With 5
                     // players, the fifth step (index 4) sets the flag for this frame.
-                    if (targetJailPlayer == Managers.GameManager.Instance.GetListPlayers().Count - 1)
+                    if (targetJailPlayer == Managers.GameManagers.GameManager.Instance.GetListPlayers().Count - 1)
                         finalTargetReached = true;
 
                     timer = 0;
@@ -1567,10 +1568,10 @@ namespace Handlers.GameHandlers.TransitionHandlers
             }
 
             //Getting the player bodies position from the eject rock
-            if (transitionAnimator.GetInteger("State") == 3 && !Managers.GameManager.IsIntroTrueLies())
+            if (transitionAnimator.GetInteger("State") == 3 && !Managers.GameManagers.GameManager.IsIntroTrueLies())
             {
                 // Returns before the jail block during the task-farming intro.
-                if (Managers.GameManager.IsIntroTaskFarming())
+                if (Managers.GameManagers.GameManager.IsIntroTaskFarming())
                 {
                     Debug.Log("call task farming ejection here");
                     return;
@@ -1644,10 +1645,10 @@ namespace Handlers.GameHandlers.TransitionHandlers
 
         public void GenerateOverlays()
         {
-            bool hasVoting = !Managers.GameManager.IsIntroTrueLies() && !Managers.GameManager.IsIntroTaskFarming();
+            bool hasVoting = !Managers.GameManagers.GameManager.IsIntroTrueLies() && !Managers.GameManagers.GameManager.IsIntroTaskFarming();
             List<TransitionOverlayHandler> overlaysToBe = new List<TransitionOverlayHandler>();
             
-            if (Managers.GameManager.IsTrueLies())
+            if (Managers.GameManagers.GameManager.IsTrueLies())
             {
                 // True-lies overlays come from poll records, not votes. First, each poll key
                 // records whether any option has value 1.
@@ -1685,7 +1686,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
                             continue;
 
                         PlayableEntity player =
-                            Managers.GameManager.players.FirstOrDefault(_ => _.Props.ID == pollsRecord.Key);
+                            Managers.GameManagers.GameManager.Instance.GetListPlayers().FirstOrDefault(_ => _.Props.ID == pollsRecord.Key);
 
                         // A Mechanic or Impostor is skipped when the option's point-of-view player
                         // is dead.
@@ -1697,7 +1698,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
 
                     foreach (PollOption poll in pollsRecord.Value)
                     {
-                        if (poll.truthChecker.IsTruth() && Managers.GameManager.Instance.GetPlayer(pollsRecord.Key) is not null)
+                        if (poll.truthChecker.IsTruth() && Managers.GameManagers.GameManager.Instance.GetPlayer(pollsRecord.Key) is not null)
                         {
                             atLeastOne = true;
                             break;
@@ -1720,9 +1721,9 @@ namespace Handlers.GameHandlers.TransitionHandlers
             }
             else
             {
-                for (var i = 0; i < Managers.GameManager.Instance.GetListPlayers().Count; i++)
+                for (var i = 0; i < Managers.GameManagers.GameManager.Instance.GetListPlayers().Count; i++)
                 {
-                    PlayableEntity player = Managers.GameManager.Instance.GetListPlayers()[i];
+                    PlayableEntity player = Managers.GameManagers.GameManager.Instance.GetListPlayers()[i];
 
                     // Without voting, only Farmer and Gardener roles get overlays, and they are
                     // never registered in the dictionary.
@@ -1763,7 +1764,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
 
                     // Players with no overlay are skipped by the null-conditional call.
                     overlaysToBe.FirstOrDefault(_ => _.id == playerImageProp.PlayerID)?.PopulateData(
-                        Managers.GameManager.Instance.GetLocalPlayer().Props.IsAlive, null);
+                        Managers.GameManagers.GameManager.Instance.GetLocalPlayer().Props.IsAlive, null);
                 }
             }
         }
@@ -1810,7 +1811,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
 
             Debug.Log(RoleClassManager.ObtainCorrectRoleType(spotlightRoleType));
 
-            GGDRole role = GGDRoleDictionary.availableTypeRoles[RoleClassManager.ObtainCorrectRoleType(Managers.GameManager.Instance.GetLocalPlayerRole())];
+            GGDRole role = GGDRoleDictionary.availableTypeRoles[RoleClassManager.ObtainCorrectRoleType(Managers.GameManagers.GameManager.Instance.GetLocalPlayerRole())];
 
             if (isIntro)
             {
@@ -1875,7 +1876,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
                 // Live screens only include players still in the game. Recap iterates every entry
                 // from tasksCompleted.
                 Dictionary<string, Dictionary<byte, int>> presentPlayersTasks = 
-                    tasksCompleted.Where(x => Managers.GameManager.Instance.GetPlayer(x.Key) is not null)
+                    tasksCompleted.Where(x => Managers.GameManagers.GameManager.Instance.GetPlayer(x.Key) is not null)
                         .ToDictionary(kv => kv.Key, kv => kv.Value);
 
                 if (ReplayGameManager.Instance.inRecap)
@@ -1935,7 +1936,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
             
             transitionAnimator.SetInteger("State", TLCT);
             
-            GGDRole role = GGDRoleDictionary.availableTypeRoles[RoleClassManager.ObtainCorrectRoleType(Managers.GameManager.Instance.GetLocalPlayerRole())];
+            GGDRole role = GGDRoleDictionary.availableTypeRoles[RoleClassManager.ObtainCorrectRoleType(Managers.GameManagers.GameManager.Instance.GetLocalPlayerRole())];
 
             if (isIntro)
             {
@@ -2058,7 +2059,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
                         new Dictionary<string, RabbitStatisticAccumulator>();
                     int playerIndex = 0;
 
-                    foreach (PlayableEntity player in Managers.GameManager.players)
+                    foreach (PlayableEntity player in Managers.GameManagers.GameManager.Instance.GetListPlayers())
                     {
                         dictionaryOfPercentages.TryAdd(player.Props.ID, new RabbitStatisticAccumulator(player));
                         
@@ -2152,7 +2153,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
                     {
                         RabbitStatisticAccumulator rabbitStatistics = kv.Value;
                         
-                        PlayableEntity player = Managers.GameManager.Instance.GetPlayer(kv.Key);
+                        PlayableEntity player = Managers.GameManagers.GameManager.Instance.GetPlayer(kv.Key);
                         
                         TLCPlayerData tlcData = new TLCPlayerData
                         {
@@ -2184,7 +2185,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
                 Debug.Log(tlcPlayerData.Count);
 
                 // The outro needs the local player's entry, which is created by the intro call.
-                TLCPlayerData playerData = tlcPlayerData[Managers.GameManager.Instance.GetLocalPlayer().Props.ID];
+                TLCPlayerData playerData = tlcPlayerData[Managers.GameManagers.GameManager.Instance.GetLocalPlayer().Props.ID];
                 
                 Debug.Log(playerData.username);
 

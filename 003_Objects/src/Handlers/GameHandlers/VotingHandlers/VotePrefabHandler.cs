@@ -15,7 +15,7 @@ using Random = UnityEngine.Random;
 
 namespace Handlers.GameHandlers.VotingHandlers
 {
-    public class VotePrefabHandler : MonoBehaviour
+    public partial class VotePrefabHandler : MonoBehaviour
     {
         public enum EPlayerAliveStatus : byte
         {

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using Handlers.GameHandlers.PlayerHandlers;
 using Managers.MapManagers;
 using Managers.PlayerManagers;
 using Objects.Environment;

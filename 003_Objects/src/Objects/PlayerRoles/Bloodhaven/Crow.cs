@@ -269,7 +269,7 @@ namespace Objects.PlayerRoles.Bloodhaven
 				return;
 
 			// take ownership of the room
-			Managers.NetworkManager.Instance.RequestObjectOwner(roomHandler.gameObject);
+			Assets.CoreScripts.NetworkManager.Instance.RequestObjectOwner(roomHandler.gameObject);
 			(roomHandler as IAbilityLock).LockAbility();
 
 			var localPlayerId = LocalPlayer.PlayerId;

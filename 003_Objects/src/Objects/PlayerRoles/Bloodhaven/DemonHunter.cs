@@ -1,5 +1,6 @@
 using System;
 using Beebyte.Obfuscator;
+using Handlers.CommonHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using System.Linq;
 using System.Reflection;

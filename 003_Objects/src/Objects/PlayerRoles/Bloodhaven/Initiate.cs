@@ -120,7 +120,7 @@ namespace Objects.PlayerRoles.Bloodhaven
 			{
 				return;
 			}
-			this.SetCycleState(GameHandler.Instance.SettingsHandler.GetSettingAsEnum<EnumGameSettings.ECycleState>(LevelSetting.CYCLE_STATE_IDENTIFIER), false);
+			this.SetCycleState(GameHandler.Instance.SettingsHandler.GetSettingAsEnum<CycleState>(LevelSetting.CYCLE_STATE_IDENTIFIER), false);
 			// At night no body is destroyed. A body that passes the checks only brings up the
 			// failure message and the failed analytics event.
 			if (this.isNight)
@@ -159,7 +159,7 @@ namespace Objects.PlayerRoles.Bloodhaven
 		{
 			// Night is read every frame for every instance. All button updates below apply only to
 			// the local player.
-			this.isNight = GameHandler.Instance.SettingsHandler.GetSettingAsEnum<EnumGameSettings.ECycleState>(LevelSetting.CYCLE_STATE_IDENTIFIER) == EnumGameSettings.ECycleState.Night;
+			this.isNight = GameHandler.Instance.SettingsHandler.GetSettingAsEnum<CycleState>(LevelSetting.CYCLE_STATE_IDENTIFIER) == CycleState.Night;
 			if (PlayerHandler.Instance.localPlayer == this.playableEntity)
 			{
 				if (!this.usingRitual)
@@ -246,7 +246,7 @@ namespace Objects.PlayerRoles.Bloodhaven
 		/// </summary>
 		private bool CanPerformRitualOn(BodyHandler body)
 		{
-			return !(body == null) && this.playableEntity.statsManager.CanSeeID(EnumIdentification.EPlayerID.BHC_Initiate) && !body.hasBeenStolen && body.RigidbodyRef.gameObject.activeInHierarchy && !body.IsBlockedOrInsideContainer() && body.attachedPlayerID == EPlayerID.None && body.attachedMonsterScale == 1f && body.attachedPlayerTeam != ETeam.Neutral && body.attachedPlayerTeam != ETeam.Cultist && body.attachedPlayerTeam != ETeam.Coffin && body.attachedPlayerTeam != ETeam.Hazard;
+			return !(body == null) && this.playableEntity.statsManager.CanSeeID(EPlayerID.BHC_Initiate) && !body.hasBeenStolen && body.RigidbodyRef.gameObject.activeInHierarchy && !body.IsBlockedOrInsideContainer() && body.attachedPlayerID == EPlayerID.None && body.attachedMonsterScale == 1f && body.attachedPlayerTeam != ETeam.Neutral && body.attachedPlayerTeam != ETeam.Cultist && body.attachedPlayerTeam != ETeam.Coffin && body.attachedPlayerTeam != ETeam.Hazard;
 		}
 
 		private void SetCycleState(CycleState CycleState, bool playSound)

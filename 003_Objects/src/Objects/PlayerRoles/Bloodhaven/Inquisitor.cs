@@ -1,4 +1,5 @@
 using System;
+using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers.PlayerManagers;
 using Objects.PlayerRoles.Classic;
@@ -150,7 +151,7 @@ namespace Objects.PlayerRoles.Bloodhaven
 		private bool CanQueryTarget(PlayableEntity target)
 		{
 			// A target must be alive and must show the Inquisitor ID. Saints can never be queried.
-			return target != null && !target.IsDead && target.statsManager.CanSeeID(EnumIdentification.EPlayerID.BHC_Inquisitor) && !(target.roleController.role is Saint);
+			return target != null && !target.IsDead && target.statsManager.CanSeeID(EPlayerID.BHC_Inquisitor) && !(target.roleController.role is Saint);
 		}
 	}
 }

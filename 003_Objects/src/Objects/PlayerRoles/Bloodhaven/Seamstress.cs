@@ -6,6 +6,9 @@ using Objects.PlayerRoles.Classic;
 using UnityEngine;
 using UnityEngine.Scripting;
 using UnityEngine.UI;
+using Data;
+using Handlers.GameHandlers;
+using SolnoNia;
 
 namespace Objects.PlayerRoles.Bloodhaven
 {
@@ -109,7 +112,7 @@ namespace Objects.PlayerRoles.Bloodhaven
 				{
 					// With no first player yet, only the effect is placed and the use is still
 					// spent.
-					UtilsBloodhaven.PositionSeamstressFX(this.playableEntity.transform.position, EDirection.DOWN, true);
+					UtilsBloodhaven.PositionSeamstressFX(this.playableEntity.transform.position, EDirection.Down, true);
 					return;
 				}
 				Utils.SendCustomMessage("Corruption comparison", "Comparing corruption with " + Utils.AddColourToText(this.firstPlayer.PlayerName, this.firstPlayer.PlayerColor) + "...", this.firstPlayer.playerCanvas.gameIgnoreCanvasGroup, false, false, false, false);
@@ -138,7 +141,7 @@ namespace Objects.PlayerRoles.Bloodhaven
 			}
 			// Without the Seamstress ID the comparison does not run and the use is not spent. The
 			// first player is passed to AddSecondPlayer instead.
-			if (this.playableEntity.statsManager.CanSeeID(EnumIdentification.EPlayerID.BHC_Seamstress))
+			if (this.playableEntity.statsManager.CanSeeID(EPlayerID.BHC_Seamstress))
 			{
 				this.hasUsedThisRound = true;
 				this.button.SetButtonState(false, this.hasUsedThisRound);

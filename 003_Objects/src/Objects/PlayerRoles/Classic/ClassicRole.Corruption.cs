@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Handlers.GameHandlers.PlayerHandlers;
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace Objects.PlayerRoles.Classic
 {
@@ -52,8 +53,50 @@ namespace Objects.PlayerRoles.Classic
             }
         }
 
-        /// <summary>The kill lock goes back to lasting one round.</summary>
-        protected void ResetLockedInKillCast() => Killtions = 1;
+        private bool killLockedIn;
+
+        /// <summary>This client's player (as its entity where one is wanted).</summary>
+        protected LocalPlayer LocalPlayer => LocalPlayer.Instance;
+
+        /// <summary>Whether a sabotage runs on the map now.</summary>
+        protected bool IsSabotaged => LocalPlayer.IsSabotaged;
+
+        /// <summary>Whether the kill is locked in (a kill cast started its cooldown).</summary>
+        protected bool KillButtonLocked => killLockedIn;
+
+        protected bool IsKillLocked() => killLockedIn;
+
+        /// <summary>A kill cast starts its cooldown: the kill is locked in.</summary>
+        protected void LockedInKillCast() => killLockedIn = true;
+
+        /// <summary>The kill is no longer locked in, and the lock goes back to lasting one round.</summary>
+        protected void ResetLockedInKillCast()
+        {
+            killLockedIn = false;
+            Killtions = 1;
+        }
+
+        /// <summary>
+        /// An ability button on the HUD, named, calling onClick, showing the sprite and starting on
+        /// its cooldown; a bound key shows on it and makes it glow longer once ready.
+        /// </summary>
+        protected UICooldownButton LoadButton(string _name, UnityAction _onClick, InputManager.EInputAction_GameControls _bind, Sprite _sprite, float _cooldown = 5f)
+        {
+            var button = UIElementRepository.CreateElement<UICooldownButton>(_onClick, _sprite);
+            button.name = _name;
+
+            var binding = InputManager.Instance.GetBinding(_bind);
+            if (binding != null)
+            {
+                button.SetKeybind(new HideTextOnClickUIKeybind(binding, 1));
+                button.SetGlowTimeFrame(0f, 2f, 1f, 2f);
+            }
+            else
+                button.SetGlowTimeFrame();
+
+            button.StartCooldown(_cooldown);
+            return button;
+        }
 
         /// <summary>The players wearing a cloak.</summary>
         protected IEnumerable<PlayableEntity> GetPlayersWithCloak() =>

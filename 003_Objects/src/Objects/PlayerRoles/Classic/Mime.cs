@@ -157,7 +157,7 @@ namespace Objects.PlayerRoles.Classic {
             ILocalsModifier oilLocals;
             return target != null && (
                    target.IsBot ||
-                   target.Morph || (
+                   target.IsMorphed || (
                        target.IsReady &&
                        OwnerEntity != null &&
                        target.Player &&

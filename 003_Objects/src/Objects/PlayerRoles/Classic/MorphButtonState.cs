@@ -12,5 +12,8 @@ public enum MorphButtonState
     NoSample,
     HasSample,
     READY,
-    SEARCHING
+    SEARCHING,
+    /// <summary>The hide-and-seek morph: ready (its cooldown over), or not.</summary>
+    Ready = READY,
+    Notready
 }

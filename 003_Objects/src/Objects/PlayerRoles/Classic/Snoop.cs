@@ -1,3 +1,5 @@
+using Objects.PlayerRoles.HootAndSeek;
+using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.VentHandlers;
 using Managers;
 using Managers.PlayerManagers;

@@ -1,5 +1,10 @@
+using Handlers.CommonHandlers;
+using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
+using Managers;
 using Managers.PlayerManagers;
+using MemoryPack;
+using Utilities;
 using Photon.Pun;
 using UnityEngine;
 
@@ -7,7 +12,7 @@ namespace Objects.PlayerRoles.Classic
 {
 	[UnityEngine.Scripting.Preserve]
 	[RegisterRole(RoleType.WitchDoctor)]
-	public class WitchDoctor : Duck
+	public partial class WitchDoctor : Duck
 	{
 		// constants
 		private const int ZOOM_COOLDOWN_POST_MEETING = 10;

@@ -1,3 +1,6 @@
+using Managers.GameManagers;
+using Handlers.GameHandlers.PlayerHandlers;
+using Assets.CoreScripts;
 using System;
 using System.Collections;
 using I2.Loc;
@@ -20,7 +23,10 @@ public class HNSSniper : HNSHunter
 	public enum SniperButtonState
 	{
 		ReadyToScope,
-		Scoping
+		Scoping,
+		/// <summary>The classic sniper's names of the two states.</summary>
+		Scope = ReadyToScope,
+		Kill = Scoping
 	}
 
 	/// <summary>

@@ -1,3 +1,5 @@
+using Managers.GameManagers;
+using Handlers.GameHandlers.PlayerHandlers;
 using System;
 using I2.Loc;
 using Managers;

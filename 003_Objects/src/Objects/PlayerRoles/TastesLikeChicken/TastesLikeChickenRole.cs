@@ -14,7 +14,7 @@ using UnityEngine.Scripting;
 namespace Objects.PlayerRoles.TastesLikeChicken
 {
     [Preserve]
-    public abstract class TastesLikeChickenRole : GGDRole
+    public abstract partial class TastesLikeChickenRole : GGDRole
     {
         /// <summary>
         /// These strings are resolved once, when the type is first initialised, so they stay in the

@@ -74,6 +74,16 @@ namespace Prefabs.UI.Task_Panels
 
 		private Vector2 defaultPos;
 
+		/// <summary>The camera the panel's canvas is drawn with.</summary>
+		private Camera CanvasCamera => canvas != null ? canvas.worldCamera : null;
+
+		/// <summary>The handle shows the bottle sprite of the mode: 0 plain, 1 spraying (over a target).</summary>
+		private void SetCursorMode(int mode)
+		{
+			if (handleImage != null && mode >= 0 && mode < bottleImages.Length)
+				handleImage.sprite = bottleImages[mode];
+		}
+
 		private void Start()
 		{
 			this.bottleImage = bottle.GetComponent<Image>();

@@ -69,7 +69,7 @@ namespace Prefabs.UI.Task_Panels
 
 		private void FixedUpdate()
 		{
-			if (!IsFinished && pullingDown)
+			if (!taskFinished && pullingDown)
 			{
 				// Frames advance by elapsed time divided by animSpeed, capped at the last frame.
 				float num = (Time.time - startTime) / animSpeed;
@@ -95,6 +95,13 @@ namespace Prefabs.UI.Task_Panels
 			}
 		}
 
+		/// <summary>The gamepad's rumble, left and right.</summary>
+		private readonly VibrationChannel leftChannel = new VibrationChannel(VibrationChannel.Side.Left);
+		private readonly VibrationChannel rightChannel = new VibrationChannel(VibrationChannel.Side.Right);
+
+		/// <summary>Rumbles the side of the gamepad at the intensity (0 to 1).</summary>
+		private void PlayVibration(VibrationChannel channel, float intensity) => channel.SetVibration(intensity);
+
 		public void PullLeverDown()
 		{
 			StartCoroutine(PowerDownSequence(animSpeed));
@@ -112,7 +119,7 @@ namespace Prefabs.UI.Task_Panels
 			startTime = Time.time;
 			PlayVibration(rightChannel, 1);
 			leftChannel.TurnVibrationOff();
-			while (!IsFinished && !powerRestored && !reversed)
+			while (!taskFinished && !powerRestored && !reversed)
 			{
 				yield return new WaitForSeconds(time);
 			}
@@ -123,7 +130,7 @@ namespace Prefabs.UI.Task_Panels
 		private IEnumerator RestoringPower(float time)
 		{
 			reversed = true;
-			while (!IsFinished && pullingDown && !powerRestored && reversed)
+			while (!taskFinished && pullingDown && !powerRestored && reversed)
 			{
 				yield return new WaitForSeconds(time);
 				// Releasing clears pullingDown after one wait, ending the pull and returning the

@@ -48,6 +48,12 @@ namespace Prefabs.UI.Task_Panels
         public bool isFixed;
         public bool hasBroadcasted;
 
+        /// <summary>How near the gamepad cursor an object must be to be highlighted.</summary>
+        [SerializeField] private float parameterEffectRadius = 50f;
+
+        /// <summary>The task the panel belongs to (found from the panel's parent up).</summary>
+        private TaskController taskController => transform.parent.GetComponentInParent<TaskController>();
+
         #endregion
 
         #region Unity Functions
@@ -289,7 +295,7 @@ namespace Prefabs.UI.Task_Panels
 
             // Task 2 selects the proto clues and every other task selects the rover clues; both
             // messages are chosen by the same rule.
-            ChatManager.instance.SendChatMessage(SessionData.Instance.currentTask == 2
+            ChatManager.Instance.SendChatMessage(SessionData.Instance.currentTask == 2
                 ? Constant.Chat.PROTO_CLUE_1
                 : Constant.Chat.ROVER_CLUE_1);
 
@@ -298,7 +304,7 @@ namespace Prefabs.UI.Task_Panels
                 taskController.PlayerController.gameObject.transform);
             yield return new WaitForSeconds(1);
 
-            ChatManager.instance.SendChatMessage(SessionData.Instance.currentTask == 2
+            ChatManager.Instance.SendChatMessage(SessionData.Instance.currentTask == 2
                 ? Constant.Chat.PROTO_CLUE_2
                 : Constant.Chat.ROVER_CLUE_2);
             

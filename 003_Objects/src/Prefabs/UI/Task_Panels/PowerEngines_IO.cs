@@ -34,7 +34,7 @@ namespace Prefabs.UI.Task_Panels
             if (targetValueRange.Length == 0)
             {
                 targetValueRange = new[] { 0.21f, 0.21f, 0.21f }; // battery power consumption
-                switch (PlayerCountHandler.Instance.PlayersInGame)
+                switch (Managers.PlayerManager.Instance.GetAllPlayers().Count)
                 {
                     case 1:
                         targetValueRange = new[] { 0.31f, 0.31f, 0.31f }; // battery power consumption

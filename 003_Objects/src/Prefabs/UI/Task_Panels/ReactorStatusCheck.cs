@@ -8,7 +8,7 @@ namespace Prefabs.UI.Task_Panels
     /// Three clicks are needed: the first two only dim a box, and the third also plays the check
     /// sound and closes the panel.
     /// </summary>
-    public class ReactorStatusCheck : TaskPanel
+    public partial class ReactorStatusCheck : TaskPanel
     {
         [SerializeField] private Image[] boxes;
         [SerializeField] private AudioClip check;

@@ -15,6 +15,7 @@ namespace Prefabs.UI.Task_Panels
 
         [SerializeField] private GameObject[] _planets;
         [SerializeField] private GameObject[] _outlines;
+        [SerializeField] private AudioClip[] sfx;
 
         [SerializeField] private Canvas canvas;
         [SerializeField] private float padding;

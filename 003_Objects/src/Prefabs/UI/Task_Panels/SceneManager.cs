@@ -6,7 +6,7 @@ namespace Prefabs.UI.Task_Panels
     /// The scene's player of system sound effects (lever clicks, lamps lighting) that panels play
     /// through one shared source. Made on first use where the scene holds none.
     /// </summary>
-    public class SceneManager : MonoBehaviour
+    public partial class SceneManager : MonoBehaviour
     {
         private static SceneManager instance;
 

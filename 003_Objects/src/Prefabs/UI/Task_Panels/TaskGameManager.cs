@@ -109,9 +109,32 @@ namespace Prefabs.UI.Task_Panels
         }
     }
 
-    /// <summary>A slot of the board, by its place.</summary>
+    /// <summary>A slot of the board, by its place: whether the chip put in it is the right one, shown by its check or cross mark.</summary>
     public class InputPosHandler : MonoBehaviour
     {
         public int Location;
+
+        [SerializeField] private GameObject checkMark;
+        [SerializeField] private GameObject crossMark;
+
+        private bool solved;
+
+        /// <summary>A chip was put in: right (check mark) or wrong (cross).</summary>
+        public void ShowCheckMark(bool correct)
+        {
+            solved = correct;
+            if (checkMark != null) checkMark.SetActive(correct);
+            if (crossMark != null) crossMark.SetActive(!correct);
+        }
+
+        /// <summary>Whether the slot holds the right chip.</summary>
+        public bool IsSolved() => solved;
+
+        /// <summary>Shows the slot's result when the board is checked.</summary>
+        public void CheckSolution()
+        {
+            if (checkMark != null) checkMark.SetActive(solved);
+            if (crossMark != null) crossMark.SetActive(!solved);
+        }
     }
 }

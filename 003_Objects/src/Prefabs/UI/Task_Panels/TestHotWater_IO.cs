@@ -23,6 +23,20 @@ namespace Prefabs.UI.Task_Panels
         private bool waterOn;
         private bool completed;
 
+        /// <summary>The faucet's look while the water is off (empty sprite, tinted) and on (filled sprite).</summary>
+        [SerializeField] private Sprite emptySprite;
+        [SerializeField] private Sprite filledSprite;
+        [SerializeField] private Color normTint = Color.white;
+
+        [SerializeField] private AudioClip[] sfxClips;
+
+        /// <summary>Set once the player has used the tap.</summary>
+        private bool controlled;
+
+        /// <summary>The tap time recorded for a task that overrides this panel's time, and that task; -1 and empty while none.</summary>
+        private float overrideTime = -1f;
+        private string overrideTask = "";
+
         protected override void Awake()
         {
             base.Awake();
@@ -93,7 +107,7 @@ namespace Prefabs.UI.Task_Panels
                         child.GetComponent<Animator>().enabled = true;
                     }
 
-                    SceneManager.Instance.SystemSFX.PlayOneShot(sfxClips[5]);
+                    SceneManager.Instance.SystemSFXPlayerInScene.PlayOneShot(sfxClips[5]);
 
                     startTime = Time.time;
                     ResetIO();
@@ -105,7 +119,7 @@ namespace Prefabs.UI.Task_Panels
         {
             if (!waterOn)
             {
-                SceneManager.Instance.SystemSFX.PlayOneShot(sfxClips[3]);
+                SceneManager.Instance.SystemSFXPlayerInScene.PlayOneShot(sfxClips[3]);
                 waterOn = true;
                 waterAnimator.enabled = false;
                 water.GetComponent<RectTransform>().rotation = Quaternion.Euler(0, 0, -90f);
@@ -117,7 +131,7 @@ namespace Prefabs.UI.Task_Panels
             }
             else
             {
-                SceneManager.Instance.SystemSFX.PlayOneShot(sfxClips[4]);
+                SceneManager.Instance.SystemSFXPlayerInScene.PlayOneShot(sfxClips[4]);
                 waterOn = false;
                 waterAnimator.enabled = true;
                 water.GetComponent<RectTransform>().rotation = Quaternion.identity;

@@ -20,6 +20,9 @@ namespace Prefabs.UI.Task_Panels {
         [SerializeField] private Sprite[] startPlantSprites;
         [SerializeField] private GameObject[] targets;
         [SerializeField] private AudioClip[] sfx;
+
+        /// <summary>Whether the mouse is over the panel.</summary>
+        private bool mouseInTask => transform is RectTransform panelRect && RectTransformUtility.RectangleContainsScreenPoint(panelRect, Input.mousePosition);
         private Image bottleImage;
         private Image[] plantImages;
         private Animator bottleAnim;

@@ -1,6 +1,6 @@
 namespace Assets.Scripts.Managers.SecurityManagers
 {
-    public static class EventCodes
+    public static partial class EventCodes
     {
         /// <summary>
         /// Holds the same value as Constants.GeacEvent, so keep both in step.

@@ -11,7 +11,7 @@ namespace Assets.Scripts.Objects.UI;
 /// <summary>
 /// One row of the player options menu. It acts on one player, given by the user id passed to Init.
 /// </summary>
-public class BlockOptionToggle : MonoBehaviour
+public partial class BlockOptionToggle : MonoBehaviour
 {
 	[Header("UI")]
 	public BlockOptionType blockType;

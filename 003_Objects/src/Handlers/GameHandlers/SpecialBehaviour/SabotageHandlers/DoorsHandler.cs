@@ -4,7 +4,7 @@ using Utilities;
 
 namespace Handlers.GameHandlers.SpecialBehaviour.SabotageHandlers;
 
-public class DoorsHandler : MonoBehaviour
+public partial class DoorsHandler : MonoBehaviour
 {
 	private static bool isDoorSabotageBlocked;
 

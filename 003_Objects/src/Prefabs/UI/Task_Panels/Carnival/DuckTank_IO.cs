@@ -189,15 +189,15 @@ namespace Prefabs.UI.Task_Panels.Carnival
             switch (UnityEngine.Random.Range(0, NUMBER_OF_WIND_STRENGTHS))
             {
                 case (int)WindStrength.Medium:
-                    newSprite = flagSprites[WindStrength.Medium][flagSpriteIndex];
+                    newSprite = flagSprites[WindStrength.Medium].values[flagSpriteIndex];
                     windStrength = WindStrength.Medium;
                     break;
                 case (int)WindStrength.Strong:
-                    newSprite = flagSprites[WindStrength.Strong][flagSpriteIndex];
+                    newSprite = flagSprites[WindStrength.Strong].values[flagSpriteIndex];
                     windStrength = WindStrength.Strong;
                     break;
                 default:
-                    newSprite = flagSprites[WindStrength.Weak][flagSpriteIndex];
+                    newSprite = flagSprites[WindStrength.Weak].values[flagSpriteIndex];
                     windStrength = WindStrength.Weak;
                     break;
             }
@@ -222,7 +222,7 @@ namespace Prefabs.UI.Task_Panels.Carnival
         {
             flagTimer = 0;
 
-            if (flagSpriteIndex >= flagSprites[windStrength].array.Length - 1)
+            if (flagSpriteIndex >= flagSprites[windStrength].values.Length - 1)
             {
                 flagSpriteIndex = 0;
             }
@@ -231,7 +231,7 @@ namespace Prefabs.UI.Task_Panels.Carnival
                 ++flagSpriteIndex;
             }
 
-            flagSprite.sprite = flagSprites[windStrength][flagSpriteIndex];
+            flagSprite.sprite = flagSprites[windStrength].values[flagSpriteIndex];
         }
 
         public void ThrowBall()

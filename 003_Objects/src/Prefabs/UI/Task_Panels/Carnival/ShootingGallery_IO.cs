@@ -2,6 +2,7 @@ using System.Collections;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Handlers.GameHandlers.PlayerHandlers;
 
 namespace Prefabs.UI.Task_Panels.Carnival
 {
@@ -36,7 +37,7 @@ namespace Prefabs.UI.Task_Panels.Carnival
 
             // Setup waits one frame. The wait comes before gamepadCursor.IParent is assigned from
             // the RectTransform on this object.
-            StartCoroutine(CoroutineModules.WaitForFrames(1, _ =>
+            StartCoroutine(Managers.WaitUtils.WaitForFrames(1, _ =>
             {
                 gamepadCursor.IParent = GetComponent<RectTransform>();
                 crosshair.gameObject.SetActive(false);
@@ -94,10 +95,10 @@ namespace Prefabs.UI.Task_Panels.Carnival
 
         private void Update()
         {
-            if (PlayerInputManager.MenuController.B.WasHeld && IL2_Player.currentPlayer != null)
+            if (PlayerInputManager.MenuController.B.WasHeld && PlayableEntity.Instance != null)
             {
                 GamepadCursor.SetGamepadState(false);
-                Hide();
+                Close();
             }
         }
         private void FixedUpdate()
@@ -117,8 +118,8 @@ namespace Prefabs.UI.Task_Panels.Carnival
                     // Clamping is what lets the reset check use exact equality. A target only ever
                     // sits exactly on minValue.x or maxValue.x after this clamp.
                     temp.x = Mathf.Clamp(temp.x,
-                        screenRange.minValue.x,
-                        screenRange.maxValue.x);
+                        screenRange.minValue,
+                        screenRange.maxValue);
 
                     target.peg.rectTransform.anchoredPosition = temp;
                     CheckToResetTopTarget(i);
@@ -129,8 +130,8 @@ namespace Prefabs.UI.Task_Panels.Carnival
                     temp.x += target.isHit ? -TARGET_MOVE_SPEED : TARGET_MOVE_SPEED;
 
                     temp.x = Mathf.Clamp(temp.x,
-                        screenRange.minValue.x,
-                        screenRange.maxValue.x);
+                        screenRange.minValue,
+                        screenRange.maxValue);
 
                     target.peg.rectTransform.anchoredPosition = temp;
                     CheckToResetBottomTarget(i);
@@ -143,7 +144,7 @@ namespace Prefabs.UI.Task_Panels.Carnival
             UpdateScoreText();
 
             if (currentScore >= SCORE_TO_WIN)
-                Hide();
+                Close();
         }
 
         public void OnTargetClicked(int targetIndex)
@@ -163,8 +164,8 @@ namespace Prefabs.UI.Task_Panels.Carnival
 
             // A target parked on a clamp edge, or one already falling, cannot score. This stops
             // double counting during the fall.
-            if (target.peg.rectTransform.anchoredPosition.x == screenRange.minValue.x ||
-                target.peg.rectTransform.anchoredPosition.x == screenRange.maxValue.x ||
+            if (target.peg.rectTransform.anchoredPosition.x == screenRange.minValue ||
+                target.peg.rectTransform.anchoredPosition.x == screenRange.maxValue ||
                 target.isHit)
             {
 
@@ -204,8 +205,8 @@ namespace Prefabs.UI.Task_Panels.Carnival
         private void CheckToResetTopTarget(int targetIndex)
         {
             var target = targetPool[targetIndex];
-            if (target.peg.rectTransform.anchoredPosition.x == screenRange.minValue.x
-                            || target.peg.rectTransform.anchoredPosition.x == screenRange.maxValue.x)
+            if (target.peg.rectTransform.anchoredPosition.x == screenRange.minValue
+                            || target.peg.rectTransform.anchoredPosition.x == screenRange.maxValue)
             {
                 // Reaching an edge reuses the hit coroutine, so an unshot target drops and
                 // respawns as if shot. isHit is cleared so the target drifts rightward again after
@@ -219,8 +220,8 @@ namespace Prefabs.UI.Task_Panels.Carnival
         private void CheckToResetBottomTarget(int targetIndex)
         {
             var target = targetPool[targetIndex];
-            if (target.peg.rectTransform.anchoredPosition.x == screenRange.minValue.x
-                || target.peg.rectTransform.anchoredPosition.x == screenRange.maxValue.x)
+            if (target.peg.rectTransform.anchoredPosition.x == screenRange.minValue
+                || target.peg.rectTransform.anchoredPosition.x == screenRange.maxValue)
             {
                 // Hitting either clamp edge starts the falling coroutine, which then resets the
                 // target. Only the coordinate on the y axis is zeroed, so the target goes back to

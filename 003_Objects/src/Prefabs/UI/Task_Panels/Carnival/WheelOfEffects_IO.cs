@@ -116,7 +116,7 @@ public class WheelOfEffects_IO : TaskPanel
 		Job job = Job.SendSingleJob(new CommunicationData<WheelOfEffectsData>(WheelOfEffectsData.Data, 7));
 		job.OnComplete(delegate(Response response)
 		{
-			string result = Utilities.ParseResponse(response?.ToString());
+			string result = Utilities.Utilities.ParseResponse(response?.ToString());
 			bool spinStarted = false;
 			if (result == "success")
 			{
@@ -164,7 +164,7 @@ public class WheelOfEffects_IO : TaskPanel
 	public void ClosePanel()
 	{
 		spinnerActive = false;
-		base.ClosePanel();
+		base.Close();
 	}
 
 	public static void PlayWheelEffectSFX(EWheelEffects _wheelEffect, bool skipEventSFXs = true)

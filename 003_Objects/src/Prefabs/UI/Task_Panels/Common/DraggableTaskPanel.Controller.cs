@@ -91,6 +91,9 @@ public abstract partial class DraggableTaskPanel
         /// <summary>Whether the item is held.</summary>
         public bool IsBeingDragged => IsDragging;
 
+        /// <summary>The object the item drops (the held thing it stands for).</summary>
+        public GameObject drop;
+
         /// <summary>Whether the mouse is over the item.</summary>
         public bool IsOverlappingMouse()
         {
@@ -109,6 +112,9 @@ public abstract partial class DraggableTaskPanel
             if (bringToFront) rect.SetAsLastSibling();
             IsDragging = true;
         }
+
+        /// <summary>Starts holding the item from the mouse.</summary>
+        public void Drag() => DragItem(Input.mousePosition);
 
         /// <summary>Lets go of the item, back to where it was picked up when asked.</summary>
         public void DropItem(bool returnToStart) => StopDragging(returnToStart);

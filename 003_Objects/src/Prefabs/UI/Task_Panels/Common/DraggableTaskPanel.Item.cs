@@ -88,7 +88,11 @@ public abstract partial class DraggableTaskPanel
             item.InnerOnDisable();
     }
 
-    protected virtual void OnDisable() => StopDraggableItem();
+    protected override void OnDisable()
+    {
+        base.OnDisable();
+        StopDraggableItem();
+    }
 
     /// <summary>The pointer let go: nothing is dragged any more.</summary>
     protected void ReleaseMouseButton()

@@ -12,7 +12,7 @@ public abstract partial class DraggableTaskPanel : TaskPanel
 				internal bool IsDragging;
 				internal bool InPlace;
 				internal Vector2 Position;
-				private RectTransform rect;
+				public RectTransform rect;
 
 				internal GameObject target;
 				private readonly DraggableTaskPanel Parent;

@@ -1,4 +1,5 @@
 using Handlers.GameHandlers;
+using Handlers.GameHandlers.PlayerHandlers;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -71,7 +72,7 @@ public class DropObject_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor, G
 			// removing them when TestingOnDesktop is set.
 			if(GameHandlers.InputHandler.controllerType!=ControllerType.Mobile)
 			{
-				foreach (Player player in GameHandlers.PlayerHandler.LocalPlayers)
+				foreach (LocalPlayer player in GameHandlers.PlayerHandler.LocalPlayers)
 				{
 					player.input.Gamepad.onGamepadConnected.AddListener(OnGamepadConnected);
 					player.input.Gamepad.onGamepadDisconnected.AddListener
@@ -80,7 +81,7 @@ public class DropObject_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor, G
 					);
 					player.input.Gamepad.onGamepadUpdate.AddListener(OnGamepadUpdate);
 				}
-				canvas.GetComponent<GamepadCursor>().AddEntry(this);
+				canvas.GetComponent<GamepadCursor>().ConnectToTask(this);
 			}
 		}
 
@@ -88,7 +89,7 @@ public class DropObject_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor, G
 		{
 			if (!GameHandlers.PlayerHandler.TestingOnDesktop && GameHandlers.InputHandler.controllerType!=ControllerType.Mobile)
 			{
-				foreach (Player player in GameHandlers.PlayerHandler.LocalPlayers)
+				foreach (LocalPlayer player in GameHandlers.PlayerHandler.LocalPlayers)
 				{
 					player.input.Gamepad.onGamepadConnected.RemoveListener(OnGamepadConnected);
 					player.input.Gamepad.onGamepadDisconnected.RemoveListener(OnGamepadDisconnected);
@@ -252,7 +253,7 @@ public class DropObject_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor, G
 		private int GamepadGrabNextObject()
 		{
 			const int GRAB_FAILED_CODE = 0;
-			foreach (Player player in GameHandlers.PlayerHandler.LocalPlayers)
+			foreach (LocalPlayer player in GameHandlers.PlayerHandler.LocalPlayers)
 			{
 				const string RIGHT = nameof(RIGHT);
 				const string LEFT = nameof(LEFT);

@@ -60,7 +60,7 @@ public partial class FastSFXGroup
     {
         private readonly FastSFXGroup group;
         private readonly string id;
-        private readonly AudioClip clip;
+        public readonly AudioClip clip;
 
         public FastSFX(FastSFXGroup _group, string _id, AudioClip _clip)
         {

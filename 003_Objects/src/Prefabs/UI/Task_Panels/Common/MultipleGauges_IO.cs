@@ -2,6 +2,7 @@ using System;
 using UnityEngine.UI;
 using UnityEngine;
 using Managers;
+using Assets.CoreScripts;
 
 namespace Prefabs.UI.Task_Panels.Common
 {
@@ -587,6 +588,24 @@ namespace Prefabs.UI.Task_Panels.Common
         #region Private Variables
         protected float durationToStayInGoal;
         protected float durationStayedInGoal;
+
+        /// <summary>The result the panel closes with.</summary>
+        protected enum WinCondition
+        {
+            failure,
+            success
+        }
+
+        /// <summary>Whether the gamepad helper navigates the panel.</summary>
+        [SerializeField] private bool isControllerNavSet = true;
+
+        /// <summary>The time left to finish; negative (-1) while there is no time limit.</summary>
+        protected float timeToFinish = -1;
+
+        /// <summary>Set once the panel's goal was achieved.</summary>
+        protected bool alreadyDone;
+
+        protected readonly PanelClosingAwaiter onClosingAwaiter = new PanelClosingAwaiter();
 
         private Action onValidWin;
         public event Action OnValidWin

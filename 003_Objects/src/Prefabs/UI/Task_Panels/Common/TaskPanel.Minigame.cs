@@ -27,6 +27,10 @@ public abstract partial class TaskPanel
     /// <summary>The slot the treasure of the treasure panels is hidden in this game.</summary>
     public static int Treasure;
 
+    /// <summary>How full the panel's progress starts (per cent), and the seconds its countdown gives.</summary>
+    protected float _fillnAmount;
+    protected float _taskCountDown;
+
     /// <summary>Whether the panel's game is won.</summary>
     protected bool isComplete => complete;
 
@@ -34,8 +38,44 @@ public abstract partial class TaskPanel
     protected static float Remap(float fromMin, float fromMax, float toMin, float toMax, float value) =>
         Mathf.Approximately(fromMax, fromMin) ? toMin : toMin + (value - fromMin) * (toMax - toMin) / (fromMax - fromMin);
 
+    /// <summary>Ends the panel's task for the panel's game.</summary>
+    public class PanelTaskManager
+    {
+        private readonly TaskPanel panel;
+
+        public PanelTaskManager(TaskPanel panel) => this.panel = panel;
+
+        /// <summary>The task ends won: it counts and the panel closes.</summary>
+        public void RequestEndTaskSuccess() => panel.PassTask();
+    }
+
+    private PanelTaskManager panelTaskManager;
+
+    /// <summary>Ends the panel's task.</summary>
+    protected PanelTaskManager taskManager => panelTaskManager ??= new PanelTaskManager(this);
+
+    /// <summary>Set while the panel takes no input (a move is being played out).</summary>
+    protected bool isLocked;
+
+    /// <summary>The panel's game is done: the task counts and the panel closes.</summary>
+    protected void TaskDone() => PassTask();
+
     /// <summary>The panel's gamepad helper ends the game: the task counts and the panel closes.</summary>
     public void FinishFromHelper() => PassTask();
+
+    /// <summary>The outcome of a move is being checked: the panel takes no input until the check closes.</summary>
+    protected void StartSuccessFailCheck() => GameCanvas.interactable = false;
+
+    /// <summary>The check of a move is over: the panel takes input again.</summary>
+    protected void CloseSuccessFailCheck() => GameCanvas.interactable = true;
+
+    /// <summary>The game ended: won, the task counts and the panel closes; lost, the panel closes as failed.</summary>
+    protected void OnGameEnded(bool won)
+    {
+        CloseSuccessFailCheck();
+        if (won) PassTask();
+        else FailAndClose();
+    }
 
     /// <summary>Whether the two rects overlap on screen.</summary>
     protected static bool RectAABB2D(RectTransform a, RectTransform b) => RectAABB2D(a, b, out _, 0f);

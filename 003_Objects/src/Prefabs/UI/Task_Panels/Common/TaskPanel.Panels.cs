@@ -71,6 +71,39 @@ public abstract partial class TaskPanel
     /// <summary>Reports the panel's task as played to the analytics.</summary>
     protected void SendAnalytics() => GameAnalyticsSDK.GameAnalytics.NewDesignEvent("Task:Complete:" + (string.IsNullOrEmpty(taskName) ? name : taskName));
 
+    /// <summary>The UI objects under the mouse, topmost first.</summary>
+    protected System.Collections.Generic.List<UnityEngine.EventSystems.RaycastResult> PerformRaycastAgainstUI()
+    {
+        var results = new System.Collections.Generic.List<UnityEngine.EventSystems.RaycastResult>();
+        if (UnityEngine.EventSystems.EventSystem.current != null)
+            UnityEngine.EventSystems.EventSystem.current.RaycastAll(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = Input.mousePosition }, results);
+        return results;
+    }
+
+    /// <summary>The panel closed: its sounds stop.</summary>
+    protected virtual void OnDisable()
+    {
+        if (source != null)
+            source.Stop();
+    }
+
+    /// <summary>The panel's indicator lights, on or off (four of them).</summary>
+    protected bool[] lights = new bool[4];
+
+    /// <summary>The states of a panel.</summary>
+    protected enum PanelState
+    {
+        Open,
+        Closing,
+        Closed
+    }
+
+    /// <summary>The panel's state now: closed while hidden, closing while its close runs, else open.</summary>
+    protected PanelState State => !gameObject.activeInHierarchy ? PanelState.Closed : IsClosing() ? PanelState.Closing : PanelState.Open;
+
+    /// <summary>The type of the panel's task, as the task manager keeps its progress.</summary>
+    [SerializeField] protected string _taskType;
+
     /// <summary>The object that holds the panel's contents (shown when the task is set up, see RespectAndDoTask).</summary>
     [SerializeField] protected GameObject _panelContentsParent;
 

@@ -15,11 +15,17 @@ public abstract partial class TaskPanel
     /// <summary>Set once the panel's game is won (or found already done), so the game stops.</summary>
     protected bool taskFinished;
 
+    /// <summary>The panel's game is finished (taskFinished).</summary>
+    protected bool finished { get => taskFinished; set => taskFinished = value; }
+
     /// <summary>The share of the panel's job done, 0 to 1.</summary>
     protected float taskProgress;
 
     /// <summary>Whether the panel's task was already completed.</summary>
     protected bool HasCompletedTask() => _task.IsComplete;
+
+    /// <summary>The panel's task is completed.</summary>
+    protected bool IsComplete => _task.IsComplete;
 
     /// <summary>The panel's game is won: the task completes and the panel closes, once.</summary>
     protected void CompleteTask()

@@ -230,7 +230,7 @@ namespace Prefabs.UI.Task_Panels.Consulting
         public void Pull(bool status)
         {
             // If we're finished, return
-            if (win)
+            if (complete)
                 return;
 
             // Start and release both reset the anchors below, so each new drag is measured from
@@ -295,7 +295,7 @@ namespace Prefabs.UI.Task_Panels.Consulting
             gameState.DoorCode();
 
             // Cleared last so a won task becomes playable again after reopening.
-            win = false;
+            complete = false;
         }
 
         /// <summary>
@@ -312,10 +312,10 @@ namespace Prefabs.UI.Task_Panels.Consulting
         {
             // Ignores Use while the panel is closed, because the action stays subscribed to a
             // global input action.
-            if (!isOpened)
+            if (!IsActive)
                 return;
 
-            if (win)
+            if (complete)
                 return;
 
             isPulling = true;
@@ -326,7 +326,7 @@ namespace Prefabs.UI.Task_Panels.Consulting
         }
 
         /// <summary>
-        /// Release goes through Pull so the win check and anchor reset stay in one place.
+        /// Release goes through Pull so the complete check and anchor reset stay in one place.
         /// </summary>
         private void OnGamepadUseUp(InputAction.CallbackContext callbackContext){
             Pull(false);

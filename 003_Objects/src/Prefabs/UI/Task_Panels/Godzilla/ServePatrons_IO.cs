@@ -331,7 +331,7 @@ public class ServePatrons_IO : DraggableTaskPanel, GamepadTaskHelper.IGamepadTas
 
 	private void FinishTask()
 	{
-		OnTaskSuccess();
+		OnTaskCompleted();
 		TaskManager.Instance.FinishTask();
 	}
 

@@ -1,3 +1,4 @@
+using Assets.CoreScripts;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
 using Managers.PlayerManagers;
@@ -9,7 +10,7 @@ namespace Assets.Scripts.Objects.PlayerRoles.Classic;
 
 [Preserve]
 [RegisterRole(RoleType.EsperDuck)]
-public class EsperDuck : Duck
+public partial class EsperDuck : Duck
 {
 	private UICooldownButton telepathicButton;
 	private int telepathicCooldown = 0;

@@ -1,5 +1,6 @@
 using System;
 using Handlers;
+using Assets.CoreScripts;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
 using Managers.PlayerManagers;
@@ -12,7 +13,7 @@ namespace Assets.Scripts.Objects.PlayerRoles.Classic;
 
 [Preserve]
 [RegisterRole(RoleType.Stalker)]
-public class Stalker : Goose
+public partial class Stalker : Goose
 {
 	private UICooldownButton button;
 	private EntityReference target;

@@ -1,0 +1,7 @@
+namespace Managers.GameManagers
+{
+    public partial class AIEntityEvents
+    {
+        public AIEntityEvents(AIEntityManager _master) : base(_master) { }
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>The kinds of popup the popup queue shows.</summary>
+public enum PopupSubtype
+{
+	INFO,
+	REWARD
+}

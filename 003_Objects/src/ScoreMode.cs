@@ -1,0 +1,6 @@
+/// <summary>The parts a session's score is split into.</summary>
+public enum ScoreMode
+{
+	MAIN,
+	OTHER
+}
