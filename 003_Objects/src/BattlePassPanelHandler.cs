@@ -9,7 +9,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
-using Object = Objects.Object;
 using Slider = UnityEngine.UI.Slider;
 using TMPro;
 using Random = UnityEngine.Random;
@@ -76,7 +75,7 @@ public partial class BattlePassPanelHandler : MonoBehaviour, IStorePurchase
     [SerializeField] private Image passStepSliderIcon;
     [SerializeField] private Image passStepSliderFill;
 
-    [Serializable] public struct RewardStep
+    [Serializable] public partial struct RewardStep
     {
         [SerializeField] private TMP_Text stepText;
         [SerializeField] private Image stepImage;
@@ -809,7 +808,7 @@ public partial class BattlePassPanelHandler : MonoBehaviour, IStorePurchase
         {
             // Add impression
             if (purchase != null)
-                ServerTelemetry.TriggerPurchaseFlightPassTelemetry(CDNProxy.COMMUNICATION_TYPE, ServerTelemetry.PURCHASE_IMPRESSION_KEY, purchase.Value.item, HUDManager.Instance.GetPlayerBattlePass() is not { } battlePass ? string.Empty : battlePass.StoreId, reason);
+                ServerTelemetry.TriggerPurchaseFlightPassTelemetry(CDNProxy.COMMUNICATION_TYPE, ServerTelemetry.PURCHASE_IMPRESSION_KEY, purchase.Value.productId, HUDManager.Instance.GetPlayerBattlePass() is not { } battlePass ? string.Empty : battlePass.StoreId, reason);
 
             HUDManager.Instance.ErrorPanel.Open(
                 "Oops! A problem has occurred trying to process your purchase. Please check your connection to make sure it is on wifi and enabled before purchasing again. This may also be a problem on our end. Don't worry, you have not been charged and we will refund your coins if needed. If this issue persists, attempt to carry out the purchase process again later. The Game's staff will not be liable for any lost Coins in the event of a complaint.",
@@ -821,7 +820,7 @@ public partial class BattlePassPanelHandler : MonoBehaviour, IStorePurchase
         {
             // Add impression
             if (purchase != null)
-                ServerTelemetry.TriggerPurchaseFlightPassTelemetry(CDNProxy.COMMUNICATION_TYPE, ServerTelemetry.PURCHASE_IMPRESSION_KEY, purchase.Value.item, HUDManager.Instance.GetPlayerBattlePass() is not { } battlePass ? string.Empty : battlePass.StoreId, "Success");
+                ServerTelemetry.TriggerPurchaseFlightPassTelemetry(CDNProxy.COMMUNICATION_TYPE, ServerTelemetry.PURCHASE_IMPRESSION_KEY, purchase.Value.productId, HUDManager.Instance.GetPlayerBattlePass() is not { } battlePass ? string.Empty : battlePass.StoreId, "Success");
 
             this.closeAfterAction = false;
             this.ClosePanel();
@@ -926,7 +925,7 @@ public partial class BattlePassPanelHandler : MonoBehaviour, IStorePurchase
                 break;
             }
 
-            var toggle = toggles[i].transform.GetChild(0)?.GetComponent<Toggle.Toggle>();
+            var toggle = toggles[i].transform.GetChild(0)?.GetComponent<Toggle>();
 
             if (toggle == null)
                 continue;

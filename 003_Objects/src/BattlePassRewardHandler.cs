@@ -62,7 +62,7 @@ public class BattlePassRewardHandler : MonoBehaviour {
 		// Reached means the level from miles is at least this step. A step with no loot id leaves
 		// the claim and get-flight buttons usable and does not touch the lock icon or grey
 		// overlay.
-		if(Utilities.GetLevel(pass.Miles) >= step){
+		if(Utilities.Utilities.GetLevel(pass.Miles) >= step){
 			if(rewardStep.lootId == null){
 				getFlightButtonModular.SetButtonInteractable(true);
 				getFlightButtonModular.SetAvailableGamepadButton(true);
@@ -115,7 +115,7 @@ public class BattlePassRewardHandler : MonoBehaviour {
 		}
 		// Same test as above but inverted, so the card is hidden and the miles gap shown only
 		// while the step is out of reach.
-		if(Utilities.GetLevel(pass.Miles) < step) {
+		if(Utilities.Utilities.GetLevel(pass.Miles) < step) {
 			SetRewardActive(false);
 
 			// Miles still needed, e.g. a requirement of 12000 with 9500 miles shows 2500.
@@ -309,7 +309,7 @@ public class BattlePassRewardHandler : MonoBehaviour {
 
 		List<GamepadNavigationGridElement> output = new List<GamepadNavigationGridElement>();
 		if(isSelectedRewardObj){
-			output.Add(claimModularButton);
+			output.Add(claimModularButton.GetComponent<GamepadNavigationGridElement>());
 			output.Add(rewardObj.GetComponentInChildren<GamepadNavigationGridElement>());
 			output.Add(element);
 			output.Add(element2);
@@ -318,7 +318,7 @@ public class BattlePassRewardHandler : MonoBehaviour {
 			output.Add(rewardObj.GetComponentInChildren<GamepadNavigationGridElement>());
 			output.Add(element);
 			output.Add(element2);
-			output.Add(claimModularButton);
+			output.Add(claimModularButton.GetComponent<GamepadNavigationGridElement>());
 		}
 		return output;
 	}

@@ -93,7 +93,7 @@ public class BattlePassTabHandler : MonoBehaviour {
 			bool allRewardsClaimed = !blockPass?.Rewards?.Any(rewardPair => {
 				// Reward keys must parse as integer step numbers or int.Parse throws.
 				int step = int.Parse(rewardPair.Key);
-				return !pass.GachaBoxClaims.Contains(step) && Utilities.GetLevel(pass.Miles) >= step;
+				return !pass.GachaBoxClaims.Contains(step) && Utilities.Utilities.GetLevel(pass.Miles) >= step;
 			}) ?? false;
 
 			if(tabHandler.Tab.isOn) {
@@ -122,10 +122,10 @@ public class BattlePassTabHandler : MonoBehaviour {
 		// Checked before panel is assigned, so a first Initialize call always finds nothing to
 		// claim and uses the plain icon.
 		if(PassHasAnItemToClaim()) {
-			tabHandler.SetIcon(Utilities.LoadAsset<Sprite>($"Battle_Pass/{pass.GachaBoxIconId}", nameof(Sprite)));
+			tabHandler.SetIcon(Utilities.Utilities.LoadAsset<Sprite>($"Battle_Pass/{pass.GachaBoxIconId}", nameof(Sprite)));
 		}
 		else {
-			tabHandler.SetIcon(Utilities.LoadAsset<Sprite>(pass.IconId, nameof(Sprite)));
+			tabHandler.SetIcon(Utilities.Utilities.LoadAsset<Sprite>(pass.IconId, nameof(Sprite)));
 		}
 
 		// Set up the timer

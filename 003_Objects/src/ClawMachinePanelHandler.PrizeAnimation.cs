@@ -10,5 +10,9 @@ public partial class ClawMachinePanelHandler
         public Sprite PrizeAnimation;
         public Color VFXColorObject;
         public Color CardColorObject;
+
+        /// <summary>The object the animation plays on, and its animator.</summary>
+        public GameObject gameObject;
+        public Animator animator;
     }
 }

@@ -3,7 +3,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class CurrencyCustomizationHandler : MonoBehaviour
+public partial class CurrencyCustomizationHandler : MonoBehaviour
 {
     public string currencyID;
 

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// change.
 /// </summary>
 [ExecuteInEditMode]
-public class FullScreenTabUIButtonHandler : MonoBehaviour
+public partial class FullScreenTabUIButtonHandler : MonoBehaviour
 {
     [SerializeField] 
     public ButtonTypes buttonType;

@@ -86,7 +86,7 @@ public class StartFire : DraggableTaskPanel, IGamepadCursor
                 {
                     // Keeps the gamepad cursor on the held knife icon each frame until it is
                     // dropped.
-                    GamepadCursor.GamepadCursor._instance.ClampCursor(knifeItem.icon.rectTransform.localPosition, Vector2.zero);
+                    GamepadCursor._instance.ClampCursor(knifeItem.icon.rectTransform.localPosition, Vector2.zero);
                 }
             }
         }

@@ -238,7 +238,7 @@ public partial class SwapIdol : DraggableTaskPanel, IGamepadPickup
                         pos.y = originalMousePosition.y + 40;
                     }
 
-                    GamepadCursor.GamepadCursor._instance.ClampCursor(pos, Vector2.zero);
+                    GamepadCursor._instance.ClampCursor(pos, Vector2.zero);
                 }
             }
         }

@@ -103,7 +103,7 @@ public class SweepSkulls : DraggableTaskPanel
                     }
 
                     
-                    GamepadCursor.GamepadCursor._instance.ClampCursor(pos, Vector2.zero);
+                    GamepadCursor._instance.ClampCursor(pos, Vector2.zero);
                 }
             }
         }

@@ -189,7 +189,7 @@ public class TossCoinIntoWater : DraggableTaskPanel, IGamepadCursor, IGamepadCur
                         pos.y = originalMousePosition.y + 40;
                     }
 
-                    GamepadCursor.GamepadCursor._instance.ClampCursor(pos, Vector2.zero);
+                    GamepadCursor._instance.ClampCursor(pos, Vector2.zero);
                 }
             }
         }

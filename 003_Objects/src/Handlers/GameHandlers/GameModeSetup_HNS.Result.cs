@@ -1,6 +1,8 @@
 using Managers;
 using UnityEngine;
 
+namespace Handlers.GameHandlers;
+
 public partial class GameModeSetup_HNS
 {
     /// <summary>How a hide-and-seek round ends.</summary>
@@ -10,7 +12,7 @@ public partial class GameModeSetup_HNS
         GoalOut_HiderDead
     }
 
-    /// <summary>The match's setup in the scene; null outside a hide-and-seek match.</summary>
+    /// <summary>The hide-and-seek mode's setup loaded; null while none is.</summary>
     public static GameModeSetup_HNS Instance => Object.FindObjectOfType<GameModeSetup_HNS>();
 
     /// <summary>How the round ended; None while it runs.</summary>

@@ -23,6 +23,6 @@ namespace Managers.GameManagers
 
         /// <summary>The sandbox's entities playing the role.</summary>
         public List<PlayableEntity> PlayersFilteredByRole(RoleType role) =>
-            Managers.Sandbox.AllPlayableEntities.Where(p => p.ActiveRole == role).ToList();
+            Managers.Sandbox.AllPlayableEntities.Where(p => p.Playable.EntityType == role).ToList();
     }
 }

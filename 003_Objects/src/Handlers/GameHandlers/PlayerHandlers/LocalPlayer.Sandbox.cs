@@ -10,7 +10,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
         /// <summary>The local entity's role; set, the entity takes a new role of that type.</summary>
         public static RoleType Role
         {
-            get => PlayableEntity.Instance != null ? PlayableEntity.Instance.ActiveRole : RoleType.None;
+            get => PlayableEntity.Instance != null ? PlayableEntity.Instance.Playable.EntityType : RoleType.None;
             set => PlayerSpawnerMethods.SpawnPlayerRole(PlayableEntity.Instance, value);
         }
 

@@ -91,6 +91,17 @@ namespace Objects.PlayerRoles.HootAndSeek
     /// <summary>A hunter of the hide-and-seek match (it seeks the hiders).</summary>
     public abstract class HNSHunter : HNSRole
     {
+        /// <summary>The buttons bound to the hunter's skills are made ready: unlocked, their countdowns ended.</summary>
+        protected void SetButtonsReady()
+        {
+            foreach (var shortcut in SkillShortcuts.Values)
+            {
+                var button = shortcut.button != null ? shortcut.button.GetComponent<UICooldownButton>() : null;
+                if (button == null) continue;
+                button.SetLocked(_lock: false);
+                button.SetSecondsToCooldown(0f);
+            }
+        }
     }
 
     /// <summary>

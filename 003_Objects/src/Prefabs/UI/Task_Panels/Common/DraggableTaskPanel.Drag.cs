@@ -53,6 +53,8 @@ public abstract partial class DraggableTaskPanel
             originalMousePosition = rect.anchoredPosition;
 
         draggable.PickUp(item, ignoreBody);
+        draggable.icon = item.GetComponent<UnityEngine.UI.Image>();
+        draggable.heldByGamepad = IsGamepadConnected() && launchedFromGamepad;
         itemDown = true;
     }
 
@@ -60,6 +62,7 @@ public abstract partial class DraggableTaskPanel
     protected void ReleaseItem(ref DraggableItem draggable)
     {
         draggable?.Release();
+        if (draggable != null) draggable.heldByGamepad = false;
         itemDown = false;
     }
 

@@ -18,6 +18,17 @@ public abstract partial class TaskPanel
     /// <summary>The panel's game is finished (taskFinished).</summary>
     protected bool finished { get => taskFinished; set => taskFinished = value; }
 
+    /// <summary>The panel's task is completed; setting it completes the task (once).</summary>
+    protected bool taskCompleted
+    {
+        get => taskFinished;
+        set
+        {
+            if (value && !taskFinished) CompleteTask();
+            else taskFinished = value;
+        }
+    }
+
     /// <summary>The share of the panel's job done, 0 to 1.</summary>
     protected float taskProgress;
 
