@@ -2,7 +2,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class BattlePassArchiveHandler : MonoBehaviour
+public partial class BattlePassArchiveHandler : MonoBehaviour
 {
     [Header("UI")]
     [SerializeField] private TMP_Text passName;

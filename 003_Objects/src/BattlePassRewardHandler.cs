@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// Drives one reward card of the pass: lock, claim and upsell states, the prize reveal animation
 /// and the gamepad order of its parts.
 /// </summary>
-public class BattlePassRewardHandler : MonoBehaviour {
+public partial class BattlePassRewardHandler : MonoBehaviour {
 
 	[Header("Card")]
 	[SerializeField] private GameObject rewardObj;

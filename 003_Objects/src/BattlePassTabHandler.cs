@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// One pass tab: live countdown to the pass end, colours keyed to the claim state, and a
 /// notification marker.
 /// </summary>
-public class BattlePassTabHandler : MonoBehaviour {
+public partial class BattlePassTabHandler : MonoBehaviour {
 
 	[SerializeField] private FullScreenTabUIButtonHandler tabHandler;
     public FullScreenTabUIButtonHandler TabHandler => tabHandler;

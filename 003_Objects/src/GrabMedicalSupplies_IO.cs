@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// DraggableTaskPanel base each frame; with a gamepad it drives the same grab and release from the
 /// gamepad cursor.
 /// </summary>
-public class GrabMedicalSupplies_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor, GamepadCursor.IGamepadCursorUpdate
+public partial class GrabMedicalSupplies_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor, GamepadCursor.IGamepadCursorUpdate
 {
     [System.Serializable]
     class MedicalSupply
@@ -348,7 +348,7 @@ public class GrabMedicalSupplies_IO : DraggableTaskPanel, GamepadCursor.IGamepad
                     break;
                 }
 
-                supplyItem = new DraggableItem(supply.rectTransform, stationIdentity, false);
+                supplyItem = new DraggableItem(supply.rectTransform, this, false);
                 supplyItem.rect.SetParent(draggingParent);
                 supplyItem.rect.sizeDelta = new Vector2(400, 120);
 
@@ -380,14 +380,14 @@ public class GrabMedicalSupplies_IO : DraggableTaskPanel, GamepadCursor.IGamepad
 
         }
         //Check for correct Supply.
-        else if (RectTransform.RectangleContainsScreenPoint(triggers[(int)StationIdentity.Nonary_R2], supplyItem.rect.position, null)
-                || RectTransform.RectangleContainsScreenPoint(triggers[(int)StationIdentity.Nonary_Crew], supplyItem.rect.position, null))
+        else if (RectTransformUtility.RectangleContainsScreenPoint(triggers[(int)StationIdentity.Nonary_R2], supplyItem.rect.position, null)
+                || RectTransformUtility.RectangleContainsScreenPoint(triggers[(int)StationIdentity.Nonary_Crew], supplyItem.rect.position, null))
         { 
             CollectSupply();
         }
         //If supply doesnt match scan station, Reset state of supply.
-        else if (!RectTransform.RectangleContainsScreenPoint(triggers[(int)StationIdentity.Nonary_R2], supplyItem.rect.position, null)
-                && !RectTransform.RectangleContainsScreenPoint(triggers[(int)StationIdentity.Nonary_Crew], supplyItem.rect.position, null))
+        else if (!RectTransformUtility.RectangleContainsScreenPoint(triggers[(int)StationIdentity.Nonary_R2], supplyItem.rect.position, null)
+                && !RectTransformUtility.RectangleContainsScreenPoint(triggers[(int)StationIdentity.Nonary_Crew], supplyItem.rect.position, null))
         {
             // Release failure.
             var fin_XformIndex = System.Array.FindIndex(supplies,
@@ -440,22 +440,22 @@ public class GrabMedicalSupplies_IO : DraggableTaskPanel, GamepadCursor.IGamepad
         if ((int)stationIdentity == (int)StationIdentity.Sharks || GetComponent<GrabMedicalSupplies_Import>() == null)
         {
             // If dragging over a briefcase, mark it as the selected trigger.
-            if (RectTransform.RectangleContainsScreenPoint(triggers[(int)StationIdentity.Sharks], supplyItem.rect.position,
+            if (RectTransformUtility.RectangleContainsScreenPoint(triggers[(int)StationIdentity.Sharks], supplyItem.rect.position,
                     null))
             {
                 selectedRectTransformSupplyTrigger = triggers[(int)StationIdentity.Sharks];
             }
-            else if (RectTransform.RectangleContainsScreenPoint(triggers[(int)StationIdentity.Manta], supplyItem.rect.position,
+            else if (RectTransformUtility.RectangleContainsScreenPoint(triggers[(int)StationIdentity.Manta], supplyItem.rect.position,
                     null))
             {
                 selectedRectTransformSupplyTrigger = triggers[(int)StationIdentity.Manta];
             }
-            else if (RectTransform.RectangleContainsScreenPoint(triggers[(int)StationIdentity.Sharks_Crew], supplyItem.rect.position,
+            else if (RectTransformUtility.RectangleContainsScreenPoint(triggers[(int)StationIdentity.Sharks_Crew], supplyItem.rect.position,
                     null))
             {
                 selectedRectTransformSupplyTrigger = triggers[(int)StationIdentity.Sharks_Crew];
             }
-            else if (RectTransform.RectangleContainsScreenPoint(triggers[(int)StationIdentity.Manta_Crew], supplyItem.rect.position,
+            else if (RectTransformUtility.RectangleContainsScreenPoint(triggers[(int)StationIdentity.Manta_Crew], supplyItem.rect.position,
                     null))
             {
                 selectedRectTransformSupplyTrigger = triggers[(int)StationIdentity.Manta_Crew];
@@ -470,12 +470,12 @@ public class GrabMedicalSupplies_IO : DraggableTaskPanel, GamepadCursor.IGamepad
         else
         {
             //If dragging over a briefcase, mark it as the selected trigger.
-            if (RectTransform.RectangleContainsScreenPoint(triggers[(int)StationIdentity.Nonary_R2], supplyItem.rect.position,
+            if (RectTransformUtility.RectangleContainsScreenPoint(triggers[(int)StationIdentity.Nonary_R2], supplyItem.rect.position,
                 null))
             {
                 selectedRectTransformSupplyTrigger = triggers[(int)StationIdentity.Nonary_R2];
             }
-            else if (RectTransform.RectangleContainsScreenPoint(triggers[(int)StationIdentity.Nonary_Crew], supplyItem.rect.position,
+            else if (RectTransformUtility.RectangleContainsScreenPoint(triggers[(int)StationIdentity.Nonary_Crew], supplyItem.rect.position,
                 null))
             {
                 selectedRectTransformSupplyTrigger = triggers[(int)StationIdentity.Nonary_Crew];

@@ -122,6 +122,7 @@ public partial class UICooldownButton
     /// <summary>Starts the countdown from seconds (the full cooldown when not given).</summary>
     public void StartCooldown(float? seconds = null)
     {
+        OnPreStartCooldown?.Invoke();
         InternalCooldown = seconds ?? (float)DefaultCooldown;
         ShowCooldown = InternalCooldown > 0f;
         if (cool != null) cool.enabled = ShowCooldown;
@@ -272,6 +273,66 @@ public partial class UICooldownButton
             if (cool != null) cool.enabled = false;
             OnCooldownOver?.Invoke();
         }
+    }
+
+    /// <summary>Seconds a hold-behaviour button is held before it fires.</summary>
+    public const float HoldBehaviorSeconds = 1f;
+
+    /// <summary>How the button reacts to a touch: at once, or once held.</summary>
+    public TouchButton.EButtonBehavior InputBehavior { get; private set; }
+
+    /// <summary>The role the button is set for.</summary>
+    public string RoleId { get; private set; }
+
+    /// <summary>Raised on a click.</summary>
+    public UnityEngine.Events.UnityEvent OnButtonClick => OnClick;
+
+    public void UpdateInputBehavior(TouchButton.EButtonBehavior behavior)
+    {
+        InputBehavior = behavior;
+        MaxHoldTime = behavior == TouchButton.EButtonBehavior.Hold ? HoldBehaviorSeconds : 0f;
+    }
+
+    /// <summary>Sets the button for the role: it is labelled with the role (or its team).</summary>
+    public void SetButtonForRole(string roleId, RoleNameType nameType)
+    {
+        RoleId = roleId;
+        SetText(nameType == RoleNameType.Team ? roleId + " Team" : roleId);
+    }
+
+    /// <summary>Sets the full cooldown, and counts down from the seconds given (none when 0).</summary>
+    public void SetCooldown2(int seconds, int fullSeconds)
+    {
+        DefaultCooldown = fullSeconds;
+        if (seconds > 0) StartCooldown(seconds);
+        else ResetCooldown();
+    }
+
+    /// <summary>The Unity button under the game's button.</summary>
+    public Button GetDefaultButton() => Button;
+
+    /// <summary>The seconds left of the countdown.</summary>
+    public float GeTTimer() => CooldownInSeconds;
+
+    /// <summary>Shows the text on the countdown (empty hides it).</summary>
+    public void SetCooldownText(string text)
+    {
+        if (cooldownText == null) return;
+        cooldownText.text = text;
+        cooldownText.gameObject.SetActive(!string.IsNullOrEmpty(text));
+    }
+
+    /// <summary>Raised as a countdown is about to start.</summary>
+    public event Action OnPreStartCooldown;
+
+    /// <summary>The seconds left of the countdown.</summary>
+    public float CooldownTimer => CooldownInSeconds;
+
+    /// <summary>Colours the button's fill (its countdown picture).</summary>
+    public void SetFill(Color color)
+    {
+        var image = cool != null ? cool : GetComponent<Image>();
+        if (image != null) image.color = color;
     }
 
     /// <summary>Whether the button's action has something to act on now.</summary>

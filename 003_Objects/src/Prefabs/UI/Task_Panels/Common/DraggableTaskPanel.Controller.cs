@@ -91,6 +91,13 @@ public abstract partial class DraggableTaskPanel
         /// <summary>Whether the item is held.</summary>
         public bool IsBeingDragged => IsDragging;
 
+        /// <summary>Whether the item is held (set by the panel that drags it by hand).</summary>
+        public bool dragging
+        {
+            get => IsDragging;
+            set => IsDragging = value;
+        }
+
         /// <summary>The object the item drops (the held thing it stands for).</summary>
         public GameObject drop;
 
