@@ -15,6 +15,8 @@ namespace Host
             int frames = args.Length > 0 && int.TryParse(args[0], out var n) ? n : 600;
             Debug.Log($"Host: running up to {frames} frames");
             if (Environment.GetEnvironmentVariable("HOST_INPUT") is string input && input.Length > 0) InputScript.Load(input);
+            // The game's backend: its stand-in on this machine, serving this build's version.
+            Handlers.VerificationHandler.I.backendUrl = GameBackend.Start(Application.version);
             RunInitializeOnLoadMethods(RuntimeInitializeLoadType.BeforeSceneLoad);
             RunInitializeOnLoadMethods(RuntimeInitializeLoadType.AfterSceneLoad);
             int run = EngineLoop.Run(frames);

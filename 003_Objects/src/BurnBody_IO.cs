@@ -81,7 +81,7 @@ public class BurnBody_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor, Gam
         // A null camera gives the screen point of an overlay canvas; the scene camera then casts
         // into 2D physics to find the furnace collider.
         var point = RectTransformUtility.WorldToScreenPoint(null, this.body.rectTransform.position);
-        Ray ray = this.sceneCamera.ScreenPointToRay(point);
+        Ray ray = this.Camera.ScreenPointToRay(point);
 
         RaycastHit2D hitInfo = Physics2D.GetRayIntersection(ray, 2000);
         if (hitInfo.collider != null)

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Prefabs.UI.Task_Panels.Common;
+using Managers;
 using UnityEngine.UI;
 
 /// <summary>

@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine.UI;
 
 using Prefabs.UI.Task_Panels.Common;
+using Managers;
 
 using Vector2 = UnityEngine.Vector2;
 using Vector3 = UnityEngine.Vector3;

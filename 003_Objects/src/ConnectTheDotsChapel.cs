@@ -3,7 +3,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Prefabs.UI.Task_Panels.Common;
 
-public class ConnectTheDotsChapel : TaskPanel
+public partial class ConnectTheDotsChapel : TaskPanel
 {
     /*********MAIN Addons**********/
     //Buttons on the scene
@@ -69,7 +69,7 @@ public class ConnectTheDotsChapel : TaskPanel
         // dotColors needs at least as many entries as dotGroups.
         for (int i = 0; i < dotGroups[currentIndex].dots.Length; i++)
         {
-            dotGroups[currentIndex].dots[i].color = dotColors[currentIndex];
+            dotGroups[currentIndex].dots[i].GetComponent<Image>().color = dotColors[currentIndex];
         }
         for (int i = 0; i < lines.Length; i++)
         {
@@ -258,7 +258,7 @@ public class ConnectTheDotsChapel : TaskPanel
     {
         // Entered when the first dot is still gray or a dot was passed; otherwise the selection is
         // cleared back to gray.
-        if (enable && (currentGroup.dots[0].color == clear || dot != null))
+        if (enable && (currentGroup.dots[0].GetComponent<Image>().color == clear || dot != null))
         {
             // dotColors[2] marks the in-progress selection, so at least three colours are needed.
             dot.GetComponent<Image>().color = dotColors[2];
@@ -298,7 +298,7 @@ public class ConnectTheDotsChapel : TaskPanel
         else
         {
             // The selectedDot access below throws if nothing has been selected.
-            currentGroup.dots[0].color = clear;
+            currentGroup.dots[0].GetComponent<Image>().color = clear;
             selectedDot.GetComponent<Image>().color = clear;
             lines[currentGroup.currentDot].SetActive(false);
 

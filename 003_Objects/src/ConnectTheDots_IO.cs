@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// Per-layout dot set; dotImgs mirrors dotCircles one-to-one and is filled in Awake.
 /// </summary>
 [System.Serializable]
-public class DotGroup
+public partial class DotGroup
 {
 	public GameObject parent;
 	public GameObject[] dots;
@@ -21,7 +21,7 @@ public class DotGroup
 /// Connect-the-dots: one DotGroup is picked by selectedIndex and axis, and the others are cleared
 /// every physics step.
 /// </summary>
-public class ConnectTheDots_IO : Prefabs.UI.Task_Panels.Common.TaskPanel
+public partial class ConnectTheDots_IO : Prefabs.UI.Task_Panels.Common.TaskPanel
 {
 
     [SerializeField] private DotGroup[] dotGroups;

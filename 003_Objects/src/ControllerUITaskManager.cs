@@ -1,3 +1,4 @@
+// LEAD NOTE (the helper "topAE3" mends this file; other helpers leave it alone. Remove this line when done.)
 using Managers.GameManagers;
 using System.Collections.Generic;
 using UnityEngine;

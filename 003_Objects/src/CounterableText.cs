@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using TMPro;
 
-public class CounterableText : MonoBehaviour
+public partial class CounterableText : MonoBehaviour
 {
 	[Separator("Refs", true)]
 	[SerializeField]

@@ -1,3 +1,4 @@
+using Handlers.GameHandlers.PlayerHandlers;
 using Managers.GameManagers;
 using I2.Loc;
 using System;
@@ -24,7 +25,7 @@ public class DeconTrigger : MonoBehaviour
 	void OnTriggerEnter2D(Collider2D other)
 	{
 		// Only a local, living, non-monster player who is not outside triggers the room.
-		if (GameManager.Instance.IsOutside || PlayerStatus.Instance.IsMonster || PlayerStatus.Instance.gameOver || !SettingsManager.Instance.CheckIfPlayerIsLocal(other.gameObject.GetComponent<Player>()))
+		if (GameManager.Instance.IsOutside || PlayerStatus.Instance.IsMonster || PlayerStatus.Instance.gameOver || !Managers.SettingsManager.Instance.CheckIfPlayerIsLocal(other.gameObject.GetComponent<PlayableEntity>()))
 		{
 			return;
 		}
@@ -35,7 +36,7 @@ public class DeconTrigger : MonoBehaviour
 		PlayerStatus.Instance.ConsumeStamina(GameManager.Instance.configData.staminaDeconConsumption);
 		foreach (GameObject gameObject in GameObject.FindGameObjectsWithTag("Player"))
 		{
-			Player component = gameObject.GetComponent<Player>();
+			PlayableEntity component = gameObject.GetComponent<PlayableEntity>();
 			if (!PlayerStatus.Instance.IsMonster && !this.handler.canDecontaminate && component.sanitisable)
 			{
 				Chat.instance.SendSystemMessage(LocalizationManager.GetTranslation("4027"), 214);
@@ -45,11 +46,11 @@ public class DeconTrigger : MonoBehaviour
 			if (this.handler.canDecontaminate && this.rng.Next(GameManager.Instance.configData.deconQuarantineChance) == 0 && !component.sanitisable)
 			{
 				Chat.instance.SendSystemMessage(LocalizationManager.GetTranslation("4028"), 214);
-				PlayerNetworkController.instance.SendCustomRPC(component.View, "BroadcastRPC", new WebSocketPayload(ENetworkMsg.MSG_PLAYER_QUARANTINED, new Dictionary<string, object>
+				PlayerNetworkController.instance.SendCustomRPC(component.PhotonView, "BroadcastRPC", new WebSocketPayload(ENetworkMsg.MSG_PLAYER_QUARANTINED, new Dictionary<string, object>
 				{
 					{
 						"PlayerID",
-						component.ID
+						component.Id
 					}
 				}), RpcTarget.All, new PhotonMessageInfo());
 			}

@@ -4,5 +4,6 @@
 public enum EEntityType : byte
 {
 	Player,
-	AI
+	AI,
+	Monster
 }

@@ -10,5 +10,7 @@ public enum EWheelEffects : byte
 	ExtraVotes,
 	SpeedBoost,
 	Bomb,
-	RollercoasterSpeedUp
+	RollercoasterSpeedUp,
+	Slime,
+	Teleport
 }

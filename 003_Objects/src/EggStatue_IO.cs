@@ -5,11 +5,13 @@ using UnityEngine.UI;
 using Prefabs.UI.Task_Panels.Common;
 using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
+using Messaging;
+using Prefabs.UI.Task_Panels.Carnival;
 
 /// <summary>
 /// Egg throw panel: the player throws at a statue target, and a gamepad shows a moving crosshair.
 /// </summary>
-public class EggStatue_IO : TaskPanel
+public partial class EggStatue_IO : TaskPanel
 {
     [Header("References")]
     [SerializeField] private GameObject crosshair; //Gamepad crosshair

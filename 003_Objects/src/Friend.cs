@@ -234,7 +234,7 @@ public class Friend : MonoBehaviour
     /// </summary>
     public void UpdateNoteColor()
     {
-        var note = FriendDataRef?.note?.content;
+        var note = FriendDataRef?.note;
         
         var noteText = Note.GetComponentInChildren<TextMeshProUGUI>(true);
         noteText.fontStyle = string.IsNullOrEmpty(note) ? FontStyles.Bold : FontStyles.Normal;

@@ -4,7 +4,7 @@ using UnityEngine;
 /// The game as a whole: the kinds of game played, the local player's display settings, and the
 /// game's log.
 /// </summary>
-public static class Game
+public static partial class Game
 {
     /// <summary>The kind of game being played.</summary>
     public enum type

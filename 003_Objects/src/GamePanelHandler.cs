@@ -1,5 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
+using Assets.CoreScripts;
+using Handlers.GameHandlers;
+using Handlers.GameHandlers.TransitionHandlers;
+using Objects;
 using Photon.Pun;
 using ScriptableObjectDependancies;
 using Steamworks;
@@ -8,8 +12,6 @@ using UI.Safe_Areas;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Game;
-using Game.Map;
 
 /// <summary>
 /// Singleton HUD controller for the in-game overlay; Initialize must run before any notification
@@ -158,7 +160,7 @@ public class GamePanelHandler : Singleton<GamePanelHandler>
         }
         
         bool b = GameHandler.GetService<GameSettingsHandler>().GetCurrentValue(GameSettings.CommTypes);
-        micButton.SetActive(b || NetworkManager.IsHost);
+        micButton.SetActive(b || NetworkManager.Instance.IsHost);
         deafenButton.SetActive(b);
         
         // GameObject.Find returns null when no "TaskList" object exists, and calling GetComponent

@@ -7,7 +7,7 @@ using Objects;
 using UnityEngine;
 
 /// <summary>The game's services (sign-in, cloud functions, the save files' encryption) and their settings.</summary>
-public class GameServices : Singleton<GameServices>
+public partial class GameServices : Singleton<GameServices>
 {
     /// <summary>The save files' encryption. No key ships with the game, so text is handed back as it was stored.</summary>
     public class SaveEncryptor

@@ -11,8 +11,8 @@ public partial class GamepadNavHelper
 	{
 		Selectable selectable = from.GetComponentInChildren<Selectable>();
 		if (selectable == null) return;
-		Navigation navigation = selectable.navigation;
-		navigation.mode = Navigation.Mode.Explicit;
+		UnityEngine.UI.Navigation navigation = selectable.navigation;
+		navigation.mode = UnityEngine.UI.Navigation.Mode.Explicit;
 		navigation.selectOnDown = down != null ? down.GetComponentInChildren<Selectable>() : null;
 		navigation.selectOnUp = up != null ? up.GetComponentInChildren<Selectable>() : null;
 		selectable.navigation = navigation;
@@ -23,7 +23,7 @@ public partial class GamepadNavHelper
 	public void ClearNavigation()
 	{
 		foreach (Selectable selectable in linkedSelectables)
-			if (selectable != null) selectable.navigation = new Navigation { mode = Navigation.Mode.Automatic };
+			if (selectable != null) selectable.navigation = new UnityEngine.UI.Navigation { mode = UnityEngine.UI.Navigation.Mode.Automatic };
 		linkedSelectables.Clear();
 	}
 }

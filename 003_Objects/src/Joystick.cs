@@ -1,4 +1,3 @@
-using UI.Controls;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -95,12 +94,12 @@ public class Joystick : MonoBehaviour, IDragHandler, IPointerDownHandler, IPoint
         AxisOptions = AxisOptions.Both;
         SnapX = false;
         SnapY = false;
-        background.anchoredPosition = Utilities.WorldToUi(
-            new Vector2(Global.ActiveCamera.transform.position.x - JigsawPuzzle.HALF_WIDTH + 2.0f, -14.0f), 
-            Global.ActiveCamera, background.GetComponentInParent<Canvas>().GetComponent<CanvasScaler>());
+        background.anchoredPosition = Utilities.Utility.WorldToUi(
+            new Vector2(Global.Global.ActiveCamera.transform.position.x - JigsawPuzzle.HALF_WIDTH + 2.0f, -14.0f), 
+            Global.Global.ActiveCamera, background.GetComponentInParent<Canvas>().GetComponent<CanvasScaler>());
         baseRect = background;
         canvas = background.GetComponentInParent<Canvas>();
-        cam = Global.ActiveCamera;
+        cam = Global.Global.ActiveCamera;
 
         background.SetAsLastSibling();
         handle.SetAsLastSibling();
@@ -150,7 +149,7 @@ public class Joystick : MonoBehaviour, IDragHandler, IPointerDownHandler, IPoint
                     baseRect.anchorMax = new Vector2(0.5f, 0f);
                     baseRect.sizeDelta = new Vector2(radius * 2, radius * 2);
 
-                    Vector2 screenUiPoint = Utilities.WorldToUi(cam.WorldToScreenPoint(textCenters[0]), canvas);
+                    Vector2 screenUiPoint = Utilities.Utility.WorldToUi(cam.WorldToScreenPoint(textCenters[0]), canvas);
                     baseRect.transform.position = cam.ScreenToWorldPoint(screenUiPoint);
 
                     if (baseRect.anchoredPosition.x < radius)
@@ -234,7 +233,7 @@ public class Joystick : MonoBehaviour, IDragHandler, IPointerDownHandler, IPoint
             }
         }
 
-        if (Global.AreJoysticksDeactivated || Global.HaltGameplay || GameServices.IsBlocked())
+        if (Global.Global.AreJoysticksDeactivated || Global.Global.HaltGameplay || GameServices.IsBlocked())
         {
             HandleInput(0, Direction, new Vector2(HandleRange, HandleRange), cam);
         }
@@ -250,7 +249,7 @@ public class Joystick : MonoBehaviour, IDragHandler, IPointerDownHandler, IPoint
 
     private void ResetJoystick(bool isFloating)
     {
-        var floatingPos = Utilities.WorldToUi(new Vector2(cam.transform.position.x - 7.0f, -14.0f), cam);
+        var floatingPos = Utilities.Utility.WorldToUi(new Vector2(cam.transform.position.x - 7.0f, -14.0f), cam);
         var fixedPos = new Vector2(-98.0f, 44.0f); 
 
         if(isFloating)
@@ -291,16 +290,16 @@ public class Joystick : MonoBehaviour, IDragHandler, IPointerDownHandler, IPoint
             var _div = newPosition / baseRect.sizeDelta;
             _div       *= currentType == 2 ? 30 : 45;
 
-            HandleInput(magnitude, normalized, _div, Global.ActiveCamera);
+            HandleInput(magnitude, normalized, _div, Global.Global.ActiveCamera);
         }
         else
             FormatInput();
 
 
 
-        if(Global.AreJoysticksDeactivated || Global.HaltGameplay || GameServices.IsBlocked())
+        if(Global.Global.AreJoysticksDeactivated || Global.Global.HaltGameplay || GameServices.IsBlocked())
         {
-            HandleInput(0, Direction, Direction * (currentType == 2 ? 30 : 45), Global.ActiveCamera);
+            HandleInput(0, Direction, Direction * (currentType == 2 ? 30 : 45), Global.Global.ActiveCamera);
         }
     }
 
@@ -373,10 +372,10 @@ public class Joystick : MonoBehaviour, IDragHandler, IPointerDownHandler, IPoint
             return true;
         }
 
-        if (gameBounds.Count == 0 && Global.GetPlayer() != null)
+        if (gameBounds.Count == 0 && Global.Global.GetPlayer() != null)
         {
 
-            switch(Utilities.ExtractMedianFromStageId(Global.GetLevelLastPointId()))
+            switch(Utilities.Utility.ExtractMedianFromStageId(Global.Global.GetLevelLastPointId()))
             {
                 case "1":
                     foreach (var bound in GameObject.FindGameObjectsWithTag("KillGround"))

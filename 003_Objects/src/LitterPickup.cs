@@ -5,10 +5,10 @@ using UnityEngine.Rendering;
 /// Litter item that counts one collector movement and then removes itself when a player enters its
 /// trigger.
 /// </summary>
-public class LitterPickup : MonoBehaviour
+public partial class LitterPickup : MonoBehaviour
 {
     [SerializeField] private int itemIndex;
-    private int positionIndex;
+    public int positionIndex;
 
     public void Init(int _positionIndex)
     {

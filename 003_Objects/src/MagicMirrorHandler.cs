@@ -1,5 +1,7 @@
 using System.Collections;
 using Cinemachine;
+using Handlers;
+using Handlers.GameHandlers.PlayerHandlers;
 using UnityEngine;
 
 /// <summary>

@@ -14,6 +14,9 @@ public partial class MainUIButtonHandler
     /// <summary>The menu scene's edge information (its sound switch).</summary>
     public MainMenuSceneManager edgeInformation;
 
+    /// <summary>The graphic the button tints (its button's target, else its own).</summary>
+    public UnityEngine.UI.Graphic targetGraphics => Button != null && Button.targetGraphic != null ? Button.targetGraphic : GetComponent<UnityEngine.UI.Graphic>();
+
     /// <summary>The button was selected: it tilts up as highlighted.</summary>
     public void OnSelect(BaseEventData eventData) => TiltButton(true);
 

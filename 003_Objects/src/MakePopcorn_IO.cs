@@ -11,7 +11,7 @@ using ExitGames.Client.Photon;
 using static Utils;
 using UnityEngine.InputSystem;
 
-public class MakePopcorn_IO : TaskPanel 
+public partial class MakePopcorn_IO : TaskPanel 
 {
     
     [SerializeField] private Animator animator;

@@ -8,7 +8,7 @@ using UnityEngine;
 /// A player of the sabotage maps: its role, whether it is alive, the mode it plays, its tasks' durations;
 /// and the map's light and fog, which the sabotages change.
 /// </summary>
-public class NewMain : PlayableEntity
+public partial class NewMain : PlayableEntity
 {
     public enum ERole
     {

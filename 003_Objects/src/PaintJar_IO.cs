@@ -1,4 +1,5 @@
 using System.Linq;
+using Core;
 using Prefabs.UI.Task_Panels.Common;
 using UnityEngine;
 using UnityEngine.UI;

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
-public class PaintMask_Handler : MonoBehaviour
+public partial class PaintMask_Handler : MonoBehaviour
 {
     public enum PenShape
     {

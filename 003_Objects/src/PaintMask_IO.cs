@@ -15,7 +15,7 @@ using UnityEngine.UI;
 /// a brush (GrabAndPaint) or by holding the pointer down (ClickToPaint); painting state is
 /// broadcast over the network while it happens.
 /// </summary>
-public class PaintMask_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpdate
+public partial class PaintMask_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpdate
 {
 	#region Vars
 
@@ -106,7 +106,7 @@ public class PaintMask_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUp
     [SerializeField] private PaintMask_Handler              system;
     [SerializeField] private RawImage                       paintMaskImage;
     [SerializeField] private RectTransform                  paintRect;
-    [SerializeField] private PaintMask_Handler.PenShape     penShape                          =  PaintMask_Handler.PenShape.Round;
+    [SerializeField] private PaintMask_Handler.PenShape     penShape                          =  PaintMask_Handler.PenShape.Circle;
     [SerializeField] private float[]                        penSizes                          = null;
     [SerializeField] private bool                           inversePainting                   = false;
     [SerializeField] private RectOffset                     limitCanvasOffset                 = null;
@@ -199,7 +199,7 @@ public class PaintMask_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUp
     {
 	    base.InitAsSubTask(_taskMaster);
 	    
-	    GameManager.Instance.SoundManager.StopMusic();
+	    GameManager.Instance.soundManager.StopMusic();
 	    GameManager.Instance.EventSystem.SetSelectedGameObject(gameObject);
 
 	    paintMaskImage.gameObject.SetActive(true);
@@ -211,9 +211,9 @@ public class PaintMask_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUp
 
 	    images.Log();
 	    
-	    chosenImage = images.GetRandom();
+	    chosenImage = images.Random();
 
-	    draggableObject.sprite = chosenImage.associatedBrushes.GetRandom();
+	    draggableObject.sprite = chosenImage.associatedBrushes.Random();
 	    
 	    system.Init(paintMaskImage, paintRect, chosenImage.sprite, chosenImage.spriteColor, penShape, penSizes, inversePainting, limitCanvasOffset);
 	    system.SetOptimization(maskPercentAccuracy, delayBetweenPainting);
@@ -273,7 +273,7 @@ public class PaintMask_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUp
 
         draggableHandler = null;
 		
-		GameManager.Instance.SoundManager.ResetMusic();
+		GameManager.Instance.soundManager.ResetMusic();
 		return;
     }
     
@@ -328,9 +328,9 @@ public class PaintMask_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUp
 		// The brush sprite follows the raw mouse position every step; with a gamepad the system
 		// cursor is warped to the centre of the paint area.
 		draggableObject.transform.position = Input.mousePosition;
-		switch (GameManager.Instance.DeviceType)
+		switch (InputDeviceManager.DeviceType)
 			{
-				case InputDeviceType.Gamepad:
+				case global::InputDevice.Gamepad:
 					Mouse.current.WarpCursorPosition(new Vector2(
 						paintRect.TransformPoint(paintRect.rect.center).x, 
 						paintRect.TransformPoint(paintRect.rect.center).y)
@@ -347,7 +347,7 @@ public class PaintMask_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUp
 	{
 		// Only paints while the brush is actually dragged over a painting-visual drop zone;
 		// elsewhere the step does nothing.
-		if (!draggableHandler.isDragged || !(draggableHandler.targetedDragDropZone is DragDropZoneExtension_PaintingVisual))
+		if (!draggableHandler.isDragging || !(draggableHandler.targetedDragDropZone is DragDropZoneExtension_PaintingVisual))
 		{
 			return;
 		}
@@ -388,7 +388,7 @@ public class PaintMask_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUp
 	/// </summary>
 	private void CheckProgression()
 	{
-		float _progression = system.GetCurrentProgression();
+		float _progression = system.GetProgression();
 		
 		switch (completionMode)
 		{
@@ -472,8 +472,8 @@ public class PaintMask_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUp
     {
 	    Mp_PaintingGrab payLoad = new Mp_PaintingGrab
 	    {
-		    grabbedID            = objectHandler.UniqueID,
-		    draggableObjectIndex = images.GetIndex(chosenImage),
+		    grabbedID            = UniqueID,
+		    draggableObjectIndex = Array.IndexOf(images, chosenImage),
 		    spriteIndex          = Array.IndexOf(chosenImage.associatedBrushes, draggableObject.sprite)
 	    };
 
@@ -558,7 +558,7 @@ public class PaintMask_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUp
 		    if (GameManager.Instance.EventSystem.currentSelectedGameObject != null
 		        && GameManager.Instance.EventSystem.currentSelectedGameObject.TryGetComponent(out draggableHandler))
 		    {
-			    if (GameManager.Instance.DeviceType != InputDeviceType.Gamepad)
+			    if (InputDeviceManager.DeviceType != global::InputDevice.Gamepad)
 			    {
 				    return;
 			    }
@@ -571,14 +571,14 @@ public class PaintMask_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUp
 			    
 			    gamepadIsLoading = true;
 			    
-			    GamepadCursor.GamepadCursor.ChangeCursorPosToTarget(draggableObject.transform);
+			    GamepadCursor.ChangeCursorPosToTarget(draggableObject.transform);
 		    }
 	    }
 	    else
 	    {
 		    // While dragging or snapping, loading is cancelled so a second grab cannot start on
 		    // top of the active one.
-		    if (draggableHandler.isDragged || draggableHandler.isSnapping)
+		    if (draggableHandler.isDragging || draggableHandler.isSnapping)
 		    {
 			    gamepadIsLoading = false;
 			    return;
@@ -589,7 +589,7 @@ public class PaintMask_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUp
 		    {
 			    if (_draggableHandler == draggableHandler)
 			    {
-				    if (GameManager.Instance.DeviceType == InputDeviceType.Gamepad)
+				    if (InputDeviceManager.DeviceType == global::InputDevice.Gamepad)
 				    {
 					    if (!gamepadIsLoading)
 					    {
@@ -644,12 +644,12 @@ public class PaintMask_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUp
 		Mp_PaintingData _networkData                = new Mp_PaintingData();
         _networkData.guid                        = UniqueID;
         _networkData.id                        = PlayerID;
-        _networkData.progression                = system.GetCurrentProgression();
+        _networkData.progression                = system.GetProgression();
         _networkData.drawablePosition          = draggableObject.rectTransform.anchoredPosition;
         _networkData.draggablePosition.isPainting   = true;
         _networkData.draggablePosition.pos          = draggableObject.rectTransform.anchoredPosition;
         _networkData.draggablePosition.deltaSize    = draggableObject.rectTransform.sizeDelta;
-        _networkData.spriteOutputIndex          = images.GetIndex(chosenImage);
+        _networkData.spriteOutputIndex          = Array.IndexOf(images, chosenImage);
         _networkData.gamepadCursorPosition      = draggableObject.rectTransform.anchoredPosition;
         NetMessage.OnMessage(_networkData);
     }
@@ -673,16 +673,16 @@ public class PaintMask_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUp
 	    Mp_PaintingData _networkData                = new Mp_PaintingData();
 	    _networkData.guid                        = UniqueID;
 	    _networkData.id                          = PlayerID;
-	    _networkData.progression                = system.GetCurrentProgression();
+	    _networkData.progression                = system.GetProgression();
 	    _networkData.drawablePosition          = draggableObject.rectTransform.anchoredPosition;
 	    _networkData.draggablePosition.isPainting   = false;
 	    _networkData.draggablePosition.pos          = draggableObject.rectTransform.anchoredPosition;
 	    _networkData.draggablePosition.deltaSize    = draggableObject.rectTransform.sizeDelta;
-	    _networkData.spriteOutputIndex          = images.GetIndex(chosenImage);
+	    _networkData.spriteOutputIndex          = Array.IndexOf(images, chosenImage);
 	    _networkData.gamepadCursorPosition      = draggableObject.rectTransform.anchoredPosition;
 
 	    NetMessage.OnMessage(_networkData);
-	    PaintingData _data = new PaintingData(system.GetCurrentProgression(), visual.color);
+	    PaintingData _data = new PaintingData(system.GetProgression(), visual.color);
 	    ResetAndSendDataToServer(_data);
     }
 
@@ -769,8 +769,8 @@ public class PaintMask_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUp
 	    {
 		    if (paintSfx.Length > 0)
 		    {
-			    soundSource.clip = paintSfx.GetRandom();
-			    soundSource.pitch = randomPaintSfxPitch.GetRandom();
+			    soundSource.clip = paintSfx.Random();
+			    soundSource.pitch = randomPaintSfxPitch.GetRandomValue();
 		    }
 		    
 		    soundSource.Play();

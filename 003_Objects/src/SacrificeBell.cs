@@ -1,5 +1,4 @@
 using Handlers.GameHandlers.EventHandlers;
-using Handlers.GameHandlers.PlayerHandlers.PlayerAK;
 using Handlers.GameHandlers.SpecialBehaviour.EventHandlers;
 using Photon.Pun;
 using Second;

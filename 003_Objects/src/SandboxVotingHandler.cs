@@ -1,4 +1,3 @@
-// LEAD NOTE (the helper "topPZ2" mends this file; other helpers leave it alone. Remove this line when done.)
 using Managers.GameManagers;
 using System;
 using Handlers.GameHandlers.VotingHandlers;
@@ -258,7 +257,7 @@ public class SandboxVotingHandler : MonoBehaviour
         Objects.UnlockableInfo clothesUnlockablevisual = visual.GetClothesUnlockable();
 
         //   BASE //
-        PlayerUI_SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.Base, visualUnlockable);
+        PlayerUI_SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.Goose, visualUnlockable);
 
         //   HATS //
         PlayerUI_SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.Hats, hatUnlockablevisual);
@@ -267,7 +266,7 @@ public class SandboxVotingHandler : MonoBehaviour
         PlayerUI_SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.Clothes, clothesUnlockablevisual);
 
         //   ACCESSORIES //
-        PlayerUI_SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.Accessories, eyesUnlockablevisual);
+        PlayerUI_SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.Eyes, eyesUnlockablevisual);
 
         //   BANNER //
         PlayerUI_SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.Banners, visual.GetBannerUnlockable());
@@ -462,14 +461,14 @@ public class SandboxVotingHandler : MonoBehaviour
 
         switch (type)
         {
-            case BaseUnlockablePrefabHandler.UnlockableType.Base:
+            case BaseUnlockablePrefabHandler.UnlockableType.Goose:
                 PlayerUI_CheckEyesSprite(unlockable.eyeId);
                 // The thumbnail is set after the eyes check, so the base unlockable's thumbnail
                 // always wins over the eye type's full-colour swap.
                 gooseThumbnail.sprite = unlockable.gooseThumbnail;
                 gooseThumbnail.enabled = true;
                 break;
-            case BaseUnlockablePrefabHandler.UnlockableType.Accessories:
+            case BaseUnlockablePrefabHandler.UnlockableType.Eyes:
                 // A null eyeId counts as eyes here, because only the empty string hides the
                 // thumbnail.
                 bool isEyes = unlockable.eyeId != "";

@@ -104,6 +104,15 @@ public class ServicesClient
 
     public Task<RequestResponse<Dictionary<string, string>>> GetUnlockableLoadout() => Call<Dictionary<string, string>>("getUnlockableLoadout");
 
+    /// <summary>Refreshes the unlock token for the payload's friends (the answer holds the new token).</summary>
+    public Task<RequestResponse<RefreshUnlocksPayload>> RefreshUnlockToken(RefreshUnlocksPayload payload) => Call<RefreshUnlocksPayload>("refreshUnlockToken", payload);
+
+    /// <summary>The player's session.</summary>
+    public Task<RequestResponse<string>> GetSession() => Call<string>("getSession");
+
+    /// <summary>A friend call (an invite or a join request) about the friend.</summary>
+    public Task<RequestResponse<EmptyResponse>> FriendCall(string operation, string friendId) => Call<EmptyResponse>(operation, new { friendId });
+
     /// <summary>Files a bug report.</summary>
     public Task<RequestResponse<BugReportResponse>> GenerateLog(BugReport report) => Call<BugReportResponse>("generateLog", report);
 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public abstract class SimpleCoroutine : MonoBehaviour
+public abstract partial class SimpleCoroutine : MonoBehaviour
 {
 	public virtual void ExecuteCoroutine(MonoBehaviour master_)
 	{

@@ -1,4 +1,3 @@
-// LEAD NOTE (the helper "topPZ2" mends this file; other helpers leave it alone. Remove this line when done.)
 using DG.Tweening;
 using Prefabs.UI.Task_Panels.Common;
 using System.Collections;
@@ -8,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using TELTAVEL.API;
 
-public class SimpleInteractions_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor, GamepadCursor.IGamepadCursorUpdate {
+public partial class SimpleInteractions_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor, GamepadCursor.IGamepadCursorUpdate {
 
     [System.Serializable]
     public class WorkflowStep {
@@ -246,7 +245,7 @@ public class SimpleInteractions_IO : DraggableTaskPanel, GamepadCursor.IGamepadC
 
             // The handler is unsubscribed before ending, so a second completion of the sub-task
             // cannot end this step again.
-            subTask.onCompleteTask -= EndStepBySubTask;
+            subTask.onComplete -= EndStepBySubTask;
             EndStep();
         }
 
@@ -319,7 +318,7 @@ public class SimpleInteractions_IO : DraggableTaskPanel, GamepadCursor.IGamepadC
                     RectTransform _nearestTarget = targetsToComputeRelease[master.NearestReleaseTargetIndex];
                     // A drop counts if the element overlaps the nearest target or lands within
                     // distanceToValidGrabStep of that target's world position.
-                    if (RectTransformExtensions.CheckComponentIntersectionWithUI(_released.Element.transform, _nearestTarget) || Vector3.Distance(_releasePosition, _nearestTarget.position) < distanceToValidGrabStep) {
+                    if (RectTransformExtensions.CheckComponentIntersectionWithUI(_released.Element.rectTransform, _nearestTarget) || Vector3.Distance(_releasePosition, _nearestTarget.position) < distanceToValidGrabStep) {
                         _released.Element.rectTransform.anchoredPosition3D = _nearestTarget.anchoredPosition3D;
                         _released.Element.rectTransform.rotation = _nearestTarget.rotation;
                         // Clearing the slot marks the target as filled. The slot is found by
@@ -349,7 +348,7 @@ public class SimpleInteractions_IO : DraggableTaskPanel, GamepadCursor.IGamepadC
                     // again.
                     if(_targetRect == null)
                         continue;
-                    if (_targetRect.gameObject.activeInHierarchy && RectTransformExtensions.CheckComponentIntersectionWithUI(_released.Element.transform, _targetRect)) {
+                    if (_targetRect.gameObject.activeInHierarchy && RectTransformExtensions.CheckComponentIntersectionWithUI(_released.Element.rectTransform, _targetRect)) {
 
                         CanvasScaler _scaler = master.GetComponentInParent<CanvasScaler>();
                         // This is the ratio of the reference width to the screen width. A 1920
@@ -518,7 +517,7 @@ public class SimpleInteractions_IO : DraggableTaskPanel, GamepadCursor.IGamepadC
                     break;
                 case GrabStyle.ReleaseInRect:
                     foreach (RectTransform _targetRect in targetsToComputeRelease) {
-                        if (_targetRect.gameObject.activeInHierarchy && RectTransformExtensions.CheckComponentIntersectionWithUI(master.CurrentlyGrabbed.Element.transform, _targetRect)) {
+                        if (_targetRect.gameObject.activeInHierarchy && RectTransformExtensions.CheckComponentIntersectionWithUI(master.CurrentlyGrabbed.Element.rectTransform, _targetRect)) {
                             Vector3 _localDisplacement = _targetRect.localPosition - master.CurrentlyGrabbed.Element.transform.localPosition;
                             // This is the same fixed (96, -54) shift as in OnRelease, but without
                             // the screen-scale factor.
@@ -600,7 +599,7 @@ public class SimpleInteractions_IO : DraggableTaskPanel, GamepadCursor.IGamepadC
                 case WorkflowType.SubTask_IO:
                     // The step subscribes before opening the sub-task, so even an immediate
                     // completion is caught.
-                    subTask.onCompleteTask += EndStepBySubTask;
+                    subTask.onComplete += EndStepBySubTask;
                     subTask.Open();
                     break;
             }
@@ -893,7 +892,7 @@ public class SimpleInteractions_IO : DraggableTaskPanel, GamepadCursor.IGamepadC
         gamepadClickTimerRunning = false;
 
         // Check if the Task is to be validated
-        onCompleteTask = (_state) => {
+        onComplete = (_state) => {
             if (_state == false)
                 return;
             CorrespondentObject.GetComponentInParent<DraggableTaskPanel>().GrabPanel();
@@ -919,7 +918,7 @@ public class SimpleInteractions_IO : DraggableTaskPanel, GamepadCursor.IGamepadC
         switch (CurrentStep.GetWorkflowType()) {
             case WorkflowStep.WorkflowType.Click:
             case WorkflowStep.WorkflowType.Grab:
-                if (curPlatform == Platform.PC || curPlatform == Platform.GAMEPAD) {
+                if (InputManager.selectInput == InputManager.control.MOUSE || InputManager.selectInput == InputManager.control.GAMEPAD) {
                     // Click and Grab steps place the reset cursor at positive
                     // panelHeightResolutionRatio over the frame height. Swipe uses the negative of
                     // the same value.
@@ -927,7 +926,7 @@ public class SimpleInteractions_IO : DraggableTaskPanel, GamepadCursor.IGamepadC
                 }
                 break;
             case WorkflowStep.WorkflowType.Swipe:
-                if (curPlatform == Platform.PC || curPlatform == Platform.GAMEPAD) {
+                if (InputManager.selectInput == InputManager.control.MOUSE || InputManager.selectInput == InputManager.control.GAMEPAD) {
                     resetCursorPositionY = -(panelHeightResolutionRatio / curFrame.rect.height);
                 }
                 break;
@@ -951,7 +950,7 @@ public class SimpleInteractions_IO : DraggableTaskPanel, GamepadCursor.IGamepadC
     }
 
     private void OnDisable() {
-        if (PanelsController.currentPlatform == Platform.GAMEPAD && _selectedButton != null)
+        if (InputManager.selectInput == InputManager.control.GAMEPAD && _selectedButton != null)
             _selectedButton.Select();
 
         // Clean animations from last page if it did not been finished by the user
@@ -995,7 +994,7 @@ public class SimpleInteractions_IO : DraggableTaskPanel, GamepadCursor.IGamepadC
                 if (CurrentStep.GetSwipeDirection() == WorkflowStep.SwipeDirection.Any) {
                     // A zero minimum distance means an Any-direction swipe never completes from
                     // movement here.
-                    if (!CurrentStep.GetMinimumSwipeDistance().IsApproximately(0f)) {
+                    if (!CurrentStep.GetMinimumSwipeDistance().IsAbout(0f)) {
                         // Any-direction swipes compare distances from the panel origin, not the
                         // path length. A start magnitude of 100 and a current magnitude of 160,
                         // with a minimum of 50, completes the swipe.
@@ -1096,12 +1095,12 @@ public class SimpleInteractions_IO : DraggableTaskPanel, GamepadCursor.IGamepadC
 
     // Launch next steps.
     // Check if the WorkflowStep list is not over
-    // 	If the task is complete, invoke the onCompleteTask event
+    // 	If the task is complete, invoke the onComplete event
     // Else progress in the step workflow with the next step
     private void OnStepEnd() {
         // The gamepad selection goes back to the saved button before the next step takes the
         // cursor.
-        if (PanelsController.currentPlatform == Platform.GAMEPAD && _selectedButton != null)
+        if (InputManager.selectInput == InputManager.control.GAMEPAD && _selectedButton != null)
             _selectedButton.Select();
         // The index is advanced first. When it reaches steps.Count, CurrentStep must not be used.
         currentStepIndex++;
@@ -1109,7 +1108,7 @@ public class SimpleInteractions_IO : DraggableTaskPanel, GamepadCursor.IGamepadC
             // Completion is saved before the callback runs, so it is recorded even if closing
             // fails.
             key_completedTasks.storeBool(true).save();
-            onCompleteTask?.Invoke(true);
+            onComplete?.Invoke(true);
         }
         else {
             CurrentStep.ResetStep(this, transform, soundSource);
@@ -1132,12 +1131,12 @@ public class SimpleInteractions_IO : DraggableTaskPanel, GamepadCursor.IGamepadC
             switch (CurrentStep.GetWorkflowType()) {
                 case WorkflowStep.WorkflowType.Click:
                 case WorkflowStep.WorkflowType.Grab:
-                    if (curPlatform == Platform.PC || curPlatform == Platform.GAMEPAD) {
+                    if (InputManager.selectInput == InputManager.control.MOUSE || InputManager.selectInput == InputManager.control.GAMEPAD) {
                         resetCursorPositionY = panelHeightResolutionRatio / curFrame.rect.height;
                     }
                     break;
                 case WorkflowStep.WorkflowType.Swipe:
-                    if (curPlatform == Platform.PC || curPlatform == Platform.GAMEPAD) {
+                    if (InputManager.selectInput == InputManager.control.MOUSE || InputManager.selectInput == InputManager.control.GAMEPAD) {
                         resetCursorPositionY = -(panelHeightResolutionRatio / curFrame.rect.height);
                     }
                     break;
@@ -1188,7 +1187,7 @@ public class SimpleInteractions_IO : DraggableTaskPanel, GamepadCursor.IGamepadC
                     draggableHandler.StartClampArea(_clickedElement.GetStartAnchoredPosition(), CanvasRect.sizeDelta, CurrentStep.GetGrabClampedOffset());
             }
 
-            CurrentStep.OnGrab(_clickedElement, curPlatform == Platform.GAMEPAD);
+            CurrentStep.OnGrab(_clickedElement, InputManager.selectInput == InputManager.control.GAMEPAD);
         }
     }
 
@@ -1198,7 +1197,7 @@ public class SimpleInteractions_IO : DraggableTaskPanel, GamepadCursor.IGamepadC
             draggableHandler.OnDragElementEnd(out Vector2 _endElementPos);
             if (CurrentStep.GetInteractiveElement(selectedElement.Element) != null) {
 
-                CurrentStep.OnRelease(selectedElement, curPlatform == Platform.GAMEPAD);
+                CurrentStep.OnRelease(selectedElement, InputManager.selectInput == InputManager.control.GAMEPAD);
                 // The release result is decided before the element's pose is reset, so OnRelease
                 // still sees where the element was dropped.
                 selectedElement.ResetInteraction(CurrentStep.autoDisableInteractiveElements);

@@ -8,7 +8,7 @@ using GameAnalyticsSDK;
 using Random = UnityEngine.Random;
 
 
-public class StackUpObjects_Checker : MonoBehaviour
+public partial class StackUpObjects_Checker : MonoBehaviour
 {
     private const float CST_delayToSecurePositions = 0.5f;
 

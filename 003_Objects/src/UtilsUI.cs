@@ -37,6 +37,10 @@ public static class RectTransformSizeExtensions
     public static void SetPosY(this RectTransform rect, float y) => rect.anchoredPosition = new Vector2(rect.anchoredPosition.x, y);
 
     public static void SetAnchoredPositionY(this RectTransform rect, float y) => rect.SetPosY(y);
+
+    /// <summary>The rect glides up by the distance over the duration.</summary>
+    public static DG.Tweening.Tweener MoveUp(this RectTransform rect, float distance, float duration) =>
+        DG.Tweening.ShortcutExtensions.DOAnchorPosY(rect, rect.anchoredPosition.y + distance, duration);
 }
 
 /// <summary>Rects read as other values.</summary>

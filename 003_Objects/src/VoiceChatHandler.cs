@@ -8,7 +8,7 @@ using UnityEngine.Audio;
 /// Base voice chat handler: every virtual member is a no-op or reports false/zero here, so a
 /// handler that overrides nothing behaves as logged out, disconnected and silent.
 /// </summary>
-public class VoiceChatHandler : MonoBehaviour
+public partial class VoiceChatHandler : MonoBehaviour
 {
 	public ChatTypes.VoiceChatType GetChatType()
 	{

@@ -1,7 +1,8 @@
-// Stand-in for Firebase Cloud Functions: calls reach a local handler that has no functions, so
-// each call fails as the service does for a function that isn't there.
+// Stand-in for Firebase Cloud Functions: calls run on the game backend stand-in, for the user signed in
+// to the Auth stand-in; a function it doesn't have fails as the service does for a function that isn't there.
 using System;
 using System.Threading.Tasks;
+using Firebase.Auth;
 
 namespace Firebase.Functions
 {
@@ -19,6 +20,7 @@ namespace Firebase.Functions
     public sealed class HttpsCallableResult
     {
         public object Data { get; }
+        internal HttpsCallableResult(object data) => Data = data;
     }
 
     public sealed class HttpsCallableReference
@@ -27,7 +29,9 @@ namespace Firebase.Functions
         internal HttpsCallableReference(string name) => this.name = name;
 
         public Task<HttpsCallableResult> CallAsync(object data) =>
-            Task.FromException<HttpsCallableResult>(new FunctionsException(FunctionsErrorCode.NotFound, $"Function {name} not found."));
+            GameBackend.TryCall(name, FirebaseAuth.DefaultInstance.CurrentUser?.UserId, data, out object result)
+                ? Task.FromResult(new HttpsCallableResult(result))
+                : Task.FromException<HttpsCallableResult>(new FunctionsException(FunctionsErrorCode.NotFound, $"Function {name} not found."));
     }
 
     public sealed class FirebaseFunctions

@@ -1,6 +1,6 @@
 // Stand-in for the PlayFab SDK's client API, as the game's server: a login signs in the local player
-// under the custom id the game gives (creating the account when asked), and the answer comes back on
-// the callback at once.
+// under the custom id the game gives (creating the account when asked), on the game backend stand-in's
+// accounts, and the answer comes back on the callback at once.
 using System;
 using System.Collections.Generic;
 using PlayFab.ClientModels;
@@ -14,8 +14,6 @@ namespace PlayFab
 
     public static class PlayFabClientAPI
     {
-        private static readonly HashSet<string> accounts = new HashSet<string>();
-
         /// <summary>The PlayFab id of the player signed in, or null.</summary>
         public static string LoggedInPlayFabId { get; private set; }
 
@@ -23,24 +21,16 @@ namespace PlayFab
 
         public static void ForgetAllCredentials() => LoggedInPlayFabId = null;
 
-        /// <summary>The same custom id always gets the same PlayFab id (FNV-1a of its characters).</summary>
-        private static string IdOf(string customId)
-        {
-            uint hash = 2166136261;
-            foreach (char c in customId) hash = (hash ^ c) * 16777619;
-            return hash.ToString("X8");
-        }
-
         public static void LoginWithCustomID(LoginWithCustomIDRequest request, Action<LoginResult> resultCallback,
             Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
         {
-            if (string.IsNullOrEmpty(request.CustomId) || (!request.CreateAccount && !accounts.Contains(request.CustomId)))
+            GameBackend.Account account = GameBackend.SignIn(request.CustomId, request.CreateAccount, out bool newlyCreated);
+            if (account == null)
             {
                 errorCallback?.Invoke(new PlayFabError { ErrorMessage = "User not found" });
                 return;
             }
-            bool newlyCreated = accounts.Add(request.CustomId);
-            LoggedInPlayFabId = IdOf(request.CustomId);
+            LoggedInPlayFabId = account.Id;
             resultCallback?.Invoke(new LoginResult { PlayFabId = LoggedInPlayFabId, NewlyCreated = newlyCreated });
         }
     }

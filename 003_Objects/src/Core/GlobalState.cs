@@ -6,7 +6,7 @@ namespace Core
     /// The game's global settings: the store environment purchases use, from the setting
     /// STORE_ENVIRONMENT (PRODUCTION by default, or SANDBOX).
     /// </summary>
-    public class GlobalState
+    public partial class GlobalState
     {
         private static GlobalState instance;
 

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Global
 {
     /// <summary>The player's pointers into the levels and characters, kept in the player prefs.</summary>
-    public static class Global
+    public static partial class Global
     {
         public static void SetLevelID(string id) => PlayerPrefs.SetString("LevelID", id);
 

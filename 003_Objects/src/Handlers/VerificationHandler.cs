@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Text;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
@@ -20,32 +21,48 @@ namespace Handlers
         public string backendUrl = "http://localhost:5080/";
         public ELoginMethodOptions LoginMethodLastUsed = ELoginMethodOptions.PC;
         public bool isSignedIn;
+        /// <summary>The signed-in account's id, and its session's token, which every request carries.</summary>
+        public string userId, token;
+
+        /// <summary>A request to the backend, with the session's token once signed in.</summary>
+        public HttpRequestMessage Request(HttpMethod method, string path)
+        {
+            var request = new HttpRequestMessage(method, backendUrl + path);
+            if (token != null) request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
+            return request;
+        }
 
         public async Task<string> Get(string path)
         {
-            HttpResponseMessage response = await http.GetAsync(backendUrl + path);
+            HttpResponseMessage response = await http.SendAsync(Request(HttpMethod.Get, path));
             response.EnsureSuccessStatusCode();
             return await response.Content.ReadAsStringAsync();
         }
 
         public async Task<string> Post(string path, string body)
         {
-            HttpResponseMessage response = await http.PostAsync(backendUrl + path, new StringContent(body, Encoding.UTF8, "application/json"));
+            HttpRequestMessage request = Request(HttpMethod.Post, path);
+            request.Content = new StringContent(body, Encoding.UTF8, "application/json");
+            HttpResponseMessage response = await http.SendAsync(request);
             response.EnsureSuccessStatusCode();
             return await response.Content.ReadAsStringAsync();
         }
 
         private async Task<bool> Ask(string path) => bool.Parse((await Get(path)).Trim());
 
-        public void SignOut() => isSignedIn = false;
+        public void SignOut() => (isSignedIn, token) = (false, null);
 
         /// <summary>
-        /// Signs in with the given method; interactive sign-ins may show the platform's own prompt.
+        /// Signs the local player (this device's id) in with the given method; interactive sign-ins may
+        /// show the platform's own prompt. The backend answers the account's id and a session token.
         /// </summary>
         public async Task<bool> SignIn(ELoginMethodOptions method, bool interactive = true)
         {
             LoginMethodLastUsed = method;
-            isSignedIn = await Ask($"signin?method={method}&interactive={interactive}");
+            string id = Uri.EscapeDataString(UnityEngine.SystemInfo.deviceUniqueIdentifier);
+            var account = JsonConvert.DeserializeAnonymousType(await Get($"signin?method={method}&interactive={interactive}&id={id}"), new { id = "", token = "" });
+            (userId, token) = (account?.id, account?.token);
+            isSignedIn = token != null;
             return isSignedIn;
         }
 

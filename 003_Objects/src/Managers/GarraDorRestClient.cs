@@ -10,7 +10,7 @@ namespace Managers
 {
     /// <summary>
     /// The game backend's REST client, one API client a service (the wallet's). Requests go to the
-    /// backend the verification handler signs in to; an answer keeps its HTTP status (0 when the
+    /// backend the verification handler signs in to, with its session; an answer keeps its HTTP status (0 when the
     /// backend could not be reached).
     /// </summary>
     public class GarraDorRestClient
@@ -28,10 +28,9 @@ namespace Managers
         {
             try
             {
-                string url = VerificationHandler.I.backendUrl + path;
-                HttpResponseMessage response = body == null
-                    ? await Http.GetAsync(url)
-                    : await Http.PostAsync(url, new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json"));
+                HttpRequestMessage request = VerificationHandler.I.Request(body == null ? HttpMethod.Get : HttpMethod.Post, path);
+                if (body != null) request.Content = new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
+                HttpResponseMessage response = await Http.SendAsync(request);
                 string text = await response.Content.ReadAsStringAsync();
                 return new RestResponse<T>
                 {

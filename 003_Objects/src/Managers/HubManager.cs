@@ -14,6 +14,9 @@ namespace Managers
     /// </summary>
     public class HubManager : MonoBehaviour
     {
+        /// <summary>The camera of the hub's scene.</summary>
+        public CameraController cameraController;
+
         /// <summary>The local player's name and id.</summary>
         public class PlayerSettings
         {

@@ -31,6 +31,9 @@ namespace Managers
         /// <summary>The mixer group the settings route the group's sounds to; null when none is set.</summary>
         public static AudioMixerGroup GetMixerGroup(ESettingsMixerGroup group) =>
             Instance.mixerGroups != null && Instance.mixerGroups.TryGetValue(group, out AudioMixerGroup mixer) ? mixer : null;
+
+        /// <summary>Whether the player is the one playing on this machine; false for none.</summary>
+        public bool CheckIfPlayerIsLocal(Handlers.GameHandlers.PlayerHandlers.PlayableEntity player) => player != null && player.IsLocal;
     }
 
     /// <summary>The customer event UI's constants.</summary>

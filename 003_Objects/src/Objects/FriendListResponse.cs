@@ -38,7 +38,7 @@ namespace Objects
     /// fit 0 to 255.
     /// </summary>
     [Serializable]
-    public class FriendData
+    public partial class FriendData
     {
         public string friendId;
         public string friendName;

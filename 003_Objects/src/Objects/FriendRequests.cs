@@ -23,7 +23,7 @@ namespace Objects
     }
 
     [Serializable]
-    public class FriendRequest
+    public partial class FriendRequest
     {
         public string friendId;
         public string friendName;

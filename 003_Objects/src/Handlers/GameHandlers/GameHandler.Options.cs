@@ -49,7 +49,7 @@ namespace Handlers.GameHandlers
     /// <summary>
     /// The game's settings: the options of the running game.
     /// </summary>
-    public class GameSettingsHandler
+    public partial class GameSettingsHandler
     {
         public GameOptions CurrentOptions { get; } = new GameOptions();
 

@@ -3,14 +3,18 @@ namespace Managers.GameManagers;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Assets.Scripts.Managers.GameManagers.Maps.Carnival;
 using Handlers.GameHandlers;
+using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.SpecialBehaviour;
 using Handlers.PrefabAttachedHandlers;
+using Objects.PlayerRoles;
 using Photon.Pun;
 using UnityEngine;
+using UnityEngine.U2D.Animation;
 using Random = UnityEngine.Random;
 
-public class CarnivalEvents: MapEvents<CarnivalManager, ECarnivalEvent>
+public partial class CarnivalEvents: MapEvents<CarnivalManager, ECarnivalEvent>
 {
     [System.Reflection.ObfuscationAttribute(Exclude = false)]
     [Beebyte.Obfuscator.ReplaceLiteralsWithNameAttribute]
@@ -383,7 +387,7 @@ public class CarnivalEvents: MapEvents<CarnivalManager, ECarnivalEvent>
         var clothingHandler = spriteGO.GetComponent<ClothingHandler>();
 
         const string CARNIVAL_SPEED_BOOST_MATERIAL = "CarnivalSpeedBoost";
-        var newMaterial = AssetUtils.GetMaterialForName(CARNIVAL_SPEED_BOOST_MATERIAL);
+        var newMaterial = ShaderManager.GetMaterial(CARNIVAL_SPEED_BOOST_MATERIAL);
 
         //Attach clothing
         {
@@ -400,7 +404,7 @@ public class CarnivalEvents: MapEvents<CarnivalManager, ECarnivalEvent>
                     clothingHandler.GetComponent<SpriteSkin>(),
                     newClothingGO.GetComponent<SpriteSkin>()
                 },
-                this.localEntity.nameText.transform.parent.gameObject);
+                this.localEntity.playerName.transform.parent.gameObject);
 
             var spriteComponents = newClothingGO.GetComponentsInChildren<SpriteRenderer>();
 
@@ -453,7 +457,7 @@ public class CarnivalEvents: MapEvents<CarnivalManager, ECarnivalEvent>
                     clothingHandler.GetComponent<SpriteSkin>(),
                     clothingGameObject.GetComponent<SpriteSkin>()
                 },
-                this.localEntity.nameText.transform.parent.gameObject);
+                this.localEntity.playerName.transform.parent.gameObject);
             var ogHandler = spriteGO.GetComponent<CarnivalSpeedBoostHandler>();
 
             var spriteComponents = clothingGameObject.GetComponentsInChildren<SpriteRenderer>();
@@ -486,7 +490,7 @@ public class CarnivalEvents: MapEvents<CarnivalManager, ECarnivalEvent>
     {
         var overlayGenerators = (MonsterOverlayGenerator[])_eventData[1];
 
-        var materialToApply = AssetUtils.GetMaterialForName(CarnivalManager.PARTY_MATERIAL_ON_NAME);
+        var materialToApply = ShaderManager.GetMaterial(CarnivalManager.PARTY_MATERIAL_ON_NAME);
         foreach (var overlayGenerator in overlayGenerators)
         {
             // State 1 starts the party on each generator, with a 0.25 step timed from now.
@@ -535,7 +539,7 @@ public class CarnivalEvents: MapEvents<CarnivalManager, ECarnivalEvent>
             // Endpoints are split into equal groups, one per role. For example, 8 endpoints and 4
             // roles give groups of 2, and role r uses endpoints 2r and 2r+1. If there are fewer
             // endpoints than roles, the group size is 1.
-            var groupLength = Math.Max(endpoints.Length / Enum.GetNames(typeof(E_EntityRoles)).Length, 1);
+            var groupLength = Math.Max(endpoints.Length / Enum.GetNames(typeof(FactionByRole)).Length, 1);
 
             if ((int)this.localEntity.entityRole == i / groupLength)
             {

@@ -2,15 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Managers.GameManagers.Maps.Carnival;
+using Core;
+using Handlers.GameHandlers.PlayerHandlers;
 using Objects;
 using Photon.Pun;
 using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.Rendering.Universal;
+using Utilities;
 
 namespace Managers.GameManagers
 {
-    public class CarnivalManager : GameplayMapManager, IMap, IMapWithRounds, IMapWithTasks, IMapWithMeetings, IMapWithFeatures, IMapWithSabotages, IMapHasRoofs, IMapHasSimpleRoofs, IMapHasIntercom, IMapHasTickets, IMapHasCorpseSplatter
+    public partial class CarnivalManager : GameplayMapManager, IMap, IMapWithRounds, IMapWithTasks, IMapWithMeetings, IMapWithFeatures, IMapWithSabotages, IMapHasRoofs, IMapHasSimpleRoofs, IMapHasIntercom, IMapHasTickets, IMapHasCorpseSplatter
     {
         private CarnivalEvents eventsModule;
         
@@ -140,7 +143,7 @@ namespace Managers.GameManagers
 
         public void OnMapLoad()
         {
-            base.OnMapLoad();
+            base.OnMapGenericLoad();
             
             //Ticket System IO Setup
             makePopcornIO_1.Setup();
@@ -163,7 +166,7 @@ namespace Managers.GameManagers
         
         public void OnMapUnload()
         {
-            base.OnMapUnload();
+            base.OnMapGenericUnload();
         }
 
         public void OnMapStart()
@@ -321,7 +324,7 @@ namespace Managers.GameManagers
             // Events are ignored until OnMapLoad has registered the module.
             if (eventsModule is not { } ev) return;
 
-            ev.HandleReceived(_eventData);
+            ev.OnMapEventReceive(_eventData);
         }
         
         #endregion IMapEvents
@@ -375,7 +378,7 @@ namespace Managers.GameManagers
             }
             
             // Missing players keep whatever mixer they already have.
-            if (player.IsMissing)                                                               // If the player is a fake player
+            if (player.Disconnected)                                                               // If the player is a fake player
             {
                 return;
             }
@@ -390,9 +393,9 @@ namespace Managers.GameManagers
             // Only dead entities that are neither engineers nor player-type characters get the
             // ghost ambience. Everyone else gets the concussed mixer while concussion is active,
             // or their default mixer otherwise.
-            if (player.Role != EPlayerRole.ENGINEER && player.character.type != ECharacterType.PLAYER) // If the character is not an NPC nor an engineer  
+            if (player.Role != RoleType.Engineer && player.character.type != ECharacterType.PLAYER) // If the character is not an NPC nor an engineer  
             {
-                if (player.IsDead())                                                                    // If the player is dead
+                if (player.IsDead)                                                                    // If the player is dead
                 {
                     player.character.visual.SetAudioMixerGroup(SettingsManager.GetMixerGroup(ESettingsMixerGroup.GhostAmbience));   // Set the ghost mixer group and return
                     return;
@@ -409,7 +412,7 @@ namespace Managers.GameManagers
             // array is returned.
             if (IsRabbitSabotageTicketActive())
             {
-                if (IsWheelOfEffectConcussionActive())
+                if (IsConcussionActive())
                     return new[]{ 
                         3
                     };
@@ -713,7 +716,7 @@ namespace Managers.GameManagers
                     if(PhotonNetwork.IsMasterClient)
                         WheelOfEffects_OnConcussion(false, true);
                     break;
-                case EWheelEffects.Party:
+                case EWheelEffects.GlobalParty:
                     Handlers.GameHandlers.PlayerHandlers.PlayableEntity localPlayer = Game.GetLocalPlayer();
                     WheelOfEffects_OnGlobalParty(localPlayer);
                     // The party runs locally first and then goes out by RPC. Only the master
@@ -723,10 +726,10 @@ namespace Managers.GameManagers
                     break;
                 case EWheelEffects.Slime:
                     break;
-                case EWheelEffects.Boost:
+                case EWheelEffects.SpeedBoost:
                     WheelOfEffects_OnSpeedBoost(Game.GetLocalPlayer());
                     break;
-                case EWheelEffects.Tickets:
+                case EWheelEffects.GainTickets:
                     AddTicketsToPlayers(Game.GetHostPlayer(), Game.GetLocalPlayer(), WheelOfEffects_TicketsBonusAmount);
                     break;
                 case EWheelEffects.Teleport:
@@ -738,7 +741,7 @@ namespace Managers.GameManagers
         
         public void WheelOfEffects_SetInteractable(bool interactable)
         {
-            wheelOfEffectsInteractable.isInteractable = interactable;
+            wheelOfEffectsInteractable.interactable = interactable;
         }
         
         public void WheelOfEffects_OnConcussion(bool instant, bool applyAudioEffect)
@@ -774,7 +777,7 @@ namespace Managers.GameManagers
                 // Live players get the concussed mixer through SetPlayerAudioMixerGroup, because
                 // concussion is already active at this point. Everyone else goes through the reset
                 // path, which gives dead non-engineer entities the ghost mix.
-                if (player.isLive)                                                           // If player is alive
+                if (player.IsAlive)                                                           // If player is alive
                 {
                     SetPlayerAudioMixerGroup(player, player.GetDefaultAudioMixerGroup());
                 }
@@ -828,7 +831,7 @@ namespace Managers.GameManagers
                     continue;
                 }
                 
-                if (player.IsMissing)                                                               
+                if (player.Disconnected)                                                               
                 {
                     continue;
                 }
@@ -840,9 +843,9 @@ namespace Managers.GameManagers
                     continue;
                 }
                 
-                if (player.Role != Roles.EPlayerRole.ENGINEER && player.character.type != ECharacterType.PLAYER)
+                if (player.Role != RoleType.Engineer && player.character.type != ECharacterType.PLAYER)
                 {
-                    if (player.IsDead())                                                            // If the player is dead
+                    if (player.IsDead)                                                            // If the player is dead
                     {
                         player.character.visual.SetAudioMixerGroup(SettingsManager.GetMixerGroup(ESettingsMixerGroup.GhostAmbience));   // Set the ghost mixer group and skip
                         continue;
@@ -887,9 +890,9 @@ namespace Managers.GameManagers
         /// <param name="_enabled">Whether the concussion is enabled or disabled</param>
         private void WheelOfEffects_ConcussionPlayerCosmetics(bool _enabled)
         {
-            foreach(var obj in FindObjectsByType(typeof(Handlers.GameHandlers.PlayerHandlers.Player), FindObjectsSortMode.None))
+            foreach(var obj in FindObjectsByType(typeof(Handlers.GameHandlers.PlayerHandlers.PlayerController), FindObjectsSortMode.None))
             {
-                Handlers.GameHandlers.PlayerHandlers.Player player = obj as Handlers.GameHandlers.PlayerHandlers.Player;
+                Handlers.GameHandlers.PlayerHandlers.PlayerController player = obj as Handlers.GameHandlers.PlayerHandlers.PlayerController;
                 if (player == null)
                     continue;
                 
@@ -939,7 +942,7 @@ namespace Managers.GameManagers
                 // Only live, real player characters can join the party, and each only once. The
                 // list holds EntityReference values, so Contains with a PlayableEntity depends on
                 // the equality those types define between each other.
-                if(!partiedPlayers.Contains(partiedPlayer) && partiedPlayer.isLive && partiedPlayer.characterType == ECharacterType.PLAYER)
+                if(!partiedPlayers.Contains(partiedPlayer) && partiedPlayer.IsAlive && partiedPlayer.characterType == ECharacterType.PLAYER)
                 {
                     // Popcorn is replicated before the player is added, so on the first party the
                     // list is still empty when FeatureReplication checks it, and the popcorn
@@ -992,7 +995,7 @@ namespace Managers.GameManagers
             // the animation chain is present. For example, a 0.4 s slide at speed 2 gives 0.1 s.
             float switchTime =  GlobalAnimationSetting.SLIDE_TIME_DURATION/2;
             if (anim is {} && anim.entityManager is {})
-                switchTime /= (float)anim.entityManager.movement.GetBaseMovementSpeed();
+                switchTime /= (float)anim.entityManager.Movement.GetBaseMovementSpeed();
             
             // Two server timers replicate the boost: one switches the feature on after switchTime,
             // and one switches it off after Server_BoostTimeDuration.
@@ -1027,7 +1030,7 @@ namespace Managers.GameManagers
             // is null-checked.
             if (Game.GetLocalPlayer().character.visual.animation is {} anim)
             {
-                if (anim.entityManager.body.isActiveAndEnabled)
+                if (anim.entityManager.Body.isActiveAndEnabled)
                 {
                     GlobalAnimation.PlayerState state = anim.status;
                     if(anim.status == GlobalAnimation.PlayerState.Sliding)
@@ -1070,7 +1073,7 @@ namespace Managers.GameManagers
                     new MapFeature(EMapFeature.GolemStoveBelowBounce, true, int.MaxValue),
                     
                     //Popcorn
-                    new MapFeature(EMapFeature.PopcornMaker, PopcornMachine.StartPartyEvent, Int32.MaxValue),
+                    new MapFeature(EMapFeature.PopcornMaker, PopcornMachine.StartParty, Int32.MaxValue),
 
                     //Glitch Feature
                     new MapFeature(EMapFeature.MichaelGlitch, Int32.MaxValue),

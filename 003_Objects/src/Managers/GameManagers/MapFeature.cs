@@ -7,7 +7,7 @@ namespace Managers.GameManagers
     /// A feature of a map (fog, teleporters, day and night...) that the map turns on and off, by its
     /// identifier, on every client.
     /// </summary>
-    public abstract class MapFeature : MonoBehaviour
+    public partial class MapFeature : MonoBehaviour
     {
         /// <summary>
         /// The title and description a settings panel shows for the feature.

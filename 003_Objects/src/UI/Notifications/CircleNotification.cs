@@ -4,7 +4,7 @@ using TMPro;
 
 namespace UI.Notifications
 {
-    public class CircleNotification : NotificationBase
+    public partial class CircleNotification : NotificationBase
     {
         #region Variables
 

@@ -8,7 +8,7 @@ namespace UI.Notifications
     /// Intercom call card; shows the call's recipient with their cosmetics and two waveform bars
     /// tinted with the owner's intercom colour.
     /// </summary>
-    public class IntercomNotification : NotificationBase
+    public partial class IntercomNotification : NotificationBase
     {
         [Header("Goose")]
         [SerializeField] private Image hat;

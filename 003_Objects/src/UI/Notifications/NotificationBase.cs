@@ -9,7 +9,7 @@ namespace UI.Notifications
     /// Base for popup cards: holds the type, spawn/animation timing and despawn state used by the
     /// shared show/hide logic.
     /// </summary>
-    public class NotificationBase : MonoBehaviour
+    public partial class NotificationBase : MonoBehaviour
     {
         /// <summary>
         /// Durations in seconds for the grow-in and shrink-out animations.
@@ -136,7 +136,11 @@ namespace UI.Notifications
             CelebrityDeath,
             MediumScan,
             Tribute,
-            Intercom
+            Intercom,
+            DEFAULT_CIRCLE,
+            BACKGROUND_CIRCLE,
+            CELEBRITY_DEATH,
+            SUPREME
         }
     }
 }

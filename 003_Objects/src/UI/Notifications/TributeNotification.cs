@@ -8,7 +8,7 @@ namespace UI.Notifications
     /// <summary>
     /// Tribute card showing a player's avatar with their active cosmetics.
     /// </summary>
-    public class TributeNotification : NotificationBase
+    public partial class TributeNotification : NotificationBase
     {
         [Header("Goose")]
         [SerializeField] private Image hat;

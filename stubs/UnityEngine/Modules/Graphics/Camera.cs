@@ -11,6 +11,9 @@ namespace UnityEngine
         // Half the view's height in world units.
         public float orthographicSize { get; set; } = 5f;
 
+        // Whether the camera projects flat; the mapping between points is orthographic either way.
+        public bool orthographic { get; set; } = true;
+
         // The layers whose objects get mouse events from this camera (all of them at first).
         public int eventMask { get; set; } = -1;
 

@@ -23,5 +23,12 @@ namespace UnityEngine.U2D
 
 namespace UnityEngine.U2D.Animation
 {
-    public class SpriteSkin : Behaviour { }
+    public class SpriteSkin : Behaviour
+    {
+        public Transform rootBone { get; private set; }
+        public Transform[] boneTransforms { get; private set; } = new Transform[0];
+
+        public void SetRootBone(Transform root) { rootBone = root; }
+        public void SetBoneTransforms(Transform[] bones) { boneTransforms = bones ?? new Transform[0]; }
+    }
 }

@@ -11,7 +11,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
     }
 
     /// <summary>An entity's body parts, found by type among its children.</summary>
-    public class BodyPartHandler : MonoBehaviour
+    public partial class BodyPartHandler : MonoBehaviour
     {
         /// <summary>The entity's part of the type; null when it has none.</summary>
         public BodyPart GetBodyPart(BodyPartType type) =>

@@ -135,7 +135,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
     /// <summary>
     /// The match clock.
     /// </summary>
-    public class GameTimer : MonoBehaviour
+    public partial class GameTimer : MonoBehaviour
     {
         private float startTime;
 

@@ -7,7 +7,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
     /// How an entity moves: its body, where it is put, the buffs and debuffs on its speed, and the
     /// flags that lock it in place or mark what it causes. A player controller's speed follows them.
     /// </summary>
-    public class EntityMovement
+    public partial class EntityMovement
     {
         private readonly PlayableEntity entity;
         private float? baseSpeed;

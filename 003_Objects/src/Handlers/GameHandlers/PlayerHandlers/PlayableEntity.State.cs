@@ -37,7 +37,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
         public string currentRoom_Driver => currentRoom;
         public string RoomName => currentRoom ?? string.Empty;
 
-        [SerializeField] private PlayerCharacter character;
+        [SerializeField] public PlayerCharacter character;
 
         /// <summary>
         /// The entity's body and the sounds and light it carries.

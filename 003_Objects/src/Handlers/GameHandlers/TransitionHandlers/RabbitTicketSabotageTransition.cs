@@ -10,7 +10,7 @@ namespace Handlers.GameHandlers.TransitionHandlers {
     /// Drives the slot-machine transition: a spin function sets the wheel speed, cards are
     /// re-skinned as the wheel wraps them, and a frame countdown closes every transition.
     /// </summary>
-    public class RabbitTicketSabotageTransition : MonoBehaviour {
+    public partial class RabbitTicketSabotageTransition : MonoBehaviour {
         [Serializable]
         struct PlayerCard {
             public RectTransform transform;

@@ -414,7 +414,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
     }
 
     /// <summary>The in-game chat: its button and its panel.</summary>
-    public class ChatHandler : MonoBehaviour
+    public partial class ChatHandler : MonoBehaviour
     {
         public static ChatHandler Instance { get; private set; }
 

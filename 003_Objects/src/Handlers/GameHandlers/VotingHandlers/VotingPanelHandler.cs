@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 namespace Handlers.GameHandlers.VotingHandlers
 {
-	public class VotingPanelHandler : MonoBehaviour
+	public partial class VotingPanelHandler : MonoBehaviour
 	{
 		[Serializable]
 		public struct VotingCheckmarkDisplay

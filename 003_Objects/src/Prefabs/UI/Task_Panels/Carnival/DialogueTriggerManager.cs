@@ -4,10 +4,11 @@ using UnityEngine;
 
 namespace Prefabs.UI.Task_Panels.Carnival
 {
-    /// <summary>A line of in-game dialogue.</summary>
-    public class DialogueData
+    /// <summary>A line of in-game dialogue (a task's data when a dialogue task runs; its id, above 0, is the dialogue's).</summary>
+    public class DialogueData : Prefabs.UI.Task_Panels.Common.TaskData
     {
         public string dialogueText;
+        public int id;
     }
 
     /// <summary>Shows in-game dialogue lines in its box.</summary>

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 namespace Prefabs.UI.Task_Panels.Carnival;
 
-public class WheelOfEffects_IO : TaskPanel
+public partial class WheelOfEffects_IO : TaskPanel
 {
 	[Separator("References", true)]
 	[SerializeField]

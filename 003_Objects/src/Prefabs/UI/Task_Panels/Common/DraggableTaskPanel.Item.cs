@@ -237,7 +237,12 @@ public abstract partial class DraggableTaskPanel
 
         public Transform heldItemTransform => heldItem;
 
-        public RectTransform RectTransform => ((Component)this).transform as RectTransform;
+        /// <summary>The item's rect: the image it was given (made with new), else its own.</summary>
+        public RectTransform RectTransform
+        {
+            get => heldItem != null ? heldItem : ((Component)this).transform as RectTransform;
+            set => heldItem = value;
+        }
 
         public Image ObjImage => Owner.GetComponent<Image>();
 

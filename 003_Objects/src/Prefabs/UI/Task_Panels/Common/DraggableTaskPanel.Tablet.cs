@@ -47,7 +47,7 @@ public abstract partial class DraggableTaskPanel
     protected Games CurrentGame => isActiveAndEnabled ? game : Games.None;
 
     /// <summary>The game's panel: its button, the gamepad's cursor, the item dragged, its puzzle area.</summary>
-    public class GamePanel
+    public partial class GamePanel
     {
         private readonly DraggableTaskPanel owner;
 

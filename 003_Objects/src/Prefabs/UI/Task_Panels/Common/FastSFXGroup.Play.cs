@@ -62,6 +62,9 @@ public partial class FastSFXGroup
         private readonly string id;
         public readonly AudioClip clip;
 
+        /// <summary>The sound's key in its group.</summary>
+        public string sfxName => id;
+
         public FastSFX(FastSFXGroup _group, string _id, AudioClip _clip)
         {
             group = _group;

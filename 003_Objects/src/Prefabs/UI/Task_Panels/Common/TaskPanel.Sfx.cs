@@ -15,4 +15,11 @@ public abstract partial class TaskPanel
         source.PlayOneShot(clip, volume);
         return source;
     }
+
+    /// <summary>Plays one of the group's clips from first to first + count - 1, picked at random.</summary>
+    protected void PlayRandomSound(SfxGroup sfx, int first, int count)
+    {
+        if (sfx != null && count > 0)
+            sfx.Play(first + Random.Range(0, count));
+    }
 }

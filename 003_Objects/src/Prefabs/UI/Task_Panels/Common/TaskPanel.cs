@@ -45,7 +45,7 @@ public abstract partial class TaskPanel : MonoBehaviour
     protected AudioSource audioSource { get => source ? source : source = GetComponent<AudioSource>(); set => source = value; }
     protected TaskPanel taskMaster;
 		private bool isClosing;
-		protected Action<bool> onComplete;
+		public Action<bool> onComplete;
 		private Task task;
 		// The panel's task component, added on first use where the prefab holds none.
 		protected Task _task => task ??= TryGetComponent(out Task t) ? t : gameObject.AddComponent<Task>();

@@ -1,0 +1,8 @@
+namespace Handlers.GameHandlers
+{
+    public partial class GameSettingsHandler
+    {
+        /// <summary>Whether the running game's setting of that id is on (set and not 0).</summary>
+        public bool GetCurrentValue(string settingId) => CurrentOptions.GetSetting(settingId) != 0f;
+    }
+}

@@ -1,0 +1,169 @@
+// Stand-in for the game's backend server: the HTTP API that the start-up asks (sign-in, bans, version,
+// broadcast, country, patching, wallet), served on this machine, and the accounts that the PlayFab and
+// Firebase Functions stand-ins sign in to and call. Accounts live in memory; a fresh one has no ban or
+// gag and zero balances. Settings: GAME_BACKEND_PORT (a free port when unset), GAME_BACKEND_VERSION
+// (the version the server serves; the client's own when unset).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+public static class GameBackend
+{
+    /// <summary>One player's account on the server.</summary>
+    public sealed class Account
+    {
+        public string Id;
+        /// <summary>No moderation runs on this machine, so nobody is banned, gagged or flagged for patching.</summary>
+        public bool ChatBanned, SoftGagged, PatchPending;
+        /// <summary>The balance of each currency the game keeps a wallet of.</summary>
+        public readonly Dictionary<string, long> Wallets = new() { ["PAX"] = 0, ["PAXPREMIUM"] = 0, ["PAXEVENT"] = 0, ["GEESE"] = 0 };
+        /// <summary>The geese lost on LostDay.</summary>
+        public int DailyLost;
+        public DateTime LostDay;
+    }
+
+    private static readonly object gate = new();
+    private static readonly Dictionary<string, Account> accounts = new();
+    private static readonly Dictionary<string, Account> sessions = new();
+    /// <summary>The terms text each caller (by Firebase user id; "" when signed out) last accepted.</summary>
+    private static readonly Dictionary<string, string> acceptedTerms = new();
+    private static HttpListener listener;
+    private static string url, currentVersion;
+
+    /// <summary>
+    /// Starts the server on 127.0.0.1 (once) and returns its root URL, ending with a slash. The version it
+    /// serves is GAME_BACKEND_VERSION, or clientVersion, so that this client needs no update.
+    /// </summary>
+    public static string Start(string clientVersion)
+    {
+        lock (gate)
+        {
+            currentVersion = Environment.GetEnvironmentVariable("GAME_BACKEND_VERSION") is { Length: > 0 } version ? version : clientVersion;
+            if (listener != null) return url;
+            int port = int.TryParse(Environment.GetEnvironmentVariable("GAME_BACKEND_PORT"), out int setting) ? setting : 0;
+            if (port == 0)
+            {
+                var free = new TcpListener(IPAddress.Loopback, 0);
+                free.Start();
+                port = ((IPEndPoint)free.LocalEndpoint).Port;
+                free.Stop();
+            }
+            url = $"http://127.0.0.1:{port}/";
+            listener = new HttpListener();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            new Thread(Serve) { IsBackground = true, Name = "GameBackend" }.Start();
+            return url;
+        }
+    }
+
+    /// <summary>
+    /// Signs in the player of this id: finds its account, or makes it when create is set (null when there
+    /// is none). The same id always gets the same account id (FNV-1a of its characters).
+    /// </summary>
+    public static Account SignIn(string playerId, bool create, out bool created)
+    {
+        created = false;
+        if (string.IsNullOrEmpty(playerId)) return null;
+        lock (gate)
+        {
+            if (accounts.TryGetValue(playerId, out Account account) || !create) return account;
+            uint hash = 2166136261;
+            foreach (char c in playerId) hash = (hash ^ c) * 16777619;
+            created = true;
+            return accounts[playerId] = new Account { Id = hash.ToString("X8") };
+        }
+    }
+
+    /// <summary>
+    /// Runs one of the Cloud Functions the game calls, for the caller's account (null when not signed in);
+    /// false when there is no such function.
+    /// </summary>
+    public static bool TryCall(string function, string callerId, object data, out object result)
+    {
+        result = null;
+        switch (function)
+        {
+            case "acceptTerms":
+                lock (gate) acceptedTerms[callerId ?? ""] = (string)JObject.FromObject(data)["text"];
+                return true;
+            default:
+                return false;
+        }
+    }
+
+    private static void Serve()
+    {
+        while (true)
+        {
+            HttpListenerContext context;
+            try { context = listener.GetContext(); }
+            catch (HttpListenerException) { return; }
+            HttpListenerRequest request = context.Request;
+            string body = new StreamReader(request.InputStream).ReadToEnd();
+            int status = 200;
+            object answer;
+            lock (gate) answer = Answer(request, body, ref status);
+            byte[] bytes = Encoding.UTF8.GetBytes(answer as string ?? JsonConvert.SerializeObject(answer));
+            context.Response.StatusCode = status;
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.Close();
+        }
+    }
+
+    /// <summary>The answer to one request: text, or an object sent as JSON; status is set on failure.</summary>
+    private static object Answer(HttpListenerRequest request, string body, ref int status)
+    {
+        string path = request.Url.AbsolutePath.Trim('/');
+        switch (path)
+        {
+            case "signin":
+                Account player = SignIn(request.QueryString["id"], true, out _);
+                if (player == null) { status = 400; return "no player id"; }
+                string token = Guid.NewGuid().ToString("N");
+                sessions[token] = player;
+                return new { id = player.Id, token };
+            case "version":
+                return new { body = new { Version = new { Version = currentVersion } } };
+            case "broadcast":
+                return new { };
+            case "country":
+                // Every caller is on this machine (the server listens on 127.0.0.1 only): its region.
+                return CultureInfo.CurrentCulture.Name.Length == 0 ? "" : RegionInfo.CurrentRegion.TwoLetterISORegionName;
+        }
+
+        string header = request.Headers["Authorization"];
+        if (header == null || !header.StartsWith("Bearer ") || !sessions.TryGetValue(header.Substring(7), out Account account))
+        {
+            status = 401;
+            return "not signed in";
+        }
+        switch (path)
+        {
+            case "chat-banned":
+                return account.ChatBanned ? "true" : "false";
+            case "soft-gag":
+                return account.SoftGagged ? "true" : "false";
+            case "patching":
+                return account.PatchPending ? "true" : "false";
+            case "wallet":
+                var wallets = new Dictionary<string, object>();
+                foreach (var (currency, value) in account.Wallets) wallets[currency] = new { value };
+                return wallets;
+            case "wallet/geese-lost":
+                if (account.LostDay != DateTime.UtcNow.Date) (account.LostDay, account.DailyLost) = (DateTime.UtcNow.Date, 0);
+                if (request.HttpMethod == "POST") account.DailyLost += (int)JObject.Parse(body)["value"];
+                return new { dailyLost = account.DailyLost };
+            default:
+                status = 404;
+                return "no such path";
+        }
+    }
+}
