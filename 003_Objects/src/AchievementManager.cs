@@ -30,6 +30,15 @@ public class AchievementManager
 		this.Get(_id).state = AchievementData.AchievementState.COMPLETED;
 	}
 
+	/// <summary>Completes the achievement unless it is completed already.</summary>
+	public static void UnlockNewAchievementStatic(int _id)
+	{
+		if (m_instance.GetAchievementState(_id) != AchievementData.AchievementState.COMPLETED)
+		{
+			m_instance.UnlockAchievement(_id);
+		}
+	}
+
 	/// <summary>Takes the achievement back to locked, with no progress.</summary>
 	public void ResetAchievements(int _id)
 	{

@@ -1,4 +1,3 @@
-// LEAD NOTE (the helper "topAE3" mends this file; other helpers leave it alone. Remove this line when done.)
 using System.Collections;
 using System.Collections.Generic;
 using Prefabs.UI.Task_Panels.Common;
@@ -86,7 +85,7 @@ public class AirHockey_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 
             SetupAchievementSO();
             // Opening the panel unlocks the achievement, on every enable that reaches this point.
-            Achievements.AchievementManager.UnlockNewAchievementStatic(achievementId);
+            AchievementManager.UnlockNewAchievementStatic(achievementId);
 
 
             if (GamepadCursor.WasGamepadConnected())
@@ -274,7 +273,7 @@ public class AirHockey_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 
         // Looks up the item with Id "Paddle" only when no current item is set; if none is found,
         // paddleItem stays null and the next line throws.
-        if (CurrItem == null || CurrItem.GameObject == null)
+        if (currentDragging == null || currentDragging.GameObject == null)
         {
             DraggableItem[] children = gameObject.GetComponentsInChildren<DraggableItem>();
 
@@ -301,7 +300,7 @@ public class AirHockey_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor
     {
         GamepadCursor.Instance.SetPanelTracker(transform.position, transform.parent);
 
-        if (CurrItem == null || CurrItem.GameObject == null)
+        if (currentDragging == null || currentDragging.GameObject == null)
         {
             DraggableItem[] children = gameObject.GetComponentsInChildren<DraggableItem>();
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>A sound AudioPlayer plays: where it sits and how far it carries.</summary>
-public class AudioInstance
+public partial class AudioInstance
 {
     public AudioSource Source { get; }
 

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Serialized by Unity; renaming a field loses data stored in existing assets.
 /// </summary>
 [System.Serializable]
-public struct ControllerUI
+public partial struct ControllerUI
 {
 	public string id;
 	public GameObject prefab;

@@ -1,4 +1,3 @@
-// LEAD NOTE (the helper "topAE3" mends this file; other helpers leave it alone. Remove this line when done.)
 using Managers.GameManagers;
 using System.Collections.Generic;
 using UnityEngine;
@@ -165,7 +164,7 @@ public partial class ControllerUITaskManager : MonoBehaviour
             {
                 newUI.sprite.gameObject.SetActive(false);
 
-                var controller = MapleUtils.DetectController();
+                var controller = MapleUtils.Controllers.DetectController();
                 // With no override device found, the main sprite is shown only when a PS4
                 // controller is detected.
                 if(controller == MapleUtils.ControllerType.PS4)

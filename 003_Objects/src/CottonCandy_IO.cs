@@ -1,4 +1,3 @@
-// LEAD NOTE (the helper "topAE3" mends this file; other helpers leave it alone. Remove this line when done.)
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -47,7 +46,7 @@ public class CottonCandy_IO : Prefabs.UI.Task_Panels.Common.DraggableTaskPanel
 
 	protected override void Awake()
 	{
-		SetupDraggableItem();
+		draggableItem = SetupDraggableItem();
 		coneStartPosition = cone.transform.position;
 		// Radius of the circle the cone tip is kept on; it is taken from the scene layout at
 		// Awake, so moving either object in the prefab changes it.
@@ -68,7 +67,7 @@ public class CottonCandy_IO : Prefabs.UI.Task_Panels.Common.DraggableTaskPanel
 
 	protected override void OnEnable()
 	{
-		SetupDraggableItem();
+		draggableItem = SetupDraggableItem();
 		ResetTask();
 	}
 
@@ -244,7 +243,7 @@ public class CottonCandy_IO : Prefabs.UI.Task_Panels.Common.DraggableTaskPanel
 
 	private void FinishTask()
 	{
-		OnFinishedTask();
+		CompleteTask();
 	}
 
 	public void OnGamepadConnected()

@@ -1,4 +1,3 @@
-// LEAD NOTE (the helper "topAE3" mends this file; other helpers leave it alone. Remove this line when done.)
 using Prefabs.UI.Task_Panels.Common;
 using System;
 using System.Collections;
@@ -51,7 +50,7 @@ public class DrawCanvas_IO : Prefabs.UI.Task_Panels.Common.DraggableTaskPanel, G
 		// once a gamepad connects or disconnects.
 		paintCompletePercentage = GAMEPAD_PAINT_PERCENTAGE - drawTextureHandler._minPaintPercent;
 		UpdateMinDrawDistance();
-		SetupDraggableItem();
+		draggableItem = SetupDraggableItem();
 		brushStartPosition = brush.transform.position;
 	}
 
@@ -62,7 +61,7 @@ public class DrawCanvas_IO : Prefabs.UI.Task_Panels.Common.DraggableTaskPanel, G
 		// The goal is stored as an area: rect area times the fraction, so a 100 by 100 rect at
 		// 0.15 needs 1500.
 		drawTextureHandler.minPaintedPercent = rect.width * rect.height * paintCompletePercentage;
-		SetupDraggableItem();
+		draggableItem = SetupDraggableItem();
 
 		// set the default color
 		SelectBrushColor(0);
@@ -79,9 +78,9 @@ public class DrawCanvas_IO : Prefabs.UI.Task_Panels.Common.DraggableTaskPanel, G
 
 	private void Update()
 	{
-		if (_isActive)
+		if (IsActive)
 		{
-			if (gamepadConnected)
+			if (IsGamepadConnected())
 			{
 				// With a gamepad the minimum stroke distance drops as the canvas fills, so strokes
 				// get finer near the end.
@@ -95,7 +94,7 @@ public class DrawCanvas_IO : Prefabs.UI.Task_Panels.Common.DraggableTaskPanel, G
 					// The y axis is flipped before aiming, so the brush leans against the cursor's
 					// last position.
 					directionPosition.y = 1.0f - directionPosition.y;
-					brush.transform.rotation = Quaternion.FromToRotation(Vector2.down, -(directionPosition) + (__GamepadCursor.selectedScreenPosition * new Vector2(2, 2)));
+					brush.transform.rotation = Quaternion.FromToRotation(Vector2.down, -(directionPosition) + (gamepadCursor.selectedScreenPosition * new Vector2(2, 2)));
 					drawTextureHandler.cursorEndPosition = new Vector2(brushTip.transform.position.x, brushTip.transform.position.y);
 					drawTextureHandler.DrawPoint(lastDrawPosition, new Vector2(brushTip.transform.position.x, brushTip.transform.position.y));
 
@@ -293,7 +292,7 @@ public class DrawCanvas_IO : Prefabs.UI.Task_Panels.Common.DraggableTaskPanel, G
 
 	private void UpdatePaintCompletePercentage()
 	{
-		if (gamepadConnected)
+		if (IsGamepadConnected())
 		{
 			paintCompletePercentage = GAMEPAD_PAINT_PERCENTAGE - drawTextureHandler._minPaintPercent;
 		}
@@ -319,8 +318,8 @@ public class DrawCanvas_IO : Prefabs.UI.Task_Panels.Common.DraggableTaskPanel, G
 	{
 		
 
-		__GamepadCursor.SetReference(this);
-		__GamepadCursor.SetMoveable(this);
+		gamepadCursor.SetReference(this);
+		gamepadCursor.SetMoveable(this);
 
 		StartCoroutine(AttachItems(draggableItem));
 
@@ -331,7 +330,7 @@ public class DrawCanvas_IO : Prefabs.UI.Task_Panels.Common.DraggableTaskPanel, G
 
 	public void OnGamepadDisconnected(bool closingPanel)
 	{
-		__GamepadCursor.Disable();
+		gamepadCursor.DisableCursor();
 
 		if (!closingPanel)
 			ReleaseItem(draggableItem, null, Vector3.one);
@@ -341,12 +340,12 @@ public class DrawCanvas_IO : Prefabs.UI.Task_Panels.Common.DraggableTaskPanel, G
 
 	public void OnGamepadUpdate()
 	{
-		MoveGamepadCursorBetweenItems(rectTransform, __GamepadCursor.selectedScreenPosition);
+		MoveGamepadCursorBetweenItems(parentPanel, gamepadCursor.selectedScreenPosition);
 	}
 
 	private void FinishTask()
 	{
-		OnFinishedTask();
+		CompleteTask();
 	}
 
 	private void ResetTask()

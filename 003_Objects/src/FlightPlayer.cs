@@ -41,7 +41,7 @@ public class PlayerCosmetics
 	public bool GetEquipped(string category, int step) => Equipped.Contains(category + ":" + step);
 }
 
-public class PlayerInventory
+public partial class PlayerInventory
 {
 	public readonly PlayerCosmetics PlayerCosmetics = new PlayerCosmetics();
 }

@@ -1,7 +1,7 @@
 using Objects.PlayerRoles.HootAndSeek;
 using UnityEngine;
 
-public static partial class GameInput
+public partial class GameInput
 {
     /// <summary>The keyboard key of each action key.</summary>
     public static KeyCode KeyFor(InputKeys key) => key == InputKeys.ActionSpecial1 ? KeyCode.Q : KeyCode.E;

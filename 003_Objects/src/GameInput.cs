@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>The player's pointer, whether they touch the screen or use the mouse.</summary>
-public static partial class GameInput
+public partial class GameInput
 {
     /// <summary>The first touch's position while the screen is touched, the mouse's otherwise.</summary>
     public static Vector3 GetTouchPosition() =>

@@ -25,6 +25,13 @@ public partial class GamepadCursor
             SetPosition(target.position);
     }
 
+    /// <summary>The cursor goes onto the target.</summary>
+    public void ChangeCursorPosToTarget(Transform target)
+    {
+        if (target != null)
+            SetPosition(target.position);
+    }
+
     /// <summary>The target the cursor selected, while it is shown (null otherwise).</summary>
     public RectTransform GetCurrentTarget() =>
         autoSelectTarget != null && autoSelectTarget.gameObject.activeInHierarchy ? autoSelectTarget : null;

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Carousel version: three elements show the previous, current and next map, wrapping at both ends.
 /// </summary>
-public class MapSelectionScrollHandler : MapSelectionHandler
+public partial class MapSelectionScrollHandler : MapSelectionHandler
 {
     public event Action<bool> OnMapScroll;
 

@@ -7,22 +7,16 @@ using UnityEngine.UI;
 /// </summary>
 public partial class PaintMask_Handler
 {
-    /// <summary>The picture the mask reveals, its colours, and the margin of the canvas the pen keeps off.</summary>
-    private Sprite maskedSprite;
-    private Color[] maskedColors;
-    private RectOffset paintLimit;
-
     /// <summary>
     /// Sets the mask up over the rect: a clear texture of the rect's size on the mask image, the
-    /// pen of that shape (its sizes: radius, then width and height), painting or erasing.
+    /// pen of that shape (its sizes: radius, then width and height), painting or erasing. The
+    /// picture and its colours are the panel's to show; the mask only hides and reveals them.
     /// </summary>
     public void Init(RawImage _maskImage, RectTransform _maskRectTransform, Sprite _visual, Color[] _visualColors,
         PenShape _penShape, float[] _penSizes, bool _inversePainting, RectOffset _limitOffset)
     {
         maskImage = _maskImage;
         maskRectTransform = _maskRectTransform;
-        maskedSprite = _visual;
-        maskedColors = _visualColors;
         penShape = _penShape;
         if (_penSizes != null && _penSizes.Length > 0)
         {
@@ -31,7 +25,6 @@ public partial class PaintMask_Handler
             penHeight = _penSizes.Length > 2 ? _penSizes[2] : penWidth;
         }
         isInversePainting = _inversePainting;
-        paintLimit = _limitOffset;
         width = Mathf.Max(1, Mathf.RoundToInt(_maskRectTransform.rect.width));
         height = Mathf.Max(1, Mathf.RoundToInt(_maskRectTransform.rect.height));
         maskTexture = new Texture2D(width, height);

@@ -1,4 +1,3 @@
-// LEAD NOTE (the helper "topPZ2" mends this file; other helpers leave it alone. Remove this line when done.)
 using Managers.GameManagers;
 using System;
 using System.Collections;
@@ -910,7 +909,7 @@ public partial class PaintMask_IO : DraggableTaskPanel, IGamepadCursor, IGamepad
     /// </summary>
     private void CompleteTaskAndCheckForAchievement(float delay)
     {
-		if (GameManager.Instance.CurrentGameState.isSolo)
+		if (GameManager.Instance.IsSoloGame)
 		{
 			isTotallyComplete = true;
 		}

@@ -1,4 +1,3 @@
-// LEAD NOTE (the helper "topPZ2" mends this file; other helpers leave it alone. Remove this line when done.)
 using System;
 using Assets.Scripts;
 using Assets.Scripts.Menus.LevelSelect;
@@ -9,7 +8,6 @@ using PlayerLegacyArcade;
 using NetworkArcade;
 using NetworkArcade.Request.Backend;
 using NetworkArcade.Response;
-using NetworkArcade.Response.Backend;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -131,8 +129,8 @@ public class ShopPackHandler : MonoBehaviour
     /// </summary>
     private void SetupOffer()
     {
-        if (!string.IsNullOrEmpty(offer.HeaderText))
-            headerText.text = offer.HeaderText;
+        if (!string.IsNullOrEmpty(offer.name))
+            headerText.text = offer.name;
 
         if (!string.IsNullOrEmpty(offer.Description))
             descriptionText.text = offer.Description;
@@ -194,7 +192,7 @@ public class ShopPackHandler : MonoBehaviour
         // There are three cases. With no dates, the countdown runs to the next local midnight.
         // With a start date still in the future, the target is the start. Otherwise the target is
         // the end date, read as UTC and shown in local time.
-        if (offer.Type != (int) ProductType.Subscription && MarketplaceManagerNew.Instance.IsOfferTimeBased(offer))
+        if (offer.offerType != (int) ProductType.Subscription && MarketplaceManagerNew.Instance.IsOfferTimeBased(offer))
         {
             timer.gameObject.SetActive(true);
             timer.fillAmount = 1;
@@ -223,10 +221,10 @@ public class ShopPackHandler : MonoBehaviour
 
         // The button starts disabled. Only the price branches below enable it again.
         purchaseButton.SetInteractable(false);
-        mysteryInfoButton.gameObject.SetActive(offer.Type == (int) ProductType.MysteryOffer);
+        mysteryInfoButton.gameObject.SetActive(offer.offerType == (int) ProductType.MysteryOffer);
         mysteryInfoButton?.onClick.AddListener(ShowAllUnlockablesInMysteryOffer);
         
-        purchaseButton.gameObject.SetActive(offer.Type != (int) ProductType.MysteryOffer); // Hide the purchase button for the mystery offers
+        purchaseButton.gameObject.SetActive(offer.offerType != (int) ProductType.MysteryOffer); // Hide the purchase button for the mystery offers
 
         // Offers priced in a game currency show DisplayPrice and hide the availability line.
         if (!string.IsNullOrEmpty(offer.Currency))
@@ -238,12 +236,12 @@ public class ShopPackHandler : MonoBehaviour
         {
             // Member offers and offers without a price string are handled by SetProductNonMobile
             // instead.
-            if (!string.IsNullOrEmpty(offer.Price) && !(offer.Type == (int)LevelSelect.EType.MemberOffer))
+            if (!string.IsNullOrEmpty(offer.price) && !(offer.offerType == (int)LevelSelect.EType.MemberOffer))
             {
                 purchaseButton.gameObject.SetActive(true);
                 purchaseButton.SetInteractable(true);
 
-                purchaseButton.SetText(offer.Price);
+                purchaseButton.SetText(offer.price);
             }
             else
                 SetProductNonMobile();
@@ -282,12 +280,12 @@ public class ShopPackHandler : MonoBehaviour
             // The loader's progress is read right after it starts, and is sent with the request as
             // an int.
             LoadingScreenBehaviour.Instance?.StartLoader(1);
-            Objects.RequestResponse<Objects.BackendResponse> response = await RequestBuyOffer.Submit(offer.Id, offer.Cost + offer.CostDiscount, (int) (LoadingScreenBehaviour.Instance?.Progress ?? 0));
+            Objects.RequestResponse<Objects.BackendResponse> response = await RequestBuyOffer.Submit(offer.id, offer.Cost + offer.CostDiscount, (int) (LoadingScreenBehaviour.Instance?.Progress ?? 0));
             LoadingScreenBehaviour.Instance?.Stop(false);
 
             // Currency is updated first. The refreshed offer list then goes to the confirmation
             // handler and, together with the unlocked cosmetics, to the shop menu.
-            if (response.IsSuccessful)
+            if (response.Success)
             {
                 LocalPlayerStats.Instance.UpdateCurrency(response.response.Currency);
                 confirmationHandler.UpdateOfferBundle(response.response.CurrentOffers, offer);
@@ -376,13 +374,13 @@ public class ShopPackHandler : MonoBehaviour
     /// </summary>
     private bool CanPurchase()
     {
-        return EquipmentInventory.CodedEquipmentIDList.Contains(offer.Id) ||
-               PlayerInventory.CodedGemIDList.Contains(offer.Id);
+        return EquipmentInventory.CodedEquipmentIDList.Contains(offer.id) ||
+               PlayerInventory.CodedGemIDList.Contains(offer.id);
     }
 
     public void ShowAllUnlockablesInMysteryOffer()
     {
         handler.miscItemsList.gameObject.GetComponent<CanvasGroup>().ActivateBlocksRaycastOverTime(1.0f);
-        handler.miscItemsList.ShowMysteryOfferContent(offer.Id);
+        handler.miscItemsList.ShowMysteryOfferContent(offer.id);
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Linq;
+using Assets.Scripts.Managers.GameManagers.Maps.Carnival;
 using Handlers.GameHandlers.PlayerHandlers;
 using Photon.Pun;
 using UnityEngine;

@@ -11,7 +11,7 @@ using Random = UnityEngine.Random;
 
 namespace Managers.GameManagers
 {
-	public class CorruptionManager : GameModeManager, IGameMode, IGameModeWithRounds, IGameModeWithMeetings
+	public partial class CorruptionManager : GameModeManager, IGameMode, IGameModeWithRounds, IGameModeWithMeetings
 	{
 		/// <summary>
 		/// Receives the new corruption state and whether a sound should accompany the visual

@@ -406,6 +406,7 @@ namespace Managers.GameManagers
 
 		private void UpdateGameState(GameManager.GameState state)
 		{
+			PreGameStateChanged?.Invoke();
 			gameState = state;
 		}
 

@@ -45,7 +45,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
     /// An AI entity of a map (a monitor or a seeing AI): its jammer, its movement, its fade, its
     /// sight, and its death.
     /// </summary>
-    public class AIEntity : AIController
+    public partial class AIEntity : AIController
     {
         public class JammerModule
         {

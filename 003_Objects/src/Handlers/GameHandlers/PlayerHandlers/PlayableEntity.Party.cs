@@ -111,7 +111,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
         {
             EMapFeature feature = (EMapFeature)featureData[0];
             object data = featureData.Length > 1 ? featureData[1] : null;
-            foreach (MapFeature mapFeature in Object.FindObjectsOfType<MapFeature>())
+            foreach (MapFeature mapFeature in UnityEngine.Object.FindObjectsOfType<MapFeature>())
             {
                 if (mapFeature.GetFeatureIdentifier == feature)
                     mapFeature.OnFeatureData(data);

@@ -27,7 +27,7 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
         public void OnPickup()
         {
             PlayableEntity carrier = EntityManager.Instance.GetPlayableEntity(ViewPickedUpID);
-            BodyPart head = carrier != null && carrier.BodyPartHandler != null ? carrier.BodyPartHandler.GetBodyPart(BodyPartType.Head) : null;
+            var head = carrier != null && carrier.BodyPartHandler != null ? carrier.BodyPartHandler.GetBodyPart(BodyPartType.Head) : null;
             if (head != null)
             {
                 transform.SetParent(head.transform, false);
