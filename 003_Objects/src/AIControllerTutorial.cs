@@ -5,7 +5,7 @@ using UnityEngine;
 /// Tutorial demon that stays out of the playable list and ignores despawns, so it stays in the
 /// scene until its object is destroyed.
 /// </summary>
-public class AIControllerTutorial : AIController
+public partial class AIControllerTutorial : AIController
 {
     protected override bool AddEntityToPlayableList => false;
 

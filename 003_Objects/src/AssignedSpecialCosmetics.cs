@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 [Serializable]
-public class AssignedSpecialCosmetics
+public partial class AssignedSpecialCosmetics
 {
     public string entityId;
     public SpecialCosmetics cosmetics;

@@ -1,7 +1,8 @@
-// LEAD NOTE (the helper "topAE3" mends this file; other helpers leave it alone. Remove this line when done.)
 using Managers.GameManagers;
 using GooseGoosePlugin.Engine.AI;
 using Handlers;
+using Handlers.GameHandlers.PlayerHandlers;
+using Assets.CoreScripts;
 using UnityEngine;
 
 /// <summary>
@@ -25,7 +26,7 @@ public class BasementTeleportHandler : MonoBehaviour
     {
         // Effect position depends on the AI only during a running game; otherwise the effect
         // appears locally at the fixed teleporter position.
-        if ( GameManager.IsGameState( GameState.Game ) && AIDirector.Instance.IsGameRunning )
+        if ( GameManager.IsGameState( GameManager.GameState.InGame ) && AIDirector.Instance.IsGameRunning )
         {
             AIDirector.EntityRegister    entity   = AIDirector.GetAssignedAI();
             AIDirector.EntityRegister    killer   = AIDirector.GetAssignedTargetAI();

@@ -10,6 +10,9 @@ using Handlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Objects;
 using UnityEngine;
+using Handlers.GameHandlers;
+using LevelManager = Managers.LevelManager;
+using LocalClient = Managers.PlayerManagers.LocalClient;
 
 #endregion
 
@@ -453,7 +456,7 @@ public class BloodhavenTaskHandler : Singleton<BloodhavenTaskHandler>
                                       float   toggleDelay = NIGHT_COSMETICS_TOGGLE_TIME_SABOTAGE )
     {
         // Readiness is read once, before any tags change.
-        bool isReady = PlayerHandler.Instance.GetAllPlayers().All( playableEntity => playableEntity.IsReady() );
+        bool isReady = PlayerHandler.Instance.GetAllPlayers().All( playableEntity => playableEntity.IsReady );
 
         // Inner functions
         void Action()
@@ -465,7 +468,7 @@ public class BloodhavenTaskHandler : Singleton<BloodhavenTaskHandler>
                 // Logs only the player at IO index 0.
                 if ( player.GetIOIndex == 0 )
                 {
-                    Debug.Log($"[{player.GetIOIndex}] Player : {player.GetIdNumber} / {player.GetEntityType} / {tag}");
+                    Debug.Log($"[{player.GetIOIndex}] Player : {player.GetIdNumber} / {player.GetPlayerType} / {tag}");
                 }
 
                 player.ChangePlayerTag( tag );
@@ -605,7 +608,7 @@ public class BloodhavenTaskHandler : Singleton<BloodhavenTaskHandler>
                 // gets a tag by type; one with the hat always becomes a demon player.
                 if ( !( player as PlayableEntity ).GetAssignedCosmetics.HatAssigned.Contains( "10007000" ) )
                 {
-                    player.ChangePlayerTag( player.GetEntityType == EPlayerType.Demon
+                    player.ChangePlayerTag( player.GetPlayerType == EPlayerType.Demon
                         ? ITagClient.DemonPlayer
                         : ITagClient.Player );
                     
@@ -765,7 +768,7 @@ public class BloodhavenTaskHandler : Singleton<BloodhavenTaskHandler>
         // A player at exactly (0, 0, 46) is not a valid target, and neither is one that is not
         // ready.
         bool valid = ( playerToTarget.GetGameObject().transform.position.Equals( new Vector3( 0, 0, 46 ) ) == false ) &&
-                     ( playerToTarget.IsReady() == true );
+                     ( playerToTarget.IsReady == true );
 
         return valid;
     }

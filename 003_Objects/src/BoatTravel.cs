@@ -1,4 +1,3 @@
-// LEAD NOTE (the helper "topAE3" mends this file; other helpers leave it alone. Remove this line when done.)
 using Managers.GameManagers;
 using UnityEngine;
 using Photon.Pun;

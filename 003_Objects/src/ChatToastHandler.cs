@@ -1,4 +1,3 @@
-// LEAD NOTE (the helper "topAE3" mends this file; other helpers leave it alone. Remove this line when done.)
 using System;
 using System.Collections;
 using Managers;
@@ -51,13 +50,13 @@ public partial class ChatToastHandler : MonoBehaviour
             playerNameText.text = player.userName;
 
             // "none" means no cosmetic in that slot, so that image keeps its prefab look.
-            if (playerInfo.clothesSprite != "none") CheckClothesSprite(playerInfo.clothesSprite);
+            if (playerInfo.clothesId != "none") CheckClothesSprite(playerInfo.clothesId);
             
-            if (playerInfo.hatSprite != "none") CheckHatSprite(playerInfo.hatSprite);
+            if (playerInfo.hatId != "none") CheckHatSprite(playerInfo.hatId);
 
-            if (playerInfo.eyesSprite != "none") CheckEyesSprite(playerInfo.eyesSprite);
+            if (playerInfo.eyesId != "none") CheckEyesSprite(playerInfo.eyesId);
             
-            CheckCardSprite(playerInfo.cardSprite, player.featherColor);
+            CheckCardSprite(playerInfo.cardId, player.featherColor);
         }
         else
         {

@@ -1,7 +1,7 @@
-// LEAD NOTE (the helper "topAE3" mends this file; other helpers leave it alone. Remove this line when done.)
 using System;
 using System.Linq;
 using static GamepadCursor;
+using Handlers.GameHandlers;
 using Prefabs.UI.Task_Panels.Common;
 using UnityEngine;
 using UnityEngine.Serialization;

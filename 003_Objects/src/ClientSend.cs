@@ -10,7 +10,10 @@ public static partial class ClientSend
     /// <summary>The event codes of the messages.</summary>
     public enum EEventCode : byte
     {
-        ClosePanel = 160
+        ClosePanel = 160,
+        UseTeleport = 196,
+        SwitchTeleporterDoor = 197,
+        ToggleDND = 198
     }
 
     /// <summary>Tells the other clients to close the named panel of the target kind.</summary>

@@ -1,5 +1,6 @@
-// LEAD NOTE (the helper "topAE3" mends this file; other helpers leave it alone. Remove this line when done.)
+using Assets.CoreScripts;
 using Managers.GameManagers;
+using Managers.PlayerManagers;
 using JetBrains.Annotations;
 using TMPro;
 using UnityEngine;
@@ -89,17 +90,17 @@ public class DoNotDisturbPanelHandler : MonoBehaviour
         // Any of these client states closes the panel each frame, whether or not toggling is
         // blocked.
         if ( LocalClient.Client.isToggleBlocked && ( LocalClient.Client.mods.Teleport.IsCrushing ||
-                                                     ( !LocalClient.Client.IsLocalPlayer() &&
+                                                     ( !LocalClient.Client.IsLocal &&
                                                        LocalClient.Client.mods.Teleport.IsReadToTeleport() ) ||
-                                                     LocalClient.Client.IsDead() ||
+                                                     LocalClient.Client.IsDead ||
                                                      ( LocalClient.Client.locMan != null &&
                                                        LocalClient.Client.locMan.IsLocked ) ) ||
              ( !LocalClient.Client.isToggleBlocked && ( LocalClient.Client.mods.Teleport.IsNotTeleporting() == false ||
                                                         ( !LocalClient.Client.mods.Teleport.IsCrushing &&
-                                                          ( LocalClient.Client.IsLocalPlayer() ||
+                                                          ( LocalClient.Client.IsLocal ||
                                                             ( LocalClient.Client.mods.Teleport.IsReadToTeleport() ==
                                                               false ) ) ) ||
-                                                        LocalClient.Client.IsDead() == false ||
+                                                        LocalClient.Client.IsDead == false ||
                                                         ( LocalClient.Client.locMan != null &&
                                                           LocalClient.Client.locMan.IsLocked == false ) ) ) )
         {

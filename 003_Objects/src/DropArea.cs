@@ -20,4 +20,11 @@ public class DropArea : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
     public void OnPointerEnter(PointerEventData eventData) => isHoveringOver = true;
 
     public void OnPointerExit(PointerEventData eventData) => isHoveringOver = false;
+
+    /// <summary>Whether the world point lies within the area's rect (an item dropped there is on the area).</summary>
+    public bool IsPointInDraggableItem(Vector2 point)
+    {
+        RectTransform rect = transform as RectTransform;
+        return rect != null && rect.rect.Contains(rect.InverseTransformPoint(point));
+    }
 }

@@ -1,7 +1,8 @@
 /// <summary>
-/// The values of EPlayerType that BloodhavenTaskHandler.cs name.
+/// What kind of player an entity is: a demon, or a plain player.
 /// </summary>
 public enum EPlayerType
 {
-    Demon
+    Demon,
+    Player
 }

@@ -3,5 +3,7 @@
 /// </summary>
 public enum ESpriteDirection
 {
-    Off
+    Off,
+    Left,
+    Right
 }

@@ -16,6 +16,14 @@ public static class FirebaseDBManager
         public bool fav;
     }
 
+    /// <summary>The player's data: the skin equipped of each kind ("hats", "clothes", "eyes", "cards"), by its id.</summary>
+    public class playerDataDataClass
+    {
+        public Dictionary<string, int> equippableSkins = new Dictionary<string, int>();
+    }
+
+    public static playerDataDataClass playerDataData = new playerDataDataClass();
+
     public static void SetInventorySyncChange(string key) => InventorySyncChanges.Add(key);
 
     public static void QueueSync() => SyncQueued = true;

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The game master's handler: the party's sound clips.
 /// </summary>
-public class GMHandler : Singleton<GMHandler>
+public partial class GMHandler : Singleton<GMHandler>
 {
     /// <summary>
     /// The party's clips.

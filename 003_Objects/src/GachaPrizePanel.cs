@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// Prize list for the current machine. With a gamepad the right stick moves through a grid of two
 /// rows.
 /// </summary>
-public class GachaPrizePanel : MonoBehaviour
+public partial class GachaPrizePanel : MonoBehaviour
 {
     [Separator("Handlers", true)]
     public PeckAndClawHandler peckAndClaw;

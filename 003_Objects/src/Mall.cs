@@ -78,7 +78,7 @@ public partial class MallPackage
 }
 
 [Serializable]
-public class PeckAndClaw
+public partial class PeckAndClaw
 {
 	/// <summary>
 	/// Machines keyed by a string identifier.

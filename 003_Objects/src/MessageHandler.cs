@@ -10,6 +10,11 @@ public class MessageHandler : MonoBehaviour
 
     [SerializeField] private TMP_Text messageText;
 
+    /// <summary>When the message was made (unscaled time while the game is paused).</summary>
+    public float spawnTime;
+
+    private void Awake() => spawnTime = Time.timeScale.Equals(0) ? Time.unscaledTime : Time.time;
+
     public string SenderName { get; private set; }
     public string MessageId { get; private set; }
     public string Style { get; private set; }

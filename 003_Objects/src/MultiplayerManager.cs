@@ -1,7 +1,7 @@
 using Photon.Pun;
 
 /// <summary>The game's multiplayer session: its Photon client and whether it plays offline.</summary>
-public class MultiplayerManager : Singleton<MultiplayerManager>
+public partial class MultiplayerManager : Singleton<MultiplayerManager>
 {
     /// <summary>The session's Photon client as the game asks it about the local player.</summary>
     public class MultiplayerClient

@@ -6,7 +6,7 @@ using Hashtable = ExitGames.Client.Photon.Hashtable;
 /// <summary>
 /// Sends the room's shared events: world messages, the god chosen, the cooldown notice.
 /// </summary>
-public class NetworkSendHandler : Singleton<NetworkSendHandler>
+public partial class NetworkSendHandler : Singleton<NetworkSendHandler>
 {
     public const string MayanGodProperty = "mayanGod";
 

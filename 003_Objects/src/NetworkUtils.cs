@@ -7,6 +7,9 @@ public static class NetworkUtils
 	/// <summary>Whether the game plays with no network (offline mode, or out of a room).</summary>
 	public static bool IsOffline => PhotonNetwork.OfflineMode || !PhotonNetwork.InRoom;
 
+	/// <summary>Whether the network is in use.</summary>
+	public static bool IsEnabled => !IsOffline;
+
 	/// <summary>Whether this client owns the room (the host); always so offline.</summary>
 	public static bool IsOnOwnerClient() => IsOffline || PhotonNetwork.IsMasterClient;
 

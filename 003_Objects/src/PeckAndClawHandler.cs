@@ -1,4 +1,5 @@
-// LEAD NOTE (the helper "topPZ2" mends this file; other helpers leave it alone. Remove this line when done.)
+using Assets.Scripts.Objects;
+using ClawMachine;
 using Managers.GameManagers;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,7 +9,7 @@ using UnityEngine;
 /// Room handler for the claw machine area of the mall: swaps seasonal machine art, opens and closes
 /// machines and records prizes won.
 /// </summary>
-public class PeckAndClawHandler : MallRoomHandler
+public partial class PeckAndClawHandler : MallRoomHandler
 {
 	[SerializeField, Separator("Claw Machines Assets", true)]
 	private GachaSeasonalData seasonalImageData;
@@ -27,8 +28,8 @@ public class PeckAndClawHandler : MallRoomHandler
 	/// </summary>
 	public override void RefreshData(MallPackage package)
 	{
-		SetOutOfOrder(package.gachaMachines);
-		SetSeasonalMachine(package.gachaMachines);
+		SetOutOfOrder(package.peckAndClaw.machines);
+		SetSeasonalMachine(package.peckAndClaw.machines);
 	}
 
 	public void OpenCollectionsPanel()
@@ -130,18 +131,18 @@ public class PeckAndClawHandler : MallRoomHandler
 			{
 				case PtoA.PlayState.FREE:
 					prizePanel.MarkAsSeen();
-					UpdateCranePanel(prizePanel.playState, prize.name);
+					UpdateCranePanel(prizePanel.playState, prize.prizeName);
 					break;
 				case PtoA.PlayState.BONUS:
-					if (CurrencyManager.Instance.IsCurrencyBuggedOut("Pecks"))
+					if (CurrencyManager.instance.IsCurrencyBuggedOut("Pecks"))
 					{
-						UpdateCranePanel(PtoA.PlayState.BONUS, prize.name);
+						UpdateCranePanel(PtoA.PlayState.BONUS, prize.prizeName);
 						break;
 					}
-					if (prizePanel.Playstate_FREE_Check(prize.name))
+					if (prizePanel.Playstate_FREE_Check(prize.prizeName))
 					{
 						prizePanel.SetMachineCooldown(peckAndClaw.slotDataForClient.boardID, peckAndClaw.slotDataForClient.cooldownDuration); 
-						UpdateCranePanel(PtoA.PlayState.FREE, prize.name);
+						UpdateCranePanel(PtoA.PlayState.FREE, prize.prizeName);
 						break;
 					}
 					break;
@@ -149,15 +150,15 @@ public class PeckAndClawHandler : MallRoomHandler
 			
 			// When the Pecks currency is flagged as bugged out, the play state may still update
 			// but no prize, collection or task progress is recorded.
-			if (CurrencyManager.Instance.IsCurrencyBuggedOut("Pecks"))
+			if (CurrencyManager.instance.IsCurrencyBuggedOut("Pecks"))
 			{
 				return;
 			}
 			
-			GachaPrizePanel.PrizeState state = prizePanel.GetprizeStatus(prize.name);
+			GachaPrizePanel.PrizeState state = prizePanel.GetprizeStatus(prize.prizeName);
 			// Prize states advance one step per win, so winning the same prize again moves it to
 			// the next state.
-			prizePanel.SetPrizeStatus(prize.name, state + 1);
+			prizePanel.SetPrizeStatus(prize.prizeName, state + 1);
 			prizePanel.UpdateCollectionProgress();
 			
 			if (prizePanel.CompletedCollection)
@@ -167,10 +168,10 @@ public class PeckAndClawHandler : MallRoomHandler
 					+ " has completed the " + prizePanel.thisCategory.collectionName);
 			}
 			
-			string prizeName = prize.name;
+			string prizeName = prize.prizeName;
 			string collectionName = prizePanel.thisCategory.collectionName;
 			
-			if (Utilities.CreateTaskAchieved(MainTasks.CLAW_MACHINE_PRIZE)
+			if (Utilities.Utilities.CreateTaskAchieved(MainTasks.CLAW_MACHINE_PRIZE)
 			    && !GMHandler.Instance.Memory.Tracker.HasTriedCommonCollection) 
 			{
 				if (collectionName.Contains("Common") || prizeName.Contains("Toy"))
@@ -186,12 +187,12 @@ public class PeckAndClawHandler : MallRoomHandler
 				// latest ticket.
 				for (int i = 0; i < 12; i++)
 				{
-					if (!Utilities.CreateTaskAchieved(MainTasks.CLAW_MACHINE_PRIZE + i))
+					if (!Utilities.Utilities.CreateTaskAchieved(MainTasks.CLAW_MACHINE_PRIZE + i))
 					{
 						GachaCategory taskCol = GachaPrizeDetailsList.Instance.categories[i];
 						if (collectionName != taskCol.collectionName && prizeName != peckAndClaw.ticketingSwitcher._latestSO.ticketName)
 						{
-							Utilities.NotifyTaskAchieved(MainTasks.CLAW_MACHINE_PRIZE + i);
+							Utilities.Utilities.NotifyTaskAchieved(MainTasks.CLAW_MACHINE_PRIZE + i);
 						}
 					}
 				}
@@ -201,7 +202,7 @@ public class PeckAndClawHandler : MallRoomHandler
 			
 			NetworkSendHandler.Instance.UpdateClawPrize(
 				peckAndClaw.cachedPrize.prizeIndex, 
-				CurrencyManager.Instance.Pecks, 
+				CurrencyManager.instance.Pecks, 
 				peckAndClaw.ticketingSwitcher._latestSO.ticketName, 
 				prizePanel.thisCategory.collectionName);
 		}

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// reaches, the collider there (if any) and a distance the caller measures; with a canvas's
 /// raycaster, screen distances are measured in that canvas's units.
 /// </summary>
-public class Raycast
+public partial class Raycast
 {
     public Vector2 screenPosition;
     public Vector3 point;

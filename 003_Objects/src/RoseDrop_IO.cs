@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Prefabs.UI.Task_Panels.Common;
 
-public class RoseDrop_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor, GamepadCursor.IGamepadCursorUpdate
+public partial class RoseDrop_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor, GamepadCursor.IGamepadCursorUpdate
 {
     [Header("Refs")]
     [SerializeField] private Image rose;
@@ -40,10 +40,10 @@ public class RoseDrop_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor, Gam
         // The item is added on each enable and removed only in HitTarget, so an enable that never
         // reaches HitTarget leaves it registered.
         roseItem = mainPanel.AddDraggableItem(rose, AllowedDropAreas);
-        GamepadCursor.Instance.RegisterCursorHandler(this);
+        GamepadCursor.AddGamepadCursorListener(this);
     }
 
-    private void OnDisable() { GamepadCursor.Instance.UnregisterCursorHandler(this); }
+    private void OnDisable() { GamepadCursor.RemoveGamepadCursorListener(this); }
 
     private void Update()
     {
@@ -70,9 +70,9 @@ public class RoseDrop_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor, Gam
 
         Vector2 centerPoint;
 
-        if (GamepadCursor.Instance.IsActive)
+        if (GamepadCursor.Instance.IsActive())
         {
-            centerPoint = GamepadCursor.Instance.WorldSpaceCursorRectTransform.position;
+            centerPoint = GamepadCursor.Instance.GetCursorRect().position;
         }
         else
         {
@@ -82,7 +82,7 @@ public class RoseDrop_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor, Gam
         
         // The drag ends in place when the pointer is inside the frame and not grabbed, over an
         // allowed drop area, or the rose is still grabbed; otherwise the rose snaps back.
-        if (BackgroundFrame.rect.Contains(BackgroundFrame.InverseTransformPoint(centerPoint)) && !roseItem.IsGrabbed ||
+        if (mainFrame.rect.Contains(mainFrame.InverseTransformPoint(centerPoint)) && !roseItem.IsGrabbed ||
             AllowedDropAreas.Any(area => area.IsPointInDraggableItem(centerPoint)) || roseItem.IsGrabbed)
         {
             mainPanel.EndDrag(roseItem);

@@ -4,7 +4,7 @@ using System;
 /// The player's session on the game's cloud: its id.
 /// </summary>
 [Serializable]
-public class Session
+public partial class Session
 {
 	public string _id;
 }

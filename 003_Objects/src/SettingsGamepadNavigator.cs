@@ -1,10 +1,8 @@
-// LEAD NOTE (the helper "topPZ2" mends this file; other helpers leave it alone. Remove this line when done.)
 using System.Collections;
 using System.Collections.Generic;
-using Entitas;
 using Handlers;
 using Handlers.CommonHandlers;
-using Input;
+using Interactive;
 using Objects.UI;
 using TMPro;
 using UI.Settings;

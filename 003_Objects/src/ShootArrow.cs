@@ -12,7 +12,7 @@ using UnityEngine.UI;
 /// (0 to 3) picks whether a press is a click, the mouse being inside the frame, or the mouse
 /// leaving it.
 /// </summary>
-public class ShootArrow : TaskPanel
+public class ShootArrow : DraggableTaskPanel
 {
 	[SerializeField]
 	private GameObject sliderTarget;
@@ -48,7 +48,7 @@ public class ShootArrow : TaskPanel
 	private RectTransform mainFrame;
 
 	[SerializeField]
-	private GamepadCursor.GamepadCursor gamepadCursor;
+	private GamepadCursor gamepadCursor;
 
 	private int mode;
 

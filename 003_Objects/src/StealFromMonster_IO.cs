@@ -1,4 +1,3 @@
-// LEAD NOTE (the helper "topPZ2" mends this file; other helpers leave it alone. Remove this line when done.)
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
@@ -10,7 +9,7 @@ using UnityEngine.UI;
 /// Task panel where the player drags items back from a monster; stun state, eye cycle and item
 /// count all reset only by the methods here.
 /// </summary>
-public class StealFromMonster_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor, GamepadCursor.IGamepadCursorUpdate
+public partial class StealFromMonster_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor, GamepadCursor.IGamepadCursorUpdate
 {
     /// <summary>
     /// Enum order matters: the values index monsterEyeStateImgs, so that array must list Closed,
@@ -356,7 +355,7 @@ public class StealFromMonster_IO : DraggableTaskPanel, GamepadCursor.IGamepadCur
         {
             AudioSource audio = Instantiate(AudioObjectPooler.Instance.AudioPrefab.gameObject, Task.transform.position, Quaternion.identity).GetComponent<AudioSource>();
             audio.clip = poofSound;
-            audio.pitch = Random.Range(randomMonsterSfxPitch.Min, randomMonsterSfxPitch.Max);
+            audio.pitch = Random.Range(randomMonsterSfxPitch.min, randomMonsterSfxPitch.max);
             audio.spatialBlend = 0f;
             audio.Play();
         }
@@ -385,7 +384,7 @@ public class StealFromMonster_IO : DraggableTaskPanel, GamepadCursor.IGamepadCur
         if (!MonsterResponse_IO.InGreetAnim && ItemManagmentScript.instance != null)
         {
             monsterSoundSource.clip = clip;
-            monsterSoundSource.pitch = Random.Range(randomMonsterSfxPitch.Min, randomMonsterSfxPitch.Max);
+            monsterSoundSource.pitch = Random.Range(randomMonsterSfxPitch.min, randomMonsterSfxPitch.max);
             monsterSoundSource.Play();
         }
     }

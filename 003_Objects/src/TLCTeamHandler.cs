@@ -1,4 +1,3 @@
-// LEAD NOTE (the helper "topPZ2" mends this file; other helpers leave it alone. Remove this line when done.)
 using Managers.GameManagers;
 using System;
 using System.Linq;
@@ -17,7 +16,7 @@ using UniRx;
 using Firebase;
 
 using Newtonsoft.Json;
-public class TLCTeamHandler : MonoBehaviour
+public partial class TLCTeamHandler : MonoBehaviour
 {
     public TLCTeamsPanelHandler parentPanel;
     [SerializeField] private TextMeshProUGUI playerName;

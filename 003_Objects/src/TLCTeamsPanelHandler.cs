@@ -1,11 +1,10 @@
-// LEAD NOTE (the helper "topPZ2" mends this file; other helpers leave it alone. Remove this line when done.)
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using ControllerHelper;
 using static GamepadCursor;
 using Handlers;
+using Handlers.CommonHandlers;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Photon.Pun;
@@ -33,7 +32,7 @@ public partial class TLCTeamsPanelHandler : MonoBehaviour, IGamepadCursor, IGame
     private GameObject activeContainer;
 
     private GameObject activePlayer;
-    [SerializeField] private GamepadCursor.GamepadCursor gamepadCursor;
+    [SerializeField] private GamepadCursor gamepadCursor;
 
     [SerializeField] private GameObject teamPrefab;
 

@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using Handlers.GameHandlers.PlayerHandlers;
+using Handlers.LoadingSceneHandlers;
+using Managers.GameManagers;
 using static GamepadCursor;
 using Prefabs.UI.Task_Panels.Common;
 using UnityEngine;
@@ -10,7 +13,7 @@ using Random = UnityEngine.Random;
 /// Task panel where the player drags clippers onto a random subset of leaves; the task completes
 /// once every shown leaf has had its collider enabled by a cut.
 /// </summary>
-public class TrimShrubs : DraggableTaskPanel, IGamepadCursor {
+public partial class TrimShrubs : DraggableTaskPanel, IGamepadCursor {
   [SerializeField] public GameObject[] leaves;
   [SerializeField] private GameObject clippers;
   [SerializeField] private Collider2D clippersHead;
@@ -31,8 +34,8 @@ public class TrimShrubs : DraggableTaskPanel, IGamepadCursor {
 
     // Falls back to the first known player when no local player was assigned, so later code
     // reading LocalPlayerRef has a value whenever any player exists.
-    if(LocalPlayerRef == null && PlayerRef.AllPlayerRef.Length > 0) {
-      LocalPlayerRef = PlayerRef.AllPlayerRef[0];
+    if(LocalPlayerRef == null && EntityReference.AllPlayerRef.Length > 0) {
+      LocalPlayerRef = EntityReference.AllPlayerRef[0];
     }
   }
 
@@ -44,7 +47,7 @@ public class TrimShrubs : DraggableTaskPanel, IGamepadCursor {
 
     // Leaves are only re-randomised outside the February 6th onward window; inside it the previous
     // leaf layout is kept and only ResetLeaves runs.
-    if(ct.Month != Month.FEBRUARY || ct.Date < 6) {
+    if(ct.Month != Month.February || ct.Date < 6) {
       int numOfInfected = nm.numberOfInfectedHumansPlusInfectedImpostors;
       // Range's int overload excludes the upper bound, so with 1 infected this picks 3 or 4
       // leaves, capped at the number of leaves available.

@@ -116,7 +116,7 @@ public class UnlockSabotage : TaskPanel {
     GamepadCursorManager.instance.HideCursorWhenTimerUp();
     // Colours are refreshed after the frame ends so activation changes above have taken effect.
     IEnumerator DelayedUpdate() {
-      yield return YieldFactory.GetWaitForEndOfFrame();
+      yield return Utilities.CoroutineHandler.WaitForEndOfFrame;
       UpdateDots();
     }
     StartCoroutine(DelayedUpdate());
@@ -311,7 +311,7 @@ public class UnlockSabotage : TaskPanel {
       CheckWin();
 
       IEnumerator DelayedUpdate() {
-        yield return YieldFactory.GetWaitForEndOfFrame();
+        yield return Utilities.CoroutineHandler.WaitForEndOfFrame;
         UpdateDots();
       }
       StartCoroutine(DelayedUpdate());

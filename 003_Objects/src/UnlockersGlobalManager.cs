@@ -40,6 +40,16 @@ public static class UnlockersGlobalManager
 
     public static Sprite GetUnlockableDataSprite(int type, int slot) =>
         DefaultSpriteUnlockers.TryGetValue((type, slot), out var data) ? data.sprite : null;
+
+    /// <summary>The type's default sprites by slot; null when the type has none.</summary>
+    public static Dictionary<int, Sprite> GetUnlockableDataSprite(int type)
+    {
+        Dictionary<int, Sprite> sprites = null;
+        foreach (var entry in DefaultSpriteUnlockers)
+            if (entry.Key.type == type)
+                (sprites ??= new Dictionary<int, Sprite>())[entry.Key.slot] = entry.Value.sprite;
+        return sprites;
+    }
 }
 
 /// <summary>

@@ -1,4 +1,3 @@
-// LEAD NOTE (the helper "topPZ2" mends this file; other helpers leave it alone. Remove this line when done.)
 using System;
 using System.Linq;
 using Handlers.GameHandlers;
@@ -7,7 +6,6 @@ using Handlers.GameHandlers.SpecialBehaviour;
 using Handlers.GameHandlers.SpecialBehaviour.SabotageHandlers;
 using Handlers.Maps;
 using Handlers.Network;
-using MirrorHandlers;
 using Newtonsoft.Json;
 using Photon.Pun;
 using UnityEngine;

@@ -6,7 +6,7 @@ namespace ClawMachine
     /// <summary>
     /// The player's wallets by currency type, as the back-end sends them; a currency with no wallet has a balance of 0.
     /// </summary>
-    public class CurrencyManager
+    public partial class CurrencyManager
     {
         public static CurrencyManager instance = new CurrencyManager();
 

@@ -30,7 +30,7 @@ namespace ClawMachine
     }
 
     [Serializable]
-    public class GachaSeasonalData
+    public partial class GachaSeasonalData
     {
         /// <summary>
         /// SpriteRenderer fields are scene references, so these are assigned in the editor, not

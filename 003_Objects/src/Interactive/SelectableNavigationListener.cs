@@ -6,7 +6,7 @@ namespace Interactive
     /// <summary>
     /// Forwards the gamepad's submit to the selected object.
     /// </summary>
-    public class SelectableNavigationListener : MonoBehaviour
+    public partial class SelectableNavigationListener : MonoBehaviour
     {
         public static SelectableNavigationListener instance;
 

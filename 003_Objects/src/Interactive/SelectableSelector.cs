@@ -8,7 +8,7 @@ namespace Interactive
     /// <summary>
     /// The gamepad's selection: the object selected, moving it, and the input map the selection is driven by.
     /// </summary>
-    public static class SelectableSelector
+    public static partial class SelectableSelector
     {
         /// <summary>The input map the selection is driven by; null when none is set.</summary>
         public static InputActionMap currentActionMap;

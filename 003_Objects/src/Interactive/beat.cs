@@ -5,7 +5,7 @@ namespace Interactive
     /// <summary>
     /// The players' input: which input map each player uses.
     /// </summary>
-    public static class beat
+    public static partial class beat
     {
         /// <summary>
         /// The input map of each player, by the map the player was on.

@@ -14,7 +14,7 @@ namespace Handlers.CommonHandlers
     /// Settings button for one keyboard binding. It shows the bound key and asks the manager to
     /// capture a new one.
     /// </summary>
-    public class KeybindHandler : MonoBehaviour
+    public partial class KeybindHandler : MonoBehaviour
     {
         public Keybind type;
         [SerializeField] private TextMeshProUGUI text;

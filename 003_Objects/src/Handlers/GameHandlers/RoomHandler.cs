@@ -7,7 +7,7 @@ using Photon.Pun;
 namespace Handlers.GameHandlers
 {
     /// <summary>The players in the room: every playable entity, by user id or by slot letter (A is slot 0).</summary>
-    public class RoomHandler
+    public partial class RoomHandler
     {
         public static RoomHandler Instance { get; } = new RoomHandler();
 

@@ -10,7 +10,7 @@ namespace Managers.GameManagers
     public partial class GameManager
     {
         /// <summary>The local participant.</summary>
-        public class LocalParticipant
+        public partial class LocalParticipant
         {
             /// <summary>The player's cosmetics: the name shown (gamertag).</summary>
             public class Cosmetics

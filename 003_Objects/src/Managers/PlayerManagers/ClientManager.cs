@@ -76,7 +76,7 @@ namespace Managers.PlayerManagers
     /// <summary>
     /// The actions this client sends for its player, and their state.
     /// </summary>
-    public class LocalClient
+    public partial class LocalClient
     {
         public bool DroneTransformed { get; private set; }
         public int DroneTransformationMilliseconds { get; private set; }

@@ -70,6 +70,13 @@ namespace UnityEngine
             found.CopyTo(0, contacts, 0, n);
             return n;
         }
+
+        public int GetContacts(List<ContactPoint2D> contacts)
+        {
+            contacts.Clear();
+            contacts.AddRange(Physics2D.Contacts(this));
+            return contacts.Count;
+        }
     }
 
     public class BoxCollider2D : Collider2D

@@ -9,5 +9,8 @@ namespace Handlers.GameHandlers.PlayerHandlers
     public class Ghost : MonoBehaviour
     {
         public PlayableEntity Entity => GetComponent<PlayableEntity>();
+
+        /// <summary>Whether the ghost walks the map now.</summary>
+        public bool Active => isActiveAndEnabled;
     }
 }

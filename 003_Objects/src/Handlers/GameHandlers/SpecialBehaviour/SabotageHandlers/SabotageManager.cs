@@ -5,7 +5,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour.SabotageHandlers
     /// <summary>
     /// The sabotages under way in each room: each sabotage's state and how long it lasts.
     /// </summary>
-    public class SabotageManager : Singleton<SabotageManager>
+    public partial class SabotageManager : Singleton<SabotageManager>
     {
         /// <summary>
         /// A sabotage's state and duration (seconds).

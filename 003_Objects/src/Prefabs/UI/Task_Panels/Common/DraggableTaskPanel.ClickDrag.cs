@@ -16,14 +16,22 @@ public abstract partial class DraggableTaskPanel
     /// <summary>The item drags the rect, kept within the bounds (when given).</summary>
     protected void setupDraggableItem(DraggableItem item, RectTransform rect, RectTransform bounds) => item.Setup(rect, bounds);
 
-    /// <summary>Pressing on the rect picks the item up where it is clicked; dragging moves it; releasing lets it go.</summary>
-    protected void addDragToClickPosition(RectTransform rect, DraggableItem item)
+    /// <summary>
+    /// Pressing on the rect picks the item up where it is clicked (brought to the front when asked), if the device in
+    /// use may move it; dragging moves it; releasing lets it go.
+    /// </summary>
+    protected void addDragToClickPosition(RectTransform rect, DraggableItem item, bool bringToFront = false)
     {
         EventTrigger trigger = rect.GetComponent<EventTrigger>();
         if (trigger == null) trigger = rect.gameObject.AddComponent<EventTrigger>();
-        AddTrigger(trigger, EventTriggerType.PointerDown, () => { if (item.icon != null) item.StartDragging(item.icon); });
-        AddTrigger(trigger, EventTriggerType.Drag, item.DragItem);
-        AddTrigger(trigger, EventTriggerType.PointerUp, () => item.StopDragging(false));
+        AddTrigger(trigger, EventTriggerType.PointerDown, () =>
+        {
+            if (item.icon == null || !item.HandGrabAllowed()) return;
+            item.StartDragging(item.icon, bringToFront);
+            item.OnHandGrab();
+        });
+        AddTrigger(trigger, EventTriggerType.Drag, () => { item.DragItem(); item.OnHandMove(); });
+        AddTrigger(trigger, EventTriggerType.PointerUp, () => { item.StopDragging(false); item.OnHandRelease(); });
     }
 
     private static void AddTrigger(EventTrigger trigger, EventTriggerType type, System.Action action)

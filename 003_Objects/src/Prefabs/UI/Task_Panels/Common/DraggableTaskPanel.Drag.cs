@@ -20,9 +20,6 @@ public abstract partial class DraggableTaskPanel
     /// <summary>Set while an item is held.</summary>
     protected bool itemDown;
 
-    /// <summary>Set while the player grabs the panel's tool.</summary>
-    protected bool isGrabbing;
-
     /// <summary>Whether the player may pick items up.</summary>
     protected bool canDrag = true;
 

@@ -1,0 +1,6 @@
+/// <summary>Whether a player of the expert mode is lost.</summary>
+public enum EPlayerLostState
+{
+	NotLost,
+	Lost
+}
