@@ -38,6 +38,7 @@ public abstract partial class DraggableTaskPanel
         if (item == null)
             return;
         item.GrabItem(true);
+        item.FollowMouse = true;
         if (centerOfItem != null)
             item.HoldAt(centerOfItem);
     }
@@ -67,6 +68,7 @@ public abstract partial class DraggableTaskPanel
                 continue;
             item.heldByGamepad = true;
             item.GrabItem(false);
+            item.FollowMouse = true;
             item.HoldAt(item.RectTransform);
         }
     }
@@ -106,7 +108,10 @@ public abstract partial class DraggableTaskPanel
                 grabOffset = heldItem.position - point.position;
         }
 
-        /// <summary>The physics step: the held item follows the pointer.</summary>
-        public void FixedUpdate() => DragItem();
+        /// <summary>The physics step: an item that follows the pointer keeps up with it.</summary>
+        public void FixedUpdate()
+        {
+            if (FollowMouse) DragItem();
+        }
     }
 }
