@@ -1,12 +1,13 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using Handlers.LoadingSceneHandlers;
 using UnityEngine;
 
 namespace Host
 {
     /// <summary>
-    /// Plays the Unity host's part: creates the game's starting classes and runs the player loop.
+    /// Plays the Unity host's part: builds the first scene, starts the game's start-up and runs the player loop.
     /// </summary>
     public static class Program
     {
@@ -15,13 +16,26 @@ namespace Host
             int frames = args.Length > 0 && int.TryParse(args[0], out var n) ? n : 600;
             Debug.Log($"Host: running up to {frames} frames");
             if (Environment.GetEnvironmentVariable("HOST_INPUT") is string input && input.Length > 0) InputScript.Load(input);
-            // The game's backend: its stand-in on this machine, serving this build's version.
-            Handlers.VerificationHandler.I.backendUrl = GameBackend.Start(Application.version);
-            RunInitializeOnLoadMethods(RuntimeInitializeLoadType.BeforeSceneLoad);
-            RunInitializeOnLoadMethods(RuntimeInitializeLoadType.AfterSceneLoad);
+            // A player's frames keep to the clock, so the backend's answers arrive in the frames they would.
+            EngineLoop.RealTime = true;
+            Start();
             int run = EngineLoop.Run(frames);
             Debug.Log($"Host: ran {run} frames");
             return 0;
+        }
+
+        /// <summary>
+        /// The start, as Unity runs it: the game's backend (its stand-in on this machine, serving this build's
+        /// version), the [RuntimeInitializeOnLoadMethod] methods before and after the first scene, and the
+        /// first scene, whose objects start the game's start-up. The player loop then runs it.
+        /// </summary>
+        public static LoadingSceneHandler Start()
+        {
+            Handlers.VerificationHandler.I.backendUrl = GameBackend.Start(StartSettings.Version);
+            RunInitializeOnLoadMethods(RuntimeInitializeLoadType.BeforeSceneLoad);
+            LoadingSceneHandler loadingScene = FirstScene.Build();
+            RunInitializeOnLoadMethods(RuntimeInitializeLoadType.AfterSceneLoad);
+            return loadingScene;
         }
 
         /// <summary>
@@ -32,11 +46,7 @@ namespace Host
             var methods = typeof(SROptions).Assembly.GetTypes()
                 .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 .Where(m => m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>()?.loadType == loadType);
-            foreach (var method in methods)
-            {
-                try { method.Invoke(null, null); }
-                catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
-            }
+            foreach (var method in methods) method.Invoke(null, BindingFlags.DoNotWrapExceptions, null, null, null);
         }
     }
 }

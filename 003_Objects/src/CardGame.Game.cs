@@ -33,8 +33,8 @@ public partial class CardGame
 	/// <summary>Checks whether a team won (true on the host).</summary>
 	public Action<bool> CheckWin;
 
-	/// <summary>The action being played.</summary>
-	[NonSerialized] public CardGameAction currentAction;
+	/// <summary>The action being played: one record, refilled in place for each action.</summary>
+	[NonSerialized] public CardGameAction currentAction = new CardGameAction(CardGameLogic.ActionBubble.Unselected, null, null);
 
 	[NonSerialized] public bool showArrow;
 

@@ -133,6 +133,7 @@ public partial class CardGame : MonoBehaviour
         };
         frameCards = new List<GameObject>();
         frameDict = new Dictionary<string, CardGamePlayerFrame>();
+        playerCount = PhotonNetwork.PlayerList.Length;
 
 
         // Builds one CardGamePlayer per seat. cardId and index both equal the seat number, and
@@ -398,13 +399,17 @@ public partial class CardGame : MonoBehaviour
             if (players.Any(j => j.currentAction == null))
                 generatedTokens = false;
 
-            // Anchors are handed out in seat order, one per player, from the row for this player
-            // count.
-            var anchorList = _anchorIndices[players.Count - 1];
+            // Anchors are handed out in seat order, one per player, from the row holding one
+            // anchor per player.
+            var anchorList = _anchorIndices[players.Count];
             var j2 = 0;
             foreach (var player in players)
             {
                 var anchor = frameAnchors.GetChild(anchorList[j2++]);
+                // Tokens destroyed with the table's outliers leave the seat; a seat left with none
+                // waits for the next generation.
+                player.tokens.RemoveAll(token => token == null);
+                if (player.tokens.Count == 0) continue;
                 foreach (var token2 in player.tokens)
                     if (token2.transform.localPosition != Vector3.zero)
                     {
@@ -842,6 +847,8 @@ public partial class CardGame : MonoBehaviour
 
     private void GenerateTokens()
     {
+        // A seat holds only the tokens of the last generation.
+        foreach (var player in players) player.tokens.Clear();
         foreach (var player in players)
             for (var j = 0; j < player.maxDeckCount; j++)
             {

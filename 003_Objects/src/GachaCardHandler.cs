@@ -32,8 +32,8 @@ public partial class GachaCardHandler : MonoBehaviour
 					this.goose.SetActive(true);
 				}
 				this.SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.Goose, prize.loadedItem);
-				this.gooseObj.SetActive(true);
 				this.SetLoadingObj(false);
+				this.gooseObj.SetActive(true);
 			}
 			else if (prize.cosmetics == 2)
 			{
@@ -79,24 +79,24 @@ public partial class GachaCardHandler : MonoBehaviour
 				this.frame.sprite = offerSpriteData.basicPieceFrames[(int)prize.rarity];
 				this.goose.SetActive(true);
 				this.SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.Hat, prize.loadedItem);
-				this.gooseObj.SetActive(true);
 				this.SetLoadingObj(false);
+				this.gooseObj.SetActive(true);
 			}
 			else if (prize.cosmetics == 9)
 			{
 				this.frame.sprite = offerSpriteData.basicPieceFrames[(int)prize.rarity];
 				this.goose.SetActive(true);
 				this.SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.Clothes, prize.loadedItem);
-				this.gooseObj.SetActive(true);
 				this.SetLoadingObj(false);
+				this.gooseObj.SetActive(true);
 			}
 			else if (prize.cosmetics == 10)
 			{
 				this.frame.sprite = offerSpriteData.basicPieceFrames[(int)prize.rarity];
 				this.goose.SetActive(true);
 				this.SwitchUnlockableSprite(BaseUnlockablePrefabHandler.UnlockableType.Eyes, prize.loadedItem);
-				this.gooseObj.SetActive(true);
 				this.SetLoadingObj(false);
+				this.gooseObj.SetActive(true);
 				return;
 			}
 		}

@@ -344,5 +344,7 @@ public enum RoleType
     /// <summary>The hide-and-seek dog: a hunter the owls' speed skill slows and speeds.</summary>
     HNSDoge,
     /// <summary>A sandbox dummy: an AI body a player can possess.</summary>
-    Pony
+    Pony,
+    /// <summary>A goose the ninja never picks as a target.</summary>
+    Marshall
 }

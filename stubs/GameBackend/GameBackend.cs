@@ -1,5 +1,5 @@
 // Stand-in for the game's backend server: the HTTP API that the start-up asks (sign-in, bans, version,
-// broadcast, country, patching, wallet), served on this machine, and the accounts that the PlayFab and
+// broadcast, country, patching, unlockables, wallet), served on this machine, and the accounts that the PlayFab and
 // Firebase Functions stand-ins sign in to and call. Accounts live in memory; a fresh one has no ban or
 // gag and zero balances. Settings: GAME_BACKEND_PORT (a free port when unset), GAME_BACKEND_VERSION
 // (the version the server serves; the client's own when unset).
@@ -24,6 +24,9 @@ public static class GameBackend
         public bool ChatBanned, SoftGagged, PatchPending;
         /// <summary>The balance of each currency the game keeps a wallet of.</summary>
         public readonly Dictionary<string, long> Wallets = new() { ["PAX"] = 0, ["PAXPREMIUM"] = 0, ["PAXEVENT"] = 0, ["GEESE"] = 0 };
+        /// <summary>The stingers the player owns (a new one has the empty stinger, "0"), and the one equipped (its index there).</summary>
+        public readonly List<string> Stingers = new() { "0" };
+        public int EquippedStinger;
         /// <summary>The geese lost on LostDay.</summary>
         public int DailyLost;
         public DateTime LostDay;
@@ -157,6 +160,12 @@ public static class GameBackend
                 var wallets = new Dictionary<string, object>();
                 foreach (var (currency, value) in account.Wallets) wallets[currency] = new { value };
                 return wallets;
+            case "unlockables":
+                return new
+                {
+                    unlockables = new { Stingers = account.Stingers.ConvertAll(id => new { metadataId = id, unlocked = true }) },
+                    data = new { Stinger = new { index = account.EquippedStinger } }
+                };
             case "wallet/geese-lost":
                 if (account.LostDay != DateTime.UtcNow.Date) (account.LostDay, account.DailyLost) = (DateTime.UtcNow.Date, 0);
                 if (request.HttpMethod == "POST") account.DailyLost += (int)JObject.Parse(body)["value"];

@@ -23,6 +23,14 @@ namespace UnityEngine
 
         public static bool QuitRequested { get; internal set; }
 
+        /// <summary>
+        /// Whether frames keep to the wall clock, one a FrameStep, as a player's do (setting ENGINE_REAL_TIME=1; off by
+        /// default): game time stays the fixed step, but answers that come from outside (the network) arrive in the
+        /// frame they would.
+        /// </summary>
+        public static bool RealTime { get; set; } = Environment.GetEnvironmentVariable("ENGINE_REAL_TIME") == "1";
+        static readonly System.Diagnostics.Stopwatch frameClock = System.Diagnostics.Stopwatch.StartNew();
+
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> running = new List<Coroutine>();
         static readonly List<(Object obj, float time)> pendingDestroys = new List<(Object, float)>();
@@ -92,6 +100,13 @@ namespace UnityEngine
                     pendingDestroys.Remove(d);
                     if (d.obj) d.obj.DestroyNow();
                 }
+
+            if (RealTime)
+            {
+                double wait = FrameStep - frameClock.Elapsed.TotalSeconds;
+                if (wait > 0) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(wait));
+            }
+            frameClock.Restart();
         }
 
         static void Raise(Action action)

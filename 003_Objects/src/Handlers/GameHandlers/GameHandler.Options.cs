@@ -71,7 +71,7 @@ namespace Handlers.GameHandlers
 
     public partial class GameHandler
     {
-        private static readonly GameSettingsHandler settings = new GameSettingsHandler();
+        internal static readonly GameSettingsHandler settings = new GameSettingsHandler();
 
         /// <summary>The options of the running game.</summary>
         public static GameOptions Options => settings.CurrentOptions;

@@ -352,7 +352,7 @@ public partial class CarnivalEvents: MapEvents<CarnivalManager, ECarnivalEvent>
             },
             name = "FXHandler_HeadConcussion"
         };
-        Instantiate(newConcussionEffect, headPartGO.transform, false);
+        Instantiate(newConcussionEffect, headPartGO.transform, false).AddComponent<CarnivalConcussionFXHandler>();
 
         EHapticEffect.Play(EHapticType.CarnivalConsussion);
 
@@ -366,8 +366,8 @@ public partial class CarnivalEvents: MapEvents<CarnivalManager, ECarnivalEvent>
     private void CarnivalMapEvent_ConcussionEnd(object[] _eventData)
     {
         var headPartGO = this.localEntity.BodyPartHandler.GetBodyPart(BodyPartType.Head).gameObject;
-        // Expects a concussion handler under the head; if none is found this throws
-        // NullReferenceException.
+        // Expects the concussion handler that ConcussionStart put under the head; without one this
+        // throws NullReferenceException.
         var fxHandler = headPartGO.GetComponentInChildren<CarnivalConcussionFXHandler>();
 
         fxHandler.OnConcussionEnd();

@@ -1,4 +1,5 @@
 using System.Linq;
+using Handlers;
 using Objects;
 
 namespace Managers.InfoManagers
@@ -15,7 +16,8 @@ namespace Managers.InfoManagers
         /// </summary>
         public static UserInfoManager I => instance != null ? instance : instance = FindObjectOfType<UserInfoManager>();
 
-        public string Id;
+        /// <summary>The signed-in player's account id, as the sign-in gave it.</summary>
+        public string Id => VerificationHandler.I.userId;
         public string userName;
         public string bestRegion;
         public string userVersion;

@@ -2,7 +2,7 @@ namespace Assets.Scripts.Objects
 {
 	public partial struct OfferUnlockable
 	{
-		/// <summary>The item's kind and number as a gift names it (e.g. "bauble_01").</summary>
+		/// <summary>The item's kind and its two-digit number as a gift names it (e.g. "bauble01").</summary>
 		public string Type;
 
 		/// <summary>How many of the item the gift holds.</summary>

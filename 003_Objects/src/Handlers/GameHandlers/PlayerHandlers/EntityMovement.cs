@@ -43,15 +43,12 @@ namespace Handlers.GameHandlers.PlayerHandlers
         public float SprintMultiplier => sprintBuff * sprintDebuff;
         public float AccelerationMultiplier => accelerationBuff;
 
-        /// <summary>Puts the entity from where it is to the destination at once.</summary>
+        /// <summary>Puts the entity from where it is to the destination at once; it keeps its velocity.</summary>
         public void Teleport(Vector3 from, Vector3 to)
         {
             transform.position = to;
             if (Rigidbody != null)
-            {
                 Rigidbody.position = to;
-                Rigidbody.velocity = Vector2.zero;
-            }
         }
 
         public void SetBuffMultipliers(float walk, float sprint, float acceleration)

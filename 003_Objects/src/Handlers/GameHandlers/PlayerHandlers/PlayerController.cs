@@ -139,6 +139,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
             id = photonView.Owner.UserId;
             PlayerControllers.Add(Data.UserId, this);
             PlayableEntities.Add(UserID, this);
+            EntityReferences[UserID] = new EntityReference(this);
             render.enabled = false;
             if (IsLocallyAuthorised())
             {

@@ -6,6 +6,7 @@ namespace Objects.PlayerRoles.Classic
     /// A goose the ninja never picks as a target.
     /// </summary>
     [Preserve]
+    [Managers.PlayerManagers.RegisterRole(RoleType.Marshall)]
     public class Marshall : Goose
     {
         public override string Name => "Marshall";

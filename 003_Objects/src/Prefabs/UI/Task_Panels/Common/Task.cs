@@ -1,3 +1,4 @@
+using Handlers.GameHandlers.TaskHandlers;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -17,12 +18,28 @@ namespace Prefabs.UI.Task_Panels.Common
 
         public void IncrementProgress() => Progress++;
 
-        /// <summary>Completes the task once; listeners hear of the first completion only.</summary>
+        /// <summary>The panel the task sits on ends won (its OnComplete with true): the task completes.</summary>
+        private void Awake()
+        {
+            if (TryGetComponent(out TaskPanel panel))
+                panel.OnComplete += success => { if (success) CompleteTask(); };
+        }
+
+        /// <summary>
+        /// Completes the task once; listeners hear of the first completion only. The round's task
+        /// whose panel window holds the panel is done with it.
+        /// </summary>
         public void CompleteTask()
         {
             if (IsComplete) return;
             IsComplete = true;
             OnCompletedTask.Invoke();
+            TaskPanelHandler handler = GetComponentInParent<TaskPanelHandler>();
+            if (handler != null && handler.parentTask != null)
+            {
+                handler.parentTask.isInteracting = false;
+                handler.parentTask.Completed();
+            }
         }
 
         /// <summary>Hides the panel the task sits on.</summary>

@@ -28,7 +28,9 @@ namespace Assets.Scripts.PooledBehaviours.Players.PlayerSetup
         /// <summary>The end of the trail others are dragged by (this object when it has no head of its own).</summary>
         public Transform Head => head != null ? head : transform;
 
-        public IInteractableDraggable Target { get; private set; }
+        /// <summary>What the trail carries or follows; with none, an empty target (no entity), as the modes read it.</summary>
+        public IInteractableDraggable Target { get => target ?? NoTarget.Empty; private set => target = value; }
+        private IInteractableDraggable target;
 
         public bool IsUsingTrail { get; private set; }
 
@@ -46,7 +48,7 @@ namespace Assets.Scripts.PooledBehaviours.Players.PlayerSetup
         /// <summary>Takes the target (OnTargetSet), or with none clears it (OnTargetCleared with the one let go).</summary>
         public void SetTarget(IInteractableDraggable target = null)
         {
-            IInteractableDraggable previous = Target;
+            IInteractableDraggable previous = this.target;
             Target = target;
             if (target != null)
                 OnTargetSet?.Invoke(target);
@@ -75,11 +77,17 @@ namespace Assets.Scripts.PooledBehaviours.Players.PlayerSetup
 
         private IEnumerator LatchIndefinitely()
         {
-            while (Target != null)
+            while (target != null)
             {
                 IsHoldingTrail = true;
                 yield return null;
             }
+        }
+
+        private sealed class NoTarget : IInteractableDraggable
+        {
+            public static readonly NoTarget Empty = new NoTarget();
+            public PlayableEntity Entity => null;
         }
 
         private void Update()

@@ -1,0 +1,44 @@
+using System;
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+
+namespace Tests
+{
+    /// <summary>The parts a prefab holds: each unset serialized object of the engine's kinds gets a child that holds it.</summary>
+    static class Parts
+    {
+        /// <summary>Gives every empty GameObject or engine component field (of the class and its game bases) a child object of the field's name.</summary>
+        public static T Fill<T>(T target) where T : Component
+        {
+            for (Type type = target.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Type kind = field.FieldType == typeof(TMP_Text) ? typeof(TextMeshProUGUI) : field.FieldType;
+                    bool engine = kind.Namespace != null && (kind.Namespace.StartsWith("UnityEngine") || kind.Namespace == "TMPro");
+                    if (!engine || kind.IsAbstract || field.GetValue(target) as UnityEngine.Object != null) continue;
+                    if (kind == typeof(GameObject)) field.SetValue(target, Child(target, field.Name));
+                    else if (kind == typeof(Transform)) field.SetValue(target, Child(target, field.Name).transform);
+                    else if (kind == typeof(RectTransform)) field.SetValue(target, Child(target, field.Name).AddComponent<RectTransform>());
+                    else if (typeof(Component).IsAssignableFrom(kind))
+                    {
+                        GameObject child = Child(target, field.Name);
+                        // UI parts lay out in a rectangle, as Unity's UI components require.
+                        if (kind.Namespace == "UnityEngine.UI" || kind.Namespace == "TMPro") child.AddComponent<RectTransform>();
+                        field.SetValue(target, child.AddComponent(kind));
+                    }
+                }
+            return target;
+        }
+
+        public static GameObject Child(Component parent, string name)
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(parent.transform);
+            return child;
+        }
+
+        /// <summary>A blank picture of the size (missing art).</summary>
+        public static Sprite Picture(int width = 4, int height = 4) => Sprite.Create(new Texture2D(width, height), new Rect(0, 0, width, height), new Vector2(0.5f, 0.5f));
+    }
+}

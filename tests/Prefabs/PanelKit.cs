@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Generic;
+using Handlers.GameHandlers.TaskHandlers;
+using Objects;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+namespace Tests.Prefabs
+{
+    /// <summary>
+    /// A task panel as its prefab holds it: the panel (built inactive, with its AudioSource and Task) and its UI parts,
+    /// with the exceptions the player loop logs meanwhile; disposing it destroys what it made.
+    /// </summary>
+    sealed class PanelKit : IDisposable
+    {
+        public readonly List<string> Errors = new List<string>();
+        readonly List<GameObject> made = new List<GameObject>();
+
+        public PanelKit() => Application.logMessageReceived += OnLog;
+
+        void OnLog(string text, string stack, LogType type)
+        {
+            if (type == LogType.Exception) Errors.Add(text + "\n" + stack);
+        }
+
+        /// <summary>Fails with the logged exceptions, if any.</summary>
+        public void NoErrors() => Xunit.Assert.True(Errors.Count == 0, string.Join("\n\n", Errors));
+
+        public GameObject Keep(GameObject go)
+        {
+            made.Add(go);
+            return go;
+        }
+
+        public T Panel<T>(out GameObject go) where T : Component
+        {
+            go = Keep(new GameObject(typeof(T).Name, typeof(RectTransform)));
+            go.SetActive(false);
+            go.AddComponent<AudioSource>();
+            go.AddComponent<global::Prefabs.UI.Task_Panels.Common.Task>();
+            return go.AddComponent<T>();
+        }
+
+        /// <summary>
+        /// The round's task that opens the panel: the panel sits (active) in its task's panel window, which stays hidden
+        /// until the task's interact opens it.
+        /// </summary>
+        public GameTask TaskFor(GameObject panel)
+        {
+            var window = Keep(new GameObject("panel window"));
+            window.SetActive(false);
+            var handler = window.AddComponent<TaskPanelHandler>();
+            panel.transform.SetParent(window.transform, false);
+            panel.SetActive(true);
+            var task = Keep(new GameObject("task")).AddComponent<GameTask>();
+            task.taskPanel = handler;
+            handler.parentTask = task;
+            return task;
+        }
+
+        public RectTransform Rect(string name, Transform parent = null, float width = 100, float height = 100)
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            if (parent == null) Keep(go);
+            var rect = go.GetComponent<RectTransform>();
+            if (parent != null) rect.SetParent(parent, false);
+            rect.sizeDelta = new Vector2(width, height);
+            return rect;
+        }
+
+        public T Add<T>(string name, Transform parent = null) where T : Component => Rect(name, parent).gameObject.AddComponent<T>();
+
+        public Image Image(string name, Transform parent = null) => Add<Image>(name, parent);
+
+        public TextMeshProUGUI Text(string name, Transform parent = null) => Add<TextMeshProUGUI>(name, parent);
+
+        public void Dispose()
+        {
+            Application.logMessageReceived -= OnLog;
+            foreach (var go in made)
+                if (go != null) Object.DestroyImmediate(go);
+        }
+    }
+}

@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using Handlers.GameHandlers;
+using Handlers.GameHandlers.PlayerHandlers;
+using Managers.GameManagers;
+using Photon.Pun;
+using Photon.Realtime;
+using TMPro;
+using UnityEngine;
+using Utilities;
+using static Tests.Fields;
+using Object = UnityEngine.Object;
+
+namespace Tests.Roles
+{
+    /// <summary>
+    /// A room on this machine with the local player (master client) and other players joined from their own
+    /// clients, each spawned as the player prefab would hold it; logs the exceptions the player loop reports.
+    /// </summary>
+    sealed class RoleStage : IDisposable
+    {
+        public readonly List<PlayerController> Players = new List<PlayerController>();
+        public readonly List<string> Errors = new List<string>();
+        readonly List<LoadBalancingClient> clients = new List<LoadBalancingClient>();
+        readonly List<Object> objects = new List<Object>();
+        public readonly GameManager Game;
+
+        public RoleStage(string room, int others)
+        {
+            Application.logMessageReceived += OnLog;
+            PhotonNetwork.ConnectToRegion("eu");
+            PhotonNetwork.CreateRoom(room);
+            Game = Keep(new GameObject("game")).AddComponent<GameManager>();
+            Keep(new GameObject("handler")).AddComponent<GameHandler>();
+            Keep(new GameObject("theme")).AddComponent<Theme>();
+            Keep(new GameObject("controller ui")).tag = "ControllerUIParent";
+            Players.Add(Spawn(PhotonNetwork.LocalPlayer));
+            for (int i = 0; i < others; i++)
+            {
+                var client = new LoadBalancingClient { UserId = "other" + i };
+                clients.Add(client);
+                client.ConnectToRegionMaster("eu");
+                client.OpJoinRoom(new EnterRoomParams { RoomName = room });
+                Players.Add(Spawn(client.LocalPlayer));
+            }
+        }
+
+        public PlayerController Local => Players[0];
+
+        T Keep<T>(T obj) where T : Object { objects.Add(obj); return obj; }
+
+        PlayerController Spawn(Player owner)
+        {
+            var go = Keep(new GameObject("player"));
+            go.SetActive(false);
+            var player = go.AddComponent<PlayerController>();
+            var view = go.AddComponent<PhotonView>();
+            view.OwnerActorNr = owner.ActorNumber;
+            Set(player, "photonView", view);
+            Set(player, "playerSpriteComponentsTable", new SerializableDictionary<PlayableEntity.PlayerSpriteComponents, SpriteRenderer>
+                { { PlayableEntity.PlayerSpriteComponents.Body, go.AddComponent<SpriteRenderer>() } });
+            var nameTag = go.AddComponent<PlayerNameTextRefs>();
+            Set(nameTag, "nameText", go.AddComponent<TextMeshProUGUI>());
+            Set(player, "playerName", nameTag);
+            Parts.Fill(player);
+            FillGameParts(player);
+            player.Spawn();
+            go.SetActive(true);
+            return player;
+        }
+
+        /// <summary>The player prefab's own parts the player loop reads.</summary>
+        static void FillGameParts(PlayerController player)
+        {
+            Set(player, "playerTriggerCollider", Parts.Child(player, "trigger").AddComponent<PlayerTriggerCollider>());
+            player.PlayerTriggerCollider.gameObject.AddComponent<BoxCollider2D>();
+            Set(player, "transformView", Parts.Child(player, "transform view").AddComponent<BetterPhotonTransformView>());
+            object animator = new PlayableEntity.PlayerAnimator();
+            Set(animator, "animator", Parts.Child(player, "animator").AddComponent<Animator>());
+            Set(player, "playerAnimator", animator);
+        }
+
+        void OnLog(string text, string stack, LogType type)
+        {
+            if (type == LogType.Exception) Errors.Add(text + "\n" + stack);
+        }
+
+        public void Dispose()
+        {
+            Application.logMessageReceived -= OnLog;
+            foreach (var player in Players)
+            {
+                PlayableEntity.PlayableEntities.Remove(player.UserID);
+                PlayerController.PlayerControllers.Remove(player.UserID);
+            }
+            PlayerController.LocalPlayerController = null;
+            LocalPlayer.Instance.controller = null;
+            foreach (var obj in objects) if (obj != null) Object.DestroyImmediate(obj);
+            foreach (var client in clients) client.Disconnect();
+            PhotonNetwork.Disconnect();
+        }
+    }
+}

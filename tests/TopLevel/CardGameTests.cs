@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Photon.Pun;
+using Photon.Realtime;
+using TMPro;
+using UnityEngine;
+using Xunit;
+using static Tests.Fields;
+using Object = UnityEngine.Object;
+
+namespace Tests.TopLevel
+{
+    /// <summary>A lounge room of three (this machine hosting) with its member figures and the card table, as the scene holds them.</summary>
+    sealed class CardLounge : IDisposable
+    {
+        public readonly CardGame Game;
+        public readonly List<LoadBalancingClient> Clients = new List<LoadBalancingClient>();
+        public readonly LoggedExceptions Errors = new LoggedExceptions();
+        readonly List<Object> objects = new List<Object>();
+
+        public CardLounge(string room)
+        {
+            PhotonNetwork.ConnectToRegion("eu");
+            PhotonNetwork.CreateRoom(room);
+            for (int i = 0; i < 2; i++)
+            {
+                var client = new LoadBalancingClient { UserId = "guest" + i };
+                client.ConnectToRegionMaster("eu");
+                client.OpJoinRoom(new EnterRoomParams { RoomName = room });
+                Clients.Add(client);
+            }
+            var phone = Keep(new GameObject("phone")).AddComponent<PlayerPhone>();
+            foreach (Photon.Realtime.Player member in PhotonNetwork.PlayerList)
+            {
+                var frame = Keep(new GameObject("member")).AddComponent<CardGame.Frame>();
+                frame.user_id = member.UserId;
+                phone.memberPlayers.Add(frame);
+            }
+            GameObject go = Keep(Frames.Inactive("CardGame"));
+            Game = go.AddComponent<CardGame>();
+            GameObject Child(string name) { var c = new GameObject(name); c.transform.SetParent(go.transform); return c; }
+            // The panels the game opens itself are shut until then.
+            var shut = Child("shut");
+            shut.SetActive(false);
+            T Shut<T>(string name) where T : Component { var c = new GameObject(name); c.transform.SetParent(shut.transform); return c.AddComponent<T>(); }
+            Set(Game, "panelHandler", Shut<LoungeGamePanelHandler>("panel"));
+            Set(Game, "winScreen", Shut<CardGameWinScreen>("win"));
+            var help = Shut<CardHelpMenuHandler>("help");
+            help.panel = Child("helpPanel");
+            Set(Game, "helpMenu", help);
+            Set(Game, "startGame", Child("start"));
+            Set(Game, "stateText", Child("state").AddComponent<TextMeshPro>());
+            var anchors = Child("anchors");
+            for (int i = 0; i < 12; i++) new GameObject("anchor" + i).transform.SetParent(anchors.transform);
+            Set(Game, "frameAnchors", anchors.transform);
+            Set(Game, "frameParent", Child("frames").transform);
+            var bubbles = Child("bubbles");
+            new GameObject("none").transform.SetParent(bubbles.transform);
+            new GameObject("chosen").transform.SetParent(bubbles.transform);
+            Set(Game, "bubbleParent", bubbles.transform);
+            Set(Game, "tokenParent", Child("tokens").transform);
+            Set(Game, "stealPanel", Child("steal"));
+            Set(Game, "errorPanel", Child("error"));
+            Set(Game, "errorText", Child("errorText").AddComponent<TextMeshPro>());
+            Set(Game, "soundHandler", Child("sound").AddComponent<CardGameSoundHandler>());
+            Set(Game, "arrow", Child("arrow"));
+            Set(Game, "startingText", Child("startingText").AddComponent<TextMeshPro>());
+            go.SetActive(true);
+        }
+
+        T Keep<T>(T obj) where T : Object { objects.Add(obj); return obj; }
+
+        public void Dispose()
+        {
+            Errors.Dispose();
+            foreach (var obj in objects) if (obj != null) Object.DestroyImmediate(obj);
+            foreach (var client in Clients) client.Disconnect();
+            PhotonNetwork.Disconnect();
+        }
+    }
+
+    public class CardGameTests
+    {
+        [Fact]
+        public void TheTableSeatsTheRoomAndTheHostsStartMovesItToChoosingActions()
+        {
+            using var lounge = new CardLounge("card-room");
+            CardGame game = lounge.Game;
+            EngineLoop.Run(5);
+            Assert.Equal(PhotonNetwork.PlayerList.Select(p => p.UserId), game.players.Select(p => p.playerId));
+            Assert.Same(game.players[0], game.localPlayer);
+            game.SendStartGame();
+            Frames.Wait(2f);
+            Assert.Equal(CardGame.CardGameState.ChooseActions, game.state);
+            Assert.True(lounge.Errors.Count == 0, string.Join("\n", lounge.Errors));
+        }
+    }
+}
