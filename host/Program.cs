@@ -20,7 +20,7 @@ namespace Host
             EngineLoop.RealTime = true;
             Start();
             int run = EngineLoop.Run(frames);
-            Debug.Log($"Host: ran {run} frames");
+            Debug.Log($"Host: ran {run} frames; the menu shows screen {Managers.scr_MenuManager.I.currentMenu}");
             return 0;
         }
 

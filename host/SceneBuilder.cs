@@ -9,7 +9,8 @@ namespace Host
     /// <summary>
     /// Builds the scenes in the place of their scene files: a scene is a method that creates its GameObjects
     /// and sets their serialized values. The first scene is built at start; the others when the game loads
-    /// them by name (SceneManager.sceneLoaded, whose first listener this is).
+    /// them by name (SceneManager.sceneLoaded, which the host listens to from the first scene on, before the
+    /// game's objects wake and listen).
     /// </summary>
     public static class SceneBuilder
     {
@@ -18,11 +19,10 @@ namespace Host
 
         static readonly List<GameObject> roots = new();
 
-        public static void Hook(string sceneName, Action build)
-        {
-            if (scenes.Count == 0) SceneManager.sceneLoaded += (scene, mode) => { if (scenes.TryGetValue(scene.name, out Action b)) Build(scene, b); };
-            scenes[sceneName] = build;
-        }
+        static SceneBuilder() => SceneManager.sceneLoaded += (scene, mode) => { if (scenes.TryGetValue(scene.name, out Action build)) Build(scene, build); };
+
+        /// <summary>Has the scene of that name built by the method whenever the game loads it.</summary>
+        public static void Hook(string sceneName, Action build) => scenes[sceneName] = build;
 
         /// <summary>Runs a scene's builder, then wakes its objects at once, as a loaded scene's objects wake.</summary>
         public static void Build(Scene scene, Action build)

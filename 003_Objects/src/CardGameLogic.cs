@@ -150,11 +150,11 @@ public partial class CardGameLogic : MonoBehaviour
 				case ActionBubble.Snitch:
 					// Removes the first unexplored card found in order 2, then 1, then 0. A
 					// removed 2 does not set the flag, so no refill happens for it.
-					flag = (!Multiplayer.instance.gameInfo.unexploredCards.Remove(2) && Multiplayer.instance.gameInfo.unexploredCards.Remove(1)) || Multiplayer.instance.gameInfo.unexploredCards.Remove(0);
+					flag = !Multiplayer.instance.gameInfo.unexploredCards.Remove(2) && (Multiplayer.instance.gameInfo.unexploredCards.Remove(1) || Multiplayer.instance.gameInfo.unexploredCards.Remove(0));
 					break;
 				case ActionBubble.Trade:
 					// Same pattern with 4, 6, 7: a removed 4 does not set the flag.
-					flag = (!Multiplayer.instance.gameInfo.unexploredCards.Remove(4) && Multiplayer.instance.gameInfo.unexploredCards.Remove(6)) || Multiplayer.instance.gameInfo.unexploredCards.Remove(7);
+					flag = !Multiplayer.instance.gameInfo.unexploredCards.Remove(4) && (Multiplayer.instance.gameInfo.unexploredCards.Remove(6) || Multiplayer.instance.gameInfo.unexploredCards.Remove(7));
 					break;
 				case ActionBubble.Stash:
 					flag = false;

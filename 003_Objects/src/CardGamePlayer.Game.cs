@@ -155,9 +155,10 @@ public partial class CardGamePlayer
 
 	public static implicit operator CardGameTransitionPlayerHandler(CardGamePlayer player) => player?.Figure;
 
-	/// <summary>Clears the seat's turn for a new game: no action, no pick, empty slots and queues.</summary>
+	/// <summary>Clears the seat's turn for a new game: no cards, no action, no pick, empty slots and queues.</summary>
 	public void PrepareForStart()
 	{
+		this.cards.Clear();
 		this.currentAction = null;
 		this.selectedIndex = -1;
 		this.isTrading = false;
@@ -169,10 +170,9 @@ public partial class CardGamePlayer
 		this.submittedActionList.Clear();
 	}
 
-	/// <summary>Takes the seat's cards off the table.</summary>
+	/// <summary>Takes the seat's shown hand off the table (a refresh shows it again; the seat keeps its cards until the next deal).</summary>
 	public void DeleteCards()
 	{
-		this.cards.Clear();
 		this.hand.Clear();
 	}
 

@@ -677,8 +677,8 @@ public partial class TutorialHandler : MonoBehaviour
         // Reset navigation as the roles will be re-ordered
         SetupNavgationForBox();
         
-        // Hide panel once done
-        SwitchBox(0);
+        // Hide panel once done (the roles box, keeping the roles the filters left visible)
+        SetBoxActive(0);
     }
     
     // GAMEPAD NAVIGATION //

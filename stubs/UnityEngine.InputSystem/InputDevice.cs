@@ -26,6 +26,10 @@ namespace UnityEngine.InputSystem
 
         public virtual void MakeCurrent() { }
 
+        // Called when the device is removed from the system.
+        protected virtual void OnRemoved() { }
+        internal void Removed() => OnRemoved();
+
         // The layouts this device answers to in a "<Layout>" path: its class and the classes it derives from.
         internal bool IsLayout(string layout)
         {
@@ -225,6 +229,7 @@ namespace UnityEngine.InputSystem
         }
 
         public override void MakeCurrent() => current = this;
+        protected override void OnRemoved() { if (current == this) current = null; }
     }
 }
 

@@ -77,6 +77,13 @@ namespace UnityEngine.InputSystem
             return device;
         }
 
+        public static void RemoveDevice(InputDevice device)
+        {
+            if (!deviceList.Remove(device)) return;
+            device.Removed();
+            onDeviceChange?.Invoke(device, InputDeviceChange.Removed);
+        }
+
         public static void AddDeviceUsage(InputDevice device, string usage) => device.usages.Add(usage);
 
         public static void DisableDevice(InputDevice device)

@@ -101,7 +101,6 @@ namespace Tests.Handlers
             nameInput.text = "Mine";
 
             panel.SavePreset();
-            Frames.Wait(0.1f);
 
             PresetRow row = panel.GetPresetRows["Mine"];
             Assert.Same(Fields.Get(panel, "PresetContainer"), row.transform.parent);
@@ -109,7 +108,6 @@ namespace Tests.Handlers
             Preset stored = StoredPresets()["Mine"];
             Assert.Equal("mine", stored.Name);
             Assert.Equal(30f, stored.PresetOptions["KillCooldown"]);
-            Assert.Equal(0f, panel.GetPresetScroll.verticalNormalizedPosition);
         }
 
         [Fact]

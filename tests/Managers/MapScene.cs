@@ -46,7 +46,7 @@ namespace Tests.Managers
                 clients.Add(client);
                 client.ConnectToRegionMaster("eu");
                 client.OpJoinRoom(new EnterRoomParams { RoomName = room });
-                Players.Add(Spawn(client.LocalPlayer)); System.Console.WriteLine($"DBG2 {PhotonNetwork.InRoom} {PhotonNetwork.LocalPlayer.ActorNumber} {client.LocalPlayer.ActorNumber} {client.InRoom} {PhotonNetwork.NetworkClientState}");
+                Players.Add(Spawn(client.LocalPlayer));
             }
         }
 

@@ -8,6 +8,7 @@ using Photon.Realtime;
 using TMPro;
 using UnityEngine;
 using Utilities;
+using Velnodex;
 using static Tests.Fields;
 using Object = UnityEngine.Object;
 
@@ -31,6 +32,8 @@ namespace Tests.Roles
             PhotonNetwork.ConnectToRegion("eu");
             PhotonNetwork.CreateRoom(room);
             Game = Keep(new GameObject("game")).AddComponent<GameManager>();
+            Game.Initialize();
+            Keep(new GameObject("room client")).AddComponent<RoomClient>();
             Keep(new GameObject("handler")).AddComponent<GameHandler>();
             Keep(new GameObject("theme")).AddComponent<Theme>();
             Keep(new GameObject("controller ui")).tag = "ControllerUIParent";
@@ -46,6 +49,16 @@ namespace Tests.Roles
         }
 
         public PlayerController Local => Players[0];
+
+        /// <summary>The room's settings (the room client takes the room on its first frame).</summary>
+        public global::Objects.GameSettings Settings
+        {
+            get
+            {
+                if (RoomClient.CurrentRoom == null) EngineLoop.RunFrame();
+                return RoomClient.CurrentRoom.GameSettings;
+            }
+        }
 
         T Keep<T>(T obj) where T : Object { objects.Add(obj); return obj; }
 
@@ -75,6 +88,9 @@ namespace Tests.Roles
             Set(player, "playerTriggerCollider", Parts.Child(player, "trigger").AddComponent<PlayerTriggerCollider>());
             player.PlayerTriggerCollider.gameObject.AddComponent<BoxCollider2D>();
             Set(player, "transformView", Parts.Child(player, "transform view").AddComponent<BetterPhotonTransformView>());
+            var spawned = Parts.Child(player, "spawned").AddComponent<SpawnedPlayerHandler>();
+            spawned.PlayableEntity = player;
+            Set(player, "spawnedPlayerHandler", spawned);
             object animator = new PlayableEntity.PlayerAnimator();
             Set(animator, "animator", Parts.Child(player, "animator").AddComponent<Animator>());
             Set(player, "playerAnimator", animator);
@@ -95,9 +111,11 @@ namespace Tests.Roles
             }
             PlayerController.LocalPlayerController = null;
             LocalPlayer.Instance.controller = null;
-            foreach (var obj in objects) if (obj != null) Object.DestroyImmediate(obj);
             foreach (var client in clients) client.Disconnect();
             PhotonNetwork.Disconnect();
+            // The room client lets the room go on its next frame.
+            EngineLoop.RunFrame();
+            foreach (var obj in objects) if (obj != null) Object.DestroyImmediate(obj);
         }
     }
 }

@@ -43,5 +43,22 @@ namespace Tests.Start
             }
             finally { Unload(); }
         }
+
+        [Fact]
+        public void AClientUnderTheServersVersionIsToldToUpdateAndLoadsNoFurther()
+        {
+            System.Environment.SetEnvironmentVariable("GAME_BACKEND_VERSION", "1.0.1");
+            try
+            {
+                RunStart(240);
+                Assert.Equal(4, scr_MenuManager.I.currentMenu);
+                Assert.False(Object.FindObjectOfType<LoadingSceneHandler>().isLoaded);
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("GAME_BACKEND_VERSION", null);
+                Unload();
+            }
+        }
     }
 }

@@ -60,7 +60,7 @@ namespace Tests.TopLevel
                 Assert.True(card.AllAssetsLoaded);
 
                 var gooseImage = Part<GameObject>(card, "goose").GetComponent<Image>();
-                for (int i = 0; i < 200 && gooseImage.sprite == null; i++) { answered.Wait(10); EngineLoop.RunFrame(); }
+                Assert.True(ServicesBackend.RunUntil(() => gooseImage.sprite != null));
                 Assert.Equal(new Rect(0, 0, 3, 2), gooseImage.sprite.rect);
                 Assert.Equal(Vector3.one, gooseImage.transform.localScale);
             }

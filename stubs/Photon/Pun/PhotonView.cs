@@ -72,13 +72,14 @@ namespace Photon.Pun
         public Player Controller { get { return IsRoomView || Owner == null ? PhotonNetwork.MasterClient : Owner; } }
         public int ControllerActorNr { get { return Controller != null ? Controller.ActorNumber : 0; } }
 
-        /// <summary>Whether this client controls the view: its owner, or the master client for room objects (or out of a room).</summary>
+        /// <summary>Whether this client controls the view: its owner (this client's player; another client on this machine
+        /// seats its own), or the master client for room objects (or out of a room).</summary>
         public bool IsMine
         {
             get
             {
                 if (!PhotonNetwork.InRoom) return true;
-                return IsRoomView || Owner == null ? PhotonNetwork.IsMasterClient : Owner.IsLocal;
+                return IsRoomView || Owner == null ? PhotonNetwork.IsMasterClient : Owner.Equals(PhotonNetwork.LocalPlayer);
             }
         }
 
@@ -113,7 +114,7 @@ namespace Photon.Pun
         {
             if (!CanSend(methodName)) return;
             if (targetPlayer == null) UnityEngine.Debug.LogError("RPC method '" + methodName + "' was not sent: the target player is null.");
-            else if (targetPlayer.IsLocal) ExecuteRpc(methodName, parameters);
+            else if (targetPlayer.Equals(PhotonNetwork.LocalPlayer)) ExecuteRpc(methodName, parameters);
         }
 
         private bool CanSend(string methodName)

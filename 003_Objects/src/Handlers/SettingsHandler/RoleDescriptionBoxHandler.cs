@@ -243,7 +243,7 @@ namespace Handlers.SettingsHandler
                 if (percentage < 0.01f)
                     obj.value.text = $"< 1%";
                 else
-                    obj.value.text = $"{percentage * 100}%";
+                    obj.value.text = $"{Mathf.RoundToInt(percentage * 100)}%";
             }
 
             if(gameObject.activeInHierarchy)

@@ -434,6 +434,7 @@ namespace Managers.GameManagers
 
 		public void PickRoles()
 		{
+			HandOutRoles();
 		}
 
 		public BodyHandler BodyFromUserId(string userId)

@@ -17,6 +17,8 @@ namespace Managers.GameManagers
         // ------------------------------------------------------------------------------
         protected override void OnMapEventReceive(EMallEvent _event, object[] _eventData)
         {
+            // The mall's handlers read their payload from slot 0: the event's own slot is dropped.
+            _eventData = _eventData[1..];
             switch (_event)
             {
                 // Payload layouts are positional; each handler casts fixed indices, so senders

@@ -13,7 +13,7 @@ using System.Reflection;
 
 namespace Managers.PlayerManagers
 {
-    public class PlayerRolesManager : MonoBehaviour
+    public partial class PlayerRolesManager : MonoBehaviour
     {
         public static bool abortStartGame = false;
         public static string abortStartGameMessage = "";
@@ -63,9 +63,8 @@ namespace Managers.PlayerManagers
                 return new EmptyRole(player);
             }
 
-            return (GGDRole)enumType
-                   .GetConstructor(new[] { typeof(PlayableEntity) })?
-                   .Invoke(new object[]{ player });
+            // The roles are components: the player's object takes the role's.
+            return RoleAssigner.ChangePlayerRole(player, type);
         }
 
         public static int getProbability(MaybeToggleSettingValueHandler.MaybeState state)

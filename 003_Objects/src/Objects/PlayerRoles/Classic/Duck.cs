@@ -158,9 +158,8 @@ public partial class Duck : ClassicRole, IKillerRole
     /// </summary>
     public bool KillTargetPredicate(PlayableEntity target)
     {
-        // This always returns false, so every check in OnKillClick that relies on it behaves as
-        // though no target is allowed.
-        return false;
+        // Any other living player may be killed, but a fellow duck.
+        return Owner.CheckKillTargetPredicate(target) && target.PlayerRole is not Duck;
     }
 
     /// <summary>
@@ -218,8 +217,7 @@ public partial class Duck : ClassicRole, IKillerRole
             KillTargetPredicate(KillTarget) && KillTarget.GetComponent<Ghost>() == null &&
             killButton.IsReady;
 
-        // KillTarget is dereferenced here without a null check.
-        if (KillTarget.GetComponent<Ghost>() != null && killButton.IsReady)
+        if (KillTarget != null && KillTarget.GetComponent<Ghost>() != null && killButton.IsReady)
         {
             killButton.ActivateCooldown(30f);
             return;
