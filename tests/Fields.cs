@@ -10,6 +10,9 @@ namespace Tests
 
         public static object Get(object target, string name) => Find(target.GetType(), name).GetValue(target);
 
+        /// <summary>The type of the field.</summary>
+        public static Type Type(object target, string name) => Find(target.GetType(), name).FieldType;
+
         static FieldInfo Find(Type type, string name) =>
             type.GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly) ?? Find(type.BaseType, name);
     }

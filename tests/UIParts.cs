@@ -23,7 +23,7 @@ namespace Tests
                     if (field.GetValue(component) != null && !(field.GetValue(component) is UnityEngine.Object o && !o)) continue;
                     if (IsPart(field.FieldType))
                     {
-                        var part = new GameObject(field.Name);
+                        var part = new GameObject(field.Name, typeof(RectTransform));
                         part.transform.SetParent(go.transform);
                         field.SetValue(component, field.FieldType == typeof(GameObject) ? part
                             : field.FieldType == typeof(Transform) ? part.transform : part.AddComponent(field.FieldType));

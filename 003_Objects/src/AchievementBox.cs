@@ -113,6 +113,14 @@ public class AchievementBox : MonoBehaviour {
     // For the fading in and out while the info box has been called
     private void Update()
     {
+        // The next queued notice is shown once the last one has faded out.
+        if (!processingAchievementQueue && achievementQueue is { Count: > 0 })
+        {
+            var next = achievementQueue[0];
+            achievementQueue.RemoveAt(0);
+            TriggerAchievement(next);
+        }
+
         // A three-state fade. Only one of fadingIn, holding and fadingOut is set at a time, and
         // each phase restarts startTime for the next one.
         if (fadingIn)
@@ -771,7 +779,7 @@ public class AchievementBox : MonoBehaviour {
     }
 
     /// <summary>
-    /// The queue is created lazily. Entries are appended and never removed here.
+    /// The queue is created lazily. Entries are appended here and taken off by Update as each is shown.
     /// </summary>
     public void AddToAchievementQueue(string achievementName, string achievementDescription, int achievementId, Sprite achievementSprite, AchievementRewards achievementRewards) {
         if (this.achievementQueue == null)

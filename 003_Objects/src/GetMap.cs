@@ -23,6 +23,7 @@ public class GetMap : DraggableTaskPanel, GamepadCursor.IGamepadCursor, GamepadC
 	protected override void Awake()
 	{
 		base.Awake();
+		mapItem = new DraggableItem((RectTransform)map.transform, this);
 		// Drag starts from the map area's local position and rotates anti-clockwise.
 		mapItem.startLocal = mapArea.localPosition;
 		mapItem.isAntiClockwise = true;

@@ -113,8 +113,16 @@ public static class PanelExtensions
     /// <summary>The position with its height replaced.</summary>
     public static Vector3 SetYPosition(this Component _owner, Vector3 _position, float _y) => new Vector3(_position.x, _y, _position.z);
 
-    /// <summary>The colour moved toward another by the fraction given.</summary>
-    public static Color Lerped(this Color _from, Color _to, float _t) => Color.Lerp(_from, _to, _t);
+    /// <summary>
+    /// The colour moved toward another by the fraction given; within one colour step (1/255) of it, the other colour
+    /// itself, so repeated calls reach it (a spill wiped away ends at alpha 0).
+    /// </summary>
+    public static Color Lerped(this Color _from, Color _to, float _t)
+    {
+        Color _lerped = Color.Lerp(_from, _to, _t);
+        Color _left = _to - _lerped;
+        return Mathf.Max(Mathf.Abs(_left.r), Mathf.Abs(_left.g), Mathf.Abs(_left.b), Mathf.Abs(_left.a)) < 1f / 255f ? _to : _lerped;
+    }
 
     /// <summary>The component of the type on the object; throws when the object has none.</summary>
     public static T GetRequiredComponent<T>(this Component _owner) where T : Component

@@ -36,6 +36,10 @@ namespace Tests.Roles
             Keep(new GameObject("room client")).AddComponent<RoomClient>();
             Keep(new GameObject("handler")).AddComponent<GameHandler>();
             Keep(new GameObject("theme")).AddComponent<Theme>();
+            var match = Keep(new GameObject("match"));
+            match.AddComponent<GameTimer>();
+            match.AddComponent<GlitchManager>();
+            match.AddComponent<global::Managers.GameLogicManager>();
             Keep(new GameObject("controller ui")).tag = "ControllerUIParent";
             Players.Add(Spawn(PhotonNetwork.LocalPlayer));
             for (int i = 0; i < others; i++)
@@ -91,6 +95,9 @@ namespace Tests.Roles
             var spawned = Parts.Child(player, "spawned").AddComponent<SpawnedPlayerHandler>();
             spawned.PlayableEntity = player;
             Set(player, "spawnedPlayerHandler", spawned);
+            var icons = Parts.Child(player, "icons").AddComponent<PlayerAnimatedIcons>();
+            Set(icons, "animations", Activator.CreateInstance(Fields.Type(icons, "animations")));
+            Set(player, "playerAnimatedIcons", icons);
             object animator = new PlayableEntity.PlayerAnimator();
             Set(animator, "animator", Parts.Child(player, "animator").AddComponent<Animator>());
             Set(player, "playerAnimator", animator);

@@ -17,6 +17,8 @@ namespace Tests.TopLevel
             player.IsLocal = local;
             PlayerController.PlayerControllers[name] = player;
             PlayableEntity.PlayableEntities[name] = player;
+            // Only the parts under test run: the player's own controller stays off.
+            player.enabled = false;
             go.SetActive(active);
             return player;
         }

@@ -57,12 +57,18 @@ namespace Handlers.GameHandlers
 
         public bool SetCustomProperties(Hashtable properties) => playerProps != null && playerProps.SetCustomProperties(properties);
 
-        /// <summary>Asks for the target's murder by this player; the target dies when it may be killed.</summary>
+        /// <summary>
+        /// Asks for the target's murder by this player; the target dies when it may be killed (a living target of a
+        /// living killer): it turns into a ghost, is dead, knows its killer, and the game tells of the death.
+        /// </summary>
         public void CmdCheckMurder(PlayerControl target)
         {
             if (target == null || target.Entity == null || target.IsDead() || IsDead()) return;
             target.DeadBy = Entity != null ? Entity.PlayerRole : null;
+            target.Data.KillerId = PlayerId;
             target.Entity.TurnIntoGhost(EDeathReason.Killed);
+            target.Entity.SetDead(true);
+            Managers.GameManagers.GameManager.Instance.OnPlayerDeathEvent(true, Entity, target.Entity);
         }
 
         /// <summary>The player dies, leaving no body to report.</summary>

@@ -42,8 +42,8 @@ namespace Managers.GameManagers {
 		private Dictionary<byte, HootAndSeekManager.CrosshairInstance> crosshairInstances;
 		private Action<byte> onCrosshairAbilityUsed;
 		private Action<byte> onCrosshairAbilityReleased;
-		private Handlers.PrefabAttachedHandlers.UIMapHandler UIMiniMap;
-		private HootAndSeekManager.MiniMapCircleManager miniMapCircleManager;
+		[SerializeField] private Handlers.PrefabAttachedHandlers.UIMapHandler UIMiniMap;
+		private HootAndSeekManager.MiniMapCircleManager miniMapCircleManager = new HootAndSeekManager.MiniMapCircleManager();
 		private Coroutine crosshairMovingCoroutine;
 		private HootAndSeekEvents eventsModule;
 		private Handlers.GameHandlers.GameModeSetup_HNS setup;

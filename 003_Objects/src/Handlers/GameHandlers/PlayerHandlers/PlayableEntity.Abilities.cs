@@ -38,7 +38,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
         {
             if (victim == null || victim.Entity == null) return;
             var victimEntity = victim.Entity;
-            if (!victimEntity.IsDead) victimEntity.TurnIntoGhost(EDeathReason.Killed);
+            if (!victimEntity.IsDead) Player.CmdCheckMurder(victim);
             KilledPlayers.Add(victimEntity);
             ConsecutiveKills++;
             RaiseKillEvents(victimEntity, EDeathReason.Killed);

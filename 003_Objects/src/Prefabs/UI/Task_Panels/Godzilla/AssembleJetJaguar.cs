@@ -102,9 +102,9 @@ public class AssembleJetJaguar : DraggableTaskPanel, IDestructableTask, IGamepad
         // neighbour and returns early.
         switch(heldRobotPartIndex) {
             case 0: higherNeighborIndex = 4; break;
+            case 1: break;
             // Lifting the body clears isBodyPlaced so the head cannot attach to an empty spot.
-            case 1: isBodyPlaced = false; break;
-            case 2: robotParts[heldRobotPartIndex - 1].image.color = partColor; return;
+            case 2: isBodyPlaced = false; robotParts[heldRobotPartIndex - 1].image.color = partColor; return;
             case 3: lowerNeighborIndex = 0; break;
             case 4: case 5: higherNeighborIndex = 4; break;
             default: Game.Log("'" + this + "': wrong 'heldRobotPartIndex': " + heldRobotPartIndex);
