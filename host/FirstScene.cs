@@ -40,6 +40,7 @@ namespace Host
             manager.userInfoManager = Child<UserInfoManager>(main, "UserInfoManager");
             manager.photonMasterManager = Child<PhotonMasterManager>(main, "PhotonMasterManager");
             manager.unlockablesManager = Child<UnlockablesManager>(main, "UnlockablesManager");
+            manager.roomManager = Child<RoomManager>(main, "RoomManager");
 
             GameObject loading = Root("LoadingScene");
             LoadingSceneHandler handler = loading.AddComponent<LoadingSceneHandler>();
@@ -68,6 +69,7 @@ namespace Host
                 menu.SetActive(false);
                 menus.menus.Add(menu);
             }
+            MatchScene.CreateGameButton(menus.menus[0], manager.roomManager);
             return handler;
         }
 

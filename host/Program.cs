@@ -20,7 +20,10 @@ namespace Host
             EngineLoop.RealTime = true;
             Start();
             int run = EngineLoop.Run(frames);
-            Debug.Log($"Host: ran {run} frames; the menu shows screen {Managers.scr_MenuManager.I.currentMenu}");
+            var game = Managers.GameManagers.GameManager.Instance;
+            Debug.Log(game != null
+                ? $"Host: ran {run} frames; the match is {game.gameState} (round {game.RoundNumber}, winner {game.Winner})"
+                : $"Host: ran {run} frames; the menu shows screen {Managers.scr_MenuManager.I.currentMenu}");
             return 0;
         }
 
@@ -32,6 +35,7 @@ namespace Host
         public static LoadingSceneHandler Start()
         {
             Handlers.VerificationHandler.I.backendUrl = GameBackend.Start(StartSettings.Version);
+            SceneBuilder.Hook(Extensions.MapToScene(EMap.GooseChapel), MatchScene.Build);
             RunInitializeOnLoadMethods(RuntimeInitializeLoadType.BeforeSceneLoad);
             LoadingSceneHandler loadingScene = FirstScene.Build();
             RunInitializeOnLoadMethods(RuntimeInitializeLoadType.AfterSceneLoad);

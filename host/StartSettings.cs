@@ -1,15 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Handlers.GameHandlers.SpecialBehaviour;
 using Managers;
+using Managers.GameManagers;
 using Objects;
 using UnityEngine;
 
 namespace Host
 {
     /// <summary>
-    /// The serialized values of the first scene that the start-up reads, in one place: what the scene file
-    /// would hold for the main manager.
+    /// The serialized values of the scenes, in one place: what the scene files would hold for the main manager (the
+    /// first scene) and for the match (a map's game scene).
     /// </summary>
     public static class StartSettings
     {
@@ -28,6 +30,24 @@ namespace Host
             // The search filters list the maps and the modes by their value.
             main.mapNameLookup = Enumerable.Range(0, (int)EMap.COUNT).Select(map => ((EMap)map).ToString()).ToList();
             main.gamemodeNameLookup = Enum.GetValues<EGameMode>().Where(mode => mode < EGameMode.MAIN_MENU_HALLWAY).Select(mode => mode.ToString()).ToList();
+            // The main manager (with the managers it holds) lives on across the scenes.
+            main.persistent = true;
+        }
+
+        /// <summary>
+        /// The game scene's values: the match's timings, in seconds (the lobby's countdown, the meeting's discussion and
+        /// vote, the result shown, the winners shown), and the emergency button's: its cooldown a round, and it may be
+        /// called (the map has no phone handler to decide it).
+        /// </summary>
+        public static void Apply(GameManager game, EmergencyPanelHandler emergency)
+        {
+            game.startGameDelay = 3f;
+            game.discussionTime = 10f;
+            game.votingTime = 30f;
+            game.proceedingTime = 5f;
+            game.gameEndTime = 5f;
+            emergency.emergencyTime = 20f;
+            emergency.executeCondition = true;
         }
     }
 }

@@ -38,6 +38,26 @@ namespace Tests
             return child;
         }
 
+        /// <summary>
+        /// The scene's player input with the task panels' gamepad actions (as the game's action asset names them), on
+        /// an object of its own: destroy it after.
+        /// </summary>
+        public static UnityEngine.InputSystem.PlayerInput TaskInput()
+        {
+            var go = new GameObject("player input");
+            go.SetActive(false);
+            var input = go.AddComponent<UnityEngine.InputSystem.PlayerInput>();
+            input.actions = UnityEngine.InputSystem.InputActionAsset.FromJson(@"{""maps"":[{""name"":""Task"",""actions"":[
+                {""name"":""DPad"",""type"":""Value""},{""name"":""Nav"",""type"":""Value""},{""name"":""Use"",""type"":""Button""},
+                {""name"":""RotateRigth"",""type"":""Value""},{""name"":""Close"",""type"":""Button""}],""bindings"":[
+                {""path"":""<Gamepad>/dpad"",""action"":""DPad""},{""path"":""<Gamepad>/leftStick"",""action"":""Nav""},
+                {""path"":""<Gamepad>/buttonSouth"",""action"":""Use""},{""path"":""<Gamepad>/rightStick"",""action"":""RotateRigth""},
+                {""path"":""<Gamepad>/buttonEast"",""action"":""Close""}]}]}");
+            input.defaultActionMap = "Task";
+            go.SetActive(true);
+            return input;
+        }
+
         /// <summary>A blank picture of the size (missing art).</summary>
         public static Sprite Picture(int width = 4, int height = 4) => Sprite.Create(new Texture2D(width, height), new Rect(0, 0, width, height), new Vector2(0.5f, 0.5f));
     }

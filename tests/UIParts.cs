@@ -26,7 +26,8 @@ namespace Tests
                         var part = new GameObject(field.Name, typeof(RectTransform));
                         part.transform.SetParent(go.transform);
                         field.SetValue(component, field.FieldType == typeof(GameObject) ? part
-                            : field.FieldType == typeof(Transform) ? part.transform : part.AddComponent(field.FieldType));
+                            : field.FieldType == typeof(Transform) ? part.transform
+                            : part.AddComponent(field.FieldType == typeof(TMPro.TMP_Text) ? typeof(TMPro.TextMeshProUGUI) : field.FieldType));
                     }
                     else if (field.FieldType.IsArray)
                         field.SetValue(component, Array.CreateInstance(field.FieldType.GetElementType(), 0));
@@ -37,7 +38,7 @@ namespace Tests
         }
 
         private static bool IsPart(Type type) =>
-            type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) && !type.IsAbstract &&
+            type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) && (!type.IsAbstract || type == typeof(TMPro.TMP_Text)) &&
             (type.Namespace ?? "").StartsWith("UnityEngine") | (type.Namespace ?? "").StartsWith("TMPro");
 
         /// <summary>A modular button: its button, its images and text as children, its five theme colours.</summary>

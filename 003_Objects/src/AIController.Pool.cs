@@ -12,6 +12,9 @@ public partial class AIController
 
 	private bool isShown = true;
 
+	/// <summary>Whether the AI is spawned (Spawn sets it, Despawn clears it).</summary>
+	private bool spawned;
+
 	public bool IsDestroyed() => this == null;
 
 	public bool CanReuse() => canReuse;

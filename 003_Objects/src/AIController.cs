@@ -46,6 +46,7 @@ public partial class AIController : PlayableEntity, IPetOwner
 
 	protected string targetId;
 
+	[SerializeField]
 	protected EAIEntityType type;
 
 	protected EAnimatedEffect despawnEffect;
@@ -76,10 +77,12 @@ public partial class AIController : PlayableEntity, IPetOwner
 
 	public virtual void Spawn(AIEntityData _data, Vector2 _spawnPosition, float _speed, bool _canBeSpectate, EAnimatedEffect _despawnEffect, AIEntityPropertiesData _propertiesData, CosmeticsData _cosmetics)
 	{
+		spawned = true;
 	}
 
 	public virtual void Despawn(EAIStopReason _stopReason, bool _stopEffect)
 	{
+		spawned = false;
 		if (_stopEffect)
 		{
 			this.DespawnEffect();
@@ -466,11 +469,11 @@ public partial class AIController : PlayableEntity, IPetOwner
 	}
 
 	/// <summary>
-	/// This always returns false, whatever the spawn state.
+	/// Whether the AI is spawned: from Spawn until Despawn.
 	/// </summary>
 	public bool IsSpawned()
 	{
-		return false;
+		return spawned;
 	}
 
 	public AIEntityPropertiesData GetProperties()

@@ -220,6 +220,7 @@ public partial class ClawMachinePanelHandler : MonoBehaviour
                 ClawMachineSelectorHandler handler = RuntimeAssetLoadingHandler.Instance.InstantiateAssetAsGameObject(this.machineSelectorPrefab.gameObject).GetComponent<ClawMachineSelectorHandler>();
                 handler.transform.SetParent(this.machineSelectorContainer);
                 handler.transform.localScale = Vector3.one;
+                handler.SetClawMachine(item.Value, this.machineToggleGroup, this, this.clawMachineSprites.TryGetValue(item.Key, out var sprites) ? sprites : this.clawMachineSprites["MACHINE_DEFAULT"]);
                 this.clawMachineSelectors.Add(item.Key, handler);
             }
             firstInit = true;

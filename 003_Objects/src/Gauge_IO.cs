@@ -98,7 +98,7 @@ public partial class Gauge_IO : TaskPanel
 	{
 		//- Listeners
 		OnTaskCompleteWithBlackScreen.Subscribed += OnCompleteGoal;
-		RefreshUI();
+		ResetTask();
 	}
 
 	protected virtual void OnDisable()

@@ -121,12 +121,14 @@ public class MainMenuTimer : MonoBehaviour
         
         if (runTimer)
         {
-            // The callback is cleared after it runs, so it fires at most once even if the callback
-            // restarts the timer.
-            if (onTimerFinished != null)
-                onTimerFinished();
-
+            // The callback is cleared before it runs, so it fires at most once; a callback that
+            // restarts the timer keeps the new countdown and its callback running.
+            var finished = onTimerFinished;
+            var endedAt = setTime;
             onTimerFinished = null;
+            finished?.Invoke();
+            if (runTimer && setTime != endedAt)
+                return;
         }
         
         // Turn off the button if it's not being used

@@ -39,6 +39,7 @@ public partial class MakePopcorn_IO : TaskPanel
         {
             // The subscription runs before any null check here, unlike the matching unsubscribe in
             // OnDisable.
+            useInputAction ??= PlayerInputManager.Instance.FindAction(PInput.GameplayActions.Use);
             useInputAction.performed += UseInputAction_performed;
             StartCoroutine(PlaySoundAndClose(2.5f));
             tag = "Untagged";

@@ -14,9 +14,11 @@ using Handlers.GameHandlers.SpecialBehaviour.SabotageHandlers;
 using Handlers.GameHandlers.TaskHandlers;
 using Handlers.LobbyHandlers;
 using Handlers.SettingsHandler;
+using Managers.GameManagers;
 using Objects;
 using Objects.Overmind;
 using Objects.UI;
+using Photon.Pun;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -403,30 +405,43 @@ public abstract partial class MapManager : Singleton<MapManager>
 
 	public void Internal_OnMapLoad()
 	{
+		initialized = OnMapGenericLoad();
+		(this as IMap)?.OnMapLoad();
 	}
 
 	private void Internal_OnMapUnload()
 	{
+		OnMapGenericUnload();
+		(this as IMap)?.OnMapUnload();
 	}
 
 	private void Internal_OnMapStart()
 	{
+		gameStarted = true;
+		OnMapGenericStart();
+		(this as IMap)?.OnMapStart();
 	}
 
 	private void Internal_OnMapStop()
 	{
+		gameStarted = false;
+		OnMapGenericStop();
+		(this as IMap)?.OnMapStop();
 	}
 
 	private void Internal_OnReconnectMap(ReconnectionData _data)
 	{
+		(this as IMap)?.OnReconnectGame(_data);
 	}
 
 	private void Internal_OnReconnectLocalPlayer(ReconnectionData _data)
 	{
+		(this as IMap)?.OnReconnectLocalPlayer(_data);
 	}
 
 	private void Internal_OnReconnectOtherPlayers(ReconnectionData _data)
 	{
+		(this as IMap)?.OnReconnectOtherPlayers(_data);
 	}
 
 	public bool IsAdminOrMod()
@@ -552,11 +567,14 @@ public abstract partial class MapManager : Singleton<MapManager>
 
 	protected IEnumerator StartGameWithDelay()
 	{
-		return null;
+		yield return new WaitForSeconds(GameManager.Instance.startGameDelay);
+		GameManager.Instance.StartMatch();
 	}
 
 	public void StartGame()
 	{
+		if (PhotonNetwork.IsMasterClient && GameManager.Instance.IsInLobby())
+			StartCoroutine(StartGameWithDelay());
 	}
 
 	public void StartBGSound()

@@ -28,6 +28,7 @@ public partial class PeckAndClawHandler : MallRoomHandler
 	/// </summary>
 	public override void RefreshData(MallPackage package)
 	{
+		peckAndClaw = package.peckAndClaw;
 		SetOutOfOrder(package.peckAndClaw.machines);
 		SetSeasonalMachine(package.peckAndClaw.machines);
 	}

@@ -44,12 +44,6 @@ public class ShootArrow : DraggableTaskPanel
 	[SerializeField]
 	private SfxGroup sfx;
 
-	[SerializeField]
-	private RectTransform mainFrame;
-
-	[SerializeField]
-	private GamepadCursor gamepadCursor;
-
 	private int mode;
 
 	private bool arrowShot;
@@ -59,8 +53,6 @@ public class ShootArrow : DraggableTaskPanel
 	private bool drawingBow;
 
 	private float sliderTargetHeight;
-
-	private Canvas canvas;
 
 	private int drawingHash;
 

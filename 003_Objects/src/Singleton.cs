@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 /// <typeparam name="T"></typeparam>
 [DefaultExecutionOrder(-2000)]
-public class Singleton<T> : MonoBehaviour where T : Singleton<T>
+public partial class Singleton<T> : MonoBehaviour where T : Singleton<T>
 {
     /// <summary>
     /// Instances live on the type, so each concrete T keeps its own instance.
@@ -60,6 +60,7 @@ public class Singleton<T> : MonoBehaviour where T : Singleton<T>
         // Assignment still happens after the warning, so the instance is registered even when
         // IsPlaying returns false.
         instance = this as T;
+        if (persistent) DontDestroyOnLoad(gameObject);
     }
 
     protected virtual void OnDestroy()

@@ -26,7 +26,7 @@ namespace Tests.Prefabs
         }
 
         /// <summary>Fails with the logged exceptions, if any.</summary>
-        public void NoErrors() => Xunit.Assert.True(Errors.Count == 0, string.Join("\n\n", Errors));
+        public void NoErrors() => Xunit.Assert.True(Errors.Count == 0, Errors.Count + " errors, first: " + string.Join("\n\n", Errors.GetRange(0, Math.Min(2, Errors.Count))));
 
         public GameObject Keep(GameObject go)
         {
@@ -58,6 +58,16 @@ namespace Tests.Prefabs
             task.taskPanel = handler;
             handler.parentTask = task;
             return task;
+        }
+
+        /// <summary>The panel's gamepad cursor as the scene holds it (asleep: no gamepad), with its cursor image.</summary>
+        public GamepadCursor Cursor()
+        {
+            var cursor = Keep(new GameObject("gamepad cursor", typeof(RectTransform)));
+            cursor.SetActive(false);
+            var component = cursor.AddComponent<GamepadCursor>();
+            Fields.Set(component, "cursorImage", Image("cursor image", cursor.transform));
+            return component;
         }
 
         public RectTransform Rect(string name, Transform parent = null, float width = 100, float height = 100)

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers.GameManagers;
+using Managers.PlayerManagers;
+using Objects.PlayerRoles;
 using Photon.Pun;
 using Photon.Realtime;
 using TMPro;
@@ -25,6 +27,8 @@ namespace Tests.Roles
         readonly List<LoadBalancingClient> clients = new List<LoadBalancingClient>();
         readonly List<Object> objects = new List<Object>();
         public readonly GameManager Game;
+
+        readonly HashSet<GameObject> before = new HashSet<GameObject>(Object.FindObjectsOfType<GameObject>(true));
 
         public RoleStage(string room, int others)
         {
@@ -62,6 +66,22 @@ namespace Tests.Roles
                 if (RoomClient.CurrentRoom == null) EngineLoop.RunFrame();
                 return RoomClient.CurrentRoom.GameSettings;
             }
+        }
+
+        /// <summary>The master client deals the player its role: every client makes it (the hand-out's own call).</summary>
+        public T Deal<T>(PlayerController player, RoleType type) where T : GGDRole
+        {
+            player.PhotonView.RPC(nameof(PlayableEntity.RPC_ReceiveRole), RpcTarget.All, (int)type);
+            return (T)player.PlayerRole;
+        }
+
+        /// <summary>The player presses the button (as a submit on the Unity button: nothing while it can't be pressed).</summary>
+        public static void Press(UIButton button) => button.GetButton().OnSubmit(null);
+
+        /// <summary>Puts each player at the x given (in map units, on one line).</summary>
+        public void Place(params float[] x)
+        {
+            for (int i = 0; i < x.Length; i++) Players[i].transform.position = new Vector3(x[i], 0, 0);
         }
 
         T Keep<T>(T obj) where T : Object { objects.Add(obj); return obj; }
@@ -118,11 +138,15 @@ namespace Tests.Roles
             }
             PlayerController.LocalPlayerController = null;
             LocalPlayer.Instance.controller = null;
+            DetectiveSystem.Reset();
             foreach (var client in clients) client.Disconnect();
             PhotonNetwork.Disconnect();
             // The room client lets the room go on its next frame.
             EngineLoop.RunFrame();
             foreach (var obj in objects) if (obj != null) Object.DestroyImmediate(obj);
+            // What the roles made meanwhile (their buttons, the HUD).
+            foreach (var go in Object.FindObjectsOfType<GameObject>(true))
+                if (go != null && go.transform.parent == null && !before.Contains(go)) Object.DestroyImmediate(go);
         }
     }
 }

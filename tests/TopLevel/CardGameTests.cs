@@ -95,5 +95,45 @@ namespace Tests.TopLevel
             Assert.Equal(CardGame.CardGameState.ChooseActions, game.state);
             Assert.True(lounge.Errors.Count == 0, string.Join("\n", lounge.Errors));
         }
+    
+        [Fact]
+        public void AGuestsMessagesReachTheHostsTableByGameAndAreHandedOnToTheOthers()
+        {
+            using var lounge = new CardLounge("message-room");
+            CardGame game = lounge.Game;
+            // The table's graphics, with the seat frame prefab the scene holds.
+            var graphics = new GameObject("graphics").AddComponent<CardGameGraphics>();
+            GameObject prefab = Frames.Inactive("framePrefab");
+            prefab.AddComponent<SpriteButton>();
+            Set(prefab.AddComponent<CardGamePlayerFrame>(), "playerFrame", prefab.AddComponent<SpriteRenderer>());
+            Set(graphics, "framePrefab", prefab.GetComponent<CardGamePlayerFrame>());
+            var relayed = new List<string>();
+            lounge.Clients[0].EventReceived += e => relayed.Add(e.CustomData as string);
+            void Send(CardGamePhoton.CardGameMessage message, int gameId)
+            {
+                message.gameId = gameId;
+                lounge.Clients[1].OpRaiseEvent((byte)CustomCommands.CardCommands.CardGameMessagePlugin, game.serialize(message),
+                    new RaiseEventOptions { TargetActors = new[] { PhotonNetwork.MasterClient.ActorNumber } }, ExitGames.Client.Photon.SendOptions.SendReliable);
+            }
+            try
+            {
+                Send(new CardGamePhoton.PlayerLeftMessage("guest0"), -1);
+                Assert.Equal(3, game.players.Count);
+                Send(new CardGamePhoton.PlayerLeftMessage("guest0"), 4);
+                Assert.Equal(3, game.players.Count);
+                Assert.IsType<CardGamePhoton.PlayerLeftMessage>(Assert.Single(game.queuedMessages));
+
+                Send(new CardGamePhoton.PlayerLeftMessage("guest1"), 0);
+                Assert.Equal(new[] { game.localPlayer.playerId, "guest0" }, game.players.Select(p => p.playerId));
+                Assert.Equal(2, game.playerFrames.Length);
+                Assert.Contains(relayed, text => text.Contains("guest1"));
+                Assert.True(lounge.Errors.Count == 0, string.Join("\n", lounge.Errors));
+            }
+            finally
+            {
+                Object.DestroyImmediate(graphics.gameObject);
+                Object.DestroyImmediate(prefab);
+            }
+        }
     }
 }

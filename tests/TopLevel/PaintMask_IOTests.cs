@@ -79,6 +79,7 @@ namespace Tests.TopLevel
             finally
             {
                 Taskpanel_Io.OnTaskCompleted -= onCompleted;
+                panel.gameObject.SetActive(false);
                 Object.DestroyImmediate(root);
             }
         }

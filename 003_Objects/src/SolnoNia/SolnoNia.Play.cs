@@ -29,6 +29,9 @@ namespace SolnoNia
         // The system cursor shows only while no gamepad is plugged in.
         private void HandleCursors() => Cursor.visible = Gamepad.current == null;
 
+        // The next maze at once, as Invoke (which calls only methods without parameters) asks for it.
+        private void NextLevel() => NextLevel(false);
+
         // The closing transition is over: the task is done.
         private void TryCompleteTheTask()
         {

@@ -207,6 +207,18 @@ namespace Photon.Pun
             return go;
         }
 
+        /// <summary>
+        /// Manual instantiation: gives a view made on this client (not through Instantiate) a view id of the local
+        /// player's, so the local player owns it.
+        /// </summary>
+        public static bool AllocateViewID(PhotonView view)
+        {
+            int owner = LocalPlayer.ActorNumber;
+            view.ViewID = AllocateViewID(owner);
+            view.OwnerActorNr = owner;
+            return true;
+        }
+
         /// <summary>The next free view id in the range of the given actor (0: the room's).</summary>
         private static int AllocateViewID(int ownerId)
         {

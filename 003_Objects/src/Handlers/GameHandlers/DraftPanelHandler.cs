@@ -417,8 +417,9 @@ namespace Handlers.GameHandlers
             gamepadNavHelper.enabled = false;
             // Turning the EventSystem off and on drops the current selection and any pending input
             // state.
-            EventSystem.current.gameObject.SetActive(false);
-            EventSystem.current.gameObject.SetActive(true);
+            GameObject eventSystem = EventSystem.current.gameObject;
+            eventSystem.SetActive(false);
+            eventSystem.SetActive(true);
             chatButton.GetComponent<MainUIButtonHandler>().PickSlot();
             turnText.item.color = GameData.DRAFT_COLORS[turn % 2];
             turnText.item.text = LocalizationLanguageHandler.GetLocalizedString("draft_label") +

@@ -20,10 +20,16 @@ namespace Handlers.GameHandlers
 
         private Coroutine bubbleRoutine;
 
+        /// <summary>The NPC the handler shows; its object goes by the NPC's name (the NPC events find it by that name).</summary>
         public NPC NPCData
         {
             get => npcData;
-            set => npcData = value;
+            set
+            {
+                npcData = value;
+                if (value != null && !string.IsNullOrEmpty(value.name))
+                    name = value.name;
+            }
         }
 
         /// <summary>The NPC says the message in its bubble for a few seconds.</summary>

@@ -42,7 +42,7 @@ namespace Objects.PlayerRoles
 
         public bool IsDead => Owner != null && Owner.IsDead;
 
-        /// <summary>The role is given to the player: it becomes the player's role.</summary>
+        /// <summary>The role is given to the player: it becomes the player's role, and hears the game's events.</summary>
         public GGDRole Initialize(PlayableEntity player)
         {
             Owner = player;
@@ -50,6 +50,7 @@ namespace Objects.PlayerRoles
             {
                 player.PlayerRole = this;
                 player.IsPlayerRoleSet = true;
+                HookGameEvents();
             }
 
             return this;

@@ -361,8 +361,9 @@ namespace Objects.UI
             }
 
             // A GlobalVolume is created here so the saved dictionary never holds null for this
-            // friend.
+            // friend; it takes the slider's volume.
             if (RoomInfoObject.current.volume == null) RoomInfoObject.current.volume = new GlobalVolume((int)volume.value);
+            else RoomInfoObject.current.volume.SetVolume((int)volume.value);
             var userVolumeData = LocalDataHandler.GetSetting<string>(SettingsCalls.VolumeData);
 
             // Existing JSON is merged so other friends' entries survive, and only friendId is

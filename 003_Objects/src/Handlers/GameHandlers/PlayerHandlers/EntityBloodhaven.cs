@@ -41,6 +41,8 @@ namespace Handlers.GameHandlers.PlayerHandlers
                     var icon = new GameObject("Result Icon " + i);
                     icon.AddComponent<UnityEngine.UI.Image>();
                     icon.transform.SetParent(row.transform, false);
+                    // Its frame: the HUD's buttons look at the first child of each of their row's siblings.
+                    new GameObject("Frame").transform.SetParent(icon.transform, false);
                     icon.SetActive(false);
                 }
                 return rightHandButton = button.gameObject;

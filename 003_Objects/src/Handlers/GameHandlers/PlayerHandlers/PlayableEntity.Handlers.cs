@@ -69,7 +69,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
             bodySprite = spriteBodyRenderer != null ? spriteBodyRenderer.sprite : null
         };
 
-        /// <summary>The entity's identity, role and looks, as a plain info record.</summary>
+        /// <summary>The entity's identity, role and looks, as a plain info record (with its own spectator entry, as the player lists read it).</summary>
         public PlayableEntityInfo playerInfo => new PlayableEntityInfo
         {
             playerId = Id,
@@ -79,7 +79,11 @@ namespace Handlers.GameHandlers.PlayerHandlers
             isGhost = IsGhost,
             isLocal = IsLocal,
             color = colorId,
-            teamId = TeamId
+            teamId = TeamId,
+            hatId = Cosmetics?.Hat,
+            clothesId = Cosmetics?.Clothes,
+            eyesId = Cosmetics?.Eyes,
+            spectatorPlayerInfo = { new SpectatorPlayerInfo { playerId = Id, isGhost = IsGhost } }
         };
 
         public string PlayerID => Id;

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Handlers.GameHandlers.PlayerHandlers
 {
-    public class PlayerSpawner : MonoBehaviour
+    public partial class PlayerSpawner : MonoBehaviour
     {
         [Header("Prefabs")]
         public GameObject explorePlayerPrefab;

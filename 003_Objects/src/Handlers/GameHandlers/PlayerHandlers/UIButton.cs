@@ -123,21 +123,15 @@ namespace Handlers.GameHandlers.PlayerHandlers
                 holdGaugeImage.fillAmount = 0;
             
             controllerBindShower = GetComponent<ControllerBindShower>();
-        }
 
-        public void OverwolfClick()
-        {
-            if (!CanInteract()) return;
-            button.onClick.Invoke();
-        }
-
-        private void Start()
-        {
             // Inspector listeners on the Button are dropped so that only this component's events
-            // run on a click.
+            // run on a click. This is done on waking, so the listeners a role adds to the Button
+            // once the button is made stay.
             button.onClick.RemoveAllListeners();
             button.onClick.AddListener(() =>
             {
+                // Only an interactable button clicks (a cooldown button once its cooldown is over).
+                if (!Interactable) return;
                 OnClickPre?.Invoke();
                 onClick?.Invoke();
                 // A serialized UnityEvent is normally non-null, so onPressed only runs when
@@ -147,6 +141,12 @@ namespace Handlers.GameHandlers.PlayerHandlers
                     onPressed?.Invoke();
                 }
             });
+        }
+
+        public void OverwolfClick()
+        {
+            if (!CanInteract()) return;
+            button.onClick.Invoke();
         }
 
         private void OnDestroy()

@@ -16,10 +16,11 @@ namespace Handlers.GameHandlers.PlayerHandlers
         public static UICooldownButton CreateCooldownButton(string name, string text, Action onClick) =>
             CreateCooldownButton<UICooldownButton>(name, text, onClick);
 
-        /// <summary>A cooldown button of type T, with the countdown text and its background.</summary>
+        /// <summary>A cooldown button of type T, with the countdown text and its background, in the HUD's bottom layout.</summary>
         public static T CreateCooldownButton<T>(string name, string text, Action onClick) where T : UICooldownButton
         {
             var button = Create<T>(name, text, onClick);
+            button.transform.SetParent(UIHandler.Instance.BottomCenterLayout, false);
             button.gameObject.AddComponent<Canvas>();
 
             var background = new GameObject(name + " Timer Background");

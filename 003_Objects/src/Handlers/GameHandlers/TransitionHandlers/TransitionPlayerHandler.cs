@@ -106,7 +106,7 @@ namespace Handlers.GameHandlers.TransitionHandlers {
                         b = Convert.ToInt16(playerInfo.cosmeticColor.Substring(4, 2), 16) / 255f,
                         a = 1
                     }
-                    : Color.white;
+                    : thisColor;
             
                 CheckClothesSprite(playerInfo.cosmeticClothes);
                 CheckHatSprite(playerInfo.cosmeticHat);

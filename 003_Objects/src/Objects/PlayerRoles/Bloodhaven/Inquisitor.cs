@@ -63,7 +63,7 @@ namespace Objects.PlayerRoles.Bloodhaven
 			base.OnStartRound();
 			this.hasUsedThisRound = false;
 			// The button is re-enabled from the flag that was just cleared.
-			this.button.SetButtonState(false, this.hasUsedThisRound);
+			this.button.SetButtonState(false, !this.hasUsedThisRound);
 		}
 
 		public override void OnDestroy()
@@ -103,7 +103,7 @@ namespace Objects.PlayerRoles.Bloodhaven
 					if (didQuery)
 					{
 						this.playableEntity.statsManager.IncrementStat(StatsManager.StoreValues.CorruptionDetections, 1);
-						this.button.SetButtonState(false, this.hasUsedThisRound);
+						this.button.SetButtonState(false, !this.hasUsedThisRound);
 					}
 				};
 			}

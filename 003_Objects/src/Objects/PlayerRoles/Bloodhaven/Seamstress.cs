@@ -82,7 +82,7 @@ namespace Objects.PlayerRoles.Bloodhaven
 			this.hasUsedThisRound = false;
 			this.playerUserIDListInfo.Clear();
 			this.firstPlayer = null;
-			this.button.SetButtonState(false, this.hasUsedThisRound);
+			this.button.SetButtonState(false, !this.hasUsedThisRound);
 			// Children 1 and 2 of the button's parent are the two result icons. They are hidden at
 			// the start of each round.
 			this.button.transform.parent.GetChild(1).gameObject.SetActive(false);
@@ -144,7 +144,7 @@ namespace Objects.PlayerRoles.Bloodhaven
 			if (this.playableEntity.statsManager.CanSeeID(EPlayerID.BHC_Seamstress))
 			{
 				this.hasUsedThisRound = true;
-				this.button.SetButtonState(false, this.hasUsedThisRound);
+				this.button.SetButtonState(false, !this.hasUsedThisRound);
 				if (this.IsAnyPlayerMorphed(this.firstPlayer))
 				{
 					this.UpdateCorruptionIcons(true, EMorphType.Raven, EMorphType.Raven);

@@ -83,8 +83,8 @@ namespace Objects.PlayerRoles.Classic
         /// </summary>
         public override void OnStartGame()
         {
-            // Cooldowns
-            if (reportButton.Cooldown is Cooldown reportCooldown)
+            // Cooldowns (of the buttons Start made: a role whose own Start doesn't call it has none)
+            if (reportButton != null && reportButton.Cooldown is Cooldown reportCooldown)
             {
                 // The callback reruns the interactable and colour check on each timer update, so
                 // control changes made mid-cooldown are picked up.
@@ -109,7 +109,7 @@ namespace Objects.PlayerRoles.Classic
                 reportCooldown.StartCooldown();
             }
             
-            if (((UIButton)markButton).Cooldown is Cooldown bombCooldown)
+            if (markButton != null && ((UIButton)markButton).Cooldown is Cooldown bombCooldown)
             {
                 bombCooldown.SubscribeToTimer(0, cooldown =>
                 {

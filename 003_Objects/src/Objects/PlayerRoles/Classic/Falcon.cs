@@ -12,10 +12,10 @@ namespace Objects.PlayerRoles.Classic
     /// </summary>
     [UnityEngine.Scripting.Preserve]
     [Managers.PlayerManagers.RegisterRole(RoleType.Falcon)]
-    public class Falcon : ClassicRole, IKillerRole
+    public partial class Falcon : ClassicRole, IKillerRole
     {
         /// <summary>
-        /// Kill button for this role; it is declared here but not assigned anywhere in this class.
+        /// Kill button for this role; made in Start (Falcon.Kill.cs).
         /// </summary>
         private UICooldownButton killButton;
 

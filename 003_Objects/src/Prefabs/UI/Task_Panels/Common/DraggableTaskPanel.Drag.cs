@@ -10,7 +10,8 @@ namespace Prefabs.UI.Task_Panels.Common;
 /// </summary>
 public abstract partial class DraggableTaskPanel
 {
-    /// <summary>The panel's draggable items.</summary>
+    /// <summary>The panel's draggable items (the prefab's).</summary>
+    [SerializeField]
     protected DraggableItem[] draggableItems = new DraggableItem[0];
 
     /// <summary>The group of the panel's buttons (switched off while the game ends).</summary>

@@ -1,0 +1,203 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Handlers.GameHandlers.PlayerHandlers;
+using Objects.PlayerRoles.Classic;
+using Photon.Pun;
+using UnityEngine;
+
+namespace Managers.GameManagers
+{
+    /// <summary>
+    /// The course of a match, which the master client runs. From the lobby the game starts: the roles are dealt, then
+    /// the first round. A meeting called (a body reported or the emergency button) stops the round for the
+    /// discussion, then the vote; its result ejects the player voted most, if any. After a result, and after a death
+    /// or a finished task during a round, a side that has won ends the game and the room goes back to the lobby;
+    /// else the next round starts.
+    /// </summary>
+    public partial class GameManager
+    {
+        /// <summary>The seconds from the lobby's start button to the game's start.</summary>
+        [Header("Match")]
+        public float startGameDelay = 3f;
+
+        public float discussionTime = 30f;
+
+        public float votingTime = 60f;
+
+        /// <summary>The seconds the vote's result shows before the next round.</summary>
+        public float proceedingTime = 5f;
+
+        /// <summary>The seconds the winners show before the room goes back to the lobby.</summary>
+        public float gameEndTime = 10f;
+
+        /// <summary>The round being played (1 for the first); 0 before the game starts.</summary>
+        public int RoundNumber { get; private set; }
+
+        /// <summary>
+        /// The side that won: the role its players win with (Goose or Duck); None while the match goes on.
+        /// </summary>
+        public RoleType Winner { get; private set; } = RoleType.None;
+
+        /// <summary>The player the last vote ejected; null when it ejected none.</summary>
+        public PlayableEntity LastEjected { get; private set; }
+
+        /// <summary>Who called the meeting under way, and the body reported (null for an emergency).</summary>
+        public string MeetingReporterId { get; private set; }
+        public string MeetingBodyId { get; private set; }
+
+        /// <summary>The meeting's votes: each voter's vote, the voted player's id (empty for a skip).</summary>
+        private readonly Dictionary<string, string> meetingVotes = new Dictionary<string, string>();
+
+        private List<PlayableEntity> LivingPlayers => playerEntities.Where(player => player.IsAlive).ToList();
+
+        /// <summary>
+        /// The game manager runs the match of the room's game scene: it hears the players' votes, deaths and finished
+        /// tasks, and the meetings called.
+        /// </summary>
+        public void RunMatch()
+        {
+            OnPlayerVote += RecordVote;
+            OnPlayerDeath += (_, _, _) => CheckForWinnerInRound();
+            OnLocalTaskCompleted += _ => CheckForWinnerInRound();
+            NetGameManager.Instance.OnMeetingCalled += CallMeeting;
+        }
+
+        /// <summary>The lobby's start (the master client): the roles are dealt, the game starts, then its first round.</summary>
+        public void StartMatch()
+        {
+            Winner = ClassicRole.winningRole = RoleType.None;
+            LastEjected = null;
+            RoundNumber = 0;
+            PickRoles();
+            StartGame();
+            Debug.Log($"[MATCH] The game starts with {playerEntities.Count} player(s) on {MapManager.CurrentMap}");
+            foreach (PlayableEntity player in playerEntities)
+                Debug.Log($"[MATCH] {player.Nickname} plays {(player.PlayerRole != null ? player.PlayerRole.RoleType : RoleType.None)}");
+            StartRound();
+        }
+
+        private void StartRound()
+        {
+            RoundNumber++;
+            UpdateGameState(GameState.InGame);
+            Debug.Log($"[MATCH] Round {RoundNumber} starts");
+            OnRoundStartEvent(RoundNumber == 1);
+        }
+
+        /// <summary>
+        /// A meeting is called (the master client, during a round): the round stops, and the meeting runs its
+        /// discussion and its vote.
+        /// </summary>
+        private void CallMeeting(string reporterUserId, string bodyUserId, bool sacrifice)
+        {
+            if (!PhotonNetwork.IsMasterClient || !IsInGame()) return;
+            MeetingReporterId = reporterUserId;
+            MeetingBodyId = bodyUserId;
+            meetingVotes.Clear();
+            PlayersManager.Instance.allPlayersVotesDic.Clear();
+            OnRoundStopEvent();
+            UpdateGameState(GameState.Discussion);
+            Debug.Log(bodyUserId == null
+                ? $"[MATCH] {NameOf(reporterUserId)} calls an emergency meeting"
+                : $"[MATCH] {NameOf(reporterUserId)} reports the body of {NameOf(bodyUserId)}");
+            StartVoting();
+            StartCoroutine(RunMeeting());
+        }
+
+        private IEnumerator RunMeeting()
+        {
+            yield return new WaitForSeconds(discussionTime);
+            UpdateGameState(GameState.Voting);
+            Debug.Log("[MATCH] Voting starts");
+            float end = Time.time + votingTime;
+            yield return new WaitUntil(() => Time.time >= end || LivingPlayers.All(player => meetingVotes.ContainsKey(player.UserID)));
+
+            UpdateGameState(GameState.Proceeding);
+            string ejectedId = CountVotes(meetingVotes);
+            LastEjected = ejectedId != null ? GetPlayerEntity(ejectedId) : null;
+            if (LastEjected != null)
+            {
+                Debug.Log($"[MATCH] {LastEjected.Nickname} was ejected");
+                LastEjected.TurnIntoGhost(EDeathReason.WasEjected);
+                LastEjected.IsDead = true;
+                OnPlayerDeathEvent(false, null, LastEjected);
+            }
+            else Debug.Log("[MATCH] No one was ejected");
+            OnMeetingStopEvent();
+            yield return new WaitForSeconds(proceedingTime);
+
+            RoleType winner = WinningSide(LivingPlayers.Select(player => player.PlayerRole != null ? player.PlayerRole.RoleType : RoleType.None));
+            if (winner != RoleType.None) EndGame(winner);
+            else StartRound();
+        }
+
+        /// <summary>A living player's vote in the voting time counts once (an empty or null id is a skip).</summary>
+        private void RecordVote(string voterId, string votedId)
+        {
+            if (gameState != GameState.Voting || meetingVotes.ContainsKey(voterId)) return;
+            PlayableEntity voter = GetPlayerEntity(voterId);
+            if (voter == null || !voter.IsAlive) return;
+            meetingVotes[voterId] = votedId ?? string.Empty;
+            Debug.Log(string.IsNullOrEmpty(votedId)
+                ? $"[MATCH] {voter.Nickname} skips the vote"
+                : $"[MATCH] {voter.Nickname} votes for {NameOf(votedId)}");
+        }
+
+        /// <summary>
+        /// The player the votes eject (each voter's vote: the voted player's id, empty for a skip): the one voted most,
+        /// when more than any other and more than the skips; null on a tie, or when the skips are as many.
+        /// </summary>
+        public static string CountVotes(IReadOnlyDictionary<string, string> votes)
+        {
+            int skips = votes.Values.Count(string.IsNullOrEmpty);
+            var counts = votes.Values.Where(voted => !string.IsNullOrEmpty(voted))
+                .GroupBy(voted => voted).Select(group => (voted: group.Key, count: group.Count()))
+                .OrderByDescending(tally => tally.count).ToList();
+            if (counts.Count == 0 || counts[0].count <= skips || (counts.Count > 1 && counts[1].count == counts[0].count))
+                return null;
+            return counts[0].voted;
+        }
+
+        /// <summary>
+        /// The side that has won, from the roles of the living players: the ducks once they are as many as all the
+        /// others living; the geese once no duck lives; None while neither.
+        /// </summary>
+        public static RoleType WinningSide(IEnumerable<RoleType> livingRoles)
+        {
+            List<RoleType> living = livingRoles.ToList();
+            int ducks = living.Count(role => role.GetFaction() == ERoleFaction.Ducks);
+            if (ducks == 0) return RoleType.Goose;
+            return ducks >= living.Count - ducks ? RoleType.Duck : RoleType.None;
+        }
+
+        /// <summary>A death or a finished task during a round ends the game once a side has won.</summary>
+        private void CheckForWinnerInRound()
+        {
+            if (!PhotonNetwork.IsMasterClient || !IsInGame()) return;
+            RoleType winner = WinningSide(LivingPlayers.Select(player => player.PlayerRole != null ? player.PlayerRole.RoleType : RoleType.None));
+            if (winner != RoleType.None) EndGame(winner);
+        }
+
+        /// <summary>The game ends with the side's win; the room goes back to the lobby after the winners show.</summary>
+        private void EndGame(RoleType winner)
+        {
+            Winner = ClassicRole.winningRole = winner;
+            OnRoundStopEvent();
+            UpdateGameState(GameState.Waiting);
+            Debug.Log($"[MATCH] The game ends after {RoundNumber} round(s): {(winner == RoleType.Duck ? "the ducks" : "the geese")} win");
+            OnGameEndEvent();
+            StartCoroutine(BackToLobby());
+        }
+
+        private IEnumerator BackToLobby()
+        {
+            yield return new WaitForSeconds(gameEndTime);
+            ClearAllRoles();
+            UpdateGameState(GameState.InLobby);
+            Debug.Log("[MATCH] Back to the lobby");
+        }
+
+        private string NameOf(string userId) => GetPlayerEntity(userId) is PlayableEntity player ? player.Nickname : userId;
+    }
+}

@@ -1,0 +1,72 @@
+using System.Collections.Generic;
+using Handlers.GameHandlers.PlayerHandlers;
+using Objects.PlayerRoles.Bloodhaven;
+using Objects.PlayerRoles.Classic;
+using UnityEngine;
+using Xunit;
+using static Tests.Fields;
+
+namespace Tests.Roles
+{
+    public class BloodhavenRoleTests
+    {
+        static int Detections(PlayableEntity player) =>
+            ((Dictionary<StatsManager.StoreValues, int>)Get(player.statsManager, "stats")).GetValueOrDefault(StatsManager.StoreValues.CorruptionDetections);
+
+        [Fact]
+        public void ADealtInquisitorQueriesThePlayerInReachOnceARound()
+        {
+            using var stage = new RoleStage("bloodhaven-room", 1);
+            var inquisitor = stage.Deal<Inquisitor>(stage.Local, RoleType.BHCInquisitor);
+            stage.Deal<Goose>(stage.Players[1], RoleType.Goose);
+            EngineLoop.RunFrame();
+            stage.Game.StartGame();
+            stage.Game.OnRoundStartEvent(true);
+            EngineLoop.RunFrame();
+            stage.Place(0, 1);
+
+            // The Inquisitor's listener on the button it copied from the HUD's template.
+            var button = (UICooldownButton)Get(inquisitor, "button");
+            RoleStage.Press(button);
+            Frames.Wait(CharacterInteractableObject.QueryDuration);
+            Assert.Equal(1, Detections(stage.Local));
+            Assert.False(button.Interactable);
+            Assert.Empty(stage.Errors);
+        }
+
+        [Fact]
+        public void AnInquisitorCannotQueryASaintNorQueryTwiceInARoundButCanAgainNextRound()
+        {
+            using var stage = new RoleStage("bloodhaven-rules", 2);
+            var inquisitor = stage.Deal<Inquisitor>(stage.Local, RoleType.BHCInquisitor);
+            stage.Deal<Saint>(stage.Players[1], RoleType.BHCSaint);
+            stage.Deal<Goose>(stage.Players[2], RoleType.Goose);
+            EngineLoop.RunFrame();
+            stage.Game.StartGame();
+            stage.Game.OnRoundStartEvent(true);
+            EngineLoop.RunFrame();
+            var button = (UICooldownButton)Get(inquisitor, "button");
+
+            stage.Place(0, 1, 20);
+            RoleStage.Press(button);
+            Frames.Wait(CharacterInteractableObject.QueryDuration);
+            Assert.Equal(0, Detections(stage.Local));
+            Assert.True(button.Interactable);
+
+            stage.Place(0, 20, 1);
+            RoleStage.Press(button);
+            RoleStage.Press(button);
+            Frames.Wait(CharacterInteractableObject.QueryDuration);
+            Assert.Equal(1, Detections(stage.Local));
+
+            stage.Game.OnRoundStopEvent();
+            stage.Game.OnRoundStartEvent(false);
+            EngineLoop.RunFrame();
+            Assert.True(button.Interactable);
+            RoleStage.Press(button);
+            Frames.Wait(CharacterInteractableObject.QueryDuration);
+            Assert.Equal(2, Detections(stage.Local));
+            Assert.Empty(stage.Errors);
+        }
+    }
+}

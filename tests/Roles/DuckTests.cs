@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using Handlers.GameHandlers.PlayerHandlers;
+using Objects.PlayerRoles.Classic;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Roles
+{
+    public class DuckTests
+    {
+        [Fact]
+        public void ADealtDuckKillsTheGooseInReachWithItsKillButtonWhichThenCoolsDown()
+        {
+            using var stage = new RoleStage("duck-room", 2);
+            var duck = stage.Deal<Duck>(stage.Local, RoleType.Duck);
+            stage.Deal<Goose>(stage.Players[1], RoleType.Goose);
+            stage.Deal<Goose>(stage.Players[2], RoleType.Goose);
+            var deaths = new List<PlayableEntity>();
+            stage.Game.OnPlayerDeath += (known, killer, killed) => deaths.Add(killed);
+            EngineLoop.RunFrame();
+            stage.Game.StartGame();
+            stage.Place(0, 1, 10);
+
+            var kill = (UICooldownButton)duck.GetKillButton();
+            Assert.True(kill.IsReady);
+            RoleStage.Press(kill);
+
+            var victim = stage.Players[1];
+            Assert.True(victim.IsDead);
+            Assert.Equal(stage.Local.UserID, victim.data.KillerId);
+            Assert.Same(duck, victim.Player.DeadBy);
+            Assert.Equal(new PlayableEntity[] { victim }, deaths);
+            Assert.False(stage.Players[2].IsDead);
+            Assert.Equal(UICooldownButton.CooldownState.CoolingDown, kill.State);
+            Frames.Wait(1f);
+            Assert.Empty(stage.Errors);
+        }
+
+        [Fact]
+        public void ADuckKillsNoFellowDuckNorAnyoneOutOfReachNorAgainBeforeItsCooldownRunsOut()
+        {
+            using var stage = new RoleStage("duck-rules", 3);
+            var duck = stage.Deal<Duck>(stage.Local, RoleType.Duck);
+            stage.Deal<Duck>(stage.Players[1], RoleType.Duck);
+            stage.Deal<Goose>(stage.Players[2], RoleType.Goose);
+            stage.Deal<Goose>(stage.Players[3], RoleType.Detective);
+            EngineLoop.RunFrame();
+            stage.Game.StartGame();
+            var kill = (UICooldownButton)duck.GetKillButton();
+
+            // The fellow duck is nearest, the goose out of reach.
+            stage.Place(0, 0.5f, 3, 30);
+            RoleStage.Press(kill);
+            Assert.False(stage.Players[1].IsDead);
+            Assert.False(stage.Players[2].IsDead);
+            Assert.True(kill.IsReady);
+
+            stage.Place(0, 0.5f, 1, 1.5f);
+            RoleStage.Press(kill);
+            Assert.True(stage.Players[2].IsDead);
+            RoleStage.Press(kill);
+            Assert.False(stage.Players[3].IsDead);
+
+            Frames.Wait(kill.CooldownTime);
+            Assert.True(kill.IsReady);
+            RoleStage.Press(kill);
+            Assert.True(stage.Players[3].IsDead);
+            Assert.Empty(stage.Errors);
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using System.Linq;
+using Handlers.GameHandlers.PlayerHandlers;
+using Managers.PlayerManagers;
+using Objects.PlayerRoles.Classic;
+using UnityEngine;
+using Xunit;
+using static Tests.Fields;
+
+namespace Tests.Roles
+{
+    public class GooseTests
+    {
+        [Fact]
+        public void ADealtDetectiveClearsEveryoneButTheLastKillerOnceARound()
+        {
+            using var stage = new RoleStage("goose-room", 3);
+            var detective = stage.Deal<Detective>(stage.Local, RoleType.Detective);
+            var duck = stage.Deal<Duck>(stage.Players[1], RoleType.Duck);
+            stage.Deal<Goose>(stage.Players[2], RoleType.Goose);
+            stage.Deal<Goose>(stage.Players[3], RoleType.Goose);
+            EngineLoop.RunFrame();
+            stage.Game.StartGame();
+            stage.Game.OnRoundStartEvent(true);
+            EngineLoop.RunFrame();
+            stage.Place(20, 0, 1, 40);
+            RoleStage.Press(duck.GetKillButton());
+            Assert.True(stage.Players[2].IsDead);
+
+            var button = (UICooldownButton)Get(detective, "button");
+            RoleStage.Press(button);
+            Assert.Equal(new[] { stage.Players[2].UserID, stage.Players[3].UserID }, DetectiveSystem.Investigated.Select(player => player.UserId).OrderBy(id => id));
+            Assert.False(button.Interactable);
+            RoleStage.Press(button);
+            Assert.Equal(2, DetectiveSystem.Investigated.Count);
+
+            // The next round gives the investigation back.
+            stage.Game.OnRoundStopEvent();
+            stage.Game.OnRoundStartEvent(false);
+            EngineLoop.RunFrame();
+            Assert.True(button.Interactable);
+            Assert.Empty(stage.Errors);
+        }
+    }
+}
