@@ -4,9 +4,12 @@ using System.Reflection;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.SpecialBehaviour;
+using Handlers.GameHandlers.TaskHandlers;
 using Handlers.GameHandlers.VotingHandlers;
 using Managers;
 using Managers.GameManagers;
+using Objects;
+using Objects.UI;
 using Photon.Pun;
 using Prefabs.UI.Task_Panels;
 using TMPro;
@@ -50,6 +53,8 @@ namespace Host
             NetGameManager net = game.AddComponent<NetGameManager>();
             game.AddComponent<GameHandler>();
             game.AddComponent<RoomClient>();
+            game.AddComponent<GameplayConfigurationManager>();
+            game.AddComponent<NetworkConnectionIndicators>();
             Root("Controller UI Parent").tag = "ControllerUIParent";
 
             GameObject map = Root("Map");
@@ -59,6 +64,11 @@ namespace Host
             PlayerSpawner spawner = Child<PlayerSpawner>(map, "Player Spawner");
             spawner.explorePlayerPrefab = PlayerPrefab();
             Set(chapel, "playerSpawner", spawner);
+            MapRoom hall = Child<MapRoom>(map, "Hall");
+            hall.roomEnum = chapel.startingLocationName;
+            chapel.tasksHandler = Child<TasksHandler>(map, "Tasks");
+            GameTask task = Child<GameTask>(chapel.tasksHandler.gameObject, "Ring The Bell");
+            StartSettings.Apply(task, hall);
 
             GameObject hud = Canvas(Root("HUD"), "HUD Canvas");
             Button start = Button(hud, "Start", StartButton);
@@ -78,7 +88,7 @@ namespace Host
             chapel.emergencyButton = bell;
 
             VotingPanelHandler voting = Child<VotingPanelHandler>(hud, "Voting Panel");
-            Canvas meeting = Child<Canvas>(voting.gameObject, "Meeting Canvas");
+            Canvas meeting = Canvas(voting.gameObject, "Meeting Canvas").GetComponent<Canvas>();
             meeting.gameObject.SetActive(false);
             Set(voting, "meetingCanvas", meeting);
             VotePrefabHandler skip = Child<VotePrefabHandler>(meeting.gameObject, "Skip Vote");
@@ -127,6 +137,7 @@ namespace Host
             GameObject body = Child(go, "Character");
             Child<PlayerVisual>(body, "Visual");
             player.character = body.AddComponent<PlayerCharacter>();
+            go.AddComponent<EntityTaskComponent>();
             Parts(player);
             return go;
         }

@@ -5,6 +5,7 @@ using Handlers.GameHandlers.SpecialBehaviour;
 using Managers;
 using Managers.GameManagers;
 using Objects;
+using Objects.UI;
 using UnityEngine;
 
 namespace Host
@@ -41,13 +42,23 @@ namespace Host
         /// </summary>
         public static void Apply(GameManager game, EmergencyPanelHandler emergency)
         {
-            game.startGameDelay = 3f;
-            game.discussionTime = 10f;
+            game.startGameDelay = 2f;
+            game.discussionTime = 5f;
             game.votingTime = 30f;
-            game.proceedingTime = 5f;
-            game.gameEndTime = 5f;
+            game.proceedingTime = 3f;
+            game.gameEndTime = 3f;
             emergency.emergencyTime = 20f;
             emergency.executeCondition = true;
+        }
+
+        /// <summary>The map's task, in its room: the player in the first slot (A) is to do it.</summary>
+        public static void Apply(GameTask task, MapRoom room)
+        {
+            task.taskId = "1";
+            task.taskDisplayName = "Ring the bell";
+            task.originalRoom = room;
+            task.assignedRoomId = room.roomEnum;
+            task.taskPlayerId = "A";
         }
     }
 }

@@ -8,12 +8,13 @@ namespace Tests
     /// <summary>The parts a prefab holds: each unset serialized object of the engine's kinds gets a child that holds it.</summary>
     static class Parts
     {
-        /// <summary>Gives every empty GameObject or engine component field (of the class and its game bases) a child object of the field's name.</summary>
+        /// <summary>Gives every empty serialized GameObject or engine component field (of the class and its game bases) a child object of the field's name.</summary>
         public static T Fill<T>(T target) where T : Component
         {
             for (Type type = target.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
+                    if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null || field.IsDefined(typeof(NonSerializedAttribute))) continue;
                     Type kind = field.FieldType == typeof(TMP_Text) ? typeof(TextMeshProUGUI) : field.FieldType;
                     bool engine = kind.Namespace != null && (kind.Namespace.StartsWith("UnityEngine") || kind.Namespace == "TMPro");
                     if (!engine || kind.IsAbstract || field.GetValue(target) as UnityEngine.Object != null) continue;
@@ -27,6 +28,21 @@ namespace Tests
                         if (kind.Namespace == "UnityEngine.UI" || kind.Namespace == "TMPro") child.AddComponent<RectTransform>();
                         field.SetValue(target, child.AddComponent(kind));
                     }
+                }
+            return target;
+        }
+
+        /// <summary>Gives the component's serialized lists and arrays that are unset an empty one, as Unity's loading does.</summary>
+        public static T Lists<T>(T target) where T : Component
+        {
+            for (Type type = target.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    bool serialized = field.IsPublic || field.GetCustomAttribute<SerializeField>() != null;
+                    if (!serialized || field.GetValue(target) != null) continue;
+                    if (field.FieldType.IsArray) field.SetValue(target, Array.CreateInstance(field.FieldType.GetElementType(), 0));
+                    else if (field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
+                        field.SetValue(target, Activator.CreateInstance(field.FieldType));
                 }
             return target;
         }

@@ -262,14 +262,14 @@ public partial class BaseSoundHandler<TClipType> : MonoBehaviour
         public float endTime;
 
         /// <summary>
-        /// The arguments are ignored, so every entry stores the default category, a null clip and
-        /// endTime 0.
+        /// The entry holds its category and clip until the delay has passed and the clip has
+        /// played.
         /// </summary>
         public ClipCache(TClipType _category, AudioClip _clip, float _delay)
         {
-            category = default;
-            clip = null;
-            endTime = 0;
+            category = _category;
+            clip = _clip;
+            endTime = Time.time + _delay + (_clip != null ? _clip.length : 0f);
         }
     }
 }

@@ -25,10 +25,19 @@ public enum EPlayerProperty
 /// </summary>
 public static class EPlayerPropertyExtensions
 {
-    /// <summary>The value stored under the key, or the type's default when the player has none.</summary>
+    /// <summary>
+    /// The value stored under the key, or the type's default when the player has none; the id and the name are
+    /// the player's own (its user id and nickname, which the room gives it on joining).
+    /// </summary>
     public static T Get<T>(this Player player, EPlayerProperty property)
     {
-        return player?.CustomProperties[property] is T value ? value : default;
+        object stored = property switch
+        {
+            EPlayerProperty.PlayerId => player?.UserId,
+            EPlayerProperty.PlayerName => player?.NickName,
+            _ => player?.CustomProperties[property]
+        };
+        return stored is T value ? value : default;
     }
 
     /// <summary>Whether the player is currently marked as sabotaging.</summary>

@@ -43,7 +43,11 @@ public class GameHUD : MonoBehaviour
         {
             var map = new GameObject("MiniMap", typeof(RectTransform));
             map.transform.SetParent(transform, false);
-            miniMapRenderer = map.AddComponent<Image>();
+            // The map's picture is the drag panel's content (a child: the kill button's Update reads each
+            // sibling's first child).
+            var picture = new GameObject("MiniMap Renderer", typeof(RectTransform));
+            picture.transform.SetParent(map.transform, false);
+            miniMapRenderer = picture.AddComponent<Image>();
             miniMapDraggablePanel = map.AddComponent<ScrollRect>();
         }
     }

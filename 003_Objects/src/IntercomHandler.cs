@@ -32,7 +32,7 @@ public partial class IntercomHandler : MonoBehaviour
     private bool hasBroadcasted;
     private bool isFixed;
 
-    public void Start()
+    public void Awake()
     {
         parentTaskPanelHandler = GetComponentInParent<TaskPanelHandler>();
     }

@@ -2,18 +2,25 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Selecting a language's button by its place, and reporting a bad translation.
+/// Selecting a language's button by the language's id, and reporting a bad translation.
 /// </summary>
 public partial class LanguageSelectorGrid
 {
     /// <summary>Where bad translations are reported (the language's name is added); none by default.</summary>
     [SerializeField] private string reportTranslationUrl;
 
-    /// <summary>Selects the button of the language at the place given (nothing when there is none).</summary>
-    private void selectLanguage(int index)
+    /// <summary>Selects the button of the language with the id given (its ID; nothing when the grid has none).</summary>
+    private void selectLanguage(int id)
     {
-        if (allSelectables != null && index >= 0 && index < allSelectables.Count)
-            SelectObject(allSelectables[index].selectable.gameObject);
+        Velnodex.Translation.LanguageObject language = Array.Find(Localizer.LanguageObjects, l => l.ID == id);
+        if (allSelectables == null || language == null)
+            return;
+        foreach (LanguageButton button in allSelectables)
+            if (button.languageISO == language.languageISO)
+            {
+                SelectObject(button.selectable.gameObject);
+                return;
+            }
     }
 
     /// <summary>Reports a bad translation of the language: opens the report form for it.</summary>

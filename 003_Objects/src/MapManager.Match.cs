@@ -10,6 +10,7 @@ public abstract partial class MapManager
 	/// </summary>
 	public void JoinMatch()
 	{
+		InGameScene = true;
 		GameManager game = GameManager.Instance;
 		game.OnGameLoad += Internal_OnMapLoad;
 		game.OnGameStart += Internal_OnMapStart;

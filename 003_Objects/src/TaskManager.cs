@@ -39,6 +39,10 @@ public partial class TaskManager : Singleton<TaskManager>
     {
         if (finished && !completedTasks.Contains(taskName))
             completedTasks.Add(taskName);
+        // The open panel of that name has won: its task is done.
+        if (finished)
+            foreach (Prefabs.UI.Task_Panels.Common.Task task in FindObjectsOfType<Prefabs.UI.Task_Panels.Common.Task>())
+                if (task.TryGetComponent(out Prefabs.UI.Task_Panels.Common.TaskPanel panel) && panel.GetType().Name == taskName) task.CompleteTask();
     }
 
     /// <summary>

@@ -27,9 +27,11 @@ public class TweenHandler : MonoBehaviour
         transform.DOScale(Vector3.one, duration);
     }
 
-    /// <summary>Closes the panel: it shrinks, then is switched off.</summary>
+    /// <summary>Closes the panel: it shrinks, then is switched off (a close under way runs on).</summary>
     public void SetClose()
     {
+        if (!active && DOTween.IsTweening(transform))
+            return;
         active = false;
         transform.DOKill();
         transform.DOScale(Vector3.zero, duration).OnComplete(() =>

@@ -147,6 +147,23 @@ public partial class UICooldownButton
         onReady ??= new UnityEngine.Events.UnityEvent();
     }
 
+    /// <summary>
+    /// A button added in code to an object not made for it (the roles copy the HUD's use button and add one, then
+    /// turn it off and on to run this) gets on enabling the parts its Update reads: a canvas group, a canvas, and
+    /// its countdown text with the text's background.
+    /// </summary>
+    private void OnEnable()
+    {
+        if (cooldownText != null || GetComponent<CanvasGroup>() != null) return;
+        gameObject.AddComponent<CanvasGroup>();
+        if (GetComponent<Canvas>() == null) gameObject.AddComponent<Canvas>();
+        var background = new GameObject(name + " Timer Background");
+        background.transform.SetParent(transform, false);
+        var timer = new GameObject(name + " Timer");
+        timer.transform.SetParent(transform, false);
+        SetUpParts(timer.AddComponent<TextMeshProUGUI>(), background.AddComponent<Image>());
+    }
+
     /// <summary>Aims the button at the target; it is clickable only on a target its predicate accepts.</summary>
     public void SetTarget(object target)
     {

@@ -21,7 +21,7 @@ namespace UnityEngine
         public static float FrameStep { get; set; } =
             float.TryParse(Environment.GetEnvironmentVariable("ENGINE_FRAME_STEP"), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var s) && s > 0f ? s : 1f / 60f;
 
-        public static bool QuitRequested { get; internal set; }
+        public static bool QuitRequested { get; set; }
 
         /// <summary>
         /// Whether frames keep to the wall clock, one a FrameStep, as a player's do (setting ENGINE_REAL_TIME=1; off by

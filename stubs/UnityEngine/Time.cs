@@ -5,17 +5,19 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static float m_DeltaTime, m_UnscaledDeltaTime, m_Time, m_UnscaledTime, m_FixedTime, m_FixedUnscaledTime, m_LevelLoadTime;
+        static float m_DeltaTime, m_UnscaledDeltaTime;
+        // The clocks add up in double, as Unity's do: float sums of 1/60 and 0.02 drift apart by seconds after hours.
+        static double m_Time, m_UnscaledTime, m_FixedTime, m_FixedUnscaledTime, m_LevelLoadTime;
         static bool m_InFixedStep;
         static float m_TimeScale = 1f;
 
         public static float deltaTime => m_InFixedStep ? fixedDeltaTime : m_DeltaTime;
         public static float unscaledDeltaTime => m_InFixedStep ? fixedUnscaledDeltaTime : m_UnscaledDeltaTime;
-        public static float time => m_InFixedStep ? m_FixedTime : m_Time;
-        public static float unscaledTime => m_InFixedStep ? m_FixedUnscaledTime : m_UnscaledTime;
-        public static float realtimeSinceStartup => m_UnscaledTime;
-        public static float timeSinceLevelLoad => time - m_LevelLoadTime;
-        public static float fixedTime => m_FixedTime;
+        public static float time => (float)(m_InFixedStep ? m_FixedTime : m_Time);
+        public static float unscaledTime => (float)(m_InFixedStep ? m_FixedUnscaledTime : m_UnscaledTime);
+        public static float realtimeSinceStartup => (float)m_UnscaledTime;
+        public static float timeSinceLevelLoad => (float)((m_InFixedStep ? m_FixedTime : m_Time) - m_LevelLoadTime);
+        public static float fixedTime => (float)m_FixedTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float fixedUnscaledDeltaTime => m_TimeScale > 0f ? fixedDeltaTime / m_TimeScale : fixedDeltaTime;
         const float maximumDeltaTime = 0.3333333f;

@@ -1,9 +1,11 @@
+using System;
 using GooseGoosePlugin.Engine.AI;
 using Managers.GameManagers;
 using Photon.Pun;
 using UnityEngine;
 using Xunit;
 using static Tests.Fields;
+using Object = UnityEngine.Object;
 
 namespace Tests.Managers
 {
@@ -11,11 +13,13 @@ namespace Tests.Managers
     {
         static AIEntityData Grumpy(string id, float x) => new AIEntityData { AIType = EAIEntityType.GRUMPY, UniqueId = id, SpawnPosition = new Vector2(x, 1f) };
 
-        [Fact]
-        public void TheMapsOwnAIsSpawnOnTheLoopIntoTheirTypesPoolWhereADespawnedOneIsReused()
+        /// <summary>
+        /// The AI manager as its scene holds it: the grumpy prefab (kept inactive, as an asset) with its view and body,
+        /// listed twice in the configuration (the second entry is skipped), and the map's own AIs given.
+        /// </summary>
+        static AIEntityManager Manager(out GameObject prefab, params AIEntityData[] cache)
         {
-            // The grumpy prefab (kept inactive, as an asset) with its view and body, listed twice: the second entry is skipped.
-            var prefab = Frames.Inactive("grumpy prefab");
+            prefab = Frames.Inactive("grumpy prefab");
             var ai = prefab.AddComponent<AIController>();
             Set(ai, "type", EAIEntityType.GRUMPY);
             Set(ai, "photonView", prefab.AddComponent<PhotonView>());
@@ -25,14 +29,21 @@ namespace Tests.Managers
             var grumpy = new AIEntityManagerConfiguration.AIControllerConfig { Name = "grumpy", AIType = EAIEntityType.GRUMPY, IsDynamic = true, Prefabs = new[] { ai } };
             config.AIControllers = new[] { grumpy, grumpy };
             var data = ScriptableObject.CreateInstance<AIEntityManagerMapData>();
-            data.Cache = new[] { Grumpy("g1", 3f), Grumpy("g2", 5f) };
+            data.Cache = cache;
             var manager = Frames.Inactive("ai").AddComponent<AIEntityManager>();
             Set(manager, "parentAI", manager.transform);
             Set(manager, "config", config);
             Set(manager, "data", data);
+            manager.gameObject.SetActive(true);
+            return manager;
+        }
+
+        [Fact]
+        public void TheMapsOwnAIsSpawnOnTheLoopIntoTheirTypesPoolWhereADespawnedOneIsReused()
+        {
+            var manager = Manager(out GameObject prefab, Grumpy("g1", 3f), Grumpy("g2", 5f));
             try
             {
-                manager.gameObject.SetActive(true);
                 Assert.Equal(1, manager.transform.childCount);
                 Assert.Equal("[DynamicParent] - grumpy", manager.GetAITypeParent(EAIEntityType.GRUMPY).name);
                 EngineLoop.RunFrame();
@@ -47,6 +58,29 @@ namespace Tests.Managers
                 Assert.Equal(2, manager.GetAIEntitiesCount(EAIEntityType.GRUMPY));
                 Assert.Equal(2, manager.GetAIControllers(EAIEntityType.GRUMPY).Count);
                 Assert.Null(manager.SpawnAIEntity(new AIEntityData { AIType = EAIEntityType.Cow, UniqueId = "c1" }, Vector2.zero, 1f, true, default, null, null));
+            }
+            finally
+            {
+                Object.DestroyImmediate(manager.gameObject);
+                Object.DestroyImmediate(prefab);
+            }
+        }
+
+        [Fact]
+        public void TheServersAIEventsSpawnAndDespawnThroughThePoolAndAShortPayloadIsRefused()
+        {
+            var manager = Manager(out GameObject prefab);
+            try
+            {
+                manager.OnAIEventReceive(EAIEventType.SPAWN, new object[] { "s1", (int)EAIEntityType.GRUMPY, 2f, 3f, "", 1.5f, true, default(EAnimatedEffect), null, null });
+                Assert.True(manager.TryGetEntity("s1", out AIController spawned));
+                Assert.True(spawned.IsSpawned());
+                Assert.True(manager.IsAnyActive(EAIEntityType.GRUMPY));
+
+                manager.OnAIEventReceive(EAIEventType.DESPAWN, new object[] { "s1", (int)EAIEntityType.GRUMPY, (int)EAIStopReason.MANUALLY_STOP, false });
+                Assert.False(spawned.IsSpawned());
+                Assert.False(manager.IsAnyActive(EAIEntityType.GRUMPY));
+                Assert.Throws<Exception>(() => manager.OnAIEventReceive(EAIEventType.MOVEMENT, new object[] { "s1", (int)EAIEntityType.GRUMPY }));
             }
             finally
             {

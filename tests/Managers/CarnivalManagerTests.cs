@@ -217,6 +217,15 @@ namespace Tests.Managers
         {
             var map = Carnival();
             using var stage = new MapScene(map, 2);
+            var voices = new AudioSource[2];
+            for (int i = 0; i < 2; i++)
+            {
+                stage.Players[i].Body2D = stage.Players[i].gameObject.AddComponent<PlayerBody>();
+                stage.Players[i].Body2D.SampleAudioSource = voices[i] = stage.Players[i].gameObject.AddComponent<AudioSource>();
+            }
+            SoundManager.Instance.localPlayerMix = new AudioMixerGroup();
+            SoundManager.Instance.reverbFilteredLocalPlayerNonLocalMix = new AudioMixerGroup();
+            var concussed = (AudioMixerGroup)Get(map, "concussedVoiceMixer");
             try
             {
                 map.OnMapLoad();
@@ -227,6 +236,8 @@ namespace Tests.Managers
 
                 map.WheelOfEffects_OnSpinAttempt(true, EWheelEffects.Concussion);
                 Assert.True(map.WheelOfEffects_IsConcussed());
+                Assert.Same(concussed, voices[0].outputAudioMixerGroup);
+                Assert.Same(concussed, voices[1].outputAudioMixerGroup);
                 Frames.Wait(1f);
                 Assert.True(vignette.active);
                 Assert.InRange(vignette.intensity.value, 0.8f, 0.9f);
@@ -238,6 +249,8 @@ namespace Tests.Managers
 
                 map.WheelOfEffects_ConcussionOver();
                 Assert.False(map.WheelOfEffects_IsConcussed());
+                Assert.Same(SoundManager.LocalPlayerMix, voices[0].outputAudioMixerGroup);
+                Assert.Same(SoundManager.ReverbFilteredLocalPlayerNonLocalMix, voices[1].outputAudioMixerGroup);
             }
             finally
             {

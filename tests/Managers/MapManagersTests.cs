@@ -3,14 +3,24 @@ using Handlers.GameHandlers.SpecialBehaviour;
 using Handlers.GameHandlers.TaskHandlers;
 using Managers;
 using Managers.GameManagers;
+using Handlers;
+using Handlers.Eagleton;
+using Handlers.GameHandlers.SpecialBehaviour.SabotageHandlers;
+using Handlers.Network;
+using Managers.MapManagers;
 using Objects;
+using Photon.Pun;
+using Prefabs.UI.Task_Panels;
+using Prefabs.UI.Task_Panels.Common;
+using System.Collections.Generic;
+using Utilities;
 using UnityEngine;
 using Xunit;
 using static Tests.Fields;
 
 namespace Tests.Managers
 {
-    /// <summary>The smaller maps' own jobs: Bloodhaven's crow effect, the basement's fog, the jungle temple's passages, the lounge's claw machine.</summary>
+    /// <summary>The smaller maps' own jobs: Bloodhaven's crow effect, the basement's fog, the jungle temple's passages, Nexus Colony's features, Black Swan's task panels, Ancient Sands' sandstorm and warlock panel, the lounge's claw machine.</summary>
     public class MapManagersTests
     {
         [Fact]
@@ -105,11 +115,101 @@ namespace Tests.Managers
         }
 
         [Fact]
+        public void NexusColonyTakesItsFeaturesFromTheRoomsModeAndTurnsThemOnAndOffByRPC()
+        {
+            var nexus = Frames.Inactive("nexus colony").AddComponent<NexusColonyManager>();
+            nexus.gameObject.AddComponent<PhotonView>();
+            var shuttle = Frames.Inactive("shuttle").AddComponent<ShuttleMapFeature>();
+            Set(shuttle, "featureIdentifier", EMapFeature.Shuttle);
+            var teleporter = Frames.Inactive("teleporter").AddComponent<TeleporterNexusMapFeature>();
+            Set(teleporter, "featureIdentifier", EMapFeature.Teleporter);
+            Set(teleporter, "teleporters", new SerializableDictionary<string, TeleporterMapFeature.TeleportLocation>());
+            Set(nexus, "shuttleMapFeature", shuttle);
+            Set(nexus, "teleporterNexusMapFeature", teleporter);
+            nexus.gameObject.SetActive(true);
+            var mode = new GameObject("game mode").AddComponent<GameModeController>();
+            mode.SetMapFeatures(new[] { EMapFeature.Shuttle });
+            using var scene = new MapScene(nexus, 1);
+            try
+            {
+                nexus.OnMapLoad();
+                Assert.True(shuttle.IsActive);
+                Assert.False(teleporter.IsEnabled);
+
+                nexus.FeatureEnable(EMapFeature.Teleporter);
+                Assert.True(teleporter.IsEnabled);
+                nexus.FeatureDisable(EMapFeature.Shuttle);
+                Assert.False(shuttle.IsActive);
+            }
+            finally
+            {
+                foreach (var obj in new Object[] { nexus.gameObject, shuttle.gameObject, teleporter.gameObject, mode.gameObject }) Object.DestroyImmediate(obj);
+            }
+        }
+
+        [Fact]
+        public void BlackSwanOpensTheMapsPanelOfALocalTasksKindAndClosesThemAll()
+        {
+            var map = new GameObject("black swan").AddComponent<BlackSwanManager>();
+            var report = Frames.Inactive("daily report").AddComponent<SubmitDailyReport_IO>();
+            Set(report, "buttons", new GameObject[0]);
+            Set(IOActivator.Instance, "panels", new List<TaskPanel> { report });
+            var task = new GameObject("task").AddComponent<GameTask>();
+            task.taskId = "BS_DailyReport";
+            task.taskPanel = Frames.Inactive("task panel").AddComponent<TaskPanelHandler>();
+            Frames.Inactive("its report").AddComponent<SubmitDailyReport_IO>().transform.SetParent(task.taskPanel.transform);
+            try
+            {
+                map.OnLocalTaskAssign(task);
+                Assert.True(report.gameObject.activeSelf);
+                Assert.Same(report, IOActivator.Instance.ActiveEntries["BS_DailyReport"]);
+                map.ClosePanels(true);
+                Assert.False(report.gameObject.activeSelf);
+                Assert.Empty(IOActivator.Instance.ActiveEntries);
+            }
+            finally
+            {
+                Set(IOActivator.Instance, "panels", new List<TaskPanel>());
+                foreach (var obj in new Object[] { map.gameObject, report.gameObject, task.gameObject, task.taskPanel.gameObject }) Object.DestroyImmediate(obj);
+            }
+        }
+
+        [Fact]
+        public void AncientSandsStartsItsSandstormOnTheMapEventAndClosesAnOpenWarlockPanel()
+        {
+            var sands = Frames.Inactive("ancient sands").AddComponent<AncientSandsManager>();
+            var storm = Frames.Inactive("sandstorm").AddComponent<SandstormMapFeature>();
+            var smog = new GameObject("smog").AddComponent<SmogHandler>();
+            var cloud = Frames.Inactive("smog effect");
+            Set(smog, "smogEffect", cloud);
+            Set(storm, "smogHandler", smog);
+            Set(sands, "sandstormMapFeature", storm);
+            var impostorPanel = new GameObject("impostor panel").AddComponent<ImpostorPanelHandler>();
+            sands.warlockPanelHandler = Frames.Inactive("warlock panel").AddComponent<WarlockPanelHandler>();
+            sands.gameObject.SetActive(true);
+            using var scene = new MapScene(sands, 1);
+            try
+            {
+                sands.OnMapLoad();
+                sands.OnMapEventReceive(new object[] { EAncientSandsEvent.SET_SANDSTORM_ACTIVE });
+                Assert.True(storm.IsSandstormOn());
+                Assert.True(cloud.activeSelf);
+
+                sands.ClosePanels(false);
+                Assert.False(impostorPanel.gameObject.activeSelf);
+            }
+            finally
+            {
+                foreach (var obj in new Object[] { sands.gameObject, storm.gameObject, smog.gameObject, cloud, impostorPanel.gameObject, sands.warlockPanelHandler.gameObject }) Object.DestroyImmediate(obj);
+            }
+        }
+
+        [Fact]
         public void TheLoungeOpensTheClawMachinePanel()
         {
             var lounge = new GameObject("lounge").AddComponent<LoungeManager>();
             var claw = Frames.Inactive("claw machine panel");
-            var panels = (System.Collections.Generic.List<UIPanelManager.PanelEntry>)Get(UIPanelManager.Instance, "panels");
+            var panels = (List<UIPanelManager.PanelEntry>)Get(UIPanelManager.Instance, "panels");
             panels.Add(new UIPanelManager.PanelEntry { id = EPanelID.ClawMachine, panel = claw });
             try
             {

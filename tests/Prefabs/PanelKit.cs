@@ -67,6 +67,7 @@ namespace Tests.Prefabs
             cursor.SetActive(false);
             var component = cursor.AddComponent<GamepadCursor>();
             Fields.Set(component, "cursorImage", Image("cursor image", cursor.transform));
+            component.cursorRect = (RectTransform)cursor.transform;
             return component;
         }
 

@@ -1,8 +1,10 @@
 using System.Collections.Generic;
+using System.Linq;
 using Handlers.GameHandlers.PlayerHandlers;
 using Objects.PlayerRoles.Classic;
 using UnityEngine;
 using Xunit;
+using static Tests.Fields;
 
 namespace Tests.Roles
 {
@@ -65,6 +67,27 @@ namespace Tests.Roles
             Assert.True(kill.IsReady);
             RoleStage.Press(kill);
             Assert.True(stage.Players[3].IsDead);
+            Assert.Empty(stage.Errors);
+        }
+
+        [Fact]
+        public void ADealtParasiteTakesAnotherPlayerAsHostAndMovesIntoALivingOneWhenItsHostDies()
+        {
+            using var stage = new RoleStage("parasite-room", 2);
+            var parasite = stage.Deal<Parasite>(stage.Local, RoleType.Parasite);
+            stage.Deal<Goose>(stage.Players[1], RoleType.Goose);
+            stage.Deal<Goose>(stage.Players[2], RoleType.Goose);
+            EngineLoop.RunFrame();
+            stage.Game.StartGame();
+            EngineLoop.RunFrame();
+            var host = stage.Players.Single(player => player.UserID == (string)Get(parasite, "implantedPlayerId"));
+            Assert.NotSame(stage.Local, host);
+
+            stage.Local.Player.CmdCheckMurder(host.Player);
+            stage.Game.OnRoundStartEvent(true);
+            EngineLoop.RunFrame();
+            var other = host == stage.Players[1] ? stage.Players[2] : stage.Players[1];
+            Assert.Equal(other.UserID, (string)Get(parasite, "implantedPlayerId"));
             Assert.Empty(stage.Errors);
         }
     }

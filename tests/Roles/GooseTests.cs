@@ -40,5 +40,26 @@ namespace Tests.Roles
             Assert.True(button.Interactable);
             Assert.Empty(stage.Errors);
         }
+
+        [Fact]
+        public void ADealtMediumHoldsASeanceOnceTheRoundStartsWithTheButtonItCopiedFromTheHud()
+        {
+            using var stage = new RoleStage("medium-room", 2);
+            var medium = stage.Deal<Medium>(stage.Local, RoleType.Medium);
+            stage.Deal<Goose>(stage.Players[1], RoleType.Goose);
+            stage.Deal<Duck>(stage.Players[2], RoleType.Duck);
+            EngineLoop.RunFrame();
+            var button = (UICooldownButton)Get(medium, "button");
+            Assert.False(button.Interactable);
+
+            stage.Game.StartGame();
+            stage.Game.OnRoundStartEvent(true);
+            EngineLoop.RunFrame();
+            RoleStage.Press(button);
+            Assert.True(stage.Game.IsHideAndSeek);
+            Assert.False(button.Interactable);
+            EngineLoop.RunFrame();
+            Assert.Empty(stage.Errors);
+        }
     }
 }

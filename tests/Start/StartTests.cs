@@ -10,14 +10,22 @@ namespace Tests.Start
 {
     public class StartTests
     {
-        /// <summary>Runs the host's start for a number of frames that keep to the clock, as the program does.</summary>
-        static void RunStart(int frames)
+        /// <summary>
+        /// Runs the host's start in frames that keep to the clock, as the program does, until the start-up has reached
+        /// the screen (and, for the first screen, finished loading) or the frames run out.
+        /// </summary>
+        static void RunStart(int screen, int maxFrames = 1800)
         {
             EngineLoop.RealTime = true;
             try
             {
                 Host.Program.Start();
-                EngineLoop.Run(frames);
+                for (int i = 0; i < maxFrames; i++)
+                {
+                    EngineLoop.RunFrame();
+                    var loading = Object.FindObjectOfType<LoadingSceneHandler>();
+                    if (scr_MenuManager.I != null && scr_MenuManager.I.currentMenu == screen && (screen != 0 || loading != null && loading.isLoaded)) break;
+                }
             }
             finally { EngineLoop.RealTime = false; }
         }
@@ -26,6 +34,8 @@ namespace Tests.Start
         static void Unload()
         {
             foreach (GameObject root in SceneManager.GetActiveScene().GetRootGameObjects()) Object.DestroyImmediate(root);
+            // The main manager lives on across scenes.
+            if (MainManager.HasInstance) Object.DestroyImmediate(MainManager.I.gameObject);
             PhotonNetwork.Disconnect();
         }
 
@@ -34,7 +44,7 @@ namespace Tests.Start
         {
             try
             {
-                RunStart(240);
+                RunStart(0);
                 Assert.True(VerificationHandler.I.isSignedIn);
                 Assert.True(MainManager.I.hasLoadedUnlockables);
                 Assert.True(Object.FindObjectOfType<LoadingSceneHandler>().isLoaded);
@@ -50,7 +60,7 @@ namespace Tests.Start
             System.Environment.SetEnvironmentVariable("GAME_BACKEND_VERSION", "1.0.1");
             try
             {
-                RunStart(240);
+                RunStart(4);
                 Assert.Equal(4, scr_MenuManager.I.currentMenu);
                 Assert.False(Object.FindObjectOfType<LoadingSceneHandler>().isLoaded);
             }

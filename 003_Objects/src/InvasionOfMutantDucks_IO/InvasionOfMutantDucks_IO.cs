@@ -294,6 +294,8 @@ namespace InvasionOfMutantDucks_IO
             ComputeInputs();
             // Input is read on every physics step; player must be set.
             player.SetInputs(input);
+            for (int i = 0; i < levels.Length; ++i)
+                if (levels[i] != null && levels[i].gameObject.activeSelf) levels[i].FixedUpdateLevel(input);
         }
 
         private void NextLevel()

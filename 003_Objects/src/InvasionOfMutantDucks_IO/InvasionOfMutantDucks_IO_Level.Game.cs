@@ -57,15 +57,25 @@ namespace InvasionOfMutantDucks_IO
             Data = new InvasionOfMutantDucks_IO_LevelData(1f + Mathf.Max(0, _difficultyLevel - _last), CountEnemies());
         }
 
-        /// <summary>Spawns the player in this level and launches the waves.</summary>
+        /// <summary>Spawns the player in this level, drives its agents on the level's physics steps and launches the waves.</summary>
         public void SetSpawnOrder(InvasionOfMutantDucks_IO_AgentBase _agent)
         {
             player = _agent as InvasionOfMutantDucks_IO_AgentPlayer;
             if (player != null)
                 player.Init(this);
+            OnFixedRefresh += RefreshAgents;
 
             if (waveSystem != null && balancing != null && balancing.Waves != null && balancing.Waves.Length > 0)
                 waveSystem.Init(this, gameConfig, balancing, OnWaveFinished, OnAIKilled);
+        }
+
+        // One physics step of the level's agents, as FixedUpdateLevel raises it: the player, then each enemy still there.
+        private void RefreshAgents()
+        {
+            if (player != null) player.FixedRefresh();
+            if (waveSystem == null || waveSystem.GetWaveAIs() == null) return;
+            foreach (InvasionOfMutantDucks_IO_AgentAI _ai in waveSystem.GetWaveAIs())
+                if (_ai != null) _ai.FixedRefresh();
         }
 
         public void RegisterProjectile(InvasionOfMutantDucks_IO_Projectile _projectile)

@@ -41,6 +41,8 @@ namespace Managers
             holder.AddComponent<UnityEngine.UI.Button>();
             var button = holder.AddComponent<ActionButton>();
             button.graphic = holder.AddComponent<SpriteRenderer>();
+            // Its caption: each button of the HUD's row holds a first child (a cooldown button's Update reads it).
+            new GameObject(name + " Text").transform.SetParent(holder.transform, false);
             return button;
         }
     }

@@ -1087,7 +1087,7 @@ namespace Managers
             
             if (cachedMap is EMap emap)
                 map = emap;
-            else if (cachedMap is int intMap && Enum.IsDefined(typeof(EMap), intMap))
+            else if (cachedMap is int intMap && Enum.IsDefined(typeof(EMap), (EMap)intMap))
                 map = (EMap)intMap;
 
             return map;

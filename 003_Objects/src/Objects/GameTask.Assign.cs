@@ -51,7 +51,8 @@ namespace Objects
 
         public readonly TargetUpdater TargetUpdater = new TargetUpdater();
 
-        [NonSerialized] public string tasksDatabaseKey;
+        /// <summary>The task's key in the catalogue; the copies handed out carry their catalogue task's.</summary>
+        public string tasksDatabaseKey;
         /// <summary>The instance id of the catalogue task this one was copied from.</summary>
         [NonSerialized] public int prefabIndex;
         [NonSerialized] public PlayableEntity playerAuthority;

@@ -12,10 +12,10 @@ namespace APIs.AppSync
 	public static class AppSyncAPI
 	{
 		private static BetterAppSyncClient client;
-		private static readonly Dictionary<string, KeyValuePair<Guid, Action<DataPacket>>> subscriptionQueries;
-		private static readonly Dictionary<string, BetterAppSyncClient> subscriptionClients;
-		private static Dictionary<Guid, BetterAppSyncClient> groupedSubscriptionClients;
-		private static List<string> groupedSubscriptionChannels;
+		private static readonly Dictionary<string, KeyValuePair<Guid, Action<DataPacket>>> subscriptionQueries = new();
+		private static readonly Dictionary<string, BetterAppSyncClient> subscriptionClients = new();
+		private static Dictionary<Guid, BetterAppSyncClient> groupedSubscriptionClients = new();
+		private static List<string> groupedSubscriptionChannels = new();
 		private const int GROUPING_LIMIT = 200;
 		private const string AWS_TEST_URL = "wss://realtime-test.example/graphql";
 		private const string AWS_PROD_URL = "wss://realtime.example/graphql";

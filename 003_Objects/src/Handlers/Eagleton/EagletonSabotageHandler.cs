@@ -503,7 +503,7 @@ namespace Handlers.Eagleton
 
         private void RemoveAnyESSabotage()
         {
-            activeSabotages.Remove(currentSabotageID);
+            activeSabotages.Remove(currentSabotageID.Replace("Completed", "Start"));
 
             // Only Completed IDs arrive here. The Start cases restate the close effects and are
             // not reached through OnCompleteTask.

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Handlers.GameHandlers.PlayerHandlers;
+using Handlers.GameHandlers.TaskHandlers;
 using Objects.PlayerRoles.Classic;
 using Photon.Pun;
 using UnityEngine;
@@ -13,7 +14,8 @@ namespace Managers.GameManagers
     /// the first round. A meeting called (a body reported or the emergency button) stops the round for the
     /// discussion, then the vote; its result ejects the player voted most, if any. After a result, and after a death
     /// or a finished task during a round, a side that has won ends the game and the room goes back to the lobby;
-    /// else the next round starts.
+    /// else the next round starts. The players' roles hear the meeting's start, its vote, the votes they received
+    /// and the game's end (their hooks).
     /// </summary>
     public partial class GameManager
     {
@@ -73,7 +75,7 @@ namespace Managers.GameManagers
             StartGame();
             Debug.Log($"[MATCH] The game starts with {playerEntities.Count} player(s) on {MapManager.CurrentMap}");
             foreach (PlayableEntity player in playerEntities)
-                Debug.Log($"[MATCH] {player.Nickname} plays {(player.PlayerRole != null ? player.PlayerRole.RoleType : RoleType.None)}");
+                Debug.Log($"[MATCH] {NameOf(player.UserID)} plays {(player.PlayerRole != null ? player.PlayerRole.RoleType : RoleType.None)}");
             StartRound();
         }
 
@@ -83,6 +85,11 @@ namespace Managers.GameManagers
             UpdateGameState(GameState.InGame);
             Debug.Log($"[MATCH] Round {RoundNumber} starts");
             OnRoundStartEvent(RoundNumber == 1);
+            if (RoundNumber > 1 || GameplayMapManager.Instance == null) return;
+            // The first round: the map's task handler hands the players their tasks.
+            GameplayMapManager.Instance.tasksHandler.AssignPlayerTasksMaster();
+            foreach (PlayableEntity player in playerEntities)
+                Debug.Log($"[MATCH] {NameOf(player.UserID)} has {player.GetComponent<EntityTaskComponent>().tasks.Count} task(s)");
         }
 
         /// <summary>
@@ -102,6 +109,7 @@ namespace Managers.GameManagers
                 ? $"[MATCH] {NameOf(reporterUserId)} calls an emergency meeting"
                 : $"[MATCH] {NameOf(reporterUserId)} reports the body of {NameOf(bodyUserId)}");
             StartVoting();
+            ForEachRole(role => role.OnMeetingStart(reporterUserId));
             StartCoroutine(RunMeeting());
         }
 
@@ -110,15 +118,19 @@ namespace Managers.GameManagers
             yield return new WaitForSeconds(discussionTime);
             UpdateGameState(GameState.Voting);
             Debug.Log("[MATCH] Voting starts");
+            ForEachRole(role => role.OnMeetingVotingState());
             float end = Time.time + votingTime;
             yield return new WaitUntil(() => Time.time >= end || LivingPlayers.All(player => meetingVotes.ContainsKey(player.UserID)));
 
             UpdateGameState(GameState.Proceeding);
+            // The players voted for receive their votes.
+            foreach (var votes in meetingVotes.Values.Where(voted => !string.IsNullOrEmpty(voted)).GroupBy(voted => voted))
+                if (GetPlayerEntity(votes.Key) is PlayableEntity voted && voted.PlayerRole != null) voted.PlayerRole.OnReceiveVotes(votes.Count());
             string ejectedId = CountVotes(meetingVotes);
             LastEjected = ejectedId != null ? GetPlayerEntity(ejectedId) : null;
             if (LastEjected != null)
             {
-                Debug.Log($"[MATCH] {LastEjected.Nickname} was ejected");
+                Debug.Log($"[MATCH] {NameOf(ejectedId)} was ejected");
                 LastEjected.TurnIntoGhost(EDeathReason.WasEjected);
                 LastEjected.IsDead = true;
                 OnPlayerDeathEvent(false, null, LastEjected);
@@ -140,8 +152,8 @@ namespace Managers.GameManagers
             if (voter == null || !voter.IsAlive) return;
             meetingVotes[voterId] = votedId ?? string.Empty;
             Debug.Log(string.IsNullOrEmpty(votedId)
-                ? $"[MATCH] {voter.Nickname} skips the vote"
-                : $"[MATCH] {voter.Nickname} votes for {NameOf(votedId)}");
+                ? $"[MATCH] {NameOf(voterId)} skips the vote"
+                : $"[MATCH] {NameOf(voterId)} votes for {NameOf(votedId)}");
         }
 
         /// <summary>
@@ -187,6 +199,7 @@ namespace Managers.GameManagers
             UpdateGameState(GameState.Waiting);
             Debug.Log($"[MATCH] The game ends after {RoundNumber} round(s): {(winner == RoleType.Duck ? "the ducks" : "the geese")} win");
             OnGameEndEvent();
+            ForEachRole(role => role.OnEndGame());
             StartCoroutine(BackToLobby());
         }
 
@@ -198,6 +211,15 @@ namespace Managers.GameManagers
             Debug.Log("[MATCH] Back to the lobby");
         }
 
-        private string NameOf(string userId) => GetPlayerEntity(userId) is PlayableEntity player ? player.Nickname : userId;
+        /// <summary>Each player's role hears the match's moment (a meeting's start, its vote, the game's end).</summary>
+        private void ForEachRole(System.Action<Objects.PlayerRoles.GGDRole> hook)
+        {
+            foreach (PlayableEntity player in playerEntities)
+                if (player.PlayerRole != null) hook(player.PlayerRole);
+        }
+
+        /// <summary>A player's nickname; its user id while it has none.</summary>
+        private string NameOf(string userId) =>
+            GetPlayerEntity(userId) is PlayableEntity player && !string.IsNullOrEmpty(player.Nickname) ? player.Nickname : userId;
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers.PlayerManagers;
@@ -33,6 +34,7 @@ namespace Managers.GameManagers
         /// <summary>The player's role is made on this client; the roles are confirmed once every player's is.</summary>
         public void ConfirmRole(string userId)
         {
+            confirmedRolesPlayers ??= new List<string>();
             if (!confirmedRolesPlayers.Contains(userId)) confirmedRolesPlayers.Add(userId);
             rolesAreConfirmed = PlayerController.PlayerControllers.Keys.All(confirmedRolesPlayers.Contains);
         }

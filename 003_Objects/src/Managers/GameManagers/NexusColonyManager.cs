@@ -180,6 +180,7 @@ namespace Managers.GameManagers
         /// <summary>
         /// Invoked by RPC on every client; an identifier that this map does not have is ignored.
         /// </summary>
+        [PunRPC]
         public void FeatureReplication(EMapFeature _feature, bool _isEnabled)
         {
             GetMapFeatures()

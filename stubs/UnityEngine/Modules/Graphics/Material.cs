@@ -8,8 +8,17 @@ namespace UnityEngine
         static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
         static readonly Dictionary<int, object> globals = new Dictionary<int, object>();
 
-        // No shader assets are built here: a shader is known by its name.
-        public static Shader Find(string name) { return new Shader { name = name }; }
+        static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
+
+        // No shader assets are built here: a shader is known by its name, one shader a name (as Unity's Find gives the same asset).
+        public static Shader Find(string name)
+        {
+            lock (found)
+            {
+                if (!found.TryGetValue(name, out Shader shader) || shader == null) found[name] = shader = new Shader { name = name };
+                return shader;
+            }
+        }
 
         internal static int PropertyToID(string name)
         {
@@ -81,6 +90,8 @@ namespace UnityEngine
         public void SetVector(string name, Vector4 value) { SetVector(Shader.PropertyToID(name), value); }
 
         public void SetVector(int nameID, Vector4 value) { properties[nameID] = value; }
+
+        public Vector4 GetVector(string name) { return Get<Vector4>(Shader.PropertyToID(name)); }
 
         public void SetTexture(string name, Texture value) { SetTexture(Shader.PropertyToID(name), value); }
 

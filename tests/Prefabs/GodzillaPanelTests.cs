@@ -1,0 +1,374 @@
+using System.Linq;
+using Prefabs.UI.Task_Panels.Common;
+using Prefabs.UI.Task_Panels.Godzilla;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static Tests.Fields;
+using Task = Prefabs.UI.Task_Panels.Common.Task;
+
+namespace Tests.Prefabs
+{
+    public class GodzillaPanelTests
+    {
+        [Fact]
+        public void GrabMangaABookDroppedOutsideTheBuyAreaPoofsBackAndOneDroppedInItCompletesTheTask()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<GrabManga_IO>(out var go);
+            var held = kit.Image("held book", go.transform);
+            held.rectTransform.sizeDelta = new Vector2(80, 120);
+            held.gameObject.AddComponent<DraggableTaskPanel.DraggableItem>();
+            var books = Enumerable.Range(0, 3).Select(i => kit.Image("book" + i, go.transform)).ToArray();
+            var owner = typeof(GrabManga_IO);
+            var bookType = owner.GetNestedType("MangaBook", System.Reflection.BindingFlags.NonPublic);
+            var shelf = System.Array.CreateInstance(bookType, 3);
+            for (int i = 0; i < 3; i++)
+            {
+                object book = System.Activator.CreateInstance(bookType);
+                Set(book, "symbol", new Sprite { name = "symbol" + i });
+                Set(book, "book", books[i]);
+                shelf.SetValue(book, i);
+            }
+            var note = kit.Image("sticky note", go.transform);
+            Set(panel, "mangaBooks", shelf);
+            Set(panel, "stickyNoteSymbol", note);
+            Set(panel, "topRowXPositions", new[] { -100f, 0f, 100f });
+            Set(panel, "topRowYPosition", 150f);
+            Set(panel, "bottomRowXPositions", new[] { -100f, 0f, 100f });
+            Set(panel, "bottomRowYPosition", -150f);
+            Set(panel, "poofPrefab", kit.Keep(new GameObject("poof")));
+            Set(panel, "mainFrame", kit.Rect("frame", go.transform));
+            go.SetActive(true);
+            var task = go.GetComponent<Task>();
+            Assert.StartsWith("symbol", note.sprite.name);
+
+            // The buy area is the panel's own rect on the screen: away from the held book, a drop poofs.
+            go.transform.position = new Vector3(2000, 2000);
+            panel.OnMangaBookPickup(1);
+            panel.DropMangaBook();
+            Assert.Single(go.GetComponentsInChildren<Transform>().Where(t => t.name.StartsWith("poof")));
+            Assert.False(task.IsComplete);
+
+            go.transform.position = Vector3.zero;
+            panel.OnMangaBookPickup(1);
+            panel.DropMangaBook();
+            Assert.True(task.IsComplete);
+            Frames.Wait(0.5f);
+            Assert.False(go.activeSelf);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void BuyMangaCashOnThePayTriggerPaysOpensTheMangaAndLoopsTheCashCashAwayPaysNothing()
+        {
+            using var kit = new PanelKit();
+            var parent = kit.Rect("shop");
+            var panel = kit.Panel<BuyManga_IO>(out var go);
+            go.transform.SetParent(parent, false);
+            var cash = kit.Image("cash", go.transform);
+            var manga = kit.Image("manga", go.transform);
+            var trigger = kit.Image("pay trigger", go.transform);
+            trigger.rectTransform.position = new Vector3(500, 0);
+            Set(panel, "cash", cash);
+            Set(panel, "manga", manga);
+            Set(panel, "arrow", kit.Image("arrow", go.transform));
+            Set(panel, "payTrigger", trigger);
+            Set(panel, "poofPrefab", kit.Keep(new GameObject("poof")));
+            var animator = go.AddComponent<Animator>();
+            go.SetActive(true);
+            EngineLoop.Run(2);
+
+            panel.PickUpItem(cash);
+            cash.rectTransform.position = new Vector3(300, 0);
+            panel.CheckToPayForManga();
+            Assert.Equal(0, animator.GetInteger("AnimationIndex"));
+            panel.DropItem();
+
+            panel.PickUpItem(cash);
+            cash.rectTransform.position = new Vector3(450, 0);
+            panel.CheckToPayForManga();
+            Assert.Equal(1, animator.GetInteger("AnimationIndex"));
+            EngineLoop.Run(5);
+            Assert.True(cash.color.a < 1f);
+            Assert.True(cash.rectTransform.position.y > 0f);
+            // Faded out, it comes back to its start (here 0) and floats up again.
+            EngineLoop.Run(10);
+            Assert.InRange(cash.rectTransform.position.y, 0f, 0.6f);
+            kit.NoErrors();
+        }
+    
+
+        [Fact]
+        public void EatingRamenEachBiteShowsTheNextStageAtMostOneBiteATenthOfASecondAndEatingItAllStartsTheFailure()
+        {
+            using var kit = new PanelKit();
+            var parent = kit.Rect("shop");
+            var panel = kit.Panel<EatingRamen_IO>(out var go);
+            go.transform.SetParent(parent, false);
+            var food = new EatingRamen_IO.Food { stages = Enumerable.Range(0, 3).Select(i => new EatingRamen_IO.Food.Stage { image = kit.Image("stage" + i, go.transform) }).ToArray() };
+            food.Initialize();
+            var bowl = kit.Add<BoxCollider2D>("bowl", go.transform);
+            Set(panel, "food", food);
+            Set(panel, "foodCollider", bowl);
+            Set(panel, "utensil", kit.Image("chopsticks", go.transform));
+            Set(panel, "utensilSprites", new[] { new Sprite(), new Sprite() });
+            Set(panel, "slurpSound", new[] { new AudioClip(), new AudioClip() });
+            bool failed = false;
+            CollisionController.Engine.OnFailureSequence += () => failed = true;
+            go.SetActive(true);
+
+            panel.Eat();
+            panel.Eat(); // too soon: no second bite
+            Assert.Equal(1, food.CurrentStageIndex);
+            Assert.Equal(Color.white, food.stages[1].image.color);
+            Assert.Equal(0f, food.stages[0].image.color.a);
+            for (int bite = 2; bite <= 3; bite++)
+            {
+                Frames.Wait(0.12f);
+                panel.Eat();
+                Assert.Equal(bite, food.CurrentStageIndex);
+            }
+            Assert.True(failed);
+            Assert.False(bowl.enabled);
+            go.SetActive(false);
+            Assert.Equal(0, food.CurrentStageIndex);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void MopFloorWipingTheSpillFadesItAWipeAt25StepsAndAGoneSpillStopsThePanel()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<MopFloor_IO>(out var go);
+            var mop = kit.Rect("mop", go.transform);
+            mop.gameObject.AddComponent<Image>();
+            mop.gameObject.AddComponent<DraggableTaskPanel.DraggableItem>();
+            var head = kit.Image("mop head", mop);
+            var spill = kit.Image("spill", go.transform);
+            Set(panel, "mop", mop);
+            Set(panel, "mopBottom", head);
+            Set(panel, "spill", spill);
+            Set(panel, "mopSounds", new[] { new AudioClip() });
+            Set(panel, "mainFrame", kit.Rect("frame", go.transform));
+            go.SetActive(true);
+
+            panel.PickUpMop();
+            Assert.True(head.raycastTarget);
+            panel.EnterMopTarget();
+            int wipes = 0;
+            float alpha = 1f;
+            for (int step = 0; step < 2000 && spill.color.a > 0f; step++)
+            {
+                mop.position += new Vector3(step % 2 == 0 ? 30 : -30, 0);
+                EngineLoop.RunFrame();
+                if (spill.color.a < alpha) { wipes++; alpha = spill.color.a; }
+            }
+            Assert.InRange(wipes, 40, 60);
+            Assert.Equal(0f, spill.color.a);
+            Assert.False(go.GetComponent<CanvasGroup>().interactable);
+
+            // Standing still over the spill wipes nothing.
+            spill.color = Color.white;
+            panel.EnterMopTarget();
+            EngineLoop.Run(60);
+            Assert.Equal(Color.white, spill.color);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void SpotTheFakePickingTheFakeSendsThePlayerOffAndCompletesTheTaskAfterThePoof()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<SpotTheFake_IO>(out var go);
+            var items = Enumerable.Range(0, 3).Select(i => kit.Image("item" + i, go.transform)).ToArray();
+            items[1].rectTransform.anchoredPosition = new Vector2(100, 50);
+            Set(panel, "items", items);
+            Set(panel, "itemHighlights", items);
+            var stickman = kit.Add<PlayerStickman>("stickman", go.transform);
+            Set(panel, "playerStickman", stickman);
+            Set(panel, "gamepadTaskHelper", kit.Keep(Frames.Inactive("helper")).AddComponent<GamepadTaskHelper>());
+            go.SetActive(true);
+            items[1].rectTransform.anchoredPosition = Vector2.zero;
+            EngineLoop.Run(2);
+            Assert.Equal(new Vector2(100, 50), items[1].rectTransform.anchoredPosition);
+
+            panel.PickWrongItem();
+            Assert.False(go.GetComponent<Task>().IsComplete);
+            panel.PickCorrectItem();
+            Assert.Equal(new Vector2(0, -2000), ((RectTransform)stickman.transform).anchoredPosition);
+            Frames.Wait(0.3f);
+            Assert.True(go.GetComponent<Task>().IsComplete);
+            Frames.Wait(0.3f);
+            Assert.False(go.activeSelf);
+            kit.NoErrors();
+        }
+    
+
+        [Fact]
+        public void AssembleJetJaguarTheHeadOnlyAttachesOnceTheBodyIsPlacedAndLiftingTheBodyAgainUndoesThat()
+        {
+            using var kit = new PanelKit();
+            var parent = kit.Rect("hangar");
+            var panel = kit.Panel<AssembleJetJaguar>(out var go);
+            go.transform.SetParent(parent, false);
+            var owner = typeof(AssembleJetJaguar);
+            var parts = Enumerable.Range(0, 5).Select(i => kit.Image("part" + i, go.transform)).ToArray();
+            var triggers = Enumerable.Range(0, 5).Select(i => kit.Image("trigger" + i, go.transform)).ToArray();
+            for (int i = 0; i < 5; i++)
+            {
+                parts[i].gameObject.AddComponent<Outline>();
+                parts[i].sprite = Sprite.Create(new Texture2D(4, 4) { name = "Part" }, new Rect(0, 0, 4, 4), Vector2.zero);
+                parts[i].rectTransform.position = new Vector3(-500, 100 * i);
+                triggers[i].rectTransform.position = new Vector3(300, 100 * i);
+            }
+            var partType = owner.GetNestedType("RobotPart", System.Reflection.BindingFlags.NonPublic);
+            var robot = System.Array.CreateInstance(partType, 5);
+            for (int i = 0; i < 5; i++)
+            {
+                object part = System.Activator.CreateInstance(partType);
+                Set(part, "type", (AssembleJetJaguar.RobotPartType)i);
+                Set(part, "image", parts[i]);
+                robot.SetValue(part, i);
+            }
+            var background = kit.Image("background", go.transform);
+            var backgrounds = Enumerable.Range(0, 4).Select(i => new Sprite { name = "background" + i }).ToArray();
+            Set(panel, "robotParts", robot);
+            Set(panel, "attachTriggers", triggers);
+            Set(panel, "background", background);
+            Set(panel, "backgroundSprites", backgrounds);
+            Set(panel, "assembleSounds", new[] { new AudioClip(), new AudioClip() });
+            go.SetActive(true);
+            var dark = parts[0].color;
+            int head = (int)AssembleJetJaguar.RobotPartType.Head, body = (int)AssembleJetJaguar.RobotPartType.Body;
+
+            void Attach(int index, float distance)
+            {
+                panel.PickUpRobotPart(parts[index]);
+                parts[index].rectTransform.position = triggers[index].rectTransform.position + new Vector3(distance, 0);
+                panel.CheckToAttachRobotPart(index);
+                panel.DropRobotPart();
+            }
+
+            // A placed part loses its outline.
+            var headOutline = parts[head].GetComponent<Outline>();
+            Attach(head, 0);
+            Assert.True(headOutline.enabled);
+            Attach(body, 150);
+            Assert.Equal(dark, parts[body].color);
+            Attach(body, 50);
+            Assert.Equal(Color.white, parts[body].color);
+            Assert.False(parts[body].GetComponent<Outline>().enabled);
+            Assert.Same(backgrounds[0], background.sprite);
+            Attach(head, 0);
+            Assert.False(headOutline.enabled);
+
+            headOutline.enabled = true;
+            panel.PickUpRobotPart(parts[body]);
+            panel.DropRobotPart();
+            Attach(head, 0);
+            Assert.True(headOutline.enabled);
+            kit.NoErrors();
+        }
+    
+
+        [Fact]
+        public void ShopForToysTheToyTakenFromTheCounterGoesOnTheListDroppingItThereBuysItThenTheSecondOne()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<ShopForToys_IO>(out var go);
+            var owner = typeof(ShopForToys_IO);
+            var boxType = owner.GetNestedType("ToyBox", System.Reflection.BindingFlags.NonPublic);
+            System.Array Boxes(string name, bool regions)
+            {
+                var boxes = System.Array.CreateInstance(boxType, 3);
+                for (int i = 0; i < 3; i++)
+                {
+                    var image = kit.Image(name + i, go.transform);
+                    image.rectTransform.anchoredPosition = new Vector2(-300 + 100 * i, 0);
+                    if (regions) kit.Image("number", kit.Rect("Text Regions", image.transform));
+                    object box = System.Activator.CreateInstance(boxType);
+                    Set(box, "image", image);
+                    boxes.SetValue(box, i);
+                }
+                return boxes;
+            }
+            var shelf = Boxes("toy", true);
+            var list = Boxes("listed", false);
+            Image ImageOf(System.Array boxes, int i) => (Image)Get(boxes.GetValue(i), "image");
+            var toySprites = Enumerable.Range(0, 7).Select(i => new Sprite { name = "toy" + i }).ToArray();
+            Set(panel, "toysOnShelf", shelf);
+            Set(panel, "toysOnList", list);
+            Set(panel, "toySprites", toySprites);
+            Set(panel, "poofPrefab", kit.Keep(new GameObject("poof")));
+            Set(panel, "mainFrame", kit.Rect("frame", go.transform));
+            go.SetActive(true);
+            var shelfToys = Enumerable.Range(0, 3).Select(i => ImageOf(shelf, i)).ToArray();
+            Assert.All(shelfToys, toy => Assert.NotSame(toySprites[0], toy.sprite));
+            // The shelf's toys are drawn at random; the second toy is made another kind than the first.
+            var placed = (System.Array)Get(panel, "toysOnShelf");
+            object second = placed.GetValue(1);
+            int kind = (System.Convert.ToInt32(Get(placed.GetValue(0), "type")) % 6) + 1;
+            Set(second, "type", System.Enum.ToObject(owner.GetNestedType("ToyType", System.Reflection.BindingFlags.NonPublic), kind));
+            placed.SetValue(second, 1);
+            shelfToys[1].sprite = toySprites[kind];
+
+            void Buy(int toy, Vector2 at)
+            {
+                shelfToys[toy].rectTransform.anchoredPosition = at;
+                panel.PickUpToy(shelfToys[toy].gameObject);
+                panel.DropToy();
+            }
+
+            // Taken from the counter (right of x 230) the toy is listed; dropped there it is bought and goes back.
+            Buy(0, new Vector2(300, 0));
+            Assert.Same(shelfToys[0].sprite, ImageOf(list, 0).sprite);
+            Assert.False(ImageOf(list, 0).gameObject.activeSelf);
+            Assert.Equal(new Vector2(-300, 0), shelfToys[0].rectTransform.anchoredPosition);
+            Assert.Single(go.GetComponentsInChildren<Transform>().Where(t => t.name.StartsWith("poof")));
+
+            Buy(1, new Vector2(100, 0));
+            Assert.True(ImageOf(list, 1).gameObject.activeSelf);
+            Buy(1, new Vector2(300, 500));
+            Assert.True(ImageOf(list, 1).gameObject.activeSelf);
+            Buy(1, new Vector2(300, 0));
+            Assert.Same(shelfToys[1].sprite, ImageOf(list, 1).sprite);
+            Assert.False(ImageOf(list, 1).gameObject.activeSelf);
+            kit.NoErrors();
+        }
+    
+
+        [Fact]
+        public void GodzillaWarningTheCircleClosesInOnTheTargetBuildingAndCentredThereTheCrewWins()
+        {
+            using var kit = new PanelKit();
+            var camera = kit.Keep(new GameObject("camera") { tag = "MainCamera" }).AddComponent<Camera>();
+            var panel = kit.Panel<GodzillaWarning_IO>(out var go);
+            var ellipse = kit.Image("ellipse", go.transform);
+            var owner = typeof(GodzillaWarning_IO);
+            var buildingType = owner.GetNestedType("TargetUIBuilding", System.Reflection.BindingFlags.NonPublic);
+            var buildings = System.Array.CreateInstance(buildingType, 2);
+            for (int i = 0; i < 2; i++)
+            {
+                object building = System.Activator.CreateInstance(buildingType);
+                Set(building, "position", new Vector2(3 * i, 2 * i));
+                buildings.SetValue(building, i);
+            }
+            Set(panel, "ellipse", ellipse);
+            Set(panel, "targetUIBuildings", buildings);
+            CollisionController.Winner = false;
+            panel.SetInfo(1, Time.time);
+            go.SetActive(true);
+            var target = camera.WorldToScreenPoint(new Vector2(3, 2));
+
+            EngineLoop.Run(6);
+            Assert.InRange(ellipse.rectTransform.sizeDelta.x, 2000f, 2599f);
+            Assert.False(CollisionController.Winner);
+            Frames.Wait(2f);
+            Assert.True(Vector3.Distance(target, ellipse.rectTransform.position) <= 25f);
+            Assert.True(CollisionController.Winner);
+            CollisionController.Winner = false;
+            kit.NoErrors();
+        }
+    }
+}

@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static Tests.Fields;
+using Object = UnityEngine.Object;
+
+namespace Tests.TopLevel
+{
+    public class BattlePassPanelHandlerTests
+    {
+        internal static ModularUIButtonHandler Button(Component parent, string name)
+        {
+            GameObject go = Parts.Child(parent, name);
+            var button = Parts.Fill(go.AddComponent<ModularUIButtonHandler>());
+            button.colorLibrary = new Color[5];
+            foreach (string group in new[] { "selectedObjs", "nonSelectedObjs", "inactiveObjs" }) Set(button, group, new GameObject[0]);
+            return button;
+        }
+
+        [Fact]
+        public void OnOpenThePanelReadsThePlayersPassesAndMakesTabsOnlyForTheRunningOne()
+        {
+            var prefabs = Frames.Inactive("prefabs");
+            var tabObject = new GameObject("tab");
+            tabObject.transform.SetParent(prefabs.transform);
+            var tab = Parts.Fill(tabObject.AddComponent<BattlePassTabHandler>());
+            var tabButton = Parts.Fill(Parts.Child(tab, "tabButton").AddComponent<FullScreenTabUIButtonHandler>());
+            Set(tab, "tabHandler", tabButton);
+            GameObject go = Frames.Inactive("battlePass");
+            var panel = Parts.Fill(go.AddComponent<BattlePassPanelHandler>());
+            Set(panel, "flightPassTabPrefab", tab);
+            foreach (string name in new[] { "setActiveButtonModular", "purchaseButtonModular" }) Set(panel, name, Button(panel, name));
+            Set(panel, "passRewards", new BattlePassRewardHandler[0]);
+            Set(panel, "archiveHandlers", new BattlePassArchiveHandler[0]);
+            Set(panel, "currencyHandlers", new CurrencyCustomizationHandler[0]);
+            Set(panel, "infoPages", new GameObject[0]);
+            long now = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            PlayerDataManager.playerData.flightPass["spring"] = new FlightPass { id = "spring", name = "Spring Flight", endDate = now + 86400, rewards = new Dictionary<string, FlightPassReward>() };
+            PlayerDataManager.playerData.flightPass["winter"] = new FlightPass { id = "winter", name = "Winter Flight", endDate = now - 86400 * 30, rewards = new Dictionary<string, FlightPassReward>() };
+            using var errors = new LoggedExceptions();
+            try
+            {
+                go.SetActive(true);
+                Frames.Wait(0.5f);
+                Assert.True(errors.Count == 0, string.Join("\n", errors));
+                var tabs = ((Transform)Get(panel, "tabContainer")).GetComponentsInChildren<BattlePassTabHandler>(true);
+                // The current pass's tab comes first; as a running pass it gets a second, untracked one.
+                Assert.All(tabs, t => Assert.Equal("spring", t.FlightPass.Id));
+                Assert.Equal("Spring Flight", ((TMPro.TMP_Text)Get(tabs[0].TabHandler, "headerText")).text);
+                Assert.Equal("23 hours and 59 minutes left", tabs[0].TabHandler.StatusText.text);
+                Assert.True(errors.Count == 0, string.Join("\n", errors));
+            }
+            finally
+            {
+                PlayerDataManager.playerData = new PlayerData();
+                Object.DestroyImmediate(go);
+                Object.DestroyImmediate(prefabs);
+            }
+        }
+    }
+}
