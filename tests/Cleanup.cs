@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using Photon.Pun;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit.Sdk;
 
 // The engine's objects, clock mode and network room are static: what one test leaves there reaches the next one.
@@ -11,20 +12,42 @@ using Xunit.Sdk;
 
 namespace Tests
 {
-    /// <summary>After each test, destroys the objects it left, forgets them in static fields and leaves its room.</summary>
+    /// <summary>After each test, destroys the objects it left, loads the start scene alone, forgets them in static fields, clears its saved settings and quit request, and leaves its room.</summary>
     [AttributeUsage(AttributeTargets.Assembly)]
     public sealed class CleanEngineAttribute : BeforeAfterTestAttribute
     {
+        /// <summary>The run's saved data (PlayerPrefs, files) goes in a folder of its own, not the one other runs and the program leave theirs in.</summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void OwnDataFolder()
+        {
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "tests-data-" + Environment.ProcessId);
+            if (System.IO.Directory.Exists(folder)) System.IO.Directory.Delete(folder, true);
+            Environment.SetEnvironmentVariable("ENGINE_PERSISTENT_DATA_PATH", folder);
+            AppDomain.CurrentDomain.ProcessExit += (_, _) => { try { System.IO.Directory.Delete(folder, true); } catch (System.IO.IOException) { } };
+        }
+
         public override void After(MethodInfo methodUnderTest)
         {
-            foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>(true))
-                if (go != null && go.transform.parent == null) UnityEngine.Object.DestroyImmediate(go);
+            EngineLoop.RealTime = false;
+            DestroyRoots();
+            // Scene loads the test asked for complete now, not in the next test's first frame; then the start scene
+            // alone is loaded again (a lobby or map loaded beside it would hide the next test's own).
+            SceneManager.LoadScene(0);
+            EngineLoop.RunFrame();
+            DestroyRoots();
             // A singleton's static instance (Singleton<T>.instance, FirebaseAPIsHandler.instance...) left on a destroyed
             // object is no C# null: `??` and `is null` would hand the next test the dead one, as in a fresh start it is null.
             foreach (FieldInfo field in ObjectStatics())
                 if (field.GetValue(null) is UnityEngine.Object o && !o) field.SetValue(null, null);
-            EngineLoop.RealTime = false;
+            PlayerPrefs.DeleteAll();
+            EngineLoop.QuitRequested = false;
             if (PhotonNetwork.InRoom) PhotonNetwork.LeaveRoom();
+        }
+
+        static void DestroyRoots()
+        {
+            foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>(true))
+                if (go != null && go.transform.parent == null) UnityEngine.Object.DestroyImmediate(go);
         }
 
         static int assemblyCount;

@@ -18,19 +18,28 @@ public static class NetworkTasks
 
     public static bool IsCompleted(string task) => completed.Contains(task);
 
-    /// <summary>Completes the task, then closes its panel at once.</summary>
+    /// <summary>Completes the task (the Task of the panel closing), then closes its panel at once.</summary>
     public static void CompleteTask(string task, Action<float> close)
     {
         completed.Add(task);
         OnTaskCompleted?.Invoke(task);
+        CompletePanelTask(close);
         close?.Invoke(0f);
     }
 
-    /// <summary>Completes the task, then calls the panel's completion.</summary>
+    /// <summary>Completes the task (the Task of the panel called back), then calls the panel's completion.</summary>
     public static void CompleteTask(string task, Action onCompleted)
     {
         completed.Add(task);
         OnTaskCompleted?.Invoke(task);
+        CompletePanelTask(onCompleted);
         onCompleted?.Invoke();
+    }
+
+    /// <summary>The panel whose callback it is has won: its Task (and its round's task) is done.</summary>
+    private static void CompletePanelTask(Delegate callback)
+    {
+        if (callback?.Target is UnityEngine.Component panel && panel.TryGetComponent(out Prefabs.UI.Task_Panels.Common.Task done))
+            done.CompleteTask();
     }
 }

@@ -215,9 +215,8 @@ public partial class TrimShrubs : DraggableTaskPanel, IGamepadCursor {
 
   private void CheckWinCondition() {
     for(int i = 0; i < leaves.Length; i++) {
-      // Every leaf is checked, including hidden ones, so any inactive leaf whose collider is still
-      // disabled blocks completion.
-      if(leafColliders[i].enabled == false) {
+      // Only the shown leaves can be cut, so a hidden leaf's disabled collider doesn't block completion.
+      if(leaves[i].activeInHierarchy && leafColliders[i].enabled == false) {
         return;
       }
     }

@@ -22,7 +22,7 @@ namespace Tests.Managers
         [Fact]
         public void MeetingCountdownsCountTheirWholeSecondOffsetDownAndMayGoNegativeWhileCooldownsStopAtZero()
         {
-            double now = PhotonNetwork.Time * 1000;
+            double now = System.Math.Round(PhotonNetwork.Time * 1000); // whole milliseconds, as the server clock counts
             var manager = Make(now - 12000 - 30999,
                 (ETimerName.MEETING_VOTING_END_TIME, now - 12000, 0f),
                 (ETimerName.MEETING_DISCUSSION_END_TIME, now - 37999, 0f),
@@ -58,7 +58,7 @@ namespace Tests.Managers
         [Fact]
         public void ElapsedTimersLeaveOutTheTimeTheyWerePaused()
         {
-            double now = PhotonNetwork.Time * 1000;
+            double now = System.Math.Round(PhotonNetwork.Time * 1000); // whole milliseconds, as the server clock counts
             var manager = Make(now, (ETimerName.GAMEPLAY_ELAPSED_TIME, now - 60000, 20000f), (ETimerName.LAST_SABOTAGE_TIME, now - 9000, 0f));
 
             Assert.InRange(manager.GetGameplayTimeElapsed(), 39.99f, 40.2f);
@@ -74,7 +74,7 @@ namespace Tests.Managers
             try
             {
                 host.ConnectToRegionMaster("eu");
-                double now = PhotonNetwork.Time * 1000;
+                double now = System.Math.Round(PhotonNetwork.Time * 1000); // whole milliseconds, as the server clock counts
                 Hashtable Timer(double at) => new Hashtable { { 0, at }, { 1, 0f }, { 2, 0f } };
                 var timers = new Hashtable
                 {

@@ -370,5 +370,79 @@ namespace Tests.Prefabs
             CollisionController.Winner = false;
             kit.NoErrors();
         }
+
+        [Fact]
+        public void ServePatronsTheOrderShowsAfterTenSecondsAPickedIngredientDroppedAboveTheSlotGoesOnTheNoteAndServingCompletesTheRoundsTask()
+        {
+            using var kit = new PanelKit();
+            kit.Keep(Parts.TaskInput().gameObject);
+            var panel = kit.Panel<ServePatrons_IO>(out var go);
+            Sprite[] Sprites(string name) => Enumerable.Range(0, 3).Select(i => new Sprite { name = name + i }).ToArray();
+            var picked = Sprites("picked");
+            var recipeSprites = Sprites("recipe");
+            var ingredients = Enumerable.Range(0, 3).Select(i => new ServePatrons_IO.IngredientData { id = i.ToString(), spritePicked = picked[i], recipeSprite = recipeSprites[i] }).ToList();
+            var dish = new Sprite { name = "ramen" };
+            var recipe = new ServePatrons_IO.RecipeData { id = "ramen", sprite = dish, ingredients = new System.Collections.Generic.List<string> { "0", "2" } };
+            var triggers = Enumerable.Range(0, 3).Select(i => kit.Add<UnityEngine.EventSystems.EventTrigger>("ingredient" + i, go.transform)).ToArray();
+            var notes = Enumerable.Range(0, 3).Select(i =>
+            {
+                var note = kit.Image("note" + i, go.transform);
+                for (int c = 0; c < 3; c++) kit.Image("mark" + c, note.transform);
+                return note;
+            }).ToArray();
+            var done = Enumerable.Range(0, 2).Select(i => kit.Image("done" + i, go.transform).gameObject).ToArray();
+            var slot = kit.Rect("drop slot", go.transform);
+            var held = kit.Image("held ingredient", go.transform);
+            held.rectTransform.anchoredPosition = new Vector2(0, 50);
+            var order = kit.Image("order", go.transform);
+            var food = kit.Image("final food", go.transform);
+            var counter = kit.Text("orders left", go.transform);
+            Set(panel, "mainFrame", kit.Rect("frame", go.transform));
+            Set(panel, "gamepadSelectionHelper", kit.Keep(Frames.Inactive("helper")).AddComponent<GamepadTaskHelper>());
+            Set(panel, "ingredients", ingredients);
+            Set(panel, "recipes", new System.Collections.Generic.List<ServePatrons_IO.RecipeData> { recipe });
+            Set(panel, "ingredientTriggers", triggers);
+            Set(panel, "speechBubbleImage", kit.Image("bubble", go.transform));
+            Set(panel, "orderImage", order);
+            Set(panel, "assembleArea", kit.Rect("assemble", go.transform));
+            Set(panel, "dropIngredientSlot", new ServePatrons_IO.DropIngredientSlot { eventTrigger = slot.gameObject.AddComponent<UnityEngine.EventSystems.EventTrigger>(), rectTransform = slot });
+            Set(panel, "finalFoodImage", food);
+            Set(panel, "ordersLeftToServe", counter);
+            Set(panel, "draggableIngredient", new ServePatrons_IO.DraggableIngredient { rectTransform = held.rectTransform, ingredientImage = held });
+            Set(panel, "noteIngredients", notes);
+            Set(panel, "completedNoteIngredients", done);
+            Set(panel, "ingredientsNote", kit.Rect("note", go.transform).gameObject);
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            Assert.Equal("Orders: 0/2", counter.text);
+            Assert.False(held.gameObject.activeSelf);
+
+            Frames.Wait(9.9f);
+            Assert.Null(order.sprite);
+            Frames.Wait(0.2f);
+            Assert.Same(dish, order.sprite);
+
+            // Hovering an ingredient picks it up; taken off it above the slot, it goes on the note.
+            var pointer = new UnityEngine.EventSystems.PointerEventData(null);
+            triggers[0].OnPointerEnter(pointer);
+            Assert.True(held.gameObject.activeSelf);
+            Assert.Same(picked[0], held.sprite);
+            triggers[0].OnPointerExit(pointer);
+            Assert.False(held.gameObject.activeSelf);
+            Assert.True(notes[0].transform.GetChild(0).gameObject.activeSelf);
+            Assert.True(done[0].activeSelf);
+            Assert.Same(recipeSprites[0], done[0].GetComponent<Image>().sprite);
+            Assert.True(notes[1].transform.GetChild(0).gameObject.activeSelf);
+
+            // Hovering the dish previews the order; dragging it serves the patron.
+            food.GetComponent<UnityEngine.EventSystems.EventTrigger>().OnPointerEnter(pointer);
+            Assert.Same(dish, food.sprite);
+            Assert.False(task.IsComplete);
+            food.GetComponent<UnityEngine.EventSystems.EventTrigger>().OnDrag(pointer);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
     }
 }

@@ -27,8 +27,6 @@ namespace Tests.TopLevel
             if (data != null) Object.DestroyImmediate(data.gameObject);
             PlayerPrefs.DeleteKey(PrefKeys.TUTORIAL_STATE);
             PopupManager.Press(1);
-            // A ban popup's button restarts the game: its scene load runs here, not in the next test.
-            EngineLoop.RunFrame();
             Clippy.currentTutorialState = EClippyTutorialState.None;
         }
 

@@ -20,7 +20,7 @@ using Random = UnityEngine.Random;
 
 namespace Handlers.CommonHandlers
 {
-    public class ChatPanelHandler : MonoBehaviour
+    public partial class ChatPanelHandler : MonoBehaviour
     {
         [Separator("Prefabs")]
         [SerializeField] private GameObject messagePrefab;

@@ -84,8 +84,8 @@ public abstract partial class DraggableTaskPanel
 
     public partial class DraggableItem
     {
-        /// <summary>The object dragged.</summary>
-        public GameObject draggableItem => gameObject;
+        /// <summary>The object dragged (the item's own: the private gameObject field of DraggableItem is another).</summary>
+        public GameObject draggableItem => ((Component)this).gameObject;
 
         /// <summary>The image the dragged object shows.</summary>
         public Image draggableImage => ObjImage;

@@ -38,7 +38,9 @@ public abstract partial class TaskPanel : MonoBehaviour
     public const float DEFAULT_CLOSE_DELAY = 0.25f;
 
     protected bool HasInitialized {get; private set;}
-    protected TaskPanelHandler parentTaskPanelHandler;
+    // The task panel window that holds the panel, found on first use: the field is not serialized and nothing else sets it.
+    protected TaskPanelHandler parentTaskPanelHandler { get => parentHandler ? parentHandler : parentHandler = GetComponentInParent<TaskPanelHandler>(true); set => parentHandler = value; }
+    private TaskPanelHandler parentHandler;
     public event Action<bool> OnComplete;
     protected AudioSource source;
     // The panel's own AudioSource, found on first use: the field is not serialized and nothing else sets it.

@@ -1,0 +1,54 @@
+using Tests.Prefabs;
+using UnityEngine;
+using Xunit;
+using static Tests.Fields;
+using Task = Prefabs.UI.Task_Panels.Common.Task;
+
+namespace Tests.TopLevel
+{
+    public class TossCoinIntoWaterTests
+    {
+        [Fact]
+        public void TheCoinLetGoBelowTheLedgeHitsTheWaterOnceShowsAFortuneAndFiveSecondsLaterTheTaskIsDoneAndThePanelShut()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<TossCoinIntoWater>(out var go);
+            var ledge = kit.Rect("ledge", go.transform);
+            ledge.position = new Vector3(0, 100);
+            var coin = kit.Image("coin", go.transform);
+            coin.transform.position = new Vector3(50, 200);
+            var mask = kit.Rect("coin mask", go.transform).gameObject;
+            mask.SetActive(false);
+            var fortune = kit.Text("fortune", go.transform);
+            Set(panel, "ledgeTrigger", ledge);
+            Set(panel, "coinMask", mask.transform);
+            Set(panel, "coinObject", coin.gameObject);
+            Set(panel, "coinImage", coin);
+            Set(panel, "fortuneText", fortune);
+            Set(panel, "fortuneTexts", new[] { "fortune_a", "fortune_b" });
+            Set(panel, "fortuneKeys", new[] { "A", "B" });
+            Set(panel, "sfx", kit.Add<SfxGroup>("sfx", go.transform));
+            Set(panel, "mainFrame", kit.Rect("frame", go.transform));
+            kit.TaskFor(go).ToggleInteract();
+            Assert.False(fortune.gameObject.activeSelf);
+
+            panel.PickupCoin();
+            EngineLoop.Run(2);
+            Assert.True(coin.enabled);
+            coin.transform.position = new Vector3(50, 60);
+            panel.ReleaseCoin();
+            EngineLoop.Run(1);
+            Assert.False(coin.enabled);
+            Assert.True(mask.activeSelf);
+            Assert.Contains(fortune.gameObject.name, new[] { "A", "B" });
+            Assert.Equal(300f, fortune.rectTransform.anchoredPosition.y, 0);
+
+            Frames.Wait(4.8f);
+            Assert.False(go.GetComponent<Task>().IsComplete);
+            Frames.Wait(0.3f);
+            Assert.True(go.GetComponent<Task>().IsComplete);
+            Assert.False(go.activeInHierarchy);
+            kit.NoErrors();
+        }
+    }
+}

@@ -1,0 +1,57 @@
+using System.Linq;
+using Tests.Prefabs;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using Xunit;
+using static Tests.Fields;
+using Task = Prefabs.UI.Task_Panels.Common.Task;
+
+namespace Tests.TopLevel
+{
+    public class WipeChalkboardTests
+    {
+        [Fact]
+        public void ClicksWithTheClothOverTheDrawingWipeItASpriteAtATimeAtMostTwiceASecondAndPastTheLastCompleteTheTask()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<WipeChalkboard>(out var go);
+            var drawing = kit.Image("drawing", go.transform);
+            drawing.rectTransform.sizeDelta = new Vector2(400, 400);
+            drawing.transform.position = new Vector3(300, 300);
+            var sprites = Enumerable.Range(0, 3).Select(i => Sprite.Create(new Texture2D(40, 10 * (i + 1)), new Rect(0, 0, 40, 10 * (i + 1)), Vector2.zero)).ToArray();
+            drawing.sprite = sprites[0];
+            var poof = kit.Keep(Frames.Inactive("poof"));
+            Set(panel, "drawing", drawing);
+            Set(panel, "drawingSprites", sprites);
+            Set(panel, "heldItemImage", kit.Image("cloth", go.transform));
+            Set(panel, "poofPrefab", poof);
+            Set(panel, "poofSource", kit.Add<AudioSource>("poof sound", go.transform));
+            Set(panel, "sfx", kit.Add<SfxGroup>("sfx", go.transform));
+            Set(panel, "startedWithClothItem", true);
+            Set(panel, "mainFrame", kit.Rect("frame", go.transform));
+            kit.TaskFor(go).ToggleInteract();
+            var task = go.GetComponent<Task>();
+            void Click() { InputQueue.Press("<Mouse>/leftButton"); EngineLoop.Run(1); InputQueue.Release("<Mouse>/leftButton"); EngineLoop.Run(1); }
+            try
+            {
+                InputQueue.Move("<Mouse>/position", new Vector2(320, 310));
+                Click();
+                Assert.Same(sprites[1], drawing.sprite);
+                Assert.Equal(new Vector2(400, 200), drawing.rectTransform.sizeDelta);
+                Assert.Single(go.GetComponentsInChildren<Transform>(true), t => t.name.StartsWith("poof("));
+                Click();
+                Assert.Same(sprites[1], drawing.sprite);
+
+                Frames.Wait(0.5f);
+                Click();
+                Assert.Same(sprites[2], drawing.sprite);
+                Assert.False(task.IsComplete);
+                Frames.Wait(0.5f);
+                Click();
+                Assert.True(task.IsComplete);
+                kit.NoErrors();
+            }
+            finally { InputQueue.Release("<Mouse>/leftButton"); EngineLoop.RunFrame(); }
+        }
+    }
+}
