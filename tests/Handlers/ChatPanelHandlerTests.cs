@@ -19,45 +19,25 @@ namespace Tests.Handlers
     public class ChatPanelHandlerTests
     {
         [Fact]
-        public void TheOpenedChatSendsWhatIsTypedToTheRoomOnceThenClosesWhenItsAnimationEnds()
+        public void TheOpenedChatCountsAsAnOpenPanelAndTakesInputUntilItClosesWhenItsAnimationEnds()
         {
             var panels = new GameObject("scene panels").AddComponent<ScenePanelsHandler>();
-            var chat = new GameObject("chat").AddComponent<ChatManager>();
             var panel = UIParts.Prefab<ChatPanelHandler>("chat panel");
-            ((GameObject)Get(panel, "sendMessageIcon")).AddComponent<Image>();
             var group = (CanvasGroup)Get(panel, "panelCanvasGroup");
             int opened = 0;
             panel.OnChatPanelOpened += () => opened++;
-            PhotonNetwork.ConnectToRegion("eu");
-            PhotonNetwork.CreateRoom("chat-room");
-            try
-            {
-                panel.OpenPanel();
-                Assert.True(panel.IsPanelOpened());
-                Assert.True(panels.IsPanelOpen("chat panel"));
-                Assert.True(group.interactable);
-                Assert.Equal(1, opened);
 
-                panel.SetChatMessage("hello geese");
-                panel.OnTyping();
-                var send = ((ModularUIButtonHandler)Get(panel, "sendButton")).button;
-                Assert.True(send.interactable);
-                panel.SendChatMessage();
-                Assert.False(send.interactable);
-                panel.SendChatMessage();
-                Frames.Wait(0.6f);
-                Assert.Equal(2, chat.MessageCount); // the message, and "Processing, please wait..."
+            panel.OpenPanel();
+            Assert.True(panel.IsPanelOpened());
+            Assert.True(panels.IsPanelOpen("chat panel"));
+            Assert.True(group.interactable);
+            Assert.Equal(1, opened);
 
-                panel.ClosePanel();
-                Assert.False(group.interactable);
-                Assert.False(panels.IsPanelOpen("chat panel"));
-                panel.AnimationEvent_DisablePanel();
-                Assert.False(panel.IsPanelOpened());
-            }
-            finally
-            {
-                PhotonNetwork.Disconnect();
-            }
+            panel.ClosePanel();
+            Assert.False(group.interactable);
+            Assert.False(panels.IsPanelOpen("chat panel"));
+            panel.AnimationEvent_DisablePanel();
+            Assert.False(panel.IsPanelOpened());
         }
 
         [Fact]
@@ -92,6 +72,7 @@ namespace Tests.Handlers
                 Frames.Wait(0.1f);
                 panel.SetChatMessage("honk");
                 panel.OnTyping();
+                panel.SendChatMessage();
                 panel.SendChatMessage();
                 PhotonNetwork.RaiseEvent(ChatManager.CHAT_MESSAGE_EVENT, new object[] { other.UserID, "quack" },
                     new RaiseEventOptions { Receivers = ReceiverGroup.All }, SendOptions.SendReliable);

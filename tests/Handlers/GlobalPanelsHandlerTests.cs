@@ -64,5 +64,18 @@ namespace Tests.Handlers
             }
             finally { ServerSettings.UserPurchaseRequestPending = false; }
         }
+
+        [Fact]
+        public void AServerErrorIsToldInThePlayersWordsAndAnyOtherErrorAsItCame()
+        {
+            GlobalPanelsHandler panels = Panels();
+
+            Assert.Equal("This item is currently not available.", panels.ParseErrorDescription("{\"successfulLoginTitleBar\":{}} 404"));
+            Assert.Equal("Poor connection! Retry the action and Check your network.", panels.ParseErrorDescription("Timed out"));
+            Assert.Equal("Poor connection! Retry the action and Check your network.", panels.ParseErrorDescription("UnityWebRequestException: 500"));
+            Assert.Equal("An unexpected error occurred. Please check your connection and try again.",
+                panels.ParseErrorDescription("An unexpected error occurred on a send."));
+            Assert.Equal("Banned word", panels.ParseErrorDescription("Banned word"));
+        }
     }
 }

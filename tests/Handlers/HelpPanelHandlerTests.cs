@@ -1,7 +1,10 @@
+using System;
+using System.Linq;
 using Handlers.SettingsHandler;
 using Photon.Pun;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 using static Tests.Fields;
 
@@ -50,6 +53,39 @@ namespace Tests.Handlers
                 PhotonNetwork.Disconnect();
                 GUIUtility.systemCopyBuffer = "";
             }
+        }
+
+        [Fact]
+        public void TheHelpsTabsOpenTheirPagesWithTheRolesOnTheSabotagesPageWhileTheModesScreenIsThereAndOnlyTheRolesWithoutIt()
+        {
+            var settingsPanel = Parts.Lists(Frames.Inactive("settings panel").AddComponent<NewSettingsPanelHandler>());
+            settingsPanel.gameObject.SetActive(true);
+            new GameObject("event system").AddComponent<EventSystem>();
+            var help = UIParts.Prefab<HelpPanelHandler>("help panel");
+            var pages = Enum.GetNames(typeof(HelpPanelHandler.EHelpPanelButton)).Select(page => Parts.Child(help, page)).ToArray();
+            Set(help, "containers", pages);
+            help.gameObject.SetActive(true);
+            var border = (GameObject)Get(help, "border");
+            var code = (GameObject)Get(help, "roomIdContainer");
+            bool[] Shown() => pages.Select(page => page.activeSelf).ToArray();
+
+            help.SetContainerActive(HelpPanelHandler.EHelpPanelButton.Info);
+            Assert.Equal(new[] { true, false, false, false, false, false }, Shown());
+            Assert.True(border.activeSelf);
+            Assert.True(code.activeSelf);
+            help.SetContainerActive(HelpPanelHandler.EHelpPanelButton.Roles);
+            Assert.Equal(new[] { false, false, true, false, false, false }, Shown());
+            Assert.False(border.activeSelf);
+            Assert.False(code.activeSelf);
+            help.SetContainerActive(HelpPanelHandler.EHelpPanelButton.Teams);
+            Assert.Equal(new[] { false, false, false, false, false, true }, Shown());
+            Assert.True(help.tlcTeamPanel.gameObject.activeSelf);
+
+            UnityEngine.Object.DestroyImmediate(settingsPanel.gameObject);
+            help.SetContainerActive(HelpPanelHandler.EHelpPanelButton.Mechanics);
+            Assert.DoesNotContain(true, Shown());
+            help.SetContainerActive(HelpPanelHandler.EHelpPanelButton.Roles);
+            Assert.Equal(new[] { false, true, false, false, false, false }, Shown());
         }
     }
 }

@@ -1,8 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
+using ExitGames.Client.Photon;
 using Handlers.MenuSceneHandlers;
+using Objects.UI;
+using Photon.Realtime;
 using UnityEngine;
 using Xunit;
+using RoomInfo = Objects.UI.RoomInfo;
 using Sort = Handlers.MenuSceneHandlers.RoomsListHandler.Sort;
 
 namespace Tests.Handlers
@@ -39,6 +43,42 @@ namespace Tests.Handlers
             Assert.Equal(new[] { "ann", "cal", "bea" }, OnScreen());
             Assert.Same(list.emptySprite, list.nameImage.sprite);
             Assert.Same(list.descendingArrowSprite, list.gamemodeImage.sprite);
+        }
+
+        private static RoomInfo Listed(string name, string region, int maxPlayers) => RoomInfo.From(new Room(name, new RoomOptions
+        {
+            MaxPlayers = maxPlayers,
+            CustomRoomProperties = new Hashtable
+            {
+                { PhotonNetController.C0Byte, 0 }, { RoomProperties.Map, "Ship" }, { RoomProperties.Mode, GameModes.ValidGameModes[0] },
+                { RoomProperties.RoomEntryList, "a,b" }, { RoomProperties.Region, region }
+            }
+        }));
+
+        [Fact]
+        public void TheListShowsARowForEachRoomOfThePreferredRegionFullRoomsInTheirOwnRow()
+        {
+            var lobby = Frames.Inactive("Lobby").AddComponent<LobbyMainPanelHandler>();
+            lobby.createRoomButton = UIParts.Prefab<MainUIButtonHandler>("Create Room");
+            lobby.gameObject.SetActive(true);
+            var list = UIParts.Prefab<RoomsListHandler>("Rooms List");
+            RoomPrefabHandler standard = UIParts.Prefab<RoomPrefabHandler>("Standard"), full = UIParts.Prefab<RoomPrefabHandler>("Full");
+            list.roomPrefabs = new[]
+            {
+                new RoomUIPrefab { roomUIType = ERoomUIType.Standard, roomPrefab = standard.gameObject },
+                new RoomUIPrefab { roomUIType = ERoomUIType.RoomFull, roomPrefab = full.gameObject }
+            };
+            list.roomHandlers = new List<RoomPrefabHandler>();
+            list.preferredRegion = "EU";
+
+            list.UpdateRoomsList(new[] { Listed("Pond", "eu", 10), Listed("Barn", "us", 10), Listed("Coop", "eu", 0) });
+
+            Assert.Equal(new[] { "Pond", "Coop" }, list.roomHandlers.Select(row => row.nameText.text));
+            Assert.Equal(new[] { "Standard(Clone)", "Full(Clone)" }, list.roomHandlers.Select(row => row.name));
+            Assert.All(list.roomHandlers, row => Assert.Same(list.roomsContainer, row.transform.parent));
+            Assert.Equal("0/10", list.roomHandlers[0].playerCountText.text);
+            Assert.Equal(new List<string> { "a", "b" }, list.roomHandlers[0].roomEntryList);
+            Assert.True(list.roomsContainer.gameObject.activeSelf);
         }
     }
 }

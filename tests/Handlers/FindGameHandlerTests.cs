@@ -1,0 +1,51 @@
+using Assets.CoreScripts;
+using Handlers.MenuSceneHandlers;
+using Objects.UI;
+using Photon.Realtime;
+using TMPro;
+using UnityEngine;
+using Xunit;
+using RoomInfo = Objects.UI.RoomInfo;
+
+namespace Tests.Handlers
+{
+    public class FindGameHandlerTests
+    {
+        private static RoomPrefabHandler Row(string name)
+        {
+            var row = UIParts.Prefab<RoomPrefabHandler>(name);
+            var properties = new ExitGames.Client.Photon.Hashtable { { PhotonNetController.C0Byte, 0 } };
+            row.room = RoomInfo.From(new Room(name, new RoomOptions { MaxPlayers = 10, CustomRoomProperties = properties }));
+            row.JoinRoomBtn.animator = row.JoinRoomBtn.gameObject.AddComponent<Animator>();
+            row.gameObject.SetActive(true);
+            return row;
+        }
+
+        [Fact]
+        public void TheBrowserListsTheLanguagesPicksARoomToJoinAndDropsThePickWhenAFilterOpens()
+        {
+            var network = new GameObject("Network").AddComponent<NetworkManager>();
+            RoomPrefabHandler first = Row("Pond"), second = Row("Barn");
+            network.roomPrefabs.AddRange(new[] { first, second });
+            var browser = UIParts.Prefab<FindGameHandler>("Find Game");
+            browser.mapFilterDropdown.gameObject.AddComponent<TMP_Dropdown>();
+            browser.gameModeFilterDropdown.gameObject.AddComponent<TMP_Dropdown>();
+            browser.gameObject.SetActive(true);
+            Assert.Equal("All Langs", browser.languageFilterDropdown.options[0].text);
+            Assert.Equal(MatchHandler.DefaultLanguages.Length + 1, browser.languageFilterDropdown.options.Count);
+
+            browser.SetJoinGameButton(false);
+            browser.SetSelectedRoom(first);
+            var join = (ModularUIButtonHandler)Fields.Get(browser, "joinGameButton");
+            Assert.True(join.interactable);
+            Assert.True(first.JoinRoomBtn.animator.GetBool("Pop"));
+            Assert.False(second.JoinRoomBtn.animator.GetBool("Pop"));
+
+            browser.mapFilterDropdown.optionParent.localScale = Vector3.zero;
+            browser.mapFilterDropdown.OnPointerClick(null);
+            Assert.False(join.interactable);
+            Assert.False(first.JoinRoomBtn.animator.GetBool("Pop"));
+            Assert.Equal(Vector3.one, browser.mapFilterDropdown.optionParent.localScale);
+        }
+    }
+}

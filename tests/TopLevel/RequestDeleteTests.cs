@@ -1,0 +1,58 @@
+using Firebase.Auth;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static Tests.Fields;
+
+namespace Tests.TopLevel
+{
+    public class RequestDeleteTests
+    {
+        [Fact]
+        public void ASignedInPlayerMustTypeDeleteToSendTheRequestAndAFailedRequestShowsItsError()
+        {
+            Assert.True(FirebaseAuth.DefaultInstance.SignInWithEmailAndPasswordAsync("leaving@example.org", "honk-honk").IsCompletedSuccessfully);
+            var go = new GameObject("delete account");
+            var request = go.AddComponent<RequestDelete>();
+            T Part<T>(string name) where T : Component { var part = new GameObject(name, typeof(RectTransform)); part.transform.SetParent(go.transform); return part.AddComponent<T>(); }
+            var loading = Part<RectTransform>("loading").gameObject;
+            var confirmPanel = Part<RectTransform>("confirm panel").gameObject;
+            confirmPanel.SetActive(false);
+            var title = Part<TextMeshProUGUI>("title");
+            var content = Part<TextMeshProUGUI>("content");
+            var confirm = Part<Button>("confirm");
+            var input = Part<TMP_InputField>("delete input");
+            Set(request, "loadingPanel", loading);
+            Set(request, "confirmDeletePanel", confirmPanel);
+            Set(request, "panelTitle", title);
+            Set(request, "panelContent", content);
+            Set(request, "panelConfirmInstructions", Part<TextMeshProUGUI>("instructions"));
+            Set(request, "panelButton1Text", UIParts.ModularButton("confirm label"));
+            Set(request, "panelButton1", confirm);
+            Set(request, "panelButton2Text", UIParts.ModularButton("cancel label"));
+            Set(request, "panelButton2", Part<Button>("cancel"));
+            Set(request, "deleteInput", input);
+            try
+            {
+                request.RequestDeletion();
+                Assert.True(confirmPanel.activeSelf);
+                Assert.Equal(TraductionKeysUI.DELETE_ACCOUNT_PANEL_TITLE, title.text);
+
+                input.text = "DELET";
+                confirm.onClick.Invoke();
+                Assert.StartsWith("Delete confirmation text is incorrect", content.text);
+
+                request.RequestDeletion();
+                input.text = "delete";
+                confirm.onClick.Invoke();
+                // The backend stand-in has no DeleteAccount function: the request fails as for a function that isn't there.
+                Assert.True(ServicesBackend.RunUntil(() => title.text == TraductionKeysUI.DELETE_ACCOUNT_PANEL_ERROR_TITLE));
+                Assert.Contains("DeleteAccount not found", content.text);
+                Assert.True(input.enabled);
+                Assert.False(loading.activeSelf);
+            }
+            finally { FirebaseAuth.DefaultInstance.SignOut(); }
+        }
+    }
+}
