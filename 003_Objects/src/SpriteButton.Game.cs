@@ -18,6 +18,9 @@ public partial class SpriteButton
 
 	public string tooltipBody;
 
+	/// <summary>The button's own rect is the area SpriteButtonHandler tests the pointer against.</summary>
+	private void Awake() => this.bounds = this.transform as RectTransform;
+
 	/// <summary>The button's click, which fires on release.</summary>
 	public UnityEvent onClick => this.onRelease ??= new UnityEvent();
 

@@ -28,8 +28,9 @@ namespace Tests.Handlers
             help.gameObject.SetActive(true);
             bool opened = false;
             help.OnHelpPanelOpened += () => opened = true;
-            int maxPlayers = PlayerDataManager.PlayerData.Settings.MaxPlayers;
-            PlayerDataManager.PlayerData.Settings.MaxPlayers = 12;
+            var roomSettings = Velnodex.RoomClient.CurrentRoom?.GameSettings ?? PlayerDataManager.PlayerData.Settings;
+            (int maxPlayers, EGameMode mode) = (roomSettings.MaxPlayers, roomSettings.CurrentGameMode);
+            (roomSettings.MaxPlayers, roomSettings.CurrentGameMode) = (12, EGameMode.Classic);
             PhotonNetwork.ConnectToRegion("eu");
             PhotonNetwork.CreateRoom("AB:CD 7");
             try
@@ -49,7 +50,7 @@ namespace Tests.Handlers
             }
             finally
             {
-                PlayerDataManager.PlayerData.Settings.MaxPlayers = maxPlayers;
+                (roomSettings.MaxPlayers, roomSettings.CurrentGameMode) = (maxPlayers, mode);
                 PhotonNetwork.Disconnect();
                 GUIUtility.systemCopyBuffer = "";
             }

@@ -46,5 +46,22 @@ namespace Tests.Handlers
             Assert.True(((GameObject)Fields.Get(terms, "loadingContent")).activeSelf);
             Assert.False(documents.activeSelf);
         }
+
+        [Fact]
+        public void DecliningReturnsToTheStartSceneWithTheTermsStillToAccept()
+        {
+            TransitionEffectHandler.Instance.mainTransition = new GameObject("Transition").AddComponent<CanvasGroup>();
+            var terms = UIParts.Prefab<TermsSceneHandler>("Terms Scene");
+            Fields.Set(terms, "documentContents", new[] { Doc(ContentType.Terms, "the terms"), Doc(ContentType.EULA, "the eula") });
+            terms.gameObject.SetActive(true);
+            EngineLoop.RunFrame();
+
+            ((ModularUIButtonHandler)Fields.Get(terms, "documentsDeclineButton")).button.OnSubmit(null);
+            Frames.Wait(1);
+
+            Assert.False(terms);
+            Assert.Equal(0, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+            Assert.True(TermsSceneHandler.NeedsToAcceptTerms());
+        }
     }
 }

@@ -84,6 +84,7 @@ namespace Tests.Match
                 ClassicRole.winningRole = RoleType.None;
                 if (MainManager.HasInstance) UnityEngine.Object.DestroyImmediate(MainManager.I.gameObject);
                 PhotonNetwork.Disconnect();
+                EngineLoop.RunFrame(); // the room client hears the leave before the scene goes
                 SceneManager.LoadScene(startScene);
                 EngineLoop.RunFrame();
             }
