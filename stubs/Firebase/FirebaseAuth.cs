@@ -50,6 +50,7 @@ namespace Firebase.Auth
     public sealed class FirebaseAuth
     {
         private readonly Dictionary<string, FirebaseUser> users = new Dictionary<string, FirebaseUser>();
+        private int madeUsers;
 
         public static FirebaseAuth DefaultInstance { get; } = new FirebaseAuth();
         public FirebaseUser CurrentUser { get; private set; }
@@ -70,9 +71,16 @@ namespace Firebase.Auth
 
         public void SignOut() => CurrentUser = null;
 
+        /// <summary>Deletes the account of this user id (signing it out): its address can then make a new one.</summary>
+        internal void Delete(string userId)
+        {
+            foreach (var pair in users) if (pair.Value.UserId == userId) { users.Remove(pair.Key); break; }
+            if (CurrentUser?.UserId == userId) SignOut();
+        }
+
         private FirebaseUser Add(string email, string password) => users[email] = new FirebaseUser
         {
-            UserId = "local-" + (users.Count + 1),
+            UserId = "local-" + ++madeUsers,
             Email = email,
             password = password
         };

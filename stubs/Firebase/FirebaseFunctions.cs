@@ -28,10 +28,14 @@ namespace Firebase.Functions
         private readonly string name;
         internal HttpsCallableReference(string name) => this.name = name;
 
-        public Task<HttpsCallableResult> CallAsync(object data) =>
-            GameBackend.TryCall(name, FirebaseAuth.DefaultInstance.CurrentUser?.UserId, data, out object result)
-                ? Task.FromResult(new HttpsCallableResult(result))
-                : Task.FromException<HttpsCallableResult>(new FunctionsException(FunctionsErrorCode.NotFound, $"Function {name} not found."));
+        public Task<HttpsCallableResult> CallAsync(object data)
+        {
+            string caller = FirebaseAuth.DefaultInstance.CurrentUser?.UserId;
+            if (!GameBackend.TryCall(name, caller, data, out object result))
+                return Task.FromException<HttpsCallableResult>(new FunctionsException(FunctionsErrorCode.NotFound, $"Function {name} not found."));
+            if (name == "DeleteAccount" && caller != null) FirebaseAuth.DefaultInstance.Delete(caller);
+            return Task.FromResult(new HttpsCallableResult(result));
+        }
     }
 
     public sealed class FirebaseFunctions

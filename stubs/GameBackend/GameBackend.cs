@@ -97,6 +97,11 @@ public static class GameBackend
             case "acceptTerms":
                 lock (gate) acceptedTerms[callerId ?? ""] = (string)JObject.FromObject(data)["text"];
                 return true;
+            case "DeleteAccount":
+                // The caller's own account only: its records here go (the Auth stand-in drops its sign-in).
+                if (callerId != null) lock (gate) acceptedTerms.Remove(callerId);
+                result = new { result = callerId != null ? "Success" : "Failure" };
+                return true;
             default:
                 return false;
         }

@@ -10,7 +10,7 @@ namespace Tests.TopLevel
     public class RequestDeleteTests
     {
         [Fact]
-        public void ASignedInPlayerMustTypeDeleteToSendTheRequestAndAFailedRequestShowsItsError()
+        public void ASignedInPlayerMustTypeDeleteToDeleteTheAccountAndASignedOutRequestFails()
         {
             Assert.True(FirebaseAuth.DefaultInstance.SignInWithEmailAndPasswordAsync("leaving@example.org", "honk-honk").IsCompletedSuccessfully);
             var go = new GameObject("delete account");
@@ -46,9 +46,16 @@ namespace Tests.TopLevel
                 request.RequestDeletion();
                 input.text = "delete";
                 confirm.onClick.Invoke();
-                // The backend stand-in has no DeleteAccount function: the request fails as for a function that isn't there.
+                Assert.True(ServicesBackend.RunUntil(() => title.text == TraductionKeysUI.DELETE_ACCOUNT_PANEL_SUCCESS_TITLE));
+                Assert.Null(FirebaseAuth.DefaultInstance.CurrentUser);
+                Assert.True(FirebaseAuth.DefaultInstance.SignInWithEmailAndPasswordAsync("leaving@example.org", "a new password").IsCompletedSuccessfully);
+                FirebaseAuth.DefaultInstance.SignOut();
+
+                // Signed out, there is no account to delete: the request fails.
+                request.RequestDeletion();
+                input.text = "delete";
+                confirm.onClick.Invoke();
                 Assert.True(ServicesBackend.RunUntil(() => title.text == TraductionKeysUI.DELETE_ACCOUNT_PANEL_ERROR_TITLE));
-                Assert.Contains("DeleteAccount not found", content.text);
                 Assert.True(input.enabled);
                 Assert.False(loading.activeSelf);
             }

@@ -286,6 +286,7 @@ namespace SolnoNia
             // A second pickup on the same cell throws here, because Dictionary.Add rejects a
             // duplicate key.
             standaloneCollectablesPerGridPos.Add(_gridPos, _collectableObj.GetComponent<SolnoNia_StandaloneCollectable>());
+            _collectableObj.GetComponent<SolnoNia_StandaloneCollectable>().OnCollision += OnStandaloneCollectableCollision;
         }
         private void LoadPellets(ref Dictionary<Vector2Int, Node> navmeshGridQueue)
         {

@@ -79,13 +79,13 @@ public class OrganizeKnives_IO : TaskPanel, IGamepadCursor, IGamepadCursorUpdate
 	{
 		// Variant indices come from the first knife's children and are used for every knife, so
 		// every knife needs at least as many children under child 0. GetComponentsInChildren also
-		// counts the parent itself.
+		// counts the parent itself, so one less is rolled.
 		Transform[] componentsInChildren = _knives[0].transform.GetChild(0).GetComponentsInChildren<Transform>(includeInactive: true);
 		_knivesIndices = new int[_knives.Length];
 		for (int i = 0; i < _knives.Length; i++)
 		{
 			// The variants are rolled once in Awake and kept for every later opening.
-			_knivesIndices[i] = ((componentsInChildren.Length > 1) ? Random.Range(0, componentsInChildren.Length) : 0);
+			_knivesIndices[i] = ((componentsInChildren.Length > 1) ? Random.Range(0, componentsInChildren.Length - 1) : 0);
 		}
 	}
 
