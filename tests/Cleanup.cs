@@ -42,7 +42,11 @@ namespace Tests
             PlayerPrefs.DeleteAll();
             EngineLoop.QuitRequested = false;
             if (PhotonNetwork.InRoom) PhotonNetwork.LeaveRoom();
+            // The room client's room (static) outlives the client destroyed above, which would have let it go on its next frame.
+            CurrentRoom.SetValue(null, null);
         }
+
+        static readonly PropertyInfo CurrentRoom = typeof(Velnodex.RoomClient).GetProperty(nameof(Velnodex.RoomClient.CurrentRoom));
 
         static void DestroyRoots()
         {

@@ -48,10 +48,11 @@ namespace Tests
             catch (Exception) { }
         }
 
-        /// <summary>Runs frames until the condition holds (the answers come back through the player loop); false after 5 s.</summary>
+        /// <summary>Runs frames until the condition holds (the answers come back through the player loop); false after 20 s
+        /// (a loaded machine's first request, the HTTP stack not yet compiled, takes seconds).</summary>
         public static bool RunUntil(Func<bool> condition)
         {
-            for (int i = 0; i < 500; i++)
+            for (int i = 0; i < 2000; i++)
             {
                 if (condition()) return true;
                 EngineLoop.RunFrame();

@@ -78,6 +78,13 @@ namespace Tests.Prefabs
 
             // Each slider is shifted off 150 on opening; the marks are the recorded values.
             var marks = (List<float>)Get(panel, "sliderValueAtRandom");
+            // Rolls of fewer than four steps in all (about 2 in 10,000) leave fewer than four marks: reopened until four.
+            for (int tries = 0; marks.Count < 4 && tries < 100; tries++)
+            {
+                go.SetActive(false);
+                go.SetActive(true);
+                marks = (List<float>)Get(panel, "sliderValueAtRandom");
+            }
             for (int i = 0; i < 3; i++) sliders[i].value = marks[i];
             sliders[3].value = marks[3] + 20;
             EngineLoop.Run(1);

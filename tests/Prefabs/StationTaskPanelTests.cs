@@ -417,7 +417,8 @@ namespace Tests.Prefabs
             Assert.False(check.activeSelf);
             Assert.True(task.IsComplete);
             Assert.True(round.IsCompleted);
-            EngineLoop.Run(2);
+            // It closes with no delay after the next fixed step (0.02 s), in the first or second frame as the fixed clock stands.
+            for (int frame = 0; frame < 3 && go.activeSelf; frame++) EngineLoop.RunFrame();
             Assert.False(go.activeSelf);
 
             // The task done, the first board shows.

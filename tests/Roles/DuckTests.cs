@@ -90,5 +90,84 @@ namespace Tests.Roles
             Assert.Equal(other.UserID, (string)Get(parasite, "implantedPlayerId"));
             Assert.Empty(stage.Errors);
         }
+
+        [Fact]
+        public void ADealtSilencersKillButtonSilencesFromTheRoundStartKillingNoOneAndCoolsDownFifteenToTwentyFourSeconds()
+        {
+            using var stage = new RoleStage("silencer-room", 1);
+            var silencer = stage.Deal<Silencer>(stage.Local, RoleType.Silencer);
+            stage.Deal<Goose>(stage.Players[1], RoleType.Goose);
+            EngineLoop.RunFrame();
+            stage.Game.StartGame();
+            stage.Game.OnRoundStartEvent(true);
+            EngineLoop.RunFrame();
+            stage.Place(0, 1);
+            var button = silencer.KillButton;
+            Assert.Equal("Silence", button.Text.text);
+            Assert.InRange((float)button.Cooldown, 14f, 25f);
+            Assert.False(button.Interactable);
+
+            Frames.Wait(25f);
+            Assert.True(button.Interactable);
+            RoleStage.Press(button);
+            Assert.False(stage.Players[1].IsDead);
+            Assert.InRange((float)button.Cooldown, 14f, 25f);
+            Frames.Wait(25f);
+            Assert.True(button.Interactable);
+            Assert.Empty(stage.Errors);
+        }
+
+        [Fact]
+        public void ADealtPreacherPreachesThePlayerInReachOnceAndNoOneOutOfReach()
+        {
+            using var stage = new RoleStage("preacher-room", 2);
+            var preacher = stage.Deal<Preacher>(stage.Local, RoleType.Preacher);
+            stage.Deal<Goose>(stage.Players[1], RoleType.Goose);
+            stage.Deal<Goose>(stage.Players[2], RoleType.Goose);
+            EngineLoop.RunFrame();
+            stage.Game.StartGame();
+            stage.Game.OnRoundStartEvent(true);
+            var button = (UIButton)Get(preacher, "capacityButton");
+            bool[] Preached() => stage.Players.Select(player => player.GetComponent<PreacherImpactHandler>() != null).ToArray();
+
+            stage.Place(0, 10, 20);
+            EngineLoop.RunFrame();
+            RoleStage.Press(button);
+            Assert.Equal(new[] { false, false, false }, Preached());
+
+            stage.Place(0, 1, 20);
+            EngineLoop.RunFrame();
+            RoleStage.Press(button);
+            Assert.Equal(new[] { false, true, false }, Preached());
+            // The capacity is used once: its button goes back to the pool.
+            Assert.False(button.gameObject.activeSelf);
+            stage.Place(0, 20, 1);
+            EngineLoop.RunFrame();
+            RoleStage.Press(button);
+            Assert.Equal(new[] { false, true, false }, Preached());
+            Assert.Empty(stage.Errors);
+        }
+
+        [Fact]
+        public void ADealtHitmanIsGivenAnotherPlayerAsVipAndScoresAKillOnlyWhenTheVipDies()
+        {
+            using var stage = new RoleStage("hitman-room", 2);
+            var hitman = stage.Deal<Hitman>(stage.Local, RoleType.Hitman);
+            stage.Deal<Goose>(stage.Players[1], RoleType.Goose);
+            stage.Deal<Goose>(stage.Players[2], RoleType.Goose);
+            EngineLoop.RunFrame();
+            stage.Game.StartGame();
+            var vip = ((EntityReference)Get(hitman, "VIP")).Get();
+            Assert.NotNull(vip);
+            Assert.NotSame(stage.Local, vip);
+
+            var other = vip == stage.Players[1] ? stage.Players[2] : stage.Players[1];
+            stage.Local.Player.CmdCheckMurder(other.Player);
+            Assert.Equal(0, (int)Get(hitman, "killCount"));
+            stage.Local.Player.CmdCheckMurder(vip.Player);
+            Assert.Equal(1, (int)Get(hitman, "killCount"));
+            Assert.Null(Get(hitman, "VIP"));
+            Assert.Empty(stage.Errors);
+        }
     }
 }

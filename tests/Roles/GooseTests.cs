@@ -1,4 +1,5 @@
 using System.Linq;
+using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers.PlayerManagers;
 using Objects.PlayerRoles.Classic;
@@ -60,6 +61,38 @@ namespace Tests.Roles
             Assert.False(button.Interactable);
             EngineLoop.RunFrame();
             Assert.Empty(stage.Errors);
+        }
+
+        [Fact]
+        public void ADealtSurvivalistHidesOnABenchUntilTheHideRunsOutThenCoolsDownAndCannotHideInTheOpen()
+        {
+            using var stage = new RoleStage("survivalist-room", 1);
+            var survivalist = stage.Deal<Survivalist>(stage.Local, RoleType.Survivalist);
+            stage.Deal<Duck>(stage.Players[1], RoleType.Duck);
+            EngineLoop.RunFrame();
+            stage.Game.StartGame();
+            stage.Game.OnRoundStartEvent(true);
+            EngineLoop.RunFrame();
+            var button = (UICooldownButton)Get(survivalist, "hideButton");
+            try
+            {
+                MapHandler.CurrentAreaType = Area_Types.Bench;
+                RoleStage.Press(button);
+                Assert.True(survivalist.IsHidden);
+                Assert.True(stage.Local.IsInvisible);
+                Frames.Wait(20.5f);
+                Assert.False(survivalist.IsHidden);
+                Assert.False(button.Interactable);
+
+                // Once cooled down, out in the open the click fails.
+                Frames.Wait(20f);
+                Assert.True(button.Interactable);
+                MapHandler.CurrentAreaType = Area_Types.None;
+                RoleStage.Press(button);
+                Assert.False(survivalist.IsHidden);
+                Assert.Empty(stage.Errors);
+            }
+            finally { MapHandler.CurrentAreaType = default; }
         }
     }
 }

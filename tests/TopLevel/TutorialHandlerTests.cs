@@ -12,7 +12,7 @@ namespace Tests.TopLevel
     public class TutorialHandlerTests
     {
         /// <summary>The tutorial menu as its scene holds it: the manager's roles, the rows, the two role boxes and the handler's parts.</summary>
-        static (TutorialHandler handler, TutorialManager manager, List<Object> made) Menu(params TutorialRole[] roles)
+        internal static (TutorialHandler handler, TutorialManager manager, List<Object> made) Menu(params TutorialRole[] roles)
         {
             var made = new List<Object>();
             T Make<T>(string name) where T : Component { var go = new GameObject(name); made.Add(go); return go.AddComponent<T>(); }

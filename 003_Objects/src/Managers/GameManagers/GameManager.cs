@@ -112,6 +112,7 @@ namespace Managers.GameManagers
 		{
 			OnPlayerDeath?.Invoke(_isKillerKnown, _killer, _killed);
 			PlayableEntity.RaiseDeathEvent(_isKillerKnown, _killer, _killed);
+			Objects.PlayerRoles.Classic.ClassicRole.OnPlayerDeathEvent.Invoke(_isKillerKnown, _killer, _killed);
 		}
 
 		public void OnPlayerEatenEvent(PlayableEntity _eater, PlayableEntity _eaten)

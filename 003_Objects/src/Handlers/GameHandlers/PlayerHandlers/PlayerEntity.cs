@@ -83,6 +83,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
             Place(button, slot);
             button.SetTimer(cooldown);
             button.AbilityDuration = duration;
+            button.Enable();
             button.onClick.AddListener(button.StartAbility);
             if (onReady != null) button.OnAbilityEnd += onReady;
             return button;

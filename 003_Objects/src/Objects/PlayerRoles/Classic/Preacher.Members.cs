@@ -10,8 +10,8 @@ namespace Objects.PlayerRoles.Classic
     public partial class Preacher
     {
         /// <summary>
-        /// Every frame: aims the capacity button at the nearest T in the holder's reach, and tells
-        /// update about it (null when none is).
+        /// Every frame: aims the capacity button at the nearest T in the holder's reach (clickable only
+        /// while there is one), and tells update about it (null when none is).
         /// </summary>
         private IEnumerator CoUpdateActionButtonTarget<T>(Func<T, bool> update) where T : PlayableEntity
         {
@@ -24,7 +24,7 @@ namespace Objects.PlayerRoles.Classic
                         .OrderBy(e => Vector2.Distance(e.transform.position, Owner.transform.position))
                         .FirstOrDefault();
 
-                if (capacityButton != null) capacityButton.targetUpdater.currentTarget = target;
+                if (capacityButton is UICooldownButton button) button.SetTarget(target);
                 update?.Invoke(target);
                 yield return null;
             }
