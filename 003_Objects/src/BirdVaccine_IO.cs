@@ -29,6 +29,8 @@ public partial class BirdVaccine_IO : TaskPanel
     [SerializeField] private GameObject fluidParent;
     [SerializeField] private Vector2[] fluidLocations;
     private int counter;
+    /// <summary>The event system a press turns off (EventSystem.current is null while it is off), turned on again by the check.</summary>
+    private EventSystem eventSystem;
     private static readonly int Drain = Animator.StringToHash("Attempt");
     [SerializeField] private AudioClip[] sfx;
 
@@ -71,7 +73,7 @@ public partial class BirdVaccine_IO : TaskPanel
     {
         // Input stays off until CheckWinCondition re-enables it two seconds later, which stops a
         // second press during the pour.
-        EventSystem.current.enabled=false;
+        (eventSystem = EventSystem.current).enabled=false;
         for (var index = 0; index < solutions.Length; index++)
         {
             var solution = solutions[index];
@@ -112,12 +114,12 @@ public partial class BirdVaccine_IO : TaskPanel
             // fail sound plays instead of success.
             if(solution.activeSelf)
             {
-                EventSystem.current.enabled=true;
+                eventSystem.enabled=true;
                 audioSource.PlayOneShot(sfx[1]);
                 yield break;
             }
         }
-        EventSystem.current.enabled=true;
+        eventSystem.enabled=true;
         ButtonsManager.instance.success.Invoke();
         counter=0;
         OnPressButton();

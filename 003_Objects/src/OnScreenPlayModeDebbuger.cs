@@ -37,11 +37,11 @@ public class OnScreenPlayModeDebbuger : MonoBehaviour {
         }
 
         // From 10 lines up, the oldest line is dropped and the rest are rejoined with a trailing
-        // "\n". That adds an empty last entry, which the next trim removes first.
+        // "\n", which the next trim leaves out, so each trim drops the oldest line.
         if (text.text.Split("\n").Length >= 10)
         {
             List<string> temp = new List<string>();
-            temp.AddRange(text.text.Split("\n"));
+            temp.AddRange(text.text.TrimEnd('\n').Split("\n"));
             temp.RemoveAt(temp.Count-1);
 
             text.text = "";
