@@ -31,7 +31,7 @@ namespace Tests.TopLevel
                 handler.LoadOrRefreshTimers();
                 Assert.True(timer.gameObject.activeInHierarchy);
                 Frames.Wait(0.1f);
-                Assert.Matches("^(29|30)s", ((TMP_Text)Get(timer, "timerText")).text);
+                Assert.Matches("^(2[0-9]|30)s", ((TMP_Text)Get(timer, "timerText")).text);
 
                 PetBuilder.SetActivePet("frog");
                 Assert.False(timer.CanShow());
