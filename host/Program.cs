@@ -14,7 +14,6 @@ namespace Host
         public static int Main(string[] args)
         {
             int frames = args.Length > 0 && int.TryParse(args[0], out var n) ? n : 600;
-            CollapsedLog.Install();
             Debug.Log($"Host: running up to {frames} frames");
             if (Environment.GetEnvironmentVariable("HOST_INPUT") is string input && input.Length > 0) InputScript.Load(input);
             // A player's frames keep to the clock, so the backend's answers arrive in the frames they would.
