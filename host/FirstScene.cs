@@ -14,7 +14,7 @@ namespace Host
     /// scene's objects: its handler, the loading panel and the menu screens. Once they are up, the scene
     /// starts the game's start-up (MainManager.GGDInitCalls).
     /// </summary>
-    public static class FirstScene
+    public static partial class FirstScene
     {
         /// <summary>The screens of the menu manager, by index; those the start-up switches to are named.</summary>
         static readonly string[] menuNames =

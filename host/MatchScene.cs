@@ -30,7 +30,7 @@ namespace Host
     /// and the meeting's panel with its skip card. Its serialized values are set in StartSettings. The menu's
     /// create-game button, on the first scene's first menu screen, is made here too.
     /// </summary>
-    public static class MatchScene
+    public static partial class MatchScene
     {
         /// <summary>Where the HUD's buttons lie on the screen (centre and size, in pixels), for a player's clicks.</summary>
         public static readonly Rect StartButton = new Rect(960, 100, 200, 80);

@@ -14,7 +14,7 @@ namespace Host
     /// The serialized values of the scenes, in one place: what the scene files would hold for the main manager (the
     /// first scene) and for the match (a map's game scene).
     /// </summary>
-    public static class StartSettings
+    public static partial class StartSettings
     {
         /// <summary>This build's version: the main manager's, and the one the game's backend serves as current.</summary>
         public const string Version = "1.0.0";
