@@ -70,8 +70,12 @@ namespace Host
                 menus.menus.Add(menu);
             }
             MatchScene.CreateGameButton(menus.menus[0], manager.roomManager);
+            BuildMenuPanels(menus, manager);
             return handler;
         }
+
+        /// <summary>The menu's panels that its screens open (customization, store, settings...) and the input manager.</summary>
+        static partial void BuildMenuPanels(scr_MenuManager menus, MainManager manager);
 
         /// <summary>A search filter: a gamepad-navigable element holding a dropdown.</summary>
         static GamepadNavigationGridElement Dropdown(GameObject parent, string name)

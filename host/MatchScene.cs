@@ -69,6 +69,7 @@ namespace Host
             chapel.tasksHandler = Child<TasksHandler>(map, "Tasks");
             GameTask task = Child<GameTask>(chapel.tasksHandler.gameObject, "Ring The Bell");
             StartSettings.Apply(task, hall);
+            BuildMapObjects(chapel, map);
 
             GameObject hud = Canvas(Root("HUD"), "HUD Canvas");
             Button start = Button(hud, "Start", StartButton);
@@ -104,6 +105,9 @@ namespace Host
 
             StartSettings.Apply(gameManager, emergency);
         }
+
+        /// <summary>The scene objects that the map's own manager reads (its features, machines, rides...), by map.</summary>
+        static partial void BuildMapObjects(MapManager manager, GameObject map);
 
         /// <summary>
         /// The player prefab: a player controller with its view, body, name tag, colliders and parts. It lies under an
