@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-// The achievement box's data objects, apart from the box so that the backend's responses build without it.
+// The achievement box's data objects.
 [Serializable]
 public partial class UserAchievement
 {

@@ -98,8 +98,13 @@ public static class GameBackend
                 lock (gate) acceptedTerms[callerId ?? ""] = (string)JObject.FromObject(data)["text"];
                 return true;
             case "DeleteAccount":
-                // The caller's own account only: its records here go (the Auth stand-in drops its sign-in).
-                if (callerId != null) lock (gate) acceptedTerms.Remove(callerId);
+                // The caller's own account only: its records here go, with its sessions (the Auth stand-in drops its sign-in).
+                if (callerId != null) lock (gate)
+                {
+                    acceptedTerms.Remove(callerId);
+                    if (accounts.Remove(callerId, out Account deleted))
+                        foreach (var (token, owner) in new Dictionary<string, Account>(sessions)) if (owner == deleted) sessions.Remove(token);
+                }
                 result = new { result = callerId != null ? "Success" : "Failure" };
                 return true;
             default:

@@ -4,9 +4,7 @@ using UnityEngine;
 namespace Objects
 {
     /// <summary>
-    /// A room's game settings: their values and the choices each offers. Kept apart from the role
-    /// settings and their sync (GameSettings.cs), which are written against another role API, so the
-    /// settings build without them.
+    /// A room's game settings: their values and the choices each offers.
     /// </summary>
     [Serializable]
     public partial class GameSettings

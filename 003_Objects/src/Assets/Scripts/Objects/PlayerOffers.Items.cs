@@ -65,8 +65,13 @@ namespace Assets.Scripts.Objects
 			copy.timeUntilExpirationDict = new Dictionary<string, long>();
 			foreach (var item in copy.Items)
 			{
-				if (userUnlockables != null && userUnlockables.TryGetValue(item.itemId, out var owned))
-					copy.itemIdToOwnership[item.itemId] = owned;
+				if (userUnlockables == null || !userUnlockables.TryGetValue(item.itemId, out var owned))
+					continue;
+				copy.itemIdToOwnership[item.itemId] = owned;
+				// An owned item for a time: what is left of it, from when it was got (timestamp) and its length.
+				long left = owned.timestamp + owned.timeLeft - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+				if (owned.timeLeft > 0 && left > 0)
+					copy.timeUntilExpirationDict[item.itemId] = left;
 			}
 			return copy;
 		}

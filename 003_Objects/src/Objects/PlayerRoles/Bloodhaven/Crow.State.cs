@@ -1,6 +1,6 @@
 namespace Objects.PlayerRoles.Bloodhaven
 {
-	// The crow's states, kept apart from Crow.cs so that the player entity, which holds one, builds without the role.
+	// The crow's states.
 	public partial class Crow
 	{
 		/// <summary>
