@@ -36,6 +36,7 @@ namespace Host
         {
             Handlers.VerificationHandler.I.backendUrl = GameBackend.Start(StartSettings.Version);
             SceneBuilder.Hook(Extensions.MapToScene(EMap.GooseChapel), MatchScene.Build);
+            ResourcePrefabs.Add();
             RunInitializeOnLoadMethods(RuntimeInitializeLoadType.BeforeSceneLoad);
             LoadingSceneHandler loadingScene = FirstScene.Build();
             RunInitializeOnLoadMethods(RuntimeInitializeLoadType.AfterSceneLoad);

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Resources, assets loaded by path from the Resources folder (Application.dataPath/Resources;
-// setting: environment variable ENGINE_RESOURCES_PATH). Text files load as TextAsset; anything not there loads as null.
+// setting: environment variable ENGINE_RESOURCES_PATH). Text files load as TextAsset; the assets that are no files (prefabs)
+// are put there by the host with Add; anything not there loads as null.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,6 +10,12 @@ namespace UnityEngine
 {
     public static class Resources
     {
+        /// <summary>The assets that are no files (prefabs the host builds), by path.</summary>
+        static readonly Dictionary<string, Object> assets = new();
+
+        /// <summary>Puts an asset that is no file (a prefab) in the Resources folder, at its path.</summary>
+        public static void Add(string path, Object asset) => assets[path] = asset;
+
         static readonly string[] textExtensions = { ".txt", ".json", ".bytes", ".csv", ".xml", ".html", ".htm", ".yaml", ".fnt", ".md" };
 
         static string Folder => Environment.GetEnvironmentVariable("ENGINE_RESOURCES_PATH") is string v && v.Length > 0 ? v : Path.Combine(Application.dataPath, "Resources");
@@ -31,7 +38,7 @@ namespace UnityEngine
         public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
         public static Object Load(string path, Type systemTypeInstance) =>
-            Files(path).Select(f => LoadFile(f, systemTypeInstance)).FirstOrDefault(o => o != null);
+            assets.TryGetValue(path, out Object asset) && asset && systemTypeInstance.IsInstanceOfType(asset) ? asset : Files(path).Select(f => LoadFile(f, systemTypeInstance)).FirstOrDefault(o => o != null);
 
         public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
         public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();

@@ -33,6 +33,7 @@ namespace Tests.Roles
         public RoleStage(string room, int others)
         {
             Application.logMessageReceived += OnLog;
+            Host.ResourcePrefabs.Add();
             PhotonNetwork.ConnectToRegion("eu");
             PhotonNetwork.CreateRoom(room);
             Game = Keep(new GameObject("game")).AddComponent<GameManager>();

@@ -3,21 +3,11 @@ using UnityEngine;
 namespace Managers
 {
     /// <summary>
-    /// The prefabs by folder and name (from the resources folder; an empty object of that name when missing).
+    /// The prefabs by folder and name, from the resources folder (null when missing).
     /// </summary>
     public static class PrefabManager
     {
-        public static GameObject GetGameObject(string folder, string prefabName)
-        {
-            var prefab = Resources.Load<GameObject>(folder + "/" + prefabName);
-            if (prefab != null) return prefab;
-            var placeholder = new GameObject(prefabName);
-            placeholder.AddComponent<RectTransform>();
-            placeholder.AddComponent<UnityEngine.UI.RectMask2D>();
-            new GameObject("Radius", typeof(RectTransform)).transform.SetParent(placeholder.transform, false);
-            placeholder.transform.GetChild(0).gameObject.AddComponent<UnityEngine.UI.Image>();
-            return placeholder;
-        }
+        public static GameObject GetGameObject(string folder, string prefabName) => Resources.Load<GameObject>(folder + "/" + prefabName);
     }
 
     /// <summary>Whether the roles' abilities are blocked (a sabotage or an event stops them).</summary>

@@ -82,7 +82,7 @@ namespace Objects.UI
     }
 
     /// <summary>
-    /// The shared sprites and prefabs of the roles (from the resources folder; blank when missing).
+    /// The shared sprites and prefabs of the roles (from the resources folder; null when missing).
     /// </summary>
     public class ObjectsManager
     {
@@ -92,18 +92,8 @@ namespace Objects.UI
         public Sprite Sprite_InvisibilityButton => Load<Sprite>("Sprites/InvisibilityButton");
         public Sprite Star_Light => Load<Sprite>("Sprites/StarLight");
 
-        /// <summary>The cross hair put over a hitman's target.</summary>
-        public TextMeshPro Hitman_CrossHair
-        {
-            get
-            {
-                var prefab = Load<GameObject>("Prefabs/HitmanCrossHair");
-                if (prefab != null && prefab.GetComponent<TextMeshPro>() != null) return prefab.GetComponent<TextMeshPro>();
-                var placeholder = new GameObject("HitmanCrossHair");
-                placeholder.SetActive(false);
-                return placeholder.AddComponent<TextMeshPro>();
-            }
-        }
+        /// <summary>The cross hair put over a hitman's target (its prefab in the resources folder).</summary>
+        public TextMeshPro Hitman_CrossHair => Load<GameObject>("Prefabs/HitmanCrossHair")?.GetComponent<TextMeshPro>();
 
         private static T Load<T>(string path) where T : Object => Resources.Load<T>(path);
     }
