@@ -36,26 +36,45 @@ namespace Handlers
         public int[] maximumValues;
 
         private void Start() {
+            upButton.onClick.AddListener(Up);
+            downButton.onClick.AddListener(Down);
         }
 
         public void Up() {
+            SetValueToUI(GetValueFromUI() + 1);
+            SetValue();
         }
 
         public void Down() {
-        }
-
-        public override void SetValueToUI(float value) {
+            SetValueToUI(GetValueFromUI() - 1);
+            SetValue();
         }
 
         /// <summary>
-        /// This always returns 0 and the string form always returns null, whatever the UI shows.
+        /// Shows the value, kept within the bounds for the room's player count; a bound stops its button.
         /// </summary>
-        public override float GetValueFromUI() { return 0f; }
-        public override void SetInteractable(bool interactable) { }
-
-        public override void RefreshSettings() {
+        public override void SetValueToUI(float value) {
+            int players = Photon.Pun.PhotonNetwork.PlayerList?.Length ?? 0;
+            float min = minimumValues != null && players < minimumValues.Length ? minimumValues[players] : float.MinValue;
+            float max = maximumValues != null && players < maximumValues.Length ? maximumValues[players] : float.MaxValue;
+            value = Mathf.Max(Mathf.Min(value, max), min);
+            counter.text = value.ToString();
+            downButton.interactable = value > min;
+            upButton.interactable = value < max;
         }
 
-        public override string GetValueFromUIString() { return null; }
+        public override float GetValueFromUI() { return float.TryParse(counter.text, out float value) ? value : 0f; }
+
+        public override void SetInteractable(bool interactable) {
+            upButton.interactable = interactable;
+            downButton.interactable = interactable;
+        }
+
+        /// <summary>The bounds follow the player count: the value shown is kept within them again.</summary>
+        public override void RefreshSettings() {
+            SetValueToUI(GetValueFromUI());
+        }
+
+        public override string GetValueFromUIString() { return counter.text; }
     }
 }
