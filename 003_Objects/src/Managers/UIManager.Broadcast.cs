@@ -29,8 +29,8 @@ namespace Managers
     public class VentButtonFactory
     {
         /// <summary>A broadcast button (see UIManager.BroadcastButton).</summary>
-        public UICooldownButton BroadcastButton(float cooldown, string label, Func<Handlers.GameHandlers.PlayerHandlers.PlayableEntity, bool> canUseOn, Action<BroadcastConfig> configure) =>
-            UIManager.BroadcastButton(cooldown, label, canUseOn, configure);
+        public UICooldownButton BroadcastButton(float cooldown, string label, Func<Handlers.GameHandlers.PlayerHandlers.PlayableEntity, bool> canUseOn, Action<BroadcastConfig> configure, Action onClick = null) =>
+            UIManager.BroadcastButton(cooldown, label, canUseOn, configure, onClick);
 
         /// <summary>An ability button with a counter: cooling down for the seconds given after each use.</summary>
         public UICounterCooldownButton AbilityCounterButton(float cooldown, int count, string label, Action<BroadcastConfig> configure)
@@ -57,11 +57,11 @@ namespace Managers
 
         /// <summary>
         /// A button that broadcasts to the targets in reach: it can be used on a target canUseOn
-        /// accepts, and cools down for the seconds given after each use.
+        /// accepts, calls onClick when clicked, and cools down for the seconds given after each use.
         /// </summary>
-        public static UICooldownButton BroadcastButton(float cooldown, string label, Func<Handlers.GameHandlers.PlayerHandlers.PlayableEntity, bool> canUseOn, Action<BroadcastConfig> configure)
+        public static UICooldownButton BroadcastButton(float cooldown, string label, Func<Handlers.GameHandlers.PlayerHandlers.PlayableEntity, bool> canUseOn, Action<BroadcastConfig> configure, Action onClick = null)
         {
-            var button = UIButtonFactory.CreateCooldownButton(label, label, null);
+            var button = UIButtonFactory.CreateCooldownButton(label, label, onClick);
             button.SetTimer(cooldown);
             button.CanUseOn = canUseOn;
             button.ApplyConfig(configure);

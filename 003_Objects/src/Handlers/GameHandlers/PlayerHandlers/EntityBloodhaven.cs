@@ -53,7 +53,10 @@ namespace Handlers.GameHandlers.PlayerHandlers
     /// <summary>Whether the entity is corrupted, telling its listeners when it changes.</summary>
     public class CorruptionHandler
     {
+        private readonly PlayableEntity owner;
         private bool isCorrupted;
+
+        public CorruptionHandler(PlayableEntity owner = null) => this.owner = owner;
 
         /// <summary>Raised with the new state whenever the corruption changes.</summary>
         public event Action<bool> OnCorruptionChanged;
@@ -65,6 +68,8 @@ namespace Handlers.GameHandlers.PlayerHandlers
             if (isCorrupted == corrupted) return;
             isCorrupted = corrupted;
             OnCorruptionChanged?.Invoke(corrupted);
+            // The corrupted player's role hears of it.
+            if (corrupted && owner != null && owner.PlayerRole is ICorruptionRole role) role.OnBecomeCorrupted();
         }
     }
 
@@ -92,9 +97,10 @@ namespace Handlers.GameHandlers.PlayerHandlers
         {
             this.owner = owner;
             formHandler = new FormHandler(owner);
+            corruptionHandler = new CorruptionHandler(owner);
         }
 
-        public readonly CorruptionHandler corruptionHandler = new CorruptionHandler();
+        public readonly CorruptionHandler corruptionHandler;
         public readonly FormHandler formHandler;
 
         /// <summary>The body the entity stole last; null while it stole none.</summary>

@@ -62,11 +62,11 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
         /// <summary>
         /// A kill button of the player's role at the slot, cooling down for the seconds after each
-        /// kill, usable only on targets the predicate accepts.
+        /// kill, usable only on targets the predicate accepts; clicking calls onClick.
         /// </summary>
-        public UICooldownButton CreateKillButtonCooldown(int slot, float cooldown, Func<UIButton, bool> targetPredicate)
+        public UICooldownButton CreateKillButtonCooldown(int slot, float cooldown, Func<UIButton, bool> targetPredicate, Action onClick = null)
         {
-            var button = UIButtonFactory.CreateCooldownButton(owner.name + " Kill", "Kill", null);
+            var button = UIButtonFactory.CreateCooldownButton(owner.name + " Kill", "Kill", onClick);
             Place(button, slot);
             button.SetTimer(cooldown);
             button.TargetPredicate = targetPredicate;

@@ -82,7 +82,7 @@ namespace Objects.PlayerRoles.Classic
 				config.OverlayIcon = GetMarkButtonSprite();
 				config.TargetIcon = ResourceHandler.GetSprite("CupidTargetScopeButton.png");
 				config.ShowButtonTarget = false;
-			});
+			}, OnMarkClick);
 
 			markPlayerButton.OnBroadcastInit = (buttonTarget) => {
 				Player.SetBackgroundColor("#ab8c2d");

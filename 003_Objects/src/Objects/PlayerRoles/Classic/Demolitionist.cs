@@ -33,7 +33,7 @@ namespace Objects.PlayerRoles.Classic
 			button = UIManager.BroadcastButton(LocalData.Reference.KillCooldown.Value, "Bombed", CanBombTarget, config => {
 				config.OverlayIcon = GetKillButtonSprite();
 				config.TargetIcon = ResourceHandler.GetSprite("DemolitionistTargetBombButton.png");
-			});
+			}, OnBombClick);
 
 			button.OnBroadcastInit = target => {
 				Player.SetBackgroundColor("#8a0000");

@@ -21,6 +21,7 @@ public partial class Sheriff : Goose, IKillerRole {
 		base.Start();
 
 		if (Owner.IsMe()) {
+			killButton = UICooldownButtonHandler.CreateUICooldownButton(this, 50, ESprite.DuckHit, OnKillClick);
 			// Clicking outlines every targetable player for a while, in red, or in cyan for
 			// players matched by VisibilityOverrides.
 			killButton.OnClick.AddListener(() => NetworkingManager<RoleManager>.InvokeActionForDuration(() => 

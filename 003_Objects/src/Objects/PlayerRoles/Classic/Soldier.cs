@@ -46,7 +46,7 @@ namespace Objects.PlayerRoles.Classic
 				(button) =>
 				{
 					return KillTargetPredicate((PlayableEntity)button.interactable);
-				});
+				}, OnKillClick);
 
 			// Starts disabled and is only enabled for the local player at round start, or while
 			// the player is dead.

@@ -29,7 +29,7 @@ namespace Objects.PlayerRoles.Classic
 			base.Start();
 			killButton = Player.Entity.CreateKillButtonCooldown(0,
 				AbilitiesTimersManager.VigilanteAbilityCooldownByMode[GeeseBalanceVariables.CurrentSubMode],
-				(button) => { return KillTargetPredicate((PlayableEntity) button.interactable); });
+				(button) => { return KillTargetPredicate((PlayableEntity) button.interactable); }, OnKillClick);
 			if (isLocalPlayer)
 			{
 				killButton.Lock();
