@@ -37,7 +37,7 @@ namespace Managers.GameManagers
         public int RoundNumber { get; private set; }
 
         /// <summary>
-        /// The side that won: the role its players win with (Goose or Duck); None while the match goes on.
+        /// The side that won: the role its players win with (Goose or Duck, or a neutral's own role); None while the match goes on.
         /// </summary>
         public RoleType Winner { get; private set; } = RoleType.None;
 
@@ -139,7 +139,7 @@ namespace Managers.GameManagers
             OnMeetingStopEvent();
             yield return new WaitForSeconds(proceedingTime);
 
-            RoleType winner = WinningSide(LivingPlayers.Select(player => player.PlayerRole != null ? player.PlayerRole.RoleType : RoleType.None));
+            RoleType winner = CurrentWinner();
             if (winner != RoleType.None) EndGame(winner);
             else StartRound();
         }
@@ -187,8 +187,26 @@ namespace Managers.GameManagers
         private void CheckForWinnerInRound()
         {
             if (!PhotonNetwork.IsMasterClient || !IsInGame()) return;
-            RoleType winner = WinningSide(LivingPlayers.Select(player => player.PlayerRole != null ? player.PlayerRole.RoleType : RoleType.None));
+            RoleType winner = CurrentWinner();
             if (winner != RoleType.None) EndGame(winner);
+        }
+
+        /// <summary>
+        /// Who has won now: a neutral whose own win is met (its role wins with no side's win: the Vulture's bodies
+        /// eaten, the Dodo's ejection...) wins alone; else the geese once every goose has done all its tasks; else
+        /// the side WinningSide gives.
+        /// </summary>
+        private RoleType CurrentWinner()
+        {
+            foreach (PlayableEntity player in playerEntities)
+                if (player.PlayerRole != null && player.PlayerRole.RoleType.GetFaction() is not (ERoleFaction.Ducks or ERoleFaction.Crew)
+                    && player.PlayerRole.DidWin(RoleType.None))
+                    return player.PlayerRole.RoleType;
+            var geeseTasks = playerEntities.Where(player => player.PlayerRole != null && player.PlayerRole.IsCrewmate)
+                .Select(player => player.GetComponent<EntityTaskComponent>()).Where(tasks => tasks != null)
+                .SelectMany(tasks => tasks.tasks).ToList();
+            if (geeseTasks.Count > 0 && geeseTasks.All(task => task.IsCompleted)) return RoleType.Goose;
+            return WinningSide(LivingPlayers.Select(player => player.PlayerRole != null ? player.PlayerRole.RoleType : RoleType.None));
         }
 
         /// <summary>The game ends with the side's win; the room goes back to the lobby after the winners show.</summary>
@@ -197,7 +215,7 @@ namespace Managers.GameManagers
             Winner = ClassicRole.winningRole = winner;
             OnRoundStopEvent();
             UpdateGameState(GameState.Waiting);
-            Debug.Log($"[MATCH] The game ends after {RoundNumber} round(s): {(winner == RoleType.Duck ? "the ducks" : "the geese")} win");
+            Debug.Log($"[MATCH] The game ends after {RoundNumber} round(s): {(winner == RoleType.Duck ? "the ducks win" : winner == RoleType.Goose ? "the geese win" : $"the {winner} wins")}");
             OnGameEndEvent();
             ForEachRole(role => role.OnEndGame());
             StartCoroutine(BackToLobby());

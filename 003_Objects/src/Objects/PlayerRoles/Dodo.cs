@@ -41,6 +41,7 @@ public class Dodo : ClassicRole
 	/// </summary>
 	public override bool DidWin(RoleType winnerRole)
 	{
-		return false;
+		// The Dodo wins on its own once the vote ejects it.
+		return winnerRole == RoleType.Dodo || (Owner != null && Owner.IsDead && Owner.LastCauseOfDeath == EDeathReason.WasEjected);
 	}
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using ExitGames.Client.Photon;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
@@ -50,13 +51,29 @@ public class Pigeon : ClassicRole
 
 	public override int Difficulty => 0;
 
+	/// <summary>Seconds the infect button cools down after each infection.</summary>
+	public const float InfectCooldown = 15f;
+
+	/// <summary>The user ids of the players the Pigeon has infected.</summary>
+	private readonly System.Collections.Generic.HashSet<string> infectedPlayers = new System.Collections.Generic.HashSet<string>();
+
 	public override void Start()
 	{
+		base.Start();
+
+		// The infect button exists only on the owner's client.
+		if (!photonView.IsMine) return;
+
+		button = UICooldownButtonHandler.CreateUICooldownButton(this, InfectCooldown, ESprite.Custom, OnInfect, 0, 0, "Infect");
 	}
 
+	/// <summary>The Pigeon wins on its own once every other living player is infected (or when the game was its win).</summary>
 	public override bool DidWin(RoleType winnerRole)
 	{
-		return false;
+		if (winnerRole == RoleType.Pigeon) return true;
+		if (Owner == null || Owner.IsDead) return false;
+		var others = PlayableEntity.PlayableEntities.Values.Where(player => player != null && player != Owner && player.IsAlive).ToList();
+		return others.Count > 0 && others.All(player => infectedPlayers.Contains(player.UserID));
 	}
 
 	/// <summary>
@@ -64,22 +81,41 @@ public class Pigeon : ClassicRole
 	/// </summary>
 	public void SetPlayerInfected(PlayableEntity player, bool isInfected)
 	{
+		if (player == null) return;
+		if (isInfected) infectedPlayers.Add(player.UserID);
+		else infectedPlayers.Remove(player.UserID);
 	}
 
+	/// <summary>The button infects the player in reach (none: nothing), and cools down.</summary>
 	public void OnInfect()
 	{
+		if (!button.IsReady || !Owner.IsAlive) return;
+		PlayableEntity target = Owner.PlayerGameComponent.PlayerInteraction.Target;
+		if (target == null || infectedPlayers.Contains(target.UserID)) return;
+
+		// Every client marks the infection.
+		PlayerManager.Instance.Broadcast(nameof(SetPlayerInfected), PlayerId, target.UserID, bool.TrueString);
+		button.StartCooldown();
 	}
 
 	public override void OnDeath(EDeathReason deathReason = EDeathReason.None)
 	{
+		base.OnDeath(deathReason);
+		if (button) button.gameObject.SetActive(false);
 	}
 
 	public override void OnStartRound()
 	{
+		base.OnStartRound();
+		// Each round the button cools down before the first infection.
+		if (button && Owner.IsAlive) button.StartCooldown();
 	}
 
 	public override void OnDestroy()
 	{
+		base.OnDestroy();
+		if (button) button.Dispose();
+		button = null;
 	}
 
 	/// <summary>
@@ -87,5 +123,9 @@ public class Pigeon : ClassicRole
 	/// </summary>
 	public override void OnReplication(params string[] replicationData)
 	{
+		base.OnReplication(replicationData);
+		// An infection by this Pigeon: (SetPlayerInfected, its player id, the infected player's id, true/false).
+		if (replicationData.Length < 4 || replicationData[0] != nameof(SetPlayerInfected) || replicationData[1] != PlayerId) return;
+		SetPlayerInfected(PlayerManager.Instance.GetPlayer(replicationData[2]), bool.TryParse(replicationData[3], out bool infected) && infected);
 	}
 }

@@ -28,6 +28,12 @@ public class Vulture : ClassicRole
 	/// </summary>
 	private int bodiesEaten;
 
+	/// <summary>The bodies the Vulture eats to win.</summary>
+	public const int BodiesToWin = 3;
+
+	/// <summary>Seconds the eat button cools down after a meal.</summary>
+	public const float EatCooldown = 20f;
+
 	public override string Name => null;
 
 	public override string SpotlightText => null;
@@ -56,19 +62,40 @@ public class Vulture : ClassicRole
 
 	public override void Start()
 	{
+		base.Start();
+
+		// The eat button exists only on the owner's client.
+		if (!photonView.IsMine) return;
+
+		eatButton = UICooldownButtonHandler.CreateUICooldownButton(this, EatCooldown, ESprite.DuckHit, OnEat, 0, 0, "Eat");
 	}
 
+	/// <summary>The Vulture wins on its own once it has eaten its bodies (or when the game was its win).</summary>
 	public override bool DidWin(RoleType winnerRole)
 	{
-		return false;
+		return winnerRole == RoleType.Vulture || bodiesEaten >= BodiesToWin;
 	}
 
 	private void OnEat()
 	{
+		// Only a ready button eats: the first body in reach that isn't eaten yet.
+		if (!eatButton.IsReady) return;
+
+		foreach (BodyHandler body in new System.Collections.Generic.List<BodyHandler>(GameHandler.GetHandlers<BodyHandler>()))
+		{
+			if (!body || body.IsConsumed() || Vector2.Distance(body.actualPosition, transform.position) >= 1f) continue;
+
+			body.photonView.RPC(nameof(body.RPCConsumeBody), RpcTarget.All);
+			eatButton.StartCooldown();
+			// Every client counts the meal.
+			PlayerManager.Instance.Broadcast(nameof(bodiesEaten), PlayerId);
+			break;
+		}
 	}
 
 	public void UpdateBodiesEatenCount()
 	{
+		bodiesEaten++;
 	}
 
 	/// <summary>
@@ -77,14 +104,27 @@ public class Vulture : ClassicRole
 	/// </summary>
 	public int ReturnBodiesEatenCount()
 	{
-		return 0;
+		return bodiesEaten;
+	}
+
+	public override void OnReplication(params string[] replicationData)
+	{
+		base.OnReplication(replicationData);
+		// A meal of this Vulture ("bodiesEaten", its player id).
+		if (replicationData.Length > 1 && replicationData[0] == nameof(bodiesEaten) && replicationData[1] == PlayerId)
+			UpdateBodiesEatenCount();
 	}
 
 	public override void OnDeath(EDeathReason deathReason = EDeathReason.None)
 	{
+		base.OnDeath(deathReason);
+		if (eatButton) eatButton.gameObject.SetActive(false);
 	}
 
 	public override void OnDestroy()
 	{
+		base.OnDestroy();
+		if (eatButton) eatButton.Dispose();
+		eatButton = null;
 	}
 }

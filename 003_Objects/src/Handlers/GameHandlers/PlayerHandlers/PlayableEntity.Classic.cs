@@ -1,3 +1,4 @@
+using System.Linq;
 using Objects.PlayerRoles;
 using UnityEngine;
 
@@ -16,7 +17,18 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
         public class Interaction
         {
-            public PlayableEntity Target;
+            /// <summary>How near (in map units) a player must stand to be the interaction's target.</summary>
+            public const float Reach = 1.5f;
+
+            private readonly PlayableEntity owner;
+
+            public Interaction(PlayableEntity owner) => this.owner = owner;
+
+            /// <summary>The nearest other living player in reach, as the player stands now; null when none is.</summary>
+            public PlayableEntity Target => owner == null ? null : PlayableEntity.PlayableEntities.Values
+                .Where(e => e != null && e != owner && e.IsAlive && Vector2.Distance(e.transform.position, owner.transform.position) <= Reach)
+                .OrderBy(e => Vector2.Distance(e.transform.position, owner.transform.position))
+                .FirstOrDefault();
         }
 
         /// <summary>The player's kill: its button, and whether a kill adds the kill cooldown.</summary>
@@ -28,8 +40,10 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
         public Kill PlayerKill { get; } = new Kill();
 
+        public PlayerGameComponent(PlayableEntity owner = null) => PlayerInteraction = new Interaction(owner);
+
         public Movement PlayerMovement { get; } = new Movement();
-        public Interaction PlayerInteraction { get; } = new Interaction();
+        public Interaction PlayerInteraction { get; }
     }
 
     /// <summary>
@@ -45,7 +59,9 @@ namespace Handlers.GameHandlers.PlayerHandlers
             new[] { "Nothing personal.", "Oops." }
         };
 
-        public PlayerGameComponent PlayerGameComponent { get; } = new PlayerGameComponent();
+        private PlayerGameComponent playerGameComponent;
+
+        public PlayerGameComponent PlayerGameComponent => playerGameComponent ??= new PlayerGameComponent(this);
 
         /// <summary>Where the entity stands in the line.</summary>
         public EPlayableEntityPosition playableEntityPosition;

@@ -77,7 +77,8 @@ namespace Objects.PlayerRoles.Classic
 
 		public override bool DidWin(RoleType winnerRole)
 		{
-			return false;
+			// The Cuckoo plays on the ducks' team: it wins with them.
+			return winnerRole == RoleType.Duck || winnerRole == RoleType.Cuckoo;
 		}
 
 		public override void Start()

@@ -55,7 +55,8 @@ public class DuelingDodo : Dodo, IKillerRole
     /// <inheritdoc cref="ClassicRole.DidWin"/>
     public override bool DidWin(RoleType winnerRole)
     {
-        return false;
+        // The dueling dodo and its Dodo kill off the crewmates: it wins with the killing side.
+        return winnerRole == RoleType.Duck || winnerRole == RoleType.DuelingDodo;
     }
 
     #region Set-up

@@ -142,7 +142,12 @@ namespace Objects.PlayerRoles.Classic
         }
 
         /// <inheritdoc cref="ClassicRole.OnDestroy" />
-        public override void OnDestroy() {}
+        public override void OnDestroy()
+        {
+            base.OnDestroy();
+            onAtomicBreathUnlocked.RemoveListener(OnAtomicBreathUnlocked);
+            EntityHandler.GetPlayer()?.OnScanCalled.RemoveListener(OnAtomicBreath);
+        }
 
         /// <inheritdoc cref="ClassicRole.OnDeath" />
         public override void OnDeath(EDeathReason deathReason = EDeathReason.None)
@@ -154,10 +159,22 @@ namespace Objects.PlayerRoles.Classic
         }
 
         /// <inheritdoc cref="ClassicRole.OnEndGame" />
-        public override void OnEndGame() {}
+        public override void OnEndGame()
+        {
+            base.OnEndGame();
+            // The breath stops with the game, and the hawk's speed and silence go back (as when its hunt ends).
+            if (isAtomicBreathing) StopAtomicBreath();
+            EntityHandler.GetPlayer()?.OnScanCalled.RemoveListener(OnAtomicBreath);
+            if (EntityHandler.GetPlayer() != null) OnHuntEnded();
+        }
 
         /// <inheritdoc cref="ClassicRole.OnEndRound" />
-        public override void OnEndRound() {}
+        public override void OnEndRound()
+        {
+            base.OnEndRound();
+            // A breath under way ends with the round.
+            if (isAtomicBreathing) StopAtomicBreath();
+        }
 
         /// <inheritdoc cref="ClassicRole.OnStartGame" />
         public override void OnStartGame()
@@ -266,6 +283,8 @@ namespace Objects.PlayerRoles.Classic
             atomicBreathCounterButton.ToggleActivation(attackedCount > 0);
             atomicBreathCounterButton.SetCounter(attackedCount);
             atomicBreathCooldownButton.ToggleActivation(attackedCount >= numberOfAttackToUnlock);
+            // Reaching the threshold unlocks the breath (once).
+            if (!isAtomicBreathUnlocked && attackedCount >= numberOfAttackToUnlock) UnlockAtomicBreath();
         }
         
         public float GetCurrentBlindness()

@@ -52,16 +52,23 @@ namespace Objects.PlayerRoles.Classic
 		}
 
 		/// <summary>
-		/// Decides whether this lover counts as a winner for the given winning role; currently
-		/// reports no win.
+		/// Decides whether this lover counts as a winner for the given winning role.
 		/// </summary>
 		public override bool DidWin(RoleType winnerRole)
 		{
-			return false;
+			// A lover wins with its side, or with whichever side wins while both lovers live.
+			return winnerRole == RoleType.Duck || (winnerRole != RoleType.None && Owner != null && Owner.IsAlive && otherLover?.GetEntity() is PlayableEntity lover && lover.IsAlive);
 		}
 
 		public override void OnDeath(EDeathReason deathReason = EDeathReason.None)
 		{
+			base.OnDeath(deathReason);
+			// The other lover dies of a broken heart.
+			if (otherLover?.GetEntity() is PlayableEntity lover && !lover.IsDead)
+			{
+				lover.Data.KillerId = PlayerId;
+				lover.TurnIntoGhost(EDeathReason.LoverSuicide);
+			}
 		}
 		
 		/// <summary>

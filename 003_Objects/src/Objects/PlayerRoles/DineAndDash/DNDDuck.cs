@@ -30,11 +30,11 @@ public class DNDDuck : DineAndDashRole, IKillerRole
     public override string WinTeamName => null;
 
     /// <summary>
-    /// Returns false whatever winnerRole is passed.
+    /// Wins with the ducks (or its own win).
     /// </summary>
     public override bool DidWin(RoleType winnerRole)
     {
-        return false;
+        return winnerRole == RoleType.Duck || winnerRole == RoleType.DNDDuck;
     }
 
     public override void Start()

@@ -29,11 +29,11 @@ public class DNDFalcon : DineAndDashRole, IKillerRole
     public override string WinTeamName => null;
 
     /// <summary>
-    /// No winnerRole makes this return true.
+    /// Wins only its own win.
     /// </summary>
     public override bool DidWin(RoleType winnerRole)
     {
-        return false;
+        return winnerRole == RoleType.DNDFalcon;
     }
 
     public override void Start()

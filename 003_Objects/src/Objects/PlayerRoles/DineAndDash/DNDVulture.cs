@@ -52,7 +52,8 @@ public partial class DNDVulture : DineAndDashRole
     
     public override bool DidWin(RoleType winnerRole)
     {
-        return false;
+        // Like the classic Vulture: it wins on its own once it has eaten its bodies.
+        return winnerRole == RoleType.DNDVulture || bodiesEaten >= Vulture.BodiesToWin;
     }
     
     private void OnEat()

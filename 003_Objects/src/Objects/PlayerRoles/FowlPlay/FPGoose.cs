@@ -38,11 +38,11 @@ public class FPGoose : FowlPlayRole.FowlPlayRole
     public override string WinTeamName => null;
 
     /// <summary>
-    /// Returns false for every winnerRole, so this role never counts as a winner.
+    /// Wins with the geese (or its own win).
     /// </summary>
     public override bool DidWin(RoleType winnerRole)
     {
-        return false;
+        return winnerRole == RoleType.Goose || winnerRole == RoleType.FPGoose;
     }
 
     public override void Start()

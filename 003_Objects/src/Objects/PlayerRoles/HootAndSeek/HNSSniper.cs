@@ -91,7 +91,8 @@ public class HNSSniper : HNSHunter
 
 	public override bool DidWin(RoleType winnerRole)
 	{
-		return false;
+		// A hunter: it wins when the hunters do.
+		return winnerRole == RoleType.Hunter || winnerRole == RoleType.HNSSniper;
 	}
 
 	public override void Start()

@@ -20,11 +20,11 @@ namespace Objects.PlayerRoles.TaskFarming
         public override string SpotlightText => Localization.Instance.GetLocalizedString("TF_goose_spotlight");
         public override string OverrideSpotlightText => Localization.Instance.GetLocalizedString("TF_goose_info");
         /// <summary>
-        /// The goose never wins, whatever the winning role.
+        /// The goose wins with the geese (or its own win).
         /// </summary>
         public override bool DidWin(RoleType winnerRole)
         {
-            return false;
+            return winnerRole == RoleType.Goose || winnerRole == RoleType.TFGoose;
         }
         /// <summary>
         /// A fixed colour, unlike the palette-driven colour used by the chicken roles.
