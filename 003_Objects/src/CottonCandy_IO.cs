@@ -97,13 +97,12 @@ public class CottonCandy_IO : Prefabs.UI.Task_Panels.Common.DraggableTaskPanel
 			return;
 		}
 
-		if (draggableItem != null)
+		if (draggableItem != null && draggableItem.dragging)
 		{
 			coneAnimator.SetBool(isDippingHash, true);
 			progress += addProgressMultiplier * Time.deltaTime;
 			
-			// Progress runs on a 0 to 100 scale, so 50 gives 0.5 filled. Nothing here caps it, and
-			// the fills clamp at 1.
+			// Progress runs on a 0 to 100 scale, so 50 gives 0.5 filled; at 100 the task is done.
 			float progress01 = progress * 0.01f;
             AudioInstances.BACKGROUNDSFX_INSTANCE.volume.SetChangeRate(BACKGROUND_SOUND_INCREASE_RATE);
             // The rate used on the next frame scales with progress: with a previous volume of 0.2
@@ -111,6 +110,8 @@ public class CottonCandy_IO : Prefabs.UI.Task_Panels.Common.DraggableTaskPanel
             BACKGROUND_SOUND_INCREASE_RATE = MainSoundController.PREVIOUS_BACKGROUND_VOLUME + ((0.95f - MainSoundController.PREVIOUS_BACKGROUND_VOLUME) * progress01);
 
 			SetCottonCandy(progress01);
+			if (progress01 >= 1f)
+				FinishTask();
 		}
 		else
 		{
@@ -129,7 +130,7 @@ public class CottonCandy_IO : Prefabs.UI.Task_Panels.Common.DraggableTaskPanel
 
 	private void RotateCone()
 	{
-		if (draggableItem != null)
+		if (draggableItem != null && draggableItem.dragging)
 		{
 			float distance = Vector3.Distance(cone.transform.position, center.transform.position);
 

@@ -13,8 +13,8 @@ public class InputMaterialInventory : TaskPanel
     [SerializeField] private Image[] scrollBtns;
     [SerializeField] private Image selectBtn;
 
-    private Color[] colors;
-    private Color disabledColor;
+    [SerializeField] private Color[] colors;
+    [SerializeField] private Color disabledColor;
     private System.Random rng;
     private List<MaterialInventoryIcon> allIcons;
 	private float requestedRestart;

@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Panel where the player drags a poster into place; the panel closes once the poster's anchored x
-/// passes 315.
+/// Panel where the player drags a poster into place; the task completes once the slid-in poster's
+/// anchored x passes 315.
 /// </summary>
 public class PlacePoster : DraggableTaskPanel, GamepadCursor.IGamepadCursor, GamepadCursor.IGamepadCursorUpdate
 {
@@ -113,11 +113,11 @@ public class PlacePoster : DraggableTaskPanel, GamepadCursor.IGamepadCursor, Gam
             posterInArea = PointInRect(poster.rectTransform.position, exitTrigger);
         }
 
-        // Moving past x 315 finishes the task; this check runs every frame regardless of input
-        // device.
-        if (poster.rectTransform.anchoredPosition.x > 315f)
+        // Moving past x 315 once the poster has slid in finishes the task; this check runs every
+        // frame regardless of input device.
+        if (poster.color[3] >= 0.5f && poster.rectTransform.anchoredPosition.x > 315f)
         {
-            Close();
+            CompleteTask();
         }
 
         if (InputDeviceManager.DeviceType != InputDevice.Gamepad)

@@ -294,7 +294,7 @@ namespace Prefabs.UI.Task_Panels
 
                 trgt.GetComponentInChildren<ParticleSystem>().startColor = colors[a];
                 Debug.LogWarning("target color " + a + " = " + colors[a]);
-                trgt.GetComponent<Image>().color = new Color(1f, 1f, 1f);
+                trgt.GetComponent<Image>().color = colors[a];
                 // Places the target on a circle whose radius is a third of the frame height. The
                 // angle step is 360/remaining degrees and o starts at 4. For example, o=4 with 8
                 // left gives 4*45 = 180 degrees.
@@ -453,9 +453,7 @@ namespace Prefabs.UI.Task_Panels
             }
             else
             {
-                // wire still holds whichever wire was last assigned and may be null if none has
-                // matched yet.
-                wire.GetComponentInChildren<Image>().sprite = symbols[2];
+                wires[_nodeId].GetComponentInChildren<Image>().sprite = symbols[2];
 
                 Debug.Log("It doesn't match!");
             }
@@ -500,6 +498,15 @@ namespace Prefabs.UI.Task_Panels
 
         public void ReleaseTarget()
         {
+            // The mirror of ReleaseNode for a wire dragged from a target onto a node.
+            if (activeTarget == null)
+                return;
+            wires[activeTarget.transform.GetSiblingIndex()].SetActive(false);
+            if (activeNode != null)
+                CheckColorMatch(activeTarget, activeNode);
+
+            activeNode = null;
+            activeTarget = null;
         }
 
         /// <summary>
@@ -548,8 +555,6 @@ namespace Prefabs.UI.Task_Panels
                 // so we can just release the regardless of whether it is over a target or node 
                 if (activeTarget != null)
                 {
-                    // ReleaseTarget is empty, so a gamepad drop that started from a target leaves
-                    // the selection active.
                     ReleaseTarget();
                 }
                 else

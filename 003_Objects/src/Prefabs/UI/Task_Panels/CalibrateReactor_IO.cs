@@ -71,7 +71,7 @@ namespace Prefabs.UI.Task_Panels
                 calibratorAnimator.SetBool(Play, false);
                 calibratorAnimator.SetBool(Win, false);
 
-                counter = 0;
+                counter = 3;
 
                 GenerateNumAndColor();
                 ResetPuzzleTwoAndGenerateNew();
@@ -165,8 +165,6 @@ namespace Prefabs.UI.Task_Panels
 
                         if (isMatch)
                         {
-                            // counter starts at 0 in OnEnable, so the first match makes it -1 and
-                            // it never equals 0 unless it was reset to 3 first.
                             counter--;
                             if (counter == 0)
                             {

@@ -83,6 +83,9 @@ namespace Prefabs.UI.Task_Panels
 
         private void OnDisable()
         {
+            // The handle goes back to where the opening found it, and the panel's cursor goes.
+            dragItemRct.anchoredPosition = new Vector2(posX, posY);
+            GamepadCursor.Disable(this);
         }
 
         private void Update()
@@ -105,7 +108,10 @@ namespace Prefabs.UI.Task_Panels
                     progress = startTime / duration;
                 }
                 else
+                {
+                    progress = 1f;
                     spraying = false;
+                }
                 
                 // Every pile with alpha still above zero is faded by the same progress, whichever
                 // pile is targeted. A pile is skipped only once it reaches zero.
@@ -156,8 +162,8 @@ namespace Prefabs.UI.Task_Panels
         }
 
         /// <summary>
-        /// Completion needs no pile marked as sprayed and all three alphas at exactly 0. Exact 0 is
-        /// reached only when progress hits 1, after a full 3 s spray.
+        /// Completion needs no pile marked as sprayed and all three alphas at exactly 0, reached
+        /// when progress hits 1, after a full 3 s spray.
         /// </summary>
         private void CheckWinCondition()
         {
@@ -243,6 +249,7 @@ namespace Prefabs.UI.Task_Panels
         {
             spray.sprite = null;
             spraying = false;
+            for (int i = 0; i < gettingSprayed.Length; i++) gettingSprayed[i] = false;
             CheckWinCondition();
         }
 

@@ -21,6 +21,8 @@ namespace Prefabs.UI.Task_Panels
 		
 		protected override void OnEnable(){
 			pillowBeaten = false;
+			currentHitCount = 0;
+			targetHitCount = pillowSprites.Length - 1;
 			pillowImage = pillow.gameObject.GetComponent<Image>();
 			pillow.SetActive(true);
 			pillowImage.sprite = pillowSprites[0];
@@ -34,13 +36,13 @@ namespace Prefabs.UI.Task_Panels
 
 				if (currentHitCount == targetHitCount)
 				{
+					pillowBeaten = true;
 					StartCoroutine(Done(1f, true));
 				}
 				
 				//pillow change
 				pillow.SetActive(false);
-				// The sprite index equals the hit count, so pillowSprites needs at least
-				// targetHitCount + 1 entries.
+				// The sprite index equals the hit count; the last sprite is the beaten pillow.
 				pillowImage.sprite = pillowSprites[currentHitCount];
 				pillow.SetActive(true);
 				

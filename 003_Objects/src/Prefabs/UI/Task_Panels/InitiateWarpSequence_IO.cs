@@ -29,8 +29,7 @@ namespace Prefabs.UI.Task_Panels
         /// </summary>
         private bool[] buttonPressed = new bool[6];
         /// <summary>
-        /// Entries are read and their enabled flag is set without a null check, so each slot must
-        /// be filled before ResetIO runs.
+        /// Filled from the buttons' first children on enable, before ResetIO runs.
         /// </summary>
         private Image[] buttonPressedImages = new Image[6];
         private float[] startTimes = new float[6];
@@ -66,6 +65,8 @@ namespace Prefabs.UI.Task_Panels
 
             gamepadTaskHelper.OnGamepadConnected();
 
+            // Each button's first child holds the Image used as its pressed indicator.
+            for (var i = 0; i < buttonPressedImages.Length; i++) buttonPressedImages[i] = buttons[i].transform.GetChild(0).GetComponent<Image>();
             ResetIO();
             // ResetIO runs before ResetSolutionOrder, so the labels shown on enable come from the
             // textOrder left by the previous round (all zeros on the first open).
@@ -236,6 +237,7 @@ namespace Prefabs.UI.Task_Panels
                     {
                         buttonPressed[i] = true;
                         buttonPressedImages[i].enabled = true;
+                        CheckForCorrectButton(buttonCount);
 
                         // Each button has its own press sound, sfx[2] through sfx[7], so sfx needs
                         // at least ten clips counting sfx[8] and sfx[9].

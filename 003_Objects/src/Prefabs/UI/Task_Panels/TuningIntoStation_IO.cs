@@ -140,11 +140,9 @@ namespace Prefabs.UI.Task_Panels {
         }
 
         private void CheckSolution() {
-            // Both tests read the same sltnFactor, so they need it to be near 180 and near 0 at
-            // once. This can only be satisfied if sltnFactor was last set on a different path from
-            // the one read here.
-            bool sltnR = Mathf.Abs(sltnFactor % 360 - 180) < 1;
-            bool sltnL = Mathf.Abs(sltnFactor % 360) < 1;
+            // Each knob's own total turn: the right one half a turn, the left one a whole turn.
+            bool sltnR = Mathf.Abs(rTotal % 360 - 180) < 1;
+            bool sltnL = Mathf.Abs(lTotal % 360) < 1;
             if (sltnR && sltnL) {
                 screen.SetActive(true);
                 holdingR = false;

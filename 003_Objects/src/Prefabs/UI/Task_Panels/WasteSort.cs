@@ -200,13 +200,9 @@ namespace Prefabs.UI.Task_Panels
 
         }
 
-        /// <summary>
-        /// Disabling this component stops Update, so dragging ends even if isDragging is set again.
-        /// </summary>
         public void Drop()
         {
             PlaySound(sfx[1]);
-            this.enabled = false;
             if (selectedItem != null && selectedItem.CompareTag("Handler"))
             {
                 selectedItem.GetComponent<WastePointerHandler>().enabled = true;
@@ -374,22 +370,22 @@ namespace Prefabs.UI.Task_Panels
             Close();
         }
         /// <summary>
-        /// Gamepad path: index 0 means the organic bin and 1 means recycling; scoring is run
-        /// directly, and the target bin is set only after that check.
+        /// Gamepad path: index 0 means the organic bin and 1 means recycling; the target bin is
+        /// set, then scoring is run directly.
         /// </summary>
         public void HandleDrop(int dropIndex)
         {
             switch (dropIndex)
             {
                 case 0:
+                    setGarbageType(organicRepo);
                     OnTriggerEnter2D(organicDrop.gameObject.GetComponent<BoxCollider2D>());
                     organicDrop.gameObject.GetComponent<BoxCollider2D>().enabled = false;
-                    setGarbageType(organicRepo);
                     break;
                 case 1:
+                    setGarbageType(recyclingRepo);
                     OnTriggerEnter2D(recyclingDrop.gameObject.GetComponent<BoxCollider2D>());
                     recyclingDrop.gameObject.GetComponent<BoxCollider2D>().enabled = false;
-                    setGarbageType(recyclingRepo);
                     break;
             }
         }

@@ -53,6 +53,10 @@ public class SquashBugs_IO : DraggableTaskPanel
 	[SerializeField]
 	private ChaosDir chaosDir;
 
+	/// <summary>How many bugs, swatted or escaped, end the game.</summary>
+	[SerializeField]
+	private int targetCount = 10;
+
 	private int remainingTargets;
 
 	private List<Ant> antList;
@@ -65,6 +69,7 @@ public class SquashBugs_IO : DraggableTaskPanel
 	{
 		base.OnEnable();
 		antList = new List<Ant>();
+		remainingTargets = targetCount;
 	}
 
 	private void OnDisable()
@@ -211,9 +216,9 @@ public class SquashBugs_IO : DraggableTaskPanel
 
 	private void CheckWinCondition()
 	{
-		// Uses <= because escapes and hits can push the count past zero; each later decrement
-		// schedules another finish.
-		if (remainingTargets <= 0)
+		// Only the bug that takes the last target schedules the finish; later ones push the count
+		// below zero.
+		if (remainingTargets == 0)
 		{
 			Invoke("TaskFinished", 1f);
 			TaskSoundManager.Instance.PlayMiniTaskComplete();
