@@ -48,6 +48,7 @@ namespace Host
 
         public static void Build()
         {
+            Type mapManager = MapManagerOf(MainManager.I.GetCurrentMap());
             GameObject game = Root("Game");
             GameManager gameManager = game.AddComponent<GameManager>();
             NetGameManager net = game.AddComponent<NetGameManager>();
@@ -58,22 +59,26 @@ namespace Host
             Root("Controller UI Parent").tag = "ControllerUIParent";
 
             GameObject map = Root("Map");
-            GooseChapelManager chapel = map.AddComponent<GooseChapelManager>();
-            net.CurrentMapManager = chapel;
-            chapel.lobby.background.camMap = Child<Camera>(map, "Map Camera");
+            MapManager manager = (MapManager)map.AddComponent(mapManager);
+            net.CurrentMapManager = manager;
+            // The maps that play rounds (GameplayMapManager) have the lobby's camera, the tasks and the meetings.
+            GameplayMapManager chapel = manager as GameplayMapManager;
+            chapel?.lobby.background.camMap = Child<Camera>(map, "Map Camera");
             PlayerSpawner spawner = Child<PlayerSpawner>(map, "Player Spawner");
             spawner.explorePlayerPrefab = PlayerPrefab();
-            Set(chapel, "playerSpawner", spawner);
+            Set(manager, "playerSpawner", spawner);
             MapRoom hall = Child<MapRoom>(map, "Hall");
-            hall.roomEnum = chapel.startingLocationName;
-            chapel.tasksHandler = Child<TasksHandler>(map, "Tasks");
-            GameTask task = Child<GameTask>(chapel.tasksHandler.gameObject, "Ring The Bell");
+            hall.roomEnum = manager.startingLocationName;
+            TasksHandler tasks = Child<TasksHandler>(map, "Tasks");
+            chapel?.tasksHandler = tasks;
+            GameTask task = Child<GameTask>(tasks.gameObject, "Ring The Bell");
             StartSettings.Apply(task, hall);
-            BuildMapObjects(chapel, map);
+            BuildMapObjects(manager, map);
+            BuildGameMode(MainManager.I.roomManager.GetCurrentGameMode());
 
             GameObject hud = Canvas(Root("HUD"), "HUD Canvas");
             Button start = Button(hud, "Start", StartButton);
-            start.onClick.AddListener(chapel.StartGame);
+            start.onClick.AddListener(manager.StartGame);
             EventSystem(Root("EventSystem"), start.gameObject);
 
             EmergencyPanelHandler emergency = Child<EmergencyPanelHandler>(hud, "Emergency Panel");
@@ -86,7 +91,7 @@ namespace Host
             Set(bell, "button", press.gameObject);
             Set(bell, "buttonImages", new[] { Picture() });
             Parts(bell);
-            chapel.emergencyButton = bell;
+            chapel?.emergencyButton = bell;
 
             VotingPanelHandler voting = Child<VotingPanelHandler>(hud, "Voting Panel");
             Canvas meeting = Canvas(voting.gameObject, "Meeting Canvas").GetComponent<Canvas>();
@@ -101,7 +106,7 @@ namespace Host
             Parts(skip);
             voting.skipVote = skip;
             voting.skipVoteButton = vote;
-            chapel.votingPanelHandler = voting;
+            chapel?.votingPanelHandler = voting;
 
             StartSettings.Apply(gameManager, emergency);
         }

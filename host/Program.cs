@@ -35,9 +35,11 @@ namespace Host
         public static LoadingSceneHandler Start()
         {
             Handlers.VerificationHandler.I.backendUrl = GameBackend.Start(StartSettings.Version);
-            SceneBuilder.Hook(Extensions.MapToScene(EMap.GooseChapel), MatchScene.Build);
+            // Each map's game scene is built by the one builder, for the map the room is on.
+            for (EMap map = 0; map < EMap.COUNT; map++) SceneBuilder.Hook(Extensions.MapToScene(map), MatchScene.Build);
             RunInitializeOnLoadMethods(RuntimeInitializeLoadType.BeforeSceneLoad);
             LoadingSceneHandler loadingScene = FirstScene.Build();
+            StartSettings.ApplyChoice(() => GameCreator.Instance.CreateHandler);
             RunInitializeOnLoadMethods(RuntimeInitializeLoadType.AfterSceneLoad);
             return loadingScene;
         }

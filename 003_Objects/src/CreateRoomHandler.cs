@@ -16,6 +16,8 @@ public partial class CreateRoomHandler : MonoBehaviour
 
     public string CreateGameRegion = "eu";
     public int LocationIndex;
+    /// <summary>The game mode of the game made (the room's "mode" property).</summary>
+    public EGameMode GameMode = EGameMode.Classic;
     public bool IsSandbox;
     public bool IsTutorial;
     public HangingOutInfo HangingOutInfo = new HangingOutInfo();

@@ -16,11 +16,11 @@ public partial class Singleton<T> : MonoBehaviour where T : Singleton<T>
         get
         {
             // Lazy lookup: finds an existing T in the scene, or creates a new GameObject named
-            // after the type when none exists.
+            // after the type when none exists (an abstract T can't be created: then null).
             if (instance == null)
             {
                 instance = FindObjectOfType<T>();
-                if (instance == null)
+                if (instance == null && !typeof(T).IsAbstract)
                 {
                     GameObject obj = new();
                     instance = obj.AddComponent<T>();

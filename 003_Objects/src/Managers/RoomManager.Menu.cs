@@ -16,7 +16,10 @@ namespace Managers
         /// <summary>Run once when the room closes or its game has been played.</summary>
         public static Action OnRoomClosedOrGamePlayed;
 
-        /// <summary>Creates the game the creation handler is set up for: a room in its region, on its map.</summary>
+        /// <summary>The room's property of the game mode it plays (as quick play looks rooms up by it).</summary>
+        public const string GameModeKey = "mode";
+
+        /// <summary>Creates the game the creation handler is set up for: a room in its region, on its map, in its mode.</summary>
         public void StartGame()
         {
             CreateRoomHandler handler = GameCreator.Instance.CreateHandler;
@@ -26,9 +29,23 @@ namespace Managers
                 CustomRoomProperties = new ExitGames.Client.Photon.Hashtable
                 {
                     [RoomInfoKeys.SELECTED_MAP] = handler.LocationIndex,
+                    [GameModeKey] = (int)handler.GameMode,
                     ["region"] = handler.CreateGameRegion
                 }
             });
+        }
+
+        /// <summary>The game mode the room plays: its "mode" property (Classic when it has none).</summary>
+        public EGameMode GetCurrentGameMode()
+        {
+            object mode = cachedRoom != null ? cachedRoom.CustomProperties[GameModeKey] : null;
+            return mode switch
+            {
+                EGameMode gameMode => gameMode,
+                int value => (EGameMode)value,
+                byte value => (EGameMode)value,
+                _ => EGameMode.Classic
+            };
         }
     }
 }

@@ -1,3 +1,4 @@
+using Managers.GameManagers;
 using Photon.Pun;
 using Photon.Realtime;
 using UnityEngine.SceneManagement;
@@ -23,6 +24,9 @@ namespace Managers
         {
             if (scene.name != Extensions.MapToScene(MainManager.I.GetCurrentMap())) return;
             SceneManager.sceneLoaded -= OnGameSceneLoaded;
+            MapManager.CurrentMap = MainManager.I.GetCurrentMap();
+            GameManager.Instance.ChangeGameMode(GetCurrentGameMode());
+            Handlers.GameModeHandler.currentGameMode?.JoinMatch();
             MapManager.Instance.JoinMatch();
         }
     }

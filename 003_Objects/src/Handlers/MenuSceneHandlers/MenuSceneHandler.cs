@@ -278,6 +278,7 @@ namespace Handlers.MenuSceneHandlers
             // regions.
             GameCreator.Instance.CreateHandler.CreateGameRegion = "eu";
             GameCreator.Instance.CreateHandler.LocationIndex = (int)map;
+            GameCreator.Instance.CreateHandler.GameMode = gamemode;
             GameCreator.Instance.CreateHandler.IsSandbox = sandboxInfo != null;
             GameCreator.Instance.CreateHandler.IsTutorial = tutorialInfo != null;
 

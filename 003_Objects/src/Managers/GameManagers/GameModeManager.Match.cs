@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Handlers.GameHandlers.PlayerHandlers;
+using UnityEngine;
 
 namespace Managers.GameManagers
 {
@@ -20,6 +21,53 @@ namespace Managers.GameManagers
 
         /// <summary>Whether the match is an annexation (no one is revived in it).</summary>
         public bool IsAnnexation { get; set; }
+
+        /// <summary>
+        /// The mode joins the match of the room's game scene, before its map does: it is preloaded, then hears the game
+        /// manager's moments through its hooks (the game's load with the mode's UI, its start and end, the
+        /// reconnections, the spectators' info, the players' deaths and quits, the frames, the rounds, the meetings and
+        /// the sabotages, as far as the mode has them).
+        /// </summary>
+        public void JoinMatch()
+        {
+            GameManager game = GameManager.Instance;
+            Debug.Log($"[MATCH] The room plays {GetGameMode()} ({GetType().Name})");
+            if (this is IGameMode mode)
+            {
+                mode.OnGameModePreload();
+                game.OnGameLoad += () => mode.OnGameModeLoad(FindObjectOfType<GameModeUI>());
+                game.OnGameStart += mode.OnGameModeStart;
+                game.OnGameEnd += mode.OnGameModeStop;
+                game.OnReconnectGame += mode.OnReconnectGame;
+                game.OnReconnectLocalPlayer += mode.OnReconnectLocalPlayer;
+                game.OnReconnectOtherPlayers += mode.OnReconnectOtherPlayers;
+                game.OnSpectatorInfoReceived += mode.OnSpectatorInfoReceived;
+                game.OnPlayerDeath += mode.OnPlayerDeath;
+                game.OnPlayerQuit += mode.OnPlayerQuit;
+            }
+            if (this is IGameModeUpdatable updatable)
+                game.OnGameUpdate += updatable.OnGameModeUpdate;
+            if (this is IGameModeFixedUpdatable fixedUpdatable)
+                game.OnGameFixedUpdate += fixedUpdatable.OnGameModeFixedUpdate;
+            if (this is IGameModeWithRounds rounds)
+            {
+                game.OnRoundStart += rounds.OnRoundStart;
+                game.OnRoundStop += rounds.OnRoundStop;
+            }
+            if (this is IGameModeWithMeetings meetings)
+            {
+                game.OnMeetingStart += meetings.OnMeetingStart;
+                game.OnMeetingStop += meetings.OnMeetingStop;
+            }
+            if (this is IGameModeWithSabotages sabotages)
+            {
+                game.OnSabotageStart += sabotages.OnSabotageStart;
+                game.OnSabotageStop += sabotages.OnSabotageStop;
+            }
+        }
+
+        /// <summary>The mode is unloaded with its scene.</summary>
+        protected virtual void OnDestroy() => (this as IGameMode)?.OnGameModeUnload();
 
         /// <summary>The sandbox's entities playing the role.</summary>
         public List<PlayableEntity> PlayersFilteredByRole(RoleType role) =>
