@@ -5,8 +5,9 @@ using Managers;
 using Managers.GameManagers;
 
 /// <summary>
-/// Classic mode manager; it takes part in rounds and meetings through the interfaces it implements,
-/// and every hook here has an empty body.
+/// Classic mode manager; it takes part in rounds and meetings through the interfaces it implements.
+/// The match itself (rounds, meetings, roles, winners) is the game manager's: the mode adds its
+/// network events, through its events module.
 /// </summary>
 public class ClassicManager : GameModeManager, IGameMode, IGameModeWithRounds, IGameModeWithMeetings
 {
@@ -21,10 +22,14 @@ public class ClassicManager : GameModeManager, IGameMode, IGameModeWithRounds, I
 
 	public void OnGameModeLoad(GameModeUI _ui)
 	{
+		eventsModule = new ClassicEvents { Owner = this };
+		eventsModule.Listen();
 	}
 
 	public void OnGameModeUnload()
 	{
+		eventsModule?.StopListening();
+		eventsModule = null;
 	}
 
 	public void OnGameModeStart()
@@ -90,5 +95,6 @@ public class ClassicManager : GameModeManager, IGameMode, IGameModeWithRounds, I
 	/// </summary>
 	public void OnGameModeEventReceive(EClassicEvent _ev, object[] _data)
 	{
+		eventsModule?.OnGameModeEventReceive(_ev, _data);
 	}
 }

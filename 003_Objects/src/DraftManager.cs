@@ -29,10 +29,14 @@ public class DraftManager : GameModeManager, IGameMode, IGameModeWithDraft, IGam
 
 	public void OnGameModeLoad(GameModeUI _ui)
 	{
+		eventsModule = new DraftEvents { Owner = this };
+		eventsModule.Listen();
 	}
 
 	public void OnGameModeUnload()
 	{
+		eventsModule?.StopListening();
+		eventsModule = null;
 	}
 
 	public void OnGameModeStart()
@@ -95,5 +99,6 @@ public class DraftManager : GameModeManager, IGameMode, IGameModeWithDraft, IGam
 
 	public void OnGameModeEventReceive(EDraftEvent _ev, object[] _data)
 	{
+		eventsModule?.OnGameModeEventReceive(_ev, _data);
 	}
 }

@@ -31,46 +31,64 @@ namespace Managers.GameManagers
 
 		public void OnGameModePreload()
 		{
+			GatherMiniMapReferences();
 		}
 
 		public void OnGameModeLoad(GameModeUI _ui)
 		{
+			eventsModule = new CorruptionEvents { Owner = this };
+			eventsModule.Listen();
 		}
 
 		public void OnGameModeUnload()
 		{
+			eventsModule?.StopListening();
+			eventsModule = null;
+			onVisualCorruptionChange = null;
 		}
 
+		/// <summary>The game starts with the map clean.</summary>
 		public void OnGameModeStart()
 		{
+			RunVisualCorruptionChange(false, false);
 		}
 
 		public void OnGameModeStop()
 		{
+			RunVisualCorruptionChange(false, false);
 		}
 
+		/// <summary>A round shows the local player's corruption on the minimap.</summary>
 		public void OnRoundStart(bool _isFirstRound)
 		{
+			UpdateCorruptionMinimap(IsLocalCorrupted());
 		}
 
 		public void OnRoundStop()
 		{
+			UpdateCorruptionMinimap(false);
 		}
 
+		/// <summary>A meeting shows the map clean; its end shows the local player's corruption again.</summary>
 		public void OnMeetingStart()
 		{
+			RunVisualCorruptionChange(false, false);
 		}
 
 		public void OnMeetingStop()
 		{
+			RunVisualCorruptionChange(IsLocalCorrupted(), false);
 		}
 
 		public void OnReconnectGame(ReconnectionData _data)
 		{
 		}
 
+		/// <summary>Back in the game, the local player sees its corruption again, without its sound.</summary>
 		public void OnReconnectLocalPlayer(ReconnectionData _data)
 		{
+			GatherMiniMapReferences();
+			RunVisualCorruptionChange(IsLocalCorrupted(), false);
 		}
 
 		public void OnReconnectOtherPlayers(ReconnectionData _data)
@@ -83,10 +101,14 @@ namespace Managers.GameManagers
 
 		public void OnPlayerDeath(bool _isKillerKnown, PlayableEntity _killer, PlayableEntity _killed)
 		{
+			OnPlayerSpecialDeath(_killed, EDeathReason.None);
 		}
 
+		/// <summary>A dead local player is no longer corrupted: its map shows clean.</summary>
 		public void OnPlayerSpecialDeath(PlayableEntity _killed, EDeathReason _deathReason)
 		{
+			if (_killed != null && _killed == PlayableEntity.Instance)
+				RunVisualCorruptionChange(false, false);
 		}
 
 		public void OnPlayerQuit(PlayableEntity _leaver)
@@ -97,19 +119,29 @@ namespace Managers.GameManagers
 		{
 			add
 			{
+				onVisualCorruptionChange += value;
 			}
 			remove
 			{
+				onVisualCorruptionChange -= value;
 			}
 		}
 
 		public void OnGameModeEventReceive(ECorruptionEvent _ev, object[] _data)
 		{
+			eventsModule?.OnGameModeEventReceive(_ev, _data);
 		}
 
+		/// <summary>The minimap of the scene: its button, its handler and the corruption eye's animator.</summary>
 		public void GatherMiniMapReferences()
 		{
+			UIMiniMapHandler = FindObjectOfType<UIMapHandler>(true);
+			UIMiniMap = UIMiniMapHandler != null ? UIMiniMapHandler.GetComponentInChildren<UIButton>(true) : null;
+			corruptionMiniMapEyeAnim = UIMiniMapHandler != null ? UIMiniMapHandler.GetComponentInChildren<Animator>(true) : null;
 		}
+
+		private static bool IsLocalCorrupted() =>
+			PlayableEntity.Instance != null && PlayableEntity.Instance.roleController.corruptionHandler.IsCorrupted;
 
 		/// <summary>
 		/// Drives the minimap eye from the corruption state through the "IsCorrupted" animator
@@ -151,8 +183,11 @@ namespace Managers.GameManagers
 			}
 		}
 
+		/// <summary>The map shows the corruption state: its listeners hear of it and the minimap's eye follows.</summary>
 		public void RunVisualCorruptionChange(bool newCorruptionState, bool playSound)
 		{
+			onVisualCorruptionChange?.Invoke(newCorruptionState, playSound);
+			UpdateCorruptionMinimap(newCorruptionState);
 		}
 	}
 }

@@ -29,20 +29,34 @@ namespace Managers.GameManagers
 		/// </summary>
 		private Coroutine gameModeTimerCoroutine;
 
+		/// <summary>The mode's UI (its timer), handed over on load.</summary>
+		private GameModeUI gameModeUI;
+
 		public void OnGameModePreload()
 		{
+			OnLoadGameMode();
 		}
 
 		public void OnGameModeLoad(GameModeUI _ui)
 		{
+			gameModeUI = _ui;
+			eventsModule = new DineAndDashEvents { Owner = this };
+			eventsModule.Listen();
 		}
 
 		public void OnGameModeUnload()
 		{
+			StopGameModeTimerCoroutine();
+			eventsModule?.StopListening();
+			eventsModule = null;
 		}
 
+		/// <summary>The mode starts clean: no emergency, its overlay hidden until the timer runs.</summary>
 		public void OnLoadGameMode()
 		{
+			emergencyActive = false;
+			if (dineAndDashOverlay != null)
+				dineAndDashOverlay.SetActive(false);
 		}
 
 		public void OnGameModeStart()
@@ -91,16 +105,26 @@ namespace Managers.GameManagers
 			OnGameModeTimerStop();
 		}
 
+		/// <summary>The time left shows on the mode's timer, and the game hears it.</summary>
 		public void OnGameModeTimerUpdate()
 		{
+			if (gameModeUI != null && gameModeUI.Timer != null)
+				gameModeUI.Timer.text = Mathf.CeilToInt(GameModeTimer).ToString();
+			if (GameManager.Instance != null)
+				GameManager.Instance.OnGameTimerEvent(GameModeTimer);
 		}
 
 		public void OnGameModeTimerStart()
 		{
+			if (dineAndDashOverlay != null)
+				dineAndDashOverlay.SetActive(true);
+			OnGameModeTimerUpdate();
 		}
 
 		public void OnGameModeTimerStop()
 		{
+			if (dineAndDashOverlay != null)
+				dineAndDashOverlay.SetActive(false);
 		}
 
 		public void OnReconnectGame(ReconnectionData _data)
@@ -121,14 +145,19 @@ namespace Managers.GameManagers
 
 		public void OnPlayerDeath(bool _isKillerKnown, PlayableEntity _killer, PlayableEntity _killed)
 		{
+			OnPlayerDead(_killed);
 		}
 
 		public void OnPlayerSpecialDeath(PlayableEntity _killed, EDeathReason _deathReason)
 		{
+			OnPlayerDead(_killed);
 		}
 
+		/// <summary>A goose's death is heard by every player.</summary>
 		private void OnPlayerDead(PlayableEntity _dead)
 		{
+			if (_dead != null)
+				PlayDeathSound();
 		}
 
 		public void OnPlayerQuit(PlayableEntity _leaver)
@@ -137,10 +166,12 @@ namespace Managers.GameManagers
 
 		public void OnGameModeEventReceive(EDineAndDashEvent _ev, object[] _data)
 		{
+			eventsModule?.OnGameModeEventReceive(_ev, _data);
 		}
 
 		private void PlayDeathSound()
 		{
+			AudioManager.PlayGlobalSound(ESoundSFX.GameMode_DineAndDash_GooseDead);
 		}
 	}
 }

@@ -66,6 +66,18 @@ namespace Managers.GameManagers
             }
         }
 
+        /// <summary>
+        /// The mode's setup: its in-game infos in the game's mode data (GameManager.gamemodesData), as the mode
+        /// preloads it; null when the game holds none for the mode.
+        /// </summary>
+        protected T LoadSetup<T>() where T : Handlers.GameHandlers.GameModeSetup
+        {
+            GameModesData modes = GameManager.Instance != null ? GameManager.Instance.gamemodesData : null;
+            return modes != null && modes.modesMenu != null && modes.modesMenu.TryGetValue(GetGameMode(), out GameModeData data)
+                ? data.inGameInfos as T
+                : null;
+        }
+
         /// <summary>The mode is unloaded with its scene.</summary>
         protected virtual void OnDestroy() => (this as IGameMode)?.OnGameModeUnload();
 

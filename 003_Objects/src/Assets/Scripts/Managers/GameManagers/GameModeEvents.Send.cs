@@ -35,6 +35,15 @@ namespace Managers.GameManagers
 			PhotonNetwork.NetworkingClient.EventReceived += OnEvent;
 		}
 
+		/// <summary>Stops taking the room's events (the mode is unloaded).</summary>
+		public void StopListening()
+		{
+			if (!listening)
+				return;
+			listening = false;
+			PhotonNetwork.NetworkingClient.EventReceived -= OnEvent;
+		}
+
 		private void OnEvent(EventData photonEvent)
 		{
 			if (photonEvent.Code != GameModeEventCode || !(photonEvent.CustomData is object[] content) || content.Length < 2
