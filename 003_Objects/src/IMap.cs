@@ -26,6 +26,9 @@ public interface IMap
 
 	void OnPlayerDeath(bool _isKillerKnown, PlayableEntity _killer, PlayableEntity _killed);
 
+	/// <summary>A player died of the map's own doing (a death reason Special_...).</summary>
+	void OnPlayerSpecialDeath(PlayableEntity _killed, EDeathReason _deathReason);
+
 	/// <summary>
 	/// The event payload is a raw object array, and each map interprets its layout itself.
 	/// </summary>

@@ -1,4 +1,6 @@
+using Handlers;
 using Managers.GameManagers;
+using Photon.Pun;
 
 public interface IMapWithFeatures
 {
@@ -36,4 +38,34 @@ public static class MapWithFeaturesExtensions
 	/// <summary>Applies a replicated state to the map's own feature.</summary>
 	public static void FeatureReplicationLocal(this IMapWithFeatures map, EMapFeature feature, bool isEnabled) =>
 		map.GetMapFeature(feature)?.SetFeature(isEnabled);
+
+	/// <summary>
+	/// The master client turns each of the map's features on or off for every client (FeatureEnable and FeatureDisable,
+	/// which the clients replicate), as the room's game mode plays with it.
+	/// </summary>
+	public static void SetFeaturesOfMode(this IMapWithFeatures map)
+	{
+		if (!PhotonNetwork.IsMasterClient) return;
+		foreach (MapFeature feature in map.GetMapFeatures() ?? new MapFeature[0])
+		{
+			if (feature == null) continue;
+			if (GameModeController.HasInstance && GameModeController.Instance.HasMapFeature(feature.GetFeatureIdentifier))
+				map.FeatureEnable(feature.GetFeatureIdentifier);
+			else
+				map.FeatureDisable(feature.GetFeatureIdentifier);
+		}
+	}
+
+	/// <summary>
+	/// Turns the map's feature on or off on every client, through the map's view (its FeatureReplication RPC), or
+	/// here alone when not in a room or the map has no view.
+	/// </summary>
+	public static void FeatureReplicate(this IMapWithFeatures map, EMapFeature feature, bool isEnabled)
+	{
+		PhotonView view = map is GameplayMapManager manager ? manager.photonView : null;
+		if (PhotonNetwork.InRoom && view != null)
+			view.RPC(nameof(IMapWithFeatures.FeatureReplication), RpcTarget.All, feature, isEnabled);
+		else
+			map.FeatureReplication(feature, isEnabled);
+	}
 }

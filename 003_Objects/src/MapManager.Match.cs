@@ -4,8 +4,8 @@ public abstract partial class MapManager
 {
 	/// <summary>
 	/// The map joins the match of the room's game scene (once the scene is loaded): it hears the game manager's events
-	/// (the game's load, start, end and reconnections, the players' joins, quits and deaths, the rounds, the meetings
-	/// and the local player's tasks), the local player is spawned in the lobby, and the game manager, which runs the
+	/// (the game's load, start, end and reconnections, the players' joins, quits and deaths, the rounds, the meetings,
+	/// the sabotages and the local player's tasks) and the room's map events, the local player is spawned in the lobby, and the game manager, which runs the
 	/// match, puts it in the lobby; that loads the map.
 	/// </summary>
 	public void JoinMatch()
@@ -38,6 +38,13 @@ public abstract partial class MapManager
 		}
 		if (this is IMapWithTasks tasks)
 			game.OnLocalTaskCompleted += tasks.OnLocalTaskCompleted;
+		if (this is IMapWithSabotages sabotages)
+		{
+			game.OnSabotageStart += sabotages.OnSabotageStart;
+			game.OnSabotageStop += sabotages.OnSabotageStop;
+		}
+		if (this is IMap events)
+			Managers.MapEventManager.Listen(events);
 
 		playerSpawner.Initialize();
 		game.OnPlayerJoinEvent(playerSpawner.SpawnLocalPlayer());

@@ -39,7 +39,8 @@ namespace Managers.GameManagers
         {
             // The events module only exists after OnMapLoad; OnMapEventReceive before that call
             // throws a NullReferenceException.
-            eventsModule = new BasementEvents();
+            eventsModule = (BasementEvents)MapEventManager.RegisterEventModule(typeof(BasementEvents), this);
+            this.SetFeaturesOfMode();
         }
         public void OnMapUnload() {}
         public void OnMapStart() {}

@@ -51,7 +51,8 @@ namespace Managers.GameManagers
         {
             // Must run before any map event arrives, since OnMapEventReceive dereferences the
             // module.
-            eventsModule = new BlackSwanEvents();
+            eventsModule = (BlackSwanEvents)MapEventManager.RegisterEventModule(typeof(BlackSwanEvents), this);
+            this.SetFeaturesOfMode();
         }
         public void OnMapUnload() {}
         public void OnMapStart() {}

@@ -55,7 +55,12 @@ public class BloodhavenManager : GameplayMapManager, IMap, IMapWithRounds, IMapW
 	public new static BloodhavenManager Instance => GameplayMapManager.Instance as BloodhavenManager;
 	#endregion
 
-	public void OnMapLoad() { }
+	/// <summary>The map loads: its events module is registered, and the master sets its features as the mode plays them.</summary>
+	public void OnMapLoad()
+	{
+		eventsModule = (BloodhavenEvents)MapEventManager.RegisterEventModule(typeof(BloodhavenEvents), this);
+		this.SetFeaturesOfMode();
+	}
 	public void OnMapUnload() { }
 
 	public void OnMapStart() { }
@@ -66,9 +71,9 @@ public class BloodhavenManager : GameplayMapManager, IMap, IMapWithRounds, IMapW
 	public void OnMeetingStop() { }
 	public void OnLocalTaskAssign(GameTask taskId) { }
 	/// <summary>
-	/// Always false, so no task is ever assignable on this map.
+	/// Every task of the map can be handed out.
 	/// </summary>
-	public bool IsTaskAssignable(string taskId) => false;
+	public bool IsTaskAssignable(string taskId) => true;
 	public void OnLocalTaskCompleted(string taskId) { }
 	public void OnSabotageStart(string _sabotageId) { }
 	public void OnSabotageStop(string _sabotageId) { }
@@ -151,11 +156,10 @@ public class BloodhavenManager : GameplayMapManager, IMap, IMapWithRounds, IMapW
 
 	#region Features
 
+	/// <summary>The map's one feature, the day and night cycle (a null entry while unset).</summary>
 	public MapFeature[] GetMapFeatures()
 	{
-		// Returns null rather than an empty array, so callers must check for null before
-		// iterating.
-		return null;
+		return new MapFeature[] { dayAndNightMapFeature };
 	}
 
 	/// <summary>

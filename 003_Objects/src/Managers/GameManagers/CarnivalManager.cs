@@ -251,7 +251,8 @@ namespace Managers.GameManagers
         
         public bool IsTaskAssignable(string taskId)
         {
-            return false;
+            // Every task of the map can be handed out.
+            return true;
         }
         
         public void OnLocalTaskCompleted(string taskId)
@@ -297,7 +298,9 @@ namespace Managers.GameManagers
 
         public void OnPlayerQuit(Handlers.GameHandlers.PlayerHandlers.PlayableEntity _leaver)
         {
-            
+            // A rabbit who leaves mid-transition leaves it, as a killed one does.
+            if (_leaver != null && rabbitTicketSabotageTransition.HasTransitionPlayer(_leaver.character))
+                rabbitTicketSabotageTransition.CorpseDestroyedDuringTransition(_leaver.character);
         }
         
         public void OnPlayerDeath(bool _isKillerKnown, Handlers.GameHandlers.PlayerHandlers.PlayableEntity _killer, Handlers.GameHandlers.PlayerHandlers.PlayableEntity _killed)
@@ -1049,6 +1052,16 @@ namespace Managers.GameManagers
 
         public void WheelOfEffects_TeleportEffect(Handlers.GameHandlers.PlayerHandlers.PlayableEntity effectObtainer)
         {
+            // A poof at the wheel, and the player lands at one of the map's random spawns, with a poof there too.
+            if (effectObtainer == null)
+                return;
+            if (teleportPoofPrefab != null && teleportPoofWheelLocation != null)
+                Instantiate(teleportPoofPrefab, teleportPoofWheelLocation.position, Quaternion.identity);
+            if (startGameRandomSpawnPositions == null || startGameRandomSpawnPositions.Length == 0)
+                return;
+            effectObtainer.transform.position = startGameRandomSpawnPositions[UnityEngine.Random.Range(0, startGameRandomSpawnPositions.Length)].position;
+            if (teleportPoofPrefab != null)
+                Instantiate(teleportPoofPrefab, effectObtainer.transform.position, Quaternion.identity);
         }
         #endregion Teleport
         

@@ -17,15 +17,37 @@ namespace Managers.GameManagers
     public class EagletonEvents : MapEvents<EagletonManager, EEagletonEvent>
     {
         /// <summary>
-        /// Every received map event ends here, and this body does nothing, so no EEagletonEvent
-        /// currently has any effect.
+        /// A received map event goes to the misc handling, else to the map's handlers in turn
+        /// (sabotages, cleanser, phones, pressurized doors) until one takes it.
         /// </summary>
-        protected override void OnMapEventReceive(EEagletonEvent _event, object[] _eventData) { }
+        protected override void OnMapEventReceive(EEagletonEvent _event, object[] _eventData)
+        {
+            if (OnMiscEvent(_event, _eventData)) return;
+            EagletonManager map = EagletonManager.Instance;
+            if (map == null) return;
+            if (map.SabotageHandler() != null && map.SabotageHandler().OnEvent(_event, _eventData)) return;
+            if (map.CleanserHandler() != null && map.CleanserHandler().OnEvent(_event, _eventData)) return;
+            if (map.PhoneHandler() != null && map.PhoneHandler().OnEvent(_event, _eventData)) return;
+            if (map.PressurizedDoorsHandler() != null) map.PressurizedDoorsHandler().OnEvent(_event, _eventData);
+        }
 
         /// <summary>
-        /// Always returns false. Nothing in this class calls it.
+        /// The misc events: a car hot-wired, the chalkboard's names; true when the event was one.
         /// </summary>
-        private bool OnMiscEvent(EEagletonEvent mapEvent, object[] eventArgs) { return false; }
+        private bool OnMiscEvent(EEagletonEvent mapEvent, object[] eventArgs)
+        {
+            switch (mapEvent)
+            {
+                case EEagletonEvent.Misc_HotWireCar:
+                    MainManager.PlaySound(ESoundSFX.Map_Eagleton_CarStart);
+                    return true;
+                case EEagletonEvent.Misc_ChalkboardInit:
+                    EagletonManager.Instance?.ChalkboardHandler?.Load(eventArgs);
+                    return true;
+                default:
+                    return false;
+            }
+        }
     }
 
     /// <summary>
@@ -70,51 +92,82 @@ namespace Managers.GameManagers
         [SerializeField] private EagletonChalkboardFunnyNamesHandler chalkboardHandler = null;
 
         /// <summary>
-        /// Never assigned in the shown code, so it stays null. Anything that indexes it will throw.
+        /// Never assigned in the shown code, so it stays null: no splash footstep conditions.
         /// </summary>
         protected readonly int[] SPLASH_FOOTSTEP_RANGE;
         #endregion
 
         #region [Accessors]
 		/// <summary>
-		/// Always false, even when an EagletonManager exists in the scene. Check Instance for null
-		/// rather than relying on this flag.
+		/// True only while the map in play is this one.
 		/// </summary>
-		public static bool HasInstance { get { return false; } }
+		public static bool HasInstance { get { return Instance != null; } }
 		/// <summary>
-		/// Always null. Callers must handle null, because no instance is ever registered here.
+		/// The map in play when it is this one; null otherwise, so callers must check.
 		/// </summary>
-		public static EagletonManager Instance { get { return null; } }
+		public static EagletonManager Instance { get { return GameplayMapManager.Instance as EagletonManager; } }
         #endregion
 
         #region [Event_Functions]
 
-        public void OnMapLoad() { }
+        public void OnMapLoad()
+        {
+            eventsModule = (EagletonEvents)MapEventManager.RegisterEventModule(typeof(EagletonEvents), this);
+            this.SetFeaturesOfMode();
+        }
 
         public void OnMapUnload() { }
 
-        public void OnMapStart() { }
+        public void OnMapStart()
+        {
+            // The map's handlers start with the game; its listeners (the phones) hear it too.
+            if (sabotageHandler != null) sabotageHandler.OnMapStart();
+            if (cleanserHandler != null) cleanserHandler.OnMapStart();
+            if (pressurizedDoors != null) pressurizedDoors.OnMapStart();
+            Main.GetService<MapEventsService>().Raise(nameof(OnMapStart));
+        }
 
-        public void OnMapStop() { }
+        public void OnMapStop()
+        {
+            if (sabotageHandler != null) sabotageHandler.EndGame();
+            if (cleanserHandler != null) cleanserHandler.EndGame();
+            if (pressurizedDoors != null) pressurizedDoors.OnMapStop();
+            Main.GetService<MapEventsService>().Raise("EndGame");
+        }
 
-        public void OnRoundStart(bool _isFirstRound) { }
+        public void OnRoundStart(bool _isFirstRound)
+        {
+            if (cleanserHandler != null) cleanserHandler.StartRound();
+            Main.GetService<MapEventsService>().Raise("StartRound");
+        }
 
         public void OnRoundStop() { }
 
-        public void OnMeetingStart() { }
+        public void OnMeetingStart()
+        {
+            if (sabotageHandler != null) sabotageHandler.OnMeetingStart();
+            Main.GetService<MapEventsService>().Raise(nameof(OnMeetingStart));
+        }
 
         public void OnMeetingStop() { }
 
         public void OnLocalTaskAssign(GameTask taskId) { }
 
         /// <summary>
-        /// Returns false for every task id, so no task counts as assignable on this map.
+        /// Every task of the map can be handed out.
         /// </summary>
-        public bool IsTaskAssignable(string taskId) { return false; }
+        public bool IsTaskAssignable(string taskId) { return true; }
 
-        public void OnLocalTaskCompleted(string taskId) { }
+        public void OnLocalTaskCompleted(string taskId)
+        {
+            // A task done may be the one that ends a sabotage.
+            if (sabotageHandler != null) sabotageHandler.OnCompleteTask(taskId);
+        }
 
-        public void OnSabotageStart(string _sabotageId) { }
+        public void OnSabotageStart(string _sabotageId)
+        {
+            if (sabotageHandler != null) sabotageHandler.OnSabotage(_sabotageId);
+        }
 
         public void OnSabotageStop(string _sabotageId) { }
 
@@ -138,101 +191,177 @@ namespace Managers.GameManagers
 
         public void OnPlayerSpecialDeath(PlayableEntity _killed, EDeathReason _deathReason) { }
 
-        public void OnMapEventReceive(object[] _eventData) { }
+        public void OnMapEventReceive(object[] _eventData)
+        {
+            eventsModule.OnMapEventReceive(_eventData);
+        }
 
         #endregion
 
         #region [Misc]
 
-        public void SendHotWireCarEvent() { }
+        public void SendHotWireCarEvent()
+        {
+            MapEventManager.Send(EEagletonEvent.Misc_HotWireCar, Photon.Pun.RpcTarget.All);
+        }
 
-        public void GenerateWalkingSplashEffectLocal() { }
+        public void GenerateWalkingSplashEffectLocal()
+        {
+            GenerateWalkingSplashEffect(PlayableEntity.Instance);
+        }
         
-		public void GenerateWalkingSplashEffect(PlayableEntity player) { }
+		public void GenerateWalkingSplashEffect(PlayableEntity player)
+		{
+			// A splash at the player's feet, gone after a second.
+			if (player == null || walkingSplashPrefab == null) return;
+			Destroy(Instantiate(walkingSplashPrefab, player.transform.position, Quaternion.identity), 1f);
+		}
 
         /// <summary>
-        /// Returns null, not an empty array, so callers that loop over the features have to check
-        /// for null first.
+        /// The map's one feature, its teleporters (a null entry while unset).
         /// </summary>
-        public MapFeature[] GetMapFeatures() { return default(MapFeature[]); }
+        public MapFeature[] GetMapFeatures() { return new MapFeature[] { teleporterMapFeature }; }
 
-        public void FeatureEnable(EMapFeature _feature) { }
+        public void FeatureEnable(EMapFeature _feature)
+        {
+            this.FeatureReplicate(_feature, true);
+        }
 
-        public void FeatureDisable(EMapFeature _feature) { }
+        public void FeatureDisable(EMapFeature _feature)
+        {
+            this.FeatureReplicate(_feature, false);
+        }
 
-        public void FeatureReplication(EMapFeature _feature, bool _isEnabled) { }
+        [Photon.Pun.PunRPC]
+        public void FeatureReplication(EMapFeature _feature, bool _isEnabled)
+        {
+            this.FeatureReplicationLocal(_feature, _isEnabled);
+        }
 
         #endregion
 
         #region [Accessors]
 
-        /// <summary>
-        /// Returns null even though teleporterMapFeature is serialized. The inspector reference is
-        /// never exposed through this method.
-        /// </summary>
-        public TeleporterMapFeature GetTeleporter() { return null; }
+        public TeleporterMapFeature GetTeleporter() { return teleporterMapFeature; }
 
-        public BodyHandler GetSplatterCorpsePrefab() { return null; }
+        public BodyHandler GetSplatterCorpsePrefab()
+        {
+            return corpseSplatterPrefab;
+        }
 
-        public Sprite GetDroneTransformSprite() { return null; }
+        public Sprite GetDroneTransformSprite()
+        {
+            return droneTransformSprite;
+        }
 
-        /// <summary>
-        /// Returns null rather than the public roofHandler field. Code that needs the roofs has to
-        /// read the field directly.
-        /// </summary>
-        public RoofHandler GetRoofs() { return null; }
+        public RoofHandler GetRoofs() { return roofHandler; }
 
-        public SimpleRoofHandler GetSimpleRoofs() { return null; }
+        public SimpleRoofHandler GetSimpleRoofs()
+        {
+            return simpleRoofHandler;
+        }
 
-        public EagletonSabotageHandler SabotageHandler() { return null; }
+        public EagletonSabotageHandler SabotageHandler()
+        {
+            return sabotageHandler;
+        }
         
-        public EagletonCleanserHandler CleanserHandler() { return null; }
+        public EagletonCleanserHandler CleanserHandler()
+        {
+            return cleanserHandler;
+        }
 
-        public EagletonCorruptionHandler CorruptionHandler() { return null; }
+        public EagletonCorruptionHandler CorruptionHandler()
+        {
+            return corruptionHandler;
+        }
 
-        public EagletonPhoneHandler PhoneHandler() { return null; }
+        public EagletonPhoneHandler PhoneHandler()
+        {
+            return phoneHandler;
+        }
 
-        public EagletonPressurizedDoors PressurizedDoorsHandler() { return null; }
+        public EagletonPressurizedDoors PressurizedDoorsHandler()
+        {
+            return pressurizedDoors;
+        }
 
-        public EagletonDojoHandler DojoHandler() { return null; }
+        public EagletonDojoHandler DojoHandler()
+        {
+            return dojoHandler;
+        }
 
         /// <summary>
-        /// A property, while the other handler accessors are methods. It returns null as well, not
-        /// chalkboardHandler.
+        /// A property, while the other handler accessors are methods.
         /// </summary>
-        public EagletonChalkboardFunnyNamesHandler ChalkboardHandler { get { return null; } }
+        public EagletonChalkboardFunnyNamesHandler ChalkboardHandler { get { return chalkboardHandler; } }
 
         #endregion
 
 		#region [Misc]
 
 		/// <summary>
-		/// Every sound getter in this region returns default, which is the first member of
-		/// ESoundSFX, not a sound picked for this map.
+		/// The map's own sounds; lights and the emergency loop are the base set's.
 		/// </summary>
-		public ESoundSFX GetMeetingSound() { return default; }
+		public ESoundSFX GetMeetingSound()
+		{
+			return ESoundSFX.Map_Eagleton_Meeting;
+		}
 
-        public ESoundSFX GetMeetingRecordScratchSound() { return default; }
+        public ESoundSFX GetMeetingRecordScratchSound()
+        {
+            return ESoundSFX.Map_Eagleton_Meeting_RecordScratch;
+        }
 
-        public ESoundSFX GetMeetingVotedSound() { return default; }
+        public ESoundSFX GetMeetingVotedSound()
+        {
+            return ESoundSFX.Map_Eagleton_Meeting_Voted;
+        }
 
-        public ESoundSFX GetDoorOpenSound() { return default; }
+        public ESoundSFX GetDoorOpenSound()
+        {
+            return ESoundSFX.Map_Eagleton_Door_Open;
+        }
 
-        public ESoundSFX GetDoorCloseSound() { return default; }
+        public ESoundSFX GetDoorCloseSound()
+        {
+            return ESoundSFX.Map_Eagleton_Door_Close;
+        }
 
-        public override ESoundSFX GetLightsOnSound() { return default; }
+        public override ESoundSFX GetLightsOnSound()
+        {
+            return ESoundSFX.Game_Lights_Base_On;
+        }
 
-        public override ESoundSFX GetLightsOffSound() { return default; }
+        public override ESoundSFX GetLightsOffSound()
+        {
+            return ESoundSFX.Game_Lights_Base_Off;
+        }
 
-        public override ESoundSFX GetTaskCompleteSound() { return default; }
+        public override ESoundSFX GetTaskCompleteSound()
+        {
+            return ESoundSFX.Map_Eagleton_Task_Complete;
+        }
 
-        public override ESoundSFX GetTaskFailSound() { return default; }
+        public override ESoundSFX GetTaskFailSound()
+        {
+            return ESoundSFX.Map_Eagleton_Task_Fail;
+        }
 
-        public override ESoundSFX GetEjectionTextSound() { return default; }
+        public override ESoundSFX GetEjectionTextSound()
+        {
+            return ESoundSFX.Map_Eagleton_Ejection_Text;
+        }
 
-        public override ESoundSFX GetEmergencyMeetingSound() { return default; }
+        public override ESoundSFX GetEmergencyMeetingSound()
+        {
+            return ESoundSFX.Map_Eagleton_Meeting;
+        }
 
-        public override ESoundSFX GetEmergencySoundLoop() { return default; }
+        public override ESoundSFX GetEmergencySoundLoop()
+        {
+            return ESoundSFX.Game_EmergencyLoop_Base;
+        }
 
         #endregion
     }

@@ -111,6 +111,7 @@ namespace Managers.GameManagers
 		public void OnPlayerDeathEvent(bool _isKillerKnown, PlayableEntity _killer, PlayableEntity _killed)
 		{
 			OnPlayerDeath?.Invoke(_isKillerKnown, _killer, _killed);
+			if (_killed != null && _killed.DeathReason >= EDeathReason.Special_Space && _killed.DeathReason <= EDeathReason.Special_CuckooKill) (GameplayMapManager.Instance as IMap)?.OnPlayerSpecialDeath(_killed, _killed.DeathReason);
 			PlayableEntity.RaiseDeathEvent(_isKillerKnown, _killer, _killed);
 			Objects.PlayerRoles.Classic.ClassicRole.OnPlayerDeathEvent.Invoke(_isKillerKnown, _killer, _killed);
 		}

@@ -26,8 +26,7 @@ namespace Managers.GameManagers
 		, IMapHasVents
 	{
 		/// <summary>
-		/// Not assigned in this class, yet used when forwarding events, so it must be set before
-		/// any event arrives.
+		/// Registered when the map loads (OnMapLoad), before any event arrives.
 		/// </summary>
 		GooseChapelEvents eventsModule;
 		
@@ -63,8 +62,10 @@ namespace Managers.GameManagers
 
 		#region IMap Methods
 
+		/// <summary>The map loads: its events module is registered, so the room's map events reach it.</summary>
 		public void OnMapLoad()
 		{
+			eventsModule = (GooseChapelEvents)MapEventManager.RegisterEventModule(typeof(GooseChapelEvents), this);
 		}
 
 		public void OnMapUnload()

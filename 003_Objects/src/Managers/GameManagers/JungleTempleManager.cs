@@ -33,14 +33,15 @@ namespace Managers.GameManagers
 
         #endregion
         //----------------------------------------------------------------------------------------------------------------------------
-        public static bool HasInstance { get; }
-        public static JungleTempleManager Instance { get; }
+        public static bool HasInstance => Instance != null;
+        public new static JungleTempleManager Instance => GameplayMapManager.Instance as JungleTempleManager;
 
         // ---------------------------------------------------------------------------------------------------------------------------
         #region ROOM_METHODS
+        /// <summary>The map loads: its events module is registered, so the room's map events reach it.</summary>
         public void OnMapLoad()
         {
-
+            eventsModule = (JungleTempleEvents)MapEventManager.RegisterEventModule(typeof(JungleTempleEvents), this);
         }
         public void OnMapUnload() { }
         public void OnMapStart() { }
@@ -51,14 +52,18 @@ namespace Managers.GameManagers
         public void OnRoundStart(bool _isFirstRound) { }
         public void OnRoundStop() { }
 
-        public void OnMeetingStart() { }
+        /// <summary>A meeting starts: the passages shut on the local player.</summary>
+        public void OnMeetingStart()
+        {
+            if (passageWaysFeature != null && passageWaysFeature.User != null) passageWaysFeature.Disable(passageWaysFeature.User);
+        }
         public void OnMeetingStop() { }
 
         public void OnLocalTaskAssign(GameTask taskId) { }
         /// <summary>
-        /// No task is ever assignable on this map; callers asking per task always get false.
+        /// Every task of the map can be handed out.
         /// </summary>
-        public bool IsTaskAssignable(string taskId) { return false; }
+        public bool IsTaskAssignable(string taskId) { return true; }
         public void OnLocalTaskCompleted(string taskId) { }
 
         public void OnSabotageStart(string _sabotageId) { }

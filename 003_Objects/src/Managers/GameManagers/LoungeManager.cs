@@ -35,15 +35,20 @@ namespace Managers.GameManagers
 
         #endregion
         //----------------------------------------------------------------------------------------------------------------------------
-        public static LoungeManager Instance { get; }
+        /// <summary>The lounge in the scene; null when none is.</summary>
+        public new static LoungeManager Instance => FindObjectOfType<LoungeManager>();
         /// <summary>
         /// Overridden so shared manager code can tell this map apart as the lounge.
         /// </summary>
-        public override bool LoungeMode { get; }
+        public override bool LoungeMode => true;
 
         // ---------------------------------------------------------------------------------------------------------------------------
         #region ROOM_METHODS
-        public void OnMapLoad() { }
+        /// <summary>The lounge loads: its events module is registered, so the room's map events reach it.</summary>
+        public void OnMapLoad()
+        {
+            eventsModule = (LoungeEvents)MapEventManager.RegisterEventModule(typeof(LoungeEvents), this);
+        }
         public void OnMapUnload() { }
         public void OnMapStart() { }
         public void OnMapStop() { }

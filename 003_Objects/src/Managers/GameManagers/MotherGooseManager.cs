@@ -10,8 +10,9 @@ namespace Managers.GameManagers
 {
     /// <summary>
     /// Map controller for this level. It implements the lifecycle, round, meeting, sabotage,
-    /// reconnection, player, feature, door, vent, jail, intercom and airlock callbacks. Every one
-    /// of them here either does nothing or returns a fixed value.
+    /// reconnection, player, feature, door, vent, jail, intercom and airlock callbacks: its panels
+    /// start afresh with the game and close (its intercoms silent) at meetings and the game's end;
+    /// the airlock is its feature. Rounds, sabotages, reconnections and joins need nothing of it.
     /// </summary>
     public class MotherGooseManager : GameplayMapManager, IMap, IMapWithRounds, IMapWithTasks, IMapWithMeetings, IMapWithSabotages, IMapHasJail, IMapHasIntercom, IMapHasAirlock, IMapHasDoors, IMapHasVents, IMapWithFeatures
     {
@@ -45,30 +46,44 @@ namespace Managers.GameManagers
         public Prefabs.UI.Task_Panels.ScanIDCard_IO scanIdCard = null;
 
         /// <summary>
-        /// Always false, and Instance is always null. Callers must check before dereferencing
-        /// Instance.
+        /// True only while the map in play is this one; Instance is null otherwise, so callers must
+        /// check before dereferencing it.
         /// </summary>
-        public static bool HasInstance => false;
-        public static MotherGooseManager Instance { get { return null; } }
+        public static bool HasInstance => Instance != null;
+        public static MotherGooseManager Instance { get { return GameplayMapManager.Instance as MotherGooseManager; } }
 
         #region Map events
         
-        public void OnMapLoad() {}
+        public void OnMapLoad()
+        {
+            eventsModule = (MotherGooseEvents)MapEventManager.RegisterEventModule(typeof(MotherGooseEvents), this);
+            this.SetFeaturesOfMode();
+        }
         public void OnMapUnload() {}
-        public void OnMapStart() {}
-        public void OnMapStop() {}
+        public void OnMapStart()
+        {
+            ResetIOs();
+        }
+        public void OnMapStop()
+        {
+            ClosePanels(false);
+            StopAllIntercoms();
+        }
         
         public void OnRoundStart(bool _isFirstRound) {}
         public void OnRoundStop() {}
         
-        public void OnMeetingStart() {}
+        public void OnMeetingStart()
+        {
+            ClosePanels(false);
+            StopAllIntercoms();
+        }
         public void OnMeetingStop() {}
         
         /// <summary>
-        /// Always false, so no task id is reported as assignable on this map, whatever the id or
-        /// null.
+        /// Every task of the map can be handed out.
         /// </summary>
-        public bool IsTaskAssignable(string taskId) { return false; }
+        public bool IsTaskAssignable(string taskId) { return true; }
         public void OnLocalTaskAssign(GameTask task) {}
         public void OnLocalTaskCompleted(string taskId) {}
 
@@ -83,76 +98,151 @@ namespace Managers.GameManagers
         public void OnPlayerQuit(PlayableEntity _leaver) {}
 
         public void OnPlayerDeath(bool _isKillerKnown, PlayableEntity _killer, PlayableEntity _killed) {}
-        public void OnPlayerSpecialDeath(PlayableEntity _killed, EDeathReason _deathReason) {}
+        public void OnPlayerSpecialDeath(PlayableEntity _killed, EDeathReason _deathReason)
+        {
+            // Lost to space (the airlock): the body floats there.
+            if (_killed != null && _deathReason == EDeathReason.Special_Space && spaceCorpsePrefab != null)
+                Instantiate(spaceCorpsePrefab, _killed.transform.position, Quaternion.identity);
+        }
 
         #endregion
 
         /// <summary>
-        /// Ignores the payload, including a null or empty array.
+        /// Ignores the payload, including a null or empty array: the map has no events of its own.
         /// </summary>
         public void OnMapEventReceive(object[] _eventData) {}
         
-        /// <summary>
-        /// Has no effect, whether closeAgainAfterASecond is true or false.
-        /// </summary>
-        public override void ClosePanels(bool closeAgainAfterASecond) {}
-        public override void ResetIOs() {}
+        public override void ClosePanels(bool closeAgainAfterASecond)
+        {
+            base.ClosePanels(closeAgainAfterASecond);
+        }
+        /// <summary>Each panel is null-checked, as any of them may be left unassigned in the scene.</summary>
+        public override void ResetIOs()
+        {
+            base.ResetIOs();
+            if (dailyReport) dailyReport.ResetIO();
+            if (intercomFix) intercomFix.ResetIO();
+            if (testHotWater) testHotWater.ResetIO();
+            if (sendSignal) sendSignal.ResetIO();
+            if (genomeSequencer) genomeSequencer.ResetIO();
+            if (reactorStatusCheck) reactorStatusCheck.ResetIO();
+            if (initiateWarpSequence) initiateWarpSequence.ResetIO();
+            if (scanIdCard) scanIdCard.ResetIO();
+        }
         
         #region Features
 
         /// <summary>
-        /// Returns null rather than an empty array, so callers that iterate must null-check first.
+        /// The map's one feature, the airlock (a null entry while unset).
         /// </summary>
-        public MapFeature[] GetMapFeatures() { return null; }
+        public MapFeature[] GetMapFeatures()
+        {
+            return new MapFeature[] { airLockMapFeature };
+        }
 
         /// <summary>
-        /// Enable, disable and replication leave every EMapFeature unchanged.
+        /// Enable and disable reach every client through replication.
         /// </summary>
-        public void FeatureEnable(EMapFeature _feature) {}
-        public void FeatureDisable(EMapFeature _feature) {}
-        public void FeatureReplication(EMapFeature _feature, bool _isEnabled) {}
+        public void FeatureEnable(EMapFeature _feature)
+        {
+            this.FeatureReplicate(_feature, true);
+        }
+        public void FeatureDisable(EMapFeature _feature)
+        {
+            this.FeatureReplicate(_feature, false);
+        }
+        [Photon.Pun.PunRPC]
+        public void FeatureReplication(EMapFeature _feature, bool _isEnabled)
+        {
+            this.FeatureReplicationLocal(_feature, _isEnabled);
+        }
         
         #endregion
 
-        /// <summary>
-        /// These getters return null even when the serialized fields are assigned in the inspector,
-        /// so callers must handle null.
-        /// </summary>
-        public AirlockMapFeature GetAirlock() { return null; }
-        public BodyHandler GetSpaceCorpsePrefab() { return null; }
-        public IntercomHandler GetIntercom() { return null; }
+        public AirlockMapFeature GetAirlock()
+        {
+            return airLockMapFeature;
+        }
+        public BodyHandler GetSpaceCorpsePrefab()
+        {
+            return spaceCorpsePrefab;
+        }
+        public IntercomHandler GetIntercom()
+        {
+            return intercomHandler;
+        }
         
         /// <summary>
-        /// All sound getters here return default(ESoundSFX), the enum's zero value, and never a
-        /// level-specific sound.
+        /// The map's own sounds.
         /// </summary>
-        public ESoundSFX GetMeetingSound() { return default(ESoundSFX); }
-        public ESoundSFX GetMeetingRecordScratchSound() { return default(ESoundSFX); }
-        public ESoundSFX GetMeetingVotedSound() { return default(ESoundSFX); }
-        public ESoundSFX GetDoorOpenSound() { return default(ESoundSFX); }
-        public ESoundSFX GetDoorCloseSound() { return default(ESoundSFX); }
+        public ESoundSFX GetMeetingSound()
+        {
+            return ESoundSFX.Map_MotherGoose_Meeting;
+        }
+        public ESoundSFX GetMeetingRecordScratchSound()
+        {
+            return ESoundSFX.Map_MotherGoose_Meeting_RecordScratch;
+        }
+        public ESoundSFX GetMeetingVotedSound()
+        {
+            return ESoundSFX.Map_MotherGoose_Meeting_Voted;
+        }
+        public ESoundSFX GetDoorOpenSound()
+        {
+            return ESoundSFX.Map_MotherGoose_Door_Open;
+        }
+        public ESoundSFX GetDoorCloseSound()
+        {
+            return ESoundSFX.Map_MotherGoose_Door_Close;
+        }
 
         #region IMapHasJail
 
-        public JailHandler GetJail() { return null; }
-        public ESoundSFX GetJailSound() { return default(ESoundSFX); }
+        public JailHandler GetJail()
+        {
+            return jailHandler;
+        }
+        public ESoundSFX GetJailSound()
+        {
+            return ESoundSFX.Map_MotherGoose_Jail;
+        }
 
         #endregion
         
-        public override ESoundSFX GetTaskCompleteSound() { return default(ESoundSFX); }
-        public override ESoundSFX GetTaskFailSound() { return default(ESoundSFX); }
-        public override ESoundSFX GetEjectionTextSound() { return default(ESoundSFX); }
+        public override ESoundSFX GetTaskCompleteSound()
+        {
+            return ESoundSFX.Map_MotherGoose_Task_Complete;
+        }
+        public override ESoundSFX GetTaskFailSound()
+        {
+            return ESoundSFX.Map_MotherGoose_Task_Fail;
+        }
+        public override ESoundSFX GetEjectionTextSound()
+        {
+            return ESoundSFX.Map_MotherGoose_Ejection_Text;
+        }
         
-        public void StopAllIntercoms() {}
+        public void StopAllIntercoms()
+        {
+            // Each panel is null-checked, as in ResetIOs.
+            if (intercomFix) intercomFix.StopIntercoms();
+            if (dailyReport) dailyReport.StopIntercoms();
+            if (testHotWater) testHotWater.StopIntercoms();
+            if (sendSignal) sendSignal.StopIntercoms();
+            if (genomeSequencer) genomeSequencer.StopIntercoms();
+            if (reactorStatusCheck) reactorStatusCheck.StopIntercoms();
+            if (initiateWarpSequence) initiateWarpSequence.StopIntercoms();
+            if (scanIdCard) scanIdCard.StopIntercoms();
+        }
         
         public ESoundSFX GetVentSound()
         {
-            return default(ESoundSFX);
+            return ESoundSFX.Map_MotherGoose_Vent;
         }
         
         public ESoundSFX GetVentTransferSound()
         {
-            return default(ESoundSFX);
+            return ESoundSFX.Map_MotherGoose_Vent_Transfer;
         }
     }
 }

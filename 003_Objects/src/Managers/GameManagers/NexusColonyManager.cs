@@ -65,30 +65,55 @@ namespace Managers.GameManagers
         /// </summary>
         public void OnMapLoad()
         {
+            eventsModule = (NexusColonyEvents)MapEventManager.RegisterEventModule(typeof(NexusColonyEvents), this);
             // Only the master client reads feature states from the map data; other clients receive
             // them through FeatureReplication, so each feature is set once per room.
-            if(PhotonNetwork.IsMasterClient)
-                GetMapFeatures().ForEach(feature => feature.SetFeature(Data.GetMapFeature(feature.GetFeatureIdentifier)));
+            this.SetFeaturesOfMode();
             // Runs on every client, master or not, so door state starts fresh locally.
             DoorsHandler.ResetAll();
         }
 
+        /// <summary>The map unloads: its features go off, its intercoms stop.</summary>
+        public void OnMapUnload()
+        {
+            GetMapFeatures().ForEach(feature => feature?.SetFeature(false));
+            StopAllIntercoms();
+        }
+
+        /// <summary>The game starts: the map's panels start afresh, its doors open.</summary>
+        public void OnMapStart()
+        {
+            ResetIOs();
+            DoorsHandler.ResetAll();
+        }
+
+        /// <summary>The game ends: the panels close, the intercoms stop.</summary>
+        public void OnMapStop()
+        {
+            ClosePanels(false);
+            StopAllIntercoms();
+        }
+
         /// <summary>
-        /// Lifecycle and gameplay callbacks this map does not react to; they exist to satisfy the
-        /// map interfaces.
+        /// Callbacks this map does not react to (rounds, tasks, sabotages, reconnections, joins, quits, deaths);
+        /// they exist to satisfy the map interfaces.
         /// </summary>
-        public void OnMapUnload() {}
-        public void OnMapStart() {}
-        public void OnMapStop() {}
         public void OnRoundStart(bool _isFirstRound) {}
         public void OnRoundStop() {}
-        public void OnMeetingStart() {}
+
+        /// <summary>A meeting starts: the map's panels close and its intercoms fall silent.</summary>
+        public void OnMeetingStart()
+        {
+            ClosePanels(false);
+            StopAllIntercoms();
+        }
+
         public void OnMeetingStop() {}
         public void OnLocalTaskAssign(GameTask taskId) {}
         /// <summary>
-        /// Always false, so no task id is ever assignable through this map.
+        /// Every task of the map can be handed out.
         /// </summary>
-        public bool IsTaskAssignable(string taskId) { return false; }
+        public bool IsTaskAssignable(string taskId) { return true; }
         public void OnLocalTaskCompleted(string taskId) {}
         public void OnSabotageStart(string _sabotageId) {}
         public void OnSabotageStop(string _sabotageId) {}

@@ -54,24 +54,23 @@ namespace Managers.MapManagers
 
 
         /// <summary>
-        /// Always false, so callers can never reach a live instance through Instance.
+        /// True only while the map in play is this one.
         /// </summary>
         public static bool HasInstance
         {
             get
             {
-                return false;
-
+                return Instance != null;
             }
         }
         /// <summary>
-        /// Always returns null.
+        /// The map in play when it is this one; null otherwise.
         /// </summary>
         public static AncientSandsManager Instance
         {
             get
             {
-                return default(AncientSandsManager);
+                return GameplayMapManager.Instance as AncientSandsManager;
             }
         }
 
@@ -86,18 +85,26 @@ namespace Managers.MapManagers
         /// </summary>
         public void OnMapLoad()
         {
-            eventsModule = new AncientSandsEvents();
+            eventsModule = (AncientSandsEvents)MapEventManager.RegisterEventModule(typeof(AncientSandsEvents), this);
             eventsModule.OnEventsAwake();
+            this.SetFeaturesOfMode();
         }
 
         public void OnMapUnload()
-        { }
+        {
+            if (sandstormMapFeature != null && sandstormMapFeature.IsSandstormOn())
+                sandstormMapFeature.EndSandstorm();
+        }
 
         public void OnMapStart()
         { }
 
         public void OnMapStop ()
         {
+            // The game's end: the storm settles and the map's panels close.
+            if (sandstormMapFeature != null && sandstormMapFeature.IsSandstormOn())
+                sandstormMapFeature.EndSandstorm();
+            ClosePanels(false);
         }
 
         #endregion
@@ -113,7 +120,12 @@ namespace Managers.MapManagers
         #region Meetings
 
         public void OnMeetingStart()
-        { }
+        {
+            // A meeting closes the map's panels and shuts the passages on whoever was in them.
+            ClosePanels(false);
+            if (passageWaysFeature != null && passageWaysFeature.User != null)
+                passageWaysFeature.Disable(passageWaysFeature.User);
+        }
 
         public void OnMeetingStop()
         { }
@@ -126,7 +138,8 @@ namespace Managers.MapManagers
 
         public bool IsTaskAssignable(string taskId)
         {
-            return false;
+            // Every task of the map can be handed out.
+            return true;
         }
 
         public void OnLocalTaskCompleted(string taskId)
@@ -221,23 +234,27 @@ namespace Managers.MapManagers
         #region Map Features
 
         /// <summary>
-        /// Returns null, not an empty array.
+        /// The sandstorm and the passages (null entries while unset).
         /// </summary>
         public MapFeature[] GetMapFeatures()
         {
-            return null;
+            return new MapFeature[] { sandstormMapFeature, passageWaysFeature };
         }
 
         public void FeatureEnable(EMapFeature _feature)
         {
+            this.FeatureReplicate(_feature, true);
         }
 
         public void FeatureDisable(EMapFeature _feature)
         {
+            this.FeatureReplicate(_feature, false);
         }
 
+        [Photon.Pun.PunRPC]
         public void FeatureReplication(EMapFeature _feature, bool _isEnabled)
         {
+            this.FeatureReplicationLocal(_feature, _isEnabled);
         }
 
         #endregion

@@ -230,6 +230,7 @@ namespace Handlers.GameHandlers.TaskHandlers
 
                     //If the room isn't enabled don't select, or if the task is during a lobby event that is enabled
                     if (gameTask.taskCategory == TaskCategory.Sabotage ||
+                        mapHandler is IMapWithTasks map && !map.IsTaskAssignable(gameTask.taskId) ||
                         !mapHandler.GetRoomWithID(gameTask.assignedRoomId).Enabled ||
                         (hauntInHomes && gameTask.taskCategory != TaskCategory.Haunting))
                         continue;
@@ -428,6 +429,7 @@ namespace Handlers.GameHandlers.TaskHandlers
                     // Fake tasks skip the player lists but are still written to the entity DB and
                     // tracked below.
                     RoomHandler.Instance.GetPlayerWithID(playerId).GetComponent<EntityTaskComponent>().tasks.Append(assignedTask);
+                    if (RoomHandler.Instance.GetPlayerWithID(playerId).IsLocalPlayer) (GameplayMapManager.Instance as IMapWithTasks)?.OnLocalTaskAssign(assignedTask);
                 }
                     
                 if (SettingsHandler.Instance.GameplayIs(GameplayOptions.GameplayOption.TEST_ENV))
