@@ -50,10 +50,31 @@ namespace Steamworks
 
     public sealed class Callback<T>
     {
+        public delegate void DispatchDelegate(T param);
+
+        /// <summary>Registers the callback; with no Steam client nothing is ever dispatched to it.</summary>
+        public static Callback<T> Create(DispatchDelegate func) => new Callback<T>();
     }
 
     public struct GameOverlayActivated_t
     {
+        public byte m_bActive;
+    }
+
+    public enum EFloatingGamepadTextInputMode
+    {
+        k_EFloatingGamepadTextInputModeModeSingleLine,
+        k_EFloatingGamepadTextInputModeModeMultipleLines,
+        k_EFloatingGamepadTextInputModeModeEmail,
+        k_EFloatingGamepadTextInputModeModeNumeric
+    }
+
+    public static class SteamUtils
+    {
+        /// <summary>No Steam client, so no on-screen keyboard is shown.</summary>
+        public static bool ShowFloatingGamepadTextInput(EFloatingGamepadTextInputMode mode, int x, int y, int width, int height) => false;
+
+        public static bool DismissFloatingGamepadTextInput() => false;
     }
 
     public struct FloatingGamepadTextInputDismissed_t
