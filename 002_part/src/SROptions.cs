@@ -117,64 +117,64 @@ public partial class SROptions : INotifyPropertyChanged
 	}
 
 	[CategoryAttribute("Claw Machines")]
-	public void SetClawMachineConfig() { }
+	public void SetClawMachineConfig() => SetClawMachineConfigCommand.Execute();
 
 	[CategoryAttribute("Disconnection")]
-	public void SimulateDisconnect() { }
+	public void SimulateDisconnect() => SimulateDisconnectCommand.Execute();
 
 	[CategoryAttribute("Disconnection")]
-	public void SimulateDisconnectFromVoiceService() { }
+	public void SimulateDisconnectFromVoiceService() => SimulateDisconnectFromVoiceServiceCommand.Execute();
 
 	[CategoryAttribute("Tutorial")]
-	public void SetTutorialState_GooseTutorial() { }
+	public void SetTutorialState_GooseTutorial() => SetTutorialStateCommand_GooseTutorial.Execute();
 
 	[CategoryAttribute("Tutorial")]
-	public void SetTutorialState_MenuTutorial() { }
+	public void SetTutorialState_MenuTutorial() => SetTutorialStateCommand_MenuTutorial.Execute();
 
 	[CategoryAttribute("Tutorial")]
-	public void SetTutorialState_DuckTutorial() { }
+	public void SetTutorialState_DuckTutorial() => SetTutorialStateCommand_DuckTutorial.Execute();
 
 	[CategoryAttribute("Tutorial")]
-	public void SetTutorialState_ClawMachineTutorial() { }
+	public void SetTutorialState_ClawMachineTutorial() => SetTutorialStateCommand_ClawMachineTutorial.Execute();
 
 	[CategoryAttribute("Tutorial")]
-	public void SetTutorialState_CompleteTutorial() { }
+	public void SetTutorialState_CompleteTutorial() => SetTutorialStateCommand_CompleteTutorial.Execute();
 
 	[CategoryAttribute("Tutorial")]
-	public void ClearTutorialPopupPref() { }
+	public void ClearTutorialPopupPref() => ClearTutorialPopupPrefCommand.Execute();
 
 	[CategoryAttribute("Tutorial")]
-	public void ClearMovementPopupPref() { }
+	public void ClearMovementPopupPref() => ClearMovementPopupPrefCommand.Execute();
 
 	[CategoryAttribute("Admin Only Utility")]
-	public void TeleportPlayersToMe() { }
+	public void TeleportPlayersToMe() => TeleportPlayersToMeCommand.Execute();
 
 	[CategoryAttribute("Admin Only Utility")]
-	public void ForcefullyEndGame() { }
+	public void ForcefullyEndGame() => ForcefullyEndGameCommand.Execute();
 
 	[CategoryAttribute("Admin Only Utility")]
-	public void ForcefullyKillOthers() { }
+	public void ForcefullyKillOthers() => ForcefullyKillOthersCommand.Execute();
 
 	[CategoryAttribute("Admin Only Utility")]
-	public void ForcefullyKickOthers() { }
+	public void ForcefullyKickOthers() => ForcefullyKickOthersCommand.Execute();
 
 	[CategoryAttribute("Admin Only Utility")]
-	public void ForcefullyTakeHost() { }
+	public void ForcefullyTakeHost() => ForcefullyTakeHostCommand.Execute();
 
 	[CategoryAttribute("Admin Only Utility")]
-	public void ForcefullyCallMeeting() { }
+	public void ForcefullyCallMeeting() => ForcefullyCallMeetingCommand.Execute();
 
 	[CategoryAttribute("Admin Only Utility")]
-	public void TriggerHunts() { }
+	public void TriggerHunts() => TriggerHuntsCommand.Execute();
 
 	[CategoryAttribute("Admin Only Utility")]
-	public void RevealAllRoles() { }
+	public void RevealAllRoles() => RevealAllRolesCommand.Execute();
 
 	[CategoryAttribute("Admin Only Utility")]
-	public void ToggleSuperSpeaker() { }
+	public void ToggleSuperSpeaker() => ShowSuperSpeakerCommand.Execute();
 
 	[CategoryAttribute("Admin Only Utility")]
-	public void ToggleSuperListener() { }
+	public void ToggleSuperListener() => ShowSuperListenerCommand.Execute();
 	
 	[CategoryAttribute("Sabotage")]
 	public int DebugSabotageConfig
@@ -184,10 +184,16 @@ public partial class SROptions : INotifyPropertyChanged
 	}
 
 	[CategoryAttribute("Sabotage")]
-	public void ApplySabotageConfig() { }
+	public void ApplySabotageConfig() => ApplySabotageConfigCommand.Execute();
 
 	[CategoryAttribute("Sabotage")]
-	public void UnApplySabotageConfig() { }
+	public void UnApplySabotageConfig()
+	{
+		// Every sabotage's chance and the bonus back to none, then applied to the room.
+		DebugV2Percentage = DebugBurnAliveChance = DebugFreezeAliveChance = DebugMakeThemBlindChance = DebugOxygenDepletedChance = 0f;
+		DebugPowerOutageChance = DebugReactorMeltDownChance = DebugShockAliveChance = DebugFakeVisorChance = 0f;
+		ApplySabotageConfigCommand.Execute();
+	}
 
 	public static SROptions Current
 	{
@@ -202,8 +208,42 @@ public partial class SROptions : INotifyPropertyChanged
 	/// exist when it runs.
 	/// </summary>
 	[RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.AfterSceneLoad)]
-	public static void OnStartup() {
-    }
+	public static void OnStartup()
+	{
+		// Each command of the panel goes out as its message, which SROptionsHookup carries out (for admins).
+		SROptions options = Current;
+		if (options._commandsPublished)
+			return;
+		options._commandsPublished = true;
+		Publish(options.SetClawMachineConfigCommand, () => new SharedContent.OnSetClawMachineConfigCommand());
+		Publish(options.SimulateDisconnectCommand, () => new SharedContent.OnSimulateDisconnectCommand());
+		Publish(options.SimulateDisconnectFromVoiceServiceCommand, () => new SharedContent.OnSimulateDisconnectFromVoiceServiceCommand());
+		Publish(options.SetTutorialStateCommand_GooseTutorial, () => new SharedContent.OnSetTutorialStateCommand { state = EClippyTutorialState.GooseTutorial });
+		Publish(options.SetTutorialStateCommand_MenuTutorial, () => new SharedContent.OnSetTutorialStateCommand { state = EClippyTutorialState.MenuTutorial });
+		Publish(options.SetTutorialStateCommand_DuckTutorial, () => new SharedContent.OnSetTutorialStateCommand { state = EClippyTutorialState.DuckTutorial });
+		Publish(options.SetTutorialStateCommand_ClawMachineTutorial, () => new SharedContent.OnSetTutorialStateCommand { state = EClippyTutorialState.ClawMachineTutorial });
+		Publish(options.SetTutorialStateCommand_CompleteTutorial, () => new SharedContent.OnSetTutorialStateCommand { state = EClippyTutorialState.Finished });
+		Publish(options.ClearTutorialPopupPrefCommand, () => new SharedContent.OnClearTutorialPopupPrefCommand());
+		Publish(options.ClearMovementPopupPrefCommand, () => new SharedContent.OnClearMovementPopupPrefCommand());
+		Publish(options.TeleportPlayersToMeCommand, () => new SharedContent.OnTeleportPlayersToMeCommand());
+		Publish(options.ForcefullyEndGameCommand, () => new SharedContent.OnForcefullyEndGameCommand());
+		Publish(options.ForcefullyKillOthersCommand, () => new SharedContent.OnForcefullyKillOthersCommand());
+		Publish(options.ForcefullyKickOthersCommand, () => new SharedContent.OnForcefullyKickOthersCommand());
+		Publish(options.ForcefullyTakeHostCommand, () => new SharedContent.OnForcefullyTakeHostCommand());
+		Publish(options.ForcefullyCallMeetingCommand, () => new SharedContent.OnForcefullyCallMeetingCommand());
+		Publish(options.TriggerHuntsCommand, () => new SharedContent.OnTriggerHuntsCommand());
+		Publish(options.RevealAllRolesCommand, () => new SharedContent.OnRevealAllRolesCommand());
+		Publish(options.ShowSuperSpeakerCommand, () => new SharedContent.OnShowSuperSpeakerCommand());
+		Publish(options.ShowSuperListenerCommand, () => new SharedContent.OnShowSuperListenerCommand());
+		Publish(options.ApplySabotageConfigCommand, () => new SharedContent.OnApplySabotageConfigCommand());
+	}
+
+	/// <summary>Whenever the command is executed, its message goes to the message broker.</summary>
+	private static void Publish<T>(UniRx.ReactiveCommand command, Func<T> message) =>
+		command.Subscribe(_ => UniRx.MessageBroker.Default.Publish(message()));
+
+	/// <summary>Set once the commands publish their messages, so a second start-up (the program's start run again) does not publish twice.</summary>
+	private bool _commandsPublished;
 
 	/// <summary>
 	/// Nested wrappers like this one let members write [Increment], [NumberRange] and [Sort]
@@ -232,7 +272,11 @@ public partial class SROptions : INotifyPropertyChanged
 	/// <summary>
 	/// Public so that property setters or outside code can raise a change for a named property.
 	/// </summary>
-	public void OnPropertyChanged(string propertyName) { }
+	public void OnPropertyChanged(string propertyName)
+	{
+		PropertyChanged?.Invoke(this, propertyName);
+		InterfacePropertyChangedEventHandler?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+	}
 
 	/// <summary>
 	/// Tells the panel that every option may have changed (no name), so it reads them all again.

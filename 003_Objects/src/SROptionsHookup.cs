@@ -93,6 +93,10 @@ public class SROptionsHookup
             .Subscribe(_ => ShowSuperListenerCommand())
             .AddTo(_disposables);
         
+        MessageBroker.Default.Receive<OnApplySabotageConfigCommand>()
+            .Subscribe(_ => ApplySabotageConfig())
+            .AddTo(_disposables);
+        
         #endregion
     }
 
@@ -212,10 +216,15 @@ public class SROptionsHookup
 
     public void ShowSuperSpeakerCommand()
     {
+        // The admin's super speaker option is shown (the game panel's toggle).
+        Managers.MainManager.I.showSuperSpeaker = true;
+        Managers.MainManager.I.OnSuperSpeakerChange?.Invoke();
     }
 
     public void ShowSuperListenerCommand()
     {
+        Managers.MainManager.I.showSuperListener = true;
+        Managers.MainManager.I.OnSuperListenerChange?.Invoke();
     }
     
     /// <summary>

@@ -12,6 +12,15 @@ namespace UniRx
 
         private readonly Dictionary<Type, object> subjects = new Dictionary<Type, object>();
 
+        /// <summary>Sends the message to the receivers of its type.</summary>
+        public void Publish<T>(T message)
+        {
+            object subject;
+            lock (subjects)
+                subjects.TryGetValue(typeof(T), out subject);
+            ((Subject<T>)subject)?.OnNext(message);
+        }
+
         public IObservable<T> Receive<T>()
         {
             lock (subjects)

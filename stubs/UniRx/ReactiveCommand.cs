@@ -12,5 +12,12 @@ namespace UniRx
         public ReactiveCommand(IObservable<bool> canExecuteSource) { }
 
         public IDisposable Subscribe(IObserver<Unit> observer) { return trigger.Subscribe(observer); }
+
+        /// <summary>Runs the command: its subscribers get a Unit. Answers whether it could run (always, with no source that forbids it).</summary>
+        public bool Execute()
+        {
+            trigger.OnNext(Unit.Default);
+            return true;
+        }
     }
 }

@@ -288,6 +288,12 @@ namespace Managers
                 return;
             }
             
+            // The debug panel's commands are carried out for admins only.
+            if (SROptionsHookup == null)
+            {
+                SROptionsHookup = new SROptionsHookup();
+                SROptionsHookup.Init();
+            }
             SROptions.Current.ReInitializeCommands();
         }
         

@@ -37,4 +37,6 @@ namespace SharedContent
     public class OnShowSuperSpeakerCommand { }
 
     public class OnShowSuperListenerCommand { }
+
+    public class OnApplySabotageConfigCommand { }
 }
