@@ -27,5 +27,13 @@ namespace Epic.OnlineServices
 			CompletionInfoHeader info = new CompletionInfoHeader { ResultCode = Result.NoConnection, ClientData = clientData, LocalUserId = ReadPointer(ref options, 8) };
 			completionDelegate(ref Unsafe.As<CompletionInfoHeader, HideFriendsCallbackInfoInternal>(ref info));
 		}
+
+		/// <summary>
+		/// Frees a file transfer's handle. With no network no transfer ever starts, so no handle was handed
+		/// out and there is nothing to free.
+		/// </summary>
+		internal static void EOS_PlayerDataStorageFileTransferRequest_Release(IntPtr handle)
+		{
+		}
 	}
 }

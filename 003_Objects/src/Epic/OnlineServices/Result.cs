@@ -7,6 +7,8 @@ namespace Epic.OnlineServices
 	public enum Result
 	{
 		Success = 0,
-		NoConnection = 1
+		NoConnection = 1,
+		/// <summary>A login found no user for the credentials; its continuance token can create one.</summary>
+		InvalidUser = 3
 	}
 }

@@ -15,10 +15,13 @@ namespace Epic.OnlineServices.Connect
 
 		public void Set(ref CreateDeviceIdOptions other)
 		{
+			m_ApiVersion = ConnectInterface.CreatedeviceidApiLatest;
+			Helper.Set(other.DeviceModel, ref m_DeviceModel);
 		}
 
 		public void Dispose()
 		{
+			Helper.Dispose(ref m_DeviceModel);
 		}
 	}
 }

@@ -28,7 +28,7 @@ namespace Epic.OnlineServices.Connect
 		/// </summary>
 		public object GetClientData()
 		{
-			return null;
+			return ClientData;
 		}
 
 		/// <summary>
@@ -36,7 +36,7 @@ namespace Epic.OnlineServices.Connect
 		/// </summary>
 		public System.Nullable<Result> GetResultCode()
 		{
-			return null;
+			return ResultCode;
 		}
 	}
 }

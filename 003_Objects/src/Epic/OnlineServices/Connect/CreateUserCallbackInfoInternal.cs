@@ -16,11 +16,16 @@ namespace Epic.OnlineServices.Connect
 		[FieldOffset(16)]
 		private System.IntPtr m_LocalUserId;
 
-		public System.IntPtr ClientDataPointer => default(System.IntPtr);
+		public System.IntPtr ClientDataPointer => m_ClientData;
 
 		public void Get(out CreateUserCallbackInfo other)
 		{
 			other = new CreateUserCallbackInfo();
+			other.ResultCode = m_ResultCode;
+			Helper.Get(m_ClientData, out object clientData);
+			other.ClientData = clientData;
+			Helper.Get(m_LocalUserId, out ProductUserId localUserId);
+			other.LocalUserId = localUserId;
 		}
 	}
 }

@@ -16,10 +16,13 @@ namespace Epic.OnlineServices.Connect
 
 		public void Set(ref CreateUserOptions other)
 		{
+			m_ApiVersion = ConnectInterface.CreateuserApiLatest;
+			Helper.Set(other.ContinuanceToken, ref m_ContinuanceToken);
 		}
 
 		public void Dispose()
 		{
+			Helper.Dispose(ref m_ContinuanceToken);
 		}
 	}
 }

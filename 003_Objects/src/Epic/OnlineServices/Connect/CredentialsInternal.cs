@@ -18,10 +18,14 @@ namespace Epic.OnlineServices.Connect
 
 		public void Set(ref Credentials other)
 		{
+			m_ApiVersion = ConnectInterface.CredentialsApiLatest;
+			Helper.Set(other.Token, ref m_Token);
+			m_Type = other.Type;
 		}
 
 		public void Dispose()
 		{
+			Helper.Dispose(ref m_Token);
 		}
 	}
 }

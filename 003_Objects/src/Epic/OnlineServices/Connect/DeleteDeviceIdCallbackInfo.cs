@@ -11,12 +11,12 @@ namespace Epic.OnlineServices.Connect
 
 		public object GetClientData()
 		{
-			return null;
+			return ClientData;
 		}
 
 		public System.Nullable<Result> GetResultCode()
 		{
-			return null;
+			return ResultCode;
 		}
 	}
 }

@@ -14,11 +14,14 @@ namespace Epic.OnlineServices.Connect
 		[FieldOffset(8)]
 		private System.IntPtr m_ClientData;
 
-		public System.IntPtr ClientDataPointer => default(System.IntPtr);
+		public System.IntPtr ClientDataPointer => m_ClientData;
 
 		public void Get(out DeleteDeviceIdCallbackInfo other)
 		{
 			other = new DeleteDeviceIdCallbackInfo();
+			other.ResultCode = m_ResultCode;
+			Helper.Get(m_ClientData, out object clientData);
+			other.ClientData = clientData;
 		}
 	}
 }

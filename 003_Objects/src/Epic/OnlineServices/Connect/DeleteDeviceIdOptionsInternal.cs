@@ -13,6 +13,7 @@ namespace Epic.OnlineServices.Connect
 
 		public void Set(ref DeleteDeviceIdOptions other)
 		{
+			m_ApiVersion = ConnectInterface.DeletedeviceidApiLatest;
 		}
 
 		public void Dispose()

@@ -15,10 +15,13 @@ namespace Epic.OnlineServices.Connect
 
 		public void Set(ref GetProductUserExternalAccountCountOptions other)
 		{
+			m_ApiVersion = ConnectInterface.GetproductuserexternalaccountcountApiLatest;
+			Helper.Set(other.TargetUserId, ref m_TargetUserId);
 		}
 
 		public void Dispose()
 		{
+			Helper.Dispose(ref m_TargetUserId);
 		}
 	}
 }

@@ -20,6 +20,11 @@ namespace Epic.OnlineServices.Connect
 		public void Get(out LogoutCallbackInfo other)
 		{
 			other = default(LogoutCallbackInfo);
+			other.ResultCode = m_ResultCode;
+			Helper.Get(m_ClientData, out object clientData);
+			other.ClientData = clientData;
+			Helper.Get(m_LocalUserId, out ProductUserId localUserId);
+			other.LocalUserId = localUserId;
 		}
 	}
 }

@@ -24,9 +24,8 @@ namespace Epic.OnlineServices.Connect
 		{
 			other = default(QueryProductUserIdMappingsCallbackInfo);
 			other.ResultCode = m_ResultCode;
-			// The native client data is only a raw pointer, so it stays null here and is exposed
-			// through ClientDataPointer.
-			other.ClientData = null;
+			Helper.Get(m_ClientData, out object clientData);
+			other.ClientData = clientData;
 			ProductUserId localUserId = default(ProductUserId);
 			Helper.Get(m_LocalUserId, out localUserId);
 			other.LocalUserId = localUserId;

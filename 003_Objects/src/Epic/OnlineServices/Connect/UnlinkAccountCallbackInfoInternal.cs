@@ -23,9 +23,8 @@ namespace Epic.OnlineServices.Connect
 		{
 			other = default(UnlinkAccountCallbackInfo);
 			other.ResultCode = m_ResultCode;
-			// Native client data is a raw pointer, so it stays null and is exposed through
-			// ClientDataPointer.
-			other.ClientData = null;
+			Helper.Get(m_ClientData, out object clientData);
+			other.ClientData = clientData;
 			ProductUserId localUserId = default(ProductUserId);
 			Helper.Get(m_LocalUserId, out localUserId);
 			other.LocalUserId = localUserId;

@@ -20,10 +20,14 @@ namespace Epic.OnlineServices.Friends
 
 		public void Set(ref GetFriendAtIndexOptions other)
 		{
+			m_ApiVersion = 1;
+			Helper.Set(other.LocalUserId, ref m_LocalUserId);
+			m_Index = other.Index;
 		}
 
 		public void Dispose()
 		{
+			Helper.Dispose(ref m_LocalUserId);
 		}
 	}
 }

@@ -17,10 +17,13 @@ namespace Epic.OnlineServices.Friends
 
 		public void Set(ref GetFriendsCountOptions other)
 		{
+			m_ApiVersion = 1;
+			Helper.Set(other.LocalUserId, ref m_LocalUserId);
 		}
 
 		public void Dispose()
 		{
+			Helper.Dispose(ref m_LocalUserId);
 		}
 	}
 }

@@ -20,10 +20,15 @@ namespace Epic.OnlineServices.Friends
 
 		public void Set(ref GetStatusOptions other)
 		{
+			m_ApiVersion = 1;
+			Helper.Set(other.LocalUserId, ref m_LocalUserId);
+			Helper.Set(other.TargetUserId, ref m_TargetUserId);
 		}
 
 		public void Dispose()
 		{
+			Helper.Dispose(ref m_LocalUserId);
+			Helper.Dispose(ref m_TargetUserId);
 		}
 	}
 }

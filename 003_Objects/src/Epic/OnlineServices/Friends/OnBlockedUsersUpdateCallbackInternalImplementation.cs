@@ -6,7 +6,17 @@ namespace Epic.OnlineServices.Friends
 	{
 		private static OnBlockedUsersUpdateCallbackInternal s_Delegate;
 
-		public static OnBlockedUsersUpdateCallbackInternal Delegate => null;
+		public static OnBlockedUsersUpdateCallbackInternal Delegate
+		{
+			get
+			{
+				if (s_Delegate == null)
+				{
+					s_Delegate = new OnBlockedUsersUpdateCallbackInternal(EntryPoint);
+				}
+				return s_Delegate;
+			}
+		}
 
 		/// <summary>
 		/// The attribute lets native code call back into this static method under IL2CPP.
@@ -14,6 +24,12 @@ namespace Epic.OnlineServices.Friends
 		[MonoPInvokeCallback(typeof(OnBlockedUsersUpdateCallbackInternal))]
 		public static void EntryPoint(ref OnBlockedUsersUpdateInfoInternal data)
 		{
+			OnBlockedUsersUpdateCallback callback;
+			OnBlockedUsersUpdateInfo callbackInfo;
+			if (Helper.TryGetCallback(ref data, out callback, out callbackInfo))
+			{
+				callback(ref callbackInfo);
+			}
 		}
 	}
 }

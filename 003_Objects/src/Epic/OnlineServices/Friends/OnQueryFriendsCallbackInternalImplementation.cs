@@ -6,7 +6,17 @@ namespace Epic.OnlineServices.Friends
 	{
 		private static OnQueryFriendsCallbackInternal s_Delegate;
 
-		public static OnQueryFriendsCallbackInternal Delegate => null;
+		public static OnQueryFriendsCallbackInternal Delegate
+		{
+			get
+			{
+				if (s_Delegate == null)
+				{
+					s_Delegate = new OnQueryFriendsCallbackInternal(EntryPoint);
+				}
+				return s_Delegate;
+			}
+		}
 
 		/// <summary>
 		/// IL2CPP reverse calls need a static method tagged with this attribute.
@@ -14,6 +24,12 @@ namespace Epic.OnlineServices.Friends
 		[MonoPInvokeCallback(typeof(OnQueryFriendsCallbackInternal))]
 		public static void EntryPoint(ref QueryFriendsCallbackInfoInternal data)
 		{
+			OnQueryFriendsCallback callback;
+			QueryFriendsCallbackInfo callbackInfo;
+			if (Helper.TryGetAndRemoveCallback(ref data, out callback, out callbackInfo))
+			{
+				callback(ref callbackInfo);
+			}
 		}
 	}
 }

@@ -6,7 +6,17 @@ namespace Epic.OnlineServices.Friends
 	{
 		private static OnRejectInviteCallbackInternal s_Delegate;
 
-		public static OnRejectInviteCallbackInternal Delegate => null;
+		public static OnRejectInviteCallbackInternal Delegate
+		{
+			get
+			{
+				if (s_Delegate == null)
+				{
+					s_Delegate = new OnRejectInviteCallbackInternal(EntryPoint);
+				}
+				return s_Delegate;
+			}
+		}
 
 		/// <summary>
 		/// Under IL2CPP, native code can call only static methods tagged like this.
@@ -14,6 +24,12 @@ namespace Epic.OnlineServices.Friends
 		[MonoPInvokeCallback(typeof(OnRejectInviteCallbackInternal))]
 		public static void EntryPoint(ref RejectInviteCallbackInfoInternal data)
 		{
+			OnRejectInviteCallback callback;
+			RejectInviteCallbackInfo callbackInfo;
+			if (Helper.TryGetAndRemoveCallback(ref data, out callback, out callbackInfo))
+			{
+				callback(ref callbackInfo);
+			}
 		}
 	}
 }

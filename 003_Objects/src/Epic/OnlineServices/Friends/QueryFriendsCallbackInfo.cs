@@ -55,7 +55,7 @@ namespace Epic.OnlineServices.Friends
 
 		public Result? GetResultCode()
 		{
-			return null;
+			return ResultCode;
 		}
 	}
 }

@@ -23,6 +23,11 @@ namespace Epic.OnlineServices.Friends
 		public void Get(out QueryFriendsCallbackInfo other)
 		{
 			other = default(QueryFriendsCallbackInfo);
+			other.ResultCode = m_ResultCode;
+			Helper.Get(m_ClientData, out object clientData);
+			other.ClientData = clientData;
+			Helper.Get(m_LocalUserId, out EpicAccountId localUserId);
+			other.LocalUserId = localUserId;
 		}
 	}
 }

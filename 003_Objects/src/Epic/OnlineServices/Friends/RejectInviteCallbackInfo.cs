@@ -72,7 +72,7 @@ namespace Epic.OnlineServices.Friends
 
 		public Result? GetResultCode()
 		{
-			return null;
+			return ResultCode;
 		}
 	}
 }

@@ -29,6 +29,13 @@ namespace Epic.OnlineServices.Friends
 		public void Get(out SendInviteCallbackInfo other)
 		{
 			other = default(SendInviteCallbackInfo);
+			other.ResultCode = m_ResultCode;
+			Helper.Get(m_ClientData, out object clientData);
+			other.ClientData = clientData;
+			Helper.Get(m_LocalUserId, out EpicAccountId localUserId);
+			other.LocalUserId = localUserId;
+			Helper.Get(m_TargetUserId, out EpicAccountId targetUserId);
+			other.TargetUserId = targetUserId;
 		}
 	}
 }

@@ -15,6 +15,7 @@ namespace Epic.OnlineServices.P2P
 
 		public void Set(ref AddNotifyIncomingPacketQueueFullOptions other)
 		{
+			m_ApiVersion = P2PInterface.AddnotifyincomingpacketqueuefullApiLatest;
 		}
 
 		public void Dispose()

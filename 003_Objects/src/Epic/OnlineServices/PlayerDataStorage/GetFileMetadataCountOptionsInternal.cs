@@ -15,10 +15,13 @@ namespace Epic.OnlineServices.PlayerDataStorage
 
 		public void Set(ref GetFileMetadataCountOptions other)
 		{
+			m_ApiVersion = 1;
+			Helper.Set(other.LocalUserId, ref m_LocalUserId);
 		}
 
 		public void Dispose()
 		{
+			Helper.Dispose(ref m_LocalUserId);
 		}
 	}
 }

@@ -7,7 +7,17 @@ namespace Epic.OnlineServices.PlayerDataStorage
 	{
 		private static OnDeleteFileCompleteCallbackInternal s_Delegate;
 
-		public static OnDeleteFileCompleteCallbackInternal Delegate => default(OnDeleteFileCompleteCallbackInternal);
+		public static OnDeleteFileCompleteCallbackInternal Delegate
+		{
+			get
+			{
+				if (s_Delegate == null)
+				{
+					s_Delegate = new OnDeleteFileCompleteCallbackInternal(EntryPoint);
+				}
+				return s_Delegate;
+			}
+		}
 
 		/// <summary>
 		/// The attribute lets IL2CPP expose this static method as a native callback target.
@@ -15,6 +25,12 @@ namespace Epic.OnlineServices.PlayerDataStorage
 		[AOT.MonoPInvokeCallback(typeof(OnDeleteFileCompleteCallbackInternal))]
 		public static void EntryPoint(ref DeleteFileCallbackInfoInternal data)
 		{
+			OnDeleteFileCompleteCallback callback;
+			DeleteFileCallbackInfo callbackInfo;
+			if (Helper.TryGetAndRemoveCallback(ref data, out callback, out callbackInfo))
+			{
+				callback(ref callbackInfo);
+			}
 		}
 	}
 }

@@ -7,7 +7,17 @@ namespace Epic.OnlineServices.PlayerDataStorage
 	{
 		private static OnFileTransferProgressCallbackInternal s_Delegate;
 
-		public static OnFileTransferProgressCallbackInternal Delegate => default(OnFileTransferProgressCallbackInternal);
+		public static OnFileTransferProgressCallbackInternal Delegate
+		{
+			get
+			{
+				if (s_Delegate == null)
+				{
+					s_Delegate = new OnFileTransferProgressCallbackInternal(EntryPoint);
+				}
+				return s_Delegate;
+			}
+		}
 
 		/// <summary>
 		/// The attribute is needed for IL2CPP to route native progress notifications into this
@@ -16,6 +26,12 @@ namespace Epic.OnlineServices.PlayerDataStorage
 		[AOT.MonoPInvokeCallback(typeof(OnFileTransferProgressCallbackInternal))]
 		public static void EntryPoint(ref FileTransferProgressCallbackInfoInternal data)
 		{
+			OnFileTransferProgressCallback callback;
+			FileTransferProgressCallbackInfo callbackInfo;
+			if (Helper.TryGetCallback(ref data, out callback, out callbackInfo))
+			{
+				callback(ref callbackInfo);
+			}
 		}
 	}
 }

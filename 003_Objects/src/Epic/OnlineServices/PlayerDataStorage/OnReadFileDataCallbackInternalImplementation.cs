@@ -7,7 +7,17 @@ namespace Epic.OnlineServices.PlayerDataStorage
 	{
 		private static OnReadFileDataCallbackInternal s_Delegate;
 
-		public static OnReadFileDataCallbackInternal Delegate => default(OnReadFileDataCallbackInternal);
+		public static OnReadFileDataCallbackInternal Delegate
+		{
+			get
+			{
+				if (s_Delegate == null)
+				{
+					s_Delegate = new OnReadFileDataCallbackInternal(EntryPoint);
+				}
+				return s_Delegate;
+			}
+		}
 
 		/// <summary>
 		/// The data arrives by reference to the native struct, and the result goes back to the
@@ -16,6 +26,12 @@ namespace Epic.OnlineServices.PlayerDataStorage
 		[AOT.MonoPInvokeCallback(typeof(OnReadFileDataCallbackInternal))]
 		public static ReadResult EntryPoint(ref ReadFileDataCallbackInfoInternal data)
 		{
+			OnReadFileDataCallback callback;
+			ReadFileDataCallbackInfo callbackInfo;
+			if (Helper.TryGetCallback(ref data, out callback, out callbackInfo))
+			{
+				return callback(ref callbackInfo);
+			}
 			return default(ReadResult);
 		}
 	}

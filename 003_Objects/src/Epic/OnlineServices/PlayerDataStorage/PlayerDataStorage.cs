@@ -44,10 +44,14 @@ index = value;
 		private uint m_Index;
 		public void Set(ref CopyFileMetadataAtIndexOptions other)
 		{
+			m_ApiVersion = 1;
+			Helper.Set(other.LocalUserId, ref m_LocalUserId);
+			m_Index = other.Index;
 		}
 
 		public void Dispose()
 		{
+			Helper.Dispose(ref m_LocalUserId);
 		}
 	}
 	public struct CopyFileMetadataByFilenameOptions
@@ -84,10 +88,15 @@ filename = value;
 		private IntPtr m_Filename;
 		public void Set(ref CopyFileMetadataByFilenameOptions other)
 		{
+			m_ApiVersion = 1;
+			Helper.Set(other.LocalUserId, ref m_LocalUserId);
+			Helper.Set(other.Filename, ref m_Filename);
 		}
 
 		public void Dispose()
 		{
+			Helper.Dispose(ref m_LocalUserId);
+			Helper.Dispose(ref m_Filename);
 		}
 	}
 	public struct DeleteCacheCallbackInfo : ICallbackInfo
@@ -168,6 +177,11 @@ return clientData;
 		public void Get(out DeleteCacheCallbackInfo other)
 		{
 			other = default(DeleteCacheCallbackInfo);
+			other.ResultCode = m_ResultCode;
+			Helper.Get(m_ClientData, out object clientData);
+			other.ClientData = clientData;
+			Helper.Get(m_LocalUserId, out ProductUserId localUserId);
+			other.LocalUserId = localUserId;
 		}
 	}
 }

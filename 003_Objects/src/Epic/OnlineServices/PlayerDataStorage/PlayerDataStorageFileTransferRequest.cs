@@ -35,6 +35,7 @@ namespace Epic.OnlineServices.PlayerDataStorage
 
 		public void Release()
 		{
+			Bindings.EOS_PlayerDataStorageFileTransferRequest_Release(InnerHandle);
 		}
 	}
 }

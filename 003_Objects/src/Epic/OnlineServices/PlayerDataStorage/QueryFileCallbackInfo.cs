@@ -17,12 +17,12 @@ namespace Epic.OnlineServices.PlayerDataStorage
 
 		public object GetClientData()
 		{
-			return null;
+			return ClientData;
 		}
 
 		public Result? GetResultCode()
 		{
-			return null;
+			return ResultCode;
 		}
 	}
 }

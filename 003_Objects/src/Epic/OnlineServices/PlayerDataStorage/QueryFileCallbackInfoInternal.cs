@@ -13,11 +13,16 @@ namespace Epic.OnlineServices.PlayerDataStorage
 		private Result m_ResultCode;
 		private IntPtr m_ClientData;
 		private IntPtr m_LocalUserId;
-		public IntPtr ClientDataPointer => default(IntPtr);
+		public IntPtr ClientDataPointer => m_ClientData;
 
 		public void Get(out QueryFileCallbackInfo other)
 		{
 			other = default(QueryFileCallbackInfo);
+			other.ResultCode = m_ResultCode;
+			Helper.Get(m_ClientData, out object clientData);
+			other.ClientData = clientData;
+			Helper.Get(m_LocalUserId, out ProductUserId localUserId);
+			other.LocalUserId = localUserId;
 		}
 	}
 }

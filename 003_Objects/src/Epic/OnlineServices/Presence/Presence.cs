@@ -119,10 +119,15 @@ targetUserId = value;
 		private IntPtr m_TargetUserId;
 		public void Set(ref QueryPresenceOptions other)
 		{
+			m_ApiVersion = 1;
+			Helper.Set(other.LocalUserId, ref m_LocalUserId);
+			Helper.Set(other.TargetUserId, ref m_TargetUserId);
 		}
 
 		public void Dispose()
 		{
+			Helper.Dispose(ref m_LocalUserId);
+			Helper.Dispose(ref m_TargetUserId);
 		}
 	}
 	public struct SetPresenceCallbackInfo : ICallbackInfo
@@ -223,6 +228,12 @@ richPresenceResultCode = value;
 		[MonoPInvokeCallback(typeof(SetPresenceCompleteCallbackInternal))]
 		public static void EntryPoint(ref SetPresenceCallbackInfoInternal data)
 		{
+			SetPresenceCompleteCallback callback;
+			SetPresenceCallbackInfo callbackInfo;
+			if (Helper.TryGetAndRemoveCallback(ref data, out callback, out callbackInfo))
+			{
+				callback(ref callbackInfo);
+			}
 		}
 	}
 	public struct SetPresenceOptions
@@ -259,10 +270,15 @@ presenceModificationHandle = value;
 		private IntPtr m_PresenceModificationHandle;
 		public void Set(ref SetPresenceOptions other)
 		{
+			m_ApiVersion = 1;
+			Helper.Set(other.LocalUserId, ref m_LocalUserId);
+			Helper.Set(other.PresenceModificationHandle, ref m_PresenceModificationHandle);
 		}
 
 		public void Dispose()
 		{
+			Helper.Dispose(ref m_LocalUserId);
+			Helper.Dispose(ref m_PresenceModificationHandle);
 		}
 	}
 }

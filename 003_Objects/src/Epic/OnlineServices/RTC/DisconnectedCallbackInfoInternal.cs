@@ -29,13 +29,20 @@ namespace Epic.OnlineServices.RTC
 		{
 			get
 			{
-				return 0;
+				return m_ClientData;
 			}
 		}
 
 		public void Get(out DisconnectedCallbackInfo other)
 		{
 			other = default(DisconnectedCallbackInfo);
+			other.ResultCode = m_ResultCode;
+			Helper.Get(m_ClientData, out object clientData);
+			other.ClientData = clientData;
+			Helper.Get(m_LocalUserId, out ProductUserId localUserId);
+			other.LocalUserId = localUserId;
+			Helper.Get(m_RoomName, out Utf8String roomName);
+			other.RoomName = roomName;
 		}
 	}
 }

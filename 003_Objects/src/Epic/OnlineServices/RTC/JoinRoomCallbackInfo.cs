@@ -81,12 +81,12 @@ namespace Epic.OnlineServices.RTC
 
 		public object GetClientData()
 		{
-			return null;
+			return ClientData;
 		}
 
 		public Result? GetResultCode()
 		{
-			return null;
+			return ResultCode;
 		}
 	}
 }

@@ -17,10 +17,14 @@ namespace Epic.OnlineServices.TitleStorage
 
         public void Set(ref CopyFileMetadataAtIndexOptions other)
         {
+            m_ApiVersion = 1;
+            Helper.Set(other.LocalUserId, ref m_LocalUserId);
+            m_Index = other.Index;
         }
 
         public void Dispose()
         {
+            Helper.Dispose(ref m_LocalUserId);
         }
     }
 }

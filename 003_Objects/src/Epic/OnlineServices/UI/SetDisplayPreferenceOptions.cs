@@ -20,6 +20,8 @@ namespace Epic.OnlineServices.UI
 		
 		public void Set(ref SetDisplayPreferenceOptions other)
 		{
+			m_ApiVersion = UIInterface.SetdisplaypreferenceApiLatest;
+			m_NotificationLocation = other.NotificationLocation;
 		}
 
 		public void Dispose()

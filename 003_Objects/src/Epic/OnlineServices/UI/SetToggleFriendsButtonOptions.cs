@@ -20,6 +20,8 @@ namespace Epic.OnlineServices.UI
 		
 		public void Set(ref SetToggleFriendsButtonOptions other)
 		{
+			m_ApiVersion = UIInterface.SettogglefriendsbuttonApiLatest;
+			m_ButtonCombination = other.ButtonCombination;
 		}
 
 		public void Dispose()

@@ -19,6 +19,8 @@ namespace Epic.OnlineServices.UI
 		
 		public void Set(ref SetToggleFriendsKeyOptions other)
 		{
+			m_ApiVersion = UIInterface.SettogglefriendskeyApiLatest;
+			m_KeyCombination = other.KeyCombination;
 		}
 
 		public void Dispose()

@@ -13,12 +13,12 @@ namespace Epic.OnlineServices.UI
 
 		public object GetClientData()
 		{
-			return default(object);
+			return ClientData;
 		}
 
 		public Result? GetResultCode()
 		{
-			return default(Result?);
+			return ResultCode;
 		}
 	}
 
@@ -40,13 +40,18 @@ namespace Epic.OnlineServices.UI
 		{
 			get
 			{
-				return default(IntPtr);
+				return m_ClientData;
 			}
 		}
 
 		public void Get(out ShowFriendsCallbackInfo other)
 		{
 			other = default(ShowFriendsCallbackInfo);
+			other.ResultCode = m_ResultCode;
+			Helper.Get(m_ClientData, out object clientData);
+			other.ClientData = clientData;
+			Helper.Get(m_LocalUserId, out EpicAccountId localUserId);
+			other.LocalUserId = localUserId;
 		}
 	}
 }

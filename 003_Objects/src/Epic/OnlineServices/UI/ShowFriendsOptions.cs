@@ -19,10 +19,13 @@ namespace Epic.OnlineServices.UI
 		
 		public void Set(ref ShowFriendsOptions other)
 		{
+			m_ApiVersion = UIInterface.ShowfriendsApiLatest;
+			Helper.Set(other.LocalUserId, ref m_LocalUserId);
 		}
 
 		public void Dispose()
 		{
+			Helper.Dispose(ref m_LocalUserId);
 		}
 	}
 }

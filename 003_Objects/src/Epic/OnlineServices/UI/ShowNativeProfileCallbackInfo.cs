@@ -16,12 +16,12 @@ namespace Epic.OnlineServices.UI
 
         public object GetClientData()
         {
-            return null;
+            return ClientData;
         }
 
         public Result? GetResultCode()
         {
-            return null;
+            return ResultCode;
         }
     }
 }

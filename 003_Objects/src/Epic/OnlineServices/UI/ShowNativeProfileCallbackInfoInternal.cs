@@ -17,11 +17,18 @@ namespace Epic.OnlineServices.UI
 
         private System.IntPtr m_TargetUserId;
 
-        public System.IntPtr ClientDataPointer => System.IntPtr.Zero;
+        public System.IntPtr ClientDataPointer => m_ClientData;
 
         public void Get(out ShowNativeProfileCallbackInfo other)
         {
             other = default(ShowNativeProfileCallbackInfo);
+            other.ResultCode = m_ResultCode;
+            Helper.Get(m_ClientData, out object clientData);
+            other.ClientData = clientData;
+            Helper.Get(m_LocalUserId, out EpicAccountId localUserId);
+            other.LocalUserId = localUserId;
+            Helper.Get(m_TargetUserId, out EpicAccountId targetUserId);
+            other.TargetUserId = targetUserId;
         }
     }
 }

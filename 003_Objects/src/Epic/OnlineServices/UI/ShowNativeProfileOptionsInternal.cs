@@ -17,10 +17,15 @@ namespace Epic.OnlineServices.UI
 
         public void Set(ref ShowNativeProfileOptions other)
         {
+            m_ApiVersion = UIInterface.ShownativeprofileApiLatest;
+            Helper.Set(other.LocalUserId, ref m_LocalUserId);
+            Helper.Set(other.TargetUserId, ref m_TargetUserId);
         }
 
         public void Dispose()
         {
+            Helper.Dispose(ref m_LocalUserId);
+            Helper.Dispose(ref m_TargetUserId);
         }
     }
 }

@@ -4,6 +4,13 @@ namespace Epic.OnlineServices.UI
 {
 	public sealed class UIInterface : Handle
 	{
+		public const int SetdisplaypreferenceApiLatest = 1;
+		public const int SettogglefriendsbuttonApiLatest = 1;
+		public const int SettogglefriendskeyApiLatest = 1;
+		public const int ShowblockplayerApiLatest = 1;
+		public const int ShowfriendsApiLatest = 1;
+		public const int ShownativeprofileApiLatest = 1;
+		public const int ShowreportplayerApiLatest = 1;
 		public const int AddnotifydisplaysettingsupdatedApiLatest = 1;
 		public const int AddnotifymemorymonitorApiLatest = 1;
 		public const int GetfriendsexclusiveinputApiLatest = 1;
