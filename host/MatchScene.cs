@@ -110,7 +110,7 @@ namespace Host
         static partial void BuildMapObjects(MapManager manager, GameObject map);
 
         /// <summary>
-        /// The player prefab: a player controller with its view, body, name tag, colliders and parts. It lies under an
+        /// The player prefab: a player controller with its view, body (on its root, which it moves), name tag, colliders and parts. It lies under an
         /// inactive holder (the assets), so only its copies run.
         /// </summary>
         static GameObject PlayerPrefab()
@@ -142,6 +142,9 @@ namespace Host
             Child<PlayerVisual>(body, "Visual");
             player.character = body.AddComponent<PlayerCharacter>();
             go.AddComponent<EntityTaskComponent>();
+            Rigidbody2D rigidBody = go.AddComponent<Rigidbody2D>();
+            StartSettings.Apply(rigidBody);
+            Set(player, "rigidBody", rigidBody);
             Parts(player);
             return go;
         }

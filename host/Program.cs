@@ -23,6 +23,7 @@ namespace Host
             var game = Managers.GameManagers.GameManager.Instance;
             Debug.Log(game != null
                 ? $"Host: ran {run} frames; the match is {game.gameState} (round {game.RoundNumber}, winner {game.Winner})"
+                  + (Handlers.GameHandlers.PlayerHandlers.PlayerController.LocalPlayerController is { } local ? $"; the player stands at {(Vector2)local.transform.position}" : "")
                 : $"Host: ran {run} frames; the menu shows screen {Managers.scr_MenuManager.I.currentMenu}");
             return 0;
         }

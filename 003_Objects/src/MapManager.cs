@@ -425,6 +425,7 @@ public abstract partial class MapManager : Singleton<MapManager>
 	private void Internal_OnMapStop()
 	{
 		gameStarted = false;
+		ResetCanStartGame();
 		OnMapGenericStop();
 		(this as IMap)?.OnMapStop();
 	}
@@ -571,10 +572,16 @@ public abstract partial class MapManager : Singleton<MapManager>
 		GameManager.Instance.StartMatch();
 	}
 
+	/// <summary>
+	/// The lobby's start (the master client, in the lobby): only while the game may start; the countdown then runs,
+	/// and a second press waits for the next lobby.
+	/// </summary>
 	public void StartGame()
 	{
-		if (PhotonNetwork.IsMasterClient && GameManager.Instance.IsInLobby())
-			StartCoroutine(StartGameWithDelay());
+		if (canStartGame != EStartReason.CanStart || !PhotonNetwork.IsMasterClient || !GameManager.Instance.IsInLobby())
+			return;
+		canStartGame = EStartReason.COUNTDOWN;
+		StartCoroutine(StartGameWithDelay());
 	}
 
 	public void StartBGSound()
@@ -660,6 +667,7 @@ public abstract partial class MapManager : Singleton<MapManager>
 
 	public void ResetCanStartGame()
 	{
+		canStartGame = EStartReason.CanStart;
 	}
 
 	public void ChangeMapSkin(string skinName)

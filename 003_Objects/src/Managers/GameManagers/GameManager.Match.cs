@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.TaskHandlers;
+using Objects;
 using Objects.PlayerRoles.Classic;
 using Photon.Pun;
 using UnityEngine;
@@ -65,9 +66,13 @@ namespace Managers.GameManagers
             NetGameManager.Instance.OnMeetingCalled += CallMeeting;
         }
 
-        /// <summary>The lobby's start (the master client): the roles are dealt, the game starts, then its first round.</summary>
+        /// <summary>
+        /// The lobby's start (the master client): the roles are dealt, the game starts, then its first round. Once
+        /// started, a second call is ignored until the room is back in the lobby.
+        /// </summary>
         public void StartMatch()
         {
+            if (!IsInLobby()) return;
             Winner = ClassicRole.winningRole = RoleType.None;
             LastEjected = null;
             RoundNumber = 0;
@@ -207,8 +212,28 @@ namespace Managers.GameManagers
         {
             yield return new WaitForSeconds(gameEndTime);
             ClearAllRoles();
+            ClearPlayersTasks();
             UpdateGameState(GameState.InLobby);
             Debug.Log("[MATCH] Back to the lobby");
+        }
+
+        /// <summary>
+        /// The last game's tasks go: each player's list is emptied, and the copies the map handed out are destroyed,
+        /// their objects unassigned, so the next game's tasks are dealt on none.
+        /// </summary>
+        private void ClearPlayersTasks()
+        {
+            foreach (PlayableEntity player in playerEntities)
+            {
+                if (!player.TryGetComponent(out EntityTaskComponent taskComponent)) continue;
+                foreach (GameTask task in taskComponent.tasks)
+                {
+                    if (task == null) continue;
+                    if (task.taskObject != null) task.taskObject.UnAssignTask();
+                    Destroy(task.gameObject);
+                }
+                taskComponent.tasks.Clear();
+            }
         }
 
         /// <summary>Each player's role hears the match's moment (a meeting's start, its vote, the game's end).</summary>

@@ -414,6 +414,8 @@ namespace Managers.GameManagers
 		public void StartGame()
 		{
 			UpdateGameState(GameManager.GameState.InGame);
+			foreach (PlayableEntity player in playerEntities)
+				player.OnStartGame();
 			OnGameStartEvent();
 		}
 

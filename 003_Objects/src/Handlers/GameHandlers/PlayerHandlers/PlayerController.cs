@@ -167,6 +167,9 @@ namespace Handlers.GameHandlers.PlayerHandlers
         
         public override void OnStartGame()
         {
+            base.OnStartGame();
+            // Held where it spawned (Start), the player moves once the game starts.
+            moveable = true;
         }
 
         public override void Despawn()

@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using Handlers.GameHandlers.PlayerHandlers;
+using Handlers.LoadingSceneHandlers;
+using Host;
+using Managers;
+using Managers.GameManagers;
+using Objects.PlayerRoles.Classic;
+using Photon.Pun;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Tests.Match
+{
+    /// <summary>
+    /// The program from the start up to the lobby of a room on GooseChapel, made by the menu's Create Game (Enter),
+    /// played by a player's input (the input queue, as HOST_INPUT's lines are); the lines the run logs are kept, and
+    /// the exceptions logged from the lobby on.
+    /// Disposing it leaves the room and the scene, as the other match test does.
+    /// </summary>
+    sealed class MatchStage : IDisposable
+    {
+        public readonly List<string> Log = new List<string>();
+        public readonly List<string> Errors = new List<string>();
+        readonly string startScene = SceneManager.GetActiveScene().name;
+
+        public GameManager Game => GameManager.Instance;
+        public PlayerController Local => PlayerController.LocalPlayerController;
+
+        public MatchStage()
+        {
+            Application.logMessageReceived += OnLog;
+            EngineLoop.RealTime = true;
+            Program.Start();
+            Assert.True(RunUntil(() => scr_MenuManager.I.currentMenu == 0 && UnityEngine.Object.FindObjectOfType<LoadingSceneHandler>().isLoaded, 1800));
+            EngineLoop.RealTime = false;
+            Press("<Keyboard>/enter");
+            Assert.True(RunUntil(() => GameManager.Instance != null && GameManager.Instance.IsInLobby(), 60));
+            // The match's errors count; the start-up's are the start's tests' to judge.
+            Errors.Clear();
+        }
+
+        void OnLog(string text, string stack, LogType type)
+        {
+            Log.Add(text);
+            if (type == LogType.Exception) Errors.Add(text + "\n" + stack);
+        }
+
+        public int Count(string line) => Log.FindAll(l => l.Contains(line)).Count;
+
+        public static bool RunUntil(Func<bool> condition, int maxFrames)
+        {
+            for (int i = 0; i < maxFrames && !condition(); i++) EngineLoop.RunFrame();
+            return condition();
+        }
+
+        /// <summary>A player's press of the key or click at the place's centre.</summary>
+        public static void Press(string control, Rect? place = null)
+        {
+            if (place is Rect at) InputQueue.Move("<Mouse>/position", new Vector2(at.x, at.y));
+            InputQueue.Press(control);
+            EngineLoop.RunFrame();
+            InputQueue.Release(control);
+            EngineLoop.RunFrame();
+        }
+
+        /// <summary>Holds the key down for the frames.</summary>
+        public static void Hold(string control, int frames)
+        {
+            InputQueue.Press(control);
+            for (int i = 0; i < frames; i++) EngineLoop.RunFrame();
+            InputQueue.Release(control);
+            EngineLoop.RunFrame();
+        }
+
+        /// <summary>The lobby's Start, then the game's start delay: the game is on.</summary>
+        public void StartTheGame()
+        {
+            Press("<Mouse>/leftButton", MatchScene.StartButton);
+            Assert.True(RunUntil(Game.IsInGame, 300));
+        }
+
+        public void Dispose()
+        {
+            Application.logMessageReceived -= OnLog;
+            EngineLoop.RealTime = false;
+            if (PlayerController.LocalPlayerController is PlayerController local)
+            {
+                PlayableEntity.PlayableEntities.Remove(local.UserID);
+                PlayerController.PlayerControllers.Remove(local.UserID);
+            }
+            PlayerController.LocalPlayerController = null;
+            LocalPlayer.Instance.controller = null;
+            MapManager.InGameScene = false;
+            ClassicRole.winningRole = RoleType.None;
+            if (MainManager.HasInstance) UnityEngine.Object.DestroyImmediate(MainManager.I.gameObject);
+            PhotonNetwork.Disconnect();
+            EngineLoop.RunFrame();
+            SceneManager.LoadScene(startScene);
+            EngineLoop.RunFrame();
+        }
+    }
+}
