@@ -103,6 +103,7 @@ namespace Host
             voting.skipVoteButton = vote;
             chapel.votingPanelHandler = voting;
 
+            BuildVision(chapel, hud, spawner);
             StartSettings.Apply(gameManager, emergency);
         }
 

@@ -18,6 +18,20 @@ public partial class VoiceChatManager
     public bool IsMuted => CachedMuteButton.Value;
     public bool IsDeafen => CachedDeafenButton.Value;
 
+    /// <summary>The mic button's press: mutes the mic, or unmutes it (and undeafens).</summary>
+    public void ToggleMute()
+    {
+        if (!IsMuted)
+        {
+            UpcomingIsMuted = true;
+        }
+        else
+        {
+            UpcomingIsMuted = false;
+            UpcomingIsDeafen = false;
+        }
+    }
+
     private void LateUpdate()
     {
         CachedMuteButton.Value = UpcomingIsMuted || UpcomingIsBlockedByServer;

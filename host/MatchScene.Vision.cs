@@ -1,0 +1,73 @@
+using Handlers.GameHandlers.PlayerHandlers;
+using Handlers.GameHandlers.SpecialBehaviour;
+using Managers.SettingsManagers;
+using Photon.Voice.Unity;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using static Host.SceneBuilder;
+
+namespace Host
+{
+    /// <summary>
+    /// The match's vision and voice: the fog of war that follows the local player (its mesh, its outline as a trigger,
+    /// the overlay), the voice chat (the manager with its Photon Voice handler and the mic's recorder, a speaker on
+    /// each player), the mic's state and the HUD's mic button, which mutes and unmutes the mic.
+    /// </summary>
+    public static partial class MatchScene
+    {
+        /// <summary>Where the HUD's mic button lies on the screen (centre and size, in pixels).</summary>
+        public static readonly Rect MicButton = new Rect(80, 1000, 120, 120);
+
+        static void BuildVision(MapManager map, GameObject hud, PlayerSpawner spawner)
+        {
+            GameObject fogObject = Root("Fog Of War");
+            FogOfWar fog = fogObject.AddComponent<FogOfWar>();
+            fog.meshRenderer = fogObject.AddComponent<MeshRenderer>();
+            Set(fog, "meshFilter", fogObject.AddComponent<MeshFilter>());
+            Set(fog, "polygon", fogObject.AddComponent<PolygonCollider2D>());
+            fog.shader = Child(fogObject, "Fog Overlay");
+            StartSettings.Apply(fog);
+
+            GameObject voice = Root("Voice Chat");
+            voice.AddComponent<MicInputManager>();
+            voice.AddComponent<PhotonManager>();
+            voice.AddComponent<ColorPaletteManager>();
+            VoiceChatManager manager = voice.AddComponent<VoiceChatManager>();
+            PhotonVoiceChatHandler photonVoice = Child<PhotonVoiceChatHandler>(voice, "Photon Voice");
+            Set(photonVoice, "recorder", Child<Recorder>(photonVoice.gameObject, "Recorder"));
+            Set(manager, "voiceChatHandlers", new Utilities.SerializableDictionary<ChatTypes.VoiceChatType, VoiceChatHandler> { { ChatTypes.VoiceChatType.PhotonVoice, photonVoice } });
+            Child<Speaker>(spawner.explorePlayerPrefab, "Speaker");
+
+            // The HUD's mic button: its trigger (with the push-to-talk fill under it) takes the click.
+            MicButtonManager mic = Child<MicButtonManager>(hud, "Mic Button");
+            Button place = Button(mic.gameObject, "Mic", MicButton);
+            GameObject trigger = place.gameObject;
+            Object.DestroyImmediate(place);
+            EventTrigger micTrigger = trigger.AddComponent<EventTrigger>();
+            UiChild<Image>(trigger, "PTT Fill");
+            var click = new EventTrigger.Entry { eventID = EventTriggerType.PointerClick };
+            click.callback.AddListener(_ => VoiceChatManager.Instance.ToggleMute());
+            micTrigger.triggers.Add(click);
+            Set(mic, "micTrigger", micTrigger);
+            Set(mic, "warningObj", UiChild<Image>(mic.gameObject, "Warning").gameObject);
+            foreach (string bind in new[] { "controllerBindUIMute", "controllerBindUIDeafen" })
+            {
+                GameObject shower = Child(mic.gameObject, bind);
+                shower.SetActive(false);
+                Set(mic, bind, shower.AddComponent<ControllerBindShower>());
+            }
+            Parts(mic);
+            StartSettings.Apply(mic);
+            map.micButtons = new[] { mic };
+        }
+
+        /// <summary>A child of the UI (laid out by a rect transform) holding a component of type T.</summary>
+        static T UiChild<T>(GameObject parent, string name) where T : Component
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            go.transform.SetParent(parent.transform, false);
+            return go.AddComponent<T>();
+        }
+    }
+}
