@@ -26,6 +26,8 @@ namespace Host
             fog.meshRenderer = fogObject.AddComponent<MeshRenderer>();
             Set(fog, "meshFilter", fogObject.AddComponent<MeshFilter>());
             Set(fog, "polygon", fogObject.AddComponent<PolygonCollider2D>());
+            // The view's outline changes shape each step: a kinematic body carries it, as a moving trigger needs.
+            fogObject.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
             fog.shader = Child(fogObject, "Fog Overlay");
             StartSettings.Apply(fog);
 

@@ -57,7 +57,7 @@ namespace Tests.Vision
                 wall = new GameObject("Wall") { layer = LayerMask.NameToLayer("Walls") };
                 wall.transform.position = player + new Vector2(1.5f, 0f);
                 wall.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 4f);
-                EngineLoop.RunFrame();
+                EngineLoop.Run(3);
                 Assert.False(fog.IsPointInsideView(player + new Vector2(3f, 0f)));
                 Vector3[] view = fog.GetComponent<MeshFilter>().mesh.vertices;
                 Assert.Contains(view, v => Mathf.Abs(v.y - player.y) < 0.01f && v.x > player.x && v.x < player.x + 1.3f);
