@@ -65,6 +65,7 @@ public class Pigeon : ClassicRole
 		if (!photonView.IsMine) return;
 
 		button = UICooldownButtonHandler.CreateUICooldownButton(this, InfectCooldown, ESprite.Custom, OnInfect, 0, 0, "Infect");
+		button.OnTimerReady(true);
 	}
 
 	/// <summary>The Pigeon wins on its own once every other living player is infected (or when the game was its win).</summary>

@@ -32,7 +32,7 @@ public class Vulture : ClassicRole
 	public const int BodiesToWin = 3;
 
 	/// <summary>Seconds the eat button cools down after a meal.</summary>
-	public const float EatCooldown = 20f;
+	public const float EatCooldown = 10f;
 
 	public override string Name => null;
 
@@ -68,6 +68,7 @@ public class Vulture : ClassicRole
 		if (!photonView.IsMine) return;
 
 		eatButton = UICooldownButtonHandler.CreateUICooldownButton(this, EatCooldown, ESprite.DuckHit, OnEat, 0, 0, "Eat");
+		eatButton.OnTimerReady(true);
 	}
 
 	/// <summary>The Vulture wins on its own once it has eaten its bodies (or when the game was its win).</summary>
@@ -83,7 +84,7 @@ public class Vulture : ClassicRole
 
 		foreach (BodyHandler body in new System.Collections.Generic.List<BodyHandler>(GameHandler.GetHandlers<BodyHandler>()))
 		{
-			if (!body || body.IsConsumed() || Vector2.Distance(body.actualPosition, transform.position) >= 1f) continue;
+			if (!body || body.IsConsumed() || Vector2.Distance(body.actualPosition, Owner.transform.position) >= 1f) continue;
 
 			body.photonView.RPC(nameof(body.RPCConsumeBody), RpcTarget.All);
 			eatButton.StartCooldown();

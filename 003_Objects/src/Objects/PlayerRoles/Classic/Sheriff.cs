@@ -22,6 +22,7 @@ public partial class Sheriff : Goose, IKillerRole {
 
 		if (Owner.IsMe()) {
 			killButton = UICooldownButtonHandler.CreateUICooldownButton(this, 50, ESprite.DuckHit, OnKillClick);
+			killButton.SetInteractable(true);
 			// Clicking outlines every targetable player for a while, in red, or in cyan for
 			// players matched by VisibilityOverrides.
 			killButton.OnClick.AddListener(() => NetworkingManager<RoleManager>.InvokeActionForDuration(() => 

@@ -1,0 +1,111 @@
+using System.Linq;
+using Handlers.GameHandlers;
+using Handlers.GameHandlers.PlayerHandlers;
+using Managers.GameManagers;
+using Objects.PlayerRoles;
+using Objects.PlayerRoles.Classic;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Roles
+{
+    /// <summary>A neutral's own win ends the match it is dealt in, with its role as the winner.</summary>
+    public class NeutralWinTests
+    {
+        static RoleStage Match(string room, int others, out NetGameManager net)
+        {
+            var stage = new RoleStage(room, others);
+            net = new GameObject("net").AddComponent<NetGameManager>();
+            stage.Game.discussionTime = stage.Game.proceedingTime = 0f;
+            stage.Game.RunMatch();
+            stage.Game.StartMatch();
+            return stage;
+        }
+
+        static void Eject(RoleStage stage, NetGameManager net, PlayerController voted)
+        {
+            net.CallEmergencyMeeting(stage.Local.UserID, false);
+            EngineLoop.RunFrame();
+            Assert.Equal(GameManager.GameState.Voting, stage.Game.gameState);
+            foreach (var voter in stage.Players.Where(player => player.IsAlive)) stage.Game.OnPlayerVoteEvent(voter.UserID, voted.UserID);
+            for (int i = 0; i < 5 && stage.Game.LastEjected != voted; i++) EngineLoop.RunFrame();
+            Assert.Same(voted, stage.Game.LastEjected);
+            // The result shows, then the next round starts or the game ends.
+            EngineLoop.RunFrame();
+            EngineLoop.RunFrame();
+        }
+
+        [Fact]
+        public void ADodoVotedOutWinsTheGameAloneWhileAnEjectedGooseEndsNothing()
+        {
+            using var stage = Match("dodo-room", 4, out var net);
+            stage.Deal<Dodo>(stage.Local, RoleType.Dodo);
+            stage.Deal<Duck>(stage.Players[1], RoleType.Duck);
+            for (int i = 2; i < 5; i++) stage.Deal<Goose>(stage.Players[i], RoleType.Goose);
+            EngineLoop.RunFrame();
+
+            Eject(stage, net, stage.Players[2]);
+            Assert.Equal(RoleType.None, stage.Game.Winner);
+            Assert.Equal(GameManager.GameState.InGame, stage.Game.gameState);
+
+            Eject(stage, net, stage.Local);
+            Assert.Equal(RoleType.Dodo, stage.Game.Winner);
+            Assert.Equal(RoleType.Dodo, ClassicRole.winningRole);
+            Assert.Empty(stage.Errors);
+        }
+
+        [Fact]
+        public void AVultureEatsOnlyABodyInReachOnceItsButtonIsReadyAndWinsOnceItHasEatenItsBodies()
+        {
+            using var stage = Match("vulture-room", 3, out var net);
+            var vulture = stage.Deal<Vulture>(stage.Local, RoleType.Vulture);
+            stage.Deal<Duck>(stage.Players[1], RoleType.Duck);
+            stage.Deal<Goose>(stage.Players[2], RoleType.Goose);
+            stage.Deal<Goose>(stage.Players[3], RoleType.Goose);
+            EngineLoop.RunFrame();
+            var eat = (UICooldownButton)Fields.Get(vulture, "eatButton");
+            // The scene's overhead map, which the bodies are drawn on.
+            new GameObject("overhead map").AddComponent<OverheadMapHandler>();
+            BodyHandler Body(float x)
+            {
+                // As the body prefab holds it: its colliders, renderers and view.
+                var go = new GameObject("body");
+                go.SetActive(false);
+                var body = go.AddComponent<BodyHandler>();
+                go.AddComponent<Photon.Pun.PhotonView>();
+                Parts.Fill(body);
+                Parts.Child(body, "hit box").AddComponent<BoxCollider2D>();
+                go.transform.position = new Vector3(x, 0, 0);
+                go.SetActive(true);
+                return body;
+            }
+            stage.Place(0, 20, 30, 40);
+
+            var far = Body(3);
+            RoleStage.Press(eat);
+            Assert.False(far.IsConsumed());
+            Assert.Equal(0, vulture.ReturnBodiesEatenCount());
+
+            for (int eaten = 1; eaten <= Vulture.BodiesToWin; eaten++)
+            {
+                var near = Body(0.5f);
+                Assert.True(eat.IsReady);
+                RoleStage.Press(eat);
+                Assert.True(near.IsConsumed(), string.Join("\n", stage.Errors));
+                Assert.Equal(eaten, vulture.ReturnBodiesEatenCount());
+                // While the button cools down, a second body in reach stays.
+                var next = Body(0.5f);
+                RoleStage.Press(eat);
+                Assert.False(next.IsConsumed());
+                Object.DestroyImmediate(next.gameObject);
+                Frames.Wait(Vulture.EatCooldown);
+            }
+            Assert.Equal(RoleType.None, stage.Game.Winner);
+
+            // The game's next check (a death) ends it with the Vulture's win.
+            stage.Players[1].Player.CmdCheckMurder(stage.Players[2].Player);
+            Assert.Equal(RoleType.Vulture, stage.Game.Winner);
+            Assert.True(stage.Errors.Count == 0, string.Join("\n\n", stage.Errors));
+        }
+    }
+}
