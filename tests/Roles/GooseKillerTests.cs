@@ -1,0 +1,85 @@
+using Handlers.GameHandlers.PlayerHandlers;
+using Objects.PlayerRoles;
+using Objects.PlayerRoles.Classic;
+using UnityEngine;
+using Xunit;
+using static Tests.Fields;
+
+namespace Tests.Roles
+{
+    public class GooseKillerTests
+    {
+        [Fact]
+        public void ADealtVigilantesKillButtonKillsThePlayerInReachItMayKillButNoDuckNorAnyoneOutOfReach()
+        {
+            using var stage = new RoleStage("vigilante-room", 2);
+            var vigilante = stage.Deal<Vigilante>(stage.Local, RoleType.Vigilante);
+            stage.Deal<Duck>(stage.Players[1], RoleType.Duck);
+            stage.Deal<Goose>(stage.Players[2], RoleType.Goose);
+            EngineLoop.RunFrame();
+            stage.Game.StartGame();
+            stage.Game.OnRoundStartEvent(true);
+            EngineLoop.RunFrame();
+            var kill = (UICooldownButton)vigilante.GetKillButton();
+            kill.Unlock();
+            kill.SetInteractable(true);
+
+            // The goose out of reach, the duck in reach (its rules spare ducks).
+            stage.Place(0, 1, 20);
+            RoleStage.Press(kill);
+            Assert.False(stage.Players[1].IsDead);
+            Assert.False(stage.Players[2].IsDead);
+
+            stage.Place(0, 1, 1.2f);
+            RoleStage.Press(kill);
+            Assert.False(stage.Players[1].IsDead);
+            Assert.True(stage.Players[2].IsDead);
+            Assert.Empty(stage.Errors);
+        }
+
+        [Fact]
+        public void ADealtSheriffsKillButtonStartsItsKillCooldown()
+        {
+            using var stage = new RoleStage("sheriff-room", 1);
+            var sheriff = stage.Deal<Sheriff>(stage.Local, RoleType.Sheriff);
+            stage.Deal<Duck>(stage.Players[1], RoleType.Duck);
+            EngineLoop.RunFrame();
+            var kill = (UICooldownButton)sheriff.GetKillButton();
+            Frames.Wait(kill.CooldownTime);
+            Assert.True(stage.Local.CooldownReady());
+            RoleStage.Press(kill);
+            Assert.False(stage.Local.CooldownReady());
+            Assert.Empty(stage.Errors);
+        }
+
+        [Fact]
+        public void ADealtPigeonInfectsThePlayerInReachOnceItsButtonIsReadyAndWinsOnceAllAreInfected()
+        {
+            using var stage = new RoleStage("pigeon-room", 2);
+            var pigeon = stage.Deal<Pigeon>(stage.Local, RoleType.Pigeon);
+            stage.Deal<Duck>(stage.Players[1], RoleType.Duck);
+            stage.Deal<Goose>(stage.Players[2], RoleType.Goose);
+            EngineLoop.RunFrame();
+            stage.Game.StartGame();
+            EngineLoop.RunFrame();
+            var infect = (UICooldownButton)Get(pigeon, "button");
+
+            stage.Place(0, 10, 20);
+            RoleStage.Press(infect);
+            Assert.True(infect.IsReady);
+            Assert.False(pigeon.DidWin(RoleType.None));
+
+            stage.Place(0, 1, 20);
+            RoleStage.Press(infect);
+            Assert.False(infect.IsReady);
+            stage.Place(0, 20, 1);
+            RoleStage.Press(infect);
+            Assert.False(pigeon.DidWin(RoleType.None));
+
+            Frames.Wait(Pigeon.InfectCooldown);
+            RoleStage.Press(infect);
+            Assert.True(pigeon.DidWin(RoleType.None));
+            Assert.Empty(stage.Errors);
+        }
+    }
+}
