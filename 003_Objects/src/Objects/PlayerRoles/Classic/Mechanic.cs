@@ -82,22 +82,47 @@ namespace Objects.PlayerRoles.Classic
 
 		public override void Start()
 		{
+			base.Start();
+			ResetForceVentOutTimer();
 		}
 
+		/// <summary>A mechanic in a vent is forced out once its countdown runs out.</summary>
 		public override void Update()
 		{
+			base.Update();
+			if (!InVent || Owner == null) return;
+
+			forceVentOutTimer -= Time.deltaTime;
+			if (forceVentOutTimer > 0f) return;
+
+			ResetForceVentOutTimer();
+			if (Owner.CurrentVent != null)
+			{
+				Owner.ExitVentUI();
+				Owner.ExitVent(Owner.CurrentVent);
+			}
+			Owner.InVent = false;
 		}
 
 		public override void OnStartRound()
 		{
+			base.OnStartRound();
+			ResetForceVentOutTimer();
 		}
 
 		public override void OnDestroy()
 		{
+			base.OnDestroy();
+			// The camera goes back to its stock view.
+			if (Owner != null && Owner.IsLocal && global::Managers.IngameCameraManager.Instance != null)
+				global::Managers.IngameCameraManager.Instance.SmoothZoomCamera(stockViewDist);
 		}
 
+		/// <summary>The vent button: each use of a vent starts the countdown afresh.</summary>
 		public override void OnVentClick()
 		{
+			base.OnVentClick();
+			ResetForceVentOutTimer();
 		}
 
 		/// <summary>
@@ -105,8 +130,9 @@ namespace Objects.PlayerRoles.Classic
 		/// </summary>
 		private void ResetForceVentOutTimer()
 		{
+			forceVentOutTimer = forceVentOutTime;
 		}
-		
+
 		/// <summary>
 		/// View distance of 14 units, kept so the normal value can be restored after venting.
 		/// </summary>
