@@ -24,8 +24,8 @@ namespace Objects.PlayerRoles.Bloodhaven
 		private bool usingRitual;
 
 		/// <summary>
-		/// Must be above zero for a click to do anything. Nothing in this class ever raises it, and
-		/// a ritual sets it to 0.
+		/// Must be above zero for a click to do anything. Collected artifacts raise it, and a ritual
+		/// sets it to 0.
 		/// </summary>
 		private float ritualTimer;
 
@@ -226,8 +226,10 @@ namespace Objects.PlayerRoles.Bloodhaven
 			}
 		}
 
+		/// <summary>An artifact collected (before the ritual is spent) makes the ritual ready.</summary>
 		public void OnArtifactCollected(int corruptionIncrease)
 		{
+			if (!this.usingRitual) this.ritualTimer += corruptionIncrease;
 		}
 
 		public void OnBecomeCorrupted()
@@ -249,8 +251,10 @@ namespace Objects.PlayerRoles.Bloodhaven
 			return !(body == null) && this.playableEntity.statsManager.CanSeeID(EPlayerID.BHC_Initiate) && !body.hasBeenStolen && body.RigidbodyRef.gameObject.activeInHierarchy && !body.IsBlockedOrInsideContainer() && body.attachedPlayerID == EPlayerID.None && body.attachedMonsterScale == 1f && body.attachedPlayerTeam != ETeam.Neutral && body.attachedPlayerTeam != ETeam.Cultist && body.attachedPlayerTeam != ETeam.Coffin && body.attachedPlayerTeam != ETeam.Hazard;
 		}
 
+		/// <summary>The ritual follows the day and night cycle given (playSound: the cycle's change is heard).</summary>
 		private void SetCycleState(CycleState CycleState, bool playSound)
 		{
+			this.isNight = CycleState == global::CycleState.Night;
 		}
 	}
 }

@@ -37,10 +37,11 @@ namespace Objects.PlayerRoles.Classic
 		}
 
 		/// <summary>
-		/// Runs at the start of each round; currently does nothing for this role.
+		/// Runs at the start of each round: the locksmith starts it as any goose.
 		/// </summary>
 		public override void OnStartRound()
 		{
+			base.OnStartRound();
 		}
 	}
 }

@@ -1,4 +1,7 @@
+using System.Linq;
+using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
+using Managers;
 using Managers.PlayerManagers;
 using UnityEngine;
 using UnityEngine.Scripting;
@@ -39,29 +42,49 @@ public class DNDDuck : DineAndDashRole, IKillerRole
 
     public override void Start()
     {
+        base.Start();
+
+        // The kill button exists only on the owner's client.
+        if (!photonView.IsMine) return;
+
+        killCooldown = (int)GameConstants.KillCooldown;
+        killButton = HudHandler.Instance.CreateMurderButton(OnKillClick);
+        killButton.SetCooldown(killCooldown);
+        killButton.OnTimerReady(true);
     }
 
+    /// <summary>The nearest player in reach that the duck may kill is killed (none: nothing), then the button cools down.</summary>
     private void OnKillClick()
     {
+        if (!killButton.IsReady || Owner == null || !Owner.IsAlive) return;
+        PlayableEntity target = PlayerHandler.GetTargetsInRange(PlayerGameComponent.Interaction.Reach, KillTargetPredicate)
+            .OrderBy(player => Vector2.Distance(player.transform.position, Owner.transform.position)).FirstOrDefault();
+        if (target == null) return;
+
+        killButton.StartCooldown();
+        Owner.Player.CmdCheckMurder(target.Player);
+        OnKill(target.UserID);
     }
 
     public override void OnDeath(EDeathReason deathReason = EDeathReason.None)
     {
+        base.OnDeath(deathReason);
+        if (killButton) killButton.gameObject.SetActive(false);
     }
 
     /// <summary>
-    /// Rejects every target, so no player can be chosen as a kill target.
+    /// Any other living player but a fellow duck.
     /// </summary>
     public bool KillTargetPredicate(PlayableEntity target)
     {
-        return false;
+        return Owner != null && Owner.CheckKillTargetPredicate(target) && target.PlayerRole is not DNDDuck;
     }
 
     /// <summary>
-    /// Returns null, so callers through IKillerRole must handle a missing kill button.
+    /// The duck's kill button (null on the other clients).
     /// </summary>
     public UIButton GetKillButton()
     {
-        return null;
+        return killButton;
     }
 }

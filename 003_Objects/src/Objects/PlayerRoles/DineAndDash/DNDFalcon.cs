@@ -1,4 +1,7 @@
+using System.Linq;
+using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
+using Managers;
 using Managers.PlayerManagers;
 using UnityEngine;
 using UnityEngine.Scripting;
@@ -38,29 +41,48 @@ public class DNDFalcon : DineAndDashRole, IKillerRole
 
     public override void Start()
     {
+        base.Start();
+
+        // The kill button exists only on the owner's client.
+        if (!photonView.IsMine) return;
+
+        killButton = HudHandler.Instance.CreateMurderButton(OnKillClick);
+        killButton.SetCooldown(GameConstants.KillCooldown);
+        killButton.OnTimerReady(true);
     }
 
+    /// <summary>The nearest player in reach that the falcon may kill is killed (none: nothing), then the button cools down.</summary>
     private void OnKillClick()
     {
+        if (!killButton.IsReady || Owner == null || !Owner.IsAlive) return;
+        PlayableEntity target = PlayerHandler.GetTargetsInRange(PlayerGameComponent.Interaction.Reach, KillTargetPredicate)
+            .OrderBy(player => Vector2.Distance(player.transform.position, Owner.transform.position)).FirstOrDefault();
+        if (target == null) return;
+
+        killButton.StartCooldown();
+        Owner.Player.CmdCheckMurder(target.Player);
+        OnKill(target.UserID);
     }
 
     public override void OnDeath(EDeathReason deathReason = EDeathReason.None)
     {
+        base.OnDeath(deathReason);
+        if (killButton) killButton.gameObject.SetActive(false);
     }
 
     /// <summary>
-    /// Every target is rejected, so kills from this role never select anyone.
+    /// Any other living player, of either side.
     /// </summary>
     public bool KillTargetPredicate(PlayableEntity target)
     {
-        return false;
+        return Owner != null && Owner.CheckKillTargetPredicate(target);
     }
 
     /// <summary>
-    /// Always null; IKillerRole callers need a null check before using the button.
+    /// The falcon's kill button (null on the other clients).
     /// </summary>
     public UIButton GetKillButton()
     {
-        return null;
+        return killButton;
     }
 }

@@ -1,4 +1,5 @@
 using Handlers.GameHandlers;
+using Managers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers.PlayerManagers;
 using UnityEngine;
@@ -47,10 +48,26 @@ public class FPGoose : FowlPlayRole.FowlPlayRole
 
     public override void Start()
     {
+        base.Start();
+
+        // The kill button exists only on the owner's client.
+        if (!photonView.IsMine) return;
+
+        killButton = HudHandler.Instance.CreateMurderButton(OnKillClick);
+        killButton.SetCooldown(GameConstants.KillCooldown);
+        killButton.OnTimerReady(true);
     }
 
+    /// <summary>In fowl play any goose kills: the nearest other living player in reach (none: nothing), then the button cools down.</summary>
     private void OnKillClick()
     {
+        if (!killButton.IsReady || Owner == null || !Owner.IsAlive) return;
+        PlayableEntity target = Owner.PlayerGameComponent.PlayerInteraction.Target;
+        if (target == null) return;
+
+        killButton.StartCooldown();
+        Owner.Player.CmdCheckMurder(target.Player);
+        OnKill(target.UserID);
     }
 
     private void OnNotesClick()
@@ -62,5 +79,8 @@ public class FPGoose : FowlPlayRole.FowlPlayRole
     /// </summary>
     public override void OnDeath(EDeathReason deathReason = EDeathReason.None)
     {
+        base.OnDeath(deathReason);
+        if (killButton) killButton.gameObject.SetActive(false);
+        if (notesButton) notesButton.gameObject.SetActive(false);
     }
 }
