@@ -9,7 +9,7 @@ namespace Tests.Prefabs
     public class CommonPanelTests
     {
         [Fact]
-        public void SquashBugsAntsRunAcrossTheFieldAndTheFirstOneGoneEndsTheGameTheTaskCompletesASecondLater()
+        public void SquashBugsEachAntGoneTakesATargetTheLastTargetEndsTheGameAndTheTaskCompletesASecondLater()
         {
             using var kit = new PanelKit();
             var panel = kit.Panel<SquashBugs_IO>(out var go);
@@ -25,15 +25,20 @@ namespace Tests.Prefabs
             Set(panel, "flipper", kit.Image("flipper", field));
             Set(panel, "flipperSprites", new[] { new Sprite(), new Sprite() });
             Set(panel, "sfx", new FastSFXGroup());
+            Set(panel, "targetCount", 5);
             var round = kit.TaskFor(go);
             round.ToggleInteract();
             var task = go.GetComponent<Task>();
 
-            // Ants come in at the field's sides (every other physics step) and are off it at their first step:
-            // the first one gone takes the last target (none are counted in), and the game is won a second later.
-            Frames.Wait(0.5f);
+            // Ants come in at the field's sides (every other physics step) and are off it at their first step, each
+            // taking a target; the fifth takes the last, and the game is won a second after it.
+            int frames = 0;
+            while ((int)Get(panel, "remainingTargets") > 0 && frames++ < 200) EngineLoop.Run(1);
+            Assert.Equal(0, (int)Get(panel, "remainingTargets"));
+            Assert.True(frames > 2);
+            Frames.Wait(0.9f);
             Assert.False(task.IsComplete);
-            Frames.Wait(0.7f);
+            Frames.Wait(0.2f);
             Assert.True(task.IsComplete);
             Assert.True(round.IsCompleted);
             kit.NoErrors();

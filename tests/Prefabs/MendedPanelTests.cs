@@ -2,6 +2,7 @@ using System.Linq;
 using Prefabs.UI.Task_Panels;
 using TMPro;
 using UnityEngine;
+using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using Xunit;
 using static Tests.Fields;
@@ -182,6 +183,222 @@ namespace Tests.Prefabs
             Assert.True(task.IsComplete);
             Assert.True(round.IsCompleted);
             Assert.False(handle.gameObject.activeSelf);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void WasteSortEachItemDroppedInItsBinCountsTheFourthCompletesAWrongBinSendsItBackAndDraggingGoesOnAfterADrop()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<WasteSort>(out var go);
+            go.SetActive(false);
+            string[] names = { "Apple", "Banana", "Newspaper", "Soda Can" };
+            var prefabs = names.Select(n =>
+            {
+                var item = kit.Keep(Frames.Inactive(n));
+                item.tag = "Handler";
+                item.AddComponent<RectTransform>();
+                item.AddComponent<Image>();
+                return item.AddComponent<WastePointerHandler>();
+            }).ToArray();
+            foreach (var p in prefabs) p.gameObject.SetActive(true);
+            Transform Bin(string name, string tag)
+            {
+                var bin = kit.Rect(name, go.transform).gameObject;
+                bin.tag = tag;
+                bin.AddComponent<BoxCollider2D>();
+                return bin.transform;
+            }
+            Set(panel, "_cs", kit.Add<Canvas>("canvas"));
+            Set(panel, "organicRepo", Bin("organic repo", "Organic").gameObject);
+            Set(panel, "recyclingRepo", Bin("recycling repo", "Recycle").gameObject);
+            Set(panel, "organicDrop", Bin("organic drop", "GarbageDrop"));
+            Set(panel, "recyclingDrop", Bin("recycling drop", "GarbageDrop"));
+            Set(panel, "organic", kit.Rect("organic bin", go.transform).gameObject);
+            Set(panel, "recycling", kit.Rect("recycling bin", go.transform).gameObject);
+            Set(panel, "trashPrefabs", prefabs);
+            Set(panel, "trashPrefabLocations", names.Select(n => kit.Rect(n + " spot", go.transform).gameObject).ToArray());
+            Set(panel, "sfx", Enumerable.Range(0, 12).Select(i => new AudioClip { name = "sfx" + i }).ToArray());
+            Set(panel, "gamepadTaskHelper", Helper(kit));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            var items = go.transform.parent.GetComponentsInChildren<WastePointerHandler>().ToDictionary(i => i.name, i => i.gameObject);
+            Assert.Equal(4, items.Count);
+
+            // The apple into the recycling bin: a miss, the apple goes back.
+            items["Apple"].transform.localPosition = new Vector3(50, 50);
+            panel.PickUp(items["Apple"]);
+            panel.HandleDrop(1);
+            panel.Drop();
+            Assert.Equal(Vector3.zero, items["Apple"].transform.localPosition);
+            Assert.True(items["Apple"].activeSelf);
+            Assert.True(panel.enabled);
+
+            foreach (var (name, bin) in new[] { ("Apple", 0), ("Banana", 0), ("Newspaper", 1) })
+            {
+                panel.PickUp(items[name]);
+                EngineLoop.Run(2);
+                panel.HandleDrop(bin);
+                panel.Drop();
+                Assert.False(items[name].activeSelf);
+            }
+            Frames.Wait(0.2f);
+            Assert.False(task.IsComplete);
+            panel.PickUp(items["Soda Can"]);
+            panel.HandleDrop(1);
+            Frames.Wait(0.2f);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void CalibrateLasersEachNodeWiredToTheTargetOfItsColourFromEitherEndConnectsAWrongColourReshufflesAndAllNineComplete()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<CalibrateLasers_IO>(out var go);
+            var colors = Enumerable.Range(0, 9).Select(i => new Color(i / 10f, 1f - i / 10f, 0.5f)).ToArray();
+            GameObject Lit(string name, Transform parent)
+            {
+                var part = kit.Image(name, parent).gameObject;
+                part.AddComponent<ParticleSystem>();
+                part.AddComponent<AudioSource>();
+                return part;
+            }
+            var nodeRow = kit.Rect("nodes", go.transform);
+            var targetRow = kit.Rect("targets", go.transform);
+            var nodes = Enumerable.Range(0, 9).Select(i => Lit("node" + i, nodeRow)).ToArray();
+            var targets = Enumerable.Range(0, 9).Select(i => Lit("target" + i, targetRow)).ToArray();
+            var symbols = Enumerable.Range(0, 9).Select(i =>
+            {
+                var symbol = Lit("symbol" + i, go.transform);
+                symbol.AddComponent<BoxCollider2D>();
+                return symbol.GetComponent<Image>();
+            }).ToArray();
+            Set(panel, "colors", colors);
+            Set(panel, "nodes", nodes);
+            Set(panel, "targets", targets);
+            Set(panel, "nodesSymbols", symbols);
+            Set(panel, "targetsSymbols", new[] { kit.Image("target symbol", go.transform) });
+            Set(panel, "symbols", Enumerable.Range(0, 3).Select(i => new Sprite { name = "symbol" + i }).ToArray());
+            Set(panel, "glowSprite", Enumerable.Range(0, 3).Select(i => new Sprite { name = "glow" + i }).ToArray());
+            Set(panel, "bgSprites", new[] { new Sprite { name = "bg" }, new Sprite { name = "bg done" } });
+            Set(panel, "sfx", new[] { new AudioClip { name = "zap" } });
+            Set(panel, "wires", Enumerable.Range(0, 9).Select(i => kit.Image("wire" + i, go.transform).gameObject).ToArray());
+            Set(panel, "canvas", kit.Add<Canvas>("canvas"));
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 1000, 1000));
+            Set(panel, "randoText", kit.Text("binary", go.transform));
+            Set(panel, "binaryText", "0110\n1001");
+            Set(panel, "headerText", kit.Text("header", go.transform));
+            Set(panel, "gamepadTaskHelper", Helper(kit));
+            var round = kit.TaskFor(go);
+            go.transform.parent.gameObject.AddComponent<Image>();
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            Frames.Wait(2.2f);
+            // Each target takes the colour of the place it is dealt to.
+            GameObject TargetOf(int i) => targets.Single(t => t.GetComponent<Image>().color == colors[i]);
+            Assert.NotNull(TargetOf(4));
+
+            // A wire to a target of another colour connects nothing, and the board is dealt again.
+            panel.SelectNode(nodes[0]);
+            panel.AcquireTarget(TargetOf(1));
+            panel.ReleaseNode();
+            Assert.All(nodes, n => Assert.True(n.activeSelf));
+            Frames.Wait(1.2f);
+
+            for (int i = 0; i < 9; i++)
+            {
+                if (i % 2 == 0)
+                {
+                    panel.SelectNode(nodes[i]);
+                    panel.AcquireTarget(TargetOf(i));
+                    panel.ReleaseNode();
+                }
+                else
+                {
+                    // Dragged from the target onto the node.
+                    panel.AcquireTarget(TargetOf(i));
+                    panel.SelectNode(nodes[i]);
+                    panel.ReleaseTarget();
+                }
+                Assert.False(nodes[i].activeSelf);
+            }
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void PlacePosterTheSlidInPosterStaysOpenAndPushedPastItsMarkByTheHeldMouseCompletesTheTask()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<PlacePoster>(out var go);
+            var mask = kit.Rect("poster mask", go.transform, 200, 200);
+            mask.anchoredPosition = new Vector2(400, 0);
+            Set(panel, "rolledPoster", kit.Image("rolled poster", go.transform));
+            Set(panel, "poster", kit.Image("poster", go.transform));
+            Set(panel, "posterMask", mask);
+            Set(panel, "exitTrigger", kit.Rect("exit trigger", go.transform));
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            Frames.Wait(1f);
+            Assert.True(go.activeSelf);
+            Assert.False(task.IsComplete);
+
+            // Held off the mask, the mouse moves nothing; held on it, the poster is pushed to the mask's x.
+            InputQueue.Move("<Mouse>/position", new Vector2(900, 100));
+            InputQueue.Press("<Mouse>/leftButton");
+            Frames.Wait(0.5f);
+            Assert.False(task.IsComplete);
+            InputQueue.Move("<Mouse>/position", new Vector2(500, 100));
+            Frames.Wait(1f);
+            InputQueue.Release("<Mouse>/leftButton");
+            EngineLoop.Run(1);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void CottonCandyOnlyTheHeldConeGathersCandyAndAFullConeCompletesTheTask()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<CottonCandy_IO>(out var go);
+            var center = kit.Rect("center", go.transform);
+            var cone = kit.Image("cone", go.transform);
+            cone.gameObject.AddComponent<global::Prefabs.UI.Task_Panels.Common.DraggableTaskPanel.DraggableItem>();
+            var tip = kit.Rect("cone tip", cone.transform);
+            tip.localPosition = new Vector3(0, 100);
+            var candy = Enumerable.Range(0, 2).Select(i => kit.Image("candy" + i, go.transform)).ToArray();
+            panel.cone = cone.gameObject;
+            panel.coneTip = tip;
+            panel.center = center;
+            panel.spritesParent = kit.Rect("sprites", go.transform);
+            panel.coneAnimator = kit.Rect("cone animator", go.transform).gameObject.AddComponent<Animator>();
+            panel.addProgressMultiplier = 100f;
+            panel.dippingInitialDelay = 0.2f;
+            Set(panel, "cottonCandySprites", candy);
+            Set(panel, "backgroundCottonCandySprites", new[] { kit.Image("bg0", go.transform), kit.Image("bg1", go.transform) });
+            Set(panel, "cottonCandyColors", new[] { new CottonCandy_IO.CottonCandyColor { color = Color.magenta, sprite = new Sprite() } });
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+
+            Frames.Wait(1.5f);
+            Assert.Equal(0f, candy[0].fillAmount);
+            Assert.False(task.IsComplete);
+
+            panel.PickCone();
+            Frames.Wait(0.7f);
+            Assert.InRange(candy[0].fillAmount, 0.1f, 1f);
+            Assert.False(task.IsComplete);
+            Frames.Wait(0.6f);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
     }

@@ -231,9 +231,10 @@ namespace Prefabs.UI.Task_Panels
 
             shake = false;
 
-            // dragItemRct is only assigned in SelectNode or AcquireTarget, so a shake before any
-            // pick-up dereferences null here.
-            dragItemRct.localPosition = frameHomePosVector;
+            // dragItemRct is only assigned in SelectNode or AcquireTarget: the opening's shake comes
+            // before any pick-up.
+            if (dragItemRct != null)
+                dragItemRct.localPosition = frameHomePosVector;
 
             for (int i = 0; i < wireRects.Length; i++)
             {
@@ -312,7 +313,7 @@ namespace Prefabs.UI.Task_Panels
             var k = 0;
             foreach (var wrd in wires)
             {
-                wrd.GetComponentInChildren<Image>().color = colors[k];
+                wrd.GetComponentInChildren<Image>(true).color = colors[k];
                 k++;
             }
         }
@@ -343,7 +344,7 @@ namespace Prefabs.UI.Task_Panels
             if (activeTarget != null)
             {
                 var _nodeId = activeNode.transform.GetSiblingIndex();
-                var _targetId = activeTarget.transform.GetSiblingIndex();
+                var _targetId = System.Array.IndexOf(targets, activeTarget);
 
                 // A match is decided by comparing exact Image colours, not sibling indices.
                 if (activeNode.GetComponent<Image>().color == activeTarget.GetComponent<Image>().color)
@@ -418,7 +419,7 @@ namespace Prefabs.UI.Task_Panels
 
         void CheckColorMatch(GameObject _at, GameObject _an)
         {
-            var _targetId = _at.transform.GetSiblingIndex();
+            var _targetId = System.Array.IndexOf(targets, _at);
             var _nodeId = _an.transform.GetSiblingIndex();
 
             if (_at.GetComponent<Image>().color == _an.GetComponent<Image>().color)

@@ -79,6 +79,7 @@ namespace Prefabs.UI.Task_Panels
         protected override void OnEnable()
         {
             base.OnEnable();
+            fR = (RectTransform)transform;
 
             organicDrop.gameObject.GetComponent<BoxCollider2D>().enabled = false;
             recyclingDrop.gameObject.GetComponent<BoxCollider2D>().enabled = false;
@@ -133,6 +134,8 @@ namespace Prefabs.UI.Task_Panels
                 var main = Instantiate(trashPrefabs[i], this.transform.parent);
 
                 main.GetComponent<WastePointerHandler>().Setup(this);
+                // The clone keeps its prefab's name, which the name lists match.
+                main.name = trashPrefabs[i].name;
 
                 main.GetComponent<RectTransform>().position = trashPrefabLocations[i].GetComponent<RectTransform>().position;
 
