@@ -157,6 +157,7 @@ public class AirHockey_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor
             }
         }
 
+        CheckWinCondition();
         if (inAIGoal)
         {
             ChangePaddleState(true);
@@ -236,8 +237,31 @@ public class AirHockey_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor
         puckRigidbody.rotation = 0;
     }
 
+    /// <summary>
+    /// The puck in the goal on the AI's side (the goal trigger nearest the AI's starting place) is
+    /// the player's goal: the game is won.
+    /// </summary>
     private void CheckWinCondition()
     {
+        if (isGoal || inAIGoal)
+            return;
+
+        foreach (RectTransform goal in goalTriggers)
+        {
+            if (!goal.rect.Contains(goal.InverseTransformPoint(puck.transform.position)))
+                continue;
+
+            float toAI = Vector2.Distance(goal.position, aiStartingPosition.position);
+            foreach (RectTransform other in goalTriggers)
+            {
+                if (Vector2.Distance(other.position, aiStartingPosition.position) < toAI)
+                    return;
+            }
+
+            inAIGoal = true;
+            CompleteTask();
+            return;
+        }
     }
 
     /// <summary>

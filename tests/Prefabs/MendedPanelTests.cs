@@ -401,5 +401,96 @@ namespace Tests.Prefabs
             Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
+
+        /// <summary>A sliding-door panel's parts (canvas, frame, guide at x 300, door, texts, LEDs) set on the panel.</summary>
+        static GameObject Door(PanelKit kit, Component panel, GameObject go)
+        {
+            Set(panel, "canvas", kit.Add<Canvas>("canvas"));
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 1000, 1000));
+            var guide = kit.Rect("door guide", go.transform);
+            guide.anchoredPosition = new Vector2(300, 0);
+            Set(panel, "doorGuide", guide);
+            Set(panel, "padding", 10f);
+            Set(panel, "text", kit.Text("text", go.transform));
+            Set(panel, "lockedLED", kit.Image("locked", go.transform).gameObject);
+            Set(panel, "unlockedLED", kit.Image("unlocked", go.transform).gameObject);
+            Set(panel, "ledSprites", new[] { new Sprite { name = "off" }, new Sprite { name = "on" } });
+            Set(panel, "sfx", Enumerable.Range(0, 3).Select(i => new AudioClip { name = "sfx" + i }).ToArray());
+            var door = kit.Image("door", go.transform).gameObject;
+            Set(panel, "door", door);
+            return door;
+        }
+
+        /// <summary>The door dragged by the held mouse to x, and let go.</summary>
+        static void Slide(GameObject door, float x, System.Action<GameObject> grab, System.Action release)
+        {
+            grab(door);
+            InputQueue.Move("<Mouse>/position", new Vector2(x, 0));
+            EngineLoop.Run(3);
+            release();
+        }
+
+        [Fact]
+        public void GenomeSequencerTheDoorSlidShutOnTheGuideLetsTheSequencingRunAndItsEndCompletesAnOpenDoorStartsNothing()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<GenomeSequencer_IO>(out var go);
+            var door = Door(kit, panel, go);
+            Set(panel, "genomeText", kit.Text("genome", go.transform));
+            panel.OverrideTime(2f, "test");
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+
+            // Let go short of the guide, the door stays open, and the start button asks for it.
+            Slide(door, 150, panel.SlideDoor, panel.ReleaseDoor);
+            Assert.Equal(150f, door.GetComponent<RectTransform>().anchoredPosition.x, 1);
+            panel.StartSequence();
+            EngineLoop.Run(2);
+            Assert.Equal("Close the door", ((TextMeshProUGUI)Get(panel, "text")).text);
+
+            Slide(door, 295, panel.SlideDoor, panel.ReleaseDoor);
+            Assert.Equal(300f, door.GetComponent<RectTransform>().anchoredPosition.x);
+            EngineLoop.Run(2);
+            panel.StartSequence();
+            Frames.Wait(1f);
+            Assert.StartsWith("Sequencing", ((TextMeshProUGUI)Get(panel, "text")).text);
+            // Locked, the door does not move.
+            Slide(door, 0, panel.SlideDoor, panel.ReleaseDoor);
+            Assert.Equal(300f, door.GetComponent<RectTransform>().anchoredPosition.x);
+            Assert.False(task.IsComplete);
+            Frames.Wait(1.2f);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void IncubateEggTheDoorShutOnTheEggAndTheButtonIncubateItHatchedTheDoorOpensAndTheTaskCompletes()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<IncubateEgg_IO>(out var go);
+            var door = Door(kit, panel, go);
+            Set(panel, "egg", kit.Image("egg", go.transform).gameObject);
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+
+            // The button with the door open does nothing.
+            panel.HandleDoor();
+            Frames.Wait(0.5f);
+            Assert.Equal("Close the door", ((TextMeshProUGUI)Get(panel, "text")).text);
+
+            Slide(door, 305, panel.SlideDoor, () => panel.ReleaseDoor(door));
+            panel.HandleDoor();
+            Frames.Wait(4.5f);
+            Assert.False(task.IsComplete);
+            Assert.Equal(300f, door.GetComponent<RectTransform>().anchoredPosition.x);
+            Frames.Wait(1.2f);
+            Assert.Equal(0f, door.GetComponent<RectTransform>().anchoredPosition.x);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
     }
 }

@@ -78,6 +78,7 @@ namespace Prefabs.UI.Task_Panels
             gameObject.transform.Find("SlideIn").gameObject.SetActive(true);
             // sfx[2] is played with a longer duration argument (23) than the other clips.
             AudioManager.instance.PlaySFX(sfx[2], 23f, .4f, false);
+            StartCoroutine(BootingUp());
         }
 
         private void OnDisable()
@@ -204,6 +205,9 @@ namespace Prefabs.UI.Task_Panels
 
             if (activeSocket != null)
             {
+                // Plugged in, the intercom is repaired.
+                isFixed = true;
+
                 // Snapping depends on the exact socket object names; a renamed socket leaves the
                 // plug where it was released.
                 if (activeSocket.gameObject.name == "Upper Socket")
@@ -276,13 +280,21 @@ namespace Prefabs.UI.Task_Panels
         #endregion
         #region Broadcast
 
+        /// <summary>
+        /// The broadcast button: once the intercom is plugged in and signed in, a press broadcasts
+        /// the clues (not again while a broadcast runs), which completes the task.
+        /// </summary>
         public void ButtonPressed()
         {
+            if (!isFixed || hasBroadcasted || !UserData.Instance.GetIsLoggedIn())
+                return;
+
+            StartCoroutine(Broadcasting());
         }
 
+        /// <summary>The broadcast runs to its end once started: letting go of the button changes nothing.</summary>
         public void ButtonReleased()
         {
-            
         }
 
         private IEnumerator Broadcasting()
@@ -310,6 +322,7 @@ namespace Prefabs.UI.Task_Panels
             
             // The flag stays true for about five seconds, spanning both messages.
             hasBroadcasted = false;
+            taskController.CompleteTask();
         }
         
         #endregion
