@@ -492,5 +492,104 @@ namespace Tests.Prefabs
             Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void PourWaterThePotHeldOverThePlantPoursAndTwoSecondsOfPouringCompleteLetGoEarlierItGoesBack()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<PourWater>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(1000, 1000);
+            var pot = kit.Image("pot", go.transform);
+            var spout = kit.Rect("spout", pot.transform, 10, 10);
+            var plant = kit.Rect("plant", go.transform);
+            plant.anchoredPosition = new Vector2(400, 0);
+            var sfx = kit.Rect("sfx", go.transform).gameObject.AddComponent<SfxGroup>();
+            Set(panel, "potImage", pot);
+            Set(panel, "pot", pot.gameObject);
+            Set(panel, "potTrigger", spout);
+            Set(panel, "pourTrigger", plant);
+            Set(panel, "sfx", sfx);
+            Set(panel, "pouringPotRotation", 60f);
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 1000, 1000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            var press = pot.GetComponent<UnityEngine.EventSystems.EventTrigger>();
+
+            void Grab(Vector2 to)
+            {
+                InputQueue.Move("<Mouse>/position", Vector2.zero);
+                EngineLoop.Run(1);
+                press.OnPointerDown(null);
+                panel.ChangPotGrabbedState(true);
+                InputQueue.Move("<Mouse>/position", to);
+                EngineLoop.Run(1);
+                press.OnDrag(null);
+            }
+
+            // Held away from the plant, the pot pours nothing; let go over it after a second, it goes back unfinished.
+            Grab(new Vector2(-300, 0));
+            Frames.Wait(1f);
+            Assert.Equal(0f, pot.transform.localEulerAngles.z, 1);
+            void LetGo()
+            {
+                press.OnPointerUp(null);
+                panel.ChangPotGrabbedState(false);
+            }
+            LetGo();
+            Grab(new Vector2(400, 0));
+            Frames.Wait(1f);
+            Assert.Equal(60f, pot.transform.localEulerAngles.z, 1);
+            LetGo();
+            Assert.Equal(Vector3.zero, pot.transform.localPosition);
+            Frames.Wait(1.5f);
+            Assert.False(task.IsComplete);
+
+            Grab(new Vector2(400, 0));
+            Frames.Wait(2.2f);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void CleanCryingStatueThreeWipesOfTheHeldClothTakeAStainOffTooSoonOrWithoutTheClothNothingAndBothGoneComplete()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<CleanCryingStatue>(out var go);
+            var cloth = kit.Image("cloth", go.transform);
+            var stains = Enumerable.Range(0, 2).Select(i =>
+            {
+                var stain = new CleanCryingStatue.WipeableElement();
+                Set(stain, "trigger", kit.Image("tear trigger" + i, go.transform));
+                Set(stain, "visual", kit.Image("tear" + i, go.transform));
+                return stain;
+            }).ToArray();
+            Set(panel, "cloth", cloth.gameObject);
+            Set(panel, "stains", stains);
+            Set(panel, "audoClipWipes", new[] { new AudioClip { name = "wipe" } });
+            Set(panel, "delayToWipeAgain", 0.2f);
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+
+            panel.Wipe(stains[0].Trigger);
+            Assert.Equal(1f, stains[0].Visual.color.a);
+            panel.PickUpCloth();
+            panel.Wipe(stains[0].Trigger);
+            panel.Wipe(stains[0].Visual);
+            Assert.Equal(2f / 3f, stains[0].Visual.color.a, 3);
+            foreach (var stain in stains)
+                for (int i = 0; i < 3; i++)
+                {
+                    Frames.Wait(0.25f);
+                    panel.Wipe(stain.Trigger);
+                }
+            Assert.False(stains[1].Visual.gameObject.activeSelf);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
     }
 }
