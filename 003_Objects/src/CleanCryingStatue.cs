@@ -71,7 +71,7 @@ public class CleanCryingStatue : DraggableTaskPanel, IGamepadCursor
 
 	public void PickUpCloth()
 	{
-		PickItem(clothItem);
+		clothItem.StartDragging(cloth.GetComponent<Image>(), true);
 	}
 
 	public void ReleaseCloth()

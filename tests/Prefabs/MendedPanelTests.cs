@@ -591,5 +591,53 @@ namespace Tests.Prefabs
             Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void RepairShuttleBlastDeflectorTheHeldDriverOnEachScrewTurnsItOutOffTheScrewItStopsAndAllOutComplete()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<RepairShuttleBlastDeflector>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(1000, 1000);
+            var driver = kit.Image("screwdriver", go.transform);
+            var head = kit.Rect("driver head", driver.transform, 10, 10).gameObject.AddComponent<BoxCollider2D>();
+            var screws = new[] { -200f, 200f }.Select(x =>
+            {
+                var screw = kit.Rect("screw", go.transform, 40, 40);
+                screw.anchoredPosition = new Vector2(x, 100);
+                screw.gameObject.AddComponent<Animator>();
+                return screw.gameObject;
+            }).ToArray();
+            Set(panel, "screwdriverObj", driver.gameObject);
+            Set(panel, "screws", screws);
+            Set(panel, "driverHeadCollider", head);
+            Set(panel, "screwSource", go.GetComponent<AudioSource>());
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 1000, 1000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+
+            InputQueue.Move("<Mouse>/position", Vector2.zero);
+            EngineLoop.Run(1);
+            panel.PickUpScrewdriver();
+            // Half a turn on the first screw, then off it: the screw stays in.
+            InputQueue.Move("<Mouse>/position", new Vector2(-200, 100));
+            Frames.Wait(0.5f);
+            float Turned() => screws[0].GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime;
+            Assert.InRange(Turned(), 0.4f, 0.6f);
+            InputQueue.Move("<Mouse>/position", new Vector2(0, 100));
+            Frames.Wait(1f);
+            Assert.True(screws[0].activeSelf);
+            Assert.InRange(Turned(), 0.4f, 0.6f);
+
+            foreach (var x in new[] { -200f, 200f })
+            {
+                InputQueue.Move("<Mouse>/position", new Vector2(x, 100));
+                Frames.Wait(1.1f);
+            }
+            Assert.All(screws, s => Assert.False(s.activeSelf));
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
     }
 }
