@@ -639,5 +639,81 @@ namespace Tests.Prefabs
             Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void MixDrinkTheIngredientsInTheShakerAShakenShakerTippedOverTheGlassFillsItAndTheFullGlassCompletes()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<global::Prefabs.UI.Task_Panels.Carnival.MixDrink_IO>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            var counter = kit.Rect("counter", go.transform);
+            var mint = kit.Image("mint", counter);
+            mint.rectTransform.anchoredPosition = new Vector2(-300, -200);
+            var ice = kit.Image("ice", counter);
+            ice.rectTransform.anchoredPosition = new Vector2(-400, -200);
+            var bottle = kit.Image("shaker", go.transform);
+            var fluid = kit.Image("shaker fluid", bottle.transform);
+            var shakerType = typeof(global::Prefabs.UI.Task_Panels.Carnival.MixDrink_IO).GetNestedType("Shaker", System.Reflection.BindingFlags.NonPublic);
+            var shaker = System.Activator.CreateInstance(shakerType);
+            shakerType.GetField("bottleImage").SetValue(shaker, bottle);
+            shakerType.GetField("fluidImage").SetValue(shaker, fluid);
+            shakerType.GetField("fluidAnchor").SetValue(shaker, kit.Rect("fluid anchor", bottle.transform));
+            shakerType.GetField("openShaker").SetValue(shaker, new Sprite { name = "open" });
+            shakerType.GetField("closedShaker").SetValue(shaker, new Sprite { name = "closed" });
+            Set(panel, "shaker", shaker);
+            Set(panel, "mint", mint);
+            Set(panel, "iceCube", ice);
+            Set(panel, "ingredientsParent", counter.transform);
+            Set(panel, "behindShakerIngredientsParent", kit.Rect("in the shaker", bottle.transform).transform);
+            var glass = kit.Rect("glass", go.transform, 200, 200);
+            glass.anchoredPosition = new Vector2(500, 0);
+            Set(panel, "glassTrigger", glass);
+            Set(panel, "depositTrigger", kit.Image("shaker mouth", bottle.transform));
+            var cup = kit.Image("cup fluid", go.transform);
+            Set(panel, "cupFluid", cup);
+            Set(panel, "loopingSource", go.GetComponent<AudioSource>());
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            Assert.Equal("open", bottle.sprite.name);
+
+            void Move(float x, float y)
+            {
+                InputQueue.Move("<Mouse>/position", new Vector2(x, y));
+                EngineLoop.Run(1);
+            }
+
+            // The shaker can't be taken up empty; the mint let go off the shaker goes back to the counter.
+            panel.PickUpShaker();
+            panel.PickUpIngredient(mint);
+            Move(-600, 300);
+            panel.ReleaseIngredient();
+            Assert.Equal(new Vector2(-300, -200), mint.rectTransform.anchoredPosition);
+            foreach (var ingredient in new[] { mint, ice })
+            {
+                panel.PickUpIngredient(ingredient);
+                Move(0, 0);
+                panel.ReleaseIngredient();
+            }
+            Assert.Equal("closed", bottle.sprite.name);
+
+            // Shaken back and forth (4300 units of moves), the drink is mixed; tipped over the glass it pours.
+            Move(0, 0);
+            panel.PickUpShaker();
+            for (int i = 0; i < 8; i++) Move(i % 2 == 0 ? 400 : 0, 0);
+            Assert.False(fluid.gameObject.activeSelf);
+            for (int i = 0; i < 8; i++) Move(i % 2 == 0 ? 400 : 0, 0);
+            Assert.True(fluid.gameObject.activeSelf);
+            Move(500, 0);
+            Frames.Wait(2f);
+            Assert.InRange(cup.rectTransform.sizeDelta.y, 20f, 169f);
+            Assert.False(task.IsComplete);
+            Frames.Wait(2f);
+            Assert.Equal(170f, cup.rectTransform.sizeDelta.y);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
     }
 }

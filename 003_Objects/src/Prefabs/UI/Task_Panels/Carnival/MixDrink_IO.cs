@@ -41,22 +41,95 @@ namespace Prefabs.UI.Task_Panels.Carnival
 
 		protected override void Awake()
 		{
+			base.Awake();
+			draggableItem = new DraggableItem(shaker.bottleImage);
+			setupDraggableItem(draggableItem, shaker.bottleImage.rectTransform, (RectTransform)transform);
+			shakerStartLocation = shaker.bottleImage.rectTransform.anchoredPosition;
+			mintStartLocation = mint.rectTransform.anchoredPosition;
+			iceCubeStartLocation = iceCube.rectTransform.anchoredPosition;
 		}
 
 		protected override void OnEnable()
 		{
+			base.OnEnable();
+			// The ingredients are back on the counter, the shaker open and empty, the cup dry.
+			foreach ((Image ingredient, Vector2 start) in new[] { (mint, mintStartLocation), (iceCube, iceCubeStartLocation) })
+			{
+				ingredient.transform.SetParent(ingredientsParent, false);
+				ingredient.rectTransform.anchoredPosition = start;
+				ingredient.gameObject.SetActive(true);
+			}
+			selectedIngredient = null;
+			shaker.isPickedUp = false;
+			shaker.bottleImage.rectTransform.anchoredPosition = shakerStartLocation;
+			shaker.bottleImage.transform.localRotation = Quaternion.identity;
+			shaker.fluidImage.gameObject.SetActive(false);
+			cupFluid.rectTransform.sizeDelta = new Vector2(cupFluid.rectTransform.sizeDelta.x, 0f);
+			cupFluid.color = fluidColor;
+			firstShakerPickup = true;
+			totalMixedDistance = 0f;
+			isPouring = false;
+			SwitchTaskState(DrinkState.Empty);
+
+			if (gamepadCursor != null && InputDeviceManager.DeviceType == InputDevice.Gamepad)
+				OnGamepadConnected();
 		}
 
 		private void OnDisable()
 		{
+			ReleaseCurrentGrabbableObject();
+			loopingSource.Stop();
+			if (gamepadCursor != null)
+				OnGamepadDisconnected(true);
 		}
 
 		private void Update()
 		{
+			// A held ingredient follows the pointer.
+			if (selectedIngredient != null)
+				selectedIngredient.transform.position = Input.mousePosition;
+
+			if (!shaker.isPickedUp)
+				return;
+
+			draggableItem.DragItem();
+			Vector2 location = shaker.bottleImage.rectTransform.anchoredPosition;
+			float moved = Vector2.Distance(location, lastShakerLocalLocation);
+			lastShakerLocalLocation = location;
+
+			if (drinkState == DrinkState.Mixing)
+			{
+				// Every move of the closed shaker mixes; it rocks while it is shaken, louder the faster.
+				totalMixedDistance += moved;
+				loopingSource.volume = Mathf.Clamp01(moved / SHAKER_SOUND_DISTANCE_DIVISOR_CONSTANT);
+				shaker.bottleImage.transform.localRotation = Quaternion.Euler(0f, 0f, moved > 0f ? SHAKER_MAX_MIX_ROTATION_Z : 0f);
+				float required = InputDeviceManager.DeviceType == InputDevice.Gamepad ? SHAKER_MAX_MIX_DISTANCE_REQUIRED_GAMEPAD : SHAKER_MAX_MIX_DISTANCE_REQUIRED_MOUSE;
+				if (totalMixedDistance >= required)
+					SwitchTaskState(DrinkState.Pouring);
+			}
+			else if (drinkState == DrinkState.Pouring)
+			{
+				// Over the glass the shaker tips to pour; away from it, it stands back up.
+				bool overGlass = glassTrigger.rect.Contains(glassTrigger.InverseTransformPoint(shaker.bottleImage.transform.position));
+				float angle = shaker.bottleImage.transform.localEulerAngles.z;
+				angle = Mathf.LerpAngle(angle, overGlass ? SHAKER_MAX_POUR_ROTATION : SHAKER_MIN_POUR_ROTATION, SHAKER_ROTATION_SPEED * Time.deltaTime);
+				shaker.bottleImage.transform.localRotation = Quaternion.Euler(0f, 0f, angle);
+				SetPouring(overGlass && Mathf.Abs(Mathf.DeltaAngle(angle, SHAKER_MAX_POUR_ROTATION)) < 10f);
+				UpdateShakerFluidTransform();
+			}
 		}
 
 		private void FixedUpdate()
 		{
+			if (!isPouring)
+				return;
+
+			// Pouring fills the cup at its speed up to its brim.
+			RectTransform fluid = cupFluid.rectTransform;
+			float height = Mathf.Min(CUP_MAX_FLUID_HEIGHT, fluid.sizeDelta.y + CUP_FLUID_SPEED * Time.fixedDeltaTime);
+			fluid.sizeDelta = new Vector2(fluid.sizeDelta.x, height);
+			if (height >= CUP_MAX_FLUID_HEIGHT)
+				FinishPouring();
 		}
 		#endregion
 
@@ -64,72 +137,195 @@ namespace Prefabs.UI.Task_Panels.Carnival
 
 		private void SwitchTaskState(DrinkState state)
 		{
+			drinkState = state;
+			switch (state)
+			{
+				case DrinkState.Empty:
+					OpenShaker();
+					break;
+				case DrinkState.Mixing:
+					CloseShaker();
+					totalMixedDistance = 0f;
+					break;
+				case DrinkState.Pouring:
+					// Mixed: the shaker holds the drink, ready to pour.
+					loopingSource.Stop();
+					shaker.fluidImage.color = fluidColor;
+					shaker.fluidImage.gameObject.SetActive(true);
+					break;
+				case DrinkState.Done:
+					SetPouring(false);
+					ReleaseShaker();
+					CompleteTask();
+					break;
+			}
 		}
 
 		private void OpenShaker()
 		{
+			shaker.bottleImage.sprite = shaker.openShaker;
 		}
 
 		private void CloseShaker()
 		{
+			shaker.bottleImage.sprite = shaker.closedShaker;
 		}
 
 		public void PickUpIngredient(Image ingredient)
 		{
+			// Ingredients go in while the shaker is open, one at a time.
+			if (drinkState != DrinkState.Empty || selectedIngredient != null || ingredient.transform.parent != ingredientsParent)
+				return;
+			selectedIngredient = ingredient;
+			ingredient.transform.SetAsLastSibling();
 		}
 
 		public void ReleaseIngredient()
 		{
+			if (selectedIngredient == null)
+				return;
+
+			// Let go over the open shaker, it goes in; anywhere else, back to its place.
+			RectTransform deposit = depositTrigger.rectTransform;
+			if (deposit.rect.Contains(deposit.InverseTransformPoint(selectedIngredient.transform.position)))
+			{
+				DepositIngredient();
+				return;
+			}
+			selectedIngredient.rectTransform.anchoredPosition = selectedIngredient == mint ? mintStartLocation : iceCubeStartLocation;
+			selectedIngredient = null;
 		}
 
 		public void DepositIngredient()
 		{
+			if (selectedIngredient == null)
+				return;
+
+			// In the shaker, the ingredient sits behind its glass, each at its own place.
+			Image ingredient = selectedIngredient;
+			selectedIngredient = null;
+			ingredient.transform.SetParent(behindShakerIngredientsParent, false);
+			ingredient.rectTransform.anchoredPosition = new Vector2(ingredient == mint ? MINT_X_DISPLACEMENT : ICE_CUBE_X_DISPLACEMENT, 0f);
+			if (addIngredient != null)
+				loopingSource.PlayOneShot(addIngredient);
+			GetAvailableIngredients();
 		}
 
 		public void PickUpShaker()
 		{
+			// The shaker is taken up once it holds its ingredients, until the drink is poured.
+			if (drinkState == DrinkState.Empty || drinkState == DrinkState.Done)
+				return;
+			shaker.isPickedUp = true;
+			draggableItem.StartDragging(shaker.bottleImage, true);
+			lastShakerLocalLocation = shaker.bottleImage.rectTransform.anchoredPosition;
+			firstShakerPickup = false;
+			if (drinkState == DrinkState.Mixing)
+			{
+				loopingSource.clip = shakingLoop;
+				loopingSource.loop = true;
+				loopingSource.Play();
+			}
 		}
 
 		public void ReleaseShaker()
 		{
+			if (!shaker.isPickedUp)
+				return;
+			// Let go, the shaker stands back in its place.
+			shaker.isPickedUp = false;
+			draggableItem.StopDragging(false);
+			shaker.bottleImage.rectTransform.anchoredPosition = shakerStartLocation;
+			shaker.bottleImage.transform.localRotation = Quaternion.identity;
+			UpdateShakerFluidTransform();
+			SetPouring(false);
+			if (drinkState == DrinkState.Mixing)
+				loopingSource.Stop();
 		}
 
 		private void SetPouring(bool shouldPour)
 		{
+			if (isPouring == shouldPour)
+				return;
+			isPouring = shouldPour;
+			if (shouldPour)
+			{
+				loopingSource.clip = pouringLoop;
+				loopingSource.loop = true;
+				loopingSource.volume = POURING_VOLUME;
+				loopingSource.Play();
+			}
+			else
+			{
+				loopingSource.Stop();
+			}
 		}
 
 		private void FinishPouring()
 		{
+			if (drinkState != DrinkState.Done)
+				SwitchTaskState(DrinkState.Done);
 		}
 
 		private void UpdateShakerFluidTransform()
 		{
+			// The drink in the shaker stays at its anchor and level however the shaker tips.
+			shaker.fluidImage.transform.position = shaker.fluidAnchor.position;
+			shaker.fluidImage.transform.rotation = Quaternion.identity;
 		}
 		#endregion
 		#region IGamepadCursor and IGamepadCursorUpdate
 		public void OnGamepadConnected()
 		{
+			gamepadCursor.OnBeginGamepadInteraction(shaker.bottleImage.rectTransform.anchoredPosition, this);
 		}
 
 		public void OnGamepadDisconnected(bool closingPanel)
 		{
+			ReleaseCurrentGrabbableObject();
+			gamepadCursor.OnEndGamepadInteraction();
 		}
 
 		public void OnGamepadUpdate()
 		{
+			// The cursor holds the shaker while it is taken up, and is free otherwise.
+			if (shaker.isPickedUp)
+				gamepadCursor.Lock(shaker.bottleImage.rectTransform.anchoredPosition);
+			else
+				gamepadCursor.Unlock();
 		}
 		#endregion
 
 		private void GrabCurrentGrabbableObject()
 		{
+			if (drinkState == DrinkState.Empty)
+			{
+				foreach (Transform ingredient in ingredientsParent)
+				{
+					if (ingredient.gameObject.activeSelf && (ingredient == mint.transform || ingredient == iceCube.transform))
+					{
+						PickUpIngredient(ingredient.GetComponent<Image>());
+						return;
+					}
+				}
+				return;
+			}
+			PickUpShaker();
 		}
 
 		private void GetAvailableIngredients()
 		{
+			// With no ingredient left on the counter, the shaker closes to be mixed.
+			if (drinkState == DrinkState.Empty && mint.transform.parent != ingredientsParent && iceCube.transform.parent != ingredientsParent)
+				SwitchTaskState(DrinkState.Mixing);
 		}
 
 		private void ReleaseCurrentGrabbableObject()
 		{
+			if (selectedIngredient != null)
+				ReleaseIngredient();
+			else
+				ReleaseShaker();
 		}
 
 		public MixDrink_IO()
