@@ -715,5 +715,104 @@ namespace Tests.Prefabs
             Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
+
+        static object Part(System.Type owner, string type, System.Collections.Generic.Dictionary<string, object> fields)
+        {
+            var kind = owner.GetNestedType(type, System.Reflection.BindingFlags.NonPublic);
+            var part = System.Activator.CreateInstance(kind);
+            foreach (var field in fields) kind.GetField(field.Key).SetValue(part, field.Value);
+            return part;
+        }
+
+        [Fact]
+        public void NordaVoMakeDrinkCoconutPouredFromTheBlenderMilkFoamFromTheBeakerAndAScoopOfChocolateMakeTheDrink()
+        {
+            using var kit = new PanelKit();
+            var type = typeof(NordaVoMakeDrink_IO);
+            var panel = kit.Panel<NordaVoMakeDrink_IO>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            RectTransform At(string name, float x, float y) { var r = kit.Rect(name, go.transform, 100, 100); r.anchoredPosition = new Vector2(x, y); return r; }
+            var blender = kit.Image("blender", go.transform);
+            var beaker = kit.Image("beaker", go.transform);
+            beaker.rectTransform.anchoredPosition = new Vector2(-300, 0);
+            var spoon = kit.Image("spoon", go.transform);
+            spoon.rectTransform.anchoredPosition = new Vector2(-600, 0);
+            var scoop = kit.Image("scoop", spoon.transform);
+            var coconut = kit.Image("coconut", go.transform);
+            var foam = kit.Image("foam", go.transform);
+            var topping = kit.Image("topping", go.transform);
+            var bowl = kit.Image("bowl", go.transform);
+            bowl.rectTransform.anchoredPosition = new Vector2(0, -500);
+            Set(panel, "blender", Part(type, "Blender", new() { ["parent"] = blender, ["container"] = blender, ["filling"] = kit.Image("filling", blender.transform), ["fluidPourAnchor"] = kit.Rect("spout", blender.transform) }));
+            Set(panel, "beaker", Part(type, "Beaker", new() { ["container"] = beaker, ["fluidPourAnchor"] = kit.Rect("lip", beaker.transform) }));
+            Set(panel, "spoon", Part(type, "Spoon", new() { ["image"] = spoon, ["scoopItem"] = scoop, ["chocolatePouringStages"] = new[] { new Sprite(), new Sprite() } }));
+            Set(panel, "cup", Part(type, "Cup", new()
+            {
+                ["coconutFill"] = coconut, ["milkFoamFill"] = foam, ["chocolateTopping"] = topping,
+                ["pourTriggerBlender"] = At("blender trigger", 500, 0), ["pourTriggerBeaker"] = At("beaker trigger", 500, 0), ["pourTriggerSpoon"] = At("spoon trigger", 500, 0),
+                ["chocolateToppingStages"] = new[] { new Sprite { name = "a" }, new Sprite { name = "b" } }
+            }));
+            Set(panel, "chocolateBowl", bowl);
+            Set(panel, "fluidPour", kit.Image("stream", go.transform));
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+
+            void Move(float x, float y)
+            {
+                InputQueue.Move("<Mouse>/position", new Vector2(x, y));
+                EngineLoop.Run(1);
+            }
+
+            // The beaker can't be taken up before the coconut is in; the blender tipped away from the cup pours nothing.
+            Move(-300, 0);
+            panel.MilkFoam_PickupBeaker();
+            Move(500, 0);
+            Assert.Equal(new Vector2(-300, 0), beaker.rectTransform.anchoredPosition);
+            Move(0, 0);
+            panel.Cocount_PickupBlender();
+            Move(0, 400);
+            Frames.Wait(1f);
+            Assert.Equal(0f, coconut.rectTransform.sizeDelta.y);
+            Move(500, 0);
+            Frames.Wait(1.5f);
+            panel.Cocount_ReleaseBlender();
+            float poured = coconut.rectTransform.sizeDelta.y;
+            Assert.InRange(poured, 1f, 170f);
+            Assert.Equal(Vector2.zero, blender.rectTransform.anchoredPosition);
+            Frames.Wait(0.5f);
+            Assert.Equal(poured, coconut.rectTransform.sizeDelta.y);
+
+            Move(0, 0);
+            panel.Cocount_PickupBlender();
+            Move(500, 0);
+            Frames.Wait(8f);
+            Assert.Equal(179.6f, coconut.rectTransform.sizeDelta.y, 1);
+
+            Move(-300, 0);
+            panel.MilkFoam_PickupBeaker();
+            Move(500, 0);
+            Frames.Wait(3f);
+            Assert.Equal(22f, foam.rectTransform.sizeDelta.y, 1);
+
+            // Over the cup, the empty spoon pours nothing; scooped in the bowl, it tops the drink.
+            Move(-600, 0);
+            panel.ChocolateTopping_PickupSpoon();
+            Move(500, 0);
+            Frames.Wait(0.5f);
+            Assert.False(topping.gameObject.activeSelf);
+            Move(0, -500);
+            Assert.True(scoop.gameObject.activeSelf);
+            Move(500, 0);
+            Frames.Wait(0.2f);
+            Assert.True(topping.gameObject.activeSelf);
+            Assert.False(task.IsComplete);
+            Frames.Wait(0.4f);
+            Assert.Equal("b", topping.sprite.name);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
     }
 }
