@@ -74,7 +74,7 @@ namespace Host
             GameTask task = Child<GameTask>(tasks.gameObject, "Ring The Bell");
             StartSettings.Apply(task, hall);
             BuildMapObjects(manager, map);
-            BuildGameMode(MainManager.I.roomManager.GetCurrentGameMode());
+            BuildGameMode(gameManager, MainManager.I.roomManager.GetCurrentGameMode());
 
             GameObject hud = Canvas(Root("HUD"), "HUD Canvas");
             Button start = Button(hud, "Start", StartButton);

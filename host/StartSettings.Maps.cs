@@ -1,4 +1,7 @@
 using System;
+using Handlers.GameHandlers;
+using UnityEngine;
+using Utilities;
 
 namespace Host
 {
@@ -15,6 +18,31 @@ namespace Host
                 handler().LocationIndex = (int)Enum.Parse<EMap>(map, true);
             if (Environment.GetEnvironmentVariable("HOST_MODE") is string mode && mode.Length > 0)
                 handler().GameMode = Enum.Parse<EGameMode>(mode, true);
+        }
+
+        /// <summary>The mode's setup asset (its in-game infos), for the modes that read one; null for the others.</summary>
+        public static GameModeSetup Setup(EGameMode mode)
+        {
+            GameModeSetup setup = mode switch
+            {
+                EGameMode.HootAndSeek => ScriptableObject.CreateInstance<GameModeSetup_HNS>(),
+                EGameMode.TrickOrTreat => ScriptableObject.CreateInstance<GameModeSetup_ToT>(),
+                EGameMode.Sandbox => ScriptableObject.CreateInstance<GameModeSetup_Sandbox>(),
+                _ => null
+            };
+            if (setup is GameModeSetup_HNS hns)
+                hns.detectionCircleFadeoutCurve = AnimationCurve.Linear(0f, 1f, 1f, 0f);
+            if (setup is GameModeSetup_Sandbox sandbox)
+                sandbox.RoomName = "Sandbox";
+            return setup;
+        }
+
+        /// <summary>The game's mode data: the room's mode with its setup.</summary>
+        public static GameModesData GameModes(EGameMode mode, GameModeSetup setup)
+        {
+            var modes = ScriptableObject.CreateInstance<GameModesData>();
+            modes.modesMenu = new SerializableDictionary<EGameMode, GameModeData> { [mode] = new GameModeData { inGameInfos = setup } };
+            return modes;
         }
     }
 }

@@ -52,7 +52,7 @@ namespace Managers.GameManagers {
 		}
 
 		private void EndGlobalAbilities() {
-			
+			this.OnGlobalAbility_MoveSpeed_Exit();
 		}
 
 		/// <summary>
@@ -72,10 +72,23 @@ namespace Managers.GameManagers {
 			}
 		}
 
+		/// <summary>Whether the move-speed ability's boost is on the local player.</summary>
+		private bool moveSpeedBoosted;
+
+		/// <summary>The local player moves faster (once, however often the ability comes) until the ability ends.</summary>
 		private void OnGlobalAbility_MoveSpeed_Enter() {
+			if (this.moveSpeedBoosted || PlayableEntity.Instance == null)
+				return;
+			this.moveSpeedBoosted = true;
+			PlayableEntity.Instance.CalmSpeedMultiplier.AddModifier(CST_GLOBAL_ABILITY_MOVESPEED_MULTIPLIER);
 		}
 
 		private void OnGlobalAbility_MoveSpeed_Exit() {
+			if (!this.moveSpeedBoosted)
+				return;
+			this.moveSpeedBoosted = false;
+			if (PlayableEntity.Instance != null)
+				PlayableEntity.Instance.CalmSpeedMultiplier.RemoveModifier(CST_GLOBAL_ABILITY_MOVESPEED_MULTIPLIER);
 		}
 
 		private void OnGlobalAbility_Reroll() {
@@ -188,10 +201,30 @@ namespace Managers.GameManagers {
 			this.InitCrosshair(_crosshairId, _position);
 		}
 
+		/// <summary>Every crosshair goes: its object is destroyed and it is no longer tracked.</summary>
 		private void CleanCrosshairs() {
+			if (this.crosshairInstances == null)
+				return;
+			foreach (CrosshairInstance _crosshair in this.crosshairInstances.Values)
+				_crosshair.Destroy();
+			this.crosshairInstances.Clear();
 		}
 
+		/// <summary>
+		/// Keeps the crosshairs' moving coroutine running, and moves each crosshair a step toward its target
+		/// (smoothed by CST_SNIPER_CROSSHAIR_SMOOTHING_SPEED).
+		/// </summary>
 		private void CheckForCoroutineUpdateCrosshairsMoves() {
+			if (this.crosshairMovingCoroutine == null)
+				this.crosshairMovingCoroutine = this.StartCoroutine(this.C_UpdateCrosshairsMoves());
+			if (this.crosshairInstances == null)
+				return;
+			foreach (CrosshairInstance _crosshair in this.crosshairInstances.Values) {
+				if (_crosshair.instance == null)
+					continue;
+				RectTransform _rt = _crosshair.instance.GetComponent<RectTransform>();
+				_rt.position = Vector2.Lerp(_rt.position, _crosshair.targetPosition, Mathf.Clamp01(CST_SNIPER_CROSSHAIR_SMOOTHING_SPEED * Time.deltaTime));
+			}
 		}
 
 		private void StopCoroutine_CrosshairsMoves()
@@ -299,16 +332,33 @@ namespace Managers.GameManagers {
 			this.miniMapCircleManager.Dispose();
 		}
 		
+		/// <summary>The minimap's circles are made from the setup's prefab, under the map's UI, fading by its curve.</summary>
 		private void BakeMiniMapCircles() {
+			if (this.setup == null || this.UIMiniMap == null)
+				return;
+			this.miniMapCircleManager.Init(this, this.setup.miniMapCirclePrefab, this.UIMiniMap, this.UIMiniMap.UI, this.UIMiniMap.transform,
+				this.setup.detectionCircleFadeoutCurve);
 		}
 		
 		public Handlers.PrefabAttachedHandlers.UIMapHandler GetUIMap() { return this.UIMiniMap; }
 
-		public void OnGameModePreload() { }
+		public void OnGameModePreload() {
+			this.setup = this.LoadSetup<Handlers.GameHandlers.GameModeSetup_HNS>();
+		}
 
-		public void OnGameModeLoad(GameModeUI _ui) { }
+		public void OnGameModeLoad(GameModeUI _ui) {
+			this.eventsModule = new HootAndSeekEvents(this);
+			this.eventsModule.Listen();
+			this.BakeMiniMapCircles();
+		}
 
-		public void OnGameModeUnload() { }
+		public void OnGameModeUnload() {
+			this.StopCoroutine_CrosshairsMoves();
+			this.CleanCrosshairs();
+			this.EndGlobalAbilities();
+			this.eventsModule?.StopListening();
+			this.eventsModule = null;
+		}
 		
 		/// <summary>
 		/// Order matters: the dictionary must exist before the crosshairs are created below,
@@ -342,6 +392,8 @@ namespace Managers.GameManagers {
 			CleanMiniMapCircles();
 			
 			EndRoles();
+
+			EndGlobalAbilities();
 			
 			EffectManager.OnGameModeEnd(false);
 		}
@@ -369,13 +421,19 @@ namespace Managers.GameManagers {
 		public void OnGameModeEventReceive(
 			EHootAndSeekEvent _ev, 
 			object[] _data
-		) { }
+		) {
+			this.eventsModule?.OnGameModeEventReceive(_ev, _data);
+		}
 		
 		public void SetupPlayers(CosmeticSetupDataArray _data, bool _isRollback) {
 			this.ResetTeamIds();
 		}
 		
-		private void ResetTeamIds() { }
+		/// <summary>Every player leaves its team (the teams are set up again).</summary>
+		private void ResetTeamIds() {
+			foreach (PlayableEntity _player in GameManager.Instance.playerEntities)
+				_player.TeamId = PlayableEntity.DEFAULT_TEAM_ID;
+		}
 		
 		public Handlers.GameHandlers.GameModeSetup_HNS GetSetup() { return this.setup; }
 		
@@ -408,7 +466,8 @@ namespace Managers.GameManagers {
 			}
 			
 			public void Destroy() {
-
+				if (this.instance != null)
+					UnityEngine.Object.Destroy(this.instance);
 			}
 			
 			public bool IsVisible() {
@@ -452,8 +511,14 @@ namespace Managers.GameManagers {
 				this.fadeCurve = _fadeCurve;
 			}
 
+			/// <summary>Every circle goes (both its copies) and the fade stops.</summary>
 			public void Dispose() {
-				
+				if (this.miniMapCircles == null)
+					return;
+				this.StopCoroutine_FadeCoroutine();
+				foreach (MiniMapCircle m in this.miniMapCircles.Values)
+					m.Destroy();
+				this.miniMapCircles.Clear();
 			}
 
 			/// <summary>
@@ -534,9 +599,22 @@ namespace Managers.GameManagers {
 					this.fadingCoroutine = null;
 				}
 			}
+			/// <summary>Each visible circle fades from its start alpha by the fade curve over its duration, then hides.</summary>
 			private IEnumerator C_FadeCoroutine()
 			{
-				yield break;
+				while (this.miniMapCircles.Values.Any(m => m.IsVisible()))
+				{
+					foreach (MiniMapCircle m in this.miniMapCircles.Values.Where(m => m.IsVisible()))
+					{
+						float _progress = m.fadeDuration > 0f ? (Time.time - m.startFadeTime) / m.fadeDuration : 1f;
+						if (_progress >= 1f)
+							m.Hide();
+						else
+							m.SetAlpha(m.startAlphaFadeValue * (this.fadeCurve != null ? this.fadeCurve.Evaluate(_progress) : 1f - _progress));
+					}
+					yield return null;
+				}
+				this.fadingCoroutine = null;
 			}
 			
 			private class MiniMapCircle
@@ -638,17 +716,28 @@ namespace Managers.GameManagers {
 				
 				public void Hide()
 				{
-					
+					foreach (Image _image in this.circles)
+						_image.enabled = false;
+					this.isVisible = false;
 				}
 				
 				public void Destroy()
 				{
-					
+					foreach (Image _image in this.circles)
+						if (_image != null)
+							UnityEngine.Object.Destroy(_image.gameObject);
 				}
 				
+				/// <summary>Both copies take the alpha; a circle with some alpha is visible.</summary>
 				public void SetAlpha(float _value)
 				{
-					
+					foreach (Image _image in this.circles)
+					{
+						Color _color = _image.color;
+						_color.a = _value;
+						_image.color = _color;
+					}
+					this.isVisible = _value > 0f;
 				}
 				
 				public bool IsVisible()
