@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using Handlers;
+using Handlers.GameHandlers.PlayerHandlers;
+using Host;
+using Managers;
+using Managers.GameManagers;
+using Objects.PlayerRoles.Classic;
+using Photon.Pun;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Tests.Modes
+{
+    /// <summary>
+    /// A room made in a mode, on a map, as the menu's create button makes it (the creation handler's map and mode, set
+    /// as HOST_MAP/HOST_MODE and the menu set them): its game scene is the one host/ builds for the map, holding the
+    /// mode's manager, which hears the match's moments.
+    /// </summary>
+    public class ModeTests
+    {
+        /// <summary>The main manager with its room manager, the scenes hooked as the program hooks them, and a room made.</summary>
+        static void CreateRoom(EMap map, EGameMode mode)
+        {
+            var go = Frames.Inactive("MainManager");
+            MainManager main = go.AddComponent<MainManager>();
+            StartSettings.Apply(main);
+            main.roomManager = go.AddComponent<RoomManager>();
+            go.SetActive(true);
+            for (EMap each = 0; each < EMap.COUNT; each++) SceneBuilder.Hook(Extensions.MapToScene(each), MatchScene.Build);
+            GameCreator.Instance.CreateHandler.LocationIndex = (int)map;
+            GameCreator.Instance.CreateHandler.GameMode = mode;
+            PhotonNetwork.ConnectToRegion("eu");
+            main.roomManager.StartGame();
+            Frames.Wait(0.1f);
+        }
+
+        static void Leave()
+        {
+            if (PlayerController.LocalPlayerController is PlayerController local)
+            {
+                PlayableEntity.PlayableEntities.Remove(local.UserID);
+                PlayerController.PlayerControllers.Remove(local.UserID);
+            }
+            PlayerController.LocalPlayerController = null;
+            LocalPlayer.Instance.controller = null;
+            MapManager.InGameScene = false;
+            ClassicRole.winningRole = RoleType.None;
+            if (MainManager.HasInstance) UnityEngine.Object.DestroyImmediate(MainManager.I.gameObject);
+            PhotonNetwork.Disconnect();
+            Frames.Wait(0.1f);
+        }
+
+        /// <summary>What each mode's manager shows once the game has started (its hooks ran at the match's moments).</summary>
+        static readonly Dictionary<EGameMode, Func<GameModeManager, bool>> started = new()
+        {
+            [EGameMode.Classic] = mode => mode is ClassicManager,
+            [EGameMode.Draft] = mode => mode is DraftManager,
+            [EGameMode.DineAndDash] = mode => mode is DineAndDashManager dine && !dine.dineAndDashOverlay.activeSelf && !dine.emergencyActive,
+            [EGameMode.FowlPlay] = mode => mode is FowlPlayManager fowl && fowl.fowlPlayers.ContainsKey(PhotonNetwork.LocalPlayer.UserId),
+            [EGameMode.HootAndSeek] = mode => mode is HootAndSeekManager hns && hns.GetCrosshair(2) != null && !hns.GetCrosshair(2).IsVisible() && hns.GetSetup() != null,
+        };
+
+        [Theory]
+        [InlineData(EGameMode.Classic)]
+        [InlineData(EGameMode.Draft)]
+        [InlineData(EGameMode.DineAndDash)]
+        [InlineData(EGameMode.FowlPlay)]
+        [InlineData(EGameMode.HootAndSeek)]
+        public void TheMenusModeReachesTheRoomAndItsGameSceneHoldsTheModesManagerWhichHearsTheMatch(EGameMode mode)
+        {
+            try
+            {
+                CreateRoom(EMap.GooseChapel, mode);
+                Assert.Equal((int)mode, PhotonNetwork.CurrentRoom.CustomProperties[RoomManager.GameModeKey]);
+                Assert.Equal("GameScene_GooseChapel", SceneManager.GetActiveScene().name);
+                GameManager game = GameManager.Instance;
+                Assert.True(game.IsInLobby());
+                Assert.Equal(mode, game.modeOfPlay);
+                GameModeManager manager = GameModeHandler.currentGameMode;
+                Assert.Equal(mode, manager.GetGameMode());
+
+                MapManager.Instance.StartGame();
+                Frames.Wait(game.startGameDelay + 0.2f);
+                Assert.True(game.IsInGame());
+                Assert.True(started[mode](manager));
+            }
+            finally { Leave(); }
+        }
+
+        [Fact]
+        public void ARoomOnAMapWithNoManagerGetsNoGameSceneAndTheErrorNamesTheMap()
+        {
+            var errors = new List<string>();
+            void OnLog(string message, string stack, LogType type) { if (type == LogType.Exception) errors.Add(message); }
+            Application.logMessageReceived += OnLog;
+            try
+            {
+                CreateRoom(EMap.Airship, EGameMode.Classic);
+                Assert.Equal("GameScene_Airship", SceneManager.GetActiveScene().name);
+                Assert.Contains(errors, message => message.Contains("the map Airship has no manager (AirshipManager)"));
+                Assert.Null(MapManager.Instance);
+                Assert.Null(GameManager.Instance);
+            }
+            finally
+            {
+                Application.logMessageReceived -= OnLog;
+                Leave();
+            }
+        }
+    }
+}
