@@ -60,7 +60,20 @@ namespace Tests.Modes
             [EGameMode.DineAndDash] = mode => mode is DineAndDashManager dine && !dine.dineAndDashOverlay.activeSelf && !dine.emergencyActive,
             [EGameMode.FowlPlay] = mode => mode is FowlPlayManager fowl && fowl.fowlPlayers.ContainsKey(PhotonNetwork.LocalPlayer.UserId),
             [EGameMode.HootAndSeek] = mode => mode is HootAndSeekManager hns && hns.GetCrosshair(2) != null && !hns.GetCrosshair(2).IsVisible() && hns.GetSetup() != null,
+            [EGameMode.TrickOrTreat] = mode => mode is TrickOrTreatManager tot && tot.Setup != null && tot.attachedVillagers.Count == 0,
+            [EGameMode.Tutorial] = mode => mode is TutorialManager && TutorialManager.TutorialStep == 0,
+            [EGameMode.Corruption] = mode => mode is CorruptionManager && cleanMapShown,
         };
+
+        static bool cleanMapShown;
+
+        /// <summary>What a mode's test sets before the game starts, to see its start.</summary>
+        static void Prepare(GameModeManager mode)
+        {
+            TutorialManager.TutorialStep = 3;
+            cleanMapShown = false;
+            if (mode is CorruptionManager corruption) corruption.OnVisualCorruptionChange += (corrupted, _) => cleanMapShown = !corrupted;
+        }
 
         [Theory]
         [InlineData(EGameMode.Classic)]
@@ -68,6 +81,9 @@ namespace Tests.Modes
         [InlineData(EGameMode.DineAndDash)]
         [InlineData(EGameMode.FowlPlay)]
         [InlineData(EGameMode.HootAndSeek)]
+        [InlineData(EGameMode.TrickOrTreat)]
+        [InlineData(EGameMode.Tutorial)]
+        [InlineData(EGameMode.Corruption)]
         public void TheMenusModeReachesTheRoomAndItsGameSceneHoldsTheModesManagerWhichHearsTheMatch(EGameMode mode)
         {
             try
@@ -81,12 +97,17 @@ namespace Tests.Modes
                 GameModeManager manager = GameModeHandler.currentGameMode;
                 Assert.Equal(mode, manager.GetGameMode());
 
+                Prepare(manager);
                 MapManager.Instance.StartGame();
                 Frames.Wait(game.startGameDelay + 0.2f);
                 Assert.True(game.IsInGame());
                 Assert.True(started[mode](manager));
             }
-            finally { Leave(); }
+            finally
+            {
+                TutorialManager.TutorialStep = 0;
+                Leave();
+            }
         }
 
         [Fact]

@@ -29,7 +29,7 @@ namespace Managers
                 CustomRoomProperties = new ExitGames.Client.Photon.Hashtable
                 {
                     [RoomInfoKeys.SELECTED_MAP] = handler.LocationIndex,
-                    [GameModeKey] = (int)handler.GameMode,
+                    [GameModeKey] = (int)(handler.IsTutorial ? EGameMode.Tutorial : handler.IsSandbox ? EGameMode.Sandbox : handler.GameMode),
                     ["region"] = handler.CreateGameRegion
                 }
             });

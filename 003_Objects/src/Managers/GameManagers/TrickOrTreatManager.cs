@@ -86,32 +86,72 @@ namespace Managers.GameManagers
 
 		private Coroutine flashTimerCoroutine;
 
+		/// <summary>The mode's UI (its timer), handed over on load.</summary>
+		private GameModeUI gameModeUI;
+
+		/// <summary>Whether the mode's timer counts down (from its start to its stop).</summary>
+		private bool timerRunning;
+
+		/// <summary>The seconds left under which the timer flashes.</summary>
+		private const float ONE_MINUTE = 60f;
+
 		public void OnGameModePreload()
 		{
+			setup = LoadSetup<GameModeSetup_ToT>();
+			attachedVillagers = new List<VillagerInfo>();
 		}
 
 		public void OnGameModeLoad(GameModeUI _ui)
 		{
+			gameModeUI = _ui;
+			eventsModule = new TrickOrTreatEvents { Owner = this };
+			eventsModule.Listen();
 		}
 
 		public void OnGameModeUnload()
 		{
+			timerRunning = false;
+			StopFlashTimerCoroutine();
+			eventsModule?.StopListening();
+			eventsModule = null;
 		}
 
+		/// <summary>The game starts with no frenzy, moon or last peasant; the timer runs when the mode has one.</summary>
 		public void OnGameModeStart()
 		{
+			bloodFrenzy = bloodMoon = onePeasantLeft = false;
+			ResetAttachedVillagers(true);
+			if (startGameModeTimer)
+				OnGameModeTimerStart();
 		}
 
 		public void OnGameModeStop()
 		{
+			if (timerRunning)
+				OnGameModeTimerStop();
+			SetCautionOff();
+			ResetAttachedVillagers();
 		}
 
+		/// <summary>The time left shows on the mode's timer and the game hears it; under a minute left the timer flashes.</summary>
 		public void OnGameModeTimerUpdate()
 		{
+			if (gameModeUI != null && gameModeUI.Timer != null)
+				gameModeUI.Timer.text = Mathf.CeilToInt(GameModeTimer).ToString();
+			if (GameManager.Instance != null)
+				GameManager.Instance.OnGameTimerEvent(GameModeTimer);
+			if (!oneMinuteLeft && GameModeTimer <= ONE_MINUTE)
+			{
+				oneMinuteLeft = true;
+				FlashTimer();
+			}
 		}
 
+		/// <summary>A round counts its own tasks; the caution goes out five seconds in.</summary>
 		public void OnRoundStart(bool _isFirstRound)
 		{
+			tasksThisRound = 0;
+			StartCoroutine(DelayStartCaution());
 		}
 
 		private IEnumerator DelayStartCaution()
@@ -157,10 +197,15 @@ namespace Managers.GameManagers
 
 		public void OnGameModeTimerStart()
 		{
+			timerRunning = true;
+			oneMinuteLeft = false;
+			OnGameModeTimerUpdate();
 		}
 
 		public void OnGameModeTimerStop()
 		{
+			timerRunning = false;
+			StopFlashTimerCoroutine();
 		}
 
 		public void StartBloodFrenzy()
@@ -187,45 +232,75 @@ namespace Managers.GameManagers
 		{
 		}
 
+		/// <summary>The caution: the timer flashes until it is off.</summary>
 		private void SetCautionOn()
 		{
+			FlashTimer();
 		}
 
 		private void SetCautionOff()
 		{
+			StopFlashTimerCoroutine();
 		}
 
 		private void FlashTimer()
 		{
+			StopFlashTimerCoroutine();
+			flashTimerCoroutine = StartCoroutine(C_FlashTimer());
 		}
 
+		/// <summary>The flashing stops with the timer shown.</summary>
 		private void StopFlashTimerCoroutine()
 		{
+			if (flashTimerCoroutine != null)
+			{
+				StopCoroutine(flashTimerCoroutine);
+				flashTimerCoroutine = null;
+			}
+			if (gameModeUI != null && gameModeUI.Timer != null)
+				gameModeUI.Timer.enabled = true;
 		}
 
+		/// <summary>The timer shows and hides every half second.</summary>
 		private IEnumerator C_FlashTimer()
 		{
-			yield break;
+			while (gameModeUI != null && gameModeUI.Timer != null)
+			{
+				gameModeUI.Timer.enabled = !gameModeUI.Timer.enabled;
+				yield return new WaitForSeconds(0.5f);
+			}
 		}
 
 		public void OnRoundStop()
 		{
+			SetCautionOff();
+			ResetAttachedVillagers();
 		}
 
 		public void OnPlayerDeath(bool _isKillerKnown, PlayableEntity _killer, PlayableEntity _killed)
 		{
+			OnPlayerSpecialDeath(_killed, EDeathReason.None);
 		}
 
+		/// <summary>A dead player carries and follows no one any more.</summary>
 		public void OnPlayerSpecialDeath(PlayableEntity _killed, EDeathReason _deathReason)
 		{
+			if (_killed == null || attachedVillagers == null)
+				return;
+			attachedVillagers.RemoveAll(villager => villager.villagerId == _killed.PlayerId);
+			foreach (VillagerInfo villager in attachedVillagers)
+				villager.attachedThralls.RemoveAll(follower => follower.followerId == _killed.PlayerId);
+			reprieveList.Remove(_killed);
 		}
 
 		public void OnPlayerQuit(PlayableEntity _leaver)
 		{
+			OnPlayerSpecialDeath(_leaver, EDeathReason.None);
 		}
 
 		public void OnGameModeEventReceive(ETrickOrTreatEvent _ev, object[] _data)
 		{
+			eventsModule?.OnGameModeEventReceive(_ev, _data);
 		}
 
 		public void TurnIntoThrall(PlayableEntity _pc)
@@ -240,8 +315,14 @@ namespace Managers.GameManagers
 		{
 		}
 
+		/// <summary>No villager carries a follower any more (nor is spared); a round's start begins with an empty list.</summary>
 		private void ResetAttachedVillagers(bool startRound = false)
 		{
+			if (startRound || attachedVillagers == null)
+				attachedVillagers = new List<VillagerInfo>();
+			else
+				attachedVillagers.Clear();
+			reprieveList.Clear();
 		}
 
 		public void HandleAttachedVillagers(Dictionary<string, string[]> info, bool latched, bool isThrall, bool @set)
@@ -252,16 +333,16 @@ namespace Managers.GameManagers
 		{
 		}
 
+		/// <summary>How many followers the villager carries (0 for an unknown id).</summary>
 		public int AttachedThrallsCount(string id)
 		{
-			// Returns zero for every id, including unknown or null ids.
-			return 0;
+			VillagerInfo villager = attachedVillagers?.Find(v => v.villagerId == id);
+			return villager != null && villager.attachedThralls != null ? villager.attachedThralls.Count : 0;
 		}
 
 		public bool VillagerContainsThralls(string id)
 		{
-			// Returns false for every id.
-			return false;
+			return AttachedThrallsCount(id) > 0;
 		}
 
 		public static bool IsThrall(GGDRole role)
@@ -282,8 +363,15 @@ namespace Managers.GameManagers
 			return null;
 		}
 
+		/// <summary>The mode's timer counts down while it runs, and stops at zero.</summary>
 		public void OnGameModeUpdate()
 		{
+			if (!timerRunning)
+				return;
+			GameModeTimer = Mathf.Max(0f, GameModeTimer - Time.deltaTime);
+			OnGameModeTimerUpdate();
+			if (GameModeTimer <= 0f)
+				OnGameModeTimerStop();
 		}
 	}
 	[System.Serializable]

@@ -18,7 +18,7 @@ namespace Managers.GameManagers
 {
     /// <summary>
     /// Tutorial game mode. Round, meeting, player and reconnection callbacks have empty bodies, so
-    /// only the setup and event forwarding act.
+    /// only the tutorial chosen, the setup, the steps and event forwarding act.
     /// </summary>
     public partial class TutorialManager : GameModeManager, IGameMode, IGameModeWithRounds, IGameModeWithMeetings
     {
@@ -37,9 +37,12 @@ namespace Managers.GameManagers
         #region Functions
         #region General
 
+        /// <summary>The tutorial played is the one the menu chose for the room.</summary>
         public void OnGameModePreload()
         {
-
+            CreateRoomHandler handler = GameCreator.Instance.CreateHandler;
+            if (handler.IsTutorial && handler.TutorialInfo.tutorialType != ETutorialType.None)
+                TutorialType = handler.TutorialInfo.tutorialType;
         }
 
         /// <summary>
@@ -51,17 +54,23 @@ namespace Managers.GameManagers
             //Setup
             setup = new GameModeSetup_Tutorial(this);
             setup.ModesSetup();
+            eventsModule = new TutorialEvents { Owner = this };
+            eventsModule.Listen();
         }
 
 
         public void OnGameModeUnload()
         {
-
+            eventsModule?.StopListening();
+            eventsModule = null;
         }
 
+        /// <summary>The tutorial starts from its first step, with its pickups back in place.</summary>
         public void OnGameModeStart()
         {
-
+            TutorialStep = 0;
+            PartTwoCharacterCreated = false;
+            ResetAllPickupMode();
         }
 
         public void OnGameModeStop()
@@ -134,11 +143,11 @@ namespace Managers.GameManagers
         #region Data Tutorial Info
 
         /// <summary>
-        /// Returns null for every tutorial type, so callers must handle a null info.
+        /// The room's tutorial info for the tutorial type.
         /// </summary>
         public static Objects.TutorialInfo GenerateTutorialInfo(ETutorialType _tutorialType)
         {
-            return null;
+            return new Objects.TutorialInfo(_tutorialType);
         }
 
         #endregion
