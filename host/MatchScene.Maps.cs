@@ -2,6 +2,8 @@ using System;
 using System.Linq;
 using Handlers.GameHandlers;
 using Handlers.PrefabAttachedHandlers;
+using Handlers.Sandbox;
+using Managers;
 using Managers.GameManagers;
 using UnityEngine;
 using UnityEngine.UI;
@@ -49,6 +51,18 @@ namespace Host
                 ((HootAndSeekManager)manager).crosshairPlaceholder = Placeholder(assets, "Crosshair");
                 ((HootAndSeekManager)manager).doubleCrosshairPlaceholder = Placeholder(assets, "Double Crosshair");
                 ((GameModeSetup_HNS)setup).miniMapCirclePrefab = Child<Image>(assets, "Circle").gameObject;
+            }
+            if (manager is SandboxManager)
+            {
+                // The sandbox hides the HUD, shows its possession context, its settings panel and the players' settings menu.
+                HudUI hud = Child<HudUI>(canvas, "HUD");
+                hud.HudGroup = Child<HudGroup>(hud.gameObject, "HUD Group");
+                hud.UIMicrophoneImage = Child<MicrophoneImage>(hud.gameObject, "Microphone");
+                Parts(Child<PossessContextUI>(canvas, "Possess Context"));
+                var sandbox = (GameModeSetup_Sandbox)setup;
+                sandbox.sandboxSettingHandler = Parts(Child<SandboxSettingHandler>(canvas, "Sandbox Settings"));
+                sandbox.sandboxPlayerSettingsMenu = Parts(Child<SandboxPlayerSettingsMenu>(canvas, "Player Settings"));
+                sandbox.sandboxPlayerSettingsControllerBind = Child<CanvasGroup>(canvas, "Player Settings Bind");
             }
             Parts(manager);
             return manager;

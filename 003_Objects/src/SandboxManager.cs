@@ -169,13 +169,14 @@ public partial class SandboxManager : GameModeManager, IGameMode, IGameModeUpdat
         }
     }
 
+    /// <summary>Another entity than the local one, alive, may be swapped to.</summary>
     private bool CanEntityBeSwappedTo(Handlers.GameHandlers.PlayerHandlers.PlayableEntity entity) {
-      return false;
+      return entity != null && entity != PlayerManager.LocalEntity && CanSwapToEntity(entity);
     }
 
     
     public bool CanAnyEntityBeSwappedTo() {
-        return false;
+        return Managers.Sandbox.AllPlayableEntities.Any(CanEntityBeSwappedTo);
     }
 
     
@@ -240,12 +241,30 @@ public partial class SandboxManager : GameModeManager, IGameMode, IGameModeUpdat
     }
 
     
+    /// <summary>
+    /// The local player's settings bind shows (fading in) while an entity it may swap to is close enough, and
+    /// fades out otherwise.
+    /// </summary>
     public void OnGameModeFixedUpdate() {
+        if (sandboxPlayerSettingsControllerBind == null || PlayerManager.LocalEntity == null) return;
+        Vector3 position = PlayerManager.LocalEntity.transform.position;
+        lastClosestEntity = Managers.Sandbox.AllPlayableEntities
+            .Where(entity => CanEntityBeSwappedTo(entity) && Vector3.Distance(entity.transform.position, position) <= PLAYER_SETTINGS_CONTROLLER_INTERACTION_DISTANCE)
+            .OrderBy(entity => Vector3.Distance(entity.transform.position, position))
+            .FirstOrDefault();
+        displayControllerBind = lastClosestEntity != null && InputManager.Instance.GamepadCount > 0;
+        sandboxPlayerSettingsControllerBind.alpha = Mathf.MoveTowards(sandboxPlayerSettingsControllerBind.alpha, displayControllerBind ? 1f : 0f,
+            PLAYER_SETTINGS_CONTROLLER_BIND_FADE_SPEED);
     }
 
     #region Game Mode Functionality
     
+    /// <summary>The mode's setup, with the settings panel, the player's settings menu and its bind that it holds.</summary>
     public void OnGameModePreload() {
+        setup = LoadSetup<Handlers.GameHandlers.GameModeSetup_Sandbox>();
+        sandboxSettingHandler = setup.sandboxSettingHandler;
+        sandboxPlayerSettingsMenu = setup.sandboxPlayerSettingsMenu;
+        sandboxPlayerSettingsControllerBind = setup.sandboxPlayerSettingsControllerBind;
     }
     
     /// <summary>
@@ -329,7 +348,13 @@ public partial class SandboxManager : GameModeManager, IGameMode, IGameModeUpdat
     }
 
     
+    /// <summary>The game is over: the players' settings go, the setup's listener and the gamepad's are dropped, the HUD shows again.</summary>
     public void OnGameModeStop() {
+        setup.ClearListener(Callback);
+        InputManager.Instance.OnGamepadAdded -= OnGamepadAdded;
+        sandboxPlayerSettingsMenu.CloseSettingsPanel();
+        PlayerManager.LocalEntity.HealthBehaviour.IsGodmode.RemoveBlocker(this);
+        onHUDVisibilityChanged?.Invoke(true);
     }
     #endregion
     
@@ -353,11 +378,15 @@ public partial class SandboxManager : GameModeManager, IGameMode, IGameModeUpdat
     #endregion
 
     
+    /// <summary>A meeting closes the player's settings and the possession.</summary>
     public void OnMeetingStart() {
+        sandboxPlayerSettingsMenu.CloseSettingsPanel();
+        ClearPossessContext();
     }
 
     
     public void OnMeetingStop() {
+        swapToEntityIndex = 0;
     }
     
     
@@ -380,15 +409,21 @@ public partial class SandboxManager : GameModeManager, IGameMode, IGameModeUpdat
     
     public void OnPlayerDeath(bool _isKillerKnown, Handlers.GameHandlers.PlayerHandlers.PlayableEntity _killer,
         Handlers.GameHandlers.PlayerHandlers.PlayableEntity _killed) {
+        OnPlayerSpecialDeath(_killed, EDeathReason.None);
     }
 
     
     public void OnPlayerQuit(Handlers.GameHandlers.PlayerHandlers.PlayableEntity _leaver) {
+        OnPlayerSpecialDeath(_leaver, EDeathReason.None);
     }
     
     
+    /// <summary>The entity that is gone is no longer the closest one to swap to, nor the next one.</summary>
     public void OnPlayerSpecialDeath(Handlers.GameHandlers.PlayerHandlers.PlayableEntity _killed,
         EDeathReason _deathReason) {
+        if (_killed == lastClosestEntity)
+            lastClosestEntity = null;
+        swapToEntityIndex = 0;
     }
     
     public void OnGameModeEventReceive(ESandboxEvent _ev, object[] _data) {
