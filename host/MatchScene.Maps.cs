@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Handlers.GameHandlers;
 using Handlers.PrefabAttachedHandlers;
 using Handlers.Sandbox;
@@ -35,7 +36,7 @@ namespace Host
             var manager = (GameModeManager)root.AddComponent(type);
             GameObject canvas = Canvas(root, "Game Mode Canvas");
             Type ui = Subclass(typeof(GameModeUI), nameof(GameModeUI) + "_" + mode) ?? typeof(GameModeUI);
-            Parts((GameModeUI)canvas.AddComponent(ui));
+            GameModeUI modeUI = Parts((GameModeUI)canvas.AddComponent(ui));
             GameModeSetup setup = StartSettings.Setup(mode);
             game.gamemodesData = StartSettings.GameModes(mode, setup);
             if (manager is HootAndSeekManager)
@@ -61,7 +62,13 @@ namespace Host
                 Parts(Child<PossessContextUI>(canvas, "Possess Context"));
                 var sandbox = (GameModeSetup_Sandbox)setup;
                 sandbox.sandboxSettingHandler = Parts(Child<SandboxSettingHandler>(canvas, "Sandbox Settings"));
+                sandbox.sandboxSettingHandler.gameObject.SetActive(false);
                 sandbox.sandboxPlayerSettingsMenu = Parts(Child<SandboxPlayerSettingsMenu>(canvas, "Player Settings"));
+                Wire(sandbox.sandboxPlayerSettingsMenu, "allButtons", StartSettings.SandboxPlayerSettingsActions(sandbox.sandboxPlayerSettingsMenu));
+                var sandboxUI = (GameModeUI_Sandbox)modeUI;
+                Wire(sandboxUI, "toggleGhostVisibilityButton", sandboxUI.ToggleGhostVisibility);
+                Wire(sandboxUI, "spawnDummyButton", sandboxUI.SpawnDummyGoose);
+                Wire(sandboxUI, "swapToEntityButton", sandboxUI.SwapToNextEntity);
                 sandbox.sandboxPlayerSettingsControllerBind = Child<CanvasGroup>(canvas, "Player Settings Bind");
             }
             Parts(manager);
@@ -74,6 +81,23 @@ namespace Host
             var go = new GameObject(name, typeof(RectTransform));
             go.transform.SetParent(parent.transform, false);
             return go;
+        }
+
+        /// <summary>The component's buttons (one field, or the field's array in order) call the actions when clicked.</summary>
+        static void Wire(Component component, string field, params UnityEngine.Events.UnityAction[] actions)
+        {
+            FieldInfo info = component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            if (info.FieldType.IsArray)
+            {
+                var buttons = new Button[actions.Length];
+                for (int i = 0; i < actions.Length; i++)
+                {
+                    buttons[i] = Child<Button>(component.gameObject, $"{field} {i}");
+                    buttons[i].onClick.AddListener(actions[i]);
+                }
+                info.SetValue(component, buttons);
+            }
+            else ((Button)info.GetValue(component)).onClick.AddListener(actions[0]);
         }
 
         static Type Subclass(Type baseType, string name) =>

@@ -37,6 +37,16 @@ namespace Host
             return setup;
         }
 
+        /// <summary>
+        /// The players' settings menu's buttons, in their order: those the menu names by index (1 swap, 2 steering,
+        /// 3 teleport, 6 removal) and, between them, the role, the cosmetics and the life state.
+        /// </summary>
+        public static UnityEngine.Events.UnityAction[] SandboxPlayerSettingsActions(SandboxPlayerSettingsMenu menu) => new UnityEngine.Events.UnityAction[]
+        {
+            menu.ChangeRole, menu.SwapToEntity, menu.StartMovementControl, menu.TeleportAllEntitiesToMe,
+            menu.ChangeCosmetics, menu.SwitchEntityLifeState, menu.RemoveEntity
+        };
+
         /// <summary>The game's mode data: the room's mode with its setup.</summary>
         public static GameModesData GameModes(EGameMode mode, GameModeSetup setup)
         {

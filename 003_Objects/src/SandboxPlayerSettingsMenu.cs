@@ -171,7 +171,7 @@ public partial class SandboxPlayerSettingsMenu : MonoBehaviour
         CloseSettingsPanel(false);
     }
 
-    /// <summary>A living entity is killed (the match hears its death); a dead one lives again.</summary>
+    /// <summary>A living entity is killed, a ghost (the match hears its death); a dead one lives again.</summary>
     public void SwitchEntityLifeState()
     {
         if (entity == null) return;
@@ -182,8 +182,8 @@ public partial class SandboxPlayerSettingsMenu : MonoBehaviour
         }
         else
         {
-            entity.TurnIntoGhost(EDeathReason.Killed);
             entity.IsDead = true;
+            entity.IsGhost = true;
             Managers.GameManagers.GameManager.Instance?.OnPlayerDeathEvent(false, null, entity);
         }
         lifeStateIcon.sprite = entity.IsDead ? reviveSprite : killSprite;

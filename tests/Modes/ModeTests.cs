@@ -63,6 +63,8 @@ namespace Tests.Modes
             [EGameMode.TrickOrTreat] = mode => mode is TrickOrTreatManager tot && tot.Setup != null && tot.attachedVillagers.Count == 0,
             [EGameMode.Tutorial] = mode => mode is TutorialManager && TutorialManager.TutorialStep == 0,
             [EGameMode.Corruption] = mode => mode is CorruptionManager && cleanMapShown,
+            [EGameMode.Sandbox] = mode => mode is SandboxManager sandbox && !UIManager.Hud.HudGroup.IsVisible && sandbox.GetGameModeUISandbox() != null
+                && !sandbox.GetSandboxPlayerSettingsMenu().IsOpen,
         };
 
         static bool cleanMapShown;
@@ -84,6 +86,7 @@ namespace Tests.Modes
         [InlineData(EGameMode.TrickOrTreat)]
         [InlineData(EGameMode.Tutorial)]
         [InlineData(EGameMode.Corruption)]
+        [InlineData(EGameMode.Sandbox)]
         public void TheMenusModeReachesTheRoomAndItsGameSceneHoldsTheModesManagerWhichHearsTheMatch(EGameMode mode)
         {
             try
@@ -108,6 +111,40 @@ namespace Tests.Modes
                 TutorialManager.TutorialStep = 0;
                 Leave();
             }
+        }
+
+        [Fact]
+        public void TheSandboxPlayersMenuKeepsTheLocalPlayerOnRemovalAndItsLifeButtonPressedTwiceKillsThenRevives()
+        {
+            try
+            {
+                CreateRoom(EMap.GooseChapel, EGameMode.Sandbox);
+                var sandbox = (SandboxManager)GameModeHandler.currentGameMode;
+                SandboxPlayerSettingsMenu menu = sandbox.GetSandboxPlayerSettingsMenu();
+                var buttons = (UnityEngine.UI.Button[])typeof(SandboxPlayerSettingsMenu)
+                    .GetField("allButtons", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(menu);
+                PlayableEntity local = PlayerManager.LocalEntity;
+                var deaths = new List<PlayableEntity>();
+                GameManager.Instance.OnPlayerDeath += (_, _, killed) => deaths.Add(killed);
+
+                menu.OpenLocalPlayerMenu();
+                Assert.True(menu.IsSettingsPanelOpenForEntity(local));
+                Assert.False(buttons[6].interactable);
+                buttons[6].onClick.Invoke();
+                Frames.Wait(0.1f);
+                Assert.True(local != null && menu.IsSettingsPanelOpenForEntity(local));
+
+                buttons[5].onClick.Invoke();
+                Assert.True(local.IsDead);
+                Assert.Equal(new[] { local }, deaths);
+                buttons[5].onClick.Invoke();
+                Assert.False(local.IsDead);
+                Assert.Single(deaths);
+
+                menu.CloseSettingsPanel();
+                Assert.False(menu.IsOpen);
+            }
+            finally { Leave(); }
         }
 
         [Fact]
