@@ -49,10 +49,12 @@ public static class MapWithFeaturesExtensions
 		foreach (MapFeature feature in map.GetMapFeatures() ?? new MapFeature[0])
 		{
 			if (feature == null) continue;
-			if (GameModeController.HasInstance && GameModeController.Instance.HasMapFeature(feature.GetFeatureIdentifier))
+			bool played = GameModeController.HasInstance && GameModeController.Instance.HasMapFeature(feature.GetFeatureIdentifier);
+			if (played)
 				map.FeatureEnable(feature.GetFeatureIdentifier);
 			else
 				map.FeatureDisable(feature.GetFeatureIdentifier);
+			UnityEngine.Debug.Log($"[MAP] {MapManager.CurrentMap}'s {feature.GetFeatureIdentifier} is {(feature.IsEnabled ? "on" : "off")}");
 		}
 	}
 

@@ -1,0 +1,190 @@
+using System;
+using System.Linq;
+using Assets.Scripts.Managers.GameManagers.Maps.Carnival;
+using Handlers;
+using Handlers.GameHandlers.SpecialBehaviour;
+using Handlers.GameHandlers.SpecialBehaviour.SabotageHandlers;
+using Managers.GameManagers;
+using Managers.MapManagers;
+using Photon.Pun;
+using Prefabs.UI.Task_Panels.Carnival;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.Rendering;
+using UnityEngine.Rendering.Universal;
+using UnityEngine.UI;
+using Utilities;
+using static Host.SceneBuilder;
+using Object = UnityEngine.Object;
+
+namespace Host
+{
+    public static partial class MatchScene
+    {
+        /// <summary>
+        /// The scene objects that the map's own manager reads when it loads and when the game starts: its view (the
+        /// features' RPCs travel on it), its events module, the mode's map features (GameModeController, values in
+        /// StartSettings) and each map's own features, machines and panels.
+        /// </summary>
+        static partial void BuildMapObjects(MapManager manager, GameObject map)
+        {
+            if (manager.GetComponent<PhotonView>() == null) map.AddComponent<PhotonView>();
+            Type events = manager.GetType().Assembly.GetTypes().FirstOrDefault(type => type.Name == manager.GetType().Name.Replace("Manager", "Events") && typeof(Component).IsAssignableFrom(type));
+            if (events != null && manager.GetComponent(events) == null) map.AddComponent(events);
+            Child<GameModeController>(map, "Game Mode Controller").SetMapFeatures(StartSettings.MapFeatures(Managers.MainManager.I.GetCurrentMap()));
+
+            switch (manager)
+            {
+                case NexusColonyManager:
+                    Set(manager, "shuttleMapFeature", Feature<ShuttleMapFeature>(map, "Shuttle", EMapFeature.Shuttle));
+                    TeleporterNexusMapFeature teleporter = Feature<TeleporterNexusMapFeature>(map, "Teleporter", EMapFeature.Teleporter);
+                    Set(teleporter, "teleporters", new SerializableDictionary<string, Handlers.Eagleton.TeleporterMapFeature.TeleportLocation>());
+                    Set(manager, "teleporterNexusMapFeature", teleporter);
+                    break;
+                case CarnivalManager carnival:
+                    Carnival(carnival, map);
+                    break;
+                case GodzillaManager:
+                    GodzillaMapFeature godzilla = Feature<GodzillaMapFeature>(map, "Godzilla", EMapFeature.DestroyableBuildings);
+                    Set(godzilla, "godzillaSpawnLocations", new Animator[0]);
+                    Set(godzilla, "plasmaBeams", new PlasmaBeamHandler[0]);
+                    Set(manager, "godzillaMapFeature", godzilla);
+                    Set(manager, "buildingDestructionAnimator", Child<Animator>(map, "Building Destruction"));
+                    Set(manager, "targetBuildings", new[] { Building(map, "Town Hall") });
+                    Set(manager, "rubblePrefabs", new[] { Child(Prefabs(map), "Rubble") });
+                    Set(manager, "litterPrefabs", new LitterPickup[0]);
+                    Set(manager, "litterSpawns", new Transform[0]);
+                    break;
+                case MotherGooseManager:
+                    Set(manager, "airLockMapFeature", Feature<AirlockMapFeature>(map, "Airlock", EMapFeature.Airlock));
+                    break;
+                case BlackSwanManager:
+                    Set(manager, "airLockMapFeature", Feature<AirlockMapFeature>(map, "Airlock", EMapFeature.Airlock));
+                    break;
+                case JungleTempleManager:
+                    Set(manager, "passageWaysFeature", Passages(map));
+                    break;
+                case AncientSandsManager sands:
+                    Set(manager, "passageWaysFeature", Passages(map));
+                    SandstormMapFeature sandstorm = Feature<SandstormMapFeature>(map, "Sandstorm", EMapFeature.Sandstorm);
+                    SmogHandler smog = Child<SmogHandler>(sandstorm.gameObject, "Smog");
+                    Set(smog, "smogEffect", Child(smog.gameObject, "Smog Effect"));
+                    smog.transform.Find("Smog Effect").gameObject.SetActive(false);
+                    Set(sandstorm, "smogHandler", smog);
+                    Set(manager, "sandstormMapFeature", sandstorm);
+                    // The warlock's panel, closed until a warlock opens it.
+                    GameObject warlock = Child(map, "Warlock Panel");
+                    warlock.SetActive(false);
+                    sands.warlockPanelHandler = Parts(warlock.AddComponent<WarlockPanelHandler>());
+                    Child<Handlers.Network.ImpostorPanelHandler>(map, "Impostor Panel");
+                    break;
+                case BasementManager:
+                    FogMapFeature fog = Feature<FogMapFeature>(map, "Fog", EMapFeature.Fog);
+                    Set(fog, "fogSprite", fog.gameObject.AddComponent<SpriteRenderer>());
+                    Set(manager, "fogFeature", fog);
+                    Set(manager, "roseDoorFeature", Feature<RoseDoorMapFeature>(map, "Rose Door", EMapFeature.RoseDoor));
+                    break;
+            }
+        }
+
+        /// <summary>A map feature, identified as the map's code looks it up.</summary>
+        static T Feature<T>(GameObject map, string name, EMapFeature identifier) where T : MapFeature
+        {
+            T feature = Child<T>(map, name);
+            Set(feature, "featureIdentifier", identifier);
+            return feature;
+        }
+
+        /// <summary>The passages (one, shut) that open to a player.</summary>
+        static PassageWaysMapFeature Passages(GameObject map)
+        {
+            PassageWaysMapFeature passages = Feature<PassageWaysMapFeature>(map, "Passage Ways", EMapFeature.PassageWays);
+            GameObject passage = Child(passages.gameObject, "Passage");
+            passage.SetActive(false);
+            Set(passages, "passages", new[] { passage });
+            return passages;
+        }
+
+        /// <summary>The map's prefabs: under an inactive holder, so only their copies run.</summary>
+        static GameObject Prefabs(GameObject map)
+        {
+            GameObject prefabs = Child(map, "Map Prefabs");
+            prefabs.SetActive(false);
+            return prefabs;
+        }
+
+        /// <summary>A building the monster can destroy: standing (before), in rubble (after), its ground.</summary>
+        static GodzillaManager.TargetBuilding Building(GameObject map, string name)
+        {
+            GameObject building = Child(map, name);
+            var target = new GodzillaManager.TargetBuilding
+            {
+                validDestroyedTypes = StartSettings.BuildingRubble,
+                validAttackOrientations = StartSettings.BuildingAttacks,
+                buildingBefore = Child(building, "Before"),
+                buildingAfter = Child(building, "After"),
+                objectsToDisableOnDestroy = Child(building, "Standing Objects"),
+                destructionCollider = Child<BoxCollider2D>(building, "Ground"),
+                taskPanels = new Handlers.GameHandlers.TaskHandlers.TaskPanelHandler[0],
+                interactables = new GodzillaManager.TargetBuildingInteractable[0]
+            };
+            target.buildingAfter.SetActive(false);
+            return target;
+        }
+
+        /// <summary>
+        /// The carnival: its two popcorn panels and popcorn machines, the wheel of effects, the concussion's volume and
+        /// voice mixer, the tickets' display and the rollercoaster (at the platform StartSettings names).
+        /// </summary>
+        static void Carnival(CarnivalManager carnival, GameObject map)
+        {
+            GameObject panels = Canvas(map, "Carnival Panels");
+            foreach (string name in new[] { "makePopcornIO_1", "makePopcornIO_2" })
+            {
+                MakePopcorn_IO popcorn = Graphic<MakePopcorn_IO>(panels, name);
+                Set(popcorn, "animator", popcorn.gameObject.AddComponent<Animator>());
+                Set(popcorn, "cookButton", Button(popcorn.gameObject, "Cook", new Rect(960, 540, 200, 80)));
+                popcorn.gameObject.SetActive(false);
+                Set(carnival, name, popcorn);
+                PopcornMachine machine = Child<PopcornMachine>(map, "Popcorn Machine " + name[^1]);
+                Set(machine, "animator", machine.gameObject.AddComponent<Animator>());
+                Child<SpriteRenderer>(machine.gameObject, "GlowEffect");
+                Set(machine, "interactable", machine.gameObject.AddComponent<APIs.DragAndDrop.Interactable>());
+            }
+            WheelOfEffects_IO wheel = Graphic<WheelOfEffects_IO>(panels, "Wheel Of Effects");
+            Set(wheel, "wheel", Graphic<Image>(wheel.gameObject, "Wheel"));
+            Set(wheel, "spinFunction", new ExponentialSpinFunction());
+            Set(wheel, "spinButton", Button(wheel.gameObject, "Spin", new Rect(960, 300, 200, 80)));
+            wheel.gameObject.SetActive(false);
+            Set(carnival, "wheelOfEffectsIO", wheel);
+            Volume volume = Child<Volume>(map, "Concussion Volume");
+            volume.profile.components.Add(ScriptableObject.CreateInstance<Vignette>());
+            Set(carnival, "concussionVolume", volume);
+            Set(carnival, "concussedVoiceMixer", new AudioMixerGroup { audioMixer = new AudioMixer() });
+            object display = Get(carnival, "ticketDisplay");
+            Set(display, "background", Graphic<Image>(panels, "Ticket Background"));
+            Set(display, "ticketNumberText", Graphic<TextMeshProUGUI>(panels, "Ticket Number"));
+            Set(carnival, "ticketDisplay", display);
+            RollercoasterMapFeature ride = Feature<RollercoasterMapFeature>(map, "Rollercoaster", EMapFeature.RollercoasterStart);
+            ride.SetIsAtNorthPlatform(StartSettings.RollercoasterAtNorth);
+            Set(carnival, "rollercoasterFeature", ride);
+        }
+
+        /// <summary>A part of a canvas: an object with its rect, holding the component.</summary>
+        static T Graphic<T>(GameObject parent, string name) where T : Component
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            go.transform.SetParent(parent.transform, false);
+            return go.AddComponent<T>();
+        }
+
+        static object Get(object component, string field)
+        {
+            for (Type type = component.GetType(); type != null; type = type.BaseType)
+                if (type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly) is { } info)
+                    return info.GetValue(component);
+            throw new MissingFieldException(component.GetType().Name, field);
+        }
+    }
+}
