@@ -6,17 +6,16 @@ namespace Host
     {
         /// <summary>
         /// The map features the room's game plays with on each map (the scene's GameModeController): each map's own
-        /// (Nexus Colony's shuttle and teleporter, the monster's destroyable buildings, Mother Goose's airlock, the passages, the
-        /// sandstorm, the basement's fog and rose door); the master turns them on for every client when the map loads.
+        /// (Nexus Colony's shuttle and teleporter, the monster's destroyable buildings, Mother Goose's airlock, Ancient Sands'
+        /// sandstorm and passages, the basement's fog); the master turns them on for every client when the map loads.
         /// </summary>
         public static IEnumerable<EMapFeature> MapFeatures(EMap map) => map switch
         {
             EMap.NexusColony => new[] { EMapFeature.Shuttle, EMapFeature.Teleporter },
             EMap.Godzilla => new[] { EMapFeature.DestroyableBuildings },
             EMap.MotherGoose => new[] { EMapFeature.Airlock },
-            EMap.JungleTemple => new[] { EMapFeature.PassageWays },
             EMap.AncientSands => new[] { EMapFeature.Sandstorm, EMapFeature.PassageWays },
-            EMap.Basement => new[] { EMapFeature.Fog, EMapFeature.RoseDoor },
+            EMap.Basement => new[] { EMapFeature.Fog },
             _ => new EMapFeature[0]
         };
 

@@ -14,6 +14,14 @@ public class CorruptionEvents : GameModeEvents<CorruptionManager, ECorruptionEve
 {
 	public override void OnGameModeEventReceive(ECorruptionEvent _ev, object[] _data)
 	{
+		switch (_ev)
+		{
+			case ECorruptionEvent.PICK_UP_ARTIFACT: PickupArtifact(_data); break;
+			case ECorruptionEvent.CREATE_ARTIFACTS: CreateArtifacts(_data); break;
+			case ECorruptionEvent.RESPAWN_ARTIFACT: RespawnArtifact(_data); break;
+			case ECorruptionEvent.SPAWN_DYNAMIC_ARTIFACT: SpawnDynamicArtifact(_data); break;
+			case ECorruptionEvent.CORRUPTION_STATE_CHANGE: UpdatePlayerCorruption(_data); break;
+		}
 	}
 
 	/// <summary>
@@ -51,5 +59,12 @@ public class CorruptionEvents : GameModeEvents<CorruptionManager, ECorruptionEve
 	[ReplaceLiteralsWithName]
 	public void UpdatePlayerCorruption(object[] _eventData)
 	{
+		// The payload: the player's user id, whether it is now corrupted. The local player's map shows it.
+		if (GameManager.Instance == null || !(GameManager.Instance.GetPlayerEntity((string)_eventData[0]) is { } player))
+			return;
+		bool corrupted = (bool)_eventData[1];
+		player.roleController.corruptionHandler.SetCorrupted(corrupted);
+		if (player.IsLocal && master != null)
+			master.RunVisualCorruptionChange(corrupted, true);
 	}
 }

@@ -33,7 +33,7 @@ namespace Managers.GameManagers
             StartCoroutine(LoadAdditiveSceneAsync("Monke_Lobby"));
             // Must be assigned before any map event arrives, or OnMapEventReceive dereferences
             // null.
-            eventsModule = GetComponent<MallEvents>();
+            eventsModule = (MallEvents)MapEventManager.RegisterEventModule(typeof(MallEvents), this);
             OnRoomUpdated += UpdateRoom;
         }
         

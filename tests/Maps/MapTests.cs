@@ -1,0 +1,199 @@
+using System.Collections.Generic;
+using System.Linq;
+using Handlers;
+using Handlers.GameHandlers.PlayerHandlers;
+using Handlers.GameHandlers.SpecialBehaviour;
+using Host;
+using Managers;
+using Managers.GameManagers;
+using Objects.PlayerRoles.Classic;
+using Photon.Pun;
+using Photon.Realtime;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using static Tests.Fields;
+
+namespace Tests.Maps
+{
+    /// <summary>
+    /// A game on each map, in the game scene host/ builds for it (the room made as the menu's create button makes it):
+    /// the map loads its events module and the mode's features, its game starts and its meeting runs; the room's map
+    /// events reach the map in play, and a player leaving the room is heard by the game and the map.
+    /// </summary>
+    public class MapTests
+    {
+        static readonly List<string> exceptions = new List<string>();
+
+        static void OnLog(string message, string stack, LogType type)
+        {
+            if (type == LogType.Exception) exceptions.Add(message + "\n" + stack);
+        }
+
+        /// <summary>The main manager with its room manager, the scenes hooked as the program hooks them, and a room made on the map.</summary>
+        static GameManager CreateRoom(EMap map)
+        {
+            exceptions.Clear();
+            Application.logMessageReceived += OnLog;
+            var go = Frames.Inactive("MainManager");
+            MainManager main = go.AddComponent<MainManager>();
+            StartSettings.Apply(main);
+            main.roomManager = go.AddComponent<RoomManager>();
+            go.SetActive(true);
+            for (EMap each = 0; each < EMap.COUNT; each++) SceneBuilder.Hook(Extensions.MapToScene(each), MatchScene.Build);
+            GameCreator.Instance.CreateHandler.LocationIndex = (int)map;
+            GameCreator.Instance.CreateHandler.GameMode = EGameMode.Classic;
+            PhotonNetwork.ConnectToRegion("eu");
+            main.roomManager.StartGame();
+            Frames.Wait(0.1f);
+            Assert.Equal(Extensions.MapToScene(map), SceneManager.GetActiveScene().name);
+            return GameManager.Instance;
+        }
+
+        static void Leave()
+        {
+            Application.logMessageReceived -= OnLog;
+            foreach (PlayableEntity player in PlayableEntity.PlayableEntities.Values.ToList())
+            {
+                PlayableEntity.PlayableEntities.Remove(player.UserID);
+                PlayerController.PlayerControllers.Remove(player.UserID);
+            }
+            PlayerController.LocalPlayerController = null;
+            LocalPlayer.Instance.controller = null;
+            MapManager.InGameScene = false;
+            ClassicRole.winningRole = RoleType.None;
+            if (MainManager.HasInstance) Object.DestroyImmediate(MainManager.I.gameObject);
+            PhotonNetwork.Disconnect();
+            Frames.Wait(0.1f);
+        }
+
+        [Theory]
+        [InlineData(EMap.GooseChapel)]
+        [InlineData(EMap.NexusColony)]
+        [InlineData(EMap.BlackSwan)]
+        [InlineData(EMap.MotherGoose)]
+        [InlineData(EMap.Lounge)]
+        [InlineData(EMap.JungleTemple)]
+        [InlineData(EMap.Basement)]
+        [InlineData(EMap.AncientSands)]
+        [InlineData(EMap.Bloodhaven)]
+        [InlineData(EMap.Eagleton)]
+        [InlineData(EMap.Carnival)]
+        [InlineData(EMap.Godzilla)]
+        [InlineData(EMap.Mall)]
+        public void EachMapLoadsItsEventsAndTheModesFeaturesThenItsGameAndMeetingRunWithoutAFault(EMap map)
+        {
+            try
+            {
+                GameManager game = CreateRoom(map);
+                MapManager manager = NetGameManager.Instance.CurrentMapManager;
+                Assert.Equal(map + "Manager", manager.GetType().Name);
+                // The map's events module is the component on the map, the one it registered.
+                Assert.Contains(MapEventManager.Modules, module => module != null && module.gameObject == manager.gameObject);
+                // The features the mode plays with on the map are on.
+                foreach (EMapFeature played in StartSettings.MapFeatures(map))
+                    Assert.True(((IMapWithFeatures)manager).GetMapFeature(played).IsEnabled);
+
+                manager.StartGame();
+                Frames.Wait(game.startGameDelay + 0.2f);
+                Assert.True(game.IsInGame());
+                NetGameManager.Instance.CallEmergencyMeeting(PhotonNetwork.LocalPlayer.UserId, false);
+                Frames.Wait(0.2f);
+                Assert.False(game.IsInGame());
+                Assert.Empty(exceptions);
+            }
+            finally { Leave(); }
+        }
+
+        [Fact]
+        public void TheRoomsMapEventsReachTheMonstersCityItsRubbleTasksWaitForARuinAndAFallenOrUnknownBuildingIsLeftAlone()
+        {
+            try
+            {
+                CreateRoom(EMap.Godzilla);
+                GodzillaManager city = GodzillaManager.Instance;
+                Assert.False(city.IsTaskAssignable(GodzillaManager.RUBBLE_TASK_ID));
+                Assert.True(city.IsTaskAssignable("any other task"));
+
+                MapEventManager.Send(EGodzillaEvent.GODZILLA_START_ATTACK_WARNING, RpcTarget.All, 0, 12.5f);
+                Assert.Equal(12.5f, city.GetGodzillaWarningTime());
+                MapEventManager.Send(EGodzillaEvent.GODZILLA_DESTROY_BUILDING, RpcTarget.All, 0, GodzillaDestroyedBuildingType.GenericRubble0, true);
+                GodzillaManager.TargetBuilding building = city.GetTargetBuildings()[0];
+                Assert.True(city.IsBuildingDestroyed(0));
+                Assert.False(building.buildingBefore.activeSelf);
+                Assert.True(building.buildingAfter.activeSelf);
+                Assert.Equal(1, building.buildingAfter.transform.childCount);
+                Assert.Equal(0f, city.GetGodzillaWarningTime());
+                Assert.True(city.IsTaskAssignable(GodzillaManager.RUBBLE_TASK_ID));
+
+                // The same building again, and one the city doesn't have: nothing more falls.
+                MapEventManager.Send(EGodzillaEvent.GODZILLA_DESTROY_BUILDING, RpcTarget.All, 0, GodzillaDestroyedBuildingType.GenericRubble0, true);
+                MapEventManager.Send(EGodzillaEvent.GODZILLA_DESTROY_BUILDING, RpcTarget.All, 5, GodzillaDestroyedBuildingType.GenericRubble0, true);
+                Assert.Equal(1, building.buildingAfter.transform.childCount);
+                Assert.False(city.IsBuildingDestroyed(5));
+
+                // A new game stands the city up again.
+                city.OnMapStart();
+                Frames.Wait(0.1f);
+                Assert.False(city.IsBuildingDestroyed(0));
+                Assert.Equal(0, building.buildingAfter.transform.childCount);
+                Assert.Empty(exceptions);
+            }
+            finally { Leave(); }
+        }
+
+        [Fact]
+        public void NexusColonysShuttleLeavesAndLandsOnTheRoomsEventsAndAPlayerWhoLeavesIsHeardByTheGame()
+        {
+            try
+            {
+                GameManager game = CreateRoom(EMap.NexusColony);
+                ShuttleMapFeature shuttle = NexusColonyManager.Instance.GetShuttle();
+                MapEventManager.Send(ENexusColonyEvent.SHUTTLE_MOVE, RpcTarget.All);
+                Assert.False(shuttle.IsLanded);
+                Assert.True(shuttle.IsCountingDown);
+                Frames.Wait(1f);
+                Assert.True(shuttle.CurrentDecontaminationTime > 0.5f);
+                MapEventManager.Send(ENexusColonyEvent.DECONTAMINATE, RpcTarget.All, 2);
+                Assert.True(shuttle.IsLanded);
+                Assert.Equal(2, shuttle.LandingStatus);
+                Assert.False(shuttle.IsCountingDown);
+
+                // Another player joins the room, then leaves it.
+                var other = new LoadBalancingClient { UserId = "nexus-other" };
+                other.ConnectToRegionMaster("eu");
+                other.OpJoinRoom(new EnterRoomParams { RoomName = PhotonNetwork.CurrentRoom.Name });
+                PlayerController visitor = Visitor(other.LocalPlayer);
+                var left = new List<PlayableEntity>();
+                game.OnPlayerQuit += left.Add;
+                other.Disconnect();
+                Assert.Equal(new PlayableEntity[] { visitor }, left);
+                Object.DestroyImmediate(visitor.gameObject);
+                Assert.Empty(exceptions);
+            }
+            finally { Leave(); }
+        }
+
+        /// <summary>The other client's player, spawned as the player prefab holds it.</summary>
+        static PlayerController Visitor(Player owner)
+        {
+            var go = Frames.Inactive("visitor");
+            var player = go.AddComponent<PlayerController>();
+            var view = go.AddComponent<PhotonView>();
+            view.OwnerActorNr = owner.ActorNumber;
+            Set(player, "photonView", view);
+            Set(player, "playerSpriteComponentsTable", new Utilities.SerializableDictionary<PlayableEntity.PlayerSpriteComponents, SpriteRenderer>
+                { { PlayableEntity.PlayerSpriteComponents.Body, go.AddComponent<SpriteRenderer>() } });
+            var nameTag = go.AddComponent<global::Handlers.GameHandlers.PlayerNameTextRefs>();
+            Set(nameTag, "nameText", go.AddComponent<TMPro.TextMeshProUGUI>());
+            Set(player, "playerName", nameTag);
+            var body = new GameObject("character");
+            body.transform.SetParent(go.transform);
+            new GameObject("visual").AddComponent<PlayerVisual>().transform.SetParent(body.transform);
+            player.character = body.AddComponent<PlayerCharacter>();
+            player.Spawn();
+            go.SetActive(true);
+            return player;
+        }
+    }
+}
