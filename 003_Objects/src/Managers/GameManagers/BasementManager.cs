@@ -54,7 +54,12 @@ namespace Managers.GameManagers
         /// Every task is accepted on this map, so no task is ever filtered out at assignment.
         /// </summary>
         public bool IsTaskAssignable(string taskId) => true;
-        public void OnLocalTaskCompleted(string taskId) {}
+        public void OnLocalTaskCompleted(string taskId)
+        {
+            // The fog thins as the tasks get done.
+            if (fogFeature != null && fogFeature.IsEnabled)
+                fogFeature.SetState(true, TaskManager.GetGlobalProgress());
+        }
         public void OnSabotageStart(string _sabotageId) {}
         public void OnSabotageStop(string _sabotageId) {}
         public void OnReconnectGame(Assets.Scripts.Managers.ConnectionManagers.ReconnectionData _data) {}

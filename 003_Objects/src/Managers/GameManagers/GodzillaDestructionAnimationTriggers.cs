@@ -12,10 +12,15 @@ namespace Managers.GameManagers
 	{
 		public void SpawnRubble(int buildingIndex)
 		{
+			// The destruction animation's event: the building's rubble falls.
+			if (GodzillaManager.Instance != null)
+				GodzillaManager.Instance.SpawnRubble(buildingIndex);
 		}
 		
 		public void OnDestroyAnimationComplete()
 		{
+			if (GodzillaManager.Instance != null)
+				GodzillaManager.Instance.OnDestructionComplete();
 		}
 	}
 }

@@ -363,6 +363,10 @@ namespace Managers.GameManagers
 			int type = (int)building.chosenDestroyedType;
 			if (rubblePrefabs == null || type >= rubblePrefabs.Length || rubblePrefabs[type] == null || building.buildingAfter == null)
 				return;
+			// The animation's event and its end may both ask: one rubble a building.
+			foreach (Transform child in building.buildingAfter.transform)
+				if (child.name.StartsWith("Rubble "))
+					return;
 			GameObject rubble = Instantiate(rubblePrefabs[type], building.buildingAfter.transform, false);
 			rubble.name = "Rubble " + building.chosenDestroyedType;
 			AdjustRubbleInteractablePosition(buildingIndex, building.chosenDestroyedType);

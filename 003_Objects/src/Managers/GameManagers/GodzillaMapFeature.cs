@@ -22,15 +22,21 @@ namespace Managers.GameManagers
 
 		public override void OnFeatureEnable()
 		{
+			// The monster comes in at rest, at a spawn picked for its first attack.
+			ResetGodzilla();
 		}
 
 		public override void OnFeatureDisable()
 		{
+			if (isAttacking)
+				StopAttacking();
 		}
 
 		public override void OnMeetingStart()
 		{
-
+			// A meeting stops the attack under way.
+			if (isAttacking)
+				StopAttacking();
 		}
 		public void ResetGodzilla()
 		{
