@@ -79,6 +79,9 @@ namespace Host
                     sands.warlockPanelHandler = Parts(warlock.AddComponent<WarlockPanelHandler>());
                     Child<Handlers.Network.ImpostorPanelHandler>(map, "Impostor Panel");
                     break;
+                case EagletonManager:
+                    Set(manager, "pressurizedDoors", PressurizedDoors(map));
+                    break;
                 case BasementManager:
                     FogMapFeature fog = Feature<FogMapFeature>(map, "Fog", EMapFeature.Fog);
                     Set(fog, "fogSprite", fog.gameObject.AddComponent<SpriteRenderer>());
@@ -94,6 +97,25 @@ namespace Host
             T feature = Child<T>(map, name);
             Set(feature, "featureIdentifier", identifier);
             return feature;
+        }
+
+        /// <summary>Eagleton's pressurized doors (the IO room's, StartSettings), with their shared timer.</summary>
+        static Handlers.Eagleton.EagletonPressurizedDoors PressurizedDoors(GameObject map)
+        {
+            var doors = Child<Handlers.Eagleton.EagletonPressurizedDoors>(map, "Pressurized Doors");
+            doors.gameObject.AddComponent<Utilities.SmartTimer>();
+            Type doorType = doors.GetType().GetNestedType("PressurizedDoor", System.Reflection.BindingFlags.NonPublic);
+            var table = (System.Collections.IDictionary)Activator.CreateInstance(typeof(SerializableDictionary<,>).MakeGenericType(typeof(EEagletonEvent), doorType));
+            foreach (EEagletonEvent id in StartSettings.PressurizedDoors)
+            {
+                object door = Activator.CreateInstance(doorType);
+                Set(door, "animator", Child<Animator>(doors.gameObject, id.ToString()));
+                Set(door, "collider", ((Component)Get(door, "animator")).gameObject.AddComponent<BoxCollider2D>());
+                table.Add(id, door);
+            }
+            Set(doors, "doors", table);
+            Set(doors, "sfx", new AudioClip[0]);
+            return doors;
         }
 
         /// <summary>The passages (one, shut) that open to a player.</summary>

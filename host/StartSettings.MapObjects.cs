@@ -23,6 +23,9 @@ namespace Host
         public static readonly GodzillaDestroyedBuildingType[] BuildingRubble = { GodzillaDestroyedBuildingType.GenericRubble0 };
         public static readonly GodzillaAttackOrientation[] BuildingAttacks = { GodzillaAttackOrientation.TopLeftFacingRight };
 
+        /// <summary>Eagleton's pressurized doors: the IO room's.</summary>
+        public static readonly EEagletonEvent[] PressurizedDoors = { EEagletonEvent.PRESSURIZED_DOOR_IO };
+
         /// <summary>The carnival's rollercoaster starts at its north platform.</summary>
         public const bool RollercoasterAtNorth = true;
     }

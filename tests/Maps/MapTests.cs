@@ -67,6 +67,15 @@ namespace Tests.Maps
             Frames.Wait(0.1f);
         }
 
+        /// <summary>What a map's own objects show once its game has started (its OnMapStart ran).</summary>
+        static readonly Dictionary<EMap, System.Func<MapManager, bool>> started = new()
+        {
+            [EMap.Eagleton] = map => Object.FindObjectOfType<global::Handlers.Eagleton.EagletonPressurizedDoors>().transform.GetChild(0) is var door
+                && door.GetComponent<Animator>().GetBool("Open") && !door.GetComponent<BoxCollider2D>().enabled,
+            [EMap.Carnival] = map => Object.FindObjectOfType<Assets.Scripts.Managers.GameManagers.Maps.Carnival.RollercoasterMapFeature>().IsNorth(),
+            [EMap.Godzilla] = map => !((GodzillaManager)map).IsBuildingDestroyed(0) && ((GodzillaManager)map).GetTargetBuildings()[0].buildingBefore.activeSelf,
+        };
+
         [Theory]
         [InlineData(EMap.GooseChapel)]
         [InlineData(EMap.NexusColony)]
@@ -97,6 +106,7 @@ namespace Tests.Maps
                 manager.StartGame();
                 Frames.Wait(game.startGameDelay + 0.2f);
                 Assert.True(game.IsInGame());
+                Assert.True(!started.TryGetValue(map, out var shows) || shows(manager));
                 NetGameManager.Instance.CallEmergencyMeeting(PhotonNetwork.LocalPlayer.UserId, false);
                 Frames.Wait(0.2f);
                 Assert.False(game.IsInGame());

@@ -5,7 +5,9 @@ namespace Managers
 {
     /// <summary>
     /// Base of a map's event module (the GameManagers' and MapManagers' maps): receives the map's
-    /// events (TEvent) for its manager (TManager).
+    /// events (TEvent) for its manager (TManager). A module is a component on the map's object, the
+    /// one the map registers when it loads (MapEventManager.RegisterEventModule); the room's map
+    /// events reach it through the map's OnMapEventReceive.
     /// </summary>
     public abstract class MapEvents<TManager, TEvent> : MonoBehaviour where TEvent : struct
     {

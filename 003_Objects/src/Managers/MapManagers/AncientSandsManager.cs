@@ -23,7 +23,7 @@ namespace Managers.MapManagers
     public class AncientSandsManager : GameplayMapManager, IMap, IMapWithRounds, IMapWithTasks, IMapWithMeetings, IMapWithSabotages, IMapWithFeatures, IMapHasPassageWays, IMapHasRoofs, IMapHasSimpleRoofs, IMapHasSandstorm, IMapHasDoors
     {
         /// <summary>
-        /// Created in OnMapLoad. Map events received before then have no module to reach.
+        /// Registered in OnMapLoad. Map events received before then have no module to reach.
         /// </summary>
         private AncientSandsEvents eventsModule;
 
@@ -80,8 +80,8 @@ namespace Managers.MapManagers
 
 
         /// <summary>
-        /// A new events module is made on each load, and its OnEventsAwake runs before any event is
-        /// forwarded.
+        /// The events module (the component on the map) is registered on each load, and its
+        /// OnEventsAwake runs before any event is forwarded; the master sets the mode's features.
         /// </summary>
         public void OnMapLoad()
         {
