@@ -120,10 +120,15 @@ namespace Tests.Maps
         {
             try
             {
-                CreateRoom(EMap.Godzilla);
+                GameManager game = CreateRoom(EMap.Godzilla);
                 GodzillaManager city = GodzillaManager.Instance;
                 Assert.False(city.IsTaskAssignable(GodzillaManager.RUBBLE_TASK_ID));
                 Assert.True(city.IsTaskAssignable("any other task"));
+                // The map's one task made a rubble task: while every building stands, the game hands out none.
+                Object.FindObjectOfType<global::Objects.GameTask>().taskId = GodzillaManager.RUBBLE_TASK_ID;
+                city.StartGame();
+                Frames.Wait(game.startGameDelay + 0.2f);
+                Assert.Empty(PlayerController.LocalPlayerController.GetComponent<global::Handlers.GameHandlers.TaskHandlers.EntityTaskComponent>().tasks);
 
                 MapEventManager.Send(EGodzillaEvent.GODZILLA_START_ATTACK_WARNING, RpcTarget.All, 0, 12.5f);
                 Assert.Equal(12.5f, city.GetGodzillaWarningTime());
