@@ -13,9 +13,12 @@ public partial class HelpValueGamemodeHandler : MonoBehaviour
 
 	public void Show()
 	{
+		gameObject.SetActive(true);
+		UpdateRoles();
 	}
 
 	public void Hide()
 	{
+		gameObject.SetActive(false);
 	}
 }

@@ -42,31 +42,53 @@ public class MaybeToggleSettingValueHandler : SettingValueHandler
 
 	private void Start()
 	{
+		if (button != null)
+			button.onClick.AddListener(OnButtonClicked);
+		RefreshSettings();
 	}
 
 	public override void SetValueToUI(float value)
 	{
+		internalState = (MaybeState)Mathf.Clamp(Mathf.RoundToInt(value), 0, (int)MaybeState.HIGH);
+		RefreshSettings();
 	}
 
 	public override float GetValueFromUI()
 	{
-		return default(float);
+		return (float)internalState;
 	}
 
 	public override void SetInteractable(bool interactable)
 	{
+		if (button != null)
+			button.interactable = interactable;
 	}
 
 	public override void RefreshSettings()
 	{
+		// Yes shows its mark, Maybe (and a chance step) its own; No shows neither.
+		if (yesObj != null)
+			yesObj.SetActive(internalState == MaybeState.Yes);
+		if (maybeObj != null)
+			maybeObj.SetActive(internalState >= MaybeState.Maybe);
 	}
 
 	public override string GetValueFromUIString()
 	{
-		return null;
+		return internalState.ToString();
 	}
 
 	private void OnButtonClicked()
 	{
+		// A click goes round No, Yes and (for an upcoming role, which can't be sure yet) Maybe.
+		internalState = internalState switch
+		{
+			MaybeState.No => MaybeState.Yes,
+			MaybeState.Yes => isUpcoming ? MaybeState.Maybe : MaybeState.No,
+			_ => MaybeState.No
+		};
+		RefreshSettings();
+		SetValue();
+		OnStateChanged?.Invoke(internalState);
 	}
 }

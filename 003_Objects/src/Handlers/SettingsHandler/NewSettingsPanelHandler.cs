@@ -1521,12 +1521,20 @@ namespace Handlers.SettingsHandler
             RefreshSettingsNavigation();
         }
 
+        /// <summary>The host's own settings: the values set stay and are sent.</summary>
         public void SwitchToCustomSettings()
         {
+            recommendedSettings = false;
+            UpdateCustomSettings();
+            SendSettings();
         }
 
+        /// <summary>Every setting takes its recommendation, and they are sent.</summary>
         public void SwitchToRecommendedSettings()
         {
+            recommendedSettings = true;
+            SwitchToRecommendedSettingsUI();
+            SendSettings();
         }
 
         public void SwitchToRecommendedSettingsUI()
@@ -1538,8 +1546,11 @@ namespace Handlers.SettingsHandler
             UpdateCustomSettings();
         }
 
+        /// <summary>The description says which settings are in use: the recommended or the host's own.</summary>
         private void UpdateCustomSettings()
         {
+            if (descriptionText != null)
+                descriptionText.text = recommendedSettings ? Get.Setting.STR_Recommended : Get.Setting.STR_Default;
         }
 
         public void ToggleInteractables(bool interactable)

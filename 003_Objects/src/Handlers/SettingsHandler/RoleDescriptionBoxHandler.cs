@@ -263,6 +263,8 @@ namespace Handlers.SettingsHandler
 
         public void AnimationEvent_PanelNonInteractable()
         {
+            // While the panel closes, its gamepad navigation is off.
+            SetGamepadNavigation(false);
         }
 
         //Desc: Disables active state on panel object, called from animation event

@@ -1,6 +1,7 @@
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Velnodex.Translation;
 
 namespace Handlers.SettingsHandler;
 
@@ -39,17 +40,43 @@ public class RoleHorizontalHandler : MonoBehaviour
 
         public Color overrideColor;
 
-        public RoleHorizontalData(RoleType roleType) { }
+        public RoleHorizontalData(RoleType roleType) : this(roleType, Color.clear) { }
 
-        public RoleHorizontalData(RoleType roleType, Color overrideColor) { }
+        /// <summary>A clear overrideColor keeps the role's own colour.</summary>
+        public RoleHorizontalData(RoleType roleType, Color overrideColor)
+        {
+            this.roleType = roleType;
+            this.overrideColor = overrideColor;
+        }
     }
 
-    public void Init(RoleHorizontalData roleData) { }
+    public void Init(RoleHorizontalData roleData)
+    {
+        role = roleData.roleType;
+        baseRoleName = role.ToString().Loc();
+        if (roleName != null)
+        {
+            roleName.text = showTeamForRole ? $"{baseRoleName} ({role.GetFaction()})" : baseRoleName;
+            if (roleData.overrideColor != Color.clear)
+                roleName.color = roleData.overrideColor;
+        }
+        if (icon != null)
+            icon.sprite = role.GetIconSprite();
+        SetSelected(false);
+    }
 
     /// <summary>
     /// Toggles the selected mark without rebuilding the row.
     /// </summary>
-    public void SetSelected(bool isSelected) { }
+    public void SetSelected(bool isSelected)
+    {
+        if (selectedIcon != null)
+            selectedIcon.gameObject.SetActive(isSelected);
+    }
 
-    private void OnDestroy() { }
+    private void OnDestroy()
+    {
+        if (infoButton != null)
+            infoButton.onClick.RemoveAllListeners();
+    }
 }

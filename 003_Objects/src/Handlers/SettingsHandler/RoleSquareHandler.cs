@@ -2,6 +2,7 @@ using Objects.PlayerRoles;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Velnodex.Translation;
 
 namespace Handlers.SettingsHandler;
 
@@ -40,5 +41,17 @@ public partial class RoleSquareHandler : GamepadNavigationGridElement
     /// <summary>
     /// isDraft selects how the tile is built for draft selection.
     /// </summary>
-    public void GenerateRole(bool isDraft) { }
+    public void GenerateRole(bool isDraft)
+    {
+        // The tile shows the role's name and picture (or their overrides); a draft tile has no info button.
+        if (titleText != null)
+            titleText.text = !string.IsNullOrEmpty(OverideTranslateNameKey) ? OverideTranslateNameKey.Loc() : role.ToString().Loc();
+        if (icon != null)
+            icon.sprite = OverideSprite != null ? OverideSprite : role.GetIconSprite();
+        if (star != null && StarSprite != null)
+            star.sprite = StarSprite;
+        if (i != null)
+            i.gameObject.SetActive(!isDraft && showSettingsDesc);
+        initialized = true;
+    }
 }

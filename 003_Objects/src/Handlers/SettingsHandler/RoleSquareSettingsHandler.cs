@@ -2,6 +2,7 @@ using Objects.PlayerRoles;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Velnodex.Translation;
 
 namespace Handlers.SettingsHandler;
 
@@ -60,7 +61,7 @@ public partial class RoleSquareSettingsHandler : SettingObjectHandler
     {
         get
         {
-            return null;
+            return maybeToggle ??= GetComponentInChildren<MaybeToggleSettingValueHandler>(true);
         }
     }
 
@@ -68,34 +69,97 @@ public partial class RoleSquareSettingsHandler : SettingObjectHandler
     {
         get
         {
-            return null;
+            return draftBanHandler ??= GetComponentInChildren<DraftBanRoleHandler>(true);
         }
     }
 
-    private void OnDestroy() { }
+    private void OnDestroy()
+    {
+        if (MaybeToggle != null)
+            MaybeToggle.OnStateChanged -= OnStateChanged;
+        if (DraftBanHandler != null)
+            DraftBanHandler.OnStateChanged -= OnStateChanged;
+    }
 
     /// <summary>
     /// overrideSprite and overrideTranslateNameKey stand in for the role's own icon and name.
     /// </summary>
-    public void GenerateRole(RoleType roleType, Objects.PlayerRoles.GGDRole roleObject, Sprite overrideSprite, string overrideTranslateNameKey) { }
+    public void GenerateRole(RoleType roleType, Objects.PlayerRoles.GGDRole roleObject, Sprite overrideSprite, string overrideTranslateNameKey)
+    {
+        role = roleType;
+        RoleType = roleType;
+        ggdRole = roleObject;
+        if (icon != null)
+            icon.sprite = overrideSprite != null ? overrideSprite : roleObject != null ? roleObject.GetFrameIcon(roleType) : icon.sprite;
+        if (titleText != null)
+            titleText.text = !string.IsNullOrEmpty(overrideTranslateNameKey) ? overrideTranslateNameKey.Loc() : GetRoleName();
+        // The role's difficulty in stars.
+        int difficulty = roleObject != null ? roleObject.Difficulty : 0;
+        for (int star = 0; starSprites != null && star < starSprites.Length; star++)
+            starSprites[star].color = star < difficulty ? starActiveColor : starUnactiveColor;
+        if (MaybeToggle != null)
+        {
+            MaybeToggle.OnStateChanged -= OnStateChanged;
+            MaybeToggle.OnStateChanged += OnStateChanged;
+        }
+        if (DraftBanHandler != null)
+        {
+            DraftBanHandler.OnStateChanged -= OnStateChanged;
+            DraftBanHandler.OnStateChanged += OnStateChanged;
+        }
+    }
 
     /// <summary>
     /// Rebuilds the excluded-role entries under excludedRolesParent from excludedRolePrefab for the
     /// given mode.
     /// </summary>
-    public void GenerateExcludedRoles(EGameMode gameMode) { }
+    public void GenerateExcludedRoles(EGameMode gameMode)
+    {
+        if (!isRoleSettings || excludedRolesParent == null || excludedRolePrefab == null)
+            return;
+        foreach (Transform child in excludedRolesParent)
+            Destroy(child.gameObject);
+        // The roles the mode's settings leave out (their "<role> minPlayers" setting is excluded), beside this one.
+        if (!NewSettingsPanelHandler.HasInstance || NewSettingsPanelHandler.Instance.allGameModeHandlers == null ||
+            !NewSettingsPanelHandler.Instance.allGameModeHandlers.TryGetValue(gameMode, out GameModeHandler mode))
+            return;
+        foreach (string excluded in mode.ExcludedSettings)
+            if (excluded.EndsWith(" minPlayers") && System.Enum.TryParse(excluded.Split(' ')[0], out RoleType excludedRole) && excludedRole != RoleType)
+                Instantiate(excludedRolePrefab, excludedRolesParent).GenerateRole(excludedRole, ggdRole, null, null);
+    }
 
     /// <summary>
     /// Two overloads, one for a three-way maybe state and one for a plain on/off state.
     /// </summary>
-    private void OnStateChanged(MaybeToggleSettingValueHandler.MaybeState state) { }
+    private void OnStateChanged(MaybeToggleSettingValueHandler.MaybeState state)
+    {
+        SetSelected(state != MaybeToggleSettingValueHandler.MaybeState.No);
+    }
 
-    private void OnStateChanged(bool state) { }
+    private void OnStateChanged(bool state)
+    {
+        SetSelected(state);
+    }
 
-    public void SetTitleVisibility(bool visible) { }
+    /// <summary>The square's borders and opacity show whether the role is in.</summary>
+    private void SetSelected(bool selected)
+    {
+        if (selectedBorder != null)
+            selectedBorder.gameObject.SetActive(selected);
+        if (nonSelectedBorder != null)
+            nonSelectedBorder.gameObject.SetActive(!selected);
+        if (canvasGroup != null)
+            canvasGroup.alpha = selected ? 1f : 0.5f;
+    }
+
+    public void SetTitleVisibility(bool visible)
+    {
+        if (titleText != null)
+            titleText.gameObject.SetActive(visible);
+    }
 
     public string GetRoleName()
     {
-        return null;
+        return role.ToString().Loc();
     }
 }

@@ -22,7 +22,16 @@ public class SettingDefaultOverride
 
     public int overrideMaxValue;
 
-    public SettingDefaultOverride(string gamemode_, float[] recommendedValuesOverride_) { }
+    /// <summary>An override with no range of its own (-1: the widget's own range), kept on a player joining or a game ending.</summary>
+    public SettingDefaultOverride(string gamemode_, float[] recommendedValuesOverride_) : this(gamemode_, recommendedValuesOverride_, false, false, -1, -1) { }
 
-    public SettingDefaultOverride(string gamemode_, float[] recommendedValuesOverride_, bool refreshRecommendedValuesOnPlayerJoin_, bool refreshRecommendedValuesOnGameEnd_, int overrideMin_, int overrideMax_) { }
+    public SettingDefaultOverride(string gamemode_, float[] recommendedValuesOverride_, bool refreshRecommendedValuesOnPlayerJoin_, bool refreshRecommendedValuesOnGameEnd_, int overrideMin_, int overrideMax_)
+    {
+        gameMode = gamemode_;
+        recommendedValuesOverride = recommendedValuesOverride_;
+        refreshRecommendedValuesOnPlayerJoin = refreshRecommendedValuesOnPlayerJoin_;
+        refreshRecommendedValuesOnGameEnd = refreshRecommendedValuesOnGameEnd_;
+        overrideMinValue = overrideMin_;
+        overrideMaxValue = overrideMax_;
+    }
 }

@@ -54,24 +54,106 @@ public partial class SettingObjectHandler : MonoBehaviour
     /// </summary>
     private float previousSetMax;
 
-    public void Load() { }
+    /// <summary>Takes the setting's value from the game settings and shows it.</summary>
+    public void Load()
+    {
+        Init();
+        lastValidSetting = value;
+        if (settingHandler != null)
+            settingHandler.SetValueToUI(value);
+    }
 
-    private void Awake() { }
+    private void Awake()
+    {
+        // The recommendation starts as the value for the fewest players.
+        if (recommendedValues != null && recommendedValues.Length > 0)
+            recommendedConstant ??= new SettingConstant { strName = recommendedValues[0].ToString(), value = recommendedValues[0] };
+    }
 
-    private void OnEnable() { }
+    private void OnEnable()
+    {
+        // Shown again, the setting shows the value it holds.
+        if (settingHandler != null && settingEnabled)
+            settingHandler.SetValueToUI(value);
+    }
 
-    public void Start() { }
+    public void Start()
+    {
+        if (toggle != null)
+            toggle.onValueChanged.AddListener(on => { if (on) EnableSetting(); else DisableSetting(); });
+    }
 
-    public void EnableSetting() { }
+    public void EnableSetting()
+    {
+        settingEnabled = true;
+        SetOpacity(1f);
+        if (lastValidSetting != CONSTANT_OFF_VALUE && value == CONSTANT_OFF_VALUE)
+            SetValue(lastValidSetting);
+        changePending = true;
+        onChangeSetting.Invoke();
+    }
 
-    public void DisableSetting() { }
+    public void DisableSetting()
+    {
+        // An off setting keeps its last value for when it is turned on again.
+        settingEnabled = false;
+        SetOpacity(0.5f);
+        changePending = true;
+        onChangeSetting.Invoke();
+    }
 
-    public void SetValue(float newValue) { }
+    /// <summary>Takes the value and shows it; while the setting is on, the change is to be sent.</summary>
+    public void SetValue(float newValue)
+    {
+        bool changed = value != newValue;
+        value = newValue;
+        if (newValue != CONSTANT_OFF_VALUE)
+            lastValidSetting = newValue;
+        SettingValueHandler handler = settingHandler;
+        if (handler != null && handler.GetValueFromUI() != newValue)
+            handler.SetValueToUI(newValue);
+        if (changed && settingEnabled)
+        {
+            changePending = true;
+            onChangeSetting.Invoke();
+        }
+    }
 
     /// <summary>
     /// Recommended values are applied only when switchToRecommendedSettings is true.
     /// </summary>
-    public void RefreshSettings(bool switchToRecommendedSettings, string gameMode, SettingObjectHandler.RefreshSettingsReason reason) { }
+    public void RefreshSettings(bool switchToRecommendedSettings, string gameMode, SettingObjectHandler.RefreshSettingsReason reason)
+    {
+        if (switchToRecommendedSettings)
+            SetRecommendedSetting(gameMode, reason);
+        SetState(reason);
+    }
 
-    public void SetRecommendedSetting(string gameMode, SettingObjectHandler.RefreshSettingsReason reason) { }
+    /// <summary>
+    /// Takes the value recommended for the room's players (by their number, the last one for more players), from the
+    /// mode's override when it has one; an override may ask to keep the value when a player joins or a game ends.
+    /// </summary>
+    public void SetRecommendedSetting(string gameMode, SettingObjectHandler.RefreshSettingsReason reason)
+    {
+        float[] values = recommendedValues;
+        SettingDefaultOverride modeOverride = System.Array.Find(recommendedValuesOverrides ?? new SettingDefaultOverride[0], o => o.gameMode == gameMode);
+        if (modeOverride != null)
+        {
+            if (reason == RefreshSettingsReason.TotalPlayersChanged && !modeOverride.refreshRecommendedValuesOnPlayerJoin ||
+                reason == RefreshSettingsReason.GameEnded && !modeOverride.refreshRecommendedValuesOnGameEnd)
+                return;
+            values = modeOverride.recommendedValuesOverride;
+            if (modeOverride.overrideMaxValue != previousSetMax && settingHandler != null)
+            {
+                settingHandler.SyncMinMaxValues(modeOverride.overrideMinValue, modeOverride.overrideMaxValue);
+                previousSetMax = modeOverride.overrideMaxValue;
+            }
+        }
+        if (values == null || values.Length == 0)
+            return;
+        int players = Photon.Pun.PhotonNetwork.CurrentRoom != null ? Photon.Pun.PhotonNetwork.CurrentRoom.PlayerCount : 1;
+        float recommended = values[Mathf.Clamp(players - 1, 0, values.Length - 1)];
+        recommendedConstant = new SettingConstant { strName = recommended.ToString(), value = recommended };
+        SetValue(recommended);
+    }
 }

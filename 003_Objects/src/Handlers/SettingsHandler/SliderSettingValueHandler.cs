@@ -109,6 +109,9 @@ namespace Handlers.SettingsHandler
 
       public override void RefreshSettings()
       {
+        // The text shows the slider's value as the setting counts it.
+        if (this.valueText != null)
+          this.valueText.text = ((int) (this.slider.value * this.valueMultiplier + this.valueOffset)).ToString();
       }
 
       /// <summary>

@@ -26,6 +26,7 @@ namespace Handlers.SettingsHandler
 
       public override void SetInteractable(bool interactable) => this.toggle.interactable = interactable;
 
+      /// <summary>The checkbox shows its state itself: nothing else to refresh.</summary>
       public override void RefreshSettings()
       {
       }

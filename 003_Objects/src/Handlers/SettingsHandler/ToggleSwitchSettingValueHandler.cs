@@ -41,9 +41,7 @@ namespace Handlers.SettingsHandler
 
       public override void SetInteractable(bool interactable) => this.toggle.interactable = interactable;
 
-      public override void RefreshSettings()
-      {
-      }
+      public override void RefreshSettings() => this.SetSwitch();
 
       public override string GetValueFromUIString() => !this.toggle.isOn ? "Checkbox_Unchecked".Loc() : "Checkbox_Checked".Loc();
 
