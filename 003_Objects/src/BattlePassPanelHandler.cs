@@ -1325,8 +1325,14 @@ public partial class BattlePassPanelHandler : MonoBehaviour, IStorePurchase
         rightArrowButton.gameObject.SetActive(page != passRewards.Length);
     }
     
+    /// <summary>Back from the archives to the selected pass's path: its rewards, on the page shown.</summary>
     public void SelectPath()
     {
+        if (this.archiveObj != null)
+            this.archiveObj.SetActive(false);
+        var pass = HUDManager.Instance.GetPlayerBattlePass();
+        if (pass != null)
+            this.SetRewards(pass, page);
     }
     
     public void ClaimReward(string rewardId)
@@ -1463,12 +1469,51 @@ public partial class BattlePassPanelHandler : MonoBehaviour, IStorePurchase
             this.confirmationHandler.gameObject.SetActive(false);
     }
 
+    /// <summary>The archive page shown (MAX_ARCHIVES_PER_ROW archives a page, at most one per handler).</summary>
+    private int archivePage;
+
+    /// <summary>
+    /// Shows the archived passes of the page in the archive handlers (the pass in play marked), the paging and its
+    /// arrows; with no archive, the empty view.
+    /// </summary>
     private void SetArchives()
     {
+        var archives = this.archivedPasses?.Values.Where(pass => pass != null).ToList() ?? new List<FlightPass>();
+        bool any = archives.Count > 0;
+        if (this.noArchivesContainer != null)
+            this.noArchivesContainer.SetActive(!any);
+        if (this.archivesContainer != null)
+            this.archivesContainer.SetActive(any);
+        int perPage = Mathf.Max(1, Mathf.Min(MAX_ARCHIVES_PER_ROW, this.archiveHandlers?.Length ?? 0));
+        int pages = Mathf.Max(1, Mathf.CeilToInt(archives.Count / (float)perPage));
+        this.archivePage = Mathf.Clamp(this.archivePage, 0, pages - 1);
+        for (int i = 0; this.archiveHandlers != null && i < this.archiveHandlers.Length; i++)
+        {
+            int index = this.archivePage * perPage + i;
+            bool shown = i < perPage && index < archives.Count;
+            this.archiveHandlers[i].gameObject.SetActive(shown);
+            if (!shown)
+                continue;
+            this.archiveHandlers[i].FlightPass = archives[index];
+            this.archiveHandlers[i].Initialize(this, archives[index], archives[index].Id == this.currentPass);
+        }
+        if (this.pagingContainer != null)
+            this.pagingContainer.SetActive(pages > 1);
+        if (this.archivePagingText != null)
+            this.archivePagingText.text = $"{this.archivePage + 1}/{pages}";
+        this.SetArchiveArrowActive(true, this.archivePage > 0);
+        this.SetArchiveArrowActive(false, this.archivePage + 1 < pages);
     }
 
+    /// <summary>The next or previous archive page; past the first or last, nothing changes.</summary>
     public void SwitchArchivePage(bool next)
     {
+        int pages = Mathf.Max(1, Mathf.CeilToInt((this.archivedPasses?.Count ?? 0) / (float)Mathf.Max(1, Mathf.Min(MAX_ARCHIVES_PER_ROW, this.archiveHandlers?.Length ?? 0))));
+        int target = this.archivePage + (next ? 1 : -1);
+        if (target < 0 || target >= pages)
+            return;
+        this.archivePage = target;
+        this.SetArchives();
     }
 
     public void RefreshAllFlights()

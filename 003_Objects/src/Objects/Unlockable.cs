@@ -157,13 +157,14 @@ namespace Objects
         [global::Cpp2ILInjected.FieldOffset(Offset = "0xF8")]
         private string[] searchKeywords;
         /// <summary>
-        /// As shown, this returns false.
+        /// Whether this is one of the grid's placeholder entries (Empty, Random).
         /// </summary>
         [global::Cpp2ILInjected.Token(Token = "0x600815C")]
         [global::Cpp2ILInjected.Address(RVA = "0xBFE050", Offset = "0xBFCC50", Length = "0x7D")]
         public bool IsUnlockableEmpty()
         {
-            return false;
+            // The grid's placeholder entries: none (Empty) and a random pick (Random).
+            return string.Equals(name, "Empty", global::System.StringComparison.OrdinalIgnoreCase) || string.Equals(name, "Random", global::System.StringComparison.OrdinalIgnoreCase);
         }
         /// <summary>
         /// The tier is stored as an int and read through GetUnlockableTier as an enum.
@@ -175,9 +176,7 @@ namespace Objects
         [global::Cpp2ILInjected.Address(RVA = "0xBFDEB0", Offset = "0xBFCAB0", Length = "0x45")]
         public Assets.Scripts.Objects.EUnlockableTier GetUnlockableTier()
         {
-            Assets.Scripts.Objects.EUnlockableTier a;
-            a = default(Assets.Scripts.Objects.EUnlockableTier);
-            return a;
+            return (Assets.Scripts.Objects.EUnlockableTier)tier;
         }
         /// <summary>
         /// Turns an index into the filtered recipe list back into an index into recipes. For
@@ -187,7 +186,8 @@ namespace Objects
         [global::Cpp2ILInjected.Address(RVA = "0xBFDD50", Offset = "0xBFC950", Length = "0x159")]
         public int GetTrueRecipeIndexFromValidRecipes(int buyingRecipeIndex, string[] validCurrencies)
         {
-            return 0;
+            var valid = GetValidRecipes(validCurrencies);
+            return buyingRecipeIndex >= 0 && buyingRecipeIndex < valid.Count ? global::System.Array.IndexOf(recipes, valid[buyingRecipeIndex]) : -1;
         }
         /// <summary>
         /// Filters recipes down to those that use the given currencies. The indices of the result
@@ -197,17 +197,25 @@ namespace Objects
         [global::Cpp2ILInjected.Address(RVA = "0xBFDF00", Offset = "0xBFCB00", Length = "0x148")]
         public global::System.Collections.Generic.List<UnlockableRecipe> GetValidRecipes(string[] validCurrencies)
         {
-            return null;
+            // No currencies named: every recipe.
+            var valid = new global::System.Collections.Generic.List<UnlockableRecipe>();
+            foreach (var recipe in recipes ?? new UnlockableRecipe[0])
+                if (validCurrencies == null || validCurrencies.Length == 0 || global::System.Array.TrueForAll(recipe.recipeCosts ?? new UnlockableCost[0], cost => global::System.Array.IndexOf(validCurrencies, cost.currencyType) >= 0))
+                    valid.Add(recipe);
+            return valid;
         }
         /// <summary>
-        /// Sets the sort order used when a list of unlockables is sorted. As shown, it returns 0,
-        /// so every pair compares equal.
+        /// Sets the sort order used when a list of unlockables is sorted: by display priority, then by id.
         /// </summary>
         [global::Cpp2ILInjected.Token(Token = "0x6008160")]
         [global::Cpp2ILInjected.Address(RVA = "0xBFDD00", Offset = "0xBFC900", Length = "0x4C")]
         public int CompareTo(Unlockable other)
         {
-            return 0;
+            // By display priority, then by id.
+            if (other == null)
+                return 1;
+            int priority = displayPriority.CompareTo(other.displayPriority);
+            return priority != 0 ? priority : id.CompareTo(other.id);
         }
         [global::Cpp2ILInjected.Token(Token = "0x6008161")]
         [global::Cpp2ILInjected.Address(RVA = "0x5399C0", Offset = "0x5385C0", Length = "0x266")]

@@ -105,6 +105,13 @@ namespace Shop
 
         private void Start()
         {
+            // The shop's handlers from the scene, when the inspector left them unset; the refresh timer runs when asked for.
+            if (gooseShop == null)
+                gooseShop = FindObjectOfType<GooseShop.GooseShopHandler>(true);
+            if (battlePass == null)
+                battlePass = FindObjectOfType<BattlePassPanelHandler>(true);
+            refreshTime = 0f;
+            refreshTimerStarted = runReloadCoroutine;
         }
 
         private void Update()
@@ -632,14 +639,33 @@ namespace Shop
 
         private void PrintAppReceipt()
         {
+            // Every product the store knows, with its receipt (none for a product not bought).
+            if (itemsAvailableInShop == null)
+            {
+                Debug.Log("[IAP_RECEIPT]: the store is not initialized");
+                return;
+            }
+            foreach (KeyValuePair<string, UnityEngine.Purchasing.Product> item in itemsAvailableInShop)
+                PrintReciept(item.Key);
         }
 
         private void PrintReciept(string purchase)
         {
+            UnityEngine.Purchasing.Product product = null;
+            itemsAvailableInShop?.TryGetValue(purchase, out product);
+            Debug.Log(product != null && product.hasReceipt ? $"[IAP_RECEIPT]: {purchase}: {product.receipt}" : $"[IAP_RECEIPT]: {purchase}: no receipt");
         }
 
         private void RefreshAppReceipt()
         {
+            // The store's products are read again (the store is asked for them anew), then their receipts printed.
+            if (!IsInitialized())
+            {
+                Debug.LogWarning("[IAP_RECEIPT]: the store is not initialized");
+                return;
+            }
+            itemsAvailableInShop = m_StoreController.products.all.ToDictionary(product => product.definition.id);
+            PrintAppReceipt();
         }
 
         public bool CheckProductForReceipt(string purchase)
@@ -649,7 +675,8 @@ namespace Shop
 
         private bool CheckForReceipt(string purchase)
         {
-            bool found = false;
+            // A product of the store that holds a receipt (one the player bought).
+            bool found = itemsAvailableInShop != null && itemsAvailableInShop.TryGetValue(purchase, out UnityEngine.Purchasing.Product product) && product != null && product.hasReceipt;
 
             return found;
         }

@@ -30,7 +30,12 @@ namespace Handlers.LobbyHandlers {
         #region Functions
 
         public void SelectButton(bool selected) {
-
+            // The border takes the first colour of its state, the background the second.
+            Color[] colors = selected ? selectedColors : unselectedColors;
+            if (border != null && colors != null && colors.Length > 0) border.color = colors[0];
+            if (background != null && colors != null && colors.Length > 1) background.color = colors[1];
+            if (selectedObject != null) selectedObject.SetActive(selected);
+            if (unselectedObject != null) unselectedObject.SetActive(!selected);
         }
 
         #endregion

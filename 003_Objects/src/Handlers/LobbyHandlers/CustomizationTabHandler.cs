@@ -56,19 +56,24 @@ namespace Handlers.LobbyHandlers
 
 		private void Awake()
 		{
+			if (toggle != null)
+				toggle.onValueChanged.AddListener(OnToggleValueChanged);
 		}
 
 		private void OnDestroy()
 		{
+			if (toggle != null)
+				toggle.onValueChanged.RemoveListener(OnToggleValueChanged);
 		}
 
 		private void OnToggleValueChanged(bool value)
 		{
+			SetSubTabActive(value);
 		}
 
 		public bool IsActive()
 		{
-			return default(bool);
+			return toggle != null ? toggle.isOn : parent != null && parent.gameObject.activeSelf;
 		}
 
 		/// <summary>
@@ -76,22 +81,25 @@ namespace Handlers.LobbyHandlers
 		/// </summary>
 		public ToggleGroup GetToggleGroup(string type = "")
 		{
-			return default(ToggleGroup);
+			CustomizationInnerTab inner = InnerTab(type);
+			return inner != null && inner.toggleGroup != null ? inner.toggleGroup : toggleGroup;
 		}
 
 		public Toggle GetToggle()
 		{
-			return default(Toggle);
+			return toggle;
 		}
 
 		public Transform GetParent(string type = "")
 		{
-			return default(Transform);
+			CustomizationInnerTab inner = InnerTab(type);
+			return inner != null && inner.container != null ? inner.container : parent;
 		}
 
 		public Transform GetContentContainer(string type = "")
 		{
-			return default(Transform);
+			CustomizationInnerTab inner = InnerTab(type);
+			return inner != null && inner.content != null ? inner.content : content;
 		}
 
 		/// <summary>
@@ -99,36 +107,74 @@ namespace Handlers.LobbyHandlers
 		/// </summary>
 		public Transform GetFirstChild(string type, bool onlyActive = false)
 		{
-			return default(Transform);
+			return GetFirstChildInParent(GetContentContainer(type), onlyActive);
 		}
 
 		private Transform GetFirstChildInParent(Transform parent, bool onlyActive = false)
 		{
-			return default(Transform);
+			if (parent == null)
+				return null;
+			foreach (Transform child in parent)
+				if (!onlyActive || child.gameObject.activeSelf)
+					return child;
+			return null;
 		}
 
 		public List<BaseUnlockablePrefabHandler> GetHandlersInContents()
 		{
-			return default(List<BaseUnlockablePrefabHandler>);
+			var handlers = new List<BaseUnlockablePrefabHandler>();
+			if (content != null)
+				handlers.AddRange(content.GetComponentsInChildren<BaseUnlockablePrefabHandler>(true));
+			foreach (CustomizationInnerTab inner in innerTabs ?? new CustomizationInnerTab[0])
+				if (inner.content != null && inner.content != content)
+					handlers.AddRange(inner.content.GetComponentsInChildren<BaseUnlockablePrefabHandler>(true));
+			return handlers;
 		}
 
 		public string GetCurrentCategoryName()
 		{
-			return default(string);
+			return innerTabs != null && currentInnerTab < innerTabs.Length ? innerTabs[currentInnerTab].categoryName : categoryName;
 		}
 
 		public bool TabContainsUnlockableType(string type, BaseUnlockablePrefabHandler.UnlockableType unlockableType)
 		{
-			return default(bool);
+			// The tab's category (or an inner tab's) is the type, or a tile it holds is of the kind.
+			if (categoryName == type || InnerTab(type) != null)
+				return true;
+			return GetHandlersInContents().Exists(handler => handler.unlockableInfo != null && handler.unlockableInfo.type == unlockableType);
 		}
 
 		public void SetSubTabActive(bool active)
 		{
+			if (parent != null)
+				parent.gameObject.SetActive(active);
+			button?.SelectButton(active);
+			if (!active)
+			{
+				if (deselectAllTogglesOnSwitch)
+					UnselectAllToggles();
+				return;
+			}
+			if (innerTabs != null && innerTabs.Length > 0)
+				SetInnerTabActive(GetCurrentCategoryName());
+			if (selectFirstChild)
+				SelectFirstChild(true);
+			if (gameObject.activeInHierarchy)
+				StartCoroutine(RefreshContent());
 		}
 
 		public bool SelectFirstChild(bool onlyActive)
 		{
-			return default(bool);
+			Transform first = GetFirstChild(GetCurrentCategoryName(), onlyActive);
+			if (first == null)
+				return false;
+			BaseUnlockablePrefabHandler unlockable = first.GetComponent<BaseUnlockablePrefabHandler>();
+			Toggle choice = unlockable != null && unlockable.selectedToggle != null ? unlockable.selectedToggle : first.GetComponent<Toggle>();
+			if (choice != null)
+				choice.isOn = true;
+			if (EventSystem.current != null && InputManager.HasInstance && InputManager.Instance.GetGamepadBeingUsed())
+				EventSystem.current.SetSelectedGameObject(first.gameObject);
+			return true;
 		}
 
 		/// <summary>
@@ -136,11 +182,24 @@ namespace Handlers.LobbyHandlers
 		/// </summary>
 		public IEnumerator RefreshContent()
 		{
-			return null;
+			// The content is laid out again once its tiles are in (the frame after they came).
+			yield return null;
+			if (GetContentContainer(GetCurrentCategoryName()) is RectTransform laidOut)
+				LayoutRebuilder.ForceRebuildLayoutImmediate(laidOut);
 		}
 
 		public void SetInnerTabActive(string categoryType)
 		{
+			for (int i = 0; innerTabs != null && i < innerTabs.Length; i++)
+			{
+				bool active = innerTabs[i].categoryName == categoryType;
+				if (active)
+					currentInnerTab = i;
+				if (innerTabs[i].container != null)
+					innerTabs[i].container.gameObject.SetActive(active);
+				if (innerTabs[i].innerTabButton != null)
+					innerTabs[i].innerTabButton.interactable = !active;
+			}
 		}
 
 		/// <summary>
@@ -149,19 +208,38 @@ namespace Handlers.LobbyHandlers
 		/// </summary>
 		public void SetToggleActive(bool active, bool _notify = true)
 		{
+			if (toggle == null)
+				return;
+			if (_notify)
+				toggle.isOn = active;
+			else
+				toggle.SetIsOnWithoutNotify(active);
 		}
 
 		public void UnselectAllToggles()
 		{
+			if (toggleGroup != null)
+				toggleGroup.SetAllTogglesOff();
+			foreach (CustomizationInnerTab inner in innerTabs ?? new CustomizationInnerTab[0])
+				if (inner.toggleGroup != null)
+					inner.toggleGroup.SetAllTogglesOff();
 		}
 
 		public void ClearScrollRect()
 		{
+			// The tiles shown go; the next fill puts the tab's tiles back.
+			foreach (BaseUnlockablePrefabHandler handler in GetHandlersInContents())
+				Destroy(handler.gameObject);
 		}
 
 		public void OnPointerClick(PointerEventData eventData)
 		{
+			SetToggleActive(true);
 		}
+
+		/// <summary>The inner tab of the category; null for none (or no category named).</summary>
+		private CustomizationInnerTab InnerTab(string type) =>
+			string.IsNullOrEmpty(type) || innerTabs == null ? null : System.Array.Find(innerTabs, inner => inner.categoryName == type);
 
 		public CustomizationTabHandler()
 		{

@@ -32,10 +32,26 @@ namespace Handlers.LobbyHandlers
 
 		public override void SelectOption(bool isOn)
 		{
+			base.SelectOption(isOn);
+			if (fillImage != null)
+				fillImage.color = isOn ? fillSelectedColor : fillDeslectedColor;
+			if (keyText != null)
+				keyText.color = isOn ? textSelectedColor : textDeselectedColor;
+			// A chosen event can be taken off the filter.
+			if (removeLabel != null)
+				removeLabel.SetActive(isOn);
 		}
 
 		public override void ResetTranslation()
 		{
+			// The event's own label shows its key, translated.
+			if (keyText != null && !string.IsNullOrEmpty(nameKey))
+			{
+				string text = I2.Loc.LocalizationManager.GetTranslation(nameKey);
+				keyText.text = !string.IsNullOrEmpty(text) ? text : nameKey;
+			}
+			else
+				base.ResetTranslation();
 		}
 
 		public EventOptionHandler()

@@ -1,3 +1,5 @@
+using I2.Loc;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -24,26 +26,44 @@ namespace Handlers.LobbyHandlers
 
 		private void Awake()
 		{
+			if (toggle == null)
+				toggle = GetComponent<Toggle>();
+			if (toggle != null)
+				toggle.onValueChanged.AddListener(SelectOption);
+			SetTranslation();
 		}
 
 		protected void OnDestroy()
 		{
+			ClearListeners();
 		}
 
 		private void SetTranslation()
 		{
+			// The option's label: its name key translated (from the main table, or the option's own key), else its fallback.
+			TMP_Text label = GetComponentInChildren<TMP_Text>(true);
+			if (label == null)
+				return;
+			string key = useMainTranslation ? nameKey : filterOption?.key ?? nameKey;
+			string text = string.IsNullOrEmpty(key) ? null : LocalizationManager.GetTranslation(key);
+			label.text = !string.IsNullOrEmpty(text) ? text : filterOption?.fallback ?? key;
 		}
 
 		public virtual void ResetTranslation()
 		{
+			SetTranslation();
 		}
 
 		public virtual void SelectOption(bool isOn)
 		{
+			if (highlight != null)
+				highlight.gameObject.SetActive(isOn);
 		}
 
 		public virtual void ClearListeners()
 		{
+			if (toggle != null)
+				toggle.onValueChanged.RemoveListener(SelectOption);
 		}
 
 		public FilterOptionHandler()

@@ -25,10 +25,14 @@ namespace Handlers.LobbyHandlers
 
 		private void Awake()
 		{
+			currentMaterials ??= new Dictionary<string, int>();
+			ledgerMaterials ??= new Dictionary<string, int>();
 		}
 
 		public void SetCurrentBalance(string material, int value)
 		{
+			Awake();
+			currentMaterials[material] = value;
 		}
 
 		/// <summary>
@@ -37,21 +41,28 @@ namespace Handlers.LobbyHandlers
 		/// </summary>
 		public int GetCombinedBalanceOfMaterial(string material)
 		{
-			return default(int);
+			return GetBalance(currentMaterials, material) + GetLedgerBalanceOfMaterial(material);
 		}
 
 		public int GetLedgerBalanceOfMaterial(string material)
 		{
-			return default(int);
+			return GetBalance(ledgerMaterials, material);
 		}
 
 		public void ModifyMaterialLedger(string material, int value)
 		{
+			Awake();
+			ledgerMaterials[material] = GetLedgerBalanceOfMaterial(material) + value;
 		}
 
 		public void ClearLedger()
 		{
+			ledgerMaterials?.Clear();
 		}
+
+		/// <summary>The material's amount in the balance; none when it holds none.</summary>
+		private static int GetBalance(Dictionary<string, int> balance, string material) =>
+			balance != null && material != null && balance.TryGetValue(material, out int value) ? value : 0;
 
 		public MaterialsHandler()
 		{

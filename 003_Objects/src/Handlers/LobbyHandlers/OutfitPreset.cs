@@ -22,6 +22,9 @@ namespace Handlers.LobbyHandlers
 
 		public OutfitPreset(string id, string name)
 		{
+			Id = id;
+			Name = name;
+			Unlockables = new Dictionary<string, string>();
 		}
 
 		/// <summary>
@@ -29,24 +32,37 @@ namespace Handlers.LobbyHandlers
 		/// </summary>
 		public OutfitPreset(OutfitPreset copy)
 		{
+			Id = copy.Id;
+			Name = copy.Name;
+			Unlockables = new Dictionary<string, string>(copy.Unlockables ?? new Dictionary<string, string>());
 		}
 
 		public void SetUnlockable(string unlockableType, string unlockableID)
 		{
+			Unlockables ??= new Dictionary<string, string>();
+			Unlockables[unlockableType] = unlockableID;
 		}
 
 		public bool IsSlotAvailable()
 		{
-			return default(bool);
+			// A preset with nothing saved in it is a free slot.
+			return Unlockables == null || Unlockables.Count == 0;
 		}
 
 		public void SetEmpty()
 		{
+			Unlockables?.Clear();
 		}
 
 		public bool IsEquipped()
 		{
-			return default(bool);
+			// The player wears every item of the preset.
+			if (IsSlotAvailable())
+				return false;
+			foreach (KeyValuePair<string, string> slot in Unlockables)
+				if (!PlayerCustomizationPanelHandler.EquippedUnlockables.TryGetValue(slot.Key, out string worn) || worn != slot.Value)
+					return false;
+			return true;
 		}
 	}
 }

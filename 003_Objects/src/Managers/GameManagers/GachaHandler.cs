@@ -36,31 +36,90 @@ namespace Managers.GameManagers
         /// </summary>
         public void ReceiveGachaData(Dictionary<string, GachaMachine> GachaData)
         {
+            GachaMachineData = GachaData ?? new Dictionary<string, GachaMachine>();
+            for (int i = 0; machineNames != null && i < machineNames.Length; i++)
+            {
+                if (!GachaMachineData.TryGetValue(machineNames[i], out GachaMachine machine))
+                    continue;
+                machine.ConvertColors();
+                SwapSeasonalSprites(i, machine);
+            }
+            SetOutOfOrder(GachaMachineData);
         }
 
         void SwapSeasonalSprites(int index, GachaMachine machine)
         {
+            // The machine takes the season's sprites at its place (the last set, for a machine past them).
+            if (gachaSeasonalData == null || gachaSeasonalData.themedSprites == null || gachaSeasonalData.themedSprites.Length == 0)
+                return;
+            GachaSeasonalData.ThemedSprites sprites = gachaSeasonalData.themedSprites[Mathf.Min(index, gachaSeasonalData.themedSprites.Length - 1)];
+            machine.gachaGear.spriteRenderer = sprites.gachaGear;
+            machine.gachaArm.spriteRenderer = sprites.gachaArm;
+            machine.gachaPrize.spriteRenderer = sprites.gachaPrizeTicket;
+            machine.gachaPrize.cutoutSpriteRenderer = sprites.gachaPrizeMask;
+            if (machine.outlineSpriteRenderer != null)
+                machine.outlineSpriteRenderer.sprite = sprites.gachaMachineOutline;
+            if (machine.backgroundSpriteRenderer != null)
+                machine.backgroundSpriteRenderer.sprite = sprites.gachaBackground;
         }
 
         void SetOutOfOrder(Dictionary<string, GachaMachine> GachaData)
         {
+            // A machine that is missing, out of order or not available (not licensed, out of its dates) shows its sign.
+            for (int i = 0; machineNames != null && i < machineNames.Length; i++)
+            {
+                bool outOfOrder = !IsPlayable(GachaData, machineNames[i]);
+                if (outOfOrderSigns != null && outOfOrderSigns.TryGetValue(machineNames[i], out GameObject sign) && sign != null)
+                    sign.SetActive(outOfOrder);
+                if (outOfOrderImages != null && i < outOfOrderImages.Length && outOfOrderImages[i] != null)
+                    outOfOrderImages[i].SetActive(outOfOrder);
+            }
         }
         #endregion
 
         #region Gacha
         public void OpenPanel(String machineName)
         {
+            if (!IsPlayable(GachaMachineData, machineName))
+            {
+                ShowUnavailable(machineName);
+                return;
+            }
+            GachaPanel.OpenPanel(machineName);
         }
 
         public void PlayMachine(String machineName)
         {
+            if (!IsPlayable(GachaMachineData, machineName))
+            {
+                ShowUnavailable(machineName);
+                return;
+            }
+            GachaMachinePanel.PlayMachine();
         }
 
         //Once the coroutine ends in clawmachience, we get the prize
         public void ReceivePrize(GachaPrize prize)
         {
+            if (prize != null && GachaPanel != null)
+                GachaPanel.ShowPrizePanel(prize);
         }
         #endregion
+        /// <summary>The machine is known, not out of order, and available (licensed, in its dates, over its event threshold).</summary>
+        private bool IsPlayable(Dictionary<string, GachaMachine> data, string machineName) =>
+            machineName != null && data != null && data.TryGetValue(machineName, out GachaMachine machine) && machine != null &&
+            !machine.IsOutOfOrder() && machine.IsMachineAvailable();
+
+        /// <summary>The player is told the machine can't be played now; its sign shows.</summary>
+        private void ShowUnavailable(string machineName)
+        {
+            Debug.Log($"[Gacha] {machineName} is out of order");
+            if (machineName != null && outOfOrderSigns != null && outOfOrderSigns.TryGetValue(machineName, out GameObject sign) && sign != null)
+                sign.SetActive(true);
+            if (Handlers.CommonHandlers.UIHandlers.GlobalPanelsHandler.HasInstance)
+                Handlers.CommonHandlers.UIHandlers.GlobalPanelsHandler.Instance.OpenOneButtonPromptPanel("Out of order", "This machine can't be played right now.", "OK", null);
+        }
+
         #region Machine Data
         /// <summary>
         /// A machine is valid only when it is listed in machineNames and also present in
