@@ -70,6 +70,7 @@ namespace Host
                 menus.menus.Add(menu);
             }
             MatchScene.CreateGameButton(menus.menus[0], manager.roomManager);
+            BuildMenu(menus, manager);
             BuildMenuPanels(menus, manager);
             return handler;
         }

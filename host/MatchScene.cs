@@ -147,7 +147,7 @@ namespace Host
         }
 
         /// <summary>A screen-space canvas that takes the pointer's clicks.</summary>
-        static GameObject Canvas(GameObject parent, string name)
+        internal static GameObject Canvas(GameObject parent, string name)
         {
             Canvas canvas = Child<Canvas>(parent, name);
             canvas.renderMode = RenderMode.ScreenSpaceOverlay;
@@ -156,7 +156,7 @@ namespace Host
         }
 
         /// <summary>A button with its image, lying on the screen at the rectangle's centre with its size.</summary>
-        static Button Button(GameObject parent, string name, Rect place)
+        internal static Button Button(GameObject parent, string name, Rect place)
         {
             var go = new GameObject(name, typeof(RectTransform));
             go.transform.SetParent(parent.transform, false);
@@ -176,13 +176,13 @@ namespace Host
         }
 
         /// <summary>A blank picture (missing art).</summary>
-        static Sprite Picture() => Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
+        internal static Sprite Picture() => Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
 
         /// <summary>
         /// The parts a prefab holds: each unset engine object the component names (an object, a transform, an image,
         /// a text, a collider...) gets a child holding it, and each unset array or list an empty one.
         /// </summary>
-        static T Parts<T>(T component) where T : Component
+        internal static T Parts<T>(T component) where T : Component
         {
             for (Type type = component.GetType(); type != typeof(MonoBehaviour) && type != null; type = type.BaseType)
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))

@@ -34,6 +34,7 @@ namespace Handlers.LoadingSceneHandlers
 		{
             LoadManager.Instance.Loading.OpenPanel();
             yield return null;
+            startApp = true;
 		}
 
 		private void Update()
@@ -145,6 +146,7 @@ namespace Handlers.LoadingSceneHandlers
 		private IEnumerator FixMyCanvas()
 		{
 			yield return new WaitForSeconds(0.1f);
+			LoadManager.Instance.Loading.ClosePanel();
 		}
 	}
 }

@@ -1,3 +1,6 @@
+using Handlers.CommonHandlers.UIHandlers;
+using Handlers.LobbyHandlers;
+using Managers;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -59,55 +62,144 @@ namespace Handlers.MenuSceneHandlers
 
 		protected override void Awake()
 		{
+			base.Awake();
+			// The menu opens on its start canvas; a player idle this long is taken back to it.
+			currentScene = startCanvas;
+			inactivityTimerThreshold = 600f;
 		}
 
 		private void Start()
 		{
+			if (version != null && MainManager.I != null && MainManager.I.Version != null)
+				version.text = "v" + MainManager.I.Version.VersionHotFix;
+			// The tutorial's badge shows until the player has seen the tutorial.
+			if (tutorialNotification != null)
+				tutorialNotification.gameObject.SetActive(PlayerPrefs.GetInt(TUTORIAL_KEY, 0) == 0);
+			SetNickname();
+			foreach (TMP_InputField nickname in nicknames)
+			{
+				TMP_InputField field = nickname;
+				field.onValueChanged.AddListener(_ => UpdateAllStrings(field));
+				field.onEndEdit.AddListener(_ => UpdateAllStringsOnEndEdit(field));
+			}
 		}
 
+		/// <summary>Shows the saved nickname in every nickname field.</summary>
 		public void SetNickname()
 		{
+			string saved = PlayerPrefs.GetString(INPUT_NICKNAME_KEY, string.Empty);
+			foreach (TMP_InputField nickname in nicknames)
+				nickname.SetTextWithoutNotify(saved);
 		}
 
 		private void FixedUpdate()
 		{
+			if (transitionAnimationRunning)
+			{
+				progress = Mathf.Clamp01((Time.time - startTime) / TRANSITION_TIME);
+				if (currentScene != null) currentScene.alpha = 1f - progress;
+				targetScene.alpha = progress;
+				if (progress >= 1f) TransitionToInstant(targetScene);
+			}
+
+			// Any key, click or pointer move counts as activity; an idle player goes back to the start canvas.
+			if (UnityEngine.Input.anyKey || UnityEngine.Input.GetAxis("Mouse X") != 0f || UnityEngine.Input.GetAxis("Mouse Y") != 0f)
+				inactivityTimer = 0f;
+			else
+				inactivityTimer += Time.fixedDeltaTime;
+			if (inactivityTimer >= inactivityTimerThreshold && startCanvas != null && currentScene != startCanvas && !transitionAnimationRunning)
+			{
+				inactivityTimer = 0f;
+				TransitionTo(startCanvas);
+			}
 		}
 
 		private void OnGUI()
 		{
+			// Nothing is drawn by immediate-mode GUI here; activity is read in FixedUpdate.
 		}
 
 		public MenuSoundHandler GetMenuSoundHandler()
 		{
-			return null;
+			return menuSoundController;
 		}
 
+		/// <summary>Starts the fade: the target canvas shows and takes input while the current one fades out.</summary>
 		private void Internal_TransitionTo(CanvasGroup to)
 		{
+			targetScene = to;
+			startTime = Time.time;
+			progress = 0f;
+			transitionAnimationRunning = true;
+			to.gameObject.SetActive(true);
+			to.alpha = 0f;
+			to.interactable = true;
+			to.blocksRaycasts = true;
+			if (currentScene != null)
+			{
+				currentScene.interactable = false;
+				currentScene.blocksRaycasts = false;
+			}
 		}
 
+		/// <summary>Fades from the canvas shown to another over TRANSITION_TIME; one asked for mid-fade waits for the fade to end.</summary>
 		public void TransitionTo(CanvasGroup to)
 		{
+			if (to == null) return;
+			if (transitionAnimationRunning)
+			{
+				transitionIsBehind = true;
+				TransitionToInstant(targetScene);
+			}
+			if (to == currentScene) return;
+			inactivityTimer = 0f;
+			Internal_TransitionTo(to);
 		}
 
+		/// <summary>Shows the canvas at once, hiding the one shown.</summary>
 		public void TransitionToInstant(CanvasGroup to)
 		{
+			if (to == null) return;
+			transitionAnimationRunning = false;
+			transitionIsBehind = false;
+			if (currentScene != null && currentScene != to)
+			{
+				currentScene.alpha = 0f;
+				currentScene.interactable = false;
+				currentScene.blocksRaycasts = false;
+				currentScene.gameObject.SetActive(false);
+			}
+			to.gameObject.SetActive(true);
+			to.alpha = 1f;
+			to.interactable = true;
+			to.blocksRaycasts = true;
+			currentScene = to;
+			targetScene = null;
 		}
 
+		/// <summary>Keeps every nickname field in step with the one typed in.</summary>
 		public void UpdateAllStrings(TMP_InputField inputField)
 		{
+			foreach (TMP_InputField nickname in nicknames)
+				if (nickname != inputField) nickname.SetTextWithoutNotify(inputField.text);
 		}
 
+		/// <summary>The nickname typed, once done, is saved and shown in every field.</summary>
 		public void UpdateAllStringsOnEndEdit(TMP_InputField inputField)
 		{
+			UpdateAllStrings(inputField);
+			PlayerPrefs.SetString(INPUT_NICKNAME_KEY, inputField.text);
+			PlayerPrefs.Save();
 		}
 
 		public void CloseApplication()
 		{
+			Application.Quit();
 		}
 
 		public void OpenURL(string discord)
 		{
+			Application.OpenURL(discord);
 		}
 
 		public void OpenOverwolfPanel()
@@ -116,24 +208,37 @@ namespace Handlers.MenuSceneHandlers
 
 		public void OpenClientSettings()
 		{
+			GlobalPanelsHandler.Instance.ClientSettingsPanel.gameObject.SetActive(true);
 		}
 
+		/// <summary>Opens the customization panel on the tab holding the sub tab named.</summary>
 		public void OpenCustomizationPanel(string subTab)
 		{
+			PlayerCustomizationPanelHandler panel = GlobalPanelsHandler.Instance.CustomizationPanel;
+			panel.gameObject.SetActive(true);
+			if (string.IsNullOrEmpty(subTab) || panel.tabs == null) return;
+			foreach (CollectablesTabHandler tab in panel.tabs.Values)
+			{
+				if (tab == null || tab.GetSubTab(subTab) == null) continue;
+				tab.OnValueChanged(true, subTab);
+				break;
+			}
 		}
 
 		public void OpenShopPanel()
 		{
+			GooseShop.GooseShopHandler shop = FindObjectOfType<GooseShop.GooseShopHandler>(true);
+			if (shop != null) shop.gameObject.SetActive(true);
 		}
 
 		public CanvasGroup GetCurrentScene()
 		{
-			return null;
+			return currentScene;
 		}
 
 		public CanvasGroup GetStartScene()
 		{
-			return null;
+			return startCanvas;
 		}
 	}
 }

@@ -203,7 +203,7 @@ namespace Handlers.MenuSceneHandlers
 
             QuickPlayButton.SetActive(!EditorHandler.Instance.NewMainMenu);
             
-            playerNickName = PlayFabManager.Instance == null ? PlayerSettings.GetSavedPlayerName() : PlayerData.Instance.AccountInfo.User.Name;
+            playerNickName = PlayFabManager.Instance == null || PlayerData.Instance.AccountInfo == null ? PlayerSettings.GetSavedPlayerName() : PlayerData.Instance.AccountInfo.User.Name;
 
             StartCoroutine(nameof(InitCoroutine));
         }

@@ -202,7 +202,7 @@ namespace Handlers.MenuSceneHandlers {
 				analyticsString += gameModeFilterDropdown.options[dropdownVal - 1].text;
 			}
 			
-			AddFilter(LobbyMainPanelHandler.Instance.LobbyDatabaseManager.GetSelectedRoomType(), 1);
+			AddFilter((sbyte)LobbyMainPanelHandler.Instance.LobbyDatabaseManager.GetSelectedRoomType(), 1);
 			AddFilter(gameModeFilterDropdown.clickedValue, 2);
 			AddFilter(mapFilterDropdown.clickedValue, 3);
 			
