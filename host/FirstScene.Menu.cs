@@ -34,6 +34,8 @@ namespace Host
             GameObject menuScene = Child(menus.menus[0], "MenuSceneHandler");
             MenuSceneHandler handler = MatchScene.Parts(menuScene.AddComponent<MenuSceneHandler>());
             handler.roomsListHandler = RoomsList(canvas, manager, handler);
+            handler.regionsDropdown.AddOptions(StartSettings.MenuRegions);
+            handler.regionsQuickPlayDropdown.AddOptions(StartSettings.MenuRegions);
             handler.menuTimersHandler = MatchScene.Parts(Child<MenuTimersHandler>(menuScene, "Menu Timers"));
             handler.quickPlayPanel = Child<QuickPlayPanelHandler>(canvas, "Quick Play Panel");
             handler.TryOnlineButton = MenuButton(canvas, "Try Online");
@@ -52,9 +54,11 @@ namespace Host
 
             // The global panels: the popups every error and prompt goes through.
             GlobalPanelsHandler panels = MatchScene.Parts(Root("GlobalPanelsHandler").AddComponent<GlobalPanelsHandler>());
+            GameObject popupCanvas = MatchScene.Canvas(panels.gameObject, "Popup Canvas");
+            popupCanvas.GetComponent<Canvas>().sortingOrder = StartSettings.PopupSortingOrder;
             var popups = new Utilities.SerializableDictionary<GenericPopupHandler.PopupVariant, GenericPopupHandler>();
             foreach (var variant in StartSettings.PopupVariants)
-                popups[variant] = Popup(panels.gameObject, variant);
+                popups[variant] = Popup(popupCanvas, variant);
             Set(panels, "genericPopups", popups);
 
             // The quick-play handler that the main manager holds.
@@ -146,12 +150,12 @@ namespace Host
             for (int i = 0; i < 2; i++)
             {
                 buttons[i] = MatchScene.Button(go, "Button " + (i + 1), StartSettings.PopupButtons[i]);
-                labels[i] = Child<TextMeshProUGUI>(buttons[i].gameObject, "Label");
+                labels[i] = UI<TextMeshProUGUI>(buttons[i].gameObject, "Label");
             }
             Set(popup, "buttons", buttons);
             Set(popup, "buttonTexts", labels);
-            GameObject header = Child(go, "Header");
-            Child<TextMeshProUGUI>(header, "Header Text");
+            GameObject header = UI<RectTransform>(go, "Header").gameObject;
+            UI<TextMeshProUGUI>(header, "Header Text");
             Set(popup, "headerIcon", header);
             return MatchScene.Parts(popup);
         }

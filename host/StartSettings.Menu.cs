@@ -25,11 +25,17 @@ namespace Host
         /// <summary>A popup's first and second buttons.</summary>
         public static readonly Rect[] PopupButtons = { new Rect(760, 300, 300, 80), new Rect(1160, 300, 300, 80) };
 
+        /// <summary>The popups' canvas lies over the menu's.</summary>
+        public const int PopupSortingOrder = 10;
+
         /// <summary>The popups the global panels hold: one button, two buttons (with a checkbox) and the error's details.</summary>
         public static readonly GenericPopupHandler.PopupVariant[] PopupVariants =
         {
             GenericPopupHandler.PopupVariant.OneButton, GenericPopupHandler.PopupVariant.TwoButtons, GenericPopupHandler.PopupVariant.Error_Details
         };
+
+        /// <summary>The region dropdowns' options: none preferred first, then the regions a game is made in.</summary>
+        public static readonly List<string> MenuRegions = new() { "Any", "EU", "US", "Asia" };
 
         /// <summary>The map the Explore button explores, the customization tab its button opens, the community link.</summary>
         public const EMap ExploreMap = EMap.GooseChapel;
