@@ -45,6 +45,11 @@ namespace Host
             TutorialButtonHandler playAll = MatchScene.Parts(UI<TutorialButtonHandler>(canvas, "Tutorial Play All"));
             UI<Button>(playAll.gameObject, "Play All").gameObject.AddComponent<RawImage>();
             Set(handler, "availableTutorials", new[] { firstTutorial, playAll });
+            // The button reloading the player's data (its target is set by its handler's Init, at the menu's start).
+            Button refreshData = MatchScene.Button(canvas, "Refresh Data", StartSettings.MenuButtons["Refresh Data"]);
+            UserDataRefreshButton refresh = refreshData.gameObject.AddComponent<UserDataRefreshButton>();
+            Set(refresh, "button", refreshData);
+            Set(handler, "userDataRefreshButton", refresh);
             // The menu's lobby connections, public and private.
             DisconnectRooms connections = Child<DisconnectRooms>(menuScene, "Room Connections");
             connections.PublicConnected = Child<RoomConnection>(connections.gameObject, "Public");

@@ -176,6 +176,7 @@ public partial class GenericPopupHandler : MonoBehaviour
         OpenPopup(message);
         SetHeader(header, headerSprite);
         SetButton(0, button1, onButtonOneClick);
+        SetButton(1, null, null);
         SetDisplayImage(displaySprite);
         SetControllerNavAndBackAction(ButtonObject(0));
     }
@@ -254,7 +255,7 @@ public partial class GenericPopupHandler : MonoBehaviour
         if (detailsButton != null) detailsButton.gameObject.SetActive(false);
         if (displayImage != null) displayImage.gameObject.SetActive(false);
         if (customHeaderIcon != null) customHeaderIcon.gameObject.SetActive(false);
-        if (checkbox != null) checkbox.isOn = false;
+        if (checkbox != null) checkbox.gameObject.SetActive(false);
     }
 
     public void CopyPopupMessage()

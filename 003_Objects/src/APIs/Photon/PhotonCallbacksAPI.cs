@@ -142,6 +142,7 @@ namespace APIs.Photon
 
 		public override void OnRegionListReceived(RegionHandler regionHandler)
 		{
+			if (LogCallbacks) Debug.Log("Regions received: " + regionHandler?.SummaryToCache);
 		}
 
 		/// <summary>
@@ -1605,22 +1606,22 @@ namespace APIs.Photon
 		/// </summary>
 		private static void AddToList(List<string> actionList, Action listener)
 		{
-			
+			actionList?.Add(listener.Method.DeclaringType?.Name + "." + listener.Method.Name);
 		}
 		
 		private static void AddToList(List<string> actionList, Action<DisconnectCause> listener)
 		{
-			
+			actionList?.Add(listener.Method.DeclaringType?.Name + "." + listener.Method.Name);
 		}
 
 		private static void RemoveFromList(List<string> actionList, Action listener)
 		{
-
+			actionList?.Remove(listener.Method.DeclaringType?.Name + "." + listener.Method.Name);
 		}
 		
 		private static void RemoveFromList(List<string> actionList, Action<DisconnectCause> listener)
 		{
-			
+			actionList?.Remove(listener.Method.DeclaringType?.Name + "." + listener.Method.Name);
 		}
 #endregion
 

@@ -112,7 +112,9 @@ namespace APIs.Photon
  */
 		public void DebugReturn(global::ExitGames.Client.Photon.DebugLevel level, string message)
 		{
-			
+			if (level == global::ExitGames.Client.Photon.DebugLevel.ERROR) UnityEngine.Debug.LogError("[Chat] " + message);
+			else if (level == global::ExitGames.Client.Photon.DebugLevel.WARNING) UnityEngine.Debug.LogWarning("[Chat] " + message);
+			else UnityEngine.Debug.Log("[Chat] " + message);
 		}
 
 		/// <summary>
@@ -152,7 +154,7 @@ namespace APIs.Photon
 
 		public void OnChatStateChange(global::Photon.Chat.ChatState state)
 		{
-			
+			UnityEngine.Debug.Log("[Chat] State: " + state);
 		}
 
 		/// <summary>
@@ -172,32 +174,34 @@ namespace APIs.Photon
 
 		public void OnPrivateMessage(string sender, object message, string channelName)
 		{
-			
+			// A private message reaches the same listener as a channel's, under its private channel's name.
+			getMessageListener?.Invoke(channelName, new[] { sender }, new[] { message });
 		}
 
 		public void OnSubscribed(string[] channels, bool[] results)
 		{
-			
+			for (int i = 0; i < channels.Length; i++)
+				if (i < results.Length && !results[i]) UnityEngine.Debug.LogWarning("[Chat] Could not subscribe to " + channels[i]);
 		}
 
 		public void OnUnsubscribed(string[] channels)
 		{
-			
+			UnityEngine.Debug.Log("[Chat] Unsubscribed from " + string.Join(", ", channels));
 		}
 
 		public void OnStatusUpdate(string user, int status, bool gotMessage, object message)
 		{
-			
+			UnityEngine.Debug.Log($"[Chat] {user} is now {status}");
 		}
 
 		public void OnUserSubscribed(string channel, string user)
 		{
-			
+			UnityEngine.Debug.Log($"[Chat] {user} joined {channel}");
 		}
 
 		public void OnUserUnsubscribed(string channel, string user)
 		{
-			
+			UnityEngine.Debug.Log($"[Chat] {user} left {channel}");
 		}
 
 		/// <summary>

@@ -507,10 +507,12 @@ namespace Handlers.MenuSceneHandlers
 
         private void EnableUIBlocker()
         {
+            UiBlockerManager.Instance.BlockUi();
         }
 
         private void DisableUIBlocker()
         {
+            UiBlockerManager.Instance.DisableUiBlock();
         }
 
         private void UpdateGiftsSentText(int numGiftsSent, int maxGifts)
@@ -595,8 +597,12 @@ namespace Handlers.MenuSceneHandlers
                 int.Parse(giftsSentText.text.Remove(giftsSentText.text.IndexOf("/"))) < maxGiftCount;
         }
 
+        /// <summary>The gamepad's tab buttons move between the gift boxes' side panel and the gifts' grid.</summary>
         public void ChangeVerticalTab(bool next)
         {
+            Transform target = next ? giftsContent : giftBoxesSidePanel;
+            Selectable first = target != null ? target.GetComponentInChildren<Selectable>() : null;
+            if (first != null && EventSystem.current != null) EventSystem.current.SetSelectedGameObject(first.gameObject);
         }
 
         private IEnumerator SetupGamepadNavigation(GameObject scrollView, int visibleRows, float columns, Selectable aboveGrid = null, Selectable belowGrid = null)

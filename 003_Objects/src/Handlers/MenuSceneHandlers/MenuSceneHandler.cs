@@ -202,6 +202,7 @@ namespace Handlers.MenuSceneHandlers
             Instance.TransitionToMainMenuCanvas();
 
             QuickPlayButton.SetActive(!EditorHandler.Instance.NewMainMenu);
+            userDataRefreshButton.Init();
             
             playerNickName = PlayFabManager.Instance == null || PlayerData.Instance.AccountInfo == null ? PlayerSettings.GetSavedPlayerName() : PlayerData.Instance.AccountInfo.User.Name;
 

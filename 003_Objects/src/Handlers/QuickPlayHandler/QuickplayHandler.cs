@@ -227,14 +227,14 @@ namespace Handlers.QuickPlayHandler
             return !RoomHasBeenWaitingForTooLong(inLobby, Property(roomInfo, PhotonNetController.smallPatch, 0L));
         }
 
-        /// <summary>The room's mode is the one asked for (any when none is) and not one the game leaves out of quick play.</summary>
+        /// <summary>The room's mode (when it lists one) is the one asked for and not one the game leaves out of quick play.</summary>
         private bool RoomGameModeIsAllowed(RoomInfo roomInfo)
         {
             string mode = roomInfo.CustomProperties[PhotonNetController.type] as string;
             if (mode == null && roomInfo.CustomProperties[APIs.Photon.Constants.RoomPropertyKeys.Gamemode] is object gamemode) mode = gamemode.ToString();
             string[] ignored = GetGlobalQuickPlayOptions()?.IgnoredGameModes;
-            if (mode != null && ignored != null && Array.IndexOf(ignored, mode) >= 0) return false;
-            if (_currentOptions.GameMode == 0) return true;
+            if (mode == null) return true;
+            if (ignored != null && Array.IndexOf(ignored, mode) >= 0) return false;
             return mode == ((EGameMode)_currentOptions.GameMode).ToString() || mode == _currentOptions.GameMode.ToString();
         }
 
