@@ -113,6 +113,44 @@ namespace Host
 
         static IEnumerable<string> Names<T>() where T : struct, Enum => Enum.GetValues<T>().Where(value => Convert.ToInt32(value) >= 0).Select(value => value.ToString());
 
+        /// <summary>
+        /// The customization panel's tabs (id: its sub-tabs' categories, the first shown first): the wardrobe's and the
+        /// shop's, whose gacha sub-tab holds the gacha machine.
+        /// </summary>
+        public static readonly (string id, string[] subTabs)[] CustomizationTabs =
+        {
+            ("customize", new[] { "hats", "clothes" }),
+            ("shop", new[] { "gacha" }),
+        };
+
+        /// <summary>The panels' buttons, by name: a rectangle's centre and size on a 1920 x 1080 screen, clear of screen 0's column.</summary>
+        public static readonly Dictionary<string, UnityEngine.Rect> PanelButtons = new()
+        {
+            ["customize"] = new UnityEngine.Rect(1200, 900, 200, 80),
+            ["shop"] = new UnityEngine.Rect(1450, 900, 200, 80),
+            ["Back"] = new UnityEngine.Rect(1700, 100, 200, 80),
+            ["Gacha Machine"] = new UnityEngine.Rect(1200, 540, 300, 300),
+        };
+
+        /// <summary>The settings buttons' colour library (normal, hover, border, selected, shadow...): plain white and greys.</summary>
+        public static UnityEngine.Color[] ButtonColors => new[]
+        {
+            UnityEngine.Color.white, UnityEngine.Color.white, UnityEngine.Color.grey, UnityEngine.Color.white,
+            UnityEngine.Color.black, UnityEngine.Color.grey, UnityEngine.Color.white, UnityEngine.Color.white,
+        };
+
+        /// <summary>A settings dropdown's options (the fewest the game's lists index: the mic's three frame durations).</summary>
+        public static readonly string[] DropdownOptions = { "Low", "Medium", "High" };
+
+        /// <summary>The gacha machine of the shop's gacha sub-tab: it needs its licence, which the licence service refuses.</summary>
+        public static Assets.Scripts.Objects.GachaMachine GachaMachine() => new()
+        {
+            machineId = "classic-machine",
+            machineName = "Classic machine",
+            licenseId = "classic-machine",
+            currentLootTable = new List<Assets.Scripts.Objects.GachaPossiblePrize>(),
+        };
+
         /// <summary>The input manager's values: the menus' mapping first, keyboard and mouse until a gamepad is used.</summary>
         public static void Apply(InputManager input)
         {

@@ -40,7 +40,9 @@ public partial class InputManager
         ModularUIButtonHandler[] tabs = settings.GetVerticalTabs();
         if (tabs.Length == 0)
             return;
+        // With none selected yet, down goes to the first tab and up to the last.
         int current = System.Array.FindIndex(tabs, tab => tab.Selected);
-        settings.SetActivePanel(tabs[((current + step) % tabs.Length + tabs.Length) % tabs.Length].Id);
+        int next = current < 0 ? (step > 0 ? 0 : tabs.Length - 1) : ((current + step) % tabs.Length + tabs.Length) % tabs.Length;
+        settings.SetActivePanel(tabs[next].Id);
     }
 }

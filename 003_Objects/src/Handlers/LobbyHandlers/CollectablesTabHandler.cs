@@ -62,7 +62,10 @@ namespace Handlers.LobbyHandlers {
         /// silent, so a tab can be opened from code without a click sound.
         /// </summary>
         public void OnValueChanged(bool value, string specificSubtab = "", bool playSound = true) {
-            // The tab shows its sub-tabs, the one asked for (else the first) active; its notifications are read.
+            // The tab shows its sub-tabs, the one asked for (else the first) active; its notifications are read. Called
+            // by the panel as well as by its toggle, the tab's toggle follows.
+            if (toggle != null && toggle.isOn != value)
+                toggle.SetIsOnWithoutNotify(value);
             EnableTab(value);
             if (!value)
                 return;

@@ -25,37 +25,35 @@ public partial class PlayerCustomizationPanelHandler
 	/// <summary>Opens the panel on the tab holding the sub-tab (its first tab when none is named or none holds it).</summary>
 	public void OpenPanel(string subTab)
 	{
-		// Opened again while open, the panel goes to the tab but keeps one back action.
-		bool wasOpen = gameObject.activeSelf;
 		gameObject.SetActive(true);
+		CollectablesTabHandler tab = tabs?.Values.FirstOrDefault(t => !string.IsNullOrEmpty(subTab) && (t.id == subTab || t.GetSubTab(subTab) != null))
+			?? tabs?.Values.OrderBy(t => t.tabIndex).FirstOrDefault();
+		foreach (CollectablesTabHandler other in tabs?.Values ?? Enumerable.Empty<CollectablesTabHandler>())
+			if (other != tab)
+				other.OnValueChanged(false, "", false);
+		tab?.OnValueChanged(true, tab.id == subTab ? "" : subTab, false);
+	}
+
+	/// <summary>Shown, the panel is what the gamepad's back button closes; the tab's toggle picked shows its tab (the others hidden).</summary>
+	private void OnEnable()
+	{
 		if (canvasGroup != null)
 		{
 			canvasGroup.alpha = 1f;
 			canvasGroup.interactable = true;
 			canvasGroup.blocksRaycasts = true;
 		}
-		CollectablesTabHandler tab = tabs?.Values.FirstOrDefault(t => !string.IsNullOrEmpty(subTab) && (t.id == subTab || t.GetSubTab(subTab) != null))
-			?? tabs?.Values.OrderBy(t => t.tabIndex).FirstOrDefault();
-		foreach (CollectablesTabHandler other in tabs?.Values ?? Enumerable.Empty<CollectablesTabHandler>())
-			if (other != tab)
-				other.SetToggleActive(false, false);
-		if (tab != null)
-		{
-			tab.SetToggleActive(true, false);
-			tab.OnValueChanged(true, tab.id == subTab ? "" : subTab, false);
-		}
-		if (!wasOpen && InputManager.HasInstance)
+		if (InputManager.HasInstance)
 			InputManager.Instance.AddUiBackAction(new InputManager.GamepadUIBackAction(ClosePanel, true, BACK_ACTION_PANEL));
 	}
 
-	public void ClosePanel()
+	private void OnDisable()
 	{
-		if (!gameObject.activeSelf)
-			return;
-		gameObject.SetActive(false);
 		if (InputManager.HasInstance)
 			InputManager.Instance.RemoveLastBackAction(BACK_ACTION_PANEL);
 	}
+
+	public void ClosePanel() => gameObject.SetActive(false);
 
 	/// <summary>The player wears the item in its slot type.</summary>
 	public void Equip(string unlockableType, string unlockableId) => EquippedUnlockables[unlockableType] = unlockableId;

@@ -1,0 +1,123 @@
+using System;
+using System.Linq;
+using Handlers.CommonHandlers;
+using Handlers.CommonHandlers.UIHandlers;
+using Handlers.LoadingSceneHandlers;
+using Handlers.MenuSceneHandlers;
+using Host;
+using Managers;
+using Photon.Pun;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using Xunit;
+
+namespace Tests.MenuPanels
+{
+    /// <summary>The panels that the menu's buttons open, from the start, driven by a player's clicks and keys.</summary>
+    public class PanelsTests
+    {
+        static bool RunUntil(Func<bool> condition, int maxFrames)
+        {
+            for (int i = 0; i < maxFrames && !condition(); i++) EngineLoop.RunFrame();
+            return condition();
+        }
+
+        static void Click(Rect place)
+        {
+            InputQueue.Move("<Mouse>/position", new Vector2(place.x, place.y));
+            InputQueue.Press("<Mouse>/leftButton");
+            EngineLoop.RunFrame();
+            InputQueue.Release("<Mouse>/leftButton");
+            EngineLoop.RunFrame();
+        }
+
+        static void Press(string key)
+        {
+            InputQueue.Press(key);
+            EngineLoop.RunFrame();
+            InputQueue.Release(key);
+            EngineLoop.RunFrame();
+        }
+
+        static void StartMenu()
+        {
+            EngineLoop.RealTime = true;
+            try
+            {
+                Program.Start();
+                Assert.True(RunUntil(() => scr_MenuManager.I.currentMenu == 0 && UnityEngine.Object.FindObjectOfType<LoadingSceneHandler>().isLoaded, 1800));
+            }
+            finally { EngineLoop.RealTime = false; }
+            Assert.True(RunUntil(() => MenuSceneHandler.Instance != null, 60));
+        }
+
+        static void Unload()
+        {
+            if (MainManager.HasInstance) UnityEngine.Object.DestroyImmediate(MainManager.I.gameObject);
+            PhotonNetwork.Disconnect();
+        }
+
+        [Fact]
+        public void CustomizeOpensTheWardrobeOnItsHatsTheShopsGachaMachineIsOutOfOrderAndBackCloses()
+        {
+            try
+            {
+                StartMenu();
+                var panel = GlobalPanelsHandler.Instance.CustomizationPanel;
+                Click(StartSettings.MenuButtons["Customize"]);
+                Assert.True(panel.gameObject.activeSelf);
+                Assert.True(panel.tabs["customize"].IsSubTabActive("hats", ""));
+                Assert.False(panel.tabs["customize"].GetSubTab("clothes").IsActive());
+
+                Click(StartSettings.PanelButtons["shop"]);
+                Assert.True(panel.tabs["shop"].IsActive());
+                Assert.False(panel.tabs["customize"].IsActive());
+                Assert.True(panel.tabs["shop"].IsSubTabActive("gacha", ""));
+
+                // The machine's licence is refused: it can't be played, its sign and a popup say so.
+                Click(StartSettings.PanelButtons["Gacha Machine"]);
+                Assert.True(GlobalPanelsHandler.Instance.IsPopupActive(GenericPopupHandler.PopupVariant.OneButton));
+                Assert.True(panel.GetComponentsInChildren<Transform>(true).First(t => t.name == "Out Of Order").gameObject.activeSelf);
+                Click(StartSettings.PopupButtons[0]);
+                Assert.False(GlobalPanelsHandler.Instance.IsAnyPopupActive());
+
+                Click(StartSettings.PanelButtons["Back"]);
+                Assert.False(panel.gameObject.activeSelf);
+                // Opened again and closed by the gamepad's back button, through the back action it left.
+                Click(StartSettings.MenuButtons["Customize"]);
+                var pad = InputSystem.AddDevice("Gamepad");
+                try { Press("<Gamepad>/buttonEast"); }
+                finally { InputSystem.RemoveDevice(pad); }
+                Assert.False(panel.gameObject.activeSelf);
+                Assert.Empty(InputManager.Instance.GetBackActions());
+            }
+            finally { Unload(); }
+        }
+
+        [Fact]
+        public void SettingsOpenOnSoundPageDownGoesToTheNextTabAndEscapeClosesThem()
+        {
+            try
+            {
+                StartMenu();
+                ClientSettings settings = GlobalPanelsHandler.Instance.ClientSettingsPanel;
+                Click(StartSettings.MenuButtons["Settings"]);
+                Assert.True(settings.gameObject.activeSelf);
+                // No tab picked yet: page down picks the first, then the next; before the first tab comes the last.
+                Press("<Keyboard>/pageDown");
+                Assert.True(settings.GetVerticalTabs()[(int)ClientSettings.EClientSettingsTabs.Sound].Selected);
+                Press("<Keyboard>/pageDown");
+                Assert.True(settings.GetVerticalTabs()[(int)ClientSettings.EClientSettingsTabs.Gameplay].Selected);
+                Assert.False(settings.GetVerticalTabs()[(int)ClientSettings.EClientSettingsTabs.Sound].Selected);
+                Press("<Keyboard>/pageUp");
+                Press("<Keyboard>/pageUp");
+                Assert.True(settings.GetVerticalTabs()[(int)ClientSettings.EClientSettingsTabs.Leave].Selected);
+                Press("<Keyboard>/escape");
+                Assert.False(settings.gameObject.activeSelf);
+                Press("<Keyboard>/escape");
+                Assert.True(settings.gameObject.activeSelf);
+            }
+            finally { Unload(); }
+        }
+    }
+}
