@@ -202,8 +202,9 @@ namespace Handlers.MenuSceneHandlers
             Instance.TransitionToMainMenuCanvas();
 
             QuickPlayButton.SetActive(!EditorHandler.Instance.NewMainMenu);
+            userDataRefreshButton.Init();
             
-            playerNickName = PlayFabManager.Instance == null ? PlayerSettings.GetSavedPlayerName() : PlayerData.Instance.AccountInfo.User.Name;
+            playerNickName = PlayFabManager.Instance == null || PlayerData.Instance.AccountInfo == null ? PlayerSettings.GetSavedPlayerName() : PlayerData.Instance.AccountInfo.User.Name;
 
             StartCoroutine(nameof(InitCoroutine));
         }
