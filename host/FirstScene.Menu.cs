@@ -66,6 +66,12 @@ namespace Host
                 popups[variant] = Popup(popupCanvas, variant);
             Set(panels, "genericPopups", popups);
 
+            // The translation manager: the languages' files under StreamingAssets/<its directory> (none shipped: the
+            // game's own localisation answers until a language is there).
+            Velnodex.Translation.TranslationManager translations = Root("TranslationManager").AddComponent<Velnodex.Translation.TranslationManager>();
+            translations.Settings = ScriptableObject.CreateInstance<Velnodex.Translation.TranslateScriptableObject>();
+            translations.Settings.TranslationDirectory = StartSettings.TranslationDirectory;
+
             // The quick-play handler that the main manager holds.
             manager.qpHandler = Root("QuickPlayHandler").AddComponent<QuickPlayHandler>();
 

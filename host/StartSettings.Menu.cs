@@ -38,6 +38,9 @@ namespace Host
         /// <summary>The region dropdowns' options: none preferred first, then the regions a game is made in.</summary>
         public static readonly List<string> MenuRegions = new() { "Any", "EU", "US", "Asia" };
 
+        /// <summary>The translation manager's folder, under StreamingAssets (bundled) and persistentDataPath (downloaded).</summary>
+        public const string TranslationDirectory = "Translations";
+
         /// <summary>The map the Explore button explores, the customization tab its button opens, the community link.</summary>
         public const EMap ExploreMap = EMap.GooseChapel;
         public const string CustomizationSubTab = "hats";

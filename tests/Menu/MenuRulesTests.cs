@@ -181,5 +181,37 @@ namespace Tests.Menu
             Frames.Wait(11);
             Assert.True(button.interactable);
         }
+            [Fact]
+        public void TheTranslationManagerLoadsItsLanguagesFilesLabelsShowTheCurrentLanguageAndFollowAChangeAndMissingKeysFallBack()
+        {
+            string directory = "Translations-" + Guid.NewGuid().ToString("N");
+            string folder = System.IO.Path.Combine(Application.streamingAssetsPath, directory);
+            System.IO.Directory.CreateDirectory(folder);
+            try
+            {
+                foreach (var (language, text) in new[] { ("en", "Play"), ("fr", "Jouer") })
+                    System.IO.File.WriteAllText(System.IO.Path.Combine(folder, language + ".json"), JsonUtility.ToJson(new Velnodex.Translation.Translation(null) { Language = language, Keys = new List<string> { "PLAY" }, Values = new List<string> { text } }));
+                var settings = ScriptableObject.CreateInstance<Velnodex.Translation.TranslateScriptableObject>();
+                settings.TranslationDirectory = directory;
+                var managerObject = Frames.Inactive("Translations");
+                var manager = managerObject.AddComponent<Velnodex.Translation.TranslationManager>();
+                manager.Settings = settings;
+                managerObject.SetActive(true);
+                var label = UIParts.Prefab<Velnodex.Translation.TranslationHelper>("Play Label");
+                Fields.Set(label, "TranslateKey", "PLAY");
+                label.gameObject.SetActive(true);
+                EngineLoop.RunFrame();
+
+                Assert.True(manager.Ready);
+                Assert.Equal("Play", ((TextMeshProUGUI)Fields.Get(label, "TextMPObject")).text);
+                manager.ChangeLocalization("fr");
+                EngineLoop.RunFrame();
+                Assert.Equal("Jouer", ((TextMeshProUGUI)Fields.Get(label, "TextMPObject")).text);
+                Assert.Equal("Jouer", global::TranslationManager.GetTranslation("PLAY"));
+                Assert.Equal("fallback", manager.GetTranslation("QUIT", "fallback"));
+                Assert.Equal(new[] { "en", "fr" }, manager.GetAvailableTranslationLocaleList().ToArray());
+            }
+            finally { System.IO.Directory.Delete(folder, true); }
+        }
     }
 }
