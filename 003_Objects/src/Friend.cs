@@ -61,27 +61,47 @@ public class Friend : MonoBehaviour
     [SerializeField] private Sprite originalGiftSprite;
     [SerializeField] private Sprite noGiftSprite;
 
+    /// <summary>The friend's presence as last read: -1 unknown, 0 offline, 1 online, 2 in a game, 3 not to be disturbed.</summary>
     public int GetLocalStatus()
     {
-        return -1;
+        return LocalStatus;
     }
 
+    /// <summary>The friend's data: the row's own when it was given one, else the friend list's entry for the friend.</summary>
     private Objects.FriendData FriendDataRef
     {
-        get => null;
+        get => _tempFriendData ?? (Velnodex.Friends.FriendManager.Instance != null ? Velnodex.Friends.FriendManager.Instance.friendsList?.friends?.Find(f => f.friendId == friendId) : null);
         set => _tempFriendData = value;
     }
 
+    /// <summary>A friend's row shows its note; one that isn't a friend yet says so.</summary>
     public void UpdateTranslations(bool isFriend)
     {
+        if (NotAFriendYet != null) NotAFriendYet.SetActive(!isFriend);
+        if (isFriend && Note != null) UpdateNoteColor();
     }
 
+    /// <summary>The row of a friend in the list: its name, presence and buttons from the friend list's entry.</summary>
     public void Init(string friendId, bool shouldAllowStatusUpdateOverride = true, bool isMain = false)
     {
+        this.friendId = friendId;
+        shouldUpdateStatus = shouldAllowStatusUpdateOverride;
+        Objects.FriendData data = FriendDataRef;
+        LocalStatus = data != null ? data.status : -1;
+        AllowStatus = data != null ? data.allowState : -1;
+        nameTextObj.text = data?.cachedDisplayName ?? friendId;
+        UpdateTranslations(data != null);
+        if (data != null && isMain)
+        {
+            AllowFriend(true);
+            SetNewFriend(data.friendedAt, nowOffset);
+        }
+        UpdateFriendButtons();
     }
 
     public void Init(string fbId, string name, string number, string nickname, RequestStatus requestStaus = RequestStatus.ADD)
     {
+        friendId = fbId;
         LocalStatus = -1;
         AllowStatus = -1;
 
@@ -112,6 +132,7 @@ public class Friend : MonoBehaviour
 
     public void OnEnable()
     {
+        if (shouldUpdateStatus && !string.IsNullOrEmpty(friendId)) UpdateFriendButtons();
     }
 
     public string GetTagName()
@@ -119,8 +140,11 @@ public class Friend : MonoBehaviour
         return FriendDataRef?.cachedDisplayName;
     }
 
+    /// <summary>The invite buttons show while the player is in a game and the friend is online, not in one and not busy.</summary>
     public void AllowSendInvite()
     {
+        bool canInvite = Photon.Pun.PhotonNetwork.InRoom && LocalStatus == 1 && AllowStatus != 0;
+        foreach (MainUIButtonHandler invite in InviteButton) invite.gameObject.SetActive(canInvite);
     }
 
     /// <summary>
@@ -143,14 +167,24 @@ public class Friend : MonoBehaviour
     
     public void ShowAddButtons()
     {
+        Add.gameObject.SetActive(true);
+        AcceptFriendGroup.SetActive(false);
+        Waiting.SetActive(false);
     }
 
+    /// <summary>A friend request received: accept and reject show.</summary>
     public void ShowRequestButtons()
     {
+        Add.gameObject.SetActive(false);
+        AcceptFriendGroup.SetActive(true);
+        Waiting.SetActive(false);
     }
 
     public void RemoveButtons()
     {
+        Add.gameObject.SetActive(false);
+        AcceptFriendGroup.SetActive(false);
+        Waiting.SetActive(false);
     }
 
     public void ChatNotification(bool notification = true)
@@ -184,20 +218,50 @@ public class Friend : MonoBehaviour
         }
     }
 
+    /// <summary>Asks first, then removes the friend (on the services backend and from the list) and its row.</summary>
     public void DeleteFriend()
     {
+        Handlers.CommonHandlers.UIHandlers.GlobalPanelsHandler.Instance.OpenPromptPanel("REMOVE FRIEND", $"Remove {nameTextObj.text} from your friends?",
+            "Remove", () =>
+            {
+                FriendCall("removeFriend");
+                Velnodex.Friends.FriendManager.Instance?.friendsList?.friends?.RemoveAll(f => f.friendId == friendId);
+                Destroy(gameObject);
+            }, "Cancel", null);
     }
 
+    /// <summary>Sends the friend request; the row waits for the answer.</summary>
     public void AddFriend()
     {
+        if (currentRequestStatus != RequestStatus.ADD) return;
+        FriendCall("addFriend");
+        UpdateAddButtons(RequestStatus.WAITING);
     }
 
+    /// <summary>Blocks the user (the block button of the index pressed): its row goes.</summary>
     public void BlockFriend(int index)
     {
+        if (index < 0 || index >= Block.Length) return;
+        Block[index].gameObject.SetActive(false);
+        FriendCall("blockUser");
+        Velnodex.Friends.FriendManager.Instance?.friendsList?.friends?.RemoveAll(f => f.friendId == friendId);
+        Destroy(gameObject);
     }
 
+    /// <summary>Opens the note's field; the note typed is kept on the friend's data and shown.</summary>
     public void AddNote()
     {
+        TMP_InputField field = Note.GetComponentInChildren<TMP_InputField>(true);
+        if (field == null) return;
+        field.gameObject.SetActive(true);
+        field.text = FriendDataRef?.note ?? string.Empty;
+        field.onEndEdit.RemoveAllListeners();
+        field.onEndEdit.AddListener(note =>
+        {
+            if (FriendDataRef is Objects.FriendData data) data.note = note;
+            field.gameObject.SetActive(false);
+            UpdateNote(note);
+        });
     }
 
     /// <summary>
@@ -243,16 +307,36 @@ public class Friend : MonoBehaviour
         noteText.text = string.IsNullOrEmpty(note) ? GameBootstrap.Instance.localization.translations["ADD_NOTE"] : note;
     }
 
+    /// <summary>Opens the gifting panel for the friend; a new friend waits first (the friendship timer says how long).</summary>
     public void GiftToFriend()
     {
+        if (newFriend && newFriendWaitTime - Now() > 0)
+        {
+            FriendshipTimerPanelHandler timer = FindObjectOfType<FriendshipTimerPanelHandler>(true);
+            if (timer == null) return;
+            timer.SetFriend(this);
+            timer.SetWaitTimeInMs(newFriendWaitTime - Now());
+            timer.gameObject.SetActive(true);
+            return;
+        }
+        Handlers.MenuSceneHandlers.GiftingPanelHandler gifting = FindObjectOfType<Handlers.MenuSceneHandlers.GiftingPanelHandler>(true);
+        if (gifting == null) return;
+        gifting.gameObject.SetActive(true);
+        gifting.OpenPanel(friendId, nameTextObj.text);
     }
 
     public void UpdateAddButtons()
     {
+        UpdateAddButtons(currentRequestStatus);
     }
 
+    /// <summary>Add shows until the request is sent, then the wait; once accepted, the friend's buttons.</summary>
     public void UpdateAddButtons(RequestStatus requestStatus)
     {
+        currentRequestStatus = requestStatus;
+        Add.gameObject.SetActive(requestStatus == RequestStatus.ADD);
+        Waiting.SetActive(requestStatus == RequestStatus.WAITING);
+        if (requestStatus == RequestStatus.ADDED) AllowFriend(true);
     }
 
     public bool UpdateStatus(bool forceUpdate = false)
@@ -260,8 +344,27 @@ public class Friend : MonoBehaviour
         return forceUpdate;
     }
 
+    /// <summary>
+    /// The row's buttons from the friend's presence: join (or ask to join) a friend in a game, the busy mark, the
+    /// invite buttons, and the gift button's picture (dimmed while a new friend waits).
+    /// </summary>
     public void UpdateFriendButtons()
     {
+        Objects.FriendData data = FriendDataRef;
+        if (data != null)
+        {
+            LocalStatus = data.status;
+            AllowStatus = data.allowState;
+        }
+        bool inGame = LocalStatus == 2 && !string.IsNullOrEmpty(data?.metadata?.roomCode);
+        bool mayJoin = inGame && !data.metadata.denyRoomJoin;
+        joinButton.gameObject.SetActive(mayJoin);
+        requestButton.gameObject.SetActive(inGame && !mayJoin);
+        if (FriendStateDND != null) FriendStateDND.SetActive(LocalStatus == 3);
+        if (statusSymbol != null) statusSymbol.color = LocalStatus switch { 1 => Color.green, 2 => Color.cyan, 3 => Color.red, _ => Color.grey };
+        if (metaDataObj != null) metaDataObj.text = inGame ? data.metadata.mapName : string.Empty;
+        if (giftImage != null) giftImage.sprite = newFriend && newFriendWaitTime - Now() > 0 ? noGiftSprite : originalGiftSprite;
+        AllowSendInvite();
     }
 
     public void DisableLastActivityText()
@@ -269,12 +372,27 @@ public class Friend : MonoBehaviour
         LastActivity.text = "";
     }
 
+    /// <summary>Joins the friend's game: the session is fetched, then the friend's room is joined.</summary>
     public void JoinFriend()
     {
+        string roomCode = FriendDataRef?.metadata?.roomCode;
+        if (string.IsNullOrEmpty(roomCode) || FriendDataRef.metadata.denyRoomJoin) return;
+        StartCoroutine(JoinFriendThenRoom(roomCode));
     }
 
+    private IEnumerator JoinFriendThenRoom(string roomCode)
+    {
+        yield return JoinFriendGameCoroutine();
+        Photon.Pun.PhotonNetwork.JoinRoom(roomCode);
+    }
+
+    /// <summary>Turns the friend's request to join the player's game down.</summary>
     public void DenyJoinGame()
     {
+        FriendCall("denyJoinRequest");
+        Velnodex.Friends.FriendManager.Instance?.friendsList?.joinRequests?.RemoveAll(r => r.sender == friendId);
+        FriendStateRequestJoin.SetActive(false);
+        denyJoinButton.gameObject.SetActive(false);
     }
 
     private IEnumerator JoinFriendGameCoroutine()
@@ -300,8 +418,12 @@ public class Friend : MonoBehaviour
         }
     }
     
+    /// <summary>Turns the friend's invite to its game down.</summary>
     public void DenyInviteToGame()
     {
+        FriendCall("denyInvite");
+        FriendStateAcceptJoin.SetActive(false);
+        denyInviteButton.gameObject.SetActive(false);
     }
 
     /// <summary>
@@ -384,12 +506,36 @@ public class Friend : MonoBehaviour
         return navHelper;
     }
 
+    /// <summary>Opens the chat with the friend; its new-message mark goes.</summary>
     public void OpenChat()
     {
+        ChatNotification(false);
+        Handlers.CommonHandlers.FriendChatPanelHandler chat = FindObjectOfType<Handlers.CommonHandlers.FriendChatPanelHandler>(true);
+        if (chat == null) return;
+        chat.gameObject.SetActive(true);
+        chat.OpenPanel(friendId);
     }
 
+    /// <summary>
+    /// A friendship counts from friendedAt (server time, in ms; the server's clock is nowOffset ms ahead of this
+    /// machine's): until then the friend is new and gifts wait.
+    /// </summary>
     public void SetNewFriend(long friendedAt, long nowOffset)
     {
+        this.nowOffset = nowOffset;
+        newFriendWaitTime = friendedAt;
+        newFriend = friendedAt - Now() > 0;
+        if (giftImage != null) giftImage.sprite = newFriend ? noGiftSprite : originalGiftSprite;
+    }
+
+    /// <summary>The server's time now, in ms.</summary>
+    private long Now() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + nowOffset;
+
+    /// <summary>A friend call on the services backend (none is made without its client).</summary>
+    private void FriendCall(string operation)
+    {
+        UnlockController.FriendId = friendId;
+        ServicesManager.client?.FriendCall(operation, friendId);
     }
 
     public void SetOldFriend()
