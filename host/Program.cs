@@ -23,6 +23,7 @@ namespace Host
             var game = Managers.GameManagers.GameManager.Instance;
             Debug.Log(game != null
                 ? $"Host: ran {run} frames; the match is {game.gameState} (round {game.RoundNumber}, winner {game.Winner})"
+                  + (Handlers.GameHandlers.PlayerHandlers.PlayerController.LocalPlayerController is { } local ? $"; the player stands at {(Vector2)local.transform.position}" : "")
                 : $"Host: ran {run} frames; the menu shows screen {Managers.scr_MenuManager.I.currentMenu}");
             return 0;
         }
@@ -35,9 +36,12 @@ namespace Host
         public static LoadingSceneHandler Start()
         {
             Handlers.VerificationHandler.I.backendUrl = GameBackend.Start(StartSettings.Version);
-            SceneBuilder.Hook(Extensions.MapToScene(EMap.GooseChapel), MatchScene.Build);
+            // Each map's game scene is built by the one builder, for the map the room is on.
+            for (EMap map = 0; map < EMap.COUNT; map++) SceneBuilder.Hook(Extensions.MapToScene(map), MatchScene.Build);
+            ResourcePrefabs.Add();
             RunInitializeOnLoadMethods(RuntimeInitializeLoadType.BeforeSceneLoad);
             LoadingSceneHandler loadingScene = FirstScene.Build();
+            StartSettings.ApplyChoice(() => GameCreator.Instance.CreateHandler);
             RunInitializeOnLoadMethods(RuntimeInitializeLoadType.AfterSceneLoad);
             return loadingScene;
         }
