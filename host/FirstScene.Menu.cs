@@ -19,6 +19,8 @@ namespace Host
     {
         static void BuildMenu(scr_MenuManager menus, MainManager manager)
         {
+            ChatScreens(menus);
+
             // The menu's objects lie under screen 0, so they start when the start-up switches to it.
             GameObject canvas = MatchScene.Canvas(menus.menus[0], "Main Menu Canvas");
 
@@ -86,6 +88,13 @@ namespace Host
             Button(canvas, "Shop", screen.OpenShopPanel);
             Button(canvas, "Discord", () => screen.OpenURL(StartSettings.DiscordUrl));
             Button(canvas, "Quit", screen.CloseApplication);
+        }
+
+        /// <summary>The chat check's screens (shown while loading goes on): their text says whether the account may chat.</summary>
+        static void ChatScreens(scr_MenuManager menus)
+        {
+            foreach (var (screen, text) in StartSettings.ChatScreenTexts)
+                UI<TextMeshProUGUI>(MatchScene.Canvas(menus.menus[screen], "Canvas"), "Message").text = text;
         }
 
         /// <summary>The find-game panel (the lobby's panel, on its rooms tab) and its rooms list with the list's filters.</summary>

@@ -38,6 +38,12 @@ namespace Host
         /// <summary>The region dropdowns' options: none preferred first, then the regions a game is made in.</summary>
         public static readonly List<string> MenuRegions = new() { "Any", "EU", "US", "Asia" };
 
+        /// <summary>The texts of the chat check's screens: 13 (chat allowed) and 15 (chat banned).</summary>
+        public static readonly (int screen, string text)[] ChatScreenTexts =
+        {
+            (13, "Chat is on: you can talk with the other players."), (15, "Your account is banned from the chat: you can play, but not talk.")
+        };
+
         /// <summary>The translation manager's folder, under StreamingAssets (bundled) and persistentDataPath (downloaded).</summary>
         public const string TranslationDirectory = "Translations";
 

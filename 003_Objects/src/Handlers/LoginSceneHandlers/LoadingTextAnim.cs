@@ -20,6 +20,7 @@ public class LoadingTextAnim : MonoBehaviour
 	/// </summary>
 	private void OnEnable()
 	{
+		StartCoroutine(_LoadingUpdate());
 	}
 
 	/// <summary>
@@ -27,10 +28,17 @@ public class LoadingTextAnim : MonoBehaviour
 	/// </summary>
 	private void OnDisable()
 	{
+		StopAllCoroutines();
 	}
 
+	/// <summary>The text's dots count up to three and start again, one every waitTime.</summary>
 	private System.Collections.IEnumerator _LoadingUpdate()
 	{
-		return null;
+		string text = loadingTMP.text.TrimEnd('.');
+		for (int dots = 0; ; dots = (dots + 1) % 4)
+		{
+			loadingTMP.text = text + new string('.', dots);
+			yield return new WaitForSeconds(waitTime);
+		}
 	}
 }
