@@ -38,6 +38,15 @@ namespace Host
         /// <summary>The region dropdowns' options: none preferred first, then the regions a game is made in.</summary>
         public static readonly List<string> MenuRegions = new() { "Any", "EU", "US", "Asia" };
 
+        /// <summary>The texts of the chat check's screens: 13 (chat allowed) and 15 (chat banned).</summary>
+        public static readonly (int screen, string text)[] ChatScreenTexts =
+        {
+            (13, "Chat is on: you can talk with the other players."), (15, "Your account is banned from the chat: you can play, but not talk.")
+        };
+
+        /// <summary>The translation manager's folder, under StreamingAssets (bundled) and persistentDataPath (downloaded).</summary>
+        public const string TranslationDirectory = "Translations";
+
         /// <summary>The map the Explore button explores, the customization tab its button opens, the community link.</summary>
         public const EMap ExploreMap = EMap.GooseChapel;
         public const string CustomizationSubTab = "hats";
