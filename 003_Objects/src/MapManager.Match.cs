@@ -3,7 +3,7 @@ using Managers.GameManagers;
 public abstract partial class MapManager
 {
 	/// <summary>
-	/// The map joins the match of the room's game scene (once the scene is loaded): it hears the game manager's events
+	/// The map joins the match of the room's game scene (once the scene is loaded), as the room's map: it hears the game manager's events
 	/// (the game's load, start, end and reconnections, the players' joins, quits and deaths, the rounds, the meetings
 	/// and the local player's tasks), the local player is spawned in the lobby, and the game manager, which runs the
 	/// match, puts it in the lobby; that loads the map.
@@ -11,6 +11,7 @@ public abstract partial class MapManager
 	public void JoinMatch()
 	{
 		InGameScene = true;
+		CurrentMap = Managers.MainManager.I.GetCurrentMap();
 		GameManager game = GameManager.Instance;
 		game.OnGameLoad += Internal_OnMapLoad;
 		game.OnGameStart += Internal_OnMapStart;

@@ -383,10 +383,11 @@ public abstract partial class MapManager : Singleton<MapManager>
 	{
 		get
 		{
-			return default(TaskPanelHandler);
+			return currentTaskPanel;
 		}
 		set
 		{
+			currentTaskPanel = value;
 		}
 	}
 
@@ -394,14 +395,15 @@ public abstract partial class MapManager : Singleton<MapManager>
 	{
 		get
 		{
-			return false;
+			return _isTaskPanelOpen;
 		}
 		set
 		{
+			_isTaskPanelOpen = value;
 		}
 	}
 
-	public TrackingOnMap TrackingSystem => default(TrackingOnMap);
+	public TrackingOnMap TrackingSystem => trackingSystem;
 
 	public void Internal_OnMapLoad()
 	{
@@ -447,29 +449,60 @@ public abstract partial class MapManager : Singleton<MapManager>
 
 	public bool IsAdminOrMod()
 	{
-		return false;
+		return LocalAuthorityLevel == EAuthorityLevel.Mod || LocalAuthorityLevel == EAuthorityLevel.Admin;
 	}
 
 	public virtual bool LoungeMode => false;
 
 	protected override void Awake()
 	{
+		base.Awake();
+		OnRoomUpdated += UpdateRoom;
 	}
 
+	/// <summary>The room's code shows (or is hidden), its info is kept up to date, and the inactivity timer starts.</summary>
 	protected virtual void Start()
 	{
+		UpdateRoomCode();
+		if (PhotonNetwork.InRoom)
+			StartCoroutine(UpdateRoomPing());
+		ResetInactivityTimer();
 	}
 
 	protected override void OnDestroy()
 	{
+		OnRoomUpdated -= UpdateRoom;
+		base.OnDestroy();
 	}
 
+	/// <summary>
+	/// A click's guard runs out half a second after it; any input resets the inactivity timer, and a player inactive
+	/// past the bump time is warned, past the threshold (a public room's or a private one's) leaves the room.
+	/// </summary>
 	protected virtual void Update()
 	{
+		if (mouseClickTimer < 0.5f)
+			mouseClickTimer += Time.deltaTime;
+		else
+			mouseClicked = false;
+
+		if (Input.anyKey)
+			ResetInactivityTimer();
+		else
+			inactivityTimer += Time.deltaTime;
+		if (inactivityScreen != null)
+			inactivityScreen.SetActive(inactivityTimer >= inactiveTimeThresholdBumpTime);
+		if (!inactiveLeft && inactivityTimer >= (IsPublicGame ? inactiveTimeThreshold : privateInactiveTimeThreshold))
+		{
+			inactiveLeft = true;
+			LeaveRoom();
+		}
 	}
 
+	/// <summary>The time the player has been in the room.</summary>
 	protected virtual void FixedUpdate()
 	{
+		timeInRoom += Time.fixedDeltaTime;
 	}
 
 	private void OnGUI()
@@ -519,29 +552,87 @@ public abstract partial class MapManager : Singleton<MapManager>
 		return null;
 	}
 
+	/// <summary>A footstep of the map's sounds: the map's own conditions when it has some, else the lobby's.</summary>
 	public void PlayFootstep()
 	{
+		if (mapSoundHandler == null)
+			return;
+		int[] range = MapSpecificFootstepConditions();
+		if (range == null || range.Length == 0)
+			range = mapSoundHandler.GetLobbyFootsteps();
+		if (range != null && range.Length > 0)
+			mapSoundHandler.PlayFootStep(range);
 	}
 
+	/// <summary>Every second while in the room, the room's info (its code, region, players) is read again.</summary>
 	protected IEnumerator UpdateRoomPing()
 	{
-		return null;
+		while (PhotonNetwork.InRoom)
+		{
+			Photon.Realtime.Room room = PhotonNetwork.CurrentRoom;
+			NotifyRoomUpdated(new RoomAdvancedInfo
+			{
+				id = room.Name,
+				name = room.Name,
+				map = CurrentMap.ToString(),
+				players = room.PlayerCount.ToString(),
+				maxPlayers = room.MaxPlayers.ToString(),
+				isVisible = room.IsVisible,
+				roomData = new RoomListData { RoomRegion = PhotonNetwork.CloudRegion }
+			});
+			yield return new WaitForSeconds(1f);
+		}
 	}
 
+	/// <summary>The room's info as the room list has it: its code, map, region and players shown.</summary>
 	protected virtual void UpdateRoom(RoomAdvancedInfo room)
 	{
+		if (room == null)
+			return;
+		roomIdString = room.id ?? roomIdString;
+		roomMap = room.map ?? roomMap;
+		roomLanguage = room.language ?? roomLanguage;
+		roomRegionString = room.roomData?.RoomRegion ?? roomRegionString;
+		if (int.TryParse(room.players, out int players))
+			roomPlayersNumber = players;
+		if (room.room != null)
+		{
+			currentRoomRef = room.room.roomEnum;
+			if (currentRoomText != null)
+				currentRoomText.text = room.room.roomEnum;
+		}
+		UpdateRoomCode();
 	}
 
+	/// <summary>
+	/// The local player leaves the room: its player despawns, the room is left, and the first scene (the menu)
+	/// loads.
+	/// </summary>
 	public void LeaveRoom()
 	{
+		PlayerController local = PlayerController.LocalPlayerController;
+		if (local != null)
+		{
+			GameManager.Instance?.OnPlayerQuitEvent(local);
+			local.Despawn();
+			LocalPlayer.Instance.controller = null;
+		}
+		Managers.RoomManager.JustPlayed = true;
+		InGameScene = false;
+		if (PhotonNetwork.InRoom)
+			PhotonNetwork.LeaveRoom();
+		UnityEngine.SceneManagement.SceneManager.LoadScene(0);
 	}
 
+	/// <summary>Copies the room's code, for the player to pass on.</summary>
 	public void CopyRoom()
 	{
+		CopyRoomCode();
 	}
 
 	private void CopyRoomCode()
 	{
+		roomIdString.Copy();
 	}
 
 	private void CopyRoomLink()
@@ -550,20 +641,28 @@ public abstract partial class MapManager : Singleton<MapManager>
 
 	public void ToggleRoomCode()
 	{
+		hideRoomCode = !hideRoomCode;
+		UpdateRoomCode();
 	}
 
+	/// <summary>The room's name shows its code, or stars while the code is hidden.</summary>
 	public void UpdateRoomCode()
 	{
+		if (roomName != null)
+			roomName.text = hideRoomCode ? new string('*', roomIdString.Length) : roomIdString;
 	}
 
 	public bool IsRoomCodeHidden()
 	{
-		return false;
+		return hideRoomCode;
 	}
 
+	/// <summary>The loading screen goes a moment after the map is up.</summary>
 	protected IEnumerator DisableLoadingScreenWithDelay()
 	{
-		return null;
+		yield return new WaitForSeconds(0.5f);
+		if (loadingPanel != null)
+			loadingPanel.ClosePanel();
 	}
 
 	protected IEnumerator StartGameWithDelay()
@@ -584,85 +683,168 @@ public abstract partial class MapManager : Singleton<MapManager>
 		StartCoroutine(StartGameWithDelay());
 	}
 
+	/// <summary>The map's background sound fades in.</summary>
 	public void StartBGSound()
 	{
+		if (mapSoundHandler != null)
+			StartCoroutine(mapSoundHandler.StartFadeInAmbient(MapSoundHandler.BACKGROUND_MUSIC_FADE_IN_DURATION, 0f));
 	}
 
+	/// <summary>Whether the room was made in streamer mode (its property).</summary>
 	public bool IsStreamerModeEnabled()
 	{
-		return false;
+		return PhotonNetwork.CurrentRoom != null && PhotonNetwork.CurrentRoom.CustomProperties.TryGetValue(APIs.Photon.Constants.RoomPropertyKeys.StreamerMode, out object streamerMode) && streamerMode is true;
 	}
 
 	public void ResetInactivityTimer()
 	{
+		inactivityTimer = 0f;
+		if (inactivityScreen != null)
+			inactivityScreen.SetActive(false);
 	}
 
 	public void OpenCustomizationPanel()
 	{
+		GlobalPanelsHandler.Instance.CustomizationPanel.gameObject.SetActive(true);
 	}
 
+	/// <summary>
+	/// Opens the task's panel (the one open before closes at once): it is the current panel, and its task is being
+	/// worked on.
+	/// </summary>
 	public virtual void OpenTaskPanel(TaskPanelHandler _taskPanelHandler)
 	{
+		if (_taskPanelHandler == null)
+			return;
+		if (currentTaskPanel != null && currentTaskPanel != _taskPanelHandler)
+			CloseTaskPanelInstantly(currentTaskPanel);
+		currentTaskPanel = _taskPanelHandler;
+		_isTaskPanelOpen = true;
+		if (_taskPanelHandler.parentTask != null)
+			_taskPanelHandler.parentTask.isInteracting = true;
+		_taskPanelHandler.gameObject.SetActive(true);
 	}
 
+	/// <summary>Closes the task's panel once its animation is over.</summary>
 	public void CloseTaskPanel(TaskPanelHandler _taskPanelHandler)
 	{
+		if (_taskPanelHandler != null)
+			StartCoroutine(ClosePanelAfterAnimation(_taskPanelHandler));
 	}
 
 	private IEnumerator ClosePanelAfterAnimation(TaskPanelHandler _taskPanelHandler)
 	{
-		return null;
+		yield return new WaitWhile(TaskPanelInAnimation);
+		CloseTaskPanelInstantly(_taskPanelHandler);
 	}
 
+	/// <summary>Closes the task's panel now: its task is no longer worked on, and no panel is open if it was the current one.</summary>
 	public virtual void CloseTaskPanelInstantly(TaskPanelHandler _taskPanelHandler)
 	{
+		if (_taskPanelHandler == null)
+			return;
+		_taskPanelHandler.Close(true);
+		if (_taskPanelHandler.parentTask != null)
+			_taskPanelHandler.parentTask.isInteracting = false;
+		if (currentTaskPanel == _taskPanelHandler)
+		{
+			currentTaskPanel = null;
+			_isTaskPanelOpen = false;
+		}
 	}
 
+	/// <summary>Closes the open task panel; with closeAgainAfterASecond, once more a second later (a panel opened meanwhile).</summary>
 	public virtual void ClosePanels(bool closeAgainAfterASecond)
 	{
+		if (currentTaskPanel != null)
+			CloseTaskPanelInstantly(currentTaskPanel);
+		if (closeAgainAfterASecond)
+			StartCoroutine(ClosePanelsCoroutine());
 	}
 
 	private IEnumerator ClosePanelsCoroutine()
 	{
-		return null;
+		yield return new WaitForSeconds(1f);
+		ClosePanels(false);
 	}
 
+	/// <summary>Whether the task panels' animator is still playing its state through.</summary>
 	public bool TaskPanelInAnimation()
 	{
-		return false;
+		if (tasksAnimator == null || !tasksAnimator.isActiveAndEnabled)
+			return false;
+		AnimatorStateInfo state = tasksAnimator.GetCurrentAnimatorStateInfo(0);
+		return state.length > 0f && state.normalizedTime < 1f;
 	}
 
+	/// <summary>The chat's new-message marks show while a message is unread.</summary>
 	public virtual void UpdateChatNotification(bool status)
 	{
+		foreach (Image mark in newChatMessage)
+			if (mark != null)
+				mark.enabled = status;
+		if (newChatMessageCard != null)
+			newChatMessageCard.enabled = status;
 	}
 
 	public void OpenClientSettings()
 	{
+		settingsPanelHandler.OpenPanel();
 	}
 
 	public void ShowMainCanvas()
 	{
+		isMainCanvasDisabled = false;
+		if (mainCanvasGroup != null)
+		{
+			mainCanvasGroup.alpha = 1f;
+			mainCanvasGroup.interactable = mainCanvasGroup.blocksRaycasts = true;
+		}
+		else if (mainCanvas != null)
+			mainCanvas.enabled = true;
 	}
 
 	public void HideMainCanvas()
 	{
+		isMainCanvasDisabled = true;
+		if (mainCanvasGroup != null)
+		{
+			mainCanvasGroup.alpha = 0f;
+			mainCanvasGroup.interactable = mainCanvasGroup.blocksRaycasts = false;
+		}
+		else if (mainCanvas != null)
+			mainCanvas.enabled = false;
 	}
 
+	/// <summary>The pointer acted (a click, or its leave of the start button): for half a second (Update) it counts.</summary>
 	private void SetMouseClicked()
 	{
+		mouseClicked = true;
+		mouseClickTimer = 0f;
 	}
 
+	/// <summary>
+	/// Held over the start button a moment, the lobby tells why the game may not start (or what starts it); the
+	/// pointer's leave meanwhile (SetMouseClicked) drops it.
+	/// </summary>
 	private IEnumerator C_OnMouseEnter()
 	{
-		return null;
+		mouseClicked = false;
+		yield return new WaitForSeconds(0.25f);
+		if (!mouseClicked && lobbyPanel != null && canStartGame != EStartReason.CanStart)
+			lobbyPanel.ShowStartConditionsUI(canStartGame);
 	}
 
 	public void OnMouseEnterStartButton()
 	{
+		StartCoroutine(C_OnMouseEnter());
 	}
 
 	public void OnMouseExitStartButton()
 	{
+		SetMouseClicked();
+		if (lobbyPanel != null)
+			lobbyPanel.HideStartConditionsUI();
 	}
 
 	public void ResetCanStartGame()
@@ -670,37 +852,43 @@ public abstract partial class MapManager : Singleton<MapManager>
 		canStartGame = EStartReason.CanStart;
 	}
 
+	/// <summary>The map shows the skin of that name (its holder's child of the name), the others hidden.</summary>
 	public void ChangeMapSkin(string skinName)
 	{
+		if (!DoesMapHaveSkins() || skinName == currentSkin)
+			return;
+		foreach (Transform skin in mapAndmasksHolder)
+			skin.gameObject.SetActive(skin.name == skinName);
+		currentSkin = skinName;
 	}
 
 	public bool DoesMapHaveSkins()
 	{
-		return false;
+		return mapAndmasksHolder != null && mapAndmasksHolder.childCount > 1;
 	}
 
 	public PlayerSpawner GetPlayerSpawner()
 	{
-		return null;
+		return playerSpawner;
 	}
 
 	public virtual ESoundSFX GetLightsOnSound()
 	{
-		return default(ESoundSFX);
+		return ESoundSFX.Game_Lights_Base_On;
 	}
 
 	public virtual ESoundSFX GetLightsOffSound()
 	{
-		return default(ESoundSFX);
+		return ESoundSFX.Game_Lights_Base_Off;
 	}
 
 	public virtual ESoundSFX GetEmergencyMeetingSound()
 	{
-		return default(ESoundSFX);
+		return ESoundSFX.Game_EmergencyMeeting_Base;
 	}
 
 	public virtual ESoundSFX GetEmergencySoundLoop()
 	{
-		return default(ESoundSFX);
+		return ESoundSFX.Game_EmergencyLoop_Base;
 	}
 }

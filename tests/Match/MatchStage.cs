@@ -17,7 +17,7 @@ namespace Tests.Match
     /// <summary>
     /// The program from the start up to the lobby of a room on GooseChapel, made by the menu's Create Game (Enter),
     /// played by a player's input (the input queue, as HOST_INPUT's lines are); the lines the run logs are kept, and
-    /// the exceptions logged from the lobby on.
+    /// the exceptions logged.
     /// Disposing it leaves the room and the scene, as the other match test does.
     /// </summary>
     sealed class MatchStage : IDisposable
@@ -38,14 +38,13 @@ namespace Tests.Match
             EngineLoop.RealTime = false;
             Press("<Keyboard>/enter");
             Assert.True(RunUntil(() => GameManager.Instance != null && GameManager.Instance.IsInLobby(), 60));
-            // The match's errors count; the start-up's are the start's tests' to judge.
-            Errors.Clear();
         }
 
         void OnLog(string text, string stack, LogType type)
         {
             Log.Add(text);
-            if (type == LogType.Exception) Errors.Add(text + "\n" + stack);
+            // The start-up's own (MainManager.GGDInitCalls, still running) are the start's tests' to judge.
+            if (type == LogType.Exception && !stack.Contains("C_GGDInitCalls")) Errors.Add(text + "\n" + stack);
         }
 
         public int Count(string line) => Log.FindAll(l => l.Contains(line)).Count;
