@@ -44,6 +44,7 @@ namespace Host
             Button create = Button(canvas, "Create Game", new Rect(960, 540, 300, 100));
             create.onClick.AddListener(rooms.StartGame);
             EventSystem(menu, create.gameObject);
+            HookMenuAgain();
         }
 
         public static void Build()
@@ -74,6 +75,9 @@ namespace Host
             GameObject hud = Canvas(Root("HUD"), "HUD Canvas");
             Button start = Button(hud, "Start", StartButton);
             start.onClick.AddListener(chapel.StartGame);
+            Leave(hud, chapel);
+            TaskParts(task, map, hud);
+            PlayerButtons(hud);
             EventSystem(Root("EventSystem"), start.gameObject);
 
             EmergencyPanelHandler emergency = Child<EmergencyPanelHandler>(hud, "Emergency Panel");
@@ -130,6 +134,7 @@ namespace Host
             Set(player, "playerTriggerCollider", trigger);
             Set(player, "transformView", Child<BetterPhotonTransformView>(go, "Transform View"));
             SpawnedPlayerHandler spawned = Child<SpawnedPlayerHandler>(go, "Spawned");
+            spawned.gameObject.AddComponent<BoxCollider2D>();
             spawned.PlayableEntity = player;
             Set(player, "spawnedPlayerHandler", spawned);
             PlayerAnimatedIcons icons = Child<PlayerAnimatedIcons>(go, "Icons");

@@ -9,5 +9,12 @@ namespace Host
         {
             playerBody.gravityScale = 0f;
         }
+
+        /// <summary>The task's object: the bell stands 3.5 units up from the player's start, used from within a unit of it.</summary>
+        public static void Apply(Handlers.GameHandlers.TaskHandlers.TaskObjectHandler bell, BoxCollider2D reach)
+        {
+            bell.transform.position = new Vector3(0f, 3.5f, 0f);
+            reach.size = new Vector2(2f, 2f);
+        }
     }
 }

@@ -1,6 +1,10 @@
+using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.TaskHandlers;
 using Host;
+using Managers;
+using Objects;
 using Managers.GameManagers;
+using Photon.Pun;
 using UnityEngine;
 using Xunit;
 
@@ -38,6 +42,62 @@ namespace Tests.Match
             stage.StartTheGame();
             Assert.Equal(2, stage.Count("[MATCH] The game starts"));
             Assert.Single(stage.Local.GetComponent<EntityTaskComponent>().tasks);
+            Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
+        }
+
+        [Fact]
+        public void TheHudsLeaveButtonLeavesTheRoomForTheMenuWhereEnterMakesANewRoom()
+        {
+            using var stage = new MatchStage();
+            PlayerController first = stage.Local;
+            MatchStage.Press("<Mouse>/leftButton", MatchScene.LeaveButton);
+            Assert.True(MatchStage.RunUntil(() => GameManager.Instance == null && scr_MenuManager.I.currentMenu == 0, 60));
+            Assert.False(PhotonNetwork.InRoom);
+            Assert.Empty(PlayerController.PlayerControllers);
+            Assert.Null(PlayerController.LocalPlayerController);
+            Assert.False(MapManager.InGameScene);
+
+            // Enter (Create Game, selected) makes a new room, where the player spawns again.
+            MatchStage.Press("<Keyboard>/enter");
+            Assert.True(MatchStage.RunUntil(() => GameManager.Instance != null && GameManager.Instance.IsInLobby(), 60));
+            Assert.NotNull(stage.Local);
+            Assert.NotSame(first, stage.Local);
+            Assert.Equal(PhotonNetwork.LocalPlayer.UserId, stage.Local.UserID);
+            stage.StartTheGame();
+            Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
+        }
+
+        [Fact]
+        public void ThePlayerWalksToTheBellUsesItWithTheHudsUseButtonAndAClickOnTheReportDoesTheTask()
+        {
+            using var stage = new MatchStage();
+            stage.StartTheGame();
+            GameTask task = stage.Local.taskComponent.tasks[0];
+            UIButton use = PlayerButtonController.Instance.GetButtonFromKey(PlayerButtonController.USE_BUTTON_NAME);
+            Assert.NotNull(use);
+
+            // Away from the bell the use button is off: a click on it opens nothing.
+            Assert.False(use.Interactable);
+            MatchStage.Press("<Mouse>/leftButton", MatchScene.UseButton);
+            Assert.False(task.taskPanel.isCurrentlyOpen);
+
+            MatchStage.Hold("<Keyboard>/w", 60);
+            Assert.True(use.Interactable);
+            MatchStage.Press("<Mouse>/leftButton", MatchScene.UseButton);
+            Assert.True(task.taskPanel.isCurrentlyOpen);
+            Assert.Same(task.taskPanel, MapManager.Instance.CurrentTaskPanel);
+            Assert.True(MapManager.Instance.IsTaskPanelOpen);
+            Assert.True(task.isInteracting);
+
+            MatchStage.Press("<Mouse>/leftButton", MatchScene.TaskReport);
+            Assert.True(task.IsCompleted);
+            Assert.False(task.taskPanel.isCurrentlyOpen);
+            Assert.False(MapManager.Instance.IsTaskPanelOpen);
+            Assert.Equal(1, stage.Count("completes the task Ring the bell (0 left)"));
+            // Done, the bell is of no more use; the geese (no duck) have won.
+            EngineLoop.RunFrame();
+            Assert.False(use.Interactable);
+            Assert.True(MatchStage.RunUntil(() => stage.Game.Winner == RoleType.Goose, 10));
             Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
         }
     }

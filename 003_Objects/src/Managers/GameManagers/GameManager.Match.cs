@@ -95,6 +95,42 @@ namespace Managers.GameManagers
             GameplayMapManager.Instance.tasksHandler.AssignPlayerTasksMaster();
             foreach (PlayableEntity player in playerEntities)
                 Debug.Log($"[MATCH] {NameOf(player.UserID)} has {player.GetComponent<EntityTaskComponent>().tasks.Count} task(s)");
+            ConnectLocalTasks();
+        }
+
+        /// <summary>
+        /// The local player's tasks with an object and a panel can be done: each object, used, opens its task's panel,
+        /// and the task done (its completion callback) counts once.
+        /// </summary>
+        private void ConnectLocalTasks()
+        {
+            if (PlayerController.LocalPlayerController is not PlayerController local) return;
+            foreach (GameTask task in local.taskComponent.tasks)
+            {
+                if (task == null || task.taskObject == null || task.taskPanel == null || task.taskCompletionCallback == null) continue;
+                task.taskPanel.parentTask = task;
+                task.taskObject.AssignTask(task.taskPanel);
+                UnityEngine.Events.UnityAction done = null;
+                done = () =>
+                {
+                    task.taskCompletionCallback.RemoveListener(done);
+                    LocalTaskDone(local, task);
+                };
+                task.taskCompletionCallback.AddListener(done);
+            }
+        }
+
+        /// <summary>
+        /// A local task is done: its object is no longer of use (its panel closes), the HUD's count of the tasks left
+        /// follows, and the match hears it (a side may have won).
+        /// </summary>
+        private void LocalTaskDone(PlayableEntity local, GameTask task)
+        {
+            task.taskObject.UnAssignTask();
+            int left = local.taskComponent.tasks.Count(t => t != null && !t.IsCompleted);
+            local.taskComponent.SetVisualImage(null, left, left == 0);
+            Debug.Log($"[MATCH] {NameOf(local.UserID)} completes the task {task.taskDisplayName} ({left} left)");
+            OnLocalTaskCompletedEvent(task.taskId);
         }
 
         /// <summary>

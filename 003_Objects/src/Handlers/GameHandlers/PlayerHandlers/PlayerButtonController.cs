@@ -264,154 +264,259 @@ namespace Handlers.GameHandlers.PlayerHandlers
             DisableAllButtons();
         }
 
+        /// <summary>The scene's input manager, when the scene has one (the keybinds click the buttons through it).</summary>
+        private InputManager input;
+
+        /// <summary>
+        /// The HUD's use button is registered at its anchor: it lights up while an interactable is in the local player's
+        /// reach, and clicked (or its key pressed) it uses that interactable.
+        /// </summary>
         private void Start()
         {
+            input = InputManager.HasInstance ? InputManager.I : null;
+            if (RegisterButton(USE_BUTTON_NAME, InputManager.EInputAction_GameControls.Use, useAnchor, out UIButton useButton, false))
+            {
+                if (useSprite != null) useButton.Sprite = useSprite;
+                useButton.onClick.AddListener(UseInteractableInReach);
+            }
         }
 
         /// <summary>
-        /// In this class it always sets button to null and returns false. Callers must check the
-        /// return value before using the out parameter.
+        /// Makes a button from the button prefab at the anchor, clicked by the keybind, under the name. A name already
+        /// registered gives false, with the button it names.
         /// </summary>
         public bool RegisterButton(string buttonName, InputManager.EInputAction_GameControls keybind, Transform anchor, out UIButton button, bool interactable = true)
         {
-            button = null;
-            return false;
+            return Register(buttonName, buttonPrefab, keybind, anchor, interactable, out button);
         }
 
-        /// <summary>
-        /// Always returns false with a null cooldownButton in this class.
-        /// </summary>
+        /// <summary>A cooldown button (its cooldown maxCooldown); with interactableOverride, it is usable as interactable says whatever its cooldown.</summary>
         public bool RegisterCooldownButton(string buttonName, InputManager.EInputAction_GameControls keybind, Transform anchor, float maxCooldown, out UICooldownButton cooldownButton, bool interactableOverride = false, bool interactable = true)
         {
-            cooldownButton = null;
-            return false;
+            if (!Register(buttonName, cooldownButtonPrefab, keybind, anchor, interactable, out cooldownButton))
+                return false;
+            cooldownButton.DefaultCooldown = maxCooldown;
+            if (interactableOverride)
+                cooldownButton.ForceInteractable(interactable);
+            return true;
         }
 
-        /// <summary>
-        /// Always returns false with a null cooldownButton in this class.
-        /// </summary>
         public bool RegisterCounterCooldownButton(string buttonName, InputManager.EInputAction_GameControls keybind, Transform anchor, float maxCooldown, out UICounterCooldownButton cooldownButton, bool interactableOverride = false, bool interactable = true)
         {
-            cooldownButton = null;
-            return false;
+            if (!Register(buttonName, cooldownCounterButtonPrefab, keybind, anchor, interactable, out cooldownButton))
+                return false;
+            cooldownButton.DefaultCooldown = maxCooldown;
+            if (interactableOverride)
+                cooldownButton.ForceInteractable(interactable);
+            return true;
         }
 
-        /// <summary>
-        /// Always returns false with a null gaugeButton in this class.
-        /// </summary>
         public bool RegisterGaugeButton(string buttonName, InputManager.EInputAction_GameControls keybind, Transform anchor, out UIGaugeButton gaugeButton, bool interactable = true)
         {
-            gaugeButton = null;
-            return false;
+            return Register(buttonName, gaugeButtonPrefab, keybind, anchor, interactable, out gaugeButton);
         }
 
-        /// <summary>
-        /// Always returns false with a null counterButton in this class.
-        /// </summary>
+        /// <summary>A counter button starting at startingCount.</summary>
         public bool RegisterCounterButton(string buttonName, InputManager.EInputAction_GameControls keybind, Transform anchor, int startingCount, out UICounterButton counterButton, bool interactableOverride = false, bool interactable = true)
         {
-            counterButton = null;
-            return false;
+            if (!Register(buttonName, counterButtonPrefab, keybind, anchor, interactable, out counterButton))
+                return false;
+            counterButton.SetInteractableOverride(interactableOverride);
+            counterButton.SetCount(startingCount);
+            return true;
         }
 
-        /// <summary>
-        /// Always returns false with a null chargeButton in this class, whatever charge limits are
-        /// passed.
-        /// </summary>
+        /// <summary>A charge button starting at startingCount, with its charge's limits and rates.</summary>
         public bool RegisterChargeButton(string buttonName, InputManager.EInputAction_GameControls keybind, Transform anchor, int startingCount, int maxCharge, int minCharge, int minInteractableCharge, float increaseChargeRate, float decreaseChargeRate, out UIChargeButton chargeButton, bool interactableOverride = false, bool interactable = true)
         {
-            chargeButton = null;
-            return false;
+            if (!Register(buttonName, chargeButtonPrefab, keybind, anchor, interactable, out chargeButton))
+                return false;
+            chargeButton.SetMaxCharge(maxCharge);
+            chargeButton.SetMinCharge(minCharge);
+            chargeButton.SetMinInteractableCharge(minInteractableCharge);
+            chargeButton.SetIncreaseChargeRate(increaseChargeRate);
+            chargeButton.SetDecreaseChargeRate(decreaseChargeRate);
+            chargeButton.SetInteractableOverride(interactableOverride);
+            chargeButton.SetCount(startingCount);
+            return true;
+        }
+
+        private bool Register<T>(string buttonName, GameObject prefab, InputManager.EInputAction_GameControls keybind, Transform anchor, bool interactable, out T button) where T : UIButton
+        {
+            if (RegisteredButtons.TryGetValue(buttonName, out UIButton registered))
+            {
+                button = registered as T;
+                return false;
+            }
+            GameObject obj = Instantiate(prefab);
+            obj.name = buttonName;
+            MoveButtonToAnchor(anchor, obj);
+            obj.SetActive(true);
+            button = obj.GetComponent<T>();
+            button.keybind = keybind;
+            button.Interactable = interactable && !disableButtons;
+            RegisteredButtons.Add(buttonName, button);
+            return true;
         }
 
         private static void MoveButtonToAnchor(Transform anchor, GameObject obj)
         {
+            obj.transform.SetParent(anchor, false);
+            obj.transform.localPosition = Vector3.zero;
         }
 
         public void DeleteButton(string buttonName)
         {
+            if (RegisteredButtons.TryGetValue(buttonName, out UIButton button))
+                DeleteButton(button);
         }
 
         private void DeleteButton(UIButton button)
         {
+            foreach (KeyValuePair<string, UIButton> registered in new List<KeyValuePair<string, UIButton>>(RegisteredButtons))
+                if (registered.Value == button)
+                    RegisteredButtons.Remove(registered.Key);
+            if (button != null)
+                Destroy(button.gameObject);
         }
 
-        /// <summary>
-        /// Always false here, even for names that are in RegisteredButtons.
-        /// </summary>
         public bool HasButton(string buttonName)
         {
-            return false;
+            return RegisteredButtons.ContainsKey(buttonName);
         }
 
+        /// <summary>The use button lights up while something is in reach; a button's key pressed clicks it.</summary>
         private void Update()
         {
+            if (RegisteredButtons.TryGetValue(USE_BUTTON_NAME, out UIButton useButton))
+                useButton.Interactable = !disableButtons && InteractableInReach(out _) != null;
+            if (input == null)
+                return;
+            foreach (UIButton button in new List<UIButton>(RegisteredButtons.Values))
+                if (button != null && button.keybind != InputManager.EInputAction_GameControls.None && input.IsKeyDown(button.keybind))
+                    ClickButton(button);
         }
 
         public void SetObjectActive(bool active)
         {
+            gameObject.SetActive(active);
         }
 
         public void EnableAllButtons(bool changeVisibility = false)
         {
+            foreach (UIButton button in RegisteredButtons.Values)
+            {
+                button.Interactable = true;
+                if (changeVisibility)
+                    button.Visible = true;
+            }
         }
 
         public void DisableAllButtons()
         {
+            DisableAllButtons(new string[0]);
         }
         /// <summary>
         /// Overload that takes the names to leave untouched.
         /// </summary>
         public void DisableAllButtons(string[] ignoreButtons)
         {
+            foreach (KeyValuePair<string, UIButton> button in RegisteredButtons)
+                if (System.Array.IndexOf(ignoreButtons, button.Key) < 0)
+                    button.Value.Interactable = false;
         }
 
         public void DeleteAllButtons()
         {
+            foreach (UIButton button in new List<UIButton>(RegisteredButtons.Values))
+                DeleteButton(button);
         }
 
         public void JoystickPreferred(bool joystickPreffered)
         {
+            if (joystick != null)
+                joystick.gameObject.SetActive(joystickPreffered);
         }
 
-        /// <summary>
-        /// Always returns null here. Callers must handle a null text.
-        /// </summary>
+        /// <summary>A HUD text from its prefab at the anchor, under the name (the one registered, if the name is).</summary>
         public TMP_Text RegisterHUDText(string HUDTextName, Transform anchor)
         {
-            return null;
+            if (registeredHUDText.TryGetValue(HUDTextName, out TMP_Text registered))
+                return registered;
+            GameObject obj = Instantiate(HUDTextPrefab);
+            obj.name = HUDTextName;
+            MoveButtonToAnchor(anchor, obj);
+            obj.SetActive(true);
+            TMP_Text text = obj.GetComponentInChildren<TMP_Text>(true);
+            registeredHUDText.Add(HUDTextName, text);
+            return text;
         }
 
         public void DeleteHUDText(string HUDTextName)
         {
+            if (!registeredHUDText.TryGetValue(HUDTextName, out TMP_Text text))
+                return;
+            registeredHUDText.Remove(HUDTextName);
+            if (text != null)
+                Destroy(text.gameObject);
         }
 
+        /// <summary>Shows the counter of the kind, counting (the one running before stops).</summary>
         public void LaunchCounter(CounterType type)
         {
+            StopCounter();
+            EnableCounterText(true);
+            counterCoroutine = StartCoroutine(type switch
+            {
+                CounterType.CrowHuntCounter => C_CounterCrowHunt(),
+                CounterType.ZoneCounter => C_CounterZoneTimer(),
+                CounterType.DownedCounter => C_CounterDownedTimer(),
+                _ => C_CounterRespawn()
+            });
         }
 
         public void StopCounter()
         {
+            if (counterCoroutine != null)
+                StopCoroutine(counterCoroutine);
+            counterCoroutine = null;
+            StopCounterTextEffect();
+            ResetCounter();
+            EnableCounterText(false);
         }
 
         private void ResetCounter()
         {
+            lastCounterValue = 0;
+            if (counterText != null)
+                counterText.text = string.Empty;
         }
 
         private void EnableCounterText(bool show)
         {
+            if (counterCanvas != null)
+                counterCanvas.alpha = show ? 1f : 0f;
         }
 
+        /// <summary>The counter's text bounces once (a new value).</summary>
         private void PlayCountEffect()
         {
+            StopCounterTextEffect();
+            counterEffectCoroutine = StartCoroutine(C_CounterTextEffect_Bounce());
         }
 
         private void StopCounterTextEffect()
         {
+            if (counterEffectCoroutine != null)
+                StopCoroutine(counterEffectCoroutine);
+            counterEffectCoroutine = null;
+            if (counterText != null)
+                counterText.transform.localScale = Vector3.one;
         }
 
         /// <summary>
-        /// Each counter coroutine ends at once, before its first frame.
+        /// The counters of a crow hunt, a zone, a respawn and a downed player: the game modes that have them hand the
+        /// values in; none runs in this class's matches.
         /// </summary>
         private IEnumerator C_CounterCrowHunt()
         {
@@ -433,36 +538,73 @@ namespace Handlers.GameHandlers.PlayerHandlers
             yield break;
         }
 
+        /// <summary>The counter's text grows from its start value by the bounce scale and back, over the bounce's duration, along its curve.</summary>
         private IEnumerator C_CounterTextEffect_Bounce()
         {
-            yield break;
+            for (float time = 0f; time < counterEffect_bounceDuration; time += Time.deltaTime)
+            {
+                float curve = counterEffect_bounceCurve != null ? counterEffect_bounceCurve.Evaluate(time / counterEffect_bounceDuration) : 0f;
+                counterText.transform.localScale = Vector3.one * (counterEffect_bounceValueStart + curve * counterEffect_bounceScale);
+                yield return null;
+            }
+            counterText.transform.localScale = Vector3.one;
+            counterEffectCoroutine = null;
         }
 
-        /// <summary>
-        /// The lookup helpers below always return null here, so callers need a null check.
-        /// </summary>
+        /// <summary>The registered button on the role button's object; null when none is.</summary>
         public UIButton GetButtonFromRoleButton(RoleButton roleButton)
         {
+            foreach (UIButton button in RegisteredButtons.Values)
+                if (roleButton != null && button.gameObject == roleButton.gameObject)
+                    return button;
             return null;
         }
 
+        /// <summary>Clicks the button as the player would: only while buttons are on and it is usable.</summary>
         public void ClickButton(UIButton button)
         {
+            if (button != null && !disableButtons && button.Interactable)
+                button.GetButton().onClick.Invoke();
         }
 
         public UIButton GetButtonFromKey(string key)
         {
-            return null;
+            return RegisteredButtons.TryGetValue(key, out UIButton button) ? button : null;
         }
 
         public UIButton GetButtonFromAnchor(Transform anchor)
         {
+            foreach (UIButton button in RegisteredButtons.Values)
+                if (button.transform.parent == anchor)
+                    return button;
             return null;
         }
 
         public UIButton GetButtonFromKeybind(InputManager.EInputAction_GameControls keybind)
         {
+            foreach (UIButton button in RegisteredButtons.Values)
+                if (button.keybind == keybind)
+                    return button;
             return null;
+        }
+
+        /// <summary>The usable interactable whose proximity holds the local player (the zone it is in), if any.</summary>
+        private APIs.DragAndDrop.Interactable InteractableInReach(out ProximityHandlers.Proximity proximity)
+        {
+            proximity = null;
+            if (InteractablesDisabled || APIs.DragAndDrop.Interactable.disableAllInteractables)
+                return null;
+            foreach (APIs.DragAndDrop.Interactable interactable in FindObjectsOfType<APIs.DragAndDrop.Interactable>())
+                if (interactable.interactable && interactable.TryGetCurrentProximity(out proximity))
+                    return interactable;
+            return null;
+        }
+
+        /// <summary>The use button's click: the interactable in reach is used (its proximity's action).</summary>
+        private void UseInteractableInReach()
+        {
+            if (InteractableInReach(out ProximityHandlers.Proximity proximity) is APIs.DragAndDrop.Interactable interactable)
+                proximity.Action(interactable, proximity);
         }
 
     }

@@ -185,7 +185,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
             {
                 // When the local controller leaves, another locally authorised controller in the
                 // scene takes its place, or null if there is none.
-                LocalPlayerController = UnityEngine.Object.FindObjectsOfType<PlayerController>().FirstOrDefault(x => x.IsLocallyAuthorised());
+                LocalPlayerController = UnityEngine.Object.FindObjectsOfType<PlayerController>().FirstOrDefault(x => x != this && x.IsLocallyAuthorised());
             }
         }
 

@@ -6,8 +6,8 @@ using UnityEngine;
 namespace Handlers.GameHandlers.TaskHandlers
 {
     /// <summary>
-    /// Connects a world object to its task: it finds the object's Interactable and gives a position
-    /// for other systems to use.
+    /// Connects a world object to its task: it finds the object's Interactable, opens the assigned
+    /// task's panel when used, and gives a position for other systems to use.
     /// </summary>
     public class TaskObjectHandler : MonoBehaviour
     {
@@ -51,13 +51,36 @@ namespace Handlers.GameHandlers.TaskHandlers
             }
         }
         
+        /// <summary>
+        /// The object's task is the player's: its interactable is on, and using it (its onClick) opens the task's
+        /// panel. An object assigned again drops its last panel first.
+        /// </summary>
         public void AssignTask(TaskPanelHandler taskPanel)
         {
+            if (interactable == null)
+                GetTaskInteractable();
+            UnAssignTask();
+            assignedPanel = taskPanel;
+            interactable.interactable = true;
+            interactable.onClick.AddListener(OpenAssignedPanel);
         }
 
+        /// <summary>The object's task is no longer the player's: its interactable is off and its panel, if open, closes.</summary>
         public void UnAssignTask()
         {
+            if (interactable == null || assignedPanel == null)
+                return;
+            interactable.onClick.RemoveListener(OpenAssignedPanel);
+            interactable.interactable = false;
+            if (MapManager.Instance != null && MapManager.Instance.CurrentTaskPanel == assignedPanel)
+                MapManager.Instance.CloseTaskPanelInstantly(assignedPanel);
+            assignedPanel = null;
         }
+
+        /// <summary>The panel of the task assigned to the object (none while unassigned).</summary>
+        private TaskPanelHandler assignedPanel;
+
+        private void OpenAssignedPanel() => MapManager.Instance.OpenTaskPanel(assignedPanel);
 
         public Vector3 TaskPosition() => transform.position;
         public bool UseProximityPosition => useProximityPosition;
