@@ -109,6 +109,7 @@ namespace Host
             chapel?.votingPanelHandler = voting;
 
             BuildVision(chapel, hud, spawner);
+            BuildSocialActions();
             StartSettings.Apply(gameManager, emergency);
         }
 
