@@ -28,7 +28,8 @@ public partial class PaintMask_Handler
         width = Mathf.Max(1, Mathf.RoundToInt(_maskRectTransform.rect.width));
         height = Mathf.Max(1, Mathf.RoundToInt(_maskRectTransform.rect.height));
         maskTexture = new Texture2D(width, height);
-        maskedPixels = new Color32[width * height];
+        // Painting reveals a clear mask; inverse painting erases a full one.
+        maskedPixels = SetupMaskPixels(_inversePainting ? Color.white : Color.clear, maskTexture);
         maskImage.texture = maskTexture;
         lastPaintPos = null;
         isInit = true;

@@ -63,11 +63,31 @@ public partial class PaintMask_Handler : MonoBehaviour
         bool _inversePainting = false,
         float _delayBetweenPainting = -1f) { yield break; }
 
-    private Color32[] SetupMaskPixels(Color _pixelsColor, Texture2D _maskTexture) { return null; }
+    /// <summary>The mask's pixels, each of the colour, put on the texture.</summary>
+    private Color32[] SetupMaskPixels(Color _pixelsColor, Texture2D _maskTexture)
+    {
+        Color32[] _pixels = new Color32[_maskTexture.width * _maskTexture.height];
+        Color32 _color = _pixelsColor;
+        for (int i = 0; i < _pixels.Length; i++) _pixels[i] = _color;
+        _maskTexture.SetPixels32(_pixels);
+        _maskTexture.Apply();
+        return _pixels;
+    }
 
     private Color32[] SetupMaskPixelsWithAVisual(Color _intersectColor, Color _notIntersectColor, RectTransform _visualRect, Image _visualImage, Texture2D _maskTexture) { return null; }
 
-    private void UnloadHandler() {}
+    private void UnloadHandler()
+    {
+        if (maskTexture != null)
+        {
+            if (maskImage != null && maskImage.texture == maskTexture) maskImage.texture = null;
+            Destroy(maskTexture);
+        }
+        maskTexture = null;
+        maskedPixels = null;
+        lastPaintPos = null;
+        isInit = false;
+    }
 
     /// <summary>
     /// Both disable and destroy release the handler so textures are freed on either path.
@@ -78,7 +98,27 @@ public partial class PaintMask_Handler : MonoBehaviour
     /// <summary>
     /// Null position passes through to the line method, which can then end the current stroke.
     /// </summary>
-    public bool Paint(in Vector2? _paintLocalPos) { return false; }
+    public bool Paint(in Vector2? _paintLocalPos)
+    {
+        if (!isInit) return false;
+        if (paintMethod == PaintMethod.DotByDot && _paintLocalPos == null) return false;
+        // Painting is spaced by the delay (none when it is zero or less).
+        if (_paintLocalPos != null && delayBetweenPainting > 0f && Time.time - lastPaintTime < delayBetweenPainting) return false;
+
+        bool _changed = paintMethod == PaintMethod.DotByDot
+            ? Internal_PaintDotByDot(_paintLocalPos.Value)
+            : Internal_PaintLineByLine(_paintLocalPos);
+        if (_paintLocalPos == null) return _changed;
+
+        lastPaintTime = Time.time;
+        if (_changed)
+        {
+            maskTexture.SetPixels32(maskedPixels);
+            maskTexture.Apply();
+            onPaint?.Invoke();
+        }
+        return _changed;
+    }
 
     /// <summary>
     /// Clearing the last point makes the next stroke start fresh instead of drawing a line from the
@@ -86,20 +126,97 @@ public partial class PaintMask_Handler : MonoBehaviour
     /// </summary>
     public void StopPaint() { lastPaintPos = null; }
 
-    private bool Internal_PaintDotByDot(Vector2 _paintLocalPos) { return false; }
+    /// <summary>Paints the pen's shape around the point (in the mask rect's local space).</summary>
+    private bool Internal_PaintDotByDot(Vector2 _paintLocalPos)
+    {
+        Rect _rect = maskRectTransform.rect;
+        float _scaleX = width / Mathf.Max(1f, _rect.width), _scaleY = height / Mathf.Max(1f, _rect.height);
+        float _centerX = (_paintLocalPos.x - _rect.xMin) * _scaleX, _centerY = (_paintLocalPos.y - _rect.yMin) * _scaleY;
+        float _halfWidth = (penShape == PenShape.Circle ? penRadius : penWidth / 2f) * _scaleX;
+        float _halfHeight = (penShape == PenShape.Circle ? penRadius : penHeight / 2f) * _scaleY;
 
-    private bool Internal_PaintLineByLine(Vector2? _paintLocalEndPos) { return false; }
+        bool _changed = false;
+        int _minX = Mathf.Max(0, Mathf.FloorToInt(_centerX - _halfWidth)), _maxX = Mathf.Min(width - 1, Mathf.CeilToInt(_centerX + _halfWidth));
+        int _minY = Mathf.Max(0, Mathf.FloorToInt(_centerY - _halfHeight)), _maxY = Mathf.Min(height - 1, Mathf.CeilToInt(_centerY + _halfHeight));
+        for (int y = _minY; y <= _maxY; y++)
+        {
+            for (int x = _minX; x <= _maxX; x++)
+            {
+                if (penShape == PenShape.Circle)
+                {
+                    float _dx = (x + 0.5f - _centerX) / Mathf.Max(0.0001f, _halfWidth), _dy = (y + 0.5f - _centerY) / Mathf.Max(0.0001f, _halfHeight);
+                    if (_dx * _dx + _dy * _dy > 1f) continue;
+                }
+                else if (Mathf.Abs(x + 0.5f - _centerX) > _halfWidth || Mathf.Abs(y + 0.5f - _centerY) > _halfHeight)
+                    continue;
+                _changed |= TryChangePixel(x, y, ref maskedPixels);
+            }
+        }
+        return _changed;
+    }
 
-    private bool TryChangePixel(in int _xPos, in int _yPos, ref Color32[] _pixels) { return false; }
+    /// <summary>Paints the pen along the line from the stroke's last point to this one; null ends the stroke.</summary>
+    private bool Internal_PaintLineByLine(Vector2? _paintLocalEndPos)
+    {
+        if (_paintLocalEndPos == null)
+        {
+            lastPaintPos = null;
+            return false;
+        }
+
+        Vector2 _end = _paintLocalEndPos.Value;
+        Vector2 _start = lastPaintPos ?? _end;
+        lastPaintPos = _end;
+        // Dots half a pen apart cover the line.
+        float _step = Mathf.Max(1f, (penShape == PenShape.Circle ? penRadius : Mathf.Min(penWidth, penHeight) / 2f) / 2f);
+        int _steps = Mathf.Max(1, Mathf.CeilToInt(Vector2.Distance(_start, _end) / _step));
+        bool _changed = false;
+        for (int i = 0; i <= _steps; i++)
+            _changed |= Internal_PaintDotByDot(Vector2.Lerp(_start, _end, i / (float)_steps));
+        return _changed;
+    }
+
+    /// <summary>Paints the pixel (erases it when painting is inverse); false when it is out of the mask or already so.</summary>
+    private bool TryChangePixel(in int _xPos, in int _yPos, ref Color32[] _pixels)
+    {
+        if (_xPos < 0 || _yPos < 0 || _xPos >= width || _yPos >= height) return false;
+        int _index = _yPos * width + _xPos;
+        byte _alpha = isInversePainting ? (byte)0 : (byte)255;
+        if (_pixels[_index].a == _alpha) return false;
+        _pixels[_index] = new Color32(255, 255, 255, _alpha);
+        return true;
+    }
 
     public bool IsInit() { return isInit; }
 
-    public float GetProgression() { return 0; }
+    /// <summary>
+    /// How much of the mask is painted (erased, when painting is inverse), from 0 to 1, counted over the share of
+    /// its pixels that the accuracy (percent) samples.
+    /// </summary>
+    public float GetProgression()
+    {
+        if (!isInit || maskedPixels == null || maskedPixels.Length == 0) return 0f;
+        int _every = Mathf.Max(1, Mathf.RoundToInt(100f / Mathf.Clamp(maskPercentAccuracy, 1f, 100f)));
+        byte _alpha = isInversePainting ? (byte)0 : (byte)255;
+        int _sampled = 0, _painted = 0;
+        for (int i = 0; i < maskedPixels.Length; i += _every)
+        {
+            _sampled++;
+            if (maskedPixels[i].a == _alpha) _painted++;
+        }
+        return _painted / (float)_sampled;
+    }
 
     /// <summary>
     /// Accepts an already computed progression to avoid a second scan of the pixels.
     /// </summary>
-    public float GetRealProgression(float? _preComputedProgression = null) { return 0; }
+    public float GetRealProgression(float? _preComputedProgression = null)
+    {
+        float _progression = _preComputedProgression ?? GetProgression();
+        // What the visual had painted from the start doesn't count.
+        if (initialProgressionWithVisual >= 1f) return 1f;
+        return Mathf.Clamp01((_progression - initialProgressionWithVisual) / (1f - initialProgressionWithVisual));
+    }
 
     private Action onPaint;
 

@@ -53,6 +53,19 @@ namespace UnityEngine
             if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color;
         }
 
+        public Color32[] GetPixels32()
+        {
+            var result = new Color32[pixels.Length];
+            for (int i = 0; i < pixels.Length; i++) result[i] = pixels[i];
+            return result;
+        }
+
+        public void SetPixels32(Color32[] colors)
+        {
+            if (colors == null || colors.Length != pixels.Length) throw new ArgumentException("SetPixels32 needs one colour a pixel", nameof(colors));
+            for (int i = 0; i < colors.Length; i++) pixels[i] = colors[i];
+        }
+
         public void Apply() { }
 
         public void Apply(bool updateMipmaps) { }
