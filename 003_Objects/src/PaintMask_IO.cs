@@ -382,8 +382,8 @@ public partial class PaintMask_IO : DraggableTaskPanel, IGamepadCursor, IGamepad
 	
 	/// <summary>
 	/// Progress completion only; in Timer mode this method does nothing and completion comes from
-	/// the counter coroutine calling OnCompleteButtonClick. percentToPaintToComplete is compared
-	/// directly against the handler's progression value, so both must use the same scale.
+	/// the counter coroutine calling OnCompleteButtonClick. The handler's progression (0 to 1) is compared
+	/// as a percentage with percentToPaintToComplete.
 	/// </summary>
 	private void CheckProgression()
 	{
@@ -394,7 +394,7 @@ public partial class PaintMask_IO : DraggableTaskPanel, IGamepadCursor, IGamepad
 			case PaintingCompletion.Progress:
 				gauge.SetProgression(_progression);
 
-				if (autoComplete && _progression >= percentToPaintToComplete)
+				if (autoComplete && _progression * 100f >= percentToPaintToComplete)
 				{
 					OnGoalCompleted();
 				}

@@ -11,7 +11,7 @@ using Object = UnityEngine.Object;
 
 namespace Tests.Rest
 {
-    /// <summary>A picture painted on the paint panel: the mask under the held pointer shows it, and the gauge follows.</summary>
+    /// <summary>A picture painted on the paint panel: the mask under the held pointer shows it, the gauge follows, and the goal completes it.</summary>
     public class PaintMaskTests
     {
         static readonly Vector2 Centre = new Vector2(500f, 500f);
@@ -69,6 +69,9 @@ namespace Tests.Rest
             root.AddComponent<GameManager>();
             root.AddComponent<EventSystem>();
             var panel = Panel(root, inverse);
+            // The painting completes by itself at 5 % painted.
+            Set(panel, "autoComplete", true);
+            Set(panel, "percentToPaintToComplete", 5f);
             var handler = (PaintMask_Handler)Get(panel, "system");
             var mask = (RawImage)Get(panel, "paintMaskImage");
             float painted = inverse ? 0f : 1f;
@@ -87,6 +90,7 @@ namespace Tests.Rest
                 InputQueue.Release("<Mouse>/leftButton");
                 Frames.Wait(0.1f);
                 Assert.Equal(0f, handler.GetProgression());
+                Assert.False((bool)Get(panel, "isTotallyComplete"));
 
                 // Held at the centre, then moved right: the pen's circles there are painted, the corners not.
                 InputQueue.Move("<Mouse>/position", Centre);
@@ -103,6 +107,7 @@ namespace Tests.Rest
                 float progression = handler.GetProgression();
                 Assert.InRange(progression, 2 * 300f / 10000f, 2 * 330f / 10000f);
                 Assert.Equal(progression, ((Image)Get(Get(panel, "gauge"), "fill")).fillAmount, 3);
+                Assert.True((bool)Get(panel, "isTotallyComplete"));
             }
             finally
             {
