@@ -116,7 +116,7 @@ namespace Objects
             [global::Cpp2ILInjected.Address(RVA = "0x68DDA0", Offset = "0x68C9A0", Length = "0x8")]
             get
             {
-                return null;
+                return unlockableName;
             }
         }
         [global::Cpp2ILInjected.Token(Token = "0x17001194")]
@@ -126,7 +126,7 @@ namespace Objects
             [global::Cpp2ILInjected.Address(RVA = "0xBFE1A0", Offset = "0xBFCDA0", Length = "0x91")]
             get
             {
-                return null;
+                return nameSearchTargets ?? new string[0];
             }
         }
         [global::Cpp2ILInjected.Token(Token = "0x17001195")]
@@ -136,7 +136,9 @@ namespace Objects
             [global::Cpp2ILInjected.Address(RVA = "0xBFE0F0", Offset = "0xBFCCF0", Length = "0xA6")]
             get
             {
-                return null;
+                // The comma-separated keywords, read once.
+                return searchKeywords ??= global::System.Linq.Enumerable.ToArray(global::System.Linq.Enumerable.Where(
+                    global::System.Linq.Enumerable.Select((keywords ?? "").Split(','), keyword => keyword.Trim().ToLowerInvariant()), keyword => keyword.Length > 0));
             }
         }
         [global::Cpp2ILInjected.Token(Token = "0x4006B27")]
@@ -149,6 +151,9 @@ namespace Objects
         [global::Cpp2ILInjected.Address(RVA = "0xBFE0D0", Offset = "0xBFCCD0", Length = "0x13")]
         public void SetUnlockableName(string name)
         {
+            // The name is searched by its words.
+            unlockableName = name;
+            nameSearchTargets = (name ?? "").ToLowerInvariant().Split(new[] { ' ' }, global::System.StringSplitOptions.RemoveEmptyEntries);
         }
         [global::Cpp2ILInjected.Token(Token = "0x4006B28")]
         [global::Cpp2ILInjected.FieldOffset(Offset = "0xF0")]
