@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Steamworks;
 using TMPro;
 using UnityEngine;
@@ -1060,22 +1061,40 @@ public partial class InputManager : Singleton<InputManager>
 
     private void CustomizationSelectBuyButtons(InputAction.CallbackContext obj)
     {
-        SetActionPressed(CustomizationPanelOpen(out _));
+        // The gamepad moves to the panel's buy button shown (buy, free, craft-buy or craft).
+        if (!CustomizationPanelOpen(out Handlers.LobbyHandlers.PlayerCustomizationPanelHandler panel) || EventSystem.current == null)
+            return;
+        EventTrigger shown = new[] { panel.buyButton, panel.freeButton, panel.craftBuyButton, panel.craftButton }.FirstOrDefault(button => button != null && button.gameObject.activeInHierarchy);
+        if (shown != null)
+            EventSystem.current.SetSelectedGameObject(shown.gameObject);
     }
 
     private void CustomizationFavouritePressed(InputAction.CallbackContext obj)
     {
-        SetActionPressed(CustomizationPanelOpen(out _));
+        // The tile selected is favourited (or no longer), by its favourite button.
+        if (!CustomizationPanelOpen(out _) || EventSystem.current == null || EventSystem.current.currentSelectedGameObject == null)
+            return;
+        BaseUnlockablePrefabHandler tile = EventSystem.current.currentSelectedGameObject.GetComponentInParent<BaseUnlockablePrefabHandler>();
+        if (tile != null && tile.favouriteButton != null && tile.favouriteButton.gameObject.activeInHierarchy)
+            tile.favouriteButton.onClick.Invoke();
     }
 
     private void CustomizationPetInfoPressed(InputAction.CallbackContext obj)
     {
-        SetActionPressed(CustomizationPanelOpen(out _));
+        // The pet's info panel opens, or closes when open.
+        if (CustomizationPanelOpen(out Handlers.LobbyHandlers.PlayerCustomizationPanelHandler panel) && panel.petInfoPanel != null)
+            panel.petInfoPanel.gameObject.SetActive(!panel.petInfoPanel.gameObject.activeSelf);
     }
 
     private void CustomizationClawPrizesPressed(InputAction.CallbackContext obj)
     {
-        SetActionPressed(CustomizationPanelOpen(out _));
+        // On the claw machines, the machine's prizes open, or close when open.
+        if (!CustomizationPanelOpen(out Handlers.LobbyHandlers.PlayerCustomizationPanelHandler panel) || panel.clawMachinePanel == null || !panel.clawMachinePanel.gameObject.activeInHierarchy || panel.clawMachinePrizePanel == null)
+            return;
+        if (panel.clawMachinePrizePanel.gameObject.activeInHierarchy)
+            panel.clawMachinePrizePanel.ClosePanel();
+        else
+            panel.clawMachinePrizePanel.OpenPanel();
     }
 
     private void CustomizationClawPullFirstButtonPressed(InputAction.CallbackContext obj)

@@ -69,6 +69,8 @@ namespace Handlers.LobbyHandlers {
             EnableTab(value);
             if (!value)
                 return;
+            if (playSound)
+                SoundManager.Ins.PlayOneShot(ESoundUI.Click, true);
             ShowOrHideEmptySubtabs();
             CustomizationTabHandler selected = !string.IsNullOrEmpty(specificSubtab) ? GetSubTab(specificSubtab) : null;
             selected ??= subTabs.Values.Where(tab => tab.gameObject.activeSelf).OrderBy(tab => tab.subIndex).FirstOrDefault();
