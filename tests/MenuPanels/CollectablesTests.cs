@@ -3,6 +3,7 @@ using System.Linq;
 using Handlers.LobbyHandlers;
 using Objects;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.MenuPanels
@@ -100,6 +101,33 @@ namespace Tests.MenuPanels
                 Assert.False(preset.IsSlotAvailable());
             }
             finally { PlayerCustomizationPanelHandler.EquippedUnlockables.Clear(); }
+        }
+
+        [Fact]
+        public void AnEventFilterPickedTakesItsSelectedColoursAndCanBeTakenOffAndAFreedOneNoLongerAnswers()
+        {
+            var option = UIParts.Prefab<EventOptionHandler>("event");
+            option.toggle = option.gameObject.AddComponent<Toggle>();
+            option.nameKey = "Halloween";
+            option.fillSelectedColor = Color.yellow;
+            option.fillDeslectedColor = Color.grey;
+            option.textSelectedColor = Color.black;
+            option.textDeselectedColor = Color.white;
+            option.gameObject.SetActive(true);
+            option.ResetTranslation();
+            Assert.Equal("Halloween", option.keyText.text);
+
+            option.toggle.isOn = true;
+            Assert.Equal(Color.yellow, option.fillImage.color);
+            Assert.Equal(Color.black, option.keyText.color);
+            Assert.True(option.removeLabel.activeSelf);
+            option.toggle.isOn = false;
+            Assert.Equal(Color.grey, option.fillImage.color);
+            Assert.False(option.removeLabel.activeSelf);
+
+            option.ClearListeners();
+            option.toggle.isOn = true;
+            Assert.False(option.removeLabel.activeSelf);
         }
 
         [Fact]
