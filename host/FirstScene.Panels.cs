@@ -67,9 +67,12 @@ namespace Host
             Prefab(settings, 0);
             foreach (ClientSettings.ClientSettingsTab tab in tabs)
                 Prefab(tab.tabHandler, 1);
-            // The buttons' colours, and each dropdown's options (the mic's bit rates and frame durations among them).
+            // The buttons' colours, the sliders' gamepad handling, and each dropdown's options (the mic's bit rates and frame durations among them).
             foreach (ModularUIButtonHandler button in settings.GetComponentsInChildren<ModularUIButtonHandler>(true))
                 button.colorLibrary = StartSettings.ButtonColors;
+            // The sliders (volumes, mic) step with the gamepad's d-pad once selected.
+            foreach (Slider slider in settings.GetComponentsInChildren<Slider>(true))
+                slider.gameObject.AddComponent<SliderGamepadHandler>();
             foreach (TMPro.TMP_Dropdown dropdown in settings.GetComponentsInChildren<TMPro.TMP_Dropdown>(true))
                 if (dropdown.options.Count == 0)
                     dropdown.options = StartSettings.DropdownOptions.Select(option => new TMPro.TMP_Dropdown.OptionData(option)).ToList();
