@@ -90,6 +90,34 @@ namespace Tests.MenuPanels
         }
 
         [Fact]
+        public void AHelpValueFollowsItsSettingsMaybeToggleAndHiddenStopsFollowing()
+        {
+            var toggle = UIParts.Prefab<MaybeToggleSettingValueHandler>("jester setting");
+            toggle.gameObject.AddComponent<SettingObjectHandler>().id = "Jester";
+            toggle.isUpcoming = true;
+            toggle.gameObject.SetActive(true);
+            var help = UIParts.Prefab<HelpValueHandler>("jester help");
+            help.settingId = "Jester";
+            help.gameObject.SetActive(true);
+            EngineLoop.RunFrame();
+            help.Initialize();
+            var questionMark = (UnityEngine.UI.Image)Fields.Get(help, "maybeQuestionMark");
+            Assert.Equal(0, help.GetValue());
+
+            toggle.button.onClick.Invoke();
+            toggle.button.onClick.Invoke();
+            Frames.Wait(0.1f);
+            Assert.Equal((int)MaybeToggleSettingValueHandler.MaybeState.Maybe, help.GetValue());
+            Assert.True(questionMark.gameObject.activeSelf);
+
+            help.Hide();
+            Assert.False(help.gameObject.activeSelf);
+            Assert.False(questionMark.gameObject.activeSelf);
+            help.Show();
+            Assert.True(questionMark.gameObject.activeSelf);
+        }
+
+        [Fact]
         public void AMaybeToggleGoesRoundNoYesAndMaybeForAnUpcomingRoleAndSendsEachClick()
         {
             var toggle = UIParts.Prefab<MaybeToggleSettingValueHandler>("role");
