@@ -65,6 +65,8 @@ namespace Objects.PlayerRoles.Classic
             eatButton.OnClick.AddListener(OnEatClick);
             eatButton.ActivateCoolDown(10);
             eatButton.ChangeCooldown(10);
+            // The copy of the template is clickable once its cooldown is over.
+            eatButton.Interactivity = true;
         }
 
         public void ReactivateKillButton(bool enable)
