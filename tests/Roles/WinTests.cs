@@ -1,6 +1,8 @@
 using System.Linq;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
+using Handlers.GameHandlers.TaskHandlers;
+using Objects;
 using Managers.GameManagers;
 using Objects.PlayerRoles;
 using Objects.PlayerRoles.Classic;
@@ -9,8 +11,8 @@ using Xunit;
 
 namespace Tests.Roles
 {
-    /// <summary>A neutral's own win ends the match it is dealt in, with its role as the winner.</summary>
-    public class NeutralWinTests
+    /// <summary>The match's end: a neutral's own win (its role is the winner), and the geese's win by tasks.</summary>
+    public class WinTests
     {
         static RoleStage Match(string room, int others, out NetGameManager net)
         {
@@ -106,6 +108,35 @@ namespace Tests.Roles
             stage.Players[1].Player.CmdCheckMurder(stage.Players[2].Player);
             Assert.Equal(RoleType.Vulture, stage.Game.Winner);
             Assert.True(stage.Errors.Count == 0, string.Join("\n\n", stage.Errors));
+        }
+
+        [Fact]
+        public void TheGeeseWinOnceEveryGooseHasDoneAllItsTasksWhileADuckLives()
+        {
+            using var stage = Match("tasks-room", 2, out _);
+            stage.Deal<Duck>(stage.Local, RoleType.Duck);
+            stage.Deal<Goose>(stage.Players[1], RoleType.Goose);
+            stage.Deal<Goose>(stage.Players[2], RoleType.Goose);
+            EngineLoop.RunFrame();
+            // The tasks the map hands the geese, one each.
+            GameTask Task(PlayerController goose)
+            {
+                var task = new GameObject("task").AddComponent<GameTask>();
+                task.SetPlayerAuthority(goose);
+                goose.gameObject.AddComponent<EntityTaskComponent>().tasks.Add(task);
+                return task;
+            }
+            var first = Task(stage.Players[1]);
+            var second = Task(stage.Players[2]);
+
+            first.OnComplete(false);
+            stage.Game.OnLocalTaskCompletedEvent(first.taskId);
+            Assert.Equal(RoleType.None, stage.Game.Winner);
+
+            second.OnComplete(false);
+            stage.Game.OnLocalTaskCompletedEvent(second.taskId);
+            Assert.Equal(RoleType.Goose, stage.Game.Winner);
+            Assert.Empty(stage.Errors);
         }
     }
 }
