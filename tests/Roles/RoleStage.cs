@@ -84,6 +84,21 @@ namespace Tests.Roles
             for (int i = 0; i < x.Length; i++) Players[i].transform.position = new Vector3(x[i], 0, 0);
         }
 
+        /// <summary>A body lying at x, as the body prefab holds it (its colliders, renderers and view), on the scene's overhead map.</summary>
+        public BodyHandler Body(float x)
+        {
+            if (OverheadMapHandler.Instance == null) Keep(new GameObject("overhead map")).AddComponent<OverheadMapHandler>();
+            var go = Keep(new GameObject("body"));
+            go.SetActive(false);
+            var body = go.AddComponent<BodyHandler>();
+            go.AddComponent<PhotonView>();
+            Parts.Fill(body);
+            Parts.Child(body, "hit box").AddComponent<BoxCollider2D>();
+            go.transform.position = new Vector3(x, 0, 0);
+            go.SetActive(true);
+            return body;
+        }
+
         T Keep<T>(T obj) where T : Object { objects.Add(obj); return obj; }
 
         PlayerController Spawn(Player owner)

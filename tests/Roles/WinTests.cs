@@ -66,37 +66,22 @@ namespace Tests.Roles
             stage.Deal<Goose>(stage.Players[3], RoleType.Goose);
             EngineLoop.RunFrame();
             var eat = (UICooldownButton)Fields.Get(vulture, "eatButton");
-            // The scene's overhead map, which the bodies are drawn on.
-            new GameObject("overhead map").AddComponent<OverheadMapHandler>();
-            BodyHandler Body(float x)
-            {
-                // As the body prefab holds it: its colliders, renderers and view.
-                var go = new GameObject("body");
-                go.SetActive(false);
-                var body = go.AddComponent<BodyHandler>();
-                go.AddComponent<Photon.Pun.PhotonView>();
-                Parts.Fill(body);
-                Parts.Child(body, "hit box").AddComponent<BoxCollider2D>();
-                go.transform.position = new Vector3(x, 0, 0);
-                go.SetActive(true);
-                return body;
-            }
             stage.Place(0, 20, 30, 40);
 
-            var far = Body(3);
+            var far = stage.Body(3);
             RoleStage.Press(eat);
             Assert.False(far.IsConsumed());
             Assert.Equal(0, vulture.ReturnBodiesEatenCount());
 
             for (int eaten = 1; eaten <= Vulture.BodiesToWin; eaten++)
             {
-                var near = Body(0.5f);
+                var near = stage.Body(0.5f);
                 Assert.True(eat.IsReady);
                 RoleStage.Press(eat);
                 Assert.True(near.IsConsumed(), string.Join("\n", stage.Errors));
                 Assert.Equal(eaten, vulture.ReturnBodiesEatenCount());
                 // While the button cools down, a second body in reach stays.
-                var next = Body(0.5f);
+                var next = stage.Body(0.5f);
                 RoleStage.Press(eat);
                 Assert.False(next.IsConsumed());
                 Object.DestroyImmediate(next.gameObject);
