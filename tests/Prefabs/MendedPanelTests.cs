@@ -814,5 +814,42 @@ namespace Tests.Prefabs
             Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void FishingReeledInWithTheSliderKeptInTheZoneTheCatchIsPulledUpAndShownAndTheTaskCompletesReeledOutsideItFails()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<global::Prefabs.UI.Task_Panels.Common.FishingTaskV2_IO>(out var go);
+            Parts.Fill(panel);
+            Set(panel, "fishSprites", new[] { Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), Vector2.zero) });
+            Set(panel, "itemPivots", new Vector2[0]);
+            kit.Rect("rope", go.transform).gameObject.AddComponent<OR_GravityRopesAndCablesController>();
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            var fish = (Image)Get(panel, "fishImage");
+
+            // Reeling with the slider let sink out of the zone: the reel fails after 800 steps out of it.
+            panel.OnReelInStart();
+            Frames.Wait(17f);
+            Assert.False((bool)Get(panel, "isReelingIn"));
+            Assert.Equal(0f, fish.color.a);
+
+            // Space held keeps the slider up in the zone while reeling: 450 steps in it reel the catch in; it is
+            // pulled up to the surface, shown, and the task completes.
+            InputQueue.Press("<Keyboard>/space");
+            panel.OnReelInStart();
+            float waited = 0f;
+            while (!task.IsComplete && waited < 120f)
+            {
+                Frames.Wait(1f);
+                waited += 1f;
+            }
+            InputQueue.Release("<Keyboard>/space");
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            Assert.True(waited > 10f);
+            kit.NoErrors();
+        }
     }
 }

@@ -380,6 +380,8 @@ public class FishingTaskV2_IO : TaskPanel, GamepadTaskHelper.IGamepadTask
 	private void ResetReelIn()
 	{
 		OnReelInFinished();
+		// Reeled in: the catch is pulled up out of the water.
+		FinishReelHook();
 	}
 
 	/// <summary>
@@ -536,7 +538,7 @@ public class FishingTaskV2_IO : TaskPanel, GamepadTaskHelper.IGamepadTask
 		// Raises the hook by 0.1 per call until it reaches y = 0.
 		if (!(hook.rectTransform.anchoredPosition.y >= 0f) && !pullingItemUp)
 		{
-			hookPos.y += 0.1f;
+			hookPos.y = Mathf.Min(hookPos.y + 0.1f, 0f);
 			targetX = 0f;
 			hookPos.x += (targetX - hookPos.x) / 60f;
 			linePos.x = lineImage.rectTransform.anchoredPosition.x;
@@ -549,7 +551,7 @@ public class FishingTaskV2_IO : TaskPanel, GamepadTaskHelper.IGamepadTask
 		linePos.x = 0f;
 		linePos.y = 0f;
 		lineImage.rectTransform.anchoredPosition = linePos;
-		// Exact equality is needed here; a hook that steps past 0 never sets pullingItemUp.
+		// Exact equality is needed here; the steps stop at 0.
 		if (hook.rectTransform.anchoredPosition.y == 0f && !pullingItemUp)
 		{
 			animator.SetBool("reel", value: false);
@@ -578,8 +580,8 @@ public class FishingTaskV2_IO : TaskPanel, GamepadTaskHelper.IGamepadTask
 			pullingItemUp = true;
 		}
 		// Restarts both fades when the item's alpha has barely changed since the start of this
-		// call.
-		if (fishImage.color.a - a2 < 0.009f && pullingItemUp && !failedToReel)
+		// call, unless the item is fully shown.
+		if (fishImage.color.a - a2 < 0.009f && pullingItemUp && !failedToReel && fishImage.color.a < 1f)
 		{
 			waterSplash.color = new Color(waterSplash.color.r, waterSplash.color.g, waterSplash.color.b, 1f);
 			fishImage.color = new Color(fishImage.color.r, fishImage.color.g, fishImage.color.b, 0f);
@@ -592,9 +594,9 @@ public class FishingTaskV2_IO : TaskPanel, GamepadTaskHelper.IGamepadTask
 		{
 			pullingItemUp = false;
 		}
-		// Completion needs the hook exactly at the origin; this restores the scene, then finishes
-		// the task one second later.
-		if (hook.rectTransform.anchoredPosition == Vector2.zero && !pullingItemUp)
+		// Completion needs the hook up at the surface and the item pulled up and fully shown;
+		// this restores the scene, then finishes the task one second later.
+		if (hook.rectTransform.anchoredPosition.y == 0f && pullingItemUp && fishImage.color.a == 1f)
 		{
 			secondaryRodLine.rectTransform.sizeDelta = new Vector2(37f, 2f);
 			lineImage.rectTransform.sizeDelta = new Vector2(2f, 520f);
