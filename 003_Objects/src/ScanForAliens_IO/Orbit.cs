@@ -34,21 +34,40 @@ namespace ScanForAliens_IO
         private Material baseMaterial;
         private Material generatedMaterial;
 
+        /// <summary>
+        /// Draws the orbit's radius and speed from their ranges, and gives the ring its own copy of
+        /// the shared material with that radius and a segment count that grows with it.
+        /// </summary>
         public void PreLoad()
         {
+            currentRadius = radius.GetRandomValue();
+            currentSpeed = speed.GetRandomValue();
+            if (visual == null)
+                return;
+            baseMaterial ??= visual.material;
+            generatedMaterial = baseMaterial != null ? new Material(baseMaterial) : new Material(Shader.Find("UI/Default"));
+            generatedMaterial.SetFloat(CST_SHADER_PARAM_RADIUS, currentRadius / CST_SHADER_DIVIDE);
+            generatedMaterial.SetFloat(CST_SHADER_PARAM_SEGMENTS_COUNT, Mathf.Max(1f, Mathf.Round(currentRadius * CST_SEGMENT_COEFF)));
+            visual.material = generatedMaterial;
         }
 
         public void Show()
         {
+            gameObject.SetActive(true);
+            if (visual != null)
+                visual.enabled = true;
         }
 
         public void Hide()
         {
+            if (visual != null)
+                visual.enabled = false;
+            gameObject.SetActive(false);
         }
 
-        public float GetRadius() => 0f;
+        public float GetRadius() => currentRadius;
 
-        public float GetSpeed() => 0f;
+        public float GetSpeed() => currentSpeed;
     }
 
     /// <summary>

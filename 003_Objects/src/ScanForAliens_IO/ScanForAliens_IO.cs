@@ -69,7 +69,7 @@ namespace ScanForAliens_IO
         private bool isMoving;
         private float startXSinWave;
         private float startSizeSinWave;
-        private float Speed => 0f;
+        private float Speed => cameraSpeed * UIScale;
 
         private Coroutine goalCoroutine;
         private bool isOnGoal;
@@ -93,6 +93,9 @@ namespace ScanForAliens_IO
         protected override void OnEnable()
         {
             base.OnEnable();
+            // The frame's scale on screen, and the screen's width against the 1920 layout.
+            UIScale = mainFrame.lossyScale.x;
+            resolutionScale = Screen.width / 1920f;
             SetupGauge();
             SetupGameBorders();
             
@@ -307,8 +310,18 @@ namespace ScanForAliens_IO
             ComputeInputs();
         }
 
+        /// <summary>
+        /// Once the level is shown, the scan's progress (how near the view is to the planet to
+        /// find) drives the gauge, the sine waves and the signal's sound.
+        /// </summary>
         private void UpdateProgress()
         {
+            if (planetToFind == null || !galaxyRoot.gameObject.activeSelf)
+                return;
+
+            float progress = GetProgress(out isOnGoal);
+            SetGauge(progress, isOnGoal);
+            SetAudio(progress, isOnGoal);
         }
 
         private float GetProgress(out bool _isOnGoal)
@@ -450,8 +463,11 @@ namespace ScanForAliens_IO
 
         #region Gauge
         
+        /// <summary>The gauge starts empty: every segment off.</summary>
         private void SetupGauge()
         {
+            foreach (GameObject segment in gauge)
+                segment.SetActive(false);
         }
 
         private void SetGauge(float _progress, bool _complete)
@@ -704,6 +720,7 @@ namespace ScanForAliens_IO
 			if (activePlanets.IsNot(out List<Planet> __planets))
 				__planets = new List<Planet>();
 			
+			LoadOrbits();
 			LoadOrbitalPlanets(__planets);
 			LoadStandalonePlanets(__planets);
 
