@@ -851,5 +851,70 @@ namespace Tests.Prefabs
             Assert.True(waited > 10f);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void StampDocumentsEachDocumentStampedRightCountsAWrongStampOrOneOffTheBoxesDoesNotAndThreeRightComplete()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<StampDocuments>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            var stamper = kit.Image("stamper", go.transform);
+            var mark = kit.Keep(Frames.Inactive("stamp mark"));
+            mark.AddComponent<RectTransform>();
+            var confirm = kit.Rect("approve box", go.transform, 100, 100);
+            confirm.anchoredPosition = new Vector2(300, 0);
+            var reject = kit.Rect("reject box", go.transform, 100, 100);
+            reject.anchoredPosition = new Vector2(-300, 0);
+            var container = kit.Rect("stamps", go.transform);
+            var sfx = kit.Rect("sfx", go.transform).gameObject.AddComponent<SfxGroup>();
+            Set(panel, "documentPaper", kit.Rect("paper", go.transform).gameObject);
+            Set(panel, "stampObject", stamper.gameObject);
+            Set(panel, "stampPrefab", mark);
+            Set(panel, "stampContainer", container.transform);
+            Set(panel, "stampArea", kit.Rect("stamp area", go.transform, 1000, 1000));
+            Set(panel, "confirmPosition", confirm);
+            Set(panel, "rejectPosition", reject);
+            Set(panel, "rightInfo", Enumerable.Range(0, 3).Select(i => kit.Text("stat" + i, go.transform)).ToArray());
+            Set(panel, "leftInfo", new[] { kit.Text("rule", go.transform) });
+            Set(panel, "feathers", new[] { kit.Image("feathers", go.transform) });
+            Set(panel, "sfx", sfx);
+            Set(panel, "heightRange", new[] { 100, 200 });
+            Set(panel, "weightRange", new[] { 50f, 200f });
+            Set(panel, "ageRange", new[] { 1, 100 });
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            Assert.StartsWith("Feathers must", ((TextMeshProUGUI)((TextMeshProUGUI[])Get(panel, "leftInfo"))[0]).text);
+
+            void Stamp(float x)
+            {
+                InputQueue.Move("<Mouse>/position", Vector2.zero);
+                EngineLoop.Run(1);
+                panel.GrabStamper(stamper.gameObject);
+                InputQueue.Move("<Mouse>/position", new Vector2(x, 0));
+                EngineLoop.Run(1);
+                panel.ReleaseStamper(true);
+            }
+            bool Bad() => ((DocumentComparison)Get(panel, "activeDocument")).BadColor;
+
+            // Stamped off both boxes, nothing is decided; the wrong box counts nothing and the next document comes.
+            Stamp(0);
+            Assert.Equal(0, container.childCount);
+            Stamp(Bad() ? 300 : -300);
+            Assert.Equal(0, (int)Get(panel, "completedCount"));
+            Assert.Equal(1, container.childCount);
+            for (int i = 0; i < 3; i++)
+            {
+                Frames.Wait(1.1f);
+                Assert.Equal(0, container.childCount);
+                Assert.False(task.IsComplete);
+                Stamp(Bad() ? -300 : 300);
+            }
+            Assert.Equal(3, (int)Get(panel, "completedCount"));
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
     }
 }
