@@ -46,6 +46,8 @@ public class AirHockey_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor
         base.Awake();
         aiRigidbody = AIPaddle.GetComponent<Rigidbody2D>();
         puckRigidbody = puck.GetComponent<Rigidbody2D>();
+        // The player's paddle item (Id "Paddle"), which the goal's reset snaps back; the gamepad finds it the same way.
+        paddleItem = System.Array.Find(GetComponentsInChildren<DraggableItem>(true), item => item.Id == "Paddle");
         // Every stuck marker is moved onto the panel centre, so the stuck-zone checks below
         // compare against that point until something moves the markers again.
         for (int i = 0; i < puckStuckPositions.Length; i++)

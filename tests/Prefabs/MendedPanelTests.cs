@@ -916,5 +916,64 @@ namespace Tests.Prefabs
             Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void AirHockeyThePuckShotIntoTheGoalOnTheAIsSideWinsIntoThePlayersOwnGoalItDoesNot()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<AirHockey_IO>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            GameObject Body(string name, float y)
+            {
+                var part = kit.Rect(name, go.transform, 40, 40);
+                part.anchoredPosition = new Vector2(0, y);
+                var body = part.gameObject.AddComponent<Rigidbody2D>();
+                body.gravityScale = 0;
+                part.gameObject.AddComponent<CircleCollider2D>().radius = 20;
+                return part.gameObject;
+            }
+            var puck = Body("puck", 0);
+            var ai = Body("ai paddle", 300);
+            var player = Body("player paddle", -300);
+            var handle = kit.Image("paddle handle", player.transform).gameObject.AddComponent<global::Prefabs.UI.Task_Panels.Common.DraggableTaskPanel.DraggableItem>();
+            Set(handle, "id", "Paddle");
+            var aiGoal = kit.Rect("ai goal", go.transform, 200, 100);
+            aiGoal.anchoredPosition = new Vector2(0, 450);
+            var playerGoal = kit.Rect("player goal", go.transform, 200, 100);
+            playerGoal.anchoredPosition = new Vector2(0, -450);
+            var aiStart = kit.Rect("ai start", go.transform);
+            aiStart.anchoredPosition = new Vector2(0, 300);
+            var stuck = kit.Rect("stuck spot", go.transform);
+            Set(panel, "playerPaddle", player);
+            Set(panel, "AIPaddle", ai);
+            Set(panel, "puck", puck);
+            Set(panel, "goalTriggers", new[] { playerGoal, aiGoal });
+            Set(panel, "puckStuckPositions", new Transform[] { stuck });
+            Set(panel, "aiStartingPosition", aiStart.transform);
+            Set(panel, "aiCollider", ai.GetComponent<Collider2D>());
+            Set(panel, "playerCollider", player.GetComponent<Collider2D>());
+            Set(panel, "boundaryCollider", kit.Rect("boundary", go.transform).gameObject.AddComponent<BoxCollider2D>());
+            Set(panel, "sfx", kit.Rect("sfx", go.transform).gameObject.AddComponent<SfxGroup>());
+            Set(panel, "minPlayableBoundaryX", 500f);
+            Set(panel, "maxPlayableBoundaryX", -500f);
+            Set(panel, "minPlayableBoundaryY", 0f);
+            Set(panel, "maxPlayableBoundaryY", 500f);
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            var body = puck.GetComponent<Rigidbody2D>();
+
+            // Into the player's own goal: no win.
+            body.position = new Vector2(0, -450);
+            EngineLoop.Run(5);
+            Assert.False(task.IsComplete);
+
+            body.position = new Vector2(0, 450);
+            EngineLoop.Run(5);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
     }
 }
