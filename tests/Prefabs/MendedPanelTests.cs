@@ -975,5 +975,53 @@ namespace Tests.Prefabs
             Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void IntercomRepairBootsOnOpeningAndAwaitsTheLoginTheButtonBroadcastsNothingTillThePlugIsInASocket()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<IntercomRepair_IO>(out var go);
+            var plug = kit.Image("plug", go.transform);
+            plug.gameObject.AddComponent<CanvasGroup>();
+            kit.Rect("plug head", plug.transform);
+            kit.Rect("plug prompt", plug.transform).gameObject.AddComponent<Image>();
+            kit.Rect("SlideIn", go.transform);
+            kit.Rect("gradient", go.transform).gameObject.AddComponent<Coffee.UIEffects.UIGradient>();
+            var screen = kit.Text("screen", go.transform);
+            var socket = kit.Rect("Lower Socket", go.transform).gameObject;
+            Set(panel, "plug", plug.gameObject);
+            Set(panel, "cord", kit.Rect("cord", go.transform).gameObject);
+            Set(panel, "canvas", kit.Add<Canvas>("canvas"));
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform));
+            Set(panel, "lowerSocket", socket);
+            Set(panel, "upperSocket", kit.Rect("Upper Socket", go.transform).gameObject);
+            Set(panel, "screenText", screen);
+            Set(panel, "gamepadCursor", kit.Cursor());
+            panel.sfx = Enumerable.Range(0, 8).Select(i => new AudioClip { name = "sfx" + i }).ToArray();
+            var level = kit.Keep(new GameObject("level")).AddComponent<global::Managers.TaskController>();
+            go.transform.SetParent(level.transform);
+            go.SetActive(true);
+            Assert.Equal("Booting Up", screen.text);
+
+            Frames.Wait(3f);
+            Assert.Equal("Initializing Network", screen.text);
+            Frames.Wait(3f);
+            Assert.StartsWith("Complete.", screen.text);
+            global::Managers.UserData.Instance.LogIn("tester");
+            EngineLoop.Run(2);
+            Assert.StartsWith("New Coordinates", screen.text);
+
+            // Not plugged in, the broadcast button does nothing.
+            panel.ButtonPressed();
+            Assert.False(panel.hasBroadcasted);
+            Assert.False(panel.isFixed);
+            panel.SetSocket(socket);
+            panel.ReleasePlug();
+            Assert.True(panel.isFixed);
+            Assert.Equal(new Vector2(-405.637f, -187.496f), ((RectTransform)plug.transform).anchoredPosition);
+            Assert.False(level.IsComplete);
+            go.SetActive(false);
+            kit.NoErrors();
+        }
     }
 }
