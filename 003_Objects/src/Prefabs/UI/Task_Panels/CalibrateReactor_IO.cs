@@ -158,7 +158,7 @@ namespace Prefabs.UI.Task_Panels
                 {
                     // Only the first unfilled slot is tried per press, because break or return
                     // ends the loop.
-                    if (go.GetComponent<TextMeshProUGUI>().text == "9")
+                    if (go.transform.GetChild(1).GetComponent<TextMeshProUGUI>().text == "9")
                     {
                         bool isMatch = IsColorMatch(go.transform.GetChild(0).gameObject.GetComponent<Image>().color,
                             x.GetComponent<Image>().color);
@@ -195,7 +195,7 @@ namespace Prefabs.UI.Task_Panels
                         // A filled slot gets a digit from 1 to 9, which removes it from the "9"
                         // search unless it rolls 9.
                         int _currentNumber = Random.Range(1, 10);
-                        go.GetComponent<TextMeshProUGUI>().text = _currentNumber.ToString();
+                        go.transform.GetChild(1).GetComponent<TextMeshProUGUI>().text = _currentNumber.ToString();
                         break;
                     }
                 }
