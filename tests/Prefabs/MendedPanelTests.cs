@@ -1023,5 +1023,64 @@ namespace Tests.Prefabs
             go.SetActive(false);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void CarnyCommandTheCartLoadsAndFiresItsBombsShowsItsLoadedFramesAndAShotClusterPopsAndFalls()
+        {
+            using var kit = new PanelKit();
+            var frame = kit.Keep(Frames.Inactive("carny command"));
+            frame.AddComponent<RectTransform>().sizeDelta = new Vector2(1000, 1000);
+            var master = frame.AddComponent<global::Prefabs.UI.Task_Panels.Arcade.CarnyCommand.CarnyCommand_IO>();
+            void Cycle() => ((System.MulticastDelegate)Get(master, "OnUpdateSpriteCycle"))?.DynamicInvoke();
+            var cartObject = kit.Keep(Frames.Inactive("cart"));
+            cartObject.AddComponent<Animator>();
+            var cart = cartObject.AddComponent<global::Prefabs.UI.Task_Panels.Arcade.CarnyCommand.CCCart>();
+            var green = kit.Image("green chamber", cartObject.transform);
+            var loaded = new[] { new Sprite { name = "loaded 0" }, new Sprite { name = "loaded 1" } };
+            Set(cart, "master", master);
+            Set(cart, "cartPositionsX", new[] { -100f, 0f, 100f });
+            Set(cart, "maxBombsPerColour", (byte)3);
+            Set(cart, "cartParts", new Utilities.SerializableDictionary<global::Prefabs.UI.Task_Panels.Arcade.CarnyCommand.CCCart.CartSections, Image> { [global::Prefabs.UI.Task_Panels.Arcade.CarnyCommand.CCCart.CartSections.Green] = green });
+            Set(cart, "cartIdleSprites", new Utilities.SerializableDictionary<global::Prefabs.UI.Task_Panels.Arcade.CarnyCommand.CCCart.CartSections, global::Prefabs.UI.Task_Panels.Arcade.SpriteArray>());
+            Set(cart, "alternateCartSprites", new Utilities.SerializableDictionary<global::Prefabs.UI.Task_Panels.Arcade.CarnyCommand.CCCart.CartSections, global::Prefabs.UI.Task_Panels.Arcade.SpriteArray> { [global::Prefabs.UI.Task_Panels.Arcade.CarnyCommand.CCCart.CartSections.Green] = new global::Prefabs.UI.Task_Panels.Arcade.SpriteArray(loaded) });
+            cartObject.SetActive(true);
+            (byte, byte)? shot = null;
+            cart.OnShootCannon += (g, p) => shot = (g, p);
+
+            cart.LoadBomb(0);
+            cart.LoadBomb(0);
+            Cycle();
+            Assert.Same(loaded[1], green.sprite);
+            Cycle();
+            Assert.Same(loaded[0], green.sprite);
+            cart.ActivateCannon();
+            Assert.Equal(((byte)2, (byte)0), shot);
+
+            // A cluster holds still till its clown is shot: then its balloons pop and it falls.
+            var clusterObject = kit.Rect("cluster", null).gameObject;
+            clusterObject.SetActive(false);
+            var cluster = clusterObject.AddComponent<global::Prefabs.UI.Task_Panels.Arcade.CarnyCommand.CCBalloonCluster>();
+            var top = kit.Image("balloon", clusterObject.transform);
+            var balloonType = typeof(global::Prefabs.UI.Task_Panels.Arcade.CarnyCommand.CCBalloonCluster).GetNestedType("Balloon", System.Reflection.BindingFlags.NonPublic);
+            var balloons = System.Array.CreateInstance(balloonType, 1);
+            var balloon = System.Activator.CreateInstance(balloonType);
+            balloonType.GetField("balloonTop").SetValue(balloon, top);
+            balloonType.GetField("balloonString").SetValue(balloon, kit.Image("string", clusterObject.transform));
+            balloons.SetValue(balloon, 0);
+            Set(cluster, "balloons", balloons);
+            Set(cluster, "master", master);
+            clusterObject.SetActive(true);
+            Frames.Wait(0.5f);
+            Assert.Equal(Vector3.zero, clusterObject.transform.position);
+            cluster.OnKill(default);
+            Cycle();
+            Assert.False(top.enabled);
+            Frames.Wait(0.5f);
+            Assert.True(clusterObject.transform.position.y < -50f);
+            // Off the game's frame, it is put away.
+            Frames.Wait(3f);
+            Assert.False(clusterObject.activeSelf);
+            kit.NoErrors();
+        }
     }
 }

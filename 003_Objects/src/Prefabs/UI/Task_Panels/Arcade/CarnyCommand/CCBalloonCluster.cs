@@ -117,6 +117,10 @@ public partial class CCBalloonCluster : MonoBehaviour
 		//
 		private void CheckToDespawn()
 		{
+			// Off the game's frame, the cluster is put away.
+			RectTransform frame = balloonObject.master != null ? balloonObject.master.transform as RectTransform : null;
+			if (frame != null && !frame.rect.Contains(frame.InverseTransformPoint(balloonObject.transform.position)))
+				balloonObject.gameObject.SetActive(false);
 		}
 
 		//
@@ -138,6 +142,23 @@ public partial class CCBalloonCluster : MonoBehaviour
 		
 		public override void OnUpdateSpriteCycle()
 		{
+			// The lost balloons sway twice, then their strings go and they float off.
+			currentSpriteIndex++;
+			for (int i = 0; i < balloons.Length; i++)
+			{
+				if (balloons[i].balloonString == null)
+					continue;
+				if (currentSpriteIndex <= LOSS_SWAY_CYCLES)
+				{
+					Vector3 scale = balloons[i].balloonString.transform.localScale;
+					balloons[i].balloonString.transform.localScale = new Vector3(-scale.x, scale.y, scale.z);
+				}
+				else
+				{
+					balloons[i].balloonString.enabled = false;
+					balloons[i].balloonString = null;
+				}
+			}
 		}
 	
 		//
@@ -186,6 +207,18 @@ public partial class CCBalloonCluster : MonoBehaviour
 		//
 		public override void OnUpdateSpriteCycle()
 		{
+			// The shot pops the balloons first, then their strings drop.
+			if (balloonPoppedAnimationIndex == 0)
+			{
+				balloonPoppedAnimationIndex++;
+				foreach (Balloon balloon in balloons)
+					if (balloon.balloonTop) balloon.balloonTop.enabled = false;
+				currentKillFallingPoint = 1f;
+				return;
+			}
+			ropeSpriteIndex++;
+			foreach (Balloon balloon in balloons)
+				if (balloon.balloonString) balloon.balloonString.enabled = ropeSpriteIndex % 2 == 1;
 		}
 	
 		//
@@ -204,6 +237,13 @@ public partial class CCBalloonCluster : MonoBehaviour
 	}
 
 	private BalloonState balloonState;
+
+	/// <summary>Sprite cycles the lost balloons sway before they float off.</summary>
+	private const byte LOSS_SWAY_CYCLES = 2;
+
+	/// <summary>Units a second the lost balloons rise and the shot ones fall.</summary>
+	private const float LOSE_RISE_SPEED = 150f;
+	private const float KILL_FALL_SPEED = 200f;
 	
 	private Vector2 loseBalloonMovement;
 	private float fallSpeed;
@@ -221,7 +261,10 @@ public partial class CCBalloonCluster : MonoBehaviour
 	//
 	private void Awake()
 	{
-
+		// Until the clown is lost or shot, the cluster holds still: its balloons keep it in place.
+		balloonState = new LossState(this, balloons);
+		if (master != null)
+			master.OnUpdateSpriteCycle += OnUpdateSpriteCycle;
 	}
 	
 	//
@@ -248,6 +291,20 @@ public partial class CCBalloonCluster : MonoBehaviour
 	//
 	public void GenerateCluster(CCClown.ClownType clownType)
 	{
+		// The clown type's layout: each balloon shown at its place and in its colour, or hidden.
+		BalloonInfo[] info = GetBalloonClusterInfo(clownType).info;
+		for (int i = 0; i < balloons.Length; i++)
+		{
+			bool active = i < info.Length && info[i].active;
+			if (balloons[i].balloonTop) balloons[i].balloonTop.enabled = active;
+			if (balloons[i].balloonString) balloons[i].balloonString.enabled = active;
+			if (!active || !balloons[i].balloonTop)
+				continue;
+			balloons[i].balloonTop.rectTransform.anchoredPosition = info[i].position;
+			// Reading the colour tints the balloon's images for it.
+			_ = balloons[i].Colour;
+		}
+		balloonState = new LossState(this, balloons);
 	}
 	
 
@@ -256,7 +313,10 @@ public partial class CCBalloonCluster : MonoBehaviour
 	//
 	public void OnLose(CCClown.ClownType clownType)
 	{
-
+		// The lost clown's balloons drift up and away, slanted at random.
+		loseBalloonMovement = new Vector2(Random.Range(-0.5f, 0.5f), 1f).normalized;
+		fallSpeed = LOSE_RISE_SPEED;
+		balloonState = new LossState(this, balloons);
 	}
 	
 	//
@@ -264,6 +324,8 @@ public partial class CCBalloonCluster : MonoBehaviour
 	//
 	public void OnKill(CCClown.ClownType clownType)
 	{
+		fallSpeed = KILL_FALL_SPEED;
+		balloonState = new KillState(this, balloons);
 	}
 	
 	//

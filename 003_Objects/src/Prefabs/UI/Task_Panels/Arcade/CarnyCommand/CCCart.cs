@@ -66,9 +66,24 @@ public partial class CCCart : MonoBehaviour
 	//
 	private void Awake()
 	{
+		currentSpriteIndices = new Dictionary<CartSections, byte>();
+		currentAlternateCartSections = new HashSet<CartSections>();
+		numberOfBombsLoaded = new Dictionary<CartSections, byte> { [CartSections.Green] = 0, [CartSections.Pink] = 0 };
 	}
 
 	private void OnEnable() {
+		// The stick moves the cart; the game's reset and sprite cycle reach it. Unsubscribing first
+		// keeps repeated enables from adding the handlers twice.
+		if (joystick != null) {
+			joystick.OnDirectionChanged -= OnDirectionChanged;
+			joystick.OnDirectionChanged += OnDirectionChanged;
+		}
+		if (master != null) {
+			master.OnResetGame -= OnReset;
+			master.OnResetGame += OnReset;
+			master.OnUpdateSpriteCycle -= UpdateCartAnimations;
+			master.OnUpdateSpriteCycle += UpdateCartAnimations;
+		}
 	}
 
 	//
@@ -83,6 +98,20 @@ public partial class CCCart : MonoBehaviour
 	//
 	private void OnReset()
 	{
+		StopAllCoroutines();
+		isMoving = false;
+		isFiring = false;
+		// Back to the middle of the rail with an empty cannon.
+		currentCartPosition = (sbyte)(cartPositionsX.Length / 2);
+		numberOfBombsLoaded[CartSections.Green] = 0;
+		numberOfBombsLoaded[CartSections.Pink] = 0;
+		currentAlternateCartSections.Clear();
+		currentSpriteIndices.Clear();
+		Animator animator = GetComponent<Animator>();
+		animator.SetBool("moving", false);
+		animator.SetBool("cannonFfiring", false);
+		animator.SetInteger("greenOut", 0);
+		animator.SetInteger("pinkOut", 0);
 	}
 
 	//
@@ -240,6 +269,8 @@ public partial class CCCart : MonoBehaviour
 	//
 	private void UpdateBulletAnimation()
 	{
+		// The bullet's frames run through while the cannon fires.
+		NextSprite(CartSections.Bullet, cartIdleSprites);
 	}
 
 	//
@@ -247,6 +278,20 @@ public partial class CCCart : MonoBehaviour
 	//
 	private void UpdateBombAnimations()
 	{
+		// A chamber with bombs shows its loaded frames; an empty one its idle frames.
+		foreach (CartSections section in new[] { CartSections.Green, CartSections.Pink })
+		{
+			if (numberOfBombsLoaded[section] > 0)
+			{
+				currentAlternateCartSections.Add(section);
+				UpdateAlternateSprite(section);
+			}
+			else
+			{
+				currentAlternateCartSections.Remove(section);
+				NextSprite(section, cartIdleSprites);
+			}
+		}
 	}
 
 	//
@@ -254,6 +299,19 @@ public partial class CCCart : MonoBehaviour
 	//
 	private void UpdateAlternateSprite(CartSections section)
 	{
+		if (currentAlternateCartSections.Contains(section))
+			NextSprite(section, alternateCartSprites);
+	}
+
+	/// <summary>The section's part shows the next of its frames from the set.</summary>
+	private void NextSprite(CartSections section, Utilities.SerializableDictionary<CartSections, SpriteArray> frames)
+	{
+		if (cartParts == null || frames == null || !cartParts.TryGetValue(section, out Image part) || !frames.TryGetValue(section, out SpriteArray sprites) || sprites.sprites == null || sprites.sprites.Length == 0)
+			return;
+		currentSpriteIndices.TryGetValue(section, out byte index);
+		index = (byte)((index + 1) % sprites.sprites.Length);
+		currentSpriteIndices[section] = index;
+		part.sprite = sprites.sprites[index];
 	}
 
 	//

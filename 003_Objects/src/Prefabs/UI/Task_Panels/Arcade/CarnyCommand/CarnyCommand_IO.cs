@@ -704,6 +704,9 @@ namespace Prefabs.UI.Task_Panels.Arcade.CarnyCommand
         }
         private void AttendantSetDirectionSprite(CartPositions newCartPosition)
         {
+            // The attendant turns to where the cart went.
+            if ((int)newCartPosition < attendant.movingSprites.Length)
+                attendant.image.sprite = attendant.movingSprites[(int)newCartPosition];
         }
 
         private IEnumerator FadeInGameOverScreen()
