@@ -93,47 +93,184 @@ namespace SolnoNia
 
         public event Action<Node> OnNodeChanged
         {
-            add { }
-            remove { }
+            add { onNodeChanged -= value; onNodeChanged += value; }
+            remove { onNodeChanged -= value; }
         }
 
         public event Action<SolnoNia_AgentBase> OnAgentKilled
         {
-            add { }
-            remove { }
+            add { onAgentKilled -= value; onAgentKilled += value; }
+            remove { onAgentKilled -= value; }
         }
 
-        protected float Speed => 0f;
-        protected float MoveOffsetSecurity => 0f;
+        protected float Speed => speed * speedMultiplier;
+        // The turn distance: the larger of distanceToTurn and one fixed step's move.
+        protected float MoveOffsetSecurity => Mathf.Max(distanceToTurn, Speed * 0.01f);
 
-        protected void Awake() { }
-        private void OnDestroy() { }
+        protected void Awake()
+        {
+            speedMultiplier = 1f;
+            // Each agent draws with its own copy of the material, so its colours stay its own.
+            if (imageRenderer != null && imageRenderer.material != null)
+            {
+                generatedMaterial = new Material(imageRenderer.material);
+                imageRenderer.material = generatedMaterial;
+            }
+            InitAnimation();
+        }
 
-        protected void InitAnimation() { }
+        private void OnDestroy()
+        {
+            if (generatedMaterial != null)
+                Destroy(generatedMaterial);
+        }
 
-        public void UpdateAnimation() { }
+        protected void InitAnimation()
+        {
+            lastAnimMovePosition = transform.position;
+            if (anim == null)
+                return;
+            anim.SetBool(CST_ANIM_PARAMETER_ISMOVING, false);
+            anim.SetFloat(CST_ANIM_PARAMETER_MOVE_HORIZONTAL, startDirection.x);
+            anim.SetFloat(CST_ANIM_PARAMETER_MOVE_VERTICAL, startDirection.y);
+        }
 
-        public void SetSpeedMuliplier(float _newMultiplier) { }
-        public void SetAgentState(EAgentState _newState) { }
+        /// <summary>The animation follows the agent's move since the last update: moving or not, and which way.</summary>
+        public void UpdateAnimation()
+        {
+            Vector2 _move = (Vector2)transform.position - lastAnimMovePosition;
+            lastAnimMovePosition = transform.position;
+            if (anim == null)
+                return;
+            bool _isMoving = _move.sqrMagnitude > 0f;
+            anim.SetBool(CST_ANIM_PARAMETER_ISMOVING, _isMoving);
+            if (_isMoving)
+            {
+                Vector2 _direction = Helpers.GetDirectionVector(Helpers.GetDirection(_move));
+                anim.SetFloat(CST_ANIM_PARAMETER_MOVE_HORIZONTAL, _direction.x);
+                anim.SetFloat(CST_ANIM_PARAMETER_MOVE_VERTICAL, _direction.y);
+            }
+        }
 
+        public void SetSpeedMuliplier(float _newMultiplier) { speedMultiplier = _newMultiplier; }
+
+        public void SetAgentState(EAgentState _newState)
+        {
+            if (agentState == _newState)
+                return;
+            agentState = _newState;
+            OnAgentStateChanged();
+        }
+
+        /// <summary>A hook for the agents whose look or behaviour changes with their state.</summary>
         protected virtual void OnAgentStateChanged() { }
-        public virtual void OnTeleport() { }
 
-        public virtual void OnDeath() { }
+        /// <summary>Taken through a teleporter: the agent is on the node where it came out.</summary>
+        public virtual void OnTeleport() { UpdateNode(); }
 
-        protected void UpdateNode() { }
+        /// <summary>Killed: the agent is out of play and the level hears of it.</summary>
+        public virtual void OnDeath()
+        {
+            ChangeActivityState(false);
+            onAgentKilled?.Invoke(this);
+        }
+
+        /// <summary>The agent's node is the one nearest its place; a new one is told to the listeners.</summary>
+        protected void UpdateNode()
+        {
+            if (navmesh == null)
+                return;
+            Vector2Int _gridPos = navmesh.GetNearestNodePos(transform.position);
+            if (node != null && _gridPos == gridPos)
+                return;
+            if (!navmesh.HasNode(_gridPos, out Node _node))
+                return;
+            gridPos = _gridPos;
+            node = _node;
+            onNodeChanged?.Invoke(node);
+        }
 
         /// <summary>
         /// Takes both the vector and the enum form of the same direction.
         /// </summary>
-        protected bool IsValidMove(Vector2 _direction, EDirection _eDirection) => false;
+        protected bool IsValidMove(Vector2 _direction, EDirection _eDirection)
+        {
+            if (node == null || _direction == Vector2.zero)
+                return false;
+            switch (_eDirection)
+            {
+                case EDirection.Left: return node.IsLeftWalkable;
+                case EDirection.Up: return node.IsUpWalkable;
+                case EDirection.Right: return node.IsRightWalkable;
+                case EDirection.Down: return node.IsDownWalkable;
+                default: return false;
+            }
+        }
 
-        protected void ChangeColor(int _skinIndex) { }
-        protected void UseSkin() { }
-        protected void UseFrenzySkin() { }
+        /// <summary>
+        /// One step along the direction: the agent turns only on a node (within the turn distance)
+        /// where the way is open, keeps on its heading between nodes (it may turn back at any time),
+        /// and stops on a node where its way is walled. Answers whether it moved.
+        /// </summary>
+        protected bool Step(Vector2 _direction)
+        {
+            if (navmesh == null || _direction == Vector2.zero)
+                return false;
+            UpdateNode();
+            EDirection _eDirection = Helpers.GetDirection(_direction);
+            Vector2 _nodePosition = navmesh.GridToWorld(gridPos);
+            bool _onNode = Vector2.Distance(transform.position, _nodePosition) <= MoveOffsetSecurity;
+            if (!_onNode && _eDirection != lastDirection && !Helpers.IsOppositeDirection(_eDirection, lastDirection) && lastDirection != EDirection.None)
+                _eDirection = lastDirection;
+            else if (_onNode)
+            {
+                if (!IsValidMove(Helpers.GetDirectionVector(_eDirection), _eDirection))
+                {
+                    transform.position = _nodePosition;
+                    return false;
+                }
+                if (_eDirection != lastDirection)
+                    transform.position = _nodePosition;
+            }
+            lastDirection = _eDirection;
+            transform.position += (Vector3)(Helpers.GetDirectionVector(_eDirection) * (Speed * Time.fixedDeltaTime));
+            UpdateNode();
+            return true;
+        }
 
-        public EAgentState GetAgentState() => default(EAgentState);
+        protected void ChangeColor(int _skinIndex)
+        {
+            if (skins == null || skins.Length == 0)
+                return;
+            skin = skins[Mathf.Clamp(_skinIndex, 0, skins.Length - 1)];
+            UseSkin();
+        }
 
+        protected void UseSkin() { ApplySkin(skin); }
+
+        protected void UseFrenzySkin()
+        {
+            if (useFrenzySkin)
+                ApplySkin(frenzySkin);
+        }
+
+        /// <summary>The skin's colours feed the material's colour outputs.</summary>
+        private void ApplySkin(Skin _skin)
+        {
+            if (generatedMaterial == null)
+                return;
+            generatedMaterial.SetColor(CST_SHADER_PARAMETER_FEATHER, _skin.featherColor);
+            generatedMaterial.SetColor(CST_SHADER_PARAMETER_FEATHERSUB, _skin.featherColor);
+            generatedMaterial.SetColor(CST_SHADER_PARAMETER_EYES, _skin.eyesColor);
+            generatedMaterial.SetColor(CST_SHADER_PARAMETER_EYESSUB, _skin.eyesColor);
+            generatedMaterial.SetColor(CST_SHADER_PARAMETER_BEAK, _skin.beakColor);
+            generatedMaterial.SetColor(CST_SHADER_PARAMETER_BEAKSUB, _skin.beakColor);
+            generatedMaterial.SetColor(CST_SHADER_PARAMETER_EYESBG, _skin.eyesBGColor);
+        }
+
+        public EAgentState GetAgentState() => agentState;
+
+        /// <summary>An editor gizmo; nothing is drawn here.</summary>
         protected void OnDrawGizmosSelected() { }
     }
 }
