@@ -41,12 +41,24 @@ namespace Handlers.Sandbox
         /// Set only inside this class, so callers change it through Initialize.
         /// </summary>
         public ESandboxRoleSelectButtonState RoleButtonState { get; private set; }
+        /// <summary>The button shows the role, in the state, and picks it on the settings panel when pressed.</summary>
         public void Initialize(SandboxSettingHandler settingHandler, RoleType role, ESandboxRoleSelectButtonState buttonState)
         {
+            roleType = role;
+            Managers();
+            if (button != null && settingHandler != null)
+            {
+                button.onClick.RemoveAllListeners();
+                button.onClick.AddListener(() => settingHandler.RoleSelect_SelectRolePressed(this));
+            }
+            RoleSelectButtonState = buttonState;
         }
 
+        /// <summary>The selected button shows its outline.</summary>
         public void SetSelected(bool selected)
         {
+            if (selectedOutline != null)
+                selectedOutline.enabled = selected;
         }
     }
 }

@@ -45,7 +45,11 @@ namespace Handlers.Sandbox
             public ESandboxCategory id;
             public GameObject container;
 
-            public void ChangeSelectedCategory(bool isOn) {}
+            /// <summary>The category's toggle: its page shows while it is on.</summary>
+            public void ChangeSelectedCategory(bool isOn)
+            {
+                if (container != null) container.SetActive(isOn);
+            }
         }
 
         [Serializable]
@@ -562,9 +566,11 @@ namespace Handlers.Sandbox
             }
         }
 
+        /// <summary>A target that is gone (destroyed) leaves the panel on the local player.</summary>
         protected void FixedUpdate()
         {
-            
+            if (selectTargetEntity is not null && selectTargetEntity == null)
+                SetSelectTarget(Managers.PlayerManager.LocalEntity);
         }
         #endregion
         
@@ -653,8 +659,11 @@ namespace Handlers.Sandbox
             }
         }
 
+        /// <summary>The cosmetics' tabs show on the cosmetics' category only.</summary>
         private void EnablePlayerTabs(ESandboxCategory selectTab)
         {
+            if (cosmeticTabContainer != null)
+                cosmeticTabContainer.SetActive(selectTab == ESandboxCategory.Cosmetics);
         }
         
         /// <summary>
@@ -3222,8 +3231,16 @@ namespace Handlers.Sandbox
                 Cosmetic_UpdateSearchableKeys();
         }
         
+        /// <summary>The search field shows inactive once left empty (active while it holds a search).</summary>
         private void Cosmetic_OnSearchPromptDeselected(string input)
         {
+            bool active = !string.IsNullOrEmpty(input);
+            if (searchInputField.image != null)
+                searchInputField.image.sprite = active ? searchFieldActiveSprite : searchFieldInactiveSprite;
+            if (searchIcon != null)
+                searchIcon.color = active ? searchIconActiveColor : searchIconInactiveColor;
+            if (clearSearchIcon != null)
+                clearSearchIcon.gameObject.SetActive(active);
         }
 
         private bool Cosmetic_IsMatchedSearchKey(Objects.UnlockableInfo unlockableInfo)

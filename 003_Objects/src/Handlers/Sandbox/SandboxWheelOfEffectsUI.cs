@@ -22,13 +22,17 @@ namespace Handlers.Sandbox
         [SerializeField]
         private WheelEffectButton[] wheelEffectButtons;
 
+        /// <summary>The effect clicked is the one highlighted.</summary>
         public void OnWheelEffectClicked(int wheelEffect)
         {
+            for (int i = 0; i < wheelEffectButtons.Length; i++)
+                if (wheelEffectButtons[i].highlight != null)
+                    wheelEffectButtons[i].highlight.enabled = i == wheelEffect;
         }
 
         public WheelEffectButton[] GetEffectButtons()
         {
-            return default;
+            return wheelEffectButtons;
         }
     }
 }
