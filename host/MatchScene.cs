@@ -108,6 +108,7 @@ namespace Host
             voting.skipVoteButton = vote;
             chapel?.votingPanelHandler = voting;
 
+            BuildVision(chapel, hud, spawner);
             StartSettings.Apply(gameManager, emergency);
         }
 
@@ -115,7 +116,7 @@ namespace Host
         static partial void BuildMapObjects(MapManager manager, GameObject map);
 
         /// <summary>
-        /// The player prefab: a player controller with its view, body, name tag, colliders and parts. It lies under an
+        /// The player prefab: a player controller with its view, body (on its root, which it moves), name tag, colliders and parts. It lies under an
         /// inactive holder (the assets), so only its copies run.
         /// </summary>
         static GameObject PlayerPrefab()
@@ -147,12 +148,15 @@ namespace Host
             Child<PlayerVisual>(body, "Visual");
             player.character = body.AddComponent<PlayerCharacter>();
             go.AddComponent<EntityTaskComponent>();
+            Rigidbody2D rigidBody = go.AddComponent<Rigidbody2D>();
+            StartSettings.Apply(rigidBody);
+            Set(player, "rigidBody", rigidBody);
             Parts(player);
             return go;
         }
 
         /// <summary>A screen-space canvas that takes the pointer's clicks.</summary>
-        static GameObject Canvas(GameObject parent, string name)
+        internal static GameObject Canvas(GameObject parent, string name)
         {
             Canvas canvas = Child<Canvas>(parent, name);
             canvas.renderMode = RenderMode.ScreenSpaceOverlay;
@@ -161,7 +165,7 @@ namespace Host
         }
 
         /// <summary>A button with its image, lying on the screen at the rectangle's centre with its size.</summary>
-        static Button Button(GameObject parent, string name, Rect place)
+        internal static Button Button(GameObject parent, string name, Rect place)
         {
             var go = new GameObject(name, typeof(RectTransform));
             go.transform.SetParent(parent.transform, false);
@@ -181,13 +185,13 @@ namespace Host
         }
 
         /// <summary>A blank picture (missing art).</summary>
-        static Sprite Picture() => Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
+        internal static Sprite Picture() => Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
 
         /// <summary>
         /// The parts a prefab holds: each unset engine object the component names (an object, a transform, an image,
         /// a text, a collider...) gets a child holding it, and each unset array or list an empty one.
         /// </summary>
-        static T Parts<T>(T component) where T : Component
+        internal static T Parts<T>(T component) where T : Component
         {
             for (Type type = component.GetType(); type != typeof(MonoBehaviour) && type != null; type = type.BaseType)
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
