@@ -112,7 +112,7 @@ namespace Host
             voting.skipVoteButton = vote;
             chapel?.votingPanelHandler = voting;
 
-            BuildVision(chapel, hud, spawner);
+            BuildVision(manager, hud, spawner);
             BuildSocialActions();
             StartSettings.Apply(gameManager, emergency);
         }
