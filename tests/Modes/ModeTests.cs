@@ -36,12 +36,15 @@ namespace Tests.Modes
             Frames.Wait(0.1f);
         }
 
+        /// <summary>The game scene goes first (the mode unloads while its objects are there), then the players, the main manager and the room.</summary>
         static void Leave()
         {
-            if (PlayerController.LocalPlayerController is PlayerController local)
+            SceneManager.LoadScene(0);
+            EngineLoop.RunFrame();
+            foreach (PlayableEntity player in new List<PlayableEntity>(PlayableEntity.PlayableEntities.Values))
             {
-                PlayableEntity.PlayableEntities.Remove(local.UserID);
-                PlayerController.PlayerControllers.Remove(local.UserID);
+                PlayableEntity.PlayableEntities.Remove(player.UserID);
+                PlayerController.PlayerControllers.Remove(player.UserID);
             }
             PlayerController.LocalPlayerController = null;
             LocalPlayer.Instance.controller = null;

@@ -20,6 +20,9 @@ namespace Managers
             NetworkSceneLoader.NetworkLoadScene(Extensions.MapToScene(MainManager.I.GetCurrentMap()));
         }
 
+        /// <summary>A room manager that is gone no longer waits for the room's scene (one that was never built).</summary>
+        private void OnDestroy() => SceneManager.sceneLoaded -= OnGameSceneLoaded;
+
         private void OnGameSceneLoaded(Scene scene, LoadSceneMode mode)
         {
             if (scene.name != Extensions.MapToScene(MainManager.I.GetCurrentMap())) return;

@@ -25,7 +25,7 @@ namespace Managers.GameManagers
         /// <summary>
         /// The mode joins the match of the room's game scene, before its map does: it is preloaded, then hears the game
         /// manager's moments through its hooks (the game's load with the mode's UI, its start and end, the
-        /// reconnections, the spectators' info, the players' deaths and quits, the frames, the rounds, the meetings and
+        /// reconnections, the spectators' info, the players' deaths and quits, the frames while the game runs, the rounds, the meetings and
         /// the sabotages, as far as the mode has them).
         /// </summary>
         public void JoinMatch()
@@ -45,10 +45,17 @@ namespace Managers.GameManagers
                 game.OnPlayerDeath += mode.OnPlayerDeath;
                 game.OnPlayerQuit += mode.OnPlayerQuit;
             }
+            // The mode's frames run while its game does (from the game's start to its end).
             if (this is IGameModeUpdatable updatable)
-                game.OnGameUpdate += updatable.OnGameModeUpdate;
+            {
+                game.OnGameStart += () => game.OnGameUpdate += updatable.OnGameModeUpdate;
+                game.OnGameEnd += () => game.OnGameUpdate -= updatable.OnGameModeUpdate;
+            }
             if (this is IGameModeFixedUpdatable fixedUpdatable)
-                game.OnGameFixedUpdate += fixedUpdatable.OnGameModeFixedUpdate;
+            {
+                game.OnGameStart += () => game.OnGameFixedUpdate += fixedUpdatable.OnGameModeFixedUpdate;
+                game.OnGameEnd += () => game.OnGameFixedUpdate -= fixedUpdatable.OnGameModeFixedUpdate;
+            }
             if (this is IGameModeWithRounds rounds)
             {
                 game.OnRoundStart += rounds.OnRoundStart;
@@ -78,8 +85,8 @@ namespace Managers.GameManagers
                 : null;
         }
 
-        /// <summary>The mode is unloaded with its scene.</summary>
-        protected virtual void OnDestroy() => (this as IGameMode)?.OnGameModeUnload();
+        /// <summary>The mode is unloaded with its scene (as the scene goes, while its objects are still there).</summary>
+        protected virtual void OnDisable() => (this as IGameMode)?.OnGameModeUnload();
 
         /// <summary>The sandbox's entities playing the role.</summary>
         public List<PlayableEntity> PlayersFilteredByRole(RoleType role) =>
