@@ -29,25 +29,96 @@ public abstract partial class DraggableTaskPanel : TaskPanel
 				MobileOffset = offset;
             }
 
-				internal void Reset() {}
+				/// <summary>The item is let go where it was picked up, and is in no place.</summary>
+				internal void Reset()
+				{
+					IsDragging = false;
+					InPlace = false;
+					ResetToStartPosition();
+				}
 
-				internal Vector2 Update() => Vector2.zero;
+				/// <summary>
+				/// While held (picked up), the place the pointer drags the item to, in its parent's space and kept within
+				/// the parent's rect (less the panel's padding); nothing while it is not held.
+				/// </summary>
+				internal Vector2 Update()
+				{
+					if (!IsDragging || gameObject == null || rect == null)
+						return Vector2.zero;
+					Vector3 pointer = PointerPosition() + grabOffset + (GameHandlers.SettingsHandler.controllerType == ControllerType.Mobile ? MobileOffset : Vector3.zero);
+					Transform space = rect.parent != null ? rect.parent : rect;
+					Position = ClampedDrag(space.InverseTransformPoint(pointer));
+					return Position;
+				}
 
+				/// <summary>
+				/// Picks the item up where the pointer holds it: it is held at the dragging scale (when asked), and its
+				/// body, unless ignored, stops while it is held.
+				/// </summary>
 				internal void PickUp
 				(
 					GameObject item, bool ignoreBody = false,
 					bool updateScale = true
-				){}
+				)
+				{
+					gameObject = item;
+					rect = item.transform as RectTransform;
+					heldItem = rect;
+					if (rect != null) startPosition ??= rect.anchoredPosition;
+					grabOffset = item.transform.position - PointerPosition();
+					hasRigidBody = !ignoreBody && item.TryGetComponent(out objectRigid);
+					if (hasRigidBody)
+					{
+						objectRigid.velocity = Vector2.zero;
+						objectRigid.simulated = false;
+					}
+					if (updateScale && draggingScale != Vector2.zero)
+						item.transform.localScale = new Vector3(draggingScale.x, draggingScale.y, 1f);
+					InPlace = false;
+					IsDragging = true;
+				}
 
-				internal void Release(bool updateScale = true){}
+				/// <summary>Lets go of the item: back to its own scale (when asked), its body moving again.</summary>
+				internal void Release(bool updateScale = true)
+				{
+					IsDragging = false;
+					if (hasRigidBody && objectRigid != null)
+						objectRigid.simulated = true;
+					if (updateScale && gameObject != null)
+						gameObject.transform.localScale = Vector3.one;
+				}
 
-				internal void Release(GameObject item, bool lockToTarget = false, bool updateScale= true) {}
+				/// <summary>Lets go of the item; locked to the target (when it has one), it goes onto it and is in place.</summary>
+				internal void Release(GameObject item, bool lockToTarget = false, bool updateScale= true)
+				{
+					if (lockToTarget && target != null && item != null)
+					{
+						item.transform.position = target.transform.position;
+						InPlace = true;
+					}
+					Release(updateScale);
+				}
 
-				internal void SetTarget(GameObject item){}
+				/// <summary>The object the item is to be dropped on.</summary>
+				internal void SetTarget(GameObject item)
+				{
+					target = item;
+				}
 
-				protected Vector2 ClampedDrag(Vector2 pos) => default;
+				/// <summary>The place (in the item's parent's space) kept within the parent's rect, less the panel's padding.</summary>
+				protected Vector2 ClampedDrag(Vector2 pos)
+				{
+					if (rect == null || !(rect.parent is RectTransform area))
+						return pos;
+					DraggableTaskPanel panel = Parent != null ? Parent : GetComponentInParent<DraggableTaskPanel>();
+					float padding = panel != null ? panel.padding : 0f;
+					Rect bounds = area.rect;
+					return new Vector2(Mathf.Clamp(pos.x, bounds.xMin + padding, Mathf.Max(bounds.xMin + padding, bounds.xMax - padding)),
+						Mathf.Clamp(pos.y, bounds.yMin + padding, Mathf.Max(bounds.yMin + padding, bounds.yMax - padding)));
+				}
 
-				public Vector2? LocalPosition() => default;
+				/// <summary>The item's place in its parent; none while it has no object.</summary>
+				public Vector2? LocalPosition() => rect != null ? rect.localPosition : null;
     }
     protected Canvas canvas;
 		[SerializeField]

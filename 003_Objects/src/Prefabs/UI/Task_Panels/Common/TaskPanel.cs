@@ -52,9 +52,18 @@ public abstract partial class TaskPanel : MonoBehaviour
 		// The panel's task component, added on first use where the prefab holds none.
 		protected Task _task => task ??= TryGetComponent(out Task t) ? t : gameObject.AddComponent<Task>();
 
-    protected virtual void Awake() {  }
-    
-    protected virtual void OnEnable() {}
+    /// <summary>The panel finds its window and its audio source (the prefab holds them).</summary>
+    protected virtual void Awake()
+    {
+        parentHandler = GetComponentInParent<TaskPanelHandler>(true);
+        source = GetComponent<AudioSource>();
+    }
+
+    /// <summary>The panel opens afresh: it is no longer closing.</summary>
+    protected virtual void OnEnable()
+    {
+        isClosing = false;
+    }
     
 		/// <summary>
 		/// Listeners are notified at once with success; the sound and the deactivation follow in
