@@ -517,24 +517,35 @@ public abstract partial class MapManager : Singleton<MapManager>
 		return false;
 	}
 
+	/// <summary>The map goes: its open task panel closes.</summary>
 	protected virtual void OnMapGenericUnload()
 	{
+		ClosePanels(false);
 	}
 
+	/// <summary>The game starts on the map: its background sound plays, and the inactivity timer starts again.</summary>
 	public virtual void OnMapGenericStart()
 	{
+		StartBGSound();
+		ResetInactivityTimer();
 	}
 
+	/// <summary>The game ends: the open task panel closes.</summary>
 	public virtual void OnMapGenericStop()
 	{
+		ClosePanels(false);
 	}
 
+	/// <summary>A meeting starts: the open task panel closes.</summary>
 	public virtual void OnMapGenericMeetingStart()
 	{
+		ClosePanels(false);
 	}
 
+	/// <summary>The meeting is over: the players sat through it, so the inactivity timer starts again.</summary>
 	public virtual void OnMapGenericMeetingStop()
 	{
+		ResetInactivityTimer();
 	}
 
 	/// <summary>

@@ -167,11 +167,20 @@ namespace Handlers.GameHandlers.VotingHandlers
         public bool hasQuit;
         public bool facingRight = true;
         
+        /// <summary>The card starts with no votes against its player (ResetDisplay sets them for each meeting).</summary>
         protected void Start() {
+            votes ??= new List<string>();
         }
         
+        /// <summary>The meeting's card closes: its kill animation, if playing, stops.</summary>
         private void OnDisable() 
         {
+            StopAllCoroutines();
+            if (inAnimation)
+            {
+                inAnimation = false;
+                StopAnimation();
+            }
         }
         
         private void Update() 
@@ -872,7 +881,7 @@ namespace Handlers.GameHandlers.VotingHandlers
         }
         
         public void CheckIfRejoined() {
-            // IsDead always returns false, so this restores only on the hasQuit flag.
+            // A player who quit and is not dead is restored.
             if(hasQuit == false || IsDead()) return;
             
             roleIconObj.SetActive(true);
@@ -959,9 +968,10 @@ namespace Handlers.GameHandlers.VotingHandlers
             return hasQuit;
         }
 
+        /// <summary>Whether the card's player is dead in the match.</summary>
         public bool IsDead()
         {
-            return false;
+            return GameManager.Instance != null && GameManager.Instance.GetPlayerEntity(playerId) is Handlers.GameHandlers.PlayerHandlers.PlayableEntity player && player.IsDead;
         }
 
         public bool WasKilledDuringMeeting()
