@@ -46,10 +46,21 @@ namespace Tests.Match
         }
 
         [Fact]
-        public void TheHudsLeaveButtonLeavesTheRoomForTheMenuWhereEnterMakesANewRoom()
+        public void TheHudShowsHidesAndCopiesTheRoomsCodeAndItsLeaveButtonLeavesTheRoomForTheMenuWhereEnterMakesANewRoom()
         {
             using var stage = new MatchStage();
             PlayerController first = stage.Local;
+            // The HUD shows the room's code; hidden, it shows stars; copied, it is on the clipboard.
+            string code = PhotonNetwork.CurrentRoom.Name;
+            Assert.Equal(code, MapManager.Instance.roomName.text);
+            MatchStage.Press("<Mouse>/leftButton", MatchScene.HideCodeButton);
+            Assert.True(MapManager.Instance.IsRoomCodeHidden());
+            Assert.Equal(new string('*', code.Length), MapManager.Instance.roomName.text);
+            MatchStage.Press("<Mouse>/leftButton", MatchScene.CopyCodeButton);
+            Assert.Equal(code, GUIUtility.systemCopyBuffer);
+            MatchStage.Press("<Mouse>/leftButton", MatchScene.HideCodeButton);
+            Assert.Equal(code, MapManager.Instance.roomName.text);
+
             MatchStage.Press("<Mouse>/leftButton", MatchScene.LeaveButton);
             Assert.True(MatchStage.RunUntil(() => GameManager.Instance == null && scr_MenuManager.I.currentMenu == 0, 60));
             Assert.False(PhotonNetwork.InRoom);
