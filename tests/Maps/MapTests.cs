@@ -189,6 +189,35 @@ namespace Tests.Maps
             finally { Leave(); }
         }
 
+        [Fact]
+        public void ADeathToSpaceOnMotherGooseLeavesAFloatingBodyAndAnOrdinaryDeathDoesNot()
+        {
+            GameObject prefabs = null;
+            try
+            {
+                GameManager game = CreateRoom(EMap.MotherGoose);
+                prefabs = Frames.Inactive("prefabs");
+                var body = new GameObject("space corpse").AddComponent<global::Handlers.GameHandlers.BodyHandler>();
+                body.transform.SetParent(prefabs.transform);
+                Set(MotherGooseManager.Instance, "spaceCorpsePrefab", body);
+                PlayerController local = PlayerController.LocalPlayerController;
+                local.transform.position = new Vector3(4f, 2f, 0f);
+                global::Handlers.GameHandlers.BodyHandler[] Bodies() => Object.FindObjectsOfType<global::Handlers.GameHandlers.BodyHandler>().Where(corpse => corpse.name.StartsWith("space corpse") && corpse.gameObject.activeInHierarchy).ToArray();
+
+                local.DeathReason = EDeathReason.Killed;
+                game.OnPlayerDeathEvent(true, null, local);
+                Assert.Empty(Bodies());
+                local.DeathReason = EDeathReason.Special_Space;
+                game.OnPlayerDeathEvent(false, null, local);
+                Assert.Equal(new Vector3(4f, 2f, 0f), Assert.Single(Bodies()).transform.position);
+            }
+            finally
+            {
+                if (prefabs != null) Object.DestroyImmediate(prefabs);
+                Leave();
+            }
+        }
+
         /// <summary>The other client's player, spawned as the player prefab holds it.</summary>
         static PlayerController Visitor(Player owner)
         {
