@@ -1,7 +1,10 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Handlers.GameHandlers;
 using Handlers.PrefabAttachedHandlers;
+using Handlers.Sandbox;
+using Managers;
 using Managers.GameManagers;
 using UnityEngine;
 using UnityEngine.UI;
@@ -33,7 +36,7 @@ namespace Host
             var manager = (GameModeManager)root.AddComponent(type);
             GameObject canvas = Canvas(root, "Game Mode Canvas");
             Type ui = Subclass(typeof(GameModeUI), nameof(GameModeUI) + "_" + mode) ?? typeof(GameModeUI);
-            Parts((GameModeUI)canvas.AddComponent(ui));
+            GameModeUI modeUI = Parts((GameModeUI)canvas.AddComponent(ui));
             GameModeSetup setup = StartSettings.Setup(mode);
             game.gamemodesData = StartSettings.GameModes(mode, setup);
             if (manager is HootAndSeekManager)
@@ -50,6 +53,24 @@ namespace Host
                 ((HootAndSeekManager)manager).doubleCrosshairPlaceholder = Placeholder(assets, "Double Crosshair");
                 ((GameModeSetup_HNS)setup).miniMapCirclePrefab = Child<Image>(assets, "Circle").gameObject;
             }
+            if (manager is SandboxManager)
+            {
+                // The sandbox hides the HUD, shows its possession context, its settings panel and the players' settings menu.
+                HudUI hud = Child<HudUI>(canvas, "HUD");
+                hud.HudGroup = Child<HudGroup>(hud.gameObject, "HUD Group");
+                hud.UIMicrophoneImage = Child<MicrophoneImage>(hud.gameObject, "Microphone");
+                Parts(Child<PossessContextUI>(canvas, "Possess Context"));
+                var sandbox = (GameModeSetup_Sandbox)setup;
+                sandbox.sandboxSettingHandler = Parts(Child<SandboxSettingHandler>(canvas, "Sandbox Settings"));
+                sandbox.sandboxSettingHandler.gameObject.SetActive(false);
+                sandbox.sandboxPlayerSettingsMenu = Parts(Child<SandboxPlayerSettingsMenu>(canvas, "Player Settings"));
+                Wire(sandbox.sandboxPlayerSettingsMenu, "allButtons", StartSettings.SandboxPlayerSettingsActions(sandbox.sandboxPlayerSettingsMenu));
+                var sandboxUI = (GameModeUI_Sandbox)modeUI;
+                Wire(sandboxUI, "toggleGhostVisibilityButton", sandboxUI.ToggleGhostVisibility);
+                Wire(sandboxUI, "spawnDummyButton", sandboxUI.SpawnDummyGoose);
+                Wire(sandboxUI, "swapToEntityButton", sandboxUI.SwapToNextEntity);
+                sandbox.sandboxPlayerSettingsControllerBind = Child<CanvasGroup>(canvas, "Player Settings Bind");
+            }
             Parts(manager);
             return manager;
         }
@@ -60,6 +81,23 @@ namespace Host
             var go = new GameObject(name, typeof(RectTransform));
             go.transform.SetParent(parent.transform, false);
             return go;
+        }
+
+        /// <summary>The component's buttons (one field, or the field's array in order) call the actions when clicked.</summary>
+        static void Wire(Component component, string field, params UnityEngine.Events.UnityAction[] actions)
+        {
+            FieldInfo info = component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            if (info.FieldType.IsArray)
+            {
+                var buttons = new Button[actions.Length];
+                for (int i = 0; i < actions.Length; i++)
+                {
+                    buttons[i] = Child<Button>(component.gameObject, $"{field} {i}");
+                    buttons[i].onClick.AddListener(actions[i]);
+                }
+                info.SetValue(component, buttons);
+            }
+            else ((Button)info.GetValue(component)).onClick.AddListener(actions[0]);
         }
 
         static Type Subclass(Type baseType, string name) =>

@@ -60,7 +60,22 @@ namespace Tests.Modes
             [EGameMode.DineAndDash] = mode => mode is DineAndDashManager dine && !dine.dineAndDashOverlay.activeSelf && !dine.emergencyActive,
             [EGameMode.FowlPlay] = mode => mode is FowlPlayManager fowl && fowl.fowlPlayers.ContainsKey(PhotonNetwork.LocalPlayer.UserId),
             [EGameMode.HootAndSeek] = mode => mode is HootAndSeekManager hns && hns.GetCrosshair(2) != null && !hns.GetCrosshair(2).IsVisible() && hns.GetSetup() != null,
+            [EGameMode.TrickOrTreat] = mode => mode is TrickOrTreatManager tot && tot.Setup != null && tot.attachedVillagers.Count == 0,
+            [EGameMode.Tutorial] = mode => mode is TutorialManager && TutorialManager.TutorialStep == 0,
+            [EGameMode.Corruption] = mode => mode is CorruptionManager && cleanMapShown,
+            [EGameMode.Sandbox] = mode => mode is SandboxManager sandbox && !UIManager.Hud.HudGroup.IsVisible && sandbox.GetGameModeUISandbox() != null
+                && !sandbox.GetSandboxPlayerSettingsMenu().IsOpen,
         };
+
+        static bool cleanMapShown;
+
+        /// <summary>What a mode's test sets before the game starts, to see its start.</summary>
+        static void Prepare(GameModeManager mode)
+        {
+            TutorialManager.TutorialStep = 3;
+            cleanMapShown = false;
+            if (mode is CorruptionManager corruption) corruption.OnVisualCorruptionChange += (corrupted, _) => cleanMapShown = !corrupted;
+        }
 
         [Theory]
         [InlineData(EGameMode.Classic)]
@@ -68,6 +83,10 @@ namespace Tests.Modes
         [InlineData(EGameMode.DineAndDash)]
         [InlineData(EGameMode.FowlPlay)]
         [InlineData(EGameMode.HootAndSeek)]
+        [InlineData(EGameMode.TrickOrTreat)]
+        [InlineData(EGameMode.Tutorial)]
+        [InlineData(EGameMode.Corruption)]
+        [InlineData(EGameMode.Sandbox)]
         public void TheMenusModeReachesTheRoomAndItsGameSceneHoldsTheModesManagerWhichHearsTheMatch(EGameMode mode)
         {
             try
@@ -81,10 +100,49 @@ namespace Tests.Modes
                 GameModeManager manager = GameModeHandler.currentGameMode;
                 Assert.Equal(mode, manager.GetGameMode());
 
+                Prepare(manager);
                 MapManager.Instance.StartGame();
                 Frames.Wait(game.startGameDelay + 0.2f);
                 Assert.True(game.IsInGame());
                 Assert.True(started[mode](manager));
+            }
+            finally
+            {
+                TutorialManager.TutorialStep = 0;
+                Leave();
+            }
+        }
+
+        [Fact]
+        public void TheSandboxPlayersMenuKeepsTheLocalPlayerOnRemovalAndItsLifeButtonPressedTwiceKillsThenRevives()
+        {
+            try
+            {
+                CreateRoom(EMap.GooseChapel, EGameMode.Sandbox);
+                var sandbox = (SandboxManager)GameModeHandler.currentGameMode;
+                SandboxPlayerSettingsMenu menu = sandbox.GetSandboxPlayerSettingsMenu();
+                var buttons = (UnityEngine.UI.Button[])typeof(SandboxPlayerSettingsMenu)
+                    .GetField("allButtons", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(menu);
+                PlayableEntity local = PlayerManager.LocalEntity;
+                var deaths = new List<PlayableEntity>();
+                GameManager.Instance.OnPlayerDeath += (_, _, killed) => deaths.Add(killed);
+
+                menu.OpenLocalPlayerMenu();
+                Assert.True(menu.IsSettingsPanelOpenForEntity(local));
+                Assert.False(buttons[6].interactable);
+                buttons[6].onClick.Invoke();
+                Frames.Wait(0.1f);
+                Assert.True(local != null && menu.IsSettingsPanelOpenForEntity(local));
+
+                buttons[5].onClick.Invoke();
+                Assert.True(local.IsDead);
+                Assert.Equal(new[] { local }, deaths);
+                buttons[5].onClick.Invoke();
+                Assert.False(local.IsDead);
+                Assert.Single(deaths);
+
+                menu.CloseSettingsPanel();
+                Assert.False(menu.IsOpen);
             }
             finally { Leave(); }
         }
