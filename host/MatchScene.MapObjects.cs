@@ -59,9 +59,8 @@ namespace Host
                 case MotherGooseManager:
                     Set(manager, "airLockMapFeature", Feature<AirlockMapFeature>(map, "Airlock", EMapFeature.Airlock));
                     break;
-                case BlackSwanManager swan:
+                case BlackSwanManager:
                     Set(manager, "airLockMapFeature", Feature<AirlockMapFeature>(map, "Airlock", EMapFeature.Airlock));
-                    DailyReport(swan, map);
                     break;
                 case JungleTempleManager:
                     Set(manager, "passageWaysFeature", Passages(map));
@@ -82,6 +81,10 @@ namespace Host
                     break;
                 case EagletonManager:
                     Set(manager, "pressurizedDoors", PressurizedDoors(map));
+                    break;
+                case MallManager:
+                    // The mall's data of the level played, which its room updates read.
+                    Set(manager, "mallDataHandler", Child<MallDataHandler>(map, "Mall Data"));
                     break;
                 case BasementManager:
                     FogMapFeature fog = Feature<FogMapFeature>(map, "Fog", EMapFeature.Fog);
@@ -117,25 +120,6 @@ namespace Host
             Set(doors, "doors", table);
             Set(doors, "sfx", new AudioClip[0]);
             return doors;
-        }
-
-        /// <summary>
-        /// Black Swan's daily report: the map's panel (closed) that its IO activator opens for a task of its kind, and
-        /// the map's task made one (StartSettings), its task panel holding the report's IO.
-        /// </summary>
-        static void DailyReport(BlackSwanManager swan, GameObject map)
-        {
-            Prefabs.UI.Task_Panels.SubmitDailyReport_IO report = Graphic<Prefabs.UI.Task_Panels.SubmitDailyReport_IO>(Canvas(map, "Black Swan Panels"), "Daily Report");
-            Set(report, "buttons", new GameObject[0]);
-            report.gameObject.SetActive(false);
-            swan.dailyReport = report;
-            Set(Child<IOActivator>(map, "IO Activator"), "panels", new System.Collections.Generic.List<Prefabs.UI.Task_Panels.Common.TaskPanel> { report });
-            Objects.GameTask task = map.GetComponentInChildren<Objects.GameTask>(true);
-            GameObject taskPanel = Child(map, "Daily Report Task Panel");
-            taskPanel.SetActive(false);
-            task.taskPanel = taskPanel.AddComponent<Handlers.GameHandlers.TaskHandlers.TaskPanelHandler>();
-            Child<Prefabs.UI.Task_Panels.SubmitDailyReport_IO>(taskPanel, "Its Report");
-            StartSettings.ApplyDailyReport(task);
         }
 
         /// <summary>The passages (one, shut) that open to a player.</summary>

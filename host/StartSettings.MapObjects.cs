@@ -26,13 +26,6 @@ namespace Host
         /// <summary>Eagleton's pressurized doors: the IO room's.</summary>
         public static readonly EEagletonEvent[] PressurizedDoors = { EEagletonEvent.PRESSURIZED_DOOR_IO };
 
-        /// <summary>Black Swan's task is its daily report.</summary>
-        public static void ApplyDailyReport(Objects.GameTask task)
-        {
-            task.taskId = "BS_DailyReport";
-            task.taskDisplayName = "Submit the daily report";
-        }
-
         /// <summary>The carnival's rollercoaster starts at its north platform.</summary>
         public const bool RollercoasterAtNorth = true;
     }

@@ -53,11 +53,8 @@ namespace Tests.Maps
         static void Leave()
         {
             Application.logMessageReceived -= OnLog;
-            foreach (PlayableEntity player in PlayableEntity.PlayableEntities.Values.ToList())
-            {
-                PlayableEntity.PlayableEntities.Remove(player.UserID);
-                PlayerController.PlayerControllers.Remove(player.UserID);
-            }
+            PlayableEntity.PlayableEntities.Clear();
+            PlayerController.PlayerControllers.Clear();
             PlayerController.LocalPlayerController = null;
             LocalPlayer.Instance.controller = null;
             MapManager.InGameScene = false;
@@ -73,8 +70,6 @@ namespace Tests.Maps
             [EMap.Eagleton] = map => Object.FindObjectOfType<global::Handlers.Eagleton.EagletonPressurizedDoors>().transform.GetChild(0) is var door
                 && door.GetComponent<Animator>().GetBool("Open") && !door.GetComponent<BoxCollider2D>().enabled,
             [EMap.Carnival] = map => Object.FindObjectOfType<Assets.Scripts.Managers.GameManagers.Maps.Carnival.RollercoasterMapFeature>().IsNorth(),
-            [EMap.BlackSwan] = map => IOActivator.Instance.ActiveEntries.TryGetValue("BS_DailyReport", out var panel)
-                && panel == ((BlackSwanManager)map).dailyReport && panel.gameObject.activeSelf,
             [EMap.Godzilla] = map => !((GodzillaManager)map).IsBuildingDestroyed(0) && ((GodzillaManager)map).GetTargetBuildings()[0].buildingBefore.activeSelf,
         };
 
@@ -112,7 +107,7 @@ namespace Tests.Maps
                 NetGameManager.Instance.CallEmergencyMeeting(PhotonNetwork.LocalPlayer.UserId, false);
                 Frames.Wait(0.2f);
                 Assert.False(game.IsInGame());
-                Assert.Empty(exceptions);
+                Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
             }
             finally { Leave(); }
         }
@@ -154,7 +149,7 @@ namespace Tests.Maps
                 Frames.Wait(0.1f);
                 Assert.False(city.IsBuildingDestroyed(0));
                 Assert.Equal(0, building.buildingAfter.transform.childCount);
-                Assert.Empty(exceptions);
+                Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
             }
             finally { Leave(); }
         }
@@ -186,7 +181,7 @@ namespace Tests.Maps
                 other.Disconnect();
                 Assert.Equal(new PlayableEntity[] { visitor }, left);
                 Object.DestroyImmediate(visitor.gameObject);
-                Assert.Empty(exceptions);
+                Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
             }
             finally { Leave(); }
         }
