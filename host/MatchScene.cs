@@ -44,6 +44,7 @@ namespace Host
             Button create = Button(canvas, "Create Game", new Rect(960, 540, 300, 100));
             create.onClick.AddListener(rooms.StartGame);
             EventSystem(menu, create.gameObject);
+            HookMenuAgain();
         }
 
         public static void Build()
@@ -74,11 +75,14 @@ namespace Host
             GameTask task = Child<GameTask>(tasks.gameObject, "Ring The Bell");
             StartSettings.Apply(task, hall);
             BuildMapObjects(manager, map);
-            BuildGameMode(MainManager.I.roomManager.GetCurrentGameMode());
+            BuildGameMode(gameManager, MainManager.I.roomManager.GetCurrentGameMode());
 
             GameObject hud = Canvas(Root("HUD"), "HUD Canvas");
             Button start = Button(hud, "Start", StartButton);
             start.onClick.AddListener(manager.StartGame);
+            Leave(hud, manager);
+            TaskParts(task, map, hud);
+            PlayerButtons(hud);
             EventSystem(Root("EventSystem"), start.gameObject);
 
             EmergencyPanelHandler emergency = Child<EmergencyPanelHandler>(hud, "Emergency Panel");
@@ -109,6 +113,7 @@ namespace Host
             chapel?.votingPanelHandler = voting;
 
             BuildVision(chapel, hud, spawner);
+            BuildSocialActions();
             StartSettings.Apply(gameManager, emergency);
         }
 
@@ -136,6 +141,7 @@ namespace Host
             Set(player, "playerTriggerCollider", trigger);
             Set(player, "transformView", Child<BetterPhotonTransformView>(go, "Transform View"));
             SpawnedPlayerHandler spawned = Child<SpawnedPlayerHandler>(go, "Spawned");
+            spawned.gameObject.AddComponent<BoxCollider2D>();
             spawned.PlayableEntity = player;
             Set(player, "spawnedPlayerHandler", spawned);
             PlayerAnimatedIcons icons = Child<PlayerAnimatedIcons>(go, "Icons");
