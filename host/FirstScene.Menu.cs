@@ -36,6 +36,7 @@ namespace Host
             GameObject menuScene = Child(menus.menus[0], "MenuSceneHandler");
             MenuSceneHandler handler = MatchScene.Parts(menuScene.AddComponent<MenuSceneHandler>());
             handler.roomsListHandler = RoomsList(canvas, manager, handler);
+            handler.findGamePanel = FindGame(canvas);
             handler.regionsDropdown.AddOptions(StartSettings.MenuRegions);
             handler.regionsQuickPlayDropdown.AddOptions(StartSettings.MenuRegions);
             handler.menuTimersHandler = MatchScene.Parts(Child<MenuTimersHandler>(menuScene, "Menu Timers"));
@@ -95,6 +96,37 @@ namespace Host
         {
             foreach (var (screen, text) in StartSettings.ChatScreenTexts)
                 UI<TextMeshProUGUI>(MatchScene.Canvas(menus.menus[screen], "Canvas"), "Message").text = text;
+        }
+
+        /// <summary>The find-game browser: its language, mode and map filters, and its refresh, filter and join buttons.</summary>
+        static FindGameHandler FindGame(GameObject canvas)
+        {
+            GameObject go = Child(canvas, "Find Game Browser");
+            go.SetActive(false);
+            FindGameHandler browser = go.AddComponent<FindGameHandler>();
+            browser.filterMenu = UI<RectTransform>(go, "Filter Menu").gameObject;
+            browser.filterMenu.SetActive(false);
+            browser.languageFilterDropdown = UI<TMP_Dropdown>(go, "Language Filter");
+            browser.gameModeFilterDropdown = OptionsFilter(go, "Mode Filter");
+            browser.mapFilterDropdown = OptionsFilter(go, "Map Filter");
+            foreach (var (field, name) in new[] { ("refreshRoomsButton", "Find Refresh"), ("filterButton", "Find Filter"), ("joinGameButton", "Join Game") })
+            {
+                ModularUIButtonHandler button = MatchScene.Button(canvas, name, StartSettings.MenuButtons[name]).gameObject.AddComponent<ModularUIButtonHandler>();
+                button.button = button.GetComponent<Button>();
+                button.colorLibrary = StartSettings.ButtonColors;
+                Set(browser, field, MatchScene.Parts(button));
+            }
+            go.SetActive(true);
+            return browser;
+        }
+
+        /// <summary>A filter whose options its helper lays out under its option parent.</summary>
+        static DropdownHelper OptionsFilter(GameObject parent, string name)
+        {
+            DropdownHelper helper = UI<TMP_Dropdown>(parent, name).gameObject.AddComponent<DropdownHelper>();
+            helper.optionTranslateKeys = new string[0];
+            helper.optionParent = UI<RectTransform>(helper.gameObject, "Options");
+            return helper;
         }
 
         /// <summary>The find-game panel (the lobby's panel, on its rooms tab) and its rooms list with the list's filters.</summary>

@@ -20,7 +20,10 @@ namespace Host
             ["Shop"] = new Rect(200, 280, 300, 80),
             ["Discord"] = new Rect(200, 180, 300, 80),
             ["Quit"] = new Rect(200, 80, 300, 80),
-            ["Refresh Data"] = new Rect(1700, 980, 300, 80),
+            ["Refresh Data"] = new Rect(1760, 980, 300, 80),
+            ["Find Refresh"] = new Rect(1760, 880, 300, 80),
+            ["Find Filter"] = new Rect(1760, 780, 300, 80),
+            ["Join Game"] = new Rect(1760, 680, 300, 80),
         };
 
         /// <summary>A popup's first and second buttons.</summary>
