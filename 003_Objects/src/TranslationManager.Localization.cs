@@ -15,6 +15,7 @@ public partial class TranslationManager
     public static void ChangeLocalization(string languageISO)
     {
         Localizer.CurrentLanguageCode = languageISO;
+        if (Velnodex.Translation.TranslationManager.Instance != null) Velnodex.Translation.TranslationManager.Instance.ChangeLocalization(languageISO);
         LocalizationChanged?.Invoke(languageISO);
     }
 

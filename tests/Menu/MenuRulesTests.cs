@@ -184,6 +184,7 @@ namespace Tests.Menu
             [Fact]
         public void TheTranslationManagerLoadsItsLanguagesFilesLabelsShowTheCurrentLanguageAndFollowAChangeAndMissingKeysFallBack()
         {
+            string languageBefore = Localizer.CurrentLanguageCode;
             string directory = "Translations-" + Guid.NewGuid().ToString("N");
             string folder = System.IO.Path.Combine(Application.streamingAssetsPath, directory);
             System.IO.Directory.CreateDirectory(folder);
@@ -204,14 +205,19 @@ namespace Tests.Menu
 
                 Assert.True(manager.Ready);
                 Assert.Equal("Play", ((TextMeshProUGUI)Fields.Get(label, "TextMPObject")).text);
-                manager.ChangeLocalization("fr");
+                // The language selector changes it through the global manager, which hands it on.
+                global::TranslationManager.ChangeLocalization("fr");
                 EngineLoop.RunFrame();
                 Assert.Equal("Jouer", ((TextMeshProUGUI)Fields.Get(label, "TextMPObject")).text);
                 Assert.Equal("Jouer", global::TranslationManager.GetTranslation("PLAY"));
                 Assert.Equal("fallback", manager.GetTranslation("QUIT", "fallback"));
                 Assert.Equal(new[] { "en", "fr" }, manager.GetAvailableTranslationLocaleList().ToArray());
             }
-            finally { System.IO.Directory.Delete(folder, true); }
+            finally
+            {
+                Localizer.CurrentLanguageCode = languageBefore;
+                System.IO.Directory.Delete(folder, true);
+            }
         }
     }
 }
