@@ -575,44 +575,30 @@ public abstract partial class MapManager : Singleton<MapManager>
 			mapSoundHandler.PlayFootStep(range);
 	}
 
-	/// <summary>Every second while in the room, the room's info (its code, region, players) is read again.</summary>
+	/// <summary>Every second while in the room, the room's info (its code, map, region, players) is read again and its code shown.</summary>
 	protected IEnumerator UpdateRoomPing()
 	{
 		while (PhotonNetwork.InRoom)
 		{
 			Photon.Realtime.Room room = PhotonNetwork.CurrentRoom;
-			NotifyRoomUpdated(new RoomAdvancedInfo
-			{
-				id = room.Name,
-				name = room.Name,
-				map = CurrentMap.ToString(),
-				players = room.PlayerCount.ToString(),
-				maxPlayers = room.MaxPlayers.ToString(),
-				isVisible = room.IsVisible,
-				roomData = new RoomListData { RoomRegion = PhotonNetwork.CloudRegion }
-			});
+			roomIdString = room.Name;
+			roomMap = CurrentMap.ToString();
+			roomRegionString = PhotonNetwork.CloudRegion ?? roomRegionString;
+			roomPlayersNumber = room.PlayerCount;
+			UpdateRoomCode();
 			yield return new WaitForSeconds(1f);
 		}
 	}
 
-	/// <summary>The room's info as the room list has it: its code, map, region and players shown.</summary>
+	/// <summary>The room of the map the player is in changed: its name shows (none: the player left it).</summary>
 	protected virtual void UpdateRoom(RoomAdvancedInfo room)
 	{
-		if (room == null)
-			return;
-		roomIdString = room.id ?? roomIdString;
-		roomMap = room.map ?? roomMap;
-		roomLanguage = room.language ?? roomLanguage;
-		roomRegionString = room.roomData?.RoomRegion ?? roomRegionString;
-		if (int.TryParse(room.players, out int players))
-			roomPlayersNumber = players;
-		if (room.room != null)
-		{
-			currentRoomRef = room.room.roomEnum;
-			if (currentRoomText != null)
-				currentRoomText.text = room.room.roomEnum;
-		}
-		UpdateRoomCode();
+		currentRoomRef = room?.room != null ? room.room.roomEnum : null;
+		soundRoomRef = currentRoomRef ?? "NoInfo";
+		if (currentRoomText != null)
+			currentRoomText.text = currentRoomRef ?? string.Empty;
+		if (missingRoomText != null)
+			missingRoomText.gameObject.SetActive(currentRoomRef == null);
 	}
 
 	/// <summary>
