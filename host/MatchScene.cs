@@ -49,6 +49,7 @@ namespace Host
 
         public static void Build()
         {
+            Type mapManager = MapManagerOf(MainManager.I.GetCurrentMap());
             GameObject game = Root("Game");
             GameManager gameManager = game.AddComponent<GameManager>();
             NetGameManager net = game.AddComponent<NetGameManager>();
@@ -59,23 +60,27 @@ namespace Host
             Root("Controller UI Parent").tag = "ControllerUIParent";
 
             GameObject map = Root("Map");
-            GooseChapelManager chapel = map.AddComponent<GooseChapelManager>();
-            net.CurrentMapManager = chapel;
-            chapel.lobby.background.camMap = Child<Camera>(map, "Map Camera");
+            MapManager manager = (MapManager)map.AddComponent(mapManager);
+            net.CurrentMapManager = manager;
+            // The maps that play rounds (GameplayMapManager) have the lobby's camera, the tasks and the meetings.
+            GameplayMapManager chapel = manager as GameplayMapManager;
+            chapel?.lobby.background.camMap = Child<Camera>(map, "Map Camera");
             PlayerSpawner spawner = Child<PlayerSpawner>(map, "Player Spawner");
             spawner.explorePlayerPrefab = PlayerPrefab();
-            Set(chapel, "playerSpawner", spawner);
+            Set(manager, "playerSpawner", spawner);
             MapRoom hall = Child<MapRoom>(map, "Hall");
-            hall.roomEnum = chapel.startingLocationName;
-            chapel.tasksHandler = Child<TasksHandler>(map, "Tasks");
-            GameTask task = Child<GameTask>(chapel.tasksHandler.gameObject, "Ring The Bell");
+            hall.roomEnum = manager.startingLocationName;
+            TasksHandler tasks = Child<TasksHandler>(map, "Tasks");
+            chapel?.tasksHandler = tasks;
+            GameTask task = Child<GameTask>(tasks.gameObject, "Ring The Bell");
             StartSettings.Apply(task, hall);
-            BuildMapObjects(chapel, map);
+            BuildMapObjects(manager, map);
+            BuildGameMode(gameManager, MainManager.I.roomManager.GetCurrentGameMode());
 
             GameObject hud = Canvas(Root("HUD"), "HUD Canvas");
             Button start = Button(hud, "Start", StartButton);
-            start.onClick.AddListener(chapel.StartGame);
-            Leave(hud, chapel);
+            start.onClick.AddListener(manager.StartGame);
+            Leave(hud, manager);
             TaskParts(task, map, hud);
             PlayerButtons(hud);
             EventSystem(Root("EventSystem"), start.gameObject);
@@ -90,7 +95,7 @@ namespace Host
             Set(bell, "button", press.gameObject);
             Set(bell, "buttonImages", new[] { Picture() });
             Parts(bell);
-            chapel.emergencyButton = bell;
+            chapel?.emergencyButton = bell;
 
             VotingPanelHandler voting = Child<VotingPanelHandler>(hud, "Voting Panel");
             Canvas meeting = Canvas(voting.gameObject, "Meeting Canvas").GetComponent<Canvas>();
@@ -105,8 +110,10 @@ namespace Host
             Parts(skip);
             voting.skipVote = skip;
             voting.skipVoteButton = vote;
-            chapel.votingPanelHandler = voting;
+            chapel?.votingPanelHandler = voting;
 
+            BuildVision(chapel, hud, spawner);
+            BuildSocialActions();
             StartSettings.Apply(gameManager, emergency);
         }
 
@@ -155,7 +162,7 @@ namespace Host
         }
 
         /// <summary>A screen-space canvas that takes the pointer's clicks.</summary>
-        static GameObject Canvas(GameObject parent, string name)
+        internal static GameObject Canvas(GameObject parent, string name)
         {
             Canvas canvas = Child<Canvas>(parent, name);
             canvas.renderMode = RenderMode.ScreenSpaceOverlay;
@@ -164,7 +171,7 @@ namespace Host
         }
 
         /// <summary>A button with its image, lying on the screen at the rectangle's centre with its size.</summary>
-        static Button Button(GameObject parent, string name, Rect place)
+        internal static Button Button(GameObject parent, string name, Rect place)
         {
             var go = new GameObject(name, typeof(RectTransform));
             go.transform.SetParent(parent.transform, false);
@@ -184,13 +191,13 @@ namespace Host
         }
 
         /// <summary>A blank picture (missing art).</summary>
-        static Sprite Picture() => Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
+        internal static Sprite Picture() => Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
 
         /// <summary>
         /// The parts a prefab holds: each unset engine object the component names (an object, a transform, an image,
         /// a text, a collider...) gets a child holding it, and each unset array or list an empty one.
         /// </summary>
-        static T Parts<T>(T component) where T : Component
+        internal static T Parts<T>(T component) where T : Component
         {
             for (Type type = component.GetType(); type != typeof(MonoBehaviour) && type != null; type = type.BaseType)
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
