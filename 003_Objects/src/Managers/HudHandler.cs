@@ -25,6 +25,8 @@ namespace Managers
         /// <summary>A button of the pool (a new one when none is free), shown.</summary>
         public UICooldownButton GetButton(string name)
         {
+            // A button destroyed since it was given back (with its scene) is no longer free.
+            while (free.Count > 0 && free.Peek() == null) free.Pop();
             var button = free.Count > 0 ? free.Pop() : UIButtonFactory.CreateCooldownButton(name, name, null);
             button.name = name;
             button.gameObject.SetActive(true);
