@@ -202,8 +202,9 @@ namespace Handlers.MenuSceneHandlers
             Instance.TransitionToMainMenuCanvas();
 
             QuickPlayButton.SetActive(!EditorHandler.Instance.NewMainMenu);
+            userDataRefreshButton.Init();
             
-            playerNickName = PlayFabManager.Instance == null ? PlayerSettings.GetSavedPlayerName() : PlayerData.Instance.AccountInfo.User.Name;
+            playerNickName = PlayFabManager.Instance == null || PlayerData.Instance.AccountInfo == null ? PlayerSettings.GetSavedPlayerName() : PlayerData.Instance.AccountInfo.User.Name;
 
             StartCoroutine(nameof(InitCoroutine));
         }
@@ -278,6 +279,7 @@ namespace Handlers.MenuSceneHandlers
             // regions.
             GameCreator.Instance.CreateHandler.CreateGameRegion = "eu";
             GameCreator.Instance.CreateHandler.LocationIndex = (int)map;
+            GameCreator.Instance.CreateHandler.GameMode = gamemode;
             GameCreator.Instance.CreateHandler.IsSandbox = sandboxInfo != null;
             GameCreator.Instance.CreateHandler.IsTutorial = tutorialInfo != null;
 

@@ -231,9 +231,10 @@ namespace Prefabs.UI.Task_Panels
 
             shake = false;
 
-            // dragItemRct is only assigned in SelectNode or AcquireTarget, so a shake before any
-            // pick-up dereferences null here.
-            dragItemRct.localPosition = frameHomePosVector;
+            // dragItemRct is only assigned in SelectNode or AcquireTarget: the opening's shake comes
+            // before any pick-up.
+            if (dragItemRct != null)
+                dragItemRct.localPosition = frameHomePosVector;
 
             for (int i = 0; i < wireRects.Length; i++)
             {
@@ -294,7 +295,7 @@ namespace Prefabs.UI.Task_Panels
 
                 trgt.GetComponentInChildren<ParticleSystem>().startColor = colors[a];
                 Debug.LogWarning("target color " + a + " = " + colors[a]);
-                trgt.GetComponent<Image>().color = new Color(1f, 1f, 1f);
+                trgt.GetComponent<Image>().color = colors[a];
                 // Places the target on a circle whose radius is a third of the frame height. The
                 // angle step is 360/remaining degrees and o starts at 4. For example, o=4 with 8
                 // left gives 4*45 = 180 degrees.
@@ -312,7 +313,7 @@ namespace Prefabs.UI.Task_Panels
             var k = 0;
             foreach (var wrd in wires)
             {
-                wrd.GetComponentInChildren<Image>().color = colors[k];
+                wrd.GetComponentInChildren<Image>(true).color = colors[k];
                 k++;
             }
         }
@@ -343,7 +344,7 @@ namespace Prefabs.UI.Task_Panels
             if (activeTarget != null)
             {
                 var _nodeId = activeNode.transform.GetSiblingIndex();
-                var _targetId = activeTarget.transform.GetSiblingIndex();
+                var _targetId = System.Array.IndexOf(targets, activeTarget);
 
                 // A match is decided by comparing exact Image colours, not sibling indices.
                 if (activeNode.GetComponent<Image>().color == activeTarget.GetComponent<Image>().color)
@@ -418,7 +419,7 @@ namespace Prefabs.UI.Task_Panels
 
         void CheckColorMatch(GameObject _at, GameObject _an)
         {
-            var _targetId = _at.transform.GetSiblingIndex();
+            var _targetId = System.Array.IndexOf(targets, _at);
             var _nodeId = _an.transform.GetSiblingIndex();
 
             if (_at.GetComponent<Image>().color == _an.GetComponent<Image>().color)
@@ -453,9 +454,7 @@ namespace Prefabs.UI.Task_Panels
             }
             else
             {
-                // wire still holds whichever wire was last assigned and may be null if none has
-                // matched yet.
-                wire.GetComponentInChildren<Image>().sprite = symbols[2];
+                wires[_nodeId].GetComponentInChildren<Image>().sprite = symbols[2];
 
                 Debug.Log("It doesn't match!");
             }
@@ -500,6 +499,15 @@ namespace Prefabs.UI.Task_Panels
 
         public void ReleaseTarget()
         {
+            // The mirror of ReleaseNode for a wire dragged from a target onto a node.
+            if (activeTarget == null)
+                return;
+            wires[activeTarget.transform.GetSiblingIndex()].SetActive(false);
+            if (activeNode != null)
+                CheckColorMatch(activeTarget, activeNode);
+
+            activeNode = null;
+            activeTarget = null;
         }
 
         /// <summary>
@@ -548,8 +556,6 @@ namespace Prefabs.UI.Task_Panels
                 // so we can just release the regardless of whether it is over a target or node 
                 if (activeTarget != null)
                 {
-                    // ReleaseTarget is empty, so a gamepad drop that started from a target leaves
-                    // the selection active.
                     ReleaseTarget();
                 }
                 else

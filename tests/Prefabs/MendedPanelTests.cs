@@ -1,0 +1,818 @@
+using System.Linq;
+using Prefabs.UI.Task_Panels;
+using TMPro;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.UI;
+using Xunit;
+using static Tests.Fields;
+using Task = Prefabs.UI.Task_Panels.Common.Task;
+
+namespace Tests.Prefabs
+{
+    /// <summary>The panels of issue 38 whose slips are mended, each won by the player's moves through its own code.</summary>
+    public class MendedPanelTests
+    {
+        static GamepadTaskHelper Helper(PanelKit kit) => Parts.Lists(kit.Keep(Frames.Inactive("helper")).AddComponent<GamepadTaskHelper>());
+
+        [Fact]
+        public void TuningIntoStationTheRightKnobHalfATurnAndTheLeftAWholeOneTuneTheStationTheRightAloneDoesNot()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<TuningIntoStation_IO>(out var go);
+            var right = kit.Rect("knob_right", go.transform).gameObject;
+            var left = kit.Rect("knob_left", go.transform).gameObject;
+            var screen = kit.Rect("screen", go.transform).gameObject;
+            Set(panel, "knobR", right);
+            Set(panel, "knobL", left);
+            Set(panel, "solutionR", kit.Rect("dial", go.transform).gameObject);
+            Set(panel, "lineR", kit.Rect("line right", go.transform).gameObject);
+            Set(panel, "lineL", kit.Rect("line left", go.transform).gameObject);
+            Set(panel, "screen", screen);
+            Set(panel, "musicAudioSource", go.GetComponent<AudioSource>());
+            Set(panel, "gamepadTaskHelper", Helper(kit));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            Assert.False(screen.activeSelf);
+
+            void Turn(GameObject knob, params float[] angles)
+            {
+                foreach (float angle in angles)
+                {
+                    knob.transform.localEulerAngles = new Vector3(0, 0, angle);
+                    EngineLoop.Run(4);
+                }
+            }
+
+            // The right knob turned by half a turn (100 + 50 + 31 degrees): not tuned while the left is untouched.
+            Turn(right, 100);
+            panel.GrabKnob(right);
+            Turn(right, 200, 250, 219);
+            Assert.False(task.IsComplete);
+
+            // The left knob a wrong way (its total not a whole turn): still not tuned.
+            Turn(left, 100);
+            panel.GrabKnob(left);
+            Turn(left, 110);
+            Assert.False(task.IsComplete);
+            Turn(left, 101);
+            Assert.False(task.IsComplete);
+            panel.ReleaseKnob();
+            Assert.False(task.IsComplete);
+
+            // Held again (the right knob's total stays), the left knob's total comes to 0: -1, +10, +9, then -18.
+            Turn(left, 50);
+            panel.GrabKnob(right);
+            panel.GrabKnob(left);
+            Turn(left, 68);
+            Assert.True(screen.activeSelf);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void FluffPillowsEachHitFluffsThePillowASpriteOnTheLastSpriteWinsAndLaterHitsDoNothing()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<FluffPillows_IO>(out var go);
+            var pillow = kit.Image("pillow", go.transform);
+            var sprites = Enumerable.Range(0, 4).Select(i => new Sprite { name = "pillow" + i }).ToArray();
+            Set(panel, "pillow", pillow.gameObject);
+            Set(panel, "pillowSprites", sprites);
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            Assert.Same(sprites[0], pillow.sprite);
+
+            panel.PillowHit();
+            panel.PillowHit();
+            Assert.Same(sprites[2], pillow.sprite);
+            Frames.Wait(1.2f);
+            Assert.False(task.IsComplete);
+
+            // The third hit beats the pillow (its last sprite); a hit after it changes nothing.
+            panel.PillowHit();
+            panel.PillowHit();
+            Assert.Same(sprites[3], pillow.sprite);
+            Frames.Wait(0.9f);
+            Assert.False(task.IsComplete);
+            Frames.Wait(0.3f);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void InitiateWarpSequenceOpensWithItsPressedLightsOffTheButtonsInTheirOrderWarpAWrongOneShakesAndSubmitCompletes()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<InitiateWarpSequence_IO>(out var go);
+            var buttons = Enumerable.Range(0, 6).Select(i =>
+            {
+                var button = kit.Image("button" + i, go.transform).gameObject;
+                kit.Image("pressed", button.transform).enabled = true;
+                button.SetActive(false);
+                return button;
+            }).ToArray();
+            var text = kit.Text("text", go.transform);
+            Set(panel, "buttons", buttons);
+            Set(panel, "text", text);
+            Set(panel, "submitButton", kit.Rect("submit", go.transform).gameObject);
+            Set(panel, "buttonText", Enumerable.Range(0, 6).Select(i => kit.Text("label" + i, go.transform)).ToArray());
+            Set(panel, "targetTexts", Enumerable.Range(0, 9).Select(i => "label " + i).ToArray());
+            Set(panel, "sfx", Enumerable.Range(0, 10).Select(i => new AudioClip { name = "sfx" + i }).ToArray());
+            Set(panel, "gamepadTaskHelper", Helper(kit));
+            // The level's task holds the panel.
+            var level = kit.Keep(new GameObject("level")).AddComponent<global::Managers.TaskController>();
+            go.transform.SetParent(level.transform);
+            go.SetActive(true);
+            Assert.All(buttons, b => Assert.False(b.transform.GetChild(0).GetComponent<Image>().enabled));
+            var order = (int[])Get(panel, "solutionOrder");
+
+            // A wrong first button shakes the panel and counts nothing; pressed again, it is let go.
+            var wrong = buttons[order[1]];
+            panel.ButtonPressed(wrong);
+            Assert.True((bool)Get(panel, "shake"));
+            Assert.Equal(0, (int)Get(panel, "buttonCount"));
+            order = (int[])Get(panel, "solutionOrder");
+            panel.ButtonPressed(wrong);
+
+            foreach (int i in order) panel.ButtonPressed(buttons[i]);
+            Assert.Equal(6, (int)Get(panel, "buttonCount"));
+            EngineLoop.Run(2);
+            Assert.Equal("Warp Complete.\nSuccessful Warp", text.text);
+            Assert.False(level.IsComplete);
+            panel.SubmitReport();
+            Assert.True(level.IsComplete);
+            go.SetActive(false);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void CleanManifoldsAFullThreeSecondSprayClearsThePilesAndTheLetGoCompletesAShortSprayDoesNot()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<CleanManifolds_IO>(out var go);
+            string[] names = { "a_UI_Left_Dirt_Pile", "b_UI__Middle_Dirt_Pile", "c_UI_Right_Dirt_Pile" };
+            var piles = names.Select(n => kit.Image(n, go.transform)).ToArray();
+            var bottle = kit.Image("bottle", go.transform).gameObject;
+            bottle.AddComponent<Animator>();
+            var handle = kit.Image("handle", go.transform);
+            Set(panel, "bottle", bottle);
+            Set(panel, "handle", handle.gameObject);
+            Set(panel, "dirtPiles", piles.Select(p => p.gameObject).ToArray());
+            Set(panel, "spray", kit.Image("spray", go.transform));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+
+            panel.SetActiveTarget(piles[0].gameObject);
+            panel.Spray();
+            Frames.Wait(1f);
+            panel.StopSpray();
+            Assert.InRange(piles[1].color.a, 0.1f, 0.9f);
+            Assert.False(task.IsComplete);
+
+            // Sprayed again (the first pile no longer marked as sprayed) through the full 3 s, every pile is clear.
+            panel.Spray();
+            Frames.Wait(3.2f);
+            Assert.All(piles, p => Assert.Equal(0f, p.color.a));
+            panel.StopSpray();
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            Assert.False(handle.gameObject.activeSelf);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void WasteSortEachItemDroppedInItsBinCountsTheFourthCompletesAWrongBinSendsItBackAndDraggingGoesOnAfterADrop()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<WasteSort>(out var go);
+            go.SetActive(false);
+            string[] names = { "Apple", "Banana", "Newspaper", "Soda Can" };
+            var prefabs = names.Select(n =>
+            {
+                var item = kit.Keep(Frames.Inactive(n));
+                item.tag = "Handler";
+                item.AddComponent<RectTransform>();
+                item.AddComponent<Image>();
+                return item.AddComponent<WastePointerHandler>();
+            }).ToArray();
+            foreach (var p in prefabs) p.gameObject.SetActive(true);
+            Transform Bin(string name, string tag)
+            {
+                var bin = kit.Rect(name, go.transform).gameObject;
+                bin.tag = tag;
+                bin.AddComponent<BoxCollider2D>();
+                return bin.transform;
+            }
+            Set(panel, "_cs", kit.Add<Canvas>("canvas"));
+            Set(panel, "organicRepo", Bin("organic repo", "Organic").gameObject);
+            Set(panel, "recyclingRepo", Bin("recycling repo", "Recycle").gameObject);
+            Set(panel, "organicDrop", Bin("organic drop", "GarbageDrop"));
+            Set(panel, "recyclingDrop", Bin("recycling drop", "GarbageDrop"));
+            Set(panel, "organic", kit.Rect("organic bin", go.transform).gameObject);
+            Set(panel, "recycling", kit.Rect("recycling bin", go.transform).gameObject);
+            Set(panel, "trashPrefabs", prefabs);
+            Set(panel, "trashPrefabLocations", names.Select(n => kit.Rect(n + " spot", go.transform).gameObject).ToArray());
+            Set(panel, "sfx", Enumerable.Range(0, 12).Select(i => new AudioClip { name = "sfx" + i }).ToArray());
+            Set(panel, "gamepadTaskHelper", Helper(kit));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            var items = go.transform.parent.GetComponentsInChildren<WastePointerHandler>().ToDictionary(i => i.name, i => i.gameObject);
+            Assert.Equal(4, items.Count);
+
+            // The apple into the recycling bin: a miss, the apple goes back.
+            items["Apple"].transform.localPosition = new Vector3(50, 50);
+            panel.PickUp(items["Apple"]);
+            panel.HandleDrop(1);
+            panel.Drop();
+            Assert.Equal(Vector3.zero, items["Apple"].transform.localPosition);
+            Assert.True(items["Apple"].activeSelf);
+            Assert.True(panel.enabled);
+
+            foreach (var (name, bin) in new[] { ("Apple", 0), ("Banana", 0), ("Newspaper", 1) })
+            {
+                panel.PickUp(items[name]);
+                EngineLoop.Run(2);
+                panel.HandleDrop(bin);
+                panel.Drop();
+                Assert.False(items[name].activeSelf);
+            }
+            Frames.Wait(0.2f);
+            Assert.False(task.IsComplete);
+            panel.PickUp(items["Soda Can"]);
+            panel.HandleDrop(1);
+            Frames.Wait(0.2f);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void CalibrateLasersEachNodeWiredToTheTargetOfItsColourFromEitherEndConnectsAWrongColourReshufflesAndAllNineComplete()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<CalibrateLasers_IO>(out var go);
+            var colors = Enumerable.Range(0, 9).Select(i => new Color(i / 10f, 1f - i / 10f, 0.5f)).ToArray();
+            GameObject Lit(string name, Transform parent)
+            {
+                var part = kit.Image(name, parent).gameObject;
+                part.AddComponent<ParticleSystem>();
+                part.AddComponent<AudioSource>();
+                return part;
+            }
+            var nodeRow = kit.Rect("nodes", go.transform);
+            var targetRow = kit.Rect("targets", go.transform);
+            var nodes = Enumerable.Range(0, 9).Select(i => Lit("node" + i, nodeRow)).ToArray();
+            var targets = Enumerable.Range(0, 9).Select(i => Lit("target" + i, targetRow)).ToArray();
+            var symbols = Enumerable.Range(0, 9).Select(i =>
+            {
+                var symbol = Lit("symbol" + i, go.transform);
+                symbol.AddComponent<BoxCollider2D>();
+                return symbol.GetComponent<Image>();
+            }).ToArray();
+            Set(panel, "colors", colors);
+            Set(panel, "nodes", nodes);
+            Set(panel, "targets", targets);
+            Set(panel, "nodesSymbols", symbols);
+            Set(panel, "targetsSymbols", new[] { kit.Image("target symbol", go.transform) });
+            Set(panel, "symbols", Enumerable.Range(0, 3).Select(i => new Sprite { name = "symbol" + i }).ToArray());
+            Set(panel, "glowSprite", Enumerable.Range(0, 3).Select(i => new Sprite { name = "glow" + i }).ToArray());
+            Set(panel, "bgSprites", new[] { new Sprite { name = "bg" }, new Sprite { name = "bg done" } });
+            Set(panel, "sfx", new[] { new AudioClip { name = "zap" } });
+            Set(panel, "wires", Enumerable.Range(0, 9).Select(i => kit.Image("wire" + i, go.transform).gameObject).ToArray());
+            Set(panel, "canvas", kit.Add<Canvas>("canvas"));
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 1000, 1000));
+            Set(panel, "randoText", kit.Text("binary", go.transform));
+            Set(panel, "binaryText", "0110\n1001");
+            Set(panel, "headerText", kit.Text("header", go.transform));
+            Set(panel, "gamepadTaskHelper", Helper(kit));
+            var round = kit.TaskFor(go);
+            go.transform.parent.gameObject.AddComponent<Image>();
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            Frames.Wait(2.2f);
+            // Each target takes the colour of the place it is dealt to.
+            GameObject TargetOf(int i) => targets.Single(t => t.GetComponent<Image>().color == colors[i]);
+            Assert.NotNull(TargetOf(4));
+
+            // A wire to a target of another colour connects nothing, and the board is dealt again.
+            panel.SelectNode(nodes[0]);
+            panel.AcquireTarget(TargetOf(1));
+            panel.ReleaseNode();
+            Assert.All(nodes, n => Assert.True(n.activeSelf));
+            Frames.Wait(1.2f);
+
+            for (int i = 0; i < 9; i++)
+            {
+                if (i % 2 == 0)
+                {
+                    panel.SelectNode(nodes[i]);
+                    panel.AcquireTarget(TargetOf(i));
+                    panel.ReleaseNode();
+                }
+                else
+                {
+                    // Dragged from the target onto the node.
+                    panel.AcquireTarget(TargetOf(i));
+                    panel.SelectNode(nodes[i]);
+                    panel.ReleaseTarget();
+                }
+                Assert.False(nodes[i].activeSelf);
+            }
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void PlacePosterTheSlidInPosterStaysOpenAndPushedPastItsMarkByTheHeldMouseCompletesTheTask()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<PlacePoster>(out var go);
+            var mask = kit.Rect("poster mask", go.transform, 200, 200);
+            mask.anchoredPosition = new Vector2(400, 0);
+            Set(panel, "rolledPoster", kit.Image("rolled poster", go.transform));
+            Set(panel, "poster", kit.Image("poster", go.transform));
+            Set(panel, "posterMask", mask);
+            Set(panel, "exitTrigger", kit.Rect("exit trigger", go.transform));
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            Frames.Wait(1f);
+            Assert.True(go.activeSelf);
+            Assert.False(task.IsComplete);
+
+            // Held off the mask, the mouse moves nothing; held on it, the poster is pushed to the mask's x.
+            InputQueue.Move("<Mouse>/position", new Vector2(900, 100));
+            InputQueue.Press("<Mouse>/leftButton");
+            Frames.Wait(0.5f);
+            Assert.False(task.IsComplete);
+            InputQueue.Move("<Mouse>/position", new Vector2(500, 100));
+            Frames.Wait(1f);
+            InputQueue.Release("<Mouse>/leftButton");
+            EngineLoop.Run(1);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void CottonCandyOnlyTheHeldConeGathersCandyAndAFullConeCompletesTheTask()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<CottonCandy_IO>(out var go);
+            var center = kit.Rect("center", go.transform);
+            var cone = kit.Image("cone", go.transform);
+            cone.gameObject.AddComponent<global::Prefabs.UI.Task_Panels.Common.DraggableTaskPanel.DraggableItem>();
+            var tip = kit.Rect("cone tip", cone.transform);
+            tip.localPosition = new Vector3(0, 100);
+            var candy = Enumerable.Range(0, 2).Select(i => kit.Image("candy" + i, go.transform)).ToArray();
+            panel.cone = cone.gameObject;
+            panel.coneTip = tip;
+            panel.center = center;
+            panel.spritesParent = kit.Rect("sprites", go.transform);
+            panel.coneAnimator = kit.Rect("cone animator", go.transform).gameObject.AddComponent<Animator>();
+            panel.addProgressMultiplier = 100f;
+            panel.dippingInitialDelay = 0.2f;
+            Set(panel, "cottonCandySprites", candy);
+            Set(panel, "backgroundCottonCandySprites", new[] { kit.Image("bg0", go.transform), kit.Image("bg1", go.transform) });
+            Set(panel, "cottonCandyColors", new[] { new CottonCandy_IO.CottonCandyColor { color = Color.magenta, sprite = new Sprite() } });
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+
+            Frames.Wait(1.5f);
+            Assert.Equal(0f, candy[0].fillAmount);
+            Assert.False(task.IsComplete);
+
+            panel.PickCone();
+            Frames.Wait(0.7f);
+            Assert.InRange(candy[0].fillAmount, 0.1f, 1f);
+            Assert.False(task.IsComplete);
+            Frames.Wait(0.6f);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        /// <summary>A sliding-door panel's parts (canvas, frame, guide at x 300, door, texts, LEDs) set on the panel.</summary>
+        static GameObject Door(PanelKit kit, Component panel, GameObject go)
+        {
+            Set(panel, "canvas", kit.Add<Canvas>("canvas"));
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 1000, 1000));
+            var guide = kit.Rect("door guide", go.transform);
+            guide.anchoredPosition = new Vector2(300, 0);
+            Set(panel, "doorGuide", guide);
+            Set(panel, "padding", 10f);
+            Set(panel, "text", kit.Text("text", go.transform));
+            Set(panel, "lockedLED", kit.Image("locked", go.transform).gameObject);
+            Set(panel, "unlockedLED", kit.Image("unlocked", go.transform).gameObject);
+            Set(panel, "ledSprites", new[] { new Sprite { name = "off" }, new Sprite { name = "on" } });
+            Set(panel, "sfx", Enumerable.Range(0, 3).Select(i => new AudioClip { name = "sfx" + i }).ToArray());
+            var door = kit.Image("door", go.transform).gameObject;
+            Set(panel, "door", door);
+            return door;
+        }
+
+        /// <summary>The door dragged by the held mouse to x, and let go.</summary>
+        static void Slide(GameObject door, float x, System.Action<GameObject> grab, System.Action release)
+        {
+            grab(door);
+            InputQueue.Move("<Mouse>/position", new Vector2(x, 0));
+            EngineLoop.Run(3);
+            release();
+        }
+
+        [Fact]
+        public void GenomeSequencerTheDoorSlidShutOnTheGuideLetsTheSequencingRunAndItsEndCompletesAnOpenDoorStartsNothing()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<GenomeSequencer_IO>(out var go);
+            var door = Door(kit, panel, go);
+            Set(panel, "genomeText", kit.Text("genome", go.transform));
+            panel.OverrideTime(2f, "test");
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+
+            // Let go short of the guide, the door stays open, and the start button asks for it.
+            Slide(door, 150, panel.SlideDoor, panel.ReleaseDoor);
+            Assert.Equal(150f, door.GetComponent<RectTransform>().anchoredPosition.x, 1);
+            panel.StartSequence();
+            EngineLoop.Run(2);
+            Assert.Equal("Close the door", ((TextMeshProUGUI)Get(panel, "text")).text);
+
+            Slide(door, 295, panel.SlideDoor, panel.ReleaseDoor);
+            Assert.Equal(300f, door.GetComponent<RectTransform>().anchoredPosition.x);
+            EngineLoop.Run(2);
+            panel.StartSequence();
+            Frames.Wait(1f);
+            Assert.StartsWith("Sequencing", ((TextMeshProUGUI)Get(panel, "text")).text);
+            // Locked, the door does not move.
+            Slide(door, 0, panel.SlideDoor, panel.ReleaseDoor);
+            Assert.Equal(300f, door.GetComponent<RectTransform>().anchoredPosition.x);
+            Assert.False(task.IsComplete);
+            Frames.Wait(1.2f);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void IncubateEggTheDoorShutOnTheEggAndTheButtonIncubateItHatchedTheDoorOpensAndTheTaskCompletes()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<IncubateEgg_IO>(out var go);
+            var door = Door(kit, panel, go);
+            Set(panel, "egg", kit.Image("egg", go.transform).gameObject);
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+
+            // The button with the door open does nothing.
+            panel.HandleDoor();
+            Frames.Wait(0.5f);
+            Assert.Equal("Close the door", ((TextMeshProUGUI)Get(panel, "text")).text);
+
+            Slide(door, 305, panel.SlideDoor, () => panel.ReleaseDoor(door));
+            panel.HandleDoor();
+            Frames.Wait(4.5f);
+            Assert.False(task.IsComplete);
+            Assert.Equal(300f, door.GetComponent<RectTransform>().anchoredPosition.x);
+            Frames.Wait(1.2f);
+            Assert.Equal(0f, door.GetComponent<RectTransform>().anchoredPosition.x);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void PourWaterThePotHeldOverThePlantPoursAndTwoSecondsOfPouringCompleteLetGoEarlierItGoesBack()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<PourWater>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(1000, 1000);
+            var pot = kit.Image("pot", go.transform);
+            var spout = kit.Rect("spout", pot.transform, 10, 10);
+            var plant = kit.Rect("plant", go.transform);
+            plant.anchoredPosition = new Vector2(400, 0);
+            var sfx = kit.Rect("sfx", go.transform).gameObject.AddComponent<SfxGroup>();
+            Set(panel, "potImage", pot);
+            Set(panel, "pot", pot.gameObject);
+            Set(panel, "potTrigger", spout);
+            Set(panel, "pourTrigger", plant);
+            Set(panel, "sfx", sfx);
+            Set(panel, "pouringPotRotation", 60f);
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 1000, 1000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            var press = pot.GetComponent<UnityEngine.EventSystems.EventTrigger>();
+
+            void Grab(Vector2 to)
+            {
+                InputQueue.Move("<Mouse>/position", Vector2.zero);
+                EngineLoop.Run(1);
+                press.OnPointerDown(null);
+                panel.ChangPotGrabbedState(true);
+                InputQueue.Move("<Mouse>/position", to);
+                EngineLoop.Run(1);
+                press.OnDrag(null);
+            }
+
+            // Held away from the plant, the pot pours nothing; let go over it after a second, it goes back unfinished.
+            Grab(new Vector2(-300, 0));
+            Frames.Wait(1f);
+            Assert.Equal(0f, pot.transform.localEulerAngles.z, 1);
+            void LetGo()
+            {
+                press.OnPointerUp(null);
+                panel.ChangPotGrabbedState(false);
+            }
+            LetGo();
+            Grab(new Vector2(400, 0));
+            Frames.Wait(1f);
+            Assert.Equal(60f, pot.transform.localEulerAngles.z, 1);
+            LetGo();
+            Assert.Equal(Vector3.zero, pot.transform.localPosition);
+            Frames.Wait(1.5f);
+            Assert.False(task.IsComplete);
+
+            Grab(new Vector2(400, 0));
+            Frames.Wait(2.2f);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void CleanCryingStatueThreeWipesOfTheHeldClothTakeAStainOffTooSoonOrWithoutTheClothNothingAndBothGoneComplete()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<CleanCryingStatue>(out var go);
+            var cloth = kit.Image("cloth", go.transform);
+            var stains = Enumerable.Range(0, 2).Select(i =>
+            {
+                var stain = new CleanCryingStatue.WipeableElement();
+                Set(stain, "trigger", kit.Image("tear trigger" + i, go.transform));
+                Set(stain, "visual", kit.Image("tear" + i, go.transform));
+                return stain;
+            }).ToArray();
+            Set(panel, "cloth", cloth.gameObject);
+            Set(panel, "stains", stains);
+            Set(panel, "audoClipWipes", new[] { new AudioClip { name = "wipe" } });
+            Set(panel, "delayToWipeAgain", 0.2f);
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+
+            panel.Wipe(stains[0].Trigger);
+            Assert.Equal(1f, stains[0].Visual.color.a);
+            panel.PickUpCloth();
+            panel.Wipe(stains[0].Trigger);
+            panel.Wipe(stains[0].Visual);
+            Assert.Equal(2f / 3f, stains[0].Visual.color.a, 3);
+            foreach (var stain in stains)
+                for (int i = 0; i < 3; i++)
+                {
+                    Frames.Wait(0.25f);
+                    panel.Wipe(stain.Trigger);
+                }
+            Assert.False(stains[1].Visual.gameObject.activeSelf);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void RepairShuttleBlastDeflectorTheHeldDriverOnEachScrewTurnsItOutOffTheScrewItStopsAndAllOutComplete()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<RepairShuttleBlastDeflector>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(1000, 1000);
+            var driver = kit.Image("screwdriver", go.transform);
+            var head = kit.Rect("driver head", driver.transform, 10, 10).gameObject.AddComponent<BoxCollider2D>();
+            var screws = new[] { -200f, 200f }.Select(x =>
+            {
+                var screw = kit.Rect("screw", go.transform, 40, 40);
+                screw.anchoredPosition = new Vector2(x, 100);
+                screw.gameObject.AddComponent<Animator>();
+                return screw.gameObject;
+            }).ToArray();
+            Set(panel, "screwdriverObj", driver.gameObject);
+            Set(panel, "screws", screws);
+            Set(panel, "driverHeadCollider", head);
+            Set(panel, "screwSource", go.GetComponent<AudioSource>());
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 1000, 1000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+
+            InputQueue.Move("<Mouse>/position", Vector2.zero);
+            EngineLoop.Run(1);
+            panel.PickUpScrewdriver();
+            // Half a turn on the first screw, then off it: the screw stays in.
+            InputQueue.Move("<Mouse>/position", new Vector2(-200, 100));
+            Frames.Wait(0.5f);
+            float Turned() => screws[0].GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime;
+            Assert.InRange(Turned(), 0.4f, 0.6f);
+            InputQueue.Move("<Mouse>/position", new Vector2(0, 100));
+            Frames.Wait(1f);
+            Assert.True(screws[0].activeSelf);
+            Assert.InRange(Turned(), 0.4f, 0.6f);
+
+            foreach (var x in new[] { -200f, 200f })
+            {
+                InputQueue.Move("<Mouse>/position", new Vector2(x, 100));
+                Frames.Wait(1.1f);
+            }
+            Assert.All(screws, s => Assert.False(s.activeSelf));
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void MixDrinkTheIngredientsInTheShakerAShakenShakerTippedOverTheGlassFillsItAndTheFullGlassCompletes()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<global::Prefabs.UI.Task_Panels.Carnival.MixDrink_IO>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            var counter = kit.Rect("counter", go.transform);
+            var mint = kit.Image("mint", counter);
+            mint.rectTransform.anchoredPosition = new Vector2(-300, -200);
+            var ice = kit.Image("ice", counter);
+            ice.rectTransform.anchoredPosition = new Vector2(-400, -200);
+            var bottle = kit.Image("shaker", go.transform);
+            var fluid = kit.Image("shaker fluid", bottle.transform);
+            var shakerType = typeof(global::Prefabs.UI.Task_Panels.Carnival.MixDrink_IO).GetNestedType("Shaker", System.Reflection.BindingFlags.NonPublic);
+            var shaker = System.Activator.CreateInstance(shakerType);
+            shakerType.GetField("bottleImage").SetValue(shaker, bottle);
+            shakerType.GetField("fluidImage").SetValue(shaker, fluid);
+            shakerType.GetField("fluidAnchor").SetValue(shaker, kit.Rect("fluid anchor", bottle.transform));
+            shakerType.GetField("openShaker").SetValue(shaker, new Sprite { name = "open" });
+            shakerType.GetField("closedShaker").SetValue(shaker, new Sprite { name = "closed" });
+            Set(panel, "shaker", shaker);
+            Set(panel, "mint", mint);
+            Set(panel, "iceCube", ice);
+            Set(panel, "ingredientsParent", counter.transform);
+            Set(panel, "behindShakerIngredientsParent", kit.Rect("in the shaker", bottle.transform).transform);
+            var glass = kit.Rect("glass", go.transform, 200, 200);
+            glass.anchoredPosition = new Vector2(500, 0);
+            Set(panel, "glassTrigger", glass);
+            Set(panel, "depositTrigger", kit.Image("shaker mouth", bottle.transform));
+            var cup = kit.Image("cup fluid", go.transform);
+            Set(panel, "cupFluid", cup);
+            Set(panel, "loopingSource", go.GetComponent<AudioSource>());
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            Assert.Equal("open", bottle.sprite.name);
+
+            void Move(float x, float y)
+            {
+                InputQueue.Move("<Mouse>/position", new Vector2(x, y));
+                EngineLoop.Run(1);
+            }
+
+            // The shaker can't be taken up empty; the mint let go off the shaker goes back to the counter.
+            panel.PickUpShaker();
+            panel.PickUpIngredient(mint);
+            Move(-600, 300);
+            panel.ReleaseIngredient();
+            Assert.Equal(new Vector2(-300, -200), mint.rectTransform.anchoredPosition);
+            foreach (var ingredient in new[] { mint, ice })
+            {
+                panel.PickUpIngredient(ingredient);
+                Move(0, 0);
+                panel.ReleaseIngredient();
+            }
+            Assert.Equal("closed", bottle.sprite.name);
+
+            // Shaken back and forth (4300 units of moves), the drink is mixed; tipped over the glass it pours.
+            Move(0, 0);
+            panel.PickUpShaker();
+            for (int i = 0; i < 8; i++) Move(i % 2 == 0 ? 400 : 0, 0);
+            Assert.False(fluid.gameObject.activeSelf);
+            for (int i = 0; i < 8; i++) Move(i % 2 == 0 ? 400 : 0, 0);
+            Assert.True(fluid.gameObject.activeSelf);
+            Move(500, 0);
+            Frames.Wait(2f);
+            Assert.InRange(cup.rectTransform.sizeDelta.y, 20f, 169f);
+            Assert.False(task.IsComplete);
+            Frames.Wait(2f);
+            Assert.Equal(170f, cup.rectTransform.sizeDelta.y);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        static object Part(System.Type owner, string type, System.Collections.Generic.Dictionary<string, object> fields)
+        {
+            var kind = owner.GetNestedType(type, System.Reflection.BindingFlags.NonPublic);
+            var part = System.Activator.CreateInstance(kind);
+            foreach (var field in fields) kind.GetField(field.Key).SetValue(part, field.Value);
+            return part;
+        }
+
+        [Fact]
+        public void NordaVoMakeDrinkCoconutPouredFromTheBlenderMilkFoamFromTheBeakerAndAScoopOfChocolateMakeTheDrink()
+        {
+            using var kit = new PanelKit();
+            var type = typeof(NordaVoMakeDrink_IO);
+            var panel = kit.Panel<NordaVoMakeDrink_IO>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            RectTransform At(string name, float x, float y) { var r = kit.Rect(name, go.transform, 100, 100); r.anchoredPosition = new Vector2(x, y); return r; }
+            var blender = kit.Image("blender", go.transform);
+            var beaker = kit.Image("beaker", go.transform);
+            beaker.rectTransform.anchoredPosition = new Vector2(-300, 0);
+            var spoon = kit.Image("spoon", go.transform);
+            spoon.rectTransform.anchoredPosition = new Vector2(-600, 0);
+            var scoop = kit.Image("scoop", spoon.transform);
+            var coconut = kit.Image("coconut", go.transform);
+            var foam = kit.Image("foam", go.transform);
+            var topping = kit.Image("topping", go.transform);
+            var bowl = kit.Image("bowl", go.transform);
+            bowl.rectTransform.anchoredPosition = new Vector2(0, -500);
+            Set(panel, "blender", Part(type, "Blender", new() { ["parent"] = blender, ["container"] = blender, ["filling"] = kit.Image("filling", blender.transform), ["fluidPourAnchor"] = kit.Rect("spout", blender.transform) }));
+            Set(panel, "beaker", Part(type, "Beaker", new() { ["container"] = beaker, ["fluidPourAnchor"] = kit.Rect("lip", beaker.transform) }));
+            Set(panel, "spoon", Part(type, "Spoon", new() { ["image"] = spoon, ["scoopItem"] = scoop, ["chocolatePouringStages"] = new[] { new Sprite(), new Sprite() } }));
+            Set(panel, "cup", Part(type, "Cup", new()
+            {
+                ["coconutFill"] = coconut, ["milkFoamFill"] = foam, ["chocolateTopping"] = topping,
+                ["pourTriggerBlender"] = At("blender trigger", 500, 0), ["pourTriggerBeaker"] = At("beaker trigger", 500, 0), ["pourTriggerSpoon"] = At("spoon trigger", 500, 0),
+                ["chocolateToppingStages"] = new[] { new Sprite { name = "a" }, new Sprite { name = "b" } }
+            }));
+            Set(panel, "chocolateBowl", bowl);
+            Set(panel, "fluidPour", kit.Image("stream", go.transform));
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+
+            void Move(float x, float y)
+            {
+                InputQueue.Move("<Mouse>/position", new Vector2(x, y));
+                EngineLoop.Run(1);
+            }
+
+            // The beaker can't be taken up before the coconut is in; the blender tipped away from the cup pours nothing.
+            Move(-300, 0);
+            panel.MilkFoam_PickupBeaker();
+            Move(500, 0);
+            Assert.Equal(new Vector2(-300, 0), beaker.rectTransform.anchoredPosition);
+            Move(0, 0);
+            panel.Cocount_PickupBlender();
+            Move(0, 400);
+            Frames.Wait(1f);
+            Assert.Equal(0f, coconut.rectTransform.sizeDelta.y);
+            Move(500, 0);
+            Frames.Wait(1.5f);
+            panel.Cocount_ReleaseBlender();
+            float poured = coconut.rectTransform.sizeDelta.y;
+            Assert.InRange(poured, 1f, 170f);
+            Assert.Equal(Vector2.zero, blender.rectTransform.anchoredPosition);
+            Frames.Wait(0.5f);
+            Assert.Equal(poured, coconut.rectTransform.sizeDelta.y);
+
+            Move(0, 0);
+            panel.Cocount_PickupBlender();
+            Move(500, 0);
+            Frames.Wait(8f);
+            Assert.Equal(179.6f, coconut.rectTransform.sizeDelta.y, 1);
+
+            Move(-300, 0);
+            panel.MilkFoam_PickupBeaker();
+            Move(500, 0);
+            Frames.Wait(3f);
+            Assert.Equal(22f, foam.rectTransform.sizeDelta.y, 1);
+
+            // Over the cup, the empty spoon pours nothing; scooped in the bowl, it tops the drink.
+            Move(-600, 0);
+            panel.ChocolateTopping_PickupSpoon();
+            Move(500, 0);
+            Frames.Wait(0.5f);
+            Assert.False(topping.gameObject.activeSelf);
+            Move(0, -500);
+            Assert.True(scoop.gameObject.activeSelf);
+            Move(500, 0);
+            Frames.Wait(0.2f);
+            Assert.True(topping.gameObject.activeSelf);
+            Assert.False(task.IsComplete);
+            Frames.Wait(0.4f);
+            Assert.Equal("b", topping.sprite.name);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+    }
+}
