@@ -82,6 +82,10 @@ namespace Host
                 case EagletonManager:
                     Set(manager, "pressurizedDoors", PressurizedDoors(map));
                     break;
+                case MallManager:
+                    // The mall's data of the level played, which its room updates read.
+                    Set(manager, "mallDataHandler", Child<MallDataHandler>(map, "Mall Data"));
+                    break;
                 case BasementManager:
                     FogMapFeature fog = Feature<FogMapFeature>(map, "Fog", EMapFeature.Fog);
                     Set(fog, "fogSprite", fog.gameObject.AddComponent<SpriteRenderer>());

@@ -814,5 +814,273 @@ namespace Tests.Prefabs
             Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void FishingReeledInWithTheSliderKeptInTheZoneTheCatchIsPulledUpAndShownAndTheTaskCompletesReeledOutsideItFails()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<global::Prefabs.UI.Task_Panels.Common.FishingTaskV2_IO>(out var go);
+            Parts.Fill(panel);
+            Set(panel, "fishSprites", new[] { Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), Vector2.zero) });
+            Set(panel, "itemPivots", new Vector2[0]);
+            kit.Rect("rope", go.transform).gameObject.AddComponent<OR_GravityRopesAndCablesController>();
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            var fish = (Image)Get(panel, "fishImage");
+
+            // Reeling with the slider let sink out of the zone: the reel fails after 800 steps out of it.
+            panel.OnReelInStart();
+            Frames.Wait(17f);
+            Assert.False((bool)Get(panel, "isReelingIn"));
+            Assert.Equal(0f, fish.color.a);
+
+            // Space held keeps the slider up in the zone while reeling: 450 steps in it reel the catch in; it is
+            // pulled up to the surface, shown, and the task completes.
+            InputQueue.Press("<Keyboard>/space");
+            panel.OnReelInStart();
+            float waited = 0f;
+            while (!task.IsComplete && waited < 120f)
+            {
+                Frames.Wait(1f);
+                waited += 1f;
+            }
+            InputQueue.Release("<Keyboard>/space");
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            Assert.True(waited > 10f);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void StampDocumentsEachDocumentStampedRightCountsAWrongStampOrOneOffTheBoxesDoesNotAndThreeRightComplete()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<StampDocuments>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            var stamper = kit.Image("stamper", go.transform);
+            var mark = kit.Keep(Frames.Inactive("stamp mark"));
+            mark.AddComponent<RectTransform>();
+            var confirm = kit.Rect("approve box", go.transform, 100, 100);
+            confirm.anchoredPosition = new Vector2(300, 0);
+            var reject = kit.Rect("reject box", go.transform, 100, 100);
+            reject.anchoredPosition = new Vector2(-300, 0);
+            var container = kit.Rect("stamps", go.transform);
+            var sfx = kit.Rect("sfx", go.transform).gameObject.AddComponent<SfxGroup>();
+            Set(panel, "documentPaper", kit.Rect("paper", go.transform).gameObject);
+            Set(panel, "stampObject", stamper.gameObject);
+            Set(panel, "stampPrefab", mark);
+            Set(panel, "stampContainer", container.transform);
+            Set(panel, "stampArea", kit.Rect("stamp area", go.transform, 1000, 1000));
+            Set(panel, "confirmPosition", confirm);
+            Set(panel, "rejectPosition", reject);
+            Set(panel, "rightInfo", Enumerable.Range(0, 3).Select(i => kit.Text("stat" + i, go.transform)).ToArray());
+            Set(panel, "leftInfo", new[] { kit.Text("rule", go.transform) });
+            Set(panel, "feathers", new[] { kit.Image("feathers", go.transform) });
+            Set(panel, "sfx", sfx);
+            Set(panel, "heightRange", new[] { 100, 200 });
+            Set(panel, "weightRange", new[] { 50f, 200f });
+            Set(panel, "ageRange", new[] { 1, 100 });
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            Assert.StartsWith("Feathers must", ((TextMeshProUGUI)((TextMeshProUGUI[])Get(panel, "leftInfo"))[0]).text);
+
+            void Stamp(float x)
+            {
+                InputQueue.Move("<Mouse>/position", Vector2.zero);
+                EngineLoop.Run(1);
+                panel.GrabStamper(stamper.gameObject);
+                InputQueue.Move("<Mouse>/position", new Vector2(x, 0));
+                EngineLoop.Run(1);
+                panel.ReleaseStamper(true);
+            }
+            bool Bad() => ((DocumentComparison)Get(panel, "activeDocument")).BadColor;
+
+            // Stamped off both boxes, nothing is decided; the wrong box counts nothing and the next document comes.
+            Stamp(0);
+            Assert.Equal(0, container.childCount);
+            Stamp(Bad() ? 300 : -300);
+            Assert.Equal(0, (int)Get(panel, "completedCount"));
+            Assert.Equal(1, container.childCount);
+            for (int i = 0; i < 3; i++)
+            {
+                Frames.Wait(1.1f);
+                Assert.Equal(0, container.childCount);
+                Assert.False(task.IsComplete);
+                Stamp(Bad() ? -300 : 300);
+            }
+            Assert.Equal(3, (int)Get(panel, "completedCount"));
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void AirHockeyThePuckShotIntoTheGoalOnTheAIsSideWinsIntoThePlayersOwnGoalItDoesNot()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<AirHockey_IO>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            GameObject Body(string name, float y)
+            {
+                var part = kit.Rect(name, go.transform, 40, 40);
+                part.anchoredPosition = new Vector2(0, y);
+                var body = part.gameObject.AddComponent<Rigidbody2D>();
+                body.gravityScale = 0;
+                part.gameObject.AddComponent<CircleCollider2D>().radius = 20;
+                return part.gameObject;
+            }
+            var puck = Body("puck", 0);
+            var ai = Body("ai paddle", 300);
+            var player = Body("player paddle", -300);
+            var handle = kit.Image("paddle handle", player.transform).gameObject.AddComponent<global::Prefabs.UI.Task_Panels.Common.DraggableTaskPanel.DraggableItem>();
+            Set(handle, "id", "Paddle");
+            var aiGoal = kit.Rect("ai goal", go.transform, 200, 100);
+            aiGoal.anchoredPosition = new Vector2(0, 450);
+            var playerGoal = kit.Rect("player goal", go.transform, 200, 100);
+            playerGoal.anchoredPosition = new Vector2(0, -450);
+            var aiStart = kit.Rect("ai start", go.transform);
+            aiStart.anchoredPosition = new Vector2(0, 300);
+            var stuck = kit.Rect("stuck spot", go.transform);
+            Set(panel, "playerPaddle", player);
+            Set(panel, "AIPaddle", ai);
+            Set(panel, "puck", puck);
+            Set(panel, "goalTriggers", new[] { playerGoal, aiGoal });
+            Set(panel, "puckStuckPositions", new Transform[] { stuck });
+            Set(panel, "aiStartingPosition", aiStart.transform);
+            Set(panel, "aiCollider", ai.GetComponent<Collider2D>());
+            Set(panel, "playerCollider", player.GetComponent<Collider2D>());
+            Set(panel, "boundaryCollider", kit.Rect("boundary", go.transform).gameObject.AddComponent<BoxCollider2D>());
+            Set(panel, "sfx", kit.Rect("sfx", go.transform).gameObject.AddComponent<SfxGroup>());
+            Set(panel, "minPlayableBoundaryX", 500f);
+            Set(panel, "maxPlayableBoundaryX", -500f);
+            Set(panel, "minPlayableBoundaryY", 0f);
+            Set(panel, "maxPlayableBoundaryY", 500f);
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            var body = puck.GetComponent<Rigidbody2D>();
+
+            // Into the player's own goal: no win.
+            body.position = new Vector2(0, -450);
+            EngineLoop.Run(5);
+            Assert.False(task.IsComplete);
+
+            body.position = new Vector2(0, 450);
+            EngineLoop.Run(5);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void IntercomRepairBootsOnOpeningAndAwaitsTheLoginTheButtonBroadcastsNothingTillThePlugIsInASocket()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<IntercomRepair_IO>(out var go);
+            var plug = kit.Image("plug", go.transform);
+            plug.gameObject.AddComponent<CanvasGroup>();
+            kit.Rect("plug head", plug.transform);
+            kit.Rect("plug prompt", plug.transform).gameObject.AddComponent<Image>();
+            kit.Rect("SlideIn", go.transform);
+            kit.Rect("gradient", go.transform).gameObject.AddComponent<Coffee.UIEffects.UIGradient>();
+            var screen = kit.Text("screen", go.transform);
+            var socket = kit.Rect("Lower Socket", go.transform).gameObject;
+            Set(panel, "plug", plug.gameObject);
+            Set(panel, "cord", kit.Rect("cord", go.transform).gameObject);
+            Set(panel, "canvas", kit.Add<Canvas>("canvas"));
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform));
+            Set(panel, "lowerSocket", socket);
+            Set(panel, "upperSocket", kit.Rect("Upper Socket", go.transform).gameObject);
+            Set(panel, "screenText", screen);
+            Set(panel, "gamepadCursor", kit.Cursor());
+            panel.sfx = Enumerable.Range(0, 8).Select(i => new AudioClip { name = "sfx" + i }).ToArray();
+            var level = kit.Keep(new GameObject("level")).AddComponent<global::Managers.TaskController>();
+            go.transform.SetParent(level.transform);
+            go.SetActive(true);
+            Assert.Equal("Booting Up", screen.text);
+
+            Frames.Wait(3f);
+            Assert.Equal("Initializing Network", screen.text);
+            Frames.Wait(3f);
+            Assert.StartsWith("Complete.", screen.text);
+            global::Managers.UserData.Instance.LogIn("tester");
+            EngineLoop.Run(2);
+            Assert.StartsWith("New Coordinates", screen.text);
+
+            // Not plugged in, the broadcast button does nothing.
+            panel.ButtonPressed();
+            Assert.False(panel.hasBroadcasted);
+            Assert.False(panel.isFixed);
+            panel.SetSocket(socket);
+            panel.ReleasePlug();
+            Assert.True(panel.isFixed);
+            Assert.Equal(new Vector2(-405.637f, -187.496f), ((RectTransform)plug.transform).anchoredPosition);
+            Assert.False(level.IsComplete);
+            go.SetActive(false);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void CarnyCommandTheCartLoadsAndFiresItsBombsShowsItsLoadedFramesAndAShotClusterPopsAndFalls()
+        {
+            using var kit = new PanelKit();
+            var frame = kit.Keep(Frames.Inactive("carny command"));
+            frame.AddComponent<RectTransform>().sizeDelta = new Vector2(1000, 1000);
+            var master = frame.AddComponent<global::Prefabs.UI.Task_Panels.Arcade.CarnyCommand.CarnyCommand_IO>();
+            void Cycle() => ((System.MulticastDelegate)Get(master, "OnUpdateSpriteCycle"))?.DynamicInvoke();
+            var cartObject = kit.Keep(Frames.Inactive("cart"));
+            cartObject.AddComponent<Animator>();
+            var cart = cartObject.AddComponent<global::Prefabs.UI.Task_Panels.Arcade.CarnyCommand.CCCart>();
+            var green = kit.Image("green chamber", cartObject.transform);
+            var loaded = new[] { new Sprite { name = "loaded 0" }, new Sprite { name = "loaded 1" } };
+            Set(cart, "master", master);
+            Set(cart, "cartPositionsX", new[] { -100f, 0f, 100f });
+            Set(cart, "maxBombsPerColour", (byte)3);
+            Set(cart, "cartParts", new Utilities.SerializableDictionary<global::Prefabs.UI.Task_Panels.Arcade.CarnyCommand.CCCart.CartSections, Image> { [global::Prefabs.UI.Task_Panels.Arcade.CarnyCommand.CCCart.CartSections.Green] = green });
+            Set(cart, "cartIdleSprites", new Utilities.SerializableDictionary<global::Prefabs.UI.Task_Panels.Arcade.CarnyCommand.CCCart.CartSections, global::Prefabs.UI.Task_Panels.Arcade.SpriteArray>());
+            Set(cart, "alternateCartSprites", new Utilities.SerializableDictionary<global::Prefabs.UI.Task_Panels.Arcade.CarnyCommand.CCCart.CartSections, global::Prefabs.UI.Task_Panels.Arcade.SpriteArray> { [global::Prefabs.UI.Task_Panels.Arcade.CarnyCommand.CCCart.CartSections.Green] = new global::Prefabs.UI.Task_Panels.Arcade.SpriteArray(loaded) });
+            cartObject.SetActive(true);
+            (byte, byte)? shot = null;
+            cart.OnShootCannon += (g, p) => shot = (g, p);
+
+            cart.LoadBomb(0);
+            cart.LoadBomb(0);
+            Cycle();
+            Assert.Same(loaded[1], green.sprite);
+            Cycle();
+            Assert.Same(loaded[0], green.sprite);
+            cart.ActivateCannon();
+            Assert.Equal(((byte)2, (byte)0), shot);
+
+            // A cluster holds still till its clown is shot: then its balloons pop and it falls.
+            var clusterObject = kit.Rect("cluster", null).gameObject;
+            clusterObject.SetActive(false);
+            var cluster = clusterObject.AddComponent<global::Prefabs.UI.Task_Panels.Arcade.CarnyCommand.CCBalloonCluster>();
+            var top = kit.Image("balloon", clusterObject.transform);
+            var balloonType = typeof(global::Prefabs.UI.Task_Panels.Arcade.CarnyCommand.CCBalloonCluster).GetNestedType("Balloon", System.Reflection.BindingFlags.NonPublic);
+            var balloons = System.Array.CreateInstance(balloonType, 1);
+            var balloon = System.Activator.CreateInstance(balloonType);
+            balloonType.GetField("balloonTop").SetValue(balloon, top);
+            balloonType.GetField("balloonString").SetValue(balloon, kit.Image("string", clusterObject.transform));
+            balloons.SetValue(balloon, 0);
+            Set(cluster, "balloons", balloons);
+            Set(cluster, "master", master);
+            clusterObject.SetActive(true);
+            Frames.Wait(0.5f);
+            Assert.Equal(Vector3.zero, clusterObject.transform.position);
+            cluster.OnKill(default);
+            Cycle();
+            Assert.False(top.enabled);
+            Frames.Wait(0.5f);
+            Assert.True(clusterObject.transform.position.y < -50f);
+            // Off the game's frame, it is put away.
+            Frames.Wait(3f);
+            Assert.False(clusterObject.activeSelf);
+            kit.NoErrors();
+        }
     }
 }
