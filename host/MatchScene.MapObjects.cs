@@ -166,6 +166,7 @@ namespace Host
         static void Carnival(CarnivalManager carnival, GameObject map)
         {
             GameObject panels = Canvas(map, "Carnival Panels");
+            GameObject machines = Root("Popcorn Machines");
             foreach (string name in new[] { "makePopcornIO_1", "makePopcornIO_2" })
             {
                 MakePopcorn_IO popcorn = Graphic<MakePopcorn_IO>(panels, name);
@@ -173,10 +174,14 @@ namespace Host
                 Set(popcorn, "cookButton", Button(popcorn.gameObject, "Cook", new Rect(960, 540, 200, 80)));
                 popcorn.gameObject.SetActive(false);
                 Set(carnival, name, popcorn);
-                PopcornMachine machine = Child<PopcornMachine>(map, "Popcorn Machine " + name[^1]);
+                // The machines stand apart from the map's view, each used through its own reach (none here).
+                PopcornMachine machine = Child<PopcornMachine>(machines, "Popcorn Machine " + name[^1]);
                 Set(machine, "animator", machine.gameObject.AddComponent<Animator>());
                 Child<SpriteRenderer>(machine.gameObject, "GlowEffect");
-                Set(machine, "interactable", machine.gameObject.AddComponent<APIs.DragAndDrop.Interactable>());
+                var use = machine.gameObject.AddComponent<APIs.DragAndDrop.Interactable>();
+                use.onClick = new UnityEngine.Events.UnityEvent();
+                use.onClick.AddListener(machine.Pop);
+                Set(machine, "interactable", use);
             }
             WheelOfEffects_IO wheel = Graphic<WheelOfEffects_IO>(panels, "Wheel Of Effects");
             Set(wheel, "wheel", Graphic<Image>(wheel.gameObject, "Wheel"));
