@@ -1082,5 +1082,59 @@ namespace Tests.Prefabs
             Assert.False(clusterObject.activeSelf);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void SweepFeathersTheHeldBroomPushesTheFeathersItTouchesAndAllInThePanComplete()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<SweepFeathers>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            var broom = kit.Image("broom", go.transform);
+            broom.rectTransform.sizeDelta = new Vector2(100, 300);
+            var feathers = new[] { new Vector2(40, 0), new Vector2(40, 100) }.Select(at =>
+            {
+                var feather = kit.Image("feather", go.transform);
+                feather.rectTransform.anchoredPosition = at;
+                return feather.gameObject;
+            }).ToArray();
+            var pan = kit.Rect("pan", go.transform, 200, 400);
+            pan.anchoredPosition = new Vector2(600, 0);
+            Set(panel, "broom", broom.gameObject);
+            Set(panel, "feathers", feathers);
+            Set(panel, "featherSprites", new[] { new Sprite { name = "feather" } });
+            Set(panel, "panTrigger", pan);
+            Set(panel, "sweepArea", kit.Rect("sweep area", go.transform, 2000, 2000));
+            Set(panel, "sfx", kit.Rect("sfx", go.transform).gameObject.AddComponent<SfxGroup>());
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+
+            void Sweep(float from, float to)
+            {
+                InputQueue.Move("<Mouse>/position", new Vector2(from, 0));
+                EngineLoop.Run(1);
+                panel.ChangeBroomState(true);
+                for (float x = from; x <= to; x += 10)
+                {
+                    InputQueue.Move("<Mouse>/position", new Vector2(x, 0));
+                    EngineLoop.Run(1);
+                }
+            }
+
+            // Swept half way and let go, the feathers stay where the broom left them; the broom goes back.
+            Sweep(0, 300);
+            panel.ChangeBroomState(false);
+            Assert.All(feathers, f => Assert.InRange(f.transform.position.x, 300f, 400f));
+            Assert.Equal(Vector3.zero, broom.transform.localPosition);
+            Assert.False(task.IsComplete);
+
+            // Taken up again, swept on into the pan.
+            Sweep(0, 600);
+            Assert.All(feathers, f => Assert.False(f.activeSelf));
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
     }
 }
