@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Linq;
 using System.Reflection;
 using Handlers.GameHandlers;
@@ -61,8 +62,7 @@ namespace Host
                 hud.UIMicrophoneImage = Child<MicrophoneImage>(hud.gameObject, "Microphone");
                 Parts(Child<PossessContextUI>(canvas, "Possess Context"));
                 var sandbox = (GameModeSetup_Sandbox)setup;
-                sandbox.sandboxSettingHandler = Parts(Child<SandboxSettingHandler>(canvas, "Sandbox Settings"));
-                sandbox.sandboxSettingHandler.gameObject.SetActive(false);
+                sandbox.sandboxSettingHandler = SandboxSettingsPanel(canvas);
                 sandbox.sandboxPlayerSettingsMenu = Parts(Child<SandboxPlayerSettingsMenu>(canvas, "Player Settings"));
                 Wire(sandbox.sandboxPlayerSettingsMenu, "allButtons", StartSettings.SandboxPlayerSettingsActions(sandbox.sandboxPlayerSettingsMenu));
                 var sandboxUI = (GameModeUI_Sandbox)modeUI;
@@ -98,6 +98,49 @@ namespace Host
                 info.SetValue(component, buttons);
             }
             else ((Button)info.GetValue(component)).onClick.AddListener(actions[0]);
+        }
+
+        /// <summary>
+        /// The sandbox's settings panel, closed until the sandbox's game starts: its engine parts, and each of the game's
+        /// own components it names (its buttons, in the counts the panel reads, checkboxes, cosmetics and filter panels) on
+        /// a child with its own parts; its buttons take the menu's colours.
+        /// </summary>
+        static SandboxSettingHandler SandboxSettingsPanel(GameObject canvas)
+        {
+            SandboxSettingHandler panel = Child<SandboxSettingHandler>(canvas, "Sandbox Settings");
+            panel.gameObject.SetActive(false);
+            foreach ((string field, int count) in StartSettings.SandboxPanelButtons)
+            {
+                FieldInfo info = typeof(SandboxSettingHandler).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic);
+                var buttons = new ModularUIButtonHandler[count];
+                for (int i = 0; i < count; i++) buttons[i] = GameParts(Child<ModularUIButtonHandler>(panel.gameObject, $"{field} {i}"));
+                info.SetValue(panel, buttons);
+            }
+            GameParts(panel);
+            foreach (ModularUIButtonHandler button in panel.GetComponentsInChildren<ModularUIButtonHandler>(true))
+                button.colorLibrary = StartSettings.ButtonColors;
+            return panel;
+        }
+
+        /// <summary>
+        /// A component's engine parts (Parts), its empty tables, and each of the game's own components it names on a child
+        /// with its own parts, two levels down (the settings panel reads a gamepad while it has a navigation helper: none
+        /// here, with no gamepad).
+        /// </summary>
+        static T GameParts<T>(T component, int depth = 2) where T : Component
+        {
+            for (Type type = component.GetType(); type != typeof(MonoBehaviour) && type != null; type = type.BaseType)
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                {
+                    Type kind = field.FieldType;
+                    if (field.GetValue(component) is object value && !(value is UnityEngine.Object o && !o)) continue;
+                    if (typeof(IDictionary).IsAssignableFrom(kind) && kind.GetConstructor(Type.EmptyTypes) != null)
+                        field.SetValue(component, Activator.CreateInstance(kind));
+                    else if (depth > 0 && typeof(MonoBehaviour).IsAssignableFrom(kind) && !kind.IsAbstract && kind.Assembly == typeof(MapManager).Assembly
+                        && !(kind == typeof(GamepadNavHelper) && component is SandboxSettingHandler))
+                        field.SetValue(component, GameParts((Component)Child(component.gameObject, field.Name).AddComponent(kind), depth - 1));
+                }
+            return Parts(component);
         }
 
         static Type Subclass(Type baseType, string name) =>

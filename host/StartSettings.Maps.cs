@@ -47,6 +47,9 @@ namespace Host
             menu.ChangeCosmetics, menu.SwitchEntityLifeState, menu.RemoveEntity
         };
 
+        /// <summary>The sandbox's settings panel's rows of buttons, by field, with their counts: its five general buttons and its two factions.</summary>
+        public static readonly (string field, int count)[] SandboxPanelButtons = { ("generalButtons", 5), ("roleFactionButtons", 2) };
+
         /// <summary>The game's mode data: the room's mode with its setup.</summary>
         public static GameModesData GameModes(EGameMode mode, GameModeSetup setup)
         {

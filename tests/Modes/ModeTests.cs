@@ -67,7 +67,7 @@ namespace Tests.Modes
             [EGameMode.Tutorial] = mode => mode is TutorialManager && TutorialManager.TutorialStep == 0,
             [EGameMode.Corruption] = mode => mode is CorruptionManager && cleanMapShown,
             [EGameMode.Sandbox] = mode => mode is SandboxManager sandbox && !UIManager.Hud.HudGroup.IsVisible && sandbox.GetGameModeUISandbox() != null
-                && !sandbox.GetSandboxPlayerSettingsMenu().IsOpen,
+                && !sandbox.GetSandboxPlayerSettingsMenu().IsOpen && sandbox.GetSandboxSettingHandler().gameObject.activeSelf,
         };
 
         static bool cleanMapShown;
