@@ -72,6 +72,7 @@ namespace Host
                 sandbox.sandboxPlayerSettingsControllerBind = Child<CanvasGroup>(canvas, "Player Settings Bind");
             }
             Parts(manager);
+            StartSettings.Apply(manager);
             return manager;
         }
 

@@ -50,6 +50,21 @@ namespace Host
         /// <summary>The sandbox's settings panel's rows of buttons, by field, with their counts: its five general buttons and its two factions.</summary>
         public static readonly (string field, int count)[] SandboxPanelButtons = { ("generalButtons", 5), ("roleFactionButtons", 2) };
 
+        /// <summary>The timed modes' timers: a game of Dine and Dash or Trick or Treat lasts five minutes from its start.</summary>
+        public static void Apply(Managers.GameManagers.GameModeManager mode)
+        {
+            if (mode is Managers.GameManagers.DineAndDashManager dine)
+            {
+                dine.GameModeTimer = 300f;
+                dine.startGameModeTimer = true;
+            }
+            if (mode is Managers.GameManagers.TrickOrTreatManager tot)
+            {
+                tot.GameModeTimer = 300f;
+                tot.startGameModeTimer = true;
+            }
+        }
+
         /// <summary>The game's mode data: the room's mode with its setup.</summary>
         public static GameModesData GameModes(EGameMode mode, GameModeSetup setup)
         {

@@ -60,10 +60,12 @@ namespace Tests.Modes
         {
             [EGameMode.Classic] = mode => mode is ClassicManager,
             [EGameMode.Draft] = mode => mode is DraftManager,
-            [EGameMode.DineAndDash] = mode => mode is DineAndDashManager dine && !dine.dineAndDashOverlay.activeSelf && !dine.emergencyActive,
+            [EGameMode.DineAndDash] = mode => mode is DineAndDashManager dine && dine.dineAndDashOverlay.activeSelf && !dine.emergencyActive
+                && dine.GameModeTimer < 300f && UnityEngine.Object.FindObjectOfType<GameModeUI>().Timer.text == Mathf.CeilToInt(dine.GameModeTimer).ToString(),
             [EGameMode.FowlPlay] = mode => mode is FowlPlayManager fowl && fowl.fowlPlayers.ContainsKey(PhotonNetwork.LocalPlayer.UserId),
             [EGameMode.HootAndSeek] = mode => mode is HootAndSeekManager hns && hns.GetCrosshair(2) != null && !hns.GetCrosshair(2).IsVisible() && hns.GetSetup() != null,
-            [EGameMode.TrickOrTreat] = mode => mode is TrickOrTreatManager tot && tot.Setup != null && tot.attachedVillagers.Count == 0,
+            [EGameMode.TrickOrTreat] = mode => mode is TrickOrTreatManager tot && tot.Setup != null && tot.attachedVillagers.Count == 0
+                && tot.GameModeTimer < 300f && UnityEngine.Object.FindObjectOfType<GameModeUI>().Timer.text == Mathf.CeilToInt(tot.GameModeTimer).ToString(),
             [EGameMode.Tutorial] = mode => mode is TutorialManager && TutorialManager.TutorialStep == 0,
             [EGameMode.Corruption] = mode => mode is CorruptionManager && cleanMapShown,
             [EGameMode.Sandbox] = mode => mode is SandboxManager sandbox && !UIManager.Hud.HudGroup.IsVisible && sandbox.GetGameModeUISandbox() != null
@@ -114,6 +116,30 @@ namespace Tests.Modes
                 TutorialManager.TutorialStep = 0;
                 Leave();
             }
+        }
+
+        [Fact]
+        public void ADineAndDashTimerCountsDownOnTheModesUiUntilZeroThenItsOverlayHides()
+        {
+            try
+            {
+                CreateRoom(EMap.GooseChapel, EGameMode.DineAndDash);
+                var dine = (DineAndDashManager)GameModeHandler.currentGameMode;
+                var heard = new List<float>();
+                GameManager.Instance.OnGameTimer += heard.Add;
+                MapManager.Instance.StartGame();
+                Frames.Wait(GameManager.Instance.startGameDelay + 0.2f);
+                Assert.True(dine.dineAndDashOverlay.activeSelf);
+                Assert.InRange(heard[^1], 299f, 300f);
+
+                dine.GameModeTimer = 0.5f;
+                Frames.Wait(1f);
+                Assert.Equal(0f, dine.GameModeTimer);
+                Assert.Equal(0f, heard[^1]);
+                Assert.Equal("0", UnityEngine.Object.FindObjectOfType<GameModeUI>().Timer.text);
+                Assert.False(dine.dineAndDashOverlay.activeSelf);
+            }
+            finally { Leave(); }
         }
 
         [Fact]
