@@ -47,6 +47,9 @@ public abstract partial class MapManager
 		if (this is IMap events)
 			Managers.MapEventManager.Listen(events);
 
+		// In the game scene the player's keys are the game's controls.
+		if (InputManager.HasInstance)
+			InputManager.I.SwitchInputMapping(InputManager.EInputMapping.GameControls);
 		playerSpawner.Initialize();
 		game.OnPlayerJoinEvent(playerSpawner.SpawnLocalPlayer());
 		game.RunMatch();

@@ -616,6 +616,8 @@ public abstract partial class MapManager : Singleton<MapManager>
 		}
 		Managers.RoomManager.JustPlayed = true;
 		InGameScene = false;
+		if (InputManager.HasInstance)
+			InputManager.I.SwitchInputMapping(InputManager.EInputMapping.Menus);
 		if (PhotonNetwork.InRoom)
 			PhotonNetwork.LeaveRoom();
 		UnityEngine.SceneManagement.SceneManager.LoadScene(0);

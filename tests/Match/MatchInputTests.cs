@@ -79,7 +79,7 @@ namespace Tests.Match
         }
 
         [Fact]
-        public void ThePlayerWalksToTheBellUsesItWithTheHudsUseButtonAndAClickOnTheReportDoesTheTask()
+        public void ThePlayerWalksToTheBellUsesItWithTheHudsUseButtonsKeyAndAClickOnTheReportDoesTheTask()
         {
             using var stage = new MatchStage();
             stage.StartTheGame();
@@ -94,7 +94,8 @@ namespace Tests.Match
 
             MatchStage.Hold("<Keyboard>/w", 60);
             Assert.True(use.Interactable);
-            MatchStage.Press("<Mouse>/leftButton", MatchScene.UseButton);
+            // The use key (E, the game controls' Use) clicks the HUD's use button.
+            MatchStage.Press("<Keyboard>/e");
             Assert.True(task.taskPanel.isCurrentlyOpen);
             Assert.Same(task.taskPanel, MapManager.Instance.CurrentTaskPanel);
             Assert.True(MapManager.Instance.IsTaskPanelOpen);
