@@ -457,7 +457,6 @@ public abstract partial class MapManager : Singleton<MapManager>
 	protected override void Awake()
 	{
 		base.Awake();
-		OnRoomUpdated += UpdateRoom;
 	}
 
 	/// <summary>The room's code shows (or is hidden), its info is kept up to date, and the inactivity timer starts.</summary>
@@ -471,7 +470,6 @@ public abstract partial class MapManager : Singleton<MapManager>
 
 	protected override void OnDestroy()
 	{
-		OnRoomUpdated -= UpdateRoom;
 		base.OnDestroy();
 	}
 
