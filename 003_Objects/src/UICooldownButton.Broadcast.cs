@@ -72,6 +72,25 @@ public partial class UICooldownButton
         return true;
     }
 
+    /// <summary>
+    /// The button follows the local player's interaction target (the nearest other living player in reach, as the
+    /// player moves): a broadcast starts to a new target the button may be used on, and stops when there is none.
+    /// </summary>
+    public void TrackInteractionTarget()
+    {
+        isTracking = true;
+        targetUpdater.AddTargetPredicate(() =>
+        {
+            var local = Handlers.GameHandlers.PlayerHandlers.PlayableEntity.Instance;
+            var target = local != null ? local.PlayerGameComponent.PlayerInteraction.Target : null;
+            if (target != null && CanUseOn != null && !CanUseOn(target)) target = null;
+            if (ReferenceEquals(target, targetUpdater.currentTarget)) return;
+            if (targetUpdater.currentTarget != null) StopBroadcast();
+            if (target != null) BroadcastTo(target);
+            Interactable = target != null;
+        });
+    }
+
     public void StopBroadcast()
     {
         TargetTransform = null;

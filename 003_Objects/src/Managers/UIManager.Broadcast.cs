@@ -65,6 +65,7 @@ namespace Managers
             button.SetTimer(cooldown);
             button.CanUseOn = canUseOn;
             button.ApplyConfig(configure);
+            button.TrackInteractionTarget();
             return button;
         }
 
