@@ -53,11 +53,8 @@ namespace Tests.Maps
         static void Leave()
         {
             Application.logMessageReceived -= OnLog;
-            foreach (PlayableEntity player in PlayableEntity.PlayableEntities.Values.ToList())
-            {
-                PlayableEntity.PlayableEntities.Remove(player.UserID);
-                PlayerController.PlayerControllers.Remove(player.UserID);
-            }
+            PlayableEntity.PlayableEntities.Clear();
+            PlayerController.PlayerControllers.Clear();
             PlayerController.LocalPlayerController = null;
             LocalPlayer.Instance.controller = null;
             MapManager.InGameScene = false;
@@ -110,7 +107,7 @@ namespace Tests.Maps
                 NetGameManager.Instance.CallEmergencyMeeting(PhotonNetwork.LocalPlayer.UserId, false);
                 Frames.Wait(0.2f);
                 Assert.False(game.IsInGame());
-                Assert.Empty(exceptions);
+                Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
             }
             finally { Leave(); }
         }
@@ -152,7 +149,7 @@ namespace Tests.Maps
                 Frames.Wait(0.1f);
                 Assert.False(city.IsBuildingDestroyed(0));
                 Assert.Equal(0, building.buildingAfter.transform.childCount);
-                Assert.Empty(exceptions);
+                Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
             }
             finally { Leave(); }
         }
@@ -184,9 +181,38 @@ namespace Tests.Maps
                 other.Disconnect();
                 Assert.Equal(new PlayableEntity[] { visitor }, left);
                 Object.DestroyImmediate(visitor.gameObject);
-                Assert.Empty(exceptions);
+                Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
             }
             finally { Leave(); }
+        }
+
+        [Fact]
+        public void ADeathToSpaceOnMotherGooseLeavesAFloatingBodyAndAnOrdinaryDeathDoesNot()
+        {
+            GameObject prefabs = null;
+            try
+            {
+                GameManager game = CreateRoom(EMap.MotherGoose);
+                prefabs = Frames.Inactive("prefabs");
+                var body = new GameObject("space corpse").AddComponent<global::Handlers.GameHandlers.BodyHandler>();
+                body.transform.SetParent(prefabs.transform);
+                Set(MotherGooseManager.Instance, "spaceCorpsePrefab", body);
+                PlayerController local = PlayerController.LocalPlayerController;
+                local.transform.position = new Vector3(4f, 2f, 0f);
+                global::Handlers.GameHandlers.BodyHandler[] Bodies() => Object.FindObjectsOfType<global::Handlers.GameHandlers.BodyHandler>().Where(corpse => corpse.name.StartsWith("space corpse") && corpse.gameObject.activeInHierarchy).ToArray();
+
+                local.DeathReason = EDeathReason.Killed;
+                game.OnPlayerDeathEvent(true, null, local);
+                Assert.Empty(Bodies());
+                local.DeathReason = EDeathReason.Special_Space;
+                game.OnPlayerDeathEvent(false, null, local);
+                Assert.Equal(new Vector3(4f, 2f, 0f), Assert.Single(Bodies()).transform.position);
+            }
+            finally
+            {
+                if (prefabs != null) Object.DestroyImmediate(prefabs);
+                Leave();
+            }
         }
 
         /// <summary>The other client's player, spawned as the player prefab holds it.</summary>
