@@ -1136,5 +1136,84 @@ namespace Tests.Prefabs
             Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
+
+        static void DragTo(Vector2 from, Vector2 to, System.Action grab, System.Action release)
+        {
+            InputQueue.Move("<Mouse>/position", from);
+            EngineLoop.Run(1);
+            grab();
+            InputQueue.Move("<Mouse>/position", to);
+            EngineLoop.Run(2);
+            release?.Invoke();
+        }
+
+        [Fact]
+        public void AlignPlanetsEachPlanetLetGoOnItsOwnOutlineStaysTheWrongOneSendsItBackAndAllAlignedComplete()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<AlignPlanets_IO>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            RectTransform At(string name, float x, float y) { var r = kit.Rect(name, go.transform); r.anchoredPosition = new Vector2(x, y); return r; }
+            var planets = Enumerable.Range(0, 2).Select(i => kit.Image("planet" + i, go.transform).gameObject).ToArray();
+            var outlines = new[] { At("outline0", 300, 0), At("outline1", 300, 300) }.Select(r => r.gameObject.AddComponent<Image>()).ToArray();
+            Set(panel, "planets", planets);
+            Set(panel, "outlines", outlines);
+            Set(panel, "anchors", new[] { At("home0", -300, 0).transform, At("home1", -300, 300).transform });
+            Set(panel, "sfx", kit.Rect("sfx", go.transform).gameObject.AddComponent<SfxGroup>());
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            Assert.Equal(new Vector3(-300, 300, 0), planets[1].transform.position);
+
+            // The first planet on the second's outline goes back home.
+            DragTo(new Vector2(-300, 0), new Vector2(300, 300), () => panel.StartDrag(0), panel.ReleaseDrag);
+            Assert.Equal(new Vector3(-300, 0, 0), planets[0].transform.position);
+            DragTo(new Vector2(-300, 0), new Vector2(310, 10), () => panel.StartDrag(0), panel.ReleaseDrag);
+            Assert.Equal(new Vector3(300, 0, 0), planets[0].transform.position);
+            Assert.False(task.IsComplete);
+            // An aligned planet can't be taken up again.
+            DragTo(new Vector2(300, 0), new Vector2(0, 0), () => panel.StartDrag(0), panel.ReleaseDrag);
+            Assert.Equal(new Vector3(300, 0, 0), planets[0].transform.position);
+            DragTo(new Vector2(-300, 300), new Vector2(300, 300), () => panel.StartDrag(1), panel.ReleaseDrag);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void GetBookBasementTheBookLetGoOffTheDropZoneGoesBackAndTheOneBroughtToItIsTaken()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<GetBookBasement_IO>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            var zone = go.AddComponent<BoxCollider2D>();
+            zone.isTrigger = true;
+            zone.size = new Vector2(100, 100);
+            zone.offset = new Vector2(400, 0);
+            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            var book = kit.Image("book", go.transform);
+            book.rectTransform.anchoredPosition = new Vector2(-400, 0);
+            book.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(20, 20);
+            book.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
+            Set(panel, "books", new[] { book.gameObject });
+            Set(panel, "poofNoise", new AudioClip { name = "poof" });
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+
+            DragTo(new Vector2(-400, 0), new Vector2(0, 0), () => panel.PickUpEvidence(book.gameObject), panel.ReleaseEvidence);
+            EngineLoop.Run(3);
+            Assert.Equal(new Vector3(-400, 0, 0), book.transform.position);
+            Assert.False(task.IsComplete);
+
+            DragTo(new Vector2(-400, 0), new Vector2(400, 0), () => panel.PickUpEvidence(book.gameObject), null);
+            EngineLoop.Run(3);
+            Assert.False(book.gameObject.activeSelf);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
     }
 }
