@@ -1215,5 +1215,55 @@ namespace Tests.Prefabs
             Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void FeedYeeUckyEachFoodDraggedIntoTheMouthIsEatenOneLetGoElsewhereGoesBackAndAllEatenComplete()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<FeedYeeUcky>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            var table = kit.Rect("table", go.transform);
+            var foods = new[] { -300f, -500f }.Select(x =>
+            {
+                var food = kit.Image("food", table);
+                food.rectTransform.anchoredPosition = new Vector2(x, 0);
+                return food.rectTransform;
+            }).ToArray();
+            var mouth = kit.Rect("mouth", go.transform);
+            mouth.anchoredPosition = new Vector2(400, 0);
+            var shut = kit.Rect("mouth shut", go.transform).gameObject;
+            var open = kit.Rect("mouth open", go.transform).gameObject;
+            Set(panel, "foods", foods);
+            Set(panel, "foodParent", table.transform);
+            Set(panel, "mouthTrigger", mouth);
+            Set(panel, "mouthObjects", new[] { shut, open });
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+
+            void Feed(float fromX, float toX)
+            {
+                InputQueue.Move("<Mouse>/position", new Vector2(fromX, 0));
+                EngineLoop.Run(1);
+                InputQueue.Press("<Mouse>/leftButton");
+                EngineLoop.Run(1);
+                InputQueue.Move("<Mouse>/position", new Vector2(toX, 0));
+                EngineLoop.Run(1);
+                InputQueue.Release("<Mouse>/leftButton");
+                EngineLoop.Run(1);
+            }
+
+            Feed(-300, 0);
+            Assert.Equal(new Vector3(-300, 0, 0), foods[0].position);
+            Feed(-300, 400);
+            Assert.False(foods[0].gameObject.activeSelf);
+            Assert.True(open.activeSelf);
+            Assert.False(task.IsComplete);
+            Feed(-500, 400);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
     }
 }
