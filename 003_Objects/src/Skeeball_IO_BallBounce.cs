@@ -18,7 +18,12 @@ public class Skeeball_IO_BallBounce : MonoBehaviour
 	/// </summary>
 	private const float BOUNCE_SOUND_VOLUME_DIVISOR = 1000f;
 
+	/// <summary>A hard enough bounce is heard, louder the harder.</summary>
 	private void OnCollisionEnter2D(Collision2D collision)
 	{
+		float velocity = collision.relativeVelocity.magnitude;
+		if (velocity < BOUNCE_SOUND_MINIMUM_VELOCITY || audioSource == null || bounceSound == null)
+			return;
+		audioSource.PlayOneShot(bounceSound, Mathf.Clamp01(velocity / BOUNCE_SOUND_VOLUME_DIVISOR));
 	}
 }

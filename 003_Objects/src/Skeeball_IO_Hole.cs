@@ -31,13 +31,24 @@ public class Skeeball_IO_Hole : MonoBehaviour
 
 	private void OnEnable()
 	{
+		hasBeenTriggered = false;
+		contacts = new Collider2D[4];
+		contactFilter = new ContactFilter2D { useTriggers = true, useLayerMask = true, layerMask = triggerMask };
 	}
 
 	private void OnDisable()
 	{
+		hasBeenTriggered = false;
 	}
 
+	/// <summary>The ball in the hole's trigger scores it, once: its action runs.</summary>
 	private void FixedUpdate()
 	{
+		if (hasBeenTriggered || trigger == null)
+			return;
+		if (trigger.OverlapCollider(contactFilter, contacts) <= 0)
+			return;
+		hasBeenTriggered = true;
+		action?.Invoke();
 	}
 }

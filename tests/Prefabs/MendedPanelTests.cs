@@ -1265,5 +1265,77 @@ namespace Tests.Prefabs
             Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void SkeeballTheGaugesStoppedByTheButtonAimTheRollOneOffTheLaneIsLostAndOneIntoAHoleScoresAndCompletes()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<Skeeball_IO>(out var go);
+            RectTransform At(string name, float x, float y) { var r = kit.Rect(name, go.transform); r.anchoredPosition = new Vector2(x, y); return r; }
+            Skeeball_IO.AimValue Gauge(Skeeball_IO.AimValue.EValueDirection direction) => new Skeeball_IO.AimValue
+            {
+                type = Skeeball_IO.AimValue.EAimType.Gauge, direction = direction, gaugeFill = kit.Image("gauge", go.transform),
+                minValue = 0f, maxValue = 1f, speed = 1f
+            };
+            var ballObject = At("ball", 0, 0).gameObject;
+            var body = ballObject.AddComponent<Rigidbody2D>();
+            body.gravityScale = 0f;
+            var lane = kit.Rect("lane", go.transform).gameObject.AddComponent<PolygonCollider2D>();
+            lane.points = new[] { new Vector2(-300, -400), new Vector2(300, -400), new Vector2(300, 400), new Vector2(-300, 400) };
+            lane.isTrigger = true;
+            var holeObject = At("hole", 0, -300).gameObject;
+            var hole = holeObject.AddComponent<Skeeball_IO_Hole>();
+            holeObject.AddComponent<CircleCollider2D>().radius = 30f;
+            Set(hole, "points", 100);
+            var score = kit.Text("score", go.transform);
+            Set(panel, "values", new[] { Gauge(Skeeball_IO.AimValue.EValueDirection.Horizontal), Gauge(Skeeball_IO.AimValue.EValueDirection.Vertical) });
+            Set(panel, "startableAreaBoxRoot", At("start box", 0, -300));
+            Set(panel, "startableAreaBox", new Skeeball_IO.Box(400, 50));
+            Set(panel, "limitArea", lane);
+            Set(panel, "preLaunchPosition", At("rack", 0, -450));
+            Set(panel, "durationToLaunch", 0.3f);
+            Set(panel, "radiusToCheckInstantHole", 10f);
+            Set(panel, "maskToCheckInstantHole", (LayerMask)(~0));
+            Set(panel, "launchImpulse", new Vector2(0, -2000));
+            Set(panel, "durationToEnd", 0.3f);
+            Set(panel, "durationToInstantEnd", 0.3f);
+            Set(panel, "scaleToEnd", new Vector3(0.5f, 0.5f, 1f));
+            Set(panel, "colorToEnd", Color.gray);
+            Set(panel, "endScorePerfectMinValue", 1000);
+            Set(panel, "endScoreTextFormat", "{0} points");
+            Set(panel, "endScore", score);
+            Set(panel, "ball", new Skeeball_IO.Ball { gameObject = ballObject, transform = ballObject.transform, physic = body, visuals = new[] { ballObject.AddComponent<Image>() } });
+            Set(panel, "securityLimit", new Skeeball_IO.Box(800, 1000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+
+            // Both gauges stopped at once: aimed at the lane's left end with no strength, the ball stops, lost.
+            panel.OnButtonClick();
+            panel.OnButtonClick();
+            Frames.Wait(1f);
+            Assert.Equal("0 points", score.text);
+            Assert.False(task.IsComplete);
+
+            // Rolled again, stopped a quarter and a half way: shot down the lane, it leaves it, lost.
+            panel.OnButtonClick();
+            Frames.Wait(0.25f);
+            panel.OnButtonClick();
+            Frames.Wait(0.5f);
+            panel.OnButtonClick();
+            Frames.Wait(1.5f);
+            Assert.Equal("0 points", score.text);
+
+            // Rolled again, the horizontal gauge stopped half way: the ball starts on the hole and drops in.
+            panel.OnButtonClick();
+            Frames.Wait(0.5f);
+            panel.OnButtonClick();
+            panel.OnButtonClick();
+            Frames.Wait(1f);
+            Assert.Equal("100 points", score.text);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
     }
 }
