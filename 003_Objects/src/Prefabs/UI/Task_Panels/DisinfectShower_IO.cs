@@ -142,6 +142,10 @@ namespace Prefabs.UI.Task_Panels
 
 		private void OnDisable()
 		{
+			// The handle goes back to its place, and the panel's cursor goes.
+			if (dragItemRct != null)
+				dragItemRct.anchoredPosition = defaultPos;
+			GamepadCursor.Disable(this);
 		}
 
 		private void Update()

@@ -17,7 +17,9 @@ namespace Prefabs.UI.Task_Panels
         public void Setup(ShootDuck_IO _parentScript, Canvas _parentCanvas)
             => parentScript = _parentScript;
 
-        public void OnPointerDown(PointerEventData eventData) { }
+        /// <summary>A press (a touch, with no hover before it) makes the duck the target too.</summary>
+        public void OnPointerDown(PointerEventData eventData)
+            => parentScript.ActivateTarget(gameObject);
 
         public void OnPointerEnter(PointerEventData eventData)
             => parentScript.ActivateTarget(gameObject);

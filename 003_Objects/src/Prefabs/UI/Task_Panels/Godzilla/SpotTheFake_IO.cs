@@ -31,8 +31,13 @@ namespace Prefabs.UI.Task_Panels.Godzilla
 
 		private Vector2[] fakeItemPositions;
 
+		/// <summary>The destroyed (dark) city darkens the background and the items; otherwise they show their own colours.</summary>
 		public void OnDestruction(bool _isDark)
-		{ }
+		{
+			background.color = _isDark ? new Color32(BACKGROUND_DARK_COLOR_RED, BACKGROUND_DARK_COLOR_GREEN, BACKGROUND_DARK_COLOR_BLUE, 255) : Color.white;
+			foreach (Image item in items)
+				item.color = _isDark ? new Color32(ITEM_DARK_COLOR_RED, ITEM_DARK_COLOR_GREEN, ITEM_DARK_COLOR_BLUE, 255) : Color.white;
+		}
 
 		protected override void Awake()
 		{
