@@ -216,7 +216,10 @@ public partial class OrganizePotions_IO : TaskPanel
 
         // Any wrong flask reshuffles the whole round instead of ending it.
         if (rightCount == 4)
+        {
             StopTask();
+            PassTask();
+        }
         else
             RandomizePotions();
     }

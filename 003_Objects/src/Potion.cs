@@ -10,18 +10,65 @@ public class Potion : MonoBehaviour
     public Image[] liquidImages;
 
     /// <summary>
-    /// Every Potion member is shown as a stub, so IsFull never blocks a pour here.
+    /// A layer of liquid is shown by its image's colour: alpha 0 is an empty layer. Layers fill from the bottom (index 0);
+    /// the flask is full once no layer is empty.
     /// </summary>
-    public bool IsFull => false;
+    public bool IsFull
+    {
+        get
+        {
+            foreach (var liquid in liquidImages)
+                if (liquid.color.a <= 0)
+                    return false;
+            return true;
+        }
+    }
 
-    public void SetColor(Color color) {}
-    public void SetColor(Color[] colors) {}
+    public void SetColor(Color color)
+    {
+        foreach (var liquid in liquidImages)
+            liquid.color = color;
+    }
 
-    public void SetEmpty() {}
+    public void SetColor(Color[] colors)
+    {
+        for (int i = 0; i < liquidImages.Length; i++)
+            liquidImages[i].color = i < colors.Length ? colors[i] : Color.clear;
+    }
 
-    public void SetHighlight(bool isHighlighted) {}
+    public void SetEmpty()
+    {
+        SetColor(Color.clear);
+        SetHighlight(false);
+    }
 
-    public void AddLiquid(Color color) {}
+    public void SetHighlight(bool isHighlighted)
+    {
+        if (highlightImage != null)
+            highlightImage.enabled = isHighlighted;
+    }
 
-    public void RemoveLiquid() {}
+    public void AddLiquid(Color color)
+    {
+        foreach (var liquid in liquidImages)
+        {
+            if (liquid.color.a <= 0)
+            {
+                liquid.color = color;
+                return;
+            }
+        }
+    }
+
+    public void RemoveLiquid()
+    {
+        for (int i = liquidImages.Length - 1; i >= 0; i--)
+        {
+            if (liquidImages[i].color.a > 0)
+            {
+                liquidImages[i].color = Color.clear;
+                return;
+            }
+        }
+    }
 }
