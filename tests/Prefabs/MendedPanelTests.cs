@@ -1136,5 +1136,206 @@ namespace Tests.Prefabs
             Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
+
+        static void DragTo(Vector2 from, Vector2 to, System.Action grab, System.Action release)
+        {
+            InputQueue.Move("<Mouse>/position", from);
+            EngineLoop.Run(1);
+            grab();
+            InputQueue.Move("<Mouse>/position", to);
+            EngineLoop.Run(2);
+            release?.Invoke();
+        }
+
+        [Fact]
+        public void AlignPlanetsEachPlanetLetGoOnItsOwnOutlineStaysTheWrongOneSendsItBackAndAllAlignedComplete()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<AlignPlanets_IO>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            RectTransform At(string name, float x, float y) { var r = kit.Rect(name, go.transform); r.anchoredPosition = new Vector2(x, y); return r; }
+            var planets = Enumerable.Range(0, 2).Select(i => kit.Image("planet" + i, go.transform).gameObject).ToArray();
+            var outlines = new[] { At("outline0", 300, 0), At("outline1", 300, 300) }.Select(r => r.gameObject.AddComponent<Image>()).ToArray();
+            Set(panel, "planets", planets);
+            Set(panel, "outlines", outlines);
+            Set(panel, "anchors", new[] { At("home0", -300, 0).transform, At("home1", -300, 300).transform });
+            Set(panel, "sfx", kit.Rect("sfx", go.transform).gameObject.AddComponent<SfxGroup>());
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            Assert.Equal(new Vector3(-300, 300, 0), planets[1].transform.position);
+
+            // The first planet on the second's outline goes back home.
+            DragTo(new Vector2(-300, 0), new Vector2(300, 300), () => panel.StartDrag(0), panel.ReleaseDrag);
+            Assert.Equal(new Vector3(-300, 0, 0), planets[0].transform.position);
+            DragTo(new Vector2(-300, 0), new Vector2(310, 10), () => panel.StartDrag(0), panel.ReleaseDrag);
+            Assert.Equal(new Vector3(300, 0, 0), planets[0].transform.position);
+            Assert.False(task.IsComplete);
+            // An aligned planet can't be taken up again.
+            DragTo(new Vector2(300, 0), new Vector2(0, 0), () => panel.StartDrag(0), panel.ReleaseDrag);
+            Assert.Equal(new Vector3(300, 0, 0), planets[0].transform.position);
+            DragTo(new Vector2(-300, 300), new Vector2(300, 300), () => panel.StartDrag(1), panel.ReleaseDrag);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void GetBookBasementTheBookLetGoOffTheDropZoneGoesBackAndTheOneBroughtToItIsTaken()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<GetBookBasement_IO>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            var zone = go.AddComponent<BoxCollider2D>();
+            zone.isTrigger = true;
+            zone.size = new Vector2(100, 100);
+            zone.offset = new Vector2(400, 0);
+            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            var book = kit.Image("book", go.transform);
+            book.rectTransform.anchoredPosition = new Vector2(-400, 0);
+            book.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(20, 20);
+            book.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
+            Set(panel, "books", new[] { book.gameObject });
+            Set(panel, "poofNoise", new AudioClip { name = "poof" });
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+
+            DragTo(new Vector2(-400, 0), new Vector2(0, 0), () => panel.PickUpEvidence(book.gameObject), panel.ReleaseEvidence);
+            EngineLoop.Run(3);
+            Assert.Equal(new Vector3(-400, 0, 0), book.transform.position);
+            Assert.False(task.IsComplete);
+
+            DragTo(new Vector2(-400, 0), new Vector2(400, 0), () => panel.PickUpEvidence(book.gameObject), null);
+            EngineLoop.Run(3);
+            Assert.False(book.gameObject.activeSelf);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void FeedYeeUckyEachFoodDraggedIntoTheMouthIsEatenOneLetGoElsewhereGoesBackAndAllEatenComplete()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<FeedYeeUcky>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            var table = kit.Rect("table", go.transform);
+            var foods = new[] { -300f, -500f }.Select(x =>
+            {
+                var food = kit.Image("food", table);
+                food.rectTransform.anchoredPosition = new Vector2(x, 0);
+                return food.rectTransform;
+            }).ToArray();
+            var mouth = kit.Rect("mouth", go.transform);
+            mouth.anchoredPosition = new Vector2(400, 0);
+            var shut = kit.Rect("mouth shut", go.transform).gameObject;
+            var open = kit.Rect("mouth open", go.transform).gameObject;
+            Set(panel, "foods", foods);
+            Set(panel, "foodParent", table.transform);
+            Set(panel, "mouthTrigger", mouth);
+            Set(panel, "mouthObjects", new[] { shut, open });
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+
+            void Feed(float fromX, float toX)
+            {
+                InputQueue.Move("<Mouse>/position", new Vector2(fromX, 0));
+                EngineLoop.Run(1);
+                InputQueue.Press("<Mouse>/leftButton");
+                EngineLoop.Run(1);
+                InputQueue.Move("<Mouse>/position", new Vector2(toX, 0));
+                EngineLoop.Run(1);
+                InputQueue.Release("<Mouse>/leftButton");
+                EngineLoop.Run(1);
+            }
+
+            Feed(-300, 0);
+            Assert.Equal(new Vector3(-300, 0, 0), foods[0].position);
+            Feed(-300, 400);
+            Assert.False(foods[0].gameObject.activeSelf);
+            Assert.True(open.activeSelf);
+            Assert.False(task.IsComplete);
+            Feed(-500, 400);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void SkeeballTheGaugesStoppedByTheButtonAimTheRollOneOffTheLaneIsLostAndOneIntoAHoleScoresAndCompletes()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<Skeeball_IO>(out var go);
+            RectTransform At(string name, float x, float y) { var r = kit.Rect(name, go.transform); r.anchoredPosition = new Vector2(x, y); return r; }
+            Skeeball_IO.AimValue Gauge(Skeeball_IO.AimValue.EValueDirection direction) => new Skeeball_IO.AimValue
+            {
+                type = Skeeball_IO.AimValue.EAimType.Gauge, direction = direction, gaugeFill = kit.Image("gauge", go.transform),
+                minValue = 0f, maxValue = 1f, speed = 1f
+            };
+            var ballObject = At("ball", 0, 0).gameObject;
+            var body = ballObject.AddComponent<Rigidbody2D>();
+            body.gravityScale = 0f;
+            var lane = kit.Rect("lane", go.transform).gameObject.AddComponent<PolygonCollider2D>();
+            lane.points = new[] { new Vector2(-300, -400), new Vector2(300, -400), new Vector2(300, 400), new Vector2(-300, 400) };
+            lane.isTrigger = true;
+            var holeObject = At("hole", 0, -300).gameObject;
+            var hole = holeObject.AddComponent<Skeeball_IO_Hole>();
+            holeObject.AddComponent<CircleCollider2D>().radius = 30f;
+            Set(hole, "points", 100);
+            var score = kit.Text("score", go.transform);
+            Set(panel, "values", new[] { Gauge(Skeeball_IO.AimValue.EValueDirection.Horizontal), Gauge(Skeeball_IO.AimValue.EValueDirection.Vertical) });
+            Set(panel, "startableAreaBoxRoot", At("start box", 0, -300));
+            Set(panel, "startableAreaBox", new Skeeball_IO.Box(400, 50));
+            Set(panel, "limitArea", lane);
+            Set(panel, "preLaunchPosition", At("rack", 0, -450));
+            Set(panel, "durationToLaunch", 0.3f);
+            Set(panel, "radiusToCheckInstantHole", 10f);
+            Set(panel, "maskToCheckInstantHole", (LayerMask)(~0));
+            Set(panel, "launchImpulse", new Vector2(0, -2000));
+            Set(panel, "durationToEnd", 0.3f);
+            Set(panel, "durationToInstantEnd", 0.3f);
+            Set(panel, "scaleToEnd", new Vector3(0.5f, 0.5f, 1f));
+            Set(panel, "colorToEnd", Color.gray);
+            Set(panel, "endScorePerfectMinValue", 1000);
+            Set(panel, "endScoreTextFormat", "{0} points");
+            Set(panel, "endScore", score);
+            Set(panel, "ball", new Skeeball_IO.Ball { gameObject = ballObject, transform = ballObject.transform, physic = body, visuals = new[] { ballObject.AddComponent<Image>() } });
+            Set(panel, "securityLimit", new Skeeball_IO.Box(800, 1000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+
+            // Both gauges stopped at once: aimed at the lane's left end with no strength, the ball stops, lost.
+            panel.OnButtonClick();
+            panel.OnButtonClick();
+            Frames.Wait(1f);
+            Assert.Equal("0 points", score.text);
+            Assert.False(task.IsComplete);
+
+            // Rolled again, stopped a quarter and a half way: shot down the lane, it leaves it, lost.
+            panel.OnButtonClick();
+            Frames.Wait(0.25f);
+            panel.OnButtonClick();
+            Frames.Wait(0.5f);
+            panel.OnButtonClick();
+            Frames.Wait(1.5f);
+            Assert.Equal("0 points", score.text);
+
+            // Rolled again, the horizontal gauge stopped half way: the ball starts on the hole and drops in.
+            panel.OnButtonClick();
+            Frames.Wait(0.5f);
+            panel.OnButtonClick();
+            panel.OnButtonClick();
+            Frames.Wait(1f);
+            Assert.Equal("100 points", score.text);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
     }
 }
