@@ -25,6 +25,11 @@ namespace Tests.Maps
     {
         static readonly List<string> exceptions = new List<string>();
 
+        /// <summary>The creation handler's map and mode before the test chose its own, for the tests after.</summary>
+        static int chosenMap;
+        static EGameMode chosenMode;
+        static EMap mapBefore;
+
         static void OnLog(string message, string stack, LogType type)
         {
             if (type == LogType.Exception) exceptions.Add(message + "\n" + stack);
@@ -41,6 +46,9 @@ namespace Tests.Maps
             main.roomManager = go.AddComponent<RoomManager>();
             go.SetActive(true);
             for (EMap each = 0; each < EMap.COUNT; each++) SceneBuilder.Hook(Extensions.MapToScene(each), MatchScene.Build);
+            mapBefore = MapManager.CurrentMap;
+            chosenMap = GameCreator.Instance.CreateHandler.LocationIndex;
+            chosenMode = GameCreator.Instance.CreateHandler.GameMode;
             GameCreator.Instance.CreateHandler.LocationIndex = (int)map;
             GameCreator.Instance.CreateHandler.GameMode = EGameMode.Classic;
             PhotonNetwork.ConnectToRegion("eu");
@@ -53,6 +61,9 @@ namespace Tests.Maps
         static void Leave()
         {
             Application.logMessageReceived -= OnLog;
+            GameCreator.Instance.CreateHandler.LocationIndex = chosenMap;
+            GameCreator.Instance.CreateHandler.GameMode = chosenMode;
+            MapManager.CurrentMap = mapBefore;
             PlayableEntity.PlayableEntities.Clear();
             PlayerController.PlayerControllers.Clear();
             PlayerController.LocalPlayerController = null;
