@@ -1337,5 +1337,47 @@ namespace Tests.Prefabs
             Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void SubmitDailyReportIsSentOnlyWithEveryLineTickedAndSendingItCompletesTheTask()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<SubmitDailyReport_IO>(out var go);
+            var lines = Enumerable.Range(0, 3).Select(i =>
+            {
+                var line = kit.Image("line" + i, go.transform).gameObject;
+                kit.Image("tick", line.transform);
+                return line;
+            }).ToArray();
+            var text = kit.Text("progress", go.transform);
+            Set(panel, "buttons", lines);
+            Set(panel, "text", text);
+            Set(panel, "submitButton", kit.Rect("submit", go.transform).gameObject);
+            Set(panel, "sfx", new[] { new AudioClip { name = "tick" } });
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            panel.ResetIO();
+
+            // Two lines ticked, one ticked and unticked: the report is not sent.
+            panel.ButtonPressed(lines[0]);
+            panel.ButtonPressed(lines[1]);
+            panel.ButtonPressed(lines[2]);
+            panel.ButtonPressed(lines[2]);
+            EngineLoop.Run(3);
+            Assert.Equal("2/3", text.text);
+            Assert.False(lines[2].transform.GetChild(0).GetComponent<Image>().enabled);
+            panel.SubmitReport();
+            Frames.Wait(1.2f);
+            Assert.False(task.IsComplete);
+
+            panel.ButtonPressed(lines[2]);
+            EngineLoop.Run(3);
+            panel.SubmitReport();
+            Frames.Wait(1.2f);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
     }
 }

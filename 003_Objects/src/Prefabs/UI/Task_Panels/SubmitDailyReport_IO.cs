@@ -45,23 +45,50 @@ namespace Prefabs.UI.Task_Panels
             }
         }
 
+        /// <summary>The report starts blank: no line ticked, nothing sent.</summary>
         public void ResetIO()
         {
+            progress = 0f;
+            startEndSequence = false;
+            completeEndSequence = false;
+            if (buttonPressed == null)
+                return;
+            for (int i = 0; i < buttonCount; i++)
+            {
+                buttonPressed[i] = false;
+                buttonPressedImages[i].enabled = false;
+            }
         }
 
+        /// <summary>The report's progress is the share of its lines ticked, shown on the panel.</summary>
         private void FixedUpdate()
         {
+            if (buttonPressed == null || buttonCount == 0 || startEndSequence)
+                return;
+            int ticked = 0;
+            foreach (bool pressed in buttonPressed)
+                if (pressed) ticked++;
+            progress = (float)ticked / buttonCount;
+            if (text != null)
+                text.text = ticked + "/" + buttonCount;
         }
 
+        /// <summary>A line's button ticks it, or unticks it when pressed again.</summary>
         public void ButtonPressed(GameObject button)
         {
+            int i = System.Array.IndexOf(buttons, button);
+            if (i < 0 || startEndSequence)
+                return;
+            buttonPressed[i] = !buttonPressed[i];
+            buttonPressedImages[i].enabled = buttonPressed[i];
+            if (sfx != null && sfx.Length > 0)
+                audioSource.PlayOneShot(sfx[0]);
         }
 
         public void SubmitReport()
         {
-            // progress is never assigned in the shown code, so it stays 0 and this return is
-            // always taken.
-            if (progress >= 0) return;
+            // The report is sent only with every line ticked.
+            if (progress < 1f) return;
 
             startEndSequence = true;
             StartCoroutine(WinSequence());
