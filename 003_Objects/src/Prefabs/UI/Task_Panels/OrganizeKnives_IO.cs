@@ -398,16 +398,21 @@ public class OrganizeKnives_IO : TaskPanel, IGamepadCursor, IGamepadCursorUpdate
 		}
 	}
 
+	/// <summary>The pointer is on an outline: it is the target a knife let go now is held against.</summary>
 	public void SetActiveTarget(GameObject target)
 	{
+		activeTarget = target;
 	}
 
 	public void ReleaseActiveTarget()
 	{
+		activeTarget = null;
 	}
 
+	/// <summary>The gamepad's cursor comes on for the panel (OnDisable puts it off).</summary>
 	public void OnGamepadConnected()
 	{
+		canvas.RefreshGamepadCursor(GamepadHelper.GamepadCursorMethod, isActive: true);
 	}
 
 	public void OnGamepadDisconnected(bool closingPanel)

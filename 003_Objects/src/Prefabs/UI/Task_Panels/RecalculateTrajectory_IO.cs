@@ -380,8 +380,10 @@ namespace Prefabs.UI.Task_Panels
             activeTarget = null;
         }
 
+        /// <summary>The gamepad's cursor comes on (the closing disconnect puts it off).</summary>
         public void OnGamepadConnected()
         {
+            gamepadCursor.enabled = true;
         }
 
         public void OnGamepadDisconnected(bool closingPanel)

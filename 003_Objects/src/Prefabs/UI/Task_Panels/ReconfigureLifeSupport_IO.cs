@@ -468,8 +468,10 @@ namespace Prefabs.UI.Task_Panels
             }
         }
 
+        /// <summary>The gamepad's cursor comes on (the closing disconnect puts it off).</summary>
         public void OnGamepadConnected()
         {
+            gamepadCursor.enabled = true;
         }
 
         public void OnGamepadDisconnected(bool closingPanel)

@@ -250,7 +250,9 @@ namespace Prefabs.UI.Task_Panels.Consulting
         /// </summary>
         public void OnGamepadConnected()
         {
-
+            // The basket is marked as what the use button pulls.
+            if (basketHighlight != null)
+                basketHighlight.SetActive(true);
         }
 
         /// <summary>
@@ -259,7 +261,8 @@ namespace Prefabs.UI.Task_Panels.Consulting
         /// </summary>
         public void OnGamepadDisconnected(bool closingPanel)
         {
-
+            if (basketHighlight != null)
+                basketHighlight.SetActive(false);
         }
         #endregion
 
@@ -303,7 +306,12 @@ namespace Prefabs.UI.Task_Panels.Consulting
         /// </summary>
         private void GenerateWellPath()
         {
-            
+            // Another of the well's paths, drawn at random, takes the place of the one shown.
+            foreach (var path in wellPaths)
+                path.DisableAll();
+            var pathNumber = UnityEngine.Random.Range(0, wellPaths.Length);
+            foreach (var path in wellPaths[pathNumber].paths)
+                path.SetActive(true);
         }
         #endregion
 
