@@ -1379,5 +1379,53 @@ namespace Tests.Prefabs
             Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void StuffPotatoThePusherShovedAgainstThePotatoPushesItAPlaceAtATimeAndTheLastPlaceCompletes()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<StuffPotatoInExhaustPipe_IO>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            var pusher = kit.Image("pusher", go.transform);
+            pusher.rectTransform.anchoredPosition = new Vector2(-400, 0);
+            var pusherCollider = pusher.gameObject.AddComponent<BoxCollider2D>();
+            pusherCollider.size = new Vector2(40, 40);
+            var potato = kit.Image("potato", go.transform).gameObject;
+            var potatoCollider = potato.AddComponent<BoxCollider2D>();
+            potatoCollider.size = new Vector2(40, 40);
+            var places = new[] { 0f, 100f, 200f }.Select(x => { var r = kit.Rect("place", go.transform); r.anchoredPosition = new Vector2(x, 0); return r.transform; }).ToArray();
+            Set(panel, "draggable", pusher);
+            Set(panel, "draggableCollider", pusherCollider);
+            Set(panel, "potato", potato);
+            Set(panel, "potatoCollider", potatoCollider);
+            Set(panel, "potatoPositions", places);
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            var press = pusher.GetComponent<UnityEngine.EventSystems.EventTrigger>();
+            void HoldAt(float x)
+            {
+                InputQueue.Move("<Mouse>/position", new Vector2(x, 0));
+                EngineLoop.Run(1);
+                press.OnDrag(null);
+                Frames.Wait(0.6f);
+            }
+
+            InputQueue.Move("<Mouse>/position", new Vector2(-400, 0));
+            EngineLoop.Run(1);
+            press.OnPointerDown(null);
+            // Held short of the potato, nothing moves.
+            HoldAt(-200);
+            Assert.Equal(Vector3.zero, potato.transform.position);
+            HoldAt(-30);
+            Assert.Equal(new Vector3(100, 0, 0), potato.transform.position);
+            Assert.False(task.IsComplete);
+            HoldAt(70);
+            Assert.Equal(new Vector3(200, 0, 0), potato.transform.position);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
     }
 }
