@@ -1427,5 +1427,55 @@ namespace Tests.Prefabs
             Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void FixFireDesertTheBucketHeldOverEachFireDousesItAndWithNoneBurningTheTaskCompletes()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<FixFireDesert>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            var bucket = kit.Image("bucket", go.transform);
+            bucket.rectTransform.anchoredPosition = new Vector2(-500, 0);
+            var fires = new[] { 200f, 500f }.Select(x =>
+            {
+                var flame = kit.Rect("fire", go.transform);
+                flame.anchoredPosition = new Vector2(x, 0);
+                return flame.gameObject.AddComponent<Animator>();
+            }).ToArray();
+            Set(panel, "bucketObj", bucket.gameObject);
+            Set(panel, "fire", fires);
+            Set(panel, "smokeCenter", kit.Rect("smoke", go.transform).gameObject);
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            void Move(float x) { InputQueue.Move("<Mouse>/position", new Vector2(x, 0)); EngineLoop.Run(2); }
+
+            // Held away from the fires nothing is doused; let go, the bucket goes back.
+            Move(-500);
+            InputQueue.Press("<Mouse>/leftButton");
+            EngineLoop.Run(1);
+            Move(-100);
+            Assert.Equal(new Vector2(-100, 0), bucket.rectTransform.anchoredPosition);
+            Assert.All(fires, f => Assert.True(f.GetBool("Fire")));
+            InputQueue.Release("<Mouse>/leftButton");
+            EngineLoop.Run(2);
+            Assert.Equal(new Vector2(-500, 0), bucket.rectTransform.anchoredPosition);
+
+            Move(-500);
+            InputQueue.Press("<Mouse>/leftButton");
+            EngineLoop.Run(1);
+            Move(200);
+            Assert.False(fires[0].GetBool("Fire"));
+            Assert.False(task.IsComplete);
+            Move(500);
+            Frames.Wait(1.1f);
+            Assert.False(fires[1].GetBool("Fire"));
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            InputQueue.Release("<Mouse>/leftButton");
+            EngineLoop.Run(1);
+            kit.NoErrors();
+        }
     }
 }
