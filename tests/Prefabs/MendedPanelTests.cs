@@ -1337,5 +1337,145 @@ namespace Tests.Prefabs
             Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void SubmitDailyReportIsSentOnlyWithEveryLineTickedAndSendingItCompletesTheTask()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<SubmitDailyReport_IO>(out var go);
+            var lines = Enumerable.Range(0, 3).Select(i =>
+            {
+                var line = kit.Image("line" + i, go.transform).gameObject;
+                kit.Image("tick", line.transform);
+                return line;
+            }).ToArray();
+            var text = kit.Text("progress", go.transform);
+            Set(panel, "buttons", lines);
+            Set(panel, "text", text);
+            Set(panel, "submitButton", kit.Rect("submit", go.transform).gameObject);
+            Set(panel, "sfx", new[] { new AudioClip { name = "tick" } });
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            panel.ResetIO();
+
+            // Two lines ticked, one ticked and unticked: the report is not sent.
+            panel.ButtonPressed(lines[0]);
+            panel.ButtonPressed(lines[1]);
+            panel.ButtonPressed(lines[2]);
+            panel.ButtonPressed(lines[2]);
+            EngineLoop.Run(3);
+            Assert.Equal("2/3", text.text);
+            Assert.False(lines[2].transform.GetChild(0).GetComponent<Image>().enabled);
+            panel.SubmitReport();
+            Frames.Wait(1.2f);
+            Assert.False(task.IsComplete);
+
+            panel.ButtonPressed(lines[2]);
+            EngineLoop.Run(3);
+            panel.SubmitReport();
+            Frames.Wait(1.2f);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void StuffPotatoThePusherShovedAgainstThePotatoPushesItAPlaceAtATimeAndTheLastPlaceCompletes()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<StuffPotatoInExhaustPipe_IO>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            var pusher = kit.Image("pusher", go.transform);
+            pusher.rectTransform.anchoredPosition = new Vector2(-400, 0);
+            var pusherCollider = pusher.gameObject.AddComponent<BoxCollider2D>();
+            pusherCollider.size = new Vector2(40, 40);
+            var potato = kit.Image("potato", go.transform).gameObject;
+            var potatoCollider = potato.AddComponent<BoxCollider2D>();
+            potatoCollider.size = new Vector2(40, 40);
+            var places = new[] { 0f, 100f, 200f }.Select(x => { var r = kit.Rect("place", go.transform); r.anchoredPosition = new Vector2(x, 0); return r.transform; }).ToArray();
+            Set(panel, "draggable", pusher);
+            Set(panel, "draggableCollider", pusherCollider);
+            Set(panel, "potato", potato);
+            Set(panel, "potatoCollider", potatoCollider);
+            Set(panel, "potatoPositions", places);
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            var press = pusher.GetComponent<UnityEngine.EventSystems.EventTrigger>();
+            void HoldAt(float x)
+            {
+                InputQueue.Move("<Mouse>/position", new Vector2(x, 0));
+                EngineLoop.Run(1);
+                press.OnDrag(null);
+                Frames.Wait(0.6f);
+            }
+
+            InputQueue.Move("<Mouse>/position", new Vector2(-400, 0));
+            EngineLoop.Run(1);
+            press.OnPointerDown(null);
+            // Held short of the potato, nothing moves.
+            HoldAt(-200);
+            Assert.Equal(Vector3.zero, potato.transform.position);
+            HoldAt(-30);
+            Assert.Equal(new Vector3(100, 0, 0), potato.transform.position);
+            Assert.False(task.IsComplete);
+            HoldAt(70);
+            Assert.Equal(new Vector3(200, 0, 0), potato.transform.position);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void FixFireDesertTheBucketHeldOverEachFireDousesItAndWithNoneBurningTheTaskCompletes()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<FixFireDesert>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            var bucket = kit.Image("bucket", go.transform);
+            bucket.rectTransform.anchoredPosition = new Vector2(-500, 0);
+            var fires = new[] { 200f, 500f }.Select(x =>
+            {
+                var flame = kit.Rect("fire", go.transform);
+                flame.anchoredPosition = new Vector2(x, 0);
+                return flame.gameObject.AddComponent<Animator>();
+            }).ToArray();
+            Set(panel, "bucketObj", bucket.gameObject);
+            Set(panel, "fire", fires);
+            Set(panel, "smokeCenter", kit.Rect("smoke", go.transform).gameObject);
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            void Move(float x) { InputQueue.Move("<Mouse>/position", new Vector2(x, 0)); EngineLoop.Run(2); }
+
+            // Held away from the fires nothing is doused; let go, the bucket goes back.
+            Move(-500);
+            InputQueue.Press("<Mouse>/leftButton");
+            EngineLoop.Run(1);
+            Move(-100);
+            Assert.Equal(new Vector2(-100, 0), bucket.rectTransform.anchoredPosition);
+            Assert.All(fires, f => Assert.True(f.GetBool("Fire")));
+            InputQueue.Release("<Mouse>/leftButton");
+            EngineLoop.Run(2);
+            Assert.Equal(new Vector2(-500, 0), bucket.rectTransform.anchoredPosition);
+
+            Move(-500);
+            InputQueue.Press("<Mouse>/leftButton");
+            EngineLoop.Run(1);
+            Move(200);
+            Assert.False(fires[0].GetBool("Fire"));
+            Assert.False(task.IsComplete);
+            Move(500);
+            Frames.Wait(1.1f);
+            Assert.False(fires[1].GetBool("Fire"));
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            InputQueue.Release("<Mouse>/leftButton");
+            EngineLoop.Run(1);
+            kit.NoErrors();
+        }
     }
 }
