@@ -72,6 +72,7 @@ namespace Host
             MatchScene.CreateGameButton(menus.menus[0], manager.roomManager);
             BuildMenu(menus, manager);
             BuildMenuPanels(menus, manager);
+            BuildLogin();
             return handler;
         }
 

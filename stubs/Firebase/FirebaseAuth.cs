@@ -1,6 +1,7 @@
 // Stand-in for Firebase Auth, as the game's sign-in server on this machine: signing in with an email
 // signs in the local player under it (a new address makes a new account, a known one needs its
-// password); there is no mail service, so a verification mail sent counts as verified.
+// password); there is no mail service, so a verification mail sent counts as verified, and a
+// password reset mail is sent only to an address that has an account.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -19,7 +20,8 @@ namespace Firebase.Auth
     public enum AuthError
     {
         WrongPassword = 12,
-        EmailAlreadyInUse = 8
+        EmailAlreadyInUse = 8,
+        UserNotFound = 14
     }
 
     public sealed class FirebaseUser
@@ -67,6 +69,13 @@ namespace Firebase.Auth
             if (users.ContainsKey(email))
                 return Task.FromException<AuthResult>(new FirebaseException((int)AuthError.EmailAlreadyInUse, "The email address is already in use by another account."));
             return Task.FromResult(SignIn(Add(email, password)));
+        }
+
+        public Task SendPasswordResetEmailAsync(string email)
+        {
+            if (!users.ContainsKey(email))
+                return Task.FromException(new FirebaseException((int)AuthError.UserNotFound, "There is no user record corresponding to this identifier."));
+            return Task.CompletedTask;
         }
 
         public void SignOut() => CurrentUser = null;

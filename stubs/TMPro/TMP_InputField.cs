@@ -1,6 +1,7 @@
 // Stand-in for TextMeshPro's TMP_InputField: keeps its text (cut to the character limit and passed
 // through onValidateInput), shows it on its text component, and sends onValueChanged, onSelect,
-// onDeselect, onEndEdit and onSubmit as it is edited, focused and left. No keyboard is read.
+// onDeselect, onEndEdit and onSubmit as it is edited, focused and left. While focused, it adds the
+// characters the keyboard types (Keyboard.onTextInput) at its end.
 using System;
 using System.Text;
 using UnityEngine;
@@ -79,12 +80,23 @@ namespace TMPro
             m_AllowInput = true;
             m_OriginalText = text;
             m_CaretPosition = text.Length;
+            typing = UnityEngine.InputSystem.Keyboard.current;
+            if (typing != null) typing.onTextInput += Type;
+        }
+
+        private UnityEngine.InputSystem.Keyboard typing;
+
+        private void Type(char typed)
+        {
+            if (!m_ReadOnly) text += typed;
         }
 
         public void DeactivateInputField(bool clearSelection = false)
         {
             if (!m_AllowInput) return;
             m_AllowInput = false;
+            if (typing != null) typing.onTextInput -= Type;
+            typing = null;
             UpdateLabel();
             onEndEdit.Invoke(m_Text);
         }

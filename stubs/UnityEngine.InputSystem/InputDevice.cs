@@ -1,5 +1,6 @@
 // Stand-in for Unity's Input System: the devices (keyboard, mouse, gamepads, touchscreen) and their controls.
 // No device is read: their controls change only through the input queue (InputQueue) or InputState.Change.
+// A key pressed on the keyboard sends its character (US layout, shift for the upper row) to onTextInput.
 using System;
 using System.Collections.Generic;
 using UnityEngine.InputSystem.Controls;
@@ -79,9 +80,29 @@ namespace UnityEngine.InputSystem
             shiftKey.synthetic = ctrlKey.synthetic = altKey.synthetic = anyKey.synthetic = true;
         }
 
+        /// <summary>The character each key types, without and with shift.</summary>
+        private static readonly Dictionary<Key, string> characters = new Dictionary<Key, string>
+        {
+            [Key.Space] = "  ", [Key.Backquote] = "`~", [Key.Quote] = "'\"", [Key.Semicolon] = ";:", [Key.Comma] = ",<", [Key.Period] = ".>",
+            [Key.Slash] = "/?", [Key.Backslash] = "\\|", [Key.LeftBracket] = "[{", [Key.RightBracket] = "]}", [Key.Minus] = "-_", [Key.Equals] = "=+",
+            [Key.Digit1] = "1!", [Key.Digit2] = "2@", [Key.Digit3] = "3#", [Key.Digit4] = "4$", [Key.Digit5] = "5%",
+            [Key.Digit6] = "6^", [Key.Digit7] = "7&", [Key.Digit8] = "8*", [Key.Digit9] = "9(", [Key.Digit0] = "0)",
+        };
+
+        /// <summary>The characters typed, one a key press.</summary>
+        public event Action<char> onTextInput;
+
         // The combined keys (shift, ctrl, alt, any key) follow the keys they stand for.
         internal override void ChildChanged(InputControl child)
         {
+            if (child is KeyControl key && key.current >= PressPoint && key.previous < PressPoint)
+            {
+                bool shift = this[Key.LeftShift].isPressed || this[Key.RightShift].isPressed;
+                if (key.keyCode >= Key.A && key.keyCode <= Key.Z)
+                    onTextInput?.Invoke((char)((shift ? 'A' : 'a') + (key.keyCode - Key.A)));
+                else if (characters.TryGetValue(key.keyCode, out string typed))
+                    onTextInput?.Invoke(typed[shift ? 1 : 0]);
+            }
             shiftKey.current = Math.Max(this[Key.LeftShift].current, this[Key.RightShift].current);
             ctrlKey.current = Math.Max(this[Key.LeftCtrl].current, this[Key.RightCtrl].current);
             altKey.current = Math.Max(this[Key.LeftAlt].current, this[Key.RightAlt].current);

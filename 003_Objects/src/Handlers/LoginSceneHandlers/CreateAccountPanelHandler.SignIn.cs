@@ -8,7 +8,7 @@ namespace Handlers.LoginSceneHandlers
     public partial class CreateAccountPanelHandler
     {
         /// <summary>An address: something, an @, a domain with a dot.</summary>
-        private const string EMAIL_REGEX = @"^[^@\s]+@[^@\s]+\.[^@\s]+$";
+        internal const string EMAIL_REGEX = @"^[^@\s]+@[^@\s]+\.[^@\s]+$";
 
         /// <summary>
         /// Signs in with the email and password typed, then registers the signed-in user with the

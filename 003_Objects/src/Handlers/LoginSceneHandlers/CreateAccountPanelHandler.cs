@@ -30,7 +30,8 @@ namespace Handlers.LoginSceneHandlers
 
         void Start()
         {
-
+            filter = new ProfanityFilter.ProfanityFilter.ProfanityFilter();
+            UpdateCreateButton();
         }
 
         /// <summary>
@@ -48,7 +49,7 @@ namespace Handlers.LoginSceneHandlers
         /// </summary>
         public void CreateAccount()
         {
-            
+            StartCoroutine(SignUpCoroutine());
         }
 
         /// <summary>
@@ -256,7 +257,7 @@ namespace Handlers.LoginSceneHandlers
         /// </summary>
         public void CheckNickNameForProfanities()
         {
-          
+            ProfanityHandler.Instance.CheckNicknameForProfanity(nicknameIF);
         }
     }
 }

@@ -22,18 +22,20 @@ namespace Handlers.LoginSceneHandlers
 
 
         /// <summary>
-        /// Not read or written anywhere in the shown code.
+        /// Whether OnUserSignsIn listens to the sign-in yet (it is added once, on the first enable).
         /// </summary>
         private bool AddedSigninAction = false;
 
         private void OnEnable()
         {
-                        
+            if (AddedSigninAction) return;
+            EasyMedia.OnSignInSuccessful += OnUserSignsIn;
+            AddedSigninAction = true;
         }
 
         private void OnDestroy()
         {
-
+            if (AddedSigninAction) EasyMedia.OnSignInSuccessful -= OnUserSignsIn;
         }
 
         /// <summary>

@@ -1,4 +1,7 @@
 using System.Collections;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using Firebase.Auth;
 using Objects;
 using TMPro;
 using UnityEngine;
@@ -16,6 +19,7 @@ public class ForgotPasswordPanelHandler : MonoBehaviour
 
 	public void RecoverPassword()
 	{
+		StartCoroutine(SendPasswordResetCoroutine());
 	}
 
 	/// <summary>
@@ -24,22 +28,47 @@ public class ForgotPasswordPanelHandler : MonoBehaviour
 	/// </summary>
 	private System.Collections.IEnumerator SendPasswordResetCoroutine()
 	{
-		return null;
+		Task sendPasswordResetTask = FirebaseAuth.DefaultInstance.SendPasswordResetEmailAsync(emailIF.text);
+		yield return new WaitUntil(() => sendPasswordResetTask.IsCompleted);
+
+		if (sendPasswordResetTask.Exception != null)
+		{
+			System.Exception exception = sendPasswordResetTask.Exception.InnerExceptions[0];
+			OnRecoverPasswordFailed(new RequestError { rawException = exception, readableMessage = exception.Message, errorType = RequestError.ErrorType.Exception });
+		}
+		else
+		{
+			OnRecoverPasswordSuccess();
+		}
 	}
 
 	private void OnRecoverPasswordSuccess()
 	{
+		Notification newNotification = new Notification();
+		newNotification.message = "A password reset email has been sent to " + emailIF.text;
+		newNotification.messageType = TypeOfNotification.Success;
+
+		NotificationSystemHandler.Instance.CreateNotification(newNotification);
+		Cancel();
 	}
 
 	private void OnRecoverPasswordFailed(RequestError exception)
 	{
+		Notification newNotification = new Notification();
+		newNotification.message = exception.readableMessage;
+		newNotification.messageType = TypeOfNotification.Error;
+
+		NotificationSystemHandler.Instance.CreateNotification(newNotification);
 	}
 
 	public void Cancel()
 	{
+		UIHelper.Instance.ClosePanels();
+		UIHelper.Instance.OpenStartPanel();
 	}
 
 	public void UpdateRecoverButton()
 	{
+		recoverGameObject.interactable = Regex.IsMatch(emailIF.text, CreateAccountPanelHandler.EMAIL_REGEX);
 	}
 }

@@ -189,6 +189,7 @@ namespace Handlers.LoginSceneHandlers
         #endregion
         public void ForgotPassword()
         {
+            UIHelper.Instance.OpenForgotPasswordPanel();
         }
         public void CreateAccount()
         {

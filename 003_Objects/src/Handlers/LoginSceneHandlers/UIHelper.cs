@@ -47,6 +47,7 @@ namespace Handlers.LoginSceneHandlers
 
         private void Awake()
         {
+            Instance = this;
             var splashScreen = GameObject.FindGameObjectWithTag("SplashCanvas");
             if (splashScreen != null)
             {

@@ -1,0 +1,122 @@
+using System;
+using Firebase.Auth;
+using Handlers.LoadingSceneHandlers;
+using Handlers.LoginSceneHandlers;
+using Host;
+using Managers;
+using Photon.Pun;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Tests.Login
+{
+    /// <summary>The login panels from the start, as the host builds them, driven by a player's clicks and keys.</summary>
+    public class LoginTests
+    {
+        static bool RunUntil(Func<bool> condition, int maxFrames)
+        {
+            for (int i = 0; i < maxFrames && !condition(); i++) EngineLoop.RunFrame();
+            return condition();
+        }
+
+        /// <summary>A click on the login place, through the input queue as HOST_INPUT's are.</summary>
+        static void Click(string place)
+        {
+            Rect rect = StartSettings.LoginPlaces[place];
+            InputQueue.Move("<Mouse>/position", new Vector2(rect.x, rect.y));
+            EngineLoop.RunFrame();
+            InputQueue.Press("<Mouse>/leftButton");
+            EngineLoop.RunFrame();
+            InputQueue.Release("<Mouse>/leftButton");
+            Frames.Wait(0.1f);
+        }
+
+        /// <summary>Types the text key by key (shift held for "@").</summary>
+        static void Type(string text)
+        {
+            foreach (char c in text)
+            {
+                string key = c == '@' ? "2" : c == '.' ? "period" : c.ToString();
+                if (c == '@') InputQueue.Press("<Keyboard>/leftShift");
+                InputQueue.Press("<Keyboard>/" + key);
+                EngineLoop.RunFrame();
+                InputQueue.Release("<Keyboard>/" + key);
+                if (c == '@') InputQueue.Release("<Keyboard>/leftShift");
+                EngineLoop.RunFrame();
+            }
+        }
+
+        static string LastNotification => NotificationSystemHandler.Instance.notifications.Count == 0 ? null : NotificationSystemHandler.Instance.notifications[^1].message;
+
+        [Fact]
+        public void APlayerCreatesAnAccountIsRefusedAWrongPasswordAndAsksForAPasswordResetMail()
+        {
+            string startScene = SceneManager.GetActiveScene().name;
+            var before = FirebaseManager.Instance.BRARATOFirebaseAuthManager.user;
+            EngineLoop.RealTime = true;
+            try
+            {
+                Program.Start();
+                Assert.True(RunUntil(() => scr_MenuManager.I.currentMenu == 0 && UnityEngine.Object.FindObjectOfType<LoadingSceneHandler>().isLoaded, 1800));
+                EngineLoop.RealTime = false;
+                UIHelper ui = UIHelper.Instance;
+                Assert.True(ui.startPanel.activeInHierarchy);
+                // The menu's rooms list refreshes for its first minute, selecting its Create Room button each time
+                // (which takes the focus off a field): the player types once it is over.
+                Frames.Wait(61f);
+
+                // Create account: the Create button stays dimmed while the fields are empty.
+                Click("Create Account");
+                Assert.True(ui.createAccountPanel.activeInHierarchy);
+                int notified = NotificationSystemHandler.Instance.notifications.Count;
+                Click("Create");
+                Assert.Equal(notified, NotificationSystemHandler.Instance.notifications.Count);
+                Click("Email");
+                Type("goose@pond.org");
+                Click("Password");
+                Type("honkhonk");
+                Click("Repeat Password");
+                Type("honkhonk");
+                Click("Create");
+                Assert.True(RunUntil(() => LastNotification == "Your account has been created. Please verify your email before signing in.", 60));
+                Click("Cancel");
+                Assert.False(ui.createAccountPanel.activeSelf);
+
+                // Sign in: the panel slides in; a wrong password is refused.
+                Click("Sign In");
+                Frames.Wait(1.2f);
+                Click("Sign In Email");
+                Type("goose@pond.org");
+                Click("Sign In Password");
+                Type("honkgeese");
+                Click("Log In");
+                Assert.True(RunUntil(() => ShownMessagePanelNotify.LastMessage == "Sign in failed, The password is invalid.", 60));
+
+                // Forgot password: dimmed while the address is empty, then the mail goes to the account's address.
+                Click("Forgot Password");
+                Assert.True(ui.forgotPasswordPanel.activeInHierarchy);
+                notified = NotificationSystemHandler.Instance.notifications.Count;
+                Click("Recover");
+                Assert.Equal(notified, NotificationSystemHandler.Instance.notifications.Count);
+                Click("Email");
+                Type("goose@pond.org");
+                Click("Recover");
+                Assert.True(RunUntil(() => LastNotification == "A password reset email has been sent to goose@pond.org", 60));
+                Assert.False(ui.forgotPasswordPanel.activeSelf);
+            }
+            finally
+            {
+                EngineLoop.RealTime = false;
+                FirebaseAuth.DefaultInstance.SignOut();
+                FirebaseManager.Instance.BRARATOFirebaseAuthManager.user = before;
+                if (MainManager.HasInstance) UnityEngine.Object.DestroyImmediate(MainManager.I.gameObject);
+                PhotonNetwork.Disconnect();
+                EngineLoop.RunFrame();
+                SceneManager.LoadScene(startScene);
+                EngineLoop.RunFrame();
+            }
+        }
+    }
+}
