@@ -1477,5 +1477,50 @@ namespace Tests.Prefabs
             EngineLoop.Run(1);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void CutWheatTheHeldScythesBladeThroughEachStalkCutsItAndAllCutComplete()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<CutWheat>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            var scythe = kit.Image("scythe", go.transform);
+            scythe.rectTransform.anchoredPosition = new Vector2(-500, 0);
+            var animator = scythe.gameObject.AddComponent<Animator>();
+            var blade = kit.Rect("blade", scythe.transform, 10, 10);
+            var xs = new[] { 0f, 300f };
+            var tops = xs.Select(x => { var top = kit.Image("wheat top", go.transform); top.rectTransform.anchoredPosition = new Vector2(x, 200); return top; }).ToArray();
+            var stalks = xs.Select(x => { var r = kit.Rect("stalk", go.transform); r.anchoredPosition = new Vector2(x, 0); return r; }).ToArray();
+            var cutlines = xs.Select(x => kit.Rect("cutline", go.transform).gameObject).ToArray();
+            Set(panel, "scytheAnimator", animator);
+            Set(panel, "scytheTrigger", blade.transform);
+            Set(panel, "wheatTops", tops);
+            Set(panel, "wheatTriggers", stalks);
+            Set(panel, "wheatCutlines", cutlines);
+            Set(panel, "sfx", kit.Rect("sfx", go.transform).gameObject.AddComponent<SfxGroup>());
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            void Move(float x) { InputQueue.Move("<Mouse>/position", new Vector2(x, 0)); EngineLoop.Run(2); }
+
+            // Without the scythe held, the pointer through a stalk cuts nothing.
+            Move(0);
+            Assert.All(cutlines, c => Assert.False(c.activeSelf));
+            Move(-500);
+            InputQueue.Press("<Mouse>/leftButton");
+            EngineLoop.Run(1);
+            Move(0);
+            Assert.True(cutlines[0].activeSelf);
+            Frames.Wait(0.5f);
+            Assert.Equal(new Vector2(0, 140), tops[0].rectTransform.anchoredPosition);
+            Assert.False(task.IsComplete);
+            Move(300);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            InputQueue.Release("<Mouse>/leftButton");
+            EngineLoop.Run(1);
+            kit.NoErrors();
+        }
     }
 }
