@@ -1522,5 +1522,47 @@ namespace Tests.Prefabs
             EngineLoop.Run(1);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void CoconutsThreePokesOfTheHeldSticksTipDropACoconutATouchHeldStillIsOnePokeAndAllDownComplete()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<Coconuts>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            var stick = kit.Image("stick", go.transform);
+            stick.rectTransform.anchoredPosition = new Vector2(-500, 0);
+            var tip = kit.Rect("tip", stick.transform, 10, 10);
+            var coconuts = new[] { 0f, 300f }.Select(x => { var c = kit.Image("coconut", go.transform); c.rectTransform.anchoredPosition = new Vector2(x, 300); return c.rectTransform; }).ToArray();
+            Set(panel, "stick", stick.gameObject);
+            Set(panel, "stickTarget", tip.gameObject);
+            Set(panel, "coconuts", coconuts);
+            Set(panel, "sfx", kit.Rect("sfx", go.transform).gameObject.AddComponent<SfxGroup>());
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            void Move(float x, float y) { InputQueue.Move("<Mouse>/position", new Vector2(x, y)); EngineLoop.Run(2); }
+            void Poke(float x) { Move(x, 300); Move(x, 0); }
+
+            Move(-500, 0);
+            InputQueue.Press("<Mouse>/leftButton");
+            EngineLoop.Run(1);
+            // Held on the coconut, the tip pokes it once.
+            Move(0, 300);
+            Frames.Wait(0.5f);
+            Move(0, 0);
+            Poke(0);
+            Assert.Equal(new Vector2(0, 300), coconuts[0].anchoredPosition);
+            Poke(0);
+            Frames.Wait(1f);
+            Assert.False(coconuts[0].gameObject.activeSelf);
+            Assert.False(task.IsComplete);
+            for (int i = 0; i < 3; i++) Poke(300);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            InputQueue.Release("<Mouse>/leftButton");
+            EngineLoop.Run(1);
+            kit.NoErrors();
+        }
     }
 }
