@@ -1564,5 +1564,38 @@ namespace Tests.Prefabs
             EngineLoop.Run(1);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void GoalKeeperBulletOutOfAShotGoesBackToThePoolAndSentAwayItFliesOnAndSpins()
+        {
+            using var kit = new PanelKit();
+            var go = kit.Keep(Frames.Inactive("bullet"));
+            var bullet = go.AddComponent<GoalKeeper_IO_Bullet>();
+            var move = kit.Rect("move", go.transform);
+            var rot = kit.Rect("rot", move);
+            Set(bullet, "root", go);
+            Set(bullet, "moveRect", move);
+            Set(bullet, "rotRect", rot);
+            Set(bullet, "visualRect", kit.Rect("visual", rot));
+            Set(bullet, "moveSpeedOnItsOwn", 100f);
+            Set(bullet, "rotationSpeed", 10f);
+            go.SetActive(true);
+            bullet.Init();
+            bullet.Disable();
+            Assert.False(go.activeSelf);
+            Assert.False(bullet.IsUsed);
+
+            bullet.Enable();
+            Assert.True(bullet.IsUsed);
+            bullet.Rotate();
+            bullet.GoAway(new Vector2(0, 1000), false);
+            Frames.Wait(1f);
+            Assert.True(bullet.IsMovingOnItOwn());
+            Assert.InRange(move.position.y, 90f, 110f);
+            Assert.NotEqual(0f, rot.localEulerAngles.z);
+            bullet.Disable();
+            Assert.False(bullet.IsMovingOnItOwn());
+            kit.NoErrors();
+        }
     }
 }
