@@ -1597,5 +1597,39 @@ namespace Tests.Prefabs
             Assert.False(bullet.IsMovingOnItOwn());
             kit.NoErrors();
         }
+
+        [Fact]
+        public void OpenIronMaidenTheOpenedDoorJumpScaresAndAnAutoCompletingMaidenCompletesAfterItsTime()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<OpenIronMaiden_IO>(out var go);
+            var open = kit.Rect("open door", go.transform).gameObject;
+            var bird = kit.Rect("bird", go.transform).gameObject;
+            var frame = kit.Image("frame", go.transform);
+            var scare = new Sprite { name = "scare" };
+            Set(panel, "openDoor", open);
+            Set(panel, "closedDoor", kit.Rect("closed door", go.transform).gameObject);
+            Set(panel, "jumpscareBird", bird);
+            Set(panel, "jumpscareScreen", scare);
+            Set(panel, "regularBg", new Sprite { name = "regular" });
+            Set(panel, "frame", frame);
+            Set(panel, "sfx", kit.Rect("sfx", go.transform).gameObject.AddComponent<SfxGroup>());
+            Set(panel, "autoComplete", true);
+            Set(panel, "timeToAutoComplete", 1f);
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            Assert.False(bird.activeSelf);
+
+            panel.OpenDoor();
+            Assert.True(open.activeSelf && bird.activeSelf);
+            Assert.Same(scare, frame.sprite);
+            Frames.Wait(0.5f);
+            Assert.False(task.IsComplete);
+            Frames.Wait(0.6f);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
     }
 }
