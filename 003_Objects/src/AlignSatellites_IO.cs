@@ -66,8 +66,15 @@ public partial class AlignSatellites_IO : TaskPanel
 		knob2.Grab();
 	}
 
+	/// <summary>Both knobs are let go, and the dishes are checked against their targets.</summary>
 	public void ReleaseKnob()
 	{
+		if (this.left == null || this.right == null)
+			return;
+		this.left.Release();
+		this.right.Release();
+		if (!this.solved)
+			this.CheckSolution();
 	}
 
 	private void CheckSolution()
@@ -165,12 +172,16 @@ public partial class AlignSatellites_IO : TaskPanel
 			}
 		}
 
+		/// <summary>The knob is held: its turns count from its angle now.</summary>
 		internal void Grab()
 		{
+			this.Holding = true;
+			this.AnglePrev = this.KnobObj.transform.localEulerAngles.z;
 		}
 
 		internal void Release()
 		{
+			this.Holding = false;
 		}
 
 		private bool Holding;
