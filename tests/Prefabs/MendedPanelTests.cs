@@ -1477,5 +1477,159 @@ namespace Tests.Prefabs
             EngineLoop.Run(1);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void CutWheatTheHeldScythesBladeThroughEachStalkCutsItAndAllCutComplete()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<CutWheat>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            var scythe = kit.Image("scythe", go.transform);
+            scythe.rectTransform.anchoredPosition = new Vector2(-500, 0);
+            var animator = scythe.gameObject.AddComponent<Animator>();
+            var blade = kit.Rect("blade", scythe.transform, 10, 10);
+            var xs = new[] { 0f, 300f };
+            var tops = xs.Select(x => { var top = kit.Image("wheat top", go.transform); top.rectTransform.anchoredPosition = new Vector2(x, 200); return top; }).ToArray();
+            var stalks = xs.Select(x => { var r = kit.Rect("stalk", go.transform); r.anchoredPosition = new Vector2(x, 0); return r; }).ToArray();
+            var cutlines = xs.Select(x => kit.Rect("cutline", go.transform).gameObject).ToArray();
+            Set(panel, "scytheAnimator", animator);
+            Set(panel, "scytheTrigger", blade.transform);
+            Set(panel, "wheatTops", tops);
+            Set(panel, "wheatTriggers", stalks);
+            Set(panel, "wheatCutlines", cutlines);
+            Set(panel, "sfx", kit.Rect("sfx", go.transform).gameObject.AddComponent<SfxGroup>());
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            void Move(float x) { InputQueue.Move("<Mouse>/position", new Vector2(x, 0)); EngineLoop.Run(2); }
+
+            // Without the scythe held, the pointer through a stalk cuts nothing.
+            Move(0);
+            Assert.All(cutlines, c => Assert.False(c.activeSelf));
+            Move(-500);
+            InputQueue.Press("<Mouse>/leftButton");
+            EngineLoop.Run(1);
+            Move(0);
+            Assert.True(cutlines[0].activeSelf);
+            Frames.Wait(0.5f);
+            Assert.Equal(new Vector2(0, 140), tops[0].rectTransform.anchoredPosition);
+            Assert.False(task.IsComplete);
+            Move(300);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            InputQueue.Release("<Mouse>/leftButton");
+            EngineLoop.Run(1);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void CoconutsThreePokesOfTheHeldSticksTipDropACoconutATouchHeldStillIsOnePokeAndAllDownComplete()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<Coconuts>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            var stick = kit.Image("stick", go.transform);
+            stick.rectTransform.anchoredPosition = new Vector2(-500, 0);
+            var tip = kit.Rect("tip", stick.transform, 10, 10);
+            var coconuts = new[] { 0f, 300f }.Select(x => { var c = kit.Image("coconut", go.transform); c.rectTransform.anchoredPosition = new Vector2(x, 300); return c.rectTransform; }).ToArray();
+            Set(panel, "stick", stick.gameObject);
+            Set(panel, "stickTarget", tip.gameObject);
+            Set(panel, "coconuts", coconuts);
+            Set(panel, "sfx", kit.Rect("sfx", go.transform).gameObject.AddComponent<SfxGroup>());
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            void Move(float x, float y) { InputQueue.Move("<Mouse>/position", new Vector2(x, y)); EngineLoop.Run(2); }
+            void Poke(float x) { Move(x, 300); Move(x, 0); }
+
+            Move(-500, 0);
+            InputQueue.Press("<Mouse>/leftButton");
+            EngineLoop.Run(1);
+            // Held on the coconut, the tip pokes it once.
+            Move(0, 300);
+            Frames.Wait(0.5f);
+            Move(0, 0);
+            Poke(0);
+            Assert.Equal(new Vector2(0, 300), coconuts[0].anchoredPosition);
+            Poke(0);
+            Frames.Wait(1f);
+            Assert.False(coconuts[0].gameObject.activeSelf);
+            Assert.False(task.IsComplete);
+            for (int i = 0; i < 3; i++) Poke(300);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            InputQueue.Release("<Mouse>/leftButton");
+            EngineLoop.Run(1);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void GoalKeeperBulletOutOfAShotGoesBackToThePoolAndSentAwayItFliesOnAndSpins()
+        {
+            using var kit = new PanelKit();
+            var go = kit.Keep(Frames.Inactive("bullet"));
+            var bullet = go.AddComponent<GoalKeeper_IO_Bullet>();
+            var move = kit.Rect("move", go.transform);
+            var rot = kit.Rect("rot", move);
+            Set(bullet, "root", go);
+            Set(bullet, "moveRect", move);
+            Set(bullet, "rotRect", rot);
+            Set(bullet, "visualRect", kit.Rect("visual", rot));
+            Set(bullet, "moveSpeedOnItsOwn", 100f);
+            Set(bullet, "rotationSpeed", 10f);
+            go.SetActive(true);
+            bullet.Init();
+            bullet.Disable();
+            Assert.False(go.activeSelf);
+            Assert.False(bullet.IsUsed);
+
+            bullet.Enable();
+            Assert.True(bullet.IsUsed);
+            bullet.Rotate();
+            bullet.GoAway(new Vector2(0, 1000), false);
+            Frames.Wait(1f);
+            Assert.True(bullet.IsMovingOnItOwn());
+            Assert.InRange(move.position.y, 90f, 110f);
+            Assert.NotEqual(0f, rot.localEulerAngles.z);
+            bullet.Disable();
+            Assert.False(bullet.IsMovingOnItOwn());
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void OpenIronMaidenTheOpenedDoorJumpScaresAndAnAutoCompletingMaidenCompletesAfterItsTime()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<OpenIronMaiden_IO>(out var go);
+            var open = kit.Rect("open door", go.transform).gameObject;
+            var bird = kit.Rect("bird", go.transform).gameObject;
+            var frame = kit.Image("frame", go.transform);
+            var scare = new Sprite { name = "scare" };
+            Set(panel, "openDoor", open);
+            Set(panel, "closedDoor", kit.Rect("closed door", go.transform).gameObject);
+            Set(panel, "jumpscareBird", bird);
+            Set(panel, "jumpscareScreen", scare);
+            Set(panel, "regularBg", new Sprite { name = "regular" });
+            Set(panel, "frame", frame);
+            Set(panel, "sfx", kit.Rect("sfx", go.transform).gameObject.AddComponent<SfxGroup>());
+            Set(panel, "autoComplete", true);
+            Set(panel, "timeToAutoComplete", 1f);
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            Assert.False(bird.activeSelf);
+
+            panel.OpenDoor();
+            Assert.True(open.activeSelf && bird.activeSelf);
+            Assert.Same(scare, frame.sprite);
+            Frames.Wait(0.5f);
+            Assert.False(task.IsComplete);
+            Frames.Wait(0.6f);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
     }
 }
