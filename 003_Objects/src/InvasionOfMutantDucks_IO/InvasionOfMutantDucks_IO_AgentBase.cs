@@ -106,6 +106,11 @@ namespace InvasionOfMutantDucks_IO {
 		}
 
 		private void OnDestroy() {
+			// The material copies made in Awake go with the agent (neighbours may share one).
+			if (materials == null) { return; }
+			for (int _i = 0; _i < materials.Length; ++_i) {
+				if (materials[_i] != null && (_i == 0 || materials[_i] != materials[_i - 1])) { Destroy(materials[_i]); }
+			}
 		}
 
 		/// <summary>
@@ -198,6 +203,10 @@ namespace InvasionOfMutantDucks_IO {
 		}
 
 		protected virtual void InitAnimation() {
+			// A reused agent starts without the death, hit flash and punch of its last life.
+			ResetDeathFX();
+			ResetHitFX();
+			ResetHitPunch();
 		}
 
 		public virtual void UpdateAnimation(Vector2 _move) {
@@ -260,7 +269,7 @@ namespace InvasionOfMutantDucks_IO {
 		}
 
 		public bool IsHittable() {
-			return false;
+			return !isDead && IsActive();
 		}
 
 		public bool IsActive() {

@@ -164,6 +164,9 @@ namespace InvasionOfMutantDucks_IO {
 		#region Private methods
 
 		protected override void PlayDeathFX() {
+			// A destroyed ship fires no more.
+			StopFire();
+			base.PlayDeathFX();
 		}
 
 		#endregion

@@ -142,6 +142,9 @@ namespace Prefabs.UI.Task_Panels
 
 		private void OnDisable()
 		{
+			// A spray still running when the panel closes ends with it.
+			spraying = false;
+			activeTarget = null;
 		}
 
 		private void Update()

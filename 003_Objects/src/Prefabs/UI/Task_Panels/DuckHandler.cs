@@ -17,7 +17,9 @@ namespace Prefabs.UI.Task_Panels
         public void Setup(ShootDuck_IO _parentScript, Canvas _parentCanvas)
             => parentScript = _parentScript;
 
-        public void OnPointerDown(PointerEventData eventData) { }
+        // A press on the duck makes it the target too (a touch has no hover before it).
+        public void OnPointerDown(PointerEventData eventData)
+            => parentScript.ActivateTarget(gameObject);
 
         public void OnPointerEnter(PointerEventData eventData)
             => parentScript.ActivateTarget(gameObject);

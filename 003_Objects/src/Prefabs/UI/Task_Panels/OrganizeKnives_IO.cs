@@ -398,12 +398,15 @@ public class OrganizeKnives_IO : TaskPanel, IGamepadCursor, IGamepadCursorUpdate
 		}
 	}
 
+	/// <summary>The outline the cursor is over while a knife is held.</summary>
 	public void SetActiveTarget(GameObject target)
 	{
+		activeTarget = target;
 	}
 
 	public void ReleaseActiveTarget()
 	{
+		activeTarget = null;
 	}
 
 	public void OnGamepadConnected()

@@ -552,7 +552,7 @@ namespace Prefabs.UI.Task_Panels.Common
 
             // --------------------------------------------------------------------------------------------------------------
             #region Getter
-            public AudioSource GetAudioSource() { return null; }
+            public AudioSource GetAudioSource() { return soundSource; }
             #endregion
         }
 

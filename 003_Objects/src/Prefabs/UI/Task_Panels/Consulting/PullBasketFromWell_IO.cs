@@ -250,7 +250,9 @@ namespace Prefabs.UI.Task_Panels.Consulting
         /// </summary>
         public void OnGamepadConnected()
         {
-
+            // The disconnect handler OnDisable removes is added once a gamepad is connected.
+            gamepadCursor.GamepadDisconnectEvent -= OnGamepadDisconnected;
+            gamepadCursor.GamepadDisconnectEvent += OnGamepadDisconnected;
         }
 
         /// <summary>
@@ -259,7 +261,11 @@ namespace Prefabs.UI.Task_Panels.Consulting
         /// </summary>
         public void OnGamepadDisconnected(bool closingPanel)
         {
+            gamepadCursor.GamepadDisconnectEvent -= OnGamepadDisconnected;
 
+            // A pull held on the gamepad's Use ends with the gamepad.
+            if (isPulling)
+                Pull(false);
         }
         #endregion
 

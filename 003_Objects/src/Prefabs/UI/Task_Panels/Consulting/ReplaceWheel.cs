@@ -328,6 +328,9 @@ namespace Prefabs.UI.Task_Panels.Consulting
         #region  Input Callbacks
         public void OnGamepadConnected()
         {
+            // The cursor shows again (a disconnect hid it) and loops unless the wheels are switching.
+            gamepadCursor.SetCursorVisibility(true);
+            OnGamepadUpdate();
         }
 
         public void OnGamepadDisconnected(bool closingPanel)

@@ -32,7 +32,12 @@ namespace Prefabs.UI.Task_Panels.Godzilla
 		private Vector2[] fakeItemPositions;
 
 		public void OnDestruction(bool _isDark)
-		{ }
+		{
+			// The building dark: the background and the items take their dark colours; lit again, white.
+			background.color = _isDark ? new Color32(BACKGROUND_DARK_COLOR_RED, BACKGROUND_DARK_COLOR_GREEN, BACKGROUND_DARK_COLOR_BLUE, 255) : Color.white;
+			foreach (var item in items)
+				item.color = _isDark ? new Color32(ITEM_DARK_COLOR_RED, ITEM_DARK_COLOR_GREEN, ITEM_DARK_COLOR_BLUE, 255) : Color.white;
+		}
 
 		protected override void Awake()
 		{

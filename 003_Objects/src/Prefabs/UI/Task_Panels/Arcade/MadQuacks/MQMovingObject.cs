@@ -40,8 +40,13 @@ namespace Prefabs.UI.Task_Panels.Arcade.MadQuacks
 		    UpdateMovementSprite();
 	    }
 	    
+	    /// <summary>Each step shows the next of the movement frames, round and round.</summary>
 	    private void UpdateMovementSprite()
 	    {
+		    if (movementSprites == null || movementSprites.Length == 0)
+			    return;
+		    currentSpriteIndex = (uint)((currentSpriteIndex + 1) % movementSprites.Length);
+		    imageObject.sprite = movementSprites[currentSpriteIndex];
 	    }
 
 	    public void SetDirection(Vector3 direction_) { direction = direction_; }

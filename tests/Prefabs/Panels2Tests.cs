@@ -1,0 +1,110 @@
+using System.Linq;
+using InvasionOfMutantDucks_IO;
+using Prefabs.UI.Task_Panels;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static Tests.Fields;
+using Task = Prefabs.UI.Task_Panels.Common.Task;
+
+namespace Tests.Prefabs
+{
+    /// <summary>The panels under Prefabs whose skeletons issue 38 left (second pass), won through their own code.</summary>
+    public class Panels2Tests
+    {
+        [Fact]
+        public void DailyReportEveryBoxTickedAndReadForASecondSubmitsAndCompletesEarlierOrWithABoxUntickedNot()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<SubmitDailyReport_IO>(out var go);
+            var boxes = Enumerable.Range(0, 3).Select(i =>
+            {
+                var box = kit.Rect("box" + i, go.transform).gameObject;
+                kit.Image("tick" + i, box.transform);
+                return box;
+            }).ToArray();
+            Set(panel, "buttons", boxes);
+            Set(panel, "submitButton", kit.Rect("submit", go.transform).gameObject);
+            var text = kit.Text("report", go.transform);
+            Set(panel, "text", text);
+            Set(panel, "sfx", new[] { new AudioClip(), new AudioClip() });
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            panel.ResetIO();
+            var task = go.GetComponent<Task>();
+            Image Tick(int i) => boxes[i].transform.GetChild(0).GetComponent<Image>();
+            Assert.False(Tick(0).enabled);
+
+            // Two boxes ticked, one ticked twice (unticked again): the report is not ready.
+            panel.ButtonPressed(boxes[0]);
+            panel.ButtonPressed(boxes[1]);
+            panel.ButtonPressed(boxes[2]);
+            panel.ButtonPressed(boxes[2]);
+            Assert.True(Tick(0).enabled);
+            Assert.False(Tick(2).enabled);
+            Frames.Wait(1.5f);
+            panel.SubmitReport();
+            Frames.Wait(1.5f);
+            Assert.False(task.IsComplete);
+
+            // The last box ticked: submitted at once it is not read yet; a second later it is.
+            panel.ButtonPressed(boxes[2]);
+            EngineLoop.Run(2);
+            panel.SubmitReport();
+            Frames.Wait(1.5f);
+            Assert.False(task.IsComplete);
+            Frames.Wait(0.5f);
+            panel.SubmitReport();
+            EngineLoop.Run(2);
+            Assert.Equal("Report Submitted.", text.text);
+            // Boxes no longer change once submitted.
+            panel.ButtonPressed(boxes[0]);
+            Assert.True(Tick(0).enabled);
+            Frames.Wait(1.5f);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            Assert.True(NetworkTasks.IsCompleted(NetworkTasks.DailyReport));
+            Assert.False(go.activeSelf);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void MutantDucksAShipHitToDeathStopsFiringPlaysItsDeathAndIsNoLongerHittableUntilItStartsAgain()
+        {
+            using var kit = new PanelKit();
+            var go = kit.Rect("ship").gameObject;
+            go.SetActive(false);
+            go.AddComponent<Rigidbody2D>().gravityScale = 0;
+            var ship = go.AddComponent<InvasionOfMutantDucks_IO_AgentPlayer>();
+            Set(ship, "physicCollider", go.AddComponent<CircleCollider2D>());
+            var death = kit.Add<Animator>("death", go.transform);
+            Set(ship, "anim", death);
+            Set(ship, "visuals", new[] { kit.Image("visual", go.transform) });
+            Set(ship, "projectileMuzzles", new Transform[0]);
+            var level = kit.Keep(Frames.Inactive("level")).AddComponent<InvasionOfMutantDucks_IO_Level>();
+            Set(level, "player", ship);
+            go.SetActive(true);
+            var stats = new EntityStats { lifeMax = 2, speed = 1 };
+
+            ship.InitPlayer(level, stats);
+            Assert.False(death.gameObject.activeSelf);
+            ship.StartFire();
+            ship.Hit(1);
+            Assert.True(ship.IsHittable());
+            Assert.True(ship.IsFiring());
+            Assert.False(death.gameObject.activeSelf);
+
+            ship.Hit(1);
+            Assert.False(ship.IsHittable());
+            Assert.False(ship.IsFiring());
+            Assert.True(death.gameObject.activeSelf);
+            Frames.Wait(1.2f);
+
+            ship.InitPlayer(level, stats);
+            Assert.False(death.gameObject.activeSelf);
+            Assert.True(ship.IsHittable());
+            kit.NoErrors();
+        }
+    }
+}
