@@ -1,5 +1,7 @@
 using System.Linq;
 using InvasionOfMutantDucks_IO;
+using Prefabs.UI.Task_Panels.Arcade.MadQuacks;
+using Prefabs.UI.Task_Panels.Godzilla;
 using Prefabs.UI.Task_Panels;
 using TMPro;
 using UnityEngine;
@@ -105,6 +107,50 @@ namespace Tests.Prefabs
             Assert.False(death.gameObject.activeSelf);
             Assert.True(ship.IsHittable());
             kit.NoErrors();
+        }
+
+        [Fact]
+        public void MadQuacksAMovingObjectStepsEachPhysicsTickShowingItsMovementFramesInTurn()
+        {
+            using var kit = new PanelKit();
+            var go = kit.Keep(Frames.Inactive("car"));
+            var mover = go.AddComponent<MQMovingObject>();
+            var image = kit.Image("car image", go.transform);
+            var frames = Enumerable.Range(0, 3).Select(i => new Sprite { name = "frame" + i }).ToArray();
+            Set(mover, "imageObject", image);
+            Set(mover, "movementSprites", frames);
+            Set(mover, "speed", 2f);
+            mover.SetDirection(Vector3.right);
+            go.SetActive(true);
+
+            var seen = new System.Collections.Generic.List<string>();
+            float x = image.transform.position.x;
+            for (int i = 0; i < 4; i++)
+            {
+                EngineLoop.RunFrame();
+                seen.Add(image.sprite.name);
+            }
+            Assert.True(image.transform.position.x > x);
+            Assert.Equal(new[] { "frame0", "frame1", "frame2" }, seen.Distinct().OrderBy(n => n));
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void SpotTheFakeItsBuildingDarkDarkensTheBackgroundAndItemsLitAgainWhite()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<SpotTheFake_IO>(out var go);
+            var background = kit.Image("background", go.transform);
+            var items = new[] { kit.Image("fake", go.transform), kit.Image("real", go.transform) };
+            Set(panel, "background", background);
+            Set(panel, "items", items);
+
+            panel.OnDestruction(true);
+            Assert.NotEqual(Color.white, background.color);
+            Assert.All(items, item => Assert.NotEqual(Color.white, item.color));
+            panel.OnDestruction(false);
+            Assert.Equal(Color.white, background.color);
+            Assert.All(items, item => Assert.Equal(Color.white, item.color));
         }
     }
 }

@@ -409,8 +409,26 @@ public class OrganizeKnives_IO : TaskPanel, IGamepadCursor, IGamepadCursorUpdate
 		activeTarget = null;
 	}
 
+	/// <summary>The outline matching each unsolved knife shows again (a disconnect hid them).</summary>
 	public void OnGamepadConnected()
 	{
+		foreach (KeyValuePair<GameObject, GameObject> item in _knviesToOutlineMap)
+		{
+			if (_solvedKnives.Contains(item.Key))
+			{
+				continue;
+			}
+			Sprite sprite = item.Key.GetComponent<Image>().sprite;
+			foreach (RectTransform rectTransform in _outlineImages)
+			{
+				if (!(rectTransform.GetChild(0).GetComponent<Image>().sprite != sprite))
+				{
+					rectTransform.GetChild(0).gameObject.SetActive(value: true);
+					_outlines[GetIndex(rectTransform.gameObject)].SetActive(value: true);
+					break;
+				}
+			}
+		}
 	}
 
 	public void OnGamepadDisconnected(bool closingPanel)

@@ -533,16 +533,21 @@ public class ServePatrons_IO : DraggableTaskPanel, GamepadTaskHelper.IGamepadTas
 		gamepadSelectionHelper.OnGamepadConnected();
 	}
 
+	/// <summary>The gamepad gone: a held ingredient drops, as when the pointer leaves it.</summary>
 	public void OnGamepadDisconnect()
 	{
+		DropIngredient();
 	}
 
 	public void OnGamepadDisconnected(bool closingPanel)
 	{
 	}
 
+	/// <summary>The gamepad's selection picks the ingredient of that index, as the pointer entering its trigger does.</summary>
 	public void OnGamepadSelect(int index, GamepadHelper item)
 	{
+		if (index >= 0 && index < ingredients.Count)
+			PickIngredient(ingredients[index]);
 	}
 
 	public void OnGamepadUpdate()
