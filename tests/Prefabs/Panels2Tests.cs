@@ -1,0 +1,100 @@
+using System.Linq;
+using InvasionOfMutantDucks_IO;
+using Prefabs.UI.Task_Panels.Arcade.MadQuacks;
+using Prefabs.UI.Task_Panels.Godzilla;
+using Prefabs.UI.Task_Panels;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static Tests.Fields;
+using Task = Prefabs.UI.Task_Panels.Common.Task;
+
+namespace Tests.Prefabs
+{
+    /// <summary>The panels under Prefabs whose skeletons issue 38 left (second pass), won through their own code.</summary>
+    public class Panels2Tests
+    {
+        [Fact]
+        public void MutantDucksAShipHitToDeathStopsFiringPlaysItsDeathAndIsNoLongerHittableUntilItStartsAgain()
+        {
+            using var kit = new PanelKit();
+            var go = kit.Rect("ship").gameObject;
+            go.SetActive(false);
+            go.AddComponent<Rigidbody2D>().gravityScale = 0;
+            var ship = go.AddComponent<InvasionOfMutantDucks_IO_AgentPlayer>();
+            Set(ship, "physicCollider", go.AddComponent<CircleCollider2D>());
+            var death = kit.Add<Animator>("death", go.transform);
+            Set(ship, "anim", death);
+            Set(ship, "visuals", new[] { kit.Image("visual", go.transform) });
+            Set(ship, "projectileMuzzles", new Transform[0]);
+            var level = kit.Keep(Frames.Inactive("level")).AddComponent<InvasionOfMutantDucks_IO_Level>();
+            Set(level, "player", ship);
+            go.SetActive(true);
+            var stats = new EntityStats { lifeMax = 2, speed = 1 };
+
+            ship.InitPlayer(level, stats);
+            Assert.False(death.gameObject.activeSelf);
+            ship.StartFire();
+            ship.Hit(1);
+            Assert.True(ship.IsHittable());
+            Assert.True(ship.IsFiring());
+            Assert.False(death.gameObject.activeSelf);
+
+            ship.Hit(1);
+            Assert.False(ship.IsHittable());
+            Assert.False(ship.IsFiring());
+            Assert.True(death.gameObject.activeSelf);
+            Frames.Wait(1.2f);
+
+            ship.InitPlayer(level, stats);
+            Assert.False(death.gameObject.activeSelf);
+            Assert.True(ship.IsHittable());
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void MadQuacksAMovingObjectStepsEachPhysicsTickShowingItsMovementFramesInTurn()
+        {
+            using var kit = new PanelKit();
+            var go = kit.Keep(Frames.Inactive("car"));
+            var mover = go.AddComponent<MQMovingObject>();
+            var image = kit.Image("car image", go.transform);
+            var frames = Enumerable.Range(0, 3).Select(i => new Sprite { name = "frame" + i }).ToArray();
+            Set(mover, "imageObject", image);
+            Set(mover, "movementSprites", frames);
+            Set(mover, "speed", 2f);
+            mover.SetDirection(Vector3.right);
+            go.SetActive(true);
+
+            var seen = new System.Collections.Generic.List<string>();
+            float x = image.transform.position.x;
+            for (int i = 0; i < 4; i++)
+            {
+                EngineLoop.RunFrame();
+                seen.Add(image.sprite.name);
+            }
+            Assert.True(image.transform.position.x > x);
+            Assert.Equal(new[] { "frame0", "frame1", "frame2" }, seen.Distinct().OrderBy(n => n));
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void SpotTheFakeItsBuildingDarkDarkensTheBackgroundAndItemsLitAgainWhite()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<SpotTheFake_IO>(out var go);
+            var background = kit.Image("background", go.transform);
+            var items = new[] { kit.Image("fake", go.transform), kit.Image("real", go.transform) };
+            Set(panel, "background", background);
+            Set(panel, "items", items);
+
+            panel.OnDestruction(true);
+            Assert.NotEqual(Color.white, background.color);
+            Assert.All(items, item => Assert.NotEqual(Color.white, item.color));
+            panel.OnDestruction(false);
+            Assert.Equal(Color.white, background.color);
+            Assert.All(items, item => Assert.Equal(Color.white, item.color));
+        }
+    }
+}
