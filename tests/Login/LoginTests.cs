@@ -81,6 +81,9 @@ namespace Tests.Login
                 Type("honkhonk");
                 Click("Create");
                 Assert.True(RunUntil(() => LastNotification == "Your account has been created. Please verify your email before signing in.", 60));
+                // Pressed twice: the address has its account now.
+                Click("Create");
+                Assert.True(RunUntil(() => LastNotification == "The email address is already in use by another account.", 60));
                 Click("Cancel");
                 Assert.False(ui.createAccountPanel.activeSelf);
 
@@ -116,6 +119,30 @@ namespace Tests.Login
                 EngineLoop.RunFrame();
                 SceneManager.LoadScene(startScene);
                 EngineLoop.RunFrame();
+            }
+        }
+
+        [Fact]
+        public void APasswordResetNeedsAWholeAddressAndTellsWhenNoAccountHasIt()
+        {
+            var panel = UIParts.Prefab<ForgotPasswordPanelHandler>("Forgot Password");
+            panel.gameObject.SetActive(true);
+            try
+            {
+                panel.emailIF.text = "gander@pond";
+                panel.UpdateRecoverButton();
+                Assert.False(panel.recoverGameObject.interactable);
+
+                panel.emailIF.text = "gander@pond.org";
+                panel.UpdateRecoverButton();
+                Assert.True(panel.recoverGameObject.interactable);
+                panel.RecoverPassword();
+                Assert.True(RunUntil(() => LastNotification == "There is no user record corresponding to this identifier.", 60));
+                Assert.True(panel.gameObject.activeSelf);
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(panel.gameObject);
             }
         }
     }
