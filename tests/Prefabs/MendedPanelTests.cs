@@ -1136,5 +1136,346 @@ namespace Tests.Prefabs
             Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
+
+        static void DragTo(Vector2 from, Vector2 to, System.Action grab, System.Action release)
+        {
+            InputQueue.Move("<Mouse>/position", from);
+            EngineLoop.Run(1);
+            grab();
+            InputQueue.Move("<Mouse>/position", to);
+            EngineLoop.Run(2);
+            release?.Invoke();
+        }
+
+        [Fact]
+        public void AlignPlanetsEachPlanetLetGoOnItsOwnOutlineStaysTheWrongOneSendsItBackAndAllAlignedComplete()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<AlignPlanets_IO>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            RectTransform At(string name, float x, float y) { var r = kit.Rect(name, go.transform); r.anchoredPosition = new Vector2(x, y); return r; }
+            var planets = Enumerable.Range(0, 2).Select(i => kit.Image("planet" + i, go.transform).gameObject).ToArray();
+            var outlines = new[] { At("outline0", 300, 0), At("outline1", 300, 300) }.Select(r => r.gameObject.AddComponent<Image>()).ToArray();
+            Set(panel, "planets", planets);
+            Set(panel, "outlines", outlines);
+            Set(panel, "anchors", new[] { At("home0", -300, 0).transform, At("home1", -300, 300).transform });
+            Set(panel, "sfx", kit.Rect("sfx", go.transform).gameObject.AddComponent<SfxGroup>());
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            Assert.Equal(new Vector3(-300, 300, 0), planets[1].transform.position);
+
+            // The first planet on the second's outline goes back home.
+            DragTo(new Vector2(-300, 0), new Vector2(300, 300), () => panel.StartDrag(0), panel.ReleaseDrag);
+            Assert.Equal(new Vector3(-300, 0, 0), planets[0].transform.position);
+            DragTo(new Vector2(-300, 0), new Vector2(310, 10), () => panel.StartDrag(0), panel.ReleaseDrag);
+            Assert.Equal(new Vector3(300, 0, 0), planets[0].transform.position);
+            Assert.False(task.IsComplete);
+            // An aligned planet can't be taken up again.
+            DragTo(new Vector2(300, 0), new Vector2(0, 0), () => panel.StartDrag(0), panel.ReleaseDrag);
+            Assert.Equal(new Vector3(300, 0, 0), planets[0].transform.position);
+            DragTo(new Vector2(-300, 300), new Vector2(300, 300), () => panel.StartDrag(1), panel.ReleaseDrag);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void GetBookBasementTheBookLetGoOffTheDropZoneGoesBackAndTheOneBroughtToItIsTaken()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<GetBookBasement_IO>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            var zone = go.AddComponent<BoxCollider2D>();
+            zone.isTrigger = true;
+            zone.size = new Vector2(100, 100);
+            zone.offset = new Vector2(400, 0);
+            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            var book = kit.Image("book", go.transform);
+            book.rectTransform.anchoredPosition = new Vector2(-400, 0);
+            book.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(20, 20);
+            book.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
+            Set(panel, "books", new[] { book.gameObject });
+            Set(panel, "poofNoise", new AudioClip { name = "poof" });
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+
+            DragTo(new Vector2(-400, 0), new Vector2(0, 0), () => panel.PickUpEvidence(book.gameObject), panel.ReleaseEvidence);
+            EngineLoop.Run(3);
+            Assert.Equal(new Vector3(-400, 0, 0), book.transform.position);
+            Assert.False(task.IsComplete);
+
+            DragTo(new Vector2(-400, 0), new Vector2(400, 0), () => panel.PickUpEvidence(book.gameObject), null);
+            EngineLoop.Run(3);
+            Assert.False(book.gameObject.activeSelf);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void FeedYeeUckyEachFoodDraggedIntoTheMouthIsEatenOneLetGoElsewhereGoesBackAndAllEatenComplete()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<FeedYeeUcky>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            var table = kit.Rect("table", go.transform);
+            var foods = new[] { -300f, -500f }.Select(x =>
+            {
+                var food = kit.Image("food", table);
+                food.rectTransform.anchoredPosition = new Vector2(x, 0);
+                return food.rectTransform;
+            }).ToArray();
+            var mouth = kit.Rect("mouth", go.transform);
+            mouth.anchoredPosition = new Vector2(400, 0);
+            var shut = kit.Rect("mouth shut", go.transform).gameObject;
+            var open = kit.Rect("mouth open", go.transform).gameObject;
+            Set(panel, "foods", foods);
+            Set(panel, "foodParent", table.transform);
+            Set(panel, "mouthTrigger", mouth);
+            Set(panel, "mouthObjects", new[] { shut, open });
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+
+            void Feed(float fromX, float toX)
+            {
+                InputQueue.Move("<Mouse>/position", new Vector2(fromX, 0));
+                EngineLoop.Run(1);
+                InputQueue.Press("<Mouse>/leftButton");
+                EngineLoop.Run(1);
+                InputQueue.Move("<Mouse>/position", new Vector2(toX, 0));
+                EngineLoop.Run(1);
+                InputQueue.Release("<Mouse>/leftButton");
+                EngineLoop.Run(1);
+            }
+
+            Feed(-300, 0);
+            Assert.Equal(new Vector3(-300, 0, 0), foods[0].position);
+            Feed(-300, 400);
+            Assert.False(foods[0].gameObject.activeSelf);
+            Assert.True(open.activeSelf);
+            Assert.False(task.IsComplete);
+            Feed(-500, 400);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void SkeeballTheGaugesStoppedByTheButtonAimTheRollOneOffTheLaneIsLostAndOneIntoAHoleScoresAndCompletes()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<Skeeball_IO>(out var go);
+            RectTransform At(string name, float x, float y) { var r = kit.Rect(name, go.transform); r.anchoredPosition = new Vector2(x, y); return r; }
+            Skeeball_IO.AimValue Gauge(Skeeball_IO.AimValue.EValueDirection direction) => new Skeeball_IO.AimValue
+            {
+                type = Skeeball_IO.AimValue.EAimType.Gauge, direction = direction, gaugeFill = kit.Image("gauge", go.transform),
+                minValue = 0f, maxValue = 1f, speed = 1f
+            };
+            var ballObject = At("ball", 0, 0).gameObject;
+            var body = ballObject.AddComponent<Rigidbody2D>();
+            body.gravityScale = 0f;
+            var lane = kit.Rect("lane", go.transform).gameObject.AddComponent<PolygonCollider2D>();
+            lane.points = new[] { new Vector2(-300, -400), new Vector2(300, -400), new Vector2(300, 400), new Vector2(-300, 400) };
+            lane.isTrigger = true;
+            var holeObject = At("hole", 0, -300).gameObject;
+            var hole = holeObject.AddComponent<Skeeball_IO_Hole>();
+            holeObject.AddComponent<CircleCollider2D>().radius = 30f;
+            Set(hole, "points", 100);
+            var score = kit.Text("score", go.transform);
+            Set(panel, "values", new[] { Gauge(Skeeball_IO.AimValue.EValueDirection.Horizontal), Gauge(Skeeball_IO.AimValue.EValueDirection.Vertical) });
+            Set(panel, "startableAreaBoxRoot", At("start box", 0, -300));
+            Set(panel, "startableAreaBox", new Skeeball_IO.Box(400, 50));
+            Set(panel, "limitArea", lane);
+            Set(panel, "preLaunchPosition", At("rack", 0, -450));
+            Set(panel, "durationToLaunch", 0.3f);
+            Set(panel, "radiusToCheckInstantHole", 10f);
+            Set(panel, "maskToCheckInstantHole", (LayerMask)(~0));
+            Set(panel, "launchImpulse", new Vector2(0, -2000));
+            Set(panel, "durationToEnd", 0.3f);
+            Set(panel, "durationToInstantEnd", 0.3f);
+            Set(panel, "scaleToEnd", new Vector3(0.5f, 0.5f, 1f));
+            Set(panel, "colorToEnd", Color.gray);
+            Set(panel, "endScorePerfectMinValue", 1000);
+            Set(panel, "endScoreTextFormat", "{0} points");
+            Set(panel, "endScore", score);
+            Set(panel, "ball", new Skeeball_IO.Ball { gameObject = ballObject, transform = ballObject.transform, physic = body, visuals = new[] { ballObject.AddComponent<Image>() } });
+            Set(panel, "securityLimit", new Skeeball_IO.Box(800, 1000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+
+            // Both gauges stopped at once: aimed at the lane's left end with no strength, the ball stops, lost.
+            panel.OnButtonClick();
+            panel.OnButtonClick();
+            Frames.Wait(1f);
+            Assert.Equal("0 points", score.text);
+            Assert.False(task.IsComplete);
+
+            // Rolled again, stopped a quarter and a half way: shot down the lane, it leaves it, lost.
+            panel.OnButtonClick();
+            Frames.Wait(0.25f);
+            panel.OnButtonClick();
+            Frames.Wait(0.5f);
+            panel.OnButtonClick();
+            Frames.Wait(1.5f);
+            Assert.Equal("0 points", score.text);
+
+            // Rolled again, the horizontal gauge stopped half way: the ball starts on the hole and drops in.
+            panel.OnButtonClick();
+            Frames.Wait(0.5f);
+            panel.OnButtonClick();
+            panel.OnButtonClick();
+            Frames.Wait(1f);
+            Assert.Equal("100 points", score.text);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void SubmitDailyReportIsSentOnlyWithEveryLineTickedAndSendingItCompletesTheTask()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<SubmitDailyReport_IO>(out var go);
+            var lines = Enumerable.Range(0, 3).Select(i =>
+            {
+                var line = kit.Image("line" + i, go.transform).gameObject;
+                kit.Image("tick", line.transform);
+                return line;
+            }).ToArray();
+            var text = kit.Text("progress", go.transform);
+            Set(panel, "buttons", lines);
+            Set(panel, "text", text);
+            Set(panel, "submitButton", kit.Rect("submit", go.transform).gameObject);
+            Set(panel, "sfx", new[] { new AudioClip { name = "tick" } });
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            panel.ResetIO();
+
+            // Two lines ticked, one ticked and unticked: the report is not sent.
+            panel.ButtonPressed(lines[0]);
+            panel.ButtonPressed(lines[1]);
+            panel.ButtonPressed(lines[2]);
+            panel.ButtonPressed(lines[2]);
+            EngineLoop.Run(3);
+            Assert.Equal("2/3", text.text);
+            Assert.False(lines[2].transform.GetChild(0).GetComponent<Image>().enabled);
+            panel.SubmitReport();
+            Frames.Wait(1.2f);
+            Assert.False(task.IsComplete);
+
+            panel.ButtonPressed(lines[2]);
+            EngineLoop.Run(3);
+            panel.SubmitReport();
+            Frames.Wait(1.2f);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void StuffPotatoThePusherShovedAgainstThePotatoPushesItAPlaceAtATimeAndTheLastPlaceCompletes()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<StuffPotatoInExhaustPipe_IO>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            var pusher = kit.Image("pusher", go.transform);
+            pusher.rectTransform.anchoredPosition = new Vector2(-400, 0);
+            var pusherCollider = pusher.gameObject.AddComponent<BoxCollider2D>();
+            pusherCollider.size = new Vector2(40, 40);
+            var potato = kit.Image("potato", go.transform).gameObject;
+            var potatoCollider = potato.AddComponent<BoxCollider2D>();
+            potatoCollider.size = new Vector2(40, 40);
+            var places = new[] { 0f, 100f, 200f }.Select(x => { var r = kit.Rect("place", go.transform); r.anchoredPosition = new Vector2(x, 0); return r.transform; }).ToArray();
+            Set(panel, "draggable", pusher);
+            Set(panel, "draggableCollider", pusherCollider);
+            Set(panel, "potato", potato);
+            Set(panel, "potatoCollider", potatoCollider);
+            Set(panel, "potatoPositions", places);
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            var press = pusher.GetComponent<UnityEngine.EventSystems.EventTrigger>();
+            void HoldAt(float x)
+            {
+                InputQueue.Move("<Mouse>/position", new Vector2(x, 0));
+                EngineLoop.Run(1);
+                press.OnDrag(null);
+                Frames.Wait(0.6f);
+            }
+
+            InputQueue.Move("<Mouse>/position", new Vector2(-400, 0));
+            EngineLoop.Run(1);
+            press.OnPointerDown(null);
+            // Held short of the potato, nothing moves.
+            HoldAt(-200);
+            Assert.Equal(Vector3.zero, potato.transform.position);
+            HoldAt(-30);
+            Assert.Equal(new Vector3(100, 0, 0), potato.transform.position);
+            Assert.False(task.IsComplete);
+            HoldAt(70);
+            Assert.Equal(new Vector3(200, 0, 0), potato.transform.position);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void FixFireDesertTheBucketHeldOverEachFireDousesItAndWithNoneBurningTheTaskCompletes()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<FixFireDesert>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
+            var bucket = kit.Image("bucket", go.transform);
+            bucket.rectTransform.anchoredPosition = new Vector2(-500, 0);
+            var fires = new[] { 200f, 500f }.Select(x =>
+            {
+                var flame = kit.Rect("fire", go.transform);
+                flame.anchoredPosition = new Vector2(x, 0);
+                return flame.gameObject.AddComponent<Animator>();
+            }).ToArray();
+            Set(panel, "bucketObj", bucket.gameObject);
+            Set(panel, "fire", fires);
+            Set(panel, "smokeCenter", kit.Rect("smoke", go.transform).gameObject);
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            void Move(float x) { InputQueue.Move("<Mouse>/position", new Vector2(x, 0)); EngineLoop.Run(2); }
+
+            // Held away from the fires nothing is doused; let go, the bucket goes back.
+            Move(-500);
+            InputQueue.Press("<Mouse>/leftButton");
+            EngineLoop.Run(1);
+            Move(-100);
+            Assert.Equal(new Vector2(-100, 0), bucket.rectTransform.anchoredPosition);
+            Assert.All(fires, f => Assert.True(f.GetBool("Fire")));
+            InputQueue.Release("<Mouse>/leftButton");
+            EngineLoop.Run(2);
+            Assert.Equal(new Vector2(-500, 0), bucket.rectTransform.anchoredPosition);
+
+            Move(-500);
+            InputQueue.Press("<Mouse>/leftButton");
+            EngineLoop.Run(1);
+            Move(200);
+            Assert.False(fires[0].GetBool("Fire"));
+            Assert.False(task.IsComplete);
+            Move(500);
+            Frames.Wait(1.1f);
+            Assert.False(fires[1].GetBool("Fire"));
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            InputQueue.Release("<Mouse>/leftButton");
+            EngineLoop.Run(1);
+            kit.NoErrors();
+        }
     }
 }
