@@ -124,14 +124,16 @@ namespace Tests.Prefabs
             go.SetActive(true);
 
             var seen = new System.Collections.Generic.List<string>();
+            void Step() => seen.Add(image.sprite == null ? null : image.sprite.name);
             float x = image.transform.position.x;
-            for (int i = 0; i < 4; i++)
-            {
-                EngineLoop.RunFrame();
-                seen.Add(image.sprite.name);
-            }
+            EngineLoop.FixedStepDone += Step;
+            try { Frames.Wait(0.2f); }
+            finally { EngineLoop.FixedStepDone -= Step; }
+            // Each step shows the frame after the last one's.
+            Assert.True(seen.Count >= 4);
+            for (int i = 1; i < seen.Count; i++)
+                Assert.Equal("frame" + (int.Parse(seen[i - 1].Substring(5)) + 1) % 3, seen[i]);
             Assert.True(image.transform.position.x > x);
-            Assert.Equal(new[] { "frame0", "frame1", "frame2" }, seen.Distinct().OrderBy(n => n));
             kit.NoErrors();
         }
 

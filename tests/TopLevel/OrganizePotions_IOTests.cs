@@ -66,24 +66,24 @@ namespace Tests.TopLevel
             panel.AddPotion(2);
             Assert.Equal(2, (int)Get(panel, "colorFilled"));
 
-            // Eight pours that leave the first flask no target's mix: a new mix, the task not done.
-            foreach (var (source, flask) in Plan(sources, flasks, (Color[])Get(panel, "referenceColor"), false))
+            void Pour(List<(int, int)> plan)
             {
-                select(source, null);
-                panel.AddPotion(flask);
+                foreach (var (source, flask) in plan)
+                {
+                    select(source, null);
+                    panel.AddPotion(flask);
+                }
             }
+
+            // Eight pours that leave the first flask no target's mix: a new mix, the task not done.
+            Pour(Plan(sources, flasks, (Color[])Get(panel, "referenceColor"), false));
             Assert.Equal(0, (int)Get(panel, "colorFilled"));
             Assert.All(flasks, f => Assert.Equal(0f, f.liquidImages[0].color.a));
             Assert.False(task.IsComplete);
 
-            // Pours that fill every flask with a target's mix win.
-            var pours = Plan(sources, flasks, (Color[])Get(panel, "referenceColor"), true);
-            Assert.NotNull(pours);
-            foreach (var (source, flask) in pours)
-            {
-                select(source, null);
-                panel.AddPotion(flask);
-            }
+            // Pours that fill every flask with a target's mix win (a deal that has none is poured wrong for a new one).
+            for (int deal = 0; deal < 20 && !task.IsComplete; deal++)
+                Pour(Plan(sources, flasks, (Color[])Get(panel, "referenceColor"), true) ?? Plan(sources, flasks, (Color[])Get(panel, "referenceColor"), false));
             Assert.True(task.IsComplete);
             EngineLoop.Run(20);
             Assert.True(round.IsCompleted);
@@ -123,8 +123,7 @@ namespace Tests.TopLevel
                     }
                 return false;
             }
-            Assert.True(Search());
-            return pours;
+            return Search() ? pours : null;
         }
     }
 }
