@@ -54,10 +54,11 @@ namespace Tests.Managers
 
         T Keep<T>(T obj) where T : Object { objects.Add(obj); return obj; }
 
-        PlayerController Spawn(Player owner)
+        PlayerController Spawn(Player owner) => SpawnOn(Keep(Frames.Inactive("player")), owner);
+
+        /// <summary>The owner's player on the inactive object, spawned as the player prefab holds it, with its body (a character and its visual).</summary>
+        public static PlayerController SpawnOn(GameObject go, Player owner)
         {
-            var go = Keep(new GameObject("player"));
-            go.SetActive(false);
             var player = go.AddComponent<PlayerController>();
             var view = go.AddComponent<PhotonView>();
             view.OwnerActorNr = owner.ActorNumber;

@@ -40,20 +40,11 @@ namespace Tests.Maps
         {
             exceptions.Clear();
             Application.logMessageReceived += OnLog;
-            var go = Frames.Inactive("MainManager");
-            MainManager main = go.AddComponent<MainManager>();
-            StartSettings.Apply(main);
-            main.roomManager = go.AddComponent<RoomManager>();
-            go.SetActive(true);
-            for (EMap each = 0; each < EMap.COUNT; each++) SceneBuilder.Hook(Extensions.MapToScene(each), MatchScene.Build);
+            MainManager main = HostRun.HookedMainManager();
             mapBefore = MapManager.CurrentMap;
             chosenMap = GameCreator.Instance.CreateHandler.LocationIndex;
             chosenMode = GameCreator.Instance.CreateHandler.GameMode;
-            GameCreator.Instance.CreateHandler.LocationIndex = (int)map;
-            GameCreator.Instance.CreateHandler.GameMode = EGameMode.Classic;
-            PhotonNetwork.ConnectToRegion("eu");
-            main.roomManager.StartGame();
-            Frames.Wait(0.1f);
+            HostRun.CreateRoom(main, map, EGameMode.Classic);
             Assert.Equal(Extensions.MapToScene(map), SceneManager.GetActiveScene().name);
             return GameManager.Instance;
         }
@@ -66,12 +57,7 @@ namespace Tests.Maps
             MapManager.CurrentMap = mapBefore;
             PlayableEntity.PlayableEntities.Clear();
             PlayerController.PlayerControllers.Clear();
-            PlayerController.LocalPlayerController = null;
-            LocalPlayer.Instance.controller = null;
-            MapManager.InGameScene = false;
-            ClassicRole.winningRole = RoleType.None;
-            if (MainManager.HasInstance) Object.DestroyImmediate(MainManager.I.gameObject);
-            PhotonNetwork.Disconnect();
+            HostRun.LeaveTheRoom();
             Frames.Wait(0.1f);
         }
 
@@ -227,25 +213,6 @@ namespace Tests.Maps
         }
 
         /// <summary>The other client's player, spawned as the player prefab holds it.</summary>
-        static PlayerController Visitor(Player owner)
-        {
-            var go = Frames.Inactive("visitor");
-            var player = go.AddComponent<PlayerController>();
-            var view = go.AddComponent<PhotonView>();
-            view.OwnerActorNr = owner.ActorNumber;
-            Set(player, "photonView", view);
-            Set(player, "playerSpriteComponentsTable", new Utilities.SerializableDictionary<PlayableEntity.PlayerSpriteComponents, SpriteRenderer>
-                { { PlayableEntity.PlayerSpriteComponents.Body, go.AddComponent<SpriteRenderer>() } });
-            var nameTag = go.AddComponent<global::Handlers.GameHandlers.PlayerNameTextRefs>();
-            Set(nameTag, "nameText", go.AddComponent<TMPro.TextMeshProUGUI>());
-            Set(player, "playerName", nameTag);
-            var body = new GameObject("character");
-            body.transform.SetParent(go.transform);
-            new GameObject("visual").AddComponent<PlayerVisual>().transform.SetParent(body.transform);
-            player.character = body.AddComponent<PlayerCharacter>();
-            player.Spawn();
-            go.SetActive(true);
-            return player;
-        }
+        static PlayerController Visitor(Player owner) => Tests.Managers.MapScene.SpawnOn(Frames.Inactive("visitor"), owner);
     }
 }

@@ -17,9 +17,9 @@ namespace Tests.Match
         public void StartPressedTwiceStartsOnceAndWHeldWalksThePlayerUpThenASecondGameDealsTheTasksAfresh()
         {
             using var stage = new MatchStage();
-            MatchStage.Press("<Mouse>/leftButton", MatchScene.StartButton);
-            MatchStage.Press("<Keyboard>/enter");
-            Assert.True(MatchStage.RunUntil(stage.Game.IsInGame, 300));
+            HostRun.Press("<Mouse>/leftButton", MatchScene.StartButton);
+            HostRun.Press("<Keyboard>/enter");
+            Assert.True(HostRun.RunUntil(stage.Game.IsInGame, 300));
             for (int i = 0; i < 200; i++) EngineLoop.RunFrame();
             Assert.Equal(1, stage.Count("[MATCH] The game starts"));
             Assert.Single(stage.Local.GetComponent<EntityTaskComponent>().tasks);
@@ -34,10 +34,10 @@ namespace Tests.Match
             Assert.Equal(walked.y, (stage.Local.transform.position - before).y, 3);
 
             // The meeting ends the game (no duck); back in the lobby, a second game deals one task again.
-            MatchStage.Press("<Mouse>/leftButton", MatchScene.EmergencyButton);
-            Assert.True(MatchStage.RunUntil(() => stage.Game.gameState == GameManager.GameState.Voting, 600));
-            MatchStage.Press("<Mouse>/leftButton", MatchScene.SkipVoteButton);
-            Assert.True(MatchStage.RunUntil(stage.Game.IsInLobby, 1200));
+            HostRun.Press("<Mouse>/leftButton", MatchScene.EmergencyButton);
+            Assert.True(HostRun.RunUntil(() => stage.Game.gameState == GameManager.GameState.Voting, 600));
+            HostRun.Press("<Mouse>/leftButton", MatchScene.SkipVoteButton);
+            Assert.True(HostRun.RunUntil(stage.Game.IsInLobby, 1200));
             Assert.Empty(stage.Local.GetComponent<EntityTaskComponent>().tasks);
             stage.StartTheGame();
             Assert.Equal(2, stage.Count("[MATCH] The game starts"));
@@ -53,24 +53,24 @@ namespace Tests.Match
             // The HUD shows the room's code; hidden, it shows stars; copied, it is on the clipboard.
             string code = PhotonNetwork.CurrentRoom.Name;
             Assert.Equal(code, MapManager.Instance.roomName.text);
-            MatchStage.Press("<Mouse>/leftButton", MatchScene.HideCodeButton);
+            HostRun.Press("<Mouse>/leftButton", MatchScene.HideCodeButton);
             Assert.True(MapManager.Instance.IsRoomCodeHidden());
             Assert.Equal(new string('*', code.Length), MapManager.Instance.roomName.text);
-            MatchStage.Press("<Mouse>/leftButton", MatchScene.CopyCodeButton);
+            HostRun.Press("<Mouse>/leftButton", MatchScene.CopyCodeButton);
             Assert.Equal(code, GUIUtility.systemCopyBuffer);
-            MatchStage.Press("<Mouse>/leftButton", MatchScene.HideCodeButton);
+            HostRun.Press("<Mouse>/leftButton", MatchScene.HideCodeButton);
             Assert.Equal(code, MapManager.Instance.roomName.text);
 
-            MatchStage.Press("<Mouse>/leftButton", MatchScene.LeaveButton);
-            Assert.True(MatchStage.RunUntil(() => GameManager.Instance == null && scr_MenuManager.I.currentMenu == 0, 60));
+            HostRun.Press("<Mouse>/leftButton", MatchScene.LeaveButton);
+            Assert.True(HostRun.RunUntil(() => GameManager.Instance == null && scr_MenuManager.I.currentMenu == 0, 60));
             Assert.False(PhotonNetwork.InRoom);
             Assert.Empty(PlayerController.PlayerControllers);
             Assert.Null(PlayerController.LocalPlayerController);
             Assert.False(MapManager.InGameScene);
 
             // Enter (Create Game, selected) makes a new room, where the player spawns again.
-            MatchStage.Press("<Keyboard>/enter");
-            Assert.True(MatchStage.RunUntil(() => GameManager.Instance != null && GameManager.Instance.IsInLobby(), 60));
+            HostRun.Press("<Keyboard>/enter");
+            Assert.True(HostRun.RunUntil(() => GameManager.Instance != null && GameManager.Instance.IsInLobby(), 60));
             Assert.NotNull(stage.Local);
             Assert.NotSame(first, stage.Local);
             Assert.Equal(PhotonNetwork.LocalPlayer.UserId, stage.Local.UserID);
@@ -89,19 +89,19 @@ namespace Tests.Match
 
             // Away from the bell the use button is off: a click on it opens nothing.
             Assert.False(use.Interactable);
-            MatchStage.Press("<Mouse>/leftButton", MatchScene.UseButton);
+            HostRun.Press("<Mouse>/leftButton", MatchScene.UseButton);
             Assert.False(task.taskPanel.isCurrentlyOpen);
 
             MatchStage.Hold("<Keyboard>/w", 60);
             Assert.True(use.Interactable);
             // The use key (E, the game controls' Use) clicks the HUD's use button.
-            MatchStage.Press("<Keyboard>/e");
+            HostRun.Press("<Keyboard>/e");
             Assert.True(task.taskPanel.isCurrentlyOpen);
             Assert.Same(task.taskPanel, MapManager.Instance.CurrentTaskPanel);
             Assert.True(MapManager.Instance.IsTaskPanelOpen);
             Assert.True(task.isInteracting);
 
-            MatchStage.Press("<Mouse>/leftButton", MatchScene.TaskReport);
+            HostRun.Press("<Mouse>/leftButton", MatchScene.TaskReport);
             Assert.True(task.IsCompleted);
             Assert.False(task.taskPanel.isCurrentlyOpen);
             Assert.False(MapManager.Instance.IsTaskPanelOpen);
@@ -109,7 +109,7 @@ namespace Tests.Match
             // Done, the bell is of no more use; the geese (no duck) have won.
             EngineLoop.RunFrame();
             Assert.False(use.Interactable);
-            Assert.True(MatchStage.RunUntil(() => stage.Game.Winner == RoleType.Goose, 10));
+            Assert.True(HostRun.RunUntil(() => stage.Game.Winner == RoleType.Goose, 10));
             Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
         }
     }

@@ -80,11 +80,11 @@ namespace Tests.Match
             var warning = (GameObject)Get(map, "inactivityScreen");
             Frames.Wait(1.2f);
             Assert.True(warning.activeSelf);
-            MatchStage.Press("<Keyboard>/d");
+            HostRun.Press("<Keyboard>/d");
             Assert.False(warning.activeSelf);
             Frames.Wait(1.2f);
             Assert.True(PhotonNetwork.InRoom);
-            Assert.True(MatchStage.RunUntil(() => GameManager.Instance == null && scr_MenuManager.I.currentMenu == 0, 120));
+            Assert.True(HostRun.RunUntil(() => GameManager.Instance == null && scr_MenuManager.I.currentMenu == 0, 120));
             Assert.False(PhotonNetwork.InRoom);
             Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
         }

@@ -11,6 +11,7 @@ using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Tests.HostRun;
 
 namespace Tests.Match
 {
@@ -32,10 +33,7 @@ namespace Tests.Match
         public MatchStage()
         {
             Application.logMessageReceived += OnLog;
-            EngineLoop.RealTime = true;
-            Program.Start();
-            Assert.True(RunUntil(() => scr_MenuManager.I.currentMenu == 0 && UnityEngine.Object.FindObjectOfType<LoadingSceneHandler>().isLoaded, 1800));
-            EngineLoop.RealTime = false;
+            StartToTheMenu();
             Press("<Keyboard>/enter");
             Assert.True(RunUntil(() => GameManager.Instance != null && GameManager.Instance.IsInLobby(), 60));
         }
@@ -48,22 +46,6 @@ namespace Tests.Match
         }
 
         public int Count(string line) => Log.FindAll(l => l.Contains(line)).Count;
-
-        public static bool RunUntil(Func<bool> condition, int maxFrames)
-        {
-            for (int i = 0; i < maxFrames && !condition(); i++) EngineLoop.RunFrame();
-            return condition();
-        }
-
-        /// <summary>A player's press of the key or click at the place's centre.</summary>
-        public static void Press(string control, Rect? place = null)
-        {
-            if (place is Rect at) InputQueue.Move("<Mouse>/position", new Vector2(at.x, at.y));
-            InputQueue.Press(control);
-            EngineLoop.RunFrame();
-            InputQueue.Release(control);
-            EngineLoop.RunFrame();
-        }
 
         /// <summary>Holds the key down for the frames.</summary>
         public static void Hold(string control, int frames)
@@ -84,21 +66,7 @@ namespace Tests.Match
         public void Dispose()
         {
             Application.logMessageReceived -= OnLog;
-            EngineLoop.RealTime = false;
-            if (PlayerController.LocalPlayerController is PlayerController local)
-            {
-                PlayableEntity.PlayableEntities.Remove(local.UserID);
-                PlayerController.PlayerControllers.Remove(local.UserID);
-            }
-            PlayerController.LocalPlayerController = null;
-            LocalPlayer.Instance.controller = null;
-            MapManager.InGameScene = false;
-            ClassicRole.winningRole = RoleType.None;
-            if (MainManager.HasInstance) UnityEngine.Object.DestroyImmediate(MainManager.I.gameObject);
-            PhotonNetwork.Disconnect();
-            EngineLoop.RunFrame();
-            SceneManager.LoadScene(startScene);
-            EngineLoop.RunFrame();
+            Leave(startScene);
         }
     }
 }

@@ -12,37 +12,19 @@ using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Tests.HostRun;
 
 namespace Tests.Match
 {
     public class MatchTests
     {
-        static bool RunUntil(Func<bool> condition, int maxFrames)
-        {
-            for (int i = 0; i < maxFrames && !condition(); i++) EngineLoop.RunFrame();
-            return condition();
-        }
-
-        /// <summary>A player's press of the key or click at the place's centre, through the input queue as HOST_INPUT's are.</summary>
-        static void Press(string control, Rect? place = null)
-        {
-            if (place is Rect at) InputQueue.Move("<Mouse>/position", new Vector2(at.x, at.y));
-            InputQueue.Press(control);
-            EngineLoop.RunFrame();
-            InputQueue.Release(control);
-            EngineLoop.RunFrame();
-        }
-
         [Fact]
         public void FromTheMenuAPlayerCreatesARoomStartsTheGameCallsTheEmergencyMeetingSkipsAndTheGeeseWin()
         {
             string startScene = SceneManager.GetActiveScene().name;
-            EngineLoop.RealTime = true;
             try
             {
-                Program.Start();
-                Assert.True(RunUntil(() => scr_MenuManager.I.currentMenu == 0 && UnityEngine.Object.FindObjectOfType<LoadingSceneHandler>().isLoaded, 1800));
-                EngineLoop.RealTime = false;
+                StartToTheMenu();
 
                 Press("<Keyboard>/enter");
                 GameManager game = null;
@@ -72,21 +54,7 @@ namespace Tests.Match
             }
             finally
             {
-                EngineLoop.RealTime = false;
-                if (PlayerController.LocalPlayerController is PlayerController local)
-                {
-                    PlayableEntity.PlayableEntities.Remove(local.UserID);
-                    PlayerController.PlayerControllers.Remove(local.UserID);
-                }
-                PlayerController.LocalPlayerController = null;
-                LocalPlayer.Instance.controller = null;
-                MapManager.InGameScene = false;
-                ClassicRole.winningRole = RoleType.None;
-                if (MainManager.HasInstance) UnityEngine.Object.DestroyImmediate(MainManager.I.gameObject);
-                PhotonNetwork.Disconnect();
-                EngineLoop.RunFrame(); // the room client hears the leave before the scene goes
-                SceneManager.LoadScene(startScene);
-                EngineLoop.RunFrame();
+                Leave(startScene);
             }
         }
     }

@@ -10,38 +10,20 @@ using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Tests.HostRun;
 
 namespace Tests.Menu
 {
     /// <summary>The menu from the start, as the host builds it, driven by a player's clicks.</summary>
     public class MenuTests
     {
-        static bool RunUntil(Func<bool> condition, int maxFrames)
-        {
-            for (int i = 0; i < maxFrames && !condition(); i++) EngineLoop.RunFrame();
-            return condition();
-        }
-
-        /// <summary>A click at the place's centre, through the input queue as HOST_INPUT's are.</summary>
-        static void Click(Rect place)
-        {
-            InputQueue.Move("<Mouse>/position", new Vector2(place.x, place.y));
-            InputQueue.Press("<Mouse>/leftButton");
-            EngineLoop.RunFrame();
-            InputQueue.Release("<Mouse>/leftButton");
-            EngineLoop.RunFrame();
-        }
-
         [Fact]
         public void AfterLoadingTheMenuShowsItsButtonsQuickPlayFindsNoRoomAndSaysSoAndExploreTakesThePlayerToTheMapsLobby()
         {
             string startScene = SceneManager.GetActiveScene().name;
-            EngineLoop.RealTime = true;
             try
             {
-                Program.Start();
-                Assert.True(RunUntil(() => scr_MenuManager.I.currentMenu == 0 && UnityEngine.Object.FindObjectOfType<LoadingSceneHandler>().isLoaded, 1800));
-                EngineLoop.RealTime = false;
+                StartToTheMenu();
                 Assert.True(RunUntil(() => MenuSceneHandler.Instance != null, 60));
                 Assert.False(LoadManager.Instance.Loading.IsOpen());
                 Assert.Same(MainMenuScreenHandler.Instance.GetStartScene(), MainMenuScreenHandler.Instance.GetCurrentScene());
@@ -60,20 +42,7 @@ namespace Tests.Menu
             finally
             {
                 // The map's lobby spawned the local player: it leaves with the scene, as the match tests have it.
-                EngineLoop.RealTime = false;
-                if (PlayerController.LocalPlayerController is PlayerController local)
-                {
-                    PlayableEntity.PlayableEntities.Remove(local.UserID);
-                    PlayerController.PlayerControllers.Remove(local.UserID);
-                }
-                PlayerController.LocalPlayerController = null;
-                LocalPlayer.Instance.controller = null;
-                MapManager.InGameScene = false;
-                if (MainManager.HasInstance) UnityEngine.Object.DestroyImmediate(MainManager.I.gameObject);
-                PhotonNetwork.Disconnect();
-                EngineLoop.RunFrame();
-                SceneManager.LoadScene(startScene);
-                EngineLoop.RunFrame();
+                Leave(startScene);
             }
         }
     }

@@ -10,44 +10,16 @@ using Photon.Pun;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using Xunit;
+using static Tests.HostRun;
 
 namespace Tests.MenuPanels
 {
     /// <summary>The panels that the menu's buttons open, from the start, driven by a player's clicks and keys.</summary>
     public class PanelsTests
     {
-        static bool RunUntil(Func<bool> condition, int maxFrames)
-        {
-            for (int i = 0; i < maxFrames && !condition(); i++) EngineLoop.RunFrame();
-            return condition();
-        }
-
-        static void Click(Rect place)
-        {
-            InputQueue.Move("<Mouse>/position", new Vector2(place.x, place.y));
-            InputQueue.Press("<Mouse>/leftButton");
-            EngineLoop.RunFrame();
-            InputQueue.Release("<Mouse>/leftButton");
-            EngineLoop.RunFrame();
-        }
-
-        static void Press(string key)
-        {
-            InputQueue.Press(key);
-            EngineLoop.RunFrame();
-            InputQueue.Release(key);
-            EngineLoop.RunFrame();
-        }
-
         static void StartMenu()
         {
-            EngineLoop.RealTime = true;
-            try
-            {
-                Program.Start();
-                Assert.True(RunUntil(() => scr_MenuManager.I.currentMenu == 0 && UnityEngine.Object.FindObjectOfType<LoadingSceneHandler>().isLoaded, 1800));
-            }
-            finally { EngineLoop.RealTime = false; }
+            StartToTheMenu();
             Assert.True(RunUntil(() => MenuSceneHandler.Instance != null, 60));
         }
 

@@ -21,20 +21,7 @@ namespace Tests.Modes
     public class ModeTests
     {
         /// <summary>The main manager with its room manager, the scenes hooked as the program hooks them, and a room made.</summary>
-        static void CreateRoom(EMap map, EGameMode mode)
-        {
-            var go = Frames.Inactive("MainManager");
-            MainManager main = go.AddComponent<MainManager>();
-            StartSettings.Apply(main);
-            main.roomManager = go.AddComponent<RoomManager>();
-            go.SetActive(true);
-            for (EMap each = 0; each < EMap.COUNT; each++) SceneBuilder.Hook(Extensions.MapToScene(each), MatchScene.Build);
-            GameCreator.Instance.CreateHandler.LocationIndex = (int)map;
-            GameCreator.Instance.CreateHandler.GameMode = mode;
-            PhotonNetwork.ConnectToRegion("eu");
-            main.roomManager.StartGame();
-            Frames.Wait(0.1f);
-        }
+        static void CreateRoom(EMap map, EGameMode mode) => HostRun.CreateRoom(HostRun.HookedMainManager(), map, mode);
 
         /// <summary>The game scene goes first (the mode unloads while its objects are there), then the players, the main manager and the room.</summary>
         static void Leave()
@@ -46,12 +33,7 @@ namespace Tests.Modes
                 PlayableEntity.PlayableEntities.Remove(player.UserID);
                 PlayerController.PlayerControllers.Remove(player.UserID);
             }
-            PlayerController.LocalPlayerController = null;
-            LocalPlayer.Instance.controller = null;
-            MapManager.InGameScene = false;
-            ClassicRole.winningRole = RoleType.None;
-            if (MainManager.HasInstance) UnityEngine.Object.DestroyImmediate(MainManager.I.gameObject);
-            PhotonNetwork.Disconnect();
+            HostRun.LeaveTheRoom();
             Frames.Wait(0.1f);
         }
 

@@ -14,7 +14,7 @@ namespace Tests.Rest
         {
             InputQueue.Press("<Keyboard>/leftCtrl");
             InputQueue.Press("<Keyboard>/leftShift");
-            MatchStage.Press(key);
+            HostRun.Press(key);
             InputQueue.Release("<Keyboard>/leftCtrl");
             InputQueue.Release("<Keyboard>/leftShift");
             EngineLoop.RunFrame();
@@ -35,7 +35,7 @@ namespace Tests.Rest
             Assert.NotEmpty(canvases);
 
             // F1 alone (no Ctrl+Shift) does nothing.
-            MatchStage.Press("<Keyboard>/f1");
+            HostRun.Press("<Keyboard>/f1");
             Assert.True(name.enabled);
 
             // Ctrl+Shift+F1 hides the names; pressed again within the cooldown, it is ignored; after it, shows them.

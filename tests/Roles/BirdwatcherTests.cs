@@ -15,9 +15,7 @@ namespace Tests.Roles
             using var stage = new RoleStage("birdwatcher-room", 1);
             var camera = new GameObject("main camera") { tag = "MainCamera" }.AddComponent<Camera>();
             camera.orthographicSize = 5f;
-            var birdwatcher = stage.Deal<Birdwatcher>(stage.Local, RoleType.Birdwatcher);
-            stage.Deal<Duck>(stage.Players[1], RoleType.Duck);
-            EngineLoop.RunFrame();
+            var birdwatcher = stage.DealRoles<Birdwatcher>(RoleType.Birdwatcher, RoleType.Duck);
             var zoom = (UICooldownButton)Get(birdwatcher, "button");
 
             RoleStage.Press(zoom);

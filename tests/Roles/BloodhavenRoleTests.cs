@@ -17,12 +17,8 @@ namespace Tests.Roles
         public void ADealtInquisitorQueriesThePlayerInReachOnceARound()
         {
             using var stage = new RoleStage("bloodhaven-room", 1);
-            var inquisitor = stage.Deal<Inquisitor>(stage.Local, RoleType.BHCInquisitor);
-            stage.Deal<Goose>(stage.Players[1], RoleType.Goose);
-            EngineLoop.RunFrame();
-            stage.Game.StartGame();
-            stage.Game.OnRoundStartEvent(true);
-            EngineLoop.RunFrame();
+            var inquisitor = stage.DealRoles<Inquisitor>(RoleType.BHCInquisitor, RoleType.Goose);
+            stage.StartRound();
             stage.Place(0, 1);
 
             // The Inquisitor's listener on the button it copied from the HUD's template.
@@ -38,13 +34,8 @@ namespace Tests.Roles
         public void AnInquisitorCannotQueryASaintNorQueryTwiceInARoundButCanAgainNextRound()
         {
             using var stage = new RoleStage("bloodhaven-rules", 2);
-            var inquisitor = stage.Deal<Inquisitor>(stage.Local, RoleType.BHCInquisitor);
-            stage.Deal<Saint>(stage.Players[1], RoleType.BHCSaint);
-            stage.Deal<Goose>(stage.Players[2], RoleType.Goose);
-            EngineLoop.RunFrame();
-            stage.Game.StartGame();
-            stage.Game.OnRoundStartEvent(true);
-            EngineLoop.RunFrame();
+            var inquisitor = stage.DealRoles<Inquisitor>(RoleType.BHCInquisitor, RoleType.BHCSaint, RoleType.Goose);
+            stage.StartRound();
             var button = (UICooldownButton)Get(inquisitor, "button");
 
             stage.Place(0, 1, 20);

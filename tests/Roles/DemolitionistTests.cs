@@ -12,13 +12,8 @@ namespace Tests.Roles
         public void ADealtDemolitionistsBombButtonAimsAtThePlayerInReachAndWithNoTraitorStacheCoolsDownUnplanted()
         {
             using var stage = new RoleStage("demolitionist-room", 2);
-            var demolitionist = stage.Deal<Demolitionist>(stage.Local, RoleType.Demolitionist);
-            stage.Deal<Goose>(stage.Players[1], RoleType.Goose);
-            stage.Deal<Goose>(stage.Players[2], RoleType.Goose);
-            EngineLoop.RunFrame();
-            stage.Game.StartGame();
-            stage.Game.OnRoundStartEvent(true);
-            EngineLoop.RunFrame();
+            var demolitionist = stage.DealRoles<Demolitionist>(RoleType.Demolitionist, RoleType.Goose, RoleType.Goose);
+            stage.StartRound();
             var bomb = (UICooldownButton)Get(demolitionist, "button");
 
             // No one in reach: no target, nothing to press.

@@ -13,11 +13,7 @@ namespace Tests.Roles
         public void ADealtDineAndDashDuckKillsTheNearestNonDuckInReachThenItsButtonCoolsDown()
         {
             using var stage = new RoleStage("dnd-room", 3);
-            var duck = stage.Deal<DNDDuck>(stage.Local, RoleType.DNDDuck);
-            stage.Deal<DNDDuck>(stage.Players[1], RoleType.DNDDuck);
-            stage.Deal<Goose>(stage.Players[2], RoleType.Goose);
-            stage.Deal<Goose>(stage.Players[3], RoleType.Goose);
-            EngineLoop.RunFrame();
+            var duck = stage.DealRoles<DNDDuck>(RoleType.DNDDuck, RoleType.DNDDuck, RoleType.Goose, RoleType.Goose);
             stage.Game.StartGame();
             var kill = (UICooldownButton)duck.GetKillButton();
 
@@ -40,9 +36,7 @@ namespace Tests.Roles
         public void ADealtDineAndDashMorphlingSamplesThePlayerInReachThenMorphsIntoItUntilTheMorphRunsOut()
         {
             using var stage = new RoleStage("dnd-morph-room", 1);
-            var morphling = stage.Deal<DNDMorphling>(stage.Local, RoleType.DNDMorphling);
-            stage.Deal<Goose>(stage.Players[1], RoleType.Goose);
-            EngineLoop.RunFrame();
+            var morphling = stage.DealRoles<DNDMorphling>(RoleType.DNDMorphling, RoleType.Goose);
             var button = (UICooldownButton)Get(morphling, "button");
 
             stage.Place(0, 10);

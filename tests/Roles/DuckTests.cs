@@ -14,12 +14,9 @@ namespace Tests.Roles
         public void ADealtDuckKillsTheGooseInReachWithItsKillButtonWhichThenCoolsDown()
         {
             using var stage = new RoleStage("duck-room", 2);
-            var duck = stage.Deal<Duck>(stage.Local, RoleType.Duck);
-            stage.Deal<Goose>(stage.Players[1], RoleType.Goose);
-            stage.Deal<Goose>(stage.Players[2], RoleType.Goose);
+            var duck = stage.DealRoles<Duck>(RoleType.Duck, RoleType.Goose, RoleType.Goose);
             var deaths = new List<PlayableEntity>();
             stage.Game.OnPlayerDeath += (known, killer, killed) => deaths.Add(killed);
-            EngineLoop.RunFrame();
             stage.Game.StartGame();
             stage.Place(0, 1, 10);
 
@@ -42,11 +39,7 @@ namespace Tests.Roles
         public void ADuckKillsNoFellowDuckNorAnyoneOutOfReachNorAgainBeforeItsCooldownRunsOut()
         {
             using var stage = new RoleStage("duck-rules", 3);
-            var duck = stage.Deal<Duck>(stage.Local, RoleType.Duck);
-            stage.Deal<Duck>(stage.Players[1], RoleType.Duck);
-            stage.Deal<Goose>(stage.Players[2], RoleType.Goose);
-            stage.Deal<Goose>(stage.Players[3], RoleType.Detective);
-            EngineLoop.RunFrame();
+            var duck = stage.DealRoles<Duck>(RoleType.Duck, RoleType.Duck, RoleType.Goose, RoleType.Detective);
             stage.Game.StartGame();
             var kill = (UICooldownButton)duck.GetKillButton();
 
@@ -74,10 +67,7 @@ namespace Tests.Roles
         public void ADealtParasiteTakesAnotherPlayerAsHostAndMovesIntoALivingOneWhenItsHostDies()
         {
             using var stage = new RoleStage("parasite-room", 2);
-            var parasite = stage.Deal<Parasite>(stage.Local, RoleType.Parasite);
-            stage.Deal<Goose>(stage.Players[1], RoleType.Goose);
-            stage.Deal<Goose>(stage.Players[2], RoleType.Goose);
-            EngineLoop.RunFrame();
+            var parasite = stage.DealRoles<Parasite>(RoleType.Parasite, RoleType.Goose, RoleType.Goose);
             stage.Game.StartGame();
             EngineLoop.RunFrame();
             var host = stage.Players.Single(player => player.UserID == (string)Get(parasite, "implantedPlayerId"));
@@ -95,12 +85,8 @@ namespace Tests.Roles
         public void ADealtSilencersKillButtonSilencesFromTheRoundStartKillingNoOneAndCoolsDownFifteenToTwentyFourSeconds()
         {
             using var stage = new RoleStage("silencer-room", 1);
-            var silencer = stage.Deal<Silencer>(stage.Local, RoleType.Silencer);
-            stage.Deal<Goose>(stage.Players[1], RoleType.Goose);
-            EngineLoop.RunFrame();
-            stage.Game.StartGame();
-            stage.Game.OnRoundStartEvent(true);
-            EngineLoop.RunFrame();
+            var silencer = stage.DealRoles<Silencer>(RoleType.Silencer, RoleType.Goose);
+            stage.StartRound();
             stage.Place(0, 1);
             var button = silencer.KillButton;
             Assert.Equal("Silence", button.Text.text);
@@ -121,10 +107,7 @@ namespace Tests.Roles
         public void ADealtPreacherPreachesThePlayerInReachOnceAndNoOneOutOfReach()
         {
             using var stage = new RoleStage("preacher-room", 2);
-            var preacher = stage.Deal<Preacher>(stage.Local, RoleType.Preacher);
-            stage.Deal<Goose>(stage.Players[1], RoleType.Goose);
-            stage.Deal<Goose>(stage.Players[2], RoleType.Goose);
-            EngineLoop.RunFrame();
+            var preacher = stage.DealRoles<Preacher>(RoleType.Preacher, RoleType.Goose, RoleType.Goose);
             stage.Game.StartGame();
             stage.Game.OnRoundStartEvent(true);
             var button = (UIButton)Get(preacher, "capacityButton");
@@ -152,10 +135,7 @@ namespace Tests.Roles
         public void ADealtHitmanIsGivenAnotherPlayerAsVipAndScoresAKillOnlyWhenTheVipDies()
         {
             using var stage = new RoleStage("hitman-room", 2);
-            var hitman = stage.Deal<Hitman>(stage.Local, RoleType.Hitman);
-            stage.Deal<Goose>(stage.Players[1], RoleType.Goose);
-            stage.Deal<Goose>(stage.Players[2], RoleType.Goose);
-            EngineLoop.RunFrame();
+            var hitman = stage.DealRoles<Hitman>(RoleType.Hitman, RoleType.Goose, RoleType.Goose);
             stage.Game.StartGame();
             var vip = ((EntityReference)Get(hitman, "VIP")).Get();
             Assert.NotNull(vip);

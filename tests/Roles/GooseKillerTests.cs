@@ -13,13 +13,8 @@ namespace Tests.Roles
         public void ADealtVigilantesKillButtonKillsThePlayerInReachItMayKillButNoDuckNorAnyoneOutOfReach()
         {
             using var stage = new RoleStage("vigilante-room", 2);
-            var vigilante = stage.Deal<Vigilante>(stage.Local, RoleType.Vigilante);
-            stage.Deal<Duck>(stage.Players[1], RoleType.Duck);
-            stage.Deal<Goose>(stage.Players[2], RoleType.Goose);
-            EngineLoop.RunFrame();
-            stage.Game.StartGame();
-            stage.Game.OnRoundStartEvent(true);
-            EngineLoop.RunFrame();
+            var vigilante = stage.DealRoles<Vigilante>(RoleType.Vigilante, RoleType.Duck, RoleType.Goose);
+            stage.StartRound();
             var kill = (UICooldownButton)vigilante.GetKillButton();
             kill.Unlock();
             kill.SetInteractable(true);
@@ -41,9 +36,7 @@ namespace Tests.Roles
         public void ADealtSheriffsKillButtonStartsItsKillCooldown()
         {
             using var stage = new RoleStage("sheriff-room", 1);
-            var sheriff = stage.Deal<Sheriff>(stage.Local, RoleType.Sheriff);
-            stage.Deal<Duck>(stage.Players[1], RoleType.Duck);
-            EngineLoop.RunFrame();
+            var sheriff = stage.DealRoles<Sheriff>(RoleType.Sheriff, RoleType.Duck);
             var kill = (UICooldownButton)sheriff.GetKillButton();
             Frames.Wait(kill.CooldownTime);
             Assert.True(stage.Local.CooldownReady());
@@ -56,10 +49,7 @@ namespace Tests.Roles
         public void ADealtPigeonInfectsThePlayerInReachOnceItsButtonIsReadyAndWinsOnceAllAreInfected()
         {
             using var stage = new RoleStage("pigeon-room", 2);
-            var pigeon = stage.Deal<Pigeon>(stage.Local, RoleType.Pigeon);
-            stage.Deal<Duck>(stage.Players[1], RoleType.Duck);
-            stage.Deal<Goose>(stage.Players[2], RoleType.Goose);
-            EngineLoop.RunFrame();
+            var pigeon = stage.DealRoles<Pigeon>(RoleType.Pigeon, RoleType.Duck, RoleType.Goose);
             stage.Game.StartGame();
             EngineLoop.RunFrame();
             var infect = (UICooldownButton)Get(pigeon, "button");

@@ -20,9 +20,7 @@ namespace Tests.Roles
             stage.Deal<Goose>(stage.Players[2], RoleType.Goose);
             stage.Deal<Goose>(stage.Players[3], RoleType.Goose);
             EngineLoop.RunFrame();
-            stage.Game.StartGame();
-            stage.Game.OnRoundStartEvent(true);
-            EngineLoop.RunFrame();
+            stage.StartRound();
             stage.Place(20, 0, 1, 40);
             RoleStage.Press(duck.GetKillButton());
             Assert.True(stage.Players[2].IsDead);
@@ -46,16 +44,11 @@ namespace Tests.Roles
         public void ADealtMediumHoldsASeanceOnceTheRoundStartsWithTheButtonItCopiedFromTheHud()
         {
             using var stage = new RoleStage("medium-room", 2);
-            var medium = stage.Deal<Medium>(stage.Local, RoleType.Medium);
-            stage.Deal<Goose>(stage.Players[1], RoleType.Goose);
-            stage.Deal<Duck>(stage.Players[2], RoleType.Duck);
-            EngineLoop.RunFrame();
+            var medium = stage.DealRoles<Medium>(RoleType.Medium, RoleType.Goose, RoleType.Duck);
             var button = (UICooldownButton)Get(medium, "button");
             Assert.False(button.Interactable);
 
-            stage.Game.StartGame();
-            stage.Game.OnRoundStartEvent(true);
-            EngineLoop.RunFrame();
+            stage.StartRound();
             RoleStage.Press(button);
             Assert.True(stage.Game.IsHideAndSeek);
             Assert.False(button.Interactable);
@@ -67,12 +60,8 @@ namespace Tests.Roles
         public void ADealtSurvivalistHidesOnABenchUntilTheHideRunsOutThenCoolsDownAndCannotHideInTheOpen()
         {
             using var stage = new RoleStage("survivalist-room", 1);
-            var survivalist = stage.Deal<Survivalist>(stage.Local, RoleType.Survivalist);
-            stage.Deal<Duck>(stage.Players[1], RoleType.Duck);
-            EngineLoop.RunFrame();
-            stage.Game.StartGame();
-            stage.Game.OnRoundStartEvent(true);
-            EngineLoop.RunFrame();
+            var survivalist = stage.DealRoles<Survivalist>(RoleType.Survivalist, RoleType.Duck);
+            stage.StartRound();
             var button = (UICooldownButton)Get(survivalist, "hideButton");
             try
             {

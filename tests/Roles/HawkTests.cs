@@ -15,10 +15,7 @@ namespace Tests.Roles
             new GameObject("net").AddComponent<NetGameManager>();
             stage.Game.RunMatch();
             stage.Game.StartMatch();
-            stage.Deal<Hawk>(stage.Local, RoleType.Hawk);
-            stage.Deal<Duck>(stage.Players[1], RoleType.Duck);
-            stage.Deal<Goose>(stage.Players[2], RoleType.Goose);
-            EngineLoop.RunFrame();
+            stage.DealRoles<Hawk>(RoleType.Hawk, RoleType.Duck, RoleType.Goose);
             Assert.Equal(1.08f, stage.Local.CalmSpeedMultiplier.Value, 3);
             Assert.False(stage.Local.IsSilent);
 

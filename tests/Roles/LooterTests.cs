@@ -13,9 +13,7 @@ namespace Tests.Roles
         public void ADealtLooterDragsTheBodyInReachWithItAndCannotKillUntilItDropsIt()
         {
             using var stage = new RoleStage("looter-room", 1);
-            var looter = stage.Deal<Looter>(stage.Local, RoleType.Looter);
-            stage.Deal<Goose>(stage.Players[1], RoleType.Goose);
-            EngineLoop.RunFrame();
+            var looter = stage.DealRoles<Looter>(RoleType.Looter, RoleType.Goose);
             stage.Game.StartGame();
             new GameObject("body pool").AddComponent<BodyPool>();
             var drag = (UICooldownButton)Get(looter, "dragButton");

@@ -12,9 +12,7 @@ namespace Tests.Roles
         public void ADealtLucidDreamerMarksWhereItDreamsAndItsButtonCarriesItBackButNotDuringAHunt()
         {
             using var stage = new RoleStage("dreamer-room", 1);
-            var dreamer = stage.Deal<LucidDreamer>(stage.Local, RoleType.LucidDreamer);
-            stage.Deal<Duck>(stage.Players[1], RoleType.Duck);
-            EngineLoop.RunFrame();
+            var dreamer = stage.DealRoles<LucidDreamer>(RoleType.LucidDreamer, RoleType.Duck);
             var button = (UICooldownButton)Get(dreamer, "teleport");
 
             // A sabotage's hunt: no dream starts.

@@ -12,10 +12,7 @@ namespace Tests.Roles
         public void ADealtPelicanEatsTheNearestPlayerInReachAsItMovesButNoOneOutOfReachNorBeforeItsFirstCooldownEnds()
         {
             using var stage = new RoleStage("pelican-room", 2);
-            var pelican = stage.Deal<Pelican>(stage.Local, RoleType.Pelican);
-            stage.Deal<Duck>(stage.Players[1], RoleType.Duck);
-            stage.Deal<Goose>(stage.Players[2], RoleType.Goose);
-            EngineLoop.RunFrame();
+            var pelican = stage.DealRoles<Pelican>(RoleType.Pelican, RoleType.Duck, RoleType.Goose);
             var eat = (UICooldownButton)Get(pelican, "eatButton");
 
             // The button's first cooldown runs: nothing is eaten.
@@ -24,9 +21,7 @@ namespace Tests.Roles
             Assert.Equal(0f, stage.Local.transform.position.x);
 
             // The round starts with the button ready; no one in reach: nothing is eaten.
-            stage.Game.StartGame();
-            stage.Game.OnRoundStartEvent(true);
-            EngineLoop.RunFrame();
+            stage.StartRound();
             stage.Place(0, 10, 20);
             RoleStage.Press(eat);
             Assert.Equal(0f, stage.Local.transform.position.x);

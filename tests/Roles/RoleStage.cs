@@ -76,6 +76,23 @@ namespace Tests.Roles
             return (T)player.PlayerRole;
         }
 
+        /// <summary>Deals the local player its role and each other player theirs, in the players' order, then runs the frame after the deal.</summary>
+        public T DealRoles<T>(RoleType local, params RoleType[] others) where T : GGDRole
+        {
+            T role = Deal<T>(Local, local);
+            for (int i = 0; i < others.Length; i++) Deal<GGDRole>(Players[i + 1], others[i]);
+            EngineLoop.RunFrame();
+            return role;
+        }
+
+        /// <summary>The game starts, its first round with it, and a frame runs.</summary>
+        public void StartRound()
+        {
+            Game.StartGame();
+            Game.OnRoundStartEvent(true);
+            EngineLoop.RunFrame();
+        }
+
         /// <summary>The player presses the button (as a submit on the Unity button: nothing while it can't be pressed).</summary>
         public static void Press(UIButton button) => button.GetButton().OnSubmit(null);
 

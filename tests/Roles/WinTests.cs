@@ -60,11 +60,7 @@ namespace Tests.Roles
         public void AVultureEatsOnlyABodyInReachOnceItsButtonIsReadyAndWinsOnceItHasEatenItsBodies()
         {
             using var stage = Match("vulture-room", 3, out var net);
-            var vulture = stage.Deal<Vulture>(stage.Local, RoleType.Vulture);
-            stage.Deal<Duck>(stage.Players[1], RoleType.Duck);
-            stage.Deal<Goose>(stage.Players[2], RoleType.Goose);
-            stage.Deal<Goose>(stage.Players[3], RoleType.Goose);
-            EngineLoop.RunFrame();
+            var vulture = stage.DealRoles<Vulture>(RoleType.Vulture, RoleType.Duck, RoleType.Goose, RoleType.Goose);
             var eat = (UICooldownButton)Fields.Get(vulture, "eatButton");
             stage.Place(0, 20, 30, 40);
 
@@ -99,10 +95,7 @@ namespace Tests.Roles
         public void TheGeeseWinOnceEveryGooseHasDoneAllItsTasksWhileADuckLives()
         {
             using var stage = Match("tasks-room", 2, out _);
-            stage.Deal<Duck>(stage.Local, RoleType.Duck);
-            stage.Deal<Goose>(stage.Players[1], RoleType.Goose);
-            stage.Deal<Goose>(stage.Players[2], RoleType.Goose);
-            EngineLoop.RunFrame();
+            stage.DealRoles<Duck>(RoleType.Duck, RoleType.Goose, RoleType.Goose);
             // The tasks the map hands the geese, one each.
             GameTask Task(PlayerController goose)
             {

@@ -12,38 +12,21 @@ using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Tests.HostRun;
 
 namespace Tests.Vision
 {
     /// <summary>The match scene's view and voice, from the start: a room made from the menu, its scene as host/ builds it.</summary>
     public class VisionVoiceTests
     {
-        static bool RunUntil(Func<bool> condition, int maxFrames)
-        {
-            for (int i = 0; i < maxFrames && !condition(); i++) EngineLoop.RunFrame();
-            return condition();
-        }
-
-        static void Press(string control, Rect? place = null)
-        {
-            if (place is Rect at) InputQueue.Move("<Mouse>/position", new Vector2(at.x, at.y));
-            InputQueue.Press(control);
-            EngineLoop.RunFrame();
-            InputQueue.Release(control);
-            EngineLoop.RunFrame();
-        }
-
         [Fact]
         public void TheViewFollowsTheLocalPlayerUpToItsReachAndAWallAndTheMicButtonMutesAndUnmutesTheMic()
         {
             string startScene = SceneManager.GetActiveScene().name;
-            EngineLoop.RealTime = true;
             GameObject wall = null;
             try
             {
-                Program.Start();
-                Assert.True(RunUntil(() => scr_MenuManager.I.currentMenu == 0 && UnityEngine.Object.FindObjectOfType<LoadingSceneHandler>().isLoaded, 1800));
-                EngineLoop.RealTime = false;
+                StartToTheMenu();
                 Press("<Keyboard>/enter");
                 Assert.True(RunUntil(() => PlayerController.LocalPlayerController != null && FogOfWar.HasInstance && FogOfWar.Instance.TargetPlayerSet, 120));
 
@@ -75,21 +58,8 @@ namespace Tests.Vision
             }
             finally
             {
-                EngineLoop.RealTime = false;
                 if (wall != null) UnityEngine.Object.DestroyImmediate(wall);
-                if (PlayerController.LocalPlayerController is PlayerController local)
-                {
-                    PlayableEntity.PlayableEntities.Remove(local.UserID);
-                    PlayerController.PlayerControllers.Remove(local.UserID);
-                }
-                PlayerController.LocalPlayerController = null;
-                LocalPlayer.Instance.controller = null;
-                MapManager.InGameScene = false;
-                if (MainManager.HasInstance) UnityEngine.Object.DestroyImmediate(MainManager.I.gameObject);
-                PhotonNetwork.Disconnect();
-                EngineLoop.RunFrame();
-                SceneManager.LoadScene(startScene);
-                EngineLoop.RunFrame();
+                Leave(startScene);
             }
         }
     }

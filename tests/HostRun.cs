@@ -1,0 +1,102 @@
+using System;
+using Handlers;
+using Handlers.GameHandlers.PlayerHandlers;
+using Handlers.LoadingSceneHandlers;
+using Host;
+using Managers;
+using Managers.GameManagers;
+using Objects.PlayerRoles.Classic;
+using Photon.Pun;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The program from the start, played by a player's input through the input queue (as HOST_INPUT's lines are), and
+    /// the leave back to the scene the test began in.
+    /// </summary>
+    static class HostRun
+    {
+        public static bool RunUntil(Func<bool> condition, int maxFrames)
+        {
+            for (int i = 0; i < maxFrames && !condition(); i++) EngineLoop.RunFrame();
+            return condition();
+        }
+
+        /// <summary>A player's press of the key or click at the place's centre.</summary>
+        public static void Press(string control, Rect? place = null)
+        {
+            if (place is Rect at) InputQueue.Move("<Mouse>/position", new Vector2(at.x, at.y));
+            InputQueue.Press(control);
+            EngineLoop.RunFrame();
+            InputQueue.Release(control);
+            EngineLoop.RunFrame();
+        }
+
+        /// <summary>A click at the place's centre.</summary>
+        public static void Click(Rect place) => Press("<Mouse>/leftButton", place);
+
+        /// <summary>Program.Start, in real time until the menu is up and the loading screen has loaded.</summary>
+        public static void StartToTheMenu()
+        {
+            EngineLoop.RealTime = true;
+            try
+            {
+                Program.Start();
+                Assert.True(RunUntil(() => scr_MenuManager.I.currentMenu == 0 && UnityEngine.Object.FindObjectOfType<LoadingSceneHandler>().isLoaded, 1800));
+            }
+            finally { EngineLoop.RealTime = false; }
+        }
+
+        /// <summary>The local player (if a map's lobby spawned it), the main manager and the room go, then the scene the test began in is back.</summary>
+        public static void Leave(string startScene)
+        {
+            EngineLoop.RealTime = false;
+            if (PlayerController.LocalPlayerController is PlayerController local)
+            {
+                PlayableEntity.PlayableEntities.Remove(local.UserID);
+                PlayerController.PlayerControllers.Remove(local.UserID);
+            }
+            LeaveTheRoom();
+            EngineLoop.RunFrame(); // the room client hears the leave before the scene goes
+            SceneManager.LoadScene(startScene);
+            EngineLoop.RunFrame();
+        }
+
+        /// <summary>The local player's controller, the game scene's flag, the winning role, the main manager and the room go.</summary>
+        public static void LeaveTheRoom()
+        {
+            PlayerController.LocalPlayerController = null;
+            LocalPlayer.Instance.controller = null;
+            MapManager.InGameScene = false;
+            ClassicRole.winningRole = RoleType.None;
+            if (MainManager.HasInstance) UnityEngine.Object.DestroyImmediate(MainManager.I.gameObject);
+            PhotonNetwork.Disconnect();
+        }
+
+        /// <summary>The main manager with its room manager, and the maps' scenes hooked as the program hooks them.</summary>
+        public static MainManager HookedMainManager()
+        {
+            var go = Frames.Inactive("MainManager");
+            MainManager main = go.AddComponent<MainManager>();
+            StartSettings.Apply(main);
+            main.roomManager = go.AddComponent<RoomManager>();
+            go.SetActive(true);
+            for (EMap each = 0; each < EMap.COUNT; each++) SceneBuilder.Hook(Extensions.MapToScene(each), MatchScene.Build);
+            return main;
+        }
+
+        /// <summary>A room on the map in the mode, made as the menu's create button makes it (the creation handler's map and mode).</summary>
+        public static void CreateRoom(MainManager main, EMap map, EGameMode mode)
+        {
+            GameCreator.Instance.CreateHandler.LocationIndex = (int)map;
+            GameCreator.Instance.CreateHandler.GameMode = mode;
+            PhotonNetwork.ConnectToRegion("eu");
+            main.roomManager.StartGame();
+            Frames.Wait(0.1f);
+        }
+    }
+}
