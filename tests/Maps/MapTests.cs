@@ -1,12 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
-using Handlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.SpecialBehaviour;
 using Host;
 using Managers;
 using Managers.GameManagers;
-using Objects.PlayerRoles.Classic;
 using Photon.Pun;
 using Photon.Realtime;
 using UnityEngine;

@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Handlers.GameHandlers.PlayerHandlers;
-using Handlers.LoadingSceneHandlers;
 using Host;
-using Managers;
 using Managers.GameManagers;
-using Objects.PlayerRoles.Classic;
-using Photon.Pun;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;

@@ -1,15 +1,11 @@
-using System;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.TaskHandlers;
 using Handlers.GameHandlers.VotingHandlers;
-using Handlers.LoadingSceneHandlers;
 using Host;
-using Managers;
 using Managers.GameManagers;
 using Objects.PlayerRoles.Classic;
 using Photon.Pun;
 using UnityEngine;
-using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
 using Xunit;
 using static Tests.HostRun;

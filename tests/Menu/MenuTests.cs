@@ -1,13 +1,7 @@
-using System;
 using Handlers.CommonHandlers.UIHandlers;
-using Handlers.LoadingSceneHandlers;
 using Handlers.MenuSceneHandlers;
-using Handlers.GameHandlers.PlayerHandlers;
 using Host;
-using Photon.Pun;
-using Managers;
 using UnityEngine;
-using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
 using Xunit;
 using static Tests.HostRun;

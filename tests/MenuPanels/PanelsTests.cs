@@ -1,8 +1,6 @@
-using System;
 using System.Linq;
 using Handlers.CommonHandlers;
 using Handlers.CommonHandlers.UIHandlers;
-using Handlers.LoadingSceneHandlers;
 using Handlers.MenuSceneHandlers;
 using Host;
 using Managers;

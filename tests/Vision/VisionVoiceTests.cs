@@ -1,15 +1,9 @@
-using System;
-using System.Linq;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.SpecialBehaviour;
-using Handlers.LoadingSceneHandlers;
 using Host;
-using Managers;
 using Managers.SettingsManagers;
-using Photon.Pun;
 using Photon.Voice.Unity;
 using UnityEngine;
-using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
 using Xunit;
 using static Tests.HostRun;
