@@ -3,10 +3,10 @@ using Managers.SettingsManagers;
 using Objects;
 using TMPro;
 using UnityEngine;
-using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using Xunit;
 using static Tests.Fields;
+using static Tests.HostRun;
 
 namespace Tests.Managers
 {
@@ -26,14 +26,6 @@ namespace Tests.Managers
             return handler;
         }
 
-        static void Tap(string path)
-        {
-            InputQueue.Press(path);
-            EngineLoop.RunFrame();
-            InputQueue.Release(path);
-            EngineLoop.RunFrame();
-        }
-
         [Fact]
         public void ARebindingSkipsBlacklistedKeysThenBindsShowsAndSavesTheNextKey()
         {
@@ -41,16 +33,16 @@ namespace Tests.Managers
             Assert.Equal("None", text.text);
 
             manager.StartCoroutine(manager.WaitForKeybind(handler));
-            Tap("<Keyboard>/escape");
-            Tap("<Keyboard>/f1");
+            Press("<Keyboard>/escape");
+            Press("<Keyboard>/f1");
             Assert.False(GeneralSettings.Keybinds.ContainsKey((Keybind)41));
 
-            Tap("<Keyboard>/q");
+            Press("<Keyboard>/q");
             Assert.Equal(KeyCode.Q, GeneralSettings.Keybinds[(Keybind)41]);
             Assert.Equal("Q", text.text);
             Assert.Contains("\"41\":" + (int)KeyCode.Q, PlayerPrefs.GetString("GeneralSettings.Keybinds"));
 
-            Tap("<Keyboard>/z");
+            Press("<Keyboard>/z");
             Assert.Equal(KeyCode.Q, handler.value);
         }
 
@@ -60,11 +52,11 @@ namespace Tests.Managers
             var handler = Make((Keybind)42, out var manager, out _);
             handler.execptionKeys = new[] { KeyCode.E };
             manager.StartCoroutine(manager.WaitForKeybind(handler));
-            Tap("<Keyboard>/e");
+            Press("<Keyboard>/e");
             Assert.False(GeneralSettings.Keybinds.ContainsKey((Keybind)42));
 
             for (float waited = 0; waited < 6f; waited += Time.deltaTime) EngineLoop.RunFrame();
-            Tap("<Keyboard>/l");
+            Press("<Keyboard>/l");
             Assert.False(GeneralSettings.Keybinds.ContainsKey((Keybind)42));
         }
     }

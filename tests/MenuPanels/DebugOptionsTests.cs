@@ -4,17 +4,12 @@ using Managers;
 using SharedContent;
 using UnityEngine;
 using Xunit;
+using static Tests.HostRun;
 
 namespace Tests.MenuPanels
 {
     public class DebugOptionsTests
     {
-        static bool RunUntil(Func<bool> condition, int maxFrames)
-        {
-            for (int i = 0; i < maxFrames && !condition(); i++) EngineLoop.RunFrame();
-            return condition();
-        }
-
         [Fact]
         public void AnAdminsDebugCommandReachesTheHookupAndThePanelReadsItsOptionsAgain()
         {

@@ -2,19 +2,12 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using Xunit;
+using static Tests.HostRun;
 
 namespace Tests.MenuPanels
 {
     public class InputManagerTests
     {
-        static void Press(string control)
-        {
-            InputQueue.Press(control);
-            EngineLoop.RunFrame();
-            InputQueue.Release(control);
-            EngineLoop.RunFrame();
-        }
-
         [Fact]
         public void AGamepadPressSwitchesToTheGamepadAndGoesBackOnePanelAMouseClickSwitchesBack()
         {

@@ -5,19 +5,12 @@ using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.HostRun;
 
 namespace Tests.MenuPanels
 {
     public class SettingsTests
     {
-        static void Press(string control)
-        {
-            InputQueue.Press(control);
-            EngineLoop.RunFrame();
-            InputQueue.Release(control);
-            EngineLoop.RunFrame();
-        }
-
         [Fact]
         public void ASelectedSliderStepsWithTheDpadAndTheGamepadsButtonsLeaveItSideways()
         {
