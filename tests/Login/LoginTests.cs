@@ -1,10 +1,6 @@
-using System;
 using Firebase.Auth;
-using Handlers.LoadingSceneHandlers;
 using Handlers.LoginSceneHandlers;
 using Host;
-using Managers;
-using Photon.Pun;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
@@ -15,12 +11,6 @@ namespace Tests.Login
     /// <summary>The login panels from the start, as the host builds them, driven by a player's clicks and keys.</summary>
     public class LoginTests
     {
-        static bool RunUntil(Func<bool> condition, int maxFrames)
-        {
-            for (int i = 0; i < maxFrames && !condition(); i++) EngineLoop.RunFrame();
-            return condition();
-        }
-
         /// <summary>A click on the login place, through the input queue as HOST_INPUT's are.</summary>
         static void Click(string place)
         {
@@ -55,12 +45,9 @@ namespace Tests.Login
         {
             string startScene = SceneManager.GetActiveScene().name;
             var before = FirebaseManager.Instance.BRARATOFirebaseAuthManager.user;
-            EngineLoop.RealTime = true;
             try
             {
-                Program.Start();
-                Assert.True(RunUntil(() => scr_MenuManager.I.currentMenu == 0 && UnityEngine.Object.FindObjectOfType<LoadingSceneHandler>().isLoaded, 1800));
-                EngineLoop.RealTime = false;
+                HostRun.StartToTheMenu();
                 UIHelper ui = UIHelper.Instance;
                 Assert.True(ui.startPanel.activeInHierarchy);
                 // The menu's rooms list refreshes for its first minute, selecting its Create Room button each time
@@ -80,10 +67,10 @@ namespace Tests.Login
                 Click("Repeat Password");
                 Type("honkhonk");
                 Click("Create");
-                Assert.True(RunUntil(() => LastNotification == "Your account has been created. Please verify your email before signing in.", 60));
+                Assert.True(HostRun.RunUntil(() => LastNotification == "Your account has been created. Please verify your email before signing in.", 60));
                 // Pressed twice: the address has its account now.
                 Click("Create");
-                Assert.True(RunUntil(() => LastNotification == "The email address is already in use by another account.", 60));
+                Assert.True(HostRun.RunUntil(() => LastNotification == "The email address is already in use by another account.", 60));
                 Click("Cancel");
                 Assert.False(ui.createAccountPanel.activeSelf);
 
@@ -95,7 +82,7 @@ namespace Tests.Login
                 Click("Sign In Password");
                 Type("honkgeese");
                 Click("Log In");
-                Assert.True(RunUntil(() => ShownMessagePanelNotify.LastMessage == "Sign in failed, The password is invalid.", 60));
+                Assert.True(HostRun.RunUntil(() => ShownMessagePanelNotify.LastMessage == "Sign in failed, The password is invalid.", 60));
 
                 // Forgot password: dimmed while the address is empty, then the mail goes to the account's address.
                 Click("Forgot Password");
@@ -106,19 +93,14 @@ namespace Tests.Login
                 Click("Email");
                 Type("goose@pond.org");
                 Click("Recover");
-                Assert.True(RunUntil(() => LastNotification == "A password reset email has been sent to goose@pond.org", 60));
+                Assert.True(HostRun.RunUntil(() => LastNotification == "A password reset email has been sent to goose@pond.org", 60));
                 Assert.False(ui.forgotPasswordPanel.activeSelf);
             }
             finally
             {
-                EngineLoop.RealTime = false;
                 FirebaseAuth.DefaultInstance.SignOut();
                 FirebaseManager.Instance.BRARATOFirebaseAuthManager.user = before;
-                if (MainManager.HasInstance) UnityEngine.Object.DestroyImmediate(MainManager.I.gameObject);
-                PhotonNetwork.Disconnect();
-                EngineLoop.RunFrame();
-                SceneManager.LoadScene(startScene);
-                EngineLoop.RunFrame();
+                HostRun.Leave(startScene);
             }
         }
 
@@ -137,7 +119,7 @@ namespace Tests.Login
                 panel.UpdateRecoverButton();
                 Assert.True(panel.recoverGameObject.interactable);
                 panel.RecoverPassword();
-                Assert.True(RunUntil(() => LastNotification == "There is no user record corresponding to this identifier.", 60));
+                Assert.True(HostRun.RunUntil(() => LastNotification == "There is no user record corresponding to this identifier.", 60));
                 Assert.True(panel.gameObject.activeSelf);
             }
             finally
