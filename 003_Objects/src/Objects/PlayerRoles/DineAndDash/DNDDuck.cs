@@ -53,18 +53,7 @@ public class DNDDuck : DineAndDashRole, IKillerRole
         killButton.OnTimerReady(true);
     }
 
-    /// <summary>The nearest player in reach that the duck may kill is killed (none: nothing), then the button cools down.</summary>
-    private void OnKillClick()
-    {
-        if (!killButton.IsReady || Owner == null || !Owner.IsAlive) return;
-        PlayableEntity target = PlayerHandler.GetTargetsInRange(PlayerGameComponent.Interaction.Reach, KillTargetPredicate)
-            .OrderBy(player => Vector2.Distance(player.transform.position, Owner.transform.position)).FirstOrDefault();
-        if (target == null) return;
-
-        killButton.StartCooldown();
-        Owner.Player.CmdCheckMurder(target.Player);
-        OnKill(target.UserID);
-    }
+    private void OnKillClick() => KillNearestInReach(killButton, KillTargetPredicate);
 
     public override void OnDeath(EDeathReason deathReason = EDeathReason.None)
     {
