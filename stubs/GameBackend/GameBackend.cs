@@ -14,7 +14,7 @@ using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-public static class GameBackend
+public static partial class GameBackend
 {
     /// <summary>One player's account on the server.</summary>
     public sealed class Account
