@@ -89,6 +89,7 @@ namespace Host
             Button(canvas, "Shop", screen.OpenShopPanel);
             Button(canvas, "Discord", () => screen.OpenURL(StartSettings.DiscordUrl));
             Button(canvas, "Quit", screen.CloseApplication);
+            BuildHosting(menus.menus[0], canvas, screen, handler, manager);
         }
 
         /// <summary>The chat check's screens (shown while loading goes on): their text says whether the account may chat.</summary>

@@ -23,12 +23,16 @@ namespace Host
     {
         static partial void BuildMenuPanels(scr_MenuManager menus, MainManager manager)
         {
-            GameObject inputObject = Root("InputManager");
-            PlayerInput playerInput = inputObject.AddComponent<PlayerInput>();
-            playerInput.actions = StartSettings.InputActions();
-            InputManager input = inputObject.AddComponent<InputManager>();
-            input.playerInput = playerInput;
-            StartSettings.Apply(input);
+            // The input manager lives on: it is made once.
+            if (!InputManager.HasInstance)
+            {
+                GameObject inputObject = Root("InputManager");
+                PlayerInput playerInput = inputObject.AddComponent<PlayerInput>();
+                playerInput.actions = StartSettings.InputActions();
+                InputManager input = inputObject.AddComponent<InputManager>();
+                input.playerInput = playerInput;
+                StartSettings.Apply(input);
+            }
 
             GameObject canvas = MatchScene.Canvas(Root("Menu Panels"), "Panels Canvas");
             GlobalPanelsHandler panels = Object.FindObjectsOfType<GlobalPanelsHandler>(true).FirstOrDefault();

@@ -41,7 +41,16 @@ namespace Host
             manager.photonMasterManager = Child<PhotonMasterManager>(main, "PhotonMasterManager");
             manager.unlockablesManager = Child<UnlockablesManager>(main, "UnlockablesManager");
             manager.roomManager = Child<RoomManager>(main, "RoomManager");
+            GameCreatorObject();
+            return SceneObjects(manager).loading;
+        }
 
+        /// <summary>
+        /// The scene's own objects (all but those that live on: the main manager, the game creator, the input manager),
+        /// built at the start and again whenever the first scene is loaded once a room is left.
+        /// </summary>
+        internal static (LoadingSceneHandler loading, scr_MenuManager menus) SceneObjects(MainManager manager)
+        {
             GameObject loading = Root("LoadingScene");
             LoadingSceneHandler handler = loading.AddComponent<LoadingSceneHandler>();
             handler.loadingPanel = Child(loading, "Loading Panel");
@@ -73,7 +82,7 @@ namespace Host
             BuildMenu(menus, manager);
             BuildMenuPanels(menus, manager);
             BuildLogin();
-            return handler;
+            return (handler, menus);
         }
 
         /// <summary>The menu's panels that its screens open (customization, store, settings...) and the input manager.</summary>

@@ -34,16 +34,15 @@ namespace Host
         }
 
         /// <summary>
-        /// The first scene loaded again once a room is left: the menu, on its first screen with the Create Game button
-        /// (the main manager, with the room manager, lived on). With no main manager (the program ended) it stays empty.
+        /// The first scene loaded again once a room is left: its own objects as the start builds them (the menu, its
+        /// panels, the login), loaded and on the menu's first screen; what lived on (the main manager with the room manager,
+        /// the game creator, the input manager) is left as it is. With no main manager (the program ended) it stays empty.
         /// </summary>
         static void MenuAgain()
         {
             if (Object.FindObjectOfType<MainManager>() is not MainManager main) return;
-            scr_MenuManager menus = Root("Menus").AddComponent<scr_MenuManager>();
-            GameObject first = Child(menus.gameObject, "News");
-            menus.menus.Add(first);
-            CreateGameButton(first, main.roomManager);
+            var (loading, menus) = FirstScene.SceneObjects(main);
+            loading.FinishLoading();
             menus.SwitchMenu(0);
         }
 

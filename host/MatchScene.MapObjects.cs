@@ -200,6 +200,7 @@ namespace Host
             RollercoasterMapFeature ride = Feature<RollercoasterMapFeature>(map, "Rollercoaster", EMapFeature.RollercoasterStart);
             ride.SetIsAtNorthPlatform(StartSettings.RollercoasterAtNorth);
             Set(carnival, "rollercoasterFeature", ride);
+            QuitParts(carnival, panels, ride);
         }
 
         /// <summary>A part of a canvas: an object with its rect, holding the component.</summary>

@@ -31,6 +31,8 @@ namespace Host
             // The search filters list the maps and the modes by their value.
             main.mapNameLookup = Enumerable.Range(0, (int)EMap.COUNT).Select(map => ((EMap)map).ToString()).ToList();
             main.gamemodeNameLookup = Enum.GetValues<EGameMode>().Where(mode => mode < EGameMode.MAIN_MENU_HALLWAY).Select(mode => mode.ToString()).ToList();
+            // The modes quick play offers (StartSettings.Host).
+            main.QuickPlayData = QuickPlayData();
             // The main manager (with the managers it holds) lives on across the scenes.
             main.persistent = true;
         }

@@ -36,6 +36,11 @@ public class MapSelectionGridHandler : MapSelectionHandler
     {
         base.Awake();
 
+        // Each cell tells this screen of its hover, selection and click by its index, and shows its map.
+        for (byte i = 0; i < gridElements.Length; i++)
+            gridElements[i].Init(FindObjectOfType<Handlers.MenuSceneHandlers.MainMenuScreenHandler>(), this, i, buttonSound);
+        UpdateBubbles();
+
         playButton.onClick.AddListener(() => SelectMap());
         UnlockMapButton.onClick.AddListener(() => OpenEarlyAccessPanel());
         WhyAmIOfflineButton.onClick.AddListener(() =>

@@ -32,12 +32,13 @@ public class QuickPlayGameModeObject : MonoBehaviour
 
     private void Awake()
     {
-
+        // A click on the tile picks its mode.
+        PanelEventTrigger.onClick.AddListener(SelectMode);
     }
 
     private void OnDestroy()
     {
-
+        PanelEventTrigger.onClick.RemoveListener(SelectMode);
     }
 
     /// <summary>
@@ -45,7 +46,15 @@ public class QuickPlayGameModeObject : MonoBehaviour
     /// </summary>
     public void AttachQPGameModeIndex(int _QPModeIndex, QPGameMode qpGameMode)
     {
-
+        QPModeIndex = _QPModeIndex;
+        LevelRequired = qpGameMode.LevelRequired;
+        GameModeImage.sprite = qpGameMode.GameModeIcon;
+        GameModeNameText.text = qpGameMode.Name;
+        for (int i = 0; i < DifficultyStarImages.Length; i++)
+            DifficultyStarImages[i].enabled = i < qpGameMode.Difficulty;
+        GameModeUnlockLevelText.text = LevelRequired.ToString();
+        UnlockContainer.SetActive(IsLocked);
+        OnDeSelected();
     }
 
     /// <summary>
@@ -53,24 +62,36 @@ public class QuickPlayGameModeObject : MonoBehaviour
     /// </summary>
     public void ModeHasShortWait(bool shortWait)
     {
-
+        ShortWait.SetActive(shortWait);
     }
+
+    /// <summary>The player's level is under the one the mode needs.</summary>
+    private bool IsLocked => Handlers.CommonHandlers.GameState.PlayerLevel < LevelRequired;
 
     #region Mode Selection
 
+    /// <summary>The tile's mode (unless locked) becomes the one the menu keeps for quick play; the panel's other tiles are let go.</summary>
     private void SelectMode()
     {
-        
+        if (IsLocked)
+            return;
+        QPGameMode mode = Managers.MainManager.I.QuickPlayData.QuickPlayGameModeList[QPModeIndex];
+        Handlers.MenuSceneHandlers.MenuSceneHandler.Instance.UpdateGamemode(System.Enum.Parse<EGameMode>(mode.Name));
+        foreach (QuickPlayGameModeObject tile in transform.parent.GetComponentsInChildren<QuickPlayGameModeObject>())
+            tile.OnDeSelected();
+        OnSelected();
     }
 
     public void OnSelected()
     {
-        
+        SelectedImage.enabled = true;
+        Highlight.enabled = true;
     }
 
     public void OnDeSelected()
     {
-        
+        SelectedImage.enabled = false;
+        Highlight.enabled = false;
     }
     #endregion
 }
