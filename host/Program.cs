@@ -41,7 +41,6 @@ namespace Host
             ResourcePrefabs.Add();
             RunInitializeOnLoadMethods(RuntimeInitializeLoadType.BeforeSceneLoad);
             LoadingSceneHandler loadingScene = FirstScene.Build();
-            StartSettings.ApplyChoice(() => GameCreator.Instance.CreateHandler);
             RunInitializeOnLoadMethods(RuntimeInitializeLoadType.AfterSceneLoad);
             return loadingScene;
         }

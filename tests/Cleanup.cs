@@ -12,7 +12,7 @@ using Xunit.Sdk;
 
 namespace Tests
 {
-    /// <summary>After each test, destroys the objects it left, loads the start scene alone, forgets them in static fields, clears its saved settings and quit request, and leaves its room.</summary>
+    /// <summary>After each test, removes the input devices it added, destroys the objects it left, loads the start scene alone, forgets them in static fields, clears its saved settings and quit request, and leaves its room.</summary>
     [AttributeUsage(AttributeTargets.Assembly)]
     public sealed class CleanEngineAttribute : BeforeAfterTestAttribute
     {
@@ -26,8 +26,16 @@ namespace Tests
             AppDomain.CurrentDomain.ProcessExit += (_, _) => { try { System.IO.Directory.Delete(folder, true); } catch (System.IO.IOException) { } };
         }
 
+        /// <summary>The input devices there before the first test (the keyboard, the mouse...).</summary>
+        static HashSet<UnityEngine.InputSystem.InputDevice> startDevices;
+
+        public override void Before(MethodInfo methodUnderTest) => startDevices ??= new HashSet<UnityEngine.InputSystem.InputDevice>(UnityEngine.InputSystem.InputSystem.devices);
+
         public override void After(MethodInfo methodUnderTest)
         {
+            // A device a test or the game added (the gamepad cursor's virtual mouse) goes: it would point the next tests' UI elsewhere.
+            foreach (UnityEngine.InputSystem.InputDevice device in UnityEngine.InputSystem.InputSystem.devices)
+                if (!startDevices.Contains(device)) UnityEngine.InputSystem.InputSystem.RemoveDevice(device);
             EngineLoop.RealTime = false;
             DestroyRoots();
             // Scene loads the test asked for complete now, not in the next test's first frame; then the start scene

@@ -30,13 +30,6 @@ namespace Tests.Menu
             public void Dispose() => Application.logMessageReceived -= OnLog;
         }
 
-        /// <summary>A click at the place once the UI takes clicks (the login's panels, opening and closing, block them a moment).</summary>
-        static void Click(Rect place)
-        {
-            Assert.True(RunUntil(() => UnityEngine.EventSystems.EventSystem.current is { isActiveAndEnabled: true }, 30));
-            HostRun.Click(place);
-        }
-
         /// <summary>A click on the object of that name (a bubble or a tile), at its place.</summary>
         static void ClickOn(string name)
         {

@@ -13,7 +13,7 @@ namespace Tests.Modes
 {
     /// <summary>
     /// A room made in a mode, on a map, as the menu's create button makes it (the creation handler's map and mode, set
-    /// as HOST_MAP/HOST_MODE and the menu set them): its game scene is the one host/ builds for the map, holding the
+    /// as the menu's hosting sets them): its game scene is the one host/ builds for the map, holding the
     /// mode's manager, which hears the match's moments.
     /// </summary>
     public class ModeTests
