@@ -42,6 +42,7 @@ namespace Host
             RunInitializeOnLoadMethods(RuntimeInitializeLoadType.BeforeSceneLoad);
             LoadingSceneHandler loadingScene = FirstScene.Build();
             StartSettings.ApplyChoice(() => GameCreator.Instance.CreateHandler);
+            OtherPlayers.Start(StartSettings.OtherPlayers, StartSettings.OtherRooms);
             RunInitializeOnLoadMethods(RuntimeInitializeLoadType.AfterSceneLoad);
             return loadingScene;
         }

@@ -12,7 +12,8 @@ namespace Photon.Pun
 {
     public static class PhotonNetwork
     {
-        public static readonly LoadBalancingClient NetworkingClient = new LoadBalancingClient();
+        /// <summary>This machine's client; another client in this process (another machine's stand-in) may take its place while it acts.</summary>
+        public static LoadBalancingClient NetworkingClient = new LoadBalancingClient();
         public static readonly ServerSettings PhotonServerSettings = new ServerSettings();
 
         /// <summary>The first view id each actor's instantiated views count up from; ids below it are the scene's.</summary>
