@@ -41,7 +41,7 @@ namespace Host
             handler.regionsQuickPlayDropdown.AddOptions(StartSettings.MenuRegions);
             handler.menuTimersHandler = MatchScene.Parts(Child<MenuTimersHandler>(menuScene, "Menu Timers"));
             handler.quickPlayPanel = Child<QuickPlayPanelHandler>(canvas, "Quick Play Panel");
-            handler.TryOnlineButton = MenuButton(canvas, "Try Online");
+            handler.TryOnlineButton = TryOnlineButton(canvas, handler);
             handler.TryOnlineButton.fireButtonPress = Child(handler.TryOnlineButton.gameObject, "Fire");
             // The tutorials an offline menu offers: the first topic, and the play-all button (dimmed offline).
             TutorialButtonHandler firstTutorial = MatchScene.Parts(UI<TutorialButtonHandler>(canvas, "Tutorial"));

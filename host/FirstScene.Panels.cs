@@ -31,6 +31,7 @@ namespace Host
             StartSettings.Apply(input);
 
             GameObject canvas = MatchScene.Canvas(Root("Menu Panels"), "Panels Canvas");
+            canvas.GetComponent<Canvas>().sortingOrder = StartSettings.PanelsSortingOrder;
             GlobalPanelsHandler panels = Object.FindObjectsOfType<GlobalPanelsHandler>(true).FirstOrDefault();
             ClientSettings settings = ClientSettingsPanel(canvas);
             PlayerCustomizationPanelHandler customization = CustomizationPanel(canvas);
@@ -67,6 +68,7 @@ namespace Host
             Prefab(settings, 0);
             foreach (ClientSettings.ClientSettingsTab tab in tabs)
                 Prefab(tab.tabHandler, 1);
+            LayOutSettings(settings, tabs.ToArray());
             // The buttons' colours, the sliders' gamepad handling, and each dropdown's options (the mic's bit rates and frame durations among them).
             foreach (ModularUIButtonHandler button in settings.GetComponentsInChildren<ModularUIButtonHandler>(true))
                 button.colorLibrary = StartSettings.ButtonColors;

@@ -142,8 +142,12 @@ namespace Handlers.MenuSceneHandlers
         public ModularUIButtonHandler.ButtonTypes GetRefreshButtonType()
             => refreshRoomsButton.buttonType;
         
-        public void ToggleFilterMenu() => SelectFilterButton
-            (!filterMenu.activeSelf && NetworkManager.Instance.unfilteredRooms.Count == 0);
+        public void ToggleFilterMenu()
+        {
+            bool open = !filterMenu.activeSelf && NetworkManager.Instance.unfilteredRooms.Count == 0;
+            filterMenu.SetActive(open);
+            SelectFilterButton(open);
+        }
         public bool IsFilterMenuActive() => filterMenu.activeSelf;
         public void SelectFilterButton(bool select)
             => filterButton.st = !select? ModularUIButtonHandler.ButtonStates.Normal : ModularUIButtonHandler.ButtonStates.Selected;

@@ -246,7 +246,9 @@ namespace Handlers.MenuSceneHandlers
 
         public void UpdateRoomText()
         {
-
+            // The room's player cap as its text reads, kept for the next room made.
+            maxPlayersIF = maxPlayerText.text;
+            PlayerPrefs.SetString(MAX_PLAYERS, maxPlayersIF);
         }
 
         public void UpdateVoiceChatEnabled(bool x) => VoiceChat.Instance.UpdateVoice(x);
@@ -1484,6 +1486,9 @@ namespace Handlers.MenuSceneHandlers
         
         private void CheckWinRatioForReview()
         {
+            // A player who has won more games than lost is asked for a review, once.
+            if (!LaunchGoogleReview.WasInit && AccountManager.Instance.Wins > AccountManager.Instance.Losses)
+                LaunchGoogleReview.ReviewAsk();
         }
 
         private IEnumerator GoogleReviewCheck()

@@ -1,0 +1,98 @@
+using System.Reflection;
+using Handlers.CommonHandlers;
+using Handlers.CommonHandlers.UIHandlers;
+using Handlers.MenuSceneHandlers;
+using Host;
+using Managers;
+using Photon.Pun;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static Tests.HostRun;
+using Tab = Handlers.CommonHandlers.ClientSettings.EClientSettingsTabs;
+
+namespace Tests.Panels46
+{
+    /// <summary>Screen 0's client settings, Try Online and find-game filter, from the start by a player's clicks (issue 46).</summary>
+    public class SettingsAndOnlineTests
+    {
+        static void StartMenu()
+        {
+            StartToTheMenu();
+            Assert.True(RunUntil(() => MenuSceneHandler.Instance != null, 60));
+        }
+
+        static void Unload()
+        {
+            if (MainManager.HasInstance) Object.DestroyImmediate(MainManager.I.gameObject);
+            PhotonNetwork.Disconnect();
+        }
+
+        /// <summary>The place of a tab's control (StartSettings.Settings' grid).</summary>
+        static Rect Control(Tab tab, string name)
+        {
+            int index = System.Array.FindIndex(StartSettings.SettingsControls[tab], c => c.control == name);
+            Vector2 first = StartSettings.SettingsFirstControl, step = StartSettings.SettingsStep;
+            return new Rect(first.x + index / StartSettings.SettingsRows * step.x, first.y - index % StartSettings.SettingsRows * step.y, 10, 10);
+        }
+
+        static Rect TabButton(Tab tab) => new Rect(StartSettings.SettingsFirstTab.x, StartSettings.SettingsFirstTab.y - (int)tab * StartSettings.SettingsStep.y, 10, 10);
+
+        [Fact]
+        public void CensorChatClickedIsKeptInThePrefsAndShownAgainAfterARestart()
+        {
+            try
+            {
+                StartMenu();
+                ClientSettings settings = GlobalPanelsHandler.Instance.ClientSettingsPanel;
+                Click(StartSettings.MenuButtons["Settings"]);
+                // A click on the panel where the menu's Quit button lies underneath reaches nothing.
+                Click(StartSettings.MenuButtons["Quit"]);
+                Assert.False(EngineLoop.QuitRequested);
+                Assert.Equal(100, System.Array.Find(settings.GetComponentsInChildren<Slider>(true), s => s.name == "masterVolume").value);
+
+                Click(TabButton(Tab.Gameplay));
+                Assert.True(settings.GetVerticalTabs()[(int)Tab.Gameplay].Selected);
+                Click(Control(Tab.Gameplay, "censorChatToggle"));
+                Assert.True(ClientSettings.CensorChat);
+                Assert.Equal(1, PlayerPrefs.GetInt(ClientSettings.CENSOR_CHAT));
+                Unload();
+
+                // A new run (the engine cleaned as after a test) reads the prefs from their file.
+                new CleanEngineAttribute().After(null);
+                ClientSettings.CensorChat = false;
+                typeof(PlayerPrefs).GetField("values", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+                StartMenu();
+                Click(StartSettings.MenuButtons["Settings"]);
+                Assert.True(ClientSettings.CensorChat);
+                Click(TabButton(Tab.Gameplay));
+                Assert.True(System.Array.Find(Object.FindObjectOfType<ClientSettings>().GetComponentsInChildren<Toggle>(), t => t.name == "censorChatToggle").isOn);
+            }
+            finally
+            {
+                PlayerPrefs.DeleteKey(ClientSettings.CENSOR_CHAT);
+                ClientSettings.CensorChat = false;
+                Unload();
+            }
+        }
+
+        [Fact]
+        public void TryOnlineRefreshesTheRoomsAndTheFilterButtonOpensAndClosesItsMenu()
+        {
+            try
+            {
+                StartMenu();
+                MenuSceneHandler menu = MenuSceneHandler.Instance;
+                Click(StartSettings.TryOnlineButton);
+                Assert.True(menu.refreshLoadingPanel.activeSelf);
+
+                Click(StartSettings.MenuButtons["Find Filter"]);
+                Assert.True(menu.findGamePanel.filterMenu.activeSelf);
+                Assert.True(menu.findGamePanel.IsFilterMenuActive());
+                Click(StartSettings.MenuButtons["Find Filter"]);
+                Assert.False(menu.findGamePanel.filterMenu.activeSelf);
+            }
+            finally { Unload(); }
+        }
+    }
+}
