@@ -81,7 +81,7 @@ namespace Host
             fill.UpdateContinueButton();
             ui.fillInfoPanel = fill.gameObject;
 
-            ui.verificationPanel = MatchScene.Parts(UI<VerificationPanelHandler>(canvas, "Verification Panel")).gameObject;
+            ui.verificationPanel = VerificationPanel(canvas);
             ui.loadingPanel = UI<RectTransform>(canvas, "Login Loading Panel").gameObject;
             ui.loadingPanelButton = UI<Button>(ui.loadingPanel, "Abort");
             ui.loadingRefreshPanelButton = UI<Button>(ui.loadingPanel, "Refresh");

@@ -176,6 +176,8 @@ public static partial class GameBackend
                     unlockables = new { Stingers = account.Stingers.ConvertAll(id => new { metadataId = id, unlocked = true }) },
                     data = new { Stinger = new { index = account.EquippedStinger } }
                 };
+            case "users":
+                return Users(request, body, ref status);
             case "wallet/geese-lost":
                 if (account.LostDay != DateTime.UtcNow.Date) (account.LostDay, account.DailyLost) = (DateTime.UtcNow.Date, 0);
                 if (request.HttpMethod == "POST") account.DailyLost += (int)JObject.Parse(body)["value"];

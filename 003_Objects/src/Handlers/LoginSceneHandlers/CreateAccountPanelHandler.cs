@@ -192,6 +192,7 @@ namespace Handlers.LoginSceneHandlers
 
            //add listen to notification to check user if user is verified
            StartCoroutine(CheckIsVerifiedCoroutine());
+           UIHelper.Instance.OpenVerificationPanel();
 
             NotificationSystemHandler.Instance.CreateNotification(newNotification);
         }

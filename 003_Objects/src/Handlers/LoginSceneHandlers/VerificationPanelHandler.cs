@@ -33,6 +33,10 @@ namespace Handlers.LoginSceneHandlers
             yield return null;
             var task = EmailAuth.ResendVerificationEmail();
             yield return new WaitUntil(() => task.IsCompleted);
+            if (task.Exception != null)
+                OnSendVerificationEmailFailed(task.Exception.InnerExceptions[0] as RequestError);
+            else
+                OnSendVerificationEmailSuccess();
         }
         
         public void CheckVerified()
@@ -45,6 +49,10 @@ namespace Handlers.LoginSceneHandlers
             yield return null;
             var task = EmailAuth.CheckVerified();
             yield return new WaitUntil(() => task.IsCompleted);
+            if (task.Exception != null)
+                OnVerifyCheckFailed(task.Exception.InnerExceptions[0] as RequestError);
+            else
+                OnVerifyCheckSuccess(task.Result);
         }
         
         private void OnVerifyCheckSuccess(bool isVerified)

@@ -1,0 +1,86 @@
+using System.Linq;
+using Handlers.LoginSceneHandlers;
+using Host;
+using TMPro;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Tests.Panels46
+{
+    /// <summary>The email sign-up's verification from the start, by a player's clicks and keys (issue 46).</summary>
+    public class VerificationTests
+    {
+        static void Click(Rect rect)
+        {
+            InputQueue.Move("<Mouse>/position", new Vector2(rect.x, rect.y));
+            EngineLoop.RunFrame();
+            InputQueue.Press("<Mouse>/leftButton");
+            EngineLoop.RunFrame();
+            InputQueue.Release("<Mouse>/leftButton");
+            Frames.Wait(0.1f);
+        }
+
+        static void Type(string text)
+        {
+            foreach (char c in text)
+            {
+                string key = c == '@' ? "2" : c == '.' ? "period" : c.ToString();
+                if (c == '@') InputQueue.Press("<Keyboard>/leftShift");
+                InputQueue.Press("<Keyboard>/" + key);
+                EngineLoop.RunFrame();
+                InputQueue.Release("<Keyboard>/" + key);
+                if (c == '@') InputQueue.Release("<Keyboard>/leftShift");
+                EngineLoop.RunFrame();
+            }
+        }
+
+        static int Notified(string message) => NotificationSystemHandler.Instance.notifications.Count(n => n.message == message);
+
+        [Fact]
+        public void ASignedUpPlayerIsRegisteredGetsTheMailAndChecksTheAddressVerifiedOnTheVerificationPanel()
+        {
+            var before = FirebaseManager.Instance.BRARATOFirebaseAuthManager.user;
+            try
+            {
+                HostRun.StartToTheMenu();
+                UIHelper ui = UIHelper.Instance;
+                Frames.Wait(61f); // the rooms list's first minute of refreshes (they take the focus off a field)
+                Click(StartSettings.LoginPlaces["Create Account"]);
+                Click(StartSettings.LoginPlaces["Email"]);
+                Type("swan@lake.org");
+                Click(StartSettings.LoginPlaces["Password"]);
+                Type("honkhonk");
+                Click(StartSettings.LoginPlaces["Repeat Password"]);
+                Type("honkhonk");
+                Click(StartSettings.LoginPlaces["Create"]);
+                Assert.True(HostRun.RunUntil(() => Notified("Your account has been created. Please verify your email before signing in.") == 1, 60));
+
+                // Sign In registers the user on the backend's users route; the mail goes, and the verification panel opens.
+                Click(StartSettings.LoginPlaces["Create Sign In"]);
+                Assert.True(HostRun.RunUntil(() => ui.verificationPanel.activeSelf, 120));
+                string userId = FirebaseManager.Instance.BRARATOFirebaseAuthManager.user.UserID;
+                Assert.Equal("swan@lake.org", GameBackend.FindUser(userId).Email);
+                Assert.Equal(1, Notified("Your user has been added in our system. Please verify your email before signing in."));
+                // A second click on Sign In falls on the verification panel, which covers it: nothing is registered again.
+                Click(StartSettings.LoginPlaces["Create Sign In"]);
+                Assert.Equal(1, Notified("Your user has been added in our system. Please verify your email before signing in."));
+
+                TextMeshProUGUI text = ui.verificationPanel.GetComponentsInChildren<TextMeshProUGUI>(true).First(t => t.name == "verificationText");
+                Click(StartSettings.VerifyButtons[0]);
+                Assert.True(HostRun.RunUntil(() => text.text.StartsWith("!!Mail gönderildi!!"), 60));
+                // Checked, the address is verified: the player is logged in, on to the login's target scene.
+                Click(StartSettings.VerifyButtons[1]);
+                Assert.True(HostRun.RunUntil(() => SceneManager.GetActiveScene().name == EasyFirebase.targetScene, 60));
+                Assert.True(FirebaseManager.Instance.BRARATOFirebaseAuthManager.user.VerifiedEmailStatus);
+            }
+            finally
+            {
+                FirebaseManager.Instance.BRARATOFirebaseAuthManager.user = before;
+                Firebase.Auth.FirebaseAuth.DefaultInstance.SignOut();
+                HostRun.LeaveTheRoom();
+            }
+        }
+    }
+}
