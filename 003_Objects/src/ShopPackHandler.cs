@@ -300,10 +300,12 @@ public class ShopPackHandler : MonoBehaviour
 
     public void OnPurchaseSuccess()
     {
+        Purchased();
     }
 
     public void OnPurchaseFail()
     {
+        confirmationHandler.ShowFailPurchase();
     }
 
     public void SetProduct(bool available, Product product, bool hasReceipt)

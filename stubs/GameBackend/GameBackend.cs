@@ -97,6 +97,9 @@ public static partial class GameBackend
             case "acceptTerms":
                 lock (gate) acceptedTerms[callerId ?? ""] = (string)JObject.FromObject(data)["text"];
                 return true;
+            case "BuyOffer":
+                result = BuyOffer(callerId, data);
+                return true;
             case "DeleteAccount":
                 // The caller's own account only: its records here go, with its sessions (the Auth stand-in drops its sign-in).
                 if (callerId != null) lock (gate)
@@ -141,7 +144,7 @@ public static partial class GameBackend
                 Account player = SignIn(request.QueryString["id"], true, out _);
                 if (player == null) { status = 400; return "no player id"; }
                 string token = Guid.NewGuid().ToString("N");
-                sessions[token] = player;
+                sessions[token] = lastSignedIn = player;
                 return new { id = player.Id, token };
             case "version":
                 return new { body = new { Version = new { Version = currentVersion } } };

@@ -12,7 +12,7 @@ namespace NetworkArcade.Request.Backend
 	{
 		/// <summary>
 		/// Asks the backend to sell the offer at the cost (in its currency), with the loader's
-		/// progress; a failed call comes back faulted with its error.
+		/// progress; a failed call, or a sale the backend refused, comes back faulted.
 		/// </summary>
 		public static async Task<RequestResponse<BackendResponse>> Submit(string offerId, int cost, int progress)
 		{
@@ -20,7 +20,8 @@ namespace NetworkArcade.Request.Backend
 			{
 				HttpsCallableResult result = await FirebaseFunctions.DefaultInstance.GetHttpsCallable("BuyOffer")
 					.CallAsync(new Dictionary<string, object> { { "offerId", offerId }, { "cost", cost }, { "progress", progress } });
-				return new RequestResponse<BackendResponse>(result.Data == null ? null : JToken.FromObject(result.Data).ToObject<BackendResponse>());
+				BackendResponse answer = result.Data == null ? null : JToken.FromObject(result.Data).ToObject<BackendResponse>();
+				return new RequestResponse<BackendResponse>(answer != null && answer.isSuccess, answer);
 			}
 			catch (Exception exception)
 			{
