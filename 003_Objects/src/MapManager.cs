@@ -719,7 +719,7 @@ public abstract partial class MapManager : Singleton<MapManager>
 		_isTaskPanelOpen = true;
 		if (_taskPanelHandler.parentTask != null)
 			_taskPanelHandler.parentTask.isInteracting = true;
-		_taskPanelHandler.gameObject.SetActive(true);
+		_taskPanelHandler.Open();
 	}
 
 	/// <summary>Closes the task's panel once its animation is over.</summary>

@@ -35,7 +35,7 @@ namespace Objects
             }
             else
             {
-                taskPanel.gameObject.SetActive(true);
+                taskPanel.Open();
                 isInteracting = true;
             }
         }

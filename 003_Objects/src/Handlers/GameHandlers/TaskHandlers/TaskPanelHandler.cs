@@ -22,6 +22,14 @@ namespace Handlers.GameHandlers.TaskHandlers
         /// <summary>Hides the panel at once, whatever force asks.</summary>
         public void Close(bool force) => gameObject.SetActive(false);
 
+        /// <summary>Shows the window with its panel (a panel that closed itself, failed or not, opens again).</summary>
+        public void Open()
+        {
+            gameObject.SetActive(true);
+            Prefabs.UI.Task_Panels.Common.TaskPanel panel = GetComponentInChildren<Prefabs.UI.Task_Panels.Common.TaskPanel>(true);
+            if (panel != null) panel.Open();
+        }
+
         private void Awake()
         {
             if (progressClip != null)
