@@ -268,8 +268,10 @@ public partial class Gauge_IO : TaskPanel
 		}
 	}
 
+	/// <summary>The goal is held long enough: the task completes and the panel closes (once; later calls do nothing).</summary>
 	protected virtual void OnCompleteGoal()
 	{
+		CompleteTask();
 	}
 
 	#endregion

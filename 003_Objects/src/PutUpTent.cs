@@ -28,7 +28,8 @@ public class PutUpTent : DraggableTaskPanel, IGamepadCursor
 	[SerializeField]
 	private SfxGroup sfx;
 
-	private int heldPartIndex;
+	/// <summary>The part carried now; -1 while none is.</summary>
+	private int heldPartIndex = -1;
 
 	private int stage;
 
@@ -159,8 +160,11 @@ public class PutUpTent : DraggableTaskPanel, IGamepadCursor
 					}
 					else
 					{
+						// Snapped into place, the part is put up and let go: one stage a part.
 						this.tentParts[this.heldPartIndex].transform.position = vector;
 						this.SetStage(this.stage + 1);
+						this.ReleaseTentPart();
+						return;
 					}
 					this.tentParts[this.heldPartIndex].transform.position = Vector3.MoveTowards(this.tentParts[this.heldPartIndex].transform.position, vector, Vector3.Distance(this.tentParts[this.heldPartIndex].transform.position, vector) * 0.15f);
 				}
@@ -176,8 +180,11 @@ public class PutUpTent : DraggableTaskPanel, IGamepadCursor
 		}
 	}
 
+	/// <summary>The player picks a part up: it is the one carried.</summary>
 	public void PickupTentPart(GameObject part)
 	{
+		this.heldPartIndex = Array.IndexOf(this.tentParts, part);
+		this.sfx.PlaySfx();
 	}
 
 	public void ReleaseTentPart()

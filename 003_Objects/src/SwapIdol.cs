@@ -40,6 +40,9 @@ public partial class SwapIdol : DraggableTaskPanel, IGamepadPickup
 
         // The index chosen here is used for both sprite arrays, so fakeIdolSprites needs at least
         // as many entries as realIdolSprites.
+        // Where the idols stand as the panel wakes: the fake one in the bag, the real one on its platform.
+        fakeIdolLocal = transform.InverseTransformPoint(fakeIdol.rectTransform.position);
+        realIdolLocal = transform.InverseTransformPoint(realIdol.rectTransform.position);
         idolSpriteIndex = Random.Range(0, realIdolSprites.Length);
         fakeIdol.sprite = fakeIdolSprites[idolSpriteIndex];
         realIdol.sprite = realIdolSprites[idolSpriteIndex];
@@ -286,10 +289,19 @@ public partial class SwapIdol : DraggableTaskPanel, IGamepadPickup
     private void ReleaseIdol()
     {
         ReleaseItem(ref idolItem);
+        CheckWin();
     }
 
+    /// <summary>
+    /// The idol let go: the fake one, out of the bag, put down on the platform (within the grab's reach of where the
+    /// real one stood) swaps them, and the task is done.
+    /// </summary>
     private void CheckWin()
     {
+        fakeIdolOnPlatform = fakeIdolOutsideBag
+            && Vector2.Distance(transform.InverseTransformPoint(fakeIdol.rectTransform.position), realIdolLocal) < 100;
+        if (fakeIdolOnPlatform)
+            taskCompleted = true;
     }
 
     public void OnGamepadPickupValid(System.Action<bool> callback)

@@ -3,8 +3,14 @@ using Prefabs.UI.Task_Panels.Common;
 
 public class SweepStairs : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 {
-	public void ReleaseMouseButton()
+	/// <summary>
+	/// The broom is let go (or a sweep ends): its head rests, and at the next physics step the broom drops back to
+	/// its place.
+	/// </summary>
+	public new void ReleaseMouseButton()
 	{
+		this.broomHead.enabled = false;
+		this.broomUsable = Time.time;
 	}
 
 	[SerializeField]
@@ -145,6 +151,7 @@ public class SweepStairs : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 
 	public void PickUpBroom(GameObject item)
 	{
+		this.ClickItem(item, ref this.broomDrag);
 		this.broom.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, 45f));
 		this.sfx.PlaySfx();
 	}
@@ -155,9 +162,6 @@ public class SweepStairs : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 		this.resetBroom = Time.time + 3f;
 		this.broom.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, 45f));
 		bool flag = true;
-		// ResetDirt runs before the scan below, so one inactive dirt comes back on every clean and
-		// the scan sees it as active.
-		this.ResetDirt();
 		if (this.broomDrag != null && this.broomDrag.IsDragging)
 		{
 			int num = -1;
@@ -181,10 +185,6 @@ public class SweepStairs : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 			// active.
 			if (num >= 0 || !flag)
 			{
-				if (flag)
-				{
-					this.CheckWinCondition();
-				}
 				this.ReleaseMouseButton();
 				if (num >= 0)
 				{
@@ -198,6 +198,11 @@ public class SweepStairs : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 					Vector3 position = g.transform.position;
 					GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(this.poofPrefab);
 					gameObject2.transform.position = new Vector3(position.x, position.y, 0f);
+					// The hit dirt is hidden now, so the check sees the stairs clean when it was the last.
+					if (flag)
+					{
+						this.CheckWinCondition();
+					}
 					return;
 				}
 			}

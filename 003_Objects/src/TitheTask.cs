@@ -3,8 +3,16 @@ using Prefabs.UI.Task_Panels.Common;
 
 public class TitheTask : DraggableTaskPanel, GamepadCursor.IGamepadCursor, GamepadCursor.IGamepadCursorUpdate
 {
+	/// <summary>The coin is let go: it is no longer carried, and goes back to its place (a coin dropped on the target is put there again by Update).</summary>
 	public void ReleaseCoin()
 	{
+		if (this.coin == null)
+		{
+			return;
+		}
+		this.coin = null;
+		this.sfx.StopSfx();
+		this.coinRect.localPosition = new Vector3(this.coinPos.x, this.coinPos.y, this.coinRect.localPosition.z);
 	}
 
 	[SerializeField]
@@ -85,6 +93,7 @@ public class TitheTask : DraggableTaskPanel, GamepadCursor.IGamepadCursor, Gamep
 
 	public void GrabCoin()
 	{
+		this.coin ??= new DraggableItem(this, this.coinRect, 1f);
 		if (this.sfx)
 		{
 			this.sfx.PlaySfx();

@@ -31,6 +31,7 @@ namespace Tests.TopLevel
             Frames.Wait(1.2f);
             Assert.True((bool)Get(gauge, "hasValidateGoal"));
             Assert.False((bool)Get(gauge, "isDragging"));
+            Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
     }

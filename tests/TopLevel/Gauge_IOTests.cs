@@ -34,7 +34,7 @@ namespace Tests.TopLevel
         }
 
         [Fact]
-        public void TheGaugeDrainsUntilPushedIntoItsGoalAndHoldingItThereASecondValidatesIt()
+        public void TheGaugeDrainsUntilPushedIntoItsGoalAndHoldingItThereASecondValidatesItAndCompletesTheTask()
         {
             using var kit = new PanelKit();
             var gauge = Gauge<Gauge_IO>(kit, out var go);
@@ -56,6 +56,7 @@ namespace Tests.TopLevel
             Assert.False((bool)Get(gauge, "hasValidateGoal"));
             Frames.Wait(1.1f);
             Assert.True((bool)Get(gauge, "hasValidateGoal"));
+            Assert.True(round.IsCompleted);
             float held = (float)Get(gauge, "currentGaugeValue");
             gauge.PushButton();
             Frames.Wait(0.5f);
