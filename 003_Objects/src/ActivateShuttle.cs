@@ -41,7 +41,7 @@ public class ActivateShuttle : TaskPanel
         slider1.Position = slider1_initialPos;
         slider1.Slider = sliderObjs[0].GetComponent<Slider>();
         // Only the first button can be pressed at the start; the other two stay Disabled, and
-        // PressButton ignores them until something elsewhere changes their state.
+        // PressButton ignores them until their sliders are pushed to the end (Update).
         slider1.State = ButtonState.Active;
     
         ShuttleSlider slider2 = new ShuttleSlider();
@@ -100,6 +100,16 @@ public class ActivateShuttle : TaskPanel
     /// </summary>
     private void Update()
     {
+        // A slider pushed to its end switches its button on.
+        foreach (ShuttleSlider slider in sliders)
+        {
+            if (!didWin && slider.State == ButtonState.Disabled && slider.Slider.value >= slider.Slider.maxValue)
+            {
+                slider.State = ButtonState.Active;
+                slider.ButtonImage.sprite = buttonSprites[1];
+            }
+        }
+
         if (!ControllerHelper.IsUsingController || navSwitched)
             return;
 
@@ -192,7 +202,7 @@ public class ActivateShuttle : TaskPanel
         // single time.
         didWin = true;
 
-        StartCoroutine(CallWithDelay(1.5f, () => { PlayCorrectSound(); }));
+        StartCoroutine(CallWithDelay(1.5f, () => { PlayCorrectSound(); CompleteTask(); }));
     }
 
     private enum ButtonState

@@ -40,6 +40,17 @@ public partial class AlignSatellites_IO : TaskPanel
 		knob.InitAngles();
 	}
 
+	/// <summary>The held knob turns: by the gamepad's stick, or by the pointer's turn about the knob.</summary>
+	private void Update()
+	{
+		if (this.left == null || this.right == null)
+			return;
+		this.right.Update(0);
+		this.left.Update(1);
+		this.right.TurnWithPointer(Input.mousePosition, this.rotateSpeedMouse);
+		this.left.TurnWithPointer(Input.mousePosition, this.rotateSpeedMouse);
+	}
+
 	private void FixedUpdate()
 	{
 		// A mouse-button release anywhere lets go of the held knob.
@@ -183,6 +194,30 @@ public partial class AlignSatellites_IO : TaskPanel
 		{
 			this.Holding = false;
 		}
+
+		/// <summary>
+		/// While held, the knob turns by the pointer's turn about the knob's centre (since the last frame), times the
+		/// speed; the first frame of a hold only takes the pointer's angle.
+		/// </summary>
+		internal void TurnWithPointer(Vector2 pointer, float speed)
+		{
+			if (!this.Holding)
+			{
+				this.PointerAnglePrev = null;
+				return;
+			}
+			Vector2 centre = this.KnobObj.transform.position;
+			float angle = Mathf.Atan2(pointer.y - centre.y, pointer.x - centre.x) * 57.29578f;
+			if (this.PointerAnglePrev is float prev)
+			{
+				this.Total += Mathf.DeltaAngle(prev, angle) * speed;
+				Vector3 euler = this.KnobObj.transform.localEulerAngles;
+				this.KnobObj.transform.localEulerAngles = new Vector3(euler.x, euler.y, (this.Total % 360f + 360f) % 360f);
+			}
+			this.PointerAnglePrev = angle;
+		}
+
+		private float? PointerAnglePrev;
 
 		private bool Holding;
 

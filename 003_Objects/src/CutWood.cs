@@ -43,8 +43,8 @@ public class CutWood : DraggableTaskPanel
     protected override void OnEnable()
     {
         base.OnEnable();
-        // Dragging stays off until the first delayed call in Update turns it on.
-        canDrag = false;
+        // The axe can be taken up at once; each chop blocks it for the chop's pause.
+        canDrag = true;
         wasAxeInWood = false;
         axeCutWood = false;
         logSpriteIndex = 0;
@@ -83,6 +83,8 @@ public class CutWood : DraggableTaskPanel
     {
         if (!TaskActive())
             return;
+        // The held axe follows the pointer.
+        PanelUpdate();
 
         // A 0.1 margin applies only while already overlapping, so the axe must clearly leave the
         // log before a new hit counts.
@@ -199,8 +201,9 @@ public class CutWood : DraggableTaskPanel
             pieceBodies[6].gameObject.SetActive(true);
             pieceBodies[6].GetComponent<Collider2D>().enabled = true;
             
-            // The whole log is hidden once the pieces take its place.
+            // The whole log is hidden once the pieces take its place: the wood is cut.
             log.gameObject.SetActive(false);
+            CompleteTask();
         }
     }
 }

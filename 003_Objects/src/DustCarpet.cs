@@ -77,8 +77,8 @@ public class DustCarpet : DraggableTaskPanel, GamepadCursor.IGamepadCursor {
         broomUsable += Time.fixedDeltaTime;
 
         // Two seconds of unscaled time after the last clean (or at any time if nothing was cleaned
-        // yet), the broom snaps back home every physics step.
-        if (UnscaledTime.time > resetBroom + 2f)
+        // yet), the broom, once let go, snaps back home every physics step.
+        if (UnscaledTime.time > resetBroom + 2f && broomDrag != null && !broomDrag.isDragging)
         {
             if (broom.transform.position != (Vector3)broomPos)
                 broom.transform.position = broomPos;
@@ -121,6 +121,14 @@ public class DustCarpet : DraggableTaskPanel, GamepadCursor.IGamepadCursor {
         // for the poof position.
         Instantiate(poofPrefab, dustBall.transform.position, new Quaternion());
         dustBallGone = true;
+        CheckCarpetClean();
+    }
+
+    /// <summary>With every dirt swept and the dust ball gone, the carpet is clean: the task completes.</summary>
+    void CheckCarpetClean()
+    {
+        if (dustBallGone && System.Array.TrueForAll(dirts, dirt => !dirt.activeSelf))
+            CompleteTask();
     }
 
     public void PickUpBroom(GameObject item)
@@ -161,6 +169,10 @@ public class DustCarpet : DraggableTaskPanel, GamepadCursor.IGamepadCursor {
         }
         // Restarts the 2-second timer that returns the broom to its start position.
         resetBroom = UnscaledTime.time;
+        // The dirt under the broom is swept away.
+        dirt.SetActive(false);
+        sfx.PlaySfx();
+        CheckCarpetClean();
     }
 
     void ResetDirt()

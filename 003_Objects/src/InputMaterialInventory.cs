@@ -57,11 +57,12 @@ public class InputMaterialInventory : TaskPanel
 					x.IsFading = false;
 				}
 			}
-			// Once no icon is fading, the deadline is disarmed and the task regenerates.
+			// Once no icon is fading, the task regenerates and the deadline is disarmed (the
+			// regeneration arms it again, so it is disarmed after).
 			if (this.allIcons.TrueForAll((MaterialInventoryIcon x) => !x.IsFading))
 			{
-				this.requestedRestart = float.PositiveInfinity;
 				this.StartTask();
+				this.requestedRestart = float.PositiveInfinity;
 			}
 		}
 	}
@@ -150,12 +151,12 @@ public class InputMaterialInventory : TaskPanel
 			if (j >= 3)
 			{
 				image = this.canisterIcons[j - 3 + this.iconSprites.Length / 2];
-				image2 = this.canisterIcons[num].GetComponent<Image>();
+				image2 = this.computerIcons[j].GetComponent<Image>();
 			}
 			else
 			{
 				image = this.canisterIcons[j + this.iconSprites.Length / 2];
-				image2 = this.canisterIcons[num].GetComponent<Image>();
+				image2 = this.computerIcons[j].GetComponent<Image>();
 			}
 			image.canvasRenderer.SetAlpha(0.1f);
 			image.sprite = sprite;
@@ -163,15 +164,17 @@ public class InputMaterialInventory : TaskPanel
 			image2.color = this.colors[0];
 			this.allIcons.Add(new MaterialInventoryIcon { Canister = image, Computer = image2 });
 		}
+		// The computer starts on the first icon.
+		this.allIcons[0].IsOnComputer = true;
 	}
 
 	public void SelectActiveIcon()
 	{
 		this.ChangeSelectButtonColor(true);
-		// Computer icons are deselected first; a reselect follows only when the computer icon
-		// differs from the selected one.
+		// The icon on the computer is deselected first; it is selected again only when it was not
+		// selected, so the button toggles it.
 		MaterialInventoryIcon materialInventoryIcon = this.allIcons.Find((MaterialInventoryIcon x) => x.IsOnComputer);
-		MaterialInventoryIcon materialInventoryIcon2 = this.allIcons.Find((MaterialInventoryIcon x) => x.IsSelected);
+		MaterialInventoryIcon materialInventoryIcon2 = this.allIcons.Find((MaterialInventoryIcon x) => x.IsSelected && x.IsOnComputer);
 		if (materialInventoryIcon != null)
 		{
 			this.SelectIcon(materialInventoryIcon, false);
@@ -263,15 +266,15 @@ public class InputMaterialInventory : TaskPanel
 		}
 		// Scrolling happens only if the last computer slot belongs to some icon and one icon is
 		// currently on the computer.
-		if (this.allIcons.Find((MaterialInventoryIcon x) => x.Computer == gameObject) != null && materialInventoryIcon != null)
+		if (this.allIcons.Find((MaterialInventoryIcon x) => x.Computer.gameObject == gameObject) != null && materialInventoryIcon != null)
 		{
 			if (!down)
 			{
 				// Scrolling up from the first slot wraps to the last slot.
-				if (materialInventoryIcon.Computer == this.computerIcons[0].gameObject)
+				if (materialInventoryIcon.Computer.gameObject == this.computerIcons[0])
 				{
 					int num = this.computerIcons.Length - 1;
-					MaterialInventoryIcon materialInventoryIcon3 = this.allIcons.Find((MaterialInventoryIcon x) => x.Computer == this.computerIcons[num]);
+					MaterialInventoryIcon materialInventoryIcon3 = this.allIcons.Find((MaterialInventoryIcon x) => x.Computer.gameObject == this.computerIcons[num]);
 					materialInventoryIcon.IsOnComputer = false;
 					materialInventoryIcon.IsFading = true;
 					materialInventoryIcon.Canister.gameObject.SetActive(true);
@@ -286,11 +289,11 @@ public class InputMaterialInventory : TaskPanel
 				int i = 0;
 				while (i < this.computerIcons.Length)
 				{
-					if (!(this.computerIcons[i] != materialInventoryIcon.Computer))
+					if (!(this.computerIcons[i] != materialInventoryIcon.Computer.gameObject))
 					{
 						// Otherwise the icon in the slot before the current one takes over the
 						// computer.
-						MaterialInventoryIcon materialInventoryIcon4 = this.allIcons.Find((MaterialInventoryIcon x) => x.Computer == this.computerIcons[i - 1]);
+						MaterialInventoryIcon materialInventoryIcon4 = this.allIcons.Find((MaterialInventoryIcon x) => x.Computer.gameObject == this.computerIcons[i - 1]);
 						materialInventoryIcon.IsOnComputer = false;
 						materialInventoryIcon.IsFading = true;
 						materialInventoryIcon.Canister.gameObject.SetActive(true);
@@ -307,9 +310,9 @@ public class InputMaterialInventory : TaskPanel
 				return;
 			}
 			// Scrolling down from the last slot wraps to the first.
-			if (materialInventoryIcon.Computer == this.computerIcons[this.computerIcons.Length - 1])
+			if (materialInventoryIcon.Computer.gameObject == this.computerIcons[this.computerIcons.Length - 1])
 			{
-				MaterialInventoryIcon materialInventoryIcon5 = this.allIcons.Find((MaterialInventoryIcon x) => x.Computer == this.computerIcons[0]);
+				MaterialInventoryIcon materialInventoryIcon5 = this.allIcons.Find((MaterialInventoryIcon x) => x.Computer.gameObject == this.computerIcons[0]);
 				materialInventoryIcon.IsOnComputer = false;
 				materialInventoryIcon.IsFading = true;
 				materialInventoryIcon.Canister.gameObject.SetActive(true);
@@ -323,10 +326,10 @@ public class InputMaterialInventory : TaskPanel
 			}
 			for (int j = 0; j < this.computerIcons.Length; j++)
 			{
-				if (this.computerIcons[j] == materialInventoryIcon.Computer)
+				if (this.computerIcons[j] == materialInventoryIcon.Computer.gameObject)
 				{
 					// Otherwise the icon in the next slot takes over.
-					MaterialInventoryIcon materialInventoryIcon6 = this.allIcons.Find((MaterialInventoryIcon x) => x.Computer == this.computerIcons[j + 1]);
+					MaterialInventoryIcon materialInventoryIcon6 = this.allIcons.Find((MaterialInventoryIcon x) => x.Computer.gameObject == this.computerIcons[j + 1]);
 					materialInventoryIcon.IsOnComputer = false;
 					materialInventoryIcon.IsFading = true;
 					materialInventoryIcon.Canister.gameObject.SetActive(true);

@@ -133,9 +133,10 @@ namespace Prefabs.UI.Task_Panels
                     analytics.Instance.PostTutorialEvent("power_b_9_done");
                 }
                 
-                // Each valid press adds 0.04, but only while the sum stays non-negative and below
-                // max; otherwise the current total is shown with a sign.
-                if (NumPuzzleTwo >= 0 && gameSlider.value + 0.04f < gameSlider.maxValue)
+                // Each valid press adds 0.04 (the slider stops at its end), but only while the sum
+                // stays non-negative and the slider is short of its end; otherwise the current
+                // total is shown with a sign.
+                if (NumPuzzleTwo >= 0 && gameSlider.value < gameSlider.maxValue)
                 {
                     gameSlider.value += 0.04f;
                     isCorrect = true;
@@ -258,7 +259,7 @@ namespace Prefabs.UI.Task_Panels
                 puzzleTwoStartNum.gameObject.SetActive(false);
                 puzzleOneSolved = false;
 
-                OnTaskCompleted(false);
+                OnTaskCompleted(true);
             }
         }
 
@@ -292,8 +293,7 @@ namespace Prefabs.UI.Task_Panels
                         var _playerEntity = PlayerManager.GetPlayer();
                         _playerEntity.IncrementTotalCompletedTasks();
 
-                        // Close Panel
-                        Close();
+                        CompleteTask();
                     });
 
                 calibratorAnimator.SetBool("Win", true);
@@ -306,9 +306,8 @@ namespace Prefabs.UI.Task_Panels
 
                 foreach (GameObject num in numberSlots)
                 {
-                    // Random.Range with ints excludes the upper bound, so this gives 0 to 9.
-                    // Values of 5 or more overrun puzzleTwoNum.
-                    int tempNum = Random.Range(0, 10);
+                    // Random.Range with ints excludes the upper bound: one of puzzleTwoNum's digits.
+                    int tempNum = Random.Range(0, puzzleTwoNum.Length);
 
                     num.transform.GetChild(1).GetComponent<TextMeshProUGUI>().text = tempNum.ToString();
                     NumPuzzleTwo += puzzleTwoNum[tempNum];

@@ -153,8 +153,29 @@ namespace Prefabs.UI.Task_Panels.Consulting
                 // The basket is set directly while the background is eased, so the basket follows
                 // the pointer exactly and the background trails behind it.
                 basket.anchoredPosition = newBasketPosition;
+
+                // The basket knocks on a wall of its path (a collider it overlaps, its own shapes
+                // left out): the knock is heard and the pull stops.
+                basketCollider.OverlapCollider(contactFilter, basketHits);
+                if (basketHits.Exists(hit => Array.IndexOf(wallColliders, hit) < 0))
+                {
+                    PlayCollisionSound();
+                    Pull(false);
+                }
+                // Pulled up to the top (the well back at its rest), the basket is out: it plays its
+                // finish and the task is done.
+                else if (wellBackground.anchoredPosition.y <= 0f)
+                {
+                    isPulling = false;
+                    basketAnimator.SetTrigger(finishAnimationHash);
+                    complete = true;
+                    CompleteTask();
+                }
             } 
         }
+
+        // The colliders the basket overlaps, found each pulled frame
+        private readonly List<Collider2D> basketHits = new List<Collider2D>();
 
         /// <summary>
         /// Called every time this object is enabled.
@@ -292,7 +313,8 @@ namespace Prefabs.UI.Task_Panels.Consulting
             }
 
             // Get the game state handler, and call for the game to progress
-            var gameState = GetComponentInParent<SystemGameStates>();
+            // (found on an inactive panel too: OnDisable runs once the panel is hidden)
+            var gameState = GetComponentInParent<SystemGameStates>(true);
             // Each reset reports to the parent SystemGameStates, and that object must exist or
             // this throws, because OnEnable and OnDisable both call ResetTask.
             gameState.DoorCode();
