@@ -395,5 +395,96 @@ namespace Tests.Issue48
             Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void ScanForAliensTheViewShortOfThePlanetFindsNothingOnItTheSignalLocksOntoItsGoalAndASecondLaterTheAliensAreFound()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<global::ScanForAliens_IO.ScanForAliens_IO>(out var go);
+            var frame = kit.Rect("main frame", go.transform, 1000, 600);
+            var galaxy = kit.Rect("galaxy", frame, 4000, 4000);
+            var borders = kit.Rect("borders", frame, 400, 300);
+            var waves = kit.Rect("waves", frame, 400, 100);
+            var template = kit.Rect("planet template", null, 100, 100).gameObject;
+            template.transform.position = new Vector3(-5000, 0);
+            var planet = template.AddComponent<global::ScanForAliens_IO.Planet>();
+            Set(planet, "visual", kit.Image("globe", template.transform));
+            planet.facility = kit.Rect("facility", template.transform).gameObject;
+            var config = new global::ScanForAliens_IO.PlanetConfiguration();
+            Set(config, "prefab", (RectTransform)template.transform);
+            var systemRect = kit.Rect("system", galaxy);
+            systemRect.gameObject.SetActive(false);
+            var system = systemRect.gameObject.AddComponent<global::ScanForAliens_IO.ScanForAliens_IO_PlanetsSystem>();
+            Set(system, "root", kit.Rect("root", systemRect));
+            Set(system, "planetsPool", new global::ScanForAliens_IO.Planet[0]);
+            Set(system, "systemOrbits", new global::ScanForAliens_IO.Orbit[0]);
+            Set(system, "standaloneAnchors", new[] { kit.Rect("anchor", systemRect) });
+            Set(system, "planetsConfig", new[] { config });
+            Set(system, "orbitsCount", new MinMaxRangeInt(0, 0));
+            Set(system, "planetsCountPerOrbit", new MinMaxRangeInt(0, 0));
+            Set(system, "standalonePlanetsCount", new MinMaxRangeInt(1, 1));
+            Set(system, "spawnStandaloneNoiseDistance", new MinMaxRange(0, 0));
+            Set(panel, "mainFrame", frame);
+            Set(panel, "planetSystemsPool", new[] { system });
+            Set(panel, "gauge", new[] { kit.Rect("segment", frame).gameObject });
+            Set(panel, "galaxyRoot", galaxy);
+            Set(panel, "bordersRectVisual", kit.Image("borders visual", frame));
+            Set(panel, "staticBordersRect", borders);
+            Set(panel, "reticle", kit.Rect("reticle", frame));
+            var area = new global::ScanForAliens_IO.Box { x = 1000, y = 0, width = 200, height = 200 };
+            Set(panel, "galaxyArea", area);
+            Set(panel, "planetSystemsCount", new MinMaxRangeInt(1, 1));
+            Set(panel, "spawnNoiseDistance", new MinMaxRange(0, 0));
+            var linear = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+            // The signal is full within 5% of the galaxy's reach (141), nothing beyond.
+            Set(panel, "gaugeProgressByDistance", AnimationCurve.Linear(0f, 0f, 0.05f, 1f));
+            Set(panel, "sinWaveProgressByDistance", linear);
+            Set(panel, "audioProgressByDistance", linear);
+            Set(panel, "fadeAudioCurve", linear);
+            Set(panel, "pitchWrongAudioCurve", linear);
+            Set(panel, "sinWaveGoal", kit.Rect("goal wave", waves));
+            var dynamic = kit.Rect("signal wave", waves);
+            Set(panel, "sinWaveDynamic", dynamic);
+            Set(panel, "xSinWaveShift", new MinMaxRange(150, 150));
+            Set(panel, "sizeSinWaveShift", new MinMaxRange(1, 1));
+            Set(panel, "durationToValidGoal", 1f);
+            Set(panel, "cameraSpeed", 10f);
+            Set(panel, "cameraMaxSpeed", 10f);
+            Set(panel, "audioComponentWrong", kit.Add<AudioSource>("wrong", go.transform));
+            Set(panel, "audioComponentGoal", kit.Add<AudioSource>("goal", go.transform));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            Assert.True(HostRun.RunUntil(() => galaxy.gameObject.activeSelf, 300));
+            var found = (global::ScanForAliens_IO.Planet)Get(panel, "planetToFind");
+            Vector2 target = -found.anchoredPosition;
+            Assert.InRange(target.x, -1100f, -700f);
+
+            // Keys (the stick) move the view 10 a frame, and it stops when they are let go.
+            void Move(string key, float distance)
+            {
+                int frames = Mathf.RoundToInt(Mathf.Abs(distance) / 10f);
+                InputQueue.Press(key);
+                for (int i = 0; i < frames; i++) EngineLoop.RunFrame();
+                InputQueue.Release(key);
+                EngineLoop.Run(2);
+            }
+            // Stopped 150 short of the planet, the signal is off its goal: nothing is found, however long.
+            Move("<Keyboard>/a", target.x + 150);
+            Vector2 stopped = galaxy.anchoredPosition;
+            Assert.Equal(Mathf.RoundToInt(-(target.x + 150) / 10f) * -10f, stopped.x, 3);
+            Frames.Wait(1.5f);
+            Assert.Equal(stopped, galaxy.anchoredPosition);
+            Assert.False(found.IsOnThisGoal(dynamic.anchoredPosition));
+            Assert.False(round.IsCompleted);
+
+            // On the planet the signal locks onto its goal; held there a second, the aliens are found.
+            Move("<Keyboard>/a", 150);
+            Move(target.y < 0 ? "<Keyboard>/s" : "<Keyboard>/w", target.y);
+            Assert.True(found.IsOnThisGoal(dynamic.anchoredPosition));
+            Assert.False(round.IsCompleted);
+            Frames.Wait(1.2f);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
     }
 }

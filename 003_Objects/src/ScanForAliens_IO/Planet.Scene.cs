@@ -19,7 +19,16 @@ namespace ScanForAliens_IO
         /// <summary>The slant of the planet's look.</summary>
         public Vector2 skew;
 
-        public Vector2 anchoredPosition => GetComponent<RectTransform>().anchoredPosition;
+        /// <summary>The planet's place in the galaxy: in the space its system is placed in (the galaxy's root).</summary>
+        public Vector2 anchoredPosition
+        {
+            get
+            {
+                ScanForAliens_IO_PlanetsSystem system = GetComponentInParent<ScanForAliens_IO_PlanetsSystem>(true);
+                Transform galaxy = system != null ? system.transform.parent : null;
+                return galaxy != null ? (Vector2)galaxy.InverseTransformPoint(transform.position) : GetComponent<RectTransform>().anchoredPosition;
+            }
+        }
 
         /// <summary>The planet's picture.</summary>
         public Image renderer => visual;

@@ -96,6 +96,9 @@ namespace ScanForAliens_IO
             // The frame's scale on screen, and the screen's width against the 1920 layout.
             UIScale = mainFrame.lossyScale.x;
             resolutionScale = Screen.width / 1920f;
+            // The farthest a point of the galaxy is from its centre: the placement's limit and the
+            // gauge's scale.
+            maxDistancePossible = galaxyRoot.rect.size.magnitude * 0.5f;
             SetupGauge();
             SetupGameBorders();
             
@@ -125,7 +128,9 @@ namespace ScanForAliens_IO
             int nbSystems = planetSystemsCount.GetRandomValue();
             for (int i = nbSystems; --i >= 0;)
             {
+                // An unused (hidden) system of the pool is taken and shown.
                 ScanForAliens_IO_PlanetsSystem system = planetSystemsPool.GetToggled(false);
+                system.gameObject.SetActive(true);
 
                 RectTransform rectTransform = system.GetComponent<RectTransform>();
                 float width  = rectTransform.rect.width;
@@ -137,20 +142,21 @@ namespace ScanForAliens_IO
                 galaxyArea.width  = Mathf.Max(galaxyArea.width , width  * 1.3f);
                 galaxyArea.height = Mathf.Max(galaxyArea.height, height * 1.35f);
 
-                Box area = galaxyArea;
-                Vector2 position = new Vector2(
-                    area.GetRandomPosX() - rectTransform.rect.width,
-                    area.GetRandomPosY() - rectTransform.rect.height
-                );
+                Vector2 position;
                 Planet planet = null;
 
                 int placementTries = 20;
                 bool isFar = false;
-                // Retries while the system overlaps the static borders or lies farther than
-                // maxDistancePossible from them. isFar starts false, so only the overlap can
-                // trigger the first pass.
-                while (rectTransform.overlaps(staticBordersRect, allowInverse: true) || isFar)
+                // Placed at least once, at a position drawn in the galaxy area, and again at a new
+                // one while the system overlaps the static borders or lies farther than
+                // maxDistancePossible from them.
+                do
                 {
+                    Box area = galaxyArea;
+                    position = new Vector2(
+                        area.GetRandomPosX() - rectTransform.rect.width,
+                        area.GetRandomPosY() - rectTransform.rect.height
+                    );
                     rectTransform.SetAPivot(position);
                     activePlanets = system.Load();
                     planet = activePlanets.GetRandomElement();
@@ -177,10 +183,8 @@ namespace ScanForAliens_IO
                         galaxyArea.height += 50;
                     }
 					
-                    // Measured from the position drawn before the loop. The position is not
-                    // redrawn inside this loop.
                     isFar = Vector2.Distance(position, staticBordersRect.anchoredPosition) > maxDistancePossible;
-                }
+                } while (rectTransform.overlaps(staticBordersRect, allowInverse: true) || isFar);
 
                 Vector2 planetPosition = planet.GetComponent<RectTransform>().anchoredPosition;
 
@@ -198,9 +202,8 @@ namespace ScanForAliens_IO
                         int step       = 1;
                         int stepLength = 1;
                         int turn       = 0;
-                        // Shares the attempts budget with the enclosing do loop. A planet found
-                        // earlier is discarded by the null reset below, so only the last accepted
-                        // candidate counts.
+                        // Shares the attempts budget with the enclosing do loop. An accepted
+                        // candidate moves the system there; with none, it stays where it was placed.
                         for (attempts -= 1; attempts > 0; attempts--)
                         {
                             if (step++ >= stepLength)
@@ -221,7 +224,6 @@ namespace ScanForAliens_IO
                                     planetPosition.y + offset.y * UIScale 
                                 );
 
-                                planet = null;
                                 // Rejects a candidate that leaves galaxyRoot, touches the static
                                 // borders, or overlaps an existing planet or placed system.
                                 if (!rectTransform.overlaps(galaxyRoot, allowInverse: true)
@@ -245,9 +247,7 @@ namespace ScanForAliens_IO
                             // rects are up to date for the next overlap test.
                             yield return new WaitForEndOfFrame();
                         }
-                        // When a full attempt budget ends without a planet, the area grows by 5
-                        // per axis and the search restarts. It keeps repeating until a planet is
-                        // placed.
+                        // The area grows by 5 per axis after each attempt budget.
                         galaxyArea.width  += 5;
                         galaxyArea.height += 5;
                     } while (planet == null);
@@ -259,6 +259,8 @@ namespace ScanForAliens_IO
             // The target is drawn only from systems that finished placement.
             Planet targetPlanet = activePlanetSystems.GetRandomElement().GetRandomPlanet();
             planetToFind = targetPlanet;
+            // The signal's waves are set for the planet to find.
+            SetupSinWaves();
             
             // Waits one frame before showing the map, so the last placements are laid out before
             // they become visible.
@@ -281,6 +283,10 @@ namespace ScanForAliens_IO
             
             // Hidden first, then re-centred, so the reset pan is never shown.
             galaxyRoot.gameObject.SetActive(false);
+            // The last level's systems are hidden again, free for the next.
+            if (activePlanetSystems != null)
+                foreach (ScanForAliens_IO_PlanetsSystem system in activePlanetSystems)
+                    system.gameObject.SetActive(false);
             
             galaxyRoot.anchoredPosition = Vector2.zero;
 
@@ -380,8 +386,8 @@ namespace ScanForAliens_IO
             
             Vector2 stickValue = leftStickAction.ReadValue<Vector2>();
 
-            // Any non-zero stick reading switches to gamepad mode. From then on, the stored stick
-            // value replaces the keyboard axes.
+            // Any non-zero stick reading switches to gamepad mode. From then on, the stick's value
+            // replaces the keyboard axes.
             if (Mathf.Abs(stickValue.x) > 0 || Mathf.Abs(stickValue.y) > 0)
             {
                 this.stickValue = stickValue;
@@ -390,6 +396,8 @@ namespace ScanForAliens_IO
 
             if (lastControllerUsed == EControllerType.Gamepad)
             {
+                // The stick as it is now (at rest, the view stops).
+                this.stickValue = stickValue;
                 horizontalInput = this.stickValue.x;
                 verticalInput   = this.stickValue.y;
             }
@@ -506,13 +514,14 @@ namespace ScanForAliens_IO
         {
             Vector3 goalPos = sinWaveGoal.anchoredPosition;
 
-            // Progress 0 keeps the start pan and size; 1 reaches the goal x and full size 1.
+            // Progress 0 keeps the dynamic wave its start shift off the goal wave and its start size;
+            // 1 brings it onto the goal wave at full size 1.
             float percentageDist = Mathf.Clamp01(sinWaveProgressByDistance.Evaluate(_progress));
             
-            // Pan is forced to y 0, so the wave only slides horizontally.
-            galaxyRoot.anchoredPosition = new Vector2(
-                Mathf.Lerp(startXSinWave, -goalPos.x * UIScale, percentageDist),
-                0
+            // The wave only slides horizontally, at the goal wave's height.
+            sinWaveDynamic.anchoredPosition = new Vector2(
+                goalPos.x + Mathf.Lerp(startXSinWave, 0f, percentageDist),
+                goalPos.y
             );
             sinWaveDynamic.transform.localScale = new Vector3(Mathf.Lerp(startSizeSinWave, 1f, percentageDist), 1f, 1f);
         }
@@ -591,25 +600,8 @@ namespace ScanForAliens_IO
             audioComponentWrong.Stop();
             audioComponentGoal.Play();
 
-            // i grows by half the frame time, so the 8 units take about 16 seconds of frames
-            // before the next level.
-            for (float i = 0; i < 8; i += 0.5f * Time.deltaTime)
-            {
-                SetupSinWaves();
-                SetupGauge();
-                SetupGameBorders();
-                
-                yield return null;
-            }
-            
-            OnGoalExit();
-            
-            // Building the next map stops this coroutine through StopLevel, so the setup calls
-            // after it may not run.
-            GenerateLevel();
-            SetupSinWaves();
-            SetupGauge();
-            SetupGameBorders();
+            // The aliens are found: the task completes and the panel closes.
+            CompleteTask();
         }
         #endregion
         
@@ -853,7 +845,8 @@ namespace ScanForAliens_IO
 				{
 					PlanetConfiguration _config = __planetsConfig[configIndex];
 					RectTransform    planetRoot  = _config.instantiate(root.transform);
-					RectTransform    planetRect = planetRoot.GetComponentInChildren<RectTransform>();
+					// (inactive ones counted: the galaxy stays hidden while the level is built)
+					RectTransform    planetRect = planetRoot.GetComponentInChildren<RectTransform>(true);
 					
 					int          hour          = UnityEngine.Random.Range(0, 24);
 					float        animationSpeed       = _config.GetAnimationSpeed();
@@ -861,7 +854,7 @@ namespace ScanForAliens_IO
 					// Position is clamped to the system area centred on its x and y.
 					planetRect.anchoredPosition = position;
 					
-					planet = planetRoot.GetComponentInChildren<Planet>();
+					planet = planetRoot.GetComponentInChildren<Planet>(true);
 					planet.gameObject.SetActive(false);
 					planet.SetupCardinalTasksPopup(_config.GetHumanReadable(), _config.GetFormatedName());
 					planet.Init(
@@ -912,11 +905,12 @@ namespace ScanForAliens_IO
 						// The second argument is true only on the final round.
 						RectTransform planetRoot = config.instantiate(anchor.transform, remaining == 0);
 						planetRoot.transform.parent = anchor;
-						RectTransform childRect = planetRoot.GetComponentInChildren<RectTransform>();
+						// (inactive ones counted: the galaxy stays hidden while the level is built)
+						RectTransform childRect = planetRoot.GetComponentInChildren<RectTransform>(true);
 						childRect.anchoredPosition = Vector2.zero;
 						planetRoot.position = new Vector3(planetRoot.position.x, planetRoot.position.y, 0);
 
-						standalonePlanet = planetRoot.GetComponentInChildren<Planet>();
+						standalonePlanet = planetRoot.GetComponentInChildren<Planet>(true);
 						standalonePlanet.gameObject.SetActive(false);
 						standalonePlanet.SetupCardinalTasksPopup(config.GetHumanReadable(), config.GetFormatedName());
 						standalonePlanet.Init(
