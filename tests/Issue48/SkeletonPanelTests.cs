@@ -6,6 +6,7 @@ using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using Xunit;
 using static Tests.Fields;
+using static Tests.Issue48.WinningMemberTests;
 using DraggableItem = Prefabs.UI.Task_Panels.Common.DraggableTaskPanel.DraggableItem;
 
 namespace Tests.Issue48
@@ -141,11 +142,6 @@ namespace Tests.Issue48
                 InputQueue.Move("<Mouse>/position", new Vector2(x, y));
                 InputQueue.Press("<Mouse>/leftButton");
                 EngineLoop.Run(1);
-            }
-            void Point(float x, float y)
-            {
-                InputQueue.Move("<Mouse>/position", new Vector2(x, y));
-                EngineLoop.Run(2);
             }
 
             // A press beside the pot takes nothing.

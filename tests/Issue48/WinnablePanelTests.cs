@@ -9,6 +9,7 @@ using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using Xunit;
 using static Tests.Fields;
+using static Tests.Issue48.WinningMemberTests;
 using DraggableItem = Prefabs.UI.Task_Panels.Common.DraggableTaskPanel.DraggableItem;
 
 namespace Tests.Issue48
@@ -17,12 +18,6 @@ namespace Tests.Issue48
     public class WinnablePanelTests
     {
         static GamepadTaskHelper Helper(PanelKit kit) => Parts.Lists(kit.Keep(Frames.Inactive("helper")).AddComponent<GamepadTaskHelper>());
-
-        static void Point(float x, float y)
-        {
-            InputQueue.Move("<Mouse>/position", new Vector2(x, y));
-            EngineLoop.Run(2);
-        }
 
         [Fact]
         public void CalibrateReactorTheSlotsColoursThenTwoFullSlidersOfValidFrequenciesCompleteTheTaskAndCountIt()

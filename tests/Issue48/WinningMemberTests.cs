@@ -12,7 +12,8 @@ namespace Tests.Issue48
     /// <summary>The panels one member kept from their win, each won by the player's moves through its own code.</summary>
     public class WinningMemberTests
     {
-        static void Point(float x, float y)
+        /// <summary>The pointer moved to the place, two frames played.</summary>
+        internal static void Point(float x, float y)
         {
             InputQueue.Move("<Mouse>/position", new Vector2(x, y));
             EngineLoop.Run(2);
