@@ -111,6 +111,7 @@ namespace Host
             voting.skipVote = skip;
             voting.skipVoteButton = vote;
             chapel?.votingPanelHandler = voting;
+            BuildChat(manager, hud, voting);
 
             BuildVision(manager, hud, spawner);
             BuildSocialActions();

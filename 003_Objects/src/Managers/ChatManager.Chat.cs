@@ -10,7 +10,8 @@ namespace Managers
 {
     /// <summary>
     /// The room's chat: a message is sent to everyone in the room as a Photon event and, when it
-    /// arrives, handed to the chat panels with its sender; system messages are told locally.
+    /// arrives, handed to the chat panels with its sender (censored while the player's settings say
+    /// so); system messages are told locally.
     /// </summary>
     public partial class ChatManager
     {
@@ -88,7 +89,12 @@ namespace Managers
                 return;
             PlayableEntity.PlayableEntities.TryGetValue(content[0] as string ?? string.Empty, out PlayableEntity sender);
             MessageCount++;
-            OnReceivedController?.Invoke(sender, content[1] as string, sender != null && sender.IsGhost, sender != null && sender.IsSpectator, ChatTranslationType.Success);
+            // While the player has the chat censored, a message is shown with its blocked words starred.
+            string message = content[1] as string ?? string.Empty;
+            if (Handlers.CommonHandlers.ClientSettings.CensorChat)
+                message = ProfanityHandler.Instance.CensorMessageIfContainsBlockedWord(message);
+            Debug.Log($"[CHAT] {content[0]}: {message}");
+            OnReceivedController?.Invoke(sender, message, sender != null && sender.IsGhost, sender != null && sender.IsSpectator, ChatTranslationType.Success);
         }
 
         private IEnumerator TellAfter(ChatTranslationType type, float delay, string message)

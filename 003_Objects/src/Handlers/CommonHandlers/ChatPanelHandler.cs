@@ -857,6 +857,8 @@ namespace Handlers.CommonHandlers
 
         public void SetInteractableForButtons(bool enable)
         {
+            foreach (Button button in GetComponentsInChildren<Button>(true))
+                button.interactable = enable;
         }
 
         /// <summary>
@@ -882,8 +884,19 @@ namespace Handlers.CommonHandlers
             reportRow.SetActive(enabled);
         }
 
+        /// <summary>
+        /// Blocks the player whose profile is shown (or unblocks one already blocked): a blocked
+        /// player's messages are no longer shown, and the row's label offers the other choice.
+        /// </summary>
         public void BlockUID()
         {
+            if (currentPlayer == null) return;
+            string uid = currentPlayer.GetUID;
+            NetworkManager.Instance.ToggleBlockPlayer(uid);
+            bool blocked = NetworkManager.Instance.IsPlayerBlocked(uid);
+            if (blocked) blockedUsers.Add(uid);
+            else blockedUsers.Remove(uid);
+            if (blockText != null) blockText.text = blocked ? "Unblock" : "Block";
         }
 
         public void SetBlockPlayerActive(bool enabled)
