@@ -1,12 +1,22 @@
+using Handlers.CommonHandlers;
+using Handlers.MenuSceneHandlers;
 using Managers;
+using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using Velnodex.Friends;
 using static Host.SceneBuilder;
 
 namespace Host
 {
     /// <summary>
-    /// The first scene's social parts, on the main manager (so they live across the scenes): the room's chat manager and
-    /// the profanity handler, which loads the blocked words' lists and censors the chat while the player's settings say so.
+    /// The first scene's social parts. On the main manager (so they live across the scenes): the room's chat manager,
+    /// the profanity handler (it loads the blocked words' lists and censors the chat while the player's settings say
+    /// so), the friend manager (it polls the friend state from the game's services) and the game's logger. On screen 0:
+    /// the friends button, which opens the friends panel (a row a friend or friend request; the rows' buttons call the
+    /// services), the chat with a friend, the menu's gamepad shortcuts (MenuUiGamepadHandler, on the menu's event system)
+    /// and the announcement panel, where the news shows. Their places are in StartSettings.Social.
     /// </summary>
     public static partial class FirstScene
     {
@@ -15,6 +25,186 @@ namespace Host
             manager.chatManager = Child<ChatManager>(manager.gameObject, "ChatManager");
             ProfanityHandler profanity = Child<ProfanityHandler>(manager.gameObject, "ProfanityHandler");
             StartSettings.Apply(profanity);
+            manager.friendManager = Child<FriendManager>(manager.gameObject, "FriendManager");
+            Child<GameLoggerHandler>(manager.gameObject, "GameLoggerHandler");
+            StartSettings.PostNews(Handlers.VerificationHandler.I.backendUrl);
+
+            GameObject screen = menus.menus[0];
+            GameObject canvas = screen.transform.Find("Main Menu Canvas").gameObject;
+            MenuManager menu = Child<MenuManager>(screen, "MenuManager");
+            menu.gamepadNavHelper = menu.gameObject.AddComponent<GamepadNavHelper>();
+            menu.localGoosePrefab = Child<GooseBase>(menu.gameObject, "Local Goose").gameObject;
+
+            Button friendsButton = MatchScene.Button(canvas, "Friends", StartSettings.SocialPlaces["Friends"]);
+            FriendButton friends = friendsButton.gameObject.AddComponent<FriendButton>();
+            friends.Notification = UI<Image>(friendsButton.gameObject, "Notification").gameObject;
+            friendsButton.onClick.AddListener(friends.OpenFriendPanel);
+            menu.friendsPanel = FriendsPanel(canvas, friends, menu);
+            FriendChatPanel(canvas);
+
+            MenuUiGamepadHandler gamepad = screen.transform.Find("EventSystem").gameObject.AddComponent<MenuUiGamepadHandler>();
+            gamepad.friendsButton = friends;
+            gamepad.announcementCloseButton = AnnouncementPanel(canvas);
+            if (Object.FindObjectOfType<ClientSettings>(true) is ClientSettings settings) BugReportTab(settings);
+        }
+
+        /// <summary>
+        /// The client settings' bug report tab: its "Bug Report" view with the category and sub-category lists, the
+        /// description (checked as it is typed: the send button lights once the report may be sent), the send button
+        /// (SubmitBugReport), the support text where the answer shows, and the reported player's name.
+        /// </summary>
+        static void BugReportTab(ClientSettings settings)
+        {
+            var tabs = (ClientSettings.ClientSettingsTab[])typeof(ClientSettings).GetField("tabs", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(settings);
+            int index = System.Array.FindIndex(tabs, tab => tab.tab == ClientSettings.EClientSettingsTabs.BugReport);
+            ScrollRect view = UI<ScrollRect>(tabs[index].tabContent, "Bug Report");
+            tabs[index].scrollRect = new[] { view };
+            foreach (var (field, name) in new[] { ("categoryDropdown", "Category"), ("subCategoryDropdown", "Sub Category") })
+            {
+                TMP_Dropdown list = UI<TMP_Dropdown>(view.gameObject, name);
+                list.transform.position = StartSettings.BugReportPlaces[name].center;
+                DropdownHelper helper = list.gameObject.AddComponent<DropdownHelper>();
+                helper.optionTranslateKeys = new string[0];
+                Set(settings, field, helper);
+            }
+            Set(settings, "subCategoryHelper", UI<SimpleScrollingHelper>(view.gameObject, "Sub Category Items"));
+            TMP_InputField description = Field(view.gameObject, "Description", StartSettings.BugReportPlaces["Description"]);
+            description.onValueChanged.AddListener(_ => settings.CheckValidBugReport());
+            Set(settings, "description", description);
+            Button send = MatchScene.Button(view.gameObject, "Send", StartSettings.BugReportPlaces["Send"]);
+            send.onClick.AddListener(settings.SubmitBugReport);
+            MainUIButtonHandler sendButton = send.gameObject.AddComponent<MainUIButtonHandler>();
+            sendButton.button = send;
+            Set(settings, "sendButton", MatchScene.Parts(sendButton));
+            Set(settings, "supportText", UI<TextMeshProUGUI>(view.gameObject, "Support Text"));
+            Image reported = UI<Image>(view.gameObject, "Reported Player");
+            Set(reported.gameObject.AddComponent<NameChanger>(), "label", UI<TextMeshProUGUI>(reported.gameObject, "Name"));
+            reported.gameObject.SetActive(false);
+            Set(settings, "supportReportPlayer", reported);
+        }
+
+        /// <summary>The friends panel (hidden), its close button, and the holder of its rows with the row's prefab.</summary>
+        static GameObject FriendsPanel(GameObject canvas, FriendButton friends, MenuManager menu)
+        {
+            GameObject panel = Panel(canvas, "Friends Panel", StartSettings.SocialPlaces["Friends Panel"]);
+            MatchScene.Button(panel, "Close", StartSettings.SocialPlaces["Friends Close"]).onClick.AddListener(friends.CloseFriendPanel);
+            MenuManager.FriendsListHolder holder = UI<MenuManager.FriendsListHolder>(panel, "Friends List");
+            menu.friendsListHolder = holder;
+            FriendPanelHandler handler = panel.AddComponent<FriendPanelHandler>();
+            Set(handler, "friendsHolder", holder.transform);
+            var prefabs = new GameObject("Friend Prefabs");
+            prefabs.SetActive(false);
+            prefabs.transform.SetParent(panel.transform, false);
+            Set(handler, "friendPrefab", FriendRow(prefabs));
+            return panel;
+        }
+
+        /// <summary>
+        /// A friend's row (the prefab of the rows): its name, presence and notes, and its buttons, each calling the row's member for it (add and
+        /// accept send the friend request, block, delete, chat, join the friend's game or ask to, turn a join request or
+        /// an invite down, invite).
+        /// </summary>
+        static Friend FriendRow(GameObject prefabs)
+        {
+            Friend row = UI<Friend>(prefabs, "Friend");
+            MatchScene.Parts(row);
+            UI<RectTransform>(row.gameObject, "FriendStateAcceptFriends");
+            UI<TextMeshProUGUI>(row.Note.gameObject, "Note Text");
+            row.Add = RowButton(row, "Add", row.AddFriend);
+            row.Accept = RowButton(row.AcceptFriendGroup, "Accept", row.AddFriend);
+            row.Block = new[] { RowButton(row, "Block", null) };
+            UnityEditor.Events.UnityEventTools.AddIntPersistentListener(row.Block[0].button.onClick, row.BlockFriend, 0);
+            row.Delete = new[] { RowButton(row, "Delete", row.DeleteFriend).GetComponent<Image>() };
+            row.ChatButton = new[] { RowButton(row, "Chat", row.OpenChat).gameObject };
+            row.joinButton = RowButton(row, "Join", row.JoinFriend);
+            row.requestButton = RowButton(row, "Ask To Join", row.RequestToJoinGame);
+            row.denyJoinButton = RowButton(row, "Deny Join", row.DenyJoinGame);
+            row.denyInviteButton = RowButton(row, "Deny Invite", row.DenyInviteToGame);
+            row.InviteButton = new[] { RowButton(row, "Invite", row.InviteToGame) };
+            return row;
+        }
+
+        static MainUIButtonHandler RowButton(Component row, string name, UnityAction click) => RowButton(row.gameObject, name, click);
+
+        static MainUIButtonHandler RowButton(GameObject parent, string name, UnityAction click)
+        {
+            Button button = MatchScene.Button(parent, name, StartSettings.FriendRowButtons[name]);
+            // The row's own members, as the prefab's saved listeners (each copy of the row calls its own).
+            if (click != null) UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, click);
+            MainUIButtonHandler handler = button.gameObject.AddComponent<MainUIButtonHandler>();
+            handler.button = button;
+            return MatchScene.Parts(handler);
+        }
+
+        /// <summary>The chat with a friend (hidden until a row's chat button opens it): its history, field and send button.</summary>
+        static void FriendChatPanel(GameObject canvas)
+        {
+            GameObject go = UI<RectTransform>(canvas, "Friend Chat").gameObject;
+            go.AddComponent<CanvasGroup>();
+            FriendChatPanelHandler chat = go.AddComponent<FriendChatPanelHandler>();
+            GameObject panel = Panel(go, "Friend Chat Panel", StartSettings.SocialPlaces["Friend Chat"]);
+            Set(chat, "panelAnimator", panel.AddComponent<Animator>());
+            Set(chat, "gamepadNavHelper", go.AddComponent<GamepadNavHelper>());
+            Button send = MatchScene.Button(panel, "Send", StartSettings.SocialPlaces["Friend Chat Send"]);
+            ModularUIButtonHandler sendButton = send.gameObject.AddComponent<ModularUIButtonHandler>();
+            sendButton.button = send;
+            sendButton.colorLibrary = StartSettings.ButtonColors;
+            MatchScene.Parts(sendButton);
+            sendButton.light = UI<Image>(send.gameObject, "Light");
+            Set(chat, "sendButton", sendButton);
+            TMP_InputField field = Field(panel, "Message", StartSettings.SocialPlaces["Friend Chat Field"]);
+            field.onValueChanged.AddListener(_ => chat.OnTyping());
+            field.onSubmit.AddListener(_ => chat.SendChatMessage());
+            Set(chat, "messageToSend", field);
+            Set(chat, "messagesHolder", UI<RectTransform>(panel, "Messages"));
+            MatchScene.Button(panel, "Close", StartSettings.SocialPlaces["Friend Chat Close"]).onClick.AddListener(() => { chat.ClosePanel(); chat.AnimationEvent_DisablePanel(); });
+            var prefabs = new GameObject("Message Prefabs");
+            prefabs.SetActive(false);
+            prefabs.transform.SetParent(go.transform, false);
+            chat.messagePrefab = FriendMessage(prefabs, "Message");
+            chat.messageFlippedPrefab = FriendMessage(prefabs, "Message Flipped");
+            chat.systemMessagePrefab = FriendMessage(prefabs, "System Message");
+            MatchScene.Parts(chat);
+            panel.SetActive(false);
+        }
+
+        static GameObject FriendMessage(GameObject prefabs, string name)
+        {
+            FriendMessageScript message = MatchScene.Parts(UI<FriendMessageScript>(prefabs, name));
+            message.gooseObject.AddComponent<GooseBase>();
+            message.gamepadNavHelper = message.gameObject.AddComponent<GamepadNavHelper>();
+            return message.gameObject;
+        }
+
+        /// <summary>The announcement panel (hidden until the news shows), and its close button, which hides it.</summary>
+        static Button AnnouncementPanel(GameObject canvas)
+        {
+            GameObject panel = Panel(canvas, "AnnouncementPanel", StartSettings.SocialPlaces["Announcement"]);
+            AnnouncementButton.Announcement.Instance.panel = panel;
+            Button close = MatchScene.Button(panel, "Close", StartSettings.SocialPlaces["Announcement Close"]);
+            close.onClick.AddListener(() => MenuSceneHandler.Instance.ShowAnnouncement(false));
+            return close;
+        }
+
+        /// <summary>A hidden panel at its place; its image takes the clicks that fall on it.</summary>
+        static GameObject Panel(GameObject parent, string name, Rect place)
+        {
+            Button frame = MatchScene.Button(parent, name, place);
+            GameObject panel = frame.gameObject;
+            Object.DestroyImmediate(frame);
+            panel.SetActive(false);
+            return panel;
+        }
+
+        /// <summary>A text field at its place, showing its text.</summary>
+        static TMP_InputField Field(GameObject parent, string name, Rect place)
+        {
+            Button frame = MatchScene.Button(parent, name, place);
+            GameObject go = frame.gameObject;
+            Object.DestroyImmediate(frame);
+            TMP_InputField field = go.AddComponent<TMP_InputField>();
+            field.textComponent = UI<TextMeshProUGUI>(go, "Text");
+            return field;
         }
     }
 }

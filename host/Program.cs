@@ -36,6 +36,9 @@ namespace Host
         public static LoadingSceneHandler Start()
         {
             Handlers.VerificationHandler.I.backendUrl = GameBackend.Start(StartSettings.Version);
+            // The sign-in (the backend's address and the session) lives across the scenes.
+            UnityEngine.Object.DontDestroyOnLoad(Handlers.VerificationHandler.I.gameObject);
+            Environment.SetEnvironmentVariable("GGD_SERVICES_URL", GameServicesBackend.Start());
             // Each map's game scene is built by the one builder, for the map the room is on.
             for (EMap map = 0; map < EMap.COUNT; map++) SceneBuilder.Hook(Extensions.MapToScene(map), MatchScene.Build);
             ResourcePrefabs.Add();

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using UnityEngine;
 using static Host.SceneBuilder;
 
 namespace Host
@@ -6,5 +8,56 @@ namespace Host
     {
         /// <summary>The profanity handler reads the blocked words from its local lists (no download).</summary>
         public static void Apply(ProfanityHandler profanity) => Set(profanity, "skipDownload", true);
+
+        /// <summary>
+        /// The news the game's backend holds at the start: HOST_NEWS names a JSON file of an announcement (its key, the
+        /// title, and announcement, the text; startDate, when it was last updated, a DateTime's binary value, else the
+        /// time it is posted), which is posted to the backend's news (none when unset).
+        /// </summary>
+        public static void PostNews(string backendUrl)
+        {
+            if (System.Environment.GetEnvironmentVariable("HOST_NEWS") is not { Length: > 0 } file) return;
+            using var http = new System.Net.Http.HttpClient();
+            using var content = new System.Net.Http.StringContent(System.IO.File.ReadAllText(file), System.Text.Encoding.UTF8, "application/json");
+            http.PostAsync(backendUrl + "news", content).Result.EnsureSuccessStatusCode();
+        }
+
+        /// <summary>The menu's social places (centre and size, in pixels): the friends button and panel, the chat with a friend, the announcement.</summary>
+        public static readonly Dictionary<string, Rect> SocialPlaces = new()
+        {
+            ["Friends"] = new Rect(1760, 580, 160, 80),
+            ["Friends Panel"] = new Rect(1200, 540, 900, 800),
+            ["Friends Close"] = new Rect(1600, 900, 60, 60),
+            ["Friend Chat"] = new Rect(960, 540, 800, 700),
+            ["Friend Chat Field"] = new Rect(900, 250, 560, 60),
+            ["Friend Chat Send"] = new Rect(1260, 250, 100, 60),
+            ["Friend Chat Close"] = new Rect(1320, 850, 60, 60),
+            ["Announcement"] = new Rect(960, 540, 1000, 600),
+            ["Announcement Close"] = new Rect(1420, 800, 60, 60),
+        };
+
+        /// <summary>The client settings' bug report tab: its lists, description and send button.</summary>
+        public static readonly Dictionary<string, Rect> BugReportPlaces = new()
+        {
+            ["Category"] = new Rect(760, 760, 300, 60),
+            ["Sub Category"] = new Rect(1160, 760, 300, 60),
+            ["Description"] = new Rect(960, 560, 700, 200),
+            ["Send"] = new Rect(960, 380, 200, 70),
+        };
+
+        /// <summary>A friend's row's buttons (the rows lie on one line of the friends panel).</summary>
+        public static readonly Dictionary<string, Rect> FriendRowButtons = new()
+        {
+            ["Add"] = new Rect(850, 800, 90, 50),
+            ["Accept"] = new Rect(950, 800, 90, 50),
+            ["Block"] = new Rect(1050, 800, 90, 50),
+            ["Delete"] = new Rect(1150, 800, 90, 50),
+            ["Chat"] = new Rect(1250, 800, 90, 50),
+            ["Join"] = new Rect(1350, 800, 90, 50),
+            ["Ask To Join"] = new Rect(1350, 740, 90, 50),
+            ["Deny Join"] = new Rect(1450, 800, 90, 50),
+            ["Deny Invite"] = new Rect(1450, 740, 90, 50),
+            ["Invite"] = new Rect(1550, 800, 90, 50),
+        };
     }
 }

@@ -27,6 +27,7 @@ public class AnnouncementButton : MonoBehaviour
         {
             Shown = true;
             ShownByPlayer = byPlayer;
+            Debug.Log("[News] The announcement panel opens");
             if (panel != null) panel.SetActive(true);
             shown?.Invoke();
         }

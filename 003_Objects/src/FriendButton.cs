@@ -23,12 +23,18 @@ public partial class FriendButton : MonoBehaviour
         }
     }
 
+    /// <summary>Opens the menu's friends panel (unless this button's action is ignored); its notification goes.</summary>
     public void OpenFriendPanel()
     {
+        if (IgnoreFriendButtonAction) return;
+        MenuManager.Instance.friendsPanel.SetActive(true);
+        if (Notification != null) Notification.SetActive(false);
     }
     
     public void CloseFriendPanel()
     {
+        if (IgnoreFriendButtonAction) return;
+        MenuManager.Instance.friendsPanel.SetActive(false);
     }
 
     /// <summary>

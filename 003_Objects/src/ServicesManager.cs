@@ -110,6 +110,9 @@ public class ServicesClient
     /// <summary>The player's session.</summary>
     public Task<RequestResponse<string>> GetSession() => Call<string>("getSession");
 
+    /// <summary>The player's friend state: friends, requests, join requests, invites, and when to poll again.</summary>
+    public Task<RequestResponse<FriendsList>> GetFriendsList() => Call<FriendsList>("getFriendsList");
+
     /// <summary>A friend call (an invite or a join request) about the friend.</summary>
     public Task<RequestResponse<EmptyResponse>> FriendCall(string operation, string friendId) => Call<EmptyResponse>(operation, new { friendId });
 

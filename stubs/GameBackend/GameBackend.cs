@@ -147,6 +147,8 @@ public static partial class GameBackend
                 return new { body = new { Version = new { Version = currentVersion } } };
             case "broadcast":
                 return new { };
+            case "news":
+                return News(request, body);
             case "country":
                 // Every caller is on this machine (the server listens on 127.0.0.1 only): its region.
                 return CultureInfo.CurrentCulture.Name.Length == 0 ? "" : RegionInfo.CurrentRegion.TwoLetterISORegionName;
@@ -180,6 +182,13 @@ public static partial class GameBackend
                 if (account.LostDay != DateTime.UtcNow.Date) (account.LostDay, account.DailyLost) = (DateTime.UtcNow.Date, 0);
                 if (request.HttpMethod == "POST") account.DailyLost += (int)JObject.Parse(body)["value"];
                 return new { dailyLost = account.DailyLost };
+            case "report/player":
+            case "report/chat":
+            case "report/nickname":
+            case "report/bug":
+                return FileReport(path, account, body);
+            case var db when db.StartsWith("db/"):
+                return Database(request, path, body);
             default:
                 status = 404;
                 return "no such path";

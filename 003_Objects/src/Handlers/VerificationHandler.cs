@@ -50,7 +50,7 @@ namespace Handlers
 
         private async Task<bool> Ask(string path) => bool.Parse((await Get(path)).Trim());
 
-        public void SignOut() => (isSignedIn, token) = (false, null);
+        public void SignOut() => (isSignedIn, token, ServicesManager.client) = (false, null, null);
 
         /// <summary>
         /// Signs the local player (this device's id) in with the given method; interactive sign-ins may
@@ -63,6 +63,8 @@ namespace Handlers
             var account = JsonConvert.DeserializeAnonymousType(await Get($"signin?method={method}&interactive={interactive}&id={id}"), new { id = "", token = "" });
             (userId, token) = (account?.id, account?.token);
             isSignedIn = token != null;
+            // The session also signs the player in to the game's services (friends, bug reports); it lasts until sign-out.
+            ServicesManager.client = isSignedIn ? new ServicesClient(new ServicesClient.Session { token = token, expiresAt = DateTime.MaxValue }) : null;
             return isSignedIn;
         }
 

@@ -1,19 +1,17 @@
-using Firebase.Auth;
-
 namespace Handlers.CommonHandlers
 {
     /// <summary>
-    /// The signed-in player as the social panels know them: their user id, and whether they play
-    /// as a guest (nobody signed in).
+    /// The signed-in player as the social panels know them: their account on the game's backend
+    /// (the one their friends know them by), and whether they play as a guest (not signed in).
     /// </summary>
     public class AuthHandler
     {
         public static AuthHandler instance { get; } = new AuthHandler();
 
         /// <summary>The signed-in user's id (null for a guest).</summary>
-        public string GetUserID() => FirebaseAuth.DefaultInstance.CurrentUser?.UserId;
+        public string GetUserID() => VerificationHandler.I.isSignedIn ? VerificationHandler.I.userId : null;
 
-        public bool IsGuest() => FirebaseAuth.DefaultInstance.CurrentUser == null;
+        public bool IsGuest() => !VerificationHandler.I.isSignedIn;
     }
 
     /// <summary>The time as the chat stamps its messages.</summary>

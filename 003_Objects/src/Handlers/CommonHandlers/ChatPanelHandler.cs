@@ -769,6 +769,8 @@ namespace Handlers.CommonHandlers
         public void SetPlayer(PlayableEntityInfo playerInfo)
         {
             currentPlayer = playerInfo;
+            // The profile's player is the one a report from this panel is about.
+            RecordingSystem.Record(playerInfo.GetUID);
 
             if (playerText != null)
                 playerText.text = currentPlayer.DisplayName + "'s Profile";

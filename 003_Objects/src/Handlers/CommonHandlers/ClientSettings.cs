@@ -2361,7 +2361,7 @@ public partial class ClientSettings : MonoBehaviour
             logsUrlText = logs,
             logsMode = levels,
             nickname = supportReportPlayer.gameObject.activeSelf ? supportReportPlayer.GetComponent<NameChanger>().GetName() : "",
-            gameId = PhotonNetwork.CurrentRoom.CustomProperties.TryGetValue("gameId", out var gameId)
+            gameId = PhotonNetwork.CurrentRoom != null && PhotonNetwork.CurrentRoom.CustomProperties.TryGetValue("gameId", out var gameId)
                 ? (string)gameId
                 : "",
             peerId = NetworkSystem.Instance.IsInRoom ? NetworkSystem.Instance.LocalPlayer.UserId : "",

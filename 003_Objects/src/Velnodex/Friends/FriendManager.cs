@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Objects;
@@ -6,8 +7,8 @@ using UnityEngine;
 namespace Velnodex.Friends
 {
     /// <summary>
-    /// Keeps the player's friend state from the last friends poll, for the chat panel and the
-    /// blocked list.
+    /// Keeps the player's friend state from the last friends poll (polled from the game's services
+    /// while signed in), for the friends panel, the chat panel and the blocked list.
     /// </summary>
     public class FriendManager : MonoBehaviour
     {
@@ -23,7 +24,38 @@ namespace Velnodex.Friends
         /// </summary>
         public HashSet<string> deletedUsersCache = new HashSet<string>();
 
+        /// <summary>Seconds to wait before polling again after a poll that failed with no list to go by.</summary>
+        public const float RetrySeconds = 30f;
+
+        /// <summary>Raised with the friend state after each poll.</summary>
+        public event Action<FriendsList> OnFriendsListUpdated;
+
+        private float nextPoll;
+        private bool polling;
+
         private void Awake() => Instance = this;
+
+        /// <summary>While the player is signed in to the services, the friend state is polled when the last poll's nextPoll (seconds) is up.</summary>
+        private void Update()
+        {
+            if (polling || ServicesManager.client == null) return;
+            nextPoll -= Time.deltaTime;
+            if (nextPoll <= 0f) Poll();
+        }
+
+        /// <summary>Asks the services for the friend state, which replaces the list.</summary>
+        public async void Poll()
+        {
+            polling = true;
+            RequestResponse<FriendsList> answer = await ServicesManager.client.GetFriendsList();
+            polling = false;
+            if (answer.requestState == RequestState.SUCCESS && answer.body != null)
+            {
+                friendsList = answer.body;
+                OnFriendsListUpdated?.Invoke(friendsList);
+            }
+            nextPoll = friendsList != null ? friendsList.nextPoll : RetrySeconds;
+        }
 
         /// <summary>
         /// The friend's name, or null when the user is no friend.

@@ -1,0 +1,176 @@
+// Stand-in for the game's services backend (what the ServicesClient posts its operations to): an HTTP server on this
+// machine (HttpListener on 127.0.0.1, port GAME_SERVICES_PORT or a free one) that answers an operation (POST /<name>,
+// its arguments as JSON) for the player signed in on stubs/GameBackend (Authorization: Bearer <the sign-in's token>;
+// 401 without). It keeps each account's friends, the friend requests sent and received, the players blocked, the
+// requests to join a friend's game and the invites to one, and the bug reports filed: addFriend (a request, or the
+// friendship once the other had asked), removeFriend, blockUser (ends the friendship and the requests both ways; a
+// blocked player's requests are refused), denyJoinRequest, denyInvite, friendInvite, friendJoinRequest, getFriendsList
+// (the caller's friend state, polled again after nextPoll seconds), getBlockedPlayers, generateLog. Others: 404.
+// Everything lives in memory.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+public static class GameServicesBackend
+{
+    /// <summary>One account's social state.</summary>
+    private sealed class Social
+    {
+        /// <summary>Friends, with when they became friends (ms since 1970).</summary>
+        public readonly Dictionary<string, long> Friends = new();
+        /// <summary>The players this account asked to be friends, not answered yet.</summary>
+        public readonly HashSet<string> Requested = new();
+        public readonly HashSet<string> Blocked = new();
+        /// <summary>Friends asking to join this player's game (sender, when), and friends inviting it to theirs.</summary>
+        public readonly List<(string sender, long time)> JoinRequests = new();
+        public readonly List<string> Invitations = new();
+    }
+
+    /// <summary>Seconds before the game polls its friend state again.</summary>
+    public const int PollSeconds = 5;
+
+    private static readonly object gate = new();
+    private static readonly Dictionary<string, Social> socials = new();
+    private static readonly List<string> bugReports = new();
+    private static HttpListener listener;
+    private static string url;
+
+    /// <summary>The bug reports filed (their JSON), in order.</summary>
+    public static List<string> BugReports { get { lock (gate) return new List<string>(bugReports); } }
+
+    /// <summary>Starts the server (once) and returns its root URL, ending with a slash.</summary>
+    public static string Start()
+    {
+        lock (gate)
+        {
+            if (listener != null) return url;
+            int port = int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVICES_PORT"), out int setting) ? setting : 0;
+            if (port == 0)
+            {
+                var free = new TcpListener(IPAddress.Loopback, 0);
+                free.Start();
+                port = ((IPEndPoint)free.LocalEndpoint).Port;
+                free.Stop();
+            }
+            url = $"http://127.0.0.1:{port}/";
+            listener = new HttpListener();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            new Thread(Serve) { IsBackground = true, Name = "GameServicesBackend" }.Start();
+            return url;
+        }
+    }
+
+    private static void Serve()
+    {
+        while (true)
+        {
+            HttpListenerContext context;
+            try { context = listener.GetContext(); }
+            catch (HttpListenerException) { return; }
+            HttpListenerRequest request = context.Request;
+            string body = new StreamReader(request.InputStream).ReadToEnd();
+            string header = request.Headers["Authorization"];
+            GameBackend.Account caller = header != null && header.StartsWith("Bearer ") ? GameBackend.AccountOf(header.Substring(7)) : null;
+            int status = 200;
+            object answer;
+            if (caller == null) (status, answer) = (401, "not signed in");
+            else lock (gate) answer = Answer(request.Url.AbsolutePath.Trim('/'), caller.Id, body.Length > 0 ? JObject.Parse(body) : new JObject(), ref status);
+            byte[] bytes = Encoding.UTF8.GetBytes(answer as string ?? JsonConvert.SerializeObject(answer));
+            context.Response.StatusCode = status;
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.Close();
+        }
+    }
+
+    private static Social Of(string id) => socials.TryGetValue(id, out Social social) ? social : socials[id] = new Social();
+
+    private static long Now() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+
+    private static object Answer(string operation, string me, JObject args, ref int status)
+    {
+        string friendId = (string)args["friendId"];
+        Social mine = Of(me);
+        switch (operation)
+        {
+            case "getFriendsList":
+                return FriendState(me, mine);
+            case "getBlockedPlayers":
+                return new { blockList = mine.Blocked.Select(id => new { key = id, targetUid = id, actionId = 0, name = id }) };
+            case "generateLog":
+                bugReports.Add(args.ToString(Formatting.None));
+                return new { body = new { reportId = bugReports.Count.ToString() } };
+        }
+        if (string.IsNullOrEmpty(friendId) || friendId == me || GameBackend.FindAccount(friendId) == null)
+        {
+            status = 404;
+            return "no such player";
+        }
+        Social theirs = Of(friendId);
+        switch (operation)
+        {
+            case "addFriend":
+                if (mine.Blocked.Contains(friendId) || theirs.Blocked.Contains(me)) { status = 403; return "blocked"; }
+                if (theirs.Requested.Remove(me))
+                    mine.Friends[friendId] = theirs.Friends[me] = Now();
+                else if (!mine.Friends.ContainsKey(friendId))
+                    mine.Requested.Add(friendId);
+                return new { };
+            case "removeFriend":
+                mine.Friends.Remove(friendId);
+                theirs.Friends.Remove(me);
+                return new { };
+            case "blockUser":
+                mine.Blocked.Add(friendId);
+                mine.Friends.Remove(friendId);
+                theirs.Friends.Remove(me);
+                mine.Requested.Remove(friendId);
+                theirs.Requested.Remove(me);
+                return new { };
+            case "denyJoinRequest":
+                mine.JoinRequests.RemoveAll(r => r.sender == friendId);
+                return new { };
+            case "denyInvite":
+                mine.Invitations.Remove(friendId);
+                return new { };
+            case "friendInvite":
+            case "friendJoinRequest":
+                if (!mine.Friends.ContainsKey(friendId)) { status = 403; return "not a friend"; }
+                if (operation == "friendInvite") theirs.Invitations.Add(me);
+                else theirs.JoinRequests.Add((me, Now()));
+                return new { };
+            default:
+                status = 404;
+                return "no such operation";
+        }
+    }
+
+    /// <summary>The caller's friend state, as the game's FriendsList reads it (a friend is online while signed in on the backend).</summary>
+    private static object FriendState(string me, Social mine)
+    {
+        object Request(string from, string to) { string other = from == me ? to : from; return new { friendId = other, friendName = other, requestStatus = 0, from, to }; }
+        return new
+        {
+            id = me,
+            friends = mine.Friends.Select(f => new { friendId = f.Key, friendName = f.Key, status = GameBackend.IsSignedIn(f.Key) ? 1 : 0, allowState = 1, friendedAt = f.Value }),
+            friendRequests = new
+            {
+                pendingRequests = mine.Requested.Select(to => Request(me, to)),
+                receivedRequests = socials.Where(s => s.Value.Requested.Contains(me)).Select(s => Request(s.Key, me)),
+            },
+            joinRequests = mine.JoinRequests.Select(r => new { r.sender, timestamp = r.time.ToString() }),
+            invitations = mine.Invitations.Select(id => new { friendId = id, friendName = id }),
+            chats = new { },
+            gifts = new { },
+            nextPoll = PollSeconds,
+            chatPoll = PollSeconds,
+        };
+    }
+}
