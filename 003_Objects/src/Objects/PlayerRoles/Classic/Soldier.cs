@@ -62,7 +62,9 @@ namespace Objects.PlayerRoles.Classic
 		}
 
 		public override void OnStartGame()
-		{ }
+		{
+			base.OnStartGame();
+		}
 
 		public override void OnStartRound()
 		{
