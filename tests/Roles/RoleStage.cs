@@ -45,6 +45,7 @@ namespace Tests.Roles
             match.AddComponent<GameTimer>();
             match.AddComponent<GlitchManager>();
             match.AddComponent<global::Managers.GameLogicManager>();
+            match.AddComponent<global::Managers.GameplayManager>();
             Keep(new GameObject("controller ui")).tag = "ControllerUIParent";
             Players.Add(Spawn(PhotonNetwork.LocalPlayer));
             for (int i = 0; i < others; i++)

@@ -30,10 +30,18 @@ public partial class EsperDuck : Duck
 	public override void Start()
 	{
 		base.Start();
+
+		// The telepathy button is its owner's.
+		if (hasAuthority)
+		{
+			telepathicButton = UIButtonFactory.CreateCooldownButton("Telepathic Button", "Telepathy", OnTelepathic);
+			telepathicButton.OnTimerReady(true);
+		}
 	}
 
 	public override void OnStartRound()
 	{
+		base.OnStartRound();
 	}
 
 	public void SwitchTelepathicButton(int index, int cooldown)
@@ -62,6 +70,18 @@ public partial class EsperDuck : Duck
 		{
 			return;
 		}
+
+		// A press in a trance ends it; else the trance starts on the player in reach (none: nothing).
+		if (hasTarget)
+		{
+			if (PlayableEntity.TryGetEntity(PlayerManager.Instance.TranceTarget, out PlayableEntity held))
+				OnTranceEnd(held);
+			return;
+		}
+
+		PlayableEntity target = playerController.PlayerGameComponent.PlayerInteraction.Target;
+		if (target != null)
+			OnTranceStart(target);
 	}
 
 	public void OnTranceStart(PlayableEntity target)
@@ -74,7 +94,6 @@ public partial class EsperDuck : Duck
 
 		procData.locationName = gameObject.scene.name;
 
-		// TryReadMind always returns false, so only the else branch below runs.
 		bool doRead = TryReadMind(target);
 		if (doRead)
 		{
@@ -181,8 +200,13 @@ public partial class EsperDuck : Duck
 		}
 	}
 
+	/// <summary>Reads the mind of another living player: the room it was in before the one it stands in.</summary>
 	bool TryReadMind(PlayableEntity target)
 	{
-		return false;
+		if (target == null || target == Owner || !target.IsAlive)
+			return false;
+
+		previousRoom = target.PreviousRoom;
+		return true;
 	}
 }
