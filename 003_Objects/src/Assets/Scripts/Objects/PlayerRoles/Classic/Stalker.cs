@@ -27,6 +27,17 @@ public partial class Stalker : Goose
 	public override void Start()
 	{
 		base.Start();
+
+		// The stalk button is its owner's: a press stalks the player in reach (none: nothing).
+		if (hasAuthority)
+		{
+			button = UIButtonFactory.CreateCooldownButton("Stalk Button", "Stalk", () =>
+			{
+				if (TryApplyToPlayer(Owner.PlayerGameComponent.PlayerInteraction.Target))
+					TryStalk();
+			});
+			button.OnTimerReady(true);
+		}
 	}
 
 	public override void Update()
@@ -111,10 +122,10 @@ public partial class Stalker : Goose
 
 			// Set UI marker on target character
 			PlayableEntity entity = null;
-			// Only ClientController entities are matched, by owner id.
+			// Only the players' controllers are matched, by owner id.
 			foreach(PlayableEntity player in PlayerManager.Instance.GetAllPlayers())//using foreach instead of a dictionary so we can filter by type
 			{
-				if (player is not ClientController)//ignore anything that's not the client controller
+				if (player is not global::Handlers.GameHandlers.PlayerHandlers.PlayerController)//ignore anything that's not the client controller
 					continue;
 
 				if(player.data.ownerId == target.ownerID)
@@ -133,7 +144,7 @@ public partial class Stalker : Goose
 			// target's is hidden.
 			foreach(PlayableEntity player in PlayerManager.Instance.GetAllPlayers())
 			{
-				if (player is not ClientController)
+				if (player is not global::Handlers.GameHandlers.PlayerHandlers.PlayerController)
 					continue;
 
 				PlayableEntity plaent = player;
@@ -205,8 +216,20 @@ public partial class Stalker : Goose
 		}
 	}
 
+	/// <summary>
+	/// Marks another living player, by its colour, as the one to stalk; false when there is none
+	/// or it has no colour.
+	/// </summary>
 	bool TryApplyToPlayer(PlayableEntity player)
 	{
-		return false;
+		if (player == null || player == Owner || !player.IsAlive)
+			return false;
+
+		string color = PeerInfo.GetPlayerColor(player);
+		if (string.IsNullOrEmpty(color))
+			return false;
+
+		PlayerManager.Instance.SetEntityByColorBeingStalked(color, true);
+		return true;
 	}
 }
