@@ -71,6 +71,7 @@ namespace Host
                 Wire(sandboxUI, "swapToEntityButton", sandboxUI.SwapToNextEntity);
                 sandbox.sandboxPlayerSettingsControllerBind = Child<CanvasGroup>(canvas, "Player Settings Bind");
             }
+            BuildModeParts(manager, canvas);
             Parts(manager);
             StartSettings.Apply(manager);
             return manager;

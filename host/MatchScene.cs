@@ -54,6 +54,7 @@ namespace Host
             GameManager gameManager = game.AddComponent<GameManager>();
             NetGameManager net = game.AddComponent<NetGameManager>();
             game.AddComponent<GameHandler>();
+            BuildRoleParts(game);
             game.AddComponent<RoomClient>();
             game.AddComponent<GameplayConfigurationManager>();
             game.AddComponent<NetworkConnectionIndicators>();

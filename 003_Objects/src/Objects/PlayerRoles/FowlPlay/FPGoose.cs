@@ -1,4 +1,6 @@
 using Handlers.GameHandlers;
+using Handlers.GameHandlers.SpecialBehaviour;
+using Managers.GameManagers;
 using Managers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers.PlayerManagers;
@@ -56,6 +58,9 @@ public class FPGoose : FowlPlayRole.FowlPlayRole
         killButton = HudHandler.Instance.CreateMurderButton(OnKillClick);
         killButton.SetCooldown(GameConstants.KillCooldown);
         killButton.OnTimerReady(true);
+
+        notesButton = UIButtonFactory.CreateButton("Notes Button", "Notes", OnNotesClick);
+        notesButton.transform.SetParent(UIHandler.Instance.BottomCenterLayout, false);
     }
 
     /// <summary>In fowl play any goose kills: the nearest other living player in reach (none: nothing), then the button cools down.</summary>
@@ -70,8 +75,13 @@ public class FPGoose : FowlPlayRole.FowlPlayRole
         OnKill(target.UserID);
     }
 
+    /// <summary>Opens the mode's notes panel, or closes it when open (no notes panel in the scene: nothing).</summary>
     private void OnNotesClick()
     {
+        FowlPlayNotesHandler notes = (Handlers.GameModeHandler.currentGameMode as FowlPlayManager)?.notesHandler;
+        if (notes == null) return;
+        if (notes.gameObject.activeSelf) notes.ClosePanel();
+        else notes.OpenPanel();
     }
 
     /// <summary>
