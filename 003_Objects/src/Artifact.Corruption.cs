@@ -17,8 +17,15 @@ public partial class Artifact
     /// <summary>Whether a crow can corrupt the artifact: the fixed ones only.</summary>
     public bool IsCrowArtifact => !IsDynamic;
 
+    /// <summary>The entity (a crow) that corrupted the artifact; null while it is clean.</summary>
+    public PlayableEntity CorruptedBy { get; private set; }
+
     /// <summary>The activator (a crow) corrupts the artifact on this client.</summary>
-    public void LocalActivate(PlayableEntity activator) => IsCorrupted = true;
+    public void LocalActivate(PlayableEntity activator)
+    {
+        IsCorrupted = true;
+        CorruptedBy = activator;
+    }
 }
 
 /// <summary>Picks the crow's artifacts out of a list.</summary>

@@ -160,7 +160,7 @@ public partial class Artifact : MonoBehaviour
 
         if ( artifactVisualObject != null )
         {
-            artifactVisualObject.SetActive( false );
+            artifactVisualObject.SetActive( _active );
         }
     }
     

@@ -32,24 +32,69 @@ public class CorruptionEvents : GameModeEvents<CorruptionManager, ECorruptionEve
 	[ReplaceLiteralsWithName]
 	public void PickupArtifact(object[] _eventData)
 	{
+		// The payload: the picker's user id, the artifact's position index, the corruption it adds. An artifact not
+		// shown (picked up already) is not picked up again.
+		if (GameManager.Instance == null || !(GameManager.Instance.GetPlayerEntity((string)_eventData[0]) is { } player))
+			return;
+		Artifact artifact = FindArtifact((int)_eventData[1]);
+		if (artifact == null || !artifact.IsVisible())
+			return;
+		artifact.Hide();
+		if (player.PlayerRole is ICorruptionRole role)
+			role.OnArtifactCollected((int)_eventData[2]);
+
+		// An artifact a crow corrupted corrupts its picker; the crow hears it corrupted someone.
+		if (!artifact.IsCorrupted)
+			return;
+		UpdatePlayerCorruption(new object[] { player.UserID, true });
+		if (artifact.CorruptedBy != null && artifact.CorruptedBy.PlayerRole is ICorruptionRole corrupter)
+			corrupter.OnCorruptSomeone(player);
 	}
 
 	[Obfuscation(Exclude = false)]
 	[ReplaceLiteralsWithName]
 	public void CreateArtifacts(object[] _eventData)
 	{
+		// The payload: the position indexes of the fixed artifacts the game plays with; those show, the others hide.
+		int[] positions = (int[])_eventData[0];
+		foreach (Artifact artifact in Object.FindObjectsOfType<Artifact>())
+		{
+			if (artifact.IsDynamic)
+				continue;
+			if (System.Array.IndexOf(positions, artifact.GetPositionIndex()) >= 0)
+				artifact.Show();
+			else
+				artifact.Hide();
+		}
 	}
 
 	[Obfuscation(Exclude = false)]
 	[ReplaceLiteralsWithName]
 	public void RespawnArtifact(object[] _eventData)
 	{
+		// The payload: the position index of the artifact that shows again.
+		FindArtifact((int)_eventData[0])?.Show();
 	}
 
 	[Obfuscation(Exclude = false)]
 	[ReplaceLiteralsWithName]
 	public void SpawnDynamicArtifact(object[] _eventData)
 	{
+		// The payload: the position index of a dynamic artifact, and where it shows.
+		Artifact artifact = FindArtifact((int)_eventData[0]);
+		if (artifact == null || !artifact.IsDynamic)
+			return;
+		artifact.transform.position = (Vector3)_eventData[1];
+		artifact.Show();
+	}
+
+	/// <summary>The scene's artifact at the position index; null when there is none.</summary>
+	private static Artifact FindArtifact(int positionIndex)
+	{
+		foreach (Artifact artifact in Object.FindObjectsOfType<Artifact>())
+			if (artifact.GetPositionIndex() == positionIndex)
+				return artifact;
+		return null;
 	}
 
 	/// <summary>
