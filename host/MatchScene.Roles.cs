@@ -9,8 +9,8 @@ namespace Host
 {
     /// <summary>
     /// What the roles' abilities read in the match's scene: the gameplay manager (the esper's sight line, the stalker's
-    /// spotlight), the theme (the cooldown buttons' colours), and the modes' own parts: Fowl Play's notes panel (FPGoose's
-    /// notes button opens it), Corruption's artifacts.
+    /// spotlight), the theme (the cooldown buttons' colours), the audio clips' handler (the panels' sounds), and the modes' own parts: Fowl Play's notes panel (FPGoose's
+    /// notes button opens it), Corruption's artifacts, the sandbox's tools (MatchScene.SandboxTools.cs).
     /// </summary>
     public static partial class MatchScene
     {
@@ -18,12 +18,15 @@ namespace Host
         {
             game.AddComponent<GameplayManager>();
             game.AddComponent<Theme>();
+            game.AddComponent<Handlers.AudioClipHandler>();
         }
 
         static void BuildModeParts(GameModeManager manager, GameObject canvas)
         {
             if (manager is FowlPlayManager fowl)
                 fowl.notesHandler = Parts(Child<FowlPlayNotesHandler>(canvas, "Fowl Play Notes"));
+            if (manager is SandboxManager sandbox)
+                BuildSandboxTools(sandbox, canvas);
             if (manager is CorruptionManager)
                 BuildArtifacts(Object.FindObjectOfType<MapRoom>(true).gameObject);
         }

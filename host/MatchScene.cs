@@ -55,6 +55,7 @@ namespace Host
             NetGameManager net = game.AddComponent<NetGameManager>();
             game.AddComponent<GameHandler>();
             BuildRoleParts(game);
+            BuildRoleParts(game);
             game.AddComponent<RoomClient>();
             game.AddComponent<GameplayConfigurationManager>();
             game.AddComponent<NetworkConnectionIndicators>();

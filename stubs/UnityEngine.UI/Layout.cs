@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine.UI layout: the layout groups, ContentSizeFitter and LayoutElement
-// are plain components keeping their settings; LayoutUtility reads the preferred sizes the
-// components on a rectangle report.
+// are plain components keeping their settings, but for the grid, which lays its children out in its
+// cells; LayoutUtility reads the preferred sizes the components on a rectangle report.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -40,6 +40,37 @@ namespace UnityEngine.UI
         [SerializeField] private int m_ConstraintCount = 2;
         // The number of columns when they are fixed, else none.
         public int fixedColumnCount => m_Constraint == Constraint.FixedColumnCount ? m_ConstraintCount : 0;
+
+        public override void CalculateLayoutInputHorizontal() => Arrange();
+
+        // Laid out as the frame ends (the layout pass), so children added this frame take their cells.
+        private void LateUpdate() => Arrange();
+
+        // The active children, in order, fill cells of cellSize row by row from the upper left corner (inside the
+        // padding, spacing between cells): as many columns as fit the width, or as the constraint fixes.
+        private void Arrange()
+        {
+            var rect = transform as RectTransform;
+            if (rect == null) return;
+            var children = new System.Collections.Generic.List<RectTransform>();
+            foreach (Transform child in rect)
+                if (child is RectTransform r && child.gameObject.activeSelf && !(child.GetComponent<LayoutElement>() is LayoutElement e && e.ignoreLayout))
+                    children.Add(r);
+            if (children.Count == 0) return;
+            int columns = m_Constraint == Constraint.FixedColumnCount ? m_ConstraintCount
+                : m_Constraint == Constraint.FixedRowCount ? Mathf.CeilToInt(children.Count / (float)Mathf.Max(1, m_ConstraintCount))
+                : Mathf.FloorToInt((rect.rect.width - padding.horizontal + spacing.x + 0.001f) / (cellSize.x + spacing.x));
+            columns = Mathf.Max(1, columns);
+            Rect area = rect.rect;
+            for (int i = 0; i < children.Count; i++)
+            {
+                RectTransform child = children[i];
+                child.sizeDelta = cellSize;
+                float x = area.xMin + padding.left + (i % columns) * (cellSize.x + spacing.x) + cellSize.x * child.pivot.x;
+                float y = area.yMax - padding.top - (i / columns) * (cellSize.y + spacing.y) - cellSize.y * (1f - child.pivot.y);
+                child.localPosition = new Vector3(x, y, child.localPosition.z);
+            }
+        }
     }
 
     public class ContentSizeFitter : UIBehaviour { }

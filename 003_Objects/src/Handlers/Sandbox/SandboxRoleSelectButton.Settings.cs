@@ -75,8 +75,9 @@ namespace Handlers.Sandbox
                 selectedOutline.enabled = picked;
             if (checkmark != null)
                 checkmark.SetActive(RoleButtonState == ESandboxRoleSelectButtonState.PickedEnabled);
+            // A role with no class here is shown locked, as an unavailable one: it can't be given.
             if (x != null)
-                x.SetActive(RoleButtonState == ESandboxRoleSelectButtonState.Excluded);
+                x.SetActive(RoleButtonState == ESandboxRoleSelectButtonState.Excluded || roleType.GetRoleClass() == null);
             if (canvasGroup != null)
                 canvasGroup.alpha = RoleButtonState == ESandboxRoleSelectButtonState.Normal || RoleButtonState == ESandboxRoleSelectButtonState.PickedEnabled ? 1f : 0.5f;
         }

@@ -369,13 +369,12 @@ namespace Handlers.Sandbox
         }
 
         /// <summary>
-        /// Handles right-stick paging and selection on a gamepad. This body reads Gamepad.current
-        /// directly whenever the nav helper is set.
+        /// Handles right-stick paging and selection on a gamepad, while one is connected.
         /// </summary>
         protected void Update()
         {
             // Controller support (eh, just ps controller or xbox or whatever controllers are compatible on android/ios/steam deck)
-            if (gamepadNavHelper)
+            if (gamepadNavHelper && Gamepad.current != null)
             {
                 float Pressure = Gamepad.current.rightStick.value.y;
                 if (gamepadNavHelper.joystickController)

@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using GooseGoosePlugin.Engine.AI;
+using Handlers.GameHandlers.PlayerHandlers;
+using Handlers.Sandbox;
+using Managers.GameManagers;
+using Photon.Pun;
+using Utilities;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using static Host.SceneBuilder;
+
+namespace Host
+{
+    /// <summary>
+    /// The sandbox's tools, as its scene holds them: the HUD's settings and dummy buttons on the screen, the dummy goose
+    /// (the AI manager with its prefab) and the PonySpawn waypoint path whose points are the map's nav points, the
+    /// sandbox's settings handler, and the settings panel's window (closed until opened) with its roles tab and a page a
+    /// category, the role page's grid of role buttons (made from its role button prefab) and its select button.
+    /// </summary>
+    public static partial class MatchScene
+    {
+        static void BuildSandboxTools(SandboxManager sandbox, GameObject canvas)
+        {
+            GameObject root = sandbox.gameObject;
+            root.AddComponent<SandboxSandboxSettingsHandler>();
+            var sandboxUI = canvas.GetComponent<GameModeUI_Sandbox>();
+            Place((Button)GetField(sandboxUI, "spawnDummyButton"), StartSettings.SpawnDummyButton);
+            Button(canvas, "Sandbox Settings", StartSettings.SandboxSettingsButton).onClick.AddListener(sandboxUI.OpenSandboxSettingHandler);
+            DummyGoose(root);
+            AIWaypointPath ponySpawn = Child<AIWaypointPath>(root, "Pony Spawn");
+            ponySpawn.Type = AIWaypointType.PonySpawn;
+            for (int i = 0; i < StartSettings.PonySpawnPoints.Length; i++)
+            {
+                GameObject point = Child(ponySpawn.gameObject, "Nav Point " + i);
+                point.tag = "NavPoint";
+                point.transform.position = StartSettings.PonySpawnPoints[i];
+            }
+            SettingsWindow(canvas.GetComponentInChildren<SandboxSettingHandler>(true));
+        }
+
+        /// <summary>The AI manager spawning the dummy geese from their prefab (kept under an inactive holder, as an asset).</summary>
+        static void DummyGoose(GameObject root)
+        {
+            var assets = Child(root, "Prefabs");
+            assets.SetActive(false);
+            GameObject prefab = Child(assets, "Dummy Goose");
+            var dummy = prefab.AddComponent<AIControllerDummy>();
+            Set(dummy, "type", EAIEntityType.DUMMY);
+            Set(dummy, "photonView", prefab.AddComponent<PhotonView>());
+            Set(dummy, "playerSpriteComponentsTable", new SerializableDictionary<PlayableEntity.PlayerSpriteComponents, SpriteRenderer>
+                { { PlayableEntity.PlayerSpriteComponents.Body, prefab.AddComponent<SpriteRenderer>() } });
+            var nameTag = prefab.AddComponent<Handlers.GameHandlers.PlayerNameTextRefs>();
+            Set(nameTag, "nameText", prefab.AddComponent<TextMeshProUGUI>());
+            Set(dummy, "playerName", nameTag);
+            Set(dummy, "transformView", Child<BetterPhotonTransformView>(prefab, "Transform View"));
+            SpawnedPlayerHandler spawned = Child<SpawnedPlayerHandler>(prefab, "Spawned");
+            spawned.PlayableEntity = dummy;
+            Set(dummy, "spawnedPlayerHandler", spawned);
+            object animator = new PlayableEntity.PlayerAnimator();
+            Set(animator, "animator", Child<Animator>(prefab, "Animator"));
+            Set(dummy, "playerAnimator", animator);
+            Rigidbody2D body = prefab.AddComponent<Rigidbody2D>();
+            body.isKinematic = true;
+            Set(dummy, "rigidBody", body);
+            dummy.playerCollider = prefab.AddComponent<CapsuleCollider2D>();
+            prefab.AddComponent<UIMasterController>();
+            Parts(dummy);
+            // The name tags' prefab the entities' UI is set up from.
+            Child<EntityReferenceDatabaseManager>(root, "Entity References").Database.playerNamePrefab =
+                Child<Handlers.GameHandlers.PlayerNameTextRefs>(assets, "Player Name").gameObject;
+            var config = ScriptableObject.CreateInstance<AIEntityManagerConfiguration>();
+            config.AIControllers = new[] { new AIEntityManagerConfiguration.AIControllerConfig { Name = "dummy", AIType = EAIEntityType.DUMMY, IsDynamic = true, Prefabs = new AIController[] { dummy } } };
+            AIEntityManager manager = Child<AIEntityManager>(root, "AI Entities");
+            Set(manager, "parentAI", manager.transform);
+            Set(manager, "config", config);
+            Set(manager, "data", ScriptableObject.CreateInstance<AIEntityManagerMapData>());
+        }
+
+        /// <summary>
+        /// The panel's window (its settings container, closed until the panel opens) holds a page a category; the role
+        /// page holds the role grid and the select button. The role buttons are made from the role button prefab.
+        /// </summary>
+        static void SettingsWindow(SandboxSettingHandler panel)
+        {
+            // Its gamepad's navigation helper (read while a gamepad is connected), and the search field's placeholder (its first child).
+            Set(panel, "gamepadNavHelper", Parts(Child<GamepadNavHelper>(panel.gameObject, "gamepadNavHelper")));
+            Child(((TMP_InputField)GetField(panel, "searchInputField")).gameObject, "Placeholder").AddComponent<RectTransform>();
+            // Its scroll views' viewports (masked) and contents: the map's, the role select's, the gamepad's.
+            foreach (ScrollRect scroll in new[] { panel.mapScrollRect, (ScrollRect)GetField(panel, "roleSelectScroll"),
+                ((GamepadNavHelper)GetField(panel, "gamepadNavHelper")).scrollRect })
+            {
+                var viewport = new GameObject("Viewport", typeof(RectTransform), typeof(RectMask2D), typeof(Mask));
+                viewport.transform.SetParent(scroll.transform, false);
+                scroll.viewport = (RectTransform)viewport.transform;
+                scroll.content = (RectTransform)Child(viewport, "Content").AddComponent<RectTransform>().transform;
+            }
+            var window = (GameObject)GetField(panel, "settingsContainer");
+            window.SetActive(false);
+            Place(window.AddComponent<Image>(), StartSettings.SandboxSettingsWindow);
+            var categories = new List<SandboxSettingHandler.SandboxCategoryHandler>();
+            foreach (SandboxSettingHandler.ESandboxCategory id in Enum.GetValues(typeof(SandboxSettingHandler.ESandboxCategory)))
+                if (id != SandboxSettingHandler.ESandboxCategory.None)
+                    categories.Add(new SandboxSettingHandler.SandboxCategoryHandler { id = id, container = Child(window, id + " Page") });
+            Set(panel, "categoryHandlers", categories);
+            GameObject rolePage = categories.Find(category => category.id == SandboxSettingHandler.ESandboxCategory.Roles).container;
+
+            var grid = (GridLayoutGroup)GetField(panel, "roleContainer");
+            grid.transform.SetParent(rolePage.transform, false);
+            Place(grid, StartSettings.RoleGrid);
+            grid.cellSize = StartSettings.RoleCell;
+            grid.spacing = StartSettings.RoleSpacing;
+            // The window's tab of the roles (the second of its general buttons), beside its pages.
+            var roleTab = ((ModularUIButtonHandler[])GetField(panel, "generalButtons"))[1];
+            roleTab.transform.SetParent(window.transform, false);
+            Place(roleTab.button, StartSettings.RoleTabButton);
+            var select = (ModularUIButtonHandler)GetField(panel, "selectRoleButton");
+            select.transform.SetParent(rolePage.transform, false);
+            Place(select.button, StartSettings.SelectRoleButton);
+
+            // The role buttons the panel's parts were given stand for its prefab and its runtime pick: a real prefab
+            // takes the one's place, and nothing is picked until a role is clicked.
+            foreach (string field in new[] { "roleSelectButtonPrefab", "roleSelected" })
+            {
+                UnityEngine.Object.DestroyImmediate(((Component)GetField(panel, field)).gameObject);
+                Set(panel, field, null);
+            }
+            var assets = Child(panel.gameObject, "Prefabs");
+            assets.SetActive(false);
+            var prefab = new GameObject("Role Button", typeof(RectTransform));
+            prefab.transform.SetParent(assets.transform, false);
+            prefab.AddComponent<Image>();
+            Set(prefab.AddComponent<SandboxRoleSelectButton>(), "button", prefab.AddComponent<Button>());
+            Set(panel, "roleSelectButtonPrefab", Parts(prefab.GetComponent<SandboxRoleSelectButton>()));
+        }
+
+        /// <summary>The graphic (or the button, given an image to take the clicks) lies on the screen at the rectangle's centre with its size.</summary>
+        static void Place(Component part, Rect place)
+        {
+            if (part.GetComponent<Graphic>() == null) part.gameObject.AddComponent<Image>();
+            var rect = (RectTransform)part.transform;
+            rect.sizeDelta = place.size;
+            rect.position = new Vector3(place.x, place.y, 0f);
+        }
+
+        static object GetField(object component, string field) =>
+            component.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(component);
+    }
+}
