@@ -55,7 +55,6 @@ namespace Host
             NetGameManager net = game.AddComponent<NetGameManager>();
             game.AddComponent<GameHandler>();
             BuildRoleParts(game);
-            BuildRoleParts(game);
             game.AddComponent<RoomClient>();
             game.AddComponent<GameplayConfigurationManager>();
             game.AddComponent<NetworkConnectionIndicators>();
