@@ -57,6 +57,7 @@ namespace Host
         {
             var tabs = (ClientSettings.ClientSettingsTab[])typeof(ClientSettings).GetField("tabs", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(settings);
             int index = System.Array.FindIndex(tabs, tab => tab.tab == ClientSettings.EClientSettingsTabs.BugReport);
+            tabs[index].tabContent.transform.SetAsLastSibling(); // the shown page lies over the panel's other parts
             ScrollRect view = UI<ScrollRect>(tabs[index].tabContent, "Bug Report");
             tabs[index].scrollRect = new[] { view };
             foreach (var (field, name) in new[] { ("categoryDropdown", "Category"), ("subCategoryDropdown", "Sub Category") })
@@ -76,7 +77,9 @@ namespace Host
             MainUIButtonHandler sendButton = send.gameObject.AddComponent<MainUIButtonHandler>();
             sendButton.button = send;
             Set(settings, "sendButton", MatchScene.Parts(sendButton));
-            Set(settings, "supportText", UI<TextMeshProUGUI>(view.gameObject, "Support Text"));
+            TextMeshProUGUI support = UI<TextMeshProUGUI>(view.gameObject, "Support Text");
+            support.raycastTarget = false; // the answer's text takes no clicks
+            Set(settings, "supportText", support);
             Image reported = UI<Image>(view.gameObject, "Reported Player");
             Set(reported.gameObject.AddComponent<NameChanger>(), "label", UI<TextMeshProUGUI>(reported.gameObject, "Name"));
             reported.gameObject.SetActive(false);

@@ -7,7 +7,7 @@ namespace Host
 {
     /// <summary>
     /// The client settings' serialized values: each tab's controls (the panel's field) with the handler its change
-    /// calls, in the order they lie on the tab; the places of the tab buttons and of the tab's grid; the volumes'
+    /// calls, in the order they lie on the tab (the bug report tab is built whole by FirstScene.Social.cs); the places of the tab buttons and of the tab's grid; the volumes'
     /// defaults.
     /// </summary>
     public static partial class StartSettings
@@ -36,7 +36,6 @@ namespace Host
             },
             [Tab.Players] = new[] { ("pardonKickedPlayersButton", "PardonPlayersClicked") },
             [Tab.Account] = new[] { ("emailIF", ""), ("passwordIF", "") },
-            [Tab.BugReport] = new[] { ("description", "CheckValidBugReport"), ("sendButton", "SubmitBugReport") },
             [Tab.Leave] = new[] { ("mainMenuButton", "ReturnToMain"), ("quitButton", "CloseApplication") },
         };
 
