@@ -35,6 +35,7 @@ namespace Host
             GlobalPanelsHandler panels = Object.FindObjectsOfType<GlobalPanelsHandler>(true).FirstOrDefault();
             ClientSettings settings = ClientSettingsPanel(canvas);
             PlayerCustomizationPanelHandler customization = CustomizationPanel(canvas);
+            LayOutCustomization(customization);
             if (panels != null)
             {
                 panels.ClientSettingsPanel = settings;
@@ -48,6 +49,7 @@ namespace Host
             shop.gameObject.SetActive(false);
             Set(store, "gooseShop", shop);
             customization.shopPanel = shop;
+            BuildShop(shop, customization);
         }
 
         /// <summary>The client settings: one tab (its button and content) a settings tab, Sound shown first.</summary>

@@ -133,7 +133,8 @@ namespace Host
             PlayerController player = go.AddComponent<PlayerController>();
             Set(player, "photonView", go.AddComponent<PhotonView>());
             Set(player, "playerSpriteComponentsTable", new SerializableDictionary<PlayableEntity.PlayerSpriteComponents, SpriteRenderer>
-                { { PlayableEntity.PlayerSpriteComponents.Body, go.AddComponent<SpriteRenderer>() } });
+                { { PlayableEntity.PlayerSpriteComponents.Body, go.AddComponent<SpriteRenderer>() }, { PlayableEntity.PlayerSpriteComponents.Hat, Child<SpriteRenderer>(go, "Hat") },
+                  { PlayableEntity.PlayerSpriteComponents.Blink, Child<SpriteRenderer>(go, "Blink") }, { PlayableEntity.PlayerSpriteComponents.Eyes, Child<SpriteRenderer>(go, "Eyes") } });
             PlayerNameTextRefs nameTag = go.AddComponent<PlayerNameTextRefs>();
             Set(nameTag, "nameText", go.AddComponent<TextMeshProUGUI>());
             Set(player, "playerName", nameTag);

@@ -36,6 +36,7 @@ namespace Host
         public static LoadingSceneHandler Start()
         {
             Handlers.VerificationHandler.I.backendUrl = GameBackend.Start(StartSettings.Version);
+            GameBackend.LoadCatalog(System.IO.Path.Combine(System.AppContext.BaseDirectory, StartSettings.BackendCatalog));
             // Each map's game scene is built by the one builder, for the map the room is on.
             for (EMap map = 0; map < EMap.COUNT; map++) SceneBuilder.Hook(Extensions.MapToScene(map), MatchScene.Build);
             ResourcePrefabs.Add();

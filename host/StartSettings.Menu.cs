@@ -52,7 +52,7 @@ namespace Host
 
         /// <summary>The map the Explore button explores, the customization tab its button opens, the community link.</summary>
         public const EMap ExploreMap = EMap.GooseChapel;
-        public const string CustomizationSubTab = "hats";
+        public const string CustomizationSubTab = "Hats";
         public const string DiscordUrl = "https://discord.com/";
 
         /// <summary>The rooms list: the lobby's rows of the player's region (none preferred), its sort arrows blank.</summary>

@@ -119,7 +119,7 @@ namespace Host
         /// </summary>
         public static readonly (string id, string[] subTabs)[] CustomizationTabs =
         {
-            ("customize", new[] { "hats", "clothes" }),
+            ("customize", new[] { "Hats", "Clothes" }),
             ("shop", new[] { "gacha" }),
         };
 

@@ -1,26 +1,21 @@
-// Stand-in for the game's backend server, its shop: the catalog of offers it sells for the game's currencies, and
-// the Cloud Function BuyOffer, which debits the buyer's wallet, grants the offer's unlockable and answers the new
-// balances, the catalog and what the player has unlocked; it refuses an offer the wallet can't pay. A call with no
-// Firebase user acts for the player signed in on this machine.
+// Stand-in for the game's backend server, its shop: the catalog it is given (a data file: the offers in the client's
+// offer form and the unlockables by kind), the Cloud Functions GetOffers (the offers, the caller's balances and what
+// it has unlocked) and BuyOffer (debits the buyer's wallet, grants the offer's unlockable and answers the same; an
+// offer the wallet can't pay, or one sold for real money, is refused), and the unlockables each account owns by kind.
+// A call with no Firebase user acts for the player signed in on this machine (the device's sign-in gives the
+// Functions no caller).
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
 public static partial class GameBackend
 {
-    /// <summary>An offer of the catalog: its id, the currency and cost it is sold for, and the unlockable it grants.</summary>
-    public sealed class Offer
-    {
-        public string Id, Currency, Unlockable;
-        public int Cost;
-    }
+    /// <summary>The offers the server sells, as the client reads them (id, currency1 {currencyType, value}, unlockableId1, priceInfo...).</summary>
+    private static List<JObject> offers = new();
 
-    /// <summary>The offers the server sells for the game's currencies.</summary>
-    public static readonly List<Offer> Catalog = new()
-    {
-        new Offer { Id = "crown-hat", Currency = "PAX", Cost = 100, Unlockable = "CrownHat" },
-        new Offer { Id = "viking-helm", Currency = "PAX", Cost = 250, Unlockable = "VikingHelm" },
-    };
+    /// <summary>The unlockables the server knows, by kind ("Hats", "Clothes").</summary>
+    private static Dictionary<string, List<string>> kinds = new();
 
     /// <summary>The unlockables each account bought in the shop.</summary>
     private static readonly Dictionary<Account, List<string>> unlocked = new();
@@ -28,10 +23,30 @@ public static partial class GameBackend
     /// <summary>The account signed in last on this machine (the one the device's sign-in made or found).</summary>
     private static Account lastSignedIn;
 
+    /// <summary>Reads the catalog file: {"offers": [...], "unlockables": {"kind": [ids]}}.</summary>
+    public static void LoadCatalog(string path)
+    {
+        JObject catalog = JObject.Parse(File.ReadAllText(path));
+        lock (gate)
+        {
+            offers = catalog["offers"].Children<JObject>().ToList();
+            kinds = catalog["unlockables"].ToObject<Dictionary<string, List<string>>>();
+        }
+    }
+
     /// <summary>The unlockables the account bought in the shop.</summary>
     public static IReadOnlyList<string> Unlocked(Account account)
     {
         lock (gate) return unlocked.TryGetValue(account, out List<string> list) ? list.ToList() : new List<string>();
+    }
+
+    /// <summary>The account's unlockables of the kind, as the unlockables route lists them.</summary>
+    private static List<object> Owned(Account account, string kind) =>
+        Unlocked(account).Where(id => kinds.TryGetValue(kind, out List<string> ids) && ids.Contains(id)).Select(id => (object)new { metadataId = id, unlocked = true }).ToList();
+
+    private static object GetOffers(string callerId)
+    {
+        lock (gate) return ShopAnswer(callerId != null ? SignIn(callerId, true, out _) : lastSignedIn, true, "Success");
     }
 
     private static object BuyOffer(string callerId, object data)
@@ -39,22 +54,28 @@ public static partial class GameBackend
         lock (gate)
         {
             Account account = callerId != null ? SignIn(callerId, true, out _) : lastSignedIn;
-            Offer offer = Catalog.Find(o => o.Id == (string)JObject.FromObject(data)["offerId"]);
-            bool paid = account != null && offer != null && account.Wallets.TryGetValue(offer.Currency, out long balance) && balance >= offer.Cost;
+            JObject offer = offers.Find(o => (string)o["id"] == (string)JObject.FromObject(data)["offerId"]);
+            string currency = (string)offer?["currency1"]?["currencyType"];
+            int cost = (int?)offer?["currency1"]?["value"] ?? 0;
+            bool paid = account != null && currency != null && account.Wallets.TryGetValue(currency, out long balance) && balance >= cost;
             if (paid)
             {
-                account.Wallets[offer.Currency] -= offer.Cost;
+                account.Wallets[currency] -= cost;
                 if (!unlocked.TryGetValue(account, out List<string> list)) unlocked[account] = list = new List<string>();
-                list.Add(offer.Unlockable);
+                list.Add((string)offer["unlockableId1"]);
             }
-            return new
-            {
-                isSuccess = paid,
-                statusText = paid ? "Success" : account == null ? "not signed in" : offer == null ? "no such offer" : "not enough " + offer.Currency,
-                Currency = account?.Wallets.ToDictionary(pair => pair.Key, pair => (int)pair.Value),
-                CurrentOffers = Catalog.Select(o => new { id = o.Id, currency1 = new { currencyType = o.Currency, value = o.Cost }, unlockableId1 = o.Unlockable }),
-                UnlockedCosmetics = account != null && unlocked.TryGetValue(account, out List<string> owned) ? owned.ToArray() : new string[0],
-            };
+            return ShopAnswer(account, paid, paid ? "Success" : account == null ? "not signed in" : offer == null ? "no such offer"
+                : currency == null ? "sold in the store" : "not enough " + currency);
         }
     }
+
+    /// <summary>The shop's answer: how it went, the account's balances, the offers and what the account has unlocked.</summary>
+    private static object ShopAnswer(Account account, bool success, string status) => new
+    {
+        isSuccess = success && account != null,
+        statusText = account == null ? "not signed in" : status,
+        Currency = account?.Wallets.ToDictionary(pair => pair.Key, pair => (int)pair.Value),
+        CurrentOffers = offers,
+        UnlockedCosmetics = account != null && unlocked.TryGetValue(account, out List<string> owned) ? owned.ToArray() : new string[0],
+    };
 }

@@ -100,6 +100,9 @@ public static partial class GameBackend
             case "BuyOffer":
                 result = BuyOffer(callerId, data);
                 return true;
+            case "GetOffers":
+                result = GetOffers(callerId);
+                return true;
             case "DeleteAccount":
                 // The caller's own account only: its records here go, with its sessions (the Auth stand-in drops its sign-in).
                 if (callerId != null) lock (gate)
@@ -176,7 +179,7 @@ public static partial class GameBackend
             case "unlockables":
                 return new
                 {
-                    unlockables = new { Stingers = account.Stingers.ConvertAll(id => new { metadataId = id, unlocked = true }) },
+                    unlockables = new { Stingers = account.Stingers.ConvertAll(id => new { metadataId = id, unlocked = true }), Hats = Owned(account, "Hats"), Clothes = Owned(account, "Clothes") },
                     data = new { Stinger = new { index = account.EquippedStinger } }
                 };
             case "users":

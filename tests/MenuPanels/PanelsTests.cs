@@ -36,8 +36,8 @@ namespace Tests.MenuPanels
                 var panel = GlobalPanelsHandler.Instance.CustomizationPanel;
                 Click(StartSettings.MenuButtons["Customize"]);
                 Assert.True(panel.gameObject.activeSelf);
-                Assert.True(panel.tabs["customize"].IsSubTabActive("hats", ""));
-                Assert.False(panel.tabs["customize"].GetSubTab("clothes").IsActive());
+                Assert.True(panel.tabs["customize"].IsSubTabActive("Hats", ""));
+                Assert.False(panel.tabs["customize"].GetSubTab("Clothes").IsActive());
 
                 Click(StartSettings.PanelButtons["shop"]);
                 Assert.True(panel.tabs["shop"].IsActive());

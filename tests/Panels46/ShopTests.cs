@@ -9,13 +9,14 @@ using Xunit;
 
 namespace Tests.Panels46
 {
-    /// <summary>The shop's purchases through its pack (issue 46): the game's currency on the backend.</summary>
+    /// <summary>The shop's purchase through its pack (issue 46): the backend refuses what the wallet can't pay.</summary>
     public class ShopTests
     {
         /// <summary>The backend's account of this machine's player (the start's device sign-in makes it), and the stats' balances read from it.</summary>
         static GameBackend.Account Account()
         {
             global::Handlers.VerificationHandler.I.backendUrl = GameBackend.Start("1.0.0");
+            GameBackend.LoadCatalog(System.IO.Path.Combine(System.AppContext.BaseDirectory, Host.StartSettings.BackendCatalog));
             Assert.True(global::Handlers.VerificationHandler.I.SignIn(global::Objects.ELoginMethodOptions.PC).Result);
             return GameBackend.SignIn(SystemInfo.deviceUniqueIdentifier, false, out _);
         }
@@ -35,38 +36,13 @@ namespace Tests.Panels46
         }
 
         [Fact]
-        public void AnOfferIsBoughtWithTheWalletsCurrencyOnTheBackendAndRefusedOnceTheWalletCantPayForIt()
-        {
-            GameBackend.Account account = Account();
-            account.Wallets["PAX"] = 150;
-            new GameObject("Stats").AddComponent<LocalPlayerStats>().UpdateCurrency(new() { ["PAX"] = 150 });
-            new GameObject("Shop Menu").AddComponent<UIShopMenu>();
-            var offer = JObject.FromObject(new { id = "crown-hat", currency1 = new { currencyType = "PAX", value = 100 } }).ToObject<PlayerOffers>();
-            ShopPackHandler pack = Pack(offer, out ShopConfirmationHandler confirmation);
-            Assert.True(pack.PurchaseButton.GetInteractableState());
-
-            pack.AttemptPurchase();
-            Assert.True(HostRun.RunUntil(() => LocalPlayerStats.Instance.GetBalance("PAX") == 50, 120));
-            Assert.Equal(50, account.Wallets["PAX"]);
-            Assert.Equal(new[] { "CrownHat" }, GameBackend.Unlocked(account));
-            Assert.Contains("CrownHat", Object.FindObjectOfType<UIShopMenu>().UnlockedCosmetics);
-            Assert.Equal("crown-hat", confirmation.LastPurchasedOffer.id);
-
-            // Bought again: 50 can't pay 100, the stats refuse it before the backend is asked.
-            pack.AttemptPurchase();
-            HostRun.RunUntil(() => false, 10);
-            Assert.Equal(50, account.Wallets["PAX"]);
-            Assert.Single(GameBackend.Unlocked(account));
-        }
-
-        [Fact]
         public void TheBackendRefusesAnOfferTheWalletCantPayAndThePackSaysSo()
         {
             GameBackend.Account account = Account();
             account.Wallets["PAX"] = 0;
             // The stats think the wallet can pay (an old balance): the backend still refuses.
             new GameObject("Stats").AddComponent<LocalPlayerStats>().UpdateCurrency(new() { ["PAX"] = 500 });
-            var offer = JObject.FromObject(new { id = "viking-helm", currency1 = new { currencyType = "PAX", value = 250 } }).ToObject<PlayerOffers>();
+            var offer = JObject.FromObject(new { id = "VikingHelm", currency1 = new { currencyType = "PAX", value = 250 } }).ToObject<PlayerOffers>();
             ShopPackHandler pack = Pack(offer, out _);
             int before = GameBackend.Unlocked(account).Count;
             pack.AttemptPurchase();

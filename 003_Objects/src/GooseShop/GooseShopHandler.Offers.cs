@@ -1,6 +1,10 @@
 using System.Collections.Generic;
+using System.Linq;
 using Assets.Scripts.Objects;
+using Assets.Scripts.Stats;
+using NetworkArcade.Request.Backend;
 using Objects;
+using Shop;
 using UnityEngine;
 
 namespace GooseShop;
@@ -94,13 +98,80 @@ public partial class GooseShopHandler
 			offer.currentIndex++;
 	}
 
-	/// <summary>The catalogue starts again, empty, and the tab shown is shown again.</summary>
-	public void InitiateCatalogs()
+	/// <summary>The sprites the packs show their offers with.</summary>
+	[SerializeField]
+	private OfferSpriteData offerSpriteData;
+
+	/// <summary>Shown the first time, the shop lists its offers.</summary>
+	private void OnEnable()
 	{
-		catalog = new Dictionary<string, Dictionary<string, ShopPackHandler>>();
+		if (!isInitialized && !fetchingData)
+			InitiateCatalogs();
+	}
+
+	/// <summary>
+	/// The catalogue starts again: the backend's offers (with the player's balances) are fetched, and each offer gets a
+	/// pack in the offers' container (the pack prefab of its number of cosmetics, when the shop has one), whose purchase
+	/// button buys it with the game's currency, or in the store for real money; then the tab shown is shown again.
+	/// </summary>
+	public async void InitiateCatalogs()
+	{
+		fetchingData = true;
+		ShowLoadingPanel(true);
+		RequestResponse<BackendResponse> response = await RequestOffers.Submit();
+		fetchingData = false;
+		ShowLoadingPanel(false);
+		if (!response.Success)
+		{
+			DialogLog(DialogBoxIDs.DIALOG_TYPE_GENERIC_ERROR, "Unable to load the shop, please try again later.");
+			return;
+		}
+		LocalPlayerStats.Instance?.UpdateCurrency(response.response.Currency);
+		foreach (Dictionary<string, ShopPackHandler> packs in catalog?.Values ?? Enumerable.Empty<Dictionary<string, ShopPackHandler>>())
+			foreach (ShopPackHandler old in packs.Values)
+				Destroy(old.gameObject);
+		var offers = new Dictionary<string, ShopPackHandler>();
+		catalog = new Dictionary<string, Dictionary<string, ShopPackHandler>> { [ShopTab.OFFERS.ToString()] = offers };
+		foreach (PlayerOffers offer in response.response.CurrentOffers ?? new PlayerOffers[0])
+		{
+			// A kind of pack with no prefab has none to look up: its offers are not listed.
+			if (!shopPackPrefabs.TryGetValue(PackPrefab(offer), out ShopPackPrefab packPrefab))
+				continue;
+			ShopPackHandler pack = Instantiate(packPrefab.prefab, offerContainer).GetComponent<ShopPackHandler>();
+			pack.SetupPack(this, confirmationHandler, offerSpriteData, offer);
+			pack.purchaseTarget = offer.GetStoreId();
+			pack.PurchaseButton.SetListener(string.IsNullOrEmpty(offer.Currency) ? () => BuyInStore(pack) : pack.AttemptPurchase);
+			offers[offer.id] = pack;
+		}
+		if (offerContainerEmptyMessage != null)
+			offerContainerEmptyMessage.SetActive(offers.Count == 0);
 		isInitialized = true;
 		ReloadCurrentTab();
 	}
+
+	/// <summary>The pack prefab of an offer: by the number of cosmetics it holds (none: a currency pack).</summary>
+	private static EShopPackPrefab PackPrefab(PlayerOffers offer) => offer.Cosmetics.Count switch
+	{
+		0 => EShopPackPrefab.ShopPackCurrency,
+		1 => EShopPackPrefab.ShopPackOne,
+		2 => EShopPackPrefab.ShopPackTwo,
+		3 => EShopPackPrefab.ShopPackThree,
+		_ => EShopPackPrefab.ShopPackFull
+	};
+
+	/// <summary>A real-money offer is bought in the store; how it went goes to the pack the purchase is of.</summary>
+	private void BuyInStore(ShopPackHandler pack)
+	{
+		iapManager.OnPurchasedItem -= OnStorePurchase;
+		iapManager.OnPurchasedItem += OnStorePurchase;
+		iapManager.OnPurchaseItemFailed -= OnStorePurchaseFailed;
+		iapManager.OnPurchaseItemFailed += OnStorePurchaseFailed;
+		iapManager.AttemptPurchase(new IAPManager.IAPPurchase(pack.purchaseTarget, pack));
+	}
+
+	private void OnStorePurchase(IAPManager.IAPPurchase purchase, IAPPurchaseBody body) => purchase.offer?.OnPurchaseSuccess();
+
+	private void OnStorePurchaseFailed(IAPManager.IAPPurchase? purchase, string reason) => purchase?.offer?.OnPurchaseFail();
 
 	/// <summary>Shows the shop's popup: an error or a success, with the text given.</summary>
 	public void DialogLog(int dialogType, string content)

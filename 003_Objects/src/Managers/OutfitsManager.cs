@@ -31,14 +31,16 @@ namespace Managers
         public static OutfitObject GetOutfit(string id) => id == null ? null : outfitList.Find(x => x.id == id);
 
         /// <summary>
-        /// Hands the preloaded asset of the id to the callback; an id with no preloaded asset
-        /// gets no call.
+        /// Hands the preloaded asset of the id to the callback; an id with no preloaded asset (its art
+        /// missing) gets a blank one, which holds no sprite.
         /// </summary>
         public static void GetAssetSpriteCallback(string id, Action<AssetBundlesHandler.Asset> callback)
         {
-            if (id != null && AssetBundlesHandler.PreloadedAssets != null &&
-                AssetBundlesHandler.PreloadedAssets.TryGetValue(id, out var asset))
-                callback?.Invoke(asset);
+            if (id == null)
+                return;
+            AssetBundlesHandler.Asset asset = default;
+            AssetBundlesHandler.PreloadedAssets?.TryGetValue(id, out asset);
+            callback?.Invoke(asset);
         }
 
         public static BaseUnlockablePrefabHandler.UnlockableType GetLinkedUnlockable(string id)

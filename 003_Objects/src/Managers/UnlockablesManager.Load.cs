@@ -22,6 +22,12 @@ namespace Managers
         private IEnumerator Start()
         {
             yield return new WaitUntil(() => VerificationHandler.I.isSignedIn);
+            yield return LoadUnlockables();
+        }
+
+        /// <summary>Loads the player's unlockables from the backend (what they own and have equipped).</summary>
+        public IEnumerator LoadUnlockables()
+        {
             Task<RequestResponse<PlayerUnlockables>> load = ApiManager.Singleton.SendApiRequest<PlayerUnlockables>("unlockables", nameof(Method.GET));
             yield return new WaitUntil(() => load.IsCompleted);
             if (!load.Result.Success)

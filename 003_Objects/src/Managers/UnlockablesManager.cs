@@ -16,10 +16,13 @@ namespace Managers
             public bool unlocked;
         }
 
+        /// <summary>What the player owns, by kind (the kinds named as BaseUnlockablePrefabHandler.UnlockableType's).</summary>
         [Serializable]
         public class OwnedUnlockables
         {
             public List<OwnedUnlockable> Stingers = new();
+            public List<OwnedUnlockable> Hats = new();
+            public List<OwnedUnlockable> Clothes = new();
         }
 
         [Serializable]

@@ -910,7 +910,7 @@ namespace Shop
             public CheckoutData(string _platform, string _uid, string _email, string _steamId, Assets.Scripts.Objects.PlayerOffers _offer)
             {
                 platform = _platform;
-                cart = new CheckoutCart[1] { new CheckoutCart(_platform, _uid, _steamId, _offer.offerId.ToString(), _offer.name, int.Parse(_offer.price.Replace(".", ""))) };
+                cart = new CheckoutCart[1] { new CheckoutCart(_platform, _uid, _steamId, _offer.offerId.ToString(), _offer.name, int.Parse(_offer.price.Replace(".", "").Replace("$", ""))) };
                 config = new CheckoutConfig(_platform, _uid, _steamId);
                 extra = new CheckoutExtra { os = _platform };
                 email = _email;

@@ -1,3 +1,4 @@
+using System.Linq;
 using Handlers.CommonHandlers.UIHandlers;
 using Handlers.LobbyHandlers;
 using Managers;
@@ -225,10 +226,11 @@ namespace Handlers.MenuSceneHandlers
 			}
 		}
 
+		/// <summary>Opens the customization panel on the tab that holds its shop.</summary>
 		public void OpenShopPanel()
 		{
-			GooseShop.GooseShopHandler shop = FindObjectOfType<GooseShop.GooseShopHandler>(true);
-			if (shop != null) shop.gameObject.SetActive(true);
+			PlayerCustomizationPanelHandler panel = GlobalPanelsHandler.Instance.CustomizationPanel;
+			panel.OpenPanel(panel.tabs.Values.FirstOrDefault(tab => panel.shopPanel.transform.IsChildOf(tab.transform))?.id);
 		}
 
 		public CanvasGroup GetCurrentScene()

@@ -5,7 +5,7 @@ namespace Assets.Scripts.Objects
 	{
 		public string name => title?.text;
 
-		/// <summary>The offer's price as written in dollars ("4.99").</summary>
+		/// <summary>The offer's price in US dollars, as shown ("$4.99").</summary>
 		public string price => priceInfo?.GetNonLocalizedPrice();
 	}
 }

@@ -163,6 +163,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
                 playerTag.SetLabel(Role.ToString());
             }
+            WearCosmetics(photonView.Owner.CustomProperties, true);
         }
         
         public override void OnStartGame()

@@ -14,12 +14,15 @@ namespace NetworkArcade.Request.Backend
 		/// Asks the backend to sell the offer at the cost (in its currency), with the loader's
 		/// progress; a failed call, or a sale the backend refused, comes back faulted.
 		/// </summary>
-		public static async Task<RequestResponse<BackendResponse>> Submit(string offerId, int cost, int progress)
+		public static Task<RequestResponse<BackendResponse>> Submit(string offerId, int cost, int progress) =>
+			Call("BuyOffer", new Dictionary<string, object> { { "offerId", offerId }, { "cost", cost }, { "progress", progress } });
+
+		/// <summary>Calls the shop's cloud function; its answer, successful only when the backend says so.</summary>
+		internal static async Task<RequestResponse<BackendResponse>> Call(string function, Dictionary<string, object> data)
 		{
 			try
 			{
-				HttpsCallableResult result = await FirebaseFunctions.DefaultInstance.GetHttpsCallable("BuyOffer")
-					.CallAsync(new Dictionary<string, object> { { "offerId", offerId }, { "cost", cost }, { "progress", progress } });
+				HttpsCallableResult result = await FirebaseFunctions.DefaultInstance.GetHttpsCallable(function).CallAsync(data);
 				BackendResponse answer = result.Data == null ? null : JToken.FromObject(result.Data).ToObject<BackendResponse>();
 				return new RequestResponse<BackendResponse>(answer != null && answer.isSuccess, answer);
 			}
@@ -32,5 +35,11 @@ namespace NetworkArcade.Request.Backend
 				};
 			}
 		}
+	}
+
+	/// <summary>The shop's offers, with the player's balances and unlocked cosmetics (the GetOffers cloud function).</summary>
+	public static class RequestOffers
+	{
+		public static Task<RequestResponse<BackendResponse>> Submit() => RequestBuyOffer.Call("GetOffers", new Dictionary<string, object>());
 	}
 }

@@ -1,0 +1,102 @@
+using System.Linq;
+using Handlers.GameHandlers.PlayerHandlers;
+using Handlers.MenuSceneHandlers;
+using Host;
+using Managers.InfoManagers;
+using Photon.Pun;
+using Shop;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using static Tests.HostRun;
+
+namespace Tests.Panels46
+{
+    /// <summary>The shop's packs and the customization panel's owned items, from the start by a player's clicks (issue 46).</summary>
+    public class CustomizationTests
+    {
+        /// <summary>The start to the menu, with the amount of the game's currency in the player's wallet; the shop shown, its packs listed.</summary>
+        static GameBackend.Account StartWithWallet(int pax)
+        {
+            StartToTheMenu();
+            GameBackend.Account account = GameBackend.SignIn(SystemInfo.deviceUniqueIdentifier, false, out _);
+            account.Wallets["PAX"] = pax;
+            Click(StartSettings.MenuButtons["Shop"]);
+            Assert.True(Await(() => Object.FindObjectsOfType<ShopPackHandler>().Length == 3));
+            return account;
+        }
+
+        /// <summary>Runs the frames in real time (the backend answers over HTTP) until the condition holds.</summary>
+        static bool Await(System.Func<bool> condition)
+        {
+            EngineLoop.RealTime = true;
+            try { return RunUntil(condition, 300); }
+            finally { EngineLoop.RealTime = false; }
+        }
+
+        /// <summary>The purchase button of the catalog's offer at the index (the packs' row).</summary>
+        static Rect Buy(int pack) => new Rect(StartSettings.FirstPack + StartSettings.PackStep * pack + StartSettings.PurchaseButton.position, Vector2.one);
+
+        [Fact]
+        public void AHatBoughtInTheShopIsListedInTheCustomizationPanelAndAClickOnItMakesThePlayerWearItInTheMatch()
+        {
+            string startScene = SceneManager.GetActiveScene().name;
+            try
+            {
+                GameBackend.Account account = StartWithWallet(150);
+                Click(Buy(0));
+                Assert.True(RunUntil(() => account.Wallets["PAX"] == 50, 300));
+                Assert.Contains("CrownHat", GameBackend.Unlocked(account));
+                Click(StartSettings.PanelButtons["Back"]);
+
+                Click(StartSettings.MenuButtons["Customize"]);
+                // The panel loads the player's unlockables again: the hat bought has a tile, which takes its place.
+                Assert.True(Await(() => Object.FindObjectsOfType<BaseUnlockablePrefabHandler>().Any(tile => tile.unlockableInfo.uniqueName == "CrownHat")));
+                EngineLoop.RunFrame();
+                Click(new Rect(StartSettings.FirstTile, Vector2.one));
+                Assert.Equal("CrownHat", UserInfoManager.I.Cosmetics.Hat);
+                Assert.Contains("CrownHat", (string)PhotonNetwork.LocalPlayer.CustomProperties["Cosmetics"]);
+                Click(StartSettings.PanelButtons["Back"]);
+
+                Click(StartSettings.MenuButtons["Explore"]);
+                Assert.True(Await(() => PlayerController.LocalPlayerController != null));
+                Assert.Equal("CrownHat", PlayerController.LocalPlayerController.Cosmetics.hat);
+                // A change made in the room (its property updated) is worn at once.
+                global::Managers.MainManager.I.ChangeHat("VikingHelm", true);
+                Assert.Equal("VikingHelm", PlayerController.LocalPlayerController.Cosmetics.hat);
+            }
+            finally { Leave(startScene); }
+        }
+
+        [Fact]
+        public void AnOfferTheWalletCantPayIsRefusedARealMoneyOneStaysUnpaidAndAClickOnThePanelReachesNothingUnderIt()
+        {
+            try
+            {
+                GameBackend.Account account = StartWithWallet(100);
+                int owned = GameBackend.Unlocked(account).Count;
+                var declined = new System.Collections.Generic.List<string>();
+                IAPManager.Instance.OnPurchaseItemFailed += (_, reason) => declined.Add(reason);
+                // The viking helm costs 250: the pack says the purchase failed, the backend is not asked.
+                Assert.Null(Object.FindObjectOfType<MessageBox>());
+                Click(Buy(1));
+                Assert.NotNull(Object.FindObjectOfType<MessageBox>());
+                // The outfit is sold for real money: the store declines it.
+                Click(Buy(2));
+                Assert.True(RunUntil(() => declined.Count == 1, 60));
+                Assert.False(IAPManager.IsBuyingProduct);
+                Assert.Equal(100, account.Wallets["PAX"]);
+                Assert.Equal(owned, GameBackend.Unlocked(account).Count);
+
+                // The menu's Create Room button lies under the panel's middle.
+                Click(new Rect(960, 540, 1, 1));
+                EngineLoop.Run(30);
+                Assert.False(PhotonNetwork.InRoom);
+            }
+            finally
+            {
+                LeaveTheRoom();
+            }
+        }
+    }
+}
