@@ -65,7 +65,12 @@ namespace Tests.Panels46
                 global::Managers.MainManager.I.ChangeHat("VikingHelm", true);
                 Assert.Equal("VikingHelm", PlayerController.LocalPlayerController.Cosmetics.hat);
             }
-            finally { Leave(startScene); }
+            finally
+            {
+                Leave(startScene);
+                // The Photon client's player outlives the test: its choice goes with it.
+                PhotonNetwork.LocalPlayer.CustomProperties.Remove("Cosmetics");
+            }
         }
 
         [Fact]
