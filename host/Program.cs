@@ -39,6 +39,7 @@ namespace Host
             // The sign-in (the backend's address and the session) lives across the scenes.
             UnityEngine.Object.DontDestroyOnLoad(Handlers.VerificationHandler.I.gameObject);
             Environment.SetEnvironmentVariable("GGD_SERVICES_URL", GameServicesBackend.Start());
+            GameBackend.LoadCatalog(System.IO.Path.Combine(System.AppContext.BaseDirectory, StartSettings.BackendCatalog));
             // Each map's game scene is built by the one builder, for the map the room is on.
             for (EMap map = 0; map < EMap.COUNT; map++) SceneBuilder.Hook(Extensions.MapToScene(map), MatchScene.Build);
             ResourcePrefabs.Add();
