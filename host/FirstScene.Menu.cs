@@ -62,6 +62,7 @@ namespace Host
 
             // The global panels: the popups every error and prompt goes through.
             GlobalPanelsHandler panels = MatchScene.Parts(Root("GlobalPanelsHandler").AddComponent<GlobalPanelsHandler>());
+            StartSettings.Apply(panels);
             GameObject popupCanvas = MatchScene.Canvas(panels.gameObject, "Popup Canvas");
             popupCanvas.GetComponent<Canvas>().sortingOrder = StartSettings.PopupSortingOrder;
             var popups = new Utilities.SerializableDictionary<GenericPopupHandler.PopupVariant, GenericPopupHandler>();

@@ -30,8 +30,9 @@ namespace Host
             input.playerInput = playerInput;
             StartSettings.Apply(input);
 
-            GameObject canvas = MatchScene.Canvas(Root("Menu Panels"), "Panels Canvas");
+            // The panels lie under the global panels, which live across the scenes (a match opens the settings too).
             GlobalPanelsHandler panels = Object.FindObjectsOfType<GlobalPanelsHandler>(true).FirstOrDefault();
+            GameObject canvas = MatchScene.Canvas(panels != null ? panels.gameObject : Root("Menu Panels"), "Panels Canvas");
             ClientSettings settings = ClientSettingsPanel(canvas);
             PlayerCustomizationPanelHandler customization = CustomizationPanel(canvas);
             if (panels != null)
