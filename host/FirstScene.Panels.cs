@@ -26,6 +26,8 @@ namespace Host
             GameObject inputObject = Root("InputManager");
             PlayerInput playerInput = inputObject.AddComponent<PlayerInput>();
             playerInput.actions = StartSettings.InputActions();
+            // The game's controls are the project-wide actions too (the user input manager and push-to-talk read them there).
+            InputSystem.actions = playerInput.actions;
             InputManager input = inputObject.AddComponent<InputManager>();
             input.playerInput = playerInput;
             StartSettings.Apply(input);

@@ -16,8 +16,8 @@ namespace Host
     /// </summary>
     public static partial class MatchScene
     {
-        /// <summary>Where the HUD's mic button lies on the screen (centre and size, in pixels).</summary>
-        public static readonly Rect MicButton = new Rect(80, 1000, 120, 120);
+        /// <summary>Where the HUD's mic button lies on the screen (centre and size, in pixels): the game panel keeps it above the task list.</summary>
+        public static readonly Rect MicButton = new Rect(80, 280, 120, 120);
 
         static void BuildVision(MapManager map, GameObject hud, PlayerSpawner spawner)
         {
@@ -43,6 +43,7 @@ namespace Host
 
             // The HUD's mic button: its trigger (with the push-to-talk fill under it) takes the click.
             MicButtonManager mic = Child<MicButtonManager>(hud, "Mic Button");
+            mic.transform.position = new Vector3(MicButton.x, MicButton.y, 0f);
             Button place = Button(mic.gameObject, "Mic", MicButton);
             GameObject trigger = place.gameObject;
             Object.DestroyImmediate(place);
@@ -60,6 +61,7 @@ namespace Host
                 Set(mic, bind, shower.AddComponent<ControllerBindShower>());
             }
             Parts(mic);
+            trigger.transform.SetAsLastSibling(); // the click's target, over the button's parts
             StartSettings.Apply(mic);
             map.micButtons = new[] { mic };
         }

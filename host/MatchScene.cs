@@ -113,6 +113,7 @@ namespace Host
             chapel?.votingPanelHandler = voting;
 
             BuildVision(manager, hud, spawner);
+            BuildHud(manager, hud);
             BuildSocialActions();
             StartSettings.Apply(gameManager, emergency);
         }

@@ -1,4 +1,5 @@
 using Handlers.CommonHandlers.UIHandlers;
+using Handlers.GameHandlers.SpecialBehaviour;
 
 namespace Host
 {
@@ -9,5 +10,8 @@ namespace Host
         {
             panels.persistent = true;
         }
+
+        /// <summary>The minimap's layer of the map: forty pixels of the map panel a world unit, the world's origin its centre.</summary>
+        public static MiniMapHandler.BaseMiniMapLayer MiniMapLayer() => new MiniMapHandler.BaseMiniMapLayer { xFactor = 40f, yFactor = 40f };
     }
 }

@@ -52,6 +52,7 @@ public abstract partial class MapManager
 			InputManager.I.SwitchInputMapping(InputManager.EInputMapping.GameControls);
 		playerSpawner.Initialize();
 		game.OnPlayerJoinEvent(playerSpawner.SpawnLocalPlayer());
+		JoinHud(game);
 		game.RunMatch();
 		game.Initialize();
 	}

@@ -60,6 +60,8 @@ namespace UnityEngine
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
             if (source == null)
             {
+                // A material's copy takes its shader, properties and keywords.
+                if (original is Material material) return new Material(material) { name = original.name + "(Clone)" };
                 var copy = (Object)New(original.GetType());
                 CopyFields(original, copy, new Dictionary<Object, Object>(), 0);
                 copy.name = original.name + "(Clone)";

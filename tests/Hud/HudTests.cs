@@ -1,35 +1,137 @@
 using Handlers.CommonHandlers.UIHandlers;
+using Handlers.GameHandlers.PlayerHandlers;
+using Handlers.GameHandlers.SpecialBehaviour;
+using Handlers.GameHandlers.TaskHandlers;
+using Host;
+using Managers;
 using Managers.GameManagers;
+using Objects;
+using Tests.Match;
+using TMPro;
 using UnityEngine;
-using UnityEngine.SceneManagement;
+using UnityEngine.InputSystem;
 using Xunit;
+using static Tests.Fields;
 using static Tests.HostRun;
 
 namespace Tests.Hud
 {
-    /// <summary>The match's HUD and keys, from the start.</summary>
+    /// <summary>The match's HUD and the game controls' keys, from the start.</summary>
     public class HudTests
     {
+        static GamePanelHandler Panel => MapManager.Instance.gamePanel.GetComponent<GamePanelHandler>();
+
         [Fact]
-        public void InAMatchEscapeOpensTheClientSettingsAsOnTheMenuAndClosesThemAgain()
+        public void InAMatchEscapeOpensTheClientSettingsAsOnTheMenuClosesThemAgainAndTheHudsCogOpensThem()
         {
-            string startScene = SceneManager.GetActiveScene().name;
-            try
-            {
-                StartToTheMenu();
-                Press("<Keyboard>/enter");
-                Assert.True(RunUntil(() => GameManager.Instance != null && GameManager.Instance.IsInLobby(), 60));
-                GameObject settings = GlobalPanelsHandler.Instance.ClientSettingsPanel.gameObject;
-                Assert.False(settings.activeSelf);
-                Press("<Keyboard>/escape");
-                Assert.True(settings.activeInHierarchy);
-                Press("<Keyboard>/escape");
-                Assert.False(settings.activeSelf);
-            }
-            finally
-            {
-                Leave(startScene);
-            }
+            using var stage = new MatchStage();
+            GameObject settings = GlobalPanelsHandler.Instance.ClientSettingsPanel.gameObject;
+            Assert.False(settings.activeSelf);
+            Press("<Keyboard>/escape");
+            Assert.True(settings.activeInHierarchy);
+            Press("<Keyboard>/escape");
+            Assert.False(settings.activeSelf);
+            Click(MatchScene.SettingsCog);
+            Assert.True(settings.activeInHierarchy);
+            Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
+        }
+
+        [Fact]
+        public void TheTaskListListsTheDealtTaskTabHidesAndShowsItTheDoneTaskIsCrossedAndTheRoleIconShowsTheRoleForTheGame()
+        {
+            using var stage = new MatchStage();
+            GamePanelHandler panel = Panel;
+            UIRoleIconHandler icon = panel.uiRoleIconHandler;
+            Assert.Equal(0, panel.TaskListGetNumberOfTasks());
+            // Tab in the lobby, with no task, only hides the empty list; Tab again shows it.
+            Press("<Keyboard>/tab");
+            Assert.False(panel.TaskListIsVisible());
+            Press("<Keyboard>/tab");
+            Assert.True(panel.TaskListIsVisible());
+
+            stage.StartTheGame();
+            EngineLoop.RunFrame();
+            Assert.Equal(RoleType.Goose, icon.RoleType);
+            Assert.Equal(stage.Local.PlayerRole.Name, ((TMP_Text)Get(icon, "roleText")).text);
+            Assert.Equal(1, panel.TaskListGetNumberOfTasks());
+            TMP_Text entry = (TMP_Text)Get(panel.TaskListGetTaskAtIndex(0).GetComponent<TaskPrefabHandler>(), "taskText");
+            Assert.Equal("Ring the bell", entry.text);
+            Assert.Equal(0, (int)(entry.fontStyle & FontStyles.Strikethrough));
+            Click(MatchScene.TasksButton);
+            Assert.False(panel.TaskListIsVisible());
+            Press("<Keyboard>/tab");
+            Assert.True(panel.TaskListIsVisible());
+
+            MatchStage.Hold("<Keyboard>/w", 60);
+            Press("<Keyboard>/e");
+            Click(MatchScene.TaskReport);
+            EngineLoop.RunFrame();
+            Assert.NotEqual(0, (int)(entry.fontStyle & FontStyles.Strikethrough));
+
+            // The geese have won: the icon shows no role; back in the lobby the last game's task leaves the list.
+            Assert.True(RunUntil(() => stage.Game.Winner == RoleType.Goose, 10));
+            Assert.Equal(RoleType.None, icon.RoleType);
+            Assert.Equal("", ((TMP_Text)Get(icon, "roleText")).text);
+            Assert.True(RunUntil(stage.Game.IsInLobby, 600));
+            EngineLoop.RunFrame();
+            Assert.Equal(0, panel.TaskListGetNumberOfTasks());
+            Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
+        }
+
+        [Fact]
+        public void OnceTheGameStartsMOpensTheMapWhoseDotStandsWhereThePlayerStandsAndMClosesIt()
+        {
+            using var stage = new MatchStage();
+            MiniMapHandler miniMap = MapManager.Instance.miniMapHandler;
+            GameObject mapPanel = miniMap.UIMapHandler.gameObject;
+            // In the lobby the map doesn't open yet.
+            Press("<Keyboard>/m");
+            Assert.False(mapPanel.activeSelf);
+
+            stage.StartTheGame();
+            Press("<Keyboard>/m");
+            Assert.True(miniMap.IsOpen);
+            Assert.True(mapPanel.activeSelf);
+            MatchStage.Hold("<Keyboard>/w", 60);
+            for (int i = 0; i < 30; i++) EngineLoop.RunFrame();
+            Vector2 dot = ((Component)Get(miniMap, "blipImage")).transform.localPosition;
+            Vector2 expected = miniMap.WorldPositionToMinimapPosition(stage.Local.transform.position);
+            Assert.True(expected.y > 100f);
+            Assert.True(Vector2.Distance(dot, expected) < 1f, $"{dot} {expected}");
+            Press("<Keyboard>/m");
+            Assert.False(mapPanel.activeSelf);
+            // A click on the minimap opens it too.
+            Click(MatchScene.MiniMapButton);
+            Assert.True(mapPanel.activeSelf);
+            Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
+        }
+
+        [Fact]
+        public void VMutesAndUnmutesTheMicCHeldTalksTAndHClickTheChatAndHelpButtonsOWithNoFriendsPanelDoesNothingAndLLeaves()
+        {
+            using var stage = new MatchStage();
+            Press("<Keyboard>/v");
+            Assert.True(VoiceChatManager.Instance.IsMuted);
+            Press("<Keyboard>/v");
+            Assert.False(VoiceChatManager.Instance.IsMuted);
+
+            InputQueue.Press("<Keyboard>/c");
+            EngineLoop.RunFrame();
+            Assert.True(stage.Game.TalkingPtt);
+            InputQueue.Release("<Keyboard>/c");
+            EngineLoop.RunFrame();
+            Assert.False(stage.Game.TalkingPtt);
+
+            int opened = GenericUIHandler.panelsOpened;
+            Press("<Keyboard>/t");
+            Press("<Keyboard>/h");
+            Assert.Equal(opened + 2, GenericUIHandler.panelsOpened);
+            Press("<Keyboard>/o");
+
+            Press("<Keyboard>/l");
+            Assert.True(RunUntil(() => GameManager.Instance == null && scr_MenuManager.I.currentMenu == 0, 60));
+            Assert.False(Photon.Pun.PhotonNetwork.InRoom);
+            Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
         }
     }
 }

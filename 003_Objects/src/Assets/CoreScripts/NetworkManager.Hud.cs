@@ -30,15 +30,21 @@ namespace Assets.CoreScripts
             public bool Usables_IsHolding(Usable_T usable) => HeldUsable == usable;
         }
 
-        /// <summary>The player's settings for the match: its number, voice powers and job (-1 none).</summary>
+        /// <summary>
+        /// The player's settings for the match: its number, voice powers and job, the role dealt to the local player
+        /// (-1 and no name before a role is dealt).
+        /// </summary>
         public class AdditionalSettingsData
         {
             public int ActorNumber = -1;
             public bool IsSuperSpeaker;
             public bool IsSuperListener;
             public bool IsSpectator;
-            public int JobID = -1;
-            public string JobName = string.Empty;
+            public int JobID => LocalRole is { } role ? (int)role.RoleType : -1;
+            public string JobName => LocalRole is { } role ? role.RoleType.ToString() : string.Empty;
+
+            private static Objects.PlayerRoles.GGDRole LocalRole =>
+                Handlers.GameHandlers.PlayerHandlers.PlayerController.LocalPlayerController is { } local && local.PlayerRole != null ? local.PlayerRole : null;
         }
 
         /// <summary>The account's data: whether it is a content creator, and its link.</summary>

@@ -35,6 +35,8 @@ namespace Handlers.PrefabAttachedHandlers
         
         private void Awake()
         {
+            // The panel shows the minimap it lies under.
+            miniMapHandlerObj ??= GetComponentInParent<MiniMapHandler>();
             // The materials are copied so that the per-frame SetFloat calls don't change the
             // shared asset used by other instances; OnDestroy frees the copies.
             map.material = Instantiate(map.material);
@@ -70,8 +72,7 @@ namespace Handlers.PrefabAttachedHandlers
             // This local shadows the map field: below, map means the material, not the Image.
             var map = this.map.material;
 
-            // Runs every frame and assumes miniMapHandlerObj has been set, which this class never
-            // does itself.
+            // Runs every frame and assumes miniMapHandlerObj has been set (Awake: the minimap it lies under).
             myLocation = miniMapHandlerObj.WorldPositionToMinimapPosition(miniMapHandlerObj.GetParentTransform().position);
 
             map.SetFloat("_Unit_Grid_X", myLocation.x);

@@ -42,12 +42,20 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 		/// </summary>
 		private Color targetColor = new Color(1, 1, 1, 0);
 
+		/// <summary>A game starts: the last game's texts and icons go, and the HUD text shows.</summary>
 		public void StartGame()
 		{
+			ResetHUDText();
+			RemoveAllSpawnedObjects();
+			HUDTextMesh.gameObject.SetActive(true);
 		}
 
+		/// <summary>The game is over: its texts and icons go, and the HUD text hides.</summary>
 		public void EndGame()
 		{
+			ResetHUDText();
+			RemoveAllSpawnedObjects();
+			HUDTextMesh.gameObject.SetActive(false);
 		}
 
 		/// <summary>

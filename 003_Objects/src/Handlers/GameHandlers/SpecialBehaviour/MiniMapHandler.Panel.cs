@@ -28,7 +28,13 @@ namespace Handlers.GameHandlers.SpecialBehaviour
         public bool IsOpen { get; private set; }
 
         /// <summary>The entity the minimap follows: the local player's.</summary>
-        private PlayableEntity playableEntity => PlayerManager.HasInstance ? PlayerManager.LocalEntity : null;
+        private PlayableEntity playableEntity => PlayableEntity.Instance;
+
+        /// <summary>The player's dot goes where the followed player stands, on the minimap.</summary>
+        private void FixedUpdate()
+        {
+            myTargetLocation = WorldPositionToMinimapPosition(GetParentTransform().position);
+        }
 
         /// <summary>A world position on the current layer of the minimap.</summary>
         public Vector2 WorldPositionToMinimapPosition(Vector2 worldPosition)

@@ -181,6 +181,8 @@ namespace Handlers.GameHandlers.SpecialBehaviour{
 
         private void Awake()
         {
+            // The map panel is the minimap's own (under it, closed at first).
+            uiMapHandler ??= GetComponentInChildren<UIMapHandler>(true);
             // The animator array matches targetImages index for index, so a marker index into
             // targetImages is also valid here; null images leave a null animator slot.
             targetImagesAnimators = new Animator[targetImages.Length];

@@ -1,0 +1,31 @@
+using Handlers.GameHandlers.SpecialBehaviour;
+using Managers.GameManagers;
+
+public abstract partial class MapManager
+{
+	/// <summary>
+	/// The HUD's parts every map drives (its handlers): the minimap is set up as the map loads and opens from the
+	/// player's input once the game starts; the game panel (gamePanel) takes the match's data (the dealt role) and the
+	/// HUD's texts start with the game; both end with it.
+	/// </summary>
+	private void JoinHud(GameManager game)
+	{
+		game.OnGameLoad += () => miniMapHandler?.Init();
+		game.OnGameStart += () =>
+		{
+			miniMapHandler?.OnGameStart();
+			GamePanel?.Initialize();
+			if (HUDTextHandler.HasInstance)
+				HUDTextHandler.Instance.StartGame();
+		};
+		game.OnGameEnd += () =>
+		{
+			GamePanel?.uiRoleIconHandler.HideRole();
+			if (HUDTextHandler.HasInstance)
+				HUDTextHandler.Instance.EndGame();
+		};
+	}
+
+	/// <summary>The game panel (the HUD's controller) on the map's game panel object, if any.</summary>
+	private GamePanelHandler GamePanel => gamePanel != null ? gamePanel.GetComponent<GamePanelHandler>() : null;
+}
