@@ -29,7 +29,7 @@ namespace Host
             CanvasGroup start = UI<CanvasGroup>(canvas, "Start Canvas");
             Set(screen, "startCanvas", start);
             Set(screen, "tutorialNotification", UI<Image>(start.gameObject, "Tutorial Badge"));
-            screen.nicknames = new[] { UI<TMP_InputField>(start.gameObject, "Nickname") };
+            screen.nicknames = new[] { NicknameField(start.gameObject) };
             screen.version = UI<TextMeshProUGUI>(start.gameObject, "Version");
 
             // The menu scene's handler, with the parts of its scene it reaches.

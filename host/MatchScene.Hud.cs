@@ -14,8 +14,8 @@ namespace Host
     /// <summary>
     /// The match's HUD (the game panel and what it holds): the settings cog, the help and chat buttons, the task list
     /// with its toggle, the role icon, the HUD text, the minimap with its map panel, and the death stinger; the map's
-    /// handlers point at them. The game's configuration and gameplay manager, which the minimap reads, lie on the
-    /// scene too, and the game controls' keys are joined to their targets (MatchScene.Keys).
+    /// handlers point at them. The game's configuration and gameplay manager, which the minimap reads, and the
+    /// level (how the name tags show the roles) lie on the scene too, and the game controls' keys are joined to their targets (MatchScene.Keys).
     /// </summary>
     public static partial class MatchScene
     {
@@ -33,6 +33,7 @@ namespace Host
             GameObject game = Root("Game Config");
             game.AddComponent<GameConfigHandler>();
             game.AddComponent<GameplayManager>();
+            game.AddComponent<Handlers.GameHandlers.PlayerHandlers.Classic>();
             hud.AddComponent<UserInputManager>();
 
             GamePanelHandler panel = Child<GamePanelHandler>(hud, "Game Panel");

@@ -136,6 +136,7 @@ namespace Host
                 { { PlayableEntity.PlayerSpriteComponents.Body, go.AddComponent<SpriteRenderer>() } });
             PlayerNameTextRefs nameTag = go.AddComponent<PlayerNameTextRefs>();
             Set(nameTag, "nameText", go.AddComponent<TextMeshProUGUI>());
+            Set(nameTag, "roleText", Child<TextMeshProUGUI>(go, "Role"));
             Set(player, "playerName", nameTag);
             PlayerTriggerCollider trigger = Child<PlayerTriggerCollider>(go, "Trigger");
             trigger.gameObject.AddComponent<BoxCollider2D>();

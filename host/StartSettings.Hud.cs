@@ -13,5 +13,8 @@ namespace Host
 
         /// <summary>The minimap's layer of the map: forty pixels of the map panel a world unit, the world's origin its centre.</summary>
         public static MiniMapHandler.BaseMiniMapLayer MiniMapLayer() => new MiniMapHandler.BaseMiniMapLayer { xFactor = 40f, yFactor = 40f };
+
+        /// <summary>The menu's nickname field (screen 0, above the Create Game button): its centre and size.</summary>
+        public static readonly UnityEngine.Rect NicknameField = new UnityEngine.Rect(960, 820, 400, 60);
     }
 }

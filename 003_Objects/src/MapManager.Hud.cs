@@ -14,6 +14,9 @@ public abstract partial class MapManager
 		game.OnGameStart += () =>
 		{
 			miniMapHandler?.OnGameStart();
+			// The name tags show the dealt roles as the level shows them (the local player's own).
+			foreach (Handlers.GameHandlers.PlayerHandlers.PlayableEntity player in game.GetPlayers())
+				player.UpdatePlayerNameRole();
 			GamePanel?.Initialize();
 			if (HUDTextHandler.HasInstance)
 				HUDTextHandler.Instance.StartGame();

@@ -133,5 +133,40 @@ namespace Tests.Hud
             Assert.False(Photon.Pun.PhotonNetwork.InRoom);
             Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
         }
+
+        [Fact]
+        public void TheNicknameTypedOnTheMenuIsTheOneThePlayersTagShowsInTheRoomWithItsRoleOnceDealt()
+        {
+            string startScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+            try
+            {
+                StartToTheMenu();
+                // The rooms list selects its Create Room button for its first minute (which ends an edit): type after.
+                Frames.Wait(61f);
+                Click(StartSettings.NicknameField);
+                foreach (char key in "honk")
+                    Press("<Keyboard>/" + key);
+                Click(new Rect(960, 300, 1, 1));
+                Assert.Equal("honk", PlayerPrefs.GetString(global::Handlers.MenuSceneHandlers.MainMenuScreenHandler.INPUT_NICKNAME_KEY));
+                Assert.Equal("honk", Photon.Pun.PhotonNetwork.NickName);
+
+                Click(new Rect(960, 540, 1, 1));
+                Assert.True(RunUntil(() => GameManager.Instance != null && GameManager.Instance.IsInLobby(), 60));
+                PlayerController local = PlayerController.LocalPlayerController;
+                Assert.Equal("honk", local.Nickname);
+                Assert.Equal("honk", local.PlayerName.NameText.text);
+                // The room's players (as the others see them) carry the name.
+                Assert.Equal("honk", Photon.Pun.PhotonNetwork.CurrentRoom.GetPlayer(Photon.Pun.PhotonNetwork.LocalPlayer.ActorNumber).NickName);
+                Click(MatchScene.StartButton);
+                Assert.True(RunUntil(GameManager.Instance.IsInGame, 300));
+                Assert.Equal(local.PlayerRole.RoleColoredName, local.PlayerName.NameRole);
+            }
+            finally
+            {
+                PlayerPrefs.DeleteKey(global::Handlers.MenuSceneHandlers.MainMenuScreenHandler.INPUT_NICKNAME_KEY);
+                Photon.Pun.PhotonNetwork.NickName = GGDManager.SavConstants.Nickname = string.Empty;
+                Leave(startScene);
+            }
+        }
     }
 }

@@ -84,12 +84,17 @@ namespace Handlers.MenuSceneHandlers
 			}
 		}
 
-		/// <summary>Shows the saved nickname in every nickname field.</summary>
+		/// <summary>
+		/// Shows the saved nickname in every nickname field; the player goes by it (its Photon nickname, which the rooms
+		/// it plays in show).
+		/// </summary>
 		public void SetNickname()
 		{
 			string saved = PlayerPrefs.GetString(INPUT_NICKNAME_KEY, string.Empty);
 			foreach (TMP_InputField nickname in nicknames)
 				nickname.SetTextWithoutNotify(saved);
+			if (!string.IsNullOrEmpty(saved))
+				Photon.Pun.PhotonNetwork.NickName = GGDManager.SavConstants.Nickname = saved;
 		}
 
 		private void FixedUpdate()
@@ -184,12 +189,13 @@ namespace Handlers.MenuSceneHandlers
 				if (nickname != inputField) nickname.SetTextWithoutNotify(inputField.text);
 		}
 
-		/// <summary>The nickname typed, once done, is saved and shown in every field.</summary>
+		/// <summary>The nickname typed, once done, is saved, shown in every field and taken (SetNickname).</summary>
 		public void UpdateAllStringsOnEndEdit(TMP_InputField inputField)
 		{
 			UpdateAllStrings(inputField);
 			PlayerPrefs.SetString(INPUT_NICKNAME_KEY, inputField.text);
 			PlayerPrefs.Save();
+			SetNickname();
 		}
 
 		public void CloseApplication()

@@ -137,6 +137,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
             // The entity goes by its owner's user id. Dictionary.Add throws if this user id is
             // already registered, so Despawn must run before a respawn.
             id = photonView.Owner.UserId;
+            Nickname = photonView.Owner.NickName;
             PlayerControllers.Add(Data.UserId, this);
             PlayableEntities.Add(UserID, this);
             EntityReferences[UserID] = new EntityReference(this);

@@ -1,0 +1,22 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static partial class FirstScene
+    {
+        /// <summary>The menu's nickname field, at its place on screen 0: a click focuses it, the keys typed name the player.</summary>
+        static TMP_InputField NicknameField(GameObject parent)
+        {
+            Rect place = StartSettings.NicknameField;
+            RectTransform rect = UI<RectTransform>(parent, "Nickname");
+            rect.sizeDelta = place.size;
+            rect.position = new Vector3(place.x, place.y, 0f);
+            rect.gameObject.AddComponent<Image>();
+            TMP_InputField field = rect.gameObject.AddComponent<TMP_InputField>();
+            field.textComponent = UI<TextMeshProUGUI>(rect.gameObject, "Text");
+            return field;
+        }
+    }
+}
