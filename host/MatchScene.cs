@@ -78,12 +78,13 @@ namespace Host
             BuildGameMode(gameManager, MainManager.I.roomManager.GetCurrentGameMode());
 
             GameObject hud = Canvas(Root("HUD"), "HUD Canvas");
-            Button start = Button(hud, "Start", StartButton);
-            start.onClick.AddListener(manager.StartGame);
+            // A room to hang out in (the lounge's) plays no game: its HUD has no Start.
+            Button start = MainManager.I.roomManager.GetCurrentGameMode() == EGameMode.HangingOut ? null : Button(hud, "Start", StartButton);
+            start?.onClick.AddListener(manager.StartGame);
             Leave(hud, manager);
             TaskParts(task, map, hud);
             PlayerButtons(hud);
-            EventSystem(Root("EventSystem"), start.gameObject);
+            EventSystem(Root("EventSystem"), start?.gameObject);
 
             EmergencyPanelHandler emergency = Child<EmergencyPanelHandler>(hud, "Emergency Panel");
             Set(emergency, "uiAnimator", emergency.gameObject.AddComponent<Animator>());

@@ -168,5 +168,31 @@ namespace Tests.Hud
                 Leave(startScene);
             }
         }
+
+        [Fact]
+        public void TheMenusLoungeButtonMakesARoomToHangOutInOnTheLoungeWithNoStartAndNoRound()
+        {
+            string startScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+            try
+            {
+                StartToTheMenu();
+                Click(StartSettings.MenuButtons["Lounge"]);
+                Assert.True(RunUntil(() => GameManager.Instance != null && GameManager.Instance.IsInLobby(), 60));
+                Assert.IsType<LoungeManager>(MapManager.Instance);
+                Assert.Equal(EGameMode.HangingOut, MainManager.I.roomManager.GetCurrentGameMode());
+                Assert.Null(Object.FindObjectOfType<GameModeManager>());
+                Assert.NotNull(PlayerController.LocalPlayerController);
+                // Enter (no Start is there) and a click where the lobby's Start would be start nothing.
+                Press("<Keyboard>/enter");
+                Click(MatchScene.StartButton);
+                Frames.Wait(4f);
+                Assert.True(GameManager.Instance.IsInLobby());
+                Assert.Equal(0, GameManager.Instance.RoundNumber);
+            }
+            finally
+            {
+                Leave(startScene);
+            }
+        }
     }
 }

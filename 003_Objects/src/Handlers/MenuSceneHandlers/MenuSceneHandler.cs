@@ -429,6 +429,9 @@ namespace Handlers.MenuSceneHandlers
             var r = GameCreator.Instance.CreateHandler.JoinGameRegions[UnityEngine.Random.Range(0, GameCreator.Instance.CreateHandler.JoinGameRegions.Count)];
             GameCreator.Instance.CreateHandler.CreateGameRegion = r;
             GameCreator.Instance.CreateHandler.LocationIndex = (int)EMap.Lounge;
+            // The lounge's room is for hanging out (the mode its info is for), neither a tutorial nor a sandbox.
+            GameCreator.Instance.CreateHandler.GameMode = EGameMode.HangingOut;
+            GameCreator.Instance.CreateHandler.IsTutorial = GameCreator.Instance.CreateHandler.IsSandbox = false;
 
             var hangingOutInfo = new Objects.HangingOutInfo(null);
             GameCreator.Instance.CreateHandler.HangingOutInfo = hangingOutInfo;

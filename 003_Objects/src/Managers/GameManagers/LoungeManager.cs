@@ -50,6 +50,7 @@ namespace Managers.GameManagers
             eventsModule = (LoungeEvents)MapEventManager.RegisterEventModule(typeof(LoungeEvents), this);
         }
         public void OnMapUnload() { }
+        // No game starts in the lounge (its room hangs out: no lobby Start), so it never starts or stops.
         public void OnMapStart() { }
         public void OnMapStop() { }
         #endregion
@@ -61,6 +62,7 @@ namespace Managers.GameManagers
         #endregion
         //----------------------------------------------------------------------------------------------------------------------------
         #region PLAYER_METHODS
+        // The lounge keeps nothing of its players (no rounds, tasks or meetings): a join or a quit changes nothing of it.
         public void OnPlayerJoin(PlayableEntity _joiner) { }
         public void OnPlayerQuit(PlayableEntity _leaver) { }
 
