@@ -1,3 +1,4 @@
+using Handlers.MenuSceneHandlers;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -6,6 +7,16 @@ namespace Host
 {
     public static partial class FirstScene
     {
+        /// <summary>A tutorial's button on screen 0, at its place: a click starts its tutorial (its type set as its scene holds it).</summary>
+        static TutorialButtonHandler TutorialButton(GameObject canvas, string name)
+        {
+            Button button = MatchScene.Button(canvas, name, StartSettings.TutorialButtons[name]);
+            TutorialButtonHandler tutorial = MatchScene.Parts(button.gameObject.AddComponent<TutorialButtonHandler>());
+            StartSettings.Apply(tutorial);
+            button.onClick.AddListener(tutorial.OnButtonPressed);
+            return tutorial;
+        }
+
         /// <summary>The menu's nickname field, at its place on screen 0: a click focuses it, the keys typed name the player.</summary>
         static TMP_InputField NicknameField(GameObject parent)
         {

@@ -44,9 +44,9 @@ namespace Host
             handler.TryOnlineButton = MenuButton(canvas, "Try Online");
             handler.TryOnlineButton.fireButtonPress = Child(handler.TryOnlineButton.gameObject, "Fire");
             // The tutorials an offline menu offers: the first topic, and the play-all button (dimmed offline).
-            TutorialButtonHandler firstTutorial = MatchScene.Parts(UI<TutorialButtonHandler>(canvas, "Tutorial"));
-            TutorialButtonHandler playAll = MatchScene.Parts(UI<TutorialButtonHandler>(canvas, "Tutorial Play All"));
-            UI<Button>(playAll.gameObject, "Play All").gameObject.AddComponent<RawImage>();
+            TutorialButtonHandler firstTutorial = TutorialButton(canvas, "Tutorial");
+            TutorialButtonHandler playAll = TutorialButton(canvas, "Tutorial Play All");
+            UI<RawImage>(playAll.gameObject, "Play All");
             Set(handler, "availableTutorials", new[] { firstTutorial, playAll });
             // The button reloading the player's data (its target is set by its handler's Init, at the menu's start).
             Button refreshData = MatchScene.Button(canvas, "Refresh Data", StartSettings.MenuButtons["Refresh Data"]);

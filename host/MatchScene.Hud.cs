@@ -56,6 +56,7 @@ namespace Host
             Parts(text);
             map.miniMapHandler = MiniMap(hud);
             map.deathStingerSplash = DeathStinger(hud);
+            if (MainManager.I.roomManager.GetCurrentGameMode() == EGameMode.Tutorial) TutorialGuide(hud);
             BindKeys(map, panel);
         }
 

@@ -14,6 +14,19 @@ namespace Host
         /// <summary>The minimap's layer of the map: forty pixels of the map panel a world unit, the world's origin its centre.</summary>
         public static MiniMapHandler.BaseMiniMapLayer MiniMapLayer() => new MiniMapHandler.BaseMiniMapLayer { xFactor = 40f, yFactor = 40f };
 
+        /// <summary>Screen 0's tutorial buttons (centre and size), under the right column's.</summary>
+        public static readonly System.Collections.Generic.Dictionary<string, UnityEngine.Rect> TutorialButtons = new()
+        {
+            ["Tutorial"] = new UnityEngine.Rect(1760, 580, 300, 80),
+            ["Tutorial Play All"] = new UnityEngine.Rect(1760, 480, 300, 80),
+        };
+
+        /// <summary>The menu's tutorial buttons: the first is the goose's tutorial, "play all" the one of the menu's own choice.</summary>
+        public static void Apply(Handlers.MenuSceneHandlers.TutorialButtonHandler tutorial)
+        {
+            if (tutorial.name == "Tutorial") tutorial.tutorialType = EClippyTutorialState.GooseTutorial;
+        }
+
         /// <summary>The menu's nickname field (screen 0, above the Create Game button): its centre and size.</summary>
         public static readonly UnityEngine.Rect NicknameField = new UnityEngine.Rect(960, 820, 400, 60);
     }

@@ -22,25 +22,22 @@ public partial struct ClippyTutorialMessage
 
 	public ClippyTutorialMessage(TranslationItem _message, ClippyTutorialMessagePosition _position, Action _onShow = null, Action _onHide = null, Action _onFinished = null)
 	{
-		Message = new TranslationItem();
+		Message = _message;
 		Params = null;
-		Position = new ClippyTutorialMessagePosition();
-		OnShow = null;
-		OnHide = null;
-		OnFinished = null;
+		Position = _position;
+		OnShow = _onShow;
+		OnHide = _onHide;
+		OnFinished = _onFinished;
+		overrideTypable = false;
 	}
 
 	/// <summary>
 	/// This overload differs only by taking a string array for message parameters.
 	/// </summary>
 	public ClippyTutorialMessage(TranslationItem _message, string[] _params, ClippyTutorialMessagePosition _position, Action _onShow = null, Action _onHide = null, Action _onFinished = null)
+		: this(_message, _position, _onShow, _onHide, _onFinished)
 	{
-		Message = new TranslationItem();
-		Params = null;
-		Position = new ClippyTutorialMessagePosition();
-		OnShow = null;
-		OnHide = null;
-		OnFinished = null;
+		Params = _params;
 	}
 }
 
@@ -64,10 +61,10 @@ public struct ClippyTutorialMessagePosition
 
 	public ClippyTutorialMessagePosition(Vector2 _position, Vector2 _minAnchor, Vector2 _maxAnchor, Vector2 _pivot)
 	{
-		Position = new Vector2();
-		MinAnchor = new Vector2();
-		MaxAnchor = new Vector2();
-		Pivot = new Vector2();
+		Position = _position;
+		MinAnchor = _minAnchor;
+		MaxAnchor = _maxAnchor;
+		Pivot = _pivot;
 	}
 	
 }

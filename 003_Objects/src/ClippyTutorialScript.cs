@@ -20,19 +20,34 @@ public partial class ClippyTutorialScript
 	/// </summary>
 	public ClippyTutorialScript(EClippyTutorialScript _script, Dictionary<EClippyTutorialMessage, ClippyTutorialMessage> _messages, bool _stayOnScreenAtEnd = true)
 	{
+		Script = _script;
+		Messages = _messages;
+		StayOnScreenAtEnd = _stayOnScreenAtEnd;
 	}
 
-	public KeyValuePair<EClippyTutorialMessage, ClippyTutorialMessage> GetCurrentMessage() => new KeyValuePair<EClippyTutorialMessage, ClippyTutorialMessage>();
+	/// <summary>The message at the script's index (none once the script is finished).</summary>
+	public KeyValuePair<EClippyTutorialMessage, ClippyTutorialMessage> GetCurrentMessage() =>
+		IsFinished() ? new KeyValuePair<EClippyTutorialMessage, ClippyTutorialMessage>() : messages[CurrentIndex];
 
+	/// <summary>The script moves on to its next message: the one shown hides, the next shows.</summary>
 	public void IncreaseIndex()
 	{
+		if (IsFinished())
+			return;
+		GetCurrentMessage().Value.OnHide?.Invoke();
+		CurrentIndex++;
+		if (!IsFinished())
+			GetCurrentMessage().Value.OnShow?.Invoke();
 	}
 
-	public bool IsFinished() => false;
+	public bool IsFinished() => CurrentIndex >= messages.Length;
 
-	public bool IsLastMessage(int index) => false;
+	public bool IsLastMessage(int index) => index == messages.Length - 1;
 
+	/// <summary>The last message's hide callback runs (a script that stays on screen at its end hides it later).</summary>
 	public void InvokeLastOnHide()
 	{
+		if (messages.Length > 0)
+			messages[messages.Length - 1].Value.OnHide?.Invoke();
 	}
 }

@@ -194,5 +194,58 @@ namespace Tests.Hud
                 Leave(startScene);
             }
         }
+
+        [Fact]
+        public void TheMenusTutorialButtonMakesATutorialRoomWhoseGuideShowsItsStepsMovesOnWithNextAndIsFinished()
+        {
+            string startScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+            EClippyTutorialState before = Clippy.currentTutorialState;
+            try
+            {
+                StartToTheMenu();
+                Click(StartSettings.TutorialButtons["Tutorial"]);
+                Assert.True(RunUntil(() => GameManager.Instance != null && GameManager.Instance.IsInLobby(), 60));
+                Assert.Equal(EGameMode.Tutorial, MainManager.I.roomManager.GetCurrentGameMode());
+                Assert.NotNull(Object.FindObjectOfType<TutorialManager>());
+                ClippyTutorialManager guide = MainManager.I.clippyHandler;
+                Assert.False(guide.IsTutorialMessageOpened());
+
+                Click(MatchScene.StartButton);
+                Assert.True(RunUntil(GameManager.Instance.IsInGame, 300));
+                Assert.True(guide.IsTutorialMessageOpened());
+                TMP_Text text = (TMP_Text)Get(guide, "tutorialText");
+                GameObject next = ((Component)Get(guide, "nextButton")).gameObject;
+                // While a step is typed its Next button is hidden: a click there does nothing.
+                Click(MatchScene.TutorialNext);
+                Assert.True(RunUntil(() => next.activeSelf, 120));
+                Assert.Equal(nameof(EClippyTutorialMessage.GOOSETUTORIAL_MOVEMENT), text.text);
+                Click(MatchScene.TutorialNext);
+                Assert.True(RunUntil(() => next.activeSelf, 120));
+                Assert.Equal(nameof(EClippyTutorialMessage.GOOSETUTORIAL_MOVEMENT_MOBILEJOYSTICK), text.text);
+                for (int step = 0; step < 40 && guide.IsTutorialMessageOpened(); step++)
+                {
+                    Assert.True(RunUntil(() => next.activeSelf, 120));
+                    Click(MatchScene.TutorialNext);
+                }
+                Assert.False(guide.IsTutorialMessageOpened());
+                Assert.Equal(nameof(EClippyTutorialMessage.GooseTutorial_Outro), text.text);
+                Assert.True(OptionsDataManager.Instance.OptionSaveData.Tutorial.tutorialCompleted);
+
+                // The game's server plays the guide's script (its tutorial event, sent here as the server would).
+                TutorialManager tutorial = Object.FindObjectOfType<TutorialManager>();
+                new TutorialEvents { Owner = tutorial }.SendGameModeEvent(ETutorialEvent.PLAY_CLIPPY_SCRIPT, Photon.Pun.RpcTarget.All, true, false);
+                Assert.Equal(TutorialManager.TutorialClippy.EGuideState.Introduction, tutorial.clippyInstance.GuideState);
+                Assert.True(tutorial.clippyInstance.IsAlive);
+                new TutorialEvents { Owner = tutorial }.SendGameModeEvent(ETutorialEvent.PLAY_CLIPPY_SCRIPT, Photon.Pun.RpcTarget.All, false, false);
+                Assert.False(tutorial.clippyInstance.IsAlive);
+            }
+            finally
+            {
+                Clippy.currentTutorialState = before;
+                OptionsDataManager.Instance.OptionSaveData.Tutorial = null;
+                OptionsDataManager.Instance.SaveSettings();
+                Leave(startScene);
+            }
+        }
     }
 }

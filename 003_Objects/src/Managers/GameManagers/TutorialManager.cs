@@ -65,17 +65,28 @@ namespace Managers.GameManagers
             eventsModule = null;
         }
 
-        /// <summary>The tutorial starts from its first step, with its pickups back in place.</summary>
+        /// <summary>
+        /// The tutorial starts from its first step, with its pickups back in place: the guide (the main manager's
+        /// clippy handler) hears the game, knows the saved tutorial options and starts the tutorial chosen.
+        /// </summary>
         public void OnGameModeStart()
         {
             TutorialStep = 0;
             PartTwoCharacterCreated = false;
             ResetAllPickupMode();
+            ClippyTutorialManager guide = MainManager.I.clippyHandler;
+            if (guide == null)
+                return;
+            guide.AddGameEventsCallbacks();
+            guide.UpdateTutorialOptions(OptionsDataManager.GetSavedTutorialOptions(OptionsDataManager.Instance.OptionSaveData));
+            guide.StartTutorial(Clippy.currentTutorialState);
         }
 
+        /// <summary>The tutorial stops: the guide's message closes.</summary>
         public void OnGameModeStop()
         {
-
+            if (MainManager.I.clippyHandler != null)
+                MainManager.I.clippyHandler.CloseTutorialMessage(false);
         }
 
 
