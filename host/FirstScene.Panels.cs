@@ -35,6 +35,7 @@ namespace Host
             // The panels lie under the global panels, which live across the scenes (a match opens the settings too).
             GlobalPanelsHandler panels = Object.FindObjectsOfType<GlobalPanelsHandler>(true).FirstOrDefault();
             GameObject canvas = MatchScene.Canvas(panels != null ? panels.gameObject : Root("Menu Panels"), "Panels Canvas");
+            canvas.GetComponent<Canvas>().sortingOrder = StartSettings.PanelsSortingOrder;
             ClientSettings settings = ClientSettingsPanel(canvas);
             PlayerCustomizationPanelHandler customization = CustomizationPanel(canvas);
             if (panels != null)
@@ -70,6 +71,7 @@ namespace Host
             Prefab(settings, 0);
             foreach (ClientSettings.ClientSettingsTab tab in tabs)
                 Prefab(tab.tabHandler, 1);
+            LayOutSettings(settings, tabs.ToArray());
             // The buttons' colours, the sliders' gamepad handling, and each dropdown's options (the mic's bit rates and frame durations among them).
             foreach (ModularUIButtonHandler button in settings.GetComponentsInChildren<ModularUIButtonHandler>(true))
                 button.colorLibrary = StartSettings.ButtonColors;
