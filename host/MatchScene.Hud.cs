@@ -34,6 +34,14 @@ namespace Host
             game.AddComponent<GameConfigHandler>();
             game.AddComponent<GameplayManager>();
             game.AddComponent<Handlers.GameHandlers.PlayerHandlers.Classic>();
+            // The match's clock, glitches and logic (a death reads its time, clears the glitches and marks the map's riddle).
+            game.AddComponent<Handlers.GameHandlers.PlayerHandlers.GameTimer>();
+            game.AddComponent<Handlers.GameHandlers.PlayerHandlers.GlitchManager>();
+            game.AddComponent<GameLogicManager>();
+            // The room's members (their names and teams, which the death stinger reads) and the HUD's hover descriptions.
+            game.AddComponent<Handlers.LobbyHandlers.LobbyHandler>();
+            HoverDescriptionsHandler hover = hud.AddComponent<HoverDescriptionsHandler>();
+            hover.descriptionPanel = Child(hud, "Description Panel");
             hud.AddComponent<UserInputManager>();
 
             GamePanelHandler panel = Child<GamePanelHandler>(hud, "Game Panel");

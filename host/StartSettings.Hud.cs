@@ -14,11 +14,11 @@ namespace Host
         /// <summary>The minimap's layer of the map: forty pixels of the map panel a world unit, the world's origin its centre.</summary>
         public static MiniMapHandler.BaseMiniMapLayer MiniMapLayer() => new MiniMapHandler.BaseMiniMapLayer { xFactor = 40f, yFactor = 40f };
 
-        /// <summary>Screen 0's tutorial buttons (centre and size), under the right column's.</summary>
+        /// <summary>Screen 0's tutorial buttons (centre and size), under the right column's (and its Try Online).</summary>
         public static readonly System.Collections.Generic.Dictionary<string, UnityEngine.Rect> TutorialButtons = new()
         {
-            ["Tutorial"] = new UnityEngine.Rect(1760, 580, 300, 80),
-            ["Tutorial Play All"] = new UnityEngine.Rect(1760, 480, 300, 80),
+            ["Tutorial"] = new UnityEngine.Rect(1760, 480, 300, 80),
+            ["Tutorial Play All"] = new UnityEngine.Rect(1760, 380, 300, 80),
         };
 
         /// <summary>The menu's tutorial buttons: the first is the goose's tutorial, "play all" the one of the menu's own choice.</summary>

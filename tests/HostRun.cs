@@ -66,7 +66,7 @@ namespace Tests
             EngineLoop.RunFrame();
         }
 
-        /// <summary>The local player's controller, the game scene's flag, the winning role, the main manager, the global panels and the room go.</summary>
+        /// <summary>The local player's controller, the game scene's flag, the winning role, the main manager and the room go.</summary>
         public static void LeaveTheRoom()
         {
             PlayerController.LocalPlayerController = null;
@@ -74,7 +74,6 @@ namespace Tests
             MapManager.InGameScene = false;
             ClassicRole.winningRole = RoleType.None;
             if (MainManager.HasInstance) UnityEngine.Object.DestroyImmediate(MainManager.I.gameObject);
-            if (global::Handlers.CommonHandlers.UIHandlers.GlobalPanelsHandler.HasInstance) UnityEngine.Object.DestroyImmediate(global::Handlers.CommonHandlers.UIHandlers.GlobalPanelsHandler.Instance.gameObject);
             PhotonNetwork.Disconnect();
         }
 

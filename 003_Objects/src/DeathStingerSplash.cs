@@ -96,6 +96,9 @@ public class DeathStingerSplash : MonoBehaviour
 
     private void SetAlphaOfAnimationParts(float alpha)
     {
+        foreach (SpriteRenderer part in animationParts)
+            if (part != null)
+                part.color = new Color(part.color.r, part.color.g, part.color.b, alpha);
     }
 
     /// <summary>
@@ -119,19 +122,21 @@ public class DeathStingerSplash : MonoBehaviour
 
     public void StartDeathStinger(int stingerId, Color killerColor, Color victimColor, string killName, string victName)
     {
-        // Enum.Parse throws when killName isn't a TeamColor name, before the lobby lookup can
-        // replace it.
-        TeamColor killerTeam = (TeamColor)System.Enum.Parse(typeof(TeamColor), killName);
+        // A killName that is a TeamColor name is that team; a player's name is looked up among the
+        // lobby's members below.
+        System.Enum.TryParse(killName, out TeamColor killerTeam);
 
         foreach (LobbyMemberInfo info in LobbyHandler.instance.GetInfoFromMembers())
         {
             if (string.IsNullOrWhiteSpace(info.name))
                 continue;
 
-            // The first lobby member whose name matches decides the team; blank names are skipped.
+            // The first lobby member whose name matches decides the team (one that plays for none
+            // keeps the first); blank names are skipped.
             if (info.name == killName)
             {
-                killerTeam = (TeamColor)System.Enum.Parse(typeof(TeamColor), info.team);
+                if (System.Enum.TryParse(info.team, out TeamColor team))
+                    killerTeam = team;
                 break;
             }
         }
@@ -163,12 +168,19 @@ public class DeathStingerSplash : MonoBehaviour
         StartFadeIn();
     }
 
+    /// <summary>The stinger's background sound: its sound effect of that index plays (none for an index it has no sound at).</summary>
     public void PlayBGSound(int x)
     {
+        if (x < 0 || x >= sfx.Length || sfx[x] == null)
+            return;
+        audioSource.clip = sfx[x];
+        audioSource.Play();
     }
 
+    /// <summary>The sequence closes: the stinger stops and hides.</summary>
     public void CloseThisShitSequence()
     {
+        StopCurrentDeathStinger();
     }
 
     IEnumerator DelayAndClose(float time)

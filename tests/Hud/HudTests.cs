@@ -6,6 +6,7 @@ using Host;
 using Managers;
 using Managers.GameManagers;
 using Objects;
+using System.Linq;
 using Tests.Match;
 using TMPro;
 using UnityEngine;
@@ -245,6 +246,54 @@ namespace Tests.Hud
                 OptionsDataManager.Instance.OptionSaveData.Tutorial = null;
                 OptionsDataManager.Instance.SaveSettings();
                 Leave(startScene);
+            }
+        }
+
+        [Fact]
+        public void APlayerKilledByAnotherPlayersDuckSeesTheDeathStingerWhichHidesItselfAndGoesOnAsAGhost()
+        {
+            string startScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+            try
+            {
+                StartToTheMenu();
+                Photon.Pun.PhotonNetwork.NickName = "Gerald";
+                OtherPlayers.Start(3, 0);
+                Press("<Keyboard>/enter");
+                Assert.True(RunUntil(() => GameManager.Instance != null && GameManager.Instance.IsInLobby(), 60));
+                GameManager game = GameManager.Instance;
+                PlayerController local = PlayerController.LocalPlayerController;
+                PlayerController other = PlayerController.PlayerControllers[OtherPlayers.Clients[0].UserId];
+                Click(MatchScene.StartButton);
+                Assert.True(RunUntil(game.IsInGame, 300));
+                // The master deals the roles (the hand-out's own call): the other player is a duck, the others geese.
+                foreach (PlayerController player in game.playerEntities)
+                    player.PhotonView.RPC(nameof(PlayableEntity.RPC_ReceiveRole), Photon.Pun.RpcTarget.All, (int)(player == other ? RoleType.Duck : RoleType.Goose));
+                EngineLoop.RunFrame();
+                DeathStingerSplash stinger = MapManager.Instance.deathStingerSplash;
+                Assert.False(stinger.gameObject.activeSelf);
+
+                // The duck's machine kills the player in its reach (its kill button's own kill).
+                foreach (PlayableEntity player in game.playerEntities)
+                    if (player != local) player.transform.position = local.transform.position + new Vector3(player == other ? 0.5f : 20f, 0f, 0f);
+                var duck = (global::Objects.PlayerRoles.Classic.ClassicRole)other.PlayerRole;
+                Assert.True(duck.SetKillTarget());
+                duck.DoKillTarget();
+                Assert.True(local.IsDead);
+                Assert.True(stinger.gameObject.activeSelf);
+                Assert.Equal("Gerald", ((TMP_Text)Get(stinger, "victimName")).text);
+                Assert.Equal("Red Team", ((TMP_Text)Get(stinger, "killerName")).text);
+                Frames.Wait(6.5f);
+                Assert.False(stinger.gameObject.activeSelf);
+                // One duck to two living geese: the game goes on, the killed player in it as a ghost (it no longer collides).
+                Assert.True(game.IsInGame());
+                Assert.True(local.IsDead);
+                Assert.False(local.Collider.enabled);
+            }
+            finally
+            {
+                Photon.Pun.PhotonNetwork.NickName = string.Empty;
+                Leave(startScene);
+                OtherPlayers.Start(0, 0);
             }
         }
     }
