@@ -26,13 +26,16 @@ namespace Host
             GameObject inputObject = Root("InputManager");
             PlayerInput playerInput = inputObject.AddComponent<PlayerInput>();
             playerInput.actions = StartSettings.InputActions();
+            // The game's controls are the project-wide actions too (the user input manager and push-to-talk read them there).
+            InputSystem.actions = playerInput.actions;
             InputManager input = inputObject.AddComponent<InputManager>();
             input.playerInput = playerInput;
             StartSettings.Apply(input);
 
-            GameObject canvas = MatchScene.Canvas(Root("Menu Panels"), "Panels Canvas");
-            canvas.GetComponent<Canvas>().sortingOrder = StartSettings.PanelsSortingOrder;
+            // The panels lie under the global panels, which live across the scenes (a match opens the settings too).
             GlobalPanelsHandler panels = Object.FindObjectsOfType<GlobalPanelsHandler>(true).FirstOrDefault();
+            GameObject canvas = MatchScene.Canvas(panels != null ? panels.gameObject : Root("Menu Panels"), "Panels Canvas");
+            canvas.GetComponent<Canvas>().sortingOrder = StartSettings.PanelsSortingOrder;
             ClientSettings settings = ClientSettingsPanel(canvas);
             PlayerCustomizationPanelHandler customization = CustomizationPanel(canvas);
             LayOutCustomization(customization);

@@ -79,13 +79,14 @@ namespace Host
             BuildGameMode(gameManager, MainManager.I.roomManager.GetCurrentGameMode());
 
             GameObject hud = Canvas(Root("HUD"), "HUD Canvas");
-            Button start = Button(hud, "Start", StartButton);
-            start.onClick.AddListener(manager.StartGame);
+            // A room to hang out in (the lounge's) plays no game: its HUD has no Start.
+            Button start = MainManager.I.roomManager.GetCurrentGameMode() == EGameMode.HangingOut ? null : Button(hud, "Start", StartButton);
+            start?.onClick.AddListener(manager.StartGame);
             Leave(hud, manager);
             TaskParts(task, map, hud);
             PlayerButtons(hud);
             Players(gameManager, spawner, hud);
-            EventSystem(Root("EventSystem"), start.gameObject);
+            EventSystem(Root("EventSystem"), start?.gameObject);
 
             EmergencyPanelHandler emergency = Child<EmergencyPanelHandler>(hud, "Emergency Panel");
             Set(emergency, "uiAnimator", emergency.gameObject.AddComponent<Animator>());
@@ -116,6 +117,7 @@ namespace Host
             BuildChat(manager, hud, voting);
 
             BuildVision(manager, hud, spawner);
+            BuildHud(manager, hud);
             BuildSocialActions();
             StartSettings.Apply(gameManager, emergency);
         }
@@ -139,6 +141,7 @@ namespace Host
                   { PlayableEntity.PlayerSpriteComponents.Blink, Child<SpriteRenderer>(go, "Blink") }, { PlayableEntity.PlayerSpriteComponents.Eyes, Child<SpriteRenderer>(go, "Eyes") } });
             PlayerNameTextRefs nameTag = go.AddComponent<PlayerNameTextRefs>();
             Set(nameTag, "nameText", go.AddComponent<TextMeshProUGUI>());
+            Set(nameTag, "roleText", Child<TextMeshProUGUI>(go, "Role"));
             Set(player, "playerName", nameTag);
             PlayerTriggerCollider trigger = Child<PlayerTriggerCollider>(go, "Trigger");
             trigger.gameObject.AddComponent<BoxCollider2D>();
