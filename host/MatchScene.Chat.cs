@@ -19,7 +19,7 @@ namespace Host
     public static partial class MatchScene
     {
         /// <summary>The lobby's chat button, and the chat panels' places with their fields and buttons (centre and size, in pixels).</summary>
-        public static readonly Rect ChatButton = new Rect(1700, 1020, 120, 80);
+        public static readonly Rect ChatButton = new Rect(1540, 1020, 120, 80);
         public static readonly Rect LobbyChat = new Rect(1500, 520, 560, 560);
         public static readonly Rect MeetingChat = new Rect(1560, 600, 560, 600);
         public static Rect ChatField(Rect panel) => new Rect(panel.x - 40, panel.y - panel.height / 2 + 50, panel.width - 120, 60);

@@ -21,7 +21,7 @@ namespace Host
     {
         public static readonly Rect SettingsCog = new Rect(1860, 1030, 80, 80);
         public static readonly Rect HelpButton = new Rect(1760, 1030, 80, 80);
-        public static readonly Rect ChatButton = new Rect(1660, 1030, 80, 80);
+        public static readonly Rect HudChatButton = new Rect(1660, 1030, 80, 80);
         public static readonly Rect TasksButton = new Rect(300, 40, 200, 60);
         public static readonly Rect MiniMapButton = new Rect(120, 960, 200, 200);
         public static readonly Rect MapPanel = new Rect(960, 540, 1200, 800);
@@ -51,7 +51,7 @@ namespace Host
             panel.settingsCog = HudButton(hud, "Settings Cog", SettingsCog, panel.OpenClientSettings, () =>
                 global::Handlers.CommonHandlers.UIHandlers.GlobalPanelsHandler.Instance.ClientSettingsPanel.gameObject.SetActive(true));
             panel.helpButton = HudButton(hud, "Help", HelpButton, panel.OpenHelpPanel, () => map.helpPanelHandler?.OpenPanel());
-            panel.chatButton = HudButton(hud, "Chat", ChatButton, panel.OpenChatPanel, () => map.chatPanelHandler?.OpenPanel());
+            panel.chatButton = HudButton(hud, "Chat", HudChatButton, panel.OpenChatPanel, () => map.chatPanelHandler?.OpenPanel());
             panel.chatButtonImage = panel.chatButton.GetComponent<Image>();
             TaskList(panel, map, hud);
             panel.uiRoleIconHandler = Parts(UiChild<UIRoleIconHandler>(hud, "Role Icon"));
