@@ -29,7 +29,7 @@ namespace Host
             CanvasGroup start = UI<CanvasGroup>(canvas, "Start Canvas");
             Set(screen, "startCanvas", start);
             Set(screen, "tutorialNotification", UI<Image>(start.gameObject, "Tutorial Badge"));
-            screen.nicknames = new[] { UI<TMP_InputField>(start.gameObject, "Nickname") };
+            screen.nicknames = new[] { NicknameField(start.gameObject) };
             screen.version = UI<TextMeshProUGUI>(start.gameObject, "Version");
 
             // The menu scene's handler, with the parts of its scene it reaches.
@@ -41,12 +41,12 @@ namespace Host
             handler.regionsQuickPlayDropdown.AddOptions(StartSettings.MenuRegions);
             handler.menuTimersHandler = MatchScene.Parts(Child<MenuTimersHandler>(menuScene, "Menu Timers"));
             handler.quickPlayPanel = Child<QuickPlayPanelHandler>(canvas, "Quick Play Panel");
-            handler.TryOnlineButton = MenuButton(canvas, "Try Online");
+            handler.TryOnlineButton = TryOnlineButton(canvas, handler);
             handler.TryOnlineButton.fireButtonPress = Child(handler.TryOnlineButton.gameObject, "Fire");
             // The tutorials an offline menu offers: the first topic, and the play-all button (dimmed offline).
-            TutorialButtonHandler firstTutorial = MatchScene.Parts(UI<TutorialButtonHandler>(canvas, "Tutorial"));
-            TutorialButtonHandler playAll = MatchScene.Parts(UI<TutorialButtonHandler>(canvas, "Tutorial Play All"));
-            UI<Button>(playAll.gameObject, "Play All").gameObject.AddComponent<RawImage>();
+            TutorialButtonHandler firstTutorial = TutorialButton(canvas, "Tutorial");
+            TutorialButtonHandler playAll = TutorialButton(canvas, "Tutorial Play All");
+            UI<RawImage>(playAll.gameObject, "Play All");
             Set(handler, "availableTutorials", new[] { firstTutorial, playAll });
             // The button reloading the player's data (its target is set by its handler's Init, at the menu's start).
             Button refreshData = MatchScene.Button(canvas, "Refresh Data", StartSettings.MenuButtons["Refresh Data"]);
@@ -60,14 +60,18 @@ namespace Host
             // The workshop's entrance, which an offline menu hides by name.
             Child(canvas, "WorkshopEntranceButton");
 
-            // The global panels: the popups every error and prompt goes through.
-            GlobalPanelsHandler panels = MatchScene.Parts(Root("GlobalPanelsHandler").AddComponent<GlobalPanelsHandler>());
-            GameObject popupCanvas = MatchScene.Canvas(panels.gameObject, "Popup Canvas");
-            popupCanvas.GetComponent<Canvas>().sortingOrder = StartSettings.PopupSortingOrder;
-            var popups = new Utilities.SerializableDictionary<GenericPopupHandler.PopupVariant, GenericPopupHandler>();
-            foreach (var variant in StartSettings.PopupVariants)
-                popups[variant] = Popup(popupCanvas, variant);
-            Set(panels, "genericPopups", popups);
+            // The global panels: the popups every error and prompt goes through (they live on: made once).
+            if (!GlobalPanelsHandler.HasInstance)
+            {
+                GlobalPanelsHandler panels = MatchScene.Parts(Root("GlobalPanelsHandler").AddComponent<GlobalPanelsHandler>());
+                StartSettings.Apply(panels);
+                GameObject popupCanvas = MatchScene.Canvas(panels.gameObject, "Popup Canvas");
+                popupCanvas.GetComponent<Canvas>().sortingOrder = StartSettings.PopupSortingOrder;
+                var popups = new Utilities.SerializableDictionary<GenericPopupHandler.PopupVariant, GenericPopupHandler>();
+                foreach (var variant in StartSettings.PopupVariants)
+                    popups[variant] = Popup(popupCanvas, variant);
+                Set(panels, "genericPopups", popups);
+            }
 
             // The translation manager: the languages' files under StreamingAssets/<its directory> (none shipped: the
             // game's own localisation answers until a language is there).

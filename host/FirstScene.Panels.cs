@@ -29,15 +29,27 @@ namespace Host
                 GameObject inputObject = Root("InputManager");
                 PlayerInput playerInput = inputObject.AddComponent<PlayerInput>();
                 playerInput.actions = StartSettings.InputActions();
+                // The game's controls are the project-wide actions too (the user input manager and push-to-talk read them there).
+                InputSystem.actions = playerInput.actions;
                 InputManager input = inputObject.AddComponent<InputManager>();
                 input.playerInput = playerInput;
                 StartSettings.Apply(input);
             }
+            // The panels under the global panels and the store they buy through live on with them: made once (the shop's
+            // menu is the scene's).
+            if (GlobalPanelsHandler.HasInstance)
+            {
+                ShopMenu();
+                return;
+            }
 
-            GameObject canvas = MatchScene.Canvas(Root("Menu Panels"), "Panels Canvas");
+            // The panels lie under the global panels, which live across the scenes (a match opens the settings too).
             GlobalPanelsHandler panels = Object.FindObjectsOfType<GlobalPanelsHandler>(true).FirstOrDefault();
+            GameObject canvas = MatchScene.Canvas(panels != null ? panels.gameObject : Root("Menu Panels"), "Panels Canvas");
+            canvas.GetComponent<Canvas>().sortingOrder = StartSettings.PanelsSortingOrder;
             ClientSettings settings = ClientSettingsPanel(canvas);
             PlayerCustomizationPanelHandler customization = CustomizationPanel(canvas);
+            LayOutCustomization(customization);
             if (panels != null)
             {
                 panels.ClientSettingsPanel = settings;
@@ -46,11 +58,13 @@ namespace Host
 
             // The shop (opened by its menu button) buys through the store.
             Shop.IAPManager store = Root("IAPManager").AddComponent<Shop.IAPManager>();
+            store.persistent = true;
             GooseShop.GooseShopHandler shop = MatchScene.Parts(Child<GooseShop.GooseShopHandler>(canvas, "Shop Panel"));
             Set(shop, "iapManager", store);
             shop.gameObject.SetActive(false);
             Set(store, "gooseShop", shop);
             customization.shopPanel = shop;
+            BuildShop(shop, customization);
         }
 
         /// <summary>The client settings: one tab (its button and content) a settings tab, Sound shown first.</summary>
@@ -71,6 +85,7 @@ namespace Host
             Prefab(settings, 0);
             foreach (ClientSettings.ClientSettingsTab tab in tabs)
                 Prefab(tab.tabHandler, 1);
+            LayOutSettings(settings, tabs.ToArray());
             // The buttons' colours, the sliders' gamepad handling, and each dropdown's options (the mic's bit rates and frame durations among them).
             foreach (ModularUIButtonHandler button in settings.GetComponentsInChildren<ModularUIButtonHandler>(true))
                 button.colorLibrary = StartSettings.ButtonColors;

@@ -54,6 +54,7 @@ namespace Host
             GameManager gameManager = game.AddComponent<GameManager>();
             NetGameManager net = game.AddComponent<NetGameManager>();
             game.AddComponent<GameHandler>();
+            BuildRoleParts(game);
             game.AddComponent<RoomClient>();
             game.AddComponent<GameplayConfigurationManager>();
             game.AddComponent<NetworkConnectionIndicators>();
@@ -78,12 +79,14 @@ namespace Host
             BuildGameMode(gameManager, MainManager.I.roomManager.GetCurrentGameMode());
 
             GameObject hud = Canvas(Root("HUD"), "HUD Canvas");
-            Button start = Button(hud, "Start", StartButton);
-            start.onClick.AddListener(manager.StartGame);
+            // A room to hang out in (the lounge's) plays no game: its HUD has no Start.
+            Button start = MainManager.I.roomManager.GetCurrentGameMode() == EGameMode.HangingOut ? null : Button(hud, "Start", StartButton);
+            start?.onClick.AddListener(manager.StartGame);
             Leave(hud, manager);
             TaskParts(task, map, hud);
             PlayerButtons(hud);
-            EventSystem(Root("EventSystem"), start.gameObject);
+            Players(gameManager, spawner, hud);
+            EventSystem(Root("EventSystem"), start?.gameObject);
 
             EmergencyPanelHandler emergency = Child<EmergencyPanelHandler>(hud, "Emergency Panel");
             Set(emergency, "uiAnimator", emergency.gameObject.AddComponent<Animator>());
@@ -111,8 +114,10 @@ namespace Host
             voting.skipVote = skip;
             voting.skipVoteButton = vote;
             chapel?.votingPanelHandler = voting;
+            BuildChat(manager, hud, voting);
 
             BuildVision(manager, hud, spawner);
+            BuildHud(manager, hud);
             BuildSocialActions();
             StartSettings.Apply(gameManager, emergency);
         }
@@ -132,9 +137,11 @@ namespace Host
             PlayerController player = go.AddComponent<PlayerController>();
             Set(player, "photonView", go.AddComponent<PhotonView>());
             Set(player, "playerSpriteComponentsTable", new SerializableDictionary<PlayableEntity.PlayerSpriteComponents, SpriteRenderer>
-                { { PlayableEntity.PlayerSpriteComponents.Body, go.AddComponent<SpriteRenderer>() } });
+                { { PlayableEntity.PlayerSpriteComponents.Body, go.AddComponent<SpriteRenderer>() }, { PlayableEntity.PlayerSpriteComponents.Hat, Child<SpriteRenderer>(go, "Hat") },
+                  { PlayableEntity.PlayerSpriteComponents.Blink, Child<SpriteRenderer>(go, "Blink") }, { PlayableEntity.PlayerSpriteComponents.Eyes, Child<SpriteRenderer>(go, "Eyes") } });
             PlayerNameTextRefs nameTag = go.AddComponent<PlayerNameTextRefs>();
             Set(nameTag, "nameText", go.AddComponent<TextMeshProUGUI>());
+            Set(nameTag, "roleText", Child<TextMeshProUGUI>(go, "Role"));
             Set(player, "playerName", nameTag);
             PlayerTriggerCollider trigger = Child<PlayerTriggerCollider>(go, "Trigger");
             trigger.gameObject.AddComponent<BoxCollider2D>();

@@ -26,16 +26,14 @@ namespace Tests
             AppDomain.CurrentDomain.ProcessExit += (_, _) => { try { System.IO.Directory.Delete(folder, true); } catch (System.IO.IOException) { } };
         }
 
-        /// <summary>The input devices there before the first test (the keyboard, the mouse...).</summary>
-        static HashSet<UnityEngine.InputSystem.InputDevice> startDevices;
-
-        public override void Before(MethodInfo methodUnderTest) => startDevices ??= new HashSet<UnityEngine.InputSystem.InputDevice>(UnityEngine.InputSystem.InputSystem.devices);
-
         public override void After(MethodInfo methodUnderTest)
         {
-            // A device a test or the game added (the gamepad cursor's virtual mouse) goes: it would point the next tests' UI elsewhere.
-            foreach (UnityEngine.InputSystem.InputDevice device in UnityEngine.InputSystem.InputSystem.devices)
-                if (!startDevices.Contains(device)) UnityEngine.InputSystem.InputSystem.RemoveDevice(device);
+            // Input devices a test or the game added (the gamepad cursor's virtual mouse) go, and the machine's keyboard and
+            // mouse are the current ones again: a mouse left behind would point the next tests' UI elsewhere.
+            if (UnityEngine.InputSystem.Mouse.current != null)
+                foreach (UnityEngine.InputSystem.InputDevice device in UnityEngine.InputSystem.InputSystem.devices)
+                    if (device.name is "Keyboard" or "Mouse") device.MakeCurrent();
+                    else UnityEngine.InputSystem.InputSystem.RemoveDevice(device);
             EngineLoop.RealTime = false;
             DestroyRoots();
             // Scene loads the test asked for complete now, not in the next test's first frame; then the start scene

@@ -97,6 +97,12 @@ public static partial class GameBackend
             case "acceptTerms":
                 lock (gate) acceptedTerms[callerId ?? ""] = (string)JObject.FromObject(data)["text"];
                 return true;
+            case "BuyOffer":
+                result = BuyOffer(callerId, data);
+                return true;
+            case "GetOffers":
+                result = GetOffers(callerId);
+                return true;
             case "DeleteAccount":
                 // The caller's own account only: its records here go, with its sessions (the Auth stand-in drops its sign-in).
                 if (callerId != null) lock (gate)
@@ -141,12 +147,14 @@ public static partial class GameBackend
                 Account player = SignIn(request.QueryString["id"], true, out _);
                 if (player == null) { status = 400; return "no player id"; }
                 string token = Guid.NewGuid().ToString("N");
-                sessions[token] = player;
+                sessions[token] = lastSignedIn = player;
                 return new { id = player.Id, token };
             case "version":
                 return new { body = new { Version = new { Version = currentVersion } } };
             case "broadcast":
                 return new { };
+            case "news":
+                return News(request, body);
             case "country":
                 // Every caller is on this machine (the server listens on 127.0.0.1 only): its region.
                 return CultureInfo.CurrentCulture.Name.Length == 0 ? "" : RegionInfo.CurrentRegion.TwoLetterISORegionName;
@@ -173,13 +181,22 @@ public static partial class GameBackend
             case "unlockables":
                 return new
                 {
-                    unlockables = new { Stingers = account.Stingers.ConvertAll(id => new { metadataId = id, unlocked = true }) },
+                    unlockables = new { Stingers = account.Stingers.ConvertAll(id => new { metadataId = id, unlocked = true }), Hats = Owned(account, "Hats"), Clothes = Owned(account, "Clothes") },
                     data = new { Stinger = new { index = account.EquippedStinger } }
                 };
+            case "users":
+                return Users(request, body, ref status);
             case "wallet/geese-lost":
                 if (account.LostDay != DateTime.UtcNow.Date) (account.LostDay, account.DailyLost) = (DateTime.UtcNow.Date, 0);
                 if (request.HttpMethod == "POST") account.DailyLost += (int)JObject.Parse(body)["value"];
                 return new { dailyLost = account.DailyLost };
+            case "report/player":
+            case "report/chat":
+            case "report/nickname":
+            case "report/bug":
+                return FileReport(path, account, body);
+            case var db when db.StartsWith("db/"):
+                return Database(request, path, body);
             default:
                 status = 404;
                 return "no such path";

@@ -116,6 +116,9 @@ namespace Tests.Menu
                 Assert.Single(Object.FindObjectsOfType<InputManager>(true));
                 Assert.Single(Object.FindObjectsOfType<scr_MenuManager>(true));
                 Assert.Single(Object.FindObjectsOfType<GameCreator>(true));
+                Assert.Single(Object.FindObjectsOfType<GlobalPanelsHandler>(true));
+                Assert.Single(Object.FindObjectsOfType<global::Handlers.CommonHandlers.ClientSettings>(true));
+                Assert.Single(Object.FindObjectsOfType<ChatManager>(true));
                 Assert.True(Object.FindObjectOfType<LoadingSceneHandler>().isLoaded);
                 Assert.NotNull(GlobalPanelsHandler.Instance.ClientSettingsPanel);
                 Assert.NotNull(Object.FindObjectOfType<UIHelper>());

@@ -246,7 +246,9 @@ namespace Handlers.MenuSceneHandlers
 
         public void UpdateRoomText()
         {
-
+            // The room's player cap as its text reads, kept for the next room made.
+            maxPlayersIF = maxPlayerText.text;
+            PlayerPrefs.SetString(MAX_PLAYERS, maxPlayersIF);
         }
 
         public void UpdateVoiceChatEnabled(bool x) => VoiceChat.Instance.UpdateVoice(x);
@@ -429,6 +431,9 @@ namespace Handlers.MenuSceneHandlers
             var r = GameCreator.Instance.CreateHandler.JoinGameRegions[UnityEngine.Random.Range(0, GameCreator.Instance.CreateHandler.JoinGameRegions.Count)];
             GameCreator.Instance.CreateHandler.CreateGameRegion = r;
             GameCreator.Instance.CreateHandler.LocationIndex = (int)EMap.Lounge;
+            // The lounge's room is for hanging out (the mode its info is for), neither a tutorial nor a sandbox.
+            GameCreator.Instance.CreateHandler.GameMode = EGameMode.HangingOut;
+            GameCreator.Instance.CreateHandler.IsTutorial = GameCreator.Instance.CreateHandler.IsSandbox = false;
 
             var hangingOutInfo = new Objects.HangingOutInfo(null);
             GameCreator.Instance.CreateHandler.HangingOutInfo = hangingOutInfo;
@@ -1484,6 +1489,9 @@ namespace Handlers.MenuSceneHandlers
         
         private void CheckWinRatioForReview()
         {
+            // A player who has won more games than lost is asked for a review, once.
+            if (!LaunchGoogleReview.WasInit && AccountManager.Instance.Wins > AccountManager.Instance.Losses)
+                LaunchGoogleReview.ReviewAsk();
         }
 
         private IEnumerator GoogleReviewCheck()
