@@ -150,6 +150,7 @@ namespace Host
             // Set only while the filter panel is open.
             rooms.filterObjectToSelectWhenClosed = null;
             StartSettings.Apply(rooms);
+            RoomRows(rooms);
             lobby.roomsList = rooms;
             listObject.SetActive(true);
             return rooms;

@@ -16,7 +16,7 @@ public partial class CreateRoomHandler : MonoBehaviour
 
     public string CreateGameRegion = "eu";
     public int LocationIndex;
-    /// <summary>The game mode of the game made (the room's "mode" property).</summary>
+    /// <summary>The game mode of the game made (the room's mode property).</summary>
     public EGameMode GameMode = EGameMode.Classic;
     public bool IsSandbox;
     public bool IsTutorial;
@@ -36,7 +36,7 @@ public partial class CreateRoomHandler : MonoBehaviour
     public void CreateMystery(int gamemode)
     {
         InQuickPlay = true;
-        PhotonNetwork.JoinRandomRoom(new ExitGames.Client.Photon.Hashtable { ["mode"] = gamemode }, 0);
+        PhotonNetwork.JoinRandomRoom(new ExitGames.Client.Photon.Hashtable { [Managers.RoomManager.GameModeKey] = ((EGameMode)gamemode).ToString() }, 0);
     }
 
     /// <summary>

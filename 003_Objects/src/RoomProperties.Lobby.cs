@@ -15,11 +15,12 @@ public static partial class RoomProperties
 	public const string RoomIsMature = "RoomIsMature";
 	public const string PendingConnectionToRoom = "PendingConnectionToRoom";
 
-	// A room's map, mode, region and host, and the ids of the players who entered it.
-	public const string Map = RoomInfoKeys.SELECTED_MAP;
-	public const string Mode = "Gamemode";
-	public const string Region = "Region";
-	public const string Host = "HostName";
+	// A room's map by name (its index is RoomInfoKeys.SELECTED_MAP), mode, region and host, and the ids of the players
+	// who entered it.
+	public const string Map = "MapName";
+	public const string Mode = APIs.Photon.Constants.RoomPropertyKeys.Gamemode;
+	public const string Region = APIs.Photon.Constants.RoomPropertyKeys.Region;
+	public const string Host = APIs.Photon.Constants.RoomPropertyKeys.HostName;
 	public const string LocalHostId = "LocalHostId";
 	public const string RoomEntryList = "RoomEntryList";
 }

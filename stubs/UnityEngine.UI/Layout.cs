@@ -1,5 +1,5 @@
-// Stand-in for Unity's UnityEngine.UI layout: the layout groups, ContentSizeFitter and LayoutElement
-// are plain components keeping their settings; LayoutUtility reads the preferred sizes the
+// Stand-in for Unity's UnityEngine.UI layout: the vertical layout group places its children in a column; the other
+// layout groups, ContentSizeFitter and LayoutElement are plain components keeping their settings; LayoutUtility reads the preferred sizes the
 // components on a rectangle report.
 using UnityEngine.EventSystems;
 
@@ -28,7 +28,24 @@ namespace UnityEngine.UI
 
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+    /// <summary>Lays its active children out in a column from the top of its rectangle, in their order, each at its own height.</summary>
+    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
+        // The layout is rebuilt each frame, after the frame's changes (children added, destroyed or reordered).
+        protected virtual void LateUpdate()
+        {
+            if (!(transform is RectTransform box)) return;
+            Rect area = box.rect;
+            float top = area.yMax - padding.top;
+            foreach (Transform child in transform)
+            {
+                if (!(child is RectTransform item) || !child.gameObject.activeSelf) continue;
+                float height = item.rect.height;
+                item.localPosition = new Vector3(area.center.x + (padding.left - padding.right) / 2f, top - height * (1f - item.pivot.y), item.localPosition.z);
+                top -= height + spacing;
+            }
+        }
+    }
 
     public class GridLayoutGroup : LayoutGroup
     {

@@ -48,7 +48,7 @@ namespace Tests.Match
             {
                 main.roomManager.StartGame();
                 main.roomManager.cachedRoom = PhotonNetwork.CurrentRoom;
-                Assert.Equal("us", PhotonNetwork.CurrentRoom.CustomProperties["region"]);
+                Assert.Equal("us", PhotonNetwork.CurrentRoom.CustomProperties[APIs.Photon.Constants.RoomPropertyKeys.Region]);
                 Assert.Equal(EMap.Basement, main.GetCurrentMap());
                 Assert.Equal("GameScene_Basement", Extensions.MapToScene(main.GetCurrentMap()));
             }

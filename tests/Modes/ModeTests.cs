@@ -77,7 +77,7 @@ namespace Tests.Modes
             try
             {
                 CreateRoom(EMap.GooseChapel, mode);
-                Assert.Equal((int)mode, PhotonNetwork.CurrentRoom.CustomProperties[RoomManager.GameModeKey]);
+                Assert.Equal(mode.ToString(), PhotonNetwork.CurrentRoom.CustomProperties[RoomManager.GameModeKey]);
                 Assert.Equal("GameScene_GooseChapel", SceneManager.GetActiveScene().name);
                 GameManager game = GameManager.Instance;
                 Assert.True(game.IsInLobby());

@@ -7,6 +7,8 @@ namespace Managers
     {
         public static void NetworkLoadScene(string sceneName)
         {
+            // The room's clients follow the host's scene (a client that joins loads the one the host has).
+            PhotonNetwork.AutomaticallySyncScene = true;
             if (!PhotonNetwork.InRoom || PhotonNetwork.IsMasterClient)
                 PhotonNetwork.LoadLevel(sceneName);
         }

@@ -10,7 +10,7 @@ using UnityEngine;
 
 namespace Photon.Pun
 {
-    public static class PhotonNetwork
+    public static partial class PhotonNetwork
     {
         public static readonly LoadBalancingClient NetworkingClient = new LoadBalancingClient();
         public static readonly ServerSettings PhotonServerSettings = new ServerSettings();
@@ -97,8 +97,6 @@ namespace Photon.Pun
 
         public static bool Reconnect() { return NetworkingClient.ReconnectToMaster(); }
 
-        /// <summary>Loads the scene (the real PUN also has the other clients follow when scene syncing is on).</summary>
-        public static void LoadLevel(string levelName) { UnityEngine.SceneManagement.SceneManager.LoadScene(levelName); }
 
         public static void Disconnect()
         {

@@ -14,6 +14,8 @@ namespace APIs.Photon
 				StreamerMode = "StreamerMode", GameId = "GameId", HangingOutInfo = "HangingOutInfo";
 			// The same properties the main manager reads.
 			public const string Map = RoomInfoKeys.SELECTED_MAP, SpectatorsDisabled = RoomInfoKeys.SPECTATORS_DISABLED;
+			// The room's state (0 while it is open in its lobby), in the SQL lobby's first filterable slot, as the lobby's queries read it.
+			public const string RoomState = "C0";
 		}
 
 		public static class PlayerPropertyKeys
