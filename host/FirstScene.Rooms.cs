@@ -34,13 +34,14 @@ namespace Host
         {
             RoomPrefabHandler row = UI<RoomPrefabHandler>(holder, name);
             ((RectTransform)row.transform).sizeDelta = StartSettings.RoomRowSize;
+            row.ButtonAnimator = row.gameObject.AddComponent<Animator>();
+            MatchScene.Parts(row);
+            // The join button lies over the row's texts and images, so a click anywhere on the row reaches it.
             MainUIButtonHandler join = MenuButton(row.gameObject, "Join");
             ((RectTransform)join.transform).sizeDelta = StartSettings.RoomRowSize;
             join.gameObject.AddComponent<Image>();
             join.animator = join.gameObject.AddComponent<Animator>();
             row.JoinRoomBtn = join;
-            row.ButtonAnimator = row.gameObject.AddComponent<Animator>();
-            MatchScene.Parts(row);
             return row.gameObject;
         }
     }
