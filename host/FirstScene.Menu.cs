@@ -37,6 +37,7 @@ namespace Host
             MenuSceneHandler handler = MatchScene.Parts(menuScene.AddComponent<MenuSceneHandler>());
             handler.roomsListHandler = RoomsList(canvas, manager, handler);
             handler.findGamePanel = FindGame(canvas);
+            CodePanels(canvas);
             handler.regionsDropdown.AddOptions(StartSettings.MenuRegions);
             handler.regionsQuickPlayDropdown.AddOptions(StartSettings.MenuRegions);
             handler.menuTimersHandler = MatchScene.Parts(Child<MenuTimersHandler>(menuScene, "Menu Timers"));

@@ -1,3 +1,4 @@
+using Handlers.LoginSceneHandlers;
 using Handlers.MenuSceneHandlers;
 using TMPro;
 using UnityEngine;
@@ -43,6 +44,59 @@ namespace Host
             join.animator = join.gameObject.AddComponent<Animator>();
             row.JoinRoomBtn = join;
             return row.gameObject;
+        }
+    
+        /// <summary>
+        /// The panels that join a room by its code (the room's name, which the match's HUD shows and copies), on the menu's
+        /// screen: the menu panel (Join Code joins the code typed, Enter in its field the code its label shows; Host Game,
+        /// Sign Out) and the guest panel (the code and the guest's name, remembered when its toggle is on; Join, Cancel).
+        /// Their places are in StartSettings.CodePanelPlaces.
+        /// </summary>
+        static void CodePanels(GameObject canvas)
+        {
+            MenuPanelHandler menu = UI<MenuPanelHandler>(canvas, "Menu Panel");
+            menu.roomCodeIF = CodeField(menu.gameObject, "Room Code");
+            menu.roomCodeIFalt = (TextMeshProUGUI)menu.roomCodeIF.textComponent;
+            menu.roomCodeIF.onSubmit.AddListener(_ => menu.JoinGameAlt());
+            CodeButton(menu.gameObject, "Join Code", menu.JoinGame);
+            CodeButton(menu.gameObject, "Host Game", menu.HostGame);
+            CodeButton(menu.gameObject, "Sign Out", menu.SignOut);
+
+            GuestPanelHandler guest = UI<GuestPanelHandler>(canvas, "Guest Panel");
+            guest.roomCodeIF = CodeField(guest.gameObject, "Guest Code");
+            guest.usernameIF = CodeField(guest.gameObject, "Guest Name");
+            guest.rememberNameToggle = CodeToggle(guest.gameObject, "Remember Name");
+            CodeButton(guest.gameObject, "Guest Join", guest.Join);
+            CodeButton(guest.gameObject, "Guest Cancel", guest.Cancel);
+        }
+
+        static TMP_InputField CodeField(GameObject panel, string name)
+        {
+            Rect place = StartSettings.CodePanelPlaces[name];
+            RectTransform rect = UI<RectTransform>(panel, name);
+            rect.sizeDelta = place.size;
+            rect.position = new Vector3(place.x, place.y, 0f);
+            rect.gameObject.AddComponent<Image>();
+            TMP_InputField field = rect.gameObject.AddComponent<TMP_InputField>();
+            field.textComponent = UI<TextMeshProUGUI>(rect.gameObject, "Text");
+            return field;
+        }
+
+        /// <summary>A button at its place, calling its target.</summary>
+        static void CodeButton(GameObject panel, string name, UnityEngine.Events.UnityAction target) =>
+            MatchScene.Button(panel, name, StartSettings.CodePanelPlaces[name]).onClick.AddListener(target);
+
+        /// <summary>A toggle at its place (off), its image taking the clicks that switch it.</summary>
+        static Toggle CodeToggle(GameObject panel, string name)
+        {
+            Rect place = StartSettings.CodePanelPlaces[name];
+            RectTransform rect = UI<RectTransform>(panel, name);
+            rect.sizeDelta = place.size;
+            rect.position = new Vector3(place.x, place.y, 0f);
+            Toggle toggle = rect.gameObject.AddComponent<Toggle>();
+            toggle.targetGraphic = rect.gameObject.AddComponent<Image>();
+            toggle.isOn = false;
+            return toggle;
         }
     }
 }

@@ -31,7 +31,7 @@ namespace UnityEngine.UI
     /// <summary>Lays its active children out in a column from the top of its rectangle, in their order, each at its own height.</summary>
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
     {
-        // The layout is rebuilt each frame, after the frame's changes (children added, destroyed or reordered).
+        // The layout is rebuilt each frame, after the frame's changes (children added, reordered, or destroyed at its end).
         protected virtual void LateUpdate()
         {
             if (!(transform is RectTransform box)) return;
@@ -39,7 +39,7 @@ namespace UnityEngine.UI
             float top = area.yMax - padding.top;
             foreach (Transform child in transform)
             {
-                if (!(child is RectTransform item) || !child.gameObject.activeSelf) continue;
+                if (!(child is RectTransform item) || !child.gameObject.activeSelf || EngineLoop.DestroyPending(child.gameObject)) continue;
                 float height = item.rect.height;
                 item.localPosition = new Vector3(area.center.x + (padding.left - padding.right) / 2f, top - height * (1f - item.pivot.y), item.localPosition.z);
                 top -= height + spacing;

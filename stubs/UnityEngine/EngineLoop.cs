@@ -225,6 +225,9 @@ namespace UnityEngine
             behaviours.Remove(mb);
         }
 
+        /// <summary>Whether the object goes at the end of this frame (a layout built before then leaves it out).</summary>
+        internal static bool DestroyPending(Object obj) => pendingDestroys.Any(d => ReferenceEquals(d.obj, obj) && d.time <= Time.time);
+
         internal static void ScheduleDestroy(Object obj, float delay)
         {
             if (!pendingDestroys.Any(d => ReferenceEquals(d.obj, obj))) pendingDestroys.Add((obj, Time.time + delay));

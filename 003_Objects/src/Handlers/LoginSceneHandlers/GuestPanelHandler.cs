@@ -1,3 +1,4 @@
+using Photon.Pun;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,11 +17,25 @@ public class GuestPanelHandler : MonoBehaviour
 	/// </summary>
 	public Toggle rememberNameToggle;
 
+	/// <summary>
+	/// Joins the room whose code is typed as a guest, under the name typed (kept as the player's saved name when the
+	/// toggle is on); with no code typed, nothing.
+	/// </summary>
 	public void Join()
 	{
+		if (string.IsNullOrWhiteSpace(roomCodeIF.text)) return;
+		string username = usernameIF.text.Trim();
+		if (username.Length > 0)
+		{
+			PhotonNetwork.NickName = username;
+			if (rememberNameToggle.isOn) PlayerPrefs.SetString(global::PlayerSettings.playerPrefNameKey, username);
+		}
+		MenuPanelHandler.JoinRoom(roomCodeIF.text);
 	}
 
+	/// <summary>The guest gives up joining: the panel closes.</summary>
 	public void Cancel()
 	{
+		gameObject.SetActive(false);
 	}
 }
