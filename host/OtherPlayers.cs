@@ -54,6 +54,9 @@ namespace Host
                 if (i < joining) continue;
                 client.ConnectToRegionMaster(PhotonNetwork.CloudRegion);
                 As(client, MainManager.I.roomManager.StartGame);
+                // Its machine has loaded the room's map for the room (NetworkSceneLoader): the room holds that scene, which joiners load.
+                client.CurrentRoom.SetCustomProperties(new ExitGames.Client.Photon.Hashtable
+                    { [PhotonNetwork.CurrentSceneProperty] = Extensions.MapToScene((EMap)(int)client.CurrentRoom.CustomProperties[Objects.RoomInfoKeys.SELECTED_MAP]) });
             }
         }
 

@@ -1,4 +1,6 @@
+using System.Linq;
 using Assets.CoreScripts;
+using Handlers.CommonHandlers.UIHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.MenuSceneHandlers;
 using Host;
@@ -14,7 +16,7 @@ using static Tests.HostRun;
 
 namespace Tests.Rooms
 {
-    /// <summary>Another player's room, found and joined from the menu by a player's clicks and keys, from the start.</summary>
+    /// <summary>Other players' rooms, found and joined from the menu by a player's clicks and keys, from the start.</summary>
     public class RoomTests
     {
         /// <summary>The player stands in the room's lobby: in the room, on its map's scene (the master's), spawned there.</summary>
@@ -28,18 +30,29 @@ namespace Tests.Rooms
             foreach (char c in text) Press("<Keyboard>/" + (c == '-' ? "minus" : c.ToString()));
         }
 
+        /// <summary>Other players (host/OtherPlayers.cs) each make a room of their own, on the map and in the mode the menu's creation is set to.</summary>
+        static Room[] OthersMakeRooms(int rooms, EGameMode mode)
+        {
+            GameCreator.Instance.CreateHandler.GameMode = mode;
+            OtherPlayers.Start(0, rooms);
+            return OtherPlayers.Clients.Select(client => client.CurrentRoom).ToArray();
+        }
+
         [Fact]
         public void QuickPlayJoinsTheRoomOfItsModeThatAnotherPlayerMadeAndTheJoinerLoadsTheMastersSceneAndSpawnsThere()
         {
             string startScene = SceneManager.GetActiveScene().name;
-            using var others = new OtherRooms();
             using var exceptions = new LoggedExceptions();
             try
             {
                 StartToTheMenu();
-                // A fuller room of another mode, then one of quick play's mode: quick play reads the rooms' modes.
-                others.Make(EMap.GooseChapel, EGameMode.HootAndSeek, 2);
-                Room classic = others.Make(EMap.GooseChapel, EGameMode.Classic);
+                // A room of another mode: quick play (Classic) reads the room's mode and finds none.
+                OthersMakeRooms(1, EGameMode.HootAndSeek);
+                Click(StartSettings.MenuButtons["Quick Play"]);
+                Assert.True(GlobalPanelsHandler.Instance.IsPopupActive(GenericPopupHandler.PopupVariant.OneButton));
+                Click(StartSettings.PopupButtons[0]);
+
+                Room classic = OthersMakeRooms(1, EGameMode.Classic)[0];
                 Click(StartSettings.MenuButtons["Quick Play"]);
                 Assert.True(RunUntil(() => InTheRoom(classic), 120));
                 Assert.Equal(2, PhotonNetwork.PlayerList.Length);
@@ -48,6 +61,7 @@ namespace Tests.Rooms
             finally
             {
                 Leave(startScene);
+                OtherPlayers.Start(0, 0);
             }
         }
 
@@ -55,12 +69,11 @@ namespace Tests.Rooms
         public void FindGameListsTheRoomAsARowAClickPicksItAndJoinGameJoinsIt()
         {
             string startScene = SceneManager.GetActiveScene().name;
-            using var others = new OtherRooms();
             using var exceptions = new LoggedExceptions();
             try
             {
                 StartToTheMenu();
-                Room room = others.Make(EMap.GooseChapel, EGameMode.Classic);
+                Room room = OthersMakeRooms(1, EGameMode.Classic)[0];
                 Click(StartSettings.MenuButtons["Find Refresh"]);
                 RoomPrefabHandler row = Assert.Single(NetworkManager.Instance.roomPrefabs);
                 Assert.Equal(room.Name, row.room.Name);
@@ -74,6 +87,7 @@ namespace Tests.Rooms
             finally
             {
                 Leave(startScene);
+                OtherPlayers.Start(0, 0);
             }
         }
 
@@ -81,12 +95,10 @@ namespace Tests.Rooms
         public void JoinRoomJoinsTheRoomPickedInTheList()
         {
             string startScene = SceneManager.GetActiveScene().name;
-            using var others = new OtherRooms();
             try
             {
                 StartToTheMenu();
-                others.Make(EMap.GooseChapel, EGameMode.Classic);
-                Room picked = others.Make(EMap.GooseChapel, EGameMode.Classic);
+                Room picked = OthersMakeRooms(2, EGameMode.Classic)[1];
                 Click(StartSettings.MenuButtons["Find Refresh"]);
                 int place = NetworkManager.Instance.roomPrefabs.FindIndex(row => row.room.Name == picked.Name);
                 Click(StartSettings.RoomRow(place));
@@ -96,6 +108,7 @@ namespace Tests.Rooms
             finally
             {
                 Leave(startScene);
+                OtherPlayers.Start(0, 0);
             }
         }
 
@@ -103,11 +116,10 @@ namespace Tests.Rooms
         public void ACodeNoRoomHasLeavesThePlayerOnTheMenuAndTheRoomsCodeTypedByAGuestJoinsItUnderTheGuestsName()
         {
             string startScene = SceneManager.GetActiveScene().name;
-            using var others = new OtherRooms();
             try
             {
                 StartToTheMenu();
-                Room room = others.Make(EMap.GooseChapel, EGameMode.Classic);
+                Room room = OthersMakeRooms(1, EGameMode.Classic)[0];
                 Click(StartSettings.CodePanelPlaces["Room Code"]);
                 Type("nogoose");
                 Click(StartSettings.CodePanelPlaces["Join Code"]);
@@ -129,6 +141,7 @@ namespace Tests.Rooms
                 PlayerPrefs.DeleteKey(PlayerSettings.playerPrefNameKey);
                 PhotonNetwork.NickName = "";
                 Leave(startScene);
+                OtherPlayers.Start(0, 0);
             }
         }
     }
