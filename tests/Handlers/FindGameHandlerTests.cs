@@ -24,9 +24,12 @@ namespace Tests.Handlers
         [Fact]
         public void TheBrowserListsTheLanguagesPicksARoomToJoinAndDropsThePickWhenAFilterOpens()
         {
-            var network = new GameObject("Network").AddComponent<NetworkManager>();
             RoomPrefabHandler first = Row("Pond"), second = Row("Barn");
-            network.roomPrefabs.AddRange(new[] { first, second });
+            // The rows the browser selects are the menu's rooms list's.
+            var menu = Frames.Inactive("Menu").AddComponent<MenuSceneHandler>();
+            menu.roomsListHandler = Frames.Inactive("Rooms List").AddComponent<RoomsListHandler>();
+            menu.roomsListHandler.roomHandlers = new System.Collections.Generic.List<RoomPrefabHandler> { first, second };
+            MenuSceneHandler.Instance = menu;
             var browser = UIParts.Prefab<FindGameHandler>("Find Game");
             browser.mapFilterDropdown.gameObject.AddComponent<TMP_Dropdown>();
             browser.gameModeFilterDropdown.gameObject.AddComponent<TMP_Dropdown>();
@@ -46,6 +49,7 @@ namespace Tests.Handlers
             Assert.False(join.interactable);
             Assert.False(first.JoinRoomBtn.animator.GetBool("Pop"));
             Assert.Equal(Vector3.one, browser.mapFilterDropdown.optionParent.localScale);
+            MenuSceneHandler.Instance = null;
         }
     }
 }
