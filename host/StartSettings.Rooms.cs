@@ -17,20 +17,20 @@ namespace Host
         public static Rect RoomRow(int n) => new Rect(RoomRows.x, RoomRows.y + RoomRows.height / 2 - RoomRowSize.y / 2 - n * (RoomRowSize.y + RoomRowSpacing), RoomRowSize.x, RoomRowSize.y);
     
         /// <summary>
-        /// The panels that join a room by its code, on the right of the rooms list: the menu panel (its code field, Join
+        /// The panels that join a room by its code, at the bottom right (clear of the announcement): the menu panel (its code field, Join
         /// Code, Host Game, Sign Out) and the guest panel (its code and name fields, the remember-name toggle, Join, Cancel).
         /// </summary>
         public static readonly Dictionary<string, Rect> CodePanelPlaces = new()
         {
-            ["Room Code"] = new Rect(1760, 580, 300, 80),
-            ["Join Code"] = new Rect(1760, 480, 300, 80),
-            ["Host Game"] = new Rect(1760, 380, 300, 80),
-            ["Sign Out"] = new Rect(1760, 280, 300, 80),
-            ["Guest Code"] = new Rect(1460, 580, 200, 80),
-            ["Guest Name"] = new Rect(1460, 480, 200, 80),
-            ["Remember Name"] = new Rect(1460, 380, 200, 80),
-            ["Guest Join"] = new Rect(1460, 280, 200, 80),
-            ["Guest Cancel"] = new Rect(1460, 180, 200, 80),
+            ["Room Code"] = new Rect(1780, 480, 240, 80),
+            ["Join Code"] = new Rect(1780, 380, 240, 80),
+            ["Host Game"] = new Rect(1780, 280, 240, 80),
+            ["Sign Out"] = new Rect(1780, 180, 240, 80),
+            ["Guest Code"] = new Rect(1560, 480, 160, 80),
+            ["Guest Name"] = new Rect(1560, 380, 160, 80),
+            ["Remember Name"] = new Rect(1560, 280, 160, 80),
+            ["Guest Join"] = new Rect(1560, 180, 160, 80),
+            ["Guest Cancel"] = new Rect(1560, 80, 160, 80),
         };
     }
 }
