@@ -103,7 +103,8 @@ public class ActivateWarp_IO : TaskPanel
                         text.text = "WARPING...";
                         StartCoroutine(CallWithDelay(6, () =>
                         {
-                            PlayCorrectSound();
+                            // The warp done: the task completes with the correct sound as the panel closes.
+                            CompleteTask();
                         }));
                     }));
                 }));

@@ -157,6 +157,8 @@ public class BurnBody_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor, Gam
             yield return null;
         }
         yield return null;
+        // The body burnt away, the task is done.
+        this.CompleteTask();
     }
 
 

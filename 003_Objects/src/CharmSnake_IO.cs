@@ -160,6 +160,8 @@ public class CharmSnake_IO : Prefabs.UI.Task_Panels.Common.TaskPanel
         }
 
         Correct(correct);
+        // As many right notes as the snake has dots charm it.
+        if (correct && _task.Progress >= Mathf.Max(dotCount, 1)) CompleteTask();
 
         PlayNote(index);
         Debug.Log($"Speed at time of click: {speed}");

@@ -21,6 +21,9 @@ public class Clicker_IO : TaskPanel, GamepadTaskHelper.IGamepadTask
 
 			/// <summary>States order by the clicks they need, fewest first.</summary>
 			public int CompareTo(State other) => other == null ? 1 : clickNumbersRequired.CompareTo(other.clickNumbersRequired);
+
+			/// <summary>The clicks that reach this state.</summary>
+			public int ClickNumbersRequired => clickNumbersRequired;
 		}
 
 		[Serializable]
@@ -183,6 +186,38 @@ public class Clicker_IO : TaskPanel, GamepadTaskHelper.IGamepadTask
 		{
 			return triggersRectT;
 		}
+
+		/// <summary>Whether it has had the clicks it needs.</summary>
+		public bool IsComplete => currentClicksCount >= clicksCountToComplete;
+
+		/// <summary>The clicker starts over: no clicks, its main image as it first was.</summary>
+		public void ResetClicker(Clicker_IO owner)
+		{
+			master = owner;
+			currentClicksCount = 0;
+			currentState = null;
+			if (mainStateImage == null) return;
+			if (startSprite == null) startSprite = mainStateImage.sprite;
+			mainStateImage.sprite = startSprite;
+		}
+
+		/// <summary>Whether the screen point falls on one of its triggers.</summary>
+		public bool Contains(Vector2 point) => Array.Exists(triggersRectT, t => t != null && RectTransformUtility.RectangleContainsScreenPoint(t, point, null));
+
+		/// <summary>One click: counted, the main image takes the last state the count reached, and a sound plays (the end's at the last).</summary>
+		public void Click()
+		{
+			if (IsComplete) return;
+			currentClicksCount++;
+			foreach (MainState state in mainStates)
+				if (state.ClickNumbersRequired <= currentClicksCount && (currentState == null || state.CompareTo(currentState) >= 0))
+					currentState = state;
+			if (currentState != null && mainStateImage != null)
+				mainStateImage.sprite = currentState.state;
+			AudioClip[] clips = IsComplete ? sfxEnd : sfx;
+			if (useSoundEffects && audioSource != null && clips != null && clips.Length > 0)
+				audioSource.PlayOneShot(clips[UnityEngine.Random.Range(0, clips.Length)], soundEffectVolume);
+		}
 	}
 
 	private enum EControllerType
@@ -248,6 +283,33 @@ public class Clicker_IO : TaskPanel, GamepadTaskHelper.IGamepadTask
 	/// Records whether the mouse or a gamepad last drove input.
 	/// </summary>
 	private EControllerType lastControllerUsed;
+
+	/// <summary>Every clicker starts over as the panel opens.</summary>
+	protected override void OnEnable()
+	{
+		base.OnEnable();
+		foreach (Clicker clicker in clickerModule)
+			clicker.ResetClicker(this);
+	}
+
+	/// <summary>
+	/// A click (its press, or its release where the panel counts on release) on a clicker's trigger counts on it; one
+	/// clicker done, or all of them where the panel needs all, completes the task after the closing delay.
+	/// </summary>
+	private void Update()
+	{
+		Mouse mouse = Mouse.current;
+		if (mouse == null || IsClosing() || !(countOnMouseRelease ? mouse.leftButton.wasReleasedThisFrame : mouse.leftButton.wasPressedThisFrame))
+			return;
+		lastControllerUsed = EControllerType.Mouse;
+		Vector2 point = mouse.position.ReadValue();
+		Clicker clicked = clickerModule.Find(c => !c.IsComplete && c.Contains(point));
+		if (clicked == null)
+			return;
+		clicked.Click();
+		if (needAllStatesToComplete ? clickerModule.TrueForAll(c => c.IsComplete) : clicked.IsComplete)
+			StartCoroutine(Done(closingDelay));
+	}
 
 	public void OnGamepadConnected()
 	{

@@ -87,7 +87,18 @@ public partial class CollectDishes : DraggableTaskPanel, GamepadCursor.IGamepadC
             dropArea.isDetected = false;
             grabbedObject = null;
             sfx.PlaySfx();
+            completed++;
+            CheckAllCollected();
         }
+    }
+
+    /// <summary>Every dish taken from its group onto the tray completes the task.</summary>
+    private bool CheckAllCollected()
+    {
+        if (dishes.Any(dish => dish.dragFolder.transform.childCount > 0))
+            return false;
+        CompleteTask();
+        return true;
     }
     
     /// <summary>
@@ -164,6 +175,7 @@ public partial class CollectDishes : DraggableTaskPanel, GamepadCursor.IGamepadC
             grabbedObject.transform.Rotate(Vector3.zero); 
             completed++;
         }
+        CheckAllCollected();
     }
     
     public void OnGamepadUpdate()
@@ -182,6 +194,8 @@ public partial class CollectDishes : DraggableTaskPanel, GamepadCursor.IGamepadC
                 grabbedObject.transform.localScale = new Vector3(2f, 2f, 2f);
                 grabbedObject.transform.Rotate(Vector3.zero); 
                 completed++;
+                // The last dish leaves none to point the cursor at.
+                if (CheckAllCollected()) { grabbedObject = null; return; }
 
                 cursorLocator.ActivateCursor(GetDishObject().rectTransform.position);
                 

@@ -95,6 +95,8 @@ namespace Tests.Prefabs
             // Faded out, it comes back to its start (here 0) and floats up again.
             EngineLoop.Run(10);
             Assert.InRange(cash.rectTransform.position.y, 0f, 0.6f);
+            Frames.Wait(2f);
+            Assert.True(go.GetComponent<global::Prefabs.UI.Task_Panels.Common.Task>().IsComplete);
             kit.NoErrors();
         }
     
@@ -268,6 +270,13 @@ namespace Tests.Prefabs
             panel.DropRobotPart();
             Attach(head, 0);
             Assert.True(headOutline.enabled);
+
+            // Body, head and the left arm attached; the right arm makes the robot whole and wins.
+            var task = go.GetComponent<global::Prefabs.UI.Task_Panels.Common.Task>();
+            foreach (int i in new[] { body, head, 3 }) Attach(i, 0);
+            Assert.False(task.IsComplete);
+            Attach(4, 0);
+            Assert.True(task.IsComplete);
             kit.NoErrors();
         }
     

@@ -38,6 +38,11 @@ namespace Tests.TopLevel
                 Assert.Equal("WARPING", text.text);
                 Frames.Wait(3f);
                 Assert.Equal("WARPING...", text.text);
+                var task = go.GetComponent<global::Prefabs.UI.Task_Panels.Common.Task>();
+                Frames.Wait(5.5f);
+                Assert.False(task.IsComplete);
+                Frames.Wait(1f);
+                Assert.True(task.IsComplete);
             }
             finally
             {

@@ -28,7 +28,8 @@ namespace Tests.TopLevel
             Set(panel, "sfx", kit.Add<SfxGroup>("sfx", go.transform));
             bool? result = null;
             panel.OnComplete += won => result = won;
-            kit.TaskFor(go).ToggleInteract();
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
             var task = go.GetComponent<Task>();
 
             Assert.True(buttons.Take(3).All(b => b.gameObject.activeSelf));
@@ -51,6 +52,18 @@ namespace Tests.TopLevel
             panel.ClickDot(2);
             Assert.False(result);
             Assert.Equal(1, task.Progress);
+
+            // Its window shut and opened again, two more right notes make the snake's three dots: it is charmed.
+            Frames.Wait(0.5f);
+            round.ToggleInteract();
+            round.ToggleInteract();
+            for (int i = 0; i < 2; i++)
+            {
+                Set(panel, "rightIndex", 0);
+                panel.ClickDot(0);
+            }
+            Assert.True(result);
+            Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
     }

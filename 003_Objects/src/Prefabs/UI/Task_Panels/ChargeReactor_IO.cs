@@ -108,12 +108,15 @@ namespace Prefabs.UI.Task_Panels
                          (chargeTimer >= 1f))
                 {
                     sliderFillColor.color = Color.green;
+                    // Charged full: the reactor's part of the task is done, once.
+                    if (!taskFinished) { taskFinished = true; CompoundTaskManager.Get().CompletePart(); }
                 }
                 
                 // Completion is read from CompoundTaskManager rather than from chargeTimer; once
                 // it reports done, the panel shrinks to zero over 0.2 s and then deactivates.
                 if (CompoundTaskManager.Cast().taskComplete)
                 {
+                    _task.CompleteTask();
                     AudioManager.Get().PlayInDevice("Task_Charging_Complete", 
                         AudioManager.Get().GetSfx("Task_Charging_Complete"));
                     

@@ -39,6 +39,8 @@ public class AssembleJetJaguar : DraggableTaskPanel, IDestructableTask, IGamepad
     private DraggableItem drag;
     private int heldRobotPartIndex;
     private bool isBodyPlaced;
+    // One bit a part type, set while that part is attached; the head, body and both arms attached win.
+    private int attachedParts;
 
     public void OnDestruction(bool _isDestroyed) {
 		CollisionController.CollidersEnabled = false;
@@ -90,6 +92,7 @@ public class AssembleJetJaguar : DraggableTaskPanel, IDestructableTask, IGamepad
         // FindIndex returns -1 if the image is not in robotParts, which falls to the default case
         // below and only logs.
         heldRobotPartIndex = System.Array.FindIndex(robotParts, x => x.image == part);
+        if(heldRobotPartIndex >= 0) attachedParts &= ~(1 << heldRobotPartIndex);
         // partColor is refreshed from the drag here, so neighbours below are tinted with whatever
         // colour the picked-up part had.
         drag.StartDragging(part, true, out partColor);
@@ -146,6 +149,8 @@ public class AssembleJetJaguar : DraggableTaskPanel, IDestructableTask, IGamepad
             Image part = robotParts[heldRobotPartIndex].image;
             part.color = Color.white;
             part.GetComponent<Outline>().enabled = false;
+            attachedParts |= 1 << heldRobotPartIndex;
+            if(attachedParts == 0b11110) CompleteTask();
 
             switch(heldRobotPartIndex) {
                 case (int)RobotPartType.Head:

@@ -99,6 +99,8 @@ public class BuyManga_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpd
             // height the paid bobbing centres on.
             GetComponent<Animator>().SetInteger("AnimationIndex", 1);
             manga.rectTransform.localPosition = new Vector2(0, 60);
+            // The paid manga shows a moment, then the task is done.
+            StartCoroutine(Done(2f));
         }
 	}
 

@@ -349,6 +349,7 @@ namespace Prefabs.UI.Task_Panels.Arcade.CarnyCommand
             isGameOver = true;
             // The win is driven through the pixel transition as if its button were pressed.
             animatedPixelTransition.FakeButtonPressed();
+            CompleteTask();
         }
         private void GameOver()
         {

@@ -1,0 +1,165 @@
+using System.Linq;
+using Tests.Prefabs;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.UI;
+using Xunit;
+using static Tests.Fields;
+using static Tests.Issue48.WinningMemberTests;
+using Task = Prefabs.UI.Task_Panels.Common.Task;
+
+namespace Tests.Issue48
+{
+    /// <summary>Panels of the list of those with no completion call (issue 48 item 5), won by the player's moves through their code.</summary>
+    public class ListedPanelTests
+    {
+        [Fact]
+        public void BurnBodyTheBodyLetGoOffTheFurnaceComesBackOnItItBurnsAwayAndTheTaskIsDone()
+        {
+            using var kit = new PanelKit();
+            var camera = kit.Keep(new GameObject("camera") { tag = "MainCamera" }).AddComponent<Camera>();
+            camera.transform.position = new Vector3(0, 0, -10);
+            var panel = kit.Panel<BurnBody_IO>(out var go);
+            var body = kit.Image("body", go.transform);
+            var furnace = kit.Keep(new GameObject("furnace") { tag = "UI_Burn" });
+            furnace.transform.position = camera.ScreenToWorldPoint(new Vector3(400, 0));
+            furnace.AddComponent<BoxCollider2D>();
+            Set(panel, "body", body);
+            Set(panel, "furnaceFlame", go.AddComponent<Animator>());
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+
+            // Let go beside the furnace, the body comes back whole; on it, it burns and fades away, then the task is done.
+            body.rectTransform.position = new Vector3(-400, 0);
+            panel.HitTarget();
+            Assert.Equal(Vector2.zero, body.rectTransform.anchoredPosition);
+            Assert.True(body.raycastTarget);
+            body.rectTransform.position = new Vector3(400, 0);
+            panel.HitTarget();
+            Assert.False(body.raycastTarget);
+            Frames.Wait(0.5f);
+            Assert.False(round.IsCompleted);
+            Frames.Wait(0.7f);
+            Assert.True(body.color.a < 0.1f);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void ChargeReactorLetGoTheChargeDrainsHeldToTheFullTheReactorsPartIsDoneAndTheTaskWithIt()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<global::Prefabs.UI.Task_Panels.ChargeReactor_IO>(out var go);
+            var slider = kit.Add<Slider>("slider", go.transform);
+            Set(panel, "lever", kit.Image("lever", go.transform).gameObject);
+            Set(panel, "slider", slider.gameObject);
+            Set(panel, "sliderFill", kit.Image("fill", go.transform).gameObject);
+            Set(panel, "chargeSpeed", 1f);
+            Set(panel, "keyFrameRate", 12);
+            Set(panel, "leverAnimation", Enumerable.Range(0, 25).Select(_ => Parts.Picture()).ToArray());
+            var parts = CompoundTaskManager.Get();
+            parts.remainingTasks = 1;
+            parts.taskComplete = false;
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+
+            // Held half a second, then let go: the charge drains back.
+            panel.PullLeverDown();
+            Frames.Wait(0.5f);
+            panel.ReleaseLever();
+            Frames.Wait(1f);
+            Assert.Equal(0f, slider.value);
+            Assert.False(round.IsCompleted);
+
+            // Held a full second and more: charged full, the reactor's part (the task's last) is done, so is the task.
+            panel.PullLeverDown();
+            Frames.Wait(1.2f);
+            Assert.True(parts.taskComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void ClickerAClickBesideTheTargetCountsNothingEachClickOnItMovesItsLookOnAndTheLastOneWins()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<Clicker_IO>(out var go);
+            var target = kit.Image("target", go.transform);
+            var looks = Enumerable.Range(0, 3).Select(_ => Parts.Picture()).ToArray();
+            var start = target.sprite = Parts.Picture();
+            var clicker = new Clicker_IO.Clicker();
+            Set(clicker, "clicksCountToComplete", 3);
+            Set(clicker, "triggersRectT", new[] { target.rectTransform });
+            Set(clicker, "mainStateImage", target);
+            Set(clicker, "mainStates", Enumerable.Range(1, 2).Select(n =>
+            {
+                var state = new Clicker_IO.Clicker.MainState { state = looks[n] };
+                Set(state, "clickNumbersRequired", n);
+                return state;
+            }).ToList());
+            Set(panel, "clickerModule", new System.Collections.Generic.List<Clicker_IO.Clicker> { clicker });
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            void Click(float x)
+            {
+                Point(x, 0);
+                InputQueue.Press("<Mouse>/leftButton");
+                EngineLoop.Run(2);
+                InputQueue.Release("<Mouse>/leftButton");
+                EngineLoop.Run(2);
+            }
+
+            Click(300);
+            Assert.Same(start, target.sprite);
+            Click(0);
+            Assert.Same(looks[1], target.sprite);
+            Click(10);
+            Assert.Same(looks[2], target.sprite);
+            Assert.False(round.IsCompleted);
+            Click(-10);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void CollectDishesEachDishLetGoOnTheTrayIsCollectedAndTheLastOneCompletesTheTask()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<CollectDishes>(out var go);
+            var tray = kit.Rect("tray", go.transform);
+            var drop = kit.Add<DropArea>("tray drop", go.transform);
+            var groups = Enumerable.Range(0, 2).Select(i =>
+            {
+                var group = kit.Keep(Frames.Inactive("dishes " + i)).AddComponent<DishGroup>();
+                group.dragFolder = kit.Rect("folder", go.transform).gameObject;
+                kit.Image("plate", group.dragFolder.transform);
+                return group;
+            }).ToArray();
+            Set(panel, "trayAnchor", tray);
+            Set(panel, "dishes", groups);
+            Set(panel, "dropArea", drop);
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform));
+            Set(panel, "sfx", kit.Add<SfxGroup>("sfx", go.transform));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+
+            // A dish held over the tray (its drop area meets the dish) goes onto it; the second one ends the task.
+            foreach (var group in groups)
+            {
+                Assert.False(round.IsCompleted);
+                var dish = group.dragFolder.transform.GetChild(0).gameObject;
+                panel.PickUpItem(dish);
+                Set(panel, "dragging", true);
+                EngineLoop.Run(2);
+                Assert.Same(group.dragFolder.transform, dish.transform.parent);
+                drop.isDetected = true;
+                EngineLoop.Run(2);
+                Set(panel, "dragging", false);
+                Assert.Same(tray, dish.transform.parent);
+            }
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+    }
+}
