@@ -67,7 +67,7 @@ public class DeliverFood: DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpda
                 // component to take the food.
                 if ((hit = Physics2D.GetRayIntersection(ray, Mathf.Infinity, mask)).collider != null) {
                     if (hit.transform.gameObject.GetComponent("Scoone")) {
-                        ReleaseFood();
+                        DeliverToScoone();
                     }
                 }
             } while (false);
@@ -86,6 +86,13 @@ public class DeliverFood: DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpda
     public void ReleaseFood() {
         TaskManager.Instance.SetClosePosition(storedClosePosition);
         ReleaseItem(food, foodOrigin);
+    }
+
+    /// <summary>The food let go on a Scoone is delivered: the task is done.</summary>
+    private void DeliverToScoone() {
+        ReleaseFood();
+        done = true;
+        CompleteTask();
     }
 
     public void OnGamepadConnected() {
@@ -124,7 +131,7 @@ public class DeliverFood: DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpda
             LayerMask mask = LayerMask.GetMask("Props");
             if ((hit = Physics2D.GetRayIntersection(ray, Mathf.Infinity, mask)).collider != null) {
                 if (hit.transform.gameObject.GetComponent("Scoone")) {
-                    ReleaseFood();
+                    DeliverToScoone();
                 }
             }
         } while (false);

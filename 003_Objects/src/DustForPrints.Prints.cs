@@ -19,6 +19,8 @@ public partial class DustForPrints
             yield return null;
         }
         group.alpha = 1f;
+        // The prints shown, the task is done.
+        CompleteTask();
     }
 
     /// <summary>Whether the three points turn counter-clockwise (c lies left of the line from a to b).</summary>

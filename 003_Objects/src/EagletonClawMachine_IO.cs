@@ -448,6 +448,8 @@ public partial class EagletonClawMachine_IO : DraggableTaskPanel, GamepadTaskHel
                     ClawParent.GetChild((ClawParent.childCount - 1) - i).parent = successEgg.transform.parent.parent;
                 }
                 successEgg.transform.localPosition = new Vector3(0, ClawParent.localPosition.y - 58f, 0);
+                // The prize held up in the claw: the task is done a second later.
+                StartCoroutine(Done(1f));
             }
             else
             {

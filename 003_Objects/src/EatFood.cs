@@ -71,6 +71,7 @@ public class EatFood : DraggableTaskPanel {
                 PanelController.Panel.teacher.PlayerReactionRpc(2); //eat food, instant
 
                 PanelController.Panel.teacher.Settings.GameTaskAssigned(GameTask.TaskTypes.EatFood);
+                CompleteTask();
             } else {
                 // Picks one of the first three clips, so sfx needs at least 3 entries.
                 int randomSfx = UnityEngine.Random.Range(0,3);

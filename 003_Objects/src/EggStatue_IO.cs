@@ -322,6 +322,7 @@ public partial class EggStatue_IO : TaskPanel
             {
                 var finishMessage = Messaging.MessagingFactory.GetMessage(100);
                 Game.Messaging.MessagingSystem.Instance.SendGameMessage(finishMessage);
+                CompleteTask();
                 return;
             }
         }

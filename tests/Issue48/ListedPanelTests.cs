@@ -161,5 +161,89 @@ namespace Tests.Issue48
             Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
+        [Fact]
+        public void DestroyVirusTheTargetFollowsThePointerAShotBesideAVirusMissesAndEachVirusShotIsDestroyedTheLastWins()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<DestroyVirus_IO>(out var go);
+            var prefab = kit.Keep(new GameObject("virus"));
+            prefab.AddComponent<RectTransform>().sizeDelta = new Vector2(60, 60);
+            prefab.AddComponent<VirusHandler>();
+            var containers = new[] { -300f, 300f }.Select(x =>
+            {
+                var container = kit.Rect("container", go.transform);
+                container.anchoredPosition = new Vector2(x, 0);
+                return container.gameObject;
+            }).ToArray();
+            var area = kit.Rect("area", go.transform, 1000, 600);
+            var target = kit.Image("target", go.transform);
+            Set(panel, "lasers", new[] { kit.Image("laser", go.transform) });
+            Set(panel, "target", target);
+            Set(panel, "targetRect", target.rectTransform);
+            Set(panel, "virusContainers", containers);
+            Set(panel, "virusPrefab", prefab);
+            Set(panel, "targetableArea", area);
+            Set(panel, "padding", 20f);
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            void Shoot(float x, float y)
+            {
+                Point(x, y);
+                InputQueue.Press("<Mouse>/leftButton");
+                EngineLoop.Run(2);
+                InputQueue.Release("<Mouse>/leftButton");
+                Frames.Wait(0.3f);
+            }
+
+            // The target keeps within the area less its padding.
+            Point(700, 0);
+            Assert.Equal(new Vector3(480, 0), target.rectTransform.position);
+            var viruses = containers.Select(c => c.GetComponentInChildren<VirusHandler>()).ToArray();
+            Shoot(0, 250);
+            Assert.All(viruses, v => Assert.True(v.gameObject.activeSelf));
+            foreach (var virus in viruses)
+            {
+                Assert.False(round.IsCompleted);
+                Shoot(virus.transform.position.x, virus.transform.position.y);
+                Assert.False(virus.gameObject.activeSelf);
+            }
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void EatFoodTheForkOnTheFoodTakesABiteAQuarterSecondTheLastOneTellsTheTeacherAndCompletes()
+        {
+            using var kit = new PanelKit();
+            var teacher = kit.Keep(new GameObject("teacher")).AddComponent<Teacher>();
+            var panel = kit.Panel<EatFood>(out var go);
+            var fork = kit.Image("fork", go.transform);
+            fork.rectTransform.anchoredPosition = new Vector2(300, 0);
+            var food = kit.Image("food", go.transform);
+            var looks = Enumerable.Range(0, 3).Select(_ => Parts.Picture()).ToArray();
+            food.sprite = looks[0];
+            Set(panel, "fork", fork);
+            Set(panel, "forkCollider", fork.gameObject.AddComponent<BoxCollider2D>());
+            Set(panel, "forkSprites", new[] { Parts.Picture(), Parts.Picture() });
+            Set(panel, "food", food.gameObject);
+            Set(panel, "foodCollider", food.gameObject.AddComponent<BoxCollider2D>());
+            Set(panel, "sprites", looks);
+            Set(panel, "sfx", Enumerable.Range(0, 3).Select(_ => new AudioClip()).ToArray());
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+
+            // Away from the food the fork takes nothing; on it, a bite a quarter second, the third the last.
+            Frames.Wait(0.5f);
+            Assert.Same(looks[0], food.sprite);
+            fork.rectTransform.anchoredPosition = Vector2.zero;
+            EngineLoop.Run(2);
+            Assert.Same(looks[1], food.sprite);
+            Assert.False(round.IsCompleted);
+            Frames.Wait(0.5f);
+            Assert.Contains(global::Objects.GameTask.TaskTypes.EatFood, teacher.Settings.TasksDone);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
     }
 }

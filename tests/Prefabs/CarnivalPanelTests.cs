@@ -188,24 +188,24 @@ namespace Tests.Prefabs
                 Set(panel, field, value);
             go.SetActive(true);
 
+            ball.rectTransform.localPosition = new Vector3(0, -470);
+            panel.ThrowBall();
+            Assert.Equal("up", board.sprite.name);
+            EngineLoop.Run(300);
+            Assert.Equal(-470f, ball.rectTransform.localPosition.y);
+
             ball.rectTransform.localPosition = new Vector3(150, -470);
             panel.ThrowBall();
             Assert.Equal("down", board.sprite.name);
             Assert.Equal(150f, board.rectTransform.localPosition.x);
-            EngineLoop.Run(300);
-            Assert.Same(tank, duck.transform.parent);
+            Assert.True(HostRun.RunUntil(() => duck.transform.parent == tank, 600));
             EngineLoop.Run(40);
             Assert.Equal(Color.white, duckInTank.color);
             EngineLoop.Run(150);
             Assert.Same(board.transform, duck.transform.parent);
             Assert.Equal("up", board.sprite.name);
             Assert.Equal(Color.clear, duckInTank.color);
-
-            ball.rectTransform.localPosition = new Vector3(0, -470);
-            panel.ThrowBall();
-            Assert.Equal("up", board.sprite.name);
-            EngineLoop.Run(300);
-            Assert.Equal(-470f, ball.rectTransform.localPosition.y);
+            Assert.True(go.GetComponent<Task>().IsComplete);
             kit.NoErrors();
         }
     

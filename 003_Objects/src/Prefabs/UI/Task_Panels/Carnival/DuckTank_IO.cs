@@ -496,6 +496,8 @@ namespace Prefabs.UI.Task_Panels.Carnival
             // ResetDuckTank puts the duck back under the sitting board so the next hit starts from
             // the same state.
             ResetDuckTank();
+            // The duck dunked and back on its board: the task is done.
+            CompleteTask();
         }
 
         private void RemoveDuckTankCoroutine()
