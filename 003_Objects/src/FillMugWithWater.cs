@@ -57,6 +57,13 @@ public class FillMugWithWater : TaskPanel
             nextStreamChange = Time.time + Random.Range(0f, 1.5f);
             UpdateStreamAnimators();
         }
+
+        // The poured water fills the mug: its level (the mug's height, from -69.5 empty) rises to 0, full in three
+        // seconds of pouring; full, the task is done.
+        filledPerc = Mathf.MoveTowards(filledPerc, 0f, 69.5f / 3f * Time.deltaTime);
+        mug.transform.localPosition = new Vector2(mug.transform.localPosition.x, filledPerc);
+        if (filledPerc >= 0f)
+            CompleteTask();
     }
 
     private void UpdateStreamAnimators()

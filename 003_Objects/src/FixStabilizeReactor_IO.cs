@@ -54,6 +54,12 @@ public class FixStabilizeReactor_IO : TaskPanel
 
     private void FixedUpdate()
     {
+        // Both sides' buttons held at once (off line, the one button) stabilize the reactor: the task is done.
+        if (!done && (IN_GAME_MAIN_CAMERA.singleMode ? buttonHeld : FixStabilizeReactorNorth_IO.ThisButtonIsPushed && FixStabilizeReactorSouth_IO.ThisButtonIsPushed))
+        {
+            Stabilized = done = true;
+            CompleteTask();
+        }
         if (IN_GAME_MAIN_CAMERA.singleMode)
         {
             // In single mode the panel is its own partner, so the checks below compare the panel

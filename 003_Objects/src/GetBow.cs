@@ -38,6 +38,11 @@ public class GetBow : TaskPanel
 		pointerDown.eventID = EventTriggerType.PointerDown;
 		pointerDown.callback.AddListener((eventData) =>
 		{
+			// The bow pressed is taken: it goes in a poof, and the task is done.
+			Instantiate(poofPrefab, bow.transform.position, Quaternion.identity, bow.transform.parent);
+			trigger.enabled = false;
+			bow.SetActive(false);
+			CompleteTask();
 		});
 		trigger.triggers.Add(pointerDown);
 	}

@@ -122,6 +122,7 @@ public class GradePapers_IO : TaskPanel
                 wrongButton.interactable = false;
                 currentPaperIndex++;
 
+                CompleteTask();
                 DelayAndClose();
             }
             else

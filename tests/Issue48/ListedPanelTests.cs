@@ -245,5 +245,33 @@ namespace Tests.Issue48
             Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void FixResetEnginePowerTheLeverLetGoHalfwaySpringsBackHeldDownToItsLastFrameThePowerIsRestored()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<global::Prefabs.UI.Task_Panels.FixResetEnginePower_IO>(out var go);
+            var lever = kit.Image("lever", go.transform);
+            var frames = Enumerable.Range(0, 5).Select(_ => Parts.Picture()).ToArray();
+            Set(panel, "lever", lever.gameObject);
+            Set(panel, "leverAnimation", frames);
+            Set(panel, "keyFrameRate", 6);
+            Set(panel, "text", kit.Text("text", go.transform));
+            Set(panel, "sfx", new[] { new AudioClip(), new AudioClip() });
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+
+            // A frame a tenth of a second: let go at the third, the lever springs back up.
+            panel.PullLeverDown();
+            Frames.Wait(0.25f);
+            panel.ReleaseLever();
+            Frames.Wait(0.3f);
+            Assert.Same(frames[0], lever.sprite);
+            Assert.False(round.IsCompleted);
+            panel.PullLeverDown();
+            Frames.Wait(0.6f);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
     }
 }

@@ -47,6 +47,15 @@ namespace Tests.Prefabs
             Assert.Equal("Sorry, you're wrong!", frame.LocalizedMessageSecondary);
             EngineLoop.Run(30);
             Assert.False(go.activeSelf);
+
+            // Dealt again, a right guess completes the task a second later.
+            go.SetActive(true);
+            hiddenIsHigher = (int)Get(panel, "hiddenCardIndex") > (int)Get(panel, "currentCardIndex");
+            if (hiddenIsHigher) panel.HigherButtonHit(); else panel.LowerButtonHit();
+            Frames.Wait(0.5f);
+            Assert.False(done);
+            Frames.Wait(0.6f);
+            Assert.True(done);
         }
     }
 }

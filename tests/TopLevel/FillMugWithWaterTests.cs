@@ -41,6 +41,14 @@ namespace Tests.TopLevel
                 InputQueue.Release("<Mouse>/leftButton");
                 Frames.Wait(0.1f);
                 Assert.Equal(-1, (int)Get(panel, "activeStream"));
+                Assert.InRange(mug.transform.localPosition.y, -69f, -60f);
+
+                // Poured three seconds in all, the mug is full and the task done.
+                InputQueue.Press("<Mouse>/leftButton");
+                Frames.Wait(2.7f);
+                Assert.False(round.IsCompleted);
+                Frames.Wait(0.3f);
+                Assert.True(round.IsCompleted);
                 kit.NoErrors();
             }
             finally { InputQueue.Release("<Mouse>/leftButton"); EngineLoop.RunFrame(); }

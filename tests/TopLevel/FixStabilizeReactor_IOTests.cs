@@ -41,6 +41,14 @@ namespace Tests.TopLevel
                 go.SetActive(false);
                 Assert.Same(normal, button.sprite);
                 Assert.False((bool)Get(panel, "buttonHeldLocally"));
+                Assert.False(round.IsCompleted);
+
+                // Its window shut and opened again, the button held a moment stabilizes the reactor (off line, one button does).
+                round.ToggleInteract();
+                round.ToggleInteract();
+                panel.OnButtonDown();
+                Frames.Wait(0.1f);
+                Assert.True(round.IsCompleted);
                 kit.NoErrors();
             }
             finally { TaskPanel.SetRedAlert(false); }

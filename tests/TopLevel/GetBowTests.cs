@@ -35,6 +35,13 @@ namespace Tests.TopLevel
             trigger.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.PointerUp });
             panel.GrabBow();
             Assert.Equal(EventTriggerType.PointerDown, Assert.Single(trigger.triggers).eventID);
+            Assert.False(round.IsCompleted);
+
+            // Pressed, the bow is taken in a poof and the task is done.
+            Set(panel, "poofPrefab", kit.Keep(new GameObject("poof")));
+            trigger.OnPointerDown(null);
+            Assert.False(bow.gameObject.activeSelf);
+            Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
     }

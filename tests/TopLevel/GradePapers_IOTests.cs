@@ -35,10 +35,12 @@ namespace Tests.TopLevel
             for (int paper = 0; paper < 3; paper++)
             {
                 Assert.True(go.activeInHierarchy);
+                Assert.False(round.IsCompleted);
                 panel.CheckAnswer(Right(top, bottom, answer));
                 Frames.Wait(0.6f);
             }
             Assert.False(go.activeInHierarchy);
+            Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
     }

@@ -81,6 +81,7 @@ namespace Prefabs.UI.Task_Panels
 					powerRestored = true;
 					reversed = false;
 					text.gameObject.SetActive(false);
+					CompleteTask();
 				}
 				else if (leverImage.sprite == leverAnimation[animCount])
 				{

@@ -210,6 +210,8 @@ namespace Prefabs.UI.Task_Panels
 			isDone = true;
 			if (GameManager.instance.localPlayerController.isMainPlayer)
 				GameManager.instance.mGameAnalytics.СompleteTask(TaskType.TASK_TYPE_BATTERY);
+			// The battery in the pouch: a moment later the task completes and the panel closes (its notice goes out on closing).
+			StartCoroutine(Done(1f));
 		}
 
 		void OnTriggerEnter2D(Collider2D collider){

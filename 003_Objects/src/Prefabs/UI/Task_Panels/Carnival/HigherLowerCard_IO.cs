@@ -118,6 +118,8 @@ namespace Prefabs.UI.Task_Panels.Carnival
             // This only turns the current card face up again. The coroutine flip is not started
             // here.
             ShowCardFront(currentCardIndex);
+            // Guessed right, the task is done a moment later.
+            StartCoroutine(Done(1f));
         }
 
         private void WrongGuess()
