@@ -123,6 +123,12 @@ public class MakeWithdrawal: DraggableTaskPanel, IGamepadCursor {
         // The container's bottom edge follows the mask, less its padding, so bills below it are
         // clipped.
         moneyContainer.offsetMin = new Vector2(moneyContainer.offsetMin.x, moneyMask.rectTransform.position.y - moneyMask.padding.y);
+
+        // Every bill in the pouch: the withdrawal is made.
+        if (!done && System.Array.TrueForAll(inBag, bagged => bagged)) {
+            done = true;
+            CompleteTask();
+        }
     }
 
     public void CheckWin() {
@@ -135,6 +141,7 @@ public class MakeWithdrawal: DraggableTaskPanel, IGamepadCursor {
 
     public void GrabObject(int index) {
         inBag[index] = false;
+        item = draggables[index];
         // Sets the 0.25 s grace window that Update counts down.
         moveTimer[index] = 0.25f;
         moneyObjects[index].transform.SetParent(moneyContainer, true);

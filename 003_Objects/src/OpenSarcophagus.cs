@@ -20,5 +20,8 @@ public class OpenSarcophagus : Prefabs.UI.Task_Panels.Common.TaskPanel
     {
         door.gameObject.SetActive(false);
         openDoor.gameObject.SetActive(true);
+        // The door creaks open; a moment later the task is done.
+        audioSource.Play();
+        StartCoroutine(Done(1f));
     }
 }

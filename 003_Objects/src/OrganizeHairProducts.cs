@@ -129,6 +129,7 @@ public class OrganizeHairProducts: DraggableTaskPanel, IGamepadCursor {
                                 bottleValidity[bottleIndex] = true;
                                 objectAnchor.parent.GetComponent<Image>().sprite = objectAnchor.GetComponent<RectDropSocket>().greenSprite;
                                 SetShelvesActive(logos[bottleIndex]);
+                                CheckWin();
                             } else {
                                 bottleValidity[bottleIndex] = false;
                                 objectAnchor.parent.GetComponent<Image>().sprite = objectAnchor.GetComponent<RectDropSocket>().redSprite;
@@ -158,6 +159,7 @@ public class OrganizeHairProducts: DraggableTaskPanel, IGamepadCursor {
                                     bottleValidity[bottleIndex] = true;
                                     objectAnchor.parent.GetComponent<Image>().sprite = objectAnchor.GetComponent<RectDropSocket>().greenSprite;
                                     SetShelvesActive(heldBottle.GetComponent<Image>());
+                                    CheckWin();
                                 } else {
                                     bottleValidity[bottleIndex] = false;
                                     objectAnchor.parent.GetComponent<Image>().sprite = objectAnchor.GetComponent<RectDropSocket>().redSprite;

@@ -273,5 +273,63 @@ namespace Tests.Issue48
             Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void MarkMapTheSpotsClickedInTheSlotsOrderAreJoinedAndTheLastCompletesAWrongSpotIsCrossedAndFails()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<global::Prefabs.UI.Task_Panels.Value_Modification.MarkMap_IO>(out var go);
+            var spots = Enumerable.Range(0, 4).Select(i =>
+            {
+                var spot = kit.Rect("spot " + i, go.transform, 60, 60);
+                spot.anchoredPosition = new Vector2(-300 + 200 * i, 0);
+                return spot;
+            }).ToArray();
+            var faces = Enumerable.Range(0, 4).Select(_ => Parts.Picture()).ToArray();
+            var slots = Enumerable.Range(0, 3).Select(i => kit.Image("slot " + i, go.transform)).ToArray();
+            var cross = kit.Image("cross", go.transform);
+            var lines = kit.Rect("lines", go.transform);
+            Set(panel, "spotSprites", faces);
+            Set(panel, "spotRectTransforms", spots);
+            Set(panel, "slotImages", slots);
+            Set(panel, "connectionDotPrefab", kit.Keep(new GameObject("dot", typeof(RectTransform))));
+            Set(panel, "connectionLinePrefab", kit.Keep(new GameObject("line", typeof(RectTransform))));
+            Set(panel, "connectionDotContainer", kit.Rect("dots", go.transform));
+            Set(panel, "connectionLineContainer", lines);
+            Set(panel, "crossImage", cross);
+            bool? result = null;
+            panel.OnComplete += won => result = won;
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            void Click(RectTransform spot)
+            {
+                Point(spot.position.x, spot.position.y);
+                InputQueue.Press("<Mouse>/leftButton");
+                EngineLoop.Run(2);
+                InputQueue.Release("<Mouse>/leftButton");
+                EngineLoop.Run(2);
+            }
+            int[] Route() => slots.Select(s => System.Array.IndexOf(faces, s.sprite)).ToArray();
+
+            // The first spot of the route, then one off it: crossed out, the task fails.
+            var route = Route();
+            Click(spots[route[0]]);
+            Assert.Null(result);
+            Click(spots[Enumerable.Range(0, 4).First(i => !route.Contains(i))]);
+            Assert.True(cross.enabled);
+            Assert.False(result);
+
+            // Opened again on a new route, its spots clicked in order are joined (a line between each two) and the last one wins.
+            Frames.Wait(0.5f);
+            round.ToggleInteract();
+            round.ToggleInteract();
+            Assert.False(cross.enabled);
+            route = Route();
+            foreach (int spot in route) Click(spots[spot]);
+            Assert.Equal(2, lines.childCount);
+            Assert.True(result);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
     }
 }

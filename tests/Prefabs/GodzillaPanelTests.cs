@@ -157,6 +157,12 @@ namespace Tests.Prefabs
 
             panel.PickUpMop();
             Assert.True(head.raycastTarget);
+
+            // Standing still over the spill wipes nothing.
+            panel.EnterMopTarget();
+            EngineLoop.Run(60);
+            Assert.Equal(Color.white, spill.color);
+
             panel.EnterMopTarget();
             int wipes = 0;
             float alpha = 1f;
@@ -169,12 +175,7 @@ namespace Tests.Prefabs
             Assert.InRange(wipes, 40, 60);
             Assert.Equal(0f, spill.color.a);
             Assert.False(go.GetComponent<CanvasGroup>().interactable);
-
-            // Standing still over the spill wipes nothing.
-            spill.color = Color.white;
-            panel.EnterMopTarget();
-            EngineLoop.Run(60);
-            Assert.Equal(Color.white, spill.color);
+            Assert.True(go.GetComponent<global::Prefabs.UI.Task_Panels.Common.Task>().IsComplete);
             kit.NoErrors();
         }
 

@@ -27,6 +27,10 @@ namespace Tests.TopLevel
             panel.OpenDoor();
             Assert.False(door.gameObject.activeSelf);
             Assert.True(openDoor.gameObject.activeSelf);
+            Assert.True(go.GetComponent<AudioSource>().isPlaying);
+            Assert.False(round.IsCompleted);
+            Frames.Wait(1.1f);
+            Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
     }

@@ -790,6 +790,7 @@ namespace Prefabs.UI.Task_Panels.Common
             PrivaVo.Runtime.AnalyticsConnector.SendAchievementQuest(achievementId);
             onValidWin?.Invoke();
             this.enabled = false;
+            CompleteTask();
         }
         #endregion
     }

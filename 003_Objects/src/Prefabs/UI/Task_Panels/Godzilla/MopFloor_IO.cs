@@ -97,6 +97,7 @@ namespace Prefabs.UI.Task_Panels.Godzilla
                         // go.
                         GameCanvas.interactable = false;
                         StopDraggableItem();
+                        CompleteTask();
                     }
                 }
 
