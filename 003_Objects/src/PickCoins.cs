@@ -53,6 +53,7 @@ public class PickCoins : TaskPanel
 
 		if (win)
 		{
+			CompleteTask();
 		}
 	}
 

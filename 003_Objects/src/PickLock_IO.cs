@@ -118,6 +118,9 @@ public class PickLock_IO : TaskPanel {
 
         // Update blue bar
         UpdateCompletionBar(numCorrect);
+        // Every pin set as the solution has it opens the lock.
+        if (CheckSolution())
+            CompleteTask();
     }
 
     /// <summary>
@@ -173,8 +176,10 @@ public class PickLock_IO : TaskPanel {
                 break;
         }
 
-        // Complete lock moving action
-        currentLockConfig[blockNumber] = 1;
+        // Complete lock moving action: each click sets the pin one notch on (past the third it comes round to none)
+        currentLockConfig[blockNumber] = (currentLockConfig[blockNumber] + 1) % 4;
+        numCorrect = 0;
+        for (int i = 0; i < currentLockConfig.Length; i++) if (currentLockConfig[i] == solutionLockConfig[i]) numCorrect++;
     }
 
     /// <summary>

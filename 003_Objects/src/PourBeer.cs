@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using System.Linq;
 
 /// <summary>
-/// Panel where the jug is dragged over each glass to fill it; it closes once every glass trigger is
+/// Panel where the jug is dragged over each glass to fill it; it completes (and closes) once every glass trigger is
 /// finished.
 /// </summary>
 public class PourBeer : DraggableTaskPanel, GamepadCursor.IGamepadCursor, GamepadCursor.IGamepadCursorUpdate
@@ -185,7 +185,7 @@ public class PourBeer : DraggableTaskPanel, GamepadCursor.IGamepadCursor, Gamepa
         glassAnchor.transform.SetParent(null);
 
         if (glassTriggers.Select(x => x.gameObject).All(finishedGlasses.Contains))
-            Close();
+            CompleteTask();
     }
 
     private void SetPouring(bool shouldPour, GameObject glass)

@@ -163,6 +163,9 @@ public class PourTea : DraggableTaskPanel, GamepadCursor.IGamepadCursor, Gamepad
 
          finishedTeas.Add(targetedTea);
          targetedTea = null;
+         // Every trigger's cup poured: the task is done.
+         if (System.Array.TrueForAll(teaTriggers, trigger => finishedTeas.Contains(trigger.parent.parent.GetComponentInChildren<HorizontalLayoutGroup>().transform.GetChild(0).gameObject)))
+            CompleteTask();
       }
       else if (shouldPour == true && isPouring == false) {
          targetedTea = teaCup;

@@ -331,5 +331,31 @@ namespace Tests.Issue48
             Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void PickCoinsEachCoinClickedShowsItsPickedFaceAndTheLastOnePickedWins()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<PickCoins>(out var go);
+            var coins = Enumerable.Range(0, 3).Select(i =>
+            {
+                var coin = kit.Image("coin " + i, go.transform);
+                kit.Image("picked", coin.transform).enabled = false;
+                return coin.gameObject;
+            }).ToArray();
+            Set(panel, "coins", coins);
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+
+            foreach (var coin in coins)
+            {
+                Assert.False(round.IsCompleted);
+                panel.ClickCoin(coin);
+                Frames.Wait(0.2f);
+                Assert.True(coin.transform.GetChild(0).GetComponent<Image>().enabled);
+            }
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
     }
 }

@@ -16,6 +16,7 @@ namespace Tests.TopLevel
             var go = new GameObject("lock");
             go.SetActive(false);
             var panel = go.AddComponent<PickLock_IO>();
+            var task = go.AddComponent<global::Prefabs.UI.Task_Panels.Common.Task>();
             GameObject[] blocks = Enumerable.Range(0, 5).Select(i => new GameObject("block" + i)).ToArray();
             GameObject[] springs = Enumerable.Range(0, 5).Select(i => new GameObject("spring" + i)).ToArray();
             var pick = new GameObject("pick");
@@ -44,6 +45,12 @@ namespace Tests.TopLevel
                 Assert.Equal(new Vector3(300f, 60f, 0f), springs[3].transform.localPosition);
                 Assert.Equal(new Vector3(300f, -20f, 0f), pick.transform.localPosition);
                 Assert.All(blocks.Where((b, i) => i != 3), b => Assert.Equal(Vector3.zero, b.transform.localPosition));
+
+                // Set as the solution has it (one notch on the first three pins, two on the fourth, three on the last), the lock opens.
+                foreach (int block in new[] { 0, 1, 2, 3, 4, 4 }) panel.ClickBlock(block);
+                Assert.False(task.IsComplete);
+                panel.ClickBlock(4);
+                Assert.True(task.IsComplete);
             }
             finally
             {

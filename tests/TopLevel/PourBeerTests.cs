@@ -40,7 +40,8 @@ namespace Tests.TopLevel
             Set(panel, "glassAnchor", kit.Rect("glass anchor", go.transform).gameObject);
             Set(panel, "mainFrame", kit.Rect("frame", go.transform));
             Set(panel, "gamepadCursor", kit.Cursor());
-            kit.TaskFor(go).ToggleInteract();
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
             try
             {
                 foreach (var glass in glasses)
@@ -59,6 +60,8 @@ namespace Tests.TopLevel
                     EngineLoop.Run(2);
                     Assert.False(stream.activeSelf);
                 }
+                Assert.True(round.IsCompleted);
+                Frames.Wait(0.5f);
                 Assert.False(go.activeInHierarchy);
                 kit.NoErrors();
             }
