@@ -1109,6 +1109,7 @@ public partial class SimpleInteractions_IO : DraggableTaskPanel, GamepadCursor.I
             // fails.
             key_completedTasks.storeBool(true).save();
             onComplete?.Invoke(true);
+            _task.CompleteTask();
         }
         else {
             CurrentStep.ResetStep(this, transform, soundSource);

@@ -87,5 +87,8 @@ public class SlamGavel : DraggableTaskPanel
         }
 
         hitCount++;
+        // The fifth slam (its own sound) brings the court to order: the task is done.
+        if (hitCount == 5)
+            CompleteTask();
     }
 }

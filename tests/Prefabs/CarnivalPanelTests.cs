@@ -157,7 +157,8 @@ namespace Tests.Prefabs
 
             foreach (var peg in right.Skip(1)) panel.OnTargetClicked(Slot(peg));
             Assert.Contains("<b>12</b>", score.text);
-            EngineLoop.Run(2);
+            Assert.True(go.GetComponent<Task>().IsComplete);
+            Frames.Wait(0.5f);
             Assert.False(go.activeSelf);
             kit.NoErrors();
         }

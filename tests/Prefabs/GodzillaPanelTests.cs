@@ -344,6 +344,7 @@ namespace Tests.Prefabs
             Buy(1, new Vector2(300, 0));
             Assert.Same(shelfToys[1].sprite, ImageOf(list, 1).sprite);
             Assert.False(ImageOf(list, 1).gameObject.activeSelf);
+            Assert.True(go.GetComponent<global::Prefabs.UI.Task_Panels.Common.Task>().IsComplete);
             kit.NoErrors();
         }
     

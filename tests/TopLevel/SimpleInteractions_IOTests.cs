@@ -37,6 +37,7 @@ namespace Tests.TopLevel
                 phone.onComplete(true);
                 Assert.True(step.IsComplete());
                 Assert.True(completed);
+                Assert.True(go.GetComponent<global::Prefabs.UI.Task_Panels.Common.Task>().IsComplete);
                 Assert.Equal(1, PlayerPrefs.GetInt("wash dishes/completedTasks"));
                 Frames.Wait(0.2f);
                 Assert.True(go.activeSelf);

@@ -10,7 +10,7 @@ namespace Tests.TopLevel
     public class SlamGavelTests
     {
         [Fact]
-        public void AGavelDroppedLowGoesBackToRestAndHeldOnThePadItSlamsEveryThirdOfASecondWithTheFifthAlwaysSlam3()
+        public void AGavelDroppedLowGoesBackToRestAndHeldOnThePadItSlamsEveryThirdOfASecondWithTheFifthSlam3ThatCompletes()
         {
             using var kit = new PanelKit();
             var panel = kit.Panel<SlamGavel>(out var go);
@@ -26,7 +26,8 @@ namespace Tests.TopLevel
             Set(panel, "clickSpotBoundries", kit.Rect("bounds", go.transform, 2000, 2000));
             Set(panel, "mainFrame", kit.Rect("frame", go.transform));
             gavel.rectTransform.anchoredPosition = new Vector2(100, 100);
-            kit.TaskFor(go).ToggleInteract();
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
             EngineLoop.Run(2);
             Assert.Equal(new Vector2(608, 322), gavel.rectTransform.anchoredPosition);
 
@@ -35,14 +36,16 @@ namespace Tests.TopLevel
             try
             {
                 InputQueue.Press("<Mouse>/leftButton");
-                for (int hits = 0; played.Count < 6 && hits < 200; hits++)
+                for (int hits = 0; played.Count < 5 && hits < 200; hits++)
                 {
                     int before = (int)Get(panel, "hitCount");
+                    Assert.False(round.IsCompleted);
                     EngineLoop.RunFrame();
                     if ((int)Get(panel, "hitCount") != before) played.Add((int)Get(sfx, "lastPlayed"));
                 }
-                Assert.Equal(new[] { 0, 1, 2, 0, 2, 2 }, played);
+                Assert.Equal(new[] { 0, 1, 2, 0, 2 }, played);
                 Assert.InRange(Time.realtimeSinceStartup - (float)Get(panel, "lastClick"), 0f, 0.31f);
+                Assert.True(round.IsCompleted);
                 kit.NoErrors();
             }
             finally { InputQueue.Release("<Mouse>/leftButton"); EngineLoop.RunFrame(); }

@@ -144,7 +144,7 @@ namespace Prefabs.UI.Task_Panels.Carnival
             UpdateScoreText();
 
             if (currentScore >= SCORE_TO_WIN)
-                Close();
+                CompleteTask();
         }
 
         public void OnTargetClicked(int targetIndex)
@@ -172,8 +172,8 @@ namespace Prefabs.UI.Task_Panels.Carnival
                 return;
             }
 
-            // The score goes up before isHit is stored. CheckForWin may therefore hide the panel
-            // on the twelfth hit, before this target's fall coroutine starts.
+            // The score goes up before isHit is stored. CheckForWin may therefore complete the
+            // task on the twelfth hit, before this target's fall coroutine starts.
             currentScore++;
 
             CheckForWin();

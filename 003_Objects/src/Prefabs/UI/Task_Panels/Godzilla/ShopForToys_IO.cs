@@ -289,6 +289,8 @@ namespace Prefabs.UI.Task_Panels.Godzilla
 						Poof((int) toysOnShelf[heldToyIndex].type);
 						toysOnList[1].image.gameObject.SetActive(false);
 						secondToyBought = true;
+						// Both toys on the list bought: the chore is done.
+						CompleteTask();
 					}
 				}
 			}
