@@ -464,6 +464,8 @@ public class PumpBalloon_IO : TaskPanel
 		// FLY OUT BALLOON
 
 		if (gamepadTaskHelper) gamepadTaskHelper.DashToRight();
+		// The balloon flown off the screen: the task is done.
+		CompleteTask();
 	}
 
 	private void ComputeGamePadInputs()

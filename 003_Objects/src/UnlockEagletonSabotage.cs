@@ -129,6 +129,7 @@ public class UnlockEagletonSabotage : TaskPanel
             {
                 // is solved
                 Debug.Log("Solved");
+                CompleteTask();
             }
         }
     }

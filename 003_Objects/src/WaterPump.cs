@@ -150,6 +150,8 @@ public class WaterPump : TaskPanel {
         ErrandsManager.instance.FindActiveErrand(taskName, out ErrandData errandData);
         errandData.bonusFound = 6 - knobIndex;
       }
+      // The pump's knob turned: the task is done.
+      CompleteTask();
     }
   }
 

@@ -332,6 +332,17 @@ namespace Tests.Prefabs
             float rest = statues[0].rectTransform.anchoredPosition.y;
             Frames.Wait(8f);
             Assert.Equal(rest + 6.53f, statues[0].rectTransform.anchoredPosition.y, 2);
+
+            // The next ring is dealt on each statue in turn; the seventh ring on its statue completes the task.
+            var task = go.GetComponent<Task>();
+            for (int step = 1; step < 7; step++)
+            {
+                Assert.True(ringParent.gameObject.activeSelf);
+                Assert.False(task.IsComplete);
+                panel.PickStatue(((int[])Get(panel, "randomStepIndices"))[step]);
+                Frames.Wait(8f);
+            }
+            Assert.True(task.IsComplete);
             kit.NoErrors();
         }
     }

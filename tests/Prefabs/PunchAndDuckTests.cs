@@ -15,6 +15,7 @@ namespace Tests.Prefabs
             var go = new GameObject("punch and duck");
             go.SetActive(false);
             var panel = go.AddComponent<PunchAndDuck_IO>();
+            go.AddComponent<global::Prefabs.UI.Task_Panels.Common.Task>();
             red = new GameObject("red").AddComponent<Animator>();
             blue = new GameObject("blue").AddComponent<Animator>();
             Set(panel, "redDuckAnimator", red);
@@ -65,6 +66,7 @@ namespace Tests.Prefabs
             Assert.False(blueHead.enabled);
             Assert.True(blueEffect.gameObject.activeSelf);
             Assert.True(blueEffect.isPlaying);
+            Assert.True(panel.GetComponent<global::Prefabs.UI.Task_Panels.Common.Task>().IsComplete);
         }
 
         [Fact]
@@ -88,6 +90,7 @@ namespace Tests.Prefabs
             EngineLoop.Run(20);
             Assert.True(redEffect.gameObject.activeSelf);
             Assert.True(blueHead.enabled);
+            Assert.False(panel.GetComponent<global::Prefabs.UI.Task_Panels.Common.Task>().IsComplete);
         }
 
         [Fact]

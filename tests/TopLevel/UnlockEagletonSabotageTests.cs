@@ -26,7 +26,8 @@ namespace Tests.TopLevel
             Set(panel, "gemHighlights", highlights);
             Set(panel, "sfx", Enumerable.Range(0, 4).Select(_ => new AudioClip()).ToArray());
             Set(panel, "gamepadHelper", kit.Keep(Frames.Inactive("gamepad helper")).AddComponent<GamepadTaskHelper>());
-            kit.TaskFor(go).ToggleInteract();
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
             var sequence = (int[])Get(panel, "patternSequence");
             Assert.Equal(4, sequence.Length);
 
@@ -47,6 +48,14 @@ namespace Tests.TopLevel
             panel.ClickGem((sequence[2] + 1) % 4);
             EngineLoop.Run(2);
             Assert.False(go.activeInHierarchy);
+            Assert.False(round.IsCompleted);
+
+            // Opened again on a new sequence, the gems clicked in its order unlock it.
+            round.ToggleInteract();
+            sequence = (int[])Get(panel, "patternSequence");
+            Frames.Wait(4f);
+            foreach (int gem in sequence) panel.ClickGem(gem);
+            Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
     }

@@ -24,7 +24,8 @@ namespace Tests.TopLevel
             int done = CommonReferences.waterPumpTasksDone;
             try
             {
-                kit.TaskFor(go).ToggleInteract();
+                var round = kit.TaskFor(go);
+                round.ToggleInteract();
                 EngineLoop.Run(2);
                 panel.NextState();
                 panel.NextState();
@@ -33,13 +34,15 @@ namespace Tests.TopLevel
                 Frames.Wait(3.2f);
                 Assert.Equal(new[] { true, false, false }, bodies.Select(b => b.enabled));
 
+                Frames.Wait(3.2f + 7.2f * 3);
+                Assert.All(bodies, b => Assert.True(b.enabled && b.color == Color.black));
+
+                Assert.False(round.IsCompleted);
                 panel.TryTurnKnob(1);
                 Assert.Equal(done + 3, CommonReferences.waterPumpTasksDone);
                 ErrandsManager.instance.FindActiveErrand("Water Pump", out var errand);
                 Assert.Equal(5, errand.bonusFound);
-
-                Frames.Wait(3.2f + 7.2f * 3);
-                Assert.All(bodies, b => Assert.True(b.enabled && b.color == Color.black));
+                Assert.True(round.IsCompleted);
                 kit.NoErrors();
             }
             finally

@@ -374,6 +374,8 @@ namespace Prefabs.UI.Task_Panels.Arcade
             var r_knokHeadOffEffect = _win ? blueDuckKnockHeadOffEffect : redDuckKnockHeadOffEffect;
             r_knokHeadOffEffect.gameObject.SetActive(true);
             r_knokHeadOffEffect.Play();
+            // The round's end: the blue duck knocked out wins the task, the red one fails it.
+            Win(_win);
         }
         
         #region Unity Callbacks

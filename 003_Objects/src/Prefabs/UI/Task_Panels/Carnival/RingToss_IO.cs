@@ -165,7 +165,20 @@ namespace Prefabs.UI.Task_Panels.Carnival
 				.Join(DOVirtual.Float(canvas.transform.position.y + 0.5f, canvas.transform.position.y + 1.5f, 0.7f,
 					value => canvas.transform.position = this.SetYPosition(this.canvas.transform.position, value))
 					.SetEase(Ease.InSine))
-				.OnStart(() => statues[currentStepIndex].symbol.color = GetColorFromSprite(statues[currentStepIndex].symbol.sprite));
+				.OnStart(() => statues[currentStepIndex].symbol.color = GetColorFromSprite(statues[currentStepIndex].symbol.sprite))
+				.OnComplete(NextRingStep);
+		}
+
+		/// <summary>The ring on its statue: the next ring is dealt; the last one completes the task.</summary>
+		private void NextRingStep()
+		{
+			if (currentStepIndex + 1 >= randomStepIndices.Length)
+				CompleteTask();
+			else
+			{
+				currentStepIndex++;
+				SetRingStep();
+			}
 		}
 
 		private Color GetColorFromSprite(Sprite sprite)

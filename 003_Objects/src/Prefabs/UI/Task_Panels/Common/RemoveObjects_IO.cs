@@ -326,6 +326,8 @@ public class RemoveObjects_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 			objectsToRemove[previousIndex].image.enabled = false;
 			draggableItem.highlightImage.rectTransform.anchoredPosition = new Vector2(0f, 0f);
 			draggableItem.highlightImage.sprite = unhighlightedLastObjectSprite;
+			// The last object removed: the task is done.
+			CompleteTask();
 		}
 	}
 

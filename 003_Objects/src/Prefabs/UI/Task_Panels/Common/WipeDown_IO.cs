@@ -230,6 +230,7 @@ public class WipeDown_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 			}
 		}
 		complete = true;
+		CompleteTask();
 	}
 
 	public void OnGamepadConnected()
