@@ -68,6 +68,13 @@ public class OpenBoxes: DraggableTaskPanel, IGamepadCursor {
                     ReleaseCrowbar();
                 }
             }
+            // The crowbar brought onto the box's trigger prises it open: the task is done.
+            if (currentDragging == crowbar && RectTransformUtility.RectangleContainsScreenPoint(openTrigger, RectTransformUtility.WorldToScreenPoint(null, crowbarObject.transform.position), null)) {
+                ReleaseCrowbar();
+                OpenBox();
+                done = true;
+                CompleteTask();
+            }
         }
     }
 

@@ -62,6 +62,13 @@ public class OpenJailDoor: DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpd
                     ReleaseKey();
                 }
             }
+            // The key brought onto its lock opens the door: it stays there and the task is done.
+            if (currentDragging == key && RectTransformUtility.RectangleContainsScreenPoint(keyTrigger, RectTransformUtility.WorldToScreenPoint(null, keyImage.rectTransform.position), null)) {
+                ReleaseItem(key, (System.Action<GameObject>)null);
+                done = true;
+                sfx.Play();
+                CompleteTask();
+            }
         }
     }
 

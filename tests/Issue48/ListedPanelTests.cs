@@ -357,5 +357,37 @@ namespace Tests.Issue48
             Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void OpenJailDoorTheKeyCarriedBesideTheLockOpensNothingBroughtOntoItTheDoorOpens()
+        {
+            using var kit = new PanelKit();
+            kit.Keep(new GameObject("camera") { tag = "MainCamera" }).AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
+            var panel = kit.Panel<OpenJailDoor>(out var go);
+            var key = kit.Image("key", go.transform);
+            key.rectTransform.anchoredPosition = new Vector2(-300, 0);
+            var keyhole = kit.Rect("lock", go.transform);
+            keyhole.anchoredPosition = new Vector2(300, 0);
+            Set(panel, "keyImage", key);
+            Set(panel, "keyTrigger", keyhole);
+            Set(panel, "sfx", kit.Add<SfxGroup>("sfx", go.transform));
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            EngineLoop.Run(2);
+            void Carry(float x)
+            {
+                Point(x, 0);
+                key.rectTransform.anchoredPosition = new Vector2(x, 0);
+                EngineLoop.Run(2);
+            }
+
+            panel.GrabKey();
+            Carry(0);
+            Assert.False(round.IsCompleted);
+            Carry(300);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
     }
 }
