@@ -13,6 +13,16 @@ namespace Tests.Issue48
     /// <summary>Panels of the list of those with no completion call (issue 48 item 5), won by the player's moves through their code.</summary>
     public class ListedPanelTests
     {
+        /// <summary>A click of the mouse at the place, two frames down and two up.</summary>
+        static void ClickAt(float x, float y)
+        {
+            Point(x, y);
+            InputQueue.Press("<Mouse>/leftButton");
+            EngineLoop.Run(2);
+            InputQueue.Release("<Mouse>/leftButton");
+            EngineLoop.Run(2);
+        }
+
         [Fact]
         public void BurnBodyTheBodyLetGoOffTheFurnaceComesBackOnItItBurnsAwayAndTheTaskIsDone()
         {
@@ -101,14 +111,7 @@ namespace Tests.Issue48
             Set(panel, "clickerModule", new System.Collections.Generic.List<Clicker_IO.Clicker> { clicker });
             var round = kit.TaskFor(go);
             round.ToggleInteract();
-            void Click(float x)
-            {
-                Point(x, 0);
-                InputQueue.Press("<Mouse>/leftButton");
-                EngineLoop.Run(2);
-                InputQueue.Release("<Mouse>/leftButton");
-                EngineLoop.Run(2);
-            }
+            void Click(float x) => ClickAt(x, 0);
 
             Click(300);
             Assert.Same(start, target.sprite);
@@ -188,10 +191,7 @@ namespace Tests.Issue48
             round.ToggleInteract();
             void Shoot(float x, float y)
             {
-                Point(x, y);
-                InputQueue.Press("<Mouse>/leftButton");
-                EngineLoop.Run(2);
-                InputQueue.Release("<Mouse>/leftButton");
+                ClickAt(x, y);
                 Frames.Wait(0.3f);
             }
 
@@ -301,14 +301,7 @@ namespace Tests.Issue48
             panel.OnComplete += won => result = won;
             var round = kit.TaskFor(go);
             round.ToggleInteract();
-            void Click(RectTransform spot)
-            {
-                Point(spot.position.x, spot.position.y);
-                InputQueue.Press("<Mouse>/leftButton");
-                EngineLoop.Run(2);
-                InputQueue.Release("<Mouse>/leftButton");
-                EngineLoop.Run(2);
-            }
+            void Click(RectTransform spot) => ClickAt(spot.position.x, spot.position.y);
             int[] Route() => slots.Select(s => System.Array.IndexOf(faces, s.sprite)).ToArray();
 
             // The first spot of the route, then one off it: crossed out, the task fails.
