@@ -382,5 +382,48 @@ namespace Tests.Issue48
             Assert.True(round.IsCompleted);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void TVRepairEachHeldAntennaTurnsWithThePointerThePictureClearsOnlyWithBothNearTheirAnglesAndThenTheTaskIsDone()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<global::Prefabs.UI.Task_Panels.TVRepair_IO>(out var go);
+            var left = kit.Rect("left antenna", go.transform).gameObject;
+            var right = kit.Rect("right antenna", go.transform).gameObject;
+            var screen = kit.Image("screen", go.transform);
+            var pictures = new[] { Parts.Picture(), Parts.Picture() };
+            Set(panel, "antennaL", left);
+            Set(panel, "antennaR", right);
+            Set(panel, "noise", kit.Image("noise", go.transform).gameObject);
+            Set(panel, "screenSprites", pictures);
+            Set(panel, "screen", screen);
+            Set(panel, "gamepadTaskHelper", kit.Keep(Frames.Inactive("gamepad")).AddComponent<GamepadTaskHelper>());
+            Set(panel, "noiseAudio", kit.Add<AudioSource>("noise audio", go.transform));
+            Set(panel, "newsAudio", kit.Add<AudioSource>("news audio", go.transform));
+            Set(panel, "solutionL", 40f);
+            Set(panel, "solutionR", -40f);
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            void Turn(GameObject antenna, float x)
+            {
+                panel.SelectAntenna(antenna);
+                InputQueue.Move("<Mouse>/delta", new Vector2(x, 0));
+                EngineLoop.Run(1);
+                InputQueue.Move("<Mouse>/delta", Vector2.zero);
+                EngineLoop.Run(1);
+                panel.DeSelectAntenna();
+            }
+
+            // The right antenna turned near its angle, the left one far past its own: the picture stays noisy.
+            Turn(left, 90);
+            Turn(right, -30);
+            Assert.Same(pictures[0], screen.sprite);
+            Assert.False(round.IsCompleted);
+            // The left one brought back near its angle: the picture clears and the TV is repaired.
+            Turn(left, -60);
+            Assert.Same(pictures[1], screen.sprite);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
     }
 }

@@ -107,6 +107,13 @@ namespace Prefabs.UI.Task_Panels
             }
             if (selectedAntenna != null)
             {
+                // The held antenna turns with the pointer's sideways move; the picture follows, and once it is clear the
+                // TV is repaired.
+                float turn = UnityEngine.InputSystem.Mouse.current != null ? UnityEngine.InputSystem.Mouse.current.delta.ReadValue().x : 0f;
+                if (selectedAntenna == antennaL) angleL += turn; else angleR += turn;
+                CalculateDistance();
+                if (screen.sprite == screenSprites[1])
+                    CompleteTask();
                 if (selectedAntenna == antennaL)
                 {
                     selectedAntenna.GetComponent<RectTransform>().localRotation = Quaternion.Euler(0, 0,
@@ -142,10 +149,10 @@ namespace Prefabs.UI.Task_Panels
         /// </summary>
         private void CalculateDistance()
         {
-            // A distance of 75 degrees or more maps to 1, and negative differences clamp to 0;
-            // each side is then raised by 0.03, so values lie in 0.03..1.03.
-            distanceL = solutionL - angleL;
-            distanceR = solutionR - angleR;
+            // A distance of 75 degrees or more (either way) maps to 1; each side is then raised by
+            // 0.03, so values lie in 0.03..1.03.
+            distanceL = Mathf.Abs(solutionL - angleL);
+            distanceR = Mathf.Abs(solutionR - angleR);
             distanceL = Mathf.Clamp(distanceL/75, 0, 1) + (0.03f);
             distanceR = Mathf.Clamp(distanceR / 75, 0, 1) + (0.03f);
 
