@@ -8,16 +8,21 @@ public partial class FixResetShuttle
     /// <summary>Whether the gamepad is the device in use.</summary>
     private bool isGamepad => Gamepad.current != null && InputDeviceManager.DeviceType == InputDevice.Gamepad;
 
-    /// <summary>
-    /// The square under the on-screen cursor's centre is entered: it lights when it can be lit and
-    /// touches the last lit square (any square when none is lit yet).
-    /// </summary>
+    /// <summary>The square under the on-screen cursor's centre is entered.</summary>
     private void raycastMouseCenter()
     {
         GamepadOnScreenCursor cursor = EventSystem.current != null ? EventSystem.current.GetComponentInChildren<GamepadOnScreenCursor>() : null;
-        if (cursor == null || squares == null) return;
+        if (cursor != null) LightSquareAt(cursor.transform.position);
+    }
 
-        Vector2 point = cursor.transform.position;
+    /// <summary>
+    /// The square under the screen point is entered: it lights when it can be lit and touches the last lit square (any
+    /// square when none is lit yet); every square of the layout lit, the shuttle is reset.
+    /// </summary>
+    private void LightSquareAt(Vector2 point)
+    {
+        if (squares == null || taskComplete) return;
+
         Camera camera = canvas == null || canvas.renderMode == RenderMode.ScreenSpaceOverlay ? null : canvas.worldCamera;
 
         foreach (LayoutSquare square in squares)
@@ -29,6 +34,11 @@ public partial class FixResetShuttle
             square.Light(true);
             lastSquare = square;
             if (blipSfx != null) AudioManager.PlaySFX(blipSfx, 1f, 1f);
+            if (System.Linq.Enumerable.All(System.Linq.Enumerable.OfType<LayoutSquare>(squares), s => !s.CanBeLit || s.Lit))
+            {
+                taskComplete = true;
+                CompleteTask();
+            }
             return;
         }
     }

@@ -72,6 +72,13 @@ public partial class FixResetShuttle : TaskPanel
     {
     }
 
+    /// <summary>With the mouse, the squares the held pointer passes over are entered.</summary>
+    private void Update()
+    {
+        if (!isGamepad && Mouse.current != null && Mouse.current.leftButton.isPressed)
+            LightSquareAt(Mouse.current.position.ReadValue());
+    }
+
     private void FixedUpdate()
     {
         if (isGamepad)

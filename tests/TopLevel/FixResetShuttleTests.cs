@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Tests.Prefabs;
 using UnityEngine;
+using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using Xunit;
 using static Tests.Fields;
@@ -21,7 +22,7 @@ namespace Tests.TopLevel
             Set(panel, "squareColliders", images.Select(i => i.gameObject.AddComponent<BoxCollider2D>()).ToArray());
             Set(panel, "layoutImage", kit.Image("layout", go.transform));
             Set(panel, "mainFrame", kit.Rect("frame", go.transform));
-            Set(panel, "gamepadTaskHelper", kit.Add<GamepadTaskHelper>("helper", go.transform));
+            Set(panel, "gamepadTaskHelper", kit.Keep(Frames.Inactive("helper")).AddComponent<GamepadTaskHelper>());
             var layoutType = typeof(FixResetShuttle).GetNestedType("LayoutData", System.Reflection.BindingFlags.NonPublic);
             var layout = Activator.CreateInstance(layoutType);
             var background = new Sprite();
@@ -50,6 +51,23 @@ namespace Tests.TopLevel
             panel.ResetAllSquares();
             Assert.False((bool)Get(end, "Lit"));
             Assert.All(images, i => Assert.False(i.enabled));
+
+            // The held pointer drawn down the column lights it square by square (a jump to a square not next to the last
+            // lights nothing); the column all lit resets the shuttle.
+            for (int y = 0; y < 8; y++) images[15 + y].rectTransform.anchoredPosition = new Vector2(0, 420 - 120 * y);
+            try
+            {
+                InputQueue.Press("<Mouse>/leftButton");
+                foreach (int y in new[] { 7, 5, 6, 5, 4, 3, 2, 1 })
+                {
+                    Tests.Issue48.WinningMemberTests.Point(0, 420 - 120 * y);
+                    Assert.False(round.IsCompleted);
+                }
+                Assert.False((bool)Get(squares.GetValue(2, 0), "Lit"));
+                Tests.Issue48.WinningMemberTests.Point(0, 420);
+                Assert.True(round.IsCompleted);
+            }
+            finally { InputQueue.Release("<Mouse>/leftButton"); EngineLoop.RunFrame(); }
             kit.NoErrors();
         }
     }
