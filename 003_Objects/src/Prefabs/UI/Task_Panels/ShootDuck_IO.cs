@@ -58,6 +58,8 @@ namespace Prefabs.UI.Task_Panels
 
         protected override void OnEnable()
         {
+            // Every target is to be shot again.
+            targetCount = targetsToKill.Length;
             // For this task token the scene objects are looked up by fixed child indices under the
             // launcher's prefab, so reordering those children breaks the lookup.
             if (GetComponentInParent<TaskLauncher>()._taskToken == "Task_ShootingDucks")
@@ -230,6 +232,7 @@ namespace Prefabs.UI.Task_Panels
             // it within this frame.
             duck.gameObject.SetActive(false);
             Destroy(duck.gameObject);
+            ReduceTargets();
         }
 #endregion
 
