@@ -95,6 +95,8 @@ namespace Tests.Prefabs
             // Faded out, it comes back to its start (here 0) and floats up again.
             EngineLoop.Run(10);
             Assert.InRange(cash.rectTransform.position.y, 0f, 0.6f);
+            Frames.Wait(2f);
+            Assert.True(go.GetComponent<global::Prefabs.UI.Task_Panels.Common.Task>().IsComplete);
             kit.NoErrors();
         }
     
@@ -155,6 +157,12 @@ namespace Tests.Prefabs
 
             panel.PickUpMop();
             Assert.True(head.raycastTarget);
+
+            // Standing still over the spill wipes nothing.
+            panel.EnterMopTarget();
+            EngineLoop.Run(60);
+            Assert.Equal(Color.white, spill.color);
+
             panel.EnterMopTarget();
             int wipes = 0;
             float alpha = 1f;
@@ -167,12 +175,7 @@ namespace Tests.Prefabs
             Assert.InRange(wipes, 40, 60);
             Assert.Equal(0f, spill.color.a);
             Assert.False(go.GetComponent<CanvasGroup>().interactable);
-
-            // Standing still over the spill wipes nothing.
-            spill.color = Color.white;
-            panel.EnterMopTarget();
-            EngineLoop.Run(60);
-            Assert.Equal(Color.white, spill.color);
+            Assert.True(go.GetComponent<global::Prefabs.UI.Task_Panels.Common.Task>().IsComplete);
             kit.NoErrors();
         }
 
@@ -268,6 +271,13 @@ namespace Tests.Prefabs
             panel.DropRobotPart();
             Attach(head, 0);
             Assert.True(headOutline.enabled);
+
+            // Body, head and the left arm attached; the right arm makes the robot whole and wins.
+            var task = go.GetComponent<global::Prefabs.UI.Task_Panels.Common.Task>();
+            foreach (int i in new[] { body, head, 3 }) Attach(i, 0);
+            Assert.False(task.IsComplete);
+            Attach(4, 0);
+            Assert.True(task.IsComplete);
             kit.NoErrors();
         }
     
@@ -334,6 +344,7 @@ namespace Tests.Prefabs
             Buy(1, new Vector2(300, 0));
             Assert.Same(shelfToys[1].sprite, ImageOf(list, 1).sprite);
             Assert.False(ImageOf(list, 1).gameObject.activeSelf);
+            Assert.True(go.GetComponent<global::Prefabs.UI.Task_Panels.Common.Task>().IsComplete);
             kit.NoErrors();
         }
     
