@@ -157,7 +157,8 @@ namespace Tests.Prefabs
 
             foreach (var peg in right.Skip(1)) panel.OnTargetClicked(Slot(peg));
             Assert.Contains("<b>12</b>", score.text);
-            EngineLoop.Run(2);
+            Assert.True(go.GetComponent<Task>().IsComplete);
+            Frames.Wait(0.5f);
             Assert.False(go.activeSelf);
             kit.NoErrors();
         }
@@ -188,24 +189,24 @@ namespace Tests.Prefabs
                 Set(panel, field, value);
             go.SetActive(true);
 
+            ball.rectTransform.localPosition = new Vector3(0, -470);
+            panel.ThrowBall();
+            Assert.Equal("up", board.sprite.name);
+            EngineLoop.Run(300);
+            Assert.Equal(-470f, ball.rectTransform.localPosition.y);
+
             ball.rectTransform.localPosition = new Vector3(150, -470);
             panel.ThrowBall();
             Assert.Equal("down", board.sprite.name);
             Assert.Equal(150f, board.rectTransform.localPosition.x);
-            EngineLoop.Run(300);
-            Assert.Same(tank, duck.transform.parent);
+            Assert.True(HostRun.RunUntil(() => duck.transform.parent == tank, 600));
             EngineLoop.Run(40);
             Assert.Equal(Color.white, duckInTank.color);
             EngineLoop.Run(150);
             Assert.Same(board.transform, duck.transform.parent);
             Assert.Equal("up", board.sprite.name);
             Assert.Equal(Color.clear, duckInTank.color);
-
-            ball.rectTransform.localPosition = new Vector3(0, -470);
-            panel.ThrowBall();
-            Assert.Equal("up", board.sprite.name);
-            EngineLoop.Run(300);
-            Assert.Equal(-470f, ball.rectTransform.localPosition.y);
+            Assert.True(go.GetComponent<Task>().IsComplete);
             kit.NoErrors();
         }
     
@@ -331,6 +332,17 @@ namespace Tests.Prefabs
             float rest = statues[0].rectTransform.anchoredPosition.y;
             Frames.Wait(8f);
             Assert.Equal(rest + 6.53f, statues[0].rectTransform.anchoredPosition.y, 2);
+
+            // The next ring is dealt on each statue in turn; the seventh ring on its statue completes the task.
+            var task = go.GetComponent<Task>();
+            for (int step = 1; step < 7; step++)
+            {
+                Assert.True(ringParent.gameObject.activeSelf);
+                Assert.False(task.IsComplete);
+                panel.PickStatue(((int[])Get(panel, "randomStepIndices"))[step]);
+                Frames.Wait(8f);
+            }
+            Assert.True(task.IsComplete);
             kit.NoErrors();
         }
     }

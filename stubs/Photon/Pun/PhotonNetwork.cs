@@ -10,7 +10,7 @@ using UnityEngine;
 
 namespace Photon.Pun
 {
-    public static class PhotonNetwork
+    public static partial class PhotonNetwork
     {
         /// <summary>This machine's client; another client in this process (another machine's stand-in) may take its place while it acts.</summary>
         public static LoadBalancingClient NetworkingClient = new LoadBalancingClient();
@@ -98,8 +98,6 @@ namespace Photon.Pun
 
         public static bool Reconnect() { return NetworkingClient.ReconnectToMaster(); }
 
-        /// <summary>Loads the scene (the real PUN also has the other clients follow when scene syncing is on).</summary>
-        public static void LoadLevel(string levelName) { UnityEngine.SceneManagement.SceneManager.LoadScene(levelName); }
 
         public static void Disconnect()
         {
