@@ -20,7 +20,7 @@ namespace Host
         /// </summary>
         public static readonly Dictionary<string, Rect> HostPlaces = new()
         {
-            ["Host Game"] = new Rect(1760, 280, 300, 80),
+            ["Host Game"] = new Rect(1300, 980, 240, 80),
             ["Quick Play Tile"] = new Rect(560, 180, 180, 80),
             ["Mode Bubble"] = new Rect(360, 760, 260, 160),
             ["Mode Title"] = new Rect(960, 940, 800, 60),
