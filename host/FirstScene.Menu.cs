@@ -48,6 +48,7 @@ namespace Host
             TutorialButtonHandler playAll = TutorialButton(canvas, "Tutorial Play All");
             UI<RawImage>(playAll.gameObject, "Play All");
             Set(handler, "availableTutorials", new[] { firstTutorial, playAll });
+            TutorialButton(canvas, "Tutorial Duck");
             // The button reloading the player's data (its target is set by its handler's Init, at the menu's start).
             Button refreshData = MatchScene.Button(canvas, "Refresh Data", StartSettings.MenuButtons["Refresh Data"]);
             UserDataRefreshButton refresh = refreshData.gameObject.AddComponent<UserDataRefreshButton>();

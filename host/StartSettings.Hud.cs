@@ -19,12 +19,14 @@ namespace Host
         {
             ["Tutorial"] = new UnityEngine.Rect(1760, 480, 300, 80),
             ["Tutorial Play All"] = new UnityEngine.Rect(1760, 380, 300, 80),
+            ["Tutorial Duck"] = new UnityEngine.Rect(1760, 280, 300, 80),
         };
 
-        /// <summary>The menu's tutorial buttons: the first is the goose's tutorial, "play all" the one of the menu's own choice.</summary>
+        /// <summary>The menu's tutorial buttons: the first is the goose's tutorial, "play all" the one of the menu's own choice, the last the duck's.</summary>
         public static void Apply(Handlers.MenuSceneHandlers.TutorialButtonHandler tutorial)
         {
             if (tutorial.name == "Tutorial") tutorial.tutorialType = EClippyTutorialState.GooseTutorial;
+            if (tutorial.name == "Tutorial Duck") tutorial.tutorialType = EClippyTutorialState.DuckTutorial;
         }
 
         /// <summary>The menu's nickname field (screen 0, above the Create Game button): its centre and size.</summary>

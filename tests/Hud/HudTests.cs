@@ -199,12 +199,39 @@ namespace Tests.Hud
         [Fact]
         public void TheMenusTutorialButtonMakesATutorialRoomWhoseGuideShowsItsStepsMovesOnWithNextAndIsFinished()
         {
+            PlayTutorial("Tutorial", EClippyTutorialMessage.GOOSETUTORIAL_WELCOME, EClippyTutorialMessage.GOOSETUTORIAL_MOVEMENT,
+                EClippyTutorialMessage.GooseTutorial_Outro, () =>
+                {
+                    // The game's server plays the guide's script (its tutorial event, sent here as the server would).
+                    TutorialManager tutorial = Object.FindObjectOfType<TutorialManager>();
+                    new TutorialEvents { Owner = tutorial }.SendGameModeEvent(ETutorialEvent.PLAY_CLIPPY_SCRIPT, Photon.Pun.RpcTarget.All, true, false);
+                    Assert.Equal(TutorialManager.TutorialClippy.EGuideState.Introduction, tutorial.clippyInstance.GuideState);
+                    Assert.True(tutorial.clippyInstance.IsAlive);
+                    new TutorialEvents { Owner = tutorial }.SendGameModeEvent(ETutorialEvent.PLAY_CLIPPY_SCRIPT, Photon.Pun.RpcTarget.All, false, false);
+                    Assert.False(tutorial.clippyInstance.IsAlive);
+                });
+        }
+
+        [Fact]
+        public void TheDucksTutorialButtonPlaysTheDucksTutorialFromItsFirstStepToItsOutro()
+        {
+            PlayTutorial("Tutorial Duck", EClippyTutorialMessage.DUCKTUTORIAL_WELCOME, EClippyTutorialMessage.DUCKTUTORIAL_ROLEINTRO,
+                EClippyTutorialMessage.DuckTutorial_Outro);
+        }
+
+        /// <summary>
+        /// Screen 0's tutorial button makes a tutorial room; its Start starts the guide on the tutorial's first step
+        /// (a click on Next while it is typed does nothing), Next moves on to the second and on to the outro, which
+        /// marks the tutorial completed, and the last Next closes the guide; then the test's own checks, if any.
+        /// </summary>
+        static void PlayTutorial(string button, EClippyTutorialMessage first, EClippyTutorialMessage second, EClippyTutorialMessage outro, System.Action then = null)
+        {
             string startScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
             EClippyTutorialState before = Clippy.currentTutorialState;
             try
             {
                 StartToTheMenu();
-                Click(StartSettings.TutorialButtons["Tutorial"]);
+                Click(StartSettings.TutorialButtons[button]);
                 Assert.True(RunUntil(() => GameManager.Instance != null && GameManager.Instance.IsInLobby(), 60));
                 Assert.Equal(EGameMode.Tutorial, MainManager.I.roomManager.GetCurrentGameMode());
                 Assert.NotNull(Object.FindObjectOfType<TutorialManager>());
@@ -219,26 +246,19 @@ namespace Tests.Hud
                 // While a step is typed its Next button is hidden: a click there does nothing.
                 Click(MatchScene.TutorialNext);
                 Assert.True(RunUntil(() => next.activeSelf, 120));
-                Assert.Equal(nameof(EClippyTutorialMessage.GOOSETUTORIAL_MOVEMENT), text.text);
+                Assert.Equal(first.ToString(), text.text);
                 Click(MatchScene.TutorialNext);
                 Assert.True(RunUntil(() => next.activeSelf, 120));
-                Assert.Equal(nameof(EClippyTutorialMessage.GOOSETUTORIAL_MOVEMENT_MOBILEJOYSTICK), text.text);
+                Assert.Equal(second.ToString(), text.text);
                 for (int step = 0; step < 40 && guide.IsTutorialMessageOpened(); step++)
                 {
                     Assert.True(RunUntil(() => next.activeSelf, 120));
                     Click(MatchScene.TutorialNext);
                 }
                 Assert.False(guide.IsTutorialMessageOpened());
-                Assert.Equal(nameof(EClippyTutorialMessage.GooseTutorial_Outro), text.text);
+                Assert.Equal(outro.ToString(), text.text);
                 Assert.True(OptionsDataManager.Instance.OptionSaveData.Tutorial.tutorialCompleted);
-
-                // The game's server plays the guide's script (its tutorial event, sent here as the server would).
-                TutorialManager tutorial = Object.FindObjectOfType<TutorialManager>();
-                new TutorialEvents { Owner = tutorial }.SendGameModeEvent(ETutorialEvent.PLAY_CLIPPY_SCRIPT, Photon.Pun.RpcTarget.All, true, false);
-                Assert.Equal(TutorialManager.TutorialClippy.EGuideState.Introduction, tutorial.clippyInstance.GuideState);
-                Assert.True(tutorial.clippyInstance.IsAlive);
-                new TutorialEvents { Owner = tutorial }.SendGameModeEvent(ETutorialEvent.PLAY_CLIPPY_SCRIPT, Photon.Pun.RpcTarget.All, false, false);
-                Assert.False(tutorial.clippyInstance.IsAlive);
+                then?.Invoke();
             }
             finally
             {

@@ -21,6 +21,18 @@ namespace Managers.GameManagers
         }
 
         /// <summary>
+        /// The current message's place in its script: a tutorial's messages are numbered from its starting index (the
+        /// menu's quick-play step, one past the menu's, is the menu's second message).
+        /// </summary>
+        private int messageIndex => currentIndex - (int)(currentScript.Script.ToString().Split('_')[0] switch
+        {
+            "MenuTutorial" => CST_STARTING_MENUTUTORIAL_INDEX,
+            "DuckTutorial" => CST_STARTING_DUCKTUTORIAL_INDEX,
+            "ClawMachineTutorial" => CST_STARTING_CLAWMACHINETUTORIAL_INDEX,
+            _ => CST_STARTING_GOOSETUTORIAL_INDEX
+        });
+
+        /// <summary>
         /// Each tutorial's message table (its messages' texts are their keys' translations, a message's key its name),
         /// and each script of a tutorial with that tutorial's messages.
         /// </summary>

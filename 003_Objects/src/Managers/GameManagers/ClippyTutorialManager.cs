@@ -487,18 +487,17 @@ namespace Managers.GameManagers
 
         public void ShowTutorialMessage()
         {
-            // currentIndex is shared with the EClippyTutorialScript values and is used directly as
-            // an index into messages, so any enum value past the end of the script silently shows
-            // nothing.
-            if (currentScript == null || currentIndex < 0 || currentIndex >= currentScript.messages.Length)
+            // currentIndex is shared with the EClippyTutorialScript values: the script's message is
+            // the one at its place from its tutorial's starting index (messageIndex).
+            if (currentScript == null || messageIndex < 0 || messageIndex >= currentScript.messages.Length)
                 return;
 
             // Reaching any of the four outro messages marks the tutorial completed and saves it;
             // this runs every time such a message is shown, not once.
-            if (currentScript.messages[currentIndex].Key == EClippyTutorialMessage.GooseTutorial_Outro ||
-                currentScript.messages[currentIndex].Key == EClippyTutorialMessage.MenuTutorial_Outro ||
-                currentScript.messages[currentIndex].Key == EClippyTutorialMessage.DuckTutorial_Outro ||
-                currentScript.messages[currentIndex].Key == EClippyTutorialMessage.ClawMachineTutorial_Outro)
+            if (currentScript.messages[messageIndex].Key == EClippyTutorialMessage.GooseTutorial_Outro ||
+                currentScript.messages[messageIndex].Key == EClippyTutorialMessage.MenuTutorial_Outro ||
+                currentScript.messages[messageIndex].Key == EClippyTutorialMessage.DuckTutorial_Outro ||
+                currentScript.messages[messageIndex].Key == EClippyTutorialMessage.ClawMachineTutorial_Outro)
             {
                 NetworkLogger.Log("(Unity) " + gameObject.name + ".ShowTutorialMessage() - Tutorial Completed", EDebugType.TUTORIAL);
 
@@ -518,15 +517,15 @@ namespace Managers.GameManagers
 
             NetworkLogger.Log("StartScript()" +
                 "\nmessages: " + string.Join(", ", currentScript.messages) +
-                "\nnot null: " + currentScript.messages[currentIndex].Value +
-                "\nmessage: " + currentScript.messages[currentIndex].Value.message, EDebugType.TUTORIAL);
+                "\nnot null: " + currentScript.messages[messageIndex].Value +
+                "\nmessage: " + currentScript.messages[messageIndex].Value.message, EDebugType.TUTORIAL);
 
             // Only one typing coroutine may run at a time, otherwise two messages would append
             // characters to the same text.
             if (typeCoroutine != null)
                 StopCoroutine(typeCoroutine);
 
-            typeCoroutine = StartCoroutine(TypeMessage(currentScript.messages[currentIndex], currentScript.messages[currentIndex].Value.message));
+            typeCoroutine = StartCoroutine(TypeMessage(currentScript.messages[messageIndex], currentScript.messages[messageIndex].Value.message));
 
             CinemachineView.SetTutorialArrowState(currentIndex, currentArrows);
 
@@ -1549,7 +1548,7 @@ namespace Managers.GameManagers
 
                         // At the end of the script the message is closed; indices past the last
                         // message never reach ShowTutorialMessage.
-                        if (currentIndex >= currentScript.messages.Length)
+                        if (messageIndex >= currentScript.messages.Length)
                         {
                             CloseTutorialMessage();
                             break;
@@ -1559,7 +1558,7 @@ namespace Managers.GameManagers
                         // and close the panel instead of typing it here.
                         if (currentScript.overrideTypable)
                         {
-                            NotificationManager.Instance.MoveToBubbleBegin(currentScript.messages[currentIndex].Key);
+                            NotificationManager.Instance.MoveToBubbleBegin(currentScript.messages[messageIndex].Key);
 
                             CloseTutorialMessage();
 
@@ -1570,9 +1569,9 @@ namespace Managers.GameManagers
 
                         // Any message whose key name contains "Outro" is also sent to the bubble
                         // system after being shown.
-                        if (currentScript.messages[currentIndex].Key.ToString().Contains("Outro"))
+                        if (currentScript.messages[messageIndex].Key.ToString().Contains("Outro"))
                         {
-                            NotificationManager.Instance.MoveToBubbleBegin(currentScript.messages[currentIndex].Key);
+                            NotificationManager.Instance.MoveToBubbleBegin(currentScript.messages[messageIndex].Key);
                         }
 
                         break;
