@@ -9,12 +9,14 @@ namespace Host
     {
         /// <summary>
         /// What the match's players need of the scene: the other players in the room shown once the local player has
-        /// spawned (host/OtherPlayers.cs), and the HUD's theme, the colours the roles' buttons take.
+        /// spawned (host/OtherPlayers.cs), the HUD's theme, the colours the roles' buttons take, and the lobby's game
+        /// settings (MatchScene.Settings.cs).
         /// </summary>
-        static void Players(GameManager game, PlayerSpawner spawner, GameObject hud)
+        static void Players(GameManager game, MapManager map, PlayerSpawner spawner, GameObject hud)
         {
             OtherPlayers.Hear(game, spawner);
             Child<Theme>(hud, "Theme");
+            LobbySettings(map, hud, game.GetComponent<Velnodex.RoomClient>());
         }
     }
 }

@@ -83,7 +83,7 @@ namespace Host
             Leave(hud, manager);
             TaskParts(task, map, hud);
             PlayerButtons(hud);
-            Players(gameManager, spawner, hud);
+            Players(gameManager, manager, spawner, hud);
             EventSystem(Root("EventSystem"), start.gameObject);
 
             EmergencyPanelHandler emergency = Child<EmergencyPanelHandler>(hud, "Emergency Panel");

@@ -147,7 +147,13 @@ namespace Objects
                 }
             }
             int index = Array.IndexOf(AdditionalSettings, name);
-            if (index >= 0 && index < AdditionalSettingValues.Length)
+            if (index < 0)
+            {
+                // A mode's own setting the settings don't hold yet joins their additional ones.
+                AdditionalSettings = AdditionalSettings.Append(name).ToArray();
+                AdditionalSettingValues = AdditionalSettingValues.Append(value).ToArray();
+            }
+            else if (index < AdditionalSettingValues.Length)
                 AdditionalSettingValues[index] = value;
         }
 

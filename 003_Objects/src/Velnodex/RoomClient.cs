@@ -97,7 +97,8 @@ namespace Velnodex
 
     /// <summary>
     /// The client side of the room: the room entered (made when the client joins a Photon room and
-    /// dropped when it leaves), the local member, and the room screen's parts.
+    /// dropped when it leaves; its settings panel loads the room's settings then), the local member,
+    /// and the room screen's parts.
     /// </summary>
     public class RoomClient : MonoBehaviour
     {
@@ -126,6 +127,7 @@ namespace Velnodex
             {
                 CurrentRoom = new ClientRoom();
                 EnteredRoomData = new EnterRoomData { IsSuccess = true };
+                if (SettingsHandler != null) SettingsHandler.OnRoomReady();
             }
             else if (!PhotonNetwork.InRoom && CurrentRoom != null)
                 CurrentRoom = null;

@@ -61,6 +61,20 @@ namespace Handlers.SettingsHandler
         [SerializeField] private bool resetDefaultNavigation;
         private bool rearrangeDefaultNavigation;
 
+        /// <summary>
+        /// The panel gathers what no scene file keeps for it: its modes' handlers (by mode), its settings and its
+        /// categories, from its children; it starts on the master mode (the one its settings load in).
+        /// </summary>
+        protected override void Awake()
+        {
+            base.Awake();
+            allGameModeHandlers ??= GetComponentsInChildren<GameModeHandler>(true).ToDictionary(mode => mode.GameMode);
+            allSettingsObjectHandlers ??= GetComponentsInChildren<SettingObjectHandler>(true).ToList();
+            allCategoryHandlers ??= GetComponentsInChildren<CategoryHandler>(true).ToList();
+            if (currentGameModeHandler == null && allGameModeHandlers.TryGetValue(EGameMode.Master, out var master))
+                currentGameModeHandler = master;
+        }
+
         /// <summary>The local player as a member of the room.</summary>
         private static RoomMember Me => RoomClient.Me;
 

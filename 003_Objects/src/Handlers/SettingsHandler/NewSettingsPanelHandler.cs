@@ -1346,6 +1346,7 @@ namespace Handlers.SettingsHandler
                 if (settings.ContainsKey(s.Id) == true)
                 {
                     (applyAllSettings ? OffStylesFix : sendIfAllApplied)(s);
+                    RoomClient.CurrentRoom?.GameSettings.SetValue(s.Id, settings[s.Id]);
                 }
             }
             foreach (var role in allRoles)
@@ -1435,10 +1436,10 @@ namespace Handlers.SettingsHandler
             }
             int i = 0;
             // AdditionalSettings and AdditionalSettingValues are paired by position, so the values
-            // array must be at least as long as the names.
+            // array must be at least as long as the names. One a setting object shows was taken above.
             foreach (var additionalSetting in gameSettings.AdditionalSettings)
             {
-                settings.Add(additionalSetting, gameSettings.AdditionalSettingValues[i]);
+                settings.TryAdd(additionalSetting, gameSettings.AdditionalSettingValues[i]);
                 i++;
             }
 

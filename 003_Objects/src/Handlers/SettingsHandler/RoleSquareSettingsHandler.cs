@@ -10,7 +10,7 @@ namespace Handlers.SettingsHandler;
 /// Tile for a role on the settings screen, holding the role's selection state and, on role
 /// settings, the list of roles excluded per game mode.
 /// </summary>
-public partial class RoleSquareSettingsHandler : SettingObjectHandler
+public partial class RoleSquareSettingsHandler : AdvancedRoleOrPresetSettingObjetHandler
 {
     [Header("Role UI")]
     public RoleType role;

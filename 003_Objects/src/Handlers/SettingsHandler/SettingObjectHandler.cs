@@ -102,10 +102,13 @@ public partial class SettingObjectHandler : MonoBehaviour
         onChangeSetting.Invoke();
     }
 
-    /// <summary>Takes the value and shows it; while the setting is on, the change is to be sent.</summary>
+    /// <summary>
+    /// Takes the value and shows it; while the setting is on, the change is to be sent. A widget has already put the
+    /// value in its local store (settingValue) when it tells the setting: the change counts against the last value.
+    /// </summary>
     public void SetValue(float newValue)
     {
-        bool changed = value != newValue;
+        bool changed = value != newValue || lastValidSetting != newValue;
         value = newValue;
         if (newValue != CONSTANT_OFF_VALUE)
             lastValidSetting = newValue;

@@ -76,6 +76,9 @@ namespace Managers.GameManagers
             Winner = ClassicRole.winningRole = RoleType.None;
             LastEjected = null;
             RoundNumber = 0;
+            // The game is played on the room's settings: its kill cooldown is the game's option.
+            if (Velnodex.RoomClient.CurrentRoom?.GameSettings.Settings.TryGetValue(nameof(FloatOptionNames.KillCooldown), out float killCooldown) == true)
+                Handlers.GameHandlers.GameHandler.Options.SetFloat(FloatOptionNames.KillCooldown, killCooldown);
             PickRoles();
             StartGame();
             Debug.Log($"[MATCH] The game starts with {playerEntities.Count} player(s) on {MapManager.CurrentMap}");
@@ -88,6 +91,7 @@ namespace Managers.GameManagers
         {
             RoundNumber++;
             UpdateGameState(GameState.InGame);
+            GameConstants.Initialize();
             Debug.Log($"[MATCH] Round {RoundNumber} starts");
             OnRoundStartEvent(RoundNumber == 1);
             if (RoundNumber > 1 || GameplayMapManager.Instance == null) return;
