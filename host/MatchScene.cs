@@ -83,7 +83,6 @@ namespace Host
             Leave(hud, manager);
             TaskParts(task, map, hud);
             PlayerButtons(hud);
-            Players(gameManager, manager, spawner, hud);
             EventSystem(Root("EventSystem"), start.gameObject);
 
             EmergencyPanelHandler emergency = Child<EmergencyPanelHandler>(hud, "Emergency Panel");
@@ -115,6 +114,7 @@ namespace Host
 
             BuildVision(manager, hud, spawner);
             BuildSocialActions();
+            Players(gameManager, manager, spawner, hud, voting);
             StartSettings.Apply(gameManager, emergency);
         }
 

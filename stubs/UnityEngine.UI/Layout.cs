@@ -1,6 +1,7 @@
-// Stand-in for Unity's UnityEngine.UI layout: the layout groups, ContentSizeFitter and LayoutElement
-// are plain components keeping their settings; LayoutUtility reads the preferred sizes the
-// components on a rectangle report.
+// Stand-in for Unity's UnityEngine.UI layout: the horizontal and vertical layout groups place their
+// children in a row or a column (each child keeping its size); the grid, ContentSizeFitter and
+// LayoutElement are plain components keeping their settings; LayoutUtility reads the preferred sizes
+// the components on a rectangle report.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -24,6 +25,30 @@ namespace UnityEngine.UI
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
         public float spacing { get; set; }
+
+        /// <summary>
+        /// Lays out the children each frame (as the canvas's layout pass does): the active ones not ignoring layout, in
+        /// their order, from the group's upper left corner inside its padding, in a row (horizontal) or a column
+        /// (vertical), each keeping its own size, spacing apart.
+        /// </summary>
+        protected virtual void LateUpdate()
+        {
+            if (!(transform is RectTransform group)) return;
+            bool row = this is HorizontalLayoutGroup;
+            Rect area = group.rect;
+            float along = row ? padding.left : padding.top;
+            foreach (Transform t in transform)
+            {
+                if (!t.gameObject.activeSelf || !(t is RectTransform child)) continue;
+                LayoutElement element = child.GetComponent<LayoutElement>();
+                if (element != null && element.ignoreLayout) continue;
+                Vector2 size = child.rect.size;
+                float x = area.xMin + (row ? along : padding.left) + size.x * child.pivot.x;
+                float y = area.yMax - (row ? padding.top : along) - size.y * (1f - child.pivot.y);
+                child.localPosition = new Vector3(x, y, child.localPosition.z);
+                along += (row ? size.x : size.y) + spacing;
+            }
+        }
     }
 
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }

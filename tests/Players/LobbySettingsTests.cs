@@ -45,6 +45,7 @@ namespace Tests.Players
             finally
             {
                 Leave(startScene);
+                OtherPlayers.Start(0, 0);
             }
         }
     }

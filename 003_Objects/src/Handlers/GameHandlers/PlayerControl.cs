@@ -59,7 +59,7 @@ namespace Handlers.GameHandlers
 
         /// <summary>
         /// Asks for the target's murder by this player; the target dies when it may be killed (a living target of a
-        /// living killer): it turns into a ghost, is dead, knows its killer, and the game tells of the death.
+        /// living killer): it turns into a ghost, is dead, knows its killer, leaves its body, and the game tells of the death.
         /// </summary>
         public void CmdCheckMurder(PlayerControl target)
         {
@@ -68,7 +68,15 @@ namespace Handlers.GameHandlers
             target.Data.KillerId = PlayerId;
             target.Entity.TurnIntoGhost(EDeathReason.Killed);
             target.Entity.SetDead(true);
-            Managers.GameManagers.GameManager.Instance.OnPlayerDeathEvent(true, Entity, target.Entity);
+            // The killed player leaves its body where it died, to be found and reported.
+            var game = Managers.GameManagers.GameManager.Instance;
+            if (game.GetBodyPrefabFromBodyType(BodyType.Body) is BodyHandler prefab)
+            {
+                BodyHandler body = Instantiate(prefab, game.GetBodyAlteredPositionFromBodyType(BodyType.Body, target.transform.position), Quaternion.identity);
+                body.bodyUserId = target.PlayerId;
+                game.AddBody(body);
+            }
+            game.OnPlayerDeathEvent(true, Entity, target.Entity);
         }
 
         /// <summary>The player dies, leaving no body to report.</summary>

@@ -138,8 +138,8 @@ namespace Managers.GameManagers
         }
 
         /// <summary>
-        /// A meeting is called (the master client, during a round): the round stops, and the meeting runs its
-        /// discussion and its vote.
+        /// A meeting is called (the master client, during a round): the round stops, the bodies on the map go, and the
+        /// meeting runs its discussion and its vote.
         /// </summary>
         private void CallMeeting(string reporterUserId, string bodyUserId, bool sacrifice)
         {
@@ -148,6 +148,7 @@ namespace Managers.GameManagers
             MeetingBodyId = bodyUserId;
             meetingVotes.Clear();
             PlayersManager.Instance.allPlayersVotesDic.Clear();
+            ClearBodies();
             OnRoundStopEvent();
             UpdateGameState(GameState.Discussion);
             Debug.Log(bodyUserId == null
@@ -254,7 +255,7 @@ namespace Managers.GameManagers
             return WinningSide(LivingPlayers.Select(player => player.PlayerRole != null ? player.PlayerRole.RoleType : RoleType.None));
         }
 
-        /// <summary>The game ends with the side's win; the room goes back to the lobby after the winners show.</summary>
+        /// <summary>The game ends with the side's win; the room goes back to the lobby (its bodies gone) after the winners show.</summary>
         private void EndGame(RoleType winner)
         {
             Winner = ClassicRole.winningRole = winner;
@@ -271,6 +272,7 @@ namespace Managers.GameManagers
             yield return new WaitForSeconds(gameEndTime);
             ClearAllRoles();
             ClearPlayersTasks();
+            ClearBodies();
             UpdateGameState(GameState.InLobby);
             Debug.Log("[MATCH] Back to the lobby");
         }

@@ -476,14 +476,22 @@ namespace Managers.GameManagers
 			deadBodies.Clear();
 		}
 
+		/// <summary>The body a death of the kind leaves, as the map holds it: its explosion's, its splatter's, else its default corpse; none for NoBody.</summary>
 		public BodyHandler GetBodyPrefabFromBodyType(BodyType bodyType)
 		{
-			return null;
+			if (!(MapManager.Instance is GameplayMapManager map) || bodyType == BodyType.NoBody) return null;
+			return bodyType switch
+			{
+				BodyType.Explosion => map.GetExplosionCorpsePrefab(),
+				BodyType.Squashed when map is IMapHasCorpseSplatter splatter => splatter.GetSplatterCorpsePrefab(),
+				_ => map.GetDefaultCorpsePrefab(),
+			};
 		}
 
+		/// <summary>Where a body of the kind lies for a death at the position: a plain body where the player died.</summary>
 		public Vector3 GetBodyAlteredPositionFromBodyType(BodyType bodyType, Vector3 position)
 		{
-			return default(Vector3);
+			return position;
 		}
 
 		public void DestroyBodiesTouchingCollider(List<Collider2D> results)

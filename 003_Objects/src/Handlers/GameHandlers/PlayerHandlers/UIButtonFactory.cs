@@ -11,21 +11,29 @@ namespace Handlers.GameHandlers.PlayerHandlers
     /// </summary>
     public static class UIButtonFactory
     {
-        public static UIButton CreateButton(string name, string text, Action onClick) => Create<UIButton>(name, text, onClick);
+        /// <summary>A plain button (a report, an ability), in the HUD's bottom right layout.</summary>
+        public static UIButton CreateButton(string name, string text, Action onClick)
+        {
+            var button = Create<UIButton>(name, text, onClick);
+            button.transform.SetParent(UIHandler.Instance.BottomRightLayout, false);
+            return button;
+        }
 
         public static UICooldownButton CreateCooldownButton(string name, string text, Action onClick) =>
             CreateCooldownButton<UICooldownButton>(name, text, onClick);
 
-        /// <summary>A cooldown button of type T, with the countdown text and its background, in the HUD's bottom layout.</summary>
+        /// <summary>A cooldown button of type T, with the countdown text and its background, in the HUD's bottom centre layout.</summary>
         public static T CreateCooldownButton<T>(string name, string text, Action onClick) where T : UICooldownButton
         {
             var button = Create<T>(name, text, onClick);
             button.transform.SetParent(UIHandler.Instance.BottomCenterLayout, false);
+            // A canvas of its own, which takes the clicks on it.
             button.gameObject.AddComponent<Canvas>();
+            button.gameObject.AddComponent<GraphicRaycaster>();
 
-            var background = new GameObject(name + " Timer Background");
+            var background = new GameObject(name + " Timer Background", typeof(RectTransform));
             background.transform.SetParent(button.transform, false);
-            var timer = new GameObject(name + " Timer");
+            var timer = new GameObject(name + " Timer", typeof(RectTransform));
             timer.transform.SetParent(button.transform, false);
 
             button.SetUpParts(timer.AddComponent<TextMeshProUGUI>(), background.AddComponent<Image>());
@@ -42,7 +50,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
             root.AddComponent<CanvasGroup>();
             root.AddComponent<Button>();
 
-            var label = new GameObject(name + " Label");
+            var label = new GameObject(name + " Label", typeof(RectTransform));
             label.transform.SetParent(root.transform, false);
             label.AddComponent<TextMeshProUGUI>().text = text;
 

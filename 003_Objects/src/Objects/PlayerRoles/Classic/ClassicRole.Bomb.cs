@@ -126,7 +126,7 @@ namespace Objects.PlayerRoles.Classic
             while (true)
             {
                 if (reportButton != null && Owner != null)
-                    reportButton.gameObject.SetActive(!Owner.IsDead && BodyInReach());
+                    reportButton.gameObject.SetActive(PlayerIsLocal && !Owner.IsDead && BodyInReach());
 
                 yield return null;
             }
@@ -134,8 +134,12 @@ namespace Objects.PlayerRoles.Classic
 
         private const float ReportDistance = 2f;
 
-        private bool BodyInReach() => FindObjectsOfType<BodyHandler>()
-            .Any(b => Vector2.Distance(b.transform.position, Owner.transform.position) <= ReportDistance);
+        private bool BodyInReach() => BodyToReport() != null;
+
+        /// <summary>The nearest body in reach, or none.</summary>
+        private BodyHandler BodyToReport() => FindObjectsOfType<BodyHandler>()
+            .Where(b => Vector2.Distance(b.transform.position, Owner.transform.position) <= ReportDistance)
+            .OrderBy(b => Vector2.Distance(b.transform.position, Owner.transform.position)).FirstOrDefault();
 
         /// <summary>
         /// Each frame: a bomb that reached the holder shows on it, and a holder that lost it hides it.

@@ -234,6 +234,10 @@ namespace Objects.PlayerRoles.Classic
         
         private void OnReportClick()
         {
+            // The body in reach is reported: the map calls the report meeting after its delay.
+            if (BodyToReport() is BodyHandler body && GameplayMapManager.Instance != null)
+                GameplayMapManager.Instance.CallReportWithDelay(PlayerId, body.bodyUserId);
+
             // Only the local player plays the meeting animation and switches the camera.
             if (PlayerAccessor(true, out LocalGameplayPlayer player))
             {
