@@ -85,7 +85,6 @@ namespace Host
             Leave(hud, manager);
             TaskParts(task, map, hud);
             PlayerButtons(hud);
-            Players(gameManager, spawner, hud);
             EventSystem(Root("EventSystem"), start?.gameObject);
 
             EmergencyPanelHandler emergency = Child<EmergencyPanelHandler>(hud, "Emergency Panel");
@@ -119,6 +118,7 @@ namespace Host
             BuildVision(manager, hud, spawner);
             BuildHud(manager, hud);
             BuildSocialActions();
+            Players(gameManager, manager, spawner, hud, voting);
             StartSettings.Apply(gameManager, emergency);
         }
 

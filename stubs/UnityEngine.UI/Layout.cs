@@ -1,6 +1,6 @@
-// Stand-in for Unity's UnityEngine.UI layout: the vertical layout group places its children in a column and the grid
-// its children in its cells; the other layout groups, ContentSizeFitter and LayoutElement are plain components keeping
-// their settings; LayoutUtility reads the preferred sizes the components on a rectangle report.
+// Stand-in for Unity's UnityEngine.UI layout: the horizontal and vertical layout groups place their children in a row
+// or a column (each child keeping its size) and the grid its children in its cells; ContentSizeFitter and LayoutElement
+// are plain components keeping their settings; LayoutUtility reads the preferred sizes the components on a rectangle report.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -24,28 +24,35 @@ namespace UnityEngine.UI
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
         public float spacing { get; set; }
+
+        /// <summary>
+        /// Lays out the children each frame, after the frame's changes (as the canvas's layout pass does): the active ones
+        /// not ignoring layout nor destroyed at the frame's end, in their order, from the group's upper left corner inside its padding, in a row (horizontal) or a column
+        /// (vertical), each keeping its own size, spacing apart.
+        /// </summary>
+        protected virtual void LateUpdate()
+        {
+            if (!(transform is RectTransform group)) return;
+            bool row = this is HorizontalLayoutGroup;
+            Rect area = group.rect;
+            float along = row ? padding.left : padding.top;
+            foreach (Transform t in transform)
+            {
+                if (!t.gameObject.activeSelf || !(t is RectTransform child) || EngineLoop.DestroyPending(t.gameObject)) continue;
+                LayoutElement element = child.GetComponent<LayoutElement>();
+                if (element != null && element.ignoreLayout) continue;
+                Vector2 size = child.rect.size;
+                float x = area.xMin + (row ? along : padding.left) + size.x * child.pivot.x;
+                float y = area.yMax - (row ? padding.top : along) - size.y * (1f - child.pivot.y);
+                child.localPosition = new Vector3(x, y, child.localPosition.z);
+                along += (row ? size.x : size.y) + spacing;
+            }
+        }
     }
 
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 
-    /// <summary>Lays its active children out in a column from the top of its rectangle, in their order, each at its own height.</summary>
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
-    {
-        // The layout is rebuilt each frame, after the frame's changes (children added, reordered, or destroyed at its end).
-        protected virtual void LateUpdate()
-        {
-            if (!(transform is RectTransform box)) return;
-            Rect area = box.rect;
-            float top = area.yMax - padding.top;
-            foreach (Transform child in transform)
-            {
-                if (!(child is RectTransform item) || !child.gameObject.activeSelf || EngineLoop.DestroyPending(child.gameObject)) continue;
-                float height = item.rect.height;
-                item.localPosition = new Vector3(area.center.x + (padding.left - padding.right) / 2f, top - height * (1f - item.pivot.y), item.localPosition.z);
-                top -= height + spacing;
-            }
-        }
-    }
+    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 
     public class GridLayoutGroup : LayoutGroup
     {
