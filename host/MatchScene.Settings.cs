@@ -15,7 +15,7 @@ namespace Host
     public static partial class MatchScene
     {
         /// <summary>The lobby's settings button (top right) and the settings panel's rows' buttons (on the left).</summary>
-        public static readonly Rect SettingsButton = new Rect(1760, 1020, 160, 60);
+        public static readonly Rect SettingsButton = new Rect(1400, 1020, 160, 60);
         public static readonly Rect DucksDownButton = new Rect(120, 700, 60, 60);
         public static readonly Rect DucksUpButton = new Rect(280, 700, 60, 60);
         public static readonly Rect KillCooldownDownButton = new Rect(120, 600, 60, 60);
@@ -32,7 +32,8 @@ namespace Host
         /// </summary>
         static void LobbySettings(MapManager map, GameObject hud, RoomClient room)
         {
-            LobbyPanelHandler lobby = Deep<LobbyPanelHandler>(hud, "Lobby Panel");
+            // The lobby panel (a singleton) is the one the lobby's chat is on (MatchScene.Chat), when the scene holds it.
+            LobbyPanelHandler lobby = hud.GetComponentInChildren<LobbyPanelHandler>(true) ?? Deep<LobbyPanelHandler>(hud, "Lobby Panel");
             Button open = Button(lobby.gameObject, "Settings", SettingsButton);
             Set(lobby, "settingsButton", open.transform);
             open.onClick.AddListener(map.OpenClientSettings);

@@ -25,7 +25,7 @@ namespace Host
         /// <summary>The menu's social places (centre and size, in pixels): the friends button and panel, the chat with a friend, the announcement.</summary>
         public static readonly Dictionary<string, Rect> SocialPlaces = new()
         {
-            ["Friends"] = new Rect(1760, 580, 160, 80),
+            ["Friends"] = new Rect(1760, 180, 160, 80),
             ["Friends Panel"] = new Rect(1200, 540, 900, 800),
             ["Friends Close"] = new Rect(1600, 900, 60, 60),
             ["Friend Chat"] = new Rect(960, 540, 800, 700),
