@@ -46,9 +46,10 @@ namespace Tests.Managers
             int disconnects = 0;
             game.OnDisconnectGame += () => disconnects++;
             float fixedStep = Time.fixedDeltaTime, scale = Time.timeScale;
-            // Ten simulated seconds a fixed step, one fixed step a frame.
-            Time.fixedDeltaTime = 10f;
+            // Ten simulated seconds a fixed step, one fixed step a frame: the step is the frame's scaled time exactly, so no
+            // remainder builds up to be run as hundreds of short steps once restored (the fixed clock seconds ahead after).
             Time.timeScale = 10f / EngineLoop.FrameStep;
+            Time.fixedDeltaTime = EngineLoop.FrameStep * Time.timeScale;
             try
             {
                 EngineLoop.Run(111);
