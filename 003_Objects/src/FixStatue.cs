@@ -44,11 +44,21 @@ public class FixStatue : TaskPanel
 		circleImage.DOFade(0, 0.5f).SetDelay(1);
 	}
 
+	/// <summary>The loose part keeps its pin again, so the next opening loosens one part only.</summary>
 	private void OnDisable()
 	{
+		if (parts[disabledPart].GetComponent<Pin>() == null)
+			parts[disabledPart].gameObject.AddComponent<Pin>();
 	}
 
+	/// <summary>A click on the loose part (the one without its pin) pins it back: the statue is fixed.</summary>
 	private void Update()
 	{
+		if (taskFinished || !Input.GetMouseButtonDown(0)
+			|| !RectTransformUtility.RectangleContainsScreenPoint(parts[disabledPart].rectTransform, Input.mousePosition, null))
+			return;
+		parts[disabledPart].gameObject.AddComponent<Pin>();
+		sfx.Play();
+		CompleteTask();
 	}
 }

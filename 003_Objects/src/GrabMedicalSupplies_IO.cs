@@ -141,8 +141,7 @@ public partial class GrabMedicalSupplies_IO : DraggableTaskPanel, GamepadCursor.
 
     private void OnDisable()
     {
-        // Update turns the base off while the mouse is held or submit is pressed; in that state
-        // the drag is left untouched here.
+        // A panel switched off (not closed) leaves the drag untouched.
         if (GetComponent<DraggableTaskPanel>().enabled == false)
             return;
 
@@ -238,6 +237,8 @@ public partial class GrabMedicalSupplies_IO : DraggableTaskPanel, GamepadCursor.
         var gray = new Color(1f, 1f, 1f, 0f);
         triggers[3].GetComponent<Image>().color = gray;
         triggers[3].GetComponent<Button>().interactable = true;
+        // The supply put away clears the station's briefcase (its light no longer red): the task is done.
+        CompleteTask();
     }
 
     private void Update()
@@ -255,7 +256,6 @@ public partial class GrabMedicalSupplies_IO : DraggableTaskPanel, GamepadCursor.
 
             if (Input.GetButtonDown(_submitButton))
             {
-                GetComponent<DraggableTaskPanel>().enabled = false;
                 CheckTriggers();
             }
 
@@ -268,10 +268,10 @@ public partial class GrabMedicalSupplies_IO : DraggableTaskPanel, GamepadCursor.
                 GetComponent<DraggableTaskPanel>().enabled = true;
             }
 
-            //If held, check the triggers
+            //If held, the supply follows the mouse; check the triggers (the panel stays on: switched off, it would stop updating)
             if (Input.GetMouseButton(0))
             {
-                GetComponent<DraggableTaskPanel>().enabled = false;
+                UpdateDraggablePosition();
                 CheckTriggers();
             }
             if (Input.GetMouseButtonUp(0))

@@ -300,6 +300,16 @@ public partial class PlayDodgeball_IO : TaskPanel
         enemyAttackFrequency.y = 0.7f * enemyAttackFrequency.y;
 
         enemyAttackCoroutine = StartCoroutine(EnemyAttackCoroutine());
+
+        // A shown target hit breaks; with none of them left the opponent is beaten: the task is done.
+        GameObject mark = projectileTargets[index].GetChild(0).gameObject;
+        if (mark.activeSelf)
+        {
+            mark.SetActive(false);
+            PlaySkullBreakSound();
+        }
+        if (Array.TrueForAll(projectileTargets, target => !target.GetChild(0).gameObject.activeSelf))
+            CompleteTask();
     }
 
     private void EnemyThrowCompleteHandler(int index)

@@ -26,6 +26,17 @@ public class StampDocument_IO : DraggableTaskPanel
     protected override void OnEnable()
     {
         base.OnEnable();
+        flipperImg.sprite = flipperSprites[0];
+        startedClickingMouse = false;
+    }
+
+    /// <summary>The stamp pressed: it follows the pointer (the cursor hidden) until the button is let go.</summary>
+    public void PointerDown()
+    {
+        UnityEngine.Cursor.visible = false;
+        drag = DraggableItem.New((RectTransform)transform, (RectTransform)stamp.transform);
+        drag.GetComponent<Image>().raycastTarget = false;
+        startedClickingMouse = true;
     }
 
     private void OnDisable() =>
@@ -61,6 +72,15 @@ public class StampDocument_IO : DraggableTaskPanel
         drag.GetComponent<Image>().raycastTarget = true;
         drag.EndDrag();
         drag = null;
+
+        // Let go on the stamp area, the document is stamped: the task is done.
+        if (startedClickingMouse && inCollider)
+        {
+            flipperImg.sprite = flipperSprites[flipperSprites.Length - 1];
+            audioSource.PlayOneShot(stampClip);
+            CompleteTask();
+        }
+        startedClickingMouse = false;
     }
 
     /// <summary>

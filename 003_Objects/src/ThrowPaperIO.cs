@@ -113,6 +113,85 @@ public class ThrowPaperIO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUp
         Released = 2,
     }
 
+    protected override void Awake()
+    {
+        base.Awake();
+        dragItem = new DraggableTaskPanel.DraggableItem(itemImage.gameObject, false, null);
+        dragItemLocalPosition = itemImage.rectTransform.localPosition;
+        slingShotStrapOriginalWidth = strapImage.rectTransform.sizeDelta.x;
+    }
+
+    protected override void OnEnable()
+    {
+        base.OnEnable();
+        ResetItem();
+    }
+
+    /// <summary>
+    /// The paper, pressed in the grab frame, is pulled back on the strap (which stretches after it); let go, the strap
+    /// shoots it the other way, faster the further it was pulled.
+    /// </summary>
+    private void Update()
+    {
+        if (slingshotState == SlingshotState.Empty && Input.GetMouseButtonDown(0)
+            && RectTransformUtility.RectangleContainsScreenPoint(grabItemFrame, Input.mousePosition))
+        {
+            slingshotState = SlingshotState.Aiming;
+            itemTriggerArrow.enabled = false;
+            dragItem.StartDragging(itemImage);
+        }
+        if (slingshotState != SlingshotState.Aiming)
+            return;
+        dragItem.DragItem();
+        Vector2 pull = itemImage.rectTransform.localPosition - dragItemLocalPosition;
+        strapImage.rectTransform.sizeDelta = new Vector2(slingShotStrapOriginalWidth + pull.magnitude, strapImage.rectTransform.sizeDelta.y);
+        if (Input.GetMouseButton(0))
+            return;
+        dragItem.StopDragging(false);
+        slingshotState = SlingshotState.Released;
+        strapImage.rectTransform.sizeDelta = new Vector2(slingShotStrapOriginalWidth, strapImage.rectTransform.sizeDelta.y);
+        itemRigidbody.bodyType = RigidbodyType2D.Dynamic;
+        itemRigidbody.velocity = -pull * releaseVelocityMultiplier;
+        miniumVelocityToMakeSound = itemRigidbody.velocity.magnitude * VELOCITY_PERCENT_TO_PLAY_SOUND;
+        audioSource.PlayOneShot(ThrowSfx);
+    }
+
+    /// <summary>
+    /// The flying paper in the bin's target is thrown away: the task is done. Landed on the table (within its range) or
+    /// on the ground, it is missed (a paper sound when it lands fast enough) and comes back to the strap.
+    /// </summary>
+    private void FixedUpdate()
+    {
+        if (slingshotState != SlingshotState.Released)
+            return;
+        if (garbageBinTarget.OverlapPoint(itemImage.rectTransform.position))
+        {
+            itemRigidbody.bodyType = RigidbodyType2D.Kinematic;
+            itemRigidbody.velocity = Vector2.zero;
+            slingshotState = SlingshotState.Empty;
+            CompleteTask();
+            return;
+        }
+        Vector2 at = itemImage.rectTransform.localPosition;
+        OnTable = at.y <= tableHeight && at.x >= tableRange.x && at.x <= tableRange.y;
+        if (itemRigidbody.velocity.y > 0f || !OnTable && at.y > groundHeight)
+            return;
+        if (itemRigidbody.velocity.magnitude >= miniumVelocityToMakeSound)
+            audioSource.PlayOneShot(PaperSfx[Random.Range(0, PaperSfx.Length)]);
+        ResetItem();
+    }
+
+    /// <summary>The paper back on the strap, at rest, the arrow pointing at it.</summary>
+    private void ResetItem()
+    {
+        itemRigidbody.bodyType = RigidbodyType2D.Kinematic;
+        itemRigidbody.velocity = Vector2.zero;
+        itemImage.rectTransform.localPosition = dragItemLocalPosition;
+        strapImage.rectTransform.sizeDelta = new Vector2(slingShotStrapOriginalWidth, strapImage.rectTransform.sizeDelta.y);
+        itemTriggerArrow.enabled = true;
+        slingshotState = SlingshotState.Empty;
+    }
+
     public void OnGamepadConnected()
     {
     }

@@ -14,7 +14,7 @@ namespace Tests.Issue48
     public class ListedPanelTests
     {
         /// <summary>A click of the mouse at the place, two frames down and two up.</summary>
-        static void ClickAt(float x, float y)
+        internal static void ClickAt(float x, float y)
         {
             Point(x, y);
             InputQueue.Press("<Mouse>/leftButton");

@@ -137,7 +137,7 @@ public abstract partial class DraggableTaskPanel
         public DraggableItem(RectTransform item, DraggableTaskPanel parent, bool handleOutside = true, bool gamepadEnabled = false)
             : this(parent)
         {
-            heldItem = item;
+            heldItem = rect = item;
             this.handleOutside = handleOutside;
             this.gamepadEnabled = gamepadEnabled;
         }
