@@ -430,6 +430,8 @@ public partial class PaintMask_IO : DraggableTaskPanel, IGamepadCursor, IGamepad
 	    PaintingData _data = new PaintingData(1F, visual.color);
 	    Taskpanel_Io.OnTaskCompleted?.Invoke(UniqueID, _data);
 	    ResetAndSendDataToServer(_data);
+	    // The painting handed in (the button, or the timer run out) is done as the goal reached is.
+	    OnGoalCompleted();
     }
 
     private void StopCounter()
@@ -904,8 +906,8 @@ public partial class PaintMask_IO : DraggableTaskPanel, IGamepadCursor, IGamepad
     #endregion
     
     /// <summary>
-    /// In solo games this also marks the task complete. All child buttons are re-enabled and
-    /// selection returns to the panel.
+    /// The painting's task completes (in solo games the painting is also marked totally complete).
+    /// All child buttons are re-enabled and selection returns to the panel.
     /// </summary>
     private void CompleteTaskAndCheckForAchievement(float delay)
     {
@@ -920,6 +922,8 @@ public partial class PaintMask_IO : DraggableTaskPanel, IGamepadCursor, IGamepad
 	    {
 		    _button.interactable = true;
 	    }
+	    // The shared completion event (Taskpanel_Io.OnTaskCompleted) has no listener: the task completes here.
+	    CompleteTask();
     }
     
     #endregion Painting

@@ -108,6 +108,7 @@ namespace Tests.Rest
                 Assert.InRange(progression, 2 * 300f / 10000f, 2 * 330f / 10000f);
                 Assert.Equal(progression, ((Image)Get(Get(panel, "gauge"), "fill")).fillAmount, 3);
                 Assert.True((bool)Get(panel, "isTotallyComplete"));
+                Assert.True(panel.GetComponent<global::Prefabs.UI.Task_Panels.Common.Task>().IsComplete);
             }
             finally
             {
