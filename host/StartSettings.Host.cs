@@ -13,7 +13,7 @@ namespace Host
     public static partial class StartSettings
     {
         /// <summary>
-        /// Screen 0's Host Game button and quick play's mode tiles (a row at y 180, from x 560); the mode select screen's
+        /// Screen 0's Host Game button and quick play's mode tiles (a row at y 180, from x 500, clear of the code panels); the mode select screen's
         /// bubbles (five a row, from (360, 760)); the create-game screen's mode and map (y 760), their buttons (y 600),
         /// Host and Find (y 420) and Find's level note; the map grid's tiles (seven a row, from (240, 760)) with the map's
         /// details under them; each screen's Back (960, 120).
@@ -21,7 +21,7 @@ namespace Host
         public static readonly Dictionary<string, Rect> HostPlaces = new()
         {
             ["Host Game"] = new Rect(1300, 980, 240, 80),
-            ["Quick Play Tile"] = new Rect(560, 180, 180, 80),
+            ["Quick Play Tile"] = new Rect(500, 180, 160, 80),
             ["Mode Bubble"] = new Rect(360, 760, 260, 160),
             ["Mode Title"] = new Rect(960, 940, 800, 60),
             ["Mode Description"] = new Rect(960, 880, 800, 60),
@@ -38,7 +38,7 @@ namespace Host
         };
 
         /// <summary>The steps between quick play's tiles, the mode bubbles and the map tiles (x, y), and how many a row.</summary>
-        public static readonly (float x, float y, int perRow) QuickPlayTileStep = (200f, 0f, 8), ModeBubbleStep = (300f, -200f, 5), MapTileStep = (240f, -240f, 7);
+        public static readonly (float x, float y, int perRow) QuickPlayTileStep = (180f, 0f, 8), ModeBubbleStep = (300f, -200f, 5), MapTileStep = (240f, -240f, 7);
 
         /// <summary>The carnival's rollercoaster has four carts (each with its mask).</summary>
         public const int RollercoasterCarts = 4;
