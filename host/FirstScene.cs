@@ -73,6 +73,7 @@ namespace Host
             BuildMenu(menus, manager);
             BuildMenuPanels(menus, manager);
             BuildLogin();
+            BuildProgress(menus, manager);
             return handler;
         }
 

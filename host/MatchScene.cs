@@ -115,6 +115,7 @@ namespace Host
 
             BuildVision(manager, hud, spawner);
             BuildSocialActions();
+            BuildEndScreen(gameManager, hud);
             StartSettings.Apply(gameManager, emergency);
         }
 

@@ -197,7 +197,7 @@ public class LobbyPanelHandler : Singleton<LobbyPanelHandler>
 
     public void OpenGameSummary()
     {
-        GameSummaryHandler.OpenGameSummary();
+        Managers.GameManagers.GameSummaryManager.Instance.OpenGameSummary();
     }
 
     public void UpdateGameModeUI()

@@ -499,6 +499,9 @@ namespace Managers
                 yield return new WaitUntil(() => hasLoadedUnlockables == true);
                 
                 loadingScene.SetMessageToLoadingScreen("Logging in");
+                Task balance = balanceManager.GetBalance();
+                yield return new WaitUntil(() => balance.IsCompleted);
+                balanceManager.RestartWalletListener();
                 
                 /// Role Ability Handle
                 loadingScene.SetMessageToLoadingScreen("Setting up role abilities");

@@ -43,6 +43,7 @@ public partial class PlayerCustomizationPanelHandler
 			canvasGroup.interactable = true;
 			canvasGroup.blocksRaycasts = true;
 		}
+		ShowBalance();
 		if (InputManager.HasInstance)
 			InputManager.Instance.AddUiBackAction(new InputManager.GamepadUIBackAction(ClosePanel, true, BACK_ACTION_PANEL));
 	}

@@ -62,6 +62,7 @@ namespace Managers.GameManagers
         {
             OnPlayerVote += RecordVote;
             OnPlayerDeath += (_, _, _) => CheckForWinnerInRound();
+            OnPlayerDeath += CountKill;
             OnLocalTaskCompleted += _ => CheckForWinnerInRound();
             NetGameManager.Instance.OnMeetingCalled += CallMeeting;
         }
@@ -259,6 +260,7 @@ namespace Managers.GameManagers
             Debug.Log($"[MATCH] The game ends after {RoundNumber} round(s): {(winner == RoleType.Duck ? "the ducks win" : winner == RoleType.Goose ? "the geese win" : $"the {winner} wins")}");
             OnGameEndEvent();
             ForEachRole(role => role.OnEndGame());
+            ShowGameEnd(winner);
             StartCoroutine(BackToLobby());
         }
 
@@ -269,6 +271,7 @@ namespace Managers.GameManagers
             ClearPlayersTasks();
             UpdateGameState(GameState.InLobby);
             Debug.Log("[MATCH] Back to the lobby");
+            if (LobbyPanelHandler.HasInstance) LobbyPanelHandler.Instance.ResetPanel();
         }
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace Managers.GameManagers
 
         public HostGameSettingsData hostGameSettingsData = new HostGameSettingsData();
 
-        /// <summary>Whether each player (by its place among the players) is on the winning side.</summary>
+        /// <summary>Whether the players of each team (by its team index, RoleType.GetTeamIndex) won the game.</summary>
         public bool[] winningPlayers = new bool[byte.MaxValue + 1];
 
         /// <summary>Whether the meeting buttons may be pressed.</summary>
@@ -40,7 +40,7 @@ namespace Managers.GameManagers
         private int jellyBeanDraws;
 
         /// <summary>The mode being played.</summary>
-        public EGameMode gameModeType => GameModeController.CurrentGameMode;
+        public EGameMode gameModeType => modeOfPlay;
 
         public PlayableEntity GetLocalPlayer() => PlayableEntity.Instance;
 
@@ -57,11 +57,7 @@ namespace Managers.GameManagers
         public bool HasLocalRole() => PlayableEntity.Instance != null && PlayableEntity.Instance.PlayerRole != null;
 
         /// <summary>Whether the local player is on the winning side.</summary>
-        public bool IsWinningPlayerLocalPlayer()
-        {
-            int index = GetListPlayers().IndexOf(PlayableEntity.Instance);
-            return index >= 0 && index < winningPlayers.Length && winningPlayers[index];
-        }
+        public bool IsWinningPlayerLocalPlayer() => HasLocalRole() && winningPlayers[GetLocalPlayerRole().GetTeamIndex()];
 
         /// <summary>Whether the local player has as many allies as it may have.</summary>
         public bool IsRemainingAllyCountMax() =>

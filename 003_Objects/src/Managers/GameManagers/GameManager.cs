@@ -503,9 +503,22 @@ namespace Managers.GameManagers
 		{
 		}
 
+		/// <summary>
+		/// The geese lost in the game just ended (the goose-side players dead at its end) are added to the player's
+		/// count of the day on the backend.
+		/// </summary>
 		private IEnumerator AddGeeseLostCoroutine()
 		{
-			return null;
+			int geeseLost = 0;
+			foreach (PlayableEntity player in playerEntities)
+				if (player.PlayerRole != null && player.PlayerRole.IsCrewmate && !player.IsAlive)
+					geeseLost++;
+			System.Threading.Tasks.Task<RequestState> request = MainManager.I.geeseLostManager.AddGeeseLost(geeseLost);
+			yield return new WaitUntil(() => request.IsCompleted);
+			if (request.Result.type == RequestState.Type.FAILED)
+				Debug.LogWarning(request.Result.message);
+			else
+				Debug.Log($"[MATCH] {geeseLost} geese lost, reported");
 		}
 
 		public void SetSessionScore(ScorePackage score)

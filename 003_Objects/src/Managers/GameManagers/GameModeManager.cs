@@ -20,9 +20,12 @@ namespace Managers.GameManagers
         {
         }
 
+        /// <summary>The game's end: the transition screen's spotlight shows the winning side (a mode with its own end screen overrides it).</summary>
         public virtual void OpenEndGameSpotlightScreen(RoleType winnerRole, string[] awards, string winExtraData,
             Dictionary<string, Dictionary<byte, int>> tasksCompleted, object[] playerEndStats, bool isReset)
         {
+            if (Handlers.GameHandlers.TransitionHandlers.TransitionScreen.HasInstance)
+                Handlers.GameHandlers.TransitionHandlers.TransitionScreen.Instance.SpotLightScreen(false, winnerRole, awards, winExtraData);
         }
     }
 }

@@ -9,7 +9,7 @@ namespace Managers.GameManagers
     /// Singleton holding the end-of-match summary state: other code sets the earned values here
     /// before the summary panel shows them.
     /// </summary>
-    public class GameSummaryManager : Singleton<GameSummaryManager>
+    public partial class GameSummaryManager : Singleton<GameSummaryManager>
     {
         [SerializeField] private TMP_Text victoryText;
         [SerializeField] private TMP_Text gameModeText;

@@ -49,7 +49,8 @@ namespace Objects.PlayerRoles
 
         public Color roleColor => Color;
 
-        public RoleType roleType => RoleType;
+        /// <summary>The role's type as the transition screens name it: the plain goose and duck are the crewmate and the impostor.</summary>
+        public RoleType roleType => RoleType switch { RoleType.Goose => RoleType.Crewmate, RoleType.Duck => RoleType.Impostor, RoleType type => type };
 
         /// <summary>Whether the role's holder is a ghost.</summary>
         public bool IsGhost => Owner != null && Owner.IsGhost;

@@ -1068,7 +1068,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
                 }
                 
                 // The crow effect is hidden only on a live, non-intro win screen.
-                winScreen.GetComponentInChildren<CrowScreenEffect>().gameObject.SetActive(false);
+                winScreen.GetComponentInChildren<CrowScreenEffect>(true).gameObject.SetActive(false);
             }
         }
 

@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using Objects;
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>
+    /// The serialized values of the player's progress between matches (issue 51): the wallet's currencies (their
+    /// colours), the customization panel's currency counters.
+    /// </summary>
+    public static partial class StartSettings
+    {
+        /// <summary>The currencies the balance manager knows (BalanceManager.currencyInfos): the game's coin (its premium coin counts as it) and its event coin.</summary>
+        public static CurrencyInfo[] CurrencyInfos() => new[]
+        {
+            new CurrencyInfo { id = "PAX", name = "Pax", ButtonData = new CurrencyInfo.CurrencyButtonData { FillColor = new Color(0.75f, 0.75f, 0.8f), TextColor = Color.black } },
+            new CurrencyInfo { id = "PAXEVENT", name = "Event Pax", ButtonData = new CurrencyInfo.CurrencyButtonData { FillColor = new Color(1f, 0.8f, 0.2f), TextColor = Color.black } },
+        };
+
+        /// <summary>The customization panel's currency counters, by the wallet's currency they show, and where they lie.</summary>
+        public static readonly (string currency, Rect place)[] CustomizationCounters =
+        {
+            ("PAX", new Rect(1200, 1020, 200, 60)), ("PAXEVENT", new Rect(1450, 1020, 200, 60)),
+        };
+
+        /// <summary>The spotlight card's user index: the team whose win the win screen names (the ducks', RoleType.GetTeamIndex).</summary>
+        public static readonly string SpotlightTeamIndex = ((int)ERoleFaction.Ducks).ToString();
+
+        /// <summary>The lobby's summary button, the summary panel (on the left, clear of the HUD's buttons) and its close button.</summary>
+        public static readonly Rect SummaryButton = new Rect(1560, 1020, 200, 60);
+        public static readonly Rect SummaryPanel = new Rect(370, 560, 540, 500);
+        public static readonly Rect SummaryCloseButton = new Rect(370, 350, 160, 60);
+
+        /// <summary>The modes the summary names (its names and their translation keys).</summary>
+        public static readonly string[] SummaryModeNames = System.Enum.GetNames(typeof(EGameMode));
+    }
+}
