@@ -23,6 +23,11 @@ namespace Host
             ("PAX", new Rect(1200, 1020, 200, 60)), ("PAXEVENT", new Rect(1450, 1020, 200, 60)),
         };
 
+        /// <summary>The daily login panel: its days, its claim button's place on screen 0 (under the right column), and the currency icons of its deposits.</summary>
+        public const int DailyLoginDays = 7;
+        public static readonly Rect DailyLoginClaimButton = new Rect(1760, 380, 300, 80);
+        public static readonly (string type, float min, float max)[] DailyLoginIcons = { ("PAX", 50f, 300f) };
+
         /// <summary>The spotlight card's user index: the team whose win the win screen names (the ducks', RoleType.GetTeamIndex).</summary>
         public static readonly string SpotlightTeamIndex = ((int)ERoleFaction.Ducks).ToString();
 

@@ -15,6 +15,9 @@ public static class APIMethods
         var response = new RequestResponse<LoginBonusResponseBody>(answer.Status, answer.Success ? answer.Body.ToBody<LoginBonusResponseBody>() : null);
         if (!answer.Success && answer.Text != null && answer.Text.TrimStart().StartsWith("{"))
             response.ErrorObject = JToken.Parse(answer.Text).ToObject<RequestErrorObject>();
+        UnityEngine.Debug.Log(response.Data != null
+            ? $"[LoginBonus] Day {response.Data.rewardIndex + 1} collected: " + string.Join(", ", System.Array.ConvertAll(response.Data.deposits ?? new LoginBonusDeposit[0], d => $"{d.value} {d.currencyType}"))
+            : $"[LoginBonus] Not collected ({response.ErrorObject?.status ?? answer.Status.ToString()}): next in {System.TimeSpan.FromSeconds(response.ErrorObject?.timeRemaining ?? 0):hh\\:mm\\:ss}");
         return response;
     }
 }

@@ -181,6 +181,8 @@ public static partial class GameBackend
                 };
             case "users":
                 return Users(request, body, ref status);
+            case "login-bonus/collect":
+                return CollectLoginBonus(account, ref status);
             case "wallet/geese-lost":
                 if (account.LostDay != DateTime.UtcNow.Date) (account.LostDay, account.DailyLost) = (DateTime.UtcNow.Date, 0);
                 if (request.HttpMethod == "POST") account.DailyLost += (int)JObject.Parse(body)["value"];

@@ -55,6 +55,7 @@ namespace Handlers.MenuSceneHandlers
 
         private void Awake()
         {
+            Instance = this;
             currentlyCollecting = false;
             ResourceManager.SharedResourceUpdated += OnResourceUpdated;
         }

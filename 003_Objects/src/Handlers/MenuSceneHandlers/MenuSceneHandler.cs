@@ -1126,6 +1126,7 @@ namespace Handlers.MenuSceneHandlers
             UpdateLanguageDropdown();
             
             //Daily Rewards
+            if (DailyLoginManager.Instance != null) DailyLoginManager.Instance.OpenPanels();
             TryOnline();
         }
 
