@@ -1,3 +1,5 @@
+using System.Linq;
+using Handlers.CommonHandlers.UIHandlers;
 using Handlers.LobbyHandlers;
 using Handlers.MenuSceneHandlers;
 using Managers;
@@ -12,7 +14,8 @@ namespace Host
     /// <summary>
     /// The player's progress between matches (issue 51), on the first scene: the main manager's balance manager (the
     /// wallet the start-up reads), its geese-lost and gifts managers, the customization panel's currency counters
-    /// (the wallet's balances shown when the panel opens) and screen 0's daily login panel.
+    /// (the wallet's balances shown when the panel opens), screen 0's daily login panel, and the flight pass (screen 0's
+    /// badge and the pass screen).
     /// </summary>
     public static partial class FirstScene
     {
@@ -37,8 +40,110 @@ namespace Host
             }
             Set(customization, "currencyHandlers", counters);
 
-            DailyLogin(menus.menus[0].transform.Find("Main Menu Canvas").gameObject);
+            GameObject menuCanvas = menus.menus[0].transform.Find("Main Menu Canvas").gameObject;
+            DailyLogin(menuCanvas);
+            BattlePass(menuCanvas);
         }
+
+        /// <summary>
+        /// The flight pass: screen 0's badge (its click shows the pass screen), and the pass screen on the popup canvas
+        /// (the global panels' battle pass panel, covering the screen): its tabs (a row, a tab a pass), its summary with
+        /// the page's reward cards (each with its claim button), and its back button.
+        /// </summary>
+        static void BattlePass(GameObject menuCanvas)
+        {
+            Button badgeButton = MatchScene.Button(menuCanvas, "Flight Pass", StartSettings.FlightPassBadge);
+            FlightPassMenuTimer badge = MatchScene.Parts(badgeButton.gameObject.AddComponent<FlightPassMenuTimer>());
+            badgeButton.onClick.AddListener(badge.ShowFlightPass);
+
+            PopupCanvas popups = Object.FindObjectOfType<PopupCanvas>(true);
+            if (popups == null)
+            {
+                GameObject canvas = MatchScene.Canvas(Root("Popup Screens"), "Popup Screens Canvas");
+                canvas.GetComponent<Canvas>().sortingOrder = StartSettings.PopupScreensSortingOrder;
+                popups = canvas.AddComponent<PopupCanvas>();
+            }
+            GameObject screen = MatchScene.Button(popups.gameObject, MenuTimerScreens.FlightPassScreen, StartSettings.FullScreen).gameObject;
+            Object.DestroyImmediate(screen.GetComponent<Button>());
+            screen.SetActive(false);
+            BattlePassPanelHandler panel = screen.AddComponent<BattlePassPanelHandler>();
+            var prefabs = new GameObject("Flight Pass Prefabs");
+            prefabs.SetActive(false);
+            Object.DontDestroyOnLoad(prefabs);
+
+            // A pass's tab: its toggle (its picture takes the click), which switches the panel's summary to the tab's pass.
+            GameObject tabObject = UI<RectTransform>(prefabs, "Flight Pass Tab").gameObject;
+            ((RectTransform)tabObject.transform).sizeDelta = StartSettings.FlightPassTab;
+            BattlePassTabHandler tab = MatchScene.Parts(tabObject.AddComponent<BattlePassTabHandler>());
+            FullScreenTabUIButtonHandler tabButton = UI<FullScreenTabUIButtonHandler>(tabObject, "Tab Button");
+            ((RectTransform)tabButton.transform).sizeDelta = StartSettings.FlightPassTab;
+            Toggle toggle = tabButton.gameObject.AddComponent<Toggle>();
+            toggle.targetGraphic = tabButton.gameObject.AddComponent<Image>();
+            Set(tabButton, "toggle", toggle);
+            MatchScene.Parts(tabButton);
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(toggle.onValueChanged, tab.SetTabOn);
+            Set(tab, "tabHandler", tabButton);
+            Set(panel, "flightPassTabPrefab", tab);
+            RectTransform tabs = UI<RectTransform>(screen, "Tabs");
+            tabs.position = new Vector3(StartSettings.FlightPassTabs.x, StartSettings.FlightPassTabs.y, 0f);
+            tabs.sizeDelta = StartSettings.FlightPassTabs.size;
+            tabs.gameObject.AddComponent<HorizontalLayoutGroup>();
+            Set(panel, "tabContainer", tabs.transform);
+            Set(panel, "tabToggleGroup", tabs.gameObject.AddComponent<ToggleGroup>());
+
+            // The summary of the pass selected: the page's reward cards, and the card of the reward selected (hidden).
+            GameObject summary = UI<RectTransform>(screen, "Summary").gameObject;
+            summary.SetActive(false);
+            Set(panel, "summaryObj", summary);
+            var rewards = new BattlePassRewardHandler[StartSettings.FlightPassRewardCards.Length];
+            for (int i = 0; i < rewards.Length; i++)
+            {
+                BattlePassRewardHandler card = RewardCard(summary, "Reward " + (i + 1), StartSettings.FlightPassRewardCards[i]);
+                card.SetMaster(panel);
+                ((Button)Field(card, "claimButton")).onClick.AddListener(() => { if (card.CachedReward is { } reward) panel.ClaimReward(reward.Key); });
+                rewards[i] = card;
+            }
+            Set(panel, "passRewards", rewards);
+            BattlePassRewardHandler selected = RewardCard(summary, "Selected Reward", StartSettings.FlightPassSelectedCard);
+            selected.gameObject.SetActive(false);
+            Set(panel, "selectedReward", selected);
+            foreach (string name in new[] { "setActiveButtonModular", "purchaseButtonModular" })
+                Set(panel, name, ModularButton(screen, name));
+            MatchScene.Parts(panel);
+            MatchScene.Button(screen, "Back", StartSettings.PanelButtons["Back"]).onClick.AddListener(popups.Close);
+            Object.FindObjectsOfType<GlobalPanelsHandler>(true).First().battlePassPanel = panel;
+        }
+
+        /// <summary>A reward card at its place: its label, its claim and get-flight buttons, its marks of claimed, locked and needed.</summary>
+        static BattlePassRewardHandler RewardCard(GameObject parent, string name, Rect place)
+        {
+            RectTransform rect = UI<RectTransform>(parent, name);
+            rect.position = new Vector3(place.x, place.y, 0f);
+            rect.sizeDelta = place.size;
+            BattlePassRewardHandler card = rect.gameObject.AddComponent<BattlePassRewardHandler>();
+            card.labelObj = UI<TextMeshProUGUI>(rect.gameObject, "Label").gameObject;
+            card.labelObj.AddComponent<Outline>();
+            Button claim = MatchScene.Button(rect.gameObject, "Claim", new Rect(place.x, place.y - place.height / 2f + StartSettings.FlightPassClaimButton.y, StartSettings.FlightPassClaimButton.width, StartSettings.FlightPassClaimButton.height));
+            Set(card, "claimButton", claim);
+            foreach (string field in new[] { "claimModularButton", "getFlightButtonModular" })
+                Set(card, field, ModularButton(rect.gameObject, field));
+            MatchScene.Parts(card);
+            ((GameObject)Field(card, "rewardObj")).AddComponent<DotweenInterfaceController>();
+            ((GameObject)Field(card, "claimedCheckmark")).AddComponent<DotweenInterfaceController>();
+            return card;
+        }
+
+        /// <summary>A modular button (its button, images and text as parts, its theme's colours).</summary>
+        static ModularUIButtonHandler ModularButton(GameObject parent, string name)
+        {
+            ModularUIButtonHandler button = MatchScene.Parts(UI<ModularUIButtonHandler>(parent, name));
+            button.colorLibrary = StartSettings.ButtonColors;
+            foreach (string group in new[] { "selectedObjs", "nonSelectedObjs", "inactiveObjs" }) Set(button, group, new GameObject[0]);
+            return button;
+        }
+
+        static object Field(object component, string name) =>
+            component.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(component);
 
         /// <summary>
         /// Screen 0's daily login panel (its start-up sets it up): the week's seven days, the chest, and the claim

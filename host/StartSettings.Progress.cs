@@ -28,6 +28,23 @@ namespace Host
         public static readonly Rect DailyLoginClaimButton = new Rect(1760, 380, 300, 80);
         public static readonly (string type, float min, float max)[] DailyLoginIcons = { ("PAX", 50f, 300f) };
 
+        /// <summary>
+        /// The flight pass: screen 0's badge (on the right, under Try Online), the pass screen (covering the screen, its
+        /// canvas over the menu panels' and under the popups'), its row of tabs, and its reward cards (a page of them,
+        /// side by side) with their claim buttons (at the card's foot), and the selected reward's card.
+        /// </summary>
+        public static readonly Rect FlightPassBadge = new Rect(1760, 480, 300, 80);
+        public const int PopupScreensSortingOrder = 7;
+        public static readonly Rect FullScreen = new Rect(960, 540, 1920, 1080);
+        public static readonly Vector2 FlightPassTab = new Vector2(300, 80);
+        public static readonly Rect FlightPassTabs = new Rect(960, 900, 1500, 80);
+        public static readonly Rect[] FlightPassRewardCards =
+        {
+            new Rect(560, 540, 180, 300), new Rect(760, 540, 180, 300), new Rect(960, 540, 180, 300), new Rect(1160, 540, 180, 300), new Rect(1360, 540, 180, 300),
+        };
+        public static readonly Rect FlightPassClaimButton = new Rect(0, 40, 160, 60);
+        public static readonly Rect FlightPassSelectedCard = new Rect(1650, 540, 180, 300);
+
         /// <summary>The spotlight card's user index: the team whose win the win screen names (the ducks', RoleType.GetTeamIndex).</summary>
         public static readonly string SpotlightTeamIndex = ((int)ERoleFaction.Ducks).ToString();
 

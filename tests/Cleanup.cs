@@ -40,6 +40,8 @@ namespace Tests
             foreach (FieldInfo field in ObjectStatics())
                 if (field.GetValue(null) is UnityEngine.Object o && !o) field.SetValue(null, null);
             PlayerPrefs.DeleteAll();
+            // The player's saved data as loaded (its flight passes...) goes with the saved settings.
+            PlayerDataManager.playerData = new PlayerData();
             EngineLoop.QuitRequested = false;
             if (PhotonNetwork.InRoom) PhotonNetwork.LeaveRoom();
             // The room client's room (static) outlives the client destroyed above, which would have let it go on its next frame.

@@ -1318,6 +1318,12 @@ public partial class BattlePassPanelHandler : MonoBehaviour, IStorePurchase
             handler.labelObj.GetComponent<Outline>().effectColor = Color.black;
             handler.labelObj.GetComponent<Outline>().effectDistance = Vector2.one * 5.0f;
             handler.labelObj.GetComponent<Outline>().enabled = true;
+
+            // The page's rewards, one a handler (the handlers past the pass's last reward hidden).
+            var reward = pass.Rewards?.ElementAtOrDefault(page * passRewards.Length + i) ?? default;
+            handler.gameObject.SetActive(reward.Value != null);
+            if (reward.Value != null)
+                handler.SetReward(reward, pass, reward.Value.Step);
         }
 
         // Compares a page index with the handler count, so the arrow hides only when page equals

@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
+using Firebase.Functions;
+using Newtonsoft.Json.Linq;
 using Photon.Pun;
 using PlayFab;
 using UnityEngine.InputSystem;
@@ -147,27 +149,79 @@ public class FlightPlayer
 				global.ArchivedFlights[pass.id] = pass;
 			}
 		}
-		global.CurrentFlight = global.OnGoingFlights.Values.FirstOrDefault() ?? global.CurrentFlight;
+		// The pass the backend's config selects (the player's choice while it runs, else its first active pass).
+		global.CurrentFlight = FlightConfig != null && FlightConfig.TryGetSelectedValidFlightPass(out FlightPass selected) && global.OnGoingFlights.ContainsKey(selected.id)
+			? global.OnGoingFlights[selected.id]
+			: global.OnGoingFlights.Values.FirstOrDefault() ?? global.CurrentFlight;
+		if (global.CurrentFlight != null && flight.FlightPassCurrentAutoClaims.Id != global.CurrentFlight.id)
+			flight.FlightPassCurrentAutoClaims = new FlightPassCurrentAutoClaims { Id = global.CurrentFlight.id };
 		lastFlightFetch = DateTime.UtcNow;
 		FlightDataOutdated = false;
 		yield return null;
 	}
 
-	/// <summary>Claims the current pass's reward of the key, when the pass reached it and it is not claimed yet.</summary>
-	public Task<FlightClaimRewardResult> GetFlightClaimReward(string rewardId)
+	/// <summary>
+	/// Claims the current pass's reward of the key on the backend (the Functions' claimFlightPassReward): granted, its
+	/// deposits and unlockables are collected in the auto claims and the reward is claimed here too; a reward the pass
+	/// did not reach, or claimed already, is refused (FAILED).
+	/// </summary>
+	public async Task<FlightClaimRewardResult> GetFlightClaimReward(string rewardId)
 	{
 		FlightClaimRewardResult result = new FlightClaimRewardResult { Status = FlightClaimRewardResult.FAILED };
 		FlightPass pass = PlayerObject.PlayerFlight.FlightPassConfigGlobal.CurrentFlight;
-		if (pass != null && pass.rewards != null && rewardId != null && pass.rewards.TryGetValue(rewardId, out FlightPassReward reward)
-			&& !(pass.claimedRewardKeys ?? new string[0]).Contains(rewardId) && reward.CanClaimReward(pass.IsPremiumValid(), pass.miles))
+		if (pass == null || pass.rewards == null || rewardId == null || !pass.rewards.TryGetValue(rewardId, out FlightPassReward reward))
+			return result;
+		FlightPassGrant grant;
+		try
 		{
-			pass.SetRewardsAsClaimed(new List<string> { rewardId });
-			PlayerObject.PlayerFlight.FlightPassCurrentAutoClaims.Rewards[rewardId] = reward;
-			result.Status = FlightClaimRewardResult.CLAIMED;
-			result.Definition = reward.RewardDefinition;
-			result.Target = reward.RewardDefinition.Target;
+			HttpsCallableResult answer = await FirebaseFunctions.DefaultInstance.GetHttpsCallable("claimFlightPassReward")
+				.CallAsync(new Dictionary<string, object> { { "passId", pass.id }, { "rewardKey", rewardId } });
+			grant = JToken.FromObject(answer.Data).ToObject<FlightPassClaimRewardBody>().grantResult;
 		}
-		return Task.FromResult(result);
+		catch (Exception exception)
+		{
+			UnityEngine.Debug.LogWarning($"[FlightPass] The claim of {rewardId} failed: {exception.Message}");
+			return result;
+		}
+		if (grant == null || !grant.canAddRewards)
+			return result;
+		FlightPassCurrentAutoClaims autoClaims = PlayerObject.PlayerFlight.FlightPassCurrentAutoClaims;
+		foreach (FlightPassGrantDeposit deposit in grant.depositsToAdd ?? new FlightPassGrantDeposit[0])
+			autoClaims.AddDeposit(deposit.deposit.currencyType, deposit.deposit.value);
+		foreach (FlightPassGrantDeposit unlockable in grant.unlockablesToAdd ?? new FlightPassGrantDeposit[0])
+			autoClaims.AddUnlockable(unlockable.unlockableId);
+		pass.SetRewardsAsClaimed(new List<string> { rewardId });
+		pass.claimedAll = grant.claimedAll;
+		autoClaims.Rewards[rewardId] = reward;
+		result.Status = FlightClaimRewardResult.CLAIMED;
+		result.Definition = reward.RewardDefinition;
+		result.Target = reward.RewardDefinition.Target;
+		UnityEngine.Debug.Log($"[FlightPass] {pass.name}: reward {rewardId} claimed" + string.Concat((grant.depositsToAdd ?? new FlightPassGrantDeposit[0]).Select(d => $", +{d.deposit.value} {d.deposit.currencyType}")));
+		return result;
+	}
+
+	/// <summary>The player's flight passes as the backend last sent them (getFlightPasses); null before.</summary>
+	public FlightPassConfig FlightConfig { get; private set; }
+
+	/// <summary>
+	/// Loads the player's flight passes from the backend (the Functions' getFlightPasses): they become the player's saved
+	/// passes, and the player has its flight pass data while one of them runs.
+	/// </summary>
+	public IEnumerator C_LoadFlightPasses()
+	{
+		Task<HttpsCallableResult> call = FirebaseFunctions.DefaultInstance.GetHttpsCallable("getFlightPasses").CallAsync(new Dictionary<string, object>());
+		yield return new UnityEngine.WaitUntil(() => call.IsCompleted);
+		if (call.IsFaulted || call.Result.Data == null)
+		{
+			UnityEngine.Debug.LogWarning($"[FlightPass] The flight passes were not loaded: {call.Exception?.InnerException?.Message}");
+			yield break;
+		}
+		FlightConfig = JToken.FromObject(call.Result.Data).ToObject<FlightPassesBody>().flights;
+		foreach (FlightPass pass in (FlightConfig.onGoingFlights ?? new FlightPass[0]).Concat(FlightConfig.archivedPremiums ?? new FlightPass[0]))
+			PlayerDataManager.playerData.flightPass[pass.id] = pass;
+		if (FlightConfig.TryGetFirstActiveFlight(out _))
+			PlayerDataManager.playerData.FlightPassData ??= new PlayerData.FlightPassProgress();
+		yield return C_FetchFlightGlobalData();
 	}
 
 	/// <summary>

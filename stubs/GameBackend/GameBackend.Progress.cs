@@ -1,7 +1,11 @@
 // Stand-in for the game's backend server, the player's progress between matches (issue 51): the daily login bonus (a
-// collect a day, the days' rewards deposited in the wallet; a second collect the same day refused with the time left).
+// collect a day, the days' rewards deposited in the wallet; a second collect the same day refused with the time left),
+// and the season's flight pass (the Cloud Functions getFlightPasses and claimFlightPassReward: a reward the player's
+// miles reached claimed once, its deposit into the wallet).
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
 
 public static partial class GameBackend
 {
@@ -43,5 +47,106 @@ public static partial class GameBackend
             reward = new { deposit = new[] { new { currencyType = "PAX", value } } },
             wallet, dayAfter = bonus.Day,
         };
+    }
+}
+
+public static partial class GameBackend
+{
+    /// <summary>A reward of the season's flight pass: the miles it needs, and the deposit or unlockable it gives.</summary>
+    public sealed class FlightReward
+    {
+        public int RequiredMiles, Value;
+        public string Currency, Unlockable;
+    }
+
+    /// <summary>The season's flight pass (free), its rewards by step (the reward's key), and how long it runs.</summary>
+    public const string FlightPassId = "spring-flight", FlightPassName = "Spring Flight";
+    public static readonly TimeSpan FlightPassLength = TimeSpan.FromDays(30);
+    public static readonly Dictionary<string, FlightReward> FlightRewards = new()
+    {
+        ["0"] = new FlightReward { RequiredMiles = 0, Currency = "PAX", Value = 100 },
+        ["1"] = new FlightReward { RequiredMiles = 4000, Currency = "PAX", Value = 200 },
+        ["2"] = new FlightReward { RequiredMiles = 8000, Unlockable = "SpringHat" },
+    };
+
+    /// <summary>An account's progress in the season's pass: its miles and the rewards it claimed.</summary>
+    public sealed class FlightProgress
+    {
+        public int Miles;
+        public readonly List<string> Claimed = new();
+    }
+
+    private static readonly Dictionary<Account, FlightProgress> flightProgress = new();
+    private static DateTime flightPassStart = DateTime.MinValue;
+
+    /// <summary>The account's progress in the season's pass (made at its first use).</summary>
+    public static FlightProgress FlightProgressOf(Account account)
+    {
+        lock (gate) return flightProgress.TryGetValue(account, out FlightProgress progress) ? progress : flightProgress[account] = new FlightProgress();
+    }
+
+    private static Account Caller(string callerId) => callerId != null ? SignIn(callerId, true, out _) : lastSignedIn;
+
+    /// <summary>getFlightPasses: the caller's passes (the season's, running), as the game's flight pass config holds them.</summary>
+    private static object GetFlightPasses(string callerId)
+    {
+        lock (gate)
+        {
+            Account account = Caller(callerId);
+            if (account == null) return null;
+            if (flightPassStart == DateTime.MinValue) flightPassStart = DateTime.UtcNow.AddDays(-1);
+            FlightProgress progress = FlightProgressOf(account);
+            var pass = new
+            {
+                id = FlightPassId, flightConfigId = "spring", name = FlightPassName, typeId = "free",
+                startDate = new DateTimeOffset(flightPassStart).ToUnixTimeSeconds(),
+                endDate = new DateTimeOffset(flightPassStart + FlightPassLength).ToUnixTimeSeconds(),
+                rewards = FlightRewards.ToDictionary(pair => pair.Key, pair => (object)new
+                {
+                    requiredMiles = pair.Value.RequiredMiles, Step = int.Parse(pair.Key), isPremium = false, unlockableId = pair.Value.Unlockable,
+                    currency = pair.Value.Currency == null ? null : new { currencyType = pair.Value.Currency, value = pair.Value.Value },
+                }),
+                claimedRewardKeys = progress.Claimed.ToArray(), claimedAll = progress.Claimed.Count == FlightRewards.Count,
+                miles = progress.Miles, isActive = true,
+            };
+            return new { flights = new { onGoingFlights = new[] { pass }, archivedPremiums = new object[0] } };
+        }
+    }
+
+    /// <summary>
+    /// claimFlightPassReward {passId, rewardKey}: a reward the caller's miles reached and it did not claim is granted (its
+    /// deposit into the wallet, its unlockable with the bought ones); any other is refused (canAddRewards false).
+    /// </summary>
+    private static object ClaimFlightPassReward(string callerId, object data)
+    {
+        lock (gate)
+        {
+            Account account = Caller(callerId);
+            JObject args = JObject.FromObject(data);
+            string key = (string)args["rewardKey"];
+            FlightProgress progress = account == null ? null : FlightProgressOf(account);
+            bool granted = progress != null && (string)args["passId"] == FlightPassId && key != null && FlightRewards.TryGetValue(key, out FlightReward reward)
+                && !progress.Claimed.Contains(key) && progress.Miles >= reward.RequiredMiles;
+            if (!granted) return new { grantResult = new { canAddRewards = false }, depositAdded = false, unlockableAdded = false };
+            reward = FlightRewards[key];
+            progress.Claimed.Add(key);
+            if (reward.Currency != null) account.Wallets[reward.Currency] = account.Wallets.GetValueOrDefault(reward.Currency) + reward.Value;
+            if (reward.Unlockable != null)
+            {
+                if (!unlocked.TryGetValue(account, out List<string> list)) unlocked[account] = list = new List<string>();
+                list.Add(reward.Unlockable);
+            }
+            return new
+            {
+                grantResult = new
+                {
+                    canAddRewards = true,
+                    depositsToAdd = reward.Currency == null ? new object[0] : new object[] { new { rewardKey = key, deposit = new { currencyType = reward.Currency, value = reward.Value } } },
+                    unlockablesToAdd = reward.Unlockable == null ? new object[0] : new object[] { new { rewardKey = key, unlockableId = reward.Unlockable } },
+                    claimedAll = progress.Claimed.Count == FlightRewards.Count,
+                },
+                depositAdded = reward.Currency != null, unlockableAdded = reward.Unlockable != null,
+            };
+        }
     }
 }

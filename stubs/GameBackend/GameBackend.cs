@@ -100,6 +100,12 @@ public static partial class GameBackend
             case "BuyOffer":
                 result = BuyOffer(callerId, data);
                 return true;
+            case "getFlightPasses":
+                result = GetFlightPasses(callerId);
+                return true;
+            case "claimFlightPassReward":
+                result = ClaimFlightPassReward(callerId, data);
+                return true;
             case "DeleteAccount":
                 // The caller's own account only: its records here go, with its sessions (the Auth stand-in drops its sign-in).
                 if (callerId != null) lock (gate)

@@ -1,6 +1,6 @@
-// Stand-in for Unity's UnityEngine.UI layout: the layout groups, ContentSizeFitter and LayoutElement
-// are plain components keeping their settings; LayoutUtility reads the preferred sizes the
-// components on a rectangle report.
+// Stand-in for Unity's UnityEngine.UI layout: the horizontal and vertical layout groups place their active
+// children in a row or a column after each frame; the grid, ContentSizeFitter and LayoutElement are plain
+// components keeping their settings; LayoutUtility reads the preferred sizes the components on a rectangle report.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -21,14 +21,33 @@ namespace UnityEngine.UI
         public virtual void CalculateLayoutInputVertical() { }
     }
 
+    /// <summary>A row (or column) of the rectangle's active children: each after the last, its size plus the spacing apart, from the padded left (top) edge, centred across.</summary>
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
         public float spacing { get; set; }
+
+        internal abstract bool Horizontal { get; }
+
+        void LateUpdate()
+        {
+            if (!(transform is RectTransform group)) return;
+            Rect area = group.rect;
+            float cursor = Horizontal ? area.xMin + padding.left : area.yMax - padding.top;
+            foreach (Transform child in transform)
+            {
+                if (!child.gameObject.activeSelf || !(child is RectTransform rect)) continue;
+                Vector2 size = rect.rect.size;
+                child.localPosition = Horizontal
+                    ? new Vector3(cursor + size.x * rect.pivot.x, child.localPosition.y, child.localPosition.z)
+                    : new Vector3(child.localPosition.x, cursor - size.y * (1f - rect.pivot.y), child.localPosition.z);
+                cursor += Horizontal ? size.x + spacing : -(size.y + spacing);
+            }
+        }
     }
 
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { internal override bool Horizontal => true; }
 
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { internal override bool Horizontal => false; }
 
     public class GridLayoutGroup : LayoutGroup
     {

@@ -266,6 +266,11 @@ namespace UnityEngine
                 object y = top.Current;
                 switch (y)
                 {
+                    case CustomYieldInstruction custom:
+                        // As Unity does, queried in the coroutines' turn after Update (this frame's at the soonest), not at the yield.
+                        co.waitFor = custom;
+                        co.resumeFrame = Time.frameCount;
+                        return;
                     case IEnumerator nested:
                         co.stack.Push(nested);
                         continue;
@@ -296,6 +301,8 @@ namespace UnityEngine
                     return other.done;
                 case AsyncOperation op:
                     return op.isDone;
+                case CustomYieldInstruction custom:
+                    return Time.frameCount >= co.resumeFrame && !custom.keepWaiting;
                 default:
                     return Time.frameCount >= co.resumeFrame;
             }

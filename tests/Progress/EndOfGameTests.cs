@@ -68,7 +68,9 @@ namespace Tests.Progress
         public void EachGooseDeadAtTheGamesEndIsAddedToTheDaysGeeseLostOnTheBackend()
         {
             global::Handlers.VerificationHandler.I.backendUrl = GameBackend.Start("1.0.0");
-            Assert.True(global::Handlers.VerificationHandler.I.SignIn(global::Objects.ELoginMethodOptions.PC).Result);
+            var signIn = global::Handlers.VerificationHandler.I.SignIn(global::Objects.ELoginMethodOptions.PC);
+            // Run by the player loop (its answer's continuation comes back there), not waited on.
+            Assert.True(ServicesBackend.RunUntil(() => signIn.IsCompleted) && signIn.Result);
             GameBackend.Account account = ProgressStart.Account(0);
             (account.DailyLost, account.LostDay) = (2, System.DateTime.UtcNow.Date);
             // The main manager with its geese-lost manager (the room's scene is the stage's).

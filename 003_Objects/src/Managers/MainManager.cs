@@ -502,6 +502,7 @@ namespace Managers
                 Task balance = balanceManager.GetBalance();
                 yield return new WaitUntil(() => balance.IsCompleted);
                 balanceManager.RestartWalletListener();
+                yield return CommunicationClient.instance.Player.C_LoadFlightPasses();
                 
                 /// Role Ability Handle
                 loadingScene.SetMessageToLoadingScreen("Setting up role abilities");

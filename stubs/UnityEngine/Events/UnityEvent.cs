@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: UnityEvent and UnityAction, events whose listeners are added in code (run-time
-// listeners) or set in the inspector (persistent listeners: none here, as no scene or prefab data is loaded).
+// listeners) or set in the inspector (persistent listeners: the host's scenes set them through UnityEventTools, as
+// the editor does; a copy of an object keeps them, pointed at the copy's parts).
 using System;
 using System.Collections.Generic;
 
@@ -24,6 +25,9 @@ namespace UnityEngine.Events
         protected void AddCall(Delegate call) { if (call != null) m_Calls.Add(call); }
         protected void RemoveCall(Delegate call) { int i = m_Calls.LastIndexOf(call); if (i >= 0) m_Calls.RemoveAt(i); }
         public void RemoveAllListeners() => m_Calls.Clear();
+
+        /// <summary>A persistent listener (as a scene or prefab sets it): the target's method, kept with its copies.</summary>
+        internal void AddPersistent(Object target, string methodName) => m_Persistent.Add(new Persistent { target = target, methodName = methodName });
 
         public int GetPersistentEventCount() => m_Persistent.Count;
         public Object GetPersistentTarget(int index) => m_Persistent[index].target;
