@@ -43,6 +43,37 @@ namespace Host
             GameObject menuCanvas = menus.menus[0].transform.Find("Main Menu Canvas").gameObject;
             DailyLogin(menuCanvas);
             BattlePass(menuCanvas);
+            OpeningGifts(menuCanvas);
+        }
+
+        /// <summary>
+        /// The gifts the player received: screen 0's Gifts button shows the opening panel (a screen of the popup canvas,
+        /// covering the screen) with the gifts not opened yet; its open button opens the one chosen, its back button closes it.
+        /// </summary>
+        static void OpeningGifts(GameObject menuCanvas)
+        {
+            PopupCanvas popups = Object.FindObjectOfType<PopupCanvas>(true);
+            GameObject screen = MatchScene.Button(popups.gameObject, StartSettings.GiftsScreen, StartSettings.FullScreen).gameObject;
+            Object.DestroyImmediate(screen.GetComponent<Button>());
+            screen.SetActive(false);
+            Handlers.MenuSceneHandlers.OpeningGiftPanelHandler panel = screen.AddComponent<Handlers.MenuSceneHandlers.OpeningGiftPanelHandler>();
+            GenericSelectionHandler chooser = UI<GenericSelectionHandler>(screen, "Gift Chooser");
+            Set(chooser, "movingElement", UI<RectTransform>(chooser.gameObject, "Moving Gift").gameObject);
+            Set(panel, "giftSelector", chooser);
+            Button open = MatchScene.Button(screen, "Open Gift", StartSettings.OpenGiftButton);
+            open.onClick.AddListener(panel.OpenGift);
+            MainUIButtonHandler openHandler = open.gameObject.AddComponent<MainUIButtonHandler>();
+            openHandler.button = open;
+            Set(panel, "openGiftButton", MatchScene.Parts(openHandler));
+            Button back = MatchScene.Button(screen, "Back", StartSettings.PanelButtons["Back"]);
+            back.onClick.AddListener(popups.Close);
+            Set(panel, "backButton", back);
+            MatchScene.Parts(panel);
+            MatchScene.Button(menuCanvas, "Gifts", StartSettings.GiftsButton).onClick.AddListener(() =>
+            {
+                popups.Open(StartSettings.GiftsScreen);
+                panel.InitializeAvailableGifts();
+            });
         }
 
         /// <summary>

@@ -45,6 +45,11 @@ namespace Host
         public static readonly Rect FlightPassClaimButton = new Rect(0, 40, 160, 60);
         public static readonly Rect FlightPassSelectedCard = new Rect(1650, 540, 180, 300);
 
+        /// <summary>The gifts: screen 0's Gifts button (under the flight pass badge), the opening panel's screen name and its open button.</summary>
+        public static readonly Rect GiftsButton = new Rect(1760, 280, 300, 80);
+        public const string GiftsScreen = "GiftsScreen";
+        public static readonly Rect OpenGiftButton = new Rect(960, 300, 300, 80);
+
         /// <summary>The spotlight card's user index: the team whose win the win screen names (the ducks', RoleType.GetTeamIndex).</summary>
         public static readonly string SpotlightTeamIndex = ((int)ERoleFaction.Ducks).ToString();
 

@@ -14,6 +14,13 @@ public class GenericSelectionHandler : MonoBehaviour
 
 	public int Selection { get; private set; }
 
+	/// <summary>The chooser holds that many items (the selection back on the first).</summary>
+	public void SetItemCount(int count)
+	{
+		itemCount = count;
+		Selection = 0;
+	}
+
 	/// <summary>
 	/// A non-zero value means the items moved left.
 	/// </summary>

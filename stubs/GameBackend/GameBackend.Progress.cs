@@ -1,7 +1,7 @@
 // Stand-in for the game's backend server, the player's progress between matches (issue 51): the daily login bonus (a
 // collect a day, the days' rewards deposited in the wallet; a second collect the same day refused with the time left),
-// and the season's flight pass (the Cloud Functions getFlightPasses and claimFlightPassReward: a reward the player's
-// miles reached claimed once, its deposit into the wallet).
+// the season's flight pass (the Cloud Functions getFlightPasses and claimFlightPassReward: a reward the player's
+// miles reached claimed once, its deposit into the wallet), and gifts (given to a friend's account, opened once by it).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -148,5 +148,66 @@ public static partial class GameBackend
                 depositAdded = reward.Currency != null, unlockableAdded = reward.Unlockable != null,
             };
         }
+    }
+}
+
+public static partial class GameBackend
+{
+    /// <summary>A gift an account received: the unlockable, its box, who sent it (account id and nickname), its message, and when it was opened (0: not yet).</summary>
+    public sealed class ReceivedGift
+    {
+        public string UnlockableId, BoxId, From, FromName, Message;
+        public long OpenedAt;
+    }
+
+    private static readonly Dictionary<Account, Dictionary<string, ReceivedGift>> gifts = new();
+
+    /// <summary>The gifts the account received, by unlockable (the friends' poll reports them).</summary>
+    public static IReadOnlyDictionary<string, ReceivedGift> GiftsOf(Account account)
+    {
+        lock (gate) return gifts.TryGetValue(account, out var received) ? new Dictionary<string, ReceivedGift>(received) : new Dictionary<string, ReceivedGift>();
+    }
+
+    /// <summary>The sender's gift to the receiver: false (and nothing given) when the receiver has that unlockable already, or a gift of it.</summary>
+    public static bool GiveGift(Account from, Account to, string unlockableId, string boxId, string nickname, string message)
+    {
+        lock (gate)
+        {
+            if (!gifts.TryGetValue(to, out var received)) gifts[to] = received = new Dictionary<string, ReceivedGift>();
+            if (received.ContainsKey(unlockableId) || Unlocked(to).Contains(unlockableId)) return false;
+            received[unlockableId] = new ReceivedGift { UnlockableId = unlockableId, BoxId = boxId, From = from.Id, FromName = nickname, Message = message };
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// users/{id}/give-gift (POST: the gift of the body's unlockable to the account of that id; body 0, or 1 when it has it
+    /// already) and users/gifts/{id}/open-gift (POST: the caller's unopened gift of that unlockable opened, the unlockable
+    /// its own; 404 when it has none).
+    /// </summary>
+    private static object Gifts(string path, string body, Account account, ref int status)
+    {
+        string[] parts = path.Split('/');
+        if (parts.Length == 4 && parts[1] == "gifts" && parts[3] == "open-gift")
+        {
+            if (!gifts.TryGetValue(account, out var received) || !received.TryGetValue(parts[2], out ReceivedGift gift) || gift.OpenedAt != 0)
+            {
+                status = 404;
+                return "no such gift";
+            }
+            gift.OpenedAt = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            if (!unlocked.TryGetValue(account, out List<string> list)) unlocked[account] = list = new List<string>();
+            list.Add(gift.UnlockableId);
+            return new { };
+        }
+        Account friend = parts.Length == 3 && parts[2] == "give-gift" ? accounts.Values.FirstOrDefault(a => a.Id == parts[1]) : null;
+        if (friend == null)
+        {
+            status = 404;
+            return "no such user";
+        }
+        JObject posted = JObject.Parse(body);
+        bool given = GiveGift(account, friend, (string)posted["unlockableId"], (string)posted["giftBoxType"], (string)posted["gifterNickname"], (string)posted["giftMessage"]);
+        return new { body = given ? 0 : 1 };
     }
 }

@@ -189,6 +189,8 @@ public static partial class GameBackend
                 return Users(request, body, ref status);
             case "login-bonus/collect":
                 return CollectLoginBonus(account, ref status);
+            case string gift when gift.StartsWith("users/") && gift.EndsWith("-gift"):
+                return Gifts(path, body, account, ref status);
             case "wallet/geese-lost":
                 if (account.LostDay != DateTime.UtcNow.Date) (account.LostDay, account.DailyLost) = (DateTime.UtcNow.Date, 0);
                 if (request.HttpMethod == "POST") account.DailyLost += (int)JObject.Parse(body)["value"];
