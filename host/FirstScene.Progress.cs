@@ -7,6 +7,7 @@ using Managers.InfoManagers;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Utilities;
 using static Host.SceneBuilder;
 
 namespace Host
@@ -39,11 +40,71 @@ namespace Host
                 MatchScene.Parts(counters[i]);
             }
             Set(customization, "currencyHandlers", counters);
+            AchievementsTab(customization);
+            Child<AchievementsManager>(manager.gameObject, "AchievementsManager");
 
             GameObject menuCanvas = menus.menus[0].transform.Find("Main Menu Canvas").gameObject;
             DailyLogin(menuCanvas);
             BattlePass(menuCanvas);
             OpeningGifts(menuCanvas);
+        }
+
+        /// <summary>
+        /// The customization panel's achievements tab (its toggle beside the item tabs'): its achievements sub-tab holds the
+        /// achievement tiles (a column), each taking a click on its picture.
+        /// </summary>
+        static void AchievementsTab(PlayerCustomizationPanelHandler panel)
+        {
+            GameObject panelObject = panel.gameObject;
+            CollectablesTabHandler tab = Child<CollectablesTabHandler>(panelObject, StartSettings.AchievementsTab);
+            tab.id = StartSettings.AchievementsTab;
+            tab.tabIndex = panel.tabs.Count;
+            tab.toggle = Toggle(panelObject, StartSettings.AchievementsTab + " Toggle", StartSettings.AchievementsTabToggle, panel.tabsToggleGroup);
+            tab.subTabPanel = Child<RectTransform>(tab.gameObject, "Sub Tabs");
+            CustomizationTabHandler subTab = Child<CustomizationTabHandler>(tab.subTabPanel.gameObject, PlayerCustomizationPanelHandler.ACHIEVEMENTS_SUB_TAB);
+            subTab.categoryName = PlayerCustomizationPanelHandler.ACHIEVEMENTS_SUB_TAB;
+            subTab.innerTabs = new CustomizationInnerTab[0];
+            GameObject parent = Child(subTab.gameObject, "Parent");
+            parent.SetActive(false);
+            Set(subTab, "toggle", Child<Toggle>(subTab.gameObject, "Toggle"));
+            Set(subTab, "toggleGroup", parent.AddComponent<ToggleGroup>());
+            Set(subTab, "parent", parent.transform);
+            GameObject content = Child(parent, "Content");
+            Set(subTab, "content", content.transform);
+            foreach (Rect place in StartSettings.AchievementTiles)
+                AchievementTile(content, place);
+            tab.subTabs = new SerializableDictionary<string, CustomizationTabHandler> { [PlayerCustomizationPanelHandler.ACHIEVEMENTS_SUB_TAB] = subTab };
+            tab.subTabPanel.gameObject.SetActive(false);
+            panel.tabs[StartSettings.AchievementsTab] = tab;
+        }
+
+        /// <summary>An achievement tile at its place: its picture (which takes the click), toggle, progress bar, loading and completed marks, and three reward slots.</summary>
+        static void AchievementTile(GameObject content, Rect place)
+        {
+            Button picture = MatchScene.Button(content, "Achievement", place);
+            GameObject go = picture.gameObject;
+            Object.DestroyImmediate(picture);
+            Handlers.PrefabAttachedHandlers.AchievementPrefabHandler tile = go.AddComponent<Handlers.PrefabAttachedHandlers.AchievementPrefabHandler>();
+            tile.achievementImage = go.GetComponent<Image>();
+            go.AddComponent<Handlers.PrefabAttachedHandlers.TOCContentTab.AchievementsData>();
+            tile.achievementToggle = UI<Toggle>(go, "Toggle");
+            tile.progress = UI<RectTransform>(go, "Progress");
+            tile.loadingAnim = UI<RectTransform>(go, "Loading").gameObject;
+            tile.loadingAnim.SetActive(false);
+            var slots = new GameObject[3];
+            var icons = new Image[3];
+            var done = new GameObject[3];
+            for (int i = 0; i < slots.Length; i++)
+            {
+                slots[i] = UI<RectTransform>(go, "Reward " + (i + 1)).gameObject;
+                icons[i] = UI<Image>(slots[i], "Icon");
+                icons[i].raycastTarget = false;
+                done[i] = UI<RectTransform>(slots[i], "Redeemed").gameObject;
+            }
+            Set(tile, "rewardObjs", slots);
+            Set(tile, "rewardIcons", icons);
+            Set(tile, "rewardCompletedIcons", done);
+            MatchScene.Parts(tile);
         }
 
         /// <summary>

@@ -50,6 +50,11 @@ namespace Host
         public const string GiftsScreen = "GiftsScreen";
         public static readonly Rect OpenGiftButton = new Rect(960, 300, 300, 80);
 
+        /// <summary>The customization panel's achievements tab: its id, its toggle (left of the item tabs' toggles), and its tiles' places (a column).</summary>
+        public const string AchievementsTab = "achievements";
+        public static readonly Rect AchievementsTabToggle = new Rect(950, 900, 200, 80);
+        public static readonly Rect[] AchievementTiles = { new Rect(700, 700, 400, 100), new Rect(700, 580, 400, 100), new Rect(700, 460, 400, 100) };
+
         /// <summary>The spotlight card's user index: the team whose win the win screen names (the ducks', RoleType.GetTeamIndex).</summary>
         public static readonly string SpotlightTeamIndex = ((int)ERoleFaction.Ducks).ToString();
 

@@ -1,7 +1,8 @@
 // Stand-in for the game's backend server, the player's progress between matches (issue 51): the daily login bonus (a
 // collect a day, the days' rewards deposited in the wallet; a second collect the same day refused with the time left),
 // the season's flight pass (the Cloud Functions getFlightPasses and claimFlightPassReward: a reward the player's
-// miles reached claimed once, its deposit into the wallet), and gifts (given to a friend's account, opened once by it).
+// miles reached claimed once, its deposit into the wallet), gifts (given to a friend's account, opened once by it), and
+// achievements (the catalogue, the account's records, a met one's reward redeemed once into the wallet).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -209,5 +210,79 @@ public static partial class GameBackend
         JObject posted = JObject.Parse(body);
         bool given = GiveGift(account, friend, (string)posted["unlockableId"], (string)posted["giftBoxType"], (string)posted["gifterNickname"], (string)posted["giftMessage"]);
         return new { body = given ? 0 : 1 };
+    }
+}
+
+public static partial class GameBackend
+{
+    /// <summary>An achievement of the catalogue: its id, name, what it asks, the value to reach, and the PAX it gives once redeemed.</summary>
+    public sealed class AchievementInfo
+    {
+        public long Id;
+        public string Name, Description;
+        public int Threshold, Reward;
+    }
+
+    /// <summary>The catalogue; an account starts with the first met (its sign-in).</summary>
+    public static readonly List<AchievementInfo> Achievements = new()
+    {
+        new AchievementInfo { Id = 1, Name = "First Flight", Description = "Sign in to the game", Threshold = 1, Reward = 100 },
+        new AchievementInfo { Id = 2, Name = "Honk Master", Description = "Win 10 games", Threshold = 10, Reward = 500 },
+    };
+
+    /// <summary>An account's record of an achievement: its value and whether its reward was redeemed.</summary>
+    public sealed class AchievementRecord
+    {
+        public int Value;
+        public bool Redeemed;
+    }
+
+    private static readonly Dictionary<Account, Dictionary<long, AchievementRecord>> achievementRecords = new();
+
+    /// <summary>The account's records by achievement id (made at their first use: the first achievement met).</summary>
+    public static Dictionary<long, AchievementRecord> AchievementsOf(Account account)
+    {
+        lock (gate)
+        {
+            if (!achievementRecords.TryGetValue(account, out var records))
+                achievementRecords[account] = records = Achievements.ToDictionary(a => a.Id, a => new AchievementRecord { Value = a.Id == 1 ? 1 : 0 });
+            return records;
+        }
+    }
+
+    /// <summary>
+    /// achievements (the catalogue, in one group), achievements/user (the caller's records) and achievements/redeem (POST
+    /// {id}: a met achievement's reward, once, into the wallet; else refused, 409).
+    /// </summary>
+    private static object AchievementsRoute(string path, string body, Account account, ref int status)
+    {
+        var records = AchievementsOf(account);
+        switch (path)
+        {
+            case "achievements":
+                return new { isSuccess = true, body = new { Achievements = new Dictionary<string, object> { ["general"] = Achievements.ToDictionary(a => a.Id.ToString(), a => (object)new
+                {
+                    id = a.Id, name = a.Name, description = a.Description, threshold = a.Threshold,
+                    rewards = new { deposits = new[] { new { currencyType = "PAX", value = a.Reward } } },
+                }) } } };
+            case "achievements/user":
+                return new { isSuccess = true, body = new { achievements = new Dictionary<string, object> { ["general"] = records.ToDictionary(r => r.Key.ToString(), r => (object)new
+                {
+                    id = r.Key, value = r.Value.Value, timestamp = 0, redeemed = r.Value.Redeemed,
+                }) } } };
+            default:
+                long id = (long)JObject.Parse(body)["id"];
+                AchievementInfo achievement = Achievements.Find(a => a.Id == id);
+                if (achievement == null || !records.TryGetValue(id, out AchievementRecord record) || record.Redeemed || record.Value < achievement.Threshold)
+                {
+                    status = 409;
+                    return "not redeemable";
+                }
+                record.Redeemed = true;
+                account.Wallets["PAX"] += achievement.Reward;
+                var wallet = new Dictionary<string, object>();
+                foreach (var (currency, balance) in account.Wallets) wallet[currency] = new { value = balance };
+                return new { isSuccess = true, deposits = new[] { new { currencyType = "PAX", value = achievement.Reward } }, wallet };
+        }
     }
 }

@@ -189,6 +189,10 @@ public static partial class GameBackend
                 return Users(request, body, ref status);
             case "login-bonus/collect":
                 return CollectLoginBonus(account, ref status);
+            case "achievements":
+            case "achievements/user":
+            case "achievements/redeem":
+                return AchievementsRoute(path, body, account, ref status);
             case string gift when gift.StartsWith("users/") && gift.EndsWith("-gift"):
                 return Gifts(path, body, account, ref status);
             case "wallet/geese-lost":

@@ -44,6 +44,7 @@ public partial class PlayerCustomizationPanelHandler
 			canvasGroup.blocksRaycasts = true;
 		}
 		ShowBalance();
+		ShowAchievements();
 		if (InputManager.HasInstance)
 			InputManager.Instance.AddUiBackAction(new InputManager.GamepadUIBackAction(ClosePanel, true, BACK_ACTION_PANEL));
 	}

@@ -161,8 +161,26 @@ namespace Handlers.PrefabAttachedHandlers
             completedCheckmark.SetActive(hasRedeemed);
         }
         
+        /// <summary>
+        /// A click selects the tile; on a met achievement whose rewards are not redeemed it redeems them (the loading mark
+        /// shows meanwhile), and the tile shows them redeemed.
+        /// </summary>
         public void OnPointerClick(PointerEventData eventData)
         {
+            achievementToggle.isOn = true;
+            if (!isCompleted || completedAchievementInfo == null || completedAchievementInfo.redeemed || loadingAnim.activeSelf)
+                return;
+            StartCoroutine(C_Redeem());
+        }
+
+        private System.Collections.IEnumerator C_Redeem()
+        {
+            loadingAnim.SetActive(true);
+            System.Threading.Tasks.Task<bool> redeem = Managers.AchievementsManager.Instance.Redeem(achievementInfo);
+            yield return new WaitUntil(() => redeem.IsCompleted);
+            loadingAnim.SetActive(false);
+            if (redeem.Result)
+                UpdateAchievementRewards();
         }
     }
 }
