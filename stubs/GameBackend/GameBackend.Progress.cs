@@ -116,7 +116,7 @@ public static partial class GameBackend
 
     /// <summary>
     /// claimFlightPassReward {passId, rewardKey}: a reward the caller's miles reached and it did not claim is granted (its
-    /// deposit into the wallet, its unlockable with the bought ones); any other is refused (canAddRewards false).
+    /// deposit into the wallet; the claim records its unlockable); any other is refused (canAddRewards false).
     /// </summary>
     private static object ClaimFlightPassReward(string callerId, object data)
     {
@@ -132,11 +132,6 @@ public static partial class GameBackend
             reward = FlightRewards[key];
             progress.Claimed.Add(key);
             if (reward.Currency != null) account.Wallets[reward.Currency] = account.Wallets.GetValueOrDefault(reward.Currency) + reward.Value;
-            if (reward.Unlockable != null)
-            {
-                if (!unlocked.TryGetValue(account, out List<string> list)) unlocked[account] = list = new List<string>();
-                list.Add(reward.Unlockable);
-            }
             return new
             {
                 grantResult = new
@@ -183,8 +178,8 @@ public static partial class GameBackend
 
     /// <summary>
     /// users/{id}/give-gift (POST: the gift of the body's unlockable to the account of that id; body 0, or 1 when it has it
-    /// already) and users/gifts/{id}/open-gift (POST: the caller's unopened gift of that unlockable opened, the unlockable
-    /// its own; 404 when it has none).
+    /// already) and users/gifts/{id}/open-gift (POST: the caller's unopened gift of that unlockable opened, which makes the
+    /// unlockable its own; 404 when it has none).
     /// </summary>
     private static object Gifts(string path, string body, Account account, ref int status)
     {
@@ -197,8 +192,6 @@ public static partial class GameBackend
                 return "no such gift";
             }
             gift.OpenedAt = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-            if (!unlocked.TryGetValue(account, out List<string> list)) unlocked[account] = list = new List<string>();
-            list.Add(gift.UnlockableId);
             return new { };
         }
         Account friend = parts.Length == 3 && parts[2] == "give-gift" ? accounts.Values.FirstOrDefault(a => a.Id == parts[1]) : null;

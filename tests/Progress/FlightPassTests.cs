@@ -46,8 +46,12 @@ namespace Tests.Progress
 
                 // The tier the miles don't reach: its claim button waits, and asked anyway the backend refuses it.
                 Click(ClaimButton(1));
+                string refusal = null;
+                Application.LogCallback onLog = (text, stack, type) => { if (text.StartsWith("C_ClaimReward() Error")) refusal = text; };
+                Application.logMessageReceived += onLog;
                 panel.ClaimReward("1");
-                RunUntil(() => false, 10);
+                Assert.True(RunUntil(() => refusal != null, 10));
+                Application.logMessageReceived -= onLog;
                 Assert.Equal(GameBackend.FlightRewards["0"].Value, account.Wallets["PAX"]);
                 Assert.DoesNotContain("1", flight.FlightPassConfigGlobal.CurrentFlight.claimedRewardKeys);
                 Assert.Equal(new[] { "0" }, GameBackend.FlightProgressOf(account).Claimed);

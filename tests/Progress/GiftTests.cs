@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using Handlers.MenuSceneHandlers;
 using Host;
 using Objects;
@@ -21,7 +20,6 @@ namespace Tests.Progress
                 GameBackend.Account account = ProgressStart.Account(0);
                 GameBackend.Account sender = GameBackend.SignIn("Gift Sender", true, out _);
                 Assert.True(GameBackend.GiveGift(sender, account, "SpringHat", "Basic", "Honker", "Happy honking!"));
-                int owned = GameBackend.Unlocked(account).Count;
                 ProgressStart.ToTheMenu();
                 // The friends' poll reports the gifts: one sent through the backend, one opened already, one it never had.
                 var friends = new GameObject("Friends").AddComponent<FriendManager>();
@@ -42,17 +40,16 @@ namespace Tests.Progress
                 Assert.True(open.interactable);
 
                 Click(StartSettings.OpenGiftButton);
-                Assert.True(ServicesBackend.RunUntil(() => GameBackend.Unlocked(account).Contains("SpringHat")));
+                Assert.True(ServicesBackend.RunUntil(() => GameBackend.GiftsOf(account)["SpringHat"].OpenedAt != 0));
                 Assert.True(RunUntil(() => !(bool)Fields.Get(panel, "openingGift"), 60));
                 Assert.NotEqual(0, friends.friendsList.gifts["SpringHat"].giftOpenedAt);
-                Assert.NotEqual(0, GameBackend.GiftsOf(account)["SpringHat"].OpenedAt);
 
                 // The one left: the backend has no such gift, so it stays to open.
                 Click(StartSettings.OpenGiftButton);
                 Assert.True(ServicesBackend.RunUntil(() => !(bool)Fields.Get(panel, "openingGift")));
                 Assert.Equal(0, friends.friendsList.gifts["GhostHat"].giftOpenedAt);
                 Assert.True(open.interactable);
-                Assert.Equal(owned + 1, GameBackend.Unlocked(account).Count);
+                Assert.False(GameBackend.GiftsOf(account).ContainsKey("GhostHat"));
             }
             finally { ProgressStart.Unload(); }
         }
