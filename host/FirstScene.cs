@@ -83,6 +83,7 @@ namespace Host
             BuildMenuPanels(menus, manager);
             BuildLogin();
             BuildSocial(menus, manager);
+            BuildProgress(menus, manager);
             return (handler, menus);
         }
 

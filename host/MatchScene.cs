@@ -119,6 +119,7 @@ namespace Host
             BuildHud(manager, hud);
             BuildSocialActions();
             Players(gameManager, manager, spawner, hud, voting);
+            BuildEndScreen(gameManager, hud);
             StartSettings.Apply(gameManager, emergency);
         }
 

@@ -103,6 +103,12 @@ public static partial class GameBackend
             case "GetOffers":
                 result = GetOffers(callerId);
                 return true;
+            case "getFlightPasses":
+                result = GetFlightPasses(callerId);
+                return true;
+            case "claimFlightPassReward":
+                result = ClaimFlightPassReward(callerId, data);
+                return true;
             case "DeleteAccount":
                 // The caller's own account only: its records here go, with its sessions (the Auth stand-in drops its sign-in).
                 if (callerId != null) lock (gate)
@@ -186,6 +192,14 @@ public static partial class GameBackend
                 };
             case "users":
                 return Users(request, body, ref status);
+            case "login-bonus/collect":
+                return CollectLoginBonus(account, ref status);
+            case "achievements":
+            case "achievements/user":
+            case "achievements/redeem":
+                return AchievementsRoute(path, body, account, ref status);
+            case string gift when gift.StartsWith("users/") && gift.EndsWith("-gift"):
+                return Gifts(path, body, account, ref status);
             case "wallet/geese-lost":
                 if (account.LostDay != DateTime.UtcNow.Date) (account.LostDay, account.DailyLost) = (DateTime.UtcNow.Date, 0);
                 if (request.HttpMethod == "POST") account.DailyLost += (int)JObject.Parse(body)["value"];

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: UnityEvent and UnityAction, events whose listeners are added in code (run-time
-// listeners) or set in the inspector (persistent listeners: none here, as no scene or prefab data is loaded).
+// listeners) or set in the inspector (persistent listeners: the host's scenes set them through UnityEventTools, as
+// the editor does; a copy of an object keeps them, pointed at the copy's parts).
 using System;
 using System.Collections.Generic;
 

@@ -12,5 +12,8 @@ namespace UnityEditor.Events
 
         public static void AddIntPersistentListener(UnityEventBase unityEvent, UnityAction<int> call, int argument) =>
             unityEvent.AddPersistent((UnityEngine.Object)call.Target, call.Method.Name, argument);
+
+        public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction<T0> call) =>
+            unityEvent.AddPersistent((UnityEngine.Object)call.Target, call.Method.Name, null);
     }
 }

@@ -48,6 +48,8 @@ public partial class PlayerCustomizationPanelHandler
 			canvasGroup.interactable = true;
 			canvasGroup.blocksRaycasts = true;
 		}
+		ShowBalance();
+		ShowAchievements();
 		if (InputManager.HasInstance)
 			InputManager.Instance.AddUiBackAction(new InputManager.GamepadUIBackAction(ClosePanel, true, BACK_ACTION_PANEL));
 		StartCoroutine(ShowOwnedUnlockables());

@@ -1129,6 +1129,7 @@ namespace Handlers.MenuSceneHandlers
             UpdateLanguageDropdown();
             
             //Daily Rewards
+            if (DailyLoginManager.Instance != null) DailyLoginManager.Instance.OpenPanels();
             TryOnline();
         }
 
