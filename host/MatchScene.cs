@@ -101,6 +101,7 @@ namespace Host
 
             VotingPanelHandler voting = Child<VotingPanelHandler>(hud, "Voting Panel");
             Canvas meeting = Canvas(voting.gameObject, "Meeting Canvas").GetComponent<Canvas>();
+            meeting.sortingOrder = StartSettings.MeetingSortingOrder;
             meeting.gameObject.SetActive(false);
             Set(voting, "meetingCanvas", meeting);
             VotePrefabHandler skip = Child<VotePrefabHandler>(meeting.gameObject, "Skip Vote");

@@ -16,5 +16,8 @@ namespace Host
             bell.transform.position = new Vector3(0f, 3.5f, 0f);
             reach.size = new Vector2(2f, 2f);
         }
+
+        /// <summary>The meeting covers the HUD (its texts, buttons and map): its canvas is drawn over the HUD's.</summary>
+        public const int MeetingSortingOrder = 1;
     }
 }
