@@ -164,6 +164,7 @@ namespace Host
             BattlePassPanelHandler panel = screen.AddComponent<BattlePassPanelHandler>();
             var prefabs = new GameObject("Flight Pass Prefabs");
             prefabs.SetActive(false);
+            prefabs.transform.SetParent(screen.transform, false);
 
             // A pass's tab: its toggle (its picture takes the click), which switches the panel's summary to the tab's pass.
             GameObject tabObject = UI<RectTransform>(prefabs, "Flight Pass Tab").gameObject;

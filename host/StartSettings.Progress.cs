@@ -33,7 +33,7 @@ namespace Host
         /// canvas over the menu panels' and under the popups'), its row of tabs, and its reward cards (a page of them,
         /// side by side) with their claim buttons (at the card's foot), and the selected reward's card.
         /// </summary>
-        public static readonly Rect FlightPassBadge = new Rect(560, 980, 300, 80);
+        public static readonly Rect FlightPassBadge = new Rect(960, 280, 300, 80);
         public const int PopupScreensSortingOrder = 7;
         public static readonly Rect FullScreen = new Rect(960, 540, 1920, 1080);
         public static readonly Vector2 FlightPassTab = new Vector2(300, 80);

@@ -5,7 +5,8 @@
 // requests to join a friend's game and the invites to one, and the bug reports filed: addFriend (a request, or the
 // friendship once the other had asked), removeFriend, blockUser (ends the friendship and the requests both ways; a
 // blocked player's requests are refused), denyJoinRequest, denyInvite, friendInvite, friendJoinRequest, getFriendsList
-// (the caller's friend state, polled again after nextPoll seconds), getBlockedPlayers, generateLog. Others: 404.
+// (the caller's friend state, with the gifts the game's backend keeps for it, polled again after nextPoll seconds),
+// getBlockedPlayers, generateLog. Others: 404.
 // Everything lives in memory.
 using System;
 using System.Collections.Generic;
@@ -168,7 +169,11 @@ public static class GameServicesBackend
             joinRequests = mine.JoinRequests.Select(r => new { r.sender, timestamp = r.time.ToString() }),
             invitations = mine.Invitations.Select(id => new { friendId = id, friendName = id }),
             chats = new { },
-            gifts = new { },
+            // The gifts given to the player (kept by the game's backend, which opens them), by unlockable.
+            gifts = GameBackend.GiftsOf(GameBackend.FindAccount(me)).ToDictionary(g => g.Key, g => new
+            {
+                senderFid = g.Value.From, giftBoxId = g.Value.BoxId, giftFrom = g.Value.FromName, giftMessage = g.Value.Message, giftOpenedAt = g.Value.OpenedAt,
+            }),
             nextPoll = PollSeconds,
             chatPoll = PollSeconds,
         };

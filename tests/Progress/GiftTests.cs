@@ -21,17 +21,11 @@ namespace Tests.Progress
                 GameBackend.Account sender = GameBackend.SignIn("Gift Sender", true, out _);
                 Assert.True(GameBackend.GiveGift(sender, account, "SpringHat", "Basic", "Honker", "Happy honking!"));
                 ProgressStart.ToTheMenu();
-                // The friends' poll reports the gifts: one sent through the backend, one opened already, one it never had.
-                var friends = new GameObject("Friends").AddComponent<FriendManager>();
-                friends.friendsList = new FriendsList
-                {
-                    gifts = new Dictionary<string, Gift>
-                    {
-                        ["SpringHat"] = new Gift { senderFid = sender.Id, giftFrom = "Honker", giftMessage = "Happy honking!" },
-                        ["OldHat"] = new Gift { giftFrom = "Honker", giftOpenedAt = 1 },
-                        ["GhostHat"] = new Gift { giftFrom = "Nobody" },
-                    }
-                };
+                // The friends' poll reports the gift the backend keeps; one the backend never had is added to what it reported.
+                FriendManager friends = FriendManager.Instance;
+                Assert.True(ServicesBackend.RunUntil(() => friends.friendsList?.gifts?.ContainsKey("SpringHat") == true));
+                Gift spring = friends.friendsList.gifts["SpringHat"], ghost = new Gift { giftFrom = "Nobody" };
+                friends.friendsList.gifts["GhostHat"] = ghost;
 
                 Click(StartSettings.GiftsButton);
                 var panel = Object.FindObjectOfType<OpeningGiftPanelHandler>();
@@ -42,12 +36,12 @@ namespace Tests.Progress
                 Click(StartSettings.OpenGiftButton);
                 Assert.True(ServicesBackend.RunUntil(() => GameBackend.GiftsOf(account)["SpringHat"].OpenedAt != 0));
                 Assert.True(RunUntil(() => !(bool)Fields.Get(panel, "openingGift"), 60));
-                Assert.NotEqual(0, friends.friendsList.gifts["SpringHat"].giftOpenedAt);
+                Assert.NotEqual(0, spring.giftOpenedAt);
 
                 // The one left: the backend has no such gift, so it stays to open.
                 Click(StartSettings.OpenGiftButton);
                 Assert.True(ServicesBackend.RunUntil(() => !(bool)Fields.Get(panel, "openingGift")));
-                Assert.Equal(0, friends.friendsList.gifts["GhostHat"].giftOpenedAt);
+                Assert.Equal(0, ghost.giftOpenedAt);
                 Assert.True(open.interactable);
                 Assert.False(GameBackend.GiftsOf(account).ContainsKey("GhostHat"));
             }
