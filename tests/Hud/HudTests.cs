@@ -219,6 +219,9 @@ namespace Tests.Hud
                 EClippyTutorialMessage.DuckTutorial_Outro);
         }
 
+        /// <summary>A step is typed a letter every so many real seconds (WaitForSecondsRealtime): the frames it takes follow the machine's speed.</summary>
+        const int TypingFrames = 3000;
+
         /// <summary>
         /// Screen 0's tutorial button makes a tutorial room; its Start starts the guide on the tutorial's first step
         /// (a click on Next while it is typed does nothing), Next moves on to the second and on to the outro, which
@@ -245,14 +248,14 @@ namespace Tests.Hud
                 GameObject next = ((Component)Get(guide, "nextButton")).gameObject;
                 // While a step is typed its Next button is hidden: a click there does nothing.
                 Click(MatchScene.TutorialNext);
-                Assert.True(RunUntil(() => next.activeSelf, 120));
+                Assert.True(RunUntil(() => next.activeSelf, TypingFrames));
                 Assert.Equal(first.ToString(), text.text);
                 Click(MatchScene.TutorialNext);
-                Assert.True(RunUntil(() => next.activeSelf, 120));
+                Assert.True(RunUntil(() => next.activeSelf, TypingFrames));
                 Assert.Equal(second.ToString(), text.text);
                 for (int step = 0; step < 40 && guide.IsTutorialMessageOpened(); step++)
                 {
-                    Assert.True(RunUntil(() => next.activeSelf, 120));
+                    Assert.True(RunUntil(() => next.activeSelf, TypingFrames));
                     Click(MatchScene.TutorialNext);
                 }
                 Assert.False(guide.IsTutorialMessageOpened());
