@@ -48,6 +48,7 @@ namespace Host
             panel.numberOfNeutralsSlider = Deep<CounterSliderSettingValueHandler>(panel.gameObject, "Automatic Neutrals");
             map.settingsPanelHandler = panel;
             room.SettingsHandler = panel;
+            var mapModes = new System.Collections.Generic.List<GameModeHandler>();
             GameModesData modes = StartSettings.SettingsModes();
             Set(panel, "gameModesData", modes);
             panel.gameSettings = new Objects.GameSettings();
@@ -58,7 +59,10 @@ namespace Host
                 handler.GamepadNavHelper = Deep<GamepadNavHelper>(handler.gameObject, "Navigation");
                 handler.gameObject.AddComponent<GamepadNavigationHelper>();
                 StartSettings.Apply(handler);
+                mapModes.Add(handler);
             }
+            // The maps' settings (EGameMap's one, Pennywall, whose modes the master mode takes): the panel's modes.
+            panel.mapSettings = new[] { new Objects.MapSettings { gameModeHandlers = mapModes.ToArray() } };
 
             var assets = new GameObject("Role Square Prefab");
             assets.SetActive(false);

@@ -29,11 +29,11 @@ namespace Host
         public static readonly (string type, float min, float max)[] DailyLoginIcons = { ("PAX", 50f, 300f) };
 
         /// <summary>
-        /// The flight pass: screen 0's badge (on the right, under Try Online), the pass screen (covering the screen, its
+        /// The flight pass: screen 0's badge (left of the middle, under the gifts), the pass screen (covering the screen, its
         /// canvas over the menu panels' and under the popups'), its row of tabs, and its reward cards (a page of them,
         /// side by side) with their claim buttons (at the card's foot), and the selected reward's card.
         /// </summary>
-        public static readonly Rect FlightPassBadge = new Rect(960, 280, 300, 80);
+        public static readonly Rect FlightPassBadge = new Rect(560, 580, 300, 80);
         public const int PopupScreensSortingOrder = 7;
         public static readonly Rect FullScreen = new Rect(960, 540, 1920, 1080);
         public static readonly Vector2 FlightPassTab = new Vector2(300, 80);
@@ -45,7 +45,7 @@ namespace Host
         public static readonly Rect FlightPassClaimButton = new Rect(0, 40, 160, 60);
         public static readonly Rect FlightPassSelectedCard = new Rect(1650, 540, 180, 300);
 
-        /// <summary>The gifts: screen 0's Gifts button (under the flight pass badge), the opening panel's screen name and its open button.</summary>
+        /// <summary>The gifts: screen 0's Gifts button (over the flight pass badge), the opening panel's screen name and its open button.</summary>
         public static readonly Rect GiftsButton = new Rect(560, 880, 300, 80);
         public const string GiftsScreen = "GiftsScreen";
         public static readonly Rect OpenGiftButton = new Rect(960, 300, 300, 80);
@@ -59,7 +59,7 @@ namespace Host
         public static readonly string SpotlightTeamIndex = ((int)ERoleFaction.Ducks).ToString();
 
         /// <summary>The lobby's summary button, the summary panel (on the left, clear of the HUD's buttons) and its close button.</summary>
-        public static readonly Rect SummaryButton = new Rect(1560, 1020, 200, 60);
+        public static readonly Rect SummaryButton = new Rect(560, 1020, 200, 60);
         public static readonly Rect SummaryPanel = new Rect(370, 560, 540, 500);
         public static readonly Rect SummaryCloseButton = new Rect(370, 350, 160, 60);
 

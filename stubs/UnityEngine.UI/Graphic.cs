@@ -63,10 +63,11 @@ namespace UnityEngine.UI
             m_Fade = null;
         }
 
-        // Whether a pointer at sp (screen space, seen from eventCamera) lands on this graphic.
+        // Whether a pointer at sp (screen space, seen from eventCamera) lands on this graphic. One added to an object
+        // with a plain Transform (Unity would have given it a RectTransform) has no rectangle for a pointer to land in.
         public virtual bool Raycast(Vector2 sp, Camera eventCamera)
         {
-            if (!isActiveAndEnabled || !RectTransformUtility.RectangleContainsScreenPoint(rectTransform, sp, eventCamera)) return false;
+            if (!isActiveAndEnabled || rectTransform == null || !RectTransformUtility.RectangleContainsScreenPoint(rectTransform, sp, eventCamera)) return false;
             return CanvasGroup.Allows(transform, true);
         }
     }

@@ -58,7 +58,9 @@ namespace UnityEngine
     {
         float m_WaitUntilTime = -1f;
         public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
+        // Counted from its making (as it is yielded: Unity asks a yielded instruction at once), not from its first
+        // asking in the coroutines' turn, a frame later; once over, a reuse counts from its first asking.
+        public WaitForSecondsRealtime(float time) { waitTime = time; m_WaitUntilTime = Time.realtimeSinceStartup + time; }
         public override bool keepWaiting
         {
             get
