@@ -29,7 +29,7 @@ namespace Host
         public static readonly (string type, float min, float max)[] DailyLoginIcons = { ("PAX", 50f, 300f) };
 
         /// <summary>
-        /// The flight pass: screen 0's badge (on the right, under Try Online), the pass screen (covering the screen, its
+        /// The flight pass: screen 0's badge (left of the middle, under the gifts), the pass screen (covering the screen, its
         /// canvas over the menu panels' and under the popups'), its row of tabs, and its reward cards (a page of them,
         /// side by side) with their claim buttons (at the card's foot), and the selected reward's card.
         /// </summary>
@@ -45,7 +45,7 @@ namespace Host
         public static readonly Rect FlightPassClaimButton = new Rect(0, 40, 160, 60);
         public static readonly Rect FlightPassSelectedCard = new Rect(1650, 540, 180, 300);
 
-        /// <summary>The gifts: screen 0's Gifts button (under the flight pass badge), the opening panel's screen name and its open button.</summary>
+        /// <summary>The gifts: screen 0's Gifts button (beside the flight pass badge), the opening panel's screen name and its open button.</summary>
         public static readonly Rect GiftsButton = new Rect(900, 70, 300, 80);
         public const string GiftsScreen = "GiftsScreen";
         public static readonly Rect OpenGiftButton = new Rect(960, 300, 300, 80);
