@@ -45,7 +45,6 @@ namespace Host
             ResourcePrefabs.Add();
             RunInitializeOnLoadMethods(RuntimeInitializeLoadType.BeforeSceneLoad);
             LoadingSceneHandler loadingScene = FirstScene.Build();
-            StartSettings.ApplyChoice(() => GameCreator.Instance.CreateHandler);
             OtherPlayers.Start(StartSettings.OtherPlayers, StartSettings.OtherRooms);
             RunInitializeOnLoadMethods(RuntimeInitializeLoadType.AfterSceneLoad);
             return loadingScene;

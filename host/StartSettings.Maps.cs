@@ -6,16 +6,6 @@ namespace Host
 {
     public static partial class StartSettings
     {
-        /// <summary>
-        /// The mode of the game the menu creates (the creation handler's mode, which the hosting screens pick by clicks):
-        /// setting HOST_MODE (an EGameMode name, e.g. Sandbox), which the sandbox's run uses; unset, the handler's own.
-        /// </summary>
-        public static void ApplyChoice(System.Func<CreateRoomHandler> handler)
-        {
-            if (System.Environment.GetEnvironmentVariable("HOST_MODE") is string mode && mode.Length > 0)
-                handler().GameMode = System.Enum.Parse<EGameMode>(mode, true);
-        }
-
         /// <summary>The mode's setup asset (its in-game infos), for the modes that read one; null for the others.</summary>
         public static GameModeSetup Setup(EGameMode mode)
         {
