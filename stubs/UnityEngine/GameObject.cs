@@ -93,35 +93,80 @@ namespace UnityEngine
         public Component GetComponent(string type) { foreach (var c in components) if (c.GetType().Name == type && !c.destroyed) return c; return null; }
         public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public bool TryGetComponent(Type type, out Component component) { component = GetComponent(type); return component != null; }
-        public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
+        public T[] GetComponents<T>()
+        {
+            var found = new List<T>();
+            foreach (var c in components) if (!c.destroyed && c is T t) found.Add(t);
+            return found.ToArray();
+        }
         public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
         public Component[] GetComponents(Type type) => components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
 
-        IEnumerable<GameObject> Descendants(bool includeInactive)
+        // The object and those under it, depth first (the inactive left out unless asked for).
+        List<GameObject> Descendants(bool includeInactive)
         {
-            if (!includeInactive && !activeInHierarchy) yield break;
-            yield return this;
-            foreach (var child in transform.children.ToArray())
-                foreach (var go in child.gameObject.Descendants(includeInactive)) yield return go;
+            var found = new List<GameObject>();
+            if (includeInactive || activeInHierarchy) AddDescendants(found, includeInactive);
+            return found;
+        }
+
+        // Under an object active in the hierarchy, a child is active in it when it is active itself.
+        void AddDescendants(List<GameObject> found, bool includeInactive)
+        {
+            found.Add(this);
+            List<Transform> children = transform.children;
+            for (int i = 0; i < children.Count; i++)
+            {
+                GameObject go = children[i].gameObject;
+                if (includeInactive || go.m_Active && !go.destroyed) go.AddDescendants(found, includeInactive);
+            }
         }
 
         IEnumerable<GameObject> Ancestors(bool includeInactive)
         {
+            // A parent of an object active in the hierarchy is active in it too.
+            bool active = includeInactive;
             for (Transform t = transform; t != null; t = t.parent)
-                if (includeInactive || t.gameObject.activeInHierarchy) yield return t.gameObject;
+                if (active || (active = t.gameObject.activeInHierarchy)) yield return t.gameObject;
         }
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => GetComponentsInChildren(type, includeInactive).FirstOrDefault();
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            foreach (var go in Descendants(includeInactive))
+                foreach (var c in go.components) if (!c.destroyed && c is T t) return t;
+            return default;
+        }
+        public Component GetComponentInChildren(Type type, bool includeInactive = false)
+        {
+            foreach (var go in Descendants(includeInactive))
+                foreach (var c in go.components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
+            return null;
+        }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => Descendants(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            var found = new List<T>();
+            foreach (var go in Descendants(includeInactive))
+                foreach (var c in go.components) if (!c.destroyed && c is T t) found.Add(t);
+            return found.ToArray();
+        }
         public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => Descendants(includeInactive).SelectMany(g => g.GetComponents(type)).ToArray();
         public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
-        public T GetComponentInParent<T>(bool includeInactive) => GetComponentsInParent<T>(includeInactive).FirstOrDefault();
-        public Component GetComponentInParent(Type type, bool includeInactive = false) => GetComponentsInParent(type, includeInactive).FirstOrDefault();
+        public T GetComponentInParent<T>(bool includeInactive)
+        {
+            foreach (var go in Ancestors(includeInactive))
+                foreach (var c in go.components) if (!c.destroyed && c is T t) return t;
+            return default;
+        }
+        public Component GetComponentInParent(Type type, bool includeInactive = false)
+        {
+            foreach (var go in Ancestors(includeInactive))
+                foreach (var c in go.components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
+            return null;
+        }
         public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
         public T[] GetComponentsInParent<T>(bool includeInactive) => Ancestors(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
         public void GetComponentsInParent<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInParent<T>(includeInactive)); }

@@ -72,12 +72,18 @@ namespace UnityEngine
         static IEnumerable<Object> AllObjects(Type type, bool includeInactive)
         {
             if (typeof(Component).IsAssignableFrom(type) || type.IsInterface || type == typeof(Object))
-                foreach (var go in GameObject.all.ToArray())
+                for (int i = 0; i < GameObject.all.Count; i++)
                 {
-                    if (go.destroyed || !includeInactive && !go.activeInHierarchy) continue;
-                    if (type.IsInstanceOfType(go)) yield return go;
-                    foreach (var c in go.components.ToArray())
-                        if (type.IsInstanceOfType(c) && !c.destroyed) yield return c;
+                    // Whether the object is active is asked only once one of its parts is of the type.
+                    GameObject go = GameObject.all[i];
+                    bool? active = includeInactive ? true : (bool?)null;
+                    if (go.destroyed) continue;
+                    if (type.IsInstanceOfType(go) && (active ??= go.activeInHierarchy)) yield return go;
+                    for (int j = 0; j < go.components.Count; j++)
+                    {
+                        Component c = go.components[j];
+                        if (type.IsInstanceOfType(c) && !c.destroyed && (active ??= go.activeInHierarchy)) yield return c;
+                    }
                 }
             else if (type == typeof(GameObject))
                 foreach (var go in GameObject.all.ToArray())

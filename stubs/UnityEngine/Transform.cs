@@ -13,16 +13,40 @@ namespace UnityEngine
         Quaternion m_LocalRotation = Quaternion.identity;
         Vector3 m_LocalScale = Vector3.one;
 
+        // The world matrices last worked out, kept while no transform's local values or parent changed since (s_Changes).
+        static long s_Changes;
+        long m_WorldAt = -1, m_InverseAt = -1;
+        Matrix4x4 m_World, m_Inverse;
+
         internal Transform() { }
 
-        public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
-        public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
-        public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
+        public Vector3 localPosition { get => m_LocalPosition; set { m_LocalPosition = value; s_Changes++; } }
+        public Quaternion localRotation { get => m_LocalRotation; set { m_LocalRotation = value; s_Changes++; } }
+        public Vector3 localScale { get => m_LocalScale; set { m_LocalScale = value; s_Changes++; } }
         public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
-        public Matrix4x4 localToWorldMatrix =>
-            m_Parent == null ? Matrix4x4.TRS(m_LocalPosition, m_LocalRotation, m_LocalScale) : m_Parent.localToWorldMatrix * Matrix4x4.TRS(m_LocalPosition, m_LocalRotation, m_LocalScale);
-        public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
+        public Matrix4x4 localToWorldMatrix
+        {
+            get
+            {
+                long at = s_Changes;
+                if (m_WorldAt == at) return m_World;
+                m_World = m_Parent == null ? Matrix4x4.TRS(m_LocalPosition, m_LocalRotation, m_LocalScale) : m_Parent.localToWorldMatrix * Matrix4x4.TRS(m_LocalPosition, m_LocalRotation, m_LocalScale);
+                m_WorldAt = at;
+                return m_World;
+            }
+        }
+        public Matrix4x4 worldToLocalMatrix
+        {
+            get
+            {
+                long at = s_Changes;
+                if (m_InverseAt == at) return m_Inverse;
+                m_Inverse = localToWorldMatrix.inverse;
+                m_InverseAt = at;
+                return m_Inverse;
+            }
+        }
 
         public Vector3 position
         {
@@ -92,6 +116,7 @@ namespace UnityEngine
             bool wasActive = gameObject != null && gameObject.activeInHierarchy;
             m_Parent?.children.Remove(this);
             m_Parent = parent;
+            s_Changes++;
             parent?.children.Add(this);
             if (parent != null && gameObject != null && parent.gameObject != null && gameObject.sceneHandle != parent.gameObject.sceneHandle)
                 gameObject.MoveToScene(parent.gameObject.sceneHandle);
@@ -140,6 +165,7 @@ namespace UnityEngine
             m_LocalRotation = old.m_LocalRotation;
             m_LocalScale = old.m_LocalScale;
             m_Parent = old.m_Parent;
+            s_Changes++;
             if (m_Parent != null) m_Parent.children[m_Parent.children.IndexOf(old)] = this;
             children.AddRange(old.children);
             foreach (var c in children) c.m_Parent = this;

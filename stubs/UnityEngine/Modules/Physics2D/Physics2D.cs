@@ -290,18 +290,18 @@ namespace UnityEngine
 
             var now = new Dictionary<(Collider2D, Collider2D), Contact>();
             Collider2D[] all = Live();
-            var shapes = all.ToDictionary(c => c, c => c.WorldShape());
-            var boxes = shapes.ToDictionary(p => p.Key, p => { Rect r = p.Value.Bounds(); return Rect.MinMaxRect(r.xMin - ContactOffset, r.yMin - ContactOffset, r.xMax + ContactOffset, r.yMax + ContactOffset); });
+            Shape2D[] shapes = Array.ConvertAll(all, c => c.WorldShape());
+            Rect[] boxes = Array.ConvertAll(shapes, shape => { Rect r = shape.Bounds(); return Rect.MinMaxRect(r.xMin - ContactOffset, r.yMin - ContactOffset, r.xMax + ContactOffset, r.yMax + ContactOffset); });
             for (int i = 0; i < all.Length; i++)
                 for (int j = i + 1; j < all.Length; j++)
                 {
                     Collider2D a = all[i], b = all[j];
-                    if (!boxes[a].Overlaps(boxes[b]) || !CanTouch(a, b)) continue;
+                    if (!boxes[i].Overlaps(boxes[j]) || !CanTouch(a, b)) continue;
                     Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
                     bool trigger = a.isTrigger || b.isTrigger;
                     // A trigger needs a body on either side; a collision needs a dynamic body on either side.
                     if (trigger ? ra == null && rb == null : !IsDynamic(ra) && !IsDynamic(rb)) continue;
-                    float gap = shapes[a].Distance(shapes[b], out Vector2 pa, out Vector2 pb);
+                    float gap = shapes[i].Distance(shapes[j], out Vector2 pa, out Vector2 pb);
                     // Solid colliders that a body was stopped against touch within the contact offset.
                     if (gap > (trigger ? 0f : ContactOffset)) continue;
                     now[Key(a, b)] = new Contact { Trigger = trigger, Point = (pa + pb) * 0.5f, Normal = (pa - pb).normalized };

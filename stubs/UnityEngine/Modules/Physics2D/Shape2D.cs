@@ -28,14 +28,22 @@ namespace UnityEngine
             return s;
         }
 
-        public IEnumerable<(Vector2 a, Vector2 b)> Segments()
+        // The outline's segments, listed once (a shape's paths are filled when it is made), and the largest coordinate.
+        List<(Vector2 a, Vector2 b)> segments;
+        float extent;
+
+        public List<(Vector2 a, Vector2 b)> Segments()
         {
+            if (segments != null) return segments;
+            segments = new List<(Vector2 a, Vector2 b)>();
             foreach (var p in Paths)
             {
-                if (p.Length == 1) yield return (p[0], p[0]);
-                for (int i = 0; i + 1 < p.Length; i++) yield return (p[i], p[i + 1]);
-                if (Closed && p.Length > 2) yield return (p[p.Length - 1], p[0]);
+                foreach (var v in p) extent = Math.Max(extent, Math.Max(Math.Abs(v.x), Math.Abs(v.y)));
+                if (p.Length == 1) segments.Add((p[0], p[0]));
+                for (int i = 0; i + 1 < p.Length; i++) segments.Add((p[i], p[i + 1]));
+                if (Closed && p.Length > 2) segments.Add((p[p.Length - 1], p[0]));
             }
+            return segments;
         }
 
         public Shape2D Moved(Vector2 by)
@@ -75,9 +83,16 @@ namespace UnityEngine
         {
             float best = float.MaxValue;
             pointA = pointB = Vector2.zero;
-            foreach (var (a, b) in Segments())
-                foreach (var (c, d) in other.Segments())
+            List<(Vector2 a, Vector2 b)> mine = Segments(), theirs = other.Segments();
+            // Two segments whose boxes lie farther apart than the nearest pair found so far can't be nearer; the margin
+            // (far above the rounding of the distances, which scales with the coordinates) keeps the answer the same.
+            float margin = 1e-4f * (1f + Math.Max(extent, other.extent));
+            foreach (var (a, b) in mine)
+                foreach (var (c, d) in theirs)
                 {
+                    float gapX = Math.Max(Math.Min(c.x, d.x) - Math.Max(a.x, b.x), Math.Min(a.x, b.x) - Math.Max(c.x, d.x));
+                    float gapY = Math.Max(Math.Min(c.y, d.y) - Math.Max(a.y, b.y), Math.Min(a.y, b.y) - Math.Max(c.y, d.y));
+                    if (Math.Max(gapX, gapY) > best + margin) continue;
                     float dist = SegmentDistance(a, b, c, d, out Vector2 p, out Vector2 q);
                     if (dist < best) { best = dist; pointA = p; pointB = q; }
                 }
@@ -111,13 +126,17 @@ namespace UnityEngine
             }
             float best = float.MaxValue;
             p = q = a;
-            foreach (var (x, y, onFirst) in new[] { (a, ClosestOnSegment(a, c, d), true), (b, ClosestOnSegment(b, c, d), true),
-                (c, ClosestOnSegment(c, a, b), false), (d, ClosestOnSegment(d, a, b), false) })
-            {
-                float dist = (x - y).magnitude;
-                if (dist < best) { best = dist; p = onFirst ? x : y; q = onFirst ? y : x; }
-            }
+            Nearer(a, ClosestOnSegment(a, c, d), true, ref best, ref p, ref q);
+            Nearer(b, ClosestOnSegment(b, c, d), true, ref best, ref p, ref q);
+            Nearer(c, ClosestOnSegment(c, a, b), false, ref best, ref p, ref q);
+            Nearer(d, ClosestOnSegment(d, a, b), false, ref best, ref p, ref q);
             return best;
+        }
+
+        static void Nearer(Vector2 x, Vector2 y, bool onFirst, ref float best, ref Vector2 p, ref Vector2 q)
+        {
+            float dist = (x - y).magnitude;
+            if (dist < best) { best = dist; p = onFirst ? x : y; q = onFirst ? y : x; }
         }
 
         // The first point where a ray from origin along a unit direction meets the outline, within maxDistance.
