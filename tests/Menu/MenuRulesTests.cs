@@ -151,10 +151,19 @@ namespace Tests.Menu
             Assert.Equal((1f, 0f), (play.alpha, start.alpha));
             Assert.False(start.gameObject.activeSelf);
 
-            screen.nicknames[0].text = "Honk";
-            screen.nicknames[0].onEndEdit.Invoke("Honk");
-            Assert.Equal("Honk", screen.nicknames[1].text);
-            Assert.Equal("Honk", PlayerPrefs.GetString(MainMenuScreenHandler.INPUT_NICKNAME_KEY));
+            try
+            {
+                screen.nicknames[0].text = "Honk";
+                screen.nicknames[0].onEndEdit.Invoke("Honk");
+                Assert.Equal("Honk", screen.nicknames[1].text);
+                Assert.Equal("Honk", PlayerPrefs.GetString(MainMenuScreenHandler.INPUT_NICKNAME_KEY));
+            }
+            finally
+            {
+                // The saved name is also the player's Photon name: the next tests' players go by none again.
+                PlayerPrefs.DeleteKey(MainMenuScreenHandler.INPUT_NICKNAME_KEY);
+                Photon.Pun.PhotonNetwork.NickName = GGDManager.SavConstants.Nickname = string.Empty;
+            }
 
             Frames.Wait(601);
             Assert.Same(start, screen.GetCurrentScene());
