@@ -56,7 +56,7 @@ namespace UnityEngine
                 RunFrame();
                 frames++;
             }
-            if (QuitRequested) Application.RaiseQuit(behaviours.ToArray());
+            if (QuitRequested) Application.RaiseQuit(Behaviours());
             PlayerPrefs.Save();
             return frames;
         }
@@ -141,15 +141,21 @@ namespace UnityEngine
             return m == null ? null : Call(mb, m, null);
         }
 
+        /// <summary>
+        /// The behaviours, in their order. An await's continuation in a test runs on a pool thread (the runner's
+        /// context is the test thread's), so one may be added beside the loop: the list is changed and read under its lock.
+        /// </summary>
+        static MonoBehaviour[] Behaviours() { lock (behaviours) return behaviours.ToArray(); }
+
         static void ForEach(string name)
         {
-            foreach (var mb in behaviours.ToArray())
+            foreach (var mb in Behaviours())
                 if (mb.started && !mb.destroyed && mb.isActiveAndEnabled && Message(mb.GetType(), name) is MethodInfo m) Call(mb, m, null);
         }
 
         static void RunStarts()
         {
-            foreach (var mb in behaviours.ToArray())
+            foreach (var mb in Behaviours())
             {
                 if (mb.started || !mb.awoken || mb.destroyed || !mb.isActiveAndEnabled) continue;
                 mb.started = true;
@@ -161,9 +167,12 @@ namespace UnityEngine
         {
             var attr = (DefaultExecutionOrder)Attribute.GetCustomAttribute(mb.GetType(), typeof(DefaultExecutionOrder), true);
             mb.order = attr?.order ?? 0;
-            int i = behaviours.Count;
-            while (i > 0 && behaviours[i - 1].order > mb.order) i--;
-            behaviours.Insert(i, mb);
+            lock (behaviours)
+            {
+                int i = behaviours.Count;
+                while (i > 0 && behaviours[i - 1].order > mb.order) i--;
+                behaviours.Insert(i, mb);
+            }
             mb.registered = true;
             if (mb.gameObject.activeInHierarchy) Activate(mb);
         }
@@ -222,7 +231,7 @@ namespace UnityEngine
             if (mb.awoken) Send(mb, "OnDestroy");
             foreach (var co in mb.coroutines.ToArray()) co.Stop();
             mb.invokes.Clear();
-            behaviours.Remove(mb);
+            lock (behaviours) behaviours.Remove(mb);
         }
 
         /// <summary>Whether the object goes at the end of this frame (a layout built before then leaves it out).</summary>
@@ -235,7 +244,7 @@ namespace UnityEngine
 
         internal static void SendToAll(string message, object arg)
         {
-            foreach (var mb in behaviours.ToArray())
+            foreach (var mb in Behaviours())
             {
                 if (mb.destroyed || !mb.awoken) continue;
                 var m = mb.FindMethod(message);
@@ -332,7 +341,7 @@ namespace UnityEngine
 
         static void RunInvokes()
         {
-            foreach (var mb in behaviours.ToArray())
+            foreach (var mb in Behaviours())
             {
                 if (mb.invokes.Count == 0 || mb.destroyed) continue;
                 foreach (var timer in mb.invokes.ToArray())

@@ -38,7 +38,7 @@ namespace Tests.Progress
                 Click(Tile(0));
                 Assert.True(tiles[0].achievementToggle.isOn);
                 Assert.True(ServicesBackend.RunUntil(() => account.Wallets["PAX"] == 110));
-                Assert.True(RunUntil(() => !tiles[0].loadingAnim.activeSelf, 60));
+                Assert.True(ServicesBackend.RunUntil(() => !tiles[0].loadingAnim.activeSelf));
                 Assert.True(tiles[0].completedAchievementInfo.redeemed);
                 Assert.True(GameBackend.AchievementsOf(account)[1].Redeemed);
                 Assert.Equal(110, MainManager.I.balanceManager.GetBalance("PAX", WalletType.BALANCE));

@@ -35,7 +35,7 @@ namespace Tests.Progress
 
                 Click(StartSettings.OpenGiftButton);
                 Assert.True(ServicesBackend.RunUntil(() => GameBackend.GiftsOf(account)["SpringHat"].OpenedAt != 0));
-                Assert.True(RunUntil(() => !(bool)Fields.Get(panel, "openingGift"), 60));
+                Assert.True(ServicesBackend.RunUntil(() => !(bool)Fields.Get(panel, "openingGift")));
                 Assert.NotEqual(0, spring.giftOpenedAt);
 
                 // The one left: the backend has no such gift, so it stays to open.
