@@ -121,24 +121,28 @@ namespace Host
                 tab.subTabPanel = Child<RectTransform>(tab.gameObject, "Sub Tabs");
                 tab.subTabs = new SerializableDictionary<string, CustomizationTabHandler>();
                 for (int sub = 0; sub < subTabs.Length; sub++)
-                {
-                    CustomizationTabHandler subTab = Child<CustomizationTabHandler>(tab.subTabPanel.gameObject, subTabs[sub]);
-                    subTab.subIndex = sub;
-                    subTab.categoryName = subTabs[sub];
-                    subTab.innerTabs = new CustomizationInnerTab[0];
-                    GameObject parent = Child(subTab.gameObject, "Parent");
-                    parent.SetActive(false);
-                    Set(subTab, "toggle", Child<Toggle>(subTab.gameObject, "Toggle"));
-                    Set(subTab, "toggleGroup", parent.AddComponent<ToggleGroup>());
-                    Set(subTab, "parent", parent.transform);
-                    Set(subTab, "content", Child(parent, "Content").transform);
-                    tab.subTabs[subTabs[sub]] = subTab;
-                }
+                    tab.subTabs[subTabs[sub]] = SubTab(tab, subTabs[sub], sub);
                 tab.subTabPanel.gameObject.SetActive(false);
                 panel.tabs[id] = tab;
             }
             GachaMachine(panel.tabs["shop"].GetSubTab("gacha").GetContentContainer().gameObject);
             return panel;
+        }
+
+        /// <summary>A tab's sub-tab: its toggle, and its list (hidden until shown) whose content holds the items.</summary>
+        static CustomizationTabHandler SubTab(CollectablesTabHandler tab, string name, int index)
+        {
+            CustomizationTabHandler subTab = Child<CustomizationTabHandler>(tab.subTabPanel.gameObject, name);
+            subTab.subIndex = index;
+            subTab.categoryName = name;
+            subTab.innerTabs = new CustomizationInnerTab[0];
+            GameObject parent = Child(subTab.gameObject, "Parent");
+            parent.SetActive(false);
+            Set(subTab, "toggle", Child<Toggle>(subTab.gameObject, "Toggle"));
+            Set(subTab, "toggleGroup", parent.AddComponent<ToggleGroup>());
+            Set(subTab, "parent", parent.transform);
+            Set(subTab, "content", Child(parent, "Content").transform);
+            return subTab;
         }
 
         /// <summary>The gacha machine: its button opens the machine's panel, through the gacha handler, when the machine may be played.</summary>

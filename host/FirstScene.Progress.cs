@@ -64,16 +64,8 @@ namespace Host
             tab.tabIndex = panel.tabs.Count;
             tab.toggle = Toggle(panelObject, StartSettings.AchievementsTab + " Toggle", StartSettings.AchievementsTabToggle, panel.tabsToggleGroup);
             tab.subTabPanel = Child<RectTransform>(tab.gameObject, "Sub Tabs");
-            CustomizationTabHandler subTab = Child<CustomizationTabHandler>(tab.subTabPanel.gameObject, PlayerCustomizationPanelHandler.ACHIEVEMENTS_SUB_TAB);
-            subTab.categoryName = PlayerCustomizationPanelHandler.ACHIEVEMENTS_SUB_TAB;
-            subTab.innerTabs = new CustomizationInnerTab[0];
-            GameObject parent = Child(subTab.gameObject, "Parent");
-            parent.SetActive(false);
-            Set(subTab, "toggle", Child<Toggle>(subTab.gameObject, "Toggle"));
-            Set(subTab, "toggleGroup", parent.AddComponent<ToggleGroup>());
-            Set(subTab, "parent", parent.transform);
-            GameObject content = Child(parent, "Content");
-            Set(subTab, "content", content.transform);
+            CustomizationTabHandler subTab = SubTab(tab, PlayerCustomizationPanelHandler.ACHIEVEMENTS_SUB_TAB, 0);
+            GameObject content = subTab.GetContentContainer().gameObject;
             foreach (Rect place in StartSettings.AchievementTiles)
                 AchievementTile(content, place);
             tab.subTabs = new SerializableDictionary<string, CustomizationTabHandler> { [PlayerCustomizationPanelHandler.ACHIEVEMENTS_SUB_TAB] = subTab };
