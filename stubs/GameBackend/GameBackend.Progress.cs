@@ -10,8 +10,8 @@ using Newtonsoft.Json.Linq;
 
 public static partial class GameBackend
 {
-    /// <summary>The PAX each day of the login bonus's week deposits (the seventh day's last; then the week starts again).</summary>
-    public static readonly int[] LoginBonusRewards = { 50, 75, 100, 125, 150, 200, 300 };
+    /// <summary>The PAX each day of the login bonus's week deposits (the last day's last; then the week starts again), from the catalog.</summary>
+    public static int[] LoginBonusRewards = new int[0];
 
     /// <summary>An account's login bonus: the day (UTC) it last collected, and its day of the week to collect next.</summary>
     private sealed class LoginBonus
@@ -60,15 +60,10 @@ public static partial class GameBackend
         public string Currency, Unlockable;
     }
 
-    /// <summary>The season's flight pass (free), its rewards by step (the reward's key), and how long it runs.</summary>
-    public const string FlightPassId = "spring-flight", FlightPassName = "Spring Flight";
-    public static readonly TimeSpan FlightPassLength = TimeSpan.FromDays(30);
-    public static readonly Dictionary<string, FlightReward> FlightRewards = new()
-    {
-        ["0"] = new FlightReward { RequiredMiles = 0, Currency = "PAX", Value = 100 },
-        ["1"] = new FlightReward { RequiredMiles = 4000, Currency = "PAX", Value = 200 },
-        ["2"] = new FlightReward { RequiredMiles = 8000, Unlockable = "SpringHat" },
-    };
+    /// <summary>The season's flight pass (free), its rewards by step (the reward's key), and how long it runs: the catalog's.</summary>
+    public static string FlightPassId, FlightPassName;
+    public static TimeSpan FlightPassLength;
+    public static Dictionary<string, FlightReward> FlightRewards = new();
 
     /// <summary>An account's progress in the season's pass: its miles and the rewards it claimed.</summary>
     public sealed class FlightProgress
@@ -216,12 +211,19 @@ public static partial class GameBackend
         public int Threshold, Reward;
     }
 
-    /// <summary>The catalogue; an account starts with the first met (its sign-in).</summary>
-    public static readonly List<AchievementInfo> Achievements = new()
+    /// <summary>The catalogue (the catalog's); an account starts with the first met (its sign-in).</summary>
+    public static List<AchievementInfo> Achievements = new();
+
+    /// <summary>The progress parts of the catalog file: the login bonus's week, the season's flight pass, the achievements.</summary>
+    private static void LoadProgress(JObject catalog)
     {
-        new AchievementInfo { Id = 1, Name = "First Flight", Description = "Sign in to the game", Threshold = 1, Reward = 100 },
-        new AchievementInfo { Id = 2, Name = "Honk Master", Description = "Win 10 games", Threshold = 10, Reward = 500 },
-    };
+        LoginBonusRewards = catalog["loginBonus"].ToObject<int[]>();
+        JToken pass = catalog["flightPass"];
+        (FlightPassId, FlightPassName) = ((string)pass["id"], (string)pass["name"]);
+        FlightPassLength = TimeSpan.FromDays((int)pass["days"]);
+        FlightRewards = pass["rewards"].ToObject<Dictionary<string, FlightReward>>();
+        Achievements = catalog["achievements"].ToObject<List<AchievementInfo>>();
+    }
 
     /// <summary>An account's record of an achievement: its value and whether its reward was redeemed.</summary>
     public sealed class AchievementRecord

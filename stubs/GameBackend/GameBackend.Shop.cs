@@ -23,7 +23,7 @@ public static partial class GameBackend
     /// <summary>The account signed in last on this machine (the one the device's sign-in made or found).</summary>
     private static Account lastSignedIn;
 
-    /// <summary>Reads the catalog file: {"offers": [...], "unlockables": {"kind": [ids]}}.</summary>
+    /// <summary>Reads the catalog file: {"offers": [...], "unlockables": {"kind": [ids]}, and the progress parts (LoadProgress)}.</summary>
     public static void LoadCatalog(string path)
     {
         JObject catalog = JObject.Parse(File.ReadAllText(path));
@@ -31,6 +31,7 @@ public static partial class GameBackend
         {
             offers = catalog["offers"].Children<JObject>().ToList();
             kinds = catalog["unlockables"].ToObject<Dictionary<string, List<string>>>();
+            LoadProgress(catalog);
         }
     }
 
