@@ -18,10 +18,12 @@ namespace Host
         }
 
         /// <summary>The menu's nickname field, at its place on screen 0: a click focuses it, the keys typed name the player.</summary>
-        static TMP_InputField NicknameField(GameObject parent)
+        static TMP_InputField NicknameField(GameObject parent) => InputField(parent, "Nickname", StartSettings.NicknameField);
+
+        /// <summary>An input field at its place, its image taking the click that focuses it, showing its text.</summary>
+        internal static TMP_InputField InputField(GameObject parent, string name, Rect place)
         {
-            Rect place = StartSettings.NicknameField;
-            RectTransform rect = UI<RectTransform>(parent, "Nickname");
+            RectTransform rect = UI<RectTransform>(parent, name);
             rect.sizeDelta = place.size;
             rect.position = new Vector3(place.x, place.y, 0f);
             rect.gameObject.AddComponent<Image>();

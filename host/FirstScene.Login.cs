@@ -105,13 +105,7 @@ namespace Host
         /// <summary>An input field at its place, with its text, calling its panel's check on each change.</summary>
         static TMP_InputField LoginField(GameObject parent, string name, UnityAction<string> changed)
         {
-            Rect place = StartSettings.LoginPlaces[name];
-            RectTransform rect = UI<RectTransform>(parent, name);
-            rect.sizeDelta = place.size;
-            rect.position = new Vector3(place.x, place.y, 0f);
-            rect.gameObject.AddComponent<Image>();
-            TMP_InputField field = rect.gameObject.AddComponent<TMP_InputField>();
-            field.textComponent = UI<TextMeshProUGUI>(rect.gameObject, "Text");
+            TMP_InputField field = InputField(parent, name, StartSettings.LoginPlaces[name]);
             field.onValueChanged.AddListener(changed);
             return field;
         }

@@ -70,17 +70,8 @@ namespace Host
             CodeButton(guest.gameObject, "Guest Cancel", guest.Cancel);
         }
 
-        static TMP_InputField CodeField(GameObject panel, string name)
-        {
-            Rect place = StartSettings.CodePanelPlaces[name];
-            RectTransform rect = UI<RectTransform>(panel, name);
-            rect.sizeDelta = place.size;
-            rect.position = new Vector3(place.x, place.y, 0f);
-            rect.gameObject.AddComponent<Image>();
-            TMP_InputField field = rect.gameObject.AddComponent<TMP_InputField>();
-            field.textComponent = UI<TextMeshProUGUI>(rect.gameObject, "Text");
-            return field;
-        }
+        /// <summary>A text field at its place.</summary>
+        static TMP_InputField CodeField(GameObject panel, string name) => InputField(panel, name, StartSettings.CodePanelPlaces[name]);
 
         /// <summary>A button at its place, calling its target.</summary>
         static void CodeButton(GameObject panel, string name, UnityEngine.Events.UnityAction target) =>

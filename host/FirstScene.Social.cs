@@ -74,7 +74,7 @@ namespace Host
                 Set(settings, field, helper);
             }
             Set(settings, "subCategoryHelper", UI<SimpleScrollingHelper>(view.gameObject, "Sub Category Items"));
-            TMP_InputField description = Field(view.gameObject, "Description", StartSettings.BugReportPlaces["Description"]);
+            TMP_InputField description = InputField(view.gameObject, "Description", StartSettings.BugReportPlaces["Description"]);
             description.onValueChanged.AddListener(_ => settings.CheckValidBugReport());
             Set(settings, "description", description);
             Button send = MatchScene.Button(view.gameObject, "Send", StartSettings.BugReportPlaces["Send"]);
@@ -160,7 +160,7 @@ namespace Host
             MatchScene.Parts(sendButton);
             sendButton.light = UI<Image>(send.gameObject, "Light");
             Set(chat, "sendButton", sendButton);
-            TMP_InputField field = Field(panel, "Message", StartSettings.SocialPlaces["Friend Chat Field"]);
+            TMP_InputField field = InputField(panel, "Message", StartSettings.SocialPlaces["Friend Chat Field"]);
             field.onValueChanged.AddListener(_ => chat.OnTyping());
             field.onSubmit.AddListener(_ => chat.SendChatMessage());
             Set(chat, "messageToSend", field);
@@ -202,17 +202,6 @@ namespace Host
             Object.DestroyImmediate(frame);
             panel.SetActive(false);
             return panel;
-        }
-
-        /// <summary>A text field at its place, showing its text.</summary>
-        static TMP_InputField Field(GameObject parent, string name, Rect place)
-        {
-            Button frame = MatchScene.Button(parent, name, place);
-            GameObject go = frame.gameObject;
-            Object.DestroyImmediate(frame);
-            TMP_InputField field = go.AddComponent<TMP_InputField>();
-            field.textComponent = UI<TextMeshProUGUI>(go, "Text");
-            return field;
         }
     }
 }

@@ -86,11 +86,7 @@ namespace Host
             RectTransform bottomRow = UiChild<RectTransform>(containers[0], "Bottom Row");
             Set(panel, "bottomRow", bottomRow);
 
-            Button fieldPlace = Button(bottomRow.gameObject, "Message", ChatField(place));
-            GameObject fieldObject = fieldPlace.gameObject;
-            Object.DestroyImmediate(fieldPlace);
-            TMP_InputField field = fieldObject.AddComponent<TMP_InputField>();
-            field.textComponent = UiChild<TextMeshProUGUI>(fieldObject, "Text");
+            TMP_InputField field = FirstScene.InputField(bottomRow.gameObject, "Message", ChatField(place));
             field.onValueChanged.AddListener(_ => panel.OnTyping());
             field.onSubmit.AddListener(_ => panel.SendChatMessage());
             Set(panel, "messageToSend", field);
