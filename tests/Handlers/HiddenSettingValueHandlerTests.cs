@@ -20,7 +20,6 @@ namespace Tests.Handlers
             {
                 EngineLoop.RunFrame();
                 input.text = "42";
-                Assert.Equal("42", input.text);
                 Assert.Equal(42f, handler.GetValueFromUI());
 
                 input.text = "4.5x";

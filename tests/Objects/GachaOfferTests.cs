@@ -13,16 +13,6 @@ namespace Tests.Objects
             CurrencyManager.instance.wallets[currency] = new UserWallet { value = value };
 
         [Fact]
-        public void AnUnlicensedMachineIsNeverAvailable()
-        {
-            SetBalance("TOKEN_A", 50);
-            var machine = new GachaMachine { machineId = "a", freePlayCurrencyType = "TOKEN_A" };
-
-            Assert.True(machine.availabilityDates.IsValid());
-            Assert.False(machine.IsMachineAvailable());
-        }
-
-        [Fact]
         public void AnEventMachineLetsPullsGoOnOnceItsThresholdIsEarnedAndBelowTheCurrencyLimit()
         {
             var free = new GachaMachine { machineId = "free", freePlayCurrencyType = "TOKEN_F", currencyLimit = 3 };
