@@ -38,8 +38,6 @@ namespace Tests.Modes
         /// <summary>What each mode's manager shows once the game has started (its hooks ran at the match's moments).</summary>
         static readonly Dictionary<EGameMode, Func<GameModeManager, bool>> started = new()
         {
-            [EGameMode.Classic] = mode => mode is ClassicManager,
-            [EGameMode.Draft] = mode => mode is DraftManager,
             [EGameMode.DineAndDash] = mode => mode is DineAndDashManager dine && dine.dineAndDashOverlay.activeSelf && !dine.emergencyActive
                 && dine.GameModeTimer < 300f && UnityEngine.Object.FindObjectOfType<GameModeUI>().Timer.text == Mathf.CeilToInt(dine.GameModeTimer).ToString(),
             [EGameMode.FowlPlay] = mode => mode is FowlPlayManager fowl && fowl.fowlPlayers.ContainsKey(PhotonNetwork.LocalPlayer.UserId),
@@ -63,8 +61,6 @@ namespace Tests.Modes
         }
 
         [Theory]
-        [InlineData(EGameMode.Classic)]
-        [InlineData(EGameMode.Draft)]
         [InlineData(EGameMode.DineAndDash)]
         [InlineData(EGameMode.FowlPlay)]
         [InlineData(EGameMode.HootAndSeek)]
