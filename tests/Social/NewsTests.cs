@@ -34,7 +34,7 @@ namespace Tests.Social
 
                 PlayFabHelpers.AnnouncementsData = null;
                 HamburgerMenuManager.I.FetchAnnouncement();
-                Assert.True(RunUntil(() => PlayFabHelpers.AnnouncementsData != null, 300));
+                Assert.True(ServicesBackend.RunUntil(() => PlayFabHelpers.AnnouncementsData != null));
                 Assert.False(AnnouncementButton.Announcement.Instance.panel.activeSelf);
             }
             finally
