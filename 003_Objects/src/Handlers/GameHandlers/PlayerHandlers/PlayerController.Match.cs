@@ -76,7 +76,14 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
         public bool IsLocallyAuthorised() => photonView != null && photonView.IsMine;
 
-        public void ShouldStopMovement() => movementStopped = true;
+        /// <summary>
+        /// The player stops where it stands, unless it stands in a lobby (a game's before its start, or a room that never
+        /// starts, the Lounge's), where nothing holds it. A stop lasts until something frees it (the game's start).
+        /// </summary>
+        public void ShouldStopMovement()
+        {
+            if (!InLobby) movementStopped = true;
+        }
 
         public bool isMovementStopped() => movementStopped;
 

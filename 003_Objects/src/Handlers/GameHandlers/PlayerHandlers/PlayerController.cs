@@ -170,7 +170,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
         public override void OnStartGame()
         {
             base.OnStartGame();
-            // Held where it spawned (Start), the player moves once the game starts.
+            // A player held (spawned outside a lobby, or by an emergency call) moves once the game starts.
             moveable = true;
         }
 
