@@ -22,7 +22,9 @@ namespace Tests.Roles
             EngineLoop.RunFrame();
             stage.StartRound();
             stage.Place(20, 0, 1, 40);
-            RoleStage.Press(duck.GetKillButton());
+            // Another machine's duck kills on its machine (its buttons are not on this one's HUD).
+            Assert.True(duck.SetKillTarget());
+            duck.DoKillTarget();
             Assert.True(stage.Players[2].IsDead);
 
             var button = (UICooldownButton)Get(detective, "button");

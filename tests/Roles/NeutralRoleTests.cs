@@ -22,7 +22,8 @@ namespace Tests.Roles
             var kill = (UICooldownButton)falcon.GetKillButton();
             RoleStage.Press(kill);
             Assert.True(stage.Players[1].IsDead);
-            Assert.False(duck.GetKillButton().gameObject.activeSelf);
+            // Another machine's duck: its buttons are on its machine, none on this one's HUD.
+            Assert.Null(duck.GetKillButton());
             Assert.Equal(UICooldownButton.CooldownState.CoolingDown, kill.State);
             RoleStage.Press(kill);
             Assert.False(stage.Players[2].IsDead);

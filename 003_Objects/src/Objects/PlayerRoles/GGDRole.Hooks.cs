@@ -24,8 +24,8 @@ namespace Objects.PlayerRoles
             game.OnPlayerDeath += PlayerDied;
         }
 
-        /// <summary>Whether the role still plays: its holder holds it.</summary>
-        private bool InPlay => this != null && Owner != null && ReferenceEquals(Owner.PlayerRole, this);
+        /// <summary>Whether the role still plays here: its holder holds it, and it is on (on its holder's machine).</summary>
+        private bool InPlay => this != null && enabled && Owner != null && ReferenceEquals(Owner.PlayerRole, this);
 
         /// <summary>
         /// Runs a start hook on the next frame: a role dealt as the game starts has made its buttons (in its Start) by then.
