@@ -68,13 +68,14 @@ namespace Managers.GameManagers
             int Kills(PlayableEntity player) => gameKills.TryGetValue(player.UserID, out int kills) ? kills : 0;
             int mostTasks = players.Select(TasksDone).DefaultIfEmpty().Max();
             int mostKills = players.Select(Kills).DefaultIfEmpty().Max();
-            var goose = players.Where(player => player.PlayerRole != null && player.PlayerRole.IsCrewmate).ToList();
+            // The geese's tasks, pooled (as the match counts them for the geese's win).
+            var geeseTasks = players.Where(player => player.PlayerRole != null && player.PlayerRole.IsCrewmate)
+                .Select(player => player.GetComponent<EntityTaskComponent>()).Where(tasks => tasks != null).SelectMany(tasks => tasks.tasks).ToList();
             return new GameSummary
             {
                 winningRole = (int)winner,
                 gameMode = (int)gameModeType,
-                taskWin = winner == RoleType.Goose && goose.Count > 0 && goose.All(player => player.TryGetComponent(out EntityTaskComponent tasks)
-                    && tasks.tasks.Count > 0 && tasks.tasks.All(task => task.IsCompleted)),
+                taskWin = winner == RoleType.Goose && geeseTasks.Count > 0 && geeseTasks.All(task => task.IsCompleted),
                 matchId = Photon.Pun.PhotonNetwork.CurrentRoom != null ? Photon.Pun.PhotonNetwork.CurrentRoom.Name : string.Empty,
                 playerSummaries = players.Select(player => new PlayerSummary
                 {

@@ -61,8 +61,8 @@ namespace Managers.GameManagers
         public void RunMatch()
         {
             OnPlayerVote += RecordVote;
-            OnPlayerDeath += (_, _, _) => CheckForWinnerInRound();
             OnPlayerDeath += CountKill;
+            OnPlayerDeath += (_, _, _) => CheckForWinnerInRound();
             OnLocalTaskCompleted += _ => CheckForWinnerInRound();
             NetGameManager.Instance.OnMeetingCalled += CallMeeting;
         }
@@ -275,6 +275,7 @@ namespace Managers.GameManagers
             ClearAllRoles();
             ClearPlayersTasks();
             ClearBodies();
+            BringPlayersBack();
             UpdateGameState(GameState.InLobby);
             Debug.Log("[MATCH] Back to the lobby");
             if (LobbyPanelHandler.HasInstance) LobbyPanelHandler.Instance.ResetPanel();
@@ -296,6 +297,23 @@ namespace Managers.GameManagers
                     Destroy(task.gameObject);
                 }
                 taskComponent.tasks.Clear();
+            }
+        }
+
+        /// <summary>
+        /// The players who died in the last game live again where they stand, as their death found them (it turned them
+        /// into ghosts: no colliders, their network transform off), so the next game starts with every player alive.
+        /// </summary>
+        private void BringPlayersBack()
+        {
+            foreach (PlayableEntity player in playerEntities.Where(player => player.IsDead))
+            {
+                player.SetDead(false);
+                player.playerCollider.enabled = player.wallCheckCollider.enabled = player.bodyCollider.enabled = true;
+                player.confineCollider.isTrigger = false;
+                player.proximityTrigger.enabled = true;
+                player.TransformView.Deactivated = false;
+                OnPlayerRespawnEvent(player);
             }
         }
 

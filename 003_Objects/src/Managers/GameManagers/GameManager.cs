@@ -554,6 +554,15 @@ namespace Managers.GameManagers
 			rolesAreConfirmed = false;
 			confirmedRolesPlayers?.Clear();
 			hasMimic = false;
+			// The players' roles go, and the buttons they made in the HUD's role layouts with them.
+			foreach (PlayableEntity player in playerEntities)
+			{
+				if (player.PlayerRole != null) Destroy(player.PlayerRole);
+				player.PlayerRole = null;
+				player.IsPlayerRoleSet = false;
+			}
+			foreach (Transform layout in new[] { UIHandler.Instance.BottomCenterLayout, UIHandler.Instance.BottomRightLayout })
+				foreach (Transform button in layout) Destroy(button.gameObject);
 		}
 
 		private void ManageRolesWhenJoining(Player player)
