@@ -5,6 +5,9 @@ using Handlers.GameHandlers.VotingHandlers;
 using Host;
 using Managers.GameManagers;
 using Objects.PlayerRoles.Classic;
+using Photon.Pun;
+using Photon.Realtime;
+using Tests.Match;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -15,33 +18,65 @@ namespace Tests.Players
     /// <summary>A match with other players (the stand-in, host/OtherPlayers.cs), from the start, by clicks.</summary>
     public class MatchWithOthersTests
     {
+        /// <summary>The exceptions the player loop logs (the start-up's own, MainManager.GGDInitCalls, are the start's tests' to judge).</summary>
+        static List<string> Errors()
+        {
+            var errors = new List<string>();
+            Application.logMessageReceived += (text, stack, type) =>
+            {
+                if (type == LogType.Exception && !stack.Contains("C_GGDInitCalls")) errors.Add(text + "\n" + stack);
+            };
+            return errors;
+        }
+
+        /// <summary>
+        /// From the start to the lobby of a room the local player made (Enter) with the other players in it. The deal and
+        /// the tasks seat the players in the order they joined the match's lists (the local player first): the lists of
+        /// earlier tests' players start over.
+        /// </summary>
+        static GameManager ToTheLobby(int others)
+        {
+            PlayerController.PlayerControllers.Clear();
+            PlayableEntity.PlayableEntities.Clear();
+            StartToTheMenu();
+            OtherPlayers.Start(others, 0);
+            Press("<Keyboard>/enter");
+            GameManager game = null;
+            Assert.True(RunUntil(() => (game = GameManager.Instance) != null && game.IsInLobby(), 60));
+            return game;
+        }
+
+        /// <summary>The lobby, with one duck set in its panel.</summary>
+        static GameManager ToTheLobbyWithOneDuck(int others)
+        {
+            GameManager game = ToTheLobby(others);
+            Click(MatchScene.SettingsButton);
+            Click(MatchScene.DucksUpButton);
+            return game;
+        }
+
+        /// <summary>
+        /// The deal is random: the engine's generator starts over (as ENGINE_RANDOM_SEED starts it) on the seed, whose first
+        /// draws make the deal (14 deals the first seat the duck, 1 the second).
+        /// </summary>
+        static void Seed(int seed) =>
+            typeof(Random).GetField("rng", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new System.Random(seed));
+
+        static void End(string startScene)
+        {
+            Leave(startScene);
+            OtherPlayers.Start(0, 0);
+        }
+
         [Fact]
         public void TheDuckSetInTheLobbyKillsTheGooseInReachOnceReportsItsBodyAndTheVoteEjectsTheGooseVoted()
         {
             string startScene = SceneManager.GetActiveScene().name;
-            var errors = new List<string>();
-            void OnLog(string text, string stack, LogType type)
-            {
-                // The start-up's own (MainManager.GGDInitCalls) are the start's tests' to judge.
-                if (type == LogType.Exception && !stack.Contains("C_GGDInitCalls")) errors.Add(text + "\n" + stack);
-            }
-            Application.logMessageReceived += OnLog;
+            List<string> errors = Errors();
             try
             {
-                // The deal seats the players in the order they joined the match's list (the local player first): the
-                // list of earlier tests' players starts over.
-                PlayerController.PlayerControllers.Clear();
-                StartToTheMenu();
-                OtherPlayers.Start(3, 0);
-                Press("<Keyboard>/enter");
-                GameManager game = null;
-                Assert.True(RunUntil(() => (game = GameManager.Instance) != null && game.IsInLobby(), 60));
-                Click(MatchScene.SettingsButton);
-                Click(MatchScene.DucksUpButton);
-                // The deal is random: the engine's generator starts over (as ENGINE_RANDOM_SEED starts it), on a seed
-                // that deals the local player the one Duck.
-                typeof(Random).GetField("rng", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
-                    .SetValue(null, new System.Random(14));
+                GameManager game = ToTheLobbyWithOneDuck(3);
+                Seed(14);
                 Click(MatchScene.StartButton);
                 Assert.True(RunUntil(game.IsInGame, 300));
                 PlayerController local = PlayerController.LocalPlayerController;
@@ -69,9 +104,131 @@ namespace Tests.Players
             }
             finally
             {
-                Application.logMessageReceived -= OnLog;
-                Leave(startScene);
-                OtherPlayers.Start(0, 0);
+                End(startScene);
+            }
+        }
+
+        [Fact]
+        public void TheKillThatEndsAGameCountsInItsSummaryAndTheNextGameStartsWithEveryoneAliveAndOnlyTheLocalRolesButtons()
+        {
+            string startScene = SceneManager.GetActiveScene().name;
+            List<string> errors = Errors();
+            try
+            {
+                GameManager game = ToTheLobbyWithOneDuck(2);
+                Seed(14);
+                Click(MatchScene.StartButton);
+                Assert.True(RunUntil(game.IsInGame, 300));
+                PlayerController local = PlayerController.LocalPlayerController;
+                PlayerController other = PlayerController.PlayerControllers[OtherPlayers.Clients[0].UserId];
+
+                // One duck to two geese: the kill leaves as many ducks as geese, and ends the game; the summary counts it.
+                EngineLoop.RunFrame();
+                Click(MatchScene.RoleButton(0));
+                PlayableEntity victim = game.playerEntities.Single(player => player.IsDead);
+                Assert.Equal(RoleType.Duck, game.Winner);
+                Assert.True(GameSummaryManager.Instance.Summary.playerSummaries.Single(row => row.playerName == local.UserID).killAward);
+                Assert.True(RunUntil(game.IsInLobby, 900));
+                Assert.True(victim.IsAlive);
+
+                // The next game: the other player is dealt the duck; its role makes no buttons here, nor do the last game's.
+                Seed(1);
+                Click(MatchScene.StartButton);
+                Assert.True(RunUntil(game.IsInGame, 300));
+                EngineLoop.RunFrame();
+                Assert.All(game.playerEntities, player => Assert.True(player.IsAlive));
+                Assert.IsType<Goose>(local.PlayerRole);
+                Assert.Null(Assert.IsType<Duck>(other.PlayerRole).KillButton);
+                Assert.Equal(new[] { "Mark Button", "Report Button" },
+                    new[] { UIHandler.Instance.BottomCenterLayout, UIHandler.Instance.BottomRightLayout }
+                        .SelectMany(layout => layout.GetComponentsInChildren<UIButton>(true)).Select(button => button.name).OrderBy(name => name));
+                Click(MatchScene.RoleButton(0));
+                Assert.All(game.playerEntities, player => Assert.True(player.IsAlive));
+                Assert.True(errors.Count == 0, string.Join("\n", errors));
+            }
+            finally
+            {
+                End(startScene);
+            }
+        }
+
+        [Fact]
+        public void AGameTheGeeseWinByTheTasksOfOneOfThemIsSummedUpAsWonByTheirTasks()
+        {
+            string startScene = SceneManager.GetActiveScene().name;
+            try
+            {
+                GameManager game = ToTheLobby(2);
+                Click(MatchScene.StartButton);
+                Assert.True(RunUntil(game.IsInGame, 300));
+                // The map's one task is the local player's: it walks to the bell, uses it and signs the report.
+                MatchStage.Hold("<Keyboard>/w", 60);
+                Press("<Keyboard>/e");
+                Click(MatchScene.TaskReport);
+                Assert.Equal(RoleType.Goose, game.Winner);
+                Assert.True(GameSummaryManager.Instance.Summary.taskWin);
+            }
+            finally
+            {
+                End(startScene);
+            }
+        }
+
+        [Fact]
+        public void APlayerWalksInTheLoungeWhichNeverStarts()
+        {
+            string startScene = SceneManager.GetActiveScene().name;
+            try
+            {
+                StartToTheMenu();
+                Click(StartSettings.MenuButtons["Lounge"]);
+                Assert.True(RunUntil(() => PlayerController.LocalPlayerController != null && GameManager.Instance.IsInLobby(), 120));
+                Vector3 before = PlayerController.LocalPlayerController.transform.position;
+                MatchStage.Hold("<Keyboard>/d", 60);
+                Assert.InRange((PlayerController.LocalPlayerController.transform.position - before).x, 2.5f, 3.5f);
+            }
+            finally
+            {
+                End(startScene);
+            }
+        }
+
+        [Fact]
+        public void AJoinerWalksInTheMastersLobbyItsStartStartsNothingAndTheMastersDealPlaysItsOwnRoleAlone()
+        {
+            string startScene = SceneManager.GetActiveScene().name;
+            List<string> errors = Errors();
+            try
+            {
+                PlayerController.PlayerControllers.Clear();
+                StartToTheMenu();
+                OtherPlayers.Start(0, 1);
+                Click(StartSettings.MenuButtons["Quick Play"]);
+                Assert.True(RunUntil(() => PhotonNetwork.InRoom && PlayerController.LocalPlayerController != null, 120));
+                Assert.False(PhotonNetwork.IsMasterClient);
+                GameManager game = GameManager.Instance;
+                PlayerController local = PlayerController.LocalPlayerController;
+                PlayerController master = PlayerController.PlayerControllers[OtherPlayers.Clients[0].UserId];
+
+                Vector3 before = local.transform.position;
+                MatchStage.Hold("<Keyboard>/w", 60);
+                Assert.InRange((local.transform.position - before).y, 2.5f, 3.5f);
+                // The joiner's Start: the game is the master's to start.
+                Click(MatchScene.StartButton);
+                Assert.False(RunUntil(game.IsInGame, 300));
+
+                // The master's start deals the roles to every client (GameManager.HandOutRoles' call): here the master's duck.
+                master.PhotonView.RPC(nameof(PlayableEntity.RPC_ReceiveRole), RpcTarget.All, (int)RoleType.Duck);
+                local.PhotonView.RPC(nameof(PlayableEntity.RPC_ReceiveRole), RpcTarget.All, (int)RoleType.Goose);
+                EngineLoop.RunFrame();
+                Assert.True(game.rolesAreConfirmed);
+                Assert.NotNull(((Goose)local.PlayerRole).reportButton);
+                Assert.Null(((Duck)master.PlayerRole).KillButton);
+                Assert.True(errors.Count == 0, string.Join("\n", errors));
+            }
+            finally
+            {
+                End(startScene);
             }
         }
     }
