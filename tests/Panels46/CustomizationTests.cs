@@ -97,6 +97,14 @@ namespace Tests.Panels46
                 Click(new Rect(960, 540, 1, 1));
                 EngineLoop.Run(30);
                 Assert.False(PhotonNetwork.InRoom);
+
+                // Left, then opened by Customize: the shop's packs are hidden with their tab (the crown hat's purchase
+                // button lies under the customize tab's first tile), and a click there buys nothing (issue 59).
+                Click(StartSettings.PanelButtons["Back"]);
+                Click(StartSettings.MenuButtons["Customize"]);
+                Click(Buy(0));
+                EngineLoop.Run(30);
+                Assert.Equal(100, account.Wallets["PAX"]);
             }
             finally
             {

@@ -100,6 +100,8 @@ namespace Tests.Rooms
                 StartToTheMenu();
                 Room picked = OthersMakeRooms(2, EGameMode.Classic)[1];
                 Click(StartSettings.MenuButtons["Find Refresh"]);
+                // Refresh Rooms lists the rooms again each frame for a while: the row pressed is still there when released.
+                Click(StartSettings.MenuButtons["Refresh Rooms"]);
                 int place = NetworkManager.Instance.roomPrefabs.FindIndex(row => row.room.Name == picked.Name);
                 Click(StartSettings.RoomRow(place));
                 Click(StartSettings.MenuButtons["Join Room"]);

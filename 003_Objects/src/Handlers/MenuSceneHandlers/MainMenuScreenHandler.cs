@@ -218,18 +218,10 @@ namespace Handlers.MenuSceneHandlers
 			GlobalPanelsHandler.Instance.ClientSettingsPanel.gameObject.SetActive(true);
 		}
 
-		/// <summary>Opens the customization panel on the tab holding the sub tab named.</summary>
+		/// <summary>Opens the customization panel on the tab holding the sub tab named (the other tabs hidden).</summary>
 		public void OpenCustomizationPanel(string subTab)
 		{
-			PlayerCustomizationPanelHandler panel = GlobalPanelsHandler.Instance.CustomizationPanel;
-			panel.gameObject.SetActive(true);
-			if (string.IsNullOrEmpty(subTab) || panel.tabs == null) return;
-			foreach (CollectablesTabHandler tab in panel.tabs.Values)
-			{
-				if (tab == null || tab.GetSubTab(subTab) == null) continue;
-				tab.OnValueChanged(true, subTab);
-				break;
-			}
+			GlobalPanelsHandler.Instance.CustomizationPanel.OpenPanel(subTab);
 		}
 
 		/// <summary>Opens the customization panel on the tab that holds its shop.</summary>

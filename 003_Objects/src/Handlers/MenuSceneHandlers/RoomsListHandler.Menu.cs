@@ -8,12 +8,24 @@ namespace Handlers.MenuSceneHandlers
         /// <summary>The region the player prefers, lower case; empty for every region.</summary>
         public string preferredRegion = "";
 
-        /// <summary>Shows the rooms again: those of the preferred region (every room's when none is).</summary>
+        /// <summary>What the rows last made show, a line a room (null before the first list).</summary>
+        private string[] shownRooms;
+
+        /// <summary>
+        /// Shows the rooms again: those of the preferred region (every room's when none is). The rows are made again
+        /// only when the rooms differ from those they show, or when they are gone (a row pressed stays until it is released).
+        /// </summary>
         public void UpdateRoomsList(RoomInfo[] rooms)
         {
+            RoomInfo[] listed = rooms.Where(room => room != null && (string.IsNullOrEmpty(preferredRegion) ||
+                string.Equals(room.CustomProperties[RoomProperties.Region] as string, preferredRegion, System.StringComparison.OrdinalIgnoreCase))).ToArray();
+            string[] shown = listed.Select(room => $"{room.Name} {room.PlayerCount}/{room.MaxPlayers} " +
+                string.Join(",", room.CustomProperties.Select(property => $"{property.Key}={property.Value}").OrderBy(property => property))).ToArray();
+            if (shownRooms != null && shown.SequenceEqual(shownRooms) && roomHandlers.Count > 0)
+                return;
+            shownRooms = shown;
             DestroyRooms();
-            InstantiateRooms(rooms.Where(room => room != null && (string.IsNullOrEmpty(preferredRegion) ||
-                string.Equals(room.CustomProperties[RoomProperties.Region] as string, preferredRegion, System.StringComparison.OrdinalIgnoreCase))));
+            InstantiateRooms(listed);
         }
 
         public void SortRoomsList() => SortRooms();
