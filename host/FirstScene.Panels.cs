@@ -67,7 +67,11 @@ namespace Host
             BuildShop(shop, customization);
         }
 
-        /// <summary>The client settings: one tab (its button and content) a settings tab, Sound shown first.</summary>
+        /// <summary>
+        /// The client settings: one tab (its button and content) a settings tab, Sound shown first. The scene holds them
+        /// shown, so they wake with it and apply the saved options (ClientSettings.OnEnable); their close animation's end
+        /// hides them at once (CloseClientSettings).
+        /// </summary>
         static ClientSettings ClientSettingsPanel(GameObject canvas)
         {
             ClientSettings settings = Child<ClientSettings>(canvas, "Client Settings");
@@ -95,8 +99,13 @@ namespace Host
             foreach (TMPro.TMP_Dropdown dropdown in settings.GetComponentsInChildren<TMPro.TMP_Dropdown>(true))
                 if (dropdown.options.Count == 0)
                     dropdown.options = StartSettings.DropdownOptions.Select(option => new TMPro.TMP_Dropdown.OptionData(option)).ToList();
+            settings.SetActivePanel((int)tabs[0].tab);
+            settings.gameObject.SetActive(true);
             return settings;
         }
+
+        /// <summary>The client settings, woken with the first scene, are hidden as their close animation's end hides them.</summary>
+        static void CloseClientSettings() => Object.FindObjectOfType<ClientSettings>().AnimationEvent_DisablePanel();
 
         /// <summary>
         /// The customization panel: its tabs (a toggle each) with their sub-tabs (a toggle, a parent and a content

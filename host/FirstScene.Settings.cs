@@ -34,9 +34,36 @@ namespace Host
                     go.transform.SetParent(tab.tabContent.transform, false);
                     Place(go, Cell(StartSettings.SettingsFirstControl, c / StartSettings.SettingsRows, c % StartSettings.SettingsRows, StartSettings.SettingsControlSize));
                     if (go.GetComponent<Slider>() is Slider slider) (slider.minValue, slider.maxValue, slider.wholeNumbers) = (0, StartSettings.SettingsSliderMax, true);
+                    if (go.GetComponent<TMP_Dropdown>() is TMP_Dropdown dropdown) ListTemplate(dropdown, name);
                     if (handler.Length > 0) Join(settings, go, typeof(ClientSettings).GetMethods().First(m => m.Name == handler));
                 }
             }
+        }
+
+        /// <summary>
+        /// A dropdown's list template (hidden), under the dropdown: its own canvas over the others' (the blocker behind
+        /// it closes the list), its viewport's content a column of items a control's size, the item a toggle with its
+        /// image and label; the options the panel's code names (StartSettings.SettingsDropdownOptions).
+        /// </summary>
+        static void ListTemplate(TMP_Dropdown dropdown, string name)
+        {
+            RectTransform template = UI<RectTransform>(dropdown.gameObject, "Template");
+            Canvas canvas = template.gameObject.AddComponent<Canvas>();
+            (canvas.overrideSorting, canvas.sortingOrder) = (true, StartSettings.DropdownListSortingOrder);
+            template.gameObject.AddComponent<GraphicRaycaster>();
+            template.localPosition = new Vector3(0f, -StartSettings.SettingsControlSize.y / 2, 0f);
+            RectTransform content = UI<RectTransform>(UI<RectTransform>(template.gameObject, "Viewport").gameObject, "Content");
+            content.sizeDelta = new Vector2(StartSettings.SettingsControlSize.x, 0f);
+            content.gameObject.AddComponent<VerticalLayoutGroup>();
+            RectTransform item = UI<RectTransform>(content.gameObject, "Item");
+            item.sizeDelta = StartSettings.SettingsControlSize;
+            item.gameObject.AddComponent<Image>();
+            item.gameObject.AddComponent<Toggle>();
+            dropdown.itemText = UI<TextMeshProUGUI>(item.gameObject, "Item Label");
+            template.gameObject.SetActive(false);
+            dropdown.template = template;
+            if (StartSettings.SettingsDropdownOptions.TryGetValue(name, out string[] options))
+                dropdown.AddOptions(options.ToList());
         }
 
         /// <summary>The rectangle of a grid's cell: the first's centre, a column to the right and a row down a step.</summary>

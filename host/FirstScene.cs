@@ -28,6 +28,7 @@ namespace Host
         {
             LoadingSceneHandler loadingScene = null;
             SceneBuilder.Build(SceneManager.GetActiveScene(), () => loadingScene = CreateObjects());
+            CloseClientSettings();
             MainManager.I.GGDInitCalls(loadingScene);
             return loadingScene;
         }

@@ -50,6 +50,12 @@ namespace Host
         /// <summary>Controls a column on a tab's grid.</summary>
         public const int SettingsRows = 5;
 
+        /// <summary>An open dropdown's list lies over every canvas.</summary>
+        public const int DropdownListSortingOrder = 30000;
+
+        /// <summary>The options of the dropdowns whose values the panel's code names (the input type's 1 is push-to-talk).</summary>
+        public static readonly Dictionary<string, string[]> SettingsDropdownOptions = new() { ["inputType"] = new[] { "Open Mic", "Push To Talk" } };
+
         /// <summary>A slider's range: from 0 to this, in whole steps (the volumes' percentages).</summary>
         public const int SettingsSliderMax = 100;
 

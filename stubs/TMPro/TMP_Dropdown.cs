@@ -168,15 +168,16 @@ namespace TMPro
             Hide();
         }
 
-        // A full-screen object under the list on the root canvas: clicking it closes the list.
+        // A full-screen object under the list on the root canvas: clicking it closes the list. It covers the root
+        // canvas's pixel rectangle (an overlay canvas's world space is the screen's pixels).
         protected virtual GameObject CreateBlocker(Canvas rootCanvas)
         {
             var blocker = new GameObject("Blocker", typeof(RectTransform));
             if (rootCanvas != null) blocker.transform.SetParent(rootCanvas.transform, false);
             var rect = (RectTransform)blocker.transform;
-            rect.anchorMin = Vector2.zero;
-            rect.anchorMax = Vector2.one;
-            rect.sizeDelta = Vector2.zero;
+            Rect screen = rootCanvas != null ? rootCanvas.pixelRect : new Rect(0f, 0f, Screen.width, Screen.height);
+            rect.sizeDelta = screen.size;
+            rect.position = screen.center;
             blocker.AddComponent<Image>().color = Color.clear;
             blocker.AddComponent<Button>().onClick.AddListener(Hide);
             return blocker;

@@ -1,11 +1,12 @@
 // Stand-in for Unity's UnityEngine.UI value controls: Slider and Scrollbar keep their value in range
-// and tell their listeners when it changes.
+// and tell their listeners when it changes; a slider pressed or dragged takes the value under the pointer.
 using System;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Slider : Selectable
+    public class Slider : Selectable, IDragHandler, IInitializePotentialDragHandler
     {
         public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
         [Serializable] public class SliderEvent : UnityEvent<float> { }
@@ -31,6 +32,31 @@ namespace UnityEngine.UI
         }
 
         public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
+
+        public override void OnPointerDown(PointerEventData eventData)
+        {
+            if (!MayDrag(eventData)) return;
+            base.OnPointerDown(eventData);
+            UpdateDrag(eventData);
+        }
+
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            if (MayDrag(eventData)) UpdateDrag(eventData);
+        }
+
+        public virtual void OnInitializePotentialDrag(PointerEventData eventData) { }
+
+        private bool MayDrag(PointerEventData eventData) => IsActive() && IsInteractable() && eventData.button == PointerEventData.InputButton.Left;
+
+        // The value along the fill's container (the slider's own rectangle when it has no fill), left to right, under the pointer.
+        private void UpdateDrag(PointerEventData eventData)
+        {
+            RectTransform clickRect = m_FillRect != null ? m_FillRect.parent as RectTransform : transform as RectTransform;
+            if (clickRect == null || clickRect.rect.width <= 0f) return;
+            if (!RectTransformUtility.ScreenPointToLocalPointInRectangle(clickRect, eventData.position, eventData.pointerPressRaycast.module?.eventCamera, out Vector2 localCursor)) return;
+            normalizedValue = Mathf.Clamp01((localCursor.x - clickRect.rect.x) / clickRect.rect.width);
+        }
 
         private float ClampValue(float input)
         {

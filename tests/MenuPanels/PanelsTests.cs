@@ -73,8 +73,7 @@ namespace Tests.MenuPanels
                 ClientSettings settings = GlobalPanelsHandler.Instance.ClientSettingsPanel;
                 Click(StartSettings.MenuButtons["Settings"]);
                 Assert.True(settings.gameObject.activeSelf);
-                // No tab picked yet: page down picks the first, then the next; before the first tab comes the last.
-                Press("<Keyboard>/pageDown");
+                // They open on their first tab (issue 59): page down goes to the next; before the first tab comes the last.
                 Assert.True(settings.GetVerticalTabs()[(int)ClientSettings.EClientSettingsTabs.Sound].Selected);
                 Press("<Keyboard>/pageDown");
                 Assert.True(settings.GetVerticalTabs()[(int)ClientSettings.EClientSettingsTabs.Gameplay].Selected);

@@ -39,7 +39,7 @@ namespace Tests.Panels46
         static Rect TabButton(Tab tab) => new Rect(StartSettings.SettingsFirstTab.x, StartSettings.SettingsFirstTab.y - (int)tab * StartSettings.SettingsStep.y, 10, 10);
 
         [Fact]
-        public void CensorChatClickedIsKeptInThePrefsAndShownAgainAfterARestart()
+        public void ASliderClickedAnOptionPickedAndCensorChatClickedChangeTheirSettingsAndTheSavedOnesApplyAtTheNextStart()
         {
             try
             {
@@ -49,28 +49,46 @@ namespace Tests.Panels46
                 // A click on the panel where the menu's Quit button lies underneath reaches nothing.
                 Click(StartSettings.MenuButtons["Quit"]);
                 Assert.False(EngineLoop.QuitRequested);
-                Assert.Equal(100, System.Array.Find(settings.GetComponentsInChildren<Slider>(true), s => s.name == "masterVolume").value);
+                // On the Sound tab, a click three quarters along the master volume's slider sets it.
+                Rect master = Control(Tab.Sound, "masterVolume");
+                Click(new Rect(master.x + StartSettings.SettingsControlSize.x / 4, master.y, 1, 1));
+                Assert.Equal(0.75f, AudioListener.volume);
+
+                // The input type's list opens under it; a click beside the list closes it, a click on an option picks it.
+                Click(TabButton(Tab.Controls));
+                Rect inputType = Control(Tab.Controls, "inputType");
+                TMPro.TMP_Dropdown dropdown = System.Array.Find(settings.GetComponentsInChildren<TMPro.TMP_Dropdown>(), d => d.name == "inputType");
+                Click(inputType);
+                Click(new Rect(1500, 200, 1, 1));
+                Assert.Null(dropdown.transform.Find("Dropdown List"));
+                Assert.Equal(1, dropdown.value);
+                Click(inputType);
+                EngineLoop.RunFrame();
+                Click(new Rect(inputType.x, inputType.y - StartSettings.SettingsControlSize.y, 1, 1));
+                Assert.Equal(0, PlayerPrefs.GetInt(ClientSettings.INPUT_TYPE_KEY));
 
                 Click(TabButton(Tab.Gameplay));
-                Assert.True(settings.GetVerticalTabs()[(int)Tab.Gameplay].Selected);
                 Click(Control(Tab.Gameplay, "censorChatToggle"));
                 Assert.True(ClientSettings.CensorChat);
                 Assert.Equal(1, PlayerPrefs.GetInt(ClientSettings.CENSOR_CHAT));
                 Unload();
 
-                // A new run (the engine cleaned as after a test) reads the prefs from their file.
+                // A new run (the engine cleaned as after a test) reads the prefs from their file: the censor is on from
+                // the start (issue 58), and the panel shows the saved options.
                 new CleanEngineAttribute().After(null);
                 ClientSettings.CensorChat = false;
                 typeof(PlayerPrefs).GetField("values", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
                 StartMenu();
-                Click(StartSettings.MenuButtons["Settings"]);
                 Assert.True(ClientSettings.CensorChat);
+                Click(StartSettings.MenuButtons["Settings"]);
+                Assert.Equal(0, System.Array.Find(Object.FindObjectOfType<ClientSettings>().GetComponentsInChildren<TMPro.TMP_Dropdown>(true), d => d.name == "inputType").value);
                 Click(TabButton(Tab.Gameplay));
                 Assert.True(System.Array.Find(Object.FindObjectOfType<ClientSettings>().GetComponentsInChildren<Toggle>(), t => t.name == "censorChatToggle").isOn);
             }
             finally
             {
                 PlayerPrefs.DeleteKey(ClientSettings.CENSOR_CHAT);
+                PlayerPrefs.DeleteKey(ClientSettings.INPUT_TYPE_KEY);
                 ClientSettings.CensorChat = false;
                 Unload();
             }
