@@ -49,7 +49,7 @@ namespace Host
             CreateAccountPanelHandler create = UI<CreateAccountPanelHandler>(canvas, "Create Account Panel");
             create.emailPasswordContainer = UI<RectTransform>(create.gameObject, "Email Password").gameObject;
             create.firstLastNicknameContainer = UI<RectTransform>(create.gameObject, "First Last Nickname").gameObject;
-            UnityAction<string> updateCreate = _ => create.UpdateCreateButton();
+            UnityAction<string> updateCreate = _ => { create.UpdateCreateButton(); create.UpdateSignInButton(); };
             create.emailIF = LoginField(create.emailPasswordContainer, "Email", updateCreate);
             create.passwordIF = LoginField(create.emailPasswordContainer, "Password", updateCreate);
             create.repeatPasswordIF = LoginField(create.emailPasswordContainer, "Repeat Password", updateCreate);
@@ -60,7 +60,8 @@ namespace Host
             LoginButton(create.emailPasswordContainer, "Next", () => create.SetContainerActive(false));
             LoginButton(create.firstLastNicknameContainer, "Back", () => create.SetContainerActive(true));
             create.createAccountGameObject = LoginButton(create.gameObject, "Create", create.CreateAccount);
-            LoginButton(create.gameObject, "Create Sign In", create.SignIn);
+            create.signInGameObject = LoginButton(create.gameObject, "Create Sign In", create.SignIn);
+            create.UpdateSignInButton();
             LoginButton(create.gameObject, "Cancel", create.Cancel);
             create.firstLastNicknameContainer.SetActive(false);
             ui.createAccountPanel = create.gameObject;

@@ -1,9 +1,14 @@
 // Stand-in for Firebase Auth, as the game's sign-in server on this machine: signing in with an email
-// signs in the local player under it (a new address makes a new account, a known one needs its
-// password); there is no mail service, so a verification mail sent counts as verified, and a
-// password reset mail is sent only to an address that has an account.
+// signs in the local player under its account (an address nobody registered is refused, a known one
+// needs its password); there is no mail service, so a verification mail sent logs its link, a route of
+// the sign-in server on this machine (127.0.0.1, a free port), and the address is verified once the
+// link is followed; a password reset mail is sent only to an address that has an account.
 using System;
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Firebase
@@ -35,7 +40,7 @@ namespace Firebase.Auth
 
         public Task SendEmailVerificationAsync()
         {
-            IsEmailVerified = true;
+            FirebaseAuth.DefaultInstance.SendVerificationMail(this);
             return Task.CompletedTask;
         }
 
@@ -51,17 +56,25 @@ namespace Firebase.Auth
 
     public sealed class FirebaseAuth
     {
+        private const string NoUserRecord = "There is no user record corresponding to this identifier.";
+
         private readonly Dictionary<string, FirebaseUser> users = new Dictionary<string, FirebaseUser>();
         private int madeUsers;
+        /// <summary>The users whose verification mails are out, by their link's code.</summary>
+        private readonly Dictionary<string, FirebaseUser> verificationCodes = new Dictionary<string, FirebaseUser>();
+        private HttpListener linkServer;
+        private string linkServerUrl;
 
         public static FirebaseAuth DefaultInstance { get; } = new FirebaseAuth();
         public FirebaseUser CurrentUser { get; private set; }
 
         public Task<AuthResult> SignInWithEmailAndPasswordAsync(string email, string password)
         {
-            if (users.TryGetValue(email, out FirebaseUser user) && user.password != password)
+            if (!users.TryGetValue(email, out FirebaseUser user))
+                return Task.FromException<AuthResult>(new FirebaseException((int)AuthError.UserNotFound, NoUserRecord));
+            if (user.password != password)
                 return Task.FromException<AuthResult>(new FirebaseException((int)AuthError.WrongPassword, "The password is invalid."));
-            return Task.FromResult(SignIn(user ?? Add(email, password)));
+            return Task.FromResult(SignIn(user));
         }
 
         public Task<AuthResult> CreateUserWithEmailAndPasswordAsync(string email, string password)
@@ -74,8 +87,51 @@ namespace Firebase.Auth
         public Task SendPasswordResetEmailAsync(string email)
         {
             if (!users.ContainsKey(email))
-                return Task.FromException(new FirebaseException((int)AuthError.UserNotFound, "There is no user record corresponding to this identifier."));
+                return Task.FromException(new FirebaseException((int)AuthError.UserNotFound, NoUserRecord));
             return Task.CompletedTask;
+        }
+
+        /// <summary>The user's verification mail: its link (a new code each mail) is logged; following it verifies the address.</summary>
+        internal void SendVerificationMail(FirebaseUser user)
+        {
+            string code = Guid.NewGuid().ToString("N");
+            lock (verificationCodes) verificationCodes[code] = user;
+            UnityEngine.Debug.Log($"[Firebase Auth] Verification mail to {user.Email}: {LinkServer()}__/auth/action?mode=verifyEmail&oobCode={code}");
+        }
+
+        /// <summary>The root URL of the server the mails' links lead to, started on the first mail.</summary>
+        private string LinkServer()
+        {
+            lock (verificationCodes)
+            {
+                if (linkServer != null) return linkServerUrl;
+                var free = new TcpListener(IPAddress.Loopback, 0);
+                free.Start();
+                linkServerUrl = $"http://127.0.0.1:{((IPEndPoint)free.LocalEndpoint).Port}/";
+                free.Stop();
+                linkServer = new HttpListener();
+                linkServer.Prefixes.Add(linkServerUrl);
+                linkServer.Start();
+                new Thread(ServeLinks) { IsBackground = true, Name = "FirebaseAuthLinks" }.Start();
+                return linkServerUrl;
+            }
+        }
+
+        /// <summary>A link followed: a known code verifies its user's address (once); any other is refused.</summary>
+        private void ServeLinks()
+        {
+            while (true)
+            {
+                HttpListenerContext context = linkServer.GetContext();
+                bool verified = false;
+                lock (verificationCodes)
+                    if (context.Request.QueryString["mode"] == "verifyEmail" && verificationCodes.Remove(context.Request.QueryString["oobCode"] ?? "", out FirebaseUser user))
+                        verified = user.IsEmailVerified = true;
+                byte[] answer = Encoding.UTF8.GetBytes(verified ? "Your email has been verified" : "The action code is invalid.");
+                context.Response.StatusCode = verified ? 200 : 400;
+                context.Response.OutputStream.Write(answer, 0, answer.Length);
+                context.Response.Close();
+            }
         }
 
         public void SignOut() => CurrentUser = null;

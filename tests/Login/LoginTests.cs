@@ -54,16 +54,20 @@ namespace Tests.Login
                 // (which takes the focus off a field): the player types once it is over.
                 Frames.Wait(61f);
 
-                // Create account: the Create button stays dimmed while the fields are empty.
+                // Create account: the Create and Sign In buttons stay dimmed while the fields are empty.
                 Click("Create Account");
                 Assert.True(ui.createAccountPanel.activeInHierarchy);
                 int notified = NotificationSystemHandler.Instance.notifications.Count;
                 Click("Create");
+                Click("Create Sign In");
                 Assert.Equal(notified, NotificationSystemHandler.Instance.notifications.Count);
                 Click("Email");
                 Type("goose@pond.org");
                 Click("Password");
                 Type("honkhonk");
+                // Nobody has registered the address yet: its sign-in is refused (issue 59).
+                Click("Create Sign In");
+                Assert.True(HostRun.RunUntil(() => LastNotification == "There is no user record corresponding to this identifier.", 60));
                 Click("Repeat Password");
                 Type("honkhonk");
                 Click("Create");

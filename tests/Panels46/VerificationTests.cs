@@ -42,6 +42,9 @@ namespace Tests.Panels46
         public void ASignedUpPlayerIsRegisteredGetsTheMailAndChecksTheAddressVerifiedOnTheVerificationPanel()
         {
             var before = FirebaseManager.Instance.BRARATOFirebaseAuthManager.user;
+            var links = new System.Collections.Generic.List<string>();
+            Application.LogCallback mail = (message, _, _) => { if (message.Contains("oobCode=")) links.Add(message.Substring(message.IndexOf("http"))); };
+            Application.logMessageReceived += mail;
             try
             {
                 HostRun.StartToTheMenu();
@@ -59,7 +62,9 @@ namespace Tests.Panels46
 
                 // Sign In registers the user on the backend's users route; the mail goes, and the verification panel opens.
                 Click(StartSettings.LoginPlaces["Create Sign In"]);
+                EngineLoop.RealTime = true; // the backend answers over HTTP
                 Assert.True(HostRun.RunUntil(() => ui.verificationPanel.activeSelf, 120));
+                EngineLoop.RealTime = false;
                 string userId = FirebaseManager.Instance.BRARATOFirebaseAuthManager.user.UserID;
                 Assert.Equal("swan@lake.org", GameBackend.FindUser(userId).Email);
                 Assert.Equal(1, Notified("Your user has been added in our system. Please verify your email before signing in."));
@@ -70,13 +75,22 @@ namespace Tests.Panels46
                 TextMeshProUGUI text = ui.verificationPanel.GetComponentsInChildren<TextMeshProUGUI>(true).First(t => t.name == "verificationText");
                 Click(StartSettings.VerifyButtons[0]);
                 Assert.True(HostRun.RunUntil(() => text.text.StartsWith("!!Mail gönderildi!!"), 60));
-                // Checked, the address is verified: the player is logged in, on to the login's target scene.
+                // Checked before the mail's link is followed, the address is not verified (issue 59).
+                Click(StartSettings.VerifyButtons[1]);
+                Assert.True(HostRun.RunUntil(() => text.text.StartsWith("Hesabınız doğrulanmadı"), 60));
+                // The link of the last mail sent (logged: there is no mail service) followed, Check logs the player in,
+                // on to the login's target scene.
+                Assert.Equal(2, links.Count);
+                using (var client = new System.Net.Http.HttpClient())
+                    Assert.True(client.GetAsync(links[^1]).Result.IsSuccessStatusCode);
                 Click(StartSettings.VerifyButtons[1]);
                 Assert.True(HostRun.RunUntil(() => SceneManager.GetActiveScene().name == EasyFirebase.targetScene, 60));
                 Assert.True(FirebaseManager.Instance.BRARATOFirebaseAuthManager.user.VerifiedEmailStatus);
             }
             finally
             {
+                EngineLoop.RealTime = false;
+                Application.logMessageReceived -= mail;
                 FirebaseManager.Instance.BRARATOFirebaseAuthManager.user = before;
                 Firebase.Auth.FirebaseAuth.DefaultInstance.SignOut();
                 HostRun.LeaveTheRoom();

@@ -48,6 +48,7 @@ namespace Tests.Start
         [Fact]
         public void AnEmailSignsInItsAccountAndAWrongPasswordIsRefused()
         {
+            FirebaseAuth.DefaultInstance.CreateUserWithEmailAndPasswordAsync("goose@example.org", "honk-honk");
             var signIn = FirebaseData.Instance.SignInWithEmailAndPasswordAsync("goose@example.org", "honk-honk");
             Assert.True(signIn.Wait(5000));
             Assert.True(signIn.Result.isSuccess);

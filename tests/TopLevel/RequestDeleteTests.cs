@@ -12,7 +12,7 @@ namespace Tests.TopLevel
         [Fact]
         public void ASignedInPlayerMustTypeDeleteToDeleteTheAccountAndASignedOutRequestFails()
         {
-            Assert.True(FirebaseAuth.DefaultInstance.SignInWithEmailAndPasswordAsync("leaving@example.org", "honk-honk").IsCompletedSuccessfully);
+            Assert.True(FirebaseAuth.DefaultInstance.CreateUserWithEmailAndPasswordAsync("leaving@example.org", "honk-honk").IsCompletedSuccessfully);
             var go = new GameObject("delete account");
             var request = go.AddComponent<RequestDelete>();
             T Part<T>(string name) where T : Component { var part = new GameObject(name, typeof(RectTransform)); part.transform.SetParent(go.transform); return part.AddComponent<T>(); }
@@ -48,7 +48,7 @@ namespace Tests.TopLevel
                 confirm.onClick.Invoke();
                 Assert.True(ServicesBackend.RunUntil(() => title.text == TraductionKeysUI.DELETE_ACCOUNT_PANEL_SUCCESS_TITLE));
                 Assert.Null(FirebaseAuth.DefaultInstance.CurrentUser);
-                Assert.True(FirebaseAuth.DefaultInstance.SignInWithEmailAndPasswordAsync("leaving@example.org", "a new password").IsCompletedSuccessfully);
+                Assert.True(FirebaseAuth.DefaultInstance.CreateUserWithEmailAndPasswordAsync("leaving@example.org", "a new password").IsCompletedSuccessfully);
                 FirebaseAuth.DefaultInstance.SignOut();
 
                 // Signed out, there is no account to delete: the request fails.

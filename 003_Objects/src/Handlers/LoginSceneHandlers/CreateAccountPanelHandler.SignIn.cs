@@ -10,6 +10,18 @@ namespace Handlers.LoginSceneHandlers
         /// <summary>An address: something, an @, a domain with a dot.</summary>
         internal const string EMAIL_REGEX = @"^[^@\s]+@[^@\s]+\.[^@\s]+$";
 
+        /// <summary>The Sign In button: dimmed while the email and password typed can't sign in.</summary>
+        public ModularUIButtonHandler signInGameObject;
+
+        /// <summary>
+        /// Dims Sign In until the email and password each hold 6 characters, as the sign-in panel's Log In is dimmed.
+        /// Should be called on all UserInput modifications, as UpdateCreateButton is.
+        /// </summary>
+        public void UpdateSignInButton()
+        {
+            signInGameObject.interactable = emailIF.text.Length >= 6 && passwordIF.text.Length >= 6;
+        }
+
         /// <summary>
         /// Signs in with the email and password typed, then registers the signed-in user with the
         /// backend under the names typed.
