@@ -39,7 +39,7 @@ namespace Tests.Panels46
         static Rect TabButton(Tab tab) => new Rect(StartSettings.SettingsFirstTab.x, StartSettings.SettingsFirstTab.y - (int)tab * StartSettings.SettingsStep.y, 10, 10);
 
         [Fact]
-        public void ASliderClickedAnOptionPickedAndCensorChatClickedChangeTheirSettingsAndTheSavedOnesApplyAtTheNextStart()
+        public void ASliderClickedAnOptionPickedAndCensorChatClickedChangeTheirSettingsAndApplyAgainAtTheNextStart()
         {
             try
             {
@@ -76,10 +76,11 @@ namespace Tests.Panels46
                 // A new run (the engine cleaned as after a test) reads the prefs from their file: the censor is on from
                 // the start (issue 58), and the panel shows the saved options.
                 new CleanEngineAttribute().After(null);
-                ClientSettings.CensorChat = false;
+                (ClientSettings.CensorChat, AudioListener.volume) = (false, 1f);
                 typeof(PlayerPrefs).GetField("values", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
                 StartMenu();
                 Assert.True(ClientSettings.CensorChat);
+                Assert.Equal(0.75f, AudioListener.volume);
                 Click(StartSettings.MenuButtons["Settings"]);
                 Assert.Equal(0, System.Array.Find(Object.FindObjectOfType<ClientSettings>().GetComponentsInChildren<TMPro.TMP_Dropdown>(true), d => d.name == "inputType").value);
                 Click(TabButton(Tab.Gameplay));
@@ -89,7 +90,8 @@ namespace Tests.Panels46
             {
                 PlayerPrefs.DeleteKey(ClientSettings.CENSOR_CHAT);
                 PlayerPrefs.DeleteKey(ClientSettings.INPUT_TYPE_KEY);
-                ClientSettings.CensorChat = false;
+                PlayerPrefs.DeleteKey(ClientSettings.MASTER_VOLUME_KEY);
+                (ClientSettings.CensorChat, AudioListener.volume) = (false, 1f);
                 Unload();
             }
         }

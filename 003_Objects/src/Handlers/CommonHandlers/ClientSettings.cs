@@ -904,6 +904,7 @@ public partial class ClientSettings : MonoBehaviour
 
     public void UpdateSliderMasterValue()
     {
+        PlayerPrefs.SetInt(MASTER_VOLUME_KEY, (int)masterVolume.value);
         if (globalAudioMixer == null)
         {
             AudioListener.volume = (masterVolume.value / 100f);
