@@ -1,7 +1,9 @@
 using System;
 using System.Linq;
 using Assets.Scripts.Managers.GameManagers.Maps.Carnival;
+using APIs.DragAndDrop;
 using Handlers;
+using Handlers.GameHandlers.PlayerHandlers.ProximityHandlers;
 using Handlers.GameHandlers.SpecialBehaviour;
 using Handlers.GameHandlers.SpecialBehaviour.SabotageHandlers;
 using Managers.GameManagers;
@@ -37,10 +39,8 @@ namespace Host
             switch (manager)
             {
                 case NexusColonyManager:
-                    Set(manager, "shuttleMapFeature", Feature<ShuttleMapFeature>(map, "Shuttle", EMapFeature.Shuttle));
-                    TeleporterNexusMapFeature teleporter = Feature<TeleporterNexusMapFeature>(map, "Teleporter", EMapFeature.Teleporter);
-                    Set(teleporter, "teleporters", new SerializableDictionary<string, Handlers.Eagleton.TeleporterMapFeature.TeleportLocation>());
-                    Set(manager, "teleporterNexusMapFeature", teleporter);
+                    Set(manager, "shuttleMapFeature", Shuttle(map));
+                    Set(manager, "teleporterNexusMapFeature", Teleporters(map));
                     break;
                 case CarnivalManager carnival:
                     Carnival(carnival, map);
@@ -100,6 +100,94 @@ namespace Host
         {
             T feature = Child<T>(map, name);
             Set(feature, "featureIdentifier", identifier);
+            return feature;
+        }
+
+        /// <summary>
+        /// An object of the map a player uses from within its reach (E, or the HUD's use button): its interactable, lit
+        /// while the player is in reach (its glow), and the zone it is used from, at its place (StartSettings).
+        /// </summary>
+        static Interactable Usable(GameObject parent, string name, Vector2 place, UnityEngine.Events.UnityAction use = null)
+        {
+            GameObject usable = Child(parent, name);
+            usable.transform.position = place;
+            var interactable = usable.AddComponent<Interactable>();
+            interactable.interactable = true;
+            interactable.onClick = new UnityEngine.Events.UnityEvent();
+            if (use != null) interactable.onClick.AddListener(use);
+            Child<SpriteRenderer>(usable, "GlowEffect");
+            Proximity zone = Child<Proximity>(usable, "Proximity");
+            BoxCollider2D reach = zone.gameObject.AddComponent<BoxCollider2D>();
+            reach.isTrigger = true;
+            reach.size = StartSettings.Reach;
+            Set(zone, "parentInteractable", interactable);
+            Set(zone, "proximityCollider", reach);
+            return interactable;
+        }
+
+        /// <summary>
+        /// Nexus Colony's shuttle between its two docks (StartSettings): the shuttle itself, the spot each dock's trip lands
+        /// the player on, its decontamination count, and at each dock a console; used, the console opens the shuttle's
+        /// activation panel (closed by a meeting) with the shuttle's panel for that dock, whose button sends the shuttle
+        /// with the player in it to the other dock, and whose exit lets the player out there.
+        /// </summary>
+        static ShuttleMapFeature Shuttle(GameObject map)
+        {
+            ShuttleMapFeature shuttle = Feature<ShuttleMapFeature>(map, "Shuttle", EMapFeature.Shuttle);
+            Animator craft = Child<Animator>(shuttle.gameObject, "Craft");
+            shuttle.RightLanding = Child(shuttle.gameObject, "Right Panel's Landing").transform;
+            shuttle.RightLanding.position = StartSettings.ShuttleLeftDock;
+            shuttle.LeftLanding = Child(shuttle.gameObject, "Left Panel's Landing").transform;
+            shuttle.LeftLanding.position = StartSettings.ShuttleRightDock;
+            GameObject canvas = Canvas(map, "Shuttle Canvas");
+            shuttle.Hud.ShuttleDecontaminationTimerText = Graphic<TextMeshProUGUI>(canvas, "Decontamination Timer");
+            shuttle.Hud.ShuttleDecontaminationTimerText.gameObject.SetActive(false);
+            ShuttleActivationPanel activation = Graphic<ShuttleActivationPanel>(canvas, "Shuttle Activation Panel");
+            activation.gameObject.SetActive(false);
+            ShuttlePanel panel = activation.gameObject.AddComponent<ShuttlePanel>();
+            Set(panel, "shuttleMapFeature", shuttle);
+            Set(panel, "panelAnimator", craft);
+            panel.leftPosition = StartSettings.ShuttleLeftDock;
+            panel.rightPosition = StartSettings.ShuttleRightDock;
+            Button send = Button(activation.gameObject, "Send", StartSettings.ShuttleSendButton);
+            send.onClick.AddListener(panel.ButtonPressed);
+            send.onClick.AddListener(shuttle.Send);
+            Set(panel, "button", send.GetComponent<Image>());
+            Set(panel, "buttonImages", new[] { Picture(), Picture(), Picture() });
+            Set(panel, "audioSource", activation.gameObject.AddComponent<AudioSource>());
+            Set(panel, "shuttleStatus", Graphic<TextMeshProUGUI>(activation.gameObject, "Status"));
+            Button(activation.gameObject, "Exit", StartSettings.ShuttleExitButton).onClick.AddListener(panel.ClosePanel);
+            foreach ((string name, Vector2 place, ShuttlePanel.PanelType type) in new[] {
+                ("Right Console", StartSettings.ShuttleRightConsole, ShuttlePanel.PanelType.RightPanel),
+                ("Left Console", StartSettings.ShuttleLeftConsole, ShuttlePanel.PanelType.LeftPanel) })
+                Usable(shuttle.gameObject, name, place, () => { activation.Open(); panel.OpenPanel((int)type); });
+            return shuttle;
+        }
+
+        /// <summary>
+        /// Nexus Colony's teleporters (StartSettings): each a pad used in reach, outlined while the player is in reach,
+        /// sending the player to the pad it connects to; their sound plays on the map's audio.
+        /// </summary>
+        static TeleporterNexusMapFeature Teleporters(GameObject map)
+        {
+            Set(Child<MapAudioMapFeature>(map, "Map Audio"), "audioSource", map.AddComponent<AudioSource>());
+            TeleporterNexusMapFeature feature = Feature<TeleporterNexusMapFeature>(map, "Teleporter", EMapFeature.Teleporter);
+            var table = new SerializableDictionary<string, Handlers.Eagleton.TeleporterMapFeature.TeleportLocation>();
+            foreach ((string id, Vector2 place, string connectsTo) in StartSettings.Teleporters)
+            {
+                object location = new Handlers.Eagleton.TeleporterMapFeature.TeleportLocation();
+                Interactable pad = Usable(feature.gameObject, id, place);
+                pad.gameObject.AddComponent<Handlers.Eagleton.SpriteOutlineController>();
+                Set(location, "worldLocation", (Vector3)place);
+                Set(location, "interactableObject", pad);
+                Set(location, "nameOfRoom", id);
+                Set(location, "connectingTeleporterID", connectsTo);
+                Set(location, "enabledInGamemodeByDefault", (EGameMode[])Enum.GetValues(typeof(EGameMode)));
+                Set(location, "teleporterDimension", EMapDimension.Normal);
+                table.Add(id, (Handlers.Eagleton.TeleporterMapFeature.TeleportLocation)location);
+            }
+            Set(feature, "teleporters", table);
+            Set(feature, "audioSource", feature.gameObject.AddComponent<AudioSource>());
             return feature;
         }
 

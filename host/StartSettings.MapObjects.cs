@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Host
 {
@@ -18,6 +19,31 @@ namespace Host
             EMap.Basement => new[] { EMapFeature.Fog },
             _ => new EMapFeature[0]
         };
+
+        /// <summary>How far a player reaches a map's object from (the zone it is used from, centred on it; map units).</summary>
+        public static readonly Vector2 Reach = new Vector2(2f, 2f);
+
+        /// <summary>
+        /// Nexus Colony's teleporters, by id: their pads (map units; the first a second's walk right of the start) and the
+        /// pad each sends the player to, both ways.
+        /// </summary>
+        public static readonly (string id, Vector2 place, string connectsTo)[] Teleporters =
+        {
+            ("Laboratory", new Vector2(3.5f, 0f), "Docks"),
+            ("Docks", new Vector2(-12f, -8f), "Laboratory")
+        };
+
+        /// <summary>
+        /// Nexus Colony's shuttle: its docks (the right one, where it stands first, below the start), the console at each
+        /// that opens its panel (a second's walk down from the start for the right one; map units), and the panel's send
+        /// and exit buttons on the screen (centre and size, pixels).
+        /// </summary>
+        public static readonly Vector2 ShuttleRightDock = new Vector2(0f, -5f);
+        public static readonly Vector2 ShuttleLeftDock = new Vector2(-10f, -5f);
+        public static readonly Vector2 ShuttleRightConsole = new Vector2(0f, -3.5f);
+        public static readonly Vector2 ShuttleLeftConsole = new Vector2(-10f, -3.5f);
+        public static readonly Rect ShuttleSendButton = new Rect(1600, 620, 200, 100);
+        public static readonly Rect ShuttleExitButton = new Rect(1600, 500, 200, 100);
 
         /// <summary>The rubble a destroyed building may leave, and the sides the monster may strike it from.</summary>
         public static readonly GodzillaDestroyedBuildingType[] BuildingRubble = { GodzillaDestroyedBuildingType.GenericRubble0 };

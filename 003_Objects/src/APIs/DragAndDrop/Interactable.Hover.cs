@@ -13,7 +13,7 @@ namespace APIs.DragAndDrop
         /// </summary>
         public UnityEvent<List<PlayableEntity>> OnHover = new UnityEvent<List<PlayableEntity>>();
 
-        /// <summary>Raised when a player in reach presses "Use", with the players in reach.</summary>
+        /// <summary>Raised when a player in reach uses it (E, or the HUD's use button), with the players in reach.</summary>
         public UnityEvent<List<PlayableEntity>> OnAction = new UnityEvent<List<PlayableEntity>>();
 
         private bool hovered;
@@ -29,8 +29,6 @@ namespace APIs.DragAndDrop
                 hovered = inReach;
                 OnHover.Invoke(controllers);
             }
-            if (inReach && Input.GetButtonDown("Use") && CheckShuttleConditions())
-                OnAction.Invoke(controllers);
         }
     }
 }

@@ -28,11 +28,8 @@ namespace Managers.GameManagers
         {
             // The shuttle leaves its dock: in flight, with the decontamination counting from zero.
             ShuttleMapFeature shuttle = NexusColonyManager.Instance?.GetShuttle();
-            if (shuttle == null || !shuttle.IsActive) return;
-            shuttle.IsLanded = false;
-            shuttle.LandingStatus = 0;
-            shuttle.CurrentDecontaminationTime = 0f;
-            shuttle.IsCountingDown = true;
+            if (shuttle == null || !shuttle.IsEnabled) return;
+            shuttle.Send();
         }
 
         /// <summary>

@@ -78,7 +78,10 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
         public void ShouldStopMovement() => movementStopped = true;
 
-        public bool isMovementStopped() => movementStopped;
+        /// <summary>The player held where it spawned may move.</summary>
+        public void AllowMovement() => movementStopped = false;
+
+        public bool isMovementStopped() => movementStopped || !moveable;
 
         protected void SetIsUI() => IsUI = true;
 

@@ -22,11 +22,11 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
         public readonly Physics PlayerPhysics = new Physics();
 
-        /// <summary>Whether the player moves (the opposite of its movement being stopped).</summary>
+        /// <summary>Whether the player moves by its input: its living body's input handler is on (a ride turns it off and on).</summary>
         public bool moveable
         {
-            get => !movementStopped;
-            set => movementStopped = !value;
+            get => PlayerPhysics.inputHandler.enabled;
+            set => PlayerPhysics.inputHandler.enabled = value;
         }
 
         /// <summary>Whether the player is petting (its pet holds it in place).</summary>

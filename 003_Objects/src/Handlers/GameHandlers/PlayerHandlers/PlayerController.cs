@@ -171,7 +171,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
         {
             base.OnStartGame();
             // Held where it spawned (Start), the player moves once the game starts.
-            moveable = true;
+            AllowMovement();
         }
 
         public override void Despawn()

@@ -7,7 +7,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 {
     /// <summary>
     /// The shuttle between the left and right docks: its landing state (0 in flight, 1 left, 2 right),
-    /// the decontamination count while it travels, and the scene objects the shuttle panel moves.
+    /// the decontamination count while it travels (IsActive: in flight), and the scene objects the shuttle panel moves.
     /// </summary>
     public class ShuttleMapFeature : MapFeature
     {
@@ -31,9 +31,18 @@ namespace Handlers.GameHandlers.SpecialBehaviour
         public bool IsCountingDown { get; set; }
         public float CurrentDecontaminationTime { get; set; }
 
-        public override void OnFeatureEnable() => IsActive = true;
-
+        /// <summary>The shuttle stops where it is.</summary>
         public override void OnFeatureDisable() => IsActive = false;
+
+        /// <summary>The shuttle leaves its dock: in flight (the shuttle's panel carries the player in it), landed nowhere, the decontamination counting from zero.</summary>
+        public void Send()
+        {
+            IsActive = true;
+            IsLanded = false;
+            LandingStatus = 0;
+            CurrentDecontaminationTime = 0f;
+            IsCountingDown = true;
+        }
 
         private void Update()
         {

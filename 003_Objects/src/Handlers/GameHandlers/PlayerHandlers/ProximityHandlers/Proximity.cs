@@ -41,7 +41,6 @@ namespace Handlers.GameHandlers.PlayerHandlers.ProximityHandlers {
                 player.LocalizationProximity += 1;
             }
 
-            // Set even when no player resolved, while exit clears it only when one did.
             isInProximity = true;
         }
         
@@ -57,9 +56,9 @@ namespace Handlers.GameHandlers.PlayerHandlers.ProximityHandlers {
                 player.RemoveInteractable(parentInteractable);
 
                 player.LocalizationProximity -= 1;
-
-                isInProximity = false;
             }
+
+            isInProximity = false;
         }
 
         #endregion
@@ -85,8 +84,12 @@ namespace Handlers.GameHandlers.PlayerHandlers.ProximityHandlers {
         public bool IsInProximity() => isInProximity;
 
         /// <summary>
-        /// Uses the interactable reached through this zone: runs its onClick.
+        /// Uses the interactable reached through this zone: runs its onClick, then its action (the local player in reach).
         /// </summary>
-        public void Action(APIs.DragAndDrop.Interactable interactable, Proximity proximity) => interactable.onClick.Invoke();
+        public void Action(APIs.DragAndDrop.Interactable interactable, Proximity proximity)
+        {
+            interactable.onClick.Invoke();
+            interactable.OnAction.Invoke(new System.Collections.Generic.List<PlayableEntity> { PlayableEntity.Instance });
+        }
     }
 }

@@ -1,0 +1,44 @@
+using Handlers.GameHandlers.SpecialBehaviour;
+using Host;
+using Managers.GameManagers;
+using UnityEngine;
+using Xunit;
+using static Tests.HostRun;
+using static Tests.Maps.MapStage;
+
+namespace Tests.Maps
+{
+    /// <summary>The maps' own objects used by a player's input (walking to them, E or the HUD's use button), from the start.</summary>
+    public class MapObjectTests
+    {
+        static bool Near(Component player, Vector2 place, float distance) => Vector2.Distance(player.transform.position, place) <= distance;
+
+        [Fact]
+        public void OnNexusColonyAPadSendsThePlayerToTheOtherAndBackAndTheShuttleFromItsConsoleCarriesItToTheOtherDock()
+        {
+            using var stage = new MapStage(EMap.NexusColony);
+            Hold("<Keyboard>/d", 60);
+            Press("<Keyboard>/e");
+            Assert.True(Near(stage.Local, StartSettings.Teleporters[1].place, 0.5f));
+            Click(MatchScene.UseButton);
+            Assert.True(Near(stage.Local, StartSettings.Teleporters[0].place, 0.5f));
+
+            // The right console: its panel opens; its exit before a trip lets no one out (the player is at no dock).
+            Hold("<Keyboard>/a", 70);
+            Hold("<Keyboard>/s", 60);
+            Press("<Keyboard>/e");
+            ShuttleMapFeature shuttle = NexusColonyManager.Instance.GetShuttle();
+            Click(StartSettings.ShuttleExitButton);
+            Assert.False(shuttle.IsLanded);
+            Click(StartSettings.ShuttleSendButton);
+            Assert.True(RunUntil(() => shuttle.IsLanded, 300));
+            Assert.Equal((Vector2)stage.Local.transform.position, StartSettings.ShuttleLeftDock);
+            Hold("<Keyboard>/d", 30);
+            Assert.Equal((Vector2)stage.Local.transform.position, StartSettings.ShuttleLeftDock);
+            Click(StartSettings.ShuttleExitButton);
+            Hold("<Keyboard>/d", 60);
+            Assert.True(Near(stage.Local, StartSettings.ShuttleLeftDock + new Vector2(3f, 0f), 0.1f));
+            Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
+        }
+    }
+}

@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using Handlers.GameHandlers.PlayerHandlers;
+using Host;
+using Managers.GameManagers;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using static Tests.HostRun;
+
+namespace Tests.Maps
+{
+    /// <summary>
+    /// The program from the start up to a game on a map in a mode, hosted by a player's clicks (Host Game, the mode's
+    /// bubble, Change Map, the map's tile, Host, then the lobby's Start); the exceptions logged are kept. Disposing it
+    /// leaves the room and the scene.
+    /// </summary>
+    sealed class MapStage : IDisposable
+    {
+        public readonly List<string> Errors = new List<string>();
+        readonly string startScene = SceneManager.GetActiveScene().name;
+
+        public PlayerController Local => PlayerController.LocalPlayerController;
+
+        public MapStage(EMap map, EGameMode mode = EGameMode.Classic)
+        {
+            Application.logMessageReceived += OnLog;
+            StartToTheMenu();
+            Click(StartSettings.HostPlaces["Host Game"]);
+            ClickOn(mode + " Bubble");
+            Click(StartSettings.HostPlaces["Change Map"]);
+            ClickOn(map + " Tile");
+            Click(StartSettings.HostPlaces["Host"]);
+            Assert.True(RunUntil(() => GameManager.Instance != null && GameManager.Instance.IsInLobby(), 120));
+            Click(MatchScene.StartButton);
+            Assert.True(RunUntil(() => GameManager.Instance.IsInGame(), 300));
+        }
+
+        /// <summary>A click on the object of that name (a bubble or a tile), at its place.</summary>
+        static void ClickOn(string name)
+        {
+            GameObject go = GameObject.Find(name);
+            Click(new Rect(go.transform.position.x, go.transform.position.y, 1, 1));
+        }
+
+        void OnLog(string text, string stack, LogType type)
+        {
+            if (type == LogType.Exception && !stack.Contains("C_GGDInitCalls")) Errors.Add(text + "\n" + stack);
+        }
+
+        /// <summary>Holds the key down for the frames.</summary>
+        public static void Hold(string control, int frames) => Tests.Match.MatchStage.Hold(control, frames);
+
+        public void Dispose()
+        {
+            Application.logMessageReceived -= OnLog;
+            Leave(startScene);
+        }
+    }
+}
