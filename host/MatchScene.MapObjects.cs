@@ -57,10 +57,8 @@ namespace Host
                     Set(manager, "litterSpawns", new Transform[0]);
                     break;
                 case MotherGooseManager:
-                    Set(manager, "airLockMapFeature", Feature<AirlockMapFeature>(map, "Airlock", EMapFeature.Airlock));
-                    break;
                 case BlackSwanManager:
-                    Set(manager, "airLockMapFeature", Feature<AirlockMapFeature>(map, "Airlock", EMapFeature.Airlock));
+                    Set(manager, "airLockMapFeature", Airlock((IMapHasAirlock)manager, map));
                     break;
                 case JungleTempleManager:
                     Set(manager, "passageWaysFeature", Passages(map));
@@ -162,6 +160,30 @@ namespace Host
                 ("Left Console", StartSettings.ShuttleLeftConsole, ShuttlePanel.PanelType.LeftPanel) })
                 Usable(shuttle.gameObject, name, place, () => { activation.Open(); panel.OpenPanel((int)type); });
             return shuttle;
+        }
+
+        /// <summary>
+        /// The airlock (its own view carries its doors to every client): its inner door, open to the ship, and its outer
+        /// door, shut on space; the cargo bay's lever panel (closed) whose state the doors read; where a player lost to space
+        /// goes and its body floats; and the consoles a player closes the inner door and opens the outer one at (through
+        /// the map's airlock, StartSettings' places).
+        /// </summary>
+        static AirlockMapFeature Airlock(IMapHasAirlock manager, GameObject map)
+        {
+            AirlockMapFeature airlock = Feature<AirlockMapFeature>(map, "Airlock", EMapFeature.Airlock);
+            airlock.gameObject.AddComponent<PhotonView>();
+            Animator inner = Child<Animator>(airlock.gameObject, "Inner Door");
+            inner.SetBool("IsOpen", true);
+            Set(airlock, "innerDoor", inner);
+            Set(airlock, "outerDoor", Child<Animator>(airlock.gameObject, "Outer Door"));
+            GameObject cargoBay = Child(airlock.gameObject, "Cargo Bay Panel");
+            cargoBay.SetActive(false);
+            Set(airlock, "cargoBayIO", cargoBay.AddComponent<Prefabs.UI.Task_Panels.OpenCargoBay_IO>());
+            Set(airlock, "spaceDeathDestination", Child(airlock.gameObject, "Space").transform);
+            Set(airlock, "spaceDeathBodySpawn", Child(airlock.gameObject, "Space Body").transform);
+            Usable(airlock.gameObject, "Inner Door Console", StartSettings.AirlockInnerConsole, () => manager.GetAirlock().SendCloseInnerDoor());
+            Usable(airlock.gameObject, "Outer Door Console", StartSettings.AirlockOuterConsole, () => manager.GetAirlock().SendOpenOuterDoor());
+            return airlock;
         }
 
         /// <summary>

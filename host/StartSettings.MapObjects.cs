@@ -45,6 +45,10 @@ namespace Host
         public static readonly Rect ShuttleSendButton = new Rect(1600, 620, 200, 100);
         public static readonly Rect ShuttleExitButton = new Rect(1600, 500, 200, 100);
 
+        /// <summary>The airlock's consoles: the inner door's a second's walk right of the start, the outer door's a second further (map units).</summary>
+        public static readonly Vector2 AirlockInnerConsole = new Vector2(3.5f, 0f);
+        public static readonly Vector2 AirlockOuterConsole = new Vector2(6.5f, 0f);
+
         /// <summary>The rubble a destroyed building may leave, and the sides the monster may strike it from.</summary>
         public static readonly GodzillaDestroyedBuildingType[] BuildingRubble = { GodzillaDestroyedBuildingType.GenericRubble0 };
         public static readonly GodzillaAttackOrientation[] BuildingAttacks = { GodzillaAttackOrientation.TopLeftFacingRight };

@@ -40,5 +40,22 @@ namespace Tests.Maps
             Assert.True(Near(stage.Local, StartSettings.ShuttleLeftDock + new Vector2(3f, 0f), 0.1f));
             Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
         }
+
+        [Fact]
+        public void OnMotherGooseTheOuterDoorStaysShutWhileTheInnerIsOpenAndOpensOnceItsConsoleClosedTheInner()
+        {
+            using var stage = new MapStage(EMap.MotherGoose);
+            Animator inner = GameObject.Find("Inner Door").GetComponent<Animator>(), outer = GameObject.Find("Outer Door").GetComponent<Animator>();
+            Hold("<Keyboard>/d", 120);
+            Press("<Keyboard>/e");
+            Assert.False(outer.GetBool("IsOpen"));
+            Hold("<Keyboard>/a", 60);
+            Press("<Keyboard>/e");
+            Assert.False(inner.GetBool("IsOpen"));
+            Hold("<Keyboard>/d", 60);
+            Press("<Keyboard>/e");
+            Assert.True(outer.GetBool("IsOpen"));
+            Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
+        }
     }
 }

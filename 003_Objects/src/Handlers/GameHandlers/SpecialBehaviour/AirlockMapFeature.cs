@@ -1,4 +1,5 @@
 using Managers.GameManagers;
+using Photon.Pun;
 using Prefabs.UI.Task_Panels;
 using UnityEngine;
 
@@ -30,10 +31,14 @@ namespace Handlers.GameHandlers.SpecialBehaviour
         public Vector3 AirlockSpaceDeathPosition => spaceDeathDestination.position;
         public Vector3 AirlockSpaceDeathBodyPosition => spaceDeathBodySpawn.position;
 
+        /// <summary>The player closes the inner door, on every client (through the airlock's view), while the airlock is on.</summary>
         public void SendCloseInnerDoor()
         {
+            if (IsEnabled)
+                PhotonView.Get(this).RPC(nameof(CloseInnerDoor), RpcTarget.All, false);
         }
 
+        [PunRPC]
         public void CloseInnerDoor(bool instant)
 		{
             // Closing a door that is already closed is a no-op, which avoids replaying the close
@@ -82,10 +87,14 @@ namespace Handlers.GameHandlers.SpecialBehaviour
             }
         }
 
+        /// <summary>The player opens the outer door (to space), on every client, while the airlock is on.</summary>
         public void SendOpenOuterDoor()
         {
+            if (IsEnabled)
+                PhotonView.Get(this).RPC(nameof(OpenOuterDoor), RpcTarget.All, false);
         }
 
+        [PunRPC]
         public void OpenOuterDoor(bool instant)
         {
             if (innerDoor.GetBool(IsOpen))
