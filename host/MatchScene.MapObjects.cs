@@ -3,6 +3,7 @@ using System.Linq;
 using Assets.Scripts.Managers.GameManagers.Maps.Carnival;
 using APIs.DragAndDrop;
 using Handlers;
+using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.PlayerHandlers.ProximityHandlers;
 using Handlers.GameHandlers.SpecialBehaviour;
 using Handlers.GameHandlers.SpecialBehaviour.SabotageHandlers;
@@ -232,12 +233,17 @@ namespace Host
             return doors;
         }
 
-        /// <summary>The passages (one, shut) that open to a player.</summary>
+        /// <summary>The passages (one, shut) that open to a player: each end, used, takes the player to the other (StartSettings).</summary>
         static PassageWaysMapFeature Passages(GameObject map)
         {
             PassageWaysMapFeature passages = Feature<PassageWaysMapFeature>(map, "Passage Ways", EMapFeature.PassageWays);
             GameObject passage = Child(passages.gameObject, "Passage");
             passage.SetActive(false);
+            for (int end = 0; end < 2; end++)
+            {
+                Vector3 other = StartSettings.PassageEnds[1 - end];
+                Usable(passage, "End " + end, StartSettings.PassageEnds[end], () => PlayableEntity.Instance.Teleport(other));
+            }
             Set(passages, "passages", new[] { passage });
             return passages;
         }

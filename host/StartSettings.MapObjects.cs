@@ -7,14 +7,15 @@ namespace Host
     {
         /// <summary>
         /// The map features the room's game plays with on each map (the scene's GameModeController): each map's own
-        /// (Nexus Colony's shuttle and teleporter, the monster's destroyable buildings, Mother Goose's airlock, Ancient Sands'
-        /// sandstorm and passages, the basement's fog); the master turns them on for every client when the map loads.
+        /// (Nexus Colony's shuttle and teleporter, the monster's destroyable buildings, Mother Goose's airlock, the Jungle Temple's
+        /// passages, Ancient Sands' sandstorm and passages, the basement's fog); the master turns them on for every client when the map loads.
         /// </summary>
         public static IEnumerable<EMapFeature> MapFeatures(EMap map) => map switch
         {
             EMap.NexusColony => new[] { EMapFeature.Shuttle, EMapFeature.Teleporter },
             EMap.Godzilla => new[] { EMapFeature.DestroyableBuildings },
             EMap.MotherGoose => new[] { EMapFeature.Airlock },
+            EMap.JungleTemple => new[] { EMapFeature.PassageWays },
             EMap.AncientSands => new[] { EMapFeature.Sandstorm, EMapFeature.PassageWays },
             EMap.Basement => new[] { EMapFeature.Fog },
             _ => new EMapFeature[0]
@@ -48,6 +49,9 @@ namespace Host
         /// <summary>The airlock's consoles: the inner door's a second's walk right of the start, the outer door's a second further (map units).</summary>
         public static readonly Vector2 AirlockInnerConsole = new Vector2(3.5f, 0f);
         public static readonly Vector2 AirlockOuterConsole = new Vector2(6.5f, 0f);
+
+        /// <summary>The passage's two ends: one a second's walk right of the start, the other far up the map (map units).</summary>
+        public static readonly Vector2[] PassageEnds = { new Vector2(3.5f, 0f), new Vector2(-6f, 9f) };
 
         /// <summary>The rubble a destroyed building may leave, and the sides the monster may strike it from.</summary>
         public static readonly GodzillaDestroyedBuildingType[] BuildingRubble = { GodzillaDestroyedBuildingType.GenericRubble0 };

@@ -57,5 +57,17 @@ namespace Tests.Maps
             Assert.True(outer.GetBool("IsOpen"));
             Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
         }
+
+        [Fact]
+        public void TheJungleTemplesPassagesOpenWithItsGameAndAnEndTakesThePlayerToTheOtherWhileEAwayFromAnyObjectDoesNothing()
+        {
+            using var stage = new MapStage(EMap.JungleTemple);
+            Press("<Keyboard>/e");
+            Assert.Equal(Vector2.zero, (Vector2)stage.Local.transform.position);
+            Hold("<Keyboard>/d", 60);
+            Press("<Keyboard>/e");
+            Assert.Equal(StartSettings.PassageEnds[1], (Vector2)stage.Local.transform.position);
+            Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
+        }
     }
 }

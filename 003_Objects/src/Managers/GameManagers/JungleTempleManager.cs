@@ -38,10 +38,11 @@ namespace Managers.GameManagers
 
         // ---------------------------------------------------------------------------------------------------------------------------
         #region ROOM_METHODS
-        /// <summary>The map loads: its events module is registered, so the room's map events reach it.</summary>
+        /// <summary>The map loads: its events module is registered, so the room's map events reach it; the master sets the mode's features.</summary>
         public void OnMapLoad()
         {
             eventsModule = (JungleTempleEvents)MapEventManager.RegisterEventModule(typeof(JungleTempleEvents), this);
+            this.SetFeaturesOfMode();
         }
         public void OnMapUnload() { }
         public void OnMapStart() { }

@@ -1,4 +1,5 @@
 using Handlers.GameHandlers.PlayerHandlers;
+using Managers;
 using Managers.GameManagers;
 using UnityEngine;
 
@@ -19,13 +20,29 @@ namespace Handlers.GameHandlers.SpecialBehaviour
         /// <summary>The player the passages are open to, or null while shut.</summary>
         public PlayableEntity User { get; private set; }
 
-        public void Enable(PlayableEntity player) => SetPassages(player, true);
-
-        public void Disable(PlayableEntity player) => SetPassages(player == User ? null : User, false);
-
-        private void SetPassages(PlayableEntity user, bool open)
+        public void Enable(PlayableEntity player)
         {
-            User = user;
+            User = player;
+            SetFeature(true);
+        }
+
+        public void Disable(PlayableEntity player)
+        {
+            if (player == User) User = null;
+            SetFeature(false);
+        }
+
+        /// <summary>On (by the map's Enable, or replicated), the passages open, to the local player where no other has them.</summary>
+        public override void OnFeatureEnable()
+        {
+            User ??= PlayerManager.LocalEntity;
+            SetPassages(true);
+        }
+
+        public override void OnFeatureDisable() => SetPassages(false);
+
+        private void SetPassages(bool open)
+        {
             foreach (var passage in passages)
                 if (passage != null) passage.SetActive(open);
         }
