@@ -283,6 +283,7 @@ namespace Host
         {
             GameObject panels = Canvas(map, "Carnival Panels");
             GameObject machines = Root("Popcorn Machines");
+            int index = 0;
             foreach (string name in new[] { "makePopcornIO_1", "makePopcornIO_2" })
             {
                 MakePopcorn_IO popcorn = Graphic<MakePopcorn_IO>(panels, name);
@@ -290,12 +291,10 @@ namespace Host
                 Set(popcorn, "cookButton", Button(popcorn.gameObject, "Cook", new Rect(960, 540, 200, 80)));
                 popcorn.gameObject.SetActive(false);
                 Set(carnival, name, popcorn);
-                // The machines stand apart from the map's view, each used through its own reach (none here).
-                PopcornMachine machine = Child<PopcornMachine>(machines, "Popcorn Machine " + name[^1]);
+                // The machines stand apart from the map's view, each used through its own reach (StartSettings).
+                Interactable use = Usable(machines, "Popcorn Machine " + name[^1], StartSettings.PopcornMachines[index++]);
+                PopcornMachine machine = use.gameObject.AddComponent<PopcornMachine>();
                 Set(machine, "animator", machine.gameObject.AddComponent<Animator>());
-                Child<SpriteRenderer>(machine.gameObject, "GlowEffect");
-                var use = machine.gameObject.AddComponent<APIs.DragAndDrop.Interactable>();
-                use.onClick = new UnityEngine.Events.UnityEvent();
                 use.onClick.AddListener(machine.Pop);
                 Set(machine, "interactable", use);
             }
@@ -303,8 +302,10 @@ namespace Host
             Set(wheel, "wheel", Graphic<Image>(wheel.gameObject, "Wheel"));
             Set(wheel, "spinFunction", new ExponentialSpinFunction());
             Set(wheel, "spinButton", Button(wheel.gameObject, "Spin", new Rect(960, 300, 200, 80)));
+            Set(wheel, "ticketDisplay", Graphic<TextMeshProUGUI>(wheel.gameObject, "Tickets"));
             wheel.gameObject.SetActive(false);
             Set(carnival, "wheelOfEffectsIO", wheel);
+            Set(carnival, "wheelOfEffectsInteractable", Usable(map, "Wheel Of Effects", StartSettings.WheelOfEffects, wheel.Open));
             Volume volume = Child<Volume>(map, "Concussion Volume");
             volume.profile.components.Add(ScriptableObject.CreateInstance<Vignette>());
             Set(carnival, "concussionVolume", volume);
@@ -315,6 +316,30 @@ namespace Host
             Set(carnival, "ticketDisplay", display);
             RollercoasterMapFeature ride = Feature<RollercoasterMapFeature>(map, "Rollercoaster", EMapFeature.RollercoasterStart);
             ride.SetIsAtNorthPlatform(StartSettings.RollercoasterAtNorth);
+            // Its cart (which a rider's body passes through), its seats and the tracks by the platforms; the player's parts a rider reads.
+            Set(ride, "cartObject", Child<BoxCollider2D>(ride.gameObject, "Cart").gameObject);
+            var seats = new GameObject[StartSettings.RollercoasterSeats.Length];
+            for (int i = 0; i < seats.Length; i++)
+            {
+                Child<Animator>(seats[i] = Child(ride.gameObject, "Seat " + i), "Seat Animator");
+                seats[i].transform.position = StartSettings.RollercoasterSeats[i];
+            }
+            Set(ride, "playerSeatObjects", seats);
+            Set(ride, "fakeGeeseBodies", new SpriteRenderer[0]);
+            Set(ride, "miscellaneousCartObjects", new GameObject[0]);
+            Set(ride, "northPlatformExposedTrack", Child<BoxCollider2D>(ride.gameObject, "North Track"));
+            Set(ride, "southPlatformExposedTrack", Child<BoxCollider2D>(ride.gameObject, "South Track"));
+            GameObject rider = ((PlayerSpawner)Get(carnival, "playerSpawner")).explorePlayerPrefab;
+            rider.AddComponent<ThirdPersonPlayerController>();
+            rider.AddComponent<BindableSprite>();
+            Child<SpriteRenderer>(rider, "ServerSprite");
+            // Each platform's interactable boards the ride there, then hands the use over to the other platform.
+            foreach ((string field, Vector2 place) in new[] { ("northPlatformInteractable", StartSettings.RollercoasterNorthPlatform), ("southPlatformInteractable", StartSettings.RollercoasterSouthPlatform) })
+            {
+                Interactable platform = Usable(ride.gameObject, field, place, ride.AttemptToBoardRollercoaster);
+                platform.onClick.AddListener(ride.ClickedOnPlatformInteractable);
+                Set(ride, field, platform);
+            }
             Set(carnival, "rollercoasterFeature", ride);
             QuitParts(carnival, panels, ride);
         }

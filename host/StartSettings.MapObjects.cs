@@ -62,5 +62,18 @@ namespace Host
 
         /// <summary>The carnival's rollercoaster starts at its north platform.</summary>
         public const bool RollercoasterAtNorth = true;
+
+        /// <summary>
+        /// The carnival's objects (map units): its two popcorn machines (the first a second's walk right of the start), the
+        /// wheel of effects (a second's walk left) and the rollercoaster's north and south platforms (a second's walk down,
+        /// and far down the map).
+        /// </summary>
+        public static readonly Vector2[] PopcornMachines = { new Vector2(3.5f, 0f), new Vector2(8f, 4f) };
+        public static readonly Vector2 WheelOfEffects = new Vector2(-3.5f, 0f);
+        public static readonly Vector2 RollercoasterNorthPlatform = new Vector2(0f, -3.5f);
+        public static readonly Vector2 RollercoasterSouthPlatform = new Vector2(0f, -20f);
+
+        /// <summary>The rollercoaster's four seats, in its cart at the north platform.</summary>
+        public static readonly Vector2[] RollercoasterSeats = { new Vector2(-0.6f, -5f), new Vector2(-0.2f, -5f), new Vector2(0.2f, -5f), new Vector2(0.6f, -5f) };
     }
 }

@@ -69,5 +69,27 @@ namespace Tests.Maps
             Assert.Equal(StartSettings.PassageEnds[1], (Vector2)stage.Local.transform.position);
             Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
         }
+
+        [Fact]
+        public void AtTheCarnivalAMachinePopsTheWheelsPanelOpensAndThePlatformSeatsThePlayerThenHandsTheUseToTheOtherPlatform()
+        {
+            using var stage = new MapStage(EMap.Carnival);
+            Hold("<Keyboard>/d", 60);
+            Press("<Keyboard>/e");
+            Assert.True(Object.FindObjectOfType<Assets.Scripts.Managers.GameManagers.Maps.Carnival.PopcornMachine>().IsOngoing);
+            Hold("<Keyboard>/a", 120);
+            Press("<Keyboard>/e");
+            Assert.True(Object.FindObjectOfType<global::Prefabs.UI.Task_Panels.Carnival.WheelOfEffects_IO>().gameObject.activeSelf);
+            Hold("<Keyboard>/d", 60);
+            Hold("<Keyboard>/s", 60);
+            Press("<Keyboard>/e");
+            Assert.Equal("Seat 0", stage.Local.transform.parent.name);
+            Assert.False(GameObject.Find("northPlatformInteractable").GetComponent<APIs.DragAndDrop.Interactable>().interactable);
+            Assert.True(GameObject.Find("southPlatformInteractable").GetComponent<APIs.DragAndDrop.Interactable>().interactable);
+            // E again, seated: the north platform no longer boards.
+            Press("<Keyboard>/e");
+            Assert.Equal("Seat 0", stage.Local.transform.parent.name);
+            Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
+        }
     }
 }
