@@ -70,6 +70,8 @@ namespace Host
                     SmogHandler smog = Child<SmogHandler>(sandstorm.gameObject, "Smog");
                     Set(smog, "smogEffect", Child(smog.gameObject, "Smog Effect"));
                     smog.transform.Find("Smog Effect").gameObject.SetActive(false);
+                    // Its enabled flag is the storm's state (SandstormMapFeature): no storm until one starts.
+                    smog.enabled = false;
                     Set(sandstorm, "smogHandler", smog);
                     Set(manager, "sandstormMapFeature", sandstorm);
                     // The warlock's panel, closed until a warlock opens it.
@@ -214,7 +216,7 @@ namespace Host
             return feature;
         }
 
-        /// <summary>Eagleton's pressurized doors (the IO room's, StartSettings), with their shared timer.</summary>
+        /// <summary>Eagleton's pressurized doors (the IO room's, StartSettings), with their shared timer and each one's trigger.</summary>
         static Handlers.Eagleton.EagletonPressurizedDoors PressurizedDoors(GameObject map)
         {
             var doors = Child<Handlers.Eagleton.EagletonPressurizedDoors>(map, "Pressurized Doors");
@@ -224,8 +226,17 @@ namespace Host
             foreach (EEagletonEvent id in StartSettings.PressurizedDoors)
             {
                 object door = Activator.CreateInstance(doorType);
-                Set(door, "animator", Child<Animator>(doors.gameObject, id.ToString()));
-                Set(door, "collider", ((Component)Get(door, "animator")).gameObject.AddComponent<BoxCollider2D>());
+                Animator animator = Child<Animator>(doors.gameObject, id.ToString());
+                animator.transform.position = StartSettings.PressurizedDoorPlace;
+                Set(door, "animator", animator);
+                Set(door, "collider", animator.gameObject.AddComponent<BoxCollider2D>());
+                // The trigger round the door, which the local player walks into and out of.
+                Handlers.Eagleton.PressurizedDoorTrigger trigger = Child<Handlers.Eagleton.PressurizedDoorTrigger>(animator.gameObject, "Trigger");
+                BoxCollider2D zone = trigger.gameObject.AddComponent<BoxCollider2D>();
+                zone.isTrigger = true;
+                zone.size = StartSettings.PressurizedDoorTrigger;
+                Set(trigger, "doors", doors);
+                Set(trigger, "door", id);
                 table.Add(id, door);
             }
             Set(doors, "doors", table);

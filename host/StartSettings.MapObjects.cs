@@ -8,7 +8,7 @@ namespace Host
         /// <summary>
         /// The map features the room's game plays with on each map (the scene's GameModeController): each map's own
         /// (Nexus Colony's shuttle and teleporter, the monster's destroyable buildings, Mother Goose's airlock, the Jungle Temple's
-        /// passages, Ancient Sands' sandstorm and passages, the basement's fog); the master turns them on for every client when the map loads.
+        /// passages, Ancient Sands' sandstorm and passages, the basement's fog and rose door); the master turns them on for every client when the map loads.
         /// </summary>
         public static IEnumerable<EMapFeature> MapFeatures(EMap map) => map switch
         {
@@ -17,7 +17,7 @@ namespace Host
             EMap.MotherGoose => new[] { EMapFeature.Airlock },
             EMap.JungleTemple => new[] { EMapFeature.PassageWays },
             EMap.AncientSands => new[] { EMapFeature.Sandstorm, EMapFeature.PassageWays },
-            EMap.Basement => new[] { EMapFeature.Fog },
+            EMap.Basement => new[] { EMapFeature.Fog, EMapFeature.RoseDoor },
             _ => new EMapFeature[0]
         };
 
@@ -57,8 +57,10 @@ namespace Host
         public static readonly GodzillaDestroyedBuildingType[] BuildingRubble = { GodzillaDestroyedBuildingType.GenericRubble0 };
         public static readonly GodzillaAttackOrientation[] BuildingAttacks = { GodzillaAttackOrientation.TopLeftFacingRight };
 
-        /// <summary>Eagleton's pressurized doors: the IO room's.</summary>
+        /// <summary>Eagleton's pressurized doors: the IO room's, 4 units right of the start, with its trigger 4 x 2 units round it.</summary>
         public static readonly EEagletonEvent[] PressurizedDoors = { EEagletonEvent.PRESSURIZED_DOOR_IO };
+        public static readonly Vector2 PressurizedDoorPlace = new Vector2(4f, 0f);
+        public static readonly Vector2 PressurizedDoorTrigger = new Vector2(4f, 2f);
 
         /// <summary>The carnival's rollercoaster starts at its north platform.</summary>
         public const bool RollercoasterAtNorth = true;

@@ -91,5 +91,35 @@ namespace Tests.Maps
             Assert.Equal("Seat 0", stage.Local.transform.parent.name);
             Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
         }
+
+        [Fact]
+        public void EagletonsPressurizedDoorOpensForThePlayerWalkingThroughItAndShutsBehindIt()
+        {
+            using var stage = new MapStage(EMap.Eagleton);
+            GameObject door = GameObject.Find(EEagletonEvent.PRESSURIZED_DOOR_IO.ToString());
+            Hold("<Keyboard>/d", 160);
+            Assert.True(stage.Local.transform.position.x > 7f);
+            Assert.False(door.GetComponent<Animator>().GetBool("Open"));
+            Assert.True(door.GetComponent<BoxCollider2D>().enabled);
+            Hold("<Keyboard>/a", 160);
+            Assert.True(stage.Local.transform.position.x < 1f);
+            Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
+        }
+
+        [Fact]
+        public void TheBasementsFogThinnedByTheTaskIsThickAgainInTheNextGame()
+        {
+            using var stage = new MapStage(EMap.Basement);
+            SpriteRenderer fog = Object.FindObjectOfType<FogMapFeature>().GetComponent<SpriteRenderer>();
+            Hold("<Keyboard>/w", 60);
+            Press("<Keyboard>/e");
+            Click(MatchScene.TaskReport);
+            Assert.Equal(0f, fog.color.a);
+            Assert.True(RunUntil(GameManager.Instance.IsInLobby, 600));
+            Click(MatchScene.StartButton);
+            Assert.True(RunUntil(GameManager.Instance.IsInGame, 300));
+            Assert.Equal(1f, fog.color.a);
+            Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
+        }
     }
 }

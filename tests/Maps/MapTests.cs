@@ -65,6 +65,7 @@ namespace Tests.Maps
             [EMap.Eagleton] = map => Object.FindObjectOfType<global::Handlers.Eagleton.EagletonPressurizedDoors>().transform.GetChild(0) is var door
                 && door.GetComponent<Animator>().GetBool("Open") && !door.GetComponent<BoxCollider2D>().enabled,
             [EMap.Carnival] = map => Object.FindObjectOfType<Assets.Scripts.Managers.GameManagers.Maps.Carnival.RollercoasterMapFeature>().IsNorth(),
+            [EMap.AncientSands] = map => !((global::Managers.MapManagers.AncientSandsManager)map).GetSandstorm().IsSandstormOn(),
             [EMap.Godzilla] = map => !((GodzillaManager)map).IsBuildingDestroyed(0) && ((GodzillaManager)map).GetTargetBuildings()[0].buildingBefore.activeSelf,
         };
 

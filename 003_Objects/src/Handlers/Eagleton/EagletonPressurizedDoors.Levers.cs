@@ -13,5 +13,12 @@ namespace Handlers.Eagleton
 			doors[door].animator.SetBool("Open", !destroyed);
 			doors[door].collider.enabled = destroyed;
 		}
+
+		/// <summary>The local player walks into the door's trigger, or out of it (PressurizedDoorTrigger).</summary>
+		public void EnterDoorTrigger(EEagletonEvent door, bool entered)
+		{
+			if (doors.TryGetValue(door, out PressurizedDoor pressurizedDoor))
+				LocalEnterDoorTrigger(pressurizedDoor, entered);
+		}
 	}
 }

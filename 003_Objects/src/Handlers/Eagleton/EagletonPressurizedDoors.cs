@@ -153,7 +153,15 @@ namespace Handlers.Eagleton {
             }
 		}
 
+		/// <summary>
+		/// The local player enters the door's trigger (it is near: the door opens and lets it through) or leaves it (the
+		/// door shuts behind it and blocks the way again).
+		/// </summary>
 		void LocalEnterDoorTrigger(PressurizedDoor pressurizedDoor, bool enterTrigger) {
+
+			pressurizedDoor.isNear = enterTrigger;
+			pressurizedDoor.animator.SetBool("Open", enterTrigger);
+			pressurizedDoor.collider.enabled = !enterTrigger;
 		}
 
 		#region Enumerators

@@ -8,5 +8,12 @@ namespace Managers.GameManagers
             if (fogFeature != null)
                 fogFeature.SetFeature(isEnabled);
         }
+
+        /// <summary>Turns the rose door feature on or off.</summary>
+        private void SetRoseDoorState(bool isEnabled)
+        {
+            if (roseDoorFeature != null)
+                roseDoorFeature.SetFeature(isEnabled);
+        }
     }
 }

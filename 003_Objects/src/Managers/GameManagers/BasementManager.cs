@@ -43,7 +43,12 @@ namespace Managers.GameManagers
             this.SetFeaturesOfMode();
         }
         public void OnMapUnload() {}
-        public void OnMapStart() {}
+        /// <summary>A new game starts with the fog thick again (no task done yet).</summary>
+        public void OnMapStart()
+        {
+            if (fogFeature != null && fogFeature.IsEnabled)
+                fogFeature.SetState(true, 0f);
+        }
         public void OnMapStop() {}
         public void OnRoundStart(bool _isFirstRound) {}
         public void OnRoundStop() {}
@@ -89,14 +94,17 @@ namespace Managers.GameManagers
         
         public void FeatureEnable(EMapFeature _feature)
         {
-            // The looked-up feature is not used by any case; only fog changes state here, and
-            // every other feature, including the rose door, falls through with no effect.
+            // The looked-up feature is not used by any case; the fog and the rose door change
+            // state here, and every other feature falls through with no effect.
             MapFeature feature = MainManager.Instance.map.GetMapFeature(_feature);
 
             switch (_feature)
             {
                 case EMapFeature.Fog:
                     SetFogState(true);
+                    break;
+                case EMapFeature.RoseDoor:
+                    SetRoseDoorState(true);
                     break;
             }
         }
@@ -109,6 +117,9 @@ namespace Managers.GameManagers
             {
                 case EMapFeature.Fog:
                     SetFogState(false);
+                    break;
+                case EMapFeature.RoseDoor:
+                    SetRoseDoorState(false);
                     break;
             }
         }
