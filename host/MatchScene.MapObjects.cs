@@ -94,6 +94,34 @@ namespace Host
                     Set(manager, "roseDoorFeature", Feature<RoseDoorMapFeature>(map, "Rose Door", EMapFeature.RoseDoor));
                     break;
             }
+            if (manager is IMapHasVents) Vents(manager, map);
+        }
+
+        /// <summary>
+        /// The map's vents (the maps that have vents): two joined ones near the start (StartSettings), each with its opening's
+        /// animator, its button, its arrows' container (an arrow to each vent it is joined to, from the vent arrow's sprite
+        /// among the resources), its anchor and its room (the map's first), used in reach (VentHandler.Use).
+        /// </summary>
+        static void Vents(MapManager manager, GameObject map)
+        {
+            Resources.Add("VentArrow", Picture());
+            GameObject root = Child(map, "Vents");
+            var vents = new Handlers.GameHandlers.VentHandlers.VentHandler[StartSettings.Vents.Length];
+            for (int i = 0; i < vents.Length; i++)
+            {
+                var vent = Child<Handlers.GameHandlers.VentHandlers.VentHandler>(root, "Vent " + i);
+                vent.transform.position = StartSettings.Vents[i];
+                vent.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+                vent.gameObject.AddComponent<PolusVentButton>();
+                Child<Animator>(vent.gameObject, "Transparent");
+                Child(vent.gameObject, "VentArrowContainer");
+                vent.attachmentAnchorPoint = Child(vent.gameObject, "Anchor");
+                vent.ventId = i.ToString();
+                vent.ventLocation = manager.startingLocationName;
+                Usable(vent.gameObject, "Use", StartSettings.Vents[i], vent.Use);
+                vents[i] = vent;
+            }
+            for (int i = 0; i < vents.Length; i++) vents[i].connectedVents = new[] { vents[(i + 1) % vents.Length] };
         }
 
         /// <summary>A map feature, identified as the map's code looks it up.</summary>

@@ -53,6 +53,9 @@ namespace Host
         /// <summary>The passage's two ends: one a second's walk right of the start, the other far up the map (map units).</summary>
         public static readonly Vector2[] PassageEnds = { new Vector2(3.5f, 0f), new Vector2(-6f, 9f) };
 
+        /// <summary>The two joined vents of the maps that have vents: a second's walk left of the start, and further down (map units).</summary>
+        public static readonly Vector2[] Vents = { new Vector2(-3.5f, 0f), new Vector2(-8f, -4f) };
+
         /// <summary>The rubble a destroyed building may leave, and the sides the monster may strike it from.</summary>
         public static readonly GodzillaDestroyedBuildingType[] BuildingRubble = { GodzillaDestroyedBuildingType.GenericRubble0 };
         public static readonly GodzillaAttackOrientation[] BuildingAttacks = { GodzillaAttackOrientation.TopLeftFacingRight };

@@ -121,5 +121,22 @@ namespace Tests.Maps
             Assert.Equal(1f, fog.color.a);
             Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
         }
+
+        [Fact]
+        public void AGooseCantUseAVentAndAProfessionalGoesIntoOneThenOnToTheVentItIsJoinedTo()
+        {
+            using var stage = new MapStage(EMap.GooseChapel);
+            Hold("<Keyboard>/a", 60);
+            Press("<Keyboard>/e");
+            Assert.False(RunUntil(() => Near(stage.Local, StartSettings.Vents[0], 0.01f), 70));
+            // The master deals the player a role that can vent.
+            stage.Local.PhotonView.RPC(nameof(global::Handlers.GameHandlers.PlayerHandlers.PlayableEntity.RPC_ReceiveRole), Photon.Pun.RpcTarget.All, (int)RoleType.Professional);
+            Press("<Keyboard>/e");
+            Assert.True(RunUntil(() => Near(stage.Local, StartSettings.Vents[0], 0.01f), 90));
+            Press("<Keyboard>/e");
+            Assert.True(RunUntil(() => Near(stage.Local, StartSettings.Vents[1], 0.01f), 90));
+            RunUntil(() => false, 60); // the vent's arrows fade in
+            Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
+        }
     }
 }

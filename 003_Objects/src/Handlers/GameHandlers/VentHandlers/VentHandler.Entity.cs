@@ -49,6 +49,21 @@ namespace Handlers.GameHandlers.VentHandlers
         public string currentRoom => ventLocation;
 
         /// <summary>
+        /// The local player uses the vent (in its reach): a player whose role can vent, while the vent may be used, goes
+        /// into it; one already in it goes on to the vent it is joined to.
+        /// </summary>
+        public void Use()
+        {
+            PlayableEntity player = PlayableEntity.Instance;
+            if (!interactable || player == null || player.PlayerRole == null || !player.PlayerRole.VentAllowed)
+                return;
+            if (CheckIfInside(player) && connectedVents.Length > 0)
+                connectedVents[0].GoToVent();
+            else
+                GoToVent();
+        }
+
+        /// <summary>
         /// Whether the entity stands over the vent's own collider.
         /// </summary>
         public bool CheckIfInside(PlayableEntity entity)
