@@ -14,6 +14,7 @@ namespace Host
                 EGameMode.HootAndSeek => ScriptableObject.CreateInstance<GameModeSetup_HNS>(),
                 EGameMode.TrickOrTreat => ScriptableObject.CreateInstance<GameModeSetup_ToT>(),
                 EGameMode.Sandbox => ScriptableObject.CreateInstance<GameModeSetup_Sandbox>(),
+                EGameMode.TastesLikeChicken => ScriptableObject.CreateInstance<GameModeSetup_TLC>(),
                 _ => null
             };
             if (setup is GameModeSetup_HNS hns)
