@@ -4,9 +4,12 @@ namespace Host
 {
     public static partial class StartSettings
     {
-        /// <summary>The sandbox HUD's buttons: its settings (the settings panel) and the dummy goose's spawn (centre and size, pixels).</summary>
-        public static readonly Rect SandboxSettingsButton = new Rect(1300, 150, 160, 100);
-        public static readonly Rect SpawnDummyButton = new Rect(1500, 150, 160, 100);
+        /// <summary>
+        /// The sandbox HUD's buttons: its settings (the settings panel) and the dummy goose's spawn (centre and size, pixels),
+        /// at the lower left, clear of the HUD's role buttons (the report's row from (1300, 150)) and use button.
+        /// </summary>
+        public static readonly Rect SandboxSettingsButton = new Rect(160, 150, 160, 100);
+        public static readonly Rect SpawnDummyButton = new Rect(360, 150, 160, 100);
 
         /// <summary>The settings panel's window, the role page's grid (two rows of five 180 x 120 cells) and its select button.</summary>
         public static readonly Rect SandboxSettingsWindow = new Rect(960, 540, 1200, 700);

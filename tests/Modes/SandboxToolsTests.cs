@@ -32,7 +32,11 @@ namespace Tests.Modes
             HostRun.Click(StartSettings.SpawnDummyButton);
             Assert.Equal(1, AIEntityManager.Instance.GetAIEntitiesCount(EAIEntityType.DUMMY));
 
-            // The settings open (on the roles, or once on the first-time tutorial), then the roles tab: the role grid.
+            // A click on the report button's place opens no settings; the settings button (on the roles, or once on the
+            // first-time tutorial), then the roles tab, open the role grid.
+            GameObject window = (GameObject)Tests.Fields.Get(sandbox.GetSandboxSettingHandler(), "settingsContainer");
+            HostRun.Click(MatchScene.BodyReportButton);
+            Assert.False(window.activeSelf);
             HostRun.Click(StartSettings.SandboxSettingsButton);
             HostRun.Click(StartSettings.RoleTabButton);
             SandboxRoleSelectButton[] buttons = sandbox.GetSandboxSettingHandler().GetComponentsInChildren<SandboxRoleSelectButton>();
