@@ -133,13 +133,13 @@ namespace Tests.Managers
             try
             {
                 nexus.OnMapLoad();
-                Assert.True(shuttle.IsActive);
+                Assert.True(shuttle.IsEnabled);
                 Assert.False(teleporter.IsEnabled);
 
                 nexus.FeatureEnable(EMapFeature.Teleporter);
                 Assert.True(teleporter.IsEnabled);
                 nexus.FeatureDisable(EMapFeature.Shuttle);
-                Assert.False(shuttle.IsActive);
+                Assert.False(shuttle.IsEnabled);
             }
             finally
             {
