@@ -171,7 +171,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
         {
             base.OnStartGame();
             // A player held (spawned outside a lobby, or by an emergency call) moves once the game starts.
-            moveable = true;
+            AllowMovement();
         }
 
         public override void Despawn()
