@@ -64,6 +64,16 @@ namespace Tests.Roles
         }
 
         [Fact]
+        public void ADealtWitchDoctorsRoundStartsAsADucksDoesItsSabotageCoolingDown()
+        {
+            using var stage = new RoleStage("witch-room", 1);
+            var witch = stage.DealRoles<WitchDoctor>(RoleType.WitchDoctor, RoleType.Goose);
+            stage.StartRound();
+            Assert.False(((UIButton)Get(witch, "sabotageButton")).Interactable);
+            Assert.Empty(stage.Errors);
+        }
+
+        [Fact]
         public void ADealtParasiteTakesAnotherPlayerAsHostAndMovesIntoALivingOneWhenItsHostDies()
         {
             using var stage = new RoleStage("parasite-room", 2);

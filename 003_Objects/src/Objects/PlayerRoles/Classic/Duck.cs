@@ -184,9 +184,9 @@ public partial class Duck : ClassicRole, IKillerRole
     {
         base.OnStartRound();
 
-        // A duck whose own Start doesn't make the sabotage button has none.
-        if (sabotageButton != null)
-            sabotageButton.OnCooldown(false, !Plugin.WouldlikeToLoad);
+        // This runs before the null check below, so sabotageButton must already exist when a round
+        // starts.
+        sabotageButton.OnCooldown(false, !Plugin.WouldlikeToLoad);
 
         if (Plugin.WouldlikeToLoad && sabotageButton != null)
             PlayerManager.Instance.KilledPlayers.ForEach(delegate (PlayableEntity x)

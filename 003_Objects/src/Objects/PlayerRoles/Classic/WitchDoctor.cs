@@ -49,6 +49,8 @@ namespace Objects.PlayerRoles.Classic
 
 		public override void Start()
 		{
+			base.Start();
+
 			if (!IsLocalPlayer)
 				return;
 
