@@ -37,7 +37,7 @@ namespace Host
             Button open = Button(lobby.gameObject, "Settings", SettingsButton);
             Set(lobby, "settingsButton", open.transform);
             open.onClick.AddListener(map.OpenClientSettings);
-            Deep<UIMenuHandler>(hud, "Menu");
+            Set(Deep<UIMenuHandler>(hud, "Menu"), "currentScreen", UIMenuHandler.Screens.Room);
 
             Deep<UISoundManager>(hud, "UI Sounds");
             NewSettingsPanelHandler panel = Deep<NewSettingsPanelHandler>(hud, "Settings Panel");
@@ -48,6 +48,14 @@ namespace Host
             panel.numberOfNeutralsSlider = Deep<CounterSliderSettingValueHandler>(panel.gameObject, "Automatic Neutrals");
             map.settingsPanelHandler = panel;
             room.SettingsHandler = panel;
+            room.MapHandler = Graphic<GameMapHandler>(hud, "Room Map");
+            // The room screen's online overlay, with its online settings (which F2 hides; the panel's opening closes the overlay).
+            Image online = Graphic<Image>(hud, "Online Overlay");
+            online.raycastTarget = false;
+            TextMeshProUGUI onlineSettings = Graphic<TextMeshProUGUI>(online.gameObject, nameof(Velnodex) + "Online");
+            onlineSettings.text = "Online";
+            onlineSettings.raycastTarget = false;
+            room.OnlineHandler = online;
             var mapModes = new System.Collections.Generic.List<GameModeHandler>();
             GameModesData modes = StartSettings.SettingsModes();
             Set(panel, "gameModesData", modes);
@@ -97,6 +105,50 @@ namespace Host
 
             SettingRow(panel, "NumberOfDucks", DucksDownButton, DucksUpButton, StartSettings.Apply);
             SettingRow(panel, "KillCooldown", KillCooldownDownButton, KillCooldownUpButton, StartSettings.Apply);
+            RolesTab(panel);
+        }
+
+        /// <summary>
+        /// The panel's roles tab: its button (the roles category's toggle) opens and closes its page, which holds the
+        /// roles' grid (the scroll's content) with a square of each role the tab shows. A square's maybe-toggle is the
+        /// square's button: a click turns the role on (or off), the square shows it selected, and the panel sends it.
+        /// </summary>
+        static void RolesTab(NewSettingsPanelHandler panel)
+        {
+            GameObject page = UI(panel.gameObject, "Roles Page");
+            Place(page.AddComponent<Image>(), StartSettings.LobbyRolesPage);
+            CategoryHandler tab = Graphic<CategoryHandler>(panel.gameObject, "Roles Tab");
+            Place(tab.gameObject.AddComponent<Image>(), StartSettings.LobbyRolesTab);
+            tab.toggle = tab.gameObject.AddComponent<Toggle>();
+            tab.container = page;
+            Fill(tab);
+            tab.toggle.onValueChanged.AddListener(tab.ChangeSelectedCategory);
+            Set(panel, "rolesCategory", tab);
+
+            var scroll = (ScrollRect)Get(panel, "rolesScroll");
+            scroll.transform.SetParent(page.transform, false);
+            scroll.content.SetParent(scroll.transform, false);
+            GridLayoutGroup grid = scroll.content.gameObject.AddComponent<GridLayoutGroup>();
+            Place(grid, StartSettings.LobbyRoleGrid);
+            grid.cellSize = StartSettings.LobbyRoleCell;
+            grid.spacing = StartSettings.LobbyRoleSpacing;
+            var squares = new System.Collections.Generic.List<RoleSquareSettingsHandler>();
+            foreach (RoleType role in StartSettings.LobbyRoles)
+            {
+                RoleSquareSettingsHandler square = Graphic<RoleSquareSettingsHandler>(grid.gameObject, role + " Square");
+                square.id = role.ToString();
+                square.RoleSettingsTextShower = square.titleText = Graphic<TextMeshProUGUI>(square.gameObject, "Title");
+                square.titleText.raycastTarget = false;
+                Fill(square);
+                square.gameObject.AddComponent<Image>();
+                MaybeToggleSettingValueHandler toggle = square.gameObject.AddComponent<MaybeToggleSettingValueHandler>();
+                toggle.button = square.gameObject.AddComponent<Button>();
+                Fill(toggle);
+                square.GenerateRole(role, null, null, null);
+                square.onChangeSetting.AddListener(() => panel.SendSettings(true));
+                squares.Add(square);
+            }
+            Set(panel, "allRoles", squares);
         }
 
         /// <summary>A row of the panel: the setting of the id, its counter between its down and up buttons.</summary>

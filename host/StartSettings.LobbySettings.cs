@@ -2,6 +2,8 @@ using System;
 using System.Linq;
 using Handlers;
 using Handlers.SettingsHandler;
+using Managers.PlayerManagers;
+using Objects.PlayerRoles.Classic;
 using UnityEngine;
 
 namespace Host
@@ -10,6 +12,30 @@ namespace Host
     {
         /// <summary>The modes the lobby's settings panel holds: the host's and the master's (the one it starts on).</summary>
         public static readonly EGameMode[] PanelModes = { EGameMode.Host, EGameMode.Master };
+
+        /// <summary>
+        /// The settings panel's roles tab (its button, under the rows) and the page it opens (which takes the clicks on it):
+        /// the roles' grid, ten squares a row from its upper left corner.
+        /// </summary>
+        public static readonly Rect LobbyRolesTab = new Rect(200, 800, 160, 60);
+        public static readonly Rect LobbyRolesPage = new Rect(980, 632, 1320, 540);
+        public static readonly Rect LobbyRoleGrid = new Rect(980, 632, 1280, 504);
+        public static readonly Vector2 LobbyRoleCell = new Vector2(120, 56);
+        public static readonly Vector2 LobbyRoleSpacing = new Vector2(8, 8);
+
+        /// <summary>The roles the tab holds a square of, in the grid's order (by name): the classic roles, but the plain
+        /// goose and duck that the seats left are dealt.</summary>
+        public static readonly RoleType[] LobbyRoles = PlayerRolesManager.RoleMap
+            .Where(role => typeof(ClassicRole).IsAssignableFrom(role.Value) && role.Key != RoleType.Goose && role.Key != RoleType.Duck)
+            .Select(role => role.Key).OrderBy(role => role.ToString(), StringComparer.Ordinal).ToArray();
+
+        /// <summary>The place of the role's square in the grid.</summary>
+        public static Rect LobbyRoleSquare(RoleType role)
+        {
+            int index = Array.IndexOf(LobbyRoles, role), columns = (int)((LobbyRoleGrid.width + LobbyRoleSpacing.x) / (LobbyRoleCell.x + LobbyRoleSpacing.x));
+            return new Rect(LobbyRoleGrid.x - LobbyRoleGrid.width / 2 + LobbyRoleCell.x / 2 + index % columns * (LobbyRoleCell.x + LobbyRoleSpacing.x),
+                LobbyRoleGrid.y + LobbyRoleGrid.height / 2 - LobbyRoleCell.y / 2 - index / columns * (LobbyRoleCell.y + LobbyRoleSpacing.y), LobbyRoleCell.x, LobbyRoleCell.y);
+        }
 
         /// <summary>
         /// The game's modes asset ("GameModes" in the resources, which the settings panel holds too): each role's place

@@ -51,6 +51,21 @@ namespace Tests
             finally { EngineLoop.RealTime = false; }
         }
 
+        /// <summary>
+        /// Program.Start to the lobby of the room Enter on the menu creates, the other players given following the local
+        /// player in; the players' list starts over (the deal seats the players in the order they joined it).
+        /// </summary>
+        public static GameManager StartToTheLobby(int others)
+        {
+            PlayerController.PlayerControllers.Clear();
+            StartToTheMenu();
+            OtherPlayers.Start(others, 0);
+            Press("<Keyboard>/enter");
+            GameManager game = null;
+            Assert.True(RunUntil(() => (game = GameManager.Instance) != null && game.IsInLobby(), 60));
+            return game;
+        }
+
         /// <summary>The local player (if a map's lobby spawned it), the main manager and the room go, then the scene the test began in is back.</summary>
         public static void Leave(string startScene)
         {

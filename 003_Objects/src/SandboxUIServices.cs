@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
+using Managers.GameManagers;
 using Objects.PlayerRoles;
 using TMPro;
 using UnityEngine;
@@ -142,8 +143,10 @@ public static class PlayerSpawnerMethods
             return null;
         if (entity.PlayerRole != null)
             Object.Destroy(entity.PlayerRole);
-        GGDRole role = (GGDRole)entity.gameObject.AddComponent(roleClass);
-        return role.Initialize(entity);
+        GGDRole role = ((GGDRole)entity.gameObject.AddComponent(roleClass)).Initialize(entity);
+        if (GameManager.Instance != null && GameManager.Instance.IsInGame())
+            role.StartInRunningRound();
+        return role;
     }
 }
 

@@ -18,11 +18,7 @@ namespace Tests.Players
             string startScene = SceneManager.GetActiveScene().name;
             try
             {
-                StartToTheMenu();
-                OtherPlayers.Start(2, 0);
-                Press("<Keyboard>/enter");
-                GameManager game = null;
-                Assert.True(RunUntil(() => (game = GameManager.Instance) != null && game.IsInLobby(), 60));
+                GameManager game = StartToTheLobby(2);
                 var panel = MapManager.Instance.settingsPanelHandler;
                 Assert.False(panel.IsPanelOpen());
                 Click(MatchScene.SettingsButton);

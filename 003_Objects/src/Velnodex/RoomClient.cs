@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Handlers;
 using Handlers.SettingsHandler;
+using Managers.PlayerManagers;
 using Objects;
 using Photon.Pun;
 using Steamworks;
@@ -80,7 +81,12 @@ namespace Velnodex
     /// <summary>The room the local player is in, as the settings see it.</summary>
     public class ClientRoom
     {
-        public GameSettings GameSettings = new GameSettings();
+        /// <summary>The room's settings: each role the game has a class of holds its setting, off, in the order of the
+        /// role types (the settings panel sends a role the room holds).</summary>
+        public GameSettings GameSettings = new GameSettings
+        {
+            RoleSettings = PlayerRolesManager.RoleMap.Keys.OrderBy(type => type).Select(type => new RoleSetting { Type = type }).ToList()
+        };
         public ERoomMode RoomMode = ERoomMode.Online;
         public readonly CitizenSearcherHandler CitizenSearcherHandler = new CitizenSearcherHandler();
         public readonly RoleHistory RoleHistory = new RoleHistory();

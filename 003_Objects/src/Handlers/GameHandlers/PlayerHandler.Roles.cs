@@ -8,19 +8,18 @@ namespace Handlers.GameHandlers
 {
     public partial class PlayerHandler
     {
-        /// <summary>The living players (not the local one) within range of the local player that the predicate accepts.</summary>
         /// <summary>This client's player.</summary>
         public PlayableEntity localPlayer => PlayableEntity.Instance;
 
+        /// <summary>The living entities (players, and the AI's such as the sandbox's dummy; not the local player) within range of the local player that the predicate accepts.</summary>
         public static List<PlayableEntity> GetTargetsInRange(float range, Func<PlayableEntity, bool> predicate)
         {
             var local = PlayableEntity.Instance;
             if (local == null) return new List<PlayableEntity>();
-            return PlayerController.PlayerControllers.Values
-                .Where(p => p != null && p != local && p.IsAlive)
+            return UnityEngine.Object.FindObjectsOfType<PlayableEntity>()
+                .Where(p => p != local && p.IsAlive)
                 .Where(p => Vector2.Distance(p.transform.position, local.transform.position) <= range)
-                .Where(p => predicate == null || predicate(p))
-                .Cast<PlayableEntity>().ToList();
+                .Where(p => predicate == null || predicate(p)).ToList();
         }
 
         /// <summary>The body nearest to the local player within range that the predicate accepts; false when none.</summary>

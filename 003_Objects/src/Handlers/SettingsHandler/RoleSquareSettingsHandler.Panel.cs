@@ -30,7 +30,7 @@ public partial class RoleSquareSettingsHandler
 
     public bool TogglerHasHoverIndicator() => togglerHoverIndicator != null && togglerHoverIndicator.activeInHierarchy;
 
-    /// <summary>One of the role's settings by name: minPlayers, maxPlayers, minRP or numOfRolePointsNeeded.</summary>
+    /// <summary>One of the role's settings by name: minPlayers, maxPlayers, minRP, else its value (numOfRolePointsNeeded: the role points it takes, its state).</summary>
     public T GetValue<T>(string name)
     {
         float setting = name switch
@@ -38,7 +38,6 @@ public partial class RoleSquareSettingsHandler
             "minPlayers" => roleSetting.MinPlayersCap,
             "maxPlayers" => roleSetting.MaxPlayersCap,
             "minRP" => roleSetting.MinRP,
-            "numOfRolePointsNeeded" => roleSetting.NumOfRolePointsNeeded,
             _ => value
         };
         return (T)System.Convert.ChangeType(setting, typeof(T));

@@ -134,6 +134,8 @@ public partial class RoleSquareSettingsHandler : AdvancedRoleOrPresetSettingObje
     private void OnStateChanged(MaybeToggleSettingValueHandler.MaybeState state)
     {
         SetSelected(state != MaybeToggleSettingValueHandler.MaybeState.No);
+        // A role set by hand is a setting on: its state (its role points, none when off) is sent.
+        EnableSetting();
     }
 
     private void OnStateChanged(bool state)

@@ -41,6 +41,16 @@ namespace Objects.PlayerRoles
             if (InPlay) hook();
         }
 
+        /// <summary>
+        /// A role given while a round runs (not dealt as the game starts) runs what a dealt role ran at the game's and the
+        /// round's start, once its Start has made its buttons.
+        /// </summary>
+        public void StartInRunningRound()
+        {
+            AfterStart(OnStartGame);
+            AfterStart(OnStartRound);
+        }
+
         private void GameStarted() => AfterStart(OnStartGame);
 
         private void RoundStarted(bool isFirstRound) => AfterStart(OnStartRound);

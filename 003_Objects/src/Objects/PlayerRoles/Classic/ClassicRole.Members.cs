@@ -52,15 +52,15 @@ namespace Objects.PlayerRoles.Classic
         }
 
         /// <summary>
-        /// Aims the kill at the nearest entity in reach that the role may kill; false when there is none.
+        /// Aims the kill at the nearest entity in reach (a player, or an AI's such as the sandbox's dummy) that the role may kill; false when there is none.
         /// </summary>
         public bool SetKillTarget()
         {
             KillTarget = null;
             if (Owner == null || this is not IKillerRole killer) return false;
 
-            KillTarget = PlayerController.PlayerControllers.Values
-                .Where(p => p != null && p != Owner && p.IsAlive && killer.KillTargetPredicate(p))
+            KillTarget = FindObjectsOfType<PlayableEntity>()
+                .Where(p => p != Owner && p.IsAlive && killer.KillTargetPredicate(p))
                 .Where(p => Vector2.Distance(p.transform.position, Owner.transform.position) <= KILL_DISTANCE)
                 .OrderBy(p => Vector2.Distance(p.transform.position, Owner.transform.position))
                 .FirstOrDefault();

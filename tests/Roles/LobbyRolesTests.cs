@@ -1,0 +1,125 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts.Objects.PlayerRoles.Classic;
+using Handlers.GameHandlers.PlayerHandlers;
+using Handlers.Sandbox;
+using Host;
+using Managers;
+using Managers.GameManagers;
+using Objects.PlayerRoles.Classic;
+using Tests.Modes;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Velnodex;
+using Xunit;
+using static Tests.HostRun;
+
+namespace Tests.Roles
+{
+    /// <summary>The roles from the lobby's roles tab, and the sandbox's role and dummy, from the start.</summary>
+    public class LobbyRolesTests
+    {
+        readonly List<string> errors = new List<string>();
+
+        void OnLog(string text, string stack, LogType type)
+        {
+            // The start-up's own (MainManager.GGDInitCalls) are the start's tests' to judge.
+            if (type == LogType.Exception && !stack.Contains("C_GGDInitCalls")) errors.Add(text + "\n" + stack);
+        }
+
+        [Fact]
+        public void TheRolesTurnedOnInTheRolesTabAreDealtAndTheLocalEsperDucksButtonWorksWhileOneTurnedOffAgainIsNot()
+        {
+            string startScene = SceneManager.GetActiveScene().name;
+            Application.logMessageReceived += OnLog;
+            try
+            {
+                GameManager game = StartToTheLobby(3);
+                // F2 hides the room screen's online settings.
+                Press("<Keyboard>/f2");
+                Assert.False(RoomClient.Instance.OnlineHandler.transform.Find("VelnodexOnline").gameObject.activeSelf);
+
+                Click(MatchScene.SettingsButton);
+                Click(MatchScene.DucksUpButton);
+                Click(StartSettings.LobbyRolesTab);
+                EngineLoop.RunFrame();
+                // The Detective is turned on, then off again.
+                foreach (RoleType role in new[] { RoleType.EsperDuck, RoleType.Stalker, RoleType.Sheriff, RoleType.Detective, RoleType.Detective })
+                    Click(StartSettings.LobbyRoleSquare(role));
+                var settings = RoomClient.CurrentRoom.GameSettings;
+                Assert.Equal(1, settings.GetRoleSetting(RoleType.EsperDuck).NumOfRolePointsNeeded);
+                Assert.Equal(0, settings.GetRoleSetting(RoleType.Detective).NumOfRolePointsNeeded);
+                Click(StartSettings.LobbyRolesTab);
+
+                // A seed that deals the local player the EsperDuck (the one duck).
+                typeof(Random).GetField("rng", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                    .SetValue(null, new System.Random(8));
+                Click(MatchScene.StartButton);
+                Assert.True(RunUntil(game.IsInGame, 300));
+                Assert.Equal(new[] { RoleType.EsperDuck, RoleType.Goose, RoleType.Sheriff, RoleType.Stalker },
+                    game.playerEntities.Select(player => player.PlayerRole.RoleType).OrderBy(role => role.ToString()));
+                Assert.IsType<EsperDuck>(PlayerController.LocalPlayerController.PlayerRole);
+
+                // Its telepathy (after the duck's kill and sabotage, once laid out) entrances a player in reach: all stand
+                // on the spawn point.
+                Frames.Wait(0.1f);
+                Click(MatchScene.RoleButton(2));
+                Assert.NotNull(PlayerManager.Instance.TranceTarget);
+                Assert.True(errors.Count == 0, string.Join("\n", errors));
+            }
+            finally
+            {
+                Application.logMessageReceived -= OnLog;
+                Leave(startScene);
+                OtherPlayers.Start(0, 0);
+            }
+        }
+
+        [Fact]
+        public void TheSoldierGivenInTheSandboxsRoundHasItsKillOnAndKillsTheDummyInReach()
+        {
+            string startScene = SceneManager.GetActiveScene().name;
+            try
+            {
+                StartToTheMenu();
+                // Host Game, the Sandbox bubble, Host (host/sandbox.input's places), then Start.
+                foreach (var place in new[] { new Rect(1300, 980, 1, 1), new Rect(660, 360, 1, 1), new Rect(760, 420, 1, 1) }) Click(place);
+                GameManager game = null;
+                Assert.True(RunUntil(() => (game = GameManager.Instance) != null && game.IsInLobby(), 120));
+                Press("<Keyboard>/enter");
+                Assert.True(RunUntil(game.IsInGame, 300));
+                Click(StartSettings.SpawnDummyButton);
+                AIControllerDummy dummy = Object.FindObjectOfType<AIControllerDummy>();
+
+                // The settings, the roles tab, the Soldier (the grid's first) and select, each once the panel has laid out.
+                foreach (var place in new[] { StartSettings.SandboxSettingsButton, StartSettings.RoleTabButton, new Rect(550, 690, 1, 1), StartSettings.SelectRoleButton })
+                {
+                    Click(place);
+                    Frames.Wait(0.2f);
+                }
+                var soldier = Assert.IsType<Soldier>(PlayerController.LocalPlayerController.PlayerRole);
+                var kill = (UICooldownButton)soldier.GetKillButton();
+                Assert.True(kill.Interactable);
+                // The panel's window stays over the kill button (its close is not rebuilt): pressed as a click on it would.
+                RoleStage.Press(kill);
+                Assert.True(dummy.IsDead);
+            }
+            finally
+            {
+                Leave(startScene);
+            }
+        }
+
+        [Fact]
+        public void ADealtDucksKillReachesTheSandboxsDummyInReach()
+        {
+            using var game = new ModeGame(EGameMode.Sandbox);
+            Click(StartSettings.SpawnDummyButton);
+            AIControllerDummy dummy = Object.FindObjectOfType<AIControllerDummy>();
+            var duck = game.Deal<Duck>(RoleType.Duck);
+            RoleStage.Press((UIButton)duck.GetKillButton());
+            Assert.True(dummy.IsDead);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+}
