@@ -38,8 +38,8 @@ namespace Host
         }
 
         /// <summary>
-        /// The action's press (performed) calls the target, and its release (canceled) the other; both go once the
-        /// scene's object that holds the target is gone.
+        /// The action's press (performed) calls the target (not while a text field has the keyboard: the key is typed),
+        /// and its release (canceled) the other; both go once the scene's object that holds the target is gone.
         /// </summary>
         static void Key(GameKey action, UnityEngine.Object owner, System.Action pressed, System.Action released = null)
         {
@@ -48,7 +48,7 @@ namespace Host
             Action<InputAction.CallbackContext> onPressed = null, onReleased = null;
             onPressed = _ =>
             {
-                if (owner) pressed();
+                if (owner) { if (!InputManager.IsInputFieldFocused()) pressed(); }
                 else { input.performed -= onPressed; input.canceled -= onReleased; }
             };
             onReleased = _ => { if (owner) released?.Invoke(); };

@@ -66,6 +66,10 @@ namespace Host
             // The maps that play rounds (GameplayMapManager) have the lobby's camera, the tasks and the meetings.
             GameplayMapManager chapel = manager as GameplayMapManager;
             chapel?.lobby.background.camMap = Child<Camera>(map, "Map Camera");
+            // The match's own camera (the main camera, which stays on through the game): the sandbox zooms it.
+            manager.mainCamera = Child<Camera>(map, "Main Camera");
+            manager.mainCamera.tag = "MainCamera";
+            manager.mainCamera.transform.position = new Vector3(0f, 0f, -10f);
             PlayerSpawner spawner = Child<PlayerSpawner>(map, "Player Spawner");
             spawner.explorePlayerPrefab = PlayerPrefab();
             Set(manager, "playerSpawner", spawner);

@@ -634,12 +634,12 @@ public partial class InputManager : Singleton<InputManager>
 
     /// <summary>
     /// Shared by the public IsKey overloads, which forward their mapping and scheme defaults
-    /// unchanged.
+    /// unchanged. No key counts while a text field has the keyboard.
     /// </summary>
     private bool IsActionTriggered<T>(T inputAction, InputManager.EInputMapping mapping = InputManager.EInputMapping.None, InputManager.EInputScheme scheme = InputManager.EInputScheme.All)
     {
         InputAction action = GetInputAction(inputAction, mapping);
-        bool pressed = action != null && InScheme(scheme) && action.IsPressed();
+        bool pressed = action != null && InScheme(scheme) && action.IsPressed() && !IsInputFieldFocused();
         if (pressed && keybindPressDebug)
             Debug.Log($"[InputManager] {inputAction} pressed");
         return pressed;
@@ -648,7 +648,7 @@ public partial class InputManager : Singleton<InputManager>
     private bool IsActionDown<T>(T inputAction, InputManager.EInputMapping mapping = InputManager.EInputMapping.None, InputManager.EInputScheme scheme = InputManager.EInputScheme.All)
     {
         InputAction action = GetInputAction(inputAction, mapping);
-        bool down = action != null && InScheme(scheme) && action.WasPressedThisFrame();
+        bool down = action != null && InScheme(scheme) && action.WasPressedThisFrame() && !IsInputFieldFocused();
         if (down && keybindDownDebug)
             Debug.Log($"[InputManager] {inputAction} down");
         return down;
@@ -657,7 +657,7 @@ public partial class InputManager : Singleton<InputManager>
     private bool IsActionUp<T>(T inputAction, InputManager.EInputMapping mapping = InputManager.EInputMapping.None, InputManager.EInputScheme scheme = InputManager.EInputScheme.All)
     {
         InputAction action = GetInputAction(inputAction, mapping);
-        bool up = action != null && InScheme(scheme) && action.WasReleasedThisFrame();
+        bool up = action != null && InScheme(scheme) && action.WasReleasedThisFrame() && !IsInputFieldFocused();
         if (up && keybindUpDebug)
             Debug.Log($"[InputManager] {inputAction} up");
         return up;
@@ -1109,8 +1109,8 @@ public partial class InputManager : Singleton<InputManager>
 
     private void SettingsPressed(InputAction.CallbackContext obj)
     {
-        // Opens the client settings, or closes them when they are open.
-        if (!Handlers.CommonHandlers.UIHandlers.GlobalPanelsHandler.HasInstance)
+        // Opens the client settings, or closes them when they are open (not while a field is typed in).
+        if (!Handlers.CommonHandlers.UIHandlers.GlobalPanelsHandler.HasInstance || IsInputFieldFocused())
             return;
         Handlers.CommonHandlers.ClientSettings settings = Handlers.CommonHandlers.UIHandlers.GlobalPanelsHandler.Instance.ClientSettingsPanel;
         if (settings == null)

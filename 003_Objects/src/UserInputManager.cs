@@ -4,7 +4,7 @@ using UnityEngine.InputSystem;
 
 /// <summary>
 /// Turns the player's input into the game's UI events: the map toggled ("Map" action), cancel
-/// ("Cancel") and navigation ("Navigate", with its direction).
+/// ("Cancel") and navigation ("Navigate", with its direction); none while a text field has the keyboard.
 /// </summary>
 public class UserInputManager : MonoBehaviour
 {
@@ -15,7 +15,7 @@ public class UserInputManager : MonoBehaviour
     private void Update()
     {
         var actions = InputSystem.actions;
-        if (actions == null)
+        if (actions == null || InputManager.IsInputFieldFocused())
             return;
         if (actions.FindAction("Map")?.WasPressedThisFrame() == true)
             OnToggleMap?.Invoke();

@@ -48,14 +48,6 @@ namespace Handlers.GameHandlers
         public void PaneClosed(GameObject pane) => openPanes.Remove(pane);
 
         /// <summary>True while a text field has the keyboard.</summary>
-        public bool IsInputFieldFocused()
-        {
-            GameObject selected = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;
-            if (selected == null)
-                return false;
-            var tmp = selected.GetComponent<TMP_InputField>();
-            var field = selected.GetComponent<InputField>();
-            return (tmp != null && tmp.isFocused) || (field != null && field.isFocused);
-        }
+        public bool IsInputFieldFocused() => InputManager.IsInputFieldFocused();
     }
 }

@@ -15,8 +15,8 @@ namespace Managers.GameManagers
         public bool Reconnecting => PhotonNetwork.NetworkClientState == Photon.Realtime.ClientState.ConnectingToMasterServer
             || PhotonNetwork.NetworkClientState == Photon.Realtime.ClientState.ConnectingToGameServer;
 
-        /// <summary>The push-to-talk key (the game controls' "Ptt" action) is held.</summary>
-        public bool TalkingPtt => InputSystem.actions?.FindAction(nameof(InputManager.EInputAction_GameControls.Ptt))?.IsPressed() ?? false;
+        /// <summary>The push-to-talk key (the game controls' "Ptt" action) is held, while no text field has the keyboard.</summary>
+        public bool TalkingPtt => (InputSystem.actions?.FindAction(nameof(InputManager.EInputAction_GameControls.Ptt))?.IsPressed() ?? false) && !InputManager.IsInputFieldFocused();
 
         /// <summary>The seconds the voice has been reactivated for, which the voice client counts.</summary>
         public float VoiceReactivationTimer;

@@ -1,0 +1,62 @@
+using Handlers.GameHandlers.SpecialBehaviour;
+using Host;
+using Managers;
+using Managers.GameManagers;
+using UnityEngine;
+using Tests.Match;
+using Xunit;
+using static Tests.HostRun;
+
+namespace Tests.Hud
+{
+    /// <summary>The match's keys while a field is typed in, the help panel, the deafen key, the friends panel and the main camera, from the start.</summary>
+    public class TypingTests
+    {
+        [Fact]
+        public void LettersTypedInTheChatAreSentAndPressNoGameKeyWhichWorksAgainOnceTheMessageIsSent()
+        {
+            using var stage = new MatchStage();
+            stage.StartTheGame();
+            Press("<Keyboard>/t");
+            Click(MatchScene.ChatField(MatchScene.LobbyChat));
+            int opened = GenericUIHandler.panelsOpened;
+            foreach (char key in "hvmtel") Press("<Keyboard>/" + key);
+            Press("<Keyboard>/enter");
+            Assert.Equal(1, stage.Count(": hvmtel"));
+            Assert.Equal(opened, GenericUIHandler.panelsOpened);
+            Assert.False(VoiceChatManager.Instance.IsMuted);
+            Assert.False(MapManager.Instance.miniMapHandler.IsOpen);
+            Assert.True(Photon.Pun.PhotonNetwork.InRoom);
+            // Sent, the field has let the keyboard go: V mutes.
+            Press("<Keyboard>/v");
+            Assert.True(VoiceChatManager.Instance.IsMuted);
+            Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
+        }
+
+        [Fact]
+        public void InTheSandboxsGameMinusAndEqualsZoomTheMainCameraOutAndIn()
+        {
+            string startScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+            try
+            {
+                StartToTheMenu();
+                Click(StartSettings.HostPlaces["Host Game"]);
+                Transform bubble = GameObject.Find("Sandbox Bubble").transform;
+                Click(new Rect(bubble.position.x, bubble.position.y, 1, 1));
+                Click(StartSettings.HostPlaces["Host"]);
+                Assert.True(RunUntil(() => GameManager.Instance != null && GameManager.Instance.IsInLobby(), 120));
+                Press("<Keyboard>/enter");
+                Assert.True(RunUntil(() => GameManager.Instance.IsInGame(), 300));
+                Camera camera = Camera.main;
+                Assert.Same(MapManager.Instance.mainCamera, camera);
+                float size = camera.orthographicSize;
+                MatchStage.Hold("<Keyboard>/minus", 20);
+                Assert.True(camera.orthographicSize > size);
+                size = camera.orthographicSize;
+                MatchStage.Hold("<Keyboard>/equals", 10);
+                Assert.True(camera.orthographicSize < size);
+            }
+            finally { Leave(startScene); }
+        }
+    }
+}
