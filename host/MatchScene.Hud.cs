@@ -12,7 +12,8 @@ using static Host.SceneBuilder;
 namespace Host
 {
     /// <summary>
-    /// The match's HUD (the game panel and what it holds): the settings cog, the help and chat buttons, the task list
+    /// The match's HUD (the game panel and what it holds): the settings cog, the help and chat buttons (and the help
+    /// panel the help button opens), the task list
     /// with its toggle, the role icon, the HUD text, the minimap with its map panel, and the death stinger; the map's
     /// handlers point at them. The game's configuration and gameplay manager, which the minimap reads, and the
     /// level (how the name tags show the roles) lie on the scene too, and the game controls' keys are joined to their targets (MatchScene.Keys).
@@ -27,6 +28,8 @@ namespace Host
         public static readonly Rect MapPanel = new Rect(960, 540, 1200, 800);
         public static readonly Rect RoleIcon = new Rect(1860, 300, 100, 100);
         public static readonly Rect HudText = new Rect(960, 860, 800, 60);
+        public static readonly Rect HelpPanelPlace = new Rect(960, 540, 1600, 900);
+        public static readonly Rect HelpClose = new Rect(1720, 950, 60, 60);
 
         static void BuildHud(MapManager map, GameObject hud)
         {
@@ -50,7 +53,12 @@ namespace Host
             Set(panel, "micButton", map.micButtons[0].gameObject);
             panel.settingsCog = HudButton(hud, "Settings Cog", SettingsCog, panel.OpenClientSettings, () =>
                 global::Handlers.CommonHandlers.UIHandlers.GlobalPanelsHandler.Instance.ClientSettingsPanel.gameObject.SetActive(true));
-            panel.helpButton = HudButton(hud, "Help", HelpButton, panel.OpenHelpPanel, () => map.helpPanelHandler?.OpenPanel());
+            map.helpPanelHandler = HelpPanel(hud);
+            panel.helpButton = HudButton(hud, "Help", HelpButton, panel.OpenHelpPanel, () =>
+            {
+                map.helpPanelHandler.gameObject.SetActive(true);
+                map.helpPanelHandler.OpenPanel();
+            });
             panel.chatButton = HudButton(hud, "Chat", HudChatButton, panel.OpenChatPanel, () => map.chatPanelHandler?.OpenPanel());
             panel.chatButtonImage = panel.chatButton.GetComponent<Image>();
             TaskList(panel, map, hud);
@@ -66,6 +74,50 @@ namespace Host
             map.deathStingerSplash = DeathStinger(hud);
             if (MainManager.I.roomManager.GetCurrentGameMode() == EGameMode.Tutorial) TutorialGuide(hud);
             BindKeys(map, panel);
+        }
+
+        /// <summary>
+        /// The help panel (hidden until the HUD's help button opens it; over the screen's middle, it takes the clicks that
+        /// fall on it): its pages (the first, Info, shows the room's code and its mode with its most players), its
+        /// animator and navigation, and its close button, which closes it and hides it (the close animation's end). The
+        /// settings screen it belongs to (its role panel, its goose chance, its map features' view) lies beside it.
+        /// </summary>
+        static global::Handlers.SettingsHandler.HelpPanelHandler HelpPanel(GameObject hud)
+        {
+            GameObject setups = Child(hud, "Setups Menu");
+            var settings = setups.AddComponent<global::Handlers.SettingsHandler.SettingsHandler>();
+            settings.gooseChance = Child<global::Handlers.SettingsHandler.RoleChanceHandler>(setups, "Goose Chance");
+            settings.rolePanel = Child(setups, "Role Panel");
+            settings.rolePanel.SetActive(false);
+            SetupsMenu menu = setups.AddComponent<SetupsMenu>();
+            menu.MapFeatures = Child(setups, "Map Features");
+            menu.MapFeatures.SetActive(false);
+
+            Button frame = Button(hud, "Help Panel", HelpPanelPlace);
+            GameObject go = frame.gameObject;
+            Object.DestroyImmediate(frame);
+            go.SetActive(false);
+            var help = go.AddComponent<global::Handlers.SettingsHandler.HelpPanelHandler>();
+            var pages = new GameObject[System.Enum.GetValues(typeof(global::Handlers.SettingsHandler.HelpPanelHandler.EHelpPanelButton)).Length];
+            for (int i = 0; i < pages.Length; i++)
+            {
+                pages[i] = UiChild<RectTransform>(go, ((global::Handlers.SettingsHandler.HelpPanelHandler.EHelpPanelButton)i).ToString()).gameObject;
+                pages[i].SetActive(false);
+            }
+            Set(help, "containers", pages);
+            GameObject code = UiChild<RectTransform>(pages[0], "Room Code").gameObject;
+            Set(help, "roomIdContainer", code);
+            Set(help, "roomId", UiChild<TextMeshProUGUI>(code, "Code"));
+            Set(help, "gamemodeAndMaxPlayersText", UiChild<TextMeshProUGUI>(pages[0], "Mode And Players"));
+            // The layouts it rebuilds while open: its pages' scroll views (none holds one here) and the roles' one.
+            Set(help, "scrollRects", new ScrollRect[0]);
+            Set(help, "roleScrollRect", UiChild<RectTransform>(pages[1], "Roles Scroll"));
+            Set(help, "panelAnimator", go.AddComponent<Animator>());
+            Set(help, "gamepadNavHelper", go.AddComponent<GamepadNavHelper>());
+            help.gamemodesRoles = new System.Collections.Generic.List<global::Handlers.SettingsHandler.HelpValueGamemodeHandler>();
+            Button(go, "Close", HelpClose).onClick.AddListener(() => { help.ClosePanel(); go.SetActive(false); });
+            menu.helpPanel = help;
+            return help;
         }
 
         /// <summary>A HUD button at its place; a click runs the game panel's response, then opens what it stands for.</summary>

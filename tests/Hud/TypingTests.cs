@@ -1,10 +1,13 @@
 using Handlers.GameHandlers.SpecialBehaviour;
+using Handlers.SettingsHandler;
 using Host;
 using Managers;
 using Managers.GameManagers;
 using UnityEngine;
+using TMPro;
 using Tests.Match;
 using Xunit;
+using static Tests.Fields;
 using static Tests.HostRun;
 
 namespace Tests.Hud
@@ -30,6 +33,28 @@ namespace Tests.Hud
             // Sent, the field has let the keyboard go: V mutes.
             Press("<Keyboard>/v");
             Assert.True(VoiceChatManager.Instance.IsMuted);
+            Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
+        }
+
+        [Fact]
+        public void HOpensTheHelpPanelOnItsInfoPageWithTheRoomsCodeItsCloseButtonHidesItAndTheHudsHelpButtonOpensItAgain()
+        {
+            using var stage = new MatchStage();
+            HelpPanelHandler help = MapManager.Instance.helpPanelHandler;
+            Assert.False(help.gameObject.activeSelf);
+            Press("<Keyboard>/h");
+            Press("<Keyboard>/h");
+            Assert.True(help.gameObject.activeInHierarchy);
+            Assert.True(help.IsOpen());
+            Assert.Equal(Photon.Pun.PhotonNetwork.CurrentRoom.Name.Replace(" ", "").Replace(":", ""), ((TMP_Text)Get(help, "roomId")).text);
+            Assert.StartsWith("Lobbies/MaxPlayers ", ((TMP_Text)Get(help, "gamemodeAndMaxPlayersText")).text);
+            // The panel takes the clicks that fall on it: the lobby's Start under it is not pressed.
+            Click(MatchScene.StartButton);
+            Assert.True(stage.Game.IsInLobby());
+            Click(MatchScene.HelpClose);
+            Assert.False(help.gameObject.activeSelf);
+            Click(MatchScene.HelpButton);
+            Assert.True(help.IsOpen());
             Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
         }
 
