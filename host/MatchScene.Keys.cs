@@ -9,7 +9,7 @@ namespace Host
     /// <summary>
     /// The game controls' keys joined to their targets in the match, as the scene's player input is wired (for as long
     /// as the scene's target lives): Tab shows and hides the task list, T and H click the HUD's chat and help buttons,
-    /// V mutes and unmutes the mic (the mic button's target), O opens the friends panel (its button's target), L leaves
+    /// V mutes and unmutes the mic (the mic button's target), B deafens and undeafens (the world mic's headphones), O opens the friends panel (its button's target), L leaves
     /// the room, and - and = zoom out and in (the sandbox's HUD, held while pressed). The others reach the game
     /// elsewhere: Escape (Settings) through the input manager, M (Map) through the user input manager (the minimap),
     /// C (Ptt) read while held, E (Use) and the abilities' keys through the HUD's buttons, WASD the player.
@@ -22,6 +22,8 @@ namespace Host
             Key(GameKey.Chat, panel, () => Click(panel.chatButton));
             Key(GameKey.Help, panel, () => Click(panel.helpButton));
             Key(GameKey.Mute, panel, () => VoiceChatManager.Instance.ToggleMute());
+            SpriteButton deafen = Get<SpriteButton>(System.Array.Find(map.micButtons, mic => mic is WorldMicButtonManager), "deafenButtonWorld");
+            Key(GameKey.Deafen, deafen, deafen.ForceClick);
             Key(GameKey.Friends, panel, () => UnityEngine.Object.FindObjectOfType<FriendButton>()?.OpenFriendPanel());
             Key(GameKey.Leave, map, map.LeaveRoom);
             Key(GameKey.ZoomOut, map, () => Sandbox()?.ZoomOutPressed(), () => Sandbox()?.ZoomOutReleased());

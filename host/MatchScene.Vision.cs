@@ -12,7 +12,8 @@ namespace Host
     /// <summary>
     /// The match's vision and voice: the fog of war that follows the local player (its mesh, its outline as a trigger,
     /// the overlay), the voice chat (the manager with its Photon Voice handler and the mic's recorder, a speaker on
-    /// each player), the mic's state and the HUD's mic button, which mutes and unmutes the mic.
+    /// each player), the mic's state, the HUD's mic button, which mutes and unmutes the mic, and the world-space mic with
+    /// its deafen button.
     /// </summary>
     public static partial class MatchScene
     {
@@ -63,7 +64,45 @@ namespace Host
             Parts(mic);
             trigger.transform.SetAsLastSibling(); // the click's target, over the button's parts
             StartSettings.Apply(mic);
-            map.micButtons = new[] { mic };
+            map.micButtons = new MicButtonManager[] { mic, WorldMic(map.mainCamera) };
+        }
+
+        /// <summary>
+        /// The world-space mic before the main camera: its sprite buttons (the mic's, left, mutes and unmutes; the
+        /// headphones', right, deafens and undeafens: B presses it), with the texts and the push-to-talk fill its mic
+        /// buttons' part reads. It is a coloured one, so the voice's load initializes it with the others. No sprite button
+        /// handler presses them from the pointer: it tests the point with Physics2D.OverlapPoint, which finds the fog of
+        /// war's outline first (a trigger over the whole view).
+        /// </summary>
+        static WorldMicButtonManager WorldMic(Camera camera)
+        {
+            GameObject go = Child(camera.gameObject, "World Mic");
+            go.SetActive(false);
+            go.transform.localPosition = new Vector3(0f, 0f, 10f);
+            WorldMicButtonManager mic = go.AddComponent<WorldMicButtonManager>();
+            mic.isColored = true;
+            Set(mic, "micButtonWorld", WorldButton(go, "Mic", StartSettings.WorldMicButtons[0]));
+            Set(mic, "deafenButtonWorld", WorldButton(go, "Headphones", StartSettings.WorldMicButtons[1]));
+            EventTrigger trigger = Child<EventTrigger>(go, "Mic Trigger");
+            UiChild<Image>(trigger.gameObject, "PTT Fill");
+            Set(mic, "micTrigger", trigger);
+            Set(mic, "warningObj", UiChild<Image>(go, "Warning").gameObject);
+            Parts(mic);
+            go.SetActive(true);
+            return mic;
+        }
+
+        /// <summary>A sprite button at its place in the world (centre and size, in world units), with its picture.</summary>
+        static SpriteButton WorldButton(GameObject parent, string name, Rect place)
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            go.transform.SetParent(parent.transform, false);
+            ((RectTransform)go.transform).sizeDelta = place.size;
+            go.transform.localPosition = new Vector3(place.x, place.y, 0f);
+            go.AddComponent<SpriteRenderer>();
+            SpriteButton button = go.AddComponent<SpriteButton>();
+            (button.onPress, button.onUpdate, button.onRelease) = (new UnityEngine.Events.UnityEvent(), new UnityEngine.Events.UnityEvent(), new UnityEngine.Events.UnityEvent());
+            return button;
         }
 
         /// <summary>A child of the UI (laid out by a rect transform) holding a component of type T.</summary>

@@ -25,6 +25,9 @@ namespace Host
             Host.SceneBuilder.Set(fog, "flashLightLerpSpeed", (CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat)5f);
         }
 
+        /// <summary>The world mic's buttons (centre and size in world units, before the main camera, at the view's top): the mic's and the headphones'.</summary>
+        public static readonly Rect[] WorldMicButtons = { new Rect(-1f, 4f, 1f, 1f), new Rect(1f, 4f, 1f, 1f) };
+
         /// <summary>The HUD's mic button is a coloured one (it follows the lobby's type and joins the mic buttons' list).</summary>
         public static void Apply(MicButtonManager mic)
         {

@@ -98,6 +98,8 @@ public partial class VoiceChatManager : Singleton<VoiceChatManager>
         handler.gameObject.SetActive(true);
         global::Handlers.GameHandlers.GameHandler.RegisterService<VoiceChatHandler>(handler);
         handler.MuteLocalMic(IsMuted);
+        // The coloured mic buttons show the loaded voice and take their presses.
+        MicButtonManager.AllInitialize();
         OnLog("Loaded", type);
     }
     private void Unload()

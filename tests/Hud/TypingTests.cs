@@ -59,6 +59,27 @@ namespace Tests.Hud
         }
 
         [Fact]
+        public void BDeafensThroughTheWorldMicsHeadphonesAndAgainOrVUndeafens()
+        {
+            using var stage = new MatchStage();
+            VoiceChatManager voice = VoiceChatManager.Instance;
+            Press("<Keyboard>/b");
+            Assert.True(voice.IsDeafen);
+            Assert.True(voice.IsMuted);
+            Assert.True(global::Managers.SettingsManagers.MicInputManager.Instance.Deafened);
+            Press("<Keyboard>/b");
+            Assert.False(voice.IsDeafen);
+            Assert.False(voice.IsMuted);
+            // V (the mic's unmute) undeafens too.
+            Press("<Keyboard>/b");
+            Assert.True(voice.IsDeafen);
+            Press("<Keyboard>/v");
+            Assert.False(voice.IsDeafen);
+            Assert.False(voice.IsMuted);
+            Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
+        }
+
+        [Fact]
         public void InTheSandboxsGameMinusAndEqualsZoomTheMainCameraOutAndIn()
         {
             string startScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
