@@ -40,12 +40,7 @@ namespace Host
             menu.gamepadNavHelper = menu.gameObject.AddComponent<GamepadNavHelper>();
             menu.localGoosePrefab = Child<GooseBase>(menu.gameObject, "Local Goose").gameObject;
 
-            Button friendsButton = MatchScene.Button(canvas, "Friends", StartSettings.SocialPlaces["Friends"]);
-            FriendButton friends = friendsButton.gameObject.AddComponent<FriendButton>();
-            friends.Notification = UI<Image>(friendsButton.gameObject, "Notification").gameObject;
-            friendsButton.onClick.AddListener(friends.OpenFriendPanel);
-            menu.friendsPanel = FriendsPanel(canvas, friends, menu);
-            FriendChatPanel(canvas);
+            FriendButton friends = Friends(canvas, menu, StartSettings.SocialPlaces["Friends"]);
 
             MenuUiGamepadHandler gamepad = screen.transform.Find("EventSystem").gameObject.AddComponent<MenuUiGamepadHandler>();
             gamepad.friendsButton = friends;
@@ -89,6 +84,21 @@ namespace Host
             Set(reported.gameObject.AddComponent<NameChanger>(), "label", UI<TextMeshProUGUI>(reported.gameObject, "Name"));
             reported.gameObject.SetActive(false);
             Set(settings, "supportReportPlayer", reported);
+        }
+
+        /// <summary>
+        /// The friends button at its place (it opens the friends panel, which the menu manager holds), the panel and the
+        /// chat with a friend: the menu's screen 0 holds them, and the match's HUD the same.
+        /// </summary>
+        internal static FriendButton Friends(GameObject canvas, MenuManager menu, Rect place)
+        {
+            Button friendsButton = MatchScene.Button(canvas, "Friends", place);
+            FriendButton friends = friendsButton.gameObject.AddComponent<FriendButton>();
+            friends.Notification = UI<Image>(friendsButton.gameObject, "Notification").gameObject;
+            friendsButton.onClick.AddListener(friends.OpenFriendPanel);
+            menu.friendsPanel = FriendsPanel(canvas, friends, menu);
+            FriendChatPanel(canvas);
+            return friends;
         }
 
         /// <summary>The friends panel (hidden), its close button, and the holder of its rows with the row's prefab.</summary>

@@ -27,7 +27,7 @@ namespace Host
     /// The game scene of a map (no scene file), built when the room's host loads it: the match's managers (the game
     /// manager, the networked game manager with the map, the game handler, the room's client side), the map's manager
     /// with its player spawner and the player prefab, and the HUD: the lobby's start button, the emergency button
-    /// and the meeting's panel with its skip card. Its serialized values are set in StartSettings. The menu's
+    /// and the meeting's panel with its skip card, and the friends button with its panel. Its serialized values are set in StartSettings. The menu's
     /// create-game button, on the first scene's first menu screen, is made here too.
     /// </summary>
     public static partial class MatchScene
@@ -36,6 +36,7 @@ namespace Host
         public static readonly Rect StartButton = new Rect(960, 100, 200, 80);
         public static readonly Rect EmergencyButton = new Rect(1800, 900, 160, 160);
         public static readonly Rect SkipVoteButton = new Rect(960, 200, 300, 100);
+        public static readonly Rect FriendsButton = new Rect(340, 1030, 120, 80);
 
         /// <summary>The menu's create-game button (selected first): it creates a room on the map the game is set to.</summary>
         public static void CreateGameButton(GameObject menu, RoomManager rooms)
@@ -125,6 +126,8 @@ namespace Host
             BuildSocialActions();
             Players(gameManager, manager, spawner, hud, voting);
             BuildEndScreen(gameManager, hud);
+            // The friends button and panel, as the menu's screen 0 holds them (over the HUD's other parts).
+            FirstScene.Friends(hud, Child<MenuManager>(hud, "MenuManager"), FriendsButton);
             StartSettings.Apply(gameManager, emergency);
         }
 

@@ -108,7 +108,7 @@ namespace Tests.Hud
         }
 
         [Fact]
-        public void VMutesAndUnmutesTheMicCHeldTalksTAndHClickTheChatAndHelpButtonsOWithNoFriendsPanelDoesNothingAndLLeaves()
+        public void VMutesAndUnmutesTheMicCHeldTalksTAndHClickTheChatAndHelpButtonsOOpensTheFriendsPanelAndLLeaves()
         {
             using var stage = new MatchStage();
             Press("<Keyboard>/v");
@@ -128,6 +128,7 @@ namespace Tests.Hud
             Press("<Keyboard>/h");
             Assert.Equal(opened + 2, GenericUIHandler.panelsOpened);
             Press("<Keyboard>/o");
+            Assert.True(MenuManager.Instance.friendsPanel.activeInHierarchy);
 
             Press("<Keyboard>/l");
             Assert.True(RunUntil(() => GameManager.Instance == null && scr_MenuManager.I.currentMenu == 0, 60));

@@ -80,6 +80,30 @@ namespace Tests.Hud
         }
 
         [Fact]
+        public void InARoomOOpensTheFriendsPanelWhoseRowOfAnOnlineFriendOffersTheInviteWhichReachesTheFriend()
+        {
+            using var stage = new MatchStage();
+            string me = global::Handlers.VerificationHandler.I.userId;
+            var other = new Social.OtherAccount("friend-device-" + System.Guid.NewGuid());
+            Assert.Equal(200, other.Post("addFriend", new { friendId = me }).status);
+            try
+            {
+                Press("<Keyboard>/o");
+                Assert.True(MenuManager.Instance.friendsPanel.activeInHierarchy);
+                Friend Row() => MenuManager.Instance.friendsListHolder.GetComponentInChildren<Friend>();
+                Assert.True(RunUntil(() => Row() != null && Row().AcceptFriendGroup.activeSelf, 900));
+                Click(StartSettings.FriendRowButtons["Accept"]);
+                Assert.True(RunUntil(() => Row() != null && Row().InviteButton[0].gameObject.activeSelf, 900));
+                Click(StartSettings.FriendRowButtons["Invite"]);
+                Assert.True(RunUntil(() => other.Post("getFriendsList", new { }).text.Contains("\"invitations\":[{\"friendId\":\"" + me), 300));
+                Click(StartSettings.SocialPlaces["Friends Close"]);
+                Assert.False(MenuManager.Instance.friendsPanel.activeSelf);
+                Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
+            }
+            finally { other.Post("removeFriend", new { friendId = me }); }
+        }
+
+        [Fact]
         public void InTheSandboxsGameMinusAndEqualsZoomTheMainCameraOutAndIn()
         {
             string startScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
