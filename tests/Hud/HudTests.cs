@@ -214,10 +214,10 @@ namespace Tests.Hud
         }
 
         [Fact]
-        public void TheDucksTutorialButtonPlaysTheDucksTutorialFromItsFirstStepToItsOutro()
+        public void TheDucksTutorialButtonPlaysTheDucksTutorialAsTheDuckFromItsFirstStepToItsOutro()
         {
             PlayTutorial("Tutorial Duck", EClippyTutorialMessage.DUCKTUTORIAL_WELCOME, EClippyTutorialMessage.DUCKTUTORIAL_ROLEINTRO,
-                EClippyTutorialMessage.DuckTutorial_Outro);
+                EClippyTutorialMessage.DuckTutorial_Outro, () => Assert.Equal(RoleType.Duck, PlayerController.LocalPlayerController.PlayerRole.RoleType));
         }
 
         /// <summary>A step is typed a letter every so many real seconds (WaitForSecondsRealtime): the frames it takes follow the machine's speed.</summary>

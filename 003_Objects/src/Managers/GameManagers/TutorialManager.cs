@@ -66,11 +66,14 @@ namespace Managers.GameManagers
         }
 
         /// <summary>
-        /// The tutorial starts from its first step, with its pickups back in place: the guide (the main manager's
+        /// The tutorial starts from its first step, with its pickups back in place: the duck's tutorial is played as the
+        /// duck (the master client hands its player the Duck, as the roles' hand-out does); the guide (the main manager's
         /// clippy handler) hears the game, knows the saved tutorial options and starts the tutorial chosen.
         /// </summary>
         public void OnGameModeStart()
         {
+            if (TutorialType == ETutorialType.Duck && Photon.Pun.PhotonNetwork.IsMasterClient && PlayerController.LocalPlayerController != null)
+                PlayerController.LocalPlayerController.PhotonView.RPC(nameof(PlayableEntity.RPC_ReceiveRole), Photon.Pun.RpcTarget.All, (int)RoleType.Duck);
             TutorialStep = 0;
             PartTwoCharacterCreated = false;
             ResetAllPickupMode();
