@@ -9,8 +9,9 @@ namespace Host
     /// <summary>
     /// The game controls' keys joined to their targets in the match, as the scene's player input is wired (for as long
     /// as the scene's target lives): Tab shows and hides the task list, T and H click the HUD's chat and help buttons,
-    /// V mutes and unmutes the mic (the mic button's target), B deafens and undeafens (the world mic's headphones), O opens the friends panel (its button's target), L leaves
-    /// the room, and - and = zoom out and in (the sandbox's HUD, held while pressed). The others reach the game
+    /// V mutes and unmutes the mic (the mic button's target), B deafens and undeafens (the world mic's headphones), O
+    /// opens the friends panel (its button's target), L leaves the room, and - and = zoom out and in (the sandbox's
+    /// HUD, held while pressed). The others reach the game
     /// elsewhere: Escape (Settings) through the input manager, M (Map) through the user input manager (the minimap),
     /// C (Ptt) read while held, E (Use) and the abilities' keys through the HUD's buttons, WASD the player.
     /// </summary>

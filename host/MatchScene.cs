@@ -26,9 +26,10 @@ namespace Host
     /// <summary>
     /// The game scene of a map (no scene file), built when the room's host loads it: the match's managers (the game
     /// manager, the networked game manager with the map, the game handler, the room's client side), the map's manager
-    /// with its player spawner and the player prefab, and the HUD: the lobby's start button, the emergency button
-    /// and the meeting's panel with its skip card, and the friends button with its panel. Its serialized values are set in StartSettings. The menu's
-    /// create-game button, on the first scene's first menu screen, is made here too.
+    /// with its player spawner and the player prefab, the main camera, and the HUD: the lobby's start button, the
+    /// emergency button, the meeting's panel with its skip card, and the friends button with its panel. Its serialized
+    /// values are set in StartSettings. The menu's create-game button, on the first scene's first menu screen, is made
+    /// here too.
     /// </summary>
     public static partial class MatchScene
     {

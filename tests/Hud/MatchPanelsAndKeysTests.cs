@@ -13,7 +13,7 @@ using static Tests.HostRun;
 namespace Tests.Hud
 {
     /// <summary>The match's keys while a field is typed in, the help panel, the deafen key, the friends panel and the main camera, from the start.</summary>
-    public class TypingTests
+    public class MatchPanelsAndKeysTests
     {
         [Fact]
         public void LettersTypedInTheChatAreSentAndPressNoGameKeyWhichWorksAgainOnceTheMessageIsSent()
