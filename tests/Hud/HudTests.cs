@@ -108,7 +108,7 @@ namespace Tests.Hud
         }
 
         [Fact]
-        public void VMutesAndUnmutesTheMicCHeldTalksTAndHClickTheChatAndHelpButtonsOWithNoFriendsPanelDoesNothingAndLLeaves()
+        public void VMutesAndUnmutesTheMicCHeldTalksTAndHClickTheChatAndHelpButtonsOOpensTheFriendsPanelAndLLeaves()
         {
             using var stage = new MatchStage();
             Press("<Keyboard>/v");
@@ -128,6 +128,7 @@ namespace Tests.Hud
             Press("<Keyboard>/h");
             Assert.Equal(opened + 2, GenericUIHandler.panelsOpened);
             Press("<Keyboard>/o");
+            Assert.True(MenuManager.Instance.friendsPanel.activeInHierarchy);
 
             Press("<Keyboard>/l");
             Assert.True(RunUntil(() => GameManager.Instance == null && scr_MenuManager.I.currentMenu == 0, 60));
@@ -213,10 +214,10 @@ namespace Tests.Hud
         }
 
         [Fact]
-        public void TheDucksTutorialButtonPlaysTheDucksTutorialFromItsFirstStepToItsOutro()
+        public void TheDucksTutorialButtonPlaysTheDucksTutorialAsTheDuckFromItsFirstStepToItsOutro()
         {
             PlayTutorial("Tutorial Duck", EClippyTutorialMessage.DUCKTUTORIAL_WELCOME, EClippyTutorialMessage.DUCKTUTORIAL_ROLEINTRO,
-                EClippyTutorialMessage.DuckTutorial_Outro);
+                EClippyTutorialMessage.DuckTutorial_Outro, () => Assert.Equal(RoleType.Duck, PlayerController.LocalPlayerController.PlayerRole.RoleType));
         }
 
         /// <summary>A step is typed a letter every so many real seconds (WaitForSecondsRealtime): the frames it takes follow the machine's speed.</summary>
