@@ -6,8 +6,15 @@ namespace Host
 {
     public static partial class StartSettings
     {
-        /// <summary>The profanity handler reads the blocked words from its local lists (no download).</summary>
-        public static void Apply(ProfanityHandler profanity) => Set(profanity, "skipDownload", true);
+        /// <summary>
+        /// The profanity handler reads the blocked words from its local lists (no download), and its patterns from the
+        /// blocked words' file shipped beside the program (a word is a pattern), on this machine.
+        /// </summary>
+        public static void Apply(ProfanityHandler profanity)
+        {
+            Set(profanity, "skipDownload", true);
+            Set(profanity, "ProfanityPatternsUrl", "BlockedWordsList");
+        }
 
         /// <summary>
         /// The news the game's backend holds at the start: HOST_NEWS names a JSON file of an announcement (its key, the

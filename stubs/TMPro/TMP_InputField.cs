@@ -1,7 +1,7 @@
 // Stand-in for TextMeshPro's TMP_InputField: keeps its text (cut to the character limit and passed
 // through onValidateInput), shows it on its text component, and sends onValueChanged, onSelect,
 // onDeselect, onEndEdit and onSubmit as it is edited, focused and left. While focused, it adds the
-// characters the keyboard types (Keyboard.onTextInput) at its end.
+// characters the keyboard types (Keyboard.onTextInput) at its end, and Backspace takes the last one away.
 using System;
 using System.Text;
 using UnityEngine;
@@ -11,7 +11,7 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    public class TMP_InputField : Selectable, IPointerClickHandler, ISubmitHandler, ICancelHandler
+    public class TMP_InputField : Selectable, IPointerClickHandler, ISubmitHandler, ICancelHandler, IUpdateSelectedHandler
     {
         public delegate char OnValidateInput(string text, int charIndex, char addedChar);
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
@@ -89,6 +89,13 @@ namespace TMPro
         private void Type(char typed)
         {
             if (!m_ReadOnly) text += typed;
+        }
+
+        // Selected and focused, the field takes the Backspace pressed this frame: the character before the caret (the end) goes.
+        public virtual void OnUpdateSelected(BaseEventData eventData)
+        {
+            if (m_AllowInput && !m_ReadOnly && text.Length > 0 && typing != null && typing[UnityEngine.InputSystem.Key.Backspace].wasPressedThisFrame)
+                text = text.Substring(0, text.Length - 1);
         }
 
         public void DeactivateInputField(bool clearSelection = false)

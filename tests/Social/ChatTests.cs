@@ -24,7 +24,7 @@ namespace Tests.Social
     {
         static void Type(string text)
         {
-            foreach (char c in text) Press("<Keyboard>/" + c);
+            foreach (char c in text) Press("<Keyboard>/" + (c == ' ' ? "space" : c.ToString()));
         }
 
         static string[] Shown(ChatPanelHandler panel) =>
@@ -56,11 +56,19 @@ namespace Tests.Social
                 Assert.True(RunUntil(() => heard.Count == 1, 60));
                 Assert.Equal("ping", heard[0]);
                 Assert.Contains("ping", Shown(lobby));
-                // Enter again (the field takes the focus back, then submits): the text already sent waits for new typing.
+                // Enter again (the field takes the focus back, then submits): the field was emptied by the send, so nothing goes.
                 Press("<Keyboard>/enter");
                 Press("<Keyboard>/enter");
                 Frames.Wait(0.1f);
                 Assert.Single(heard);
+                Frames.Wait(0.6f);
+                // The next message is the new text alone; Backspace takes a typed character away.
+                Click(MatchScene.ChatField(MatchScene.LobbyChat));
+                Type("pongg");
+                Press("<Keyboard>/backspace");
+                Press("<Keyboard>/enter");
+                Assert.True(RunUntil(() => heard.Count == 2, 60));
+                Assert.Equal("pong", heard[1]);
                 Frames.Wait(0.6f);
                 Click(MatchScene.ChatClose(MatchScene.LobbyChat));
                 Assert.False(lobby.IsPanelOpened());
@@ -74,8 +82,8 @@ namespace Tests.Social
                 Click(MatchScene.ChatField(MatchScene.MeetingChat));
                 Type("gg");
                 Press("<Keyboard>/enter");
-                Assert.True(RunUntil(() => heard.Count == 2, 60));
-                Assert.Equal("gg", heard[1]);
+                Assert.True(RunUntil(() => heard.Count == 3, 60));
+                Assert.Equal("gg", heard[2]);
                 Assert.Contains("gg", Shown(meeting));
             }
             finally
@@ -87,38 +95,36 @@ namespace Tests.Social
     
 
         [Fact]
-        public void WhileThePlayerHasTheChatCensoredAShownMessagesBlockedWordsAreStarred()
+        public void WithCensorChatClickedOnInTheSettingsABlockedWordOfTheShippedListIsStarredInTheChat()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "chat-censor-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "BlockedWordsList"), "rude\n");
-            string previous = Environment.CurrentDirectory;
-            Environment.CurrentDirectory = folder;
-            var profanity = Frames.Inactive("profanity").AddComponent<ProfanityHandler>();
-            Set(profanity, "skipDownload", true);
-            var chat = new GameObject("chat").AddComponent<ChatManager>();
-            var shown = new List<string>();
-            chat.OnReceivedController += (sender, message, ghost, spectator, type) => shown.Add(message);
+            string startScene = SceneManager.GetActiveScene().name;
             try
             {
-                profanity.gameObject.SetActive(true);
-                Assert.True(HostRun.RunUntil(() => profanity.ContainsUBLWords("rude", "en"), 200));
-                PhotonNetwork.ConnectToRegion("eu");
-                PhotonNetwork.CreateRoom("censor");
-                ClientSettings.CensorChat = true;
-                chat.SendChatMessage("you are rude");
-                ClientSettings.CensorChat = false;
-                chat.SendChatMessage("you are rude");
-                Assert.Equal(new[] { "you are ****", "you are rude" }, shown);
+                StartToTheMenu();
+                // The patterns come from the list shipped beside the program, not from another machine.
+                Assert.Equal(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "BlockedWordsList")), PlayerPrefs.GetString("ProfanityPatterns"));
+                Press("<Keyboard>/enter");
+                Assert.True(RunUntil(() => GameManager.Instance != null && GameManager.Instance.IsInLobby(), 60));
+                // Escape opens the settings; the Gameplay tab's second control is Censor Chat.
+                Press("<Keyboard>/escape");
+                Vector2 tab = StartSettings.SettingsFirstTab, control = StartSettings.SettingsFirstControl, step = StartSettings.SettingsStep;
+                Click(new Rect(tab.x, tab.y - (int)ClientSettings.EClientSettingsTabs.Gameplay * step.y, 10, 10));
+                Click(new Rect(control.x, control.y - step.y, 10, 10));
+                Assert.True(ClientSettings.CensorChat);
+                Press("<Keyboard>/escape");
+
+                Click(MatchScene.ChatButton);
+                Click(MatchScene.ChatField(MatchScene.LobbyChat));
+                Type("no bastard");
+                Press("<Keyboard>/enter");
+                ChatPanelHandler lobby = MapManager.Instance.chatPanelHandler;
+                Assert.True(RunUntil(() => Shown(lobby).Contains("no *******"), 60));
             }
             finally
             {
+                PlayerPrefs.DeleteKey(ClientSettings.CENSOR_CHAT);
                 ClientSettings.CensorChat = false;
-                Environment.CurrentDirectory = previous;
-                PhotonNetwork.Disconnect();
-                UnityEngine.Object.DestroyImmediate(chat.gameObject);
-                UnityEngine.Object.DestroyImmediate(profanity.gameObject);
-                Directory.Delete(folder, true);
+                Leave(startScene);
             }
         }
     }

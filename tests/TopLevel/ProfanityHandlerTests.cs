@@ -19,7 +19,7 @@ namespace Tests.TopLevel
             Environment.CurrentDirectory = folder;
             var go = Frames.Inactive("profanity");
             var handler = go.AddComponent<ProfanityHandler>();
-            Set(handler, "skipDownload", true);
+            Host.StartSettings.Apply(handler);
             try
             {
                 go.SetActive(true);

@@ -81,6 +81,9 @@ namespace Managers
                 return;
             PhotonNetwork.RaiseEvent(CHAT_MESSAGE_EVENT, new object[] { PhotonNetwork.LocalPlayer.UserId, message },
                 new RaiseEventOptions { Receivers = ReceiverGroup.All }, SendOptions.SendReliable);
+            // Once sent, the shown chat panels' fields are emptied for the next message.
+            foreach (Handlers.CommonHandlers.ChatPanelHandler panel in FindObjectsOfType<Handlers.CommonHandlers.ChatPanelHandler>())
+                panel.FocusInputField(string.Empty);
         }
 
         private void OnEvent(EventData data)

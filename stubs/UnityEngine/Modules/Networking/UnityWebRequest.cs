@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine: UnityWebRequest does real HTTP (and file://) through HttpClient; SendWebRequest gives an
-// AsyncOperation that completes on the player loop once the response is in.
+// Stand-in for the Unity engine: UnityWebRequest does real HTTP (and file://, or a relative path: the working directory's
+// file, else the program folder's) through HttpClient; SendWebRequest gives an AsyncOperation that completes on the
+// player loop once the response is in.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -83,16 +84,20 @@ namespace UnityEngine.Networking
         internal static byte[] Fetch(string url)
         {
             var uri = new Uri(url, UriKind.RelativeOrAbsolute);
-            if (!uri.IsAbsoluteUri || uri.IsFile) return File.ReadAllBytes(uri.IsAbsoluteUri ? uri.LocalPath : url);
+            if (!uri.IsAbsoluteUri || uri.IsFile) return File.ReadAllBytes(LocalFile(uri, url));
             return client.GetByteArrayAsync(uri).GetAwaiter().GetResult();
         }
+
+        // A relative path is a file of the working directory, else of the program's folder (where a player's files ship).
+        static string LocalFile(Uri uri, string url) =>
+            uri.IsAbsoluteUri ? uri.LocalPath : File.Exists(url) ? url : Path.Combine(AppContext.BaseDirectory, url);
 
         async Task<(Result, string, long, byte[])> Perform()
         {
             try
             {
                 var uri = new Uri(url, UriKind.RelativeOrAbsolute);
-                if (!uri.IsAbsoluteUri || uri.IsFile) return (Result.Success, null, 200, File.ReadAllBytes(uri.IsAbsoluteUri ? uri.LocalPath : url));
+                if (!uri.IsAbsoluteUri || uri.IsFile) return (Result.Success, null, 200, File.ReadAllBytes(LocalFile(uri, url)));
                 using var message = new HttpRequestMessage(new HttpMethod(method), uri);
                 if (uploadHandler != null)
                 {
