@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Reflection;
 using Handlers.CommonHandlers;
 using Handlers.MenuSceneHandlers;
 using Managers;
@@ -65,14 +67,22 @@ namespace Host
             tabs[index].tabContent.transform.SetAsLastSibling(); // the shown page lies over the panel's other parts
             ScrollRect view = UI<ScrollRect>(tabs[index].tabContent, "Bug Report");
             tabs[index].scrollRect = new[] { view };
-            foreach (var (field, name) in new[] { ("categoryDropdown", "Category"), ("subCategoryDropdown", "Sub Category") })
+            // The tab's button opens the report anew (its lists, the empty description, the dimmed send button).
+            tabs[index].tabHandler.button.onClick.AddListener(settings.OpenBugReport);
+            var selectors = new List<GamepadSelector>();
+            foreach (var (field, name, choose) in new (string, string, UnityAction)[]
+                { ("categoryDropdown", "Category", settings.SelectCategory), ("subCategoryDropdown", "Sub Category", settings.SelectSubCategory) })
             {
-                TMP_Dropdown list = UI<TMP_Dropdown>(view.gameObject, name);
-                list.transform.position = StartSettings.BugReportPlaces[name].center;
+                TMP_Dropdown list = ReportList(view.gameObject, name, choose);
                 DropdownHelper helper = list.gameObject.AddComponent<DropdownHelper>();
                 helper.optionTranslateKeys = new string[0];
                 Set(settings, field, helper);
+                GamepadSelector selector = list.gameObject.AddComponent<GamepadSelector>();
+                Set(selector, "selectable", list);
+                selectors.Add(selector);
             }
+            Set(settings, "gamepadSelectors", new[] { new ClientSettings.ClientSettingsGamepadSelectors { type = ClientSettings.EClientSettingsTabs.BugReport, selectors = selectors } });
+            ReportCategories(settings);
             Set(settings, "subCategoryHelper", UI<SimpleScrollingHelper>(view.gameObject, "Sub Category Items"));
             TMP_InputField description = Field(view.gameObject, "Description", StartSettings.BugReportPlaces["Description"]);
             description.onValueChanged.AddListener(_ => settings.CheckValidBugReport());
@@ -89,6 +99,58 @@ namespace Host
             Set(reported.gameObject.AddComponent<NameChanger>(), "label", UI<TextMeshProUGUI>(reported.gameObject, "Name"));
             reported.gameObject.SetActive(false);
             Set(settings, "supportReportPlayer", reported);
+        }
+
+        /// <summary>
+        /// A list of the bug report at its place, its caption showing the choice. Its open list (the template) is a column
+        /// of items under it, an item an option: its toggle picks the option, then its button calls the choice.
+        /// </summary>
+        static TMP_Dropdown ReportList(GameObject parent, string name, UnityAction choose)
+        {
+            Rect place = StartSettings.BugReportPlaces[name];
+            Button frame = MatchScene.Button(parent, name, place);
+            TMP_Dropdown list = frame.gameObject.AddComponent<TMP_Dropdown>();
+            Object.DestroyImmediate(frame);
+            list.captionText = UI<TextMeshProUGUI>(list.gameObject, "Label");
+            RectTransform template = UI<RectTransform>(list.gameObject, "Template");
+            template.sizeDelta = new Vector2(place.width, place.height * StartSettings.ReportListItems);
+            template.position = new Vector3(place.x, place.y - (place.height + template.sizeDelta.y) / 2, 0f);
+            template.gameObject.AddComponent<VerticalLayoutGroup>();
+            Image item = UI<Image>(template.gameObject, "Item");
+            item.rectTransform.sizeDelta = place.size;
+            item.gameObject.AddComponent<Toggle>();
+            UI<TextMeshProUGUI>(item.gameObject, "Item Label");
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(item.gameObject.AddComponent<Button>().onClick, choose);
+            template.gameObject.SetActive(false);
+            list.template = template;
+            return list;
+        }
+
+        /// <summary>The bug report's categories (the settings' reportInfos, as the scene holds them): each with its sub-categories.</summary>
+        static void ReportCategories(ClientSettings settings)
+        {
+            const BindingFlags nested = BindingFlags.NonPublic | BindingFlags.Public;
+            System.Type infoType = typeof(ClientSettings).GetNestedType("ReportInfo", nested);
+            System.Type categoryType = typeof(ClientSettings).GetNestedType("ReportCategoryInfo`1", nested);
+            object Category(System.Type kind, string name)
+            {
+                object category = System.Activator.CreateInstance(categoryType.MakeGenericType(kind));
+                category.GetType().GetField("categoryType").SetValue(category, new ReportCategory { name = name });
+                category.GetType().GetField("translation").SetValue(category, new TranslationItem { fallbackValue = name });
+                return category;
+            }
+            var infos = System.Array.CreateInstance(infoType, StartSettings.ReportCategories.Length);
+            for (int i = 0; i < infos.Length; i++)
+            {
+                var (main, subs) = StartSettings.ReportCategories[i];
+                object info = System.Activator.CreateInstance(infoType);
+                infoType.GetField("mainCategory").SetValue(info, Category(typeof(IReportCategory), main));
+                var subCategories = System.Array.CreateInstance(categoryType.MakeGenericType(typeof(IReportSubCategory)), subs.Length);
+                for (int j = 0; j < subs.Length; j++) subCategories.SetValue(Category(typeof(IReportSubCategory), subs[j]), j);
+                infoType.GetField("subCategories").SetValue(info, subCategories);
+                infos.SetValue(info, i);
+            }
+            Set(settings, "reportInfos", infos);
         }
 
         /// <summary>The friends panel (hidden), its close button, and the holder of its rows with the row's prefab.</summary>

@@ -30,6 +30,8 @@ namespace Host
         public static Rect ChatBlock(Rect panel) => new Rect(panel.x + 100, panel.y, 160, 60);
         public static Rect ChatYes(Rect panel) => new Rect(panel.x - 100, panel.y - 100, 160, 60);
         public static Rect ChatNo(Rect panel) => new Rect(panel.x + 100, panel.y - 100, 160, 60);
+        /// <summary>Where a panel's messages lie (each over the one before): a click on a player's opens their profile.</summary>
+        public static Rect ChatMessage(Rect panel) => new Rect(panel.x, panel.y, panel.width - 80, 60);
 
         static void BuildChat(MapManager map, GameObject hud, VotingPanelHandler voting)
         {
@@ -37,6 +39,8 @@ namespace Host
             chat.AddComponent<ScenePanelsHandler>();
             UIManager ui = chat.AddComponent<UIManager>();
             ui.playerInput = Object.FindObjectOfType<InputManager>()?.playerInput;
+            // The unlockables' catalogue begins with the default look, which a profile shows for a cosmetic it doesn't know.
+            ui.unlockables.unlockableDatabase.Add(new Objects.UnlockableInfo());
             if (Object.FindObjectOfType<SoundManager>() == null)
                 Child<VoiceMessageRecorder>(chat, "Sounds").gameObject.AddComponent<SoundManager>();
 
@@ -119,23 +123,29 @@ namespace Host
             var prefabs = new GameObject("Message Prefabs");
             prefabs.SetActive(false);
             prefabs.transform.SetParent(go.transform, false);
-            GameObject message = MessagePrefab(prefabs, "Message", true);
+            GameObject message = MessagePrefab(prefabs, "Message", true, place);
             Set(panel, "messagePrefab", message);
-            Set(panel, "messageFlippedPrefab", MessagePrefab(prefabs, "Message Flipped", true));
-            Set(panel, "systemMessagePrefab", MessagePrefab(prefabs, "System Message", false));
-            Set(panel, "systemErrorMessagePrefab", MessagePrefab(prefabs, "System Error Message", false));
+            Set(panel, "messageFlippedPrefab", MessagePrefab(prefabs, "Message Flipped", true, place));
+            Set(panel, "systemMessagePrefab", MessagePrefab(prefabs, "System Message", false, place));
+            Set(panel, "systemErrorMessagePrefab", MessagePrefab(prefabs, "System Error Message", false, place));
             ChatToastHandler toast = Parts(UiChild<ChatToastHandler>(prefabs, "Toast"));
             Get<RectTransform>(toast, "fillTransform").gameObject.AddComponent<MessageHandler>();
             Set(panel, "messageToastPrefab", toast.gameObject);
-            return Parts(panel);
+            Parts(panel);
+            // The parts the panel's fields hold (its texts and pictures) lie over its messages but take no clicks.
+            foreach (Graphic part in go.GetComponentsInChildren<Graphic>(true))
+                if (part.transform.parent == go.transform && part.GetComponent<Selectable>() == null) part.raycastTarget = false;
+            return panel;
         }
 
-        /// <summary>A message's prefab: its text (with the sender's name and background for a player's message).</summary>
-        static GameObject MessagePrefab(GameObject prefabs, string name, bool player)
+        /// <summary>A message's prefab: its text (with the sender's name and background for a player's message, which takes the clicks).</summary>
+        static GameObject MessagePrefab(GameObject prefabs, string name, bool player, Rect panel)
         {
             GameObject go = UiChild<RectTransform>(prefabs, name).gameObject;
-            Set(go.AddComponent<MessageHandler>(), "messageText", UiChild<TextMeshProUGUI>(go, "Text"));
-            if (player) Parts(go.AddComponent<UserMessageHandler>());
+            TextMeshProUGUI text = UiChild<TextMeshProUGUI>(go, "Text");
+            text.raycastTarget = false; // a system message lying over a player's takes no click
+            Set(go.AddComponent<MessageHandler>(), "messageText", text);
+            if (player) Get<Image>(Parts(go.AddComponent<UserMessageHandler>()), "background").rectTransform.sizeDelta = ChatMessage(panel).size;
             return go;
         }
 

@@ -52,6 +52,14 @@ namespace Host
             ["Send"] = new Rect(960, 380, 200, 70),
         };
 
+        /// <summary>The bug report's categories, each with its sub-categories, and how many items a list's open column holds.</summary>
+        public static readonly (string category, string[] subCategories)[] ReportCategories =
+        {
+            ("Gameplay", new[] { "Crash", "Stuck" }),
+            ("Players", new[] { "Cheating", "Harassment" }),
+        };
+        public const int ReportListItems = 3;
+
         /// <summary>A friend's row's buttons (the rows lie on one line of the friends panel).</summary>
         public static readonly Dictionary<string, Rect> FriendRowButtons = new()
         {

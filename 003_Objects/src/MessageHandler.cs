@@ -1,5 +1,9 @@
+using System.Linq;
+using Handlers.CommonHandlers;
+using Handlers.GameHandlers.PlayerHandlers;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>A chat message's text, with its sender's name, its id and its style.</summary>
@@ -32,11 +36,25 @@ public class MessageHandler : MonoBehaviour
     }
 }
 
-/// <summary>A player's chat message: its background and the sender's name and colour.</summary>
-public class UserMessageHandler : MonoBehaviour
+/// <summary>
+/// A player's chat message: its background and the sender's name and colour. A click on it opens the sender's profile
+/// (the report and block rows) in the chat panel it lies in.
+/// </summary>
+public class UserMessageHandler : MonoBehaviour, IPointerClickHandler
 {
     [SerializeField] private Image background;
     [SerializeField] private TMP_Text nameText;
+
+    private string senderName;
+
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        PlayableEntity sender = PlayableEntity.PlayableEntities.Values.FirstOrDefault(player => player.DisplayName == senderName);
+        ChatPanelHandler panel = GetComponentInParent<ChatPanelHandler>();
+        if (sender == null || panel == null) return;
+        panel.SetPanelActive(3);
+        panel.SetPlayer(sender.GetPlayerInfo());
+    }
 
     public void SetBackgroundImage(Color color)
     {
@@ -47,6 +65,7 @@ public class UserMessageHandler : MonoBehaviour
     /// <summary>The sender's name, in italics for a ghost.</summary>
     public void SetNameText(string senderName, bool isGhost)
     {
+        this.senderName = senderName;
         if (nameText != null)
             nameText.text = isGhost ? $"<i>{senderName}</i>" : senderName;
     }

@@ -1,6 +1,6 @@
 // Stand-in for TextMeshPro's TMP_Dropdown: keeps the options and the chosen one, shows the choice on
 // its caption, and on Show builds the open list from a copy of its template (one item a option),
-// with a blocker behind it; choosing an item sets the value and closes the list.
+// with a blocker behind it (both over the rest of the root canvas); choosing an item sets the value and closes the list.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -142,6 +142,8 @@ namespace TMPro
             }
             m_Template.gameObject.SetActive(false);
             m_Blocker = CreateBlocker(rootCanvas);
+            // The list lies over its blocker, both over the rest of the canvas (Unity gives them canvases sorted so).
+            if (rootCanvas != null) m_Dropdown.transform.SetParent(rootCanvas.transform, true);
         }
 
         private DropdownItem AddItem(OptionData data, bool selected, GameObject itemTemplate)

@@ -27,14 +27,14 @@ namespace Tests.Social
             try
             {
                 StartToTheMenu();
-                Assert.True(RunUntil(() => AnnouncementButton.Announcement.Instance.panel.activeSelf, 300));
+                Assert.True(ServicesBackend.RunUntil(() => AnnouncementButton.Announcement.Instance.panel.activeSelf));
                 Assert.Equal("The pond is open again.", PlayFabHelpers.AnnouncementsData.announcement);
                 Click(StartSettings.SocialPlaces["Announcement Close"]);
                 Assert.False(AnnouncementButton.Announcement.Instance.panel.activeSelf);
 
                 PlayFabHelpers.AnnouncementsData = null;
                 HamburgerMenuManager.I.FetchAnnouncement();
-                Assert.True(RunUntil(() => PlayFabHelpers.AnnouncementsData != null, 300));
+                Assert.True(ServicesBackend.RunUntil(() => PlayFabHelpers.AnnouncementsData != null));
                 Assert.False(AnnouncementButton.Announcement.Instance.panel.activeSelf);
             }
             finally

@@ -60,7 +60,10 @@ namespace Managers
         {
             try
             {
-                return new RequestResponse<EmptyResponse>(JsonConvert.DeserializeObject<EmptyResponse>(await VerificationHandler.I.Post(path, JsonConvert.SerializeObject(report))));
+                string sent = JsonConvert.SerializeObject(report);
+                var answer = new RequestResponse<EmptyResponse>(JsonConvert.DeserializeObject<EmptyResponse>(await VerificationHandler.I.Post(path, sent)));
+                UnityEngine.Debug.Log($"[Report] {path}: {sent}");
+                return answer;
             }
             catch (Exception e)
             {

@@ -17,7 +17,7 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
-        sealed class Persistent { public Object target; public string methodName; public bool hasIntArgument; public int intArgument; public UnityEventCallState state = UnityEventCallState.RuntimeOnly; }
+        sealed class Persistent { public Object target; public string methodName; public int parameterCount; public bool hasIntArgument; public int intArgument; public UnityEventCallState state = UnityEventCallState.RuntimeOnly; }
 
         readonly List<Persistent> m_Persistent = new List<Persistent>();
         [NonSerialized] readonly List<Delegate> m_Calls = new List<Delegate>();
@@ -31,9 +31,10 @@ namespace UnityEngine.Events
         public string GetPersistentMethodName(int index) => m_Persistent[index].methodName;
         public void SetPersistentListenerState(int index, UnityEventCallState state) => m_Persistent[index].state = state;
 
-        /// <summary>A persistent listener (as the editor sets one): the target's method, called with the int given, else the event's arguments.</summary>
-        internal void AddPersistent(Object target, string methodName, int? intArgument) =>
-            m_Persistent.Add(new Persistent { target = target, methodName = methodName, hasIntArgument = intArgument.HasValue, intArgument = intArgument ?? 0 });
+        /// <summary>A persistent listener (as the editor sets one): the target's method (by its name and number of parameters), called with the int given, else the event's arguments.</summary>
+        internal void AddPersistent(Object target, System.Reflection.MethodInfo method, int? intArgument) =>
+            m_Persistent.Add(new Persistent { target = target, methodName = method.Name, parameterCount = method.GetParameters().Length,
+                hasIntArgument = intArgument.HasValue, intArgument = intArgument ?? 0 });
 
         /// <summary>Calls every listener (persistent ones that are on, then run-time ones); an exception goes on to the caller.</summary>
         protected void Call(object[] args)
@@ -41,7 +42,8 @@ namespace UnityEngine.Events
             foreach (var p in m_Persistent.ToArray())
             {
                 if (p.state == UnityEventCallState.Off || !p.target) continue;
-                var m = p.target.GetType().GetMethod(p.methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+                var m = Array.Find(p.target.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic),
+                    method => method.Name == p.methodName && method.GetParameters().Length == p.parameterCount);
                 if (m == null) continue;
                 try { m.Invoke(p.target, m.GetParameters().Length == 0 ? null : p.hasIntArgument ? new object[] { p.intArgument } : args); }
                 catch (System.Reflection.TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }

@@ -8,12 +8,12 @@ namespace UnityEditor.Events
     public static class UnityEventTools
     {
         public static void AddPersistentListener(UnityEventBase unityEvent, UnityAction call) =>
-            unityEvent.AddPersistent((UnityEngine.Object)call.Target, call.Method.Name, null);
+            unityEvent.AddPersistent((UnityEngine.Object)call.Target, call.Method, null);
 
         public static void AddIntPersistentListener(UnityEventBase unityEvent, UnityAction<int> call, int argument) =>
-            unityEvent.AddPersistent((UnityEngine.Object)call.Target, call.Method.Name, argument);
+            unityEvent.AddPersistent((UnityEngine.Object)call.Target, call.Method, argument);
 
         public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction<T0> call) =>
-            unityEvent.AddPersistent((UnityEngine.Object)call.Target, call.Method.Name, null);
+            unityEvent.AddPersistent((UnityEngine.Object)call.Target, call.Method, null);
     }
 }

@@ -13,11 +13,14 @@ namespace Handlers.CommonHandlers
         public string UserId;
     }
 
-    /// <summary>What a bug report sends: the logs, the room and device, and the voice chat's state.</summary>
+    /// <summary>What a bug report sends: its category and text, the logs, the room and device, and the voice chat's state.</summary>
     public class BugReportArgs
     {
         public int reportType;
         public bool logsHooked;
+        public string category;
+        public string subCategory;
+        public string description;
         public string logsUrlText;
         public string logsMode;
         public string nickname;
@@ -51,7 +54,9 @@ namespace Handlers.CommonHandlers
             try
             {
                 string answer = await VerificationHandler.I.Post("report/bug", JsonConvert.SerializeObject(args));
-                return new RequestResponse<BugReportResponse>(JsonConvert.DeserializeObject<BugReportResponse>(answer));
+                var response = new RequestResponse<BugReportResponse>(JsonConvert.DeserializeObject<BugReportResponse>(answer));
+                UnityEngine.Debug.Log($"[Report] report/bug {response.response.id}: {args.category}, {args.subCategory}: {args.description}");
+                return response;
             }
             catch (Exception e)
             {

@@ -108,11 +108,10 @@ public partial class ClientSettings
         SetBugReportScreenActive(true);
     }
 
-    /// <summary>Gives the report an id and hands the log kept so far over to it.</summary>
+    /// <summary>Gives the report an id (the log is handed over when a report is submitted, not while it is written).</summary>
     private void RequestServerReportLogFiles()
     {
         cachedReportId = Guid.NewGuid().ToString("N");
-        BugLog.Submit();
     }
 
     /// <summary>Shows the open settings panel's texts again in the language now in use.</summary>

@@ -2358,6 +2358,9 @@ public partial class ClientSettings : MonoBehaviour
         }).ToArray();
         StartCoroutine(C_SendReportFiles(BugReporter.ReportC2CHack(new BugReportArgs(0, isHooked)
         {
+            category = chosenMainCategory?.ToString(),
+            subCategory = chosenSubCategory?.ToString(),
+            description = description.text,
             logsUrlText = logs,
             logsMode = levels,
             nickname = supportReportPlayer.gameObject.activeSelf ? supportReportPlayer.GetComponent<NameChanger>().GetName() : "",

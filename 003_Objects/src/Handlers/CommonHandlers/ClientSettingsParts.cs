@@ -63,6 +63,14 @@ namespace Handlers.CommonHandlers
     {
     }
 
+    /// <summary>A bug report's category or sub-category, known by its name (what the report sends).</summary>
+    public class ReportCategory : IReportCategory, IReportSubCategory
+    {
+        public string name;
+
+        public override string ToString() => name;
+    }
+
     /// <summary>The pages of the support popup.</summary>
     public enum SupportPageState
     {
