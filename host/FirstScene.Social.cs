@@ -32,6 +32,7 @@ namespace Host
                 ProfanityHandler profanity = Child<ProfanityHandler>(manager.gameObject, "ProfanityHandler");
                 StartSettings.Apply(profanity);
                 manager.friendManager = Child<FriendManager>(manager.gameObject, "FriendManager");
+                Child<AppSyncManager>(manager.gameObject, "AppSyncManager");
                 Child<GameLoggerHandler>(manager.gameObject, "GameLoggerHandler");
                 StartSettings.PostNews(Handlers.VerificationHandler.I.backendUrl);
             }
@@ -162,6 +163,8 @@ namespace Host
             menu.friendsListHolder = holder;
             FriendPanelHandler handler = panel.AddComponent<FriendPanelHandler>();
             Set(handler, "friendsHolder", holder.transform);
+            // The friend code of a player to befriend, typed then Enter: their row shows with its Add button.
+            Field(panel, "Friend Code", StartSettings.SocialPlaces["Friend Code"]).onSubmit.AddListener(handler.FindPlayer);
             var prefabs = new GameObject("Friend Prefabs");
             prefabs.SetActive(false);
             prefabs.transform.SetParent(panel.transform, false);
@@ -191,6 +194,11 @@ namespace Host
             row.denyJoinButton = RowButton(row, "Deny Join", row.DenyJoinGame);
             row.denyInviteButton = RowButton(row, "Deny Invite", row.DenyInviteToGame);
             row.InviteButton = new[] { RowButton(row, "Invite", row.InviteToGame) };
+            // Hidden until the row's state shows them: a friend's buttons, a request's answer, its wait, the join and invite marks.
+            foreach (Component hidden in new Component[] { row.ChatButton[0].transform, row.GiftButton.transform, row.Delete[0], row.joinButton, row.requestButton,
+                row.denyJoinButton, row.denyInviteButton, row.InviteButton[0], row.AcceptFriendGroup.transform, row.Waiting.transform,
+                row.FriendStateRequestJoin.transform, row.FriendStateAcceptJoin.transform })
+                hidden.gameObject.SetActive(false);
             return row;
         }
 

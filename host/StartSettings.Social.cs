@@ -29,12 +29,13 @@ namespace Host
             http.PostAsync(backendUrl + "news", content).Result.EnsureSuccessStatusCode();
         }
 
-        /// <summary>The menu's social places (centre and size, in pixels): the friends button and panel, the chat with a friend, the announcement.</summary>
+        /// <summary>The menu's social places (centre and size, in pixels): the friends button and panel (its friend code field), the chat with a friend, the announcement.</summary>
         public static readonly Dictionary<string, Rect> SocialPlaces = new()
         {
             ["Friends"] = new Rect(1760, 180, 160, 80),
             ["Friends Panel"] = new Rect(1200, 540, 900, 800),
             ["Friends Close"] = new Rect(1600, 900, 60, 60),
+            ["Friend Code"] = new Rect(1100, 900, 400, 60),
             ["Friend Chat"] = new Rect(960, 540, 800, 700),
             ["Friend Chat Field"] = new Rect(900, 250, 560, 60),
             ["Friend Chat Send"] = new Rect(1260, 250, 100, 60),

@@ -12,7 +12,7 @@ using Object = UnityEngine.Object;
 /// <summary>
 /// Single instance per process: a second instance destroys its own GameObject in Awake.
 /// </summary>
-public class AppSyncManager : MonoBehaviour {
+public partial class AppSyncManager : MonoBehaviour {
 
 	public static AppSyncManager Instance;
 
@@ -194,6 +194,7 @@ public class AppSyncManager : MonoBehaviour {
 		
 		if (timeToSendStatus > DMG.Networking.NetworkTime.time) return;
 		timeToSendStatus = DMG.Networking.NetworkTime.time + refreshStatusPeriod;
+		SendUserStatus(isShuttingDown);
 	}
 	/// <summary>
 	/// Zero lets the next UpdateCurrentUserStatus call run immediately.

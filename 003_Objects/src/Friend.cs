@@ -102,6 +102,7 @@ public class Friend : MonoBehaviour
     public void Init(string fbId, string name, string number, string nickname, RequestStatus requestStaus = RequestStatus.ADD)
     {
         friendId = fbId;
+        nameTextObj.text = name;
         LocalStatus = -1;
         AllowStatus = -1;
 
@@ -442,6 +443,7 @@ public class Friend : MonoBehaviour
     
     public void InviteToGame()
     {
+        UnlockController.FriendId = friendId;
         StartCoroutine(APICaller.FriendredInvite(()=>
         {
         }));
@@ -449,6 +451,7 @@ public class Friend : MonoBehaviour
     
     public void RequestToJoinGame()
     {
+        UnlockController.FriendId = friendId;
         StartCoroutine(APICaller.FriendredRequest(()=>
         {
             Debug.Log("Friend request sent");

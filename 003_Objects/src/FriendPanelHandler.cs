@@ -6,7 +6,8 @@ using Velnodex.Friends;
 /// <summary>
 /// The friends panel: its friend buttons (hidden when nothing is pending), its tabs, of which
 /// the selected one shows, and while it shows, a row for each friend and friend request of the
-/// friend manager's last poll.
+/// friend manager's last poll (a friend's marked when they ask to join the player's game or invite
+/// the player to theirs), and a row for the player whose friend code was typed, to befriend.
 /// </summary>
 public class FriendPanelHandler : MonoBehaviour
 {
@@ -17,6 +18,9 @@ public class FriendPanelHandler : MonoBehaviour
     [SerializeField] private Transform friendsHolder;
 
     private readonly List<Friend> rows = new List<Friend>();
+
+    /// <summary>The player of the friend code typed, shown to be added until they are a friend or asked.</summary>
+    private string playerToBefriend;
 
     private void OnEnable()
     {
@@ -39,8 +43,19 @@ public class FriendPanelHandler : MonoBehaviour
         foreach (Friend row in rows)
             if (row != null) Destroy(row.gameObject);
         rows.Clear();
+        List<FriendJoinRequest> joinRequests = list.joinRequests ?? new List<FriendJoinRequest>();
+        List<FriendInvite> invites = list.invitations ?? new List<FriendInvite>();
         foreach (FriendData friend in list.friends ?? new List<FriendData>())
-            Row().Init(friend.friendId, true, true);
+        {
+            Friend row = Row();
+            row.Init(friend.friendId, true, true);
+            bool asksToJoin = joinRequests.Exists(request => request.sender == friend.friendId);
+            bool invitesMe = invites.Exists(invite => invite.friendId == friend.friendId);
+            row.FriendStateRequestJoin.SetActive(asksToJoin);
+            row.denyJoinButton.gameObject.SetActive(asksToJoin);
+            row.FriendStateAcceptJoin.SetActive(invitesMe);
+            row.denyInviteButton.gameObject.SetActive(invitesMe);
+        }
         List<FriendRequest> received = list.friendRequests?.receivedRequests ?? new List<FriendRequest>();
         foreach (FriendRequest request in received)
         {
@@ -51,7 +66,17 @@ public class FriendPanelHandler : MonoBehaviour
         List<FriendRequest> sent = list.friendRequests?.pendingRequests ?? new List<FriendRequest>();
         foreach (FriendRequest request in sent)
             Row().Init(request.to, request.friendName, null, null, Friend.RequestStatus.WAITING);
-        Debug.Log($"[Friends] {list.friends?.Count ?? 0} friend(s), {received.Count} request(s) received, {sent.Count} sent");
+        if (playerToBefriend != null && !rows.Exists(row => row.friendId == playerToBefriend))
+            Row().Init(playerToBefriend, playerToBefriend, null, null);
+        Debug.Log($"[Friends] {list.friends?.Count ?? 0} friend(s), {received.Count} request(s) received, {sent.Count} sent, "
+                  + $"{joinRequests.Count} join request(s), {invites.Count} invite(s)");
+    }
+
+    /// <summary>The player of the friend code (their account's id) shows in a row with its Add button (no code, no row).</summary>
+    public void FindPlayer(string friendCode)
+    {
+        playerToBefriend = string.IsNullOrWhiteSpace(friendCode) ? null : friendCode.Trim();
+        if (FriendManager.Instance?.friendsList != null) ShowFriends(FriendManager.Instance.friendsList);
     }
 
     private Friend Row()

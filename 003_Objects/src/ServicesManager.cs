@@ -116,6 +116,9 @@ public class ServicesClient
     /// <summary>A friend call (an invite or a join request) about the friend.</summary>
     public Task<RequestResponse<EmptyResponse>> FriendCall(string operation, string friendId) => Call<EmptyResponse>(operation, new { friendId });
 
+    /// <summary>The player's own status (online, or in a game and its room), as friends are to see it.</summary>
+    public Task<RequestResponse<EmptyResponse>> SetUserStatus(APIs.AppSync.DataPacketObject status) => Call<EmptyResponse>("setUserStatus", new { status = status?.Status });
+
     /// <summary>Files a bug report.</summary>
     public Task<RequestResponse<BugReportResponse>> GenerateLog(BugReport report) => Call<BugReportResponse>("generateLog", report);
 }

@@ -5,7 +5,8 @@
 // requests to join a friend's game and the invites to one, and the bug reports filed: addFriend (a request, or the
 // friendship once the other had asked), removeFriend, blockUser (ends the friendship and the requests both ways; a
 // blocked player's requests are refused), denyJoinRequest, denyInvite, friendInvite, friendJoinRequest, getFriendsList
-// (the caller's friend state, with the gifts the game's backend keeps for it, polled again after nextPoll seconds),
+// (the caller's friend state, with the gifts the game's backend keeps for it, polled again after nextPoll seconds; a
+// friend's status is the one their game last sent with setUserStatus: online, or in a game with its room),
 // getBlockedPlayers, generateLog. Others: 404.
 // Everything lives in memory.
 using System;
@@ -32,6 +33,8 @@ public static class GameServicesBackend
         /// <summary>Friends asking to join this player's game (sender, when), and friends inviting it to theirs.</summary>
         public readonly List<(string sender, long time)> JoinRequests = new();
         public readonly List<string> Invitations = new();
+        /// <summary>The status the player's game last sent of itself (null until it sends one).</summary>
+        public JObject Status;
     }
 
     /// <summary>Seconds before the game polls its friend state again.</summary>
@@ -103,6 +106,9 @@ public static class GameServicesBackend
         {
             case "getFriendsList":
                 return FriendState(me, mine);
+            case "setUserStatus":
+                mine.Status = args["status"] is JValue { Type: JTokenType.String } sent && ((string)sent).Length > 0 ? JObject.Parse((string)sent) : null;
+                return new { };
             case "getBlockedPlayers":
                 return new { blockList = mine.Blocked.Select(id => new { key = id, targetUid = id, actionId = 0, name = id }) };
             case "generateLog":
@@ -153,6 +159,20 @@ public static class GameServicesBackend
         }
     }
 
+    /// <summary>
+    /// A friend as the game's FriendData reads it: signed in on the backend, the status their game last sent (online, or
+    /// in a game with its room: code, language, map, whether a friend must ask to join), else online; signed out, offline.
+    /// </summary>
+    private static object Friend(string id, long friendedAt)
+    {
+        JObject status = GameBackend.IsSignedIn(id) ? Of(id).Status ?? new JObject { ["status"] = 1 } : new JObject { ["status"] = 0 };
+        return new
+        {
+            friendId = id, friendName = id, status = (int?)status["status"] ?? 0, allowState = (int?)status["allowState"] ?? 1, friendedAt,
+            metadata = new { roomCode = (string)status["roomCode"] ?? "", roomLanguage = (string)status["roomLanguage"] ?? "", mapName = (string)status["mapName"] ?? "", denyRoomJoin = (bool?)status["denyRoomJoin"] ?? false },
+        };
+    }
+
     /// <summary>The caller's friend state, as the game's FriendsList reads it (a friend is online while signed in on the backend).</summary>
     private static object FriendState(string me, Social mine)
     {
@@ -160,7 +180,7 @@ public static class GameServicesBackend
         return new
         {
             id = me,
-            friends = mine.Friends.Select(f => new { friendId = f.Key, friendName = f.Key, status = GameBackend.IsSignedIn(f.Key) ? 1 : 0, allowState = 1, friendedAt = f.Value }),
+            friends = mine.Friends.Select(f => Friend(f.Key, f.Value)),
             friendRequests = new
             {
                 pendingRequests = mine.Requested.Select(to => Request(me, to)),

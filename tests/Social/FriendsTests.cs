@@ -5,6 +5,10 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Velnodex.Friends;
+using APIs.AppSync;
+using Photon.Pun;
+using Photon.Realtime;
+using UnityEngine.InputSystem;
 using Xunit;
 using static Tests.HostRun;
 
@@ -60,6 +64,71 @@ namespace Tests.Social
             finally
             {
                 Leave(startScene);
+            }
+        }
+        /// <summary>A friend code typed: an upper-case letter with shift held.</summary>
+        static void Type(string code)
+        {
+            foreach (char c in code)
+            {
+                if (char.IsUpper(c)) InputQueue.Press("<Keyboard>/leftShift");
+                Press("<Keyboard>/" + char.ToLowerInvariant(c));
+                if (char.IsUpper(c)) InputQueue.Release("<Keyboard>/leftShift");
+            }
+        }
+
+        static JObject State(OtherAccount account) => JObject.Parse(account.Post("getFriendsList", new { }).text);
+
+        [Fact]
+        public void AFriendCodeSendsARequestAndOnceAcceptedTheFriendsRoomIsJoinedFromTheirRowWhichMarksTheirJoinRequestAndInvite()
+        {
+            string startScene = SceneManager.GetActiveScene().name;
+            try
+            {
+                StartToTheMenu();
+                OtherPlayers.Start(0, 1);
+                LoadBalancingClient host = OtherPlayers.Clients[0];
+                var friend = new OtherAccount(StartSettings.OtherPlayerName(0));
+                string me = VerificationHandler.I.userId;
+                Click(Place("Friends"));
+                // Enter with no code shows no row; the friend's code shows theirs, whose Add sends the request.
+                Click(Place("Friend Code"));
+                Press("<Keyboard>/enter");
+                Assert.Empty(Rows());
+                Click(Place("Friend Code"));
+                Type(friend.Id);
+                Press("<Keyboard>/enter");
+                Assert.True(RunUntil(() => Rows().Length == 1 && Rows()[0].Add.gameObject.activeSelf, 900));
+                Click(RowButton("Add"));
+                Assert.True(ServicesBackend.RunUntil(() => State(friend)["friendRequests"]["receivedRequests"].Any(r => (string)r["from"] == me)));
+
+                // Accepted, and the friend's game in its room sends its status: their row shows Join (no Accept on a friend).
+                friend.Post("addFriend", new { friendId = me });
+                string room = host.CurrentRoom.Name;
+                friend.Post("setUserStatus", new { status = JsonUtility.ToJson(new DataPacketStatusObject { status = 2, roomCode = room, mapName = "GooseChapel" }) });
+                friend.Post("friendJoinRequest", new { friendId = me });
+                friend.Post("friendInvite", new { friendId = me });
+                Assert.True(RunUntil(() => Rows().Length == 1 && Rows()[0].joinButton.gameObject.activeSelf && Rows()[0].FriendStateAcceptJoin.activeSelf, 900));
+                Friend row = Rows()[0];
+                Assert.False(row.AcceptFriendGroup.activeSelf);
+                Assert.True(row.FriendStateRequestJoin.activeSelf && row.denyInviteButton.gameObject.activeSelf);
+                // Denied, the join request is gone from the services too: the next poll marks it no more.
+                Click(RowButton("Deny Join"));
+                Assert.False(row.FriendStateRequestJoin.activeSelf);
+                int polls = 0;
+                FriendManager.Instance.OnFriendsListUpdated += _ => polls++;
+                Assert.True(RunUntil(() => polls == 2, 900)); // the second poll is asked after the deny
+                Assert.False(Rows()[0].FriendStateRequestJoin.activeSelf);
+
+                // Join enters the friend's room; the player's own game then tells the friend it is in that room.
+                Click(RowButton("Join"));
+                Assert.True(ServicesBackend.RunUntil(() => PhotonNetwork.InRoom && PhotonNetwork.CurrentRoom.Name == room));
+                Assert.True(ServicesBackend.RunUntil(() => State(friend)["friends"].Any(f => (int)f["status"] == 2 && (string)f["metadata"]["roomCode"] == room)));
+            }
+            finally
+            {
+                Leave(startScene);
+                OtherPlayers.Start(0, 0);
             }
         }
     }
