@@ -65,8 +65,6 @@ namespace Handlers
             isSignedIn = token != null;
             // The session also signs the player in to the game's services (friends, bug reports); it lasts until sign-out.
             ServicesManager.client = isSignedIn ? new ServicesClient(new ServicesClient.Session { token = token, expiresAt = DateTime.MaxValue }) : null;
-            // Friends know the player by the account's id: the friend code the player shares.
-            Handlers.CommonHandlers.PlayFabAuthenticator.instance.friendId = userId ?? "";
             return isSignedIn;
         }
 

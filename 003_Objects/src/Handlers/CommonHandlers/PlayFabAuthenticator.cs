@@ -32,8 +32,8 @@ namespace Handlers.CommonHandlers
         public string productionFirebaseBucketHostname;
         public string productionFirebaseDatabaseUrl = "http://localhost/production";
 
-        /// <summary>The friend id the player shares.</summary>
-        public string friendId = "";
+        /// <summary>The friend id the player shares: their account's id, by which friends know them (empty when signed out).</summary>
+        public string friendId => VerificationHandler.I.userId ?? "";
 
         /// <summary>The signed-in PlayFab id (empty when nobody is signed in).</summary>
         public string GetPlayFabPlayerId() => PlayFabClientAPI.LoggedInPlayFabId ?? "";

@@ -31,24 +31,32 @@ namespace Velnodex.Friends
         public event Action<FriendsList> OnFriendsListUpdated;
 
         private float nextPoll;
-        private bool polling;
+        private System.Threading.Tasks.Task<RequestResponse<FriendsList>> polling;
 
         private void Awake() => Instance = this;
 
-        /// <summary>While the player is signed in to the services, the friend state is polled when the last poll's nextPoll (seconds) is up.</summary>
+        /// <summary>
+        /// While the player is signed in to the services, the friend state is polled when the last poll's nextPoll (seconds)
+        /// is up; its answer is taken on the player loop once it is in.
+        /// </summary>
         private void Update()
         {
-            if (polling || ServicesManager.client == null) return;
+            if (polling != null)
+            {
+                if (!polling.IsCompleted) return;
+                Polled(polling.Result);
+                polling = null;
+            }
+            if (ServicesManager.client == null) return;
             nextPoll -= Time.deltaTime;
             if (nextPoll <= 0f) Poll();
         }
 
-        /// <summary>Asks the services for the friend state, which replaces the list.</summary>
-        public async void Poll()
+        /// <summary>Asks the services for the friend state, which replaces the list once answered.</summary>
+        public void Poll() => polling = ServicesManager.client.GetFriendsList();
+
+        private void Polled(RequestResponse<FriendsList> answer)
         {
-            polling = true;
-            RequestResponse<FriendsList> answer = await ServicesManager.client.GetFriendsList();
-            polling = false;
             if (answer.requestState == RequestState.SUCCESS && answer.body != null)
             {
                 friendsList = answer.body;
