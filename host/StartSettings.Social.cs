@@ -6,8 +6,15 @@ namespace Host
 {
     public static partial class StartSettings
     {
-        /// <summary>The profanity handler reads the blocked words from its local lists (no download).</summary>
-        public static void Apply(ProfanityHandler profanity) => Set(profanity, "skipDownload", true);
+        /// <summary>
+        /// The profanity handler reads the blocked words from its local lists (no download), and its patterns from the
+        /// blocked words' file shipped beside the program (a word is a pattern), on this machine.
+        /// </summary>
+        public static void Apply(ProfanityHandler profanity)
+        {
+            Set(profanity, "skipDownload", true);
+            Set(profanity, "ProfanityPatternsUrl", "BlockedWordsList");
+        }
 
         /// <summary>
         /// The news the game's backend holds at the start: HOST_NEWS names a JSON file of an announcement (its key, the
@@ -22,12 +29,13 @@ namespace Host
             http.PostAsync(backendUrl + "news", content).Result.EnsureSuccessStatusCode();
         }
 
-        /// <summary>The menu's social places (centre and size, in pixels): the friends button and panel, the chat with a friend, the announcement.</summary>
+        /// <summary>The menu's social places (centre and size, in pixels): the friends button and panel (its friend code field), the chat with a friend, the announcement.</summary>
         public static readonly Dictionary<string, Rect> SocialPlaces = new()
         {
             ["Friends"] = new Rect(1760, 180, 160, 80),
             ["Friends Panel"] = new Rect(1200, 540, 900, 800),
             ["Friends Close"] = new Rect(1600, 900, 60, 60),
+            ["Friend Code"] = new Rect(1100, 900, 400, 60),
             ["Friend Chat"] = new Rect(960, 540, 800, 700),
             ["Friend Chat Field"] = new Rect(900, 250, 560, 60),
             ["Friend Chat Send"] = new Rect(1260, 250, 100, 60),
@@ -44,6 +52,14 @@ namespace Host
             ["Description"] = new Rect(960, 560, 700, 200),
             ["Send"] = new Rect(960, 380, 200, 70),
         };
+
+        /// <summary>The bug report's categories, each with its sub-categories, and how many items a list's open column holds.</summary>
+        public static readonly (string category, string[] subCategories)[] ReportCategories =
+        {
+            ("Gameplay", new[] { "Crash", "Stuck" }),
+            ("Players", new[] { "Cheating", "Harassment" }),
+        };
+        public const int ReportListItems = 3;
 
         /// <summary>A friend's row's buttons (the rows lie on one line of the friends panel).</summary>
         public static readonly Dictionary<string, Rect> FriendRowButtons = new()

@@ -27,7 +27,7 @@ namespace Tests.Social
             try
             {
                 StartToTheMenu();
-                Assert.True(RunUntil(() => AnnouncementButton.Announcement.Instance.panel.activeSelf, 300));
+                Assert.True(ServicesBackend.RunUntil(() => AnnouncementButton.Announcement.Instance.panel.activeSelf));
                 Assert.Equal("The pond is open again.", PlayFabHelpers.AnnouncementsData.announcement);
                 Click(StartSettings.SocialPlaces["Announcement Close"]);
                 Assert.False(AnnouncementButton.Announcement.Instance.panel.activeSelf);
