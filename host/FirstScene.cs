@@ -42,6 +42,9 @@ namespace Host
             manager.photonMasterManager = Child<PhotonMasterManager>(main, "PhotonMasterManager");
             manager.unlockablesManager = Child<UnlockablesManager>(main, "UnlockablesManager");
             manager.roomManager = Child<RoomManager>(main, "RoomManager");
+            // The local player's profile (its cosmetics kept as its own) and the players' presence its changes update.
+            Child<Handlers.MenuSceneHandlers.PlayerProfileHandler>(main, "PlayerProfileHandler");
+            Child<Handlers.GameHandlers.PlayerHandlers.PresenceHandler>(main, "PresenceHandler");
             GameCreatorObject();
             return SceneObjects(manager).loading;
         }

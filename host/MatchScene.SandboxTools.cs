@@ -115,6 +115,11 @@ namespace Host
             var roleTab = ((ModularUIButtonHandler[])GetField(panel, "generalButtons"))[1];
             roleTab.transform.SetParent(window.transform, false);
             Place(roleTab.button, StartSettings.RoleTabButton);
+            // Its close (the last of its general buttons), at the window's upper right.
+            var close = ((ModularUIButtonHandler[])GetField(panel, "generalButtons"))[4];
+            close.transform.SetParent(window.transform, false);
+            Place(close.button, StartSettings.SandboxCloseButton);
+            PanelAnimator(panel, window);
             var select = (ModularUIButtonHandler)GetField(panel, "selectRoleButton");
             select.transform.SetParent(rolePage.transform, false);
             Place(select.button, StartSettings.SelectRoleButton);
@@ -133,6 +138,55 @@ namespace Host
             prefab.AddComponent<Image>();
             Set(prefab.AddComponent<SandboxRoleSelectButton>(), "button", prefab.AddComponent<Button>());
             Set(panel, "roleSelectButtonPrefab", Parts(prefab.GetComponent<SandboxRoleSelectButton>()));
+        }
+
+        /// <summary>
+        /// The panel's animator, disabled until the panel opens it, on its open state ("alpha"), with its controller; the
+        /// panel's canvas group is the window's.
+        /// </summary>
+        static void PanelAnimator(SandboxSettingHandler panel, GameObject window)
+        {
+            Set(panel, "panelCanvasGroup", window.AddComponent<CanvasGroup>());
+            var animator = (Animator)GetField(panel, "panelAnimator");
+            var controller = new RuntimeAnimatorController();
+            var states = ScriptableObject.CreateInstance<SandboxPanelStates>();
+            states.window = window;
+            controller.behaviours = new StateMachineBehaviour[] { states };
+            animator.runtimeAnimatorController = controller;
+            animator.Play(SandboxPanelStates.Open);
+            animator.enabled = false;
+        }
+
+        /// <summary>
+        /// The states of the panel's animator controller, as its clips play them: open ("alpha"), the window shows and
+        /// takes clicks; the ClosePanel trigger plays the close, in which the window takes no clicks and fades out, and
+        /// at its end leaves it shut (off, the animator disabled on its open state, as the panel's ForceShutDown does).
+        /// </summary>
+        sealed class SandboxPanelStates : StateMachineBehaviour
+        {
+            public const string Open = "alpha", Close = "ClosePanel";
+
+            public GameObject window;
+
+            public override void OnStateUpdate(Animator animator, AnimatorStateInfo state, int layerIndex)
+            {
+                var group = window.GetComponent<CanvasGroup>();
+                if (state.IsName(Open))
+                {
+                    group.alpha = 1f;
+                    group.blocksRaycasts = true;
+                    if (!animator.GetBool(Close)) return;
+                    animator.ResetTrigger(Close);
+                    animator.Play(Close);
+                    return;
+                }
+                group.blocksRaycasts = false;
+                group.alpha = 1f - state.normalizedTime;
+                if (state.normalizedTime < 1f) return;
+                window.SetActive(false);
+                animator.Play(Open);
+                animator.enabled = false;
+            }
         }
 
         /// <summary>The graphic (or the button, given an image to take the clicks) lies on the screen at the rectangle's centre with its size.</summary>

@@ -128,7 +128,8 @@ namespace Host
         static partial void BuildMapObjects(MapManager manager, GameObject map);
 
         /// <summary>
-        /// The player prefab: a player controller with its view, body (on its root, which it moves), name tag, colliders and parts. It lies under an
+        /// The player prefab: a player's controller (a user's own, an owned one, as the sandbox's panel and the proximity
+        /// zones read the local player) with its view, body (on its root, which it moves), name tag, colliders and parts. It lies under an
         /// inactive holder (the assets), so only its copies run.
         /// </summary>
         static GameObject PlayerPrefab()
@@ -136,7 +137,7 @@ namespace Host
             var assets = new GameObject("Prefabs");
             assets.SetActive(false);
             GameObject go = Child(assets, "Player");
-            PlayerController player = go.AddComponent<PlayerController>();
+            PlayerController player = go.AddComponent<OwnedPlayerController>();
             Set(player, "photonView", go.AddComponent<PhotonView>());
             Set(player, "playerSpriteComponentsTable", new SerializableDictionary<PlayableEntity.PlayerSpriteComponents, SpriteRenderer>
                 { { PlayableEntity.PlayerSpriteComponents.Body, go.AddComponent<SpriteRenderer>() }, { PlayableEntity.PlayerSpriteComponents.Hat, Child<SpriteRenderer>(go, "Hat") },

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
 using Managers.GameManagers;
@@ -16,7 +17,7 @@ namespace Host
     /// Other players, for the local player to play with: some follow the local player into each room it enters (and
     /// out again), others each make a room of their own at the start, through the game's own room creation
     /// (RoomManager.StartGame) run on their client. A room's game scene shows each other player in it as this machine
-    /// receives another's player: a copy of the player prefab the map's spawner holds, at the spawner's next free
+    /// receives another's player: a copy of the player prefab the map's spawner holds (its controller a plain player's), at the spawner's next free
     /// lobby place, owned by that player (its view in the player's range), spawned as a remote player; it stands idle.
     /// </summary>
     public static class OtherPlayers
@@ -76,18 +77,37 @@ namespace Host
         public static void Hear(GameManager game, PlayerSpawner mapSpawner)
         {
             spawner = mapSpawner;
+            GameObject remote = null;
             game.OnPlayerJoin += joiner =>
             {
                 if (joiner == null || joiner != PlayerController.LocalPlayerController) return;
                 foreach (Other other in others)
-                    if (other.Copy == null && other.Client.InRoom && other.Client.CurrentRoom == PhotonNetwork.CurrentRoom) Show(other, game);
+                    if (other.Copy == null && other.Client.InRoom && other.Client.CurrentRoom == PhotonNetwork.CurrentRoom)
+                        Show(other, game, remote ??= RemotePrefab(mapSpawner.explorePlayerPrefab));
             };
         }
 
-        static void Show(Other other, GameManager game)
+        /// <summary>
+        /// The player prefab as another machine's player arrives here: a copy of the spawner's (this machine's own player's,
+        /// an owned player's controller) with a plain player's controller in its place, holding the same values.
+        /// </summary>
+        static GameObject RemotePrefab(GameObject prefab)
+        {
+            GameObject remote = UnityEngine.Object.Instantiate(prefab, prefab.transform.parent);
+            var owned = remote.GetComponent<OwnedPlayerController>();
+            var plain = remote.AddComponent<PlayerController>();
+            for (Type type = typeof(PlayerController); type != typeof(MonoBehaviour); type = type.BaseType)
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    field.SetValue(plain, field.GetValue(owned));
+            remote.GetComponentInChildren<SpawnedPlayerHandler>(true).PlayableEntity = plain;
+            UnityEngine.Object.DestroyImmediate(owned);
+            return remote;
+        }
+
+        static void Show(Other other, GameManager game, GameObject prefab)
         {
             Vector2 position = spawner.GetPlayerLobbyStartPos();
-            PlayerController player = UnityEngine.Object.Instantiate(spawner.explorePlayerPrefab, position, Quaternion.identity).GetComponent<PlayerController>();
+            PlayerController player = UnityEngine.Object.Instantiate(prefab, position, Quaternion.identity).GetComponent<PlayerController>();
             player.SpawnPos = position + Vector2.up;
             As(other.Client, () => PhotonNetwork.AllocateViewID(player.PhotonView));
             player.Spawn();

@@ -21,6 +21,9 @@ namespace Host
         /// <summary>The window's roles tab (its upper left; the panel opens on its first-time tutorial once).</summary>
         public static readonly Rect RoleTabButton = new Rect(480, 820, 160, 80);
 
+        /// <summary>The window's close (its upper right).</summary>
+        public static readonly Rect SandboxCloseButton = new Rect(1440, 820, 160, 80);
+
         /// <summary>The PonySpawn waypoint path's points, the map's nav points where dummies may come in (map units).</summary>
         public static readonly Vector2[] PonySpawnPoints = { new Vector2(3f, 0f), new Vector2(-3f, 0f) };
     }

@@ -98,10 +98,13 @@ namespace Tests.Roles
                     Frames.Wait(0.2f);
                 }
                 var soldier = Assert.IsType<Soldier>(PlayerController.LocalPlayerController.PlayerRole);
-                var kill = (UICooldownButton)soldier.GetKillButton();
-                Assert.True(kill.Interactable);
-                // The panel's window stays over the kill button (its close is not rebuilt): pressed as a click on it would.
-                RoleStage.Press(kill);
+                Assert.True(((UICooldownButton)soldier.GetKillButton()).Interactable);
+                // The window lies over the kill button and takes its click; once its close has played, the click kills.
+                Click(MatchScene.RoleButton(0));
+                Assert.False(dummy.IsDead);
+                Click(StartSettings.SandboxCloseButton);
+                Frames.Wait(1.2f);
+                Click(MatchScene.RoleButton(0));
                 Assert.True(dummy.IsDead);
             }
             finally
