@@ -16,7 +16,7 @@ namespace Host
     /// <summary>
     /// The sandbox's tools, as its scene holds them: the HUD's settings and dummy buttons on the screen, the dummy goose
     /// (the AI manager with its prefab) and the PonySpawn waypoint path whose points are the map's nav points, the
-    /// sandbox's settings handler, and the settings panel's window (closed until opened) with its roles tab and a page a
+    /// sandbox's settings handler, and the settings panel's window (closed until opened) with its roles tab, its close (the panel's animator playing the close) and a page a
     /// category, the role page's grid of role buttons (made from its role button prefab) and its select button.
     /// </summary>
     public static partial class MatchScene
