@@ -41,6 +41,7 @@ namespace Handlers.GameHandlers.PlayerHandlers.ProximityHandlers {
                 player.LocalizationProximity += 1;
             }
 
+            // Set even when no player resolved, while exit clears it only when one did.
             isInProximity = true;
         }
         
@@ -56,9 +57,9 @@ namespace Handlers.GameHandlers.PlayerHandlers.ProximityHandlers {
                 player.RemoveInteractable(parentInteractable);
 
                 player.LocalizationProximity -= 1;
-            }
 
-            isInProximity = false;
+                isInProximity = false;
+            }
         }
 
         #endregion
