@@ -316,7 +316,7 @@ namespace Host
 
         /// <summary>
         /// The carnival: its two popcorn panels and popcorn machines, the wheel of effects, the concussion's volume and
-        /// voice mixer, the tickets' display and the rollercoaster (at the platform StartSettings names).
+        /// voice mixer, the tickets' display and the rollercoaster (at the platforms StartSettings names, with their exits).
         /// </summary>
         static void Carnival(CarnivalManager carnival, GameObject map)
         {
@@ -368,10 +368,18 @@ namespace Host
             Set(ride, "miscellaneousCartObjects", new GameObject[0]);
             Set(ride, "northPlatformExposedTrack", Child<BoxCollider2D>(ride.gameObject, "North Track"));
             Set(ride, "southPlatformExposedTrack", Child<BoxCollider2D>(ride.gameObject, "South Track"));
+            // Where a rider gets off, at each platform its west and east exit (StartSettings).
+            foreach ((string field, Vector2[] places) in new[] { ("northExitingPositions", StartSettings.RollercoasterNorthExits), ("southExitingPositions", StartSettings.RollercoasterSouthExits) })
+                Set(ride, field, places.Select((place, i) => { Transform exit = Child(ride.gameObject, field + " " + i).transform; exit.position = place; return exit; }).ToArray());
             GameObject rider = ((PlayerSpawner)Get(carnival, "playerSpawner")).explorePlayerPrefab;
             rider.AddComponent<ThirdPersonPlayerController>();
             rider.AddComponent<BindableSprite>();
-            Child<SpriteRenderer>(rider, "ServerSprite");
+            // The rider's look in its seat, shown while it rides.
+            Child<SpriteRenderer>(rider, "ServerSprite").gameObject.SetActive(false);
+            // The player's customization object, hidden while it rides and shown again as it gets off.
+            Child(rider, "Edit Geese Customization");
+            // The use key (E) takes a rider off the ride (its hint to mobile players names E); for anyone else it does nothing.
+            Key(InputManager.EInputAction_GameControls.Use, ride, ride.AttemptToLeaveRollercoaster);
             // Each platform's interactable boards the ride there, then hands the use over to the other platform.
             foreach ((string field, Vector2 place) in new[] { ("northPlatformInteractable", StartSettings.RollercoasterNorthPlatform), ("southPlatformInteractable", StartSettings.RollercoasterSouthPlatform) })
             {

@@ -80,5 +80,9 @@ namespace Host
 
         /// <summary>The rollercoaster's four seats, in its cart at the north platform.</summary>
         public static readonly Vector2[] RollercoasterSeats = { new Vector2(-0.6f, -5f), new Vector2(-0.2f, -5f), new Vector2(0.2f, -5f), new Vector2(0.6f, -5f) };
+
+        /// <summary>Where a rider gets off the rollercoaster: the west and east exits of its north platform, and of its south one.</summary>
+        public static readonly Vector2[] RollercoasterNorthExits = { new Vector2(-2.5f, -3.5f), new Vector2(2.5f, -3.5f) };
+        public static readonly Vector2[] RollercoasterSouthExits = { new Vector2(-2.5f, -20f), new Vector2(2.5f, -20f) };
     }
 }

@@ -71,7 +71,7 @@ namespace Tests.Maps
         }
 
         [Fact]
-        public void AtTheCarnivalAMachinePopsTheWheelsPanelOpensAndThePlatformSeatsThePlayerThenHandsTheUseToTheOtherPlatform()
+        public void AtTheCarnivalAMachinePopsTheWheelsPanelOpensThePlatformSeatsThePlayerAndEThenLetsItOffAtTheExit()
         {
             using var stage = new MapStage(EMap.Carnival);
             Hold("<Keyboard>/d", 60);
@@ -86,9 +86,14 @@ namespace Tests.Maps
             Assert.Equal("Seat 0", stage.Local.transform.parent.name);
             Assert.False(GameObject.Find("northPlatformInteractable").GetComponent<APIs.DragAndDrop.Interactable>().interactable);
             Assert.True(GameObject.Find("southPlatformInteractable").GetComponent<APIs.DragAndDrop.Interactable>().interactable);
-            // E again, seated: the north platform no longer boards.
+            // Seated, its keys move it no more; E lets it off at the north platform's east exit (the ride's side is now
+            // the south), and it walks on.
+            Hold("<Keyboard>/s", 30);
+            Assert.Equal(StartSettings.RollercoasterSeats[0], (Vector2)stage.Local.transform.position);
             Press("<Keyboard>/e");
-            Assert.Equal("Seat 0", stage.Local.transform.parent.name);
+            Assert.Equal(StartSettings.RollercoasterNorthExits[1], (Vector2)stage.Local.transform.position);
+            Hold("<Keyboard>/d", 30);
+            Assert.True(stage.Local.transform.position.x > StartSettings.RollercoasterNorthExits[1].x + 1f);
             Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
         }
 

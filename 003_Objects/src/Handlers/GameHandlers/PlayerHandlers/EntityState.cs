@@ -38,7 +38,12 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
         public bool IsController { get; private set; } = true;
 
-        public void SetIsController(bool isController) => IsController = isController;
+        /// <summary>The player steers or not: its input moves it or not (a ride's seat takes it and gives it back).</summary>
+        public void SetIsController(bool isController)
+        {
+            IsController = isController;
+            GetComponent<PlayerController>().moveable = isController;
+        }
     }
 
     /// <summary>
