@@ -58,6 +58,7 @@ namespace Tests
         public static GameManager StartToTheLobby(int others)
         {
             PlayerController.PlayerControllers.Clear();
+            PlayableEntity.PlayableEntities.Clear();
             StartToTheMenu();
             OtherPlayers.Start(others, 0);
             Press("<Keyboard>/enter");

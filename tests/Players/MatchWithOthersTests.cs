@@ -29,27 +29,10 @@ namespace Tests.Players
             return errors;
         }
 
-        /// <summary>
-        /// From the start to the lobby of a room the local player made (Enter) with the other players in it. The deal and
-        /// the tasks seat the players in the order they joined the match's lists (the local player first): the lists of
-        /// earlier tests' players start over.
-        /// </summary>
-        static GameManager ToTheLobby(int others)
-        {
-            PlayerController.PlayerControllers.Clear();
-            PlayableEntity.PlayableEntities.Clear();
-            StartToTheMenu();
-            OtherPlayers.Start(others, 0);
-            Press("<Keyboard>/enter");
-            GameManager game = null;
-            Assert.True(RunUntil(() => (game = GameManager.Instance) != null && game.IsInLobby(), 60));
-            return game;
-        }
-
         /// <summary>The lobby, with one duck set in its panel.</summary>
         static GameManager ToTheLobbyWithOneDuck(int others)
         {
-            GameManager game = ToTheLobby(others);
+            GameManager game = StartToTheLobby(others);
             Click(MatchScene.SettingsButton);
             Click(MatchScene.DucksUpButton);
             return game;
@@ -158,7 +141,7 @@ namespace Tests.Players
             string startScene = SceneManager.GetActiveScene().name;
             try
             {
-                GameManager game = ToTheLobby(2);
+                GameManager game = StartToTheLobby(2);
                 Click(MatchScene.StartButton);
                 Assert.True(RunUntil(game.IsInGame, 300));
                 // The map's one task is the local player's: it walks to the bell, uses it and signs the report.
