@@ -6,12 +6,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 public static partial class GameBackend
@@ -37,7 +32,6 @@ public static partial class GameBackend
     private static readonly Dictionary<string, Account> sessions = new();
     /// <summary>The terms text each caller (by Firebase user id; "" when signed out) last accepted.</summary>
     private static readonly Dictionary<string, string> acceptedTerms = new();
-    private static HttpListener listener;
     private static string url, currentVersion;
 
     /// <summary>
@@ -49,21 +43,10 @@ public static partial class GameBackend
         lock (gate)
         {
             currentVersion = Environment.GetEnvironmentVariable("GAME_BACKEND_VERSION") is { Length: > 0 } version ? version : clientVersion;
-            if (listener != null) return url;
-            int port = int.TryParse(Environment.GetEnvironmentVariable("GAME_BACKEND_PORT"), out int setting) ? setting : 0;
-            if (port == 0)
+            return url ??= LocalServer.Start("GAME_BACKEND_PORT", "GameBackend", (HttpListenerRequest request, string body, ref int status) =>
             {
-                var free = new TcpListener(IPAddress.Loopback, 0);
-                free.Start();
-                port = ((IPEndPoint)free.LocalEndpoint).Port;
-                free.Stop();
-            }
-            url = $"http://127.0.0.1:{port}/";
-            listener = new HttpListener();
-            listener.Prefixes.Add(url);
-            listener.Start();
-            new Thread(Serve) { IsBackground = true, Name = "GameBackend" }.Start();
-            return url;
+                lock (gate) return Answer(request, body, ref status);
+            });
         }
     }
 
@@ -121,25 +104,6 @@ public static partial class GameBackend
                 return true;
             default:
                 return false;
-        }
-    }
-
-    private static void Serve()
-    {
-        while (true)
-        {
-            HttpListenerContext context;
-            try { context = listener.GetContext(); }
-            catch (HttpListenerException) { return; }
-            HttpListenerRequest request = context.Request;
-            string body = new StreamReader(request.InputStream).ReadToEnd();
-            int status = 200;
-            object answer;
-            lock (gate) answer = Answer(request, body, ref status);
-            byte[] bytes = Encoding.UTF8.GetBytes(answer as string ?? JsonConvert.SerializeObject(answer));
-            context.Response.StatusCode = status;
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
         }
     }
 

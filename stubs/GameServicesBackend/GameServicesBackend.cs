@@ -10,12 +10,8 @@
 // Everything lives in memory.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -40,7 +36,6 @@ public static class GameServicesBackend
     private static readonly object gate = new();
     private static readonly Dictionary<string, Social> socials = new();
     private static readonly List<string> bugReports = new();
-    private static HttpListener listener;
     private static string url;
 
     /// <summary>The bug reports filed (their JSON), in order.</summary>
@@ -51,44 +46,17 @@ public static class GameServicesBackend
     {
         lock (gate)
         {
-            if (listener != null) return url;
-            int port = int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVICES_PORT"), out int setting) ? setting : 0;
-            if (port == 0)
-            {
-                var free = new TcpListener(IPAddress.Loopback, 0);
-                free.Start();
-                port = ((IPEndPoint)free.LocalEndpoint).Port;
-                free.Stop();
-            }
-            url = $"http://127.0.0.1:{port}/";
-            listener = new HttpListener();
-            listener.Prefixes.Add(url);
-            listener.Start();
-            new Thread(Serve) { IsBackground = true, Name = "GameServicesBackend" }.Start();
-            return url;
+            return url ??= LocalServer.Start("GAME_SERVICES_PORT", "GameServicesBackend", Answer);
         }
     }
 
-    private static void Serve()
+    /// <summary>An operation posted, for the caller its session's token names (401 without).</summary>
+    private static object Answer(HttpListenerRequest request, string body, ref int status)
     {
-        while (true)
-        {
-            HttpListenerContext context;
-            try { context = listener.GetContext(); }
-            catch (HttpListenerException) { return; }
-            HttpListenerRequest request = context.Request;
-            string body = new StreamReader(request.InputStream).ReadToEnd();
-            string header = request.Headers["Authorization"];
-            GameBackend.Account caller = header != null && header.StartsWith("Bearer ") ? GameBackend.AccountOf(header.Substring(7)) : null;
-            int status = 200;
-            object answer;
-            if (caller == null) (status, answer) = (401, "not signed in");
-            else lock (gate) answer = Answer(request.Url.AbsolutePath.Trim('/'), caller.Id, body.Length > 0 ? JObject.Parse(body) : new JObject(), ref status);
-            byte[] bytes = Encoding.UTF8.GetBytes(answer as string ?? JsonConvert.SerializeObject(answer));
-            context.Response.StatusCode = status;
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
-        }
+        string header = request.Headers["Authorization"];
+        GameBackend.Account caller = header != null && header.StartsWith("Bearer ") ? GameBackend.AccountOf(header.Substring(7)) : null;
+        if (caller == null) { status = 401; return "not signed in"; }
+        lock (gate) return Answer(request.Url.AbsolutePath.Trim('/'), caller.Id, body.Length > 0 ? JObject.Parse(body) : new JObject(), ref status);
     }
 
     private static Social Of(string id) => socials.TryGetValue(id, out Social social) ? social : socials[id] = new Social();
