@@ -44,12 +44,14 @@ namespace Host
                 Set(customization, "currencyHandlers", counters);
                 AchievementsTab(customization);
                 Child<AchievementsManager>(manager.gameObject, "AchievementsManager");
+                StartSettings.FriendOfAnotherMachine(Handlers.VerificationHandler.I.backendUrl);
             }
 
             GameObject menuCanvas = menus.menus[0].transform.Find("Main Menu Canvas").gameObject;
             DailyLogin(menuCanvas);
             BattlePass(menuCanvas);
             OpeningGifts(menuCanvas);
+            BuildGifting(Object.FindObjectOfType<PopupCanvas>(true));
         }
 
         /// <summary>

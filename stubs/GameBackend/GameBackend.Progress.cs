@@ -14,13 +14,16 @@ public static partial class GameBackend
     public static int[] LoginBonusRewards = new int[0];
 
     /// <summary>An account's login bonus: the day (UTC) it last collected, and its day of the week to collect next.</summary>
-    private sealed class LoginBonus
+    public sealed class LoginBonus
     {
         public DateTime Collected;
         public int Day;
     }
 
-    private static readonly Dictionary<Account, LoginBonus> loginBonuses = new();
+    public sealed partial class Account
+    {
+        public LoginBonus LoginBonus;
+    }
 
     /// <summary>The seconds left before the next UTC day.</summary>
     private static int SecondsToTomorrow() => (int)(DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds;
@@ -31,7 +34,7 @@ public static partial class GameBackend
     /// </summary>
     private static object CollectLoginBonus(Account account, ref int status)
     {
-        if (!loginBonuses.TryGetValue(account, out LoginBonus bonus)) loginBonuses[account] = bonus = new LoginBonus { Collected = DateTime.MinValue };
+        LoginBonus bonus = account.LoginBonus ??= new LoginBonus { Collected = DateTime.MinValue };
         if (bonus.Collected == DateTime.UtcNow.Date)
         {
             status = 429;
@@ -72,13 +75,17 @@ public static partial class GameBackend
         public readonly List<string> Claimed = new();
     }
 
-    private static readonly Dictionary<Account, FlightProgress> flightProgress = new();
+    public sealed partial class Account
+    {
+        public FlightProgress FlightProgress;
+    }
+
     private static DateTime flightPassStart = DateTime.MinValue;
 
     /// <summary>The account's progress in the season's pass (made at its first use).</summary>
     public static FlightProgress FlightProgressOf(Account account)
     {
-        lock (gate) return flightProgress.TryGetValue(account, out FlightProgress progress) ? progress : flightProgress[account] = new FlightProgress();
+        lock (gate) return account.FlightProgress ??= new FlightProgress();
     }
 
     private static Account Caller(string callerId) => callerId != null ? SignIn(callerId, true, out _) : lastSignedIn;
@@ -151,42 +158,61 @@ public static partial class GameBackend
         public long OpenedAt;
     }
 
-    private static readonly Dictionary<Account, Dictionary<string, ReceivedGift>> gifts = new();
+    public sealed partial class Account
+    {
+        /// <summary>The gifts the account received, by unlockable, and the gifts it sent on GiftsSentDay (UTC).</summary>
+        public readonly Dictionary<string, ReceivedGift> Gifts = new();
+        public int GiftsSent;
+        public DateTime GiftsSentDay;
+    }
+
+    /// <summary>The gifts a player may send a day (the catalog's).</summary>
+    public static int MaxGiftsPerDay;
 
     /// <summary>The gifts the account received, by unlockable (the friends' poll reports them).</summary>
     public static IReadOnlyDictionary<string, ReceivedGift> GiftsOf(Account account)
     {
-        lock (gate) return gifts.TryGetValue(account, out var received) ? new Dictionary<string, ReceivedGift>(received) : new Dictionary<string, ReceivedGift>();
-    }
-
-    /// <summary>The sender's gift to the receiver: false (and nothing given) when the receiver has that unlockable already, or a gift of it.</summary>
-    public static bool GiveGift(Account from, Account to, string unlockableId, string boxId, string nickname, string message)
-    {
-        lock (gate)
-        {
-            if (!gifts.TryGetValue(to, out var received)) gifts[to] = received = new Dictionary<string, ReceivedGift>();
-            if (received.ContainsKey(unlockableId) || Unlocked(to).Contains(unlockableId)) return false;
-            received[unlockableId] = new ReceivedGift { UnlockableId = unlockableId, BoxId = boxId, From = from.Id, FromName = nickname, Message = message };
-            return true;
-        }
+        lock (gate) return new Dictionary<string, ReceivedGift>(account.Gifts);
     }
 
     /// <summary>
-    /// users/{id}/give-gift (POST: the gift of the body's unlockable to the account of that id; body 0, or 1 when it has it
-    /// already) and users/gifts/{id}/open-gift (POST: the caller's unopened gift of that unlockable opened, which makes the
-    /// unlockable its own; 404 when it has none).
+    /// The sender's gift to the receiver, counted in the sender's day: false (and nothing given) when the receiver has
+    /// that unlockable already, or a gift of it.
+    /// </summary>
+    private static bool GiveGift(Account from, Account to, string unlockableId, string boxId, string nickname, string message)
+    {
+        Dictionary<string, ReceivedGift> received = to.Gifts;
+        if (received.ContainsKey(unlockableId) || Unlocked(to).Contains(unlockableId)) return false;
+        received[unlockableId] = new ReceivedGift { UnlockableId = unlockableId, BoxId = boxId, From = from.Id, FromName = nickname, Message = message };
+        if (from.GiftsSentDay != DateTime.UtcNow.Date) (from.GiftsSentDay, from.GiftsSent) = (DateTime.UtcNow.Date, 0);
+        from.GiftsSent++;
+        return true;
+    }
+
+    /// <summary>
+    /// The gifting routes: users/wallet (the gold a gift is paid in, the account's PAX, and the gifts it may send a day),
+    /// users/gifts/wait-time (a time the client sets its clock against: its clock less this time is the wait before the
+    /// player may gift again; the day's end while it has gifts left today, else now less the time left until the next
+    /// day), users/{id}/give-gift (POST: the gift of the body's unlockable to the account of that id; body 0, or 1 when it
+    /// has it already) and users/gifts/{id}/open-gift (POST: the caller's unopened gift of that unlockable opened, which
+    /// makes the unlockable its own; 404 when it has none).
     /// </summary>
     private static object Gifts(string path, string body, Account account, ref int status)
     {
+        DateTime tomorrow = DateTime.UtcNow.Date.AddDays(1);
+        if (path == "users/wallet") return new { gold = account.Wallets["PAX"], maxGiftsPerDay = MaxGiftsPerDay };
+        if (path == "users/gifts/wait-time")
+            return account.GiftsSentDay == DateTime.UtcNow.Date && account.GiftsSent >= MaxGiftsPerDay ? DateTime.UtcNow - (tomorrow - DateTime.UtcNow) : tomorrow;
         string[] parts = path.Split('/');
         if (parts.Length == 4 && parts[1] == "gifts" && parts[3] == "open-gift")
         {
-            if (!gifts.TryGetValue(account, out var received) || !received.TryGetValue(parts[2], out ReceivedGift gift) || gift.OpenedAt != 0)
+            if (!account.Gifts.TryGetValue(parts[2], out ReceivedGift gift) || gift.OpenedAt != 0)
             {
                 status = 404;
                 return "no such gift";
             }
             gift.OpenedAt = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            account.Unlocked.Add(gift.UnlockableId);
             return new { };
         }
         Account friend = parts.Length == 3 && parts[2] == "give-gift" ? accounts.Values.FirstOrDefault(a => a.Id == parts[1]) : null;
@@ -203,18 +229,21 @@ public static partial class GameBackend
 
 public static partial class GameBackend
 {
-    /// <summary>An achievement of the catalogue: its id, name, what it asks, the value to reach, and the PAX it gives once redeemed.</summary>
+    /// <summary>
+    /// An achievement of the catalogue: its id, name, what it asks, the route whose reports count towards it (each
+    /// request adds its posted value, or 1), the value to reach, and the PAX it gives once redeemed.
+    /// </summary>
     public sealed class AchievementInfo
     {
         public long Id;
-        public string Name, Description;
+        public string Name, Description, Counts;
         public int Threshold, Reward;
     }
 
-    /// <summary>The catalogue (the catalog's); an account starts with the first met (its sign-in).</summary>
+    /// <summary>The catalogue (the catalog's).</summary>
     public static List<AchievementInfo> Achievements = new();
 
-    /// <summary>The progress parts of the catalog file: the login bonus's week, the season's flight pass, the achievements.</summary>
+    /// <summary>The progress parts of the catalog file: the login bonus's week, the season's flight pass, the achievements, the gifts a day.</summary>
     private static void LoadProgress(JObject catalog)
     {
         LoginBonusRewards = catalog["loginBonus"].ToObject<int[]>();
@@ -223,6 +252,7 @@ public static partial class GameBackend
         FlightPassLength = TimeSpan.FromDays((int)pass["days"]);
         FlightRewards = pass["rewards"].ToObject<Dictionary<string, FlightReward>>();
         Achievements = catalog["achievements"].ToObject<List<AchievementInfo>>();
+        MaxGiftsPerDay = (int)catalog["gifting"]["maxGiftsPerDay"];
     }
 
     /// <summary>An account's record of an achievement: its value and whether its reward was redeemed.</summary>
@@ -232,17 +262,29 @@ public static partial class GameBackend
         public bool Redeemed;
     }
 
-    private static readonly Dictionary<Account, Dictionary<long, AchievementRecord>> achievementRecords = new();
+    public sealed partial class Account
+    {
+        /// <summary>The account's records by achievement id (made at their first use).</summary>
+        public Dictionary<long, AchievementRecord> Achievements;
+    }
 
-    /// <summary>The account's records by achievement id (made at their first use: the first achievement met).</summary>
+    /// <summary>The account's records by achievement id (one for each of the catalogue's, at 0 until the game reports what it counts).</summary>
     public static Dictionary<long, AchievementRecord> AchievementsOf(Account account)
     {
         lock (gate)
         {
-            if (!achievementRecords.TryGetValue(account, out var records))
-                achievementRecords[account] = records = Achievements.ToDictionary(a => a.Id, a => new AchievementRecord { Value = a.Id == 1 ? 1 : 0 });
-            return records;
+            account.Achievements ??= new Dictionary<long, AchievementRecord>();
+            foreach (AchievementInfo achievement in Achievements) account.Achievements.TryAdd(achievement.Id, new AchievementRecord());
+            return account.Achievements;
         }
+    }
+
+    /// <summary>What the game reported on the route (a sign-in, the geese lost...) advances the account's achievements that count it, by the amount, up to their threshold.</summary>
+    private static void Advance(Account account, string route, int amount)
+    {
+        var records = AchievementsOf(account);
+        foreach (AchievementInfo achievement in Achievements)
+            if (achievement.Counts == route) records[achievement.Id].Value = Math.Min(achievement.Threshold, records[achievement.Id].Value + amount);
     }
 
     /// <summary>

@@ -1,7 +1,8 @@
 // Stand-in for the game's backend server, its shop: the catalog it is given (a data file: the offers in the client's
 // offer form and the unlockables by kind), the Cloud Functions GetOffers (the offers, the caller's balances and what
 // it has unlocked) and BuyOffer (debits the buyer's wallet, grants the offer's unlockable and answers the same; an
-// offer the wallet can't pay, or one sold for real money, is refused), and the unlockables each account owns by kind.
+// offer the wallet can't pay, or one sold for real money, is refused), and the unlockables each account owns by kind
+// (bought, or opened as a gift).
 // A call with no Firebase user acts for the player signed in on this machine (the device's sign-in gives the
 // Functions no caller).
 using System.Collections.Generic;
@@ -17,8 +18,11 @@ public static partial class GameBackend
     /// <summary>The unlockables the server knows, by kind ("Hats", "Clothes").</summary>
     private static Dictionary<string, List<string>> kinds = new();
 
-    /// <summary>The unlockables each account bought in the shop.</summary>
-    private static readonly Dictionary<Account, List<string>> unlocked = new();
+    public sealed partial class Account
+    {
+        /// <summary>The unlockables the account owns: bought in the shop, or opened as a gift.</summary>
+        public readonly List<string> Unlocked = new();
+    }
 
     /// <summary>The account signed in last on this machine (the one the device's sign-in made or found).</summary>
     private static Account lastSignedIn;
@@ -35,10 +39,10 @@ public static partial class GameBackend
         }
     }
 
-    /// <summary>The unlockables the account bought in the shop.</summary>
+    /// <summary>The unlockables the account owns.</summary>
     public static IReadOnlyList<string> Unlocked(Account account)
     {
-        lock (gate) return unlocked.TryGetValue(account, out List<string> list) ? list.ToList() : new List<string>();
+        lock (gate) return account.Unlocked.ToList();
     }
 
     /// <summary>The account's unlockables of the kind, as the unlockables route lists them.</summary>
@@ -62,8 +66,7 @@ public static partial class GameBackend
             if (paid)
             {
                 account.Wallets[currency] -= cost;
-                if (!unlocked.TryGetValue(account, out List<string> list)) unlocked[account] = list = new List<string>();
-                list.Add((string)offer["unlockableId1"]);
+                account.Unlocked.Add((string)offer["unlockableId1"]);
             }
             return ShopAnswer(account, paid, paid ? "Success" : account == null ? "not signed in" : offer == null ? "no such offer"
                 : currency == null ? "sold in the store" : "not enough " + currency);
@@ -77,6 +80,6 @@ public static partial class GameBackend
         statusText = account == null ? "not signed in" : status,
         Currency = account?.Wallets.ToDictionary(pair => pair.Key, pair => (int)pair.Value),
         CurrentOffers = offers,
-        UnlockedCosmetics = account != null && unlocked.TryGetValue(account, out List<string> owned) ? owned.ToArray() : new string[0],
+        UnlockedCosmetics = account != null ? account.Unlocked.ToArray() : new string[0],
     };
 }

@@ -1,18 +1,19 @@
 // Stand-in for the game's backend server: the HTTP API that the start-up asks (sign-in, bans, version,
 // broadcast, country, patching, unlockables, wallet), served on this machine, and the accounts that the PlayFab and
-// Firebase Functions stand-ins sign in to and call. Accounts live in memory; a fresh one has no ban or
-// gag and zero balances. Settings: GAME_BACKEND_PORT (a free port when unset), GAME_BACKEND_VERSION
+// Firebase Functions stand-ins sign in to and call. A fresh account has no ban or gag and zero balances; the
+// accounts and the rest of the server's state are kept in a file (GameBackend.State.cs). Settings: GAME_BACKEND_PORT (a free port when unset), GAME_BACKEND_VERSION
 // (the version the server serves; the client's own when unset).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Net;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 public static partial class GameBackend
 {
     /// <summary>One player's account on the server.</summary>
-    public sealed class Account
+    public sealed partial class Account
     {
         public string Id;
         /// <summary>No moderation runs on this machine, so nobody is banned, gagged or flagged for patching.</summary>
@@ -20,7 +21,8 @@ public static partial class GameBackend
         /// <summary>The balance of each currency the game keeps a wallet of.</summary>
         public readonly Dictionary<string, long> Wallets = new() { ["PAX"] = 0, ["PAXPREMIUM"] = 0, ["PAXEVENT"] = 0, ["GEESE"] = 0 };
         /// <summary>The stingers the player owns (a new one has the empty stinger, "0"), and the one equipped (its index there).</summary>
-        public readonly List<string> Stingers = new() { "0" };
+        [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
+        public List<string> Stingers = new() { "0" };
         public int EquippedStinger;
         /// <summary>The geese lost on LostDay.</summary>
         public int DailyLost;
@@ -45,7 +47,12 @@ public static partial class GameBackend
             currentVersion = Environment.GetEnvironmentVariable("GAME_BACKEND_VERSION") is { Length: > 0 } version ? version : clientVersion;
             return url ??= LocalServer.Start("GAME_BACKEND_PORT", "GameBackend", (HttpListenerRequest request, string body, ref int status) =>
             {
-                lock (gate) return Answer(request, body, ref status);
+                lock (gate)
+                {
+                    object answer = Answer(request, body, ref status);
+                    SaveState();
+                    return answer;
+                }
             });
         }
     }
@@ -64,7 +71,9 @@ public static partial class GameBackend
             uint hash = 2166136261;
             foreach (char c in playerId) hash = (hash ^ c) * 16777619;
             created = true;
-            return accounts[playerId] = new Account { Id = hash.ToString("X8") };
+            accounts[playerId] = account = new Account { Id = hash.ToString("X8") };
+            SaveState();
+            return account;
         }
     }
 
@@ -73,6 +82,12 @@ public static partial class GameBackend
     /// false when there is no such function.
     /// </summary>
     public static bool TryCall(string function, string callerId, object data, out object result)
+    {
+        try { return Call(function, callerId, data, out result); }
+        finally { lock (gate) SaveState(); }
+    }
+
+    private static bool Call(string function, string callerId, object data, out object result)
     {
         result = null;
         switch (function)
@@ -118,6 +133,7 @@ public static partial class GameBackend
                 if (player == null) { status = 400; return "no player id"; }
                 string token = Guid.NewGuid().ToString("N");
                 sessions[token] = lastSignedIn = player;
+                Advance(player, path, 1);
                 return new { id = player.Id, token };
             case "version":
                 return new { body = new { Version = new { Version = currentVersion } } };
@@ -162,11 +178,18 @@ public static partial class GameBackend
             case "achievements/user":
             case "achievements/redeem":
                 return AchievementsRoute(path, body, account, ref status);
+            case "users/wallet":
+            case "users/gifts/wait-time":
             case string gift when gift.StartsWith("users/") && gift.EndsWith("-gift"):
                 return Gifts(path, body, account, ref status);
             case "wallet/geese-lost":
                 if (account.LostDay != DateTime.UtcNow.Date) (account.LostDay, account.DailyLost) = (DateTime.UtcNow.Date, 0);
-                if (request.HttpMethod == "POST") account.DailyLost += (int)JObject.Parse(body)["value"];
+                if (request.HttpMethod == "POST")
+                {
+                    int lost = (int)JObject.Parse(body)["value"];
+                    account.DailyLost += lost;
+                    Advance(account, path, lost);
+                }
                 return new { dailyLost = account.DailyLost };
             case "report/player":
             case "report/chat":

@@ -2,7 +2,7 @@
 // listener on 127.0.0.1, at the port a setting names (a free one when unset), that answers each request on its own
 // background thread with what the stand-in's answer gives (text, or an object sent as JSON, and its status). A request
 // that HttpListener answers itself (411 Length Required: a POST or PUT with no Content-Length, not chunked) is left
-// at that.
+// at that. Each keeps its state as a server keeps it, in a file of its own under the persistent data path.
 using System;
 using System.IO;
 using System.Net;
@@ -37,6 +37,17 @@ public static class LocalServer
         new Thread(() => Serve(listener, answer)) { IsBackground = true, Name = name }.Start();
         return url;
     }
+
+    /// <summary>The state kept in the file of this name under the persistent data path (null before it was first kept).</summary>
+    public static T Kept<T>(string file) where T : class
+    {
+        string path = Path.Combine(UnityEngine.Application.persistentDataPath, file);
+        return File.Exists(path) ? JsonConvert.DeserializeObject<T>(File.ReadAllText(path)) : null;
+    }
+
+    /// <summary>Keeps the state in the file of this name under the persistent data path.</summary>
+    public static void Keep(string file, object state) =>
+        File.WriteAllText(Path.Combine(UnityEngine.Application.persistentDataPath, file), JsonConvert.SerializeObject(state));
 
     private static void Serve(HttpListener listener, Answer answer)
     {

@@ -7,7 +7,7 @@
 // blocked player's requests are refused), denyJoinRequest, denyInvite, friendInvite, friendJoinRequest, getFriendsList
 // (the caller's friend state, with the gifts the game's backend keeps for it, polled again after nextPoll seconds),
 // getBlockedPlayers, generateLog. Others: 404.
-// Everything lives in memory.
+// What it keeps is kept in a file (GameServicesBackend.State.cs).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,7 +15,7 @@ using System.Net;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-public static class GameServicesBackend
+public static partial class GameServicesBackend
 {
     /// <summary>One account's social state.</summary>
     private sealed class Social
@@ -56,7 +56,12 @@ public static class GameServicesBackend
         string header = request.Headers["Authorization"];
         GameBackend.Account caller = header != null && header.StartsWith("Bearer ") ? GameBackend.AccountOf(header.Substring(7)) : null;
         if (caller == null) { status = 401; return "not signed in"; }
-        lock (gate) return Answer(request.Url.AbsolutePath.Trim('/'), caller.Id, body.Length > 0 ? JObject.Parse(body) : new JObject(), ref status);
+        lock (gate)
+        {
+            object answer = Answer(request.Url.AbsolutePath.Trim('/'), caller.Id, body.Length > 0 ? JObject.Parse(body) : new JObject(), ref status);
+            SaveState();
+            return answer;
+        }
     }
 
     private static Social Of(string id) => socials.TryGetValue(id, out Social social) ? social : socials[id] = new Social();

@@ -10,19 +10,19 @@ using static Tests.HostRun;
 
 namespace Tests.Progress
 {
-    /// <summary>The customization panel's achievements tab from screen 0: a met achievement's reward redeemed by a click on its tile (issue 51).</summary>
+    /// <summary>The customization panel's achievements tab from screen 0: a met achievement's reward redeemed by a click on its tile (issues 51, 60).</summary>
     public class AchievementTests
     {
         static Rect Tile(int index) => StartSettings.AchievementTiles[index];
 
         [Fact]
-        public void TheAchievementsTabShowsThePlayersAchievementsAndAClickOnAMetOneRedeemsItsRewardOnce()
+        public void TheAchievementsTabShowsWhatTheGameReportedAndAClickOnAMetOneRedeemsItsRewardOnce()
         {
             try
             {
+                // A machine new to the game: the start's sign-in is what the first achievement counts; no geese lost yet.
+                ProgressStart.NewMachine();
                 GameBackend.Account account = ProgressStart.Account(10);
-                GameBackend.AchievementsOf(account)[1] = new GameBackend.AchievementRecord { Value = 1 };
-                GameBackend.AchievementsOf(account)[2] = new GameBackend.AchievementRecord { Value = 3 };
                 ProgressStart.ToTheMenu();
                 Click(StartSettings.MenuButtons["Customize"]);
                 Click(StartSettings.AchievementsTabToggle);
@@ -31,9 +31,9 @@ namespace Tests.Progress
                 EngineLoop.RunFrame();
                 AchievementPrefabHandler[] tiles = panel.tabs[StartSettings.AchievementsTab].GetSubTab(PlayerCustomizationPanelHandler.ACHIEVEMENTS_SUB_TAB)
                     .GetContentContainer().GetComponentsInChildren<AchievementPrefabHandler>();
-                Assert.Equal(new[] { "First Flight", "Honk Master" }, System.Array.ConvertAll(tiles, tile => tile.achievementInfo.name));
+                Assert.Equal(new[] { "First Flight", "Goose Down" }, System.Array.ConvertAll(tiles, tile => tile.achievementInfo.name));
                 Assert.Equal(new[] { true, false }, System.Array.ConvertAll(tiles, tile => tile.isCompleted));
-                Assert.Equal(0.3f, tiles[1].progress.localScale.x, 3);
+                Assert.Equal(0f, tiles[1].progress.localScale.x, 3);
 
                 Click(Tile(0));
                 Assert.True(tiles[0].achievementToggle.isOn);

@@ -73,6 +73,8 @@ namespace Tests.Progress
             Assert.True(ServicesBackend.RunUntil(() => signIn.IsCompleted) && signIn.Result);
             GameBackend.Account account = ProgressStart.Account(0);
             (account.DailyLost, account.LostDay) = (2, System.DateTime.UtcNow.Date);
+            GameBackend.LoadCatalog(System.IO.Path.Combine(System.AppContext.BaseDirectory, StartSettings.BackendCatalog));
+            int counted = GameBackend.AchievementsOf(account)[2].Value;
             // The main manager with its geese-lost manager (the room's scene is the stage's).
             var mainObject = Frames.Inactive("MainManager");
             var main = mainObject.AddComponent<global::Managers.MainManager>();
@@ -94,6 +96,8 @@ namespace Tests.Progress
                 foreach (var voter in stage.Players) stage.Game.OnPlayerVoteEvent(voter.UserID, stage.Players[2].UserID);
                 Assert.True(RunUntil(() => stage.Game.Winner == RoleType.Duck, 10));
                 Assert.True(RunUntil(() => account.DailyLost == 3, 300));
+                // The report advances the achievement that counts the geese lost (the catalog's "Goose Down").
+                Assert.True(RunUntil(() => GameBackend.AchievementsOf(account)[2].Value == counted + 1, 300));
                 Assert.Empty(stage.Errors);
                 Object.DestroyImmediate(net.gameObject);
             }

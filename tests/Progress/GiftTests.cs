@@ -1,7 +1,10 @@
-using System.Collections.Generic;
+using System.Linq;
+using Handlers;
 using Handlers.MenuSceneHandlers;
 using Host;
-using Objects;
+using Managers.InfoManagers;
+using Newtonsoft.Json.Linq;
+using Tests.Social;
 using UnityEngine;
 using Velnodex.Friends;
 using Xunit;
@@ -9,43 +12,82 @@ using static Tests.HostRun;
 
 namespace Tests.Progress
 {
-    /// <summary>Opening the gifts the player received, from screen 0 (issue 51).</summary>
+    /// <summary>Gifts from screen 0: a friend gifted from the friends panel, a gift received opened and worn (issues 58, 60).</summary>
     public class GiftTests
     {
+        /// <summary>The start to the menu with the PAX given, and another machine's player who is the local player's friend (its request accepted on its row).</summary>
+        static OtherAccount StartWithAFriend(long pax)
+        {
+            ProgressStart.NewMachine();
+            ProgressStart.Account(pax);
+            ProgressStart.ToTheMenu();
+            var friend = new OtherAccount("gift-friend-" + System.Guid.NewGuid());
+            Assert.Equal(200, friend.Post("addFriend", new { friendId = VerificationHandler.I.userId }).status);
+            Click(StartSettings.SocialPlaces["Friends"]);
+            Assert.True(ServicesBackend.RunUntil(() => Object.FindObjectsOfType<Friend>().Any(row => row.AcceptFriendGroup.activeInHierarchy)));
+            Click(StartSettings.FriendRowButtons["Accept"]);
+            Assert.True(ServicesBackend.RunUntil(() => Object.FindObjectsOfType<Friend>().Any(row => row.GiftButton.activeInHierarchy)));
+            return friend;
+        }
+
         [Fact]
-        public void TheGiftsPanelOpensAReceivedGiftOnTheBackendOnceAndKeepsAGiftTheBackendDoesNotKnow()
+        public void AFriendIsGiftedFromItsRowInTheBoxAndGiftChosenAndItsPollBringsTheGift()
         {
             try
             {
-                GameBackend.Account account = ProgressStart.Account(0);
-                GameBackend.Account sender = GameBackend.SignIn("Gift Sender", true, out _);
-                Assert.True(GameBackend.GiveGift(sender, account, "SpringHat", "Basic", "Honker", "Happy honking!"));
-                ProgressStart.ToTheMenu();
-                // The friends' poll reports the gift the backend keeps; one the backend never had is added to what it reported.
-                FriendManager friends = FriendManager.Instance;
-                Assert.True(ServicesBackend.RunUntil(() => friends.friendsList?.gifts?.ContainsKey("SpringHat") == true));
-                Gift spring = friends.friendsList.gifts["SpringHat"], ghost = new Gift { giftFrom = "Nobody" };
-                friends.friendsList.gifts["GhostHat"] = ghost;
-
-                Click(StartSettings.GiftsButton);
-                var panel = Object.FindObjectOfType<OpeningGiftPanelHandler>();
+                OtherAccount friend = StartWithAFriend(100);
+                Click(StartSettings.FriendRowGiftButton);
+                var panel = Object.FindObjectOfType<GiftingPanelHandler>();
                 Assert.True(panel.gameObject.activeInHierarchy);
-                var open = (MainUIButtonHandler)Fields.Get(panel, "openGiftButton");
-                Assert.True(open.interactable);
+                // The gifts are listed, and the wallet's gold (the backend's PAX) shown.
+                Assert.True(ServicesBackend.RunUntil(() => ((TMPro.TMP_Text)Fields.Get(panel, "goldOwnedText")).text == "100"));
+                Assert.Equal(2, ((Transform)Fields.Get(panel, "giftsContent")).childCount);
 
-                Click(StartSettings.OpenGiftButton);
-                Assert.True(ServicesBackend.RunUntil(() => GameBackend.GiftsOf(account)["SpringHat"].OpenedAt != 0));
-                Assert.True(ServicesBackend.RunUntil(() => !(bool)Fields.Get(panel, "openingGift")));
-                Assert.NotEqual(0, spring.giftOpenedAt);
+                // Send with nothing chosen: the panel says what is missing, and nothing is sent.
+                Click(StartSettings.GiftingPlaces["Send"]);
+                Assert.Equal("You did not select the giftbox to send", PopupManager.Current.text);
+                PopupManager.Press(0);
 
-                // The one left: the backend has no such gift, so it stays to open.
-                Click(StartSettings.OpenGiftButton);
-                Assert.True(ServicesBackend.RunUntil(() => !(bool)Fields.Get(panel, "openingGift")));
-                Assert.Equal(0, ghost.giftOpenedAt);
-                Assert.True(open.interactable);
-                Assert.False(GameBackend.GiftsOf(account).ContainsKey("GhostHat"));
+                Click(new Rect(835, 800, 1, 1));
+                Click(new Rect(460, 560, 1, 1));
+                Click(StartSettings.GiftingPlaces["Send"]);
+                JObject gifts = null;
+                Assert.True(ServicesBackend.RunUntil(() => (gifts = (JObject)JObject.Parse(friend.Post("getFriendsList", new { }).text)["gifts"]).Count == 1));
+                Assert.Equal(StartSettings.GiftBoxId, (string)gifts["SpringHat"]["giftBoxId"]);
+                Assert.Equal(VerificationHandler.I.userId, (string)gifts["SpringHat"]["senderFid"]);
             }
             finally { ProgressStart.Unload(); }
+        }
+
+        [Fact]
+        public void AGiftAFriendSentIsOpenedFromTheGiftsPanelThenListedInTheCustomizationPanelAndWorn()
+        {
+            try
+            {
+                OtherAccount friend = StartWithAFriend(0);
+                Click(StartSettings.SocialPlaces["Friends Close"]);
+                Assert.Equal("{\"body\":0}", friend.Post($"users/{VerificationHandler.I.userId}/give-gift",
+                    new { unlockableId = "VikingHelm", giftBoxType = StartSettings.GiftBoxId, gifterNickname = "Gander", giftMessage = "Honk!" }, backend: true).text);
+                Assert.True(ServicesBackend.RunUntil(() => FriendManager.Instance.friendsList.gifts?.ContainsKey("VikingHelm") == true));
+
+                Click(StartSettings.GiftsButton);
+                Click(StartSettings.OpenGiftButton);
+                GameBackend.Account account = GameBackend.FindAccount(VerificationHandler.I.userId);
+                Assert.True(ServicesBackend.RunUntil(() => GameBackend.Unlocked(account).Contains("VikingHelm")));
+                Click(StartSettings.PanelButtons["Back"]);
+
+                Click(StartSettings.MenuButtons["Customize"]);
+                Assert.True(ServicesBackend.RunUntil(() => Object.FindObjectsOfType<BaseUnlockablePrefabHandler>().Any(tile => tile.unlockableInfo.uniqueName == "VikingHelm")));
+                EngineLoop.RunFrame();
+                Click(new Rect(StartSettings.FirstTile, Vector2.one));
+                Assert.Equal("VikingHelm", UserInfoManager.I.Cosmetics.Hat);
+            }
+            finally
+            {
+                ProgressStart.Unload();
+                // The Photon client's player outlives the test: its choice goes with it.
+                Photon.Pun.PhotonNetwork.LocalPlayer.CustomProperties.Remove("Cosmetics");
+            }
         }
     }
 }

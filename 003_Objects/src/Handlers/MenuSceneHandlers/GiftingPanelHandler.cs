@@ -194,7 +194,7 @@ namespace Handlers.MenuSceneHandlers
 
                 directNaviObject.Add(toggle.gameObject);
 
-                toggle.group = giftsToggleGroup;
+                toggle.group = giftsScrollRect.GetComponentInChildren<ToggleGroup>(true);
                 toggle.onValueChanged.AddListener(ChangeGift);
                 var bubble = toggle.GetComponent<GenericBubble>();
                 bubble.Text = tuple.Key;
