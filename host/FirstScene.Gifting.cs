@@ -52,11 +52,12 @@ namespace Host
             Set(panel, "giftsToggleGroup", boxGroup);
 
             // The gifts: the scroll view (shown once the panel has listed them) with its row, the group of the gifts' toggles.
-            GameObject view = UI<VirtualizedScrollView>(screen, "Gifts").gameObject;
-            view.SetActive(false);
-            RectTransform gifts = GiftingRow(view, "Content", StartSettings.GiftingPlaces["Gifts"]);
+            VirtualizedScrollView view = UI<VirtualizedScrollView>(screen, "Gifts");
+            view.gameObject.SetActive(false);
+            RectTransform gifts = GiftingRow(view.gameObject, "Content", StartSettings.GiftingPlaces["Gifts"]);
+            view.items.Add(gifts.gameObject); // its one row in view
             gifts.gameObject.AddComponent<ToggleGroup>();
-            Set(panel, "giftsScrollRect", view);
+            Set(panel, "giftsScrollRect", view.gameObject);
             Set(panel, "giftsContent", gifts.transform);
             var prefabs = new GameObject("Gifting Prefabs");
             prefabs.SetActive(false);

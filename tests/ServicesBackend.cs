@@ -1,53 +1,13 @@
 using System;
-using System.Collections.Concurrent;
-using System.Collections.Generic;
-using System.IO;
-using System.Net;
-using System.Text;
 using System.Threading;
 using UnityEngine;
+using Xunit;
 
 namespace Tests
 {
-    /// <summary>
-    /// The game's services on this machine: a player is signed in to it until disposed, and each operation posted
-    /// is answered with the JSON given for it (404 for the others).
-    /// </summary>
-    public sealed class ServicesBackend : IDisposable
+    /// <summary>The game's backend and services stand-ins (stubs/GameBackend, stubs/GameServicesBackend), as the tests reach them.</summary>
+    public static class ServicesBackend
     {
-        private readonly HttpListener listener;
-        private readonly Dictionary<string, string> answers;
-
-        /// <summary>The operations asked for, in order, with the JSON bodies posted.</summary>
-        public readonly ConcurrentQueue<(string operation, string body)> Calls = new ConcurrentQueue<(string, string)>();
-
-        public ServicesBackend(Dictionary<string, string> answers)
-        {
-            this.answers = answers;
-            listener = LocalBackend.Listen(out string url);
-            ServicesManager.client = new ServicesClient(new ServicesClient.Session { token = "t", expiresAt = DateTime.UtcNow.AddHours(1) }, url);
-            new Thread(Serve) { IsBackground = true }.Start();
-        }
-
-        void Serve()
-        {
-            try
-            {
-                while (true)
-                {
-                    HttpListenerContext context = listener.GetContext();
-                    string operation = context.Request.Url.AbsolutePath.Trim('/');
-                    Calls.Enqueue((operation, new StreamReader(context.Request.InputStream).ReadToEnd()));
-                    bool known = answers.TryGetValue(operation, out string answer);
-                    context.Response.StatusCode = known ? 200 : 404;
-                    byte[] bytes = Encoding.UTF8.GetBytes(known ? answer : "no such operation");
-                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                    context.Response.Close();
-                }
-            }
-            catch (Exception) { }
-        }
-
         /// <summary>Runs frames until the condition holds (the answers come back through the player loop); false after 20 s
         /// (a loaded machine's first request, the HTTP stack not yet compiled, takes seconds).</summary>
         public static bool RunUntil(Func<bool> condition)
@@ -61,10 +21,14 @@ namespace Tests
             return condition();
         }
 
-        public void Dispose()
+        /// <summary>The stand-ins started, and this machine's player signed in on them as the start signs it in.</summary>
+        public static void SignIn()
         {
-            ServicesManager.client = null;
-            listener.Close();
+            global::Handlers.VerificationHandler.I.backendUrl = GameBackend.Start(Host.StartSettings.Version);
+            Environment.SetEnvironmentVariable("GGD_SERVICES_URL", GameServicesBackend.Start());
+            var signIn = global::Handlers.VerificationHandler.I.SignIn(global::Objects.ELoginMethodOptions.PC);
+            // Run by the player loop (its answer's continuation comes back there), not waited on.
+            Assert.True(RunUntil(() => signIn.IsCompleted) && signIn.Result);
         }
     }
 }

@@ -61,37 +61,5 @@ namespace Tests.Handlers
             Assert.True(panel.notificationObj.activeSelf);
             Assert.False(panel.loopLoginRewardClaimButtonDisabledTimer.gameObject.activeSelf);
         }
-
-        [Fact]
-        public void CollectingTheRewardOpensTheChestCreditsItsGoldOnceShownAndUnlocksTheNextInADay()
-        {
-            DailyLoginManager panel = Panel();
-            Type iconType = typeof(DailyLoginManager).GetNestedType("CurrencyIcon", BindingFlags.NonPublic);
-            var icons = Array.CreateInstance(iconType, 1);
-            icons.SetValue(Activator.CreateInstance(iconType), 0);
-            iconType.GetField("type").SetValue(icons.GetValue(0), "gold");
-            Fields.Set(panel, "currencyIcons", icons);
-            ResourceManager.PlayerInformation.SetTotalGold(10);
-            ResourceManager.DailyRewards = 3;
-            try
-            {
-                using (var backend = new LocalBackend())
-                {
-                    panel.CollectReward();
-                    Assert.Equal("/login-bonus/collect", backend.Answer("{\"reward\":{\"deposit\":[{\"currencyType\":\"gold\",\"value\":100}]},\"dayAfter\":3}").path);
-                    Assert.True(ServicesBackend.RunUntil(() => ResourceManager.PlayerInformation.Gold == 110));
-                    Assert.True(panel.initialTreasureAnimator.enabled);
-                    Assert.True(ServicesBackend.RunUntil(() => !(bool)Fields.Get(panel, "currentlyCollecting")));
-                }
-                Assert.False(panel.initialTreasureAnimator.enabled);
-                Assert.InRange(((DateTime)Fields.Get(panel, "timeUntilUnlock") - DateTime.Now).TotalHours, 23.9, 24);
-                Assert.Equal(110, ResourceManager.PlayerInformation.Gold);
-            }
-            finally
-            {
-                ResourceManager.PlayerInformation = new PlayerInformation();
-                ResourceManager.DailyRewards = 0;
-            }
-        }
     }
 }

@@ -21,12 +21,13 @@ namespace Tests.Handlers
             panel.UpdateContinueButton();
             Assert.True(panel.continueGameObject.interactable);
 
-            using (var backend = new LocalBackend())
+            ServicesBackend.SignIn();
             try
             {
                 panel.Continue();
-                Assert.Contains("\"BigGoose\"", backend.Answer("{\"state\":\"SUCCESS\",\"token\":\"t-1\"}").body);
-                Assert.True(ServicesBackend.RunUntil(() => user.UserToken == "t-1"));
+                Assert.True(ServicesBackend.RunUntil(() => user.UserToken != null));
+                Assert.Equal("BigGoose", GameBackend.FindUser("local-7").NickName);
+                Assert.Equal(GameBackend.FindUser("local-7").Token, user.UserToken);
             }
             finally { auth.user = before; }
             Assert.Contains("local-7 has been registered successfully", NotificationSystemHandler.Instance.notifications[^1].message);

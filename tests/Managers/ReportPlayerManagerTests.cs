@@ -10,16 +10,18 @@ namespace Tests.Managers
         [Fact]
         public void AReportReachesTheBackendWithItsTypeByName()
         {
-            using var backend = new LocalBackend();
+            ServicesBackend.SignIn();
+            int filed = GameBackend.Reports.Count;
             var reports = new GameObject("reports").AddComponent<ReportPlayerManager>();
             try
             {
                 reports.ReportPlayerBehaviorCoroutine("reporter", "reported", ReportPlayerManager.ReportType.Afk, "idle all round").MoveNext();
 
-                var (path, body) = backend.Answer("{}");
-                Assert.Equal("/report/player", path);
-                Assert.Equal("Afk", (string)JObject.Parse(body)["reportType"]);
-                Assert.Equal("reported", (string)JObject.Parse(body)["reportedUserId"]);
+                Assert.True(ServicesBackend.RunUntil(() => GameBackend.Reports.Count == filed + 1));
+                GameBackend.Report report = GameBackend.Reports[filed];
+                Assert.Equal("player", report.Kind);
+                Assert.Equal("Afk", (string)JObject.Parse(report.Body)["reportType"]);
+                Assert.Equal("reported", (string)JObject.Parse(report.Body)["reportedUserId"]);
             }
             finally
             {

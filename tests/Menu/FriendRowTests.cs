@@ -67,17 +67,23 @@ namespace Tests.Menu
         [Fact]
         public void AddingWaitsForTheAnswerOnceAndRemovingAsksFirstThenCallsTheBackendAndDropsTheFriend()
         {
-            var list = new FriendsList { friends = new List<FriendData> { Data("f2", 1, new FriendMetaData(null, null, null, false)) } };
+            ServicesBackend.SignIn();
+            string me = global::Handlers.VerificationHandler.I.userId;
+            var other = new Social.OtherAccount("row-stranger-" + System.Guid.NewGuid());
+            // A friend: its request, accepted by this machine's player on the services.
+            var mallard = new Social.OtherAccount("row-friend-" + System.Guid.NewGuid());
+            mallard.Post("addFriend", new { friendId = me });
+            new Social.OtherAccount(SystemInfo.deviceUniqueIdentifier).Post("addFriend", new { friendId = mallard.Id });
+            var list = new FriendsList { friends = new List<FriendData> { Data(mallard.Id, 1, new FriendMetaData(null, null, null, false)) } };
             Friend stranger = Row(new FriendsList());
-            using var backend = new ServicesBackend(new Dictionary<string, string> { ["addFriend"] = "{}", ["removeFriend"] = "{}" });
-            stranger.Init("s1", "Stranger", null, null);
+            stranger.Init(other.Id, "Stranger", null, null);
             stranger.AddFriend();
             stranger.AddFriend();
             Assert.True(stranger.Waiting.activeSelf);
             Assert.False(stranger.Add.gameObject.activeSelf);
 
             Friend row = Row(list);
-            row.Init("f2", true, true);
+            row.Init(mallard.Id, true, true);
             var panels = UIParts.Prefab<GlobalPanelsHandler>("Global Panels");
             var prompt = UIParts.Prefab<GenericPopupHandler>("Two Buttons");
             Button yes = new GameObject("yes").AddComponent<Button>(), no = new GameObject("no").AddComponent<Button>();
@@ -92,8 +98,8 @@ namespace Tests.Menu
             row.DeleteFriend();
             yes.onClick.Invoke();
             Assert.Empty(list.friends);
-            Assert.True(ServicesBackend.RunUntil(() => backend.Calls.Count(c => c.operation == "removeFriend") == 1));
-            Assert.Single(backend.Calls, c => c.operation == "addFriend" && c.body.Contains("s1"));
+            Assert.True(ServicesBackend.RunUntil(() => !mallard.Post("getFriendsList", new { }).text.Contains(me)));
+            Assert.Contains(me, other.Post("getFriendsList", new { }).text);
         }
     }
 }

@@ -67,10 +67,7 @@ namespace Tests.Progress
         [Fact]
         public void EachGooseDeadAtTheGamesEndIsAddedToTheDaysGeeseLostOnTheBackend()
         {
-            global::Handlers.VerificationHandler.I.backendUrl = GameBackend.Start("1.0.0");
-            var signIn = global::Handlers.VerificationHandler.I.SignIn(global::Objects.ELoginMethodOptions.PC);
-            // Run by the player loop (its answer's continuation comes back there), not waited on.
-            Assert.True(ServicesBackend.RunUntil(() => signIn.IsCompleted) && signIn.Result);
+            ServicesBackend.SignIn();
             GameBackend.Account account = ProgressStart.Account(0);
             (account.DailyLost, account.LostDay) = (2, System.DateTime.UtcNow.Date);
             GameBackend.LoadCatalog(System.IO.Path.Combine(System.AppContext.BaseDirectory, StartSettings.BackendCatalog));

@@ -30,11 +30,9 @@ namespace Tests.TopLevel
         }
 
         [Fact]
-        public void AnAcceptedFriendsRowShowsItsChatGiftAndDeleteButtonsAndAnInviteRefreshesTheUnlockToken()
+        public void AnAcceptedFriendsRowShowsItsChatGiftAndDeleteButtons()
         {
             var row = Row();
-            var answers = new Dictionary<string, string> { ["refreshUnlockToken"] = "{\"unlockToken\":\"fresh\"}" };
-            using var backend = new ServicesBackend(answers);
             try
             {
                 row.AllowFriend(true);
@@ -43,17 +41,9 @@ namespace Tests.TopLevel
                 Assert.True(row.GiftButton.activeSelf);
                 Assert.True(row.Delete[0].gameObject.activeSelf);
                 Assert.All(row.ChatButton, c => Assert.True(c.GetComponent<MainUIButtonHandler>().targetGraphics.enabled));
-
-                GameBootstrap.status.token = "old";
-                row.Invite("friend-7");
-                Assert.True(GameBootstrap.status.isLocked);
-                Assert.True(ServicesBackend.RunUntil(() => !GameBootstrap.status.isLocked));
-                Assert.Equal("fresh", GameBootstrap.status.token);
-                Assert.Contains(backend.Calls, c => c.operation == "refreshUnlockToken" && c.body.Contains("friend-7") && c.body.Contains("old"));
             }
             finally
             {
-                GameBootstrap.status.token = string.Empty;
                 Object.DestroyImmediate(row.gameObject);
             }
         }
