@@ -21,6 +21,17 @@ namespace Tests
             return condition();
         }
 
+        /// <summary>
+        /// This machine is new to the game: its device id goes, so its next sign-in makes it an account of its own (a test
+        /// that leaves friends or gifts on its account leaves the next tests a new one), and the last account's session
+        /// with the services (a static the tests' starts share) goes with it.
+        /// </summary>
+        public static void NewMachine()
+        {
+            System.IO.File.Delete(System.IO.Path.Combine(Application.persistentDataPath, "device-id"));
+            ServicesManager.client = null;
+        }
+
         /// <summary>The stand-ins started, and this machine's player signed in on them as the start signs it in.</summary>
         public static void SignIn()
         {

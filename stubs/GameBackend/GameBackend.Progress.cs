@@ -1,8 +1,9 @@
 // Stand-in for the game's backend server, the player's progress between matches (issue 51): the daily login bonus (a
 // collect a day, the days' rewards deposited in the wallet; a second collect the same day refused with the time left),
 // the season's flight pass (the Cloud Functions getFlightPasses and claimFlightPassReward: a reward the player's
-// miles reached claimed once, its deposit into the wallet), gifts (given to a friend's account, opened once by it), and
-// achievements (the catalogue, the account's records, a met one's reward redeemed once into the wallet).
+// miles reached claimed once, its deposit into the wallet), gifts (the gifting panel's gold and wait, a gift given to a
+// friend's account, opened once by it, the unlockable then its own), and achievements (the catalogue, the account's
+// records, advanced by the reports each counts, a met one's reward redeemed once into the wallet).
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,7 @@
 // Stand-in for the game's backend server, the state it keeps as a server keeps it: the accounts (their wallets,
 // stingers, unlockables, login bonus, flight pass progress, gifts and achievements), the terms accepted, the registered
 // users, the reports, the game's database, the news and the flight pass's start, in a file under the persistent data
-// path (GameBackend.json), read before the server's first use and written after each request and call. The sessions are not
+// path (GameBackend.json), read before the server's first use and written after each request and call (LocalServer.Keep). The sessions are not
 // kept: a restart ends them, and the game signs in again.
 using System;
 using System.Collections.Generic;
@@ -35,8 +35,8 @@ public static partial class GameBackend
         (news, flightPassStart) = (state.News, state.FlightPassStart);
     }
 
-    /// <summary>Writes the server's state to its file (under the gate).</summary>
-    private static void SaveState() => LocalServer.Keep("GameBackend.json", new State
+    /// <summary>Has the server's state written to its file.</summary>
+    private static void SaveState() => LocalServer.Keep("GameBackend.json", gate, () => new State
     {
         Accounts = accounts, AcceptedTerms = acceptedTerms, Users = registeredUsers, Reports = reports, Database = database,
         News = news, FlightPassStart = flightPassStart,

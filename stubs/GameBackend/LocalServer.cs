@@ -2,13 +2,16 @@
 // listener on 127.0.0.1, at the port a setting names (a free one when unset), that answers each request on its own
 // background thread with what the stand-in's answer gives (text, or an object sent as JSON, and its status). A request
 // that HttpListener answers itself (411 Length Required: a POST or PUT with no Content-Length, not chunked) is left
-// at that. Each keeps its state as a server keeps it, in a file of its own under the persistent data path.
+// at that. Each keeps its state as a server keeps it, in a file of its own under the persistent data path, written a
+// moment after a change (off the requests' path) and as the program ends.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using Newtonsoft.Json;
 
 public static class LocalServer
@@ -45,9 +48,43 @@ public static class LocalServer
         return File.Exists(path) ? JsonConvert.DeserializeObject<T>(File.ReadAllText(path)) : null;
     }
 
-    /// <summary>Keeps the state in the file of this name under the persistent data path.</summary>
-    public static void Keep(string file, object state) =>
-        File.WriteAllText(Path.Combine(UnityEngine.Application.persistentDataPath, file), JsonConvert.SerializeObject(state));
+    /// <summary>The seconds a change waits before its file is written (the changes of that moment written together).</summary>
+    public const double KeepDelay = 0.2;
+
+    /// <summary>The files with a write to come, by name: each one's write; and the lock the writes take in turn.</summary>
+    private static readonly Dictionary<string, Action> pending = new();
+    private static readonly object writing = new();
+
+    static LocalServer() => AppDomain.CurrentDomain.ProcessExit += (_, _) =>
+    {
+        Action[] writes;
+        lock (pending) writes = new List<Action>(pending.Values).ToArray();
+        foreach (Action write in writes) write();
+    };
+
+    /// <summary>
+    /// Keeps the server's state, as the function gives it (read under the server's gate), in the file of this name under
+    /// the persistent data path: written a moment after the change, or as the program ends.
+    /// </summary>
+    public static void Keep(string file, object gate, Func<object> state)
+    {
+        lock (pending)
+        {
+            if (pending.ContainsKey(file)) return;
+            void Write()
+            {
+                lock (writing)
+                {
+                    lock (pending) if (!pending.Remove(file)) return;
+                    string text;
+                    lock (gate) text = JsonConvert.SerializeObject(state());
+                    File.WriteAllText(Path.Combine(UnityEngine.Application.persistentDataPath, file), text);
+                }
+            }
+            pending[file] = Write;
+            Task.Delay(TimeSpan.FromSeconds(KeepDelay)).ContinueWith(_ => Write());
+        }
+    }
 
     private static void Serve(HttpListener listener, Answer answer)
     {

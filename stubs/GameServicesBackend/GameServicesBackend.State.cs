@@ -22,6 +22,6 @@ public static partial class GameServicesBackend
         bugReports.AddRange(state.BugReports);
     }
 
-    /// <summary>Writes the server's state to its file (under the gate).</summary>
-    private static void SaveState() => LocalServer.Keep("GameServicesBackend.json", new State { Socials = socials, BugReports = bugReports });
+    /// <summary>Has the server's state written to its file.</summary>
+    private static void SaveState() => LocalServer.Keep("GameServicesBackend.json", gate, () => new State { Socials = socials, BugReports = bugReports });
 }

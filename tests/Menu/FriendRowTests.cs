@@ -68,38 +68,43 @@ namespace Tests.Menu
         public void AddingWaitsForTheAnswerOnceAndRemovingAsksFirstThenCallsTheBackendAndDropsTheFriend()
         {
             ServicesBackend.SignIn();
-            string me = global::Handlers.VerificationHandler.I.userId;
-            var other = new Social.OtherAccount("row-stranger-" + System.Guid.NewGuid());
-            // A friend: its request, accepted by this machine's player on the services.
-            var mallard = new Social.OtherAccount("row-friend-" + System.Guid.NewGuid());
-            mallard.Post("addFriend", new { friendId = me });
-            new Social.OtherAccount(SystemInfo.deviceUniqueIdentifier).Post("addFriend", new { friendId = mallard.Id });
-            var list = new FriendsList { friends = new List<FriendData> { Data(mallard.Id, 1, new FriendMetaData(null, null, null, false)) } };
-            Friend stranger = Row(new FriendsList());
-            stranger.Init(other.Id, "Stranger", null, null);
-            stranger.AddFriend();
-            stranger.AddFriend();
-            Assert.True(stranger.Waiting.activeSelf);
-            Assert.False(stranger.Add.gameObject.activeSelf);
+            try
+            {
+                string me = global::Handlers.VerificationHandler.I.userId;
+                var other = new Social.OtherAccount("row-stranger-" + System.Guid.NewGuid());
+                // A friend: its request, accepted by this machine's player on the services.
+                var mallard = new Social.OtherAccount("row-friend-" + System.Guid.NewGuid());
+                mallard.Post("addFriend", new { friendId = me });
+                new Social.OtherAccount(SystemInfo.deviceUniqueIdentifier).Post("addFriend", new { friendId = mallard.Id });
+                var list = new FriendsList { friends = new List<FriendData> { Data(mallard.Id, 1, new FriendMetaData(null, null, null, false)) } };
+                Friend stranger = Row(new FriendsList());
+                stranger.Init(other.Id, "Stranger", null, null);
+                stranger.AddFriend();
+                stranger.AddFriend();
+                Assert.True(stranger.Waiting.activeSelf);
+                Assert.False(stranger.Add.gameObject.activeSelf);
 
-            Friend row = Row(list);
-            row.Init(mallard.Id, true, true);
-            var panels = UIParts.Prefab<GlobalPanelsHandler>("Global Panels");
-            var prompt = UIParts.Prefab<GenericPopupHandler>("Two Buttons");
-            Button yes = new GameObject("yes").AddComponent<Button>(), no = new GameObject("no").AddComponent<Button>();
-            Fields.Set(prompt, "buttons", new[] { yes, no });
-            Fields.Set(panels, "genericPopups", new Utilities.SerializableDictionary<GenericPopupHandler.PopupVariant, GenericPopupHandler> { [GenericPopupHandler.PopupVariant.TwoButtons] = prompt });
-            panels.gameObject.SetActive(true);
+                Friend row = Row(list);
+                row.Init(mallard.Id, true, true);
+                var panels = UIParts.Prefab<GlobalPanelsHandler>("Global Panels");
+                var prompt = UIParts.Prefab<GenericPopupHandler>("Two Buttons");
+                Button yes = new GameObject("yes").AddComponent<Button>(), no = new GameObject("no").AddComponent<Button>();
+                Fields.Set(prompt, "buttons", new[] { yes, no });
+                Fields.Set(panels, "genericPopups", new Utilities.SerializableDictionary<GenericPopupHandler.PopupVariant, GenericPopupHandler> { [GenericPopupHandler.PopupVariant.TwoButtons] = prompt });
+                panels.gameObject.SetActive(true);
 
-            row.DeleteFriend();
-            Assert.True(prompt.IsOpen());
-            no.onClick.Invoke();
-            Assert.Single(list.friends);
-            row.DeleteFriend();
-            yes.onClick.Invoke();
-            Assert.Empty(list.friends);
-            Assert.True(ServicesBackend.RunUntil(() => !mallard.Post("getFriendsList", new { }).text.Contains(me)));
-            Assert.Contains(me, other.Post("getFriendsList", new { }).text);
+                row.DeleteFriend();
+                Assert.True(prompt.IsOpen());
+                no.onClick.Invoke();
+                Assert.Single(list.friends);
+                row.DeleteFriend();
+                yes.onClick.Invoke();
+                Assert.Empty(list.friends);
+                Assert.True(ServicesBackend.RunUntil(() => !mallard.Post("getFriendsList", new { }).text.Contains(me)));
+                Assert.Contains(me, other.Post("getFriendsList", new { }).text);
+            }
+            // Its account is left with a friend's request: the next tests' machine is a new one.
+            finally { ServicesBackend.NewMachine(); }
         }
     }
 }

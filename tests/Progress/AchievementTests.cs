@@ -21,7 +21,7 @@ namespace Tests.Progress
             try
             {
                 // A machine new to the game: the start's sign-in is what the first achievement counts; no geese lost yet.
-                ProgressStart.NewMachine();
+                ServicesBackend.NewMachine();
                 GameBackend.Account account = ProgressStart.Account(10);
                 ProgressStart.ToTheMenu();
                 Click(StartSettings.MenuButtons["Customize"]);

@@ -18,7 +18,7 @@ namespace Tests.Progress
         /// <summary>The start to the menu with the PAX given, and another machine's player who is the local player's friend (its request accepted on its row).</summary>
         static OtherAccount StartWithAFriend(long pax)
         {
-            ProgressStart.NewMachine();
+            ServicesBackend.NewMachine();
             ProgressStart.Account(pax);
             ProgressStart.ToTheMenu();
             var friend = new OtherAccount("gift-friend-" + System.Guid.NewGuid());
@@ -48,15 +48,22 @@ namespace Tests.Progress
                 Assert.Equal("You did not select the giftbox to send", PopupManager.Current.text);
                 PopupManager.Press(0);
 
+                // Box 1, then the spring hat (its price, 50, the gold pays).
                 Click(new Rect(835, 800, 1, 1));
                 Click(new Rect(460, 560, 1, 1));
+                Assert.Equal((StartSettings.GiftBoxId, "SpringHat"), ((string)Fields.Get(panel, "selectedGiftBoxId"), (string)Fields.Get(panel, "selectedGiftId")));
+                Assert.Equal("Send Gift", ((ModularUIButtonHandler)Fields.Get(panel, "sendGiftButton")).Text);
                 Click(StartSettings.GiftingPlaces["Send"]);
-                JObject gifts = null;
-                Assert.True(ServicesBackend.RunUntil(() => (gifts = (JObject)JObject.Parse(friend.Post("getFriendsList", new { }).text)["gifts"]).Count == 1));
+                Assert.True(ServicesBackend.RunUntil(() => GameBackend.GiftsOf(GameBackend.FindAccount(friend.Id)).Count == 1));
+                var gifts = (JObject)JObject.Parse(friend.Post("getFriendsList", new { }).text)["gifts"];
                 Assert.Equal(StartSettings.GiftBoxId, (string)gifts["SpringHat"]["giftBoxId"]);
                 Assert.Equal(VerificationHandler.I.userId, (string)gifts["SpringHat"]["senderFid"]);
             }
-            finally { ProgressStart.Unload(); }
+            finally
+            {
+                ProgressStart.Unload();
+                ServicesBackend.NewMachine();
+            }
         }
 
         [Fact]
@@ -85,6 +92,7 @@ namespace Tests.Progress
             finally
             {
                 ProgressStart.Unload();
+                ServicesBackend.NewMachine();
                 // The Photon client's player outlives the test: its choice goes with it.
                 Photon.Pun.PhotonNetwork.LocalPlayer.CustomProperties.Remove("Cosmetics");
             }

@@ -18,9 +18,6 @@ namespace Tests.Progress
             return account;
         }
 
-        /// <summary>This machine is new to the game: its device id goes, so the start makes it an account of its own.</summary>
-        public static void NewMachine() => System.IO.File.Delete(System.IO.Path.Combine(Application.persistentDataPath, "device-id"));
-
         public static void ToTheMenu()
         {
             StartToTheMenu();
