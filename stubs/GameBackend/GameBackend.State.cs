@@ -1,8 +1,8 @@
 // Stand-in for the game's backend server, the state it keeps as a server keeps it: the accounts (their wallets,
 // stingers, unlockables, login bonus, flight pass progress, gifts and achievements), the terms accepted, the registered
 // users, the reports, the game's database, the news and the flight pass's start, in a file under the persistent data
-// path (GameBackend.json), read before the server's first use and written after each request and call (LocalServer.Keep). The sessions are not
-// kept: a restart ends them, and the game signs in again.
+// path (GameBackend.json), read before the server's first use and written a moment after each request and call
+// (LocalServer.Keep). The sessions are not kept: a restart ends them, and the game signs in again.
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;

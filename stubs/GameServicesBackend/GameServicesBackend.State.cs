@@ -1,6 +1,7 @@
 // Stand-in for the game's services backend, the state it keeps as a server keeps it: each account's friends, friend
 // requests, blocks, join requests and invites, and the bug reports filed, in a file under the persistent data path
-// (GameServicesBackend.json), read before the server's first use and written after each operation.
+// (GameServicesBackend.json), read before the server's first use and written a moment after each operation
+// (LocalServer.Keep).
 using System.Collections.Generic;
 
 public static partial class GameServicesBackend
