@@ -1,23 +1,19 @@
 // Stand-in for the game's backend server: the HTTP API that the start-up asks (sign-in, bans, version,
 // broadcast, country, patching, unlockables, wallet), served on this machine, and the accounts that the PlayFab and
-// Firebase Functions stand-ins sign in to and call. Accounts live in memory; a fresh one has no ban or
-// gag and zero balances. Settings: GAME_BACKEND_PORT (a free port when unset), GAME_BACKEND_VERSION
+// Firebase Functions stand-ins sign in to and call. A fresh account has no ban or gag and zero balances; the
+// accounts and the rest of the server's state are kept in a file (GameBackend.State.cs). Settings: GAME_BACKEND_PORT (a free port when unset), GAME_BACKEND_VERSION
 // (the version the server serves; the client's own when unset).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 public static partial class GameBackend
 {
     /// <summary>One player's account on the server.</summary>
-    public sealed class Account
+    public sealed partial class Account
     {
         public string Id;
         /// <summary>No moderation runs on this machine, so nobody is banned, gagged or flagged for patching.</summary>
@@ -25,7 +21,8 @@ public static partial class GameBackend
         /// <summary>The balance of each currency the game keeps a wallet of.</summary>
         public readonly Dictionary<string, long> Wallets = new() { ["PAX"] = 0, ["PAXPREMIUM"] = 0, ["PAXEVENT"] = 0, ["GEESE"] = 0 };
         /// <summary>The stingers the player owns (a new one has the empty stinger, "0"), and the one equipped (its index there).</summary>
-        public readonly List<string> Stingers = new() { "0" };
+        [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
+        public List<string> Stingers = new() { "0" };
         public int EquippedStinger;
         /// <summary>The geese lost on LostDay.</summary>
         public int DailyLost;
@@ -37,7 +34,6 @@ public static partial class GameBackend
     private static readonly Dictionary<string, Account> sessions = new();
     /// <summary>The terms text each caller (by Firebase user id; "" when signed out) last accepted.</summary>
     private static readonly Dictionary<string, string> acceptedTerms = new();
-    private static HttpListener listener;
     private static string url, currentVersion;
 
     /// <summary>
@@ -49,21 +45,15 @@ public static partial class GameBackend
         lock (gate)
         {
             currentVersion = Environment.GetEnvironmentVariable("GAME_BACKEND_VERSION") is { Length: > 0 } version ? version : clientVersion;
-            if (listener != null) return url;
-            int port = int.TryParse(Environment.GetEnvironmentVariable("GAME_BACKEND_PORT"), out int setting) ? setting : 0;
-            if (port == 0)
+            return url ??= LocalServer.Start("GAME_BACKEND_PORT", "GameBackend", (HttpListenerRequest request, string body, ref int status) =>
             {
-                var free = new TcpListener(IPAddress.Loopback, 0);
-                free.Start();
-                port = ((IPEndPoint)free.LocalEndpoint).Port;
-                free.Stop();
-            }
-            url = $"http://127.0.0.1:{port}/";
-            listener = new HttpListener();
-            listener.Prefixes.Add(url);
-            listener.Start();
-            new Thread(Serve) { IsBackground = true, Name = "GameBackend" }.Start();
-            return url;
+                lock (gate)
+                {
+                    object answer = Answer(request, body, ref status);
+                    SaveState();
+                    return answer;
+                }
+            });
         }
     }
 
@@ -81,7 +71,9 @@ public static partial class GameBackend
             uint hash = 2166136261;
             foreach (char c in playerId) hash = (hash ^ c) * 16777619;
             created = true;
-            return accounts[playerId] = new Account { Id = hash.ToString("X8") };
+            accounts[playerId] = account = new Account { Id = hash.ToString("X8") };
+            SaveState();
+            return account;
         }
     }
 
@@ -90,6 +82,12 @@ public static partial class GameBackend
     /// false when there is no such function.
     /// </summary>
     public static bool TryCall(string function, string callerId, object data, out object result)
+    {
+        try { return Call(function, callerId, data, out result); }
+        finally { lock (gate) SaveState(); }
+    }
+
+    private static bool Call(string function, string callerId, object data, out object result)
     {
         result = null;
         switch (function)
@@ -124,25 +122,6 @@ public static partial class GameBackend
         }
     }
 
-    private static void Serve()
-    {
-        while (true)
-        {
-            HttpListenerContext context;
-            try { context = listener.GetContext(); }
-            catch (HttpListenerException) { return; }
-            HttpListenerRequest request = context.Request;
-            string body = new StreamReader(request.InputStream).ReadToEnd();
-            int status = 200;
-            object answer;
-            lock (gate) answer = Answer(request, body, ref status);
-            byte[] bytes = Encoding.UTF8.GetBytes(answer as string ?? JsonConvert.SerializeObject(answer));
-            context.Response.StatusCode = status;
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
-        }
-    }
-
     /// <summary>The answer to one request: text, or an object sent as JSON; status is set on failure.</summary>
     private static object Answer(HttpListenerRequest request, string body, ref int status)
     {
@@ -154,6 +133,7 @@ public static partial class GameBackend
                 if (player == null) { status = 400; return "no player id"; }
                 string token = Guid.NewGuid().ToString("N");
                 sessions[token] = lastSignedIn = player;
+                Advance(player, path, 1);
                 return new { id = player.Id, token };
             case "version":
                 return new { body = new { Version = new { Version = currentVersion } } };
@@ -198,11 +178,18 @@ public static partial class GameBackend
             case "achievements/user":
             case "achievements/redeem":
                 return AchievementsRoute(path, body, account, ref status);
+            case "users/wallet":
+            case "users/gifts/wait-time":
             case string gift when gift.StartsWith("users/") && gift.EndsWith("-gift"):
                 return Gifts(path, body, account, ref status);
             case "wallet/geese-lost":
                 if (account.LostDay != DateTime.UtcNow.Date) (account.LostDay, account.DailyLost) = (DateTime.UtcNow.Date, 0);
-                if (request.HttpMethod == "POST") account.DailyLost += (int)JObject.Parse(body)["value"];
+                if (request.HttpMethod == "POST")
+                {
+                    int lost = (int)JObject.Parse(body)["value"];
+                    account.DailyLost += lost;
+                    Advance(account, path, lost);
+                }
                 return new { dailyLost = account.DailyLost };
             case "report/player":
             case "report/chat":

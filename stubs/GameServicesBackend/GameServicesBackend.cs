@@ -8,19 +8,15 @@
 // (the caller's friend state, with the gifts the game's backend keeps for it, polled again after nextPoll seconds; a
 // friend's status is the one their game last sent with setUserStatus: online, or in a game with its room),
 // getBlockedPlayers, generateLog. Others: 404.
-// Everything lives in memory.
+// What it keeps is kept in a file (GameServicesBackend.State.cs).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-public static class GameServicesBackend
+public static partial class GameServicesBackend
 {
     /// <summary>One account's social state.</summary>
     private sealed class Social
@@ -43,7 +39,6 @@ public static class GameServicesBackend
     private static readonly object gate = new();
     private static readonly Dictionary<string, Social> socials = new();
     private static readonly List<string> bugReports = new();
-    private static HttpListener listener;
     private static string url;
 
     /// <summary>The bug reports filed (their JSON), in order.</summary>
@@ -54,43 +49,21 @@ public static class GameServicesBackend
     {
         lock (gate)
         {
-            if (listener != null) return url;
-            int port = int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVICES_PORT"), out int setting) ? setting : 0;
-            if (port == 0)
-            {
-                var free = new TcpListener(IPAddress.Loopback, 0);
-                free.Start();
-                port = ((IPEndPoint)free.LocalEndpoint).Port;
-                free.Stop();
-            }
-            url = $"http://127.0.0.1:{port}/";
-            listener = new HttpListener();
-            listener.Prefixes.Add(url);
-            listener.Start();
-            new Thread(Serve) { IsBackground = true, Name = "GameServicesBackend" }.Start();
-            return url;
+            return url ??= LocalServer.Start("GAME_SERVICES_PORT", "GameServicesBackend", Answer);
         }
     }
 
-    private static void Serve()
+    /// <summary>An operation posted, for the caller its session's token names (401 without).</summary>
+    private static object Answer(HttpListenerRequest request, string body, ref int status)
     {
-        while (true)
+        string header = request.Headers["Authorization"];
+        GameBackend.Account caller = header != null && header.StartsWith("Bearer ") ? GameBackend.AccountOf(header.Substring(7)) : null;
+        if (caller == null) { status = 401; return "not signed in"; }
+        lock (gate)
         {
-            HttpListenerContext context;
-            try { context = listener.GetContext(); }
-            catch (HttpListenerException) { return; }
-            HttpListenerRequest request = context.Request;
-            string body = new StreamReader(request.InputStream).ReadToEnd();
-            string header = request.Headers["Authorization"];
-            GameBackend.Account caller = header != null && header.StartsWith("Bearer ") ? GameBackend.AccountOf(header.Substring(7)) : null;
-            int status = 200;
-            object answer;
-            if (caller == null) (status, answer) = (401, "not signed in");
-            else lock (gate) answer = Answer(request.Url.AbsolutePath.Trim('/'), caller.Id, body.Length > 0 ? JObject.Parse(body) : new JObject(), ref status);
-            byte[] bytes = Encoding.UTF8.GetBytes(answer as string ?? JsonConvert.SerializeObject(answer));
-            context.Response.StatusCode = status;
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
+            object answer = Answer(request.Url.AbsolutePath.Trim('/'), caller.Id, body.Length > 0 ? JObject.Parse(body) : new JObject(), ref status);
+            SaveState();
+            return answer;
         }
     }
 
