@@ -91,11 +91,11 @@ namespace Tests.Hud
                 Press("<Keyboard>/o");
                 Assert.True(MenuManager.Instance.friendsPanel.activeInHierarchy);
                 Friend Row() => MenuManager.Instance.friendsListHolder.GetComponentInChildren<Friend>();
-                Assert.True(RunUntil(() => Row() != null && Row().AcceptFriendGroup.activeSelf, 900));
+                Assert.True(ServicesBackend.RunUntil(() => Row() != null && Row().AcceptFriendGroup.activeSelf));
                 Click(StartSettings.FriendRowButtons["Accept"]);
-                Assert.True(RunUntil(() => Row() != null && Row().InviteButton[0].gameObject.activeSelf, 900));
+                Assert.True(ServicesBackend.RunUntil(() => Row() != null && Row().InviteButton[0].gameObject.activeSelf));
                 Click(StartSettings.FriendRowButtons["Invite"]);
-                Assert.True(RunUntil(() => other.Post("getFriendsList", new { }).text.Contains("\"invitations\":[{\"friendId\":\"" + me), 300));
+                Assert.True(ServicesBackend.RunUntil(() => other.Post("getFriendsList", new { }).text.Contains("\"invitations\":[{\"friendId\":\"" + me)));
                 Click(StartSettings.SocialPlaces["Friends Close"]);
                 Assert.False(MenuManager.Instance.friendsPanel.activeSelf);
                 Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));

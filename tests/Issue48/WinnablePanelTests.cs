@@ -79,10 +79,11 @@ namespace Tests.Issue48
                 }
                 Assert.True((bool)Get(panel, "puzzleOneSolved"));
 
-                // A frequency that takes the sum below zero moves nothing; -10 (digit 0) always fills 0.04, up to the end.
+                // A frequency that takes the sum below zero moves nothing; -10 (digit 0) always fills 0.04, up to the end,
+                // where about every other roll of the slots' digits sums to no more than zero and empties it for another fill.
                 panel.CheckColorButton(digits[3]);
                 Assert.Equal(0f, slider.value);
-                for (int i = 0; i < 200 && !(bool)Get(panel, "puzzleTwoSolved"); i++) panel.CheckColorButton(digits[0]);
+                for (int i = 0; i < 2000 && !(bool)Get(panel, "puzzleTwoSolved"); i++) panel.CheckColorButton(digits[0]);
                 Assert.True((bool)Get(panel, "puzzleTwoSolved"));
                 Assert.Equal(0f, slider.value);
                 for (int i = 0; i < 24; i++) panel.CheckColorButton(digits[0]);

@@ -62,9 +62,7 @@ namespace Tests.Panels46
 
                 // Sign In registers the user on the backend's users route; the mail goes, and the verification panel opens.
                 Click(StartSettings.LoginPlaces["Create Sign In"]);
-                EngineLoop.RealTime = true; // the backend answers over HTTP
-                Assert.True(HostRun.RunUntil(() => ui.verificationPanel.activeSelf, 120));
-                EngineLoop.RealTime = false;
+                Assert.True(ServicesBackend.RunUntil(() => ui.verificationPanel.activeSelf)); // the backend answers over HTTP
                 string userId = FirebaseManager.Instance.BRARATOFirebaseAuthManager.user.UserID;
                 Assert.Equal("swan@lake.org", GameBackend.FindUser(userId).Email);
                 Assert.Equal(1, Notified("Your user has been added in our system. Please verify your email before signing in."));
@@ -89,7 +87,6 @@ namespace Tests.Panels46
             }
             finally
             {
-                EngineLoop.RealTime = false;
                 Application.logMessageReceived -= mail;
                 FirebaseManager.Instance.BRARATOFirebaseAuthManager.user = before;
                 Firebase.Auth.FirebaseAuth.DefaultInstance.SignOut();

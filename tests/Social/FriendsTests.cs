@@ -83,12 +83,13 @@ namespace Tests.Social
         public void AFriendCodeSendsARequestAndOnceAcceptedTheFriendsRoomIsJoinedFromTheirRowWhichMarksTheirJoinRequestAndInvite()
         {
             string startScene = SceneManager.GetActiveScene().name;
+            OtherAccount friend = null;
             try
             {
                 StartToTheMenu();
                 OtherPlayers.Start(0, 1);
                 LoadBalancingClient host = OtherPlayers.Clients[0];
-                var friend = new OtherAccount(StartSettings.OtherPlayerName(0));
+                friend = new OtherAccount(StartSettings.OtherPlayerName(0));
                 string me = VerificationHandler.I.userId;
                 Click(Place("Friends"));
                 // Enter with no code shows no row; the friend's code shows theirs, whose Add sends the request.
@@ -127,6 +128,8 @@ namespace Tests.Social
             }
             finally
             {
+                // The services outlive the test: the friend would be the first row of a later test's panel.
+                friend?.Post("removeFriend", new { friendId = VerificationHandler.I.userId });
                 Leave(startScene);
                 OtherPlayers.Start(0, 0);
             }

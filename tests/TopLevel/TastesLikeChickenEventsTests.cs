@@ -51,6 +51,7 @@ namespace Tests.TopLevel
             }
             finally
             {
+                events.StopListening(); // the room's client outlives the test: a later mode's events would reach this module
                 Clear(me, victim);
                 Object.DestroyImmediate(manager.gameObject);
                 PhotonNetwork.LeaveRoom();
