@@ -106,6 +106,7 @@ namespace Tests.Roles
                 Frames.Wait(1.2f);
                 Click(MatchScene.RoleButton(0));
                 Assert.True(dummy.IsDead);
+                Assert.True(GameManager.Instance.IsInGame()); // the sandbox has no winner: no duck living ends nothing
             }
             finally
             {

@@ -241,10 +241,12 @@ namespace Managers.GameManagers
         /// <summary>
         /// Who has won now: a neutral whose own win is met (its role wins with no side's win: the Vulture's bodies
         /// eaten, the Dodo's ejection...) wins alone; else the geese once every goose has done all its tasks; else
-        /// the side WinningSide gives.
+        /// the side WinningSide gives. The sandbox, a practice room whose dead its host brings back (RespawnAllEntities),
+        /// has none.
         /// </summary>
         private RoleType CurrentWinner()
         {
+            if (PhotonRoom.IsSandbox()) return RoleType.None;
             foreach (PlayableEntity player in playerEntities)
                 if (player.PlayerRole != null && player.PlayerRole.RoleType.GetFaction() is not (ERoleFaction.Ducks or ERoleFaction.Crew)
                     && player.PlayerRole.DidWin(RoleType.None))
