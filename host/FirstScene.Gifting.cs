@@ -8,15 +8,15 @@ using static Host.SceneBuilder;
 namespace Host
 {
     /// <summary>
-    /// Gifting a friend (issue 58), on the first scene: the friend row's gift button (it opens the gifting panel for the
-    /// row's friend), the gift boxes' rules (GiftBoxManager), and the gifting panel (a screen of the popup canvas, covering
-    /// the screen): its row of gift boxes (the template first, the boxes of the rules cloned beside it), its row of gifts (a
+    /// Gifting a friend (issue 58), on the scene's canvas given (the menu's popup canvas, the match's HUD): the friend row's
+    /// gift button (it opens the gifting panel for the row's friend), the gift boxes' rules (GiftBoxManager), and the
+    /// gifting panel (covering the screen): its row of gift boxes (the template first, the boxes of the rules cloned beside it), its row of gifts (a
     /// toggle a gift on offer, made as the panel opens), the nickname and message fields, Send and Back, and the UI manager
     /// the panel's answers run through. Places in StartSettings.Gifting.
     /// </summary>
     public static partial class FirstScene
     {
-        static void BuildGifting(PopupCanvas popups)
+        internal static void BuildGifting(GameObject canvas)
         {
             GiftBoxManager rules = Root("GiftBoxManager").AddComponent<GiftBoxManager>();
             Sprite box = MatchScene.Picture();
@@ -26,7 +26,7 @@ namespace Host
             rules.GlobalVariables.giftBoxPrices.AddRange(StartSettings.GiftBoxPrices);
             rules.GlobalVariables.maxGiftBoxAllowedPerDay = StartSettings.GiftsPerDay;
 
-            GameObject screen = MatchScene.Button(popups.gameObject, "Gifting Panel", StartSettings.FullScreen).gameObject;
+            GameObject screen = MatchScene.Button(canvas, "Gifting Panel", StartSettings.FullScreen).gameObject;
             Object.DestroyImmediate(screen.GetComponent<Button>());
             screen.SetActive(false);
             ModularUI.RegisterPopUp(screen);

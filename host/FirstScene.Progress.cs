@@ -51,7 +51,7 @@ namespace Host
             DailyLogin(menuCanvas);
             BattlePass(menuCanvas);
             OpeningGifts(menuCanvas);
-            BuildGifting(Object.FindObjectOfType<PopupCanvas>(true));
+            BuildGifting(Object.FindObjectOfType<PopupCanvas>(true).gameObject);
         }
 
         /// <summary>

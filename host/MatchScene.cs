@@ -129,6 +129,7 @@ namespace Host
             BuildEndScreen(gameManager, hud);
             // The friends button and panel, as the menu's screen 0 holds them (over the HUD's other parts).
             FirstScene.Friends(hud, Child<MenuManager>(hud, "MenuManager"), FriendsButton);
+            FirstScene.BuildGifting(hud);
             StartSettings.Apply(gameManager, emergency);
         }
 

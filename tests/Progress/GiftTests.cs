@@ -2,28 +2,38 @@ using System.Linq;
 using Handlers;
 using Handlers.MenuSceneHandlers;
 using Host;
+using Managers.GameManagers;
 using Managers.InfoManagers;
 using Newtonsoft.Json.Linq;
 using Tests.Social;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Velnodex.Friends;
 using Xunit;
 using static Tests.HostRun;
 
 namespace Tests.Progress
 {
-    /// <summary>Gifts from screen 0: a friend gifted from the friends panel, a gift received opened and worn (issues 58, 60).</summary>
+    /// <summary>Gifts: a friend gifted from the friends panel in a room's lobby, a gift received opened and worn (issues 58, 60).</summary>
     public class GiftTests
     {
-        /// <summary>The start to the menu with the PAX given, and another machine's player who is the local player's friend (its request accepted on its row).</summary>
-        static OtherAccount StartWithAFriend(long pax)
+        /// <summary>
+        /// The start to the menu (or to the lobby of the room Enter on the menu creates) with the PAX given, and another
+        /// machine's player who is the local player's friend (its request accepted on its row in the friends panel).
+        /// </summary>
+        static OtherAccount StartWithAFriend(long pax, bool inALobby = false)
         {
             ServicesBackend.NewMachine();
             ProgressStart.Account(pax);
             ProgressStart.ToTheMenu();
+            if (inALobby)
+            {
+                Press("<Keyboard>/enter");
+                Assert.True(RunUntil(() => GameManager.Instance != null && GameManager.Instance.IsInLobby(), 60));
+            }
             var friend = new OtherAccount("gift-friend-" + System.Guid.NewGuid());
             Assert.Equal(200, friend.Post("addFriend", new { friendId = VerificationHandler.I.userId }).status);
-            Click(StartSettings.SocialPlaces["Friends"]);
+            Click(inALobby ? MatchScene.FriendsButton : StartSettings.SocialPlaces["Friends"]);
             Assert.True(ServicesBackend.RunUntil(() => Object.FindObjectsOfType<Friend>().Any(row => row.AcceptFriendGroup.activeInHierarchy)));
             Click(StartSettings.FriendRowButtons["Accept"]);
             Assert.True(ServicesBackend.RunUntil(() => Object.FindObjectsOfType<Friend>().Any(row => row.GiftButton.activeInHierarchy)));
@@ -31,11 +41,12 @@ namespace Tests.Progress
         }
 
         [Fact]
-        public void AFriendIsGiftedFromItsRowInTheBoxAndGiftChosenAndItsPollBringsTheGift()
+        public void InARoomsLobbyAFriendIsGiftedFromItsRowTheGiftClickedIsSentThePanelClosesAndTheFriendsPollBringsTheGift()
         {
+            string startScene = SceneManager.GetActiveScene().name;
             try
             {
-                OtherAccount friend = StartWithAFriend(100);
+                OtherAccount friend = StartWithAFriend(100, inALobby: true);
                 Click(StartSettings.FriendRowGiftButton);
                 var panel = Object.FindObjectOfType<GiftingPanelHandler>();
                 Assert.True(panel.gameObject.activeInHierarchy);
@@ -48,20 +59,22 @@ namespace Tests.Progress
                 Assert.Equal("You did not select the giftbox to send", PopupManager.Current.text);
                 PopupManager.Press(0);
 
-                // Box 1, then the spring hat (its price, 50, the gold pays).
+                // Box 1, then the second gift, the viking helm (its price, 80, the gold pays).
                 Click(new Rect(835, 800, 1, 1));
-                Click(new Rect(460, 560, 1, 1));
-                Assert.Equal((StartSettings.GiftBoxId, "SpringHat"), ((string)Fields.Get(panel, "selectedGiftBoxId"), (string)Fields.Get(panel, "selectedGiftId")));
+                Click(new Rect(710, 560, 1, 1));
+                Assert.Equal((StartSettings.GiftBoxId, "VikingHelm"), ((string)Fields.Get(panel, "selectedGiftBoxId"), (string)Fields.Get(panel, "selectedGiftId")));
                 Assert.Equal("Send Gift", ((ModularUIButtonHandler)Fields.Get(panel, "sendGiftButton")).Text);
                 Click(StartSettings.GiftingPlaces["Send"]);
                 Assert.True(ServicesBackend.RunUntil(() => GameBackend.GiftsOf(GameBackend.FindAccount(friend.Id)).Count == 1));
                 var gifts = (JObject)JObject.Parse(friend.Post("getFriendsList", new { }).text)["gifts"];
-                Assert.Equal(StartSettings.GiftBoxId, (string)gifts["SpringHat"]["giftBoxId"]);
-                Assert.Equal(VerificationHandler.I.userId, (string)gifts["SpringHat"]["senderFid"]);
+                Assert.Equal(StartSettings.GiftBoxId, (string)gifts["VikingHelm"]["giftBoxId"]);
+                Assert.Equal(VerificationHandler.I.userId, (string)gifts["VikingHelm"]["senderFid"]);
+                // The panel closes by its own close, which sets the room open.
+                Assert.True(RunUntil(() => !panel.gameObject.activeInHierarchy, 60));
             }
             finally
             {
-                ProgressStart.Unload();
+                Leave(startScene);
                 ServicesBackend.NewMachine();
             }
         }

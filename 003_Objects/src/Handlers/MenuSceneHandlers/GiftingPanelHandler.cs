@@ -191,6 +191,7 @@ namespace Handlers.MenuSceneHandlers
             foreach (var tuple in giftPriceDictionary)
             {
                 var toggle = Instantiate(giftPrefab, giftsContent).GetComponent<Toggle>();
+                toggle.name = $"Gift {toggleList.Count}";
 
                 directNaviObject.Add(toggle.gameObject);
 
@@ -403,8 +404,8 @@ namespace Handlers.MenuSceneHandlers
 
             if (toggle && toggle.name.Contains("Gift"))
             {
-                // Removing the first five characters of the toggle name leaves the numeric suffix.
-                // When the parse fails, index stays 0 and the first bubble's gift is chosen.
+                // Removing the first five characters of the toggle name ("Gift N", named as the
+                // toggle is made) leaves the gift's place in the list.
                 var indexString = toggle.name.Remove(0, 5);
                 int.TryParse(indexString, out index);
             }
