@@ -1,3 +1,4 @@
+using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.SpecialBehaviour;
 using Handlers.SettingsHandler;
 using Host;
@@ -23,9 +24,11 @@ namespace Tests.Hud
             Press("<Keyboard>/t");
             Click(MatchScene.ChatField(MatchScene.LobbyChat));
             int opened = GenericUIHandler.panelsOpened;
-            foreach (char key in "hvmtel") Press("<Keyboard>/" + key);
+            Vector3 standing = PlayerController.LocalPlayerController.transform.position;
+            foreach (char key in "hvmtelwd") Press("<Keyboard>/" + key);
             Press("<Keyboard>/enter");
-            Assert.Equal(1, stage.Count(": hvmtel"));
+            Assert.Equal(1, stage.Count(": hvmtelwd"));
+            Assert.Equal(standing, PlayerController.LocalPlayerController.transform.position);
             Assert.Equal(opened, GenericUIHandler.panelsOpened);
             Assert.False(VoiceChatManager.Instance.IsMuted);
             Assert.False(MapManager.Instance.miniMapHandler.IsOpen);

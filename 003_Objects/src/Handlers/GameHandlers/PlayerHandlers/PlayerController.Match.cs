@@ -117,8 +117,8 @@ namespace Handlers.GameHandlers.PlayerHandlers
         }
 
         /// <summary>
-        /// The direction the local player steers in, from the left stick or WASD; nothing for
-        /// remote players or while the input map is off.
+        /// The direction the local player steers in, from the left stick or WASD (not while a text field has the
+        /// keyboard); nothing for remote players or while the input map is off.
         /// </summary>
         private Vector2 characterizedMovement()
         {
@@ -127,7 +127,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
             Vector2 direction = Gamepad.current != null ? Gamepad.current.leftStick.ReadValue() : Vector2.zero;
             Keyboard keyboard = Keyboard.current;
-            if (keyboard != null)
+            if (keyboard != null && !global::InputManager.IsInputFieldFocused())
                 direction += new Vector2((keyboard[UnityEngine.InputSystem.Key.D].isPressed ? 1 : 0) - (keyboard[UnityEngine.InputSystem.Key.A].isPressed ? 1 : 0),
                     (keyboard[UnityEngine.InputSystem.Key.W].isPressed ? 1 : 0) - (keyboard[UnityEngine.InputSystem.Key.S].isPressed ? 1 : 0));
             return Vector2.ClampMagnitude(direction, 1f);
