@@ -39,6 +39,31 @@ namespace Tests
         /// <summary>A click at the place's centre.</summary>
         public static void Click(Rect place) => Press("<Mouse>/leftButton", place);
 
+        /// <summary>
+        /// The deal is random: the engine's generator starts over (as ENGINE_RANDOM_SEED starts it) on the seed, whose first
+        /// draws make the deal.
+        /// </summary>
+        public static void Seed(int seed) =>
+            typeof(UnityEngine.Random).GetField("rng", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new System.Random(seed));
+
+        /// <summary>A click on the object of that name (a bubble or a tile), at its place.</summary>
+        public static void ClickOn(string name)
+        {
+            GameObject go = GameObject.Find(name);
+            Assert.NotNull(go);
+            Click(new Rect(go.transform.position.x, go.transform.position.y, 1, 1));
+        }
+
+        /// <summary>Host Game, the mode's bubble, the map's tile (through Change Map), Host: the room is made on them.</summary>
+        public static void HostRoom(EGameMode mode, EMap map)
+        {
+            Click(StartSettings.HostPlaces["Host Game"]);
+            ClickOn(mode + " Bubble");
+            Click(StartSettings.HostPlaces["Change Map"]);
+            ClickOn(map + " Tile");
+            Click(StartSettings.HostPlaces["Host"]);
+        }
+
         /// <summary>Program.Start, in real time until the menu is up and the loading screen has loaded.</summary>
         public static void StartToTheMenu()
         {
@@ -114,5 +139,13 @@ namespace Tests
             main.roomManager.StartGame();
             Frames.Wait(0.1f);
         }
+    }
+
+    /// <summary>The exceptions logged while it lives, but the start-up's own (MainManager.GGDInitCalls, still running: the start's tests judge them).</summary>
+    sealed class Faults : System.Collections.Generic.List<string>, IDisposable
+    {
+        public Faults() => Application.logMessageReceived += OnLog;
+        void OnLog(string text, string stack, LogType type) { if (type == LogType.Exception && !stack.Contains("C_GGDInitCalls")) Add(text + "\n" + stack); }
+        public void Dispose() => Application.logMessageReceived -= OnLog;
     }
 }

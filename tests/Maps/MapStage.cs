@@ -17,35 +17,18 @@ namespace Tests.Maps
     /// </summary>
     sealed class MapStage : IDisposable
     {
-        public readonly List<string> Errors = new List<string>();
+        public readonly Faults Errors = new Faults();
         readonly string startScene = SceneManager.GetActiveScene().name;
 
         public PlayerController Local => PlayerController.LocalPlayerController;
 
         public MapStage(EMap map, EGameMode mode = EGameMode.Classic)
         {
-            Application.logMessageReceived += OnLog;
             StartToTheMenu();
-            Click(StartSettings.HostPlaces["Host Game"]);
-            ClickOn(mode + " Bubble");
-            Click(StartSettings.HostPlaces["Change Map"]);
-            ClickOn(map + " Tile");
-            Click(StartSettings.HostPlaces["Host"]);
+            HostRoom(mode, map);
             Assert.True(RunUntil(() => GameManager.Instance != null && GameManager.Instance.IsInLobby(), 120));
             Click(MatchScene.StartButton);
             Assert.True(RunUntil(() => GameManager.Instance.IsInGame(), 300));
-        }
-
-        /// <summary>A click on the object of that name (a bubble or a tile), at its place.</summary>
-        static void ClickOn(string name)
-        {
-            GameObject go = GameObject.Find(name);
-            Click(new Rect(go.transform.position.x, go.transform.position.y, 1, 1));
-        }
-
-        void OnLog(string text, string stack, LogType type)
-        {
-            if (type == LogType.Exception && !stack.Contains("C_GGDInitCalls")) Errors.Add(text + "\n" + stack);
         }
 
         /// <summary>Holds the key down for the frames.</summary>
@@ -53,7 +36,7 @@ namespace Tests.Maps
 
         public void Dispose()
         {
-            Application.logMessageReceived -= OnLog;
+            Errors.Dispose();
             Leave(startScene);
         }
     }

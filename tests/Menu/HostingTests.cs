@@ -22,37 +22,11 @@ namespace Tests.Menu
     /// </summary>
     public class HostingTests
     {
-        /// <summary>The exceptions logged but the start-up's own (MainManager.GGDInitCalls, still running: the start's tests judge them).</summary>
-        sealed class Faults : List<string>, System.IDisposable
-        {
-            public Faults() => Application.logMessageReceived += OnLog;
-            void OnLog(string text, string stack, LogType type) { if (type == LogType.Exception && !stack.Contains("C_GGDInitCalls")) Add(text + "\n" + stack); }
-            public void Dispose() => Application.logMessageReceived -= OnLog;
-        }
-
-        /// <summary>A click on the object of that name (a bubble or a tile), at its place.</summary>
-        static void ClickOn(string name)
-        {
-            GameObject go = GameObject.Find(name);
-            Assert.NotNull(go);
-            Click(new Rect(go.transform.position.x, go.transform.position.y, 1, 1));
-        }
-
         static bool InLobby() => GameManager.Instance != null && GameManager.Instance.IsInLobby();
 
         static bool OnTheMenu() => GameManager.Instance == null && scr_MenuManager.I.currentMenu == 0 && MenuSceneHandler.Instance != null;
 
         static string Shown(CreateGameHandler create, string text) => ((TMP_Text)Fields.Get(create, text)).text;
-
-        /// <summary>Host Game, the mode's bubble, the map's tile (through Change Map), Host: the room is made on them.</summary>
-        static void Host(EGameMode mode, EMap map)
-        {
-            Click(StartSettings.HostPlaces["Host Game"]);
-            ClickOn(mode + " Bubble");
-            Click(StartSettings.HostPlaces["Change Map"]);
-            ClickOn(map + " Tile");
-            Click(StartSettings.HostPlaces["Host"]);
-        }
 
         [Fact]
         public void APlayerPicksAModeAndAMapHostsTheRoomOnThemAndAfterALeaveTheKeptChoiceMakesTheNextRoom()
@@ -178,7 +152,7 @@ namespace Tests.Menu
                 StartToTheMenu();
                 for (EMap map = EMap.GooseChapel; map < EMap.Custom; map++)
                 {
-                    Host(EGameMode.Classic, map);
+                    HostRoom(EGameMode.Classic, map);
                     Assert.True(RunUntil(InLobby, 120), map.ToString());
                     Assert.Equal(map, MainManager.I.GetCurrentMap());
                     Click(MatchScene.LeaveButton);

@@ -18,17 +18,6 @@ namespace Tests.Players
     /// <summary>A match with other players (the stand-in, host/OtherPlayers.cs), from the start, by clicks.</summary>
     public class MatchWithOthersTests
     {
-        /// <summary>The exceptions the player loop logs (the start-up's own, MainManager.GGDInitCalls, are the start's tests' to judge).</summary>
-        static List<string> Errors()
-        {
-            var errors = new List<string>();
-            Application.logMessageReceived += (text, stack, type) =>
-            {
-                if (type == LogType.Exception && !stack.Contains("C_GGDInitCalls")) errors.Add(text + "\n" + stack);
-            };
-            return errors;
-        }
-
         /// <summary>The lobby, with one duck set in its panel.</summary>
         static GameManager ToTheLobbyWithOneDuck(int others)
         {
@@ -37,13 +26,6 @@ namespace Tests.Players
             Click(MatchScene.DucksUpButton);
             return game;
         }
-
-        /// <summary>
-        /// The deal is random: the engine's generator starts over (as ENGINE_RANDOM_SEED starts it) on the seed, whose first
-        /// draws make the deal (14 deals the first seat the duck, 1 the second).
-        /// </summary>
-        static void Seed(int seed) =>
-            typeof(Random).GetField("rng", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new System.Random(seed));
 
         static void End(string startScene)
         {
@@ -55,11 +37,11 @@ namespace Tests.Players
         public void TheDuckSetInTheLobbyKillsTheGooseInReachOnceReportsItsBodyAndTheVoteEjectsTheGooseVoted()
         {
             string startScene = SceneManager.GetActiveScene().name;
-            List<string> errors = Errors();
+            using var errors = new Faults();
             try
             {
                 GameManager game = ToTheLobbyWithOneDuck(3);
-                Seed(14);
+                Seed(14); // the first seat the duck
                 Click(MatchScene.StartButton);
                 Assert.True(RunUntil(game.IsInGame, 300));
                 PlayerController local = PlayerController.LocalPlayerController;
@@ -95,7 +77,7 @@ namespace Tests.Players
         public void TheKillThatEndsAGameCountsInItsSummaryAndTheNextGameStartsWithEveryoneAliveAndOnlyTheLocalRolesButtons()
         {
             string startScene = SceneManager.GetActiveScene().name;
-            List<string> errors = Errors();
+            using var errors = new Faults();
             try
             {
                 GameManager game = ToTheLobbyWithOneDuck(2);
@@ -115,7 +97,7 @@ namespace Tests.Players
                 Assert.True(victim.IsAlive);
 
                 // The next game: the other player is dealt the duck; its role makes no buttons here, nor do the last game's.
-                Seed(1);
+                Seed(1); // the second seat the duck
                 Click(MatchScene.StartButton);
                 Assert.True(RunUntil(game.IsInGame, 300));
                 EngineLoop.RunFrame();
@@ -180,7 +162,7 @@ namespace Tests.Players
         public void AJoinerWalksInTheMastersLobbyItsStartStartsNothingAndTheMastersDealPlaysItsOwnRoleAlone()
         {
             string startScene = SceneManager.GetActiveScene().name;
-            List<string> errors = Errors();
+            using var errors = new Faults();
             try
             {
                 PlayerController.PlayerControllers.Clear();

@@ -19,19 +19,11 @@ namespace Tests.Roles
     /// <summary>The roles from the lobby's roles tab, and the sandbox's role and dummy, from the start.</summary>
     public class LobbyRolesTests
     {
-        readonly List<string> errors = new List<string>();
-
-        void OnLog(string text, string stack, LogType type)
-        {
-            // The start-up's own (MainManager.GGDInitCalls) are the start's tests' to judge.
-            if (type == LogType.Exception && !stack.Contains("C_GGDInitCalls")) errors.Add(text + "\n" + stack);
-        }
-
         [Fact]
         public void TheRolesTurnedOnInTheRolesTabAreDealtAndTheLocalEsperDucksButtonWorksWhileOneTurnedOffAgainIsNot()
         {
             string startScene = SceneManager.GetActiveScene().name;
-            Application.logMessageReceived += OnLog;
+            using var errors = new Faults();
             try
             {
                 GameManager game = StartToTheLobby(3);
@@ -52,8 +44,7 @@ namespace Tests.Roles
                 Click(StartSettings.LobbyRolesTab);
 
                 // A seed that deals the local player the EsperDuck (the one duck).
-                typeof(Random).GetField("rng", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
-                    .SetValue(null, new System.Random(8));
+                Seed(8);
                 Click(MatchScene.StartButton);
                 Assert.True(RunUntil(game.IsInGame, 300));
                 Assert.Equal(new[] { RoleType.EsperDuck, RoleType.Goose, RoleType.Sheriff, RoleType.Stalker },
@@ -69,7 +60,6 @@ namespace Tests.Roles
             }
             finally
             {
-                Application.logMessageReceived -= OnLog;
                 Leave(startScene);
                 OtherPlayers.Start(0, 0);
             }
