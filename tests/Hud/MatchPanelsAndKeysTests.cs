@@ -114,8 +114,7 @@ namespace Tests.Hud
             {
                 StartToTheMenu();
                 Click(StartSettings.HostPlaces["Host Game"]);
-                Transform bubble = GameObject.Find("Sandbox Bubble").transform;
-                Click(new Rect(bubble.position.x, bubble.position.y, 1, 1));
+                ClickOn("Sandbox Bubble");
                 Click(StartSettings.HostPlaces["Host"]);
                 Assert.True(RunUntil(() => GameManager.Instance != null && GameManager.Instance.IsInLobby(), 120));
                 Press("<Keyboard>/enter");
