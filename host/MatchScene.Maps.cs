@@ -125,9 +125,9 @@ namespace Host
         }
 
         /// <summary>
-        /// A component's engine parts (Parts), its empty tables, and each of the game's own components it names on a child
-        /// with its own parts, two levels down (the settings panel reads a gamepad while it has a navigation helper: none
-        /// here, with no gamepad).
+        /// A component's engine parts (Parts), its empty tables, and each of the game's own components it serializes (public
+        /// or [SerializeField]; a runtime field stays unset) on a child with its own parts, two levels down (the settings
+        /// panel reads a gamepad while it has a navigation helper: none here, with no gamepad).
         /// </summary>
         static T GameParts<T>(T component, int depth = 2) where T : Component
         {
@@ -139,6 +139,7 @@ namespace Host
                     if (typeof(IDictionary).IsAssignableFrom(kind) && kind.GetConstructor(Type.EmptyTypes) != null)
                         field.SetValue(component, Activator.CreateInstance(kind));
                     else if (depth > 0 && typeof(MonoBehaviour).IsAssignableFrom(kind) && !kind.IsAbstract && kind.Assembly == typeof(MapManager).Assembly
+                        && (field.IsPublic || field.IsDefined(typeof(SerializeField))) && !field.IsNotSerialized
                         && !(kind == typeof(GamepadNavHelper) && component is SandboxSettingHandler))
                         field.SetValue(component, GameParts((Component)Child(component.gameObject, field.Name).AddComponent(kind), depth - 1));
                 }

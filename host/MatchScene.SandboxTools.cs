@@ -124,13 +124,8 @@ namespace Host
             select.transform.SetParent(rolePage.transform, false);
             Place(select.button, StartSettings.SelectRoleButton);
 
-            // The role buttons the panel's parts were given stand for its prefab and its runtime pick: a real prefab
-            // takes the one's place, and nothing is picked until a role is clicked.
-            foreach (string field in new[] { "roleSelectButtonPrefab", "roleSelected" })
-            {
-                UnityEngine.Object.DestroyImmediate(((Component)GetField(panel, field)).gameObject);
-                Set(panel, field, null);
-            }
+            // The role button the panel's parts were given stands for its prefab: a real prefab takes its place.
+            UnityEngine.Object.DestroyImmediate(((Component)GetField(panel, "roleSelectButtonPrefab")).gameObject);
             var assets = Child(panel.gameObject, "Prefabs");
             assets.SetActive(false);
             var prefab = new GameObject("Role Button", typeof(RectTransform));

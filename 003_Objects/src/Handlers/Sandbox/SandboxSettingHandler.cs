@@ -255,6 +255,7 @@ namespace Handlers.Sandbox
             {
                 cosmeticTabs.Add(sandboxTabs[i]);
                 cosmeticTabs[i].SubscribeToOnSelectionRepress(Cosmetic_OnTabRepress);
+                cosmeticTabs[i].OnTabSelected += Cosmetic_OnTabSelected;
             }
             
             // The preview starts with no target. SetSelectTarget re-initialises it when a player
