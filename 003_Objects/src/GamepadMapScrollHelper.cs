@@ -89,6 +89,7 @@ public class GamepadMapScrollHelper : MonoBehaviour, ISelectHandler, IEventSyste
 
 	private void OnDisable()
 	{
+		this.RemoveInputActions();
 	}
 
 	private void ExecuteOnDeselect()
