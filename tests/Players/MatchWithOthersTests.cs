@@ -3,6 +3,7 @@ using System.Linq;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.GameHandlers.VotingHandlers;
 using Host;
+using Managers;
 using Managers.GameManagers;
 using Objects.PlayerRoles.Classic;
 using Photon.Pun;
@@ -109,6 +110,30 @@ namespace Tests.Players
                         .SelectMany(layout => layout.GetComponentsInChildren<UIButton>(true)).Select(button => button.name).OrderBy(name => name));
                 Click(MatchScene.RoleButton(0));
                 Assert.All(game.playerEntities, player => Assert.True(player.IsAlive));
+                Assert.True(errors.Count == 0, string.Join("\n", errors));
+            }
+            finally
+            {
+                End(startScene);
+            }
+        }
+
+        [Fact]
+        public void APlayerWhoLeavesWhileTheOthersHaveNotVotedGoesToTheMenuWithEveryPlayerDespawned()
+        {
+            string startScene = SceneManager.GetActiveScene().name;
+            using var errors = new Faults();
+            try
+            {
+                GameManager game = StartToTheLobby(2);
+                Click(MatchScene.StartButton);
+                Assert.True(RunUntil(game.IsInGame, 300));
+                Click(MatchScene.EmergencyButton);
+                Assert.True(RunUntil(() => game.gameState == GameManager.GameState.Voting, 900));
+                Click(MatchScene.SkipVoteButton);
+                Click(MatchScene.LeaveButton);
+                Assert.True(RunUntil(() => GameManager.Instance == null && scr_MenuManager.I.currentMenu == 0, 60));
+                Assert.Empty(PlayerController.PlayerControllers);
                 Assert.True(errors.Count == 0, string.Join("\n", errors));
             }
             finally

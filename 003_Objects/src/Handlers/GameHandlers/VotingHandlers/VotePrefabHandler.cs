@@ -248,6 +248,7 @@ namespace Handlers.GameHandlers.VotingHandlers
                     false when votedPanel.fixedColumnCount <= votes.Count => 12,
                     _ => 0
                 };
+                updateVoteDisplay = false;
             }
 
             // This is recorded every frame, even when nothing was redrawn, so a redraw only
