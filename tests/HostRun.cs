@@ -2,6 +2,7 @@ using System;
 using Handlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Handlers.LoadingSceneHandlers;
+using Handlers.MenuSceneHandlers;
 using Host;
 using Managers;
 using Managers.GameManagers;
@@ -46,6 +47,19 @@ namespace Tests
         public static void Seed(int seed) =>
             typeof(UnityEngine.Random).GetField("rng", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new System.Random(seed));
 
+        /// <summary>Types the text key by key (shift held for capitals and "@").</summary>
+        public static void Type(string text)
+        {
+            foreach (char c in text)
+            {
+                bool shift = c == '@' || char.IsUpper(c);
+                string key = c switch { '@' => "2", '.' => "period", '-' => "minus", ' ' => "space", _ => char.ToLowerInvariant(c).ToString() };
+                if (shift) InputQueue.Press("<Keyboard>/leftShift");
+                Press("<Keyboard>/" + key);
+                if (shift) InputQueue.Release("<Keyboard>/leftShift");
+            }
+        }
+
         /// <summary>A click on the object of that name (a bubble or a tile), at its place.</summary>
         public static void ClickOn(string name)
         {
@@ -74,6 +88,13 @@ namespace Tests
                 Assert.True(RunUntil(() => scr_MenuManager.I.currentMenu == 0 && UnityEngine.Object.FindObjectOfType<LoadingSceneHandler>().isLoaded, 1800));
             }
             finally { EngineLoop.RealTime = false; }
+        }
+
+        /// <summary>StartToTheMenu, then on until the menu scene's handler is up.</summary>
+        public static void StartToTheMenuScene()
+        {
+            StartToTheMenu();
+            Assert.True(RunUntil(() => MenuSceneHandler.Instance != null, 60));
         }
 
         /// <summary>

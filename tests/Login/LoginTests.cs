@@ -5,37 +5,18 @@ using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Tests.HostRun;
 
 namespace Tests.Login
 {
     /// <summary>The login panels from the start, as the host builds them, driven by a player's clicks and keys.</summary>
     public class LoginTests
     {
-        /// <summary>A click on the login place, through the input queue as HOST_INPUT's are.</summary>
+        /// <summary>A click on the login place, and a tenth of a second for what it opens.</summary>
         static void Click(string place)
         {
-            Rect rect = StartSettings.LoginPlaces[place];
-            InputQueue.Move("<Mouse>/position", new Vector2(rect.x, rect.y));
-            EngineLoop.RunFrame();
-            InputQueue.Press("<Mouse>/leftButton");
-            EngineLoop.RunFrame();
-            InputQueue.Release("<Mouse>/leftButton");
+            HostRun.Click(StartSettings.LoginPlaces[place]);
             Frames.Wait(0.1f);
-        }
-
-        /// <summary>Types the text key by key (shift held for "@").</summary>
-        static void Type(string text)
-        {
-            foreach (char c in text)
-            {
-                string key = c == '@' ? "2" : c == '.' ? "period" : c.ToString();
-                if (c == '@') InputQueue.Press("<Keyboard>/leftShift");
-                InputQueue.Press("<Keyboard>/" + key);
-                EngineLoop.RunFrame();
-                InputQueue.Release("<Keyboard>/" + key);
-                if (c == '@') InputQueue.Release("<Keyboard>/leftShift");
-                EngineLoop.RunFrame();
-            }
         }
 
         static string LastNotification => NotificationSystemHandler.Instance.notifications.Count == 0 ? null : NotificationSystemHandler.Instance.notifications[^1].message;

@@ -6,34 +6,18 @@ using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Tests.HostRun;
 
 namespace Tests.Panels46
 {
     /// <summary>The email sign-up's verification from the start, by a player's clicks and keys (issue 46).</summary>
     public class VerificationTests
     {
-        static void Click(Rect rect)
+        /// <summary>A click on the place, and a tenth of a second for what it opens.</summary>
+        static void Click(Rect place)
         {
-            InputQueue.Move("<Mouse>/position", new Vector2(rect.x, rect.y));
-            EngineLoop.RunFrame();
-            InputQueue.Press("<Mouse>/leftButton");
-            EngineLoop.RunFrame();
-            InputQueue.Release("<Mouse>/leftButton");
+            HostRun.Click(place);
             Frames.Wait(0.1f);
-        }
-
-        static void Type(string text)
-        {
-            foreach (char c in text)
-            {
-                string key = c == '@' ? "2" : c == '.' ? "period" : c.ToString();
-                if (c == '@') InputQueue.Press("<Keyboard>/leftShift");
-                InputQueue.Press("<Keyboard>/" + key);
-                EngineLoop.RunFrame();
-                InputQueue.Release("<Keyboard>/" + key);
-                if (c == '@') InputQueue.Release("<Keyboard>/leftShift");
-                EngineLoop.RunFrame();
-            }
         }
 
         static int Notified(string message) => NotificationSystemHandler.Instance.notifications.Count(n => n.message == message);

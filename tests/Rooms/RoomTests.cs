@@ -24,12 +24,6 @@ namespace Tests.Rooms
             PhotonNetwork.InRoom && PhotonNetwork.CurrentRoom.Name == room.Name && !PhotonNetwork.IsMasterClient
             && SceneManager.GetActiveScene().name == "GameScene_GooseChapel" && PlayerController.LocalPlayerController != null;
 
-        /// <summary>Types the text key by key (a room's code: letters, digits and dashes).</summary>
-        static void Type(string text)
-        {
-            foreach (char c in text) Press("<Keyboard>/" + (c == '-' ? "minus" : c.ToString()));
-        }
-
         /// <summary>Other players (host/OtherPlayers.cs) each make a room of their own, on the map and in the mode the menu's creation is set to.</summary>
         static Room[] OthersMakeRooms(int rooms, EGameMode mode)
         {

@@ -22,10 +22,6 @@ namespace Tests.Social
     /// <summary>The room's chat from the start: the lobby's and the meeting's panels, what another player of the room sees.</summary>
     public class ChatTests
     {
-        static void Type(string text)
-        {
-            foreach (char c in text) Press("<Keyboard>/" + (c == ' ' ? "space" : c.ToString()));
-        }
 
         static string[] Shown(ChatPanelHandler panel) =>
             ((Transform)Get(panel, "messagesHolder")).GetComponentsInChildren<MessageHandler>(true).Select(m => ((TMP_Text)Get(m, "messageText")).text).ToArray();

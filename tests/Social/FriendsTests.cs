@@ -66,16 +66,6 @@ namespace Tests.Social
                 Leave(startScene);
             }
         }
-        /// <summary>A friend code typed: an upper-case letter with shift held.</summary>
-        static void Type(string code)
-        {
-            foreach (char c in code)
-            {
-                if (char.IsUpper(c)) InputQueue.Press("<Keyboard>/leftShift");
-                Press("<Keyboard>/" + char.ToLowerInvariant(c));
-                if (char.IsUpper(c)) InputQueue.Release("<Keyboard>/leftShift");
-            }
-        }
 
         static JObject State(OtherAccount account) => JObject.Parse(account.Post("getFriendsList", new { }).text);
 
