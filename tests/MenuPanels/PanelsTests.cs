@@ -3,8 +3,6 @@ using Handlers.CommonHandlers;
 using Handlers.CommonHandlers.UIHandlers;
 using Handlers.MenuSceneHandlers;
 using Host;
-using Managers;
-using Photon.Pun;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using Xunit;
@@ -15,24 +13,12 @@ namespace Tests.MenuPanels
     /// <summary>The panels that the menu's buttons open, from the start, driven by a player's clicks and keys.</summary>
     public class PanelsTests
     {
-        static void StartMenu()
-        {
-            StartToTheMenu();
-            Assert.True(RunUntil(() => MenuSceneHandler.Instance != null, 60));
-        }
-
-        static void Unload()
-        {
-            if (MainManager.HasInstance) UnityEngine.Object.DestroyImmediate(MainManager.I.gameObject);
-            PhotonNetwork.Disconnect();
-        }
-
         [Fact]
         public void CustomizeOpensTheWardrobeOnItsHatsTheShopsGachaMachineIsOutOfOrderAndBackCloses()
         {
             try
             {
-                StartMenu();
+                StartToTheMenuScene();
                 var panel = GlobalPanelsHandler.Instance.CustomizationPanel;
                 Click(StartSettings.MenuButtons["Customize"]);
                 Assert.True(panel.gameObject.activeSelf);
@@ -61,7 +47,7 @@ namespace Tests.MenuPanels
                 Assert.False(panel.gameObject.activeSelf);
                 Assert.Empty(InputManager.Instance.GetBackActions());
             }
-            finally { Unload(); }
+            finally { LeaveTheRoom(); }
         }
 
         [Fact]
@@ -69,7 +55,7 @@ namespace Tests.MenuPanels
         {
             try
             {
-                StartMenu();
+                StartToTheMenuScene();
                 ClientSettings settings = GlobalPanelsHandler.Instance.ClientSettingsPanel;
                 Click(StartSettings.MenuButtons["Settings"]);
                 Assert.True(settings.gameObject.activeSelf);
@@ -86,7 +72,7 @@ namespace Tests.MenuPanels
                 Press("<Keyboard>/escape");
                 Assert.True(settings.gameObject.activeSelf);
             }
-            finally { Unload(); }
+            finally { LeaveTheRoom(); }
         }
     }
 }

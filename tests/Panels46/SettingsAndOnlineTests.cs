@@ -3,8 +3,6 @@ using Handlers.CommonHandlers;
 using Handlers.CommonHandlers.UIHandlers;
 using Handlers.MenuSceneHandlers;
 using Host;
-using Managers;
-using Photon.Pun;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -16,18 +14,6 @@ namespace Tests.Panels46
     /// <summary>Screen 0's client settings, Try Online and find-game filter, from the start by a player's clicks (issue 46).</summary>
     public class SettingsAndOnlineTests
     {
-        static void StartMenu()
-        {
-            StartToTheMenu();
-            Assert.True(RunUntil(() => MenuSceneHandler.Instance != null, 60));
-        }
-
-        static void Unload()
-        {
-            if (MainManager.HasInstance) Object.DestroyImmediate(MainManager.I.gameObject);
-            PhotonNetwork.Disconnect();
-        }
-
         /// <summary>The place of a tab's control (StartSettings.Settings' grid).</summary>
         static Rect Control(Tab tab, string name)
         {
@@ -43,7 +29,7 @@ namespace Tests.Panels46
         {
             try
             {
-                StartMenu();
+                StartToTheMenuScene();
                 ClientSettings settings = GlobalPanelsHandler.Instance.ClientSettingsPanel;
                 Click(StartSettings.MenuButtons["Settings"]);
                 // A click on the panel where the menu's Quit button lies underneath reaches nothing.
@@ -71,14 +57,14 @@ namespace Tests.Panels46
                 Click(Control(Tab.Gameplay, "censorChatToggle"));
                 Assert.True(ClientSettings.CensorChat);
                 Assert.Equal(1, PlayerPrefs.GetInt(ClientSettings.CENSOR_CHAT));
-                Unload();
+                LeaveTheRoom();
 
                 // A new run (the engine cleaned as after a test) reads the prefs from their file: the censor is on from
                 // the start (issue 58), and the panel shows the saved options.
                 new CleanEngineAttribute().After(null);
                 (ClientSettings.CensorChat, AudioListener.volume) = (false, 1f);
                 typeof(PlayerPrefs).GetField("values", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-                StartMenu();
+                StartToTheMenuScene();
                 Assert.True(ClientSettings.CensorChat);
                 Assert.Equal(0.75f, AudioListener.volume);
                 Click(StartSettings.MenuButtons["Settings"]);
@@ -92,7 +78,7 @@ namespace Tests.Panels46
                 PlayerPrefs.DeleteKey(ClientSettings.INPUT_TYPE_KEY);
                 PlayerPrefs.DeleteKey(ClientSettings.MASTER_VOLUME_KEY);
                 (ClientSettings.CensorChat, AudioListener.volume) = (false, 1f);
-                Unload();
+                LeaveTheRoom();
             }
         }
 
@@ -101,7 +87,7 @@ namespace Tests.Panels46
         {
             try
             {
-                StartMenu();
+                StartToTheMenuScene();
                 MenuSceneHandler menu = MenuSceneHandler.Instance;
                 Click(StartSettings.TryOnlineButton);
                 Assert.True(menu.refreshLoadingPanel.activeSelf);
@@ -112,7 +98,7 @@ namespace Tests.Panels46
                 Click(StartSettings.MenuButtons["Find Filter"]);
                 Assert.False(menu.findGamePanel.filterMenu.activeSelf);
             }
-            finally { Unload(); }
+            finally { LeaveTheRoom(); }
         }
     }
 }

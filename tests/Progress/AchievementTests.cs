@@ -23,7 +23,7 @@ namespace Tests.Progress
                 // A machine new to the game: the start's sign-in is what the first achievement counts; no geese lost yet.
                 ServicesBackend.NewMachine();
                 GameBackend.Account account = ProgressStart.Account(10);
-                ProgressStart.ToTheMenu();
+                HostRun.StartToTheMenuScene();
                 Click(StartSettings.MenuButtons["Customize"]);
                 Click(StartSettings.AchievementsTabToggle);
                 var panel = GlobalPanelsHandler.Instance.CustomizationPanel;
@@ -56,7 +56,7 @@ namespace Tests.Progress
                 Assert.False(again.Result);
                 Assert.Equal(110, account.Wallets["PAX"]);
             }
-            finally { ProgressStart.Unload(); }
+            finally { HostRun.LeaveTheRoom(); }
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Tests.Progress
             try
             {
                 GameBackend.Account account = ProgressStart.Account(10);
-                ProgressStart.ToTheMenu();
+                HostRun.StartToTheMenuScene();
                 DailyLoginManager daily = DailyLoginManager.Instance;
                 Assert.True(daily.initialLoginRewardClaimButton.gameObject.activeSelf);
                 Assert.True(daily.notificationObj.activeSelf);
@@ -41,7 +41,7 @@ namespace Tests.Progress
                 double left = ((DateTime)Fields.Get(daily, "timeUntilUnlock") - DateTime.Now).TotalSeconds;
                 Assert.InRange(left, (DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow).TotalSeconds - 60, 86400);
             }
-            finally { ProgressStart.Unload(); }
+            finally { HostRun.LeaveTheRoom(); }
         }
     }
 }

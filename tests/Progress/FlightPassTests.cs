@@ -25,7 +25,7 @@ namespace Tests.Progress
             {
                 GameBackend.Account account = ProgressStart.Account(0);
                 GameBackend.FlightProgressOf(account).Claimed.Clear();
-                ProgressStart.ToTheMenu();
+                HostRun.StartToTheMenuScene();
                 BattlePassPanelHandler panel = GlobalPanelsHandler.Instance.battlePassPanel;
                 Click(StartSettings.FlightPassBadge);
                 Assert.True(panel.gameObject.activeInHierarchy);
@@ -56,7 +56,7 @@ namespace Tests.Progress
                 Assert.DoesNotContain("1", flight.FlightPassConfigGlobal.CurrentFlight.claimedRewardKeys);
                 Assert.Equal(new[] { "0" }, GameBackend.FlightProgressOf(account).Claimed);
             }
-            finally { ProgressStart.Unload(); }
+            finally { HostRun.LeaveTheRoom(); }
         }
     }
 }

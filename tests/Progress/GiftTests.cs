@@ -25,7 +25,7 @@ namespace Tests.Progress
         {
             ServicesBackend.NewMachine();
             ProgressStart.Account(pax);
-            ProgressStart.ToTheMenu();
+            HostRun.StartToTheMenuScene();
             if (inALobby)
             {
                 Press("<Keyboard>/enter");
@@ -104,7 +104,7 @@ namespace Tests.Progress
             }
             finally
             {
-                ProgressStart.Unload();
+                HostRun.LeaveTheRoom();
                 ServicesBackend.NewMachine();
                 // The Photon client's player outlives the test: its choice goes with it.
                 Photon.Pun.PhotonNetwork.LocalPlayer.CustomProperties.Remove("Cosmetics");

@@ -16,7 +16,7 @@ namespace Tests.Progress
             try
             {
                 ProgressStart.Account(120).Wallets["PAXEVENT"] = 7;
-                ProgressStart.ToTheMenu();
+                HostRun.StartToTheMenuScene();
                 Assert.True(MainManager.I.balanceManager.hasBalance);
                 Assert.Equal(120, MainManager.I.balanceManager.GetBalance("PAX", WalletType.BALANCE));
 
@@ -24,7 +24,7 @@ namespace Tests.Progress
                 var counters = (CurrencyCustomizationHandler[])Fields.Get(GlobalPanelsHandler.Instance.CustomizationPanel, "currencyHandlers");
                 Assert.Equal(new[] { "120", "7" }, System.Array.ConvertAll(counters, counter => counter.currencyText.text));
             }
-            finally { ProgressStart.Unload(); }
+            finally { HostRun.LeaveTheRoom(); }
         }
     }
 }
