@@ -3,11 +3,8 @@ using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
 using Managers.GameManagers;
 using Photon.Pun;
-using TMPro;
 using UnityEngine;
-using Utilities;
 using Xunit;
-using static Tests.Fields;
 
 namespace Tests.Entity
 {
@@ -20,22 +17,12 @@ namespace Tests.Entity
             PhotonNetwork.CreateRoom("spawn-room");
             var game = new GameObject("game").AddComponent<GameManager>();
             var handler = new GameObject("handler").AddComponent<GameHandler>();
-            // What the player prefab's serialized references hold.
-            var go = new GameObject("player");
-            go.SetActive(false);
-            var player = go.AddComponent<PlayerController>();
-            var view = go.AddComponent<PhotonView>();
-            view.OwnerActorNr = PhotonNetwork.LocalPlayer.ActorNumber;
-            Set(player, "photonView", view);
-            Set(player, "playerSpriteComponentsTable", new SerializableDictionary<PlayableEntity.PlayerSpriteComponents, SpriteRenderer>
-                { { PlayableEntity.PlayerSpriteComponents.Body, go.AddComponent<SpriteRenderer>() } });
-            var nameTag = go.AddComponent<PlayerNameTextRefs>();
-            Set(nameTag, "nameText", go.AddComponent<TextMeshProUGUI>());
-            Set(player, "playerName", nameTag);
+            var go = Frames.Inactive("player");
             string userId = PhotonNetwork.LocalPlayer.UserId;
             try
             {
-                player.Spawn();
+                // Spawned as the player prefab holds it.
+                PlayerController player = Tests.Managers.MapScene.SpawnOn(go, PhotonNetwork.LocalPlayer);
                 Assert.Equal(userId, player.UserID);
                 Assert.True(PlayableEntity.TryGetEntity(userId, out PlayableEntity found));
                 Assert.Same(player, found);

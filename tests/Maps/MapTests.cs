@@ -21,23 +21,17 @@ namespace Tests.Maps
     /// </summary>
     public class MapTests
     {
-        static readonly List<string> exceptions = new List<string>();
+        static Faults exceptions;
 
         /// <summary>The creation handler's map and mode before the test chose its own, for the tests after.</summary>
         static int chosenMap;
         static EGameMode chosenMode;
         static EMap mapBefore;
 
-        static void OnLog(string message, string stack, LogType type)
-        {
-            if (type == LogType.Exception) exceptions.Add(message + "\n" + stack);
-        }
-
         /// <summary>The main manager with its room manager, the scenes hooked as the program hooks them, and a room made on the map.</summary>
         static GameManager CreateRoom(EMap map)
         {
-            exceptions.Clear();
-            Application.logMessageReceived += OnLog;
+            exceptions = new Faults();
             MainManager main = HostRun.HookedMainManager();
             mapBefore = MapManager.CurrentMap;
             chosenMap = GameCreator.Instance.CreateHandler.LocationIndex;
@@ -49,7 +43,7 @@ namespace Tests.Maps
 
         static void Leave()
         {
-            Application.logMessageReceived -= OnLog;
+            exceptions.Dispose();
             GameCreator.Instance.CreateHandler.LocationIndex = chosenMap;
             GameCreator.Instance.CreateHandler.GameMode = chosenMode;
             MapManager.CurrentMap = mapBefore;

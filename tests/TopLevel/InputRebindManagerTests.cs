@@ -10,14 +10,6 @@ namespace Tests.TopLevel
 {
     public class InputRebindManagerTests
     {
-        static void Tap(string path)
-        {
-            InputQueue.Press(path);
-            EngineLoop.RunFrame();
-            InputQueue.Release(path);
-            EngineLoop.RunFrame();
-        }
-
         [Fact]
         public void AKeyboardRebindTakesTheNextKeySavesItAndShowsItAndResettingDropsIt()
         {
@@ -41,7 +33,7 @@ namespace Tests.TopLevel
                 manager.StartRebind(jump, 0, status);
                 Assert.False(InputRebindManager.CanRebind());
                 Assert.StartsWith("< ", status.text);
-                Tap("<Keyboard>/q");
+                HostRun.Press("<Keyboard>/q");
                 Assert.True(InputRebindManager.CanRebind());
                 // A key is an axis control, so a keyboard rebind ends through the early branch (as canceled, after saving).
                 Assert.Equal(1, ended);
@@ -50,7 +42,7 @@ namespace Tests.TopLevel
                 Assert.Equal("Q", status.text);
 
                 manager.StartRebind(jump, 0, status);
-                Tap("<Keyboard>/escape");
+                HostRun.Press("<Keyboard>/escape");
                 Assert.Equal(2, ended);
                 Assert.Equal("<Keyboard>/q", jump.action.bindings[0].effectivePath);
                 Assert.True(InputRebindManager.CanRebind());
