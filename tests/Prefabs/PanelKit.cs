@@ -15,15 +15,8 @@ namespace Tests.Prefabs
     /// </summary>
     sealed class PanelKit : IDisposable
     {
-        public readonly List<string> Errors = new List<string>();
+        public readonly Faults Errors = new Faults();
         readonly List<GameObject> made = new List<GameObject>();
-
-        public PanelKit() => Application.logMessageReceived += OnLog;
-
-        void OnLog(string text, string stack, LogType type)
-        {
-            if (type == LogType.Exception) Errors.Add(text + "\n" + stack);
-        }
 
         /// <summary>Fails with the logged exceptions, if any.</summary>
         public void NoErrors() => Xunit.Assert.True(Errors.Count == 0, Errors.Count + " errors, first: " + string.Join("\n\n", Errors.GetRange(0, Math.Min(2, Errors.Count))));
@@ -89,7 +82,7 @@ namespace Tests.Prefabs
 
         public void Dispose()
         {
-            Application.logMessageReceived -= OnLog;
+            Errors.Dispose();
             foreach (var go in made)
                 if (go != null) Object.DestroyImmediate(go);
         }

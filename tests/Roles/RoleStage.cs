@@ -23,7 +23,7 @@ namespace Tests.Roles
     sealed class RoleStage : IDisposable
     {
         public readonly List<PlayerController> Players = new List<PlayerController>();
-        public readonly List<string> Errors = new List<string>();
+        public readonly Faults Errors = new Faults();
         readonly List<LoadBalancingClient> clients = new List<LoadBalancingClient>();
         readonly List<Object> objects = new List<Object>();
         public readonly GameManager Game;
@@ -32,7 +32,6 @@ namespace Tests.Roles
 
         public RoleStage(string room, int others)
         {
-            Application.logMessageReceived += OnLog;
             Host.ResourcePrefabs.Add();
             PhotonNetwork.ConnectToRegion("eu");
             PhotonNetwork.CreateRoom(room);
@@ -157,14 +156,9 @@ namespace Tests.Roles
             Set(player, "playerAnimator", animator);
         }
 
-        void OnLog(string text, string stack, LogType type)
-        {
-            if (type == LogType.Exception) Errors.Add(text + "\n" + stack);
-        }
-
         public void Dispose()
         {
-            Application.logMessageReceived -= OnLog;
+            Errors.Dispose();
             foreach (var player in Players)
             {
                 PlayableEntity.PlayableEntities.Remove(player.UserID);

@@ -7,7 +7,6 @@ using Host;
 using Managers;
 using Photon.Pun;
 using Photon.Realtime;
-using Tests.TopLevel;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
@@ -36,7 +35,7 @@ namespace Tests.Rooms
         public void QuickPlayJoinsTheRoomOfItsModeThatAnotherPlayerMadeAndTheJoinerLoadsTheMastersSceneAndSpawnsThere()
         {
             string startScene = SceneManager.GetActiveScene().name;
-            using var exceptions = new LoggedExceptions();
+            using var exceptions = new Faults();
             try
             {
                 StartToTheMenu();
@@ -63,7 +62,7 @@ namespace Tests.Rooms
         public void FindGameListsTheRoomAsARowAClickPicksItAndJoinGameJoinsIt()
         {
             string startScene = SceneManager.GetActiveScene().name;
-            using var exceptions = new LoggedExceptions();
+            using var exceptions = new Faults();
             try
             {
                 StartToTheMenu();

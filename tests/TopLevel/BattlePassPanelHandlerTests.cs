@@ -38,7 +38,7 @@ namespace Tests.TopLevel
             long now = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             PlayerDataManager.playerData.flightPass["spring"] = new FlightPass { id = "spring", name = "Spring Flight", endDate = now + 86400, rewards = new Dictionary<string, FlightPassReward>() };
             PlayerDataManager.playerData.flightPass["winter"] = new FlightPass { id = "winter", name = "Winter Flight", endDate = now - 86400 * 30, rewards = new Dictionary<string, FlightPassReward>() };
-            using var errors = new LoggedExceptions();
+            using var errors = new Faults();
             try
             {
                 go.SetActive(true);

@@ -16,7 +16,7 @@ namespace Tests.TopLevel
     {
         public readonly CardGame Game;
         public readonly List<LoadBalancingClient> Clients = new List<LoadBalancingClient>();
-        public readonly LoggedExceptions Errors = new LoggedExceptions();
+        public readonly Faults Errors = new Faults();
         readonly List<Object> objects = new List<Object>();
 
         public CardLounge(string room)

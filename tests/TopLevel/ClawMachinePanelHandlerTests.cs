@@ -80,7 +80,7 @@ namespace Tests.TopLevel
         {
             public readonly ClawMachinePanelHandler Panel;
             public readonly UserGameData Data = DataHelper.UserData.userData;
-            public readonly LoggedExceptions Errors = new LoggedExceptions();
+            public readonly Faults Errors = new Faults();
             readonly ClawMachineSelectorHandler tilePrefab = TilePrefab();
             readonly Camera camera = new GameObject("camera").AddComponent<Camera>();
 

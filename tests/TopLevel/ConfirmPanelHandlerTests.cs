@@ -81,7 +81,7 @@ namespace Tests.TopLevel
         public void APricedPurchaseOpensWithItsPriceAndAConfirmClosesThePanelAndBuysWithTheMainCurrency()
         {
             using var scene = new ConfirmScene();
-            using var errors = new LoggedExceptions();
+            using var errors = new Faults();
             var bought = new List<int>();
             scene.Confirm.OpenPanel("Shop Tab", "Pecks", null, 25, bought.Add);
             Assert.True(scene.Confirm.IsOpen());

@@ -25,7 +25,7 @@ namespace Tests.TopLevel
             Set(handler, "doorColliders", new Collider2D[] { Parts.Child(handler, "door").AddComponent<BoxCollider2D>() });
             room.AddComponent<BoxCollider2D>().isTrigger = true;
             Set(room.AddComponent<DeconTrigger>(), "handler", handler);
-            using var errors = new LoggedExceptions();
+            using var errors = new Faults();
             try
             {
                 stage.Player.CurrentMapDimension = EMapDimension.Basement;

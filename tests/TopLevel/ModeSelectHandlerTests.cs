@@ -56,7 +56,7 @@ namespace Tests.TopLevel
             Set(screen, "modesData", data);
             GameModesData.ModeBubble picked = null;
             ModeSelectHandler.OnModeSelected += (_, bubble) => picked = bubble;
-            using var errors = new LoggedExceptions();
+            using var errors = new Faults();
             screen.gameObject.SetActive(true);
             try
             {
