@@ -13,15 +13,8 @@ namespace Tests.Issue48
     /// <summary>Panels of the list of those with no completion call (issue 48 item 5), won by the player's moves through their code.</summary>
     public class ListedPanelTests
     {
-        /// <summary>A click of the mouse at the place, two frames down and two up.</summary>
-        internal static void ClickAt(float x, float y)
-        {
-            Point(x, y);
-            InputQueue.Press("<Mouse>/leftButton");
-            EngineLoop.Run(2);
-            InputQueue.Release("<Mouse>/leftButton");
-            EngineLoop.Run(2);
-        }
+        /// <summary>A click of the mouse at the place.</summary>
+        internal static void ClickAt(float x, float y) => HostRun.Click(new Rect(x, y, 1, 1));
 
         [Fact]
         public void BurnBodyTheBodyLetGoOffTheFurnaceComesBackOnItItBurnsAwayAndTheTaskIsDone()

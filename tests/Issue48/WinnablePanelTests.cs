@@ -17,8 +17,6 @@ namespace Tests.Issue48
     /// <summary>The panels their own code left unwinnable, each won by the player's moves through that code.</summary>
     public class WinnablePanelTests
     {
-        static GamepadTaskHelper Helper(PanelKit kit) => Parts.Lists(kit.Keep(Frames.Inactive("helper")).AddComponent<GamepadTaskHelper>());
-
         [Fact]
         public void CalibrateReactorTheSlotsColoursThenTwoFullSlidersOfValidFrequenciesCompleteTheTaskAndCountIt()
         {
@@ -61,7 +59,7 @@ namespace Tests.Issue48
                 Set(panel, "calibrator", calibrator);
                 Set(panel, "bigButton", kit.Add<Button>("big button", go.transform));
                 Set(panel, "winBarImage", kit.Image("win bar", go.transform));
-                Set(panel, "gamepadTaskHelper", Helper(kit));
+                Set(panel, "gamepadTaskHelper", kit.Helper());
                 Set(panel, "puzzleMode", true);
                 var round = kit.TaskFor(go);
                 round.ToggleInteract();
@@ -153,7 +151,7 @@ namespace Tests.Issue48
             Set(panel, "lineR", kit.Rect("line right", go.transform).gameObject);
             Set(panel, "lineL", kit.Rect("line left", go.transform).gameObject);
             Set(panel, "rotateSpeedMouse", 1f);
-            Set(panel, "gamepadTaskHelper", Helper(kit));
+            Set(panel, "gamepadTaskHelper", kit.Helper());
             var round = kit.TaskFor(go);
             round.ToggleInteract();
             EngineLoop.Run(2);
@@ -200,7 +198,7 @@ namespace Tests.Issue48
             Set(panel, "sliderObjs", sliders.Select(s => s.gameObject).ToArray());
             Set(panel, "buttons", buttons);
             Set(panel, "buttonSprites", sprites);
-            Set(panel, "gamepadTaskHelper", Helper(kit));
+            Set(panel, "gamepadTaskHelper", kit.Helper());
             var round = kit.TaskFor(go);
             round.ToggleInteract();
             EngineLoop.Run(2);

@@ -13,8 +13,6 @@ namespace Tests.Prefabs
     /// <summary>The panels of issue 38 whose slips are mended, each won by the player's moves through its own code.</summary>
     public class MendedPanelTests
     {
-        static GamepadTaskHelper Helper(PanelKit kit) => Parts.Lists(kit.Keep(Frames.Inactive("helper")).AddComponent<GamepadTaskHelper>());
-
         [Fact]
         public void TuningIntoStationTheRightKnobHalfATurnAndTheLeftAWholeOneTuneTheStationTheRightAloneDoesNot()
         {
@@ -30,7 +28,7 @@ namespace Tests.Prefabs
             Set(panel, "lineL", kit.Rect("line left", go.transform).gameObject);
             Set(panel, "screen", screen);
             Set(panel, "musicAudioSource", go.GetComponent<AudioSource>());
-            Set(panel, "gamepadTaskHelper", Helper(kit));
+            Set(panel, "gamepadTaskHelper", kit.Helper());
             var round = kit.TaskFor(go);
             round.ToggleInteract();
             var task = go.GetComponent<Task>();
@@ -123,7 +121,7 @@ namespace Tests.Prefabs
             Set(panel, "buttonText", Enumerable.Range(0, 6).Select(i => kit.Text("label" + i, go.transform)).ToArray());
             Set(panel, "targetTexts", Enumerable.Range(0, 9).Select(i => "label " + i).ToArray());
             Set(panel, "sfx", Enumerable.Range(0, 10).Select(i => new AudioClip { name = "sfx" + i }).ToArray());
-            Set(panel, "gamepadTaskHelper", Helper(kit));
+            Set(panel, "gamepadTaskHelper", kit.Helper());
             // The level's task holds the panel.
             var level = kit.Keep(new GameObject("level")).AddComponent<global::Managers.TaskController>();
             go.transform.SetParent(level.transform);
@@ -219,7 +217,7 @@ namespace Tests.Prefabs
             Set(panel, "trashPrefabs", prefabs);
             Set(panel, "trashPrefabLocations", names.Select(n => kit.Rect(n + " spot", go.transform).gameObject).ToArray());
             Set(panel, "sfx", Enumerable.Range(0, 12).Select(i => new AudioClip { name = "sfx" + i }).ToArray());
-            Set(panel, "gamepadTaskHelper", Helper(kit));
+            Set(panel, "gamepadTaskHelper", kit.Helper());
             var round = kit.TaskFor(go);
             round.ToggleInteract();
             var task = go.GetComponent<Task>();
@@ -291,7 +289,7 @@ namespace Tests.Prefabs
             Set(panel, "randoText", kit.Text("binary", go.transform));
             Set(panel, "binaryText", "0110\n1001");
             Set(panel, "headerText", kit.Text("header", go.transform));
-            Set(panel, "gamepadTaskHelper", Helper(kit));
+            Set(panel, "gamepadTaskHelper", kit.Helper());
             var round = kit.TaskFor(go);
             go.transform.parent.gameObject.AddComponent<Image>();
             round.ToggleInteract();
