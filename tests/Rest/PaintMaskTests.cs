@@ -11,7 +11,7 @@ using Object = UnityEngine.Object;
 
 namespace Tests.Rest
 {
-    /// <summary>A picture painted on the paint panel: the mask under the held pointer shows it, the gauge follows, and the goal completes it.</summary>
+    /// <summary>A picture painted on the paint panel: the mask under the held pointer shows it, the gauge follows, and the goal (or, timed, the counter) completes it.</summary>
     public class PaintMaskTests
     {
         static readonly Vector2 Centre = new Vector2(500f, 500f);
@@ -112,6 +112,46 @@ namespace Tests.Rest
             }
             finally
             {
+                panel.gameObject.SetActive(false);
+                Object.DestroyImmediate(root);
+            }
+        }
+
+        [Fact]
+        public void OpenedAsASubTaskTheTimedPaintingShowsItsCanvasAndCompletesTheTaskWhenTheCounterRunsOut()
+        {
+            var root = new GameObject("task panels");
+            root.AddComponent<GameManager>();
+            root.AddComponent<EventSystem>();
+            var panel = Panel(root, false);
+            var canvas = (CanvasGroup)Get(panel, "canvasVisual");
+            canvas.alpha = 0f;
+            // Timed, with the brush to grab (the prefab's default mode).
+            Set(panel, "completionMode", Enum.Parse(Type(panel, "completionMode"), "Timer"));
+            Set(panel, "paintingMode", Enum.Parse(Type(panel, "paintingMode"), "GrabAndPaint"));
+            (int id, PaintingData data)? completed = null;
+            Action<int, PaintingData> onCompleted = (id, data) => completed = (id, data);
+            Taskpanel_Io.OnTaskCompleted += onCompleted;
+            try
+            {
+                panel.InitAsSubTask(null);
+                Assert.Equal(0f, canvas.alpha);
+                Assert.Same(panel.gameObject, EventSystem.current.currentSelectedGameObject);
+
+                Frames.Wait(0.3f);
+                Assert.Equal(1f, canvas.alpha);
+                Assert.True(((Image)Get(panel, "draggableObject")).gameObject.activeSelf);
+                Assert.True(((Button)Get(panel, "manualCompleteButton")).gameObject.activeSelf);
+                Assert.Null(completed);
+
+                Frames.Wait(1.2f);
+                Assert.Equal(panel.UniqueID, completed.Value.id);
+                Assert.Equal(1f, completed.Value.data.progression);
+                Assert.Equal(0f, ((CounterableText)Get(panel, "counter")).timer);
+            }
+            finally
+            {
+                Taskpanel_Io.OnTaskCompleted -= onCompleted;
                 panel.gameObject.SetActive(false);
                 Object.DestroyImmediate(root);
             }
