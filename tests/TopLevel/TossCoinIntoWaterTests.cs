@@ -9,7 +9,7 @@ namespace Tests.TopLevel
     public class TossCoinIntoWaterTests
     {
         [Fact]
-        public void TheCoinLetGoBelowTheLedgeHitsTheWaterOnceShowsAFortuneAndFiveSecondsLaterTheTaskIsDoneAndThePanelShut()
+        public void TheCoinPickedUpStopsItsBodyLetGoAboveTheLedgeFallsAgainBelowItHitsTheWaterOnceShowsAFortuneAndFiveSecondsLaterTheTaskIsDone()
         {
             using var kit = new PanelKit();
             var panel = kit.Panel<TossCoinIntoWater>(out var go);
@@ -17,6 +17,8 @@ namespace Tests.TopLevel
             ledge.position = new Vector3(0, 100);
             var coin = kit.Image("coin", go.transform);
             coin.transform.position = new Vector3(50, 200);
+            var body = coin.gameObject.AddComponent<Rigidbody2D>();
+            body.gravityScale = 0f;
             var mask = kit.Rect("coin mask", go.transform).gameObject;
             mask.SetActive(false);
             var fortune = kit.Text("fortune", go.transform);
@@ -31,6 +33,15 @@ namespace Tests.TopLevel
             Set(panel, "mainFrame", kit.Rect("frame", go.transform));
             kit.TaskFor(go).ToggleInteract();
             Assert.False(fortune.gameObject.activeSelf);
+
+            // The panel's draggable item (DraggableTaskPanel.DraggableItem): picked up, its body stops and its scale stays;
+            // let go above the ledge, its body moves again and the coin is still in play.
+            panel.PickupCoin();
+            Assert.False(body.simulated);
+            Assert.Equal(Vector3.one, coin.transform.localScale);
+            panel.ReleaseCoin();
+            Assert.True(body.simulated);
+            Assert.False(mask.activeSelf);
 
             panel.PickupCoin();
             EngineLoop.Run(2);
