@@ -94,24 +94,32 @@ namespace Tests.Issue48
         }
 
         [Fact]
-        public void FixStatueAClickOnAPinnedPartDoesNothingOneOnTheLoosePartPinsItBackAndTheStatueIsFixed()
+        public void FixStatueOneOfTheFirstFivePartsIsLooseAClickOnAPinnedPartDoesNothingOneOnTheLoosePartPinsItBackAndTheStatueIsFixed()
         {
             using var kit = new PanelKit();
             var panel = kit.Panel<FixStatue>(out var go);
-            var parts = Enumerable.Range(0, 5).Select(i =>
+            var parts = Enumerable.Range(0, 6).Select(i =>
             {
                 var part = kit.Image("part " + i, go.transform);
-                part.rectTransform.anchoredPosition = new Vector2(200 * i - 400, 0);
+                part.rectTransform.anchoredPosition = new Vector2(160 * i - 400, 0);
                 part.gameObject.AddComponent<Pin>();
+                part.color = Color.gray;
                 return part;
             }).ToArray();
+            var circle = kit.Image("circle", go.transform);
             Set(panel, "parts", parts);
-            Set(panel, "circleImage", kit.Image("circle", go.transform));
+            Set(panel, "circleImage", circle);
             Set(panel, "sfx", kit.Add<SfxGroup>("sfx", go.transform));
             var round = kit.TaskFor(go);
             round.ToggleInteract();
             EngineLoop.Run(2);
+            // Opened, one of the first five parts is loose, the parts are lit and the circle fades out.
             var loose = parts.Single(part => part.GetComponent<Pin>() == null);
+            Assert.Contains(loose, parts.Take(5));
+            Assert.All(parts, part => Assert.Equal(Color.white, part.color));
+            Assert.Equal(1f, circle.color.a);
+            Frames.Wait(1.6f);
+            Assert.Equal(0f, circle.color.a);
             var pinned = parts.First(part => part != loose);
 
             ListedPanelTests.ClickAt(pinned.rectTransform.position.x, 0);
