@@ -34,10 +34,7 @@ namespace Tests.TopLevel
                 Assert.False(row.GetResetButton().interactable);
                 row.GetRebindButton().onClick.Invoke();
                 Assert.StartsWith("< ", label.text);
-                InputQueue.Press("<Keyboard>/w");
-                EngineLoop.RunFrame();
-                InputQueue.Release("<Keyboard>/w");
-                EngineLoop.RunFrame();
+                HostRun.Press("<Keyboard>/w");
                 Assert.Equal("W", label.text);
                 row.UpdateBindingInfo();
                 Assert.True(row.GetResetButton().interactable);

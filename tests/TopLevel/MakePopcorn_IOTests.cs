@@ -31,10 +31,7 @@ namespace Tests.TopLevel
             Frames.Wait(0.6f);
             Assert.True(animator.GetBool("IsCooking"));
 
-            InputQueue.Press("<Keyboard>/e");
-            EngineLoop.RunFrame();
-            InputQueue.Release("<Keyboard>/e");
-            EngineLoop.RunFrame();
+            HostRun.Press("<Keyboard>/e");
             Assert.True(go == null);
             Assert.Equal(done + 1, GameManager.GetMyParticipantInfo().TasksCompleted);
             kit.NoErrors();
