@@ -14,24 +14,7 @@ namespace Tests.Roles
             ((Dictionary<StatsManager.StoreValues, int>)Get(player.statsManager, "stats")).GetValueOrDefault(StatsManager.StoreValues.CorruptionDetections);
 
         [Fact]
-        public void ADealtInquisitorQueriesThePlayerInReachOnceARound()
-        {
-            using var stage = new RoleStage("bloodhaven-room", 1);
-            var inquisitor = stage.DealRoles<Inquisitor>(RoleType.BHCInquisitor, RoleType.Goose);
-            stage.StartRound();
-            stage.Place(0, 1);
-
-            // The Inquisitor's listener on the button it copied from the HUD's template.
-            var button = (UICooldownButton)Get(inquisitor, "button");
-            RoleStage.Press(button);
-            Frames.Wait(CharacterInteractableObject.QueryDuration);
-            Assert.Equal(1, Detections(stage.Local));
-            Assert.False(button.Interactable);
-            Assert.Empty(stage.Errors);
-        }
-
-        [Fact]
-        public void AnInquisitorCannotQueryASaintNorQueryTwiceInARoundButCanAgainNextRound()
+        public void ADealtInquisitorQueriesThePlayerInReachOnceARoundNoSaintAndAgainNextRound()
         {
             using var stage = new RoleStage("bloodhaven-rules", 2);
             var inquisitor = stage.DealRoles<Inquisitor>(RoleType.BHCInquisitor, RoleType.BHCSaint, RoleType.Goose);
@@ -44,11 +27,13 @@ namespace Tests.Roles
             Assert.Equal(0, Detections(stage.Local));
             Assert.True(button.Interactable);
 
+            // The goose in reach is queried once: the Inquisitor's listener on the button it copied from the HUD's template.
             stage.Place(0, 20, 1);
             RoleStage.Press(button);
             RoleStage.Press(button);
             Frames.Wait(CharacterInteractableObject.QueryDuration);
             Assert.Equal(1, Detections(stage.Local));
+            Assert.False(button.Interactable);
 
             stage.Game.OnRoundStopEvent();
             stage.Game.OnRoundStartEvent(false);
