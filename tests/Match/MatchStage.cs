@@ -29,9 +29,7 @@ namespace Tests.Match
         public MatchStage()
         {
             Application.logMessageReceived += OnLog;
-            StartToTheMenu();
-            Press("<Keyboard>/enter");
-            Assert.True(RunUntil(() => GameManager.Instance != null && GameManager.Instance.IsInLobby(), 60));
+            StartToTheLobby(0);
         }
 
         void OnLog(string text, string stack, LogType type)

@@ -20,11 +20,7 @@ namespace Tests.Match
             string startScene = SceneManager.GetActiveScene().name;
             try
             {
-                StartToTheMenu();
-
-                Press("<Keyboard>/enter");
-                GameManager game = null;
-                Assert.True(RunUntil(() => (game = GameManager.Instance) != null && game.IsInLobby(), 60));
+                GameManager game = StartToTheLobby(0);
                 Assert.Equal("GameScene_GooseChapel", SceneManager.GetActiveScene().name);
                 PlayerController local = PlayerController.LocalPlayerController;
                 Assert.Equal(PhotonNetwork.LocalPlayer.UserId, local.UserID);

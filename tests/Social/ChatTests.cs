@@ -35,10 +35,7 @@ namespace Tests.Social
             other.EventReceived += data => { if (data.Code == ChatManager.CHAT_MESSAGE_EVENT) heard.Add((string)((object[])data.CustomData)[1]); };
             try
             {
-                StartToTheMenu();
-                Press("<Keyboard>/enter");
-                GameManager game = null;
-                Assert.True(RunUntil(() => (game = GameManager.Instance) != null && game.IsInLobby(), 60));
+                GameManager game = StartToTheLobby(0);
                 other.ConnectToRegionMaster("eu");
                 other.OpJoinRoom(new EnterRoomParams { RoomName = PhotonNetwork.CurrentRoom.Name });
 

@@ -28,10 +28,7 @@ namespace Tests.Social
             string startScene = SceneManager.GetActiveScene().name;
             try
             {
-                StartToTheMenu();
-                OtherPlayers.Start(1, 0);
-                Press("<Keyboard>/enter");
-                Assert.True(RunUntil(() => GameManager.Instance != null && GameManager.Instance.IsInLobby(), 60));
+                StartToTheLobby(1);
                 LoadBalancingClient other = OtherPlayers.Clients[0];
                 Assert.True(RunUntil(() => PlayableEntity.PlayableEntities.ContainsKey(other.UserId), 120));
                 Click(MatchScene.ChatButton);
