@@ -146,8 +146,7 @@ namespace Tests.Hud
                 // The rooms list selects its Create Room button for its first minute (which ends an edit): type after.
                 Frames.Wait(61f);
                 Click(StartSettings.NicknameField);
-                foreach (char key in "honk")
-                    Press("<Keyboard>/" + key);
+                Type("honk");
                 Click(new Rect(960, 300, 1, 1));
                 Assert.Equal("honk", PlayerPrefs.GetString(global::Handlers.MenuSceneHandlers.MainMenuScreenHandler.INPUT_NICKNAME_KEY));
                 Assert.Equal("honk", Photon.Pun.PhotonNetwork.NickName);

@@ -49,7 +49,7 @@ namespace Tests.Social
                 // The chat takes input once its history is in.
                 Assert.True(RunUntil(() => !global::Handlers.CommonHandlers.LoadingScreenHelper.open, 300));
                 Click(Place("Friend Chat Field"));
-                foreach (char c in "hi") Press("<Keyboard>/" + c);
+                Type("hi");
                 Press("<Keyboard>/enter");
                 Assert.True(RunUntil(() => other.Get($"db/friends/{other.Id}/{me}/chatHistory") != "null", 300));
                 Assert.Equal("hi", (string)JArray.Parse(other.Get($"db/friends/{other.Id}/{me}/chatHistory"))[0]["message"]);

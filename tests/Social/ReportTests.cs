@@ -89,7 +89,7 @@ namespace Tests.Social
                 int filed = GameBackend.Reports.Count;
                 // With no category chosen, Send stays dimmed: a click on it sends nothing.
                 Click(StartSettings.BugReportPlaces["Description"]);
-                foreach (char c in "it quits at the pond") Press(c == ' ' ? "<Keyboard>/space" : "<Keyboard>/" + c);
+                Type("it quits at the pond");
                 Click(StartSettings.BugReportPlaces["Send"]);
                 Frames.Wait(0.1f);
                 Assert.Equal(filed, GameBackend.Reports.Count);
@@ -103,7 +103,7 @@ namespace Tests.Social
                 Click(Item("Sub Category", 1));
                 // Choosing the category emptied the description: typed again, past ten characters Send lights.
                 Click(StartSettings.BugReportPlaces["Description"]);
-                foreach (char c in "it quits at the pond") Press(c == ' ' ? "<Keyboard>/space" : "<Keyboard>/" + c);
+                Type("it quits at the pond");
                 Click(StartSettings.BugReportPlaces["Send"]);
                 Assert.True(ServicesBackend.RunUntil(() => ((TMP_Text)Get(settings, "supportText")).text.Contains("REPORT ID")));
                 GameBackend.Report report = GameBackend.Reports.Last();
