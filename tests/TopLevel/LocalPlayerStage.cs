@@ -3,10 +3,7 @@ using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers.GameManagers;
 using Photon.Pun;
-using TMPro;
 using UnityEngine;
-using Utilities;
-using static Tests.Fields;
 using Object = UnityEngine.Object;
 
 namespace Tests.TopLevel
@@ -31,21 +28,11 @@ namespace Tests.TopLevel
             handler = new GameObject("handler").AddComponent<GameHandler>();
             GameObject go = Frames.Inactive("player");
             go.tag = "Player";
-            Player = go.AddComponent<PlayerController>();
-            var view = go.AddComponent<PhotonView>();
-            view.OwnerActorNr = PhotonNetwork.LocalPlayer.ActorNumber;
-            Set(Player, "photonView", view);
-            Set(Player, "playerSpriteComponentsTable", new SerializableDictionary<PlayableEntity.PlayerSpriteComponents, SpriteRenderer>
-                { { PlayableEntity.PlayerSpriteComponents.Body, go.AddComponent<SpriteRenderer>() } });
-            var nameTag = go.AddComponent<PlayerNameTextRefs>();
-            Set(nameTag, "nameText", go.AddComponent<TextMeshProUGUI>());
-            Set(Player, "playerName", nameTag);
             Body = go.AddComponent<Rigidbody2D>();
             Body.isKinematic = true;
             go.AddComponent<BoxCollider2D>();
             userId = PhotonNetwork.LocalPlayer.UserId;
-            Player.Spawn();
-            go.SetActive(true);
+            Player = Tests.Managers.MapScene.SpawnOn(go, PhotonNetwork.LocalPlayer);
         }
 
         public void Dispose()
