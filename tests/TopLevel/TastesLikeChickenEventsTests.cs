@@ -12,25 +12,7 @@ namespace Tests.TopLevel
 {
     public class TastesLikeChickenEventsTests
     {
-        static PlayerController Goose(string name, bool local = false)
-        {
-            var goose = Frames.Inactive(name).AddComponent<PlayerController>();
-            goose.PlayerRole = new Goose();
-            goose.IsLocal = local;
-            PlayerController.PlayerControllers[name] = goose;
-            PlayableEntity.PlayableEntities[name] = goose;
-            return goose;
-        }
-
-        static void Clear(params PlayerController[] geese)
-        {
-            foreach (var goose in geese)
-            {
-                PlayerController.PlayerControllers.Remove(goose.name);
-                PlayableEntity.PlayableEntities.Remove(goose.name);
-                Object.DestroyImmediate(goose.gameObject);
-            }
-        }
+        static PlayerController Goose(string name, bool local = false) => TrickOrTreatEventsTests.Player(name, Vector3.zero, local);
 
         [Fact]
         public void ADownedPlayerSentThroughTheRoomIsDownedOnArrivalAndARevivePutsItBackOnItsFeet()
@@ -52,7 +34,7 @@ namespace Tests.TopLevel
             finally
             {
                 events.StopListening(); // the room's client outlives the test: a later mode's events would reach this module
-                Clear(me, victim);
+                TrickOrTreatEventsTests.Clear(me, victim);
                 Object.DestroyImmediate(manager.gameObject);
                 PhotonNetwork.LeaveRoom();
                 PhotonNetwork.OfflineMode = false;
@@ -88,7 +70,7 @@ namespace Tests.TopLevel
             }
             finally
             {
-                Clear(me);
+                TrickOrTreatEventsTests.Clear(me);
                 Object.DestroyImmediate(manager.gameObject);
             }
         }

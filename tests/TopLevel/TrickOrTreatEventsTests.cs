@@ -8,7 +8,8 @@ namespace Tests.TopLevel
 {
     public class TrickOrTreatEventsTests
     {
-        static PlayerController Player(string name, Vector3 place, bool local = false, bool active = false)
+        /// <summary>A goose of that name on the players' lists, its own controller off.</summary>
+        internal static PlayerController Player(string name, Vector3 place, bool local = false, bool active = false)
         {
             var go = Frames.Inactive(name);
             go.transform.position = place;
@@ -23,7 +24,7 @@ namespace Tests.TopLevel
             return player;
         }
 
-        static void Clear(params PlayerController[] players)
+        internal static void Clear(params PlayerController[] players)
         {
             foreach (var player in players)
             {
