@@ -53,10 +53,10 @@ namespace Tests.Prefabs
             return task;
         }
 
-        /// <summary>The panel's gamepad cursor as the scene holds it (asleep: no gamepad), with its cursor image.</summary>
         /// <summary>A gamepad task helper, its lists empty.</summary>
         public GamepadTaskHelper Helper() => Parts.Lists(Keep(Frames.Inactive("helper")).AddComponent<GamepadTaskHelper>());
 
+        /// <summary>The panel's gamepad cursor as the scene holds it (asleep: no gamepad), with its cursor image.</summary>
         public GamepadCursor Cursor()
         {
             var cursor = Keep(new GameObject("gamepad cursor", typeof(RectTransform)));
