@@ -78,14 +78,14 @@ namespace Tests
             Click(StartSettings.HostPlaces["Host"]);
         }
 
-        /// <summary>Program.Start, in real time until the menu is up and the loading screen has loaded.</summary>
-        public static void StartToTheMenu()
+        /// <summary>Program.Start, in real time until the menu's screen is up (the menu's, 0, once the loading screen has loaded).</summary>
+        public static void StartToTheMenu(int screen = 0)
         {
             EngineLoop.RealTime = true;
             try
             {
                 Program.Start();
-                Assert.True(RunUntil(() => scr_MenuManager.I.currentMenu == 0 && UnityEngine.Object.FindObjectOfType<LoadingSceneHandler>().isLoaded, 1800));
+                Assert.True(RunUntil(() => scr_MenuManager.I.currentMenu == screen && (screen != 0 || UnityEngine.Object.FindObjectOfType<LoadingSceneHandler>().isLoaded), 1800));
             }
             finally { EngineLoop.RealTime = false; }
         }
