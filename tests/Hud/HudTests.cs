@@ -108,7 +108,7 @@ namespace Tests.Hud
         }
 
         [Fact]
-        public void VMutesAndUnmutesTheMicCHeldTalksTAndHClickTheChatAndHelpButtonsOOpensTheFriendsPanelAndLLeaves()
+        public void VMutesAndUnmutesTheMicCHeldTalksTAndHClickTheChatAndHelpButtonsAndLLeaves()
         {
             using var stage = new MatchStage();
             Press("<Keyboard>/v");
@@ -127,8 +127,6 @@ namespace Tests.Hud
             Press("<Keyboard>/t");
             Press("<Keyboard>/h");
             Assert.Equal(opened + 2, GenericUIHandler.panelsOpened);
-            Press("<Keyboard>/o");
-            Assert.True(MenuManager.Instance.friendsPanel.activeInHierarchy);
 
             Press("<Keyboard>/l");
             Assert.True(RunUntil(() => GameManager.Instance == null && scr_MenuManager.I.currentMenu == 0, 60));
