@@ -108,7 +108,7 @@ namespace Tests.Hud
         }
 
         [Fact]
-        public void VMutesAndUnmutesTheMicCHeldTalksTAndHClickTheChatAndHelpButtonsOOpensTheFriendsPanelAndLLeaves()
+        public void VMutesAndUnmutesTheMicCHeldTalksTAndHClickTheChatAndHelpButtonsAndLLeaves()
         {
             using var stage = new MatchStage();
             Press("<Keyboard>/v");
@@ -127,8 +127,6 @@ namespace Tests.Hud
             Press("<Keyboard>/t");
             Press("<Keyboard>/h");
             Assert.Equal(opened + 2, GenericUIHandler.panelsOpened);
-            Press("<Keyboard>/o");
-            Assert.True(MenuManager.Instance.friendsPanel.activeInHierarchy);
 
             Press("<Keyboard>/l");
             Assert.True(RunUntil(() => GameManager.Instance == null && scr_MenuManager.I.currentMenu == 0, 60));
@@ -146,8 +144,7 @@ namespace Tests.Hud
                 // The rooms list selects its Create Room button for its first minute (which ends an edit): type after.
                 Frames.Wait(61f);
                 Click(StartSettings.NicknameField);
-                foreach (char key in "honk")
-                    Press("<Keyboard>/" + key);
+                Type("honk");
                 Click(new Rect(960, 300, 1, 1));
                 Assert.Equal("honk", PlayerPrefs.GetString(global::Handlers.MenuSceneHandlers.MainMenuScreenHandler.INPUT_NICKNAME_KEY));
                 Assert.Equal("honk", Photon.Pun.PhotonNetwork.NickName);

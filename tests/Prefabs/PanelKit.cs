@@ -15,15 +15,8 @@ namespace Tests.Prefabs
     /// </summary>
     sealed class PanelKit : IDisposable
     {
-        public readonly List<string> Errors = new List<string>();
+        public readonly Faults Errors = new Faults();
         readonly List<GameObject> made = new List<GameObject>();
-
-        public PanelKit() => Application.logMessageReceived += OnLog;
-
-        void OnLog(string text, string stack, LogType type)
-        {
-            if (type == LogType.Exception) Errors.Add(text + "\n" + stack);
-        }
 
         /// <summary>Fails with the logged exceptions, if any.</summary>
         public void NoErrors() => Xunit.Assert.True(Errors.Count == 0, Errors.Count + " errors, first: " + string.Join("\n\n", Errors.GetRange(0, Math.Min(2, Errors.Count))));
@@ -60,6 +53,9 @@ namespace Tests.Prefabs
             return task;
         }
 
+        /// <summary>A gamepad task helper, its lists empty.</summary>
+        public GamepadTaskHelper Helper() => Parts.Lists(Keep(Frames.Inactive("helper")).AddComponent<GamepadTaskHelper>());
+
         /// <summary>The panel's gamepad cursor as the scene holds it (asleep: no gamepad), with its cursor image.</summary>
         public GamepadCursor Cursor()
         {
@@ -89,7 +85,7 @@ namespace Tests.Prefabs
 
         public void Dispose()
         {
-            Application.logMessageReceived -= OnLog;
+            Errors.Dispose();
             foreach (var go in made)
                 if (go != null) Object.DestroyImmediate(go);
         }

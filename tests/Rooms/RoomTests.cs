@@ -7,7 +7,6 @@ using Host;
 using Managers;
 using Photon.Pun;
 using Photon.Realtime;
-using Tests.TopLevel;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
@@ -24,12 +23,6 @@ namespace Tests.Rooms
             PhotonNetwork.InRoom && PhotonNetwork.CurrentRoom.Name == room.Name && !PhotonNetwork.IsMasterClient
             && SceneManager.GetActiveScene().name == "GameScene_GooseChapel" && PlayerController.LocalPlayerController != null;
 
-        /// <summary>Types the text key by key (a room's code: letters, digits and dashes).</summary>
-        static void Type(string text)
-        {
-            foreach (char c in text) Press("<Keyboard>/" + (c == '-' ? "minus" : c.ToString()));
-        }
-
         /// <summary>Other players (host/OtherPlayers.cs) each make a room of their own, on the map and in the mode the menu's creation is set to.</summary>
         static Room[] OthersMakeRooms(int rooms, EGameMode mode)
         {
@@ -42,7 +35,7 @@ namespace Tests.Rooms
         public void QuickPlayJoinsTheRoomOfItsModeThatAnotherPlayerMadeAndTheJoinerLoadsTheMastersSceneAndSpawnsThere()
         {
             string startScene = SceneManager.GetActiveScene().name;
-            using var exceptions = new LoggedExceptions();
+            using var exceptions = new Faults();
             try
             {
                 StartToTheMenu();
@@ -69,7 +62,7 @@ namespace Tests.Rooms
         public void FindGameListsTheRoomAsARowAClickPicksItAndJoinGameJoinsIt()
         {
             string startScene = SceneManager.GetActiveScene().name;
-            using var exceptions = new LoggedExceptions();
+            using var exceptions = new Faults();
             try
             {
                 StartToTheMenu();

@@ -22,10 +22,6 @@ namespace Tests.Social
     /// <summary>The room's chat from the start: the lobby's and the meeting's panels, what another player of the room sees.</summary>
     public class ChatTests
     {
-        static void Type(string text)
-        {
-            foreach (char c in text) Press("<Keyboard>/" + (c == ' ' ? "space" : c.ToString()));
-        }
 
         static string[] Shown(ChatPanelHandler panel) =>
             ((Transform)Get(panel, "messagesHolder")).GetComponentsInChildren<MessageHandler>(true).Select(m => ((TMP_Text)Get(m, "messageText")).text).ToArray();
@@ -39,10 +35,7 @@ namespace Tests.Social
             other.EventReceived += data => { if (data.Code == ChatManager.CHAT_MESSAGE_EVENT) heard.Add((string)((object[])data.CustomData)[1]); };
             try
             {
-                StartToTheMenu();
-                Press("<Keyboard>/enter");
-                GameManager game = null;
-                Assert.True(RunUntil(() => (game = GameManager.Instance) != null && game.IsInLobby(), 60));
+                GameManager game = StartToTheLobby(0);
                 other.ConnectToRegionMaster("eu");
                 other.OpJoinRoom(new EnterRoomParams { RoomName = PhotonNetwork.CurrentRoom.Name });
 

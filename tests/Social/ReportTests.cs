@@ -28,10 +28,7 @@ namespace Tests.Social
             string startScene = SceneManager.GetActiveScene().name;
             try
             {
-                StartToTheMenu();
-                OtherPlayers.Start(1, 0);
-                Press("<Keyboard>/enter");
-                Assert.True(RunUntil(() => GameManager.Instance != null && GameManager.Instance.IsInLobby(), 60));
+                StartToTheLobby(1);
                 LoadBalancingClient other = OtherPlayers.Clients[0];
                 Assert.True(RunUntil(() => PlayableEntity.PlayableEntities.ContainsKey(other.UserId), 120));
                 Click(MatchScene.ChatButton);
@@ -92,7 +89,7 @@ namespace Tests.Social
                 int filed = GameBackend.Reports.Count;
                 // With no category chosen, Send stays dimmed: a click on it sends nothing.
                 Click(StartSettings.BugReportPlaces["Description"]);
-                foreach (char c in "it quits at the pond") Press(c == ' ' ? "<Keyboard>/space" : "<Keyboard>/" + c);
+                Type("it quits at the pond");
                 Click(StartSettings.BugReportPlaces["Send"]);
                 Frames.Wait(0.1f);
                 Assert.Equal(filed, GameBackend.Reports.Count);
@@ -106,7 +103,7 @@ namespace Tests.Social
                 Click(Item("Sub Category", 1));
                 // Choosing the category emptied the description: typed again, past ten characters Send lights.
                 Click(StartSettings.BugReportPlaces["Description"]);
-                foreach (char c in "it quits at the pond") Press(c == ' ' ? "<Keyboard>/space" : "<Keyboard>/" + c);
+                Type("it quits at the pond");
                 Click(StartSettings.BugReportPlaces["Send"]);
                 Assert.True(ServicesBackend.RunUntil(() => ((TMP_Text)Get(settings, "supportText")).text.Contains("REPORT ID")));
                 GameBackend.Report report = GameBackend.Reports.Last();
