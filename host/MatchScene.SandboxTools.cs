@@ -29,6 +29,8 @@ namespace Host
             Place((Button)GetField(sandboxUI, "spawnDummyButton"), StartSettings.SpawnDummyButton);
             Button(canvas, "Sandbox Settings", StartSettings.SandboxSettingsButton).onClick.AddListener(sandboxUI.OpenSandboxSettingHandler);
             DummyGoose(root);
+            // The scene's special asset group (AssetGroupSpecial.Instance), whose body renderer a respawn shows again.
+            Child<AssetGroupSpecial>(root, "Asset Group Special");
             AIWaypointPath ponySpawn = Child<AIWaypointPath>(root, "Pony Spawn");
             ponySpawn.Type = AIWaypointType.PonySpawn;
             for (int i = 0; i < StartSettings.PonySpawnPoints.Length; i++)
@@ -123,6 +125,9 @@ namespace Host
             var select = (ModularUIButtonHandler)GetField(panel, "selectRoleButton");
             select.transform.SetParent(rolePage.transform, false);
             Place(select.button, StartSettings.SelectRoleButton);
+
+            // The respawn command (its dead brought back), a button of the role page beside select, as a scene's button listens to it.
+            Button(rolePage, "Respawn", StartSettings.RespawnButton).onClick.AddListener(panel.RespawnAllEntities);
 
             // The role button the panel's parts were given stands for its prefab: a real prefab takes its place.
             UnityEngine.Object.DestroyImmediate(((Component)GetField(panel, "roleSelectButtonPrefab")).gameObject);

@@ -18,6 +18,9 @@ namespace Host
         public static readonly Vector2 RoleSpacing = new Vector2(20, 20);
         public static readonly Rect SelectRoleButton = new Rect(960, 300, 300, 100);
 
+        /// <summary>The role page's respawn button (the sandbox's dead brought back), right of select, under the grid.</summary>
+        public static readonly Rect RespawnButton = new Rect(1300, 300, 240, 100);
+
         /// <summary>The window's roles tab (its upper left; the panel opens on its first-time tutorial once).</summary>
         public static readonly Rect RoleTabButton = new Rect(480, 820, 160, 80);
 

@@ -105,7 +105,7 @@ namespace Tests.Roles
         }
 
         [Fact]
-        public void ADealtDucksKillReachesTheSandboxsDummyInReach()
+        public void ADealtDucksKillReachesTheSandboxsDummyInReachAndTheWindowsRespawnBringsItBack()
         {
             using var game = new ModeGame(EGameMode.Sandbox);
             Click(StartSettings.SpawnDummyButton);
@@ -113,6 +113,14 @@ namespace Tests.Roles
             var duck = game.Deal<Duck>(RoleType.Duck);
             RoleStage.Press((UIButton)duck.GetKillButton());
             Assert.True(dummy.IsDead);
+            Assert.Empty(game.Exceptions);
+
+            // The settings' window, on its role page: its respawn brings the dummy back.
+            Click(StartSettings.SandboxSettingsButton);
+            Click(StartSettings.RoleTabButton);
+            game.Exceptions.Clear();
+            Click(StartSettings.RespawnButton);
+            Assert.False(dummy.IsDead);
             Assert.Empty(game.Exceptions);
         }
     }

@@ -24,12 +24,12 @@ namespace Managers.GameManagers
     /// <summary>Registers an AI made from a prefab under the unique id the server gave it.</summary>
     public class UIMasterController : MonoBehaviour
     {
-        /// <summary>The object's AI takes the id; the AI is returned.</summary>
+        /// <summary>The object's AI takes the id and is listed under it among the playable entities; the AI is returned.</summary>
         public MonoBehaviour Register(string uniqueId)
         {
             AIController ai = GetComponent<AIController>();
             if (ai != null)
-                ai.id = uniqueId;
+                PlayableEntity.PlayableEntities[ai.id = uniqueId] = ai;
             return ai;
         }
     }
