@@ -1,4 +1,5 @@
 using Handlers.GameHandlers.PlayerHandlers;
+using Managers;
 using Objects.PlayerRoles;
 using Objects.PlayerRoles.Classic;
 using UnityEngine;
@@ -16,8 +17,12 @@ namespace Tests.Roles
             var vigilante = stage.DealRoles<Vigilante>(RoleType.Vigilante, RoleType.Duck, RoleType.Goose);
             stage.StartRound();
             var kill = (UICooldownButton)vigilante.GetKillButton();
-            kill.Unlock();
-            kill.SetInteractable(true);
+            // Locked at the round's start; the kills' unlock (as the local player's kill count raises it) reactivates it
+            // after its cooldown.
+            Assert.True(kill.IsLocked);
+            PlayerEvents.KillRecorded(PlayerEvents.KILLS_TO_UNLOCK);
+            Frames.Wait(kill.CooldownTime);
+            Assert.True(kill.Interactable);
 
             // The goose out of reach, the duck in reach (its rules spare ducks).
             stage.Place(0, 1, 20);

@@ -37,10 +37,10 @@ namespace Objects.PlayerRoles.Classic
 				// event source.
 				PlayerEvents.OnKillUnlocked += (_isKillUnlocked) =>
 				{
-					// Despite its name, ReactivateKillButton(false) locks the button.
+					// Kills unlocked: the button is reactivated, unless the Vigilante has killed this round.
 					if (_isKillUnlocked && hasKilled == false)
 					{
-						ReactivateKillButton(false);
+						ReactivateKillButton(true);
 					}
 				};
 			}
@@ -52,6 +52,7 @@ namespace Objects.PlayerRoles.Classic
 			{
 				// The cooldown length comes from the mode table at a fixed index 7, not from the
 				// current sub-mode.
+				killButton.Unlock();
 				killButton.StartCooldown(AbilitiesTimersManager.VigilanteAbilityCooldownByMode[7]);
 			}
 			else
