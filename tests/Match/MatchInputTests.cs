@@ -79,7 +79,7 @@ namespace Tests.Match
         }
 
         [Fact]
-        public void ThePlayerWalksToTheBellUsesItWithTheHudsUseButtonsKeyAndAClickOnTheReportDoesTheTask()
+        public void ThePlayerWalksToTheBellUsesItWithTheHudsUseButtonsKeyAndAClickOnTheReportDoesTheTaskInEachGame()
         {
             using var stage = new MatchStage();
             stage.StartTheGame();
@@ -110,6 +110,15 @@ namespace Tests.Match
             EngineLoop.RunFrame();
             Assert.False(use.Interactable);
             Assert.True(HostRun.RunUntil(() => stage.Game.Winner == RoleType.Goose, 10));
+
+            // The next game's task, on the same bell and report, starts undone: the report signs it again.
+            Assert.True(HostRun.RunUntil(stage.Game.IsInLobby, 900));
+            stage.StartTheGame();
+            task = stage.Local.taskComponent.tasks[0];
+            HostRun.Press("<Keyboard>/e");
+            HostRun.Press("<Mouse>/leftButton", MatchScene.TaskReport);
+            Assert.True(task.IsCompleted);
+            Assert.Equal(2, stage.Count("completes the task Ring the bell (0 left)"));
             Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
         }
     }

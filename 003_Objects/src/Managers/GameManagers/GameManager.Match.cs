@@ -104,8 +104,8 @@ namespace Managers.GameManagers
         }
 
         /// <summary>
-        /// The local player's tasks with an object and a panel can be done: each object, used, opens its task's panel,
-        /// and the task done (its completion callback) counts once.
+        /// The local player's tasks with an object and a panel can be done: each object, used, opens its task's panel
+        /// (its panel's task undone, as each game's tasks start), and the task done (its completion callback) counts once.
         /// </summary>
         private void ConnectLocalTasks()
         {
@@ -114,6 +114,7 @@ namespace Managers.GameManagers
             {
                 if (task == null || task.taskObject == null || task.taskPanel == null || task.taskCompletionCallback == null) continue;
                 task.taskPanel.parentTask = task;
+                foreach (Prefabs.UI.Task_Panels.Common.Task panelTask in task.taskPanel.GetComponentsInChildren<Prefabs.UI.Task_Panels.Common.Task>(true)) panelTask.ResetTask();
                 task.taskObject.AssignTask(task.taskPanel);
                 UnityEngine.Events.UnityAction done = null;
                 done = () =>

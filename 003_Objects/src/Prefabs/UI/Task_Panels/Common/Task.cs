@@ -18,6 +18,9 @@ namespace Prefabs.UI.Task_Panels.Common
 
         public void IncrementProgress() => Progress++;
 
+        /// <summary>The task starts again undone (a new game's task on the same panel).</summary>
+        public void ResetTask() => (IsComplete, Progress) = (false, 0);
+
         /// <summary>The panel the task sits on ends won (its OnComplete with true): the task completes.</summary>
         private void Awake()
         {
