@@ -58,10 +58,10 @@ namespace Host
         /// <summary>The spotlight card's user index: the team whose win the win screen names (the ducks', RoleType.GetTeamIndex).</summary>
         public static readonly string SpotlightTeamIndex = ((int)ERoleFaction.Ducks).ToString();
 
-        /// <summary>The lobby's summary button, the summary panel (on the left, clear of the HUD's buttons) and its close button.</summary>
+        /// <summary>The lobby's summary button, the summary panel (left of the middle, clear of the lobby settings' rows and the HUD's buttons) and its close button.</summary>
         public static readonly Rect SummaryButton = new Rect(560, 1020, 200, 60);
-        public static readonly Rect SummaryPanel = new Rect(370, 560, 540, 500);
-        public static readonly Rect SummaryCloseButton = new Rect(370, 350, 160, 60);
+        public static readonly Rect SummaryPanel = new Rect(620, 620, 540, 500);
+        public static readonly Rect SummaryCloseButton = new Rect(620, 410, 160, 60);
 
         /// <summary>The modes the summary names (its names and their translation keys).</summary>
         public static readonly string[] SummaryModeNames = System.Enum.GetNames(typeof(EGameMode));

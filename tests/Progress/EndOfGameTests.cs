@@ -50,6 +50,10 @@ namespace Tests.Progress
             Assert.Equal(PhotonNetwork.LocalPlayer.UserId, row.playerName.text);
             Assert.Equal("Goose", row.playerRole.text);
             Assert.False(row.deadBodyImage.activeSelf);
+            // The lobby's settings rows lie clear of the open summary: their clicks count.
+            Click(MatchScene.SettingsButton);
+            Click(MatchScene.KillCooldownUpButton);
+            Assert.Equal(31f, Velnodex.RoomClient.CurrentRoom.GameSettings.GetValue("KillCooldown"));
 
             Click(StartSettings.SummaryCloseButton);
             Assert.False(panel.activeSelf);
