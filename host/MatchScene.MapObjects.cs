@@ -164,6 +164,8 @@ namespace Host
         {
             ShuttleMapFeature shuttle = Feature<ShuttleMapFeature>(map, "Shuttle", EMapFeature.Shuttle);
             Animator craft = Child<Animator>(shuttle.gameObject, "Craft");
+            // A dock's console opens the panel named by its dock, whose trip lands at the other dock, on that panel's
+            // landing: there the landed status keeps the panel's side, so its exit (ClosePanel, at ToPosition) lets the player out.
             shuttle.RightLanding = Child(shuttle.gameObject, "Right Panel's Landing").transform;
             shuttle.RightLanding.position = StartSettings.ShuttleLeftDock;
             shuttle.LeftLanding = Child(shuttle.gameObject, "Left Panel's Landing").transform;

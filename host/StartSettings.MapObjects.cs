@@ -36,13 +36,14 @@ namespace Host
 
         /// <summary>
         /// Nexus Colony's shuttle: its docks (the right one, where it stands first, below the start), the console at each
-        /// that opens its panel (a second's walk down from the start for the right one; map units), and the panel's send
-        /// and exit buttons on the screen (centre and size, pixels).
+        /// that opens its panel (a unit above its dock, in reach of a player standing on the dock, where a ride leaves it and
+        /// where the panel finds the shuttle's side; map units), and the panel's send and exit buttons on the screen (centre
+        /// and size, pixels).
         /// </summary>
         public static readonly Vector2 ShuttleRightDock = new Vector2(0f, -5f);
         public static readonly Vector2 ShuttleLeftDock = new Vector2(-10f, -5f);
-        public static readonly Vector2 ShuttleRightConsole = new Vector2(0f, -3.5f);
-        public static readonly Vector2 ShuttleLeftConsole = new Vector2(-10f, -3.5f);
+        public static readonly Vector2 ShuttleRightConsole = new Vector2(0f, -4f);
+        public static readonly Vector2 ShuttleLeftConsole = new Vector2(-10f, -4f);
         public static readonly Rect ShuttleSendButton = new Rect(1600, 620, 200, 100);
         public static readonly Rect ShuttleExitButton = new Rect(1600, 500, 200, 100);
 

@@ -14,7 +14,7 @@ namespace Tests.Maps
         static bool Near(Component player, Vector2 place, float distance) => Vector2.Distance(player.transform.position, place) <= distance;
 
         [Fact]
-        public void OnNexusColonyAPadSendsThePlayerToTheOtherAndBackAndTheShuttleFromItsConsoleCarriesItToTheOtherDock()
+        public void OnNexusColonyAPadSendsThePlayerToTheOtherAndBackAndTheShuttleFromItsConsolesCarriesItToTheOtherDockAndBack()
         {
             using var stage = new MapStage(EMap.NexusColony);
             Hold("<Keyboard>/d", 60);
@@ -36,6 +36,16 @@ namespace Tests.Maps
             Hold("<Keyboard>/d", 30);
             Assert.Equal((Vector2)stage.Local.transform.position, StartSettings.ShuttleLeftDock);
             Click(StartSettings.ShuttleExitButton);
+
+            // Back from the dock's own console, and out again, as often as the player rides.
+            foreach (Vector2 dock in new[] { StartSettings.ShuttleRightDock, StartSettings.ShuttleLeftDock })
+            {
+                Press("<Keyboard>/e");
+                Click(StartSettings.ShuttleSendButton);
+                Assert.True(RunUntil(() => shuttle.IsLanded, 300));
+                Assert.Equal((Vector2)stage.Local.transform.position, dock);
+                Click(StartSettings.ShuttleExitButton);
+            }
             Hold("<Keyboard>/d", 60);
             Assert.True(Near(stage.Local, StartSettings.ShuttleLeftDock + new Vector2(3f, 0f), 0.1f));
             Assert.True(stage.Errors.Count == 0, string.Join("\n", stage.Errors));
