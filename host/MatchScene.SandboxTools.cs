@@ -105,6 +105,19 @@ namespace Host
                     categories.Add(new SandboxSettingHandler.SandboxCategoryHandler { id = id, container = Child(window, id + " Page") });
             Set(panel, "categoryHandlers", categories);
             GameObject rolePage = categories.Find(category => category.id == SandboxSettingHandler.ESandboxCategory.Roles).container;
+            // The search field in its own holders, as the panel reads them: its bar (which a cosmetics tab shows or hides) in
+            // the cosmetics page's search holder (which an opening for a role moves and scales, Cosmetic_ClearSearchInput).
+            GameObject searchHolder = Placeholder(categories.Find(category => category.id == SandboxSettingHandler.ESandboxCategory.Cosmetics).container, "Search");
+            ((TMP_InputField)GetField(panel, "searchInputField")).transform.SetParent(Placeholder(searchHolder, "Search Bar").transform, false);
+            // The cosmetics' tab (StartSettings) in the panel's tab group, off until the tabs' press half a second after the
+            // panel wakes turns it on (Cosmetic_OnTabSelected: the tab chosen); the gamepad's hint the tab's helper sets.
+            var tab = Parts(Child<SandboxCosmeticTab>((GameObject)GetField(panel, "cosmeticTabContainer"), "Cosmetics Tab"));
+            tab.cosmeticTabType = StartSettings.SandboxCosmeticTab;
+            Set(tab, "cosmeticsGroupKey", StartSettings.SandboxCosmeticTabGroup);
+            tab.tabToggle.group = (ToggleGroup)GetField(panel, "cosmeticTabToggleGroup");
+            var hint = GameParts(Child<ModularUIButtonHandler>(panel.gameObject, "Gamepad Hint"));
+            hint.colorLibrary = StartSettings.ButtonColors;
+            ((GamepadNavHelper)GetField(panel, "gamepadNavHelper")).helpers = new[] { new GamepadNavHelper.ButtonHelper { button1 = hint } };
 
             var grid = (GridLayoutGroup)GetField(panel, "roleContainer");
             grid.transform.SetParent(rolePage.transform, false);

@@ -24,6 +24,10 @@ namespace Host
         /// <summary>The window's close (its upper right).</summary>
         public static readonly Rect SandboxCloseButton = new Rect(1440, 820, 160, 80);
 
+        /// <summary>The window's cosmetics tab: the bundles' of the head's top (its kind, and its group's key: the slot's type).</summary>
+        public const ECosmeticTab SandboxCosmeticTab = ECosmeticTab.CosmeticBundle;
+        public const string SandboxCosmeticTabGroup = "HEAD_TOP";
+
         /// <summary>The PonySpawn waypoint path's points, the map's nav points where dummies may come in (map units).</summary>
         public static readonly Vector2[] PonySpawnPoints = { new Vector2(3f, 0f), new Vector2(-3f, 0f) };
     }

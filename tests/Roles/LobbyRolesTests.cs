@@ -66,7 +66,7 @@ namespace Tests.Roles
         }
 
         [Fact]
-        public void TheSoldierGivenInTheSandboxsRoundHasItsKillOnAndKillsTheDummyInReach()
+        public void TheSoldierGivenInTheSandboxsRoundHasItsKillOnAndKillsTheDummyInReachAndTheWindowOpensAgainAndCloses()
         {
             string startScene = SceneManager.GetActiveScene().name;
             try
@@ -97,6 +97,18 @@ namespace Tests.Roles
                 Click(MatchScene.RoleButton(0));
                 Assert.True(dummy.IsDead);
                 Assert.True(GameManager.Instance.IsInGame()); // the sandbox has no winner: no duck living ends nothing
+
+                // Opened again for the Soldier (its cosmetics tab chosen by the tabs' press at the start), the window
+                // throws nothing and its search field moves alone: its close is where it was, and closes it.
+                SandboxSettingHandler panel = Object.FindObjectOfType<SandboxSettingHandler>();
+                Assert.True(panel.GetComponentInChildren<SandboxCosmeticTab>(true).isSelected);
+                using var errors = new Faults();
+                Click(StartSettings.SandboxSettingsButton);
+                Frames.Wait(0.2f);
+                Click(StartSettings.SandboxCloseButton);
+                Frames.Wait(1.2f);
+                Assert.False(((GameObject)Tests.Fields.Get(panel, "settingsContainer")).activeSelf);
+                Assert.True(errors.Count == 0, string.Join("\n", errors));
             }
             finally
             {
