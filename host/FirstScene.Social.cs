@@ -170,6 +170,9 @@ namespace Host
             GameObject panel = Panel(canvas, "Friends Panel", StartSettings.SocialPlaces["Friends Panel"]);
             MatchScene.Button(panel, "Close", StartSettings.SocialPlaces["Friends Close"]).onClick.AddListener(friends.CloseFriendPanel);
             MenuManager.FriendsListHolder holder = UI<MenuManager.FriendsListHolder>(panel, "Friends List");
+            // A column of rows laid out from its top, each keeping its place and size (its buttons move with it).
+            Place(holder.gameObject, StartSettings.SocialPlaces["Friends List"]);
+            holder.gameObject.AddComponent<VerticalLayoutGroup>().spacing = StartSettings.FriendRowSpacing;
             menu.friendsListHolder = holder;
             FriendPanelHandler handler = panel.AddComponent<FriendPanelHandler>();
             Set(handler, "friendsHolder", holder.transform);
@@ -190,6 +193,8 @@ namespace Host
         static Friend FriendRow(GameObject prefabs)
         {
             Friend row = UI<Friend>(prefabs, "Friend");
+            // Made at the first row's place: its buttons' places are that row's, and each copy's lie where it stands.
+            Place(row.gameObject, StartSettings.FriendRow(0));
             MatchScene.Parts(row);
             UI<RectTransform>(row.gameObject, "FriendStateAcceptFriends");
             UI<TextMeshProUGUI>(row.Note.gameObject, "Note Text");

@@ -29,13 +29,14 @@ namespace Host
             http.PostAsync(backendUrl + "news", content).Result.EnsureSuccessStatusCode();
         }
 
-        /// <summary>The menu's social places (centre and size, in pixels): the friends button and panel (its friend code field), the chat with a friend, the announcement.</summary>
+        /// <summary>The menu's social places (centre and size, in pixels): the friends button and panel (its friend code field, the column of its rows), the chat with a friend, the announcement.</summary>
         public static readonly Dictionary<string, Rect> SocialPlaces = new()
         {
             ["Friends"] = new Rect(1760, 180, 160, 80),
             ["Friends Panel"] = new Rect(1200, 540, 900, 800),
             ["Friends Close"] = new Rect(1600, 900, 60, 60),
             ["Friend Code"] = new Rect(1100, 900, 400, 60),
+            ["Friends List"] = new Rect(1200, 505, 860, 650),
             ["Friend Chat"] = new Rect(960, 540, 800, 700),
             ["Friend Chat Field"] = new Rect(900, 250, 560, 60),
             ["Friend Chat Send"] = new Rect(1260, 250, 100, 60),
@@ -61,7 +62,13 @@ namespace Host
         };
         public const int ReportListItems = 3;
 
-        /// <summary>A friend's row's buttons (the rows lie on one line of the friends panel).</summary>
+        /// <summary>A friend's row (the friends list's column lays its rows out from its top, FriendRowSpacing apart): the nth row's place.</summary>
+        public static Rect FriendRow(int n) => new Rect(SocialPlaces["Friends List"].x,
+            SocialPlaces["Friends List"].y + SocialPlaces["Friends List"].height / 2 - FriendRowSize.y / 2 - n * (FriendRowSize.y + FriendRowSpacing), FriendRowSize.x, FriendRowSize.y);
+        public static readonly Vector2 FriendRowSize = new Vector2(860, 120);
+        public const float FriendRowSpacing = 10f;
+
+        /// <summary>The first row's buttons (a later row's lie as much lower as the row).</summary>
         public static readonly Dictionary<string, Rect> FriendRowButtons = new()
         {
             ["Add"] = new Rect(850, 800, 90, 50),

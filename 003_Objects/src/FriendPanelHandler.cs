@@ -22,6 +22,9 @@ public class FriendPanelHandler : MonoBehaviour
     /// <summary>The player of the friend code typed, shown to be added until they are a friend or asked.</summary>
     private string playerToBefriend;
 
+    /// <summary>The friend state the rows were made of: they are made again only when it changes or a row is gone.</summary>
+    private string shownState;
+
     private void OnEnable()
     {
         if (FriendManager.Instance == null) return;
@@ -35,11 +38,14 @@ public class FriendPanelHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// The rows anew: a friend's (its presence and buttons), a friend request received (accept) and
-    /// one sent (waiting for the answer).
+    /// The rows anew when the state shown changed: a friend's (its presence and buttons), a friend
+    /// request received (accept) and one sent (waiting for the answer).
     /// </summary>
     public void ShowFriends(FriendsList list)
     {
+        string state = Newtonsoft.Json.JsonConvert.SerializeObject(new object[] { list.friends, list.friendRequests, list.joinRequests, list.invitations, playerToBefriend });
+        if (state == shownState && rows.TrueForAll(row => row != null)) return;
+        shownState = state;
         foreach (Friend row in rows)
             if (row != null) Destroy(row.gameObject);
         rows.Clear();

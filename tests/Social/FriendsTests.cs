@@ -18,32 +18,31 @@ namespace Tests.Social
     public class FriendsTests
     {
         static Rect Place(string name) => StartSettings.SocialPlaces[name];
-        static Rect RowButton(string name) => StartSettings.FriendRowButtons[name];
+        static Rect RowButton(string name, int row = 0) => new Rect(StartSettings.FriendRowButtons[name].position + (StartSettings.FriendRow(row).position - StartSettings.FriendRow(0).position), Vector2.one);
 
         static Friend[] Rows() => Object.FindObjectsOfType<Friend>().Where(row => row.transform.parent.name == "Friends List").ToArray();
 
         [Fact]
-        public void AFriendRequestReceivedIsAcceptedFromItsRowThenTheFriendIsChattedWithAndBlocked()
+        public void FriendRequestsReceivedStandInRowsOfTheirOwnOneIsAcceptedThenTheFriendIsChattedWithAndBothAreBlocked()
         {
             string startScene = SceneManager.GetActiveScene().name;
             try
             {
                 StartToTheMenu();
                 string me = VerificationHandler.I.userId;
-                var other = new OtherAccount("friend-device-" + System.Guid.NewGuid());
-                Assert.Equal(200, other.Post("addFriend", new { friendId = me }).status);
+                var accounts = new[] { new OtherAccount("friend-device-" + System.Guid.NewGuid()), new OtherAccount("friend-device-" + System.Guid.NewGuid()) };
+                foreach (OtherAccount account in accounts) Assert.Equal(200, account.Post("addFriend", new { friendId = me }).status);
 
                 Click(Place("Friends"));
                 GameObject panel = MenuManager.Instance.friendsPanel;
                 Assert.True(panel.activeSelf);
-                Assert.True(RunUntil(() => Rows().Length == 1 && Rows()[0].AcceptFriendGroup.activeSelf, 900));
-                Assert.Equal(other.Id, Rows()[0].friendId);
-
-                Click(RowButton("Accept"));
-                Click(RowButton("Accept"));
-                Assert.True(RunUntil(() => FriendManager.Instance.friendsList.friends.Count == 1 && Rows().Length == 1 && Rows()[0].ChatButton[0].activeSelf, 900));
+                Assert.True(RunUntil(() => Rows().Length == 2 && Rows().All(row => row.AcceptFriendGroup.activeSelf), 900));
+                // The rows stand one under another, each with its own buttons: the second row's Accept accepts its player.
+                OtherAccount other = accounts.Single(account => account.Id == Rows().OrderBy(row => row.transform.GetSiblingIndex()).Last().friendId);
+                Click(RowButton("Accept", 1));
+                Assert.True(RunUntil(() => FriendManager.Instance.friendsList.friends.Count == 1 && Rows().Length == 2 && Rows().Any(row => row.ChatButton[0].activeSelf), 900));
                 Assert.Equal(other.Id, FriendManager.Instance.friendsList.friends[0].friendId);
-                Assert.Empty(FriendManager.Instance.friendsList.friendRequests.receivedRequests);
+                Assert.Single(FriendManager.Instance.friendsList.friendRequests.receivedRequests);
 
                 Click(RowButton("Chat"));
                 // The chat takes input once its history is in.
@@ -55,6 +54,15 @@ namespace Tests.Social
                 Assert.Equal("hi", (string)JArray.Parse(other.Get($"db/friends/{other.Id}/{me}/chatHistory"))[0]["message"]);
                 Click(Place("Friend Chat Close"));
 
+                // The request's row (under the friend's) is blocked by a click whose press and release straddle a poll: the
+                // rows are made again only when the friend state changes, so the click lands.
+                int polls = 0;
+                FriendManager.Instance.OnFriendsListUpdated += _ => polls++;
+                InputQueue.Move("<Mouse>/position", RowButton("Block", 1).position);
+                InputQueue.Press("<Mouse>/leftButton");
+                Assert.True(RunUntil(() => polls == 1, 900));
+                InputQueue.Release("<Mouse>/leftButton");
+                Assert.True(RunUntil(() => FriendManager.Instance.friendsList.friendRequests.receivedRequests.Count == 0, 900));
                 Click(RowButton("Block"));
                 Assert.True(RunUntil(() => FriendManager.Instance.friendsList.friends.Count == 0, 900));
                 Assert.Equal(403, other.Post("addFriend", new { friendId = me }).status);
