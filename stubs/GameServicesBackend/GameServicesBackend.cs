@@ -6,7 +6,8 @@
 // friendship once the other had asked), removeFriend, blockUser (ends the friendship and the requests both ways; a
 // blocked player's requests are refused), denyJoinRequest, denyInvite, friendInvite, friendJoinRequest, getFriendsList
 // (the caller's friend state, with the gifts the game's backend keeps for it, polled again after nextPoll seconds; a
-// friend's status is the one their game last sent with setUserStatus: online, or in a game with its room),
+// friend's status is the one their game last sent with setUserStatus: online, or in a game with its room; a friend, a
+// request's or an invite's player is named by the nickname of the last gift they gave, else by their id),
 // getBlockedPlayers, generateLog. Others: 404.
 // What it keeps is kept in a file (GameServicesBackend.State.cs).
 using System;
@@ -133,6 +134,14 @@ public static partial class GameServicesBackend
     }
 
     /// <summary>
+    /// An account's name: the nickname it last gave a gift under (the gift's giftFrom, which the game's backend keeps with
+    /// the gifts of the accounts here), else its id (the game sends its name with nothing else).
+    /// </summary>
+    private static string Name(string id) =>
+        socials.Keys.Select(GameBackend.FindAccount).Where(account => account != null).SelectMany(account => GameBackend.GiftsOf(account).Values)
+            .LastOrDefault(gift => gift.From == id && !string.IsNullOrEmpty(gift.FromName))?.FromName ?? id;
+
+    /// <summary>
     /// A friend as the game's FriendData reads it: signed in on the backend, the status their game last sent (online, or
     /// in a game with its room: code, language, map, whether a friend must ask to join), else online; signed out, offline.
     /// </summary>
@@ -141,7 +150,7 @@ public static partial class GameServicesBackend
         JObject status = GameBackend.IsSignedIn(id) ? Of(id).Status ?? new JObject { ["status"] = 1 } : new JObject { ["status"] = 0 };
         return new
         {
-            friendId = id, friendName = id, status = (int?)status["status"] ?? 0, allowState = (int?)status["allowState"] ?? 1, friendedAt,
+            friendId = id, friendName = Name(id), status = (int?)status["status"] ?? 0, allowState = (int?)status["allowState"] ?? 1, friendedAt,
             metadata = new { roomCode = (string)status["roomCode"] ?? "", roomLanguage = (string)status["roomLanguage"] ?? "", mapName = (string)status["mapName"] ?? "", denyRoomJoin = (bool?)status["denyRoomJoin"] ?? false },
         };
     }
@@ -149,7 +158,7 @@ public static partial class GameServicesBackend
     /// <summary>The caller's friend state, as the game's FriendsList reads it (a friend is online while signed in on the backend).</summary>
     private static object FriendState(string me, Social mine)
     {
-        object Request(string from, string to) { string other = from == me ? to : from; return new { friendId = other, friendName = other, requestStatus = 0, from, to }; }
+        object Request(string from, string to) { string other = from == me ? to : from; return new { friendId = other, friendName = Name(other), requestStatus = 0, from, to }; }
         return new
         {
             id = me,
@@ -160,7 +169,7 @@ public static partial class GameServicesBackend
                 receivedRequests = socials.Where(s => s.Value.Requested.Contains(me)).Select(s => Request(s.Key, me)),
             },
             joinRequests = mine.JoinRequests.Select(r => new { r.sender, timestamp = r.time.ToString() }),
-            invitations = mine.Invitations.Select(id => new { friendId = id, friendName = id }),
+            invitations = mine.Invitations.Select(id => new { friendId = id, friendName = Name(id) }),
             chats = new { },
             // The gifts given to the player (kept by the game's backend, which opens them), by unlockable.
             gifts = GameBackend.GiftsOf(GameBackend.FindAccount(me)).ToDictionary(g => g.Key, g => new

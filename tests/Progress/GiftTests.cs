@@ -89,6 +89,8 @@ namespace Tests.Progress
                 Assert.Equal("{\"body\":0}", friend.Post($"users/{VerificationHandler.I.userId}/give-gift",
                     new { unlockableId = "VikingHelm", giftBoxType = StartSettings.GiftBoxId, gifterNickname = "Gander", giftMessage = "Honk!" }, backend: true).text);
                 Assert.True(ServicesBackend.RunUntil(() => FriendManager.Instance.friendsList.gifts?.ContainsKey("VikingHelm") == true));
+                // The friend is named by the nickname they gave the gift under.
+                Assert.Equal("Gander", FriendManager.Instance.friendsList.friends.Single().friendName);
 
                 Click(StartSettings.GiftsButton);
                 Click(StartSettings.OpenGiftButton);
