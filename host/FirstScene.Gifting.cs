@@ -11,7 +11,7 @@ namespace Host
     /// Gifting a friend (issue 58), on the scene's canvas given (the menu's popup canvas, the match's HUD): the friend row's
     /// gift button (it opens the gifting panel for the row's friend), the gift boxes' rules (GiftBoxManager), and the
     /// gifting panel (covering the screen): its row of gift boxes (the template first, the boxes of the rules cloned beside it), its row of gifts (a
-    /// toggle a gift on offer, made as the panel opens), the nickname and message fields, Send and Back, and the UI manager
+    /// toggle a gift on offer, made as the panel opens), the nickname and message fields (the message's at its place), Send and Back, and the UI manager
     /// the panel's answers run through. Places in StartSettings.Gifting.
     /// </summary>
     public static partial class FirstScene
@@ -38,6 +38,7 @@ namespace Host
             sendButton.button = send;
             sendButton.colorLibrary = StartSettings.ButtonColors;
             Set(panel, "sendGiftButton", MatchScene.Parts(sendButton));
+            Set(panel, "giftMessageIF", InputField(screen, "Gift Message", StartSettings.GiftingPlaces["Message"]));
             Button back = MatchScene.Button(screen, "Back", StartSettings.PanelButtons["Back"]);
             back.onClick.AddListener(panel.ClosePanel);
             Set(panel, "backButton", back);

@@ -21,12 +21,13 @@ namespace Host
 
         /// <summary>
         /// The gifting panel's rows (laid out from their left, spacing apart): the boxes (the template at 435, the boxes of
-        /// the rules at 635, 835 and 1035, y 800) and the gifts (at 460 and 710, y 560); its Send button.
+        /// the rules at 635, 835 and 1035, y 800) and the gifts (at 460 and 710, y 560); the gift's message field; its Send button.
         /// </summary>
         public static readonly Dictionary<string, Rect> GiftingPlaces = new()
         {
             ["Boxes"] = new Rect(960, 800, 1200, 100),
             ["Gifts"] = new Rect(960, 560, 1200, 100),
+            ["Message"] = new Rect(960, 400, 800, 80),
             ["Send"] = new Rect(960, 250, 300, 80),
         };
         public static readonly Vector2 GiftBoxSize = new Vector2(150, 100), GiftSize = new Vector2(200, 100);

@@ -64,11 +64,14 @@ namespace Tests.Progress
                 Click(new Rect(710, 560, 1, 1));
                 Assert.Equal((StartSettings.GiftBoxId, "VikingHelm"), ((string)Fields.Get(panel, "selectedGiftBoxId"), (string)Fields.Get(panel, "selectedGiftId")));
                 Assert.Equal("Send Gift", ((ModularUIButtonHandler)Fields.Get(panel, "sendGiftButton")).Text);
+                Click(StartSettings.GiftingPlaces["Message"]);
+                Type("happy honking");
                 Click(StartSettings.GiftingPlaces["Send"]);
                 Assert.True(ServicesBackend.RunUntil(() => GameBackend.GiftsOf(GameBackend.FindAccount(friend.Id)).Count == 1));
                 var gifts = (JObject)JObject.Parse(friend.Post("getFriendsList", new { }).text)["gifts"];
                 Assert.Equal(StartSettings.GiftBoxId, (string)gifts["VikingHelm"]["giftBoxId"]);
                 Assert.Equal(VerificationHandler.I.userId, (string)gifts["VikingHelm"]["senderFid"]);
+                Assert.Equal("happy honking", (string)gifts["VikingHelm"]["giftMessage"]);
                 // The panel closes by its own close, which sets the room open.
                 Assert.True(RunUntil(() => !panel.gameObject.activeInHierarchy, 60));
             }
