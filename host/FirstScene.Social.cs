@@ -53,7 +53,7 @@ namespace Host
 
         /// <summary>
         /// The client settings' bug report tab: its "Bug Report" view with the category and sub-category lists, the
-        /// description (checked as it is typed: the send button lights once the report may be sent), the send button
+        /// description (checked as it is typed, as a list's choice checks it: the send button lights once the report may be sent), the send button
         /// (SubmitBugReport), the support text where the answer shows, and the reported player's name.
         /// </summary>
         static void BugReportTab(ClientSettings settings)
@@ -69,7 +69,7 @@ namespace Host
             foreach (var (field, name, choose) in new (string, string, UnityAction)[]
                 { ("categoryDropdown", "Category", settings.SelectCategory), ("subCategoryDropdown", "Sub Category", settings.SelectSubCategory) })
             {
-                TMP_Dropdown list = ReportList(view.gameObject, name, choose);
+                TMP_Dropdown list = ReportList(view.gameObject, name, choose, settings.CheckValidBugReport);
                 DropdownHelper helper = list.gameObject.AddComponent<DropdownHelper>();
                 helper.optionTranslateKeys = new string[0];
                 Set(settings, field, helper);
@@ -114,9 +114,10 @@ namespace Host
 
         /// <summary>
         /// A list of the bug report at its place, its caption showing the choice. Its open list (the template) is a column
-        /// of items under it, an item an option: its toggle picks the option, then its button calls the choice.
+        /// of items under it, an item an option: its toggle picks the option, then its button calls the choice and checks
+        /// the report (the send button lights once the report may be sent).
         /// </summary>
-        static TMP_Dropdown ReportList(GameObject parent, string name, UnityAction choose)
+        static TMP_Dropdown ReportList(GameObject parent, string name, UnityAction choose, UnityAction check)
         {
             Rect place = StartSettings.BugReportPlaces[name];
             Button frame = MatchScene.Button(parent, name, place);
@@ -131,7 +132,9 @@ namespace Host
             item.rectTransform.sizeDelta = place.size;
             item.gameObject.AddComponent<Toggle>();
             UI<TextMeshProUGUI>(item.gameObject, "Item Label");
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(item.gameObject.AddComponent<Button>().onClick, choose);
+            Button pick = item.gameObject.AddComponent<Button>();
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(pick.onClick, choose);
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(pick.onClick, check);
             template.gameObject.SetActive(false);
             list.template = template;
             return list;

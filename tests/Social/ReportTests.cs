@@ -98,12 +98,12 @@ namespace Tests.Social
                 Click(StartSettings.BugReportPlaces["Category"]);
                 EngineLoop.RunFrame();
                 Click(Item("Category", 1));
+                // Choosing the category emptied the description: typed again, then the sub-category chosen, Send lights.
+                Click(StartSettings.BugReportPlaces["Description"]);
+                Type("it quits at the pond");
                 Click(StartSettings.BugReportPlaces["Sub Category"]);
                 EngineLoop.RunFrame();
                 Click(Item("Sub Category", 1));
-                // Choosing the category emptied the description: typed again, past ten characters Send lights.
-                Click(StartSettings.BugReportPlaces["Description"]);
-                Type("it quits at the pond");
                 Click(StartSettings.BugReportPlaces["Send"]);
                 Assert.True(ServicesBackend.RunUntil(() => ((TMP_Text)Get(settings, "supportText")).text.Contains("REPORT ID")));
                 GameBackend.Report report = GameBackend.Reports.Last();
