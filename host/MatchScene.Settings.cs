@@ -20,14 +20,16 @@ namespace Host
         public static readonly Rect DucksUpButton = new Rect(280, 700, 60, 60);
         public static readonly Rect KillCooldownDownButton = new Rect(120, 600, 60, 60);
         public static readonly Rect KillCooldownUpButton = new Rect(280, 600, 60, 60);
+        public static readonly Rect NeutralsDownButton = new Rect(120, 500, 60, 60);
+        public static readonly Rect NeutralsUpButton = new Rect(280, 500, 60, 60);
 
         /// <summary>
         /// The lobby's game settings, in the HUD: the lobby panel with its settings button, which opens the map's
         /// settings panel (MapManager.OpenClientSettings), and the panel (NewSettingsPanelHandler, the room client's
         /// settings handler) with the parts its loading, opening and sending read: its modes (the host's and the
         /// master's), the role square it makes one of for each role, its role sorting and search, its navigation, the
-        /// teams panel, the presets, the automatic ducks' and neutrals' counters, and its rows: the number of ducks
-        /// and the kill cooldown, each a counter with its down and up buttons. A row changed sends the settings
+        /// teams panel, the presets, the automatic ducks' and neutrals' counters, and its rows: the number of ducks,
+        /// the kill cooldown and the number of neutrals, each a counter with its down and up buttons. A row changed sends the settings
         /// (every setting, SendSettings(true)).
         /// </summary>
         static void LobbySettings(MapManager map, GameObject hud, RoomClient room)
@@ -105,6 +107,7 @@ namespace Host
 
             SettingRow(panel, "NumberOfDucks", DucksDownButton, DucksUpButton, StartSettings.Apply);
             SettingRow(panel, "KillCooldown", KillCooldownDownButton, KillCooldownUpButton, StartSettings.Apply);
+            SettingRow(panel, "NumberOfNeutrals", NeutralsDownButton, NeutralsUpButton, StartSettings.Apply);
             RolesTab(panel);
         }
 

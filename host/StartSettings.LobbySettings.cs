@@ -67,7 +67,8 @@ namespace Host
 
         /// <summary>
         /// The settings panel's rows, by the player count: the ducks from none up to fewer than half the players (one
-        /// with three players); the kill cooldown from 10 to 60 seconds, 30 at first, a row that is on.
+        /// with three players); the neutrals from none up to two (the neutrals' counter's top), leaving a duck's and a
+        /// goose's seat (one with three players); the kill cooldown from 10 to 60 seconds, 30 at first, a row that is on.
         /// </summary>
         public static void Apply(SettingObjectHandler setting, CounterSettingValueHandler counter)
         {
@@ -76,6 +77,13 @@ namespace Host
             {
                 counter.minimumValues = Each(_ => 0);
                 counter.maximumValues = Each(players => Math.Max(0, (players - 1) / 2));
+                counter.counter.text = "0";
+                return;
+            }
+            if (setting.id == "NumberOfNeutrals")
+            {
+                counter.minimumValues = Each(_ => 0);
+                counter.maximumValues = Each(players => Math.Min(2, Math.Max(0, players - 2)));
                 counter.counter.text = "0";
                 return;
             }

@@ -33,21 +33,23 @@ namespace Tests.Roles
 
                 Click(MatchScene.SettingsButton);
                 Click(MatchScene.DucksUpButton);
+                Click(MatchScene.NeutralsUpButton);
                 Click(StartSettings.LobbyRolesTab);
                 EngineLoop.RunFrame();
-                // The Detective is turned on, then off again.
-                foreach (RoleType role in new[] { RoleType.EsperDuck, RoleType.Stalker, RoleType.Sheriff, RoleType.Detective, RoleType.Detective })
+                // The Detective is turned on, then off again; the Pelican, a neutral, on.
+                foreach (RoleType role in new[] { RoleType.EsperDuck, RoleType.Stalker, RoleType.Sheriff, RoleType.Detective, RoleType.Detective, RoleType.Pelican })
                     Click(StartSettings.LobbyRoleSquare(role));
                 var settings = RoomClient.CurrentRoom.GameSettings;
+                Assert.Equal(1, settings.NumberOfNeutrals);
                 Assert.Equal(1, settings.GetRoleSetting(RoleType.EsperDuck).NumOfRolePointsNeeded);
                 Assert.Equal(0, settings.GetRoleSetting(RoleType.Detective).NumOfRolePointsNeeded);
                 Click(StartSettings.LobbyRolesTab);
 
-                // A seed that deals the local player the EsperDuck (the one duck).
-                Seed(8);
+                // A seed that deals the local player the EsperDuck (the one duck); the neutral's seat is the Pelican's.
+                Seed(2);
                 Click(MatchScene.StartButton);
                 Assert.True(RunUntil(game.IsInGame, 300));
-                Assert.Equal(new[] { RoleType.EsperDuck, RoleType.Goose, RoleType.Sheriff, RoleType.Stalker },
+                Assert.Equal(new[] { RoleType.EsperDuck, RoleType.Pelican, RoleType.Sheriff, RoleType.Stalker },
                     game.playerEntities.Select(player => player.PlayerRole.RoleType).OrderBy(role => role.ToString()));
                 Assert.IsType<EsperDuck>(PlayerController.LocalPlayerController.PlayerRole);
 
