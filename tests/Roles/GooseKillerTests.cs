@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Handlers.GameHandlers.PlayerHandlers;
 using Objects.PlayerRoles;
 using Objects.PlayerRoles.Classic;
@@ -33,15 +34,22 @@ namespace Tests.Roles
         }
 
         [Fact]
-        public void ADealtSheriffsKillButtonStartsItsKillCooldown()
+        public void ADealtSheriffsShotKillsTheDuckInReachAsAKillAndStartsItsKillCooldownOnItsButton()
         {
             using var stage = new RoleStage("sheriff-room", 1);
             var sheriff = stage.DealRoles<Sheriff>(RoleType.Sheriff, RoleType.Duck);
+            var deaths = new List<PlayableEntity>();
+            stage.Game.OnPlayerDeath += (known, killer, killed) => deaths.Add(killed);
+            stage.Place(0, 1);
             var kill = (UICooldownButton)sheriff.GetKillButton();
             Frames.Wait(kill.CooldownTime);
             Assert.True(stage.Local.CooldownReady());
             RoleStage.Press(kill);
+            Assert.True(stage.Players[1].IsDead);
+            Assert.Same(sheriff, stage.Players[1].Player.DeadBy);
+            Assert.Equal(new PlayableEntity[] { stage.Players[1] }, deaths);
             Assert.False(stage.Local.CooldownReady());
+            Assert.Equal(UICooldownButton.CooldownState.CoolingDown, kill.State);
             Assert.Empty(stage.Errors);
         }
 

@@ -106,11 +106,13 @@ namespace Handlers.GameHandlers.PlayerHandlers
             if (cooldownEnd == end) OnKillCdElapsedEvt?.Invoke();
         }
 
-        /// <summary>The kill is used: onKill runs, the cooldown of the kill starts (its stored value, else the room's), and onSync tells the others.</summary>
+        /// <summary>The kill is used: onKill runs, the cooldown of the kill starts (its stored value, else the room's) on the entity and its role's kill button, and onSync tells the others.</summary>
         public void TriggerKillCooldown(Action onKill = null, Action onSync = null)
         {
             onKill?.Invoke();
-            SetCooldown(killCooldownStore is IConvertible value ? Convert.ToSingle(value) : GameConstants.KillCooldown);
+            float seconds = killCooldownStore is IConvertible value ? Convert.ToSingle(value) : GameConstants.KillCooldown;
+            SetCooldown(seconds);
+            ((PlayerRole as IKillerRole)?.GetKillButton() as UICooldownButton)?.StartCooldown(seconds);
             onSync?.Invoke();
         }
 
@@ -229,11 +231,17 @@ namespace Handlers.GameHandlers.PlayerHandlers
         [PunRPC]
         public void SyncCooldownPlayerRpc() => SetCooldown(Cooldown);
 
-        /// <summary>The entity's kill happened; killed tells whether it took a life.</summary>
+        /// <summary>
+        /// The entity kills: its role's kill target (the nearest entity in reach the role may kill) dies by it, a kill
+        /// as the others' (its body left, the kill recorded), and the entity has killed this round. The flag is the
+        /// Sheriff's false (not shooting itself, Sheriff.Suiciding); nothing sends true nor says what it does, so it is not read.
+        /// </summary>
         [PunRPC]
-        public void OnKillEvtRpc(bool killed)
+        public void OnKillEvtRpc(bool suiciding)
         {
-            if (killed) hasKilledThisRound = true;
+            if (PlayerRole is not Objects.PlayerRoles.Classic.ClassicRole role || !role.SetKillTarget()) return;
+            role.DoKillTarget();
+            hasKilledThisRound = true;
         }
 
         /// <summary>The entity kills the entity of that network id.</summary>
