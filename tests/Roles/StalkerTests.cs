@@ -4,7 +4,6 @@ using Managers;
 using UnityEngine;
 using Xunit;
 using static Tests.Fields;
-using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 namespace Tests.Roles
 {
@@ -17,7 +16,8 @@ namespace Tests.Roles
         {
             using var stage = new RoleStage("stalker-room", 2);
             var stalker = stage.DealRoles<Stalker>(RoleType.Stalker, RoleType.Goose, RoleType.Goose);
-            stage.Players[1].PhotonView.Owner.SetCustomProperties(new Hashtable { [PeerInfo.PlayerColorKey] = "green" });
+            // The goose takes its colour (id 2, green), as the game gives players their colours.
+            stage.Players[1].SpawnedPlayerHandler.ChangeColor(2);
             var stalk = (UICooldownButton)Get(stalker, "button");
             stage.StartRound();
 

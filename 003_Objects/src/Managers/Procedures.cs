@@ -89,6 +89,13 @@ namespace Managers
     {
         public const string PlayerColorKey = "PlayerColor";
 
+        /// <summary>The colours' names by colour id, as the Medium's and the Mime's sprites name them (ids 0 to 17).</summary>
+        private static readonly string[] ColorNames =
+            { "Red", "Blue", "Green", "Pink", "Orange", "Yellow", "Black", "White", "Purple", "Brown", "Cyan", "Lime", "Maroon", "Rose", "Banna", "Gray", "Tan", "Coral" };
+
+        /// <summary>The name of the colour of that id (empty past the named ones).</summary>
+        public static string ColorName(int color) => color >= 0 && color < ColorNames.Length ? ColorNames[color] : string.Empty;
+
         /// <summary>This peer's colour name (empty when it has none).</summary>
         public static string PlayerColor => GetPlayerColor(PhotonNetwork.LocalPlayer);
 

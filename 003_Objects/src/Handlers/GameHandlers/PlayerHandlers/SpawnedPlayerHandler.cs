@@ -297,6 +297,8 @@ namespace Handlers.GameHandlers.PlayerHandlers {
         /// </summary>
         public void ChangeColor(int color, bool unChangedColor = true, bool changePlayerPref = true) {
             PlayableEntity.SetColor(color);
+            // The room knows the player's colour by its name: its owner's property (the one the Stalker reads).
+            PlayableEntity.PhotonView?.Owner?.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { [Managers.PeerInfo.PlayerColorKey] = Managers.PeerInfo.ColorName(color) });
 
             if (PlayableEntity is OwnedPlayerController localPlayerController) {
                 if (unChangedColor) {
