@@ -64,12 +64,16 @@ namespace Tests.Roles
         }
 
         [Fact]
-        public void ADealtWitchDoctorsRoundStartsAsADucksDoesItsSabotageCoolingDown()
+        public void ADealtWitchDoctorsRoundStartsAsADucksDoesItsSabotageCoolingDownUntilItsCountdownEnds()
         {
             using var stage = new RoleStage("witch-room", 1);
             var witch = stage.DealRoles<WitchDoctor>(RoleType.WitchDoctor, RoleType.Goose);
             stage.StartRound();
-            Assert.False(((UIButton)Get(witch, "sabotageButton")).Interactable);
+            var sabotage = (UIButton)Get(witch, "sabotageButton");
+            Assert.False(sabotage.Interactable);
+            // Its countdown over, it is clickable again.
+            Frames.Wait(2f);
+            Assert.True(sabotage.Interactable);
             Assert.Empty(stage.Errors);
         }
 

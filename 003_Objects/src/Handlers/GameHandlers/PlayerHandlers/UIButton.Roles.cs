@@ -104,11 +104,18 @@ namespace Handlers.GameHandlers.PlayerHandlers
             Interactable = ready;
         }
 
-        /// <summary>Puts the button on cooldown: clickable or not meanwhile, and with the countdown started or not.</summary>
+        /// <summary>Puts the button on cooldown: clickable or not meanwhile, and with the countdown started or not; a countdown started makes it clickable as it ends.</summary>
         public virtual void OnCooldown(bool interactable, bool startCountdown)
         {
             Interactable = interactable;
-            if (startCountdown) Cooldown.StartCooldown();
+            if (!startCountdown) return;
+            void Ready()
+            {
+                Cooldown.OnCooldownOver -= Ready;
+                Interactable = true;
+            }
+            Cooldown.OnCooldownOver += Ready;
+            Cooldown.StartCooldown();
         }
 
         /// <summary>Starts the countdown again (for the time given, else the full duration); activate also makes it clickable.</summary>
