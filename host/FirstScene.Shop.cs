@@ -34,7 +34,7 @@ namespace Host
             (sprites.cosmeticSprites, sprites.cosmeticOutlineSprites, sprites.cosmeticBanners, sprites.currencySprites) = (new(), new(), new(), new());
             Set(shop, "offerSpriteData", sprites);
             Set(shop, "shopPackPrefabs", new SerializableDictionary<EShopPackPrefab, ShopPackPrefab>
-                { [EShopPackPrefab.ShopPackOne] = new ShopPackPrefab { prefab = PackPrefab(), containerSpace = 1 } });
+                { [EShopPackPrefab.ShopPackOne] = new ShopPackPrefab { prefab = PackPrefab(shop.gameObject), containerSpace = 1 } });
         }
 
         /// <summary>The player's shop stats and the shop menu, which a purchase's answer updates.</summary>
@@ -45,10 +45,10 @@ namespace Host
             menu.AddComponent<UIShopMenu>();
         }
 
-        /// <summary>A pack of one cosmetic: its card and texts (no clicks), its purchase button under its centre. It lies under an inactive holder.</summary>
-        static GameObject PackPrefab()
+        /// <summary>A pack of one cosmetic: its card and texts (no clicks), its purchase button under its centre. It lies under an inactive holder in the shop.</summary>
+        static GameObject PackPrefab(GameObject shop)
         {
-            GameObject go = RowChild(Prefabs("Shop Prefabs"), "Pack", StartSettings.PackSize, StartSettings.FirstPack, StartSettings.PackStep);
+            GameObject go = RowChild(Prefabs(shop, "Shop Prefabs"), "Pack", StartSettings.PackSize, StartSettings.FirstPack, StartSettings.PackStep);
             ShopPackHandler pack = go.AddComponent<ShopPackHandler>();
             Button button = MatchScene.Button(go, "Purchase Button", StartSettings.PurchaseButton);
             ShopPurchaseButton purchase = button.gameObject.AddComponent<ShopPurchaseButton>();
@@ -80,7 +80,7 @@ namespace Host
                     toggle.group = group;
                 }
             }
-            GameObject tile = RowChild(Prefabs("Customization Prefabs"), "Unlockable", StartSettings.TileSize, StartSettings.FirstTile, StartSettings.TileStep);
+            GameObject tile = RowChild(Prefabs(panel.gameObject, "Customization Prefabs"), "Unlockable", StartSettings.TileSize, StartSettings.FirstTile, StartSettings.TileStep);
             tile.AddComponent<Image>();
             Toggle pick = tile.AddComponent<Toggle>();
             BaseUnlockablePrefabHandler handler = tile.AddComponent<BaseUnlockablePrefabHandler>();
@@ -91,10 +91,10 @@ namespace Host
             panel.unlockablePrefab = tile;
         }
 
-        /// <summary>An inactive holder of prefabs (the assets), so only their copies run.</summary>
-        static GameObject Prefabs(string name)
+        /// <summary>An inactive holder of prefabs (the assets), so only their copies run; it lives on with the panel that uses them.</summary>
+        static GameObject Prefabs(GameObject panel, string name)
         {
-            var assets = new GameObject(name);
+            GameObject assets = Child(panel, name);
             assets.SetActive(false);
             return assets;
         }

@@ -98,6 +98,10 @@ namespace Tests.Menu
                 Assert.NotNull(Object.FindObjectOfType<UIHelper>());
                 Click(StartSettings.MenuButtons["Quit"]);
                 Assert.True(EngineLoop.QuitRequested);
+                // The shop, first shown after the leave, lists the backend's offers (its pack's template lived on with it).
+                Click(StartSettings.MenuButtons["Shop"]);
+                EngineLoop.RealTime = true;
+                Assert.True(RunUntil(() => Object.FindObjectsOfType<ShopPackHandler>().Length == 3, 300));
                 Assert.True(faults.Count == 0, string.Join("\n", faults));
             }
             finally { Leave(startScene); }
