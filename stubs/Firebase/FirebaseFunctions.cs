@@ -1,5 +1,6 @@
-// Stand-in for Firebase Cloud Functions: calls run on the game backend stand-in, for the user signed in
-// to the Auth stand-in; a function it doesn't have fails as the service does for a function that isn't there.
+// Stand-in for Firebase Cloud Functions: calls run on the game backend stand-in, for the caller: the user signed in
+// to the Auth stand-in, else the device's player (the id the device's sign-in gives the backend); a function it
+// doesn't have fails as the service does for a function that isn't there.
 using System;
 using System.Threading.Tasks;
 using Firebase.Auth;
@@ -30,7 +31,7 @@ namespace Firebase.Functions
 
         public Task<HttpsCallableResult> CallAsync(object data)
         {
-            string caller = FirebaseAuth.DefaultInstance.CurrentUser?.UserId;
+            string caller = FirebaseAuth.DefaultInstance.CurrentUser?.UserId ?? UnityEngine.SystemInfo.deviceUniqueIdentifier;
             if (!GameBackend.TryCall(name, caller, data, out object result))
                 return Task.FromException<HttpsCallableResult>(new FunctionsException(FunctionsErrorCode.NotFound, $"Function {name} not found."));
             if (name == "DeleteAccount" && caller != null) FirebaseAuth.DefaultInstance.Delete(caller);

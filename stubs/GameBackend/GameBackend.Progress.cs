@@ -89,7 +89,8 @@ public static partial class GameBackend
         lock (gate) return account.FlightProgress ??= new FlightProgress();
     }
 
-    private static Account Caller(string callerId) => callerId != null ? SignIn(callerId, true, out _) : lastSignedIn;
+    /// <summary>The caller's account, by its sign-in's id (made at its first call; null without one).</summary>
+    private static Account Caller(string callerId) => SignIn(callerId, true, out _);
 
     /// <summary>getFlightPasses: the caller's passes (the season's, running), as the game's flight pass config holds them.</summary>
     private static object GetFlightPasses(string callerId)

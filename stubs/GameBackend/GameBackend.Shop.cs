@@ -1,10 +1,9 @@
 // Stand-in for the game's backend server, its shop: the catalog it is given (a data file: the offers in the client's
 // offer form and the unlockables by kind), the Cloud Functions GetOffers (the offers, the caller's balances and what
-// it has unlocked) and BuyOffer (debits the buyer's wallet, grants the offer's unlockable and answers the same; an
-// offer the wallet can't pay, or one sold for real money, is refused), and the unlockables each account owns by kind
-// (bought, or opened as a gift).
-// A call with no Firebase user acts for the player signed in on this machine (the device's sign-in gives the
-// Functions no caller).
+// it has unlocked; each offer with what the caller bought of it, purchased of maxPurchase, an unlockable owned once) and
+// BuyOffer (debits the buyer's wallet, grants the offer's unlockable and answers the same; an offer the wallet can't
+// pay, one whose unlockable the account owns already, or one sold for real money, is refused), and the unlockables each
+// account owns by kind (bought, or opened as a gift). Each call is the caller's own (its account, by its sign-in's id).
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -23,9 +22,6 @@ public static partial class GameBackend
         /// <summary>The unlockables the account owns: bought in the shop, or opened as a gift.</summary>
         public readonly List<string> Unlocked = new();
     }
-
-    /// <summary>The account signed in last on this machine (the one the device's sign-in made or found).</summary>
-    private static Account lastSignedIn;
 
     /// <summary>Reads the catalog file: {"offers": [...], "unlockables": {"kind": [ids]}, and the progress parts (LoadProgress)}.</summary>
     public static void LoadCatalog(string path)
@@ -51,25 +47,26 @@ public static partial class GameBackend
 
     private static object GetOffers(string callerId)
     {
-        lock (gate) return ShopAnswer(callerId != null ? SignIn(callerId, true, out _) : lastSignedIn, true, "Success");
+        lock (gate) return ShopAnswer(Caller(callerId), true, "Success");
     }
 
     private static object BuyOffer(string callerId, object data)
     {
         lock (gate)
         {
-            Account account = callerId != null ? SignIn(callerId, true, out _) : lastSignedIn;
+            Account account = Caller(callerId);
             JObject offer = offers.Find(o => (string)o["id"] == (string)JObject.FromObject(data)["offerId"]);
             string currency = (string)offer?["currency1"]?["currencyType"];
             int cost = (int?)offer?["currency1"]?["value"] ?? 0;
-            bool paid = account != null && currency != null && account.Wallets.TryGetValue(currency, out long balance) && balance >= cost;
+            bool owned = account != null && offer != null && account.Unlocked.Contains((string)offer["unlockableId1"]);
+            bool paid = account != null && currency != null && !owned && account.Wallets.TryGetValue(currency, out long balance) && balance >= cost;
             if (paid)
             {
                 account.Wallets[currency] -= cost;
                 account.Unlocked.Add((string)offer["unlockableId1"]);
             }
             return ShopAnswer(account, paid, paid ? "Success" : account == null ? "not signed in" : offer == null ? "no such offer"
-                : currency == null ? "sold in the store" : "not enough " + currency);
+                : owned ? "owned already" : currency == null ? "sold in the store" : "not enough " + currency);
         }
     }
 
@@ -79,7 +76,16 @@ public static partial class GameBackend
         isSuccess = success && account != null,
         statusText = account == null ? "not signed in" : status,
         Currency = account?.Wallets.ToDictionary(pair => pair.Key, pair => (int)pair.Value),
-        CurrentOffers = offers,
+        CurrentOffers = offers.Select(offer => Served(offer, account)),
         UnlockedCosmetics = account != null ? account.Unlocked.ToArray() : new string[0],
     };
+
+    /// <summary>The offer as the account sees it: its unlockable is bought once (maxPurchase 1), purchased once the account owns it.</summary>
+    private static JObject Served(JObject offer, Account account)
+    {
+        JObject served = (JObject)offer.DeepClone();
+        served["maxPurchase"] = 1;
+        served["purchased"] = account != null && account.Unlocked.Contains((string)offer["unlockableId1"]) ? 1 : 0;
+        return served;
+    }
 }

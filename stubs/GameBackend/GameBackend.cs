@@ -132,7 +132,7 @@ public static partial class GameBackend
                 Account player = SignIn(request.QueryString["id"], true, out _);
                 if (player == null) { status = 400; return "no player id"; }
                 string token = Guid.NewGuid().ToString("N");
-                sessions[token] = lastSignedIn = player;
+                sessions[token] = player;
                 Advance(player, path, 1);
                 return new { id = player.Id, token };
             case "version":

@@ -43,10 +43,15 @@ namespace Tests.Panels46
             string startScene = SceneManager.GetActiveScene().name;
             try
             {
-                GameBackend.Account account = StartWithWallet(150);
+                GameBackend.Account account = StartWithWallet(250);
                 Click(Buy(0));
-                Assert.True(RunUntil(() => account.Wallets["PAX"] == 50, 300));
+                Assert.True(RunUntil(() => account.Wallets["PAX"] == 150, 300));
                 Assert.Contains("CrownHat", GameBackend.Unlocked(account));
+                // Owned, the hat is not sold again: the pack's offer says it is bought (1 of 1), the backend refuses it.
+                Assert.True(Await(() => Object.FindObjectsOfType<ShopPackHandler>().Single(pack => pack.Offer.id == "CrownHat").Offer.AvailabilityText == "1/1"));
+                Click(Buy(0));
+                Assert.True(Await(() => Object.FindObjectOfType<MessageBox>() != null));
+                Assert.Equal((150, 1), (account.Wallets["PAX"], GameBackend.Unlocked(account).Count(id => id == "CrownHat")));
                 Click(StartSettings.PanelButtons["Back"]);
 
                 Click(StartSettings.MenuButtons["Customize"]);
@@ -64,6 +69,13 @@ namespace Tests.Panels46
                 // A change made in the room (its property updated) is worn at once.
                 global::Managers.MainManager.I.ChangeHat("VikingHelm", true);
                 Assert.Equal("VikingHelm", PlayerController.LocalPlayerController.Cosmetics.hat);
+
+                // Left by the HUD's Leave: on the menu again, the panel lists the hat in a new tile (its template lived on with it).
+                BaseUnlockablePrefabHandler[] before = Object.FindObjectsOfType<BaseUnlockablePrefabHandler>(true);
+                Click(MatchScene.LeaveButton);
+                Assert.True(Await(() => global::Managers.GameManagers.GameManager.Instance == null && MenuSceneHandler.Instance != null));
+                Click(StartSettings.MenuButtons["Customize"]);
+                Assert.True(Await(() => Object.FindObjectsOfType<BaseUnlockablePrefabHandler>().Any(tile => tile.unlockableInfo.uniqueName == "CrownHat" && !before.Contains(tile))));
             }
             finally
             {

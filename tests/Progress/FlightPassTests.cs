@@ -26,6 +26,8 @@ namespace Tests.Progress
                 GameBackend.Account account = ProgressStart.Account(0);
                 GameBackend.FlightProgressOf(account).Claimed.Clear();
                 HostRun.StartToTheMenuScene();
+                // Another account signs in after the player (as another machine's does): the player's claim is still its own.
+                new Social.OtherAccount("flight-pass-friend");
                 BattlePassPanelHandler panel = GlobalPanelsHandler.Instance.battlePassPanel;
                 Click(StartSettings.FlightPassBadge);
                 Assert.True(panel.gameObject.activeInHierarchy);

@@ -10,7 +10,7 @@ namespace Tests.TopLevel
     public class RequestDeleteTests
     {
         [Fact]
-        public void ASignedInPlayerMustTypeDeleteToDeleteTheAccountAndASignedOutRequestFails()
+        public void ASignedInPlayerMustTypeDeleteToDeleteTheAccountAndAGuestsRequestDeletesTheDevicesOwn()
         {
             Assert.True(FirebaseAuth.DefaultInstance.CreateUserWithEmailAndPasswordAsync("leaving@example.org", "honk-honk").IsCompletedSuccessfully);
             var go = new GameObject("delete account");
@@ -51,13 +51,12 @@ namespace Tests.TopLevel
                 Assert.True(FirebaseAuth.DefaultInstance.CreateUserWithEmailAndPasswordAsync("leaving@example.org", "a new password").IsCompletedSuccessfully);
                 FirebaseAuth.DefaultInstance.SignOut();
 
-                // Signed out, there is no account to delete: the request fails.
+                // Signed out, the request is the guest's (this device's player, issue 68): its account on the backend goes.
+                GameBackend.SignIn(SystemInfo.deviceUniqueIdentifier, true, out _);
                 request.RequestDeletion();
-                input.text = "delete";
-                confirm.onClick.Invoke();
-                Assert.True(ServicesBackend.RunUntil(() => title.text == TraductionKeysUI.DELETE_ACCOUNT_PANEL_ERROR_TITLE));
-                Assert.True(input.enabled);
-                Assert.False(loading.activeSelf);
+                Assert.True(ServicesBackend.RunUntil(() => !loading.activeSelf));
+                Assert.Equal(TraductionKeysUI.DELETE_ACCOUNT_PANEL_SUCCESS_TITLE, title.text);
+                Assert.Null(GameBackend.SignIn(SystemInfo.deviceUniqueIdentifier, false, out _));
             }
             finally { FirebaseAuth.DefaultInstance.SignOut(); }
         }
