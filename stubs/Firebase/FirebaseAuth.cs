@@ -2,7 +2,9 @@
 // signs in the local player under its account (an address nobody registered is refused, a known one
 // needs its password); there is no mail service, so a verification mail sent logs its link, a route of
 // the sign-in server on this machine (127.0.0.1, a free port), and the address is verified once the
-// link is followed; a password reset mail is sent only to an address that has an account.
+// link is followed; a password reset mail is sent only to an address that has an account. The accounts are kept as the
+// game backend stand-in keeps its state: in a file under the persistent data path (FirebaseAuth.json), read at the
+// first use and written a moment after each change (LocalServer.Keep), so an account outlives a restart.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -10,6 +12,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
 
 namespace Firebase
 {
@@ -31,12 +34,12 @@ namespace Firebase.Auth
 
     public sealed class FirebaseUser
     {
-        internal string password;
+        [JsonProperty] internal string password;
 
-        public string UserId { get; internal set; }
-        public string Email { get; internal set; }
-        public string DisplayName { get; internal set; }
-        public bool IsEmailVerified { get; internal set; }
+        [JsonProperty] public string UserId { get; internal set; }
+        [JsonProperty] public string Email { get; internal set; }
+        [JsonProperty] public string DisplayName { get; internal set; }
+        [JsonProperty] public bool IsEmailVerified { get; internal set; }
 
         public Task SendEmailVerificationAsync()
         {
@@ -65,7 +68,24 @@ namespace Firebase.Auth
         private HttpListener linkServer;
         private string linkServerUrl;
 
-        public static FirebaseAuth DefaultInstance { get; } = new FirebaseAuth();
+        /// <summary>What the file holds: the accounts by address, and how many were made.</summary>
+        private sealed class State
+        {
+            public Dictionary<string, FirebaseUser> Users;
+            public int MadeUsers;
+        }
+
+        /// <summary>Reads the accounts kept (none before the first was made).</summary>
+        public FirebaseAuth()
+        {
+            if (LocalServer.Kept<State>("FirebaseAuth.json") is State state) (users, madeUsers) = (state.Users, state.MadeUsers);
+        }
+
+        /// <summary>Has the accounts written to their file.</summary>
+        private void SaveState() => LocalServer.Keep("FirebaseAuth.json", users, () => new State { Users = users, MadeUsers = madeUsers });
+
+        /// <summary>The service (a restart makes it again, from the accounts kept).</summary>
+        public static FirebaseAuth DefaultInstance { get; private set; } = new FirebaseAuth();
         public FirebaseUser CurrentUser { get; private set; }
 
         public Task<AuthResult> SignInWithEmailAndPasswordAsync(string email, string password)
@@ -127,6 +147,7 @@ namespace Firebase.Auth
                 lock (verificationCodes)
                     if (context.Request.QueryString["mode"] == "verifyEmail" && verificationCodes.Remove(context.Request.QueryString["oobCode"] ?? "", out FirebaseUser user))
                         verified = user.IsEmailVerified = true;
+                if (verified) SaveState();
                 byte[] answer = Encoding.UTF8.GetBytes(verified ? "Your email has been verified" : "The action code is invalid.");
                 context.Response.StatusCode = verified ? 200 : 400;
                 context.Response.OutputStream.Write(answer, 0, answer.Length);
@@ -139,16 +160,17 @@ namespace Firebase.Auth
         /// <summary>Deletes the account of this user id (signing it out): its address can then make a new one.</summary>
         internal void Delete(string userId)
         {
-            foreach (var pair in users) if (pair.Value.UserId == userId) { users.Remove(pair.Key); break; }
+            lock (users) foreach (var pair in users) if (pair.Value.UserId == userId) { users.Remove(pair.Key); break; }
+            SaveState();
             if (CurrentUser?.UserId == userId) SignOut();
         }
 
-        private FirebaseUser Add(string email, string password) => users[email] = new FirebaseUser
+        private FirebaseUser Add(string email, string password)
         {
-            UserId = "local-" + ++madeUsers,
-            Email = email,
-            password = password
-        };
+            lock (users) users[email] = new FirebaseUser { UserId = "local-" + ++madeUsers, Email = email, password = password };
+            SaveState();
+            return users[email];
+        }
 
         private AuthResult SignIn(FirebaseUser user)
         {

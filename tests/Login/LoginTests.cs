@@ -58,6 +58,9 @@ namespace Tests.Login
                 Assert.True(HostRun.RunUntil(() => LastNotification == "The email address is already in use by another account.", 60));
                 Click("Cancel");
                 Assert.False(ui.createAccountPanel.activeSelf);
+                // A restart once the accounts are kept (the sign-in service made again): the account is still there (issue 68).
+                System.Threading.Thread.Sleep(System.TimeSpan.FromSeconds(4 * LocalServer.KeepDelay));
+                typeof(FirebaseAuth).GetProperty(nameof(FirebaseAuth.DefaultInstance)).SetValue(null, new FirebaseAuth());
 
                 // Sign in: the panel slides in; a wrong password is refused.
                 Click("Sign In");
