@@ -113,9 +113,9 @@ namespace Host
             FindGameHandler browser = go.AddComponent<FindGameHandler>();
             browser.filterMenu = UI<RectTransform>(go, "Filter Menu").gameObject;
             browser.filterMenu.SetActive(false);
-            browser.languageFilterDropdown = UI<TMP_Dropdown>(go, "Language Filter");
-            browser.gameModeFilterDropdown = OptionsFilter(go, "Mode Filter");
-            browser.mapFilterDropdown = OptionsFilter(go, "Map Filter");
+            browser.languageFilterDropdown = FilterDropdown(browser.filterMenu, "Language Filter");
+            browser.gameModeFilterDropdown = OptionsFilter(browser.filterMenu, "Mode Filter");
+            browser.mapFilterDropdown = OptionsFilter(browser.filterMenu, "Map Filter");
             foreach (var (field, name) in new[] { ("refreshRoomsButton", "Find Refresh"), ("filterButton", "Find Filter"), ("joinGameButton", "Join Game") })
             {
                 ModularUIButtonHandler button = MatchScene.Button(canvas, name, StartSettings.MenuButtons[name]).gameObject.AddComponent<ModularUIButtonHandler>();
@@ -130,10 +130,19 @@ namespace Host
         /// <summary>A filter whose options its helper lays out under its option parent.</summary>
         static DropdownHelper OptionsFilter(GameObject parent, string name)
         {
-            DropdownHelper helper = UI<TMP_Dropdown>(parent, name).gameObject.AddComponent<DropdownHelper>();
+            DropdownHelper helper = FilterDropdown(parent, name).gameObject.AddComponent<DropdownHelper>();
             helper.optionTranslateKeys = new string[0];
             helper.optionParent = UI<RectTransform>(helper.gameObject, "Options");
             return helper;
+        }
+
+        /// <summary>A dropdown of the filter menu at its place (StartSettings.FindFilters), its list's template under it.</summary>
+        static TMP_Dropdown FilterDropdown(GameObject filterMenu, string name)
+        {
+            TMP_Dropdown dropdown = UI<TMP_Dropdown>(filterMenu, name);
+            Place(dropdown.gameObject, StartSettings.FindFilters[name]);
+            ListTemplate(dropdown, name);
+            return dropdown;
         }
 
         /// <summary>The find-game panel (the lobby's panel, on its rooms tab) and its rooms list with the list's filters.</summary>

@@ -98,7 +98,9 @@ namespace Host
                 slider.gameObject.AddComponent<SliderGamepadHandler>();
             foreach (TMPro.TMP_Dropdown dropdown in settings.GetComponentsInChildren<TMPro.TMP_Dropdown>(true))
                 if (dropdown.options.Count == 0)
-                    dropdown.options = StartSettings.DropdownOptions.Select(option => new TMPro.TMP_Dropdown.OptionData(option)).ToList();
+                    dropdown.options = (StartSettings.DropdownValues.TryGetValue(dropdown.name, out string values)
+                        ? ((System.Collections.IEnumerable)typeof(ClientSettings).GetField(values, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(settings)).Cast<object>().Select(value => value.ToString())
+                        : StartSettings.DropdownOptions).Select(option => new TMPro.TMP_Dropdown.OptionData(option)).ToList();
             settings.SetActivePanel((int)tabs[0].tab);
             settings.gameObject.SetActive(true);
             return settings;

@@ -26,6 +26,12 @@ namespace Host
             ["Join Game"] = new Rect(1760, 680, 300, 80),
         };
 
+        /// <summary>The find-game filter menu's dropdowns, shown while it is open: a column over the rooms list (empty while the filter opens).</summary>
+        public static readonly Dictionary<string, Rect> FindFilters = new()
+        {
+            ["Language Filter"] = new Rect(1350, 880, 300, 80), ["Mode Filter"] = new Rect(1350, 780, 300, 80), ["Map Filter"] = new Rect(1350, 680, 300, 80),
+        };
+
         /// <summary>A popup's first and second buttons.</summary>
         public static readonly Rect[] PopupButtons = { new Rect(760, 300, 300, 80), new Rect(1160, 300, 300, 80) };
 

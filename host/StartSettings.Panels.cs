@@ -142,6 +142,9 @@ namespace Host
         /// <summary>A settings dropdown's options (the fewest the game's lists index: the mic's three frame durations).</summary>
         public static readonly string[] DropdownOptions = { "Low", "Medium", "High" };
 
+        /// <summary>The settings dropdowns whose code indexes a longer list of values (the panel's field holding it): one option a value.</summary>
+        public static readonly Dictionary<string, string> DropdownValues = new() { ["micBitRateDropdown"] = "micBitrateValues" };
+
         /// <summary>The gacha machine of the shop's gacha sub-tab: it needs its licence, which the licence service refuses.</summary>
         public static Assets.Scripts.Objects.GachaMachine GachaMachine() => new()
         {

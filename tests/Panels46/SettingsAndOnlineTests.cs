@@ -39,6 +39,12 @@ namespace Tests.Panels46
                 Rect master = Control(Tab.Sound, "masterVolume");
                 Click(new Rect(master.x + StartSettings.SettingsControlSize.x / 4, master.y, 1, 1));
                 Assert.Equal(0.75f, AudioListener.volume);
+                // The mic bit rate lists one option a value of the panel's: its last, picked, is the last value.
+                Rect bitRate = Control(Tab.Sound, "micBitRateDropdown");
+                Click(bitRate);
+                EngineLoop.RunFrame();
+                Click(new Rect(bitRate.x, bitRate.y - 5 * StartSettings.SettingsControlSize.y, 1, 1));
+                Assert.Equal(70000, PlayerPrefs.GetInt("Recorder Bit Rate"));
 
                 // The input type's list opens under it; a click beside the list closes it, a click on an option picks it.
                 Click(TabButton(Tab.Controls));
@@ -95,6 +101,12 @@ namespace Tests.Panels46
                 Click(StartSettings.MenuButtons["Find Filter"]);
                 Assert.True(menu.findGamePanel.filterMenu.activeSelf);
                 Assert.True(menu.findGamePanel.IsFilterMenuActive());
+                // The open filter's dropdowns take their clicks: the language filter's list opens under it, its second option picked.
+                Rect language = StartSettings.FindFilters["Language Filter"];
+                Click(language);
+                EngineLoop.RunFrame();
+                Click(new Rect(language.x, language.y - 2 * StartSettings.SettingsControlSize.y, 1, 1));
+                Assert.Equal(1, menu.findGamePanel.languageFilterDropdown.value);
                 Click(StartSettings.MenuButtons["Find Filter"]);
                 Assert.False(menu.findGamePanel.filterMenu.activeSelf);
             }
