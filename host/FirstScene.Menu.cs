@@ -105,7 +105,7 @@ namespace Host
                 UI<TextMeshProUGUI>(MatchScene.Canvas(menus.menus[screen], "Canvas"), "Message").text = text;
         }
 
-        /// <summary>The find-game browser: its language, mode and map filters, and its refresh, filter and join buttons.</summary>
+        /// <summary>The find-game browser: its language, mode and map filters (in its filter menu, at their places), and its refresh, filter and join buttons.</summary>
         static FindGameHandler FindGame(GameObject canvas)
         {
             GameObject go = Child(canvas, "Find Game Browser");
