@@ -7,7 +7,7 @@
 // blocked player's requests are refused), denyJoinRequest, denyInvite, friendInvite, friendJoinRequest, getFriendsList
 // (the caller's friend state, with the gifts the game's backend keeps for it, polled again after nextPoll seconds; a
 // friend's status is the one their game last sent with setUserStatus: online, or in a game with its room; a friend, a
-// request's or an invite's player is named by the nickname of the last gift they gave, else by their id),
+// request's or an invite's player is named by the nickname of a gift they gave, as Name says, else by their id),
 // getBlockedPlayers, generateLog. Others: 404.
 // What it keeps is kept in a file (GameServicesBackend.State.cs).
 using System;
@@ -134,8 +134,9 @@ public static partial class GameServicesBackend
     }
 
     /// <summary>
-    /// An account's name: the nickname it last gave a gift under (the gift's giftFrom, which the game's backend keeps with
-    /// the gifts of the accounts here), else its id (the game sends its name with nothing else).
+    /// An account's name: the nickname of a gift it gave (the gift's giftFrom, which the game's backend keeps with the
+    /// gifts of the accounts here, with no time: of the accounts here, in the order they came, the last it gave a gift
+    /// to, and of that account's gifts from it the last), else its id (the game sends its name with nothing else).
     /// </summary>
     private static string Name(string id) =>
         socials.Keys.Select(GameBackend.FindAccount).Where(account => account != null).SelectMany(account => GameBackend.GiftsOf(account).Values)
