@@ -74,8 +74,17 @@ namespace Tests.Panels46
                 BaseUnlockablePrefabHandler[] before = Object.FindObjectsOfType<BaseUnlockablePrefabHandler>(true);
                 Click(MatchScene.LeaveButton);
                 Assert.True(Await(() => global::Managers.GameManagers.GameManager.Instance == null && MenuSceneHandler.Instance != null));
+                // The wallet grows on the backend (as a claim grows it) since the shop was shown (issue 74).
+                account.Wallets["PAX"] += 100;
                 Click(StartSettings.MenuButtons["Customize"]);
                 Assert.True(Await(() => Object.FindObjectsOfType<BaseUnlockablePrefabHandler>().Any(tile => tile.unlockableInfo.uniqueName == "CrownHat" && !before.Contains(tile))));
+                // Shown again, the shop judges the viking helm (250) on the wallet as the backend holds it.
+                ShopPackHandler[] packs = Object.FindObjectsOfType<ShopPackHandler>(true);
+                Click(StartSettings.PanelButtons["Back"]);
+                Click(StartSettings.MenuButtons["Shop"]);
+                Assert.True(Await(() => Object.FindObjectsOfType<ShopPackHandler>().Count(pack => !packs.Contains(pack)) == 3));
+                Click(Buy(1));
+                Assert.True(RunUntil(() => account.Wallets["PAX"] == 0, 300));
             }
             finally
             {

@@ -102,10 +102,10 @@ public partial class GooseShopHandler
 	[SerializeField]
 	private OfferSpriteData offerSpriteData;
 
-	/// <summary>Shown the first time, the shop lists its offers.</summary>
+	/// <summary>Each time it is shown, the shop lists its offers with the player's balances as the backend holds them.</summary>
 	private void OnEnable()
 	{
-		if (!isInitialized && !fetchingData)
+		if (!fetchingData)
 			InitiateCatalogs();
 	}
 
