@@ -103,14 +103,14 @@ namespace Host
         }
 
         /// <summary>
-        /// The sandbox's settings panel, closed until the sandbox's game starts: its engine parts, and each of the game's
-        /// own components it names (its buttons, in the counts the panel reads, checkboxes, cosmetics and filter panels) on
-        /// a child with its own parts; its buttons take the menu's colours.
+        /// The sandbox's settings panel, awake from the scene's load (its window closed), so an opening in the lobby finds
+        /// it set up: its engine parts, and each of the game's own components it names (its buttons, in the counts the
+        /// panel reads, checkboxes, cosmetics and filter panels) on a child with its own parts; its buttons take the menu's
+        /// colours.
         /// </summary>
         static SandboxSettingHandler SandboxSettingsPanel(GameObject canvas)
         {
             SandboxSettingHandler panel = Child<SandboxSettingHandler>(canvas, "Sandbox Settings");
-            panel.gameObject.SetActive(false);
             foreach ((string field, int count) in StartSettings.SandboxPanelButtons)
             {
                 FieldInfo info = typeof(SandboxSettingHandler).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic);

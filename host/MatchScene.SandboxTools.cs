@@ -27,7 +27,8 @@ namespace Host
             root.AddComponent<SandboxSandboxSettingsHandler>();
             var sandboxUI = canvas.GetComponent<GameModeUI_Sandbox>();
             Place((Button)GetField(sandboxUI, "spawnDummyButton"), StartSettings.SpawnDummyButton);
-            Button(canvas, "Sandbox Settings", StartSettings.SandboxSettingsButton).onClick.AddListener(sandboxUI.OpenSandboxSettingHandler);
+            Button settings = Button(canvas, "Sandbox Settings", StartSettings.SandboxSettingsButton);
+            settings.onClick.AddListener(sandboxUI.OpenSandboxSettingHandler);
             DummyGoose(root);
             // The scene's special asset group (AssetGroupSpecial.Instance), whose body renderer a respawn shows again.
             Child<AssetGroupSpecial>(root, "Asset Group Special");
@@ -39,7 +40,11 @@ namespace Host
                 point.tag = "NavPoint";
                 point.transform.position = StartSettings.PonySpawnPoints[i];
             }
-            SettingsWindow(canvas.GetComponentInChildren<SandboxSettingHandler>(true));
+            SandboxSettingHandler panel = canvas.GetComponentInChildren<SandboxSettingHandler>(true);
+            SettingsWindow(panel);
+            // The settings button's second call: the panel's animator plays its open state, so an opening within the
+            // close's fade stays open.
+            settings.onClick.AddListener(() => ((Animator)GetField(panel, "panelAnimator")).Play(SandboxPanelStates.Open));
         }
 
         /// <summary>The AI manager spawning the dummy geese from their prefab (kept under an inactive holder, as an asset).</summary>

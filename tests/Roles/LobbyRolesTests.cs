@@ -68,7 +68,7 @@ namespace Tests.Roles
         }
 
         [Fact]
-        public void TheSoldierGivenInTheSandboxsRoundHasItsKillOnAndKillsTheDummyInReachAndTheWindowOpensAgainAndCloses()
+        public void TheSoldierGivenInTheSandboxsRoundHasItsKillOnAndKillsTheDummyInReachAndTheWindowOpenedInTheLobbyOrInItsCloseWorks()
         {
             string startScene = SceneManager.GetActiveScene().name;
             try
@@ -79,6 +79,14 @@ namespace Tests.Roles
                 GameManager game = null;
                 Assert.True(RunUntil(() => (game = GameManager.Instance) != null && game.IsInLobby(), 120));
                 Press("<Keyboard>/enter");
+                // Opened while the room is still in the lobby (its cosmetics tab chosen half a second after the scene's
+                // load), the window closes.
+                Frames.Wait(0.5f);
+                SandboxSettingHandler panel = Object.FindObjectOfType<SandboxSettingHandler>();
+                using var errors = new Faults();
+                Click(StartSettings.SandboxSettingsButton);
+                Click(StartSettings.SandboxCloseButton);
+                Assert.True(game.IsInLobby() && !panel.IsPanelOpen());
                 Assert.True(RunUntil(game.IsInGame, 300));
                 Click(StartSettings.SpawnDummyButton);
                 AIControllerDummy dummy = Object.FindObjectOfType<AIControllerDummy>();
@@ -100,16 +108,21 @@ namespace Tests.Roles
                 Assert.True(dummy.IsDead);
                 Assert.True(GameManager.Instance.IsInGame()); // the sandbox has no winner: no duck living ends nothing
 
-                // Opened again for the Soldier (its cosmetics tab chosen by the tabs' press at the start), the window
-                // throws nothing and its search field moves alone: its close is where it was, and closes it.
-                SandboxSettingHandler panel = Object.FindObjectOfType<SandboxSettingHandler>();
+                // Opened again for the Soldier (its cosmetics tab chosen by the tabs' press at the load), the window
+                // throws nothing and its search field moves alone: its close is where it was, and closes it; opened
+                // again within the close's fade, it stays open, and its close shuts it.
                 Assert.True(panel.GetComponentInChildren<SandboxCosmeticTab>(true).isSelected);
-                using var errors = new Faults();
+                var window = (GameObject)Tests.Fields.Get(panel, "settingsContainer");
                 Click(StartSettings.SandboxSettingsButton);
                 Frames.Wait(0.2f);
                 Click(StartSettings.SandboxCloseButton);
+                Frames.Wait(0.2f);
+                Click(StartSettings.SandboxSettingsButton);
                 Frames.Wait(1.2f);
-                Assert.False(((GameObject)Tests.Fields.Get(panel, "settingsContainer")).activeSelf);
+                Assert.True(window.activeSelf);
+                Click(StartSettings.SandboxCloseButton);
+                Frames.Wait(1.2f);
+                Assert.False(window.activeSelf);
                 Assert.True(errors.Count == 0, string.Join("\n", errors));
             }
             finally
@@ -122,6 +135,7 @@ namespace Tests.Roles
         public void ADealtDucksKillReachesTheSandboxsDummyInReachAndTheWindowsRespawnBringsItBack()
         {
             using var game = new ModeGame(EGameMode.Sandbox);
+            game.Exceptions.Clear(); // the cosmetics tab's choice, half a second after the panel wakes at the load (README)
             Click(StartSettings.SpawnDummyButton);
             AIControllerDummy dummy = Object.FindObjectOfType<AIControllerDummy>();
             var duck = game.Deal<Duck>(RoleType.Duck);
@@ -129,12 +143,9 @@ namespace Tests.Roles
             Assert.True(dummy.IsDead);
             Assert.Empty(game.Exceptions);
 
-            // The settings' window (opened once its cosmetics tab is chosen, half a second after it wakes), on its
-            // role page: its respawn brings the dummy back.
-            Frames.Wait(0.5f);
+            // The settings' window, on its role page: its respawn brings the dummy back.
             Click(StartSettings.SandboxSettingsButton);
             Click(StartSettings.RoleTabButton);
-            game.Exceptions.Clear();
             Click(StartSettings.RespawnButton);
             Assert.False(dummy.IsDead);
             Assert.True(game.Exceptions.Count == 0, string.Join("\n", game.Exceptions));
