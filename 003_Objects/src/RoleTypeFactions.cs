@@ -3,7 +3,7 @@ using Objects.PlayerRoles.Classic;
 
 /// <summary>
 /// The faction of a role type, from the role class registered for it: a duck's role plays for the
-/// ducks, a killer for itself, a goose's role for the crew, and any other for survival.
+/// ducks, a goose's role (one that kills too) for the crew, any other killer for itself, and any other for survival.
 /// </summary>
 public static class RoleTypeFactions
 {
@@ -14,10 +14,10 @@ public static class RoleTypeFactions
             return ERoleFaction.None;
         if (typeof(Duck).IsAssignableFrom(roleClass))
             return ERoleFaction.Ducks;
-        if (type.IsKiller())
-            return ERoleFaction.Killer;
         if (typeof(Goose).IsAssignableFrom(roleClass))
             return ERoleFaction.Crew;
+        if (type.IsKiller())
+            return ERoleFaction.Killer;
         return ERoleFaction.Survivor;
     }
 

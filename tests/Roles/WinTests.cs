@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
@@ -11,7 +12,7 @@ using Xunit;
 
 namespace Tests.Roles
 {
-    /// <summary>The match's end: a neutral's own win (its role is the winner), and the geese's win by tasks.</summary>
+    /// <summary>The match's end: a neutral's own win (its role is the winner), the geese's win by tasks, and the winners.</summary>
     public class WinTests
     {
         static RoleStage Match(string room, int others, out NetGameManager net)
@@ -95,8 +96,8 @@ namespace Tests.Roles
         public void TheGeeseWinOnceEveryGooseHasDoneAllItsTasksWhileADuckLives()
         {
             using var stage = Match("tasks-room", 2, out _);
-            stage.DealRoles<Duck>(RoleType.Duck, RoleType.Goose, RoleType.Goose);
-            // The tasks the map hands the geese, one each.
+            stage.DealRoles<Duck>(RoleType.Duck, RoleType.Goose, RoleType.Sheriff);
+            // The tasks the map hands the geese, one each (the Sheriff, a goose that kills, is one of them).
             GameTask Task(PlayerController goose)
             {
                 var task = new GameObject("task").AddComponent<GameTask>();
@@ -114,6 +115,26 @@ namespace Tests.Roles
             second.OnComplete(false);
             stage.Game.OnLocalTaskCompletedEvent(second.taskId);
             Assert.Equal(RoleType.Goose, stage.Game.Winner);
+            Assert.Empty(stage.Errors);
+        }
+
+        [Fact]
+        public void TheSheriffThatShootsTheLastDuckWinsWithTheGeeseWhileAFalconLivingWinsWithNoSide()
+        {
+            using var stage = Match("sheriff-win-room", 3, out _);
+            var sheriff = stage.DealRoles<Sheriff>(RoleType.Sheriff, RoleType.Duck, RoleType.Goose, RoleType.Falcon);
+            var winners = new List<string>();
+            void Log(string text, string stack, LogType type) { if (text.StartsWith("[MATCH] The winners: ")) winners.Add(text); }
+            Application.logMessageReceived += Log;
+            stage.Place(0, 1, 20, 30);
+            var kill = (UICooldownButton)sheriff.GetKillButton();
+            Frames.Wait(kill.CooldownTime);
+            RoleStage.Press(kill);
+            Application.logMessageReceived -= Log;
+            Assert.Equal(RoleType.Goose, stage.Game.Winner);
+            Assert.Equal(new[] { $"[MATCH] The winners: {stage.Local.UserID}, {stage.Players[2].UserID}" }, winners);
+            // The win screen's check: the local player, the Sheriff, won.
+            Assert.True(stage.Game.IsWinningPlayerLocalPlayer());
             Assert.Empty(stage.Errors);
         }
     }

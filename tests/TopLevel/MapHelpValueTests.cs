@@ -60,6 +60,11 @@ namespace Tests.TopLevel
                 player.PlayerRole = new Duck();
                 value.Show();
                 Assert.Equal("", value.nameText.text);
+
+                // A Sheriff, a goose that kills, is.
+                player.PlayerRole = new Sheriff();
+                value.Show();
+                Assert.Equal("HELP_VENTS", value.nameText.text);
             }
             finally
             {

@@ -19,8 +19,8 @@ namespace Objects.PlayerRoles
 
         public bool IsNeutral() => System.Array.IndexOf(NeutralRoles, RoleType) >= 0;
 
-        /// <summary>Ducks are the killers that are not on a side of their own.</summary>
-        public bool IsDuck() => IsKiller() && !IsNeutral();
+        /// <summary>Ducks are the killers that are neither geese (a goose's role that kills) nor on a side of their own.</summary>
+        public bool IsDuck() => IsKiller() && this is not Classic.Goose && !IsNeutral();
 
         public bool IsGoose() => !IsDuck() && !IsNeutral();
 

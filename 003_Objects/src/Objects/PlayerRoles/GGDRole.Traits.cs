@@ -15,7 +15,7 @@ namespace Objects.PlayerRoles
         /// <summary>Whether the role does the crew's tasks for real.</summary>
         public bool IsTaskRole => !TasksAreFake;
 
-        public bool IsCrewmate => !TasksAreFake && !IsKiller();
+        public bool IsCrewmate => !TasksAreFake && IsGoose();
 
         public bool IsKiller() => this is IKillerRole;
 
