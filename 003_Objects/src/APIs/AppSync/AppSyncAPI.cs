@@ -58,6 +58,7 @@ namespace APIs.AppSync
 
 			client = null;
 			subscriptionClients.Clear();
+			subscriptionQueries.Clear();
 			groupedSubscriptionClients.Clear();
 		}
 
@@ -292,11 +293,11 @@ namespace APIs.AppSync
 				if (initializeState.isFaulted)
 					return RequestState.defaultResponse;
 
-				// The lookup is a substring match on the composite key, so the first key that
-				// contains the channel text is removed, and it may belong to another channel. With
+				// The lookup matches the exact composite key built for the channel. With
 				// no match the key is null and ContainsKey throws, which the catch reports as
 				// failure.
-				var queryKey = subscriptionQueries.FirstOrDefault(x => x.Key.Contains(channel) == true).Key;
+				var expectedKey = AppSyncQueries.GenerateSubscriptionQuery(channel).Query + $"{channel}";
+				var queryKey = subscriptionQueries.FirstOrDefault(x => x.Key == expectedKey).Key;
 				if(subscriptionClients.ContainsKey(queryKey))
 				{
 					var client = subscriptionClients[queryKey];
