@@ -36,10 +36,9 @@ namespace APIs.DragAndDrop
         {
             if (isLocked) return;
             // Each physics step eases the object 25% of the remaining distance back home while it
-            // is not held. A gap of 100 units becomes 75 after one step. This means an accepted
-            // drop is also pulled back over time unless isLocked is set. It reads world position
-            // but writes localPosition, so the two agree only when the parent has no offset.
-            if(!isBeingHeld) transform.localPosition = Vector3.Lerp(transform.position, initialPosition, 0.25f);
+            // is not held. A gap of 100 units becomes 75 after one step. An accepted drop stays
+            // in its slot. It reads and writes world position.
+            if(!isBeingHeld && beingHeld == null) transform.position = Vector3.Lerp(transform.position, initialPosition, 0.25f);
         }
 
         public void OnBeginDrag(PointerEventData eventData)
