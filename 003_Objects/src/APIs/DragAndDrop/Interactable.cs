@@ -97,7 +97,7 @@ namespace APIs.DragAndDrop{
                     glowStatus = true;
                     GlowStatus(true);
                 }
-            } else if(!CheckShuttleConditions() && glowStatus){
+            } else if(glowStatus){
                 glowStatus = false;
                 GlowStatus(false);
             }
