@@ -165,7 +165,7 @@ namespace APIs.Photon
 			
 			// All listeners run before any one-shot entry is removed. A one-shot listener
 			// therefore fires exactly once per event, even if it re-registers itself.
-			foreach (var listener in OnConnectedToMasterListeners.Keys)
+			foreach (var listener in new List<Action>(OnConnectedToMasterListeners.Keys))
 			{
 				if (LogCallbacks)
 					ColorTool.LogColor("Callback tracker: Invoking listener: " + listener.Method.Name, Color.blue);
@@ -259,7 +259,7 @@ namespace APIs.Photon
 			
 			// Every listener is invoked first; one-shot entries are pruned afterwards from a copy
 			// of the keys.
-			foreach (var listener in OnCreatedRoomListeners.Keys)
+			foreach (var listener in new List<Action>(OnCreatedRoomListeners.Keys))
 			{
 				if (LogCallbacks)
 					ColorTool.LogColor("Callback tracker: Invoking listener: " + listener.Method.Name, Color.blue);
@@ -365,7 +365,7 @@ namespace APIs.Photon
 			if (LogCallbacks)
 				Debug.Log("Callback tracker: Started invoking OnCreateRoomFailed()");
 			
-			foreach (var listener in OnCreatedRoomFailedListeners.Keys)
+			foreach (var listener in new List<Action<short, string>>(OnCreatedRoomFailedListeners.Keys))
 			{
 				if (LogCallbacks)
 					ColorTool.LogColor("Callback tracker: Invoking listener: " + listener.Method.Name, Color.blue);
@@ -480,7 +480,7 @@ namespace APIs.Photon
 			
 			// Listener order follows the dictionary's enumeration order, which is not a guaranteed
 			// order.
-			foreach (var listener in OnJoinedRoomListeners.Keys)
+			foreach (var listener in new List<Action>(OnJoinedRoomListeners.Keys))
 			{
 				if (LogCallbacks)
 					ColorTool.LogColor("Callback tracker: Invoking listener: " + listener.Method.Name, Color.blue);
@@ -586,7 +586,7 @@ namespace APIs.Photon
 			if (LogCallbacks)
 				Debug.Log("Callback tracker: Started invoking OnJoinedRoomFailed()");
 			
-			foreach (var listener in OnJoinedRoomFailedListeners.Keys)
+			foreach (var listener in new List<Action<short, string>>(OnJoinedRoomFailedListeners.Keys))
 			{
 				if (LogCallbacks)
 					ColorTool.LogColor("Callback tracker: Invoking listener: " + listener.Method.Name, Color.blue);
@@ -699,7 +699,7 @@ namespace APIs.Photon
 			if (LogCallbacks)
 				Debug.Log("Callback tracker: Started invoking OnJoinedLobby()");
 			
-			foreach (var listener in OnJoinedLobbyListeners.Keys)
+			foreach (var listener in new List<Action>(OnJoinedLobbyListeners.Keys))
 			{
 				if (LogCallbacks)
 					ColorTool.LogColor("Callback tracker: Invoking listener: " + listener.Method.Name, Color.blue);
@@ -811,7 +811,7 @@ namespace APIs.Photon
 			if (LogCallbacks)
 				Debug.Log("Callback tracker: Started invoking OnLeftLobby()");
 			
-			foreach (var listener in OnLeftLobbyListeners.Keys)
+			foreach (var listener in new List<Action>(OnLeftLobbyListeners.Keys))
 			{
 				if (LogCallbacks)
 					ColorTool.LogColor("Callback tracker: Invoking listener: " + listener.Method.Name, Color.blue);
@@ -915,7 +915,7 @@ namespace APIs.Photon
 			if (LogCallbacks)
 				Debug.Log("Callback tracker: Started invoking OnRoomPropertiesUpdate()");
 			
-			foreach (var listener in OnRoomPropertiesUpdateListeners.Keys)
+			foreach (var listener in new List<Action<Hashtable>>(OnRoomPropertiesUpdateListeners.Keys))
 			{
 				if (LogCallbacks)
 					ColorTool.LogColor("Callback tracker: Invoking listener: " + listener.Method.Name, Color.blue);
@@ -1026,7 +1026,7 @@ namespace APIs.Photon
 			if (LogCallbacks)
 				Debug.Log("Callback tracker: Started invoking OnLeftRoom()");
 			
-			foreach (var listener in OnLeftRoomListeners.Keys)
+			foreach (var listener in new List<Action>(OnLeftRoomListeners.Keys))
 			{
 				if (LogCallbacks)
 					ColorTool.LogColor("Callback tracker: Invoking listener: " + listener.Method.Name, Color.blue);
@@ -1130,7 +1130,7 @@ namespace APIs.Photon
 			if (LogCallbacks)
 				Debug.Log("Callback tracker: Started invoking OnRoomListUpdate()");
 			
-			foreach (var listener in OnRoomListUpdateListeners.Keys)
+			foreach (var listener in new List<Action<List<RoomInfo>>>(OnRoomListUpdateListeners.Keys))
 			{
 				if (LogCallbacks)
 					ColorTool.LogColor("Callback tracker: Invoking listener: " + listener.Method.Name, Color.blue);
@@ -1233,7 +1233,7 @@ namespace APIs.Photon
 		{
 			Debug.Log("Callback tracker: Started invoking OnPlayerEnteredRoom()");
 			
-			foreach (var listener in OnPlayerEnteredListeners.Keys)
+			foreach (var listener in new List<Action<Player>>(OnPlayerEnteredListeners.Keys))
 			{
 				Debug.Log("Callback tracker: Invoking listener: " + listener.Method.Name);
 				
@@ -1333,7 +1333,7 @@ namespace APIs.Photon
 		{
 			Debug.Log("Callback tracker: Started invoking OnPlayerLeftRoom()");
 			
-			foreach (var listener in OnPlayerLeftListeners.Keys)
+			foreach (var listener in new List<Action<Player>>(OnPlayerLeftListeners.Keys))
 			{
 				Debug.Log("Callback tracker: Invoking listener: " + listener.Method.Name);
 				
@@ -1434,7 +1434,7 @@ namespace APIs.Photon
 			if (LogCallbacks)
 				Debug.Log("Callback tracker: Started invoking OnPlayerPropertiesUpdate()");
 			
-			foreach (var listener in OnPlayerPropertiesUpdateListeners.Keys)
+			foreach (var listener in new List<Action<Player, Hashtable>>(OnPlayerPropertiesUpdateListeners.Keys))
 			{
 				if (LogCallbacks)
 					ColorTool.LogColor("Callback tracker: Invoking listener: " + listener.Method.Name, Color.blue);
@@ -1544,7 +1544,7 @@ namespace APIs.Photon
 		{
 			Debug.Log("Callback tracker: Started invoking OnDisconnected()");
 			
-			foreach (var listener in OnDisconnectedListeners.Keys)
+			foreach (var listener in new List<Action<DisconnectCause>>(OnDisconnectedListeners.Keys))
 			{
 				// This is logged once per listener, so it appears several times when several
 				// listeners are registered.
