@@ -25,11 +25,17 @@ namespace Tests.Managers
                 PhotonChatAPI.Service();
                 Assert.Equal(new[] { ("chat-tests-room", "goose-id", (object)"hello"), ("chat-tests-system", "goose-id", (object)"notice") }, got);
 
-                chat.Disconnect();
+                PhotonChatAPI.chatClient.Disconnect();
                 PhotonChatAPI.Service();
                 PhotonChatAPI.Service();
                 Assert.Equal(ChatState.ConnectedToFrontEnd, PhotonChatAPI.chatClient.State);
                 Assert.Equal("Goose nick", PhotonChatAPI.chatClient.UserId);
+
+                // Disconnect ends the session: no reconnect follows.
+                chat.Disconnect();
+                PhotonChatAPI.Service();
+                PhotonChatAPI.Service();
+                Assert.Equal(ChatState.Disconnected, PhotonChatAPI.chatClient.State);
             }
             finally
             {

@@ -22,6 +22,7 @@ namespace APIs.Photon
 		private static string tempChannelId;
 		private static string tempSystemChannelId;
 		private static bool initialized;
+		private static bool disconnectRequested;
 		
 		/// <summary>
 		/// The channel ids are stored only so OnConnected can subscribe to them once the connection
@@ -32,6 +33,7 @@ namespace APIs.Photon
 			try
 			{
 				chatClient = new ChatClient(this);
+				disconnectRequested = false;
 				// Uses the game version as the chat app version, so clients reporting different
 				// versions are kept apart.
 				chatClient.Connect(ChatAppSettings.AppId, 
@@ -51,6 +53,7 @@ namespace APIs.Photon
 		{
 			try
 			{
+				disconnectRequested = true;
 				chatClient.Disconnect();
 			}
 			catch (Exception)
@@ -125,6 +128,10 @@ namespace APIs.Photon
 		{
 			try
 			{
+				if (disconnectRequested)
+				{
+					return;
+				}
 				chatClient.Connect(
 					ChatAppSettings.AppId,
 					GameVersionSettings.Version, 
