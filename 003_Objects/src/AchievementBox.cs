@@ -264,8 +264,8 @@ public class AchievementBox : MonoBehaviour {
     
     /// <summary>
     /// Fetches the player's progress, mirrors it to Steam, then reruns the unlockable checks.
-    /// GetAchievementsInfo must run first, because an id missing from the catalogue makes the
-    /// indexer throw.
+    /// GetAchievementsInfo must run first; an id missing from the catalogue is left to the Steam
+    /// sync's magic placeholders.
     /// </summary>
     public async Task<RequestState> GetUserUnlockables(bool endGame =false)
     {
@@ -311,8 +311,10 @@ public class AchievementBox : MonoBehaviour {
         {
             // store user achievements 
             response.backendAchievements.ToList().ForEach(x =>
-                 usersAchievements[ availableAchievements[x.Value.id.ToString()]] =x.Value
-            );
+            {
+                if (availableAchievements.TryGetValue(x.Value.id.ToString(), out var known))
+                    usersAchievements[known] = x.Value;
+            });
         }
         
         // send magic achievements to Steam cloud
