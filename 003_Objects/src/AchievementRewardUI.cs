@@ -191,13 +191,13 @@ public partial class AchievementRewardUI : MonoBehaviour
     #region Helper Functions
 
     /// <summary>
-    /// Hides the card and currency groups and all checkmarks; the goose group is not hidden here,
-    /// so a row reused from a goose reward can keep it visible.
+    /// Hides the card, currency and goose groups and all checkmarks.
     /// </summary>
     private void ResetReward()
     {
         cardBannerObj.SetActive(false);
         currencyObj.SetActive(false);
+        gooseObj.SetActive(false);
 
         gooseUnlockableCheckmark.SetActive(false);
         cardBannerUnlockableCheckmark.SetActive(false);
