@@ -16,6 +16,7 @@ public class ActivateWarp_IO : TaskPanel
     [SerializeField] private float buttonDownDuration;
     private float buttonSpringStartTime;
     UnityEngine.UI.Image buttonImage;
+    private bool moveCursorSubscribed;
 
     protected override void OnEnable()
     {
@@ -31,10 +32,16 @@ public class ActivateWarp_IO : TaskPanel
 
             GameHelper.SetSelectedGameObject(button);
 
+            if (moveCursorSubscribed)
+                return;
+            moveCursorSubscribed = true;
+
             // Whatever the direction, selection stays on the button; the helper only highlights
             // where the move would have gone.
             ControllerHelper.OnMoveCursor += (direction) =>
             {
+                if (this == null || !isActiveAndEnabled)
+                    return;
                 GameHelper.SetSelectedGameObject(button);
                 
                 GetComponent<GamepadTaskHelper>().HightlightLocation(GetComponent<GamepadTaskHelper>().GetGameObject(direction));
