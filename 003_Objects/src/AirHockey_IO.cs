@@ -106,6 +106,7 @@ public class AirHockey_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 
     private void OnDisable()
     {
+        pursuePuckCoroutine = null;
         Canvas.willRenderCanvases -= UpdatePanelPostion;
         GamepadCursor.OnGamepadConnectedCallback -= OnGamepadConnected;
         GamepadCursor.OnGamepadDisconnectedCallback -= OnGamepadDisconnected;
@@ -173,8 +174,11 @@ public class AirHockey_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 
 
         }
-        // Starts a new two-second wait coroutine every physics step; its result is not kept.
-        StartCoroutine(WaitToPursuePuck());
+        // Starts a two-second wait coroutine when none is running and keeps it.
+        if (pursuePuckCoroutine == null)
+        {
+            pursuePuckCoroutine = StartCoroutine(WaitToPursuePuck());
+        }
         // Puck collision stays off for the whole goal period.
         puck.GetComponent<Collider2D>().enabled = !isGoal;
 
@@ -290,6 +294,7 @@ public class AirHockey_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor
     private IEnumerator WaitToPursuePuck()
     {
         yield return new WaitForSeconds(2);
+        pursuePuckCoroutine = null;
     }
 
     public void OnGamepadConnected()

@@ -957,10 +957,17 @@ namespace Tests.Prefabs
             Set(panel, "minPlayableBoundaryY", 0f);
             Set(panel, "maxPlayableBoundaryY", 500f);
             Set(panel, "mainFrame", kit.Rect("main frame", go.transform, 2000, 2000));
+            Set(panel, "proximityThresholdToPuck", 400f);
+            Set(panel, "aiMovementSpeed", 5f);
             var round = kit.TaskFor(go);
             round.ToggleInteract();
             var task = go.GetComponent<Task>();
             var body = puck.GetComponent<Rigidbody2D>();
+
+            // The AI paddle goes for a puck within its reach.
+            body.position = new Vector2(100, 100);
+            EngineLoop.Run(5);
+            Assert.InRange(ai.GetComponent<Rigidbody2D>().position.x, 20f, 100f);
 
             // Into the player's own goal: no win.
             body.position = new Vector2(0, -450);
