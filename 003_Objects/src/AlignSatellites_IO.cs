@@ -49,6 +49,11 @@ public partial class AlignSatellites_IO : TaskPanel
 		this.left.Update(1);
 		this.right.TurnWithPointer(Input.mousePosition, this.rotateSpeedMouse);
 		this.left.TurnWithPointer(Input.mousePosition, this.rotateSpeedMouse);
+		// Button-up lasts one rendered frame, so it is read here as well as in FixedUpdate.
+		if (Input.GetMouseButtonUp(0))
+		{
+			this.ReleaseKnob();
+		}
 	}
 
 	private void FixedUpdate()
