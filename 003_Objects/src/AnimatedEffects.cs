@@ -88,7 +88,7 @@ public class AnimatedEffects : MonoBehaviour
 
 	private void OnEnable()
 	{
-		// The cleaner starts only once; StopAll on disable does not stop the coroutine.
+		// The cleaner starts once per enable; StopAll on disable does not stop the coroutine.
 		if (effectCleanerCoroutine != null) return;
 		effectCleanerCoroutine = StartCoroutine(C_EffectCleaner());
 	}
@@ -96,6 +96,7 @@ public class AnimatedEffects : MonoBehaviour
 	private void OnDisable()
 	{
 		StopAll();
+		effectCleanerCoroutine = null;
 	}
 
 	public void Play(EAnimatedEffect _type, Vector3 _pos)
