@@ -91,7 +91,7 @@ namespace Assets.Overhaul
             get
             {
                 if (Default.logHandler is ILogHandler)
-                    return Default.logHandler as ILogger;
+                    return Default;
                 return null;
             }
         }
