@@ -86,8 +86,8 @@ namespace Assets.Scripts.Objects
         public string GetDate() => data.createdAt;
         
         /// <summary>
-        /// Needs at least four buttons. Index 0 is the row's own target, and indices 3 and 2 fill
-        /// the other two slots.
+        /// Index 0 is the row's own target, and indices 3 and 2 fill the other two slots, using the
+        /// last button instead when fewer exist.
         /// </summary>
         public GamepadNavigationHelperCollection GetRowNav()
         {
@@ -104,8 +104,8 @@ namespace Assets.Scripts.Objects
             
             return new GamepadNavigationHelperCollection(
                     gamepadSelectables[0].GetComponent<Selectable>(),
-                    gamepadSelectables[3].GetComponent<Selectable>(),
-                    gamepadSelectables[2].GetComponent<Selectable>()
+                    gamepadSelectables[Mathf.Min(3, gamepadSelectables.Length - 1)].GetComponent<Selectable>(),
+                    gamepadSelectables[Mathf.Min(2, gamepadSelectables.Length - 1)].GetComponent<Selectable>()
                 );
         }
     }
