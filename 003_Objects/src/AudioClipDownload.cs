@@ -66,7 +66,7 @@ public class AudioClipDownload : Download
 		string hash;
 
 
-        newFileLocation = Path.Combine(StoragePath, "."+fileName); // Create hash off the write location.
+        newFileLocation = Path.Combine(StoragePath, fileName); // Create hash off the write location.
 		
 		Debug.Log("AudioClipDownload hashing: "+newFileLocation,Debug.LogTypes.AudioManager);
 		hash = HashToMD5Hex (newFileLocation); // Hash the non-hidden file.
