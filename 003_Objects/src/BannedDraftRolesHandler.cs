@@ -164,7 +164,7 @@ public partial class BannedDraftRolesHandler : SettingObjectHandler
         switch (counter)
         {
             case not null:
-                counter.SetText(roles.Count(x => x > 0).ToString());
+                counter.SetText(bans.Count(x => x).ToString());
                 break;
         }
 
