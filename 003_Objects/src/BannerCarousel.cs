@@ -634,6 +634,8 @@ public partial class BannerCarousel : MonoBehaviour {
                     mainBanners[currentIndex].SetHandler(middleHandler);
                 }
 
+                middleRect.localPosition = new Vector3(0.0f, 0.0f, -200.0f);
+
                 isSwitching = false;
                 timer = 0;
                 movedImage = false;

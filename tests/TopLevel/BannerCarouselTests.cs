@@ -45,6 +45,7 @@ namespace Tests.TopLevel
                 Assert.Same((Sprite)banners[0].sprite, middle.sprite);
                 Frames.Wait(1f);
                 Assert.Same((Sprite)banners[1].sprite, middle.sprite);
+                Assert.Equal(0f, middle.GetComponent<RectTransform>().localPosition.x);
                 Assert.Same((Sprite)banners[0].sprite, left.sprite);
                 Assert.True(left.enabled);
                 Assert.True(((GameObject)Get(dots[1], "buttonOn")).activeSelf);
