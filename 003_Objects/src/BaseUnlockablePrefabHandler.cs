@@ -156,14 +156,17 @@ public class BaseUnlockablePrefabHandler : MonoBehaviour, IPointerClickHandler
 
         loadingAnim.SetActive(false);
         // Show the spinner while no sprite exists yet or a remote sprite is still downloading.
-        if (unlockableInfo.sprite == null ||
-            (!string.IsNullOrEmpty(unlockableInfo.remoteLink) && !unlockableInfo.isRemoteDone))
+        bool isLoading = unlockableInfo.sprite == null ||
+            (!string.IsNullOrEmpty(unlockableInfo.remoteLink) && !unlockableInfo.isRemoteDone);
+        if (isLoading)
         {
             loadingAnim.SetActive(true);
-            image.enabled = true;
         }
         else
+        {
             image.sprite = unlockableInfo.sprite;
+            image.enabled = true;
+        }
 
         if (UnlockersGlobalManager.IsSpriteUnlocker(unlockableInfo.type))
         {
@@ -204,7 +207,7 @@ public class BaseUnlockablePrefabHandler : MonoBehaviour, IPointerClickHandler
         // Turning the spinner on while the tile is inactive in the hierarchy would be pointless,
         // so stop here.
         if (!gameObject.activeInHierarchy) return;
-        loadingAnim.SetActive(true);
+        loadingAnim.SetActive(isLoading);
     }
 
     /// <summary>

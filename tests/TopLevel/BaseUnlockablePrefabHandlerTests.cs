@@ -51,5 +51,26 @@ namespace Tests.TopLevel
                 PlayerSettings.UserPurchasedCosmetics.Remove("hat_test_crown");
             }
         }
+
+        [Fact]
+        public void ATileWhosePictureIsLoadedShowsItWithoutTheSpinner()
+        {
+            var tile = new GameObject("tile").AddComponent<BaseUnlockablePrefabHandler>();
+            tile.image = new GameObject("image").AddComponent<Image>();
+            tile.loadingAnim = new GameObject("loading");
+            var picture = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+            tile.unlockableInfo = new UnlockableInfo { uniqueName = "hat_test_crown", sprite = picture };
+            try
+            {
+                tile.Initialize(null);
+                Assert.True(tile.image.enabled);
+                Assert.Same(picture, tile.image.sprite);
+                Assert.False(tile.loadingAnim.activeSelf);
+            }
+            finally
+            {
+                Object.DestroyImmediate(tile.gameObject);
+            }
+        }
     }
 }
