@@ -44,11 +44,12 @@ public class BasementTeleportHandler : MonoBehaviour
                         // Get target position
                         controller = killer.Controller as FirstPersonEntity;
                         float speed = controller == null ? .1f : controller.Speed;
+                        Vector2 basePos = controller == null ? (Vector2) killer.Position : controller.Position;
 
                         // The x offset is spawnPos.x divided by the bounce wall x, so a point on
                         // the wall gets +.25; the y offset goes from .1 at rest to -.1 at speed
                         // .175 or more. With speed .0875 the y offset is 0.
-                        spawnPos = controller.Position +
+                        spawnPos = basePos +
                                    new Vector2( Mathf.Lerp( -.25f,
                                                             .25f,
                                                             spawnPos.x                        / BoardManager.BounceWallPosition.x ),
@@ -57,7 +58,7 @@ public class BasementTeleportHandler : MonoBehaviour
                                                             Mathf.Clamp01( speed / .175f ) ) );
 
                         // Get target state
-                        if ( controller.GetSpriteDirection != ESpriteDirection.Off )
+                        if ( controller != null && controller.GetSpriteDirection != ESpriteDirection.Off )
                         {
                             // While the sprite faces a direction, x moves toward the controller's
                             // own x as speed drops; at speed 0 it sits exactly on the controller.
@@ -75,7 +76,7 @@ public class BasementTeleportHandler : MonoBehaviour
                         controller = entity.Controller as FirstPersonEntity;
                         float speed = controller == null ? .1f : controller.Speed;
 
-                        spawnPos = controller.Position +
+                        spawnPos = ( controller == null ? (Vector2) entity.Position : controller.Position ) +
                                    new Vector2( Mathf.Lerp( -.25f,
                                                             .25f,
                                                             spawnPos.x                        / BoardManager.BounceWallPosition.x ),
@@ -84,7 +85,7 @@ public class BasementTeleportHandler : MonoBehaviour
                                                             Mathf.Clamp01( speed / .175f ) ) );
 
                         // Get target state
-                        if ( controller.GetSpriteDirection != ESpriteDirection.Off )
+                        if ( controller != null && controller.GetSpriteDirection != ESpriteDirection.Off )
                         {
                             spawnPos.x = Mathf.Lerp( controller.Position.x,
                                                      spawnPos.x,
