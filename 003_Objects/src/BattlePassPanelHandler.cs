@@ -252,8 +252,7 @@ public partial class BattlePassPanelHandler : MonoBehaviour, IStorePurchase
 
         rJoystickAction = CommunicationClient.instance.Player.PlayerObject.GamepadInputs.GetInput("RStickPress");
         
-        // Subscribed on every enable; OnDisable only unsubscribes when the whole player chain is
-        // still present, so an early return there leaves this handler attached.
+        // Subscribed on every enable; OnDisable always unsubscribes it again.
         rJoystickAction.started += RStickPressed;
     }
 
@@ -266,8 +265,11 @@ public partial class BattlePassPanelHandler : MonoBehaviour, IStorePurchase
         
         Main.CurrencyManager.RemoveUpdateListener(this.UpdateCurrencyInfo);
 
-        // The early return skips only the input unsubscribe; coroutine, icon and currency listener
-        // cleanup above always run.
+        if (rJoystickAction != null)
+            rJoystickAction.started -= RStickPressed;
+
+        // Coroutine, icon, currency listener and input cleanup above always run, even on the early
+        // return.
         if (CommunicationClient.instance == null ||
             CommunicationClient.instance.Player == null ||
             CommunicationClient.instance.Player.PlayerObject == null ||
@@ -313,7 +315,7 @@ public partial class BattlePassPanelHandler : MonoBehaviour, IStorePurchase
             this.archiveHandlers != null && this.archiveHandlers.Length > 0)
         {
             // Index of the current selected tab
-            var current = this.tabToggleGroup.GetFirstActiveToggle().gameObject.GetComponent<BattlePassTabHandler>();
+            var current = this.tabToggleGroup.GetFirstActiveToggle()?.gameObject.GetComponent<BattlePassTabHandler>();
             
             for (var i = 0; i < this.archiveHandlers.Length; i++)
             {
@@ -1286,8 +1288,9 @@ public partial class BattlePassPanelHandler : MonoBehaviour, IStorePurchase
                 // throws KeyNotFoundException.
                 if (pass.Config.Id == CommunicationClient.instance.Player.PlayerObject.PlayerFlight.ArchivedFlightPass[pass.Config.Id].Id)
                 {
+                    var archivedFlight = CommunicationClient.instance.Player.PlayerObject.PlayerFlight.ArchivedFlightPass[pass.Config.Id];
                     pass = archivePass;
-                    pass[0] = CommunicationClient.instance.Player.PlayerObject.PlayerFlight.ArchivedFlightPass[pass.Config.Id];
+                    pass[0] = archivedFlight;
                 }
             }
             else if (pass.Config.Id == CommunicationClient.instance.Player.PlayerObject.PlayerFlight.ArchivedFlightPass[pass.Config.Id].Id)
@@ -1625,19 +1628,20 @@ public partial class BattlePassPanelHandler : MonoBehaviour, IStorePurchase
         // Re-enabled only after transitions finish, so cancel cannot close the panel mid-refresh.
         this.canClose = true;
 
+        this.isRefreshing = false;
+
         if (showLoading)
         {
             this.releasedAfterSelecting = true;
-            this.isRefreshing = false;
 
             if (gameObject.activeInHierarchy)
             {
                 this.CheckTabsForSelectedAndNotification();
                 this.FixSummaryLayout();
             }
-            
-            this.loadingObj.SetActive(false);
         }
+
+        this.loadingObj.SetActive(false);
     }
 
     public IEnumerator CheckToAutoClaimRewards(FlightAutoClaimResult result, bool addRewards = true)
@@ -1810,7 +1814,7 @@ public partial class BattlePassPanelHandler : MonoBehaviour, IStorePurchase
             case false:
                 if (infoPage - 1 >= 0)
                 {
-                    SetInfoPageActive(--infoPage);
+                    SetInfoPageActive(infoPage - 1);
                 }
                 break;
             default:
@@ -1823,7 +1827,7 @@ public partial class BattlePassPanelHandler : MonoBehaviour, IStorePurchase
                         Definition.Miles: <= 99
                     })
                 {
-                    SetInfoPageActive(++infoPage);
+                    SetInfoPageActive(infoPage + 1);
                     
                     this.infoRightArrowButton.gameObject.SetActive(infoPage + 1 < infoPages.Length);
                 }
@@ -2190,7 +2194,7 @@ public partial class BattlePassPanelHandler : MonoBehaviour, IStorePurchase
     {
         // Only a press that arrives after a release counts; releasedAfterSelecting is cleared so a
         // held stick cannot repeat.
-        StartCoroutine(this.AfterRJoystickPressed(context.performed && releasedAfterSelecting));
+        StartCoroutine(this.AfterRJoystickPressed(context.started && releasedAfterSelecting));
         
         this.releasedAfterSelecting = false;
     }

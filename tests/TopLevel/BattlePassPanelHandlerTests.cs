@@ -44,6 +44,7 @@ namespace Tests.TopLevel
                 go.SetActive(true);
                 Frames.Wait(0.5f);
                 Assert.True(errors.Count == 0, string.Join("\n", errors));
+                Assert.False(((GameObject)Get(panel, "loadingObj")).activeSelf);
                 var tabs = ((Transform)Get(panel, "tabContainer")).GetComponentsInChildren<BattlePassTabHandler>(true);
                 // The current pass's tab comes first; as a running pass it gets a second, untracked one.
                 Assert.All(tabs, t => Assert.Equal("spring", t.FlightPass.Id));
