@@ -463,7 +463,7 @@ public class BloodhavenTaskHandler : Singleton<BloodhavenTaskHandler>
         {
             PlayerHandler.Instance.GetAllPlayers().ForEach( player =>
             {
-                var tag = player.CompareTag(ITagClient.Player) ? ITagClient.Player : ITagClient.DemonPlayer; 
+                var tag = isNight ? ITagClient.DemonPlayer : ITagClient.Player; 
 
                 // Logs only the player at IO index 0.
                 if ( player.GetIOIndex == 0 )
