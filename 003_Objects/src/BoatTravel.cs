@@ -43,7 +43,11 @@ public class BoatTravel : MonoBehaviour
 
     public void SetIsBoatAtNorthPort(bool north) => isBoatAtNorthPort = north;
     public void SetBoatIsMoving(bool moving) => isBoatMoving = moving;
-    public void SetBoatMaxDistanceDelta(float maxDistanceDelta) => maxDistanceDeltaBoat = maxDistanceDelta;
+    public void SetBoatMaxDistanceDelta(float maxDistanceDelta)
+    {
+        maxDistanceDeltaBoat = maxDistanceDelta;
+        boatDuration = (Vector3.Distance(NorthBoatPosition, SouthBoatPosition)) / maxDistanceDeltaBoat;
+    }
     public float GetBoatDuration() => boatDuration;
     public bool GetBoatIsMoving() => isBoatMoving;
     /// <summary>
@@ -76,8 +80,8 @@ public class BoatTravel : MonoBehaviour
 
         gameObject.GetComponent<Transform>().position = NorthBoatPosition;
         // Travel time in seconds as distance over speed per second, e.g. ports 20 units apart at 4
-        // units per second give 5 seconds; maxDistanceDeltaBoat must be set to non-zero before
-        // Awake or this divides by zero.
+        // units per second give 5 seconds; it is recomputed whenever SetBoatMaxDistanceDelta
+        // sets the speed.
         boatDuration = (Vector3.Distance(NorthBoatPosition, SouthBoatPosition)) / maxDistanceDeltaBoat;
     }
 
@@ -256,7 +260,8 @@ public class BoatTravel : MonoBehaviour
             {
                 BindToBoat();
             }
-            else if (local != null && Vector3.Distance(local.transform.position, gameObject.transform.position) > 5.0f)
+            else if (local != null && Vector3.Distance(local.transform.position, gameObject.transform.position) > 5.0f &&
+                local.CurrentBoatId == gameObject.GetComponent<PhotonView>().ViewID)
             {
                 UnbindFromBoat();
             }
