@@ -147,6 +147,7 @@ public partial class BrushTeeth : DraggableTaskPanel, IGamepadCursor
 			bool dragged = base.Panel.Dragged;
 			if (dragged)
 			{
+				float nearest = float.MaxValue;
 				foreach (Image image in this.teeth)
 				{
 					bool flag2 = image == null;
@@ -161,24 +162,25 @@ public partial class BrushTeeth : DraggableTaskPanel, IGamepadCursor
 							this.broom.transform.position = Vector3.MoveTowards(this.broom.transform.position, image.transform.position, Vector3.Distance(this.broom.transform.position, image.transform.position) * 0.05f);
 						}
 						float num = Vector3.Distance(new Vector3(0f, image.transform.position.y, 0f), new Vector3(0f, this.broom.transform.position.y, 0f));
-						// The brush animation plays only while the broom is within 0.25 units of a
-						// tooth vertically. The flag makes sure the speed changes once per enter
-						// or exit, not every frame.
-						bool flag4 = num <= 0.25f && !this.brushOnTooth;
-						if (flag4)
-						{
-							this.broom.GetComponentInChildren<Animator>().speed = 1f;
-							this.brushOnTooth = true;
-						}
-						else
-						{
-							bool flag5 = num > 0.25f && this.brushOnTooth;
-							if (flag5)
-							{
-								this.broom.GetComponentInChildren<Animator>().speed = 0f;
-								this.brushOnTooth = false;
-							}
-						}
+						nearest = Mathf.Min(nearest, num);
+					}
+				}
+				// The brush animation plays only while the broom is within 0.25 units of a
+				// tooth vertically. The flag makes sure the speed changes once per enter
+				// or exit, not every frame.
+				bool flag4 = nearest <= 0.25f && !this.brushOnTooth;
+				if (flag4)
+				{
+					this.broom.GetComponentInChildren<Animator>().speed = 1f;
+					this.brushOnTooth = true;
+				}
+				else
+				{
+					bool flag5 = nearest > 0.25f && this.brushOnTooth;
+					if (flag5)
+					{
+						this.broom.GetComponentInChildren<Animator>().speed = 0f;
+						this.brushOnTooth = false;
 					}
 				}
 			}
