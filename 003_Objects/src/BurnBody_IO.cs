@@ -48,6 +48,7 @@ public class BurnBody_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor, Gam
 
         if (BriveriaGame.instance.IsGamepadConnected())
         {
+            moveForGamePad = true;
             base.MovementControlsContainer.SetActive(true);
             base.playableInputArea.SetActive(false);
             base.movementCursor.SetActive(true);
@@ -113,7 +114,7 @@ public class BurnBody_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor, Gam
 	
 	public void OnGamepadUpdate()
 	{
-		if (moveForGamePad == false)
+		if (moveForGamePad)
         {
 			float intensity = Gamepad.current.rightStick.ReadValue().magnitude;
 

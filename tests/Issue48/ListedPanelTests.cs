@@ -50,6 +50,42 @@ namespace Tests.Issue48
         }
 
         [Fact]
+        public void BurnBodyTheRightStickMovesTheBodyWithAGamepadPluggedInBeforeTheOpenAndAfterAReconnect()
+        {
+            using var kit = new PanelKit();
+            var pad = InputSystem.AddDevice("XInputController");
+            try
+            {
+                Frames.Wait(0.05f);
+                var panel = kit.Panel<BurnBody_IO>(out var go);
+                ((RectTransform)go.transform).sizeDelta = new Vector2(800, 600);
+                var body = kit.Image("body", go.transform);
+                Set(panel, "body", body);
+                Set(panel, "furnaceFlame", go.AddComponent<Animator>());
+                Set(panel, "mainFrame", kit.Rect("main frame", go.transform));
+                kit.TaskFor(go).ToggleInteract();
+                foreach (bool reconnect in new[] { false, true })
+                {
+                    if (reconnect)
+                    {
+                        InputSystem.RemoveDevice(pad);
+                        Frames.Wait(0.05f);
+                        pad = InputSystem.AddDevice("XInputController");
+                        Frames.Wait(0.05f);
+                    }
+                    body.rectTransform.anchoredPosition = Vector2.zero;
+                    InputQueue.Move("<Gamepad>/rightStick", new Vector2(1, 0));
+                    Frames.Wait(0.05f);
+                    InputQueue.Move("<Gamepad>/rightStick", Vector2.zero);
+                    Frames.Wait(0.05f);
+                    Assert.True(body.rectTransform.anchoredPosition.x > 100, "reconnect " + reconnect);
+                }
+            }
+            finally { InputSystem.RemoveDevice(pad); }
+            kit.NoErrors();
+        }
+
+        [Fact]
         public void ChargeReactorLetGoTheChargeDrainsHeldToTheFullTheReactorsPartIsDoneAndTheTaskWithIt()
         {
             using var kit = new PanelKit();
