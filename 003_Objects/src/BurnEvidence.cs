@@ -55,7 +55,7 @@ public class BurnEvidence : DraggableTaskPanel, GamepadCursor.IGamepadCursor, Ga
         
         // Cached on every open because the base OnEnable fills dragFoldersDict.
         evidenceDraggable = dragFoldersDict[evidence];
-        evidencePos = dragFoldersDict[evidence].draggableItem.transform.position;
+        evidencePos = dragFoldersDict[evidence].draggableItem.transform.localPosition;
         evidenceImage = evidenceDraggable.draggableItem.GetComponent<Image>();
         evidenceImage.color = Color.white;
         
