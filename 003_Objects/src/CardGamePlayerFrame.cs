@@ -55,8 +55,7 @@ public partial class CardGamePlayerFrame : MonoBehaviour
             {
                 var player = t;
                 if (!player.playerId
-                        .Equals(PlayerDataBaseManager.ins.localData.playerId) &&
-                    !player.playerId.Equals(playerId)) continue;
+                        .Equals(PlayerDataBaseManager.ins.localData.playerId)) continue;
                 player.surveillancePlayer = parentGame.players.First(p => p.playerId == playerId);
                 SetWaiting(WaitingState.Queued);
             }
