@@ -266,16 +266,15 @@ public class CardGameWinScreen : MonoBehaviour
 
         foreach (var s in sprites)
         {
-            // The original alpha is divided by (1 - target), so with a target of exactly 1 this
-            // becomes an infinite value times 0.
+            // The original alpha is scaled by (1 - current), so a fully hidden renderer reaches 0.
             s.color = ChangeColorAlpha(s.color,
-                originalAlphas[s] / (1 - Mathf.Clamp01(_targetAlpha)) * (1 - Mathf.Clamp01(_currentAlpha)));
+                originalAlphas[s] * (1 - Mathf.Clamp01(_currentAlpha)));
         }
 
         foreach (var t in texts)
         {
             t.color = ChangeColorAlpha(t.color,
-                originalAlphas[t] / (1 - Mathf.Clamp01(_targetAlpha)) * (1 - Mathf.Clamp01(_currentAlpha)));
+                originalAlphas[t] * (1 - Mathf.Clamp01(_currentAlpha)));
         }
 
 
@@ -375,7 +374,11 @@ public class CardGameWinScreen : MonoBehaviour
         _timeUntilHide = 0;
 
         if (instant)
+        {
             _currentAlpha = 1;
+            sprites.ForEach(s => s.color = ChangeColorAlpha(s.color, 0));
+            texts.ForEach(t => t.color = ChangeColorAlpha(t.color, 0));
+        }
     }
 
     private void ShowScreen(bool instant)
