@@ -68,7 +68,7 @@ public class CardPrefabHandler : BaseUnlockablePrefabHandler
             }
             else
             {
-                var sprites = UnlockersGlobalManager.GetUnlockableDataSprite((int)unlockableInfo.type, (int)UnlockableType.Hats);
+                var sprites = UnlockersGlobalManager.GetUnlockableDataSprite((int)unlockableInfo.type, (int)UnlockableType.Cards);
 
                 if (sprites != null)
                 {
@@ -95,7 +95,7 @@ public class CardPrefabHandler : BaseUnlockablePrefabHandler
         if (loadingAnim != null)
         {
             if (!gameObject.activeInHierarchy) return;
-            loadingAnim.SetActive(true);
+            loadingAnim.SetActive(image.sprite == null);
         }
     }
 
