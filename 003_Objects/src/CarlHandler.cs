@@ -10,6 +10,7 @@ public class CarlHandler : MonoBehaviour
     [SerializeField] private float idleMaxTime = default;
 
     private Coroutine stateCoroutine = default;
+    private string currentStateName = default;
 
     private readonly float Blink_Time = 1.4f;
     private readonly float PageTurn_Time = 3.65f;
@@ -49,26 +50,31 @@ public class CarlHandler : MonoBehaviour
 
         if (rand >= 0 && rand <= 40)
         {
+            currentStateName = "Blink";
             animator.Play(Blink);
             StartCoroutine(C_PlayAnimation());
         }
         else if (rand > 40 && rand <= 70)
         {
+            currentStateName = "PageTurn";
             animator.Play(PageTurn);
             StartCoroutine(C_PlayAnimation());
         }
         else if (rand > 70 && rand <= 78)
         {
+            currentStateName = "Rustle";
             animator.Play(Rustle);
             StartCoroutine(C_PlayAnimation());
         }
         else if (rand > 78 && rand <= 89)
         {
+            currentStateName = "Reading";
             animator.Play(Reading);
             StartCoroutine(C_PlayAnimation());
         }
         else if (rand > 89 && rand <= 100)
         {
+            currentStateName = "Flashlight";
             animator.Play(Flashlight);
             StartCoroutine(C_PlayAnimation());
         }
@@ -77,11 +83,10 @@ public class CarlHandler : MonoBehaviour
     private IEnumerator C_PlayAnimation()
     {
         var waitTime = Random.Range(idleMinTime, idleMaxTime);
-        // Looks up the current clip by using the StateID animator parameter as an index into the
-        // controller's clip list. The chosen clip's name decides how long to wait.
-        var state = animator.runtimeAnimatorController.animationClips[animator.GetInteger("StateID")];
+        // Uses the name of the clip just picked in PlayAnimation. That name decides how long to wait.
+        var state = currentStateName;
 
-        switch (state.name)
+        switch (state)
         {
             case "Blink":
                 yield return new WaitForSeconds(Blink_Time);
@@ -107,6 +112,7 @@ public class CarlHandler : MonoBehaviour
 
         // Loops by starting a fresh pick each time. If the clip name matches no case, the next
         // pick starts on the next step with no wait.
+        yield return null;
         PlayAnimation();
 
         yield return null;
