@@ -140,7 +140,7 @@ public partial class ChapelConversation : TaskPanel
 
                 if (timeDiff >= msg.Delay)
                 {
-                    if (msg.Tmp.text.Length <= msg.Text.Length)
+                    if (msg.Tmp.text.Length < msg.Text.Length)
                     {
                         // Responses, and any text longer than one character, reveal two characters
                         // per tick; a lone ".", "?", "!" or "-" reveals one.
@@ -252,7 +252,7 @@ public partial class ChapelConversation : TaskPanel
                                     newBubblesNeeded = false;
                                     StartCoroutine(Hang());
                                 }
-                                else if ((msg.Type == MessageType.Response) && (Array.FindAll(allQuestions, q => (!q.IsAfterQuestions && q.Used)).Length == allQuestions.Length))
+                                else if ((msg.Type == MessageType.Response) && (Array.FindAll(allQuestions, q => (!q.IsAfterQuestions && q.Used)).Length == Array.FindAll(allQuestions, q => !q.IsAfterQuestions).Length))
                                 {
                                     StartCoroutine(ForceFarewell());
                                 }
