@@ -166,6 +166,7 @@ public class ChargingStation_IO : TaskPanel
         // targetsHit only rises here, after the 2 s animation, so the CheckWinCondition call made
         // right after a hit still sees the old count.
         PowerMeter.sizeDelta = Vector2.up * ((++targetsHit) * powerMeterIterationHeight);
+        CheckWinCondition();
     }
 
     private void UpdateNeedle()
