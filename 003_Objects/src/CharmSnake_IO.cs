@@ -90,9 +90,9 @@ public class CharmSnake_IO : Prefabs.UI.Task_Panels.Common.TaskPanel
 
                 if(speed < 0) snake.transform.localPosition = initial;
 
-                // Speed range starts at 3 + dotCount, so with dotCount 0 or more it is never
-                // negative; the speed < 0 branches only run if dotCount is negative.
-                speed = UnityEngine.Random.Range(3 + dotCount, Mathf.Max(7 + 3 * dotCount, 8));
+                // Speed magnitude starts at 3 + dotCount; its sign flips each pass, so the snake
+                // falls after rising and rises again after falling.
+                speed = (speed < 0 ? 1 : -1) * UnityEngine.Random.Range(3 + dotCount, Mathf.Max(7 + 3 * dotCount, 8));
                 rightIndex = UnityEngine.Random.Range(0, dotCount + 1);
                 if(Mathf.Sign(speed) < 0)
                 {
