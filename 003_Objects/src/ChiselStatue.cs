@@ -76,7 +76,7 @@ public class ChiselStatue : DraggableTaskPanel
             {
                 RectangleHandle(chiselItem.RectTransform, parentPanel, chiselTarget, 50f, 50f, 0.25f, 2.5f, 0.75f);
                 Active = true;
-                originalHeld = RectCanvases[hoverRectIndex].localCameraRect.Contains(RectCanvases[hoverRectIndex].cam.ScreenToViewportPoint(Input.mousePosition)) ? 0 : -1;
+                originalHeld = RectCanvases[hoverRectIndex].localCameraRect.Contains(RectCanvases[hoverRectIndex].cam.ScreenToViewportPoint(Input.mousePosition)) ? hoverRectIndex : -1;
             }
             if(Active && originalHeld == hoverRectIndex && beingHeld)
             {
@@ -142,7 +142,7 @@ public class ChiselStatue : DraggableTaskPanel
             {
                 Correct(chiselItem.RectTransform.gameObject.activeSelf || activeWoodIndex == woodImages.Length - 1);
             }
-            else if(woodImages[++activeWoodIndex].gameObject.activeSelf)
+            else if(++activeWoodIndex < woodImages.Length)
             {
                 EnableCorrectWood();
             }
