@@ -25,6 +25,7 @@ public class ClaimOfferHandler : MonoBehaviour
 
     private PlayerOffers offer;
     private GooseShop.GooseShopHandler handler;
+    private bool isClaiming;
 
     private void Update()
     {
@@ -54,10 +55,11 @@ public class ClaimOfferHandler : MonoBehaviour
             string sec = $"{this.offer.GetExpirationTimeSpan().seconds}s".PadLeft(3, '0');
             string countdown = $"{min} {sec}";
 
-            this.claimButton.gameObject.SetActive(true);
-            this.claimButton.interactable = true;
+            bool underAdLimit = this.handler.GetTotalAdToday() <= CloudOnceServices.serverProperties.AllowedDailyAdForCoins;
+            this.claimButton.gameObject.SetActive(underAdLimit);
+            this.claimButton.interactable = this.isClaiming == false;
 
-            this.purchaseText.enabled = false;
+            this.purchaseText.enabled = underAdLimit == false;
 
             this.titleText.SetText($"ENDS IN\n{countdown}");
             this.titleText.color = this.handler.GetTitleColor();
@@ -113,6 +115,7 @@ public class ClaimOfferHandler : MonoBehaviour
     {
         // Disabled until the claim finishes, so repeat taps cannot send a second claim.
         this.claimButton.interactable = false;
+        this.isClaiming = true;
 
         bool kb_mode = InputHandler.IsUsable<GameInput>();
         int tab = (int)this.handler.GetCurrentTab();
@@ -129,6 +132,7 @@ public class ClaimOfferHandler : MonoBehaviour
                                                             LocalCloudPlayerDataHandler.RewardMysteryContext.Title);
 
             CloudOnceServices.matchActor.GetPlayer<CloudPlayerData>().AcceptOffer(this.offer.offerKey, (bool s) => {
+                this.isClaiming = false;
                 this.claimButton.interactable = true;
 
                 if (s == true)
@@ -164,6 +168,7 @@ public class ClaimOfferHandler : MonoBehaviour
             // Offline, the reward is applied locally at once, with no server confirmation.
             this.handler.ClaimOfferReward(this.offer, isOnline: false);
 
+            this.isClaiming = false;
             this.claimButton.interactable = true;
             this.purchaseText.enabled = false;
 

@@ -36,6 +36,9 @@ namespace Tests.TopLevel
             slot.Init(shop, Offer());
             Assert.False(claim.gameObject.activeSelf);
             Assert.True(price.enabled);
+            Frames.Wait(0.1f);
+            Assert.False(claim.gameObject.activeSelf);
+            Assert.True(price.enabled);
         }
     }
 }
