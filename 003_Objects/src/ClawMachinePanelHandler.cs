@@ -662,9 +662,11 @@ public partial class ClawMachinePanelHandler : MonoBehaviour
 
     private IEnumerator C_RefreshClawMachines()
     {
-        // Select is lazy. Yielding the sequence object itself does not step each RefreshDisplay in
-        // the way C_SelectFirstMachine does with WaitUntil.
-        yield return this.clawMachineSelectors.Select(c => c.Value.RefreshDisplay(this.UpdateNotificationsForAllMachines));
+        // Each RefreshDisplay is yielded in turn, so every selector finishes its refresh.
+        foreach (var c in this.clawMachineSelectors)
+        {
+            yield return c.Value.RefreshDisplay(this.UpdateNotificationsForAllMachines);
+        }
     }
 
     // Check for "B" input to close this CustomizePanel menu
@@ -706,15 +708,14 @@ public partial class ClawMachinePanelHandler : MonoBehaviour
                 this.clawMachineSelectors[key].notificationObj.SetActive(false);
             }
         }
-        // The MACHINE_FREEPLAY selector shows a badge when any machine has a new prize. The
-        // indexer throws if that key is missing; the ?. only guards against null values.
+        // The MACHINE_FREEPLAY selector, where there is one, shows a badge when any machine has a new prize.
         if (notificationsCount > 0)
          {
-             UISystems.Instance.clawMachinePanel.clawMachineSelectors["MACHINE_FREEPLAY"]?.notificationObj?.SetActive(true);
+             UISystems.Instance.clawMachinePanel.clawMachineSelectors.GetValueOrDefault("MACHINE_FREEPLAY")?.notificationObj?.SetActive(true);
          }
          else
          {
-             UISystems.Instance.clawMachinePanel.clawMachineSelectors["MACHINE_FREEPLAY"]?.notificationObj?.SetActive(false);
+             UISystems.Instance.clawMachinePanel.clawMachineSelectors.GetValueOrDefault("MACHINE_FREEPLAY")?.notificationObj?.SetActive(false);
          }
     }
 
@@ -909,12 +910,13 @@ public partial class ClawMachinePanelHandler : MonoBehaviour
 
     public void UnlockMachine()
     {
-        // selectedMachine is read before SelectMachine(default) may change it. The coroutine below
-        // reads it again after that call, so both lookups must still point to the same machine.
+        // selectedMachine is read before SelectMachine(default) may change it, so the unlockable
+        // and the machine both come from the same selection.
         var index = DataHelper.UserData.userData.gachaUnlockablesOrder.IndexKey(this.selectedMachine);
         var unlockable = DataHelper.UserData.userData.gachaUnlockablesOrder[index];
+        var machine = Globals.Instance.clawMachines[this.selectedMachine];
         this.SelectMachine(default(GachaMachine));
-        this.StartCoroutine(this.C_UnlockMachine(unlockable, Globals.Instance.clawMachines[this.selectedMachine]));
+        this.StartCoroutine(this.C_UnlockMachine(unlockable, machine));
     }
 
 
@@ -1210,9 +1212,10 @@ public partial class ClawMachinePanelHandler : MonoBehaviour
             GachaCardHandler.GetAssetIconName(prize.prizeKey)));
 
         //replace claw to tutorial machine with the similar color 
-        if (this.selectedMachine == DataHelper.TUTORIAL_WIN)
+        string prizeMachineKey = this.selectedMachine;
+        if (prizeMachineKey == DataHelper.TUTORIAL_WIN)
         {
-            this.selectedMachine = ClawMachinePanelHandler.CLAW_TO_REPLACE_FOR_TUTORIAL;
+            prizeMachineKey = ClawMachinePanelHandler.CLAW_TO_REPLACE_FOR_TUTORIAL;
         }
 
         if (prize.isDuplicate == false)
@@ -1220,7 +1223,7 @@ public partial class ClawMachinePanelHandler : MonoBehaviour
             //Claw machine data for randomized animation
             int animationPattern = RNG_Modular.Instance.RandomAbove(0);
             GachaMachine machineData;
-            if (Globals.Instance.clawMachines.TryGetValue(this.selectedMachine, out machineData))
+            if (Globals.Instance.clawMachines.TryGetValue(prizeMachineKey, out machineData))
             {
                 animationPattern = RNG_Modular.Instance.RandomInRange(0, machineData.numOfUnlockImages);
             }
@@ -1282,16 +1285,16 @@ public partial class ClawMachinePanelHandler : MonoBehaviour
         this.GetStoredUnlockable(string.Empty, prizeObj.gachaCard.unlockableType, prizeObj.gachaCard.gachaText.text);
         this.SetEquipButton(prize);
 
-        //Setup all needed variables to play animations based on the prize's theme
-        prizeRevealHash = Animator.StringToHash(prizeRevealHash + "_" + prize.prizeInfo.theme);
-        prizeRevealDuplicateHash = Animator.StringToHash(prizeRevealDuplicateHash + "_" + prize.prizeInfo.theme);
-
          // Buddies get an offscreen animation
-         int offsetHash = 0;
+         string offsetName = string.Empty;
          if (prize.prizeInfo.type == typeof(GachaBuddy))
-             offsetHash = Animator.StringToHash("_buddy");
-        // The buddy offset is added to the hash as a number, not joined to the name.
-        prizeAnimator.Play(prize.isDuplicate ? this.prizeRevealDuplicateHash + offsetHash : this.prizeRevealHash + offsetHash);
+             offsetName = "_buddy";
+
+        //Setup all needed variables to play animations based on the prize's theme
+        prizeRevealHash = Animator.StringToHash("claw_prize_animation_" + prize.prizeInfo.theme + offsetName);
+        prizeRevealDuplicateHash = Animator.StringToHash("claw_prize_duplicate_animation_" + prize.prizeInfo.theme + offsetName);
+        // The buddy offset is joined to the state name before hashing.
+        prizeAnimator.Play(prize.isDuplicate ? this.prizeRevealDuplicateHash : this.prizeRevealHash);
     }
 
     private void DisableAllAnimationSprites()
@@ -1584,7 +1587,8 @@ public partial class ClawMachinePanelHandler : MonoBehaviour
             else
             {
                 this.StartCoroutine(this.AddAndShowPrizes(new GachaPlayWinnings { gachaPrize = new GachaPrize { prizeKey = this.selectedMachine } }));
-                // A listener is added on each call, and earlier listeners are not removed here.
+                // Any earlier listener is removed before adding, so one confirm runs one unlock.
+                UISystems.Instance.clawMachinePanel.unlockButton.confirmPanel.actionButton.onClick.RemoveListener(this.UnlockMachine);
                 UISystems.Instance.clawMachinePanel.unlockButton.confirmPanel.actionButton.onClick.AddListener(this.UnlockMachine);
             }
         }

@@ -118,6 +118,9 @@ namespace Tests.TopLevel
             var tiles = scene.Panel.GetComponentsInChildren<ClawMachineSelectorHandler>();
             Assert.Equal(2, tiles.Length);
             Assert.Equal("03 Item(s) Found!", ((TMP_Text)Get(tiles[0], "notificationText")).text);
+            Globals.Instance.clawMachines["MACHINE_PAID"].machineStats.userPulls = "2";
+            Frames.Wait(0.1f);
+            Assert.Equal("02 Item(s) Found!", ((TMP_Text)Get(tiles[0], "notificationText")).text);
             Assert.Equal("MACHINE_FREE", scene.Panel.SelectedMachine);
             Assert.Equal("MACHINE_FREE", scene.Data.selectedGachaMachine);
             var free = (ModularUIButtonHandler)Get(scene.Panel, "freePlayButton");
