@@ -203,9 +203,15 @@ public partial class ClawMachinePrizePanel : MonoBehaviour
 	public void OpenPanel()
 	{
 		// Called without a machine id, so event pages are admitted only if the empty-id lookup
-		// passes. Only the right arrow is set here; with one page it is hidden.
+		// passes. Page zero is shown and the arrows are set here; with one page the right arrow is
+		// hidden.
 		InitAvailablePages();
 		currentPage = 0;
+		for (int i = 0; i < availablePages.Count; i++)
+		{
+			availablePages[i].page.gameObject.SetActive(i == 0);
+		}
+		leftArrow.SetInteractable(false);
 		rightArrow.SetInteractable(availablePages.Count > 1);
 		rightArrow.gameObject.SetActive(availablePages.Count > 1);
 		TheBigDuck.instance.controller.ShowAvailableBubbles();
