@@ -132,8 +132,11 @@ public partial class ClawMachineSelectorHandler : MonoBehaviour
 			// half-transparent tint set here.
 			this.seasonalOutOfOrderObj.GetComponent<Animator>().enabled = false;
 			// The panel is given the current border sprite before it is replaced with the disabled
-			// frame.
-			this.panelHandler.SetSeasonalOutOfOrderImg(this.machineBorder.sprite);
+			// frame, unless the border already shows the disabled frame.
+			if (this.machineBorder.sprite != this.clawMachineSprites.disableFrameSprite)
+			{
+				this.panelHandler.SetSeasonalOutOfOrderImg(this.machineBorder.sprite);
+			}
 			this.machineBorder.sprite = this.clawMachineSprites.disableFrameSprite;
 			this.machineBorder.color = new Color(1f, 1f, 1f, 0.5f);
 			this.outOfOrderObj.SetActive(false);
