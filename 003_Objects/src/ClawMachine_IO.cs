@@ -138,9 +138,11 @@ public partial class ClawMachine_IO : DraggableTaskPanel, GamepadCursor.IGamepad
         {
             GamepadConnectionMonitor.Instance.RemoveGamepadConnectionStatusCallback(this);
         }
-        // This assumes OnEnable has already run; an earlier disable leaves these fields null.
-        closeInfoAction.performed -= ClosePressed;
-        infoAction.performed -= InfoPressed;
+        // A disable before OnEnable has run leaves these fields null.
+        if (closeInfoAction != null)
+            closeInfoAction.performed -= ClosePressed;
+        if (infoAction != null)
+            infoAction.performed -= InfoPressed;
     }
 
     public void ChangeMachineColor(string machineName, string overrideColor)
@@ -535,6 +537,7 @@ public partial class ClawMachine_IO : DraggableTaskPanel, GamepadCursor.IGamepad
             if (clawMachine.MachineName != CraneMachineManager.Instance.currentMachineName && clawMachine.GetComponentInParent<NavigationButtonIndividualParent>() != null)
             {
                 clawMachine.ClawButton.transform.parent.GetComponentInParent<NavigationButtonIndividualParent>().enabled = true;
+                clawMachine.ClawButton.transform.parent.GetComponentInParent<GamepadCursorNavigation>().enabled = true;
                 clawMachine.ClawButton.transform.parent.GetComponentInParent<ClawMachineAllowPlay>().enabled = true;
             }
         }
@@ -672,6 +675,7 @@ public partial class ClawMachine_IO : DraggableTaskPanel, GamepadCursor.IGamepad
             if (clawMachine.MachineName != CraneMachineManager.Instance.currentMachineName && clawMachine.GetComponentInParent<NavigationButtonIndividualParent>() != null)
             {
                 clawMachine.ClawButton.transform.parent.GetComponentInParent<NavigationButtonIndividualParent>().enabled = true;
+                clawMachine.ClawButton.transform.parent.GetComponentInParent<GamepadCursorNavigation>().enabled = true;
                 clawMachine.ClawButton.transform.parent.GetComponentInParent<ClawMachineAllowPlay>().enabled = true;
             }
         }
