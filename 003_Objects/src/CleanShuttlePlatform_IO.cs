@@ -153,13 +153,28 @@ public class CleanShuttlePlatform_IO : DraggableTaskPanel, IGamepadCursor
             if (overlapController != null)
             {
                 // Returns the stain the brush head currently overlaps, or null when none
-                // qualifies. Wipe runs once per frame for as long as the button stays down.
+                // qualifies. Wipe runs once when the brush head starts overlapping a stain.
                 GameObject stainTouched = overlapController.CheckCleanCompletion();
                 if (stainTouched != null)
                 {
-                    Wipe(stainTouched);
+                    if (!wasOverlappingStain || stainTouched != lastOverlappedStain)
+                    {
+                        Wipe(stainTouched);
+                    }
+                    wasOverlappingStain = true;
+                    lastOverlappedStain = stainTouched;
+                }
+                else
+                {
+                    wasOverlappingStain = false;
+                    lastOverlappedStain = null;
                 }
             }
+        }
+        else
+        {
+            wasOverlappingStain = false;
+            lastOverlappedStain = null;
         }
     }
 
