@@ -73,7 +73,7 @@ public class CloseCanopicJars : DraggableTaskPanel, GamepadCursor.IGamepadCursor
         // overwriting the inspector value read just above.
         jarPadding = Mathf.Round(System.Math.Abs(horizontalStudSpace - 2 * 53.05613f * jarscale));
 
-        lidLockedJars = new int[jars.Length];
+        lidLockedJars = Enumerable.Repeat(-1, jars.Length).ToArray();
         jarsOccupied = new bool[jars.Length];
 
         bool invalidPosition;
@@ -175,7 +175,7 @@ public class CloseCanopicJars : DraggableTaskPanel, GamepadCursor.IGamepadCursor
                 {
                     // Grabs the first lid when the cursor is anywhere in the hover canvas; the lid
                     // index is not hit-tested.
-                    if (hoverRectIndex != -1 && jarsOccupied[i] && RectCanvases[hoverRectIndex].localCameraRect.Contains(RectCanvases[hoverRectIndex].cam.ScreenToViewportPoint(Input.mousePosition)) && heldLid == null)
+                    if (hoverRectIndex != -1 && !jarsOccupied[i] && RectCanvases[hoverRectIndex].localCameraRect.Contains(RectCanvases[hoverRectIndex].cam.ScreenToViewportPoint(Input.mousePosition)) && heldLid == null)
                     {
                         if (Input.GetMouseButtonDown(0))
                         {
@@ -195,7 +195,7 @@ public class CloseCanopicJars : DraggableTaskPanel, GamepadCursor.IGamepadCursor
                     if (dist < sqrLidLockInDistance)
                     {
                         // Locking records a lid's own index; CheckWin needs lidLockedJars[n] == n,
-                        // and the array is zeroed each OnEnable, so entry 0 starts satisfied.
+                        // and the array is filled with -1 each OnEnable, so no entry starts satisfied.
                         lidLockedJars[heldLidIndex] = heldLidIndex;
                         ReleaseHeldLid();
                         sfx.PlayOneShot(SfxName.CloseCanopicJarsSnapInPlace);
@@ -204,6 +204,7 @@ public class CloseCanopicJars : DraggableTaskPanel, GamepadCursor.IGamepadCursor
                     }
                     else
                     {
+                        lidLockedJars[heldLidIndex] = -1;
                         ReleaseHeldLid(false);
                     }
                 }
