@@ -143,6 +143,7 @@ public partial class CollectDishes : DraggableTaskPanel, GamepadCursor.IGamepadC
         // None of the objects are marked complete, so we need to fake their completion:
         // Close enough to the tray, make them stack up nicely:
         
+        GameObject heldObject = grabbedObject;
         foreach (DishGroup dish in dishes)
         {
             // While there are objects to pick up
@@ -164,6 +165,8 @@ public partial class CollectDishes : DraggableTaskPanel, GamepadCursor.IGamepadC
                 grabbedObject = null;
             }
         }
+
+        grabbedObject = heldObject;
 
         // If the player moved the plates off the tray check if grabbedObject is set (that means there is an object being dragged);
         if(grabbedObject !=null)
@@ -197,26 +200,33 @@ public partial class CollectDishes : DraggableTaskPanel, GamepadCursor.IGamepadC
                 // The last dish leaves none to point the cursor at.
                 if (CheckAllCollected()) { grabbedObject = null; return; }
 
-                cursorLocator.ActivateCursor(GetDishObject().rectTransform.position);
+                Image nextDish = GetDishObject();
+                if (nextDish != null)
+                    cursorLocator.ActivateCursor(nextDish.rectTransform.position);
                 
                 grabbedObject = null;
             }
         }
         else // for when a dish is grabbed after initialization
         {
-            cursorLocator.UpdateCursorPos(GetDishObject().rectTransform.position);
+            Image nextDish = GetDishObject();
+            if (nextDish != null)
+                cursorLocator.UpdateCursorPos(nextDish.rectTransform.position);
         }
     }
 
     /// <summary>
     /// Removes empty groups from dishes, then returns the first dish left; if all groups are empty,
-    /// dishes[0] throws.
+    /// returns null.
     /// </summary>
     private Image GetDishObject()
     {
         dishes = dishes.Where(x => x.dragFolder.transform.childCount > 0)
             .ToArray();
         
+        if (dishes.Length == 0)
+            return null;
+
         DishGroup dish = dishes[0];
         GameObject dishObject = dish.dragFolder.transform.GetChild(0).gameObject;
         RectTransform rect = dishObject.GetComponent<RectTransform>();
