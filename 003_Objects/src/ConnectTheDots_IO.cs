@@ -108,7 +108,8 @@ public partial class ConnectTheDots_IO : Prefabs.UI.Task_Panels.Common.TaskPanel
         if (changeIndex)
         {
             // Rerolls until the index exists and its frame, frame pairs being 0-1, 2-3 and so on,
-            // is not already in use; loops forever if every frame is used.
+            // is not already in use; skipped if every frame is used.
+            if (HasFreeFrame())
             do
             {
                 selectedIndex = TaskManager.RandomInteger;
@@ -182,7 +183,7 @@ public partial class ConnectTheDots_IO : Prefabs.UI.Task_Panels.Common.TaskPanel
             {
                 UpdateDots();
             }
-            else if (gamepadTaskHelper.OriginalDirection == TaskAxis.Horizontal && Extensions.RoughlyEqual(currentGroup.dotCircles[2 - 2 * (1 / Mathf.CeilToInt(((int)(gamepadTaskHelper.OriginalDirection) - 1) / 2f))].GetComponentInChildren<Image>().fillAmount, 0.5f))
+            else if (gamepadTaskHelper.OriginalDirection == TaskAxis.Horizontal && Extensions.RoughlyEqual(currentGroup.dotCircles[2 - 2 * Mathf.CeilToInt(((int)(gamepadTaskHelper.OriginalDirection) - 1) / 2f)].GetComponentInChildren<Image>().fillAmount, 0.5f))
             {
                 UpdateDots();
             }
@@ -318,7 +319,7 @@ public partial class ConnectTheDots_IO : Prefabs.UI.Task_Panels.Common.TaskPanel
 			for (int n = 0; n < dotGroups[currentIndex].dotButtons.Length; n++)
 			{
 				// With the mouse, a button is shown only where its circle is hidden.
-				dotGroups[currentIndex].dotButtons[n].gameObject.SetActive(!currentGroup.dotCircles[n].ActiveSelf());
+				dotGroups[currentIndex].dotButtons[n].gameObject.SetActive(n >= currentGroup.dotCircles.Length || !currentGroup.dotCircles[n].ActiveSelf());
 			}
 			// selectedIndex / 2 is the frame pair; each pair hides a different set of buttons.
 			switch (selectedIndex / 2)
@@ -389,5 +390,14 @@ public partial class ConnectTheDots_IO : Prefabs.UI.Task_Panels.Common.TaskPanel
     }
     private void SetNavigation(bool enable, GameObject dot)
     {
+    }
+    private bool HasFreeFrame()
+    {
+        for (int i = 0; i < dotGroups.Length && i < TaskManager.TASK_VARIANTS; i++)
+        {
+            if (!mainFrame.GetChild(i % 2 == 0 ? i : i - 1).GetChild(0).gameObject.activeSelf)
+                return true;
+        }
+        return false;
     }
 }
