@@ -183,7 +183,7 @@ public partial class Conversation : TaskPanel
             if (newStaticAlpha <= .0198f) hasStaticFaded = true;
         }
         bool isActive =  !callStarted && !bubblesInitiallyActivated;
-        responses.SetActive(isActive);
+        if (!callStarted) responses.SetActive(isActive);
         
         if (gameObject.activeInHierarchy)
         {
@@ -247,7 +247,7 @@ public partial class Conversation : TaskPanel
         {
             foreach (var obj in responseObjects) obj.SetActive(false);
             responses.SetActive(false);
-            Invoke(nameof(StartCall), newBubblesRequestedDelay);
+            if (!callStarted) Invoke(nameof(StartCall), newBubblesRequestedDelay);
             if (callStarted)
             {
                 if (!goodbyeSent)
@@ -357,7 +357,7 @@ public partial class Conversation : TaskPanel
         spawnedMessage2.SetActive(true);
         var mto2 = new ConversationIOMessage();
         mto2.Tmp = spawnedMessage2.GetComponent<TextMeshProUGUI>();
-        mto2.Text = selectedQuestions.FirstOrDefault(x => x.Responses.Contains(responseObjects[idx].GetComponentInChildren<TextMeshProUGUI>().text))?.Text;
+        mto2.Text = selectedQuestions.FirstOrDefault(x => x.Text == responseObjects[idx].GetComponentInChildren<TextMeshProUGUI>().text || x.Responses.Contains(responseObjects[idx].GetComponentInChildren<TextMeshProUGUI>().text))?.Text;
         mto2.Color = Color.magenta;
         mto2.Delay = 0;
         mto2.StartTime = Time.time;
@@ -414,11 +414,11 @@ public partial class Conversation : TaskPanel
 
     public string GetResponse(int questionIdx)
     {
-        return selectedQuestions.FirstOrDefault(x => x.Responses.Contains(responseObjects[questionIdx].GetComponentInChildren<TextMeshProUGUI>().text))?.Responses[0];
+        return selectedQuestions.FirstOrDefault(x => x.Text == responseObjects[questionIdx].GetComponentInChildren<TextMeshProUGUI>().text || x.Responses.Contains(responseObjects[questionIdx].GetComponentInChildren<TextMeshProUGUI>().text))?.Responses[0];
     }
     public string GetQuestion(int questionIdx)
     {
-        return selectedQuestions.FirstOrDefault(x => x.Responses.Contains(responseObjects[questionIdx].GetComponentInChildren<TextMeshProUGUI>().text))?.Text;
+        return selectedQuestions.FirstOrDefault(x => x.Text == responseObjects[questionIdx].GetComponentInChildren<TextMeshProUGUI>().text || x.Responses.Contains(responseObjects[questionIdx].GetComponentInChildren<TextMeshProUGUI>().text))?.Text;
     }
 
     #endregion
@@ -446,8 +446,8 @@ public partial class Conversation : TaskPanel
     public void InitiateQuestionBubbles()
     {
         selectedQuestions = allQuestions
-            .Where(x => !previousQuestions.Contains(x))
-            .OrderBy(x => rng.Next()).Take(4).ToArray();
+            .OrderBy(x => previousQuestions.Contains(x))
+            .ThenBy(x => rng.Next()).Take(4).ToArray();
         
 
         for (int i = 0; i < responseObjects.Length; i++)
