@@ -224,7 +224,7 @@ public class CuckooSmashEgg_IO : DraggableTaskPanel, GamepadCursor.IGamepadCurso
 
     public void ClosePanel(bool instant)
     {
-        if (InstanceFinder.IsServer)
+        if (InstanceFinder.IsServer && eggSpawn != null)
         {
             // The short delay gives the close animation and network destroy time to run before the
             // spawn object disappears on the server.
