@@ -21,6 +21,7 @@ public class CutWood : DraggableTaskPanel
 
     private DraggableItem axeItem;
     private Vector3[] pieceLocals;
+    private Transform[] pieceParents;
     private float axeRot, targetAxeRot;
     private bool wasAxeInWood, axeCutWood;
     private int logSpriteIndex;
@@ -35,9 +36,13 @@ public class CutWood : DraggableTaskPanel
         // Piece start positions are cached once so every OnEnable can put the pieces back after
         // they were unparented and thrown.
         pieceLocals = new Vector3[pieceBodies.Length];
+        pieceParents = new Transform[pieceBodies.Length];
 
         for (var i = 0; i < pieceBodies.Length; i++)
+        {
             pieceLocals[i] = pieceBodies[i].transform.localPosition;
+            pieceParents[i] = pieceBodies[i].transform.parent;
+        }
     }
 
     protected override void OnEnable()
@@ -54,6 +59,7 @@ public class CutWood : DraggableTaskPanel
             piece.simulated = false;
             // Array.IndexOf finds each piece's own slot; a body listed twice would always take the
             // first cached position.
+            piece.transform.SetParent(pieceParents[Array.IndexOf(pieceBodies, piece)], false);
             piece.transform.localPosition = pieceLocals[Array.IndexOf(pieceBodies, piece)];
             piece.transform.localRotation = Quaternion.identity;
             piece.angularVelocity = 0f;
@@ -67,6 +73,7 @@ public class CutWood : DraggableTaskPanel
         }
 
         log.sprite = logSprites[0];
+        log.gameObject.SetActive(true);
         axeRot = 0f;
         // The idle axe leans toward -30 degrees; a swing flips the target to 25.3.
         targetAxeRot = -30f;
