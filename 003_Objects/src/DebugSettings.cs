@@ -9,20 +9,20 @@ public struct DebugSettings : IDataFetchable
 {
 	public DebugSettings(bool _isInit, bool _debugMode, bool _ignoreMaxPlayersLimit, bool _disableWinConditions, bool _useDebugRoles, RoleType[] _debugRoles, bool _disableDraftRules, bool _useDebugTaskIds, string[] _debugTaskIds, bool _disableHunts, bool _disableWallCollisionCheck, bool _debugQuickPlaySettings, bool _useDebugSabotageConfig, int _debugSabotageConfig)
 	{
-		this.isInit = false;
-		this.debugMode = false;
-		this.ignoreMaxPlayersLimit = false;
-		this.disableWinConditions = false;
-		this.useDebugRoles = false;
-		this.debugRoles = null;
-		this.disableDraftRules = false;
-		this.useDebugTaskIds = false;
-		this.debugTaskIds = null;
-		this.disableHunts = false;
-		this.disableWallCollisionCheck = false;
-		this.debugQuickPlaySettings = false;
-		this.useDebugSabotageConfig = false;
-		this.debugSabotageConfig = 0;
+		this.isInit = _isInit;
+		this.debugMode = _debugMode;
+		this.ignoreMaxPlayersLimit = _ignoreMaxPlayersLimit;
+		this.disableWinConditions = _disableWinConditions;
+		this.useDebugRoles = _useDebugRoles;
+		this.debugRoles = _debugRoles;
+		this.disableDraftRules = _disableDraftRules;
+		this.useDebugTaskIds = _useDebugTaskIds;
+		this.debugTaskIds = _debugTaskIds;
+		this.disableHunts = _disableHunts;
+		this.disableWallCollisionCheck = _disableWallCollisionCheck;
+		this.debugQuickPlaySettings = _debugQuickPlaySettings;
+		this.useDebugSabotageConfig = _useDebugSabotageConfig;
+		this.debugSabotageConfig = _debugSabotageConfig;
 	}
 
 	/// <summary>
