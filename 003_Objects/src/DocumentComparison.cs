@@ -55,27 +55,27 @@ public class DocumentComparison
             {
                 // The range bounds are changed in place, so the caller's arrays narrow with each
                 // row.
-                heightRange[0] = Mathf.Max(heightRange[0], ((ruleItems[0].Equals) ? 1 : 0) + ((k == 0) ? ruleItems[0].Value : ((k == 1) ? ruleItems[1].Value : ruleItems[2].Value)));
+                heightRange[0] = Mathf.Max(heightRange[0], ((ruleItems[0].Equals) ? 1 : 0) + ruleItems[0].Value);
             }
             else
             {
-                heightRange[1] = Mathf.Min(heightRange[1], ((ruleItems[0].Equals) ? 0 : 1) + ((k == 0) ? ruleItems[0].Value : ((k == 1) ? ruleItems[1].Value : ruleItems[2].Value)));
+                heightRange[1] = Mathf.Min(heightRange[1], ((ruleItems[0].Equals) ? 0 : 1) + ruleItems[0].Value);
             }
             if (ruleItems[1].Operator == StampDocuments.NumberRuleItem.CompareOperator.LESS_THAN)
             {
-                weightRange[0] = Mathf.Max(weightRange[0], ((k == 0) ? ruleItems[0].Value : ((k == 1) ? ruleItems[1].Value : ruleItems[2].Value)) + ((ruleItems[1].Equals) ? 0.1f : 0.0f));
+                weightRange[0] = Mathf.Max(weightRange[0], ruleItems[1].Value + ((ruleItems[1].Equals) ? 0.1f : 0.0f));
             }
             else
             {
-                weightRange[1] = Mathf.Min(weightRange[1], ((k == 0) ? ruleItems[0].Value : ((k == 1) ? ruleItems[1].Value : ruleItems[2].Value)) - ((ruleItems[1].Equals) ? 0.0f : 0.1f));
+                weightRange[1] = Mathf.Min(weightRange[1], ruleItems[1].Value - ((ruleItems[1].Equals) ? 0.0f : 0.1f));
             }
             if (ruleItems[2].Operator == StampDocuments.NumberRuleItem.CompareOperator.LESS_THAN)
             {
-                ageRange[0] = Mathf.Max(ageRange[0], ((ruleItems[2].Equals) ? 1 : 0) + ((k == 0) ? ruleItems[0].Value : ((k == 1) ? ruleItems[1].Value : ruleItems[2].Value)));
+                ageRange[0] = Mathf.Max(ageRange[0], ((ruleItems[2].Equals) ? 1 : 0) + ruleItems[2].Value);
             }
             else
             {
-                ageRange[1] = Mathf.Min(ageRange[1], ((ruleItems[2].Equals) ? 0 : 1) + ((k == 0) ? ruleItems[0].Value : ((k == 1) ? ruleItems[1].Value : ruleItems[2].Value)));
+                ageRange[1] = Mathf.Min(ageRange[1], ((ruleItems[2].Equals) ? 0 : 1) + ruleItems[2].Value);
             }
 
             // Only rows 0 and 1 have a string rule, so row 2 only narrows ranges and can't set the
