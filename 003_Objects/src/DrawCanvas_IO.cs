@@ -46,9 +46,9 @@ public class DrawCanvas_IO : Prefabs.UI.Task_Panels.Common.DraggableTaskPanel, G
 	protected override void Awake()
 	{
 		base.Awake();
-		// Awake always starts from the gamepad goal; UpdatePaintCompletePercentage switches it
-		// once a gamepad connects or disconnects.
-		paintCompletePercentage = GAMEPAD_PAINT_PERCENTAGE - drawTextureHandler._minPaintPercent;
+		// Awake starts from the goal for the current input type; UpdatePaintCompletePercentage
+		// switches it once a gamepad connects or disconnects.
+		paintCompletePercentage = (IsGamepadConnected() ? GAMEPAD_PAINT_PERCENTAGE : MOUSE_PAINT_PERCENTAGE) - drawTextureHandler._minPaintPercent;
 		UpdateMinDrawDistance();
 		draggableItem = SetupDraggableItem();
 		brushStartPosition = brush.transform.position;
@@ -96,7 +96,7 @@ public class DrawCanvas_IO : Prefabs.UI.Task_Panels.Common.DraggableTaskPanel, G
 					directionPosition.y = 1.0f - directionPosition.y;
 					brush.transform.rotation = Quaternion.FromToRotation(Vector2.down, -(directionPosition) + (gamepadCursor.selectedScreenPosition * new Vector2(2, 2)));
 					drawTextureHandler.cursorEndPosition = new Vector2(brushTip.transform.position.x, brushTip.transform.position.y);
-					drawTextureHandler.DrawPoint(lastDrawPosition, new Vector2(brushTip.transform.position.x, brushTip.transform.position.y));
+					drawTextureHandler.DrawPoint(lastDrawPosition, new Vector2(brushTip.transform.position.x / canvasRect.rect.width, brushTip.transform.position.y / canvasRect.rect.height));
 
 					directionPosition = brushTip.transform.position;
 					directionPosition.x /= canvasRect.rect.width;
