@@ -60,8 +60,8 @@ public partial class DropdownHelper : MonoBehaviour
 
 	public void UpdateLabel(int arg0)
 	{
-		// Indexing options with an out-of-range arg0 throws before the null check runs.
-		if (this.labelText == null || this.GetDropdown() == null || this.GetDropdown().options[arg0] == null)
+		// An out-of-range arg0 returns before options is indexed.
+		if (this.labelText == null || this.GetDropdown() == null || arg0 < 0 || arg0 >= this.GetDropdown().options.Count || this.GetDropdown().options[arg0] == null)
 		{
 			return;
 		}
