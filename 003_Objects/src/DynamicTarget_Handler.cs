@@ -236,7 +236,7 @@ public class DynamicTarget_Handler : MonoBehaviour
 
         // Update transform
         dynamicObj.anchoredPosition += frameVelocity;
-        var angle = Vector2.SignedAngle(direction, dynamicObj.up);
+        var angle = Vector2.SignedAngle(dynamicObj.up, direction);
         var t = Time.deltaTime / targetAccelerationDuration;
         // Turns the object toward its movement direction by a fraction of the signed angle each
         // frame, using the same duration-based rate as speed.
