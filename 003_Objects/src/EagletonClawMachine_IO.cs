@@ -48,9 +48,8 @@ public partial class EagletonClawMachine_IO : DraggableTaskPanel, GamepadTaskHel
         // Twelve prizes are spawned, two copies per template, so Eggs needs at least six entries:
         // index runs 1,1,2,2,...,6,6 for i = 0..11.
         int count = 12;
-        // Sized by Eggs.Length but written for i up to count-1, so Eggs.Length must be at least 12
-        // or the loop runs past the array.
-        eggOrgPositions = new Vector3[Eggs.Length];
+        // Sized by count, one saved position per spawned prize.
+        eggOrgPositions = new Vector3[count];
         for (int i = 0; i < count; i++)
         {
             int index = (int)System.Math.Ceiling((i + 1) / 2f);
@@ -144,8 +143,9 @@ public partial class EagletonClawMachine_IO : DraggableTaskPanel, GamepadTaskHel
     }
 
     /// <summary>
-    /// Button-driven drop: the grab is decided right away with a 30-unit window, then ProcessWin
-    /// runs again one second later through CloseDelay.
+    /// Button-driven drop: the grab is decided right away with a 30-unit window; a grab completes
+    /// the task a second later, and only when nothing was grabbed does ProcessWin run one second
+    /// later through CloseDelay.
     /// </summary>
     public void PressButton()
     {
@@ -198,7 +198,7 @@ public partial class EagletonClawMachine_IO : DraggableTaskPanel, GamepadTaskHel
                 int count = ClawParent.childCount - 1;
                 for (int i = 0; i < count; i++)
                 {
-                    ClawParent.GetChild((ClawParent.childCount - 1) - i).parent = successEgg.transform.parent.parent;
+                    ClawParent.GetChild(0).parent = successEgg.transform.parent.parent;
                 }
                 // Final grip offset is 59 below the claw's own y; ProcessWin uses 58.
                 successEgg.transform.localPosition = new Vector3(0, ClawParent.localPosition.y - 59f, 0);
@@ -208,7 +208,7 @@ public partial class EagletonClawMachine_IO : DraggableTaskPanel, GamepadTaskHel
 
             ClawAnimation.SetTrigger("Drop");
 
-            StartCoroutine(CloseDelay());
+            StartCoroutine(successEgg == null ? CloseDelay() : Done(1f));
         }
     }
     private void Update()
@@ -245,11 +245,9 @@ public partial class EagletonClawMachine_IO : DraggableTaskPanel, GamepadTaskHel
         if (ResetClawPosition && !AllowButtonPress)
         {
             float _inputValue;
-            // Both branches fall through to another UpdateJoystick call, so stick input moves the
-            // claw twice per frame while mouse input moves it once.
-            if (UsingGamepad(out _inputValue))
-            { UpdateJoystick(_inputValue); }
-            else
+            // Stick input takes priority; otherwise the mouse is read, and one UpdateJoystick call
+            // applies either.
+            if (!UsingGamepad(out _inputValue))
             { UsingMouse(out _inputValue); }
             UpdateJoystick(_inputValue);
         }
@@ -445,7 +443,7 @@ public partial class EagletonClawMachine_IO : DraggableTaskPanel, GamepadTaskHel
                 int count = ClawParent.childCount - 1;
                 for (int i = 0; i < count; i++)
                 {
-                    ClawParent.GetChild((ClawParent.childCount - 1) - i).parent = successEgg.transform.parent.parent;
+                    ClawParent.GetChild(0).parent = successEgg.transform.parent.parent;
                 }
                 successEgg.transform.localPosition = new Vector3(0, ClawParent.localPosition.y - 58f, 0);
                 // The prize held up in the claw: the task is done a second later.
