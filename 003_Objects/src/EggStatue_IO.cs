@@ -60,9 +60,8 @@ public partial class EggStatue_IO : TaskPanel
 
         target.gameObject.SetActive(true);
         crosshairOnTarget = false;
-        // HitTarget runs here to reset the egg's spin, but it also counts a hit, and since one hit
-        // is enough it sends the finish messages on every enable.
-        HitTarget();
+        // The egg's spin is reset here without counting a hit.
+        egg.transform.localEulerAngles = Vector3.zero;
 
         crosshairTime = 0;
 
@@ -97,8 +96,7 @@ public partial class EggStatue_IO : TaskPanel
             var selectMessage = Messaging.MessagingFactory.GetMessage(200);
             selectMessage.requestType = RequestType.EXECUTE;
             ((UIMessage)selectMessage).componentName = "SelectGameObject";
-            // With a dialogue task of positive id the selection message follows the UI message;
-            // otherwise the UI message is sent twice and the selection message never goes.
+            // The selection message follows the UI message in both cases.
             if (taskData is DialogueData t && t.id > 0)
             {
                 ((UIMessage)uiMessage).parameters = new bool?[]
@@ -107,6 +105,10 @@ public partial class EggStatue_IO : TaskPanel
                 true, false,
                 false, true, false,
                 false, false, false, false, false
+                };
+                ((UIMessage)selectMessage).parameters = new bool?[]
+                {
+                    false, false, false, false, false, false, false, false, false, false, false, false, true
                 };
                 hadTask = true;
             }
@@ -123,7 +125,7 @@ public partial class EggStatue_IO : TaskPanel
                 {
                     false, false, false, false, false, false, false, false, false, false, false, false, true
                 };
-                uiMessage.SendMessage(this);
+                hadTask = true;
             }
             uiMessage.SendMessage(this);
             if (hadTask)
@@ -194,6 +196,7 @@ public partial class EggStatue_IO : TaskPanel
                         crosshair.transform.position.z
                     );
                     crosshair.SetActive(true);
+                    return;
                 }
                 else if ((!Input.GetMouseButtonDown(0) || crosshair.activeInHierarchy)
                     && (!gamepadTaskHelper.leftStickActive || !crosshair.activeInHierarchy))
@@ -439,9 +442,9 @@ public partial class EggStatue_IO : TaskPanel
             cooldownTimer = 0;
         }
         target.gameObject.SetActive(true);
-        // Reuses HitTarget to reset the egg spin; this also counts a hit and ends the game.
-        HitTarget();
-        egg.transform.localScale = new Vector3(eggScale, eggScale, eggScale);
+        // Resets the egg spin without counting a hit.
+        egg.transform.localEulerAngles = Vector3.zero;
+        egg.transform.localScale = Vector3.one;
     }
 
     private IEnumerator PlayEggSplat(EggSplat eggSplat)
