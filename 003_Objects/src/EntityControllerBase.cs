@@ -24,9 +24,9 @@ public abstract partial class EntityControllerBase : Handlers.GameHandlers.Playe
     {
         add
         {
-            // True only when listeners already exist and the entity is on screen; a new subscriber
-            // gets an immediate callback if this differs from the current state.
-            bool currentValue = onVisibilityOnScreenChanged != null && onVisibilityOnScreenChanged.GetInvocationList().Length > 0 && isOnScreenThisFrame;
+            // A new subscriber assumes the entity is off screen; it gets an immediate callback if
+            // this differs from the current state.
+            bool currentValue = false;
             onVisibilityOnScreenChanged += value;
 
             if (currentValue != isOnScreenThisFrame)
