@@ -122,7 +122,7 @@ public class ExpPopUpHandler : MonoBehaviour
     {
         // Submit only unlocks once the selection differs from the stored state; if both gender
         // name and the rebuilt date string match, the screen advances instead.
-        if (ExperienceStorage.CurrentGenderSelection.name == ExperienceStorage.InitialGenderState && Mathf.Abs(daySlider.value - daySlider.maxValue) + "-" + Mathf.Abs(monthSlider.value - monthSlider.maxValue) + "-" + Mathf.Abs(yearSlider.value - yearSlider.maxValue) == ExperienceStorage.InitialDOBState)
+        if (GenderLabel(ExperienceStorage.CurrentGenderSelection.name) == ExperienceStorage.InitialGenderState && Mathf.Abs(daySlider.value - daySlider.maxValue) + "-" + Mathf.Abs(monthSlider.value - monthSlider.maxValue) + "-" + Mathf.Abs(yearSlider.value - yearSlider.maxValue) == ExperienceStorage.InitialDOBState)
         {
             SwitchScreens();
         }
@@ -136,6 +136,11 @@ public class ExpPopUpHandler : MonoBehaviour
             submitButton.button.GetComponent<Image>().color = MainUIButtonHandler.color1;
             submitButton.isLarge = true;
         }
+    }
+
+    private static string GenderLabel(string objName)
+    {
+        return objName == "N/B" ? "Non-Binary" : objName;
     }
 
     public void UpdateDay()
@@ -217,7 +222,7 @@ public class ExpPopUpHandler : MonoBehaviour
         // null defaults here.
         StartCoroutine("EXPCatchUpCoroutineAsync", withBonus);
 
-        if (ExperienceStorage.CurrentGenderSelection.name != ExperienceStorage.InitialGenderState || Mathf.Abs(daySlider.value - daySlider.maxValue) + "-" + Mathf.Abs(monthSlider.value - monthSlider.maxValue) + "-" + Mathf.Abs(yearSlider.value - yearSlider.maxValue) != ExperienceStorage.InitialDOBState)
+        if (GenderLabel(ExperienceStorage.CurrentGenderSelection.name) != ExperienceStorage.InitialGenderState || Mathf.Abs(daySlider.value - daySlider.maxValue) + "-" + Mathf.Abs(monthSlider.value - monthSlider.maxValue) + "-" + Mathf.Abs(yearSlider.value - yearSlider.maxValue) != ExperienceStorage.InitialDOBState)
             ExperienceStorage.ProfileProgress = true;
     }
 
