@@ -51,7 +51,7 @@ public class ExploreButtonHandler : MonoBehaviour
                 // An index outside AvailableMaps counts as playable; a non-null entry means
                 // locked.
                 if (exploreMapSelect.mapIndex >= availableMaps.Count || exploreMapSelect.mapIndex < 0 ||
-                    availableMaps[exploreMapSelect.mapIndex] != null)
+                    availableMaps[exploreMapSelect.mapIndex] == null)
                 {
                     playButton.buttonInteractable = true;
                 }
@@ -133,8 +133,9 @@ public class ExploreButtonHandler : MonoBehaviour
 
         // Check first if we have the map downloaded.
         var mapsLocked = exploreMapSelect.AvailableMaps;
-        // A non-null entry marks the map as locked; the index is not bounds-checked here.
-        if (mapsLocked[isScrolling ? exploreMapScroll.mapIndex : exploreMapSelect.mapIndex] != null)
+        // A non-null entry marks the map as locked; an index outside the list counts as playable.
+        int lockIndex = isScrolling ? exploreMapScroll.mapIndex : exploreMapSelect.mapIndex;
+        if (lockIndex >= 0 && lockIndex < mapsLocked.Count && mapsLocked[lockIndex] != null)
         {
             playButton.buttonInteractable = false; // "Map Locked";
             playButton.CannotPlayText = "Map Locked";
@@ -156,7 +157,7 @@ public class ExploreButtonHandler : MonoBehaviour
             }
             else
             {
-                if (!mapDownloadHandler.IsDownloaded)
+                if (!mapDownloadHandler.IsDownloaded || mapDownloadHandler.VersionMismatch)
                 {
                     mapDownloadHandler.progressUpdateDelegate += playButton.SetDownloadProgress;
                     mapDownloadHandler.downloadCompleteDelegate += playButton.DownloadComplete;
