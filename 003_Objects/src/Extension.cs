@@ -21,11 +21,10 @@ public static class Extension
 		{
 			for (int i = 0; i < array.Count; i++)
 			{
-				// Picks from [i, i + Count/(i+1)), so the window shrinks as i grows. Example:
-				// Count 10, i 2 gives Range(0, 3) + 2, an index in 2..4.
-				int index = UnityEngine.Random.Range(0, array.Count / (i + 1)) + i;
-				// Range can reach past the end for small i, so out-of-bounds picks are skipped and
-				// that slot keeps its item.
+				// Picks from [i, Count), so every remaining item is equally likely. Example:
+				// Count 10, i 2 gives an index in 2..9.
+				int index = UnityEngine.Random.Range(i, array.Count);
+				// Out-of-bounds picks are skipped and that slot keeps its item.
 				if (index < array.Count)
 				{
 					T value = array[index];
@@ -199,8 +198,7 @@ public static class Extension
 		return array[UnityEngine.Random.Range(0, array.Length)];
 	}
 	/// <summary>
-	/// Keys and values are chosen independently, so the returned pair usually does not match an
-	/// actual entry. Throws on an empty dictionary.
+	/// Picks a random key and returns it with its own value. Throws on an empty dictionary.
 	/// </summary>
 	public static KeyValuePair<TKey, TValue> GetRandomKeyValuePair<TKey, TValue>(this Dictionary<TKey, TValue> _dictionary)
 	{
@@ -208,7 +206,8 @@ public static class Extension
 		list.Shuffle<TKey>();
 		List<TValue> list2 = new List<TValue>(_dictionary.Values);
 		list2.Shuffle<TValue>();
-		return new KeyValuePair<TKey, TValue>(list[UnityEngine.Random.Range(0, list.Count)], list2[UnityEngine.Random.Range(0, list2.Count)]);
+		TKey key = list[UnityEngine.Random.Range(0, list.Count)];
+		return new KeyValuePair<TKey, TValue>(key, _dictionary[key]);
 	}
 	public static IEnumerable<DictionaryEntry> CastIEnumerableDictionary(this IDictionary _IDictionary)
 	{
@@ -253,11 +252,11 @@ public static class Extension
 		}
 	}
 	/// <summary>
-	/// Destroys during iteration, which changes the child list while foreach is walking it.
+	/// Walks a snapshot of the children, so destroying them during the loop skips none.
 	/// </summary>
 	public static void ClearImmediate(this Transform transform)
 	{
-		foreach (Transform child in transform)
+		foreach (Transform child in transform.Cast<Transform>().ToList())
 		{
 			Transform component = child.GetComponent<Transform>();
 			if (component && component != transform)
@@ -350,11 +349,9 @@ public static class Extension
 	{
 		Rect screenRect = GetScreenRect(_rectTransform);
 		Rect otherScreenRect = GetScreenRect(_otherRectTransform);
-		// Treats each screen rect's position as its centre and shifts it back by half the size
-		// before the overlap test.
-		Rect centeredRect = new Rect(screenRect.x - screenRect.width / 2f, screenRect.y - screenRect.height / 2f, screenRect.width, screenRect.height);
-		Rect otherCenteredRect = new Rect(otherScreenRect.x - otherScreenRect.width / 2f, otherScreenRect.y - otherScreenRect.height / 2f, otherScreenRect.width, otherScreenRect.height);
-		return centeredRect.Overlaps(otherCenteredRect);
+		// Each screen rect's position is already its bottom-left corner, so the screen rects are
+		// tested as they are.
+		return screenRect.Overlaps(otherScreenRect);
 	}
 	/// <summary>
 	/// Projects world corners 0 (bottom-left) and 2 (top-right) through RuntimeData.mainCamera. The
@@ -397,9 +394,11 @@ public static class Extension
 			int childCount = scrollRect.content.childCount;
 			scrollRect.ScrollToElement(elementIndex, childCount);
 		}
-		// Always ends at the top, so this runs even after scrolling to the element and the earlier
-		// scroll has no effect.
-		scrollRect.ScrollToTop();
+		else
+		{
+			// Index 0 is the top.
+			scrollRect.ScrollToTop();
+		}
 	}
 	public static void ScrollToElementReverse(this ScrollRect scrollRect, int elementIndex, int childCount)
 	{
@@ -417,8 +416,11 @@ public static class Extension
 			int childCount = scrollRect.content.childCount;
 			scrollRect.ScrollToElementReverse(elementIndex, childCount);
 		}
-		// Always ends at the bottom, overriding the scroll to the element.
-		scrollRect.ScrollToBottom();
+		else
+		{
+			// Index 0 is the bottom.
+			scrollRect.ScrollToBottom();
+		}
 	}
 	public static bool IsScrollChildVisible(this ScrollRect scrollRect, RectTransform element, float padding)
 	{
