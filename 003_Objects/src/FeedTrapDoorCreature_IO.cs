@@ -157,21 +157,19 @@ public class FeedTrapDoorCreature_IO : DraggableTaskPanel, GamepadCursor.IGamepa
 
             if (GamepadButtonPressed())
             {
-                // Any button press restarts a drag and clears the opened state. The drag origin is
-                // only updated when the press lands on the handle, otherwise the previous origin
-                // is kept.
-                isDraggingDoor = true;
-                isDoorOpened = false;
-
+                // A press on the handle restarts a drag and clears the opened state.
                 if (doorHandleCollider.OverlapPoint(GamepadCursorLogic.GetCursorWorldPosition()))
                 {
-                    // Uses the local position of the last door element as the drag origin, which
-                    // mixes local space with the canvas position read in the drag code.
-                    startDragDoorPosition = door[^1].transform.localPosition;
+                    isDraggingDoor = true;
+                    isDoorOpened = false;
+
+                    // Uses the canvas position of the cursor as the drag origin, matching the
+                    // canvas position read in the drag code.
+                    startDragDoorPosition = TaskUtils.GetCanvasMousePosition(canvas);
                 }
             }
 
-            if (GamepadButtonReleased())
+            if (GamepadButtonReleased() && isDoorOpened == false)
             {
                 isDraggingDoor = false;
                 SetDoor(0);
@@ -271,8 +269,8 @@ public class FeedTrapDoorCreature_IO : DraggableTaskPanel, GamepadCursor.IGamepa
     }
     
     /// <summary>
-    /// Despite its name, this eases the door from the full range back to 0 using smoothstep,
-    /// t*t*(3-2t). At a duration of 0.5s and t=0.5, the door sits at half the range.
+    /// Eases the door from its current position to the full range using smoothstep,
+    /// t*t*(3-2t). At a duration of 0.5s and t=0.5, the door sits halfway between them.
     /// </summary>
     private IEnumerator OpenDoor(float duration)
     {
@@ -280,20 +278,22 @@ public class FeedTrapDoorCreature_IO : DraggableTaskPanel, GamepadCursor.IGamepa
         trapDoorMask.SetActive(true);
         
         float range = doorHandleRange;
+        float from = -door[1].transform.localPosition.x;
         float start = Time.time;
         
         float t;
         while ((t = (Time.time - start) / duration) < 1)
         {
-            // Yields before the first SetDoor, so the final frame with t >= 1 is never applied.
-            // The door ends near 0, not exactly at it.
+            // Yields before the first SetDoor; the final position is applied after the loop.
             yield return null;
         
             float slice = t * t * (3f - 2f * t);
-            float value = Mathf.Lerp(range, 0, slice);
+            float value = Mathf.Lerp(from, range, slice);
             
             SetDoor(value);
         }
+
+        SetDoor(range);
     }
     
     private void PlayChompObjectSound()
