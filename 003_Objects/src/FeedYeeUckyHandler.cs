@@ -149,7 +149,7 @@ public partial class FeedYeeUckyHandler : Singleton<FeedYeeUckyHandler>
             // activated, its Spawn trigger fires and two sounds play.
             if (monsterFeedCounter >= 4) 
             {
-                AppearFeedMonster appearFeedMonster = FindFirstObjectByType<AppearFeedMonster>();
+                AppearFeedMonster appearFeedMonster = FindFirstObjectByType<AppearFeedMonster>(FindObjectsInactive.Include);
 
                 appearFeedMonster.gameObject.SetActive(true);
                 appearFeedMonster.GetComponent<Animator>().SetTrigger("Spawn");
