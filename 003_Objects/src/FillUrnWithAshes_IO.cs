@@ -128,9 +128,9 @@ public class FillUrnWithAshes_IO : DraggableTaskPanel
 
         yield return new WaitForSeconds(0.5f);
 
-        // Advances one ash stage every 0.15s while swingDelay stays 0, hiding all but the newest
-        // stage. Re-arming the drop ends the loop.
-        while (swingDelay == 0)
+        // Advances one ash stage per drop if swingDelay is still 0, hiding all but the newest
+        // stage.
+        if (swingDelay == 0)
         {
             if (activeAshes < ashStages.Length - 1)
             {
