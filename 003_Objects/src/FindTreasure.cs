@@ -77,7 +77,7 @@ public class FindTreasure : DraggableTaskPanel, GamepadCursor.IGamepadPickup
                 Quaternion.RotateTowards(rubble[i].rotation, Quaternion.Euler(0f, 0f, 0f), 5f);
 
             // Rubble resets only when nothing is held and every body has gone to sleep.
-            if (rubbleItem == null && !rubbleBodies[i].IsSleeping())
+            if (rubbleItem != null || !rubbleBodies[i].IsSleeping())
                 reset = false;
         }
 
@@ -254,7 +254,9 @@ public class FindTreasure : DraggableTaskPanel, GamepadCursor.IGamepadPickup
 
         var mouseIsActive = Input.GetMouseButton(0) || Input.GetMouseButton(1) || gamepadCursor != null;
         var notMoving = (lastMousePos - mousePos).magnitude.IsAbout(0f);
-        var outputPos = mouseRigid.transform.position;
+        var outputPos = Canvas.renderMode == RenderMode.ScreenSpaceOverlay
+            ? mouseRigid.transform.localPosition
+            : mouseRigid.transform.position;
         var rect = (Canvas.transform as RectTransform);
 
         if (Canvas.renderMode == RenderMode.ScreenSpaceOverlay)
