@@ -188,16 +188,13 @@ public class FishingTask : TaskPanel {
 
                     if (spawnItemRaw || fakeout)
                     {
-                        // Subtracting -5..-4 adds 4 to 5 seconds to the delay, so the next roll
-                        // waits longer.
-                        _fishHookDelay -= UnityEngine.Random.Range(-5, -3);
+                        // Adding -5..-4 lowers the delay by 4 to 5 seconds, so the next roll
+                        // waits again.
+                        _fishHookDelay += UnityEngine.Random.Range(-5, -3);
                         goose.gameObject.SetActive(fakeout); 
                         gooseEyes.gameObject.SetActive(fakeout);
                         gooseHat.gameObject.SetActive(fakeout);  
                         PullItemUp();
-                        // The goose is hidden again in the same frame it was activated, while the
-                        // eyes and hat stay in the state set above.
-                        goose.gameObject.SetActive(false); 
                         // Play a hook sfx to indicate time to pull fish up now
                         sfx.PlaySfx("fish_hook_reel");
                     }
@@ -251,6 +248,9 @@ public class FishingTask : TaskPanel {
             lineImage.enabled = false;
             fishImage.enabled = false;
             hook.GetComponentInChildren<Image>().enabled = false;
+            goose.gameObject.SetActive(false);
+            gooseEyes.gameObject.SetActive(false);
+            gooseHat.gameObject.SetActive(false);
             if (!noMaterialOverride)
                 fishImage.material = null;
 
