@@ -206,8 +206,8 @@ public class FixFire : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpdate
     
     public void ReleaseExtinguisher()
     {
-        // Uses targetFire, which nothing shown assigns, so it must be set before this event fires.
-        AudioSource.PlayClipAtPoint(extinguishClip, targetFire.transform.position, AppData.Instance.SfxVolume);
+        // Plays at targetFire when one is set, otherwise at the smoke centre.
+        AudioSource.PlayClipAtPoint(extinguishClip, targetFire != null ? targetFire.transform.position : smokeCenter.transform.position, AppData.Instance.SfxVolume);
     }
     
     public void OnGamepadConnected()
