@@ -163,6 +163,7 @@ public partial class FixMayanLights : MonoBehaviour, GamepadCursor.IGamepadCurso
 		if (totalMatchSpeed >= 15 && !matchLit)
 		{
 			Debug.Log("LIGHT THAT TORCH");
+			matchLit = true;
 			LightWithDelay();
 		}
 		else if (Time.time - startBurnTime >= 2 && matchLit)
@@ -239,12 +240,12 @@ public partial class FixMayanLights : MonoBehaviour, GamepadCursor.IGamepadCurso
 		fireSource.Play();
 		matchHead.color = Color.white;
 		// Shrinking the match to zero and offsetting it by (120, 100) hides it after lighting;
-		// matchLit goes false so it can be struck again.
+		// matchLit stays true until the put-out branch clears it.
 		matchPos.x += 120;
 		matchPos.y += 100;
 		matchRect.localScale = Vector3.zero;
 		matchRect.position = matchPos;
-		matchLit = false;
+		matchLit = true;
 	}
 
 	public void ClosePanel()
