@@ -84,11 +84,11 @@ public class FlightPassMenuTimer : MainMenuTimer
                 return;
             }
 
-            // Even with a saved pass running, the badge hides unless the loop above found
-            // claimable progress.
+            // With a saved pass running, the badge stays shown with its timer unless the loop
+            // above found claimable progress.
             if (!hasAnyOnGoingFlights)
             {
-                gameObject.SetActive(false);
+                gameObject.SetActive(true);
                 return;
             }
             
