@@ -53,6 +53,7 @@ public partial class FortuneTeller_IO : DraggableTaskPanel, GamepadCursor.IGamep
     protected override void Awake()
     {
         base.Awake();
+        clothItem = GetComponentInChildren<DraggableItem>(true);
     }
     protected override void OnEnable()
     {
