@@ -272,12 +272,12 @@ public class Friend : MonoBehaviour
     public void UpdateNote(string note)
     {
         var noteRect = Note.GetComponent<RectTransform>();
-        // For a 10 character note the width is min(10*19.7, 315) = 197. Integer division happens
-        // before the ceiling, so the height is 0 for notes under 19 characters and 19 for 19 to 37
+        // For a 10 character note the width is min(10*19.7, 315) = 197. The length over 19 is
+        // rounded up before scaling, so the height is 19 for 1 to 19 characters and 38 for 20 to 38
         // characters.
         noteRect.sizeDelta = new Vector2(
             string.IsNullOrEmpty(note) ? noteRect.sizeDelta.x : Math.Min(note.Length*19.7f, 315), 
-            string.IsNullOrEmpty(note) ? noteRect.sizeDelta.y : Mathf.CeilToInt(note.Length / 19) * 19);
+            string.IsNullOrEmpty(note) ? noteRect.sizeDelta.y : Mathf.CeilToInt(note.Length / 19f) * 19);
                 
         Debug.Log("UpdateNote: " + note);
         var noteText = Note.GetComponentInChildren<TextMeshProUGUI>(true);
