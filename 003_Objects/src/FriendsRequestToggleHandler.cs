@@ -52,6 +52,7 @@ public class FriendsRequestToggleHandler : MonoBehaviour
         // LobbySelected picks which single panel opens: LobbyPanel when true, RequestPanel when
         // false.
         var selected = LobbySelected ? LobbyPanel : RequestPanel;
+        (LobbySelected ? RequestPanel : LobbyPanel).SetActive(false);
         selected.SetActive(true);
         LayoutRebuilder.ForceRebuildLayoutImmediate(selected.GetComponent<RectTransform>());
     }
