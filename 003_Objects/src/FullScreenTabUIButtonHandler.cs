@@ -121,8 +121,8 @@ public partial class FullScreenTabUIButtonHandler : MonoBehaviour
     /// </summary>
     public void UpdateButton()
     {
-        // Outside play mode each call clones fill's material and shares the clone across all four
-        // images, so edits never touch the shared asset.
+        // Outside play mode each call clones fill's material and gives each of the four images its
+        // own clone, so edits never touch the shared asset.
         if (!Application.isPlaying)
         {
             if (fill != null)
@@ -132,10 +132,10 @@ public partial class FullScreenTabUIButtonHandler : MonoBehaviour
                 lockInButton = false;
                 Material newObj = Object.Instantiate(fill.material);
                 fill.material = newObj;
-                shadow.material = newObj;
+                shadow.material = Object.Instantiate(newObj);
                 
-                feather.material = newObj;
-                featherBorder.material = newObj;
+                feather.material = Object.Instantiate(newObj);
+                featherBorder.material = Object.Instantiate(newObj);
             }
         }
                 
