@@ -133,14 +133,14 @@ public partial class GachaPrizePanel : MonoBehaviour
         // navCooldown is not used here.
         if (Mathf.Abs(value.x) > minNavValue && (lastValue.x <= minNavValue && lastValue.x >= -minNavValue) && GetComponent<GamepadCursorNavigation>().enabled)
         {
-            // The index stays within the first half minus one; the left push needs index ≥
-            // count/2. Example: with 6 buttons, right works up to index 1 and left from index 3.
-            if (value.x > 0 && GetComponent<GamepadCursorNavigation>().currentButtonIndex < (currentValue / 2) - 1)
+            // The index stays within its row; the first row is 0..count/2-1 and the second the
+            // rest. Example: with 6 buttons, right works on 0,1,3,4 and left on 1,2,4,5.
+            if (value.x > 0 && GetComponent<GamepadCursorNavigation>().currentButtonIndex != (currentValue / 2) - 1 && GetComponent<GamepadCursorNavigation>().currentButtonIndex < currentValue - 1)
             {
                 GetComponent<GamepadCursorNavigation>().currentButtonIndex++;
                 GetComponent<GamepadCursorNavigation>().SelectButtonObject();
             }
-            else if (value.x < 0 && GetComponent<GamepadCursorNavigation>().currentButtonIndex >= currentValue / 2)
+            else if (value.x < 0 && GetComponent<GamepadCursorNavigation>().currentButtonIndex > 0 && GetComponent<GamepadCursorNavigation>().currentButtonIndex != currentValue / 2)
             {
                 GetComponent<GamepadCursorNavigation>().currentButtonIndex--;
                 GetComponent<GamepadCursorNavigation>().SelectButtonObject();
