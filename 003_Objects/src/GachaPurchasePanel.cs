@@ -172,10 +172,9 @@ public class GachaPurchasePanel : MonoBehaviour
         
         if (joystickDirection.y < 0)
         {
-            // A new step is taken when no step is pending, or when the stick value differs from
-            // the one that triggered the last step. Holding the stick perfectly still therefore
-            // moves only once.
-            if (joystickDirection.y <= -minNavValue && (!inCooldown || lastValue != joystickDirection))
+            // A new step is taken when no step is pending. After a step, the next one waits until
+            // the cooldown ends or the stick is released.
+            if (joystickDirection.y <= -minNavValue && !inCooldown)
             {
                 lastValue = joystickDirection;
                 currentValue++;
@@ -187,22 +186,24 @@ public class GachaPurchasePanel : MonoBehaviour
 
                 RewardGridContainer.transform.GetChild(currentValue).GetComponent<ClawMachineReward>().OnRStickHover();
                 inCooldown = true;
+                navTimer = navCooldown;
             }
         }
         else if (joystickDirection.y > 0)
         {
-            if (joystickDirection.y >= minNavValue && (!inCooldown || lastValue != joystickDirection))
+            if (joystickDirection.y >= minNavValue && !inCooldown)
             {
                 lastValue = joystickDirection;
                 currentValue--;
 
                 // Wraps up from the first child to the last. With 5 rewards, moving up from index
                 // 0 goes to index 4.
-                if (currentValue < 0)
+                if (currentValue < 0 || currentValue > RewardGridContainer.transform.childCount - 1)
                     currentValue = RewardGridContainer.transform.childCount - 1;
 
                 RewardGridContainer.transform.GetChild(currentValue).GetComponent<ClawMachineReward>().OnRStickHover();
                 inCooldown = true;
+                navTimer = navCooldown;
             }
         }
         else
