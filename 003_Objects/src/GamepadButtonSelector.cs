@@ -139,7 +139,7 @@ public class GamepadButtonSelector : MonoBehaviour, ISelectHandler, IEventSystem
 		this.toggle = component1;
 		if (hasButtonHandler2)
 		{
-			bool flag = component1 != null;
+			bool flag = component1 != null && component1.isOn;
 			this.toggleAlreadyOn = flag;
 			// A toggle that starts on only gets its border coloured, without running full
 			// selection. Dropdowns are always selected.
@@ -362,10 +362,10 @@ public class GamepadButtonSelector : MonoBehaviour, ISelectHandler, IEventSystem
 			float height = this.scrollRect.viewport.rect.height;
 			RectTransform content = this.scrollRect.content;
 			Vector2 anchoredPosition = content.anchoredPosition;
-			// The content is never left above its scrollable extent. With a content height of 800
-			// and a viewport of 300, anchoredPosition.y is raised to at least 500.
+			// The content is never scrolled past its scrollable extent. With a content height of 800
+			// and a viewport of 300, anchoredPosition.y is lowered to at most 500.
 			float num3 = content.sizeDelta.y - height;
-			bool flag3 = anchoredPosition.y < num3;
+			bool flag3 = anchoredPosition.y > num3;
 			if (flag3)
 			{
 				anchoredPosition.y = num3;
@@ -396,8 +396,9 @@ public class GamepadButtonSelector : MonoBehaviour, ISelectHandler, IEventSystem
 	public void OnDeselect(BaseEventData data)
 	{
 		GameManager instance = GameManager.Instance;
-		// Skips visual updates during a mass disable, but the selected flag is still cleared at
-		// the end.
+		this.selected = false;
+		// Skips visual updates during a mass disable, but the selected flag is still cleared
+		// first.
 		bool flag = instance == null || (instance != null && !instance.SelectableObjHandler.disabling);
 		if (flag)
 		{
@@ -437,7 +438,6 @@ public class GamepadButtonSelector : MonoBehaviour, ISelectHandler, IEventSystem
 				}
 			}
 		}
-		this.selected = false;
 	}
 
 	public void OnCancel(BaseEventData eventData)

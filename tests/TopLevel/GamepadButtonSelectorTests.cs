@@ -34,10 +34,10 @@ namespace Tests.TopLevel
             try
             {
                 EngineLoop.RunFrame();
-                scroll.content.anchoredPosition = Vector2.zero;
+                scroll.verticalNormalizedPosition = 1f;
                 selector.OnSelect(new BaseEventData(EventSystem.current) { selectedObject = button });
                 Assert.True(selector.GetSelected());
-                Assert.Equal(800f, scroll.content.anchoredPosition.y);
+                Assert.Equal(0.5f, scroll.verticalNormalizedPosition, 3);
 
                 selector.OnDeselect(new BaseEventData(EventSystem.current));
                 Assert.False(selector.GetSelected());
