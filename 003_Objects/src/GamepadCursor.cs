@@ -88,6 +88,7 @@ public partial class GamepadCursor : MonoBehaviour {
     private Action gamepadUpdate;
     private Action<Action<bool>> gamepadPickUpValid;
     private Action<Vector2> gamepadLeftStickUpdate;
+    private Action<UnityEngine.InputSystem.InputDevice, InputDeviceChange> deviceChangeHandler;
 
     [Header("Navigation")]
 
@@ -261,6 +262,12 @@ public partial class GamepadCursor : MonoBehaviour {
         
     }
     
+    private void OnDestroy() {
+        
+        InputSystem.onDeviceChange -= deviceChangeHandler;
+        
+    }
+    
     private void ApplyInputActions() {
 
         if (playerInput == null) return;
@@ -317,6 +324,8 @@ public partial class GamepadCursor : MonoBehaviour {
                         overridePath = navS
                     });
 
+                    dpad.performed -= DPadClicked;
+                    dpad.canceled -= DPadClicked;
                     dpad.performed += DPadClicked;
                     dpad.canceled += DPadClicked;
 
@@ -327,6 +336,8 @@ public partial class GamepadCursor : MonoBehaviour {
                     use.ApplyBindingOverride(0, new InputBinding {
                         overridePath = path
                     });
+                    use.performed -= UseClicked;
+                    use.canceled -= UseClicked;
                     use.performed += UseClicked;
                     use.canceled += UseClicked;
 
@@ -338,6 +349,8 @@ public partial class GamepadCursor : MonoBehaviour {
                     overridePath = path
                 });
                 
+                close.performed -= CloseClicked;
+                close.canceled -= CloseClicked;
                 close.performed += CloseClicked;
                 close.canceled += CloseClicked;
 
@@ -522,7 +535,7 @@ public partial class GamepadCursor : MonoBehaviour {
 
         var readValue = context.ReadValue<Vector2>();
         
-        var yValue = (int) readValue.y;
+        var yValue = (int) readValue.y != 0 ? (int) readValue.y : (int) readValue.x;
 
         var readY = readValue.y;
         
@@ -1152,7 +1165,7 @@ public partial class GamepadCursor : MonoBehaviour {
                             var nextHelperIndex = prevRow[col].Item2;
                             var nextHelper = tab[nextHelperIndex];
                             
-                            if (nextHelper.explicitNavigations.TrueForAll(existingNav => existingNav.target != currentHelperIndex)) {
+                            if (currentHelper.explicitNavigations.TrueForAll(existingNav => existingNav.target != nextHelperIndex)) {
 
                                 currentHelper.explicitNavigations.Add(new GamepadNavigation {
                                     direction = GamepadDirection.Up,
@@ -1312,7 +1325,7 @@ public partial class GamepadCursor : MonoBehaviour {
 
             if (gamepadConnected != null && gamepadDisconnected != null) {
 
-                StartCoroutine(Wait(0.5f, () => { InputSystem.onDeviceChange += (device, change) => {
+                StartCoroutine(Wait(0.5f, () => { InputSystem.onDeviceChange -= deviceChangeHandler; InputSystem.onDeviceChange += deviceChangeHandler = (device, change) => {
 
                     switch (change) {
 
@@ -1368,6 +1381,8 @@ public partial class GamepadCursor : MonoBehaviour {
         
         if (virtualMouse != null && virtualMouse.added) {
 
+            InputSystem.EnableDevice(virtualMouse);
+
             InputSystem.QueueStateEvent(virtualMouse, new MouseState {
                 
                 position = Input.mousePosition,
@@ -1414,6 +1429,8 @@ public partial class GamepadCursor : MonoBehaviour {
         mouseStateThisFrame = false;
         
         canClick = true;
+        
+        initialized = true;
         
         playerInput.actions.Enable();
 
@@ -1502,7 +1519,7 @@ public partial class GamepadCursor : MonoBehaviour {
             
             if (setSensitivitySpeed && use.WasPressedThisFrame()) {
 
-                if (!use.WasPressedThisFrame()) {
+                if (use.WasPressedThisFrame()) {
                     
                     set = true;
 
@@ -1577,10 +1594,10 @@ public partial class GamepadCursor : MonoBehaviour {
 
             var paddingSize = padding * 2;
 
-            var numA = mainFrameCenter.x - paddingSize;
-            var numB = mainFrameCenter.x + paddingSize;
-            var numC = mainFrameCenter.y - paddingSize;
-            var numD = mainFrameCenter.y + paddingSize;
+            var numA = mainFrameCenter.x - mainFrameSize.x / 2 + paddingSize;
+            var numB = mainFrameCenter.x + mainFrameSize.x / 2 - paddingSize;
+            var numC = mainFrameCenter.y - mainFrameSize.y / 2 + paddingSize;
+            var numD = mainFrameCenter.y + mainFrameSize.y / 2 - paddingSize;
             
             if (canvas.renderMode != RenderMode.ScreenSpaceOverlay) {
 

@@ -92,6 +92,12 @@ namespace UnityEngine.InputSystem
             onDeviceChange?.Invoke(device, InputDeviceChange.Disabled);
         }
 
+        public static void EnableDevice(InputDevice device)
+        {
+            device.enabled = true;
+            onDeviceChange?.Invoke(device, InputDeviceChange.Enabled);
+        }
+
         public static void QueueStateEvent<TState>(InputDevice device, TState state) where TState : struct, IInputStateTypeInfo =>
             queue.Add(() => state.ApplyTo(device));
 

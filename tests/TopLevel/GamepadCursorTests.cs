@@ -58,6 +58,7 @@ namespace Tests.TopLevel
             Assert.Equal(new[] { (right, 4), (down, 0) }, Links(a));
             Assert.Equal(new[] { (left, 5), (right, 2), (down, 0) }, Links(b));
             Assert.Equal(new[] { (left, 4), (down, 0) }, Links(c));
+            Assert.Equal(new[] { (GamepadDirection.Up, 5) }, Links(d));
             Assert.Null(locked.explicitNavigations);
             Assert.Equal(new[] { (GamepadDirection.Up, 0) }, Links(manual));
             Assert.Equal(5, Get(cursor, "currentIndex"));
