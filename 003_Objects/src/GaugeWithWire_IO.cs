@@ -249,7 +249,7 @@ public class GaugeWithWire_IO : Gauge_IO, GamepadCursor.IGamepadCursor, GamepadC
                 p2 = (Vector2)mainCanvas.InverseTransformPoint(currWire.wireEnd.position) - p1;
             }
 
-            dir = p2 - p1;
+            dir = p2;
             dir = dir.normalized;
 
             //Set Direction
