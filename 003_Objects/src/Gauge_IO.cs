@@ -103,6 +103,7 @@ public partial class Gauge_IO : TaskPanel
 
 	protected virtual void OnDisable()
 	{
+		OnTaskCompleteWithBlackScreen.Subscribed -= OnCompleteGoal;
 		StopSound();
 	}
 
@@ -350,7 +351,7 @@ public partial class Gauge_IO : TaskPanel
 			3,
 			pitch));
 
-		soundSource.PlayOneShot(inGoalSfx[i - 1]);
+		soundSource.PlayOneShot(inGoalSfx[Mathf.Clamp(i, 1, inGoalSfx.Length) - 1]);
 	}
 	protected void PlayLoop()
 	{
