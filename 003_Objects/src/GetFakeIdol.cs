@@ -26,6 +26,7 @@ public partial class GetFakeIdol : TaskPanel
 	private bool[] skullsLocked;
 	private Vector3[] skullLocals;
 	private int selectedSkullIndex;
+	private int swappedSkullIndex = -1;
 	private int idolSpriteIndex;
 	private Canvas canvas;
 
@@ -94,9 +95,12 @@ public partial class GetFakeIdol : TaskPanel
 				{
 					// Rotating a skull onto another skull's angle slot (45 times its index) swaps
 					// it into that skull's position.
-					if (selectedSkullIndex != j && Mathf.Ceil(skulls[selectedSkullIndex].transform.localEulerAngles.z) == 45 * j)
+					if (selectedSkullIndex != j && swappedSkullIndex != j && Mathf.Ceil(skulls[selectedSkullIndex].transform.localEulerAngles.z) == 45 * j)
 					{
+						Vector3 previousPosition = skulls[selectedSkullIndex].transform.localPosition;
 						skulls[selectedSkullIndex].transform.localPosition = skulls[j].transform.localPosition;
+						skulls[j].transform.localPosition = previousPosition;
+						swappedSkullIndex = j;
 
 						StartCoroutine(gamepadTaskHelper.SwitchIcon(skullSprites, skulls[j]));
 						StartCoroutine(gamepadTaskHelper.SwitchIcon(skullSprites, skulls[selectedSkullIndex]));
@@ -109,6 +113,7 @@ public partial class GetFakeIdol : TaskPanel
 	public void GrabSkull(int index)
 	{
 		selectedSkullIndex = index;
+		swappedSkullIndex = -1;
 	}
 
 	public void ReleaseSkull()
