@@ -51,7 +51,7 @@ public class GetPlunger_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorU
         highlight = false;
         drawerHighlight.enabled = false;
         plungerItem.ItemListing.AnchoredPosition = plungerPos;
-        plunger.rectTransform.position = plungerPos;
+        plunger.rectTransform.anchoredPosition = plungerPos;
         
         if (GamepadCursorManager.Instance.IsGamepadConnected())
         {
@@ -84,10 +84,9 @@ public class GetPlunger_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorU
             }
         }
         //holding mouse down
-        else if (Input.GetMouseButton(0) && isActiveAndEnabled  && plunger != null)
+        else if (Input.GetMouseButton(0) && isActiveAndEnabled  && plunger != null && plungerItem.isDragging)
         {
-            // This branch runs on any held button while plunger is assigned, whether or not a drag
-            // has started.
+            // This branch runs on a held button while plunger is assigned and a drag has started.
             if (GamepadCursorManager.Instance.IsGamepadConnected() && GamepadCursorManager.Instance.GetCursor().gameObject == this.gameObject)
             {
                 plungerItem.ItemListing.ActivationSount();
@@ -183,7 +182,7 @@ public class GetPlunger_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorU
         plungerItem.DropItem();
         
         //Reset plunger
-        plunger.rectTransform.position = plungerPos;
+        plunger.rectTransform.anchoredPosition = plungerPos;
         plungerItem.ItemListing.AnchoredPosition = plungerPos;
         
         ControllerGrabbingItem(false);
@@ -199,7 +198,7 @@ public class GetPlunger_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorU
     {
         //gamepad disconnected
         plungerItem.DropItem();
-        plunger.rectTransform.position = plungerPos;
+        plunger.rectTransform.anchoredPosition = plungerPos;
         plungerItem.ItemListing.AnchoredPosition = plungerPos;
         clickDown = false;
 
@@ -212,7 +211,7 @@ public class GetPlunger_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorU
             return;
         
         // The raw right stick value is tested against the drawer's local rect, and leaving it also
-        // skips the rest of this update.
+        // skips the rest of this update unless the plunger is being dragged.
         if (this.drawer.rectTransform.rect.Contains(Gamepad.current.rightStick.ReadValue()))
         {
             MouseOnDrawer();
@@ -220,7 +219,8 @@ public class GetPlunger_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorU
         else
         {
             MouseOffDrawer();
-            return;
+            if (!plungerItem.isDragging)
+                return;
         }
             
         //holding A
@@ -252,7 +252,7 @@ public class GetPlunger_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCursorU
         else if (Gamepad.current.buttonSouth.ReadValue() == 0 && isActiveAndEnabled && plungerItem.isDragging)
         {
             plungerItem.DropItem();
-            plunger.rectTransform.position = plungerPos;
+            plunger.rectTransform.anchoredPosition = plungerPos;
             plungerItem.ItemListing.AnchoredPosition = plungerPos;
             clickDown = false;
             

@@ -45,6 +45,7 @@ namespace Tests.TopLevel
                 EngineLoop.RunFrame();
                 Assert.False(drawer.enabled);
                 Assert.True(open.enabled);
+                panel.GrabPlunger();
                 InputQueue.Move("<Mouse>/position", new Vector2(100f, 60f));
                 EngineLoop.RunFrame();
                 Assert.Equal(new Vector3(100f, 100f), plunger.rectTransform.position);
