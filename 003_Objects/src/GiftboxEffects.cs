@@ -117,7 +117,9 @@ public class GiftboxEffects : MonoBehaviour
 
     public void OpenGiftsPanel()
     {
+        var onOpenedGiftPanel = GiftboxEvent.ON_OPENED_GIFT_PANEL;
         CloseGiftsPanel();
+        GiftboxEvent.ON_OPENED_GIFT_PANEL = onOpenedGiftPanel;
         GiftService.GetUserGifts(GiftService.GiftType.RECEIVED);
 
         gamepadNavHelper.cursorObject.SetActive(false);
@@ -350,7 +352,7 @@ public class GiftboxEffects : MonoBehaviour
         StopAllCoroutines();
 
         var mapping = GetGiftbox(
-            giftTypeMapping.TryGetValue(cachedFriendGiftUI.Data.giftableType, out var type)
+            cachedFriendGiftUI is not null && giftTypeMapping.TryGetValue(cachedFriendGiftUI.Data.giftableType, out var type)
                 ? type
                 : GiftType.Basic);
 
@@ -563,7 +565,7 @@ public class GiftboxEffects : MonoBehaviour
     private bool IsUnlockableEquipped(string unlockableId)
     {
         bool isEquipped;
-        switch (cachedGift.Value.Type)
+        switch (cachedGift.Value.Type?[..(cachedGift.Value.Type.Length - 2)] ?? "")
         {
             case "bauble":
                 GameObject baubleScrollView = FindFirstObjectByType<ItemController>().editPanelParent.transform.GetChild(2).gameObject;
@@ -636,7 +638,7 @@ public class GiftboxEffects : MonoBehaviour
 
         gamepadNavHelper.CloseGamepad();
 
-        switch (cachedGift.Value.Type)
+        switch (cachedGift.Value.Type?[..(cachedGift.Value.Type.Length - 2)] ?? "")
         {
             case "bauble":
                 var subPanel = cardHandler.RatePanel.transform.GetChild(1).GetChild(1);
