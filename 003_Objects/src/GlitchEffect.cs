@@ -73,9 +73,9 @@ public partial class GlitchEffect : MonoBehaviour
     #region PRIVATE METHODS    
     void StopEffect()
     {
-        // Stop does nothing while the object is inactive; OnDisable runs after deactivation, so
-        // the coroutine field can stay set.
-        if (!gameObject.activeSelf || imageToApplyEffect == null || effectCoroutine == null) 
+        // Stop also runs while the object is inactive, since OnDisable runs after deactivation and
+        // the coroutine field must be cleared so a later Play can start again.
+        if (imageToApplyEffect == null || effectCoroutine == null) 
             return;  
         StopCoroutine(effectCoroutine);
         intensity = 0.0f;
