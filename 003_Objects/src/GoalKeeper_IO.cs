@@ -132,6 +132,8 @@ public class GoalKeeper_IO : TaskPanel, GamepadTaskHelper.IGamepadTask
 
     private void Initialize()
     {
+        lockInteractions = false;
+
         // The pool is built only when it is null. Clean nulls it, so each enable after a disable
         // builds a fresh pool with one bullet per shooter.
         if (bulletsPool == null)
@@ -210,7 +212,7 @@ public class GoalKeeper_IO : TaskPanel, GamepadTaskHelper.IGamepadTask
 
     private void LaunchShot()
     {
-        int shooterNumber = 4;
+        int shooterNumber = targets.Length;
         DOTween.To(() => shooterNumber, _s => shooterNumber = _s, 1, 1f);
 
         // Gamepad selection starts on the first target for every launch.
@@ -368,9 +370,10 @@ public class GoalKeeper_IO : TaskPanel, GamepadTaskHelper.IGamepadTask
 
         // Keeper Movement
         Vector2 lastPosition = _data.Keeper.RectPosition.position;
-        Vector2 targethWorldPosition = _data.SelectedTarget.RectPosition.position;
+        KeeperTargetButton selectedTarget = _data.SelectedTarget ?? _data.Target;
+        Vector2 targethWorldPosition = selectedTarget.RectPosition.position;
         Quaternion lastRotation = _data.Keeper.RectPosition.transform.rotation;
-        Quaternion positionToLook = Quaternion.LookRotation(_data.SelectedTarget.RectVisual.position - _data.Keeper.RectPosition.position);
+        Quaternion positionToLook = Quaternion.LookRotation(selectedTarget.RectVisual.position - _data.Keeper.RectPosition.position);
 
         float elapsed = 0f;
         float progress = 0f;
