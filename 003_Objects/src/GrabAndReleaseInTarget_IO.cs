@@ -125,7 +125,7 @@ public class GrabAndReleaseInTarget_IO : DraggableTaskPanel, IGamepadCursor, IGa
 		{
 			// Reparenting to the main canvas happens only on the first grab of a drag, so the
 			// element draws above its original layout while moving.
-			this.selectedDraggable.Attach(this.mainCanvas);
+			this.selectedDraggable.DraggableObject.transform.SetParent(this.mainCanvas);
 
 			float duration = 0;
 			this.selectedDraggable.Position = BriveriaGame.instance.lastMousePosition;
@@ -155,9 +155,9 @@ public class GrabAndReleaseInTarget_IO : DraggableTaskPanel, IGamepadCursor, IGa
 				if (this.soundSource != null) this.PlayCoinLoseSound();
 			}
 
-			// The cup effect runs when any image was hit, even a non-goal one; only a null release
-			// image gives the recoil effect.
-			this.PlayMoveCoinEffect(this.selectedDraggable, releaseImage != null);
+			// The cup effect runs only when the element was attached to the goal; otherwise the
+			// recoil effect plays.
+			this.PlayMoveCoinEffect(this.selectedDraggable, this.selectedDraggable.IsAttached());
 			// Checked before clearing the selection so the element just attached is counted.
 			this.CheckEndCondition();
 
