@@ -72,9 +72,9 @@ public class GrabIngredients : DraggableTaskPanel
                 // images than that would make this loop run forever.
                 currentInt = Random.Range(0, 10);
                 p.sprite = foodSprites[currentInt];
-            } while (foodNeeded.ContainsKey(currentInt));
+            } while (foodNeeded.Values.Any(needed => needed.sprite == p.sprite));
 
-            foodNeeded.Add(currentInt, p);
+            foodNeeded.Add(num, p);
 
             do
             {
@@ -85,6 +85,7 @@ public class GrabIngredients : DraggableTaskPanel
             } while (foods.Any(food => (food != foods[num] && Vector2.Distance(food.rectTransform.anchoredPosition, new Vector2(xPos, yPos)) < 300f)));
 
             foods[num].sprite = foodSprites[currentInt];
+            foods[num].enabled = true;
 
             num++;
         }
@@ -108,9 +109,7 @@ public class GrabIngredients : DraggableTaskPanel
             foods[x].sprite = foodSprites[Random.Range(0, 10)];
         }
 
-        // The needed set is cleared right after being filled, and foodsGrabbed restarts all false
-        // on every enable.
-        foodNeeded.Clear();
+        // foodsGrabbed restarts all false on every enable.
         foodsGrabbed = new bool[foods.Length];
 
         foreach (Image p in bookFoodImages)
@@ -168,13 +167,6 @@ public class GrabIngredients : DraggableTaskPanel
 
                     foodsGrabbed[currenFoodPic] = true;
 
-                    // Reset lists
-                    foreach (KeyValuePair<int, Image> kvp in foodNeeded)
-                    {
-                        foods[kvp.Key].enabled = false;
-                        foodsGrabbed[kvp.Key] = true;
-                    }
-
                     CheckWin();
                 }
                 else
@@ -192,6 +184,7 @@ public class GrabIngredients : DraggableTaskPanel
                     // Each wrong drop adds 0.025, widening the filler spread on the reshuffle
                     // below.
                     restartDelay += 0.025f;
+                    grabbedFood = null;
 
                     // Calls OnEnable directly to re-roll the recipe and positions without
                     // disabling the panel.
@@ -204,7 +197,7 @@ public class GrabIngredients : DraggableTaskPanel
                 // penalty.
                 foods[currenFoodPic].rectTransform.anchoredPosition = foodsPos[currenFoodPic];
                 foods[currenFoodPic].color = Color.white;
-                grabbedFood.enabled = false;
+                grabbedFood.enabled = true;
                 grabbedFood = null;
             }
 
@@ -219,9 +212,9 @@ public class GrabIngredients : DraggableTaskPanel
 
         if (foodNeeded.Count == 0)
         {
-            // Wins only when every entry of foodsGrabbed is true; the first false returns without
-            // completing.
-            foreach (bool p in foodsGrabbed)
+            // Wins only when every needed slot of foodsGrabbed is true; the first false returns
+            // without completing.
+            foreach (bool p in foodsGrabbed.Take(bookFoodImages.Length))
             {
                 if (p)
                     win = true;
