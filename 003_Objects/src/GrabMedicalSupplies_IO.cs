@@ -417,7 +417,7 @@ public partial class GrabMedicalSupplies_IO : DraggableTaskPanel, GamepadCursor.
         for (int i = 1; i < supplyRects.Count; ++i)
         {
             float diff = (supplyRects[i].localPosition.y + draggingParent.sizeDelta.y * 0.5f) - (supplyRects[i - 1].localPosition.y + draggingParent.sizeDelta.y * 0.5f);
-            while (diff < heightOffset)
+            while (diff > heightOffset)
             {
                 // Move down...
                 supplyRects[i].localPosition = new Vector2(supplyRects[i].localPosition.x,
@@ -634,10 +634,13 @@ public partial class GrabMedicalSupplies_IO : DraggableTaskPanel, GamepadCursor.
                     }
 
                     //If gamepad isn't hovering over supply
-                    //it means suppply button is guaranteed to be in collected state.
-                    triggers[(int)stationIdentity].GetComponent<Image>().sprite = Resources.Load<Sprite>("Images/UI/TaskPanels/Common/TaskProgressTrans");
-                    collectedSupply = CheckButtonPosition(GamepadCursor.Cursor.transform.position,
-                    draggingParent, supplies);
+                    //and a supply was collected, keep the trigger in collected state.
+                    if (collectedSupply > -1)
+                    {
+                        triggers[(int)stationIdentity].GetComponent<Image>().sprite = Resources.Load<Sprite>("Images/UI/TaskPanels/Common/TaskProgressTrans");
+                        collectedSupply = CheckButtonPosition(GamepadCursor.Cursor.transform.position,
+                        draggingParent, supplies);
+                    }
                 }
             }
 
@@ -668,11 +671,10 @@ public partial class GrabMedicalSupplies_IO : DraggableTaskPanel, GamepadCursor.
             if (supplies[i].supplyObj.sprite.name.Contains("Supply"))
             {
                 // With a gamepad this skips the supply under the cursor. It indexes with
-                // CheckButtonPosition, so the cursor must be over a supply.
-                if (!GamepadCursor.IsAnyGamepadConnected ||
-                    (GamepadCursor.IsAnyGamepadConnected && supplies[CheckButtonPosition(GamepadCursor.Cursor.transform.position,
-                    suppliesParent, supplies)].supplyObj
-                    != supplies[i].supplyObj))
+                // CheckButtonPosition; when the cursor is over no supply, nothing is skipped.
+                int hovered = GamepadCursor.IsAnyGamepadConnected
+                    ? CheckButtonPosition(GamepadCursor.Cursor.transform.position, suppliesParent, supplies) : -1;
+                if (hovered == -1 || supplies[hovered].supplyObj != supplies[i].supplyObj)
                 {
                     return supplies[i];
                 }
