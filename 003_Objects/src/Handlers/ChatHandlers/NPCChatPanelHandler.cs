@@ -134,7 +134,7 @@ namespace Handlers.ChatHandlers
                 return;
             }
 
-            var stickValue = rStickAction.ReadValue<float>();
+            var stickValue = rStickAction.ReadValue<Vector2>().y;
 
             // Stick values with magnitude under 0.5 are treated as resting.
             if (Mathf.Abs(stickValue) < minNavValue)
@@ -405,7 +405,11 @@ namespace Handlers.ChatHandlers
                             // before each spawn. Example: with maxMessages = 50 and 50 children,
                             // child 0 is destroyed.
                             if (messagesHolder.childCount > maxMessages - 1)
-                                Destroy(messagesHolder.GetChild(0).gameObject);
+                            {
+                                var oldest = messagesHolder.GetChild(0).gameObject;
+                                oldest.transform.SetParent(null);
+                                Destroy(oldest);
+                            }
 
                             var chatM = chatMessages[loop];
 
