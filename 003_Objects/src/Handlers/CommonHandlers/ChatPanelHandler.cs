@@ -190,6 +190,11 @@ namespace Handlers.CommonHandlers
 
         private void Update()
         {
+            // The spam counter drains by one per second.
+            if (spamCounter > 0) spamCounter = Mathf.Max(0, spamCounter - Time.deltaTime);
+
+            if (UIManager.InGamepadMode && rStickAction != null) RStickMoved();
+
             // Check if chat is open
             if (IsInputFieldFocused() && IsPanelOpened())
             {
@@ -236,7 +241,8 @@ namespace Handlers.CommonHandlers
 
                 // Each sent message adds 1.25 to spamCounter. Four quick sends reach 5 (4 × 1.25)
                 // and trigger the block below. This check runs only while the input field is not
-                // focused or the panel is closed. The counter is reset only in the else branch.
+                // focused or the panel is closed. The counter drains over time and is reset in the
+                // else branch.
                 if (spamCounter < 5)
                 {
                     // Between 3 and 5, i.e. after three sends (3.75), spamBlock is released.
@@ -513,6 +519,9 @@ namespace Handlers.CommonHandlers
         public void AnimationEvent_DisablePanel()
         {
             gameObject.SetActive(false);
+
+            if (SceneHandler.Instance().GetCurrentSceneIndex() != 2)
+                onChatPanelClosed?.Invoke();
         }
 
         public bool IsPanelOpened()
@@ -741,7 +750,7 @@ namespace Handlers.CommonHandlers
             containerBlocker.SetActive(index != 0);
 
             if (sendButton != null)
-                sendButton.button.enabled = index != 0;
+                sendButton.button.enabled = index == 0;
 
             // On panel 4 the yes and no buttons work only when recorded user data exists and has a
             // userId entry.
