@@ -154,6 +154,8 @@ namespace Handlers.CommonHandlers
             // The holder stays hidden until the history has been rebuilt, which avoids showing it
             // half built.
             messagesHolder.gameObject.AlwaysCompressObject();
+            foreach (Transform oldMessage in messagesHolder)
+                Destroy(oldMessage.gameObject);
             GooseColor = MenuManager.Instance.localGoosePrefab.GetComponent<GooseBase>().gooseColor;
             FriendGooseColor = DEFAULT_FRIEND_GOOSE_COLOR;
             
@@ -183,7 +185,7 @@ namespace Handlers.CommonHandlers
             }
 
             // Input is blocked behind the loading screen until the database call returns. On error
-            // only the loading screen is cleared, and the CanvasGroup stays non-interactable.
+            // the loading screen and current friend are cleared, and the CanvasGroup stays non-interactable.
             LoadingScreenHelper.open = true;
             GetComponentInChildren<CanvasGroup>().interactable = false;
 
@@ -215,6 +217,7 @@ namespace Handlers.CommonHandlers
             onError: error =>
             {
                 LoadingScreenHelper.open = false;
+                currentFriendId = null;
                 Debug.LogError(error);
             });
         }
@@ -681,8 +684,12 @@ namespace Handlers.CommonHandlers
                 }
                 
                 // After that, the selected object must sit under a FriendMessageScript. Otherwise
-                // currentlySelectedMessage is null and reading type throws.
+                // nothing happens.
+                if (currentlySelected == null)
+                    return;
                 var currentlySelectedMessage = currentlySelected.GetComponentInParent<FriendMessageScript>();
+                if (currentlySelectedMessage == null)
+                    return;
                 switch (currentlySelectedMessage.type)
                 {
                     case 0 when currentValue is 1:
