@@ -324,9 +324,9 @@ namespace Handlers.CommonHandlers
 			// and otherwise the drop data's "streak_2" for -1 and "streak_3" for -2.
 			if (lootLevel <= -1)
 			{
-				if (CachedLootTable[Settings.Status.DailyCheckinWithLootboxes].ContainsKey(currentReward.AssetId))
+				if (CachedLootTable.TryGetValue(Settings.Status.DailyCheckinWithLootboxes, out var cachedPrizes) && cachedPrizes.ContainsKey(currentReward.AssetId))
 				{
-					currentReward = CachedLootTable[Settings.Status.DailyCheckinWithLootboxes][currentReward.AssetId];
+					currentReward = cachedPrizes[currentReward.AssetId];
 				}
 				else
 				{
