@@ -32,8 +32,8 @@ namespace Handlers.CommonHandlers.UIHandlers
 
         void Update()
         {
-            // fadeIn only resets progress and starts the fade; the fade branch sets it again, so
-            // progress is reset to zero on the next frame.
+            // fadeIn only resets progress and starts the fade; the fade branch keeps it cleared, so
+            // progress keeps growing on later frames.
             if (fadeIn)
             {
                 progress = 0;
@@ -42,7 +42,7 @@ namespace Handlers.CommonHandlers.UIHandlers
             }
             if (fadeOut)
             {
-                fadeIn = true;
+                fadeIn = false;
                 image.color = new Color(0, 0, 0, Mathf.Lerp(0, 0.8f, progress / duration * 16));
                 progress += Time.deltaTime;
             }
