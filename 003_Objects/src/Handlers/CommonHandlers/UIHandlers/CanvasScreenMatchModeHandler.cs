@@ -38,9 +38,9 @@ namespace Handlers.CommonHandlers.UIHandlers
             // destroyed before the comparison.
             GameObject observedGameObject = new GameObject();
 
-            // Example: on a 1080x1920 screen this gives 8640 by 30720, an aspect of 0.5, which is
+            // Example: on a 1080x1920 screen this gives 15360 by 30720, an aspect of 0.5, which is
             // the same as 8/16 for any screen size.
-            float widthMatchSize = Screen.width * 8;
+            float widthMatchSize = Screen.height * 8;
             float heightMatchSize = Screen.height * 16;
 
             observedGameObject.transform.localScale =
