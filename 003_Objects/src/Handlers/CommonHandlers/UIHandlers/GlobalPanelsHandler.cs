@@ -101,7 +101,7 @@ namespace Handlers.CommonHandlers.UIHandlers
             GenericPopupHandler currPopup = genericPopups[details.variant];
 
             // Only OneButton and TwoButtons are set up here. Other variants are left closed and
-            // not configured. Queued checkbox details are also set up as a plain TwoButtons
+            // not configured. Queued checkbox details are set up as a checkbox TwoButtons
             // prompt.
             switch (details.variant)
             {
@@ -110,7 +110,10 @@ namespace Handlers.CommonHandlers.UIHandlers
                     break;
 
                 case GenericPopupHandler.PopupVariant.TwoButtons:
-                    currPopup.SetupPrompt(details.popupHeader, details.popupDescription, details.button1Text, details.button1Callback, details.button2Text, details.button2Callback, details.headerIcon, details.displaySprite);
+                    if (details is GenericPopupCheckboxHandler.PopupDetails checkboxDetails && (checkboxDetails.button1CallbackCheckbox != null || checkboxDetails.button2CallbackCheckbox != null || checkboxDetails.checkboxLabel != null))
+                        (currPopup as GenericPopupCheckboxHandler).SetupPrompt(details.popupHeader, details.popupDescription, details.button1Text, checkboxDetails.button1CallbackCheckbox, details.button2Text, checkboxDetails.button2CallbackCheckbox, checkboxDetails.checkboxLabel, details.headerIcon);
+                    else
+                        currPopup.SetupPrompt(details.popupHeader, details.popupDescription, details.button1Text, details.button1Callback, details.button2Text, details.button2Callback, details.headerIcon, details.displaySprite);
                     break;
 
                 default:
@@ -483,7 +486,7 @@ namespace Handlers.CommonHandlers.UIHandlers
             else
             {
                 // Queued checkbox details are later opened through OpenPanel(PopupDetails), which
-                // handles TwoButtons with the plain button callbacks only.
+                // sets them up with the checkbox callbacks and label.
                 popupToOpenOnUpdate = new GenericPopupCheckboxHandler.PopupDetails
                 {
                     variant = GenericPopupHandler.PopupVariant.TwoButtons,
