@@ -96,9 +96,9 @@ namespace Tests.Handlers
 
             counter.SetValueToUI(5);
 
-            Assert.Equal(4f, counter.slider.maxValue);
-            Assert.Equal(2f, counter.slider.value);
-            Assert.Equal("2", counter.counter.text);
+            Assert.Equal(2f, counter.slider.maxValue);
+            Assert.Equal(1f, counter.slider.value);
+            Assert.Equal("1", counter.counter.text);
         }
     
         [Fact]

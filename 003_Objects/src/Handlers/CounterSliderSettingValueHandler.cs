@@ -85,7 +85,7 @@ namespace Handlers
 				{
 					// In a party, the lobby member limit replaces the connected count, so limits
 					// follow the capacity rather than who has joined.
-					numPlayers = Steamworks.SteamMatchmaking.GetLobbyMemberLimit(new Steamworks.CSteamID(RetrieveSessionInformation.fetchedLobbyData.PartyId));
+					numPlayers = Mathf.Max(Steamworks.SteamMatchmaking.GetLobbyMemberLimit(new Steamworks.CSteamID(RetrieveSessionInformation.fetchedLobbyData.PartyId)), 5);
 				}
 
 				int minimumVal = 0;
@@ -118,7 +118,7 @@ namespace Handlers
 				GameSettingsHandler.Instance.cachedAdaptiveValue = Mathf.Min(Mathf.Max(GameSettingsHandler.Instance.cachedAdaptiveValue, minimumVal), maximumVal);
 
 				// the max value is the maximum value from the maximum values array OR the number of players - the final boss role (-1)
-				maxSliderValue = Mathf.Min(Mathf.Max(numPlayers, maximumVal), numPlayers - 1);
+				maxSliderValue = Mathf.Min(maximumVal, numPlayers - 1);
 			}
 
 			if(settingObjectHandler.settingObject.settingType == GameSettingsHandler.SettingsObject.SettingType.BOOLEAN)
