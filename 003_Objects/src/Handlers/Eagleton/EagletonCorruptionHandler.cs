@@ -17,16 +17,21 @@ namespace Handlers.Eagleton
         private void OnDestroy()
         {
             GameManager.Instance.GameEvents.OnGameLoad -= OnGameLoad;
+            if (GameManager.Instance.MapController != null)
+                GameManager.Instance.MapController.VisualCorruptionChanged -= OnVisualCorruptionChange;
         }
 
         /// <summary>
-        /// The corruption handler is only attached once a MapController exists. Each game load adds
-        /// the handler again and it is never removed.
+        /// The corruption handler is only attached once a MapController exists. Each game load keeps
+        /// a single subscription, and it is removed when this object is destroyed.
         /// </summary>
         private void OnGameLoad()
         {
             if (GameManager.Instance.MapController != null)
+            {
+                GameManager.Instance.MapController.VisualCorruptionChanged -= OnVisualCorruptionChange;
                 GameManager.Instance.MapController.VisualCorruptionChanged += OnVisualCorruptionChange;
+            }
         }
 
         private void OnVisualCorruptionChange(bool newCorruptionState, bool playSound)
