@@ -189,8 +189,8 @@ namespace Handlers.Eagleton {
 
 			LocalEnterDoorTrigger(pressurizedDoor, false);
 
-			// Reschedules only while fewer than 35 steps have passed; the wait subtracts raw steps
-			// from seconds, for example a count of 10 gives a delay of 22.5.
+			// Reschedules only while fewer than 35 steps have passed; the wait subtracts the elapsed
+			// steps, converted to seconds, from 32.5 seconds.
 			if (GetComponent<SmartTimer>().localTimer < 35) {
 
 				if (localDoorCoroutine != null) {
@@ -202,7 +202,7 @@ namespace Handlers.Eagleton {
 
 					// Each call can start the next call, and storing the handle lets a new chain
 					// stop the old one.
-					localDoorCoroutine = StartCoroutine(OpenDoorAfter(32.5f - GetComponent<SmartTimer>().localTimer, doors[EEagletonEvent.PRESSURIZED_DOOR_IO], true));
+					localDoorCoroutine = StartCoroutine(OpenDoorAfter(32.5f - GetComponent<SmartTimer>().localTimer * Time.fixedDeltaTime, doors[EEagletonEvent.PRESSURIZED_DOOR_IO], true));
 				
 				} else {
 
