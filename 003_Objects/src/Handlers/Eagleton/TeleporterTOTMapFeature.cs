@@ -53,9 +53,9 @@ namespace Handlers.Eagleton
                     teleporter.Value.InteractableObject().OnAction.AddListener(
                         multiController =>
                         {
-                            // Clicking goes through the teleporter's own ID, while
-                            // RunTeleporterTrigger goes through the mapped pair ID.
-                            LocalPlayerGenericTeleport(teleporter.Key);
+                            // Clicking goes through the mapped pair ID, as
+                            // RunTeleporterTrigger does.
+                            LocalPlayerGenericTeleport(destinationTeleporter);
                         });
                 }
                 else
@@ -75,8 +75,9 @@ namespace Handlers.Eagleton
                 (!outLocation.EnabledByDefault(gameManager.modeOfPlay) && !outLocation.InteractableObject().gameObject.activeSelf))
                 return;
 
-            // Indexing throws KeyNotFoundException for a teleporter that has no pair entry.
-            LocalPlayerGenericTeleport(trickOrTreatSharedTeleporters[teleporterID]);
+            // A teleporter that has no pair entry is ignored.
+            if (!trickOrTreatSharedTeleporters.TryGetValue(teleporterID, out string pairedTeleporter)) return;
+            LocalPlayerGenericTeleport(pairedTeleporter);
         }
     }
 }
