@@ -112,6 +112,8 @@ namespace Handlers.GameHandlers
 
 		private float _targetOpacity = 1f;
 
+		private float _bloodRatio = 1f;
+
 		private MapDimensionChange onMapDimensionChange;
 
 		private EMapDimension currentDimension;
@@ -347,14 +349,15 @@ namespace Handlers.GameHandlers
 			contactFilter2D.useNormalAngle = true;
 			contactFilter2D.useTriggers = true;
 			// First finds the nearest hit named BASE along the diagonal within 1.25 units; with no
-			// hits, point is the default (0,0).
+			// BASE hit, point is the body's own position.
 			int num = Physics2D.Raycast(transform.position, new Vector2(1f, 1f), contactFilter2D, array, 1.25f);
-			Vector2 point = array[0].point;
-			for (int i = 1; i < num; i++)
+			Vector2 point = transform.position;
+			for (int i = 0; i < num; i++)
 			{
-				if (Vector2.Distance(array[i].point, transform.position) < Vector2.Distance(point, transform.position) && array[i].collider.name == "BASE")
+				if (array[i].collider.name == "BASE")
 				{
 					point = array[i].point;
+					break;
 				}
 			}
 			RaycastHit2D[] array2 = new RaycastHit2D[360];
@@ -498,8 +501,12 @@ namespace Handlers.GameHandlers
 		{
 			Color color = bodyRenderer.color;
 			// Blood keeps its alpha ratio to the body: body 0.5 and blood 0.25 gives ratio 0.5, so
-			// a body alpha of 0.8 sets blood to 0.4. A zero body alpha divides by zero.
-			float num = bloodAndBonesRenderer.color.a / bodyRenderer.color.a;
+			// a body alpha of 0.8 sets blood to 0.4. A zero body alpha keeps the last ratio.
+			if (bodyRenderer.color.a > 0f)
+			{
+				_bloodRatio = bloodAndBonesRenderer.color.a / bodyRenderer.color.a;
+			}
+			float num = _bloodRatio;
 			color.a = _currentOpacity;
 			bodyRenderer.color = color;
 			Color color2 = bloodAndBonesRenderer.color;
