@@ -20,10 +20,9 @@ namespace Handlers.GameHandlers.PlayerHandlers {
         private const byte RESET_TIME = 64;
         private const byte HALF_RESET_TIME = 32;
         /// <summary>
-        /// Sprite indices wrap below 9, but Awake requires exactly 3 sprites, so indices 3 to 8
-        /// would fall outside effectSprites.
+        /// Sprite indices wrap below the number of sprites, which Awake requires to be exactly 3.
         /// </summary>
-        private const byte TRAIL_EFFECT_LENGTH = 9;
+        private const byte TRAIL_EFFECT_LENGTH = NUMBER_OF_EFFECTS;
         private const byte TIME_BETWEEN_FRAMES = 7;
         private const byte NUMBER_OF_EFFECTS = 3;
         
@@ -130,6 +129,7 @@ namespace Handlers.GameHandlers.PlayerHandlers {
         }
 
         private void ResetTrail() {
+            if (player == null) return;
             electricityRenderer1.transform.position = player.transform.position;
             electricityRenderer2.transform.position = player.AnimationController.transform.position;
         }
