@@ -835,7 +835,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
                         float newAngle = Vector2.SignedAngle(Vector2.up, ClassicConstants.g_RaycastHit2DBuffer[0].normal);
                         // The collider's z rotation is rounded to whole degrees so it can be
                         // compared to the slope angle constants exactly.
-                        int colliderRotateAngle = otherCollider.transform.eulerAngles.z == 0 ? 0 : Mathf.RoundToInt(otherCollider.transform.eulerAngles.z);
+                        int colliderRotateAngle = otherCollider.transform.eulerAngles.z == 0 ? 0 : Mathf.RoundToInt(Mathf.DeltaAngle(0f, otherCollider.transform.eulerAngles.z));
 
                         bool isSloped = colliderRotateAngle == ClassicConstants.k_FullSlopeAngle || colliderRotateAngle == ClassicConstants.k_SemiSlopeAngle;
 
@@ -2338,11 +2338,11 @@ namespace Handlers.GameHandlers.PlayerHandlers
         }
         public void SpawnPet()
         {
-            // skip if petIndex is at no pet
-            if (OutfitsManager.currentPetIndex <= 0)
+            // skip if the local petIndex is at no pet
+            if (isLocal == true && OutfitsManager.currentPetIndex <= 0)
                 return;
 
-            var petObject = OutfitsManager.petList[OutfitsManager.currentPetIndex];
+            var petObject = OutfitsManager.currentPetIndex > 0 ? OutfitsManager.petList[OutfitsManager.currentPetIndex] : null;
 
             // check for pets if possible
             if (isLocal == false)
@@ -2378,6 +2378,9 @@ namespace Handlers.GameHandlers.PlayerHandlers
                     }
                 }
             }
+
+            if (petObject == null)
+                return;
 
             var petPrefab = Resources.Load<GameObject>(petObject.petPath);
 
@@ -3139,15 +3142,14 @@ namespace Handlers.GameHandlers.PlayerHandlers
             // minor flipping inconsistencies on slopes
             if (this is PlayerController player)
             {
-                // The spawned handler's x scale sign is swapped when semi slopes face right, and
-                // kept otherwise.
-                int sign = Mathf.RoundToInt(spawnedPlayerHandler.transform.localScale.x);
+                // The spawned handler's x scale is negative when semi slopes face right, and
+                // positive otherwise.
 
                 // if face right, adjust the direction with the x direction, disable otherwise
                 if (player.HasSemiSlopesFacingRight == true)
-                    spawnedPlayerHandler.transform.localScale = new Vector3(sign > 0 ? -1f : 1f, 1f, 1f);
+                    spawnedPlayerHandler.transform.localScale = new Vector3(-1f, 1f, 1f);
                 else
-                    spawnedPlayerHandler.transform.localScale = new Vector3(sign > 0 ? 1 : -1f, 1f, 1f);
+                    spawnedPlayerHandler.transform.localScale = new Vector3(1f, 1f, 1f);
             }
 
             // trail renderer loses it's trail without the below fix
@@ -3550,8 +3552,10 @@ namespace Handlers.GameHandlers.PlayerHandlers
             {
                 isMummy = false;
 
-                transformedObject.transform.parent.GetComponentInChildren<MorphMummyDataHandler>().animator.SetBool(
-                    MorphMummyDataHandler.MORPH_TO_MUMMY_STATE, false);
+                var morphMummyDataHandler = transformedObject.transform.parent.GetComponentInChildren<MorphMummyDataHandler>();
+                if (morphMummyDataHandler != null)
+                    morphMummyDataHandler.animator.SetBool(
+                        MorphMummyDataHandler.MORPH_TO_MUMMY_STATE, false);
 
                 if (isInPelicanAndUnmorphing == false)
                 {
@@ -4342,7 +4346,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
                     CheckTransformedVisibility();
 
                     if (spawnedPlayerHandler.enabled == true)
-                        spawnedPlayerHandler.transform.localPosition = new Vector3(-0.14f, 0, 0);
+                        spawnedPlayerHandler.transform.localPosition = new Vector3(0, 0, 0);
 
                     morphCrowHandler.animator.Play("UnMorph");
                 }
@@ -4705,7 +4709,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
             attachedEffectObject = Instantiate(_gameObject, _parent.position, isFirstSibling == true ? Quaternion.Euler(0, 0, -90) : Quaternion.identity);
             attachedEffectObject.transform.SetParent(_parent);
 
-            Vector3 targetPos = isFirstSibling == false ? attachedEffectObject.transform.localPosition : _parent.transform.position;
+            Vector3 targetPos = isFirstSibling == false ? attachedEffectObject.transform.localPosition : Vector3.zero;
 
             attachedEffectObject.transform.localPosition = targetPos;
             attachedEffectObject.transform.localRotation = isFirstSibling == false ? Quaternion.identity : attachedEffectObject.transform.localRotation;
@@ -4866,7 +4870,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
         public static FacingDirection GetFacingDirection(ContactPoint2D point, bool eightPoints)
         {
-            return GetFacingDirection(point.point, point.normal, eightPoints);
+            return GetFacingDirection(point.point, point.point + point.normal, eightPoints);
         }
 
         public static FacingDirection GetFacingDirection(Vector2 from, Vector2 to, bool eightPoints)
@@ -4887,14 +4891,13 @@ namespace Handlers.GameHandlers.PlayerHandlers
             {
                 float closestValue = Mathf.Infinity;
 
-                // Picks the direction whose cross product with the rounded vector is smallest, the
-                // most parallel one; opposite directions score the same, so the first in enum
-                // order wins.
+                // Picks the direction whose unit vector lies nearest to the rounded vector, so
+                // opposite directions never score the same.
                 for (int i = 1; i <= 8; i++)
                 {
                     var currentWallDir = (FacingDirection)i;
                     var currentWallDirVector = Utilities.Helpers.FacingDirectionToVector(currentWallDir);
-                    float curValue = Vector3.Cross(Vector3.Normalize(currentWallDirVector), Vector3.Normalize(normalizedVector)).magnitude;
+                    float curValue = Vector3.Distance(Vector3.Normalize(currentWallDirVector), Vector3.Normalize(normalizedVector));
 
                     if (curValue < closestValue)
                     {
@@ -5142,9 +5145,8 @@ namespace Handlers.GameHandlers.PlayerHandlers
                         arrowCurBobHandler.currentRoomName != "droneppl10")
                             continue;
 
-                        // Entity references are looked up with an "Eid" prefix on the user id
-                        // here.
-                        PlayableEntity player = EntityReferences["Eid" + userId].Get();
+                        // Entity references are looked up by the user id here.
+                        PlayableEntity player = EntityReferences[userId].Get();
 
                         Log.Print("sameroom is " + (arrowCurBobHandler.currentRoomName == player.currentRoom_Driver));
 
