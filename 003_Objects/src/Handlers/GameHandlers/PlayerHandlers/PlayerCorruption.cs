@@ -19,6 +19,8 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
         // Coroutine used to delay the change in visual corruption
         private Coroutine delayedCorruptionChange;
+        private bool pendingCorruptionState;
+        private bool pendingPlaySound = true;
 
         private Action onUserArtifactPickup;
         private Action<bool> onCorruptionChanged;
@@ -60,6 +62,8 @@ namespace Handlers.GameHandlers.PlayerHandlers
             {
                 // A delayed change only starts a coroutine and returns. The state is applied 0.5 s
                 // later on master.
+                pendingCorruptionState = _newCorruptionState;
+                pendingPlaySound = playSound;
                 delayedCorruptionChange = master.StartCoroutine(C_UpdateVisualCorruptionWithDelay(_newCorruptionState, 0.5f, playSound));
                 return;
             }
@@ -115,6 +119,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
             yield return new WaitForSeconds(_delay);
             
             UpdateVisualCorruption(_newCorruptionState, playSound);
+            delayedCorruptionChange = null;
         }
 
         // Stop current coroutine used to delay the change in visual corruption
@@ -125,7 +130,7 @@ namespace Handlers.GameHandlers.PlayerHandlers
                 return false;
             }
 
-            // The stored handle is not cleared, so later calls still return true.
+            // The stored handle is not cleared here.
             master.StopCoroutine(delayedCorruptionChange);
 
             return true;
@@ -140,9 +145,10 @@ namespace Handlers.GameHandlers.PlayerHandlers
                 return;
             }
 
-            // This reapplies the current state rather than the pending one, so it only refreshes
-            // the visuals and label.
-            UpdateVisualCorruption(isCorrupted);
+            delayedCorruptionChange = null;
+
+            // This applies the pending state at once and refreshes the visuals and label.
+            UpdateVisualCorruption(pendingCorruptionState, pendingPlaySound);
         }
 
         public bool IsCorrupted()
