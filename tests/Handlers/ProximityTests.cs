@@ -10,7 +10,7 @@ namespace Tests.Handlers
     public class ProximityTests
     {
         [Fact]
-        public void APlayerWalkingThroughAZoneHasItsInteractableInReachOnlyWhileInsideAndOtherEntitiesCountForTheLocalPlayer()
+        public void APlayerWalkingThroughAZoneHasItsInteractableInReachOnlyWhileInsideAndOtherEntitiesDoNotCountForTheLocalPlayer()
         {
             var interactable = Frames.Inactive("lever").AddComponent<Interactable>();
             var zone = new GameObject("zone").AddComponent<Proximity>();
@@ -41,13 +41,13 @@ namespace Tests.Handlers
                 Assert.Equal(0, owned.LocalizationProximity);
                 Assert.False(zone.IsInProximity());
 
-                // Another entity walking in counts for the local owned player.
+                // Another entity walking in does not count for the local owned player.
                 owned.IsLocal = true;
                 PlayerController.PlayerControllers["owned"] = owned;
                 spawned.PlayableEntity = other;
                 walker.transform.position = Vector3.zero;
                 EngineLoop.Run(2);
-                Assert.Equal(1, owned.LocalizationProximity);
+                Assert.Equal(0, owned.LocalizationProximity);
             }
             finally
             {

@@ -29,9 +29,9 @@ namespace Handlers.GameHandlers.PlayerHandlers.ProximityHandlers {
 
             var player = spawnedPlayerHandler.PlayableEntity as OwnedPlayerController;
 
-            // Entities that are not owned players fall back to the local player, so any spawned
-            // player's entry counts for the local one.
-            if (player == null) player = OwnedPlayerController.localPlayer;
+            // Entities that are not owned players are ignored, so only an owned player's entry
+            // counts.
+            if (player == null) return;
 
             if (player != null) {
                 player.AddInteractable(parentInteractable);
@@ -41,7 +41,7 @@ namespace Handlers.GameHandlers.PlayerHandlers.ProximityHandlers {
                 player.LocalizationProximity += 1;
             }
 
-            // Set even when no player resolved, while exit clears it only when one did.
+            // Set only when an owned player resolved, as exit clears it only when one did.
             isInProximity = true;
         }
         
@@ -51,7 +51,7 @@ namespace Handlers.GameHandlers.PlayerHandlers.ProximityHandlers {
 
             var player = spawnedPlayerHandler.PlayableEntity as OwnedPlayerController;
 
-            if (player == null) player = OwnedPlayerController.localPlayer;
+            if (player == null) return;
 
             if (player != null) {
                 player.RemoveInteractable(parentInteractable);
