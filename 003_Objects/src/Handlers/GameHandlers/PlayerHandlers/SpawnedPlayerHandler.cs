@@ -332,7 +332,7 @@ namespace Handlers.GameHandlers.PlayerHandlers {
 
         private IEnumerator C_ChangeColorWithDelay(int color, bool setChosenColor=true, float delay = 1f) {
             yield return new WaitForSeconds(delay);
-            ChangeColor(color, setChosenColor);
+            ChangeColor(color, changePlayerPref: setChosenColor);
         }
 
         private void ChangeReadyState(int state) {
