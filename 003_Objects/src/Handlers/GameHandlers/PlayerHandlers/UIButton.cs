@@ -211,23 +211,24 @@ namespace Handlers.GameHandlers.PlayerHandlers
             // reports 0 only when a hold time is set.
             if (!isHeld)
             {
-                isButtonPressed = false;
-                if (maxHoldTime != 0)
+                if (maxHoldTime != 0 && isButtonPressed)
                 {
                     // Play action failed sound
                     onReleased?.Invoke(0);
                 }
 
+                isButtonPressed = false;
                 return;
             }
 
+            var heldTime = holdTimer;
             holdTimer = 0;
             holdGaugeImage.fillAmount = 0;
 
             isButtonPressed = false;
             isHeld = false;
-            // The timer is reset before the event, so onReleased always receives 0 here too.
-            onReleased?.Invoke(holdTimer);
+            // The timer is reset before the event, so onReleased receives the held time captured beforehand.
+            onReleased?.Invoke(heldTime);
         }
 
         public void SetTutorialArrowActive(bool active)
