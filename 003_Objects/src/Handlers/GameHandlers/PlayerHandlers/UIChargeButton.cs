@@ -48,13 +48,14 @@ namespace Handlers.GameHandlers.PlayerHandlers
             }
             else
             {
+                if (chargeCounter <= minCharge) return;
                 chargeCounter -= decreaseChargeRate;
                 SetCount((int)(chargeCounter));
 
-                // This check runs on every inactive step, so onEmpty keeps firing each step while
-                // the charge stays at or below minCharge.
+                // The charge is held at minCharge once reached, so onEmpty fires once per drain.
                 if (chargeCounter <= minCharge)
                 {
+                    chargeCounter = minCharge;
                     SetActive(false);
                     onEmpty.Invoke();
                     return;
