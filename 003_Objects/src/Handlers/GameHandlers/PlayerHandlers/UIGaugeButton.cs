@@ -74,10 +74,9 @@ namespace Handlers.GameHandlers.PlayerHandlers
                 {
                     onGaugeUpdate?.Invoke();
 
-                    // The button is enabled only when the reading enters the sweet spot from
-                    // below, so a reading that falls into it from above leaves the interactable
-                    // state as it was.
-                    if (currentReading >= minSweetSpot && currentReading <= maxSweetSpot && previousReading < minSweetSpot)
+                    // The button is enabled when the reading enters the sweet spot from either
+                    // side.
+                    if (currentReading >= minSweetSpot && currentReading <= maxSweetSpot && !(previousReading >= minSweetSpot && previousReading <= maxSweetSpot))
                     {
                         Interactable = true;
                         OnReadingCrossedSweetSpot();
