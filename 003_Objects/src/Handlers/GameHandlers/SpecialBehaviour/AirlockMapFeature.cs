@@ -46,6 +46,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
             if (innerDoor.GetBool(IsOpen))
             {
                 innerDoor.SetBool(IsOpen, false);
+                innerDoor.speed = 1;
                 innerDoor.Play("InnerCloseFast");
                 if (instant)
                 {
@@ -83,6 +84,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 			}
 			else
 			{
+                innerDoor.speed = 1;
                 innerDoor.Play("InnerOpenFast");
             }
         }
@@ -111,6 +113,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
             }
             else
             {
+                outerDoor.speed = 1;
                 outerDoor.Play("OuterOpenFast");
             }
         }
@@ -120,6 +123,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 			if (outerDoor.GetBool(IsOpen))
 			{
 				outerDoor.SetBool(IsOpen, false);
+				outerDoor.speed = 1;
 				outerDoor.Play("OuterCloseFast");
 				if (instant)
 				{
