@@ -118,6 +118,12 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 
         void OnVisualCorruptionChange(bool newCorruptionState, bool playSound)
         {
+            if (!newCorruptionState)
+            {
+                ResetToGlobalCycle(playSound);
+                onCycleChanged?.Invoke(localCycleState, playSound);
+                return;
+            }
             // Corruption forces the day visuals but skips the render changes, while listeners and
             // the minimap still update.
             CycleChange(CycleState.Day, 0.0f, skipInternalChanges: true, playSound);
@@ -248,10 +254,12 @@ namespace Handlers.GameHandlers.SpecialBehaviour
                 // Evening counts as day on the minimap clock.
                 var day = startCycle == CycleState.Day || startCycle == CycleState.Evening;
                 
+                if (dayClockIndicators != null)
                 foreach (var indicator in dayClockIndicators)
                 {
                     indicator.Anchor.GetChild(clockIndicatorChildIndex).gameObject.SetActive(day);
                 }
+                if (nightClockIndicators != null)
                 foreach (var indicator in nightClockIndicators)
                 {
                     indicator.Anchor.GetChild(clockIndicatorChildIndex).gameObject.SetActive(!day);
@@ -262,7 +270,8 @@ namespace Handlers.GameHandlers.SpecialBehaviour
                     animator.Play(day ? "Day" : "Night");
                 }
                 
-                minimapGlowAnimator.Play(day ? "Day" : "Night");
+                if (minimapGlowAnimator != null)
+                    minimapGlowAnimator.Play(day ? "Day" : "Night");
 
                 if (UIMiniMapHandlerBloodhaven != null)
                     UIMiniMapHandlerBloodhaven.SetReactorState((ReactorGlowState)System.Enum.Parse(typeof(ReactorGlowState), startCycle.ToString()));
@@ -324,7 +333,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
             // 0. Replicated at 100 with elapsed 30 and now 104, the stored value is 34.
             UniversalDataManager.Instance.TryUpdateData<DayNightCachedData, Metadata>(null, UniversalDataKeys.DayNightMapFeatureTimeData, new DayNightCachedData() { ElapsedTime = cycleTimeElapsed_ + Mathf.Max(NetworkConnectionHandler.GetCurrentServerTimestamp() - replicatedTime_, 0) });
             
-            CycleChange(cycleState_, skipInternalChanges: ManagementServices.GetManager<VisualCorruptionManager>().IsCorrupted);
+            CycleChange(cycleState_);
         }
 
         MapDayAndNightCycleInfo GetMapDayAndNightCycleInfo()
