@@ -20,28 +20,36 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 		{
 			// A device or input-mode change switches off interaction on every phone; the null
 			// check covers a change arriving before the inspector array is set.
-			Services.Options.OnDeviceChanged += delegate(DeviceType t)
+			Services.Options.OnDeviceChanged += this.HandleDeviceChanged;
+			Services.Options.OnInputSwitched += this.HandleInputSwitched;
+		}
+
+		protected void OnDestroy()
+		{
+			Services.Options.OnDeviceChanged -= this.HandleDeviceChanged;
+			Services.Options.OnInputSwitched -= this.HandleInputSwitched;
+		}
+
+		private void HandleDeviceChanged(DeviceType t)
+		{
+			this.DisableAllPhoneInteraction();
+		}
+
+		private void HandleInputSwitched(bool m)
+		{
+			this.DisableAllPhoneInteraction();
+		}
+
+		private void DisableAllPhoneInteraction()
+		{
+			if (this.phones == null)
 			{
-				if (this.phones == null)
-				{
-					return;
-				}
-				foreach (PhoneIO phoneIO in this.phones)
-				{
-					phoneIO.DisableInteraction();
-				}
-			};
-			Services.Options.OnInputSwitched += delegate(bool m)
+				return;
+			}
+			foreach (PhoneIO phoneIO in this.phones)
 			{
-				if (this.phones == null)
-				{
-					return;
-				}
-				foreach (PhoneIO phoneIO in this.phones)
-				{
-					phoneIO.DisableInteraction();
-				}
-			};
+				phoneIO.DisableInteraction();
+			}
 		}
 
 		private void Start()
