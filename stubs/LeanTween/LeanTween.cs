@@ -16,6 +16,7 @@ public class LTDescr
     private Action<float> step;
     private Func<float, float> ease = t => t;
     private bool pingPong, loopClamp;
+    private int loops; // clamp loops to play; 0 plays them for ever
     private Action onStart, onComplete;
     private Action<float> onUpdate;
 
@@ -31,6 +32,7 @@ public class LTDescr
     public LTDescr setFrom(float value) { from = value; return this; }
     public LTDescr setLoopPingPong() { pingPong = true; return this; }
     public LTDescr setLoopClamp() { loopClamp = true; return this; }
+    public LTDescr setLoopClamp(int loops) { loopClamp = true; this.loops = loops; return this; }
     public LTDescr setOnStart(Action action) { onStart = action; return this; }
     public LTDescr setOnUpdate(Action<float> action) { onUpdate = action; return this; }
     public LTDescr setOnComplete(Action action) { onComplete = action; return this; }
@@ -42,8 +44,8 @@ public class LTDescr
         if (elapsed < delay) return false;
         if (step == null) { step = begin(this); onStart?.Invoke(); }
         float t = duration > 0f ? (elapsed - delay) / duration : 1f;
-        bool done = !pingPong && !loopClamp && t >= 1f;
-        t = pingPong ? Mathf.PingPong(t, 1f) : loopClamp ? Mathf.Repeat(t, 1f) : Mathf.Min(t, 1f);
+        bool done = !pingPong && (loopClamp ? loops > 0 && t >= loops : t >= 1f);
+        t = pingPong ? Mathf.PingPong(t, 1f) : loopClamp && !done ? Mathf.Repeat(t, 1f) : Mathf.Min(t, 1f);
         step(ease(t));
         if (done) onComplete?.Invoke();
         return done;

@@ -37,7 +37,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 			int explosionSpriteIndex = 0;
 			// The upper bound is the sprite count minus 0.01, so FloorToInt stays within range:
 			// with 8 sprites, values run 0 to 7.99 and floor to 0 to 7. The explosion lasts 0.7 s.
-			LeanTween.value(0f, (float)this.GetTotalExplosionSprites() - 0.01f, 0.7f).setEaseLinear().setLoopClamp().setOnUpdate(delegate(float val)
+			LeanTween.value(0f, (float)this.GetTotalExplosionSprites() - 0.01f, 0.7f).setEaseLinear().setLoopClamp(1).setOnUpdate(delegate(float val)
 			{
 				int num = Mathf.FloorToInt(val);
 				if (this.GetExplosionSprite(num) != null && explosionSpriteIndex != num)
