@@ -51,8 +51,8 @@ namespace Handlers.GameHandlers.SpecialBehaviour
             if (startTimer)
             {
                 jailTimer += Time.deltaTime;
-                // The timer only resets at timeout, so a door that is locked manually and reopened
-                // resumes from the earlier elapsed time.
+                // The timer resets at timeout and whenever the door is unlocked, so a reopened
+                // door always gets the full timeout.
                 if (jailTimer > Constants.JAIL_TIMEOUT_DURATION)
                 {
                     jailTimer = 0;
@@ -70,6 +70,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
             // Repeated unlocks are ignored and do not restart the timeout.
             if (jailDoorOpen) return;
             startTimer = true;
+            jailTimer = 0;
             jailDoorOpen = true;
             jailDoor.Play("Open");
         }
