@@ -171,6 +171,10 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 						{
 							this.DisablePickupInPosition(_pickupPositionIDs[i]);
 						}
+						if (this.spawnedPickups[_pickupPositionIDs[i]] != null)
+						{
+							PhotonNetwork.Destroy(this.spawnedPickups[_pickupPositionIDs[i]].gameObject);
+						}
 						this.spawnedPickups.Remove(_pickupPositionIDs[i]);
 					}
 					Vector3 position = this.pickupSpawnPositions[_pickupPositionIDs[i]].position;
@@ -206,10 +210,8 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 			for (int j = 0; j < this.disabledNonClassicSpawnIds.Length; j++)
 			{
 				bool flag = PlayerManager.LocalEntity != null && PlayerManager.LocalEntity.Role.IsUnbound;
-				// Exists tests whether the loop index j is in the list, not the listed id itself.
-				// For example, with ids {3,5}, j=0 and j=1 both miss, so both positions are set
-				// visible.
-				if ((!GameManager.Instance.IsClassicGamemode(null) || flag) && Array.Exists<int>(this.disabledNonClassicSpawnIds, (int el) => el == j))
+				// Every listed position is dimmed in non-classic modes: with ids {3,5}, both.
+				if (!GameManager.Instance.IsClassicGamemode(null) || flag)
 				{
 					this.UpdatePickupVisual(this.disabledNonClassicSpawnIds[j], false, startRound);
 				}
