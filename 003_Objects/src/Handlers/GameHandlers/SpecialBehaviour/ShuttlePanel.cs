@@ -175,7 +175,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
             else
             {
                 // When not travelling, a living player is held at the landing spot every frame.
-                // Status 1 returns at once, so the button spring below runs only for status 2.
+                // The button spring below then runs for every landing status.
                 if (CachedArrays.LocalPlayer.PlayerControl == null || CachedArrays.LocalPlayer.PlayerControl.Data.IsDead)
                 {
                     return;
@@ -185,13 +185,13 @@ namespace Handlers.GameHandlers.SpecialBehaviour
                 {
                     case 1:
                         CachedArrays.LocalPlayer.PlayerControl.transform.localPosition = shuttleMapFeature.LeftLanding.transform.localPosition;
-                        return;
+                        break;
 
                     case 2:
                         CachedArrays.LocalPlayer.PlayerControl.transform.localPosition = shuttleMapFeature.RightLanding.transform.localPosition;
                         break;
                     default:
-                        return;
+                        break;
                 }
             }
 
