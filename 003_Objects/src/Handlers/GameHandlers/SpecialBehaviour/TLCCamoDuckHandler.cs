@@ -132,6 +132,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
             for (int i = 0; i < enemyCamoDucks.Count; i++)
             {
                 enemyCamoDucks[i].controllerRef.GetEntity<PlayableEntity>().TryRemoveSpecificIndicatorState(SpecificIndicatorStateType.Hidden_TLC_Camo_Player);
+                enemyCamoDucks[i].inRange = true;
             }   
 
             for (int index = 0; index < TLCCamoDucks.Length; ++index)
@@ -277,6 +278,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
             public TLCCamoDuckInstance(EntityReference player)
             {
                 this.controllerRef = player;
+                this.inRange = true;
             }
         }
     }
