@@ -64,7 +64,7 @@ namespace Handlers.GameHandlers.TaskHandlers
 
             // Data initialization
             currentCombinationList = new List<string>();
-            spawnedDucks = new List<DuckPond_IO_Duck>();
+            if (spawnedDucks == null) spawnedDucks = new List<DuckPond_IO_Duck>();
             GenerateAllCombinations();
 
             // Poster duck initialization
