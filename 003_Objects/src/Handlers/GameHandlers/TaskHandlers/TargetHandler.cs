@@ -89,9 +89,9 @@ namespace Handlers.GameHandlers.TaskHandlers
                             return;
                         }
 
-                        // targetLocation is a Vector2 struct, so comparing it with null is never
-                        // true and this lookup never runs; the stored location is always used.
-                        if (targetLocation == null)
+                        // targetLocation is a Vector2 struct, so an unset location is Vector2.zero;
+                        // the lookup runs only when no location is stored.
+                        if (targetLocation == Vector2.zero)
                         {
                             targetLocation =
                                 mapTaskTargetData.GetTargetTaskLocation(targetingTask, targetLocation,
@@ -141,10 +141,10 @@ namespace Handlers.GameHandlers.TaskHandlers
                                     .mapReferenceTransform.position, new Vector2(targetingObject.position.x, targetingObject.position.z), 1.0f);
                             break;
                         default:
-                            // Every targeting type except Body is cast to SearchAndRescueGameMode
-                            // here, so any other active game mode makes the cast throw.
-                            SearchAndRescueGameMode SAR = (SearchAndRescueGameMode)GameModeHandler.currentGameMode;
-                            if (SAR.localThrallFound)
+                            // Every targeting type except Body is read as SearchAndRescueGameMode
+                            // here; any other active game mode counts as no thrall found.
+                            SearchAndRescueGameMode SAR = GameModeHandler.currentGameMode as SearchAndRescueGameMode;
+                            if (SAR != null && SAR.localThrallFound)
                             {
                                 tempTransformPosition =
                                     new Vector3(targetingObject.position.x, targetingObject.position.z, 0);
