@@ -126,10 +126,9 @@ namespace Handlers.GameHandlers.TaskHandlers
                         {
                             if (player is AIController {IsPersonality: true})
                             {
-                                // Reaching a personality bot here ends the whole method, so the
-                                // once-only distribution below does not run.
-                                currentPlayerTasks = null;
-                                return;
+                                // A personality bot keeps its own task here and the remaining
+                                // tasks and players are still processed.
+                                continue;
                             }
 
                             if (player is not AIController)
@@ -167,9 +166,8 @@ namespace Handlers.GameHandlers.TaskHandlers
             {
                 if (!task.canBeChosenOnce)
                 {
-                    // Meeting the first repeatable task ends the method, so once-only tasks after
-                    // it in the list are not handed out.
-                    return;
+                    // Repeatable tasks are skipped here; only once-only tasks are handed out.
+                    continue;
                 }
 
                 tempTaskList = new List<string>();
@@ -295,9 +293,10 @@ namespace Handlers.GameHandlers.TaskHandlers
                         case > 0:
                             // Integer division unlocks higher sort indexes as more tasks are
                             // assigned. For example, with 10 assigned and 5 left, 10 / 5 = 2, so
-                            // indexes 0 to 2 can be drawn. If nothing matches, taskPool is empty
-                            // and Random.Range(0, 0) returns 0, so the indexer throws.
+                            // indexes 0 to 2 can be drawn. If nothing matches, the whole remaining
+                            // list is used as the pool.
                             taskPool = tasksList.FindAll(t => t.taskSortIndex <= assignedTasks.Count / possibleTasks);
+                            if (taskPool.Count == 0) taskPool = tasksList;
                             tempTask = taskPool[UnityEngine.Random.Range(0, taskPool.Count)];
 
                             tasksList.Remove(tempTask);
@@ -361,6 +360,7 @@ namespace Handlers.GameHandlers.TaskHandlers
                     // If there are more tasks to give, keep picking until every task has been given out
                     case > 0:
                         taskPool = tasksList.FindAll(t => t.taskSortIndex <= assignedTasks.Count / possibleTasks);
+                        if (taskPool.Count == 0) taskPool = tasksList;
                         tempTask = taskPool[UnityEngine.Random.Range(0, taskPool.Count)];
 
                         tasksList.Remove(tempTask);
