@@ -158,7 +158,7 @@ namespace Handlers.GameHandlers.TransitionHandlers {
         private void SetPlayerNameTitle(int index) {
             // Only odd-indexed cards set the title, so with two cards the name shown is that of
             // card 1.
-            if (index % 2 == 1) {
+            if (index % 2 == 1 && index < playerInfo.Count) {
                 playerNameTitle.SetText(playerInfo[index].displayName);
             }
         }
@@ -190,7 +190,7 @@ namespace Handlers.GameHandlers.TransitionHandlers {
             playerIndex = (playerIndex + 1) % playerCards.Length;
             ++cardIndex;
 
-            SetPlayerCardBasedOnPlayerInfo(playerIndex, playerInfo[cardIndex % playerCards.Length]);
+            SetPlayerCardBasedOnPlayerInfo(playerIndex, playerInfo[cardIndex % Math.Min(playerInfo.Count, playerCards.Length)]);
         }
 
         private bool ShouldClosePanel() {
