@@ -61,10 +61,10 @@ namespace Handlers.GameHandlers.TransitionHandlers {
         }
 
         private bool CheckToShowPlayer(PlayableEntity player) {
-            // A null player whose flag is still set passes once, and the flag is then cleared.
+            // A null player whose flag is still set does not pass, and the flag is then cleared.
             if (player == null && isPlayerNull) {
                 isPlayerNull = false;
-                return true;
+                return false;
             }
             else {
                 if (player   == null) return false;
