@@ -96,7 +96,7 @@ namespace Handlers.GameHandlers.TransitionHandlers {
 
             var index = 0;
 
-            foreach (var rectTransform in wheelObjects) {
+            foreach (var rectTransform in wheelObjects.ToArray()) {
                 rectTransform.Rotate(-rotationAxis * wheelSpeed);
                 switch (spinDirection) {
                     // The last object is never swapped; below 90 it is held at 89 degrees instead.
