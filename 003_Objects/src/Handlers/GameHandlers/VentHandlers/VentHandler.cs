@@ -66,9 +66,8 @@ namespace Handlers.GameHandlers.VentHandlers
                 var sprite = AssetBundles.Assets.GetSprite("VentArrow.png");
                 var spriteRenderer = ventArrow.AddComponent<SpriteRenderer>();
                 spriteRenderer.sprite = sprite;
-                // The offset is applied before the arrow is parented, so it is a world position at
-                // that moment.
-                ventArrow.transform.localPosition = new Vector3(ventOffsetX, ventOffsetY, -100);
+                // The offset is in the container's space; parenting below keeps the world position.
+                ventArrow.transform.position = transform.TransformPoint(new Vector3(ventOffsetX, ventOffsetY, -100));
                 ventArrowHandler.destinationVent = connectedVent;
                 // Arrows stay in the same order as connectedVents; EnableArrows finds them by that
                 // index.
@@ -201,7 +200,7 @@ namespace Handlers.GameHandlers.VentHandlers
                 // If several arrows are under the pointer, the last one wins.
                 if (this.selectedVent != null)
                 {
-                    HighlightArrow(this.selectedVent.transform.Find("VentArrow " + ventId)?.GetComponent<VentArrowHandler>(), false);
+                    HighlightArrow(FindArrowTo(transform, this.selectedVent), false);
                     this.selectedVent = null;
                 }
 
@@ -240,7 +239,7 @@ namespace Handlers.GameHandlers.VentHandlers
             {
                 if (this.selectedVent != null)
                 {
-                    HighlightArrow(this.selectedVent.transform.Find("VentArrow " + ventId)?.GetComponent<VentArrowHandler>(), false);
+                    HighlightArrow(FindArrowTo(transform, this.selectedVent), false);
                 }
 
                 if (transform != null && PhysicsHelpers.AnythingBetween(
@@ -279,7 +278,7 @@ namespace Handlers.GameHandlers.VentHandlers
                 if (closestToPointer != null)
                 {
                     if (this.selectedVent != null)
-                        HighlightArrow(this.selectedVent.transform.Find("VentArrow " + ventId)?.GetComponent<VentArrowHandler>(), false);
+                        HighlightArrow(FindArrowTo(transform, this.selectedVent), false);
                     HighlightArrow(closestToPointer, true);
                     this.selectedVent = closestToPointer.destinationVent;
 
@@ -287,6 +286,13 @@ namespace Handlers.GameHandlers.VentHandlers
                     transform.localRotation = Quaternion.Euler(0, 0, closestToPointer.transform.localEulerAngles.z);
                 }
             }
+        }
+
+        private static VentArrowHandler FindArrowTo(Transform container, VentHandler destination)
+        {
+            foreach (var arrow in container.GetComponentsInChildren<VentArrowHandler>())
+                if (arrow.destinationVent == destination) return arrow;
+            return null;
         }
 
         /// <summary>
