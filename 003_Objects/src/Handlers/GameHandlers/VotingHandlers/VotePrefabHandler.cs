@@ -272,32 +272,40 @@ namespace Handlers.GameHandlers.VotingHandlers
             var statsMan = LocalStatsManager.Singleton;
             // The role colour table is rebuilt on every call from the chart colours in
             // LocalStatsManager, which overwrites whatever was serialized for these four roles.
-            // Each entry sets only the alive text and background colours. The dead variants stay
-            // at default, so a dead player with a revealed role gets the default (zero) colour
-            // from GetTextColor and GetBackgroundColor.
+            // Each entry sets the dead text and background colours to the same values as the
+            // alive ones, so a dead player with a revealed role keeps the role colours from
+            // GetTextColor and GetBackgroundColor.
             voteCardPlayerTextDict[RoleType.Goose] = new PlayerRoleTextDisplay
             {
                 textColor = new Color(0, 0, 0),
-                backgroundColor = statsMan.FindColourForChart(DATourneyManager.TeamColours.Goose)
+                backgroundColor = statsMan.FindColourForChart(DATourneyManager.TeamColours.Goose),
+                textDeadColor = new Color(0, 0, 0),
+                backgroundDeadColor = statsMan.FindColourForChart(DATourneyManager.TeamColours.Goose)
             };
 
             voteCardPlayerTextDict[RoleType.Assassin] = new PlayerRoleTextDisplay
             {
                 textColor = new Color(0, 0, 0),
-                backgroundColor = statsMan.FindColourForChart(DATourneyManager.TeamColours.Assassin)
+                backgroundColor = statsMan.FindColourForChart(DATourneyManager.TeamColours.Assassin),
+                textDeadColor = new Color(0, 0, 0),
+                backgroundDeadColor = statsMan.FindColourForChart(DATourneyManager.TeamColours.Assassin)
             };
 
             voteCardPlayerTextDict[RoleType.Detective] = new PlayerRoleTextDisplay
             {
                 textColor = new Color(0, 0, 0),
-                backgroundColor = statsMan.FindColourForChart(DATourneyManager.TeamColours.Detective)
+                backgroundColor = statsMan.FindColourForChart(DATourneyManager.TeamColours.Detective),
+                textDeadColor = new Color(0, 0, 0),
+                backgroundDeadColor = statsMan.FindColourForChart(DATourneyManager.TeamColours.Detective)
             };
 
             voteCardPlayerTextDict[RoleType.None] = new PlayerRoleTextDisplay();
             voteCardPlayerTextDict[RoleType.None] = new PlayerRoleTextDisplay
             {
                 textColor = new Color(0, 0, 0),
-                backgroundColor = statsMan.FindColourForChart(DATourneyManager.TeamColours.Unmarked)
+                backgroundColor = statsMan.FindColourForChart(DATourneyManager.TeamColours.Unmarked),
+                textDeadColor = new Color(0, 0, 0),
+                backgroundDeadColor = statsMan.FindColourForChart(DATourneyManager.TeamColours.Unmarked)
             };
 
             // In offline practice mode the card always shows the sandbox bot's info, not the info
@@ -901,7 +909,7 @@ namespace Handlers.GameHandlers.VotingHandlers
                 return;
             }
             
-            if(disconnectIcon != null) disconnectIcon.gameObject.SetActive(false);
+            if(disconnectIcon != null) disconnectIcon.gameObject.SetActive(true);
 
             // The speaking indicator is cleared only when this player still has a live controller
             // connection.
