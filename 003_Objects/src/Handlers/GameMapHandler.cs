@@ -124,16 +124,19 @@ namespace Handlers
 				selectedScrollRect.GetComponent<GameMapHandler>().GameMapContainer.verticalScrollbar.value = selectedScrollRect.GetComponent<GameMapHandler>().SetToPosition;
 
 				// A position of 0.125 or more puts the handle first among its siblings before
-				// reparenting, otherwise last; both branches then move it up one level.
+				// reparenting, otherwise last; both branches then move it up one level unless it
+				// already sits directly under the scrollbar.
 				if (selectedScrollRect.GetComponent<GameMapHandler>().SetToPosition >= 0.125f)
 				{
 					selectedScrollRect.GetComponent<GameMapHandler>().GameMapContainer.verticalScrollbar.handleRect.transform.SetAsFirstSibling();
+					if (selectedScrollRect.GetComponent<GameMapHandler>().GameMapContainer.verticalScrollbar.handleRect.transform.parent != selectedScrollRect.GetComponent<GameMapHandler>().GameMapContainer.verticalScrollbar.transform)
 					selectedScrollRect.GetComponent<GameMapHandler>().GameMapContainer.verticalScrollbar.handleRect.transform.SetParent
 						(selectedScrollRect.GetComponent<GameMapHandler>().GameMapContainer.verticalScrollbar.handleRect.transform.parent.parent);
 				}
 				else
 				{
 					selectedScrollRect.GetComponent<GameMapHandler>().GameMapContainer.verticalScrollbar.handleRect.transform.SetAsLastSibling();
+					if (selectedScrollRect.GetComponent<GameMapHandler>().GameMapContainer.verticalScrollbar.handleRect.transform.parent != selectedScrollRect.GetComponent<GameMapHandler>().GameMapContainer.verticalScrollbar.transform)
 					selectedScrollRect.GetComponent<GameMapHandler>().GameMapContainer.verticalScrollbar.handleRect.transform.SetParent
 						(selectedScrollRect.GetComponent<GameMapHandler>().GameMapContainer.verticalScrollbar.handleRect.transform.parent.parent);
 				}
