@@ -100,6 +100,8 @@ namespace Handlers
 				for (var i = 0; i < GameModeOverlayUI.CommonSettings.Length; i++)
 				{
 					var common = GameModeOverlayUI.CommonSettings[i];
+					if (GameModeOverlayUI.CommonCategories.Any(c => c.settingObjectHandlers.Contains(common)))
+						continue;
 					settings.Add(common);
 				}
 			}
