@@ -23,9 +23,8 @@ namespace Handlers
 		{
 			if (hiddenInput != null)
 			{
-				// The text is re-normalized from the input itself, so the value argument is
-				// ignored; text that doesn't parse becomes "0".
-				hiddenInput.text = GetValueFromUIString();
+				// The value is stored as integer text.
+				hiddenInput.text = ((int)value).ToString();
 			}
 		}
 
