@@ -42,6 +42,8 @@ namespace Tests.Handlers
                     subTabFilterOptions = new[] { colours }
                 }
             });
+            FilterOptionHandler hatsCategory = Option("Hats", tab), shirtsCategory = Option("Shirts", tab);
+            filter.categoryFilterOptions = new[] { hatsCategory, shirtsCategory };
             filter.CategoryFilters = new[] { "", "" };
             filter.Initialize();
             filter.gameObject.SetActive(true);
@@ -59,6 +61,9 @@ namespace Tests.Handlers
             Assert.False(red.toggle.isOn);
             Assert.Empty(colours.colorOptions);
             Assert.False(filter.HasAnyFilter());
+
+            shirtsCategory.toggle.isOn = true;
+            Assert.Equal("Shirts", filter.CategoryFilters[0]);
         }
     }
 }

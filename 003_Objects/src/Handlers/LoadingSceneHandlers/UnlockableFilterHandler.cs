@@ -231,7 +231,7 @@ namespace Handlers.LoadingSceneHandlers
         /// </summary>
         private void FixedUpdate()
         {
-            UpdateAllOptionsForTab(lastTab, lastSubTab);
+            UpdateAllOptionsForTab(null, null);
 
             // The apply button is usable only while the animator's base layer is in "Hide" and is
             // switched off in "Show". In any other state it keeps whatever it last had.
@@ -583,9 +583,7 @@ namespace Handlers.LoadingSceneHandlers
                     continue;
                 }
 
-                // Any non-null option that is not the selected one and is off sets anyOn. The
-                // selection is then left unwritten.
-                anyOn = true;
+                // Options that are off need no change to the stored selection.
             }
 
             if (anyOn)
