@@ -90,6 +90,12 @@ namespace Handlers.LobbyHandlers
 
 		private void OnEnable()
 		{
+			this.rJoystickAction.started -= this.RStickPressed;
+			this.rJoystickAction.started += this.RStickPressed;
+			this.rJoystickAction.canceled -= this.RStickPressed;
+			this.rJoystickAction.canceled += this.RStickPressed;
+			this.rJoystickAction.Enable();
+
 			this.swipeDetection.GetComponent<OutfitPresetSwipeDetection>().OnPointerDownEvent += (pos) =>
 			{
 				this.isSwiping = true;
@@ -162,9 +168,8 @@ namespace Handlers.LobbyHandlers
 			this.swipeDetection.GetComponent<OutfitPresetSwipeDetection>().OnPointerExitEvent = null;
 			this.swipeDetection.GetComponent<OutfitPresetSwipeDetection>().OnPointerDragEvent = null;
 			
-			// The action is created only in Awake through Initialize. After Disable it is not
-			// enabled again in OnEnable, so the right stick stays off when the panel is
-			// re-enabled.
+			// The action is created only in Awake through Initialize. OnEnable subscribes and
+			// enables it again when the panel is re-enabled.
 			this.rJoystickAction.started -= this.RStickPressed;
 			this.rJoystickAction.canceled -= this.RStickPressed;
 			this.rJoystickAction.Disable();
@@ -1009,15 +1014,16 @@ namespace Handlers.LobbyHandlers
 			float duration = 0.1f;
 			Vector2 start = lerpIn ? new Vector2(540, 0) : new Vector2(-540, 0);
 			Vector2 end = lerpIn ? new Vector2(-540, 0) : new Vector2(540, 0);
-            // The loop ends without setting t to 1, so the panel stops near its end point rather
-            // than exactly on it. For example, 0.1 seconds at 60 frames per second is about six
+            // The loop may end before t reaches 1, so the end point is set after it. For
+            // example, 0.1 seconds at 60 frames per second is about six
             // steps.
-            for (float i = 0; i <= duration; i += Time.deltaTime)
+            for (float i = 0; i <= duration; i += Time.unscaledDeltaTime)
             {
                 this.rectTransform.anchoredPosition = Vector2.Lerp(start, end, i / duration);
                 yield return null;
             }
 
+			this.rectTransform.anchoredPosition = end;
 			yield break;
 		}
 
@@ -1067,12 +1073,12 @@ namespace Handlers.LobbyHandlers
 
 		private IEnumerator AfterRJoystickPressed(bool down)
 		{
-			// Reads the stick once. A nonzero x always leads to exactly one tab change, since both
+			// Reads the stick once. On a press, a nonzero x leads to exactly one tab change, since both
 			// branches break, and a stick pushed right moves to the previous tab.
 			Vector2 value = Gamepad.current.rightStick.value;
 			value = Gamepad.current.rightStick.value;
 
-			while (value.x != 0f)
+			while (down && value.x != 0f)
 			{
 				Vector2 value2 = Gamepad.current.rightStick.value;
 				if (value2.x > 0f)
@@ -1308,12 +1314,12 @@ namespace Handlers.LobbyHandlers
 						
 						if (this.itemsInSubTab.Count < 20)
 						{
-							if (this.addUnlockableButtons.Count > 20)
+							if (this.addUnlockableButtons.Count > 20 && (this.addUnlockableButtons.Count - 1 >= 19 + i))
 							{
 								this.navHelper.modularNavArray[i].useRightJoystickAxis = true;
 								this.navHelper.modularNavArray[i].outAxis = new [] {"Navigate_ChangePage"};
 								// The down target is offset by 19 + i. It is guarded against going
-								// past the end only in the branch below.
+								// past the end in this branch and the one below.
 								this.navHelper.modularNavArray[i].down = this.addUnlockableButtons[19 + i].GetComponentInChildren<ModularUIButtonHandler>(true);
 								this.movedGrid = false;
 							} else {
