@@ -112,8 +112,7 @@ namespace Handlers.LoginSceneHandlers
         }
 
         /// <summary>
-        /// Registers newUser with the backend; a non-success state other than an exception produces
-        /// no notification at all.
+        /// Registers newUser with the backend; a non-success state produces an error notification.
         /// </summary>
         private IEnumerator CreateNewUserBRARATOCoroutine()
         {
@@ -138,6 +137,14 @@ namespace Handlers.LoginSceneHandlers
                 if (BRARATOBackendCreateNewUserResponse.Data.state.Equals(RBSMessages.SUCCESS))
                 {
                     OnPostUserDataSuccess();
+                }
+                else
+                {
+                    Notification failedNotification = new Notification();
+                    failedNotification.message = "Your user could not be added in our system. Please try again.";
+                    failedNotification.messageType = TypeOfNotification.Error;
+
+                    NotificationSystemHandler.Instance.CreateNotification(failedNotification);
                 }
 
             }
