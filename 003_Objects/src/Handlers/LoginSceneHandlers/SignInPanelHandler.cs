@@ -207,7 +207,6 @@ namespace Handlers.LoginSceneHandlers
                 text = "Nah",
                 onClick = (() =>
                 {
-                    UnityEngine.Application.OpenURL("http://portal.example/sign-up");
                 })
             };
 
