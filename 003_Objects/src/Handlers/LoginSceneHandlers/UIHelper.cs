@@ -54,7 +54,7 @@ namespace Handlers.LoginSceneHandlers
                 Destroy(splashScreen);
             }
             
-            EasyMedia.OnSignInSuccessful += () => { logoutButton.SetActive(CheckLoginType.ignore_EasyMedia || CheckLoginType.Check); };
+            EasyMedia.OnSignInSuccessful += HandleSignInSuccessful;
 
             EasyFirebase.targetScene = "UI_MainMenu";
             SoundManager.Instance.PlayTrack(ETrackType.LOGIN);
@@ -89,6 +89,16 @@ namespace Handlers.LoginSceneHandlers
             }
         }
         
+        private void HandleSignInSuccessful()
+        {
+            logoutButton.SetActive(CheckLoginType.ignore_EasyMedia || CheckLoginType.Check);
+        }
+
+        private void OnDestroy()
+        {
+            EasyMedia.OnSignInSuccessful -= HandleSignInSuccessful;
+        }
+
         public void ClosePanels()
         {
             ClickController.Instance.BlockForTime(0.05f);
@@ -183,6 +193,7 @@ namespace Handlers.LoginSceneHandlers
         {
             ClickController.Instance.BlockForTime(0.05f);
             OpenMenuPanel();
+            createAccountPanel.SetActive(true);
 
             var infoPanel = Instantiate(Resources.Load<GameObject>("Prefabs/LoginScene/InfoDialog"), createAccountPanel.transform).GetComponent<InfoDialog>();
             
