@@ -220,7 +220,7 @@ namespace Handlers.Mall
                 {
                     allUnloaded = false;
                 }
-                if (allSibs && (kvp.Value.floor == (int)MallWarp.COMMUTER || kvp.Value.floor != playerLocations[PlayerSceneManager.instance.PlayerKey].floor))
+                if (allSibs && (kvp.Value.floor == (int)MallWarp.COMMUTER || !playerLocations.ContainsKey(PlayerSceneManager.instance.PlayerKey) || kvp.Value.floor != playerLocations[PlayerSceneManager.instance.PlayerKey].floor))
                 {
                     allSibs = false;
                 }
