@@ -41,6 +41,10 @@ namespace Tests.Handlers
             Assert.False(panel.notificationObj.activeSelf);
             Assert.Equal("02:05", panel.initialLoginRewardClaimButtonDisabledTimer.text);
             Assert.Equal("Day 3", ((TMP_Text)Fields.Get(panel.initialTreasureGlyphHandler, "currencyCount")).text);
+
+            panel.UpdateRewardPanel(2, -1);
+            Frames.Wait(1);
+            Assert.True(panel.initialLoginRewardClaimButton.gameObject.activeSelf);
         }
 
         [Fact]

@@ -60,6 +60,13 @@ namespace Handlers.MenuSceneHandlers
             ResourceManager.SharedResourceUpdated += OnResourceUpdated;
         }
 
+        private void OnEnable()
+        {
+            Instance = this;
+            ResourceManager.SharedResourceUpdated -= OnResourceUpdated;
+            ResourceManager.SharedResourceUpdated += OnResourceUpdated;
+        }
+
         private void OnDisable()
         {
             // FixedUpdate also runs once a second through InvokeRepeating, so that repeat must be
@@ -175,9 +182,11 @@ namespace Handlers.MenuSceneHandlers
             bool claimable = remSec < 0;
 
             initialLoginRewardClaimButtonDisabledTimer.gameObject.SetActive(!claimable);
+            initialLoginRewardClaimButton.gameObject.SetActive(claimable);
             initialLoginRewardClaimButton.SetInteractable(claimable);
             
             loopLoginRewardClaimButtonDisabledTimer.gameObject.SetActive(!claimable);
+            loopLoginRewardClaimButton.gameObject.SetActive(claimable);
             loopLoginRewardClaimButton.SetInteractable(claimable);
             
             notificationObj.SetActive(claimable);
@@ -195,11 +204,10 @@ namespace Handlers.MenuSceneHandlers
                 timeRemaining += "0";
             timeRemaining += $"{remSec}";
 
-            // Hours appear only from 24 upward, and then with 24 subtracted; e.g. 25 h shows as
-            // "1Hr 00:00". Fewer than 24 hours leave only minutes and seconds.
-            if (hrs >= 24)
+            // Hours appear whenever at least one hour remains; e.g. 1 h shows as "1Hr 00:00".
+            // Fewer than 1 hour leaves only minutes and seconds.
+            if (hrs > 0)
             {
-                hrs -= 24;
                 timeRemaining = $"{hrs}Hr {timeRemaining}";
             }
 
