@@ -315,6 +315,10 @@ namespace Handlers.MenuSceneHandlers
     public void ChangeMenuTheme()
     {
       this.menuAudioThemes[this.currentMenuThemeIndex].consequence();
+      if (this.introLoopCoroutine != null)
+      {
+        base.StopCoroutine(this.introLoopCoroutine);
+      }
       this.introLoopCoroutine = base.StartCoroutine(this.StartTheme(this.menuAudioThemes[this.currentMenuThemeIndex].leadIn, this.menuAudioThemes[this.currentMenuThemeIndex].loop));
     }
 
