@@ -125,15 +125,16 @@ namespace Handlers.PrefabAttachedHandlers
                 if (specialDestroyedBuildings[i].buildingIndex == buildingIndex)
                 {
                     explosionXOffset = specialDestroyedBuildings[i].explosionXOffset;
+                    ToggleExplosionImage(false);
                     isMultiExplosion = true;
                     explosionSpriteIndex = 0;
                     godzillaMiniMapHandler.MultiExplosionActive = true;
                     
                     currentExplosionBuildingIndex = i;
                     isExplosionActive = true;
-                    // Turning every frame on here is followed by the per-frame hide in
-                    // UpdateExplosionSprite, which leaves just one visible.
-                    ToggleExplosionImage(true);
+                    // Every frame is turned off above and only the starting frame is shown here;
+                    // the per-frame hide in UpdateExplosionSprite then keeps just one visible.
+                    UpdateExplosionSprite(explosionSpriteIndex);
                 }
             }
         }
