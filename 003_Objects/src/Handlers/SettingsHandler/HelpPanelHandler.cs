@@ -328,7 +328,7 @@ public partial class HelpPanelHandler : MonoBehaviour
             var gamemode = GetGamemode(role);
             if (gamemode is EGameMode.Chaos or EGameMode.Revival)
             {
-                var roleObj = Instantiate(gamemodeRolePrefab, gamemodesRoles.Find(r => r.mode == gamemode).roleParent);
+                var roleObj = gamemodesRoles.Find(r => r.mode == gamemode).roleParent.Find(role + " s").GetComponent<RoleSquareHandler>();
                 roleObj.transform.localScale = Vector3.one;
                 roleObj.name = role + " s";
                 roleObj.SetupRole(role, roleIconData.GetIconForRole(role), roleIconData.GetColorForRole(role));
@@ -662,9 +662,8 @@ public partial class HelpPanelHandler : MonoBehaviour
                             return G.Sett.RANDOM_DUCK ? roleHandler.type != RoleType.Goose ? 1000 : G.Sett.NEUTRAL_GENERATE || Debug.isDebugBuild ? 1000 : 0 : 0;
                         }
 
-                        // DUCK_CHANCE is multiplied by 100 before comparing with a value from 0 to
-                        // 1, so any DUCK_CHANCE of 0.01 or more always passes.
-                        var chc = G.Sett.DUCK_GENERATE && UnityEngine.Random.Range(0f, 1f) < G.Sett.DUCK_CHANCE * 100
+                        // DUCK_CHANCE is compared directly with a value from 0 to 1.
+                        var chc = G.Sett.DUCK_GENERATE && UnityEngine.Random.Range(0f, 1f) < G.Sett.DUCK_CHANCE
                             ? 1000
                             : 0;
 
@@ -857,7 +856,6 @@ public partial class HelpPanelHandler : MonoBehaviour
             }
         }
 
-        InitRoles(roleParent);
         var draftRoleBan = Instantiate(draftBanRolePrefab, draftAvailableRoles);
         // The DuckDraftBan entry is added before InitRoles, so it sits first among its siblings
         // until sorting.
