@@ -980,6 +980,7 @@ namespace Handlers.SettingsHandler
                 if (RoomClient.CurrentRoom != null) {
                     foreach (var roleSetting in allSettingsObjectHandlers.FindAll(x => RoomClient.CurrentRoom.CitizenSearcherHandler.RoleSettingsByType.ContainsKey(x.RoleType)))
                         Destroy(roleSetting.gameObject);
+                    allSettingsObjectHandlers.RemoveAll(x => RoomClient.CurrentRoom.CitizenSearcherHandler.RoleSettingsByType.ContainsKey(x.RoleType));
                     CitizenRolesShart.ClearRoleCache();
 
                     if (forced13SettingsByGameMode != null)
@@ -1012,9 +1013,9 @@ namespace Handlers.SettingsHandler
             }
             else
             {
-                // oldGameMode is only found when the mode flag is set; the Host checks and the
-                // loop below read its GameMode, so they need it set.
-                var oldGameMode = currentGameModeChanged ? gameModesData.FindMode(true) : null;
+                // oldGameMode is the previous mode when the mode flag is set and the current one
+                // otherwise; the Host checks and the loop below read its GameMode.
+                var oldGameMode = currentGameModeChanged ? gameModesData.FindMode(true) : gameModesData.FindMode(false);
                 var newGameMode = currentGameModeHandler == null ? null : gameModesData.FindMode(false);
 
                 velnodexToggles[gameModesData.Modes.FindIndex(m => m.GameMode == gameMode.GameMode)].isOn = true;
@@ -1840,7 +1841,7 @@ namespace Handlers.SettingsHandler
                 {
                     if (role.RoleSettingsTextShower.text.Length >= input.Length)
                     {
-                        var oldText = (RoomClient.CurrentRoom?.CitizenSearcherHandler.RoleSettingsByType[role.RoleType]).ToLower();
+                        var oldText = (RoomClient.CurrentRoom?.CitizenSearcherHandler.RoleSettingsByType[role.RoleType] ?? role.RoleType.ToString()).ToLower();
                         if (oldText.Length >= input.Length)
                         {
                             role.gameObject.SetActive(role.RoleSettingsTextShower.text.ToLower().StartsWith(input) || oldText.StartsWith(input));
@@ -2024,6 +2025,7 @@ namespace Handlers.SettingsHandler
             if (gamepadNavHelper.defaultNavigations.Count == 0)
             {
                 gamepadNavHelper.index = 0;
+                var tab = currentTab;
                 currentTab = -1;
 
                 yield return null;
@@ -2031,6 +2033,7 @@ namespace Handlers.SettingsHandler
 
                 Utils.Log($"[Settings/Nav] Could not setup gamepad settings navigation. Trying again...", Utils.LogTarget.Unity);
 
+                currentTab = tab;
                 yield return StartCoroutine(C_SetupNavigationForCurrentTab());
             }
             else if (resetIndex)
