@@ -143,6 +143,9 @@ namespace Tests.Handlers
             var mode = Make("GameMode").AddComponent<UIToggleButtonHandler>();
             Fields.Set(mode, "settingName", "GameMode");
             mode.gameObject.AddComponent<SettingObjectHandler>();
+            var night = Make("Night").AddComponent<UIToggleButtonHandler>();
+            Fields.Set(night, "settingName", "Night");
+            night.gameObject.AddComponent<SettingObjectHandler>();
             var ban = Make("Duck ban").AddComponent<UIToggleButtonHandler>();
             Fields.Set(ban, "settingName", "Duck");
             ban.isRoleBan = true;
@@ -161,6 +164,7 @@ namespace Tests.Handlers
             Assert.Equal(1f, GameSettingsHandler.Instance.GetSetting("Fog"));
             Assert.Equal(3f, GameSettingsHandler.Instance.GetSetting("Speed"));
             Assert.False(mode.toggleValue);
+            Assert.False(night.toggleValue);
             Assert.True(ban.toggleValue);
             Assert.Equal("7", GameSettingsHandler.Instance.CurrentPresetId);
             Assert.False(panel.LoadButton.interactable);

@@ -418,6 +418,7 @@ namespace Handlers.SettingsHandler
                     bannedRoles.Add(ban.Key, ban.Value);
 
                 Presets[savedName].SavePreset(settings, bannedRoles);
+                SetSelectedPreset(savedName);
 
                 // Refreshes the row text so the shown details match the overwritten preset.
                 PresetRows[savedName].AssignPresetId(savedName, Presets[savedName]);
@@ -565,6 +566,8 @@ namespace Handlers.SettingsHandler
 
                 if (toggleSetting != null)
                 {
+                    if (!preset.PresetOptions.ContainsKey(toggleSetting.GetSettingName))
+                        continue;
                     // The override is also written into the preset, so a later save keeps it.
                     if (currentSettings != null && currentSettings.Keys.Contains(toggleSetting.GetSettingName) && preset.PresetOptions.ContainsKey(toggleSetting.GetSettingName))
                         preset.PresetOptions[toggleSetting.GetSettingName] = currentSettings[toggleSetting.GetSettingName];
@@ -576,6 +579,8 @@ namespace Handlers.SettingsHandler
                 }
                 else if (dropdownSetting != null)
                 {
+                    if (!preset.PresetOptions.ContainsKey(dropdownSetting.GetSettingName))
+                        continue;
                     if (currentSettings != null && currentSettings.Keys.Contains(dropdownSetting.GetSettingName) && preset.PresetOptions.ContainsKey(dropdownSetting.GetSettingName))
                         preset.PresetOptions[dropdownSetting.GetSettingName] = currentSettings[dropdownSetting.GetSettingName];
 
@@ -588,6 +593,8 @@ namespace Handlers.SettingsHandler
                 }
                 else if (sliderSetting != null)
                 {
+                    if (!preset.PresetOptions.ContainsKey(sliderSetting.GetSettingName))
+                        continue;
                     if (currentSettings != null && currentSettings.Keys.Contains(sliderSetting.GetSettingName) && preset.PresetOptions.ContainsKey(sliderSetting.GetSettingName))
                         preset.PresetOptions[sliderSetting.GetSettingName] = currentSettings[sliderSetting.GetSettingName];
 
