@@ -74,5 +74,29 @@ namespace Tests.Handlers
                     Object.DestroyImmediate(obj);
             }
         }
+
+        [Fact]
+        public void ASensitivityChangeLeavesAShownFovSettingAlone()
+        {
+            var ui = new GameObject("settings ui").AddComponent<SettingsUIController>();
+            var (source, sourceToggle) = ToggleSetting(107);
+            source.type = BaseSetting.SettingType.SensitivityXK;
+            source.parentToToggle = BaseSetting.SettingType.SensitivityXK;
+            var (fov, fovToggle) = ToggleSetting(108);
+            fov.type = BaseSetting.SettingType.FOV;
+            ui.SettingObjects.AddRange(new[] { source, fov });
+            try
+            {
+                sourceToggle.isOn = true;
+
+                Assert.False(fovToggle.isOn);
+                Assert.Equal(0f, fov.value);
+            }
+            finally
+            {
+                foreach (var obj in new Object[] { ui.gameObject, source.gameObject, fov.gameObject })
+                    Object.DestroyImmediate(obj);
+            }
+        }
     }
 }

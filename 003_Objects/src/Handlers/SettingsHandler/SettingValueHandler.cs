@@ -72,9 +72,8 @@ namespace Handlers.SettingsHandler
           SettingObjectHandler[] objs = SingletonMonoBehaviour<SettingsUIController>.instance.SettingObjects.ToArray();
           foreach (SettingObjectHandler setting in objs)
           {
-            // Only the source object and inactive objects are skipped, so every active setting
-            // receives the value, whatever its type.
-            if (setting.gameObject != this.settingObjectHandler.gameObject && setting.settingHandler.gameObject.activeInHierarchy)
+            // Only other active sensitivity setting objects receive the value.
+            if (setting.gameObject != this.settingObjectHandler.gameObject && (setting.type == BaseSetting.SettingType.SensitivityXK || setting.type == BaseSetting.SettingType.SensitivityYK) && setting.settingHandler.gameObject.activeInHierarchy)
             {
               setting.settingValue = value;
               SettingsController.SetFloatSetting((setting.type, setting.focus, setting.controlMode), value);
@@ -93,7 +92,7 @@ namespace Handlers.SettingsHandler
           SettingObjectHandler[] objs = SingletonMonoBehaviour<SettingsUIController>.instance.SettingObjects.ToArray();
           foreach (SettingObjectHandler setting in objs)
           {
-            if (setting.gameObject != this.settingObjectHandler.gameObject && setting.settingHandler.gameObject.activeInHierarchy)
+            if (setting.gameObject != this.settingObjectHandler.gameObject && (setting.type == BaseSetting.SettingType.SensitivityXK || setting.type == BaseSetting.SettingType.SensitivityYK) && setting.settingHandler.gameObject.activeInHierarchy)
             {
               setting.settingValue = value;
               SettingsController.SetFloatSetting((setting.type, setting.focus, setting.controlMode), value);
