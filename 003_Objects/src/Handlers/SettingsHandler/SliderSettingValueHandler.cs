@@ -83,9 +83,9 @@ namespace Handlers.SettingsHandler
         else
         {
           if (this.slider.minValue > value)
-            this.slider.minValue = PlayerMonoBehaviour.instance.localData.settings.ReceivedSettingsData.GetFloatSetting(BaseSetting.SettingType.FOV);
+            this.slider.minValue = value;
           if (this.slider.maxValue < value)
-            this.slider.maxValue = PlayerMonoBehaviour.instance.localData.settings.ReceivedSettingsData.GetFloatSetting(BaseSetting.SettingType.FOV);
+            this.slider.maxValue = value;
           // Skips the update when the value is unchanged, unless a fresh settings packet was
           // flagged as received.
           if (!this.receivedNewSettings && this.slider.value == value)
