@@ -31,6 +31,10 @@ namespace Tests.Handlers
             Assert.True(((GameObject)Fields.Get(terms, "mainContent")).activeSelf);
             Assert.False(documents.activeSelf);
 
+            ((ModularUIButtonHandler)Fields.Get(terms, "mainPlayButton")).button.OnSubmit(null);
+            ((Scrollbar)Fields.Get(terms, "documentsScrollbar")).value = 0;
+            Assert.True(accept.button.interactable);
+
             eula.contentButton.button.OnSubmit(null);
             Assert.True(documents.activeSelf);
             Assert.Equal("the eula", ((TMP_Text)Fields.Get(terms, "documentsContentText")).text);

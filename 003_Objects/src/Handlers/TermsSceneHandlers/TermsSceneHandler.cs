@@ -138,6 +138,7 @@ namespace Handlers.TermsSceneHandlers
                     // Opening the documents view with no document picked falls back to the first
                     // entry of documentContents.
                     currentDocument ??= documentContents[0];
+                    currentContentType = currentDocument.Value.contentType;
 
                     if (currentDocument.Value.contentType == ContentType.Terms)
                     {
