@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.InputSystem.Controls;
@@ -129,9 +130,8 @@ public partial class InputRebindManager : Singleton<InputRebindManager>
 #region Rebind methods
 	/// <summary>
 	/// Returns null when the reference, its action or the index is missing. For a composite, it
-	/// joins the part names from the binding that drives the first control up to bindingIndex, each
-	/// followed by a space. For example, start 2 and index 4 give three names with a trailing
-	/// space.
+	/// joins the names of the part bindings that follow bindingIndex, each followed by a space.
+	/// For example, a head with four parts gives four names with a trailing space.
 	/// </summary>
 	public string GetBindingName(InputActionReference inputActionReference, int bindingIndex)
 	{
@@ -149,10 +149,10 @@ public partial class InputRebindManager : Singleton<InputRebindManager>
 			BindingInfo bindingInfo = new BindingInfo();
 
 			string actionName = "";
-			// controls[0] needs the action to have at least one resolved control.
-			int start = inputActionReference.action.GetBindingIndexForControl(inputActionReference.action.controls[0]);
+			// Part bindings directly follow the composite head.
+			int start = bindingIndex + 1;
 
-			for (int i = start; i <= bindingIndex; i++)
+			for (int i = start; i < inputActionReference.action.bindings.Count && inputActionReference.action.bindings[i].isPartOfComposite; i++)
 				actionName += bindingInfo.GetActionName(inputActionReference, i) + " ";
 
 			return actionName;
@@ -232,6 +232,8 @@ public partial class InputRebindManager : Singleton<InputRebindManager>
 		// again.
 		actionToRebind.Disable();
 
+		InputBinding bindingBeforeRebind = actionToRebind.bindings[bindingIndex];
+
 		// Start rebinding
 		rebind = actionToRebind.PerformInteractiveRebinding(bindingIndex)
 			.WithControlsExcluding("<Mouse>")
@@ -271,12 +273,15 @@ public partial class InputRebindManager : Singleton<InputRebindManager>
 
 				// Prevents binding to certain control types and devices
 				UnityEngine.InputSystem.InputControl control = operation.selectedControl;
-				// Rejects axis controls on keyboard, delta controls, and any path containing
-				// Gamepad or Mouse. SaveBindingOverride has already run by this point; this branch
-				// only refreshes glyphs and shows the effective path.
-				if ((control is AxisControl && InputManager.GetKeyboardInputs()) || control is DeltaControl
-					|| control.path.Contains("Gamepad") || control.path.Contains("Mouse"))
+				// Rejects non-button axis controls and Gamepad paths on keyboard, delta controls,
+				// and any path containing Mouse. This branch restores and saves the previous
+				// override, refreshes glyphs and shows the effective path.
+				if ((control is AxisControl && !(control is ButtonControl) && InputManager.GetKeyboardInputs()) || control is DeltaControl
+					|| (control.path.Contains("Gamepad") && InputManager.GetKeyboardInputs()) || control.path.Contains("Mouse"))
 				{
+					actionToRebind.ApplyBindingOverride(bindingIndex, bindingBeforeRebind);
+					SaveBindingOverride(actionToRebind);
+
 					LoadBindingOverride(InputActionReference.Create(actionToRebind));
 
 					// Starts the 5-second timer after a rejected control.
@@ -343,7 +348,7 @@ public partial class InputRebindManager : Singleton<InputRebindManager>
 			string overridePath = copy.overridePath;
 
 			// Contains is a substring match, so an entry matches any override path it includes.
-			if (Array.Exists(rebindHandler.GetSharedBindings(), element => element.Contains(overridePath)))
+			if (!String.IsNullOrEmpty(overridePath) && Array.Exists(rebindHandler.GetSharedBindings(), element => element.Contains(overridePath)))
 			{
 				// Apply new binding based on other binding
 				foreach (var otherBinding in InputMappings.Instance.playerControlsAsset.FindActionMap("Menu").bindings)
@@ -381,8 +386,8 @@ public partial class InputRebindManager : Singleton<InputRebindManager>
 #region Control Scheme methods
 	/// <summary>
 	/// Keys are the action name plus Application.version, so overrides saved under one version are
-	/// not found after the version changes. All bindings of an action share one key: a later
-	/// binding without an override deletes a value that an earlier binding wrote.
+	/// not found after the version changes. All bindings of an action share one key, which is
+	/// deleted only when no binding of the action has an override.
 	/// </summary>
 	public void SaveBindingOverride(InputAction action)
 	{
@@ -402,7 +407,8 @@ public partial class InputRebindManager : Singleton<InputRebindManager>
 			}
 			else
 			{
-				if (PlayerPrefs.HasKey(action.bindings[i].action + Application.version))
+				if (PlayerPrefs.HasKey(action.bindings[i].action + Application.version)
+					&& !action.bindings.Any(b => !String.IsNullOrWhiteSpace(b.overridePath)))
 				{
 					PlayerPrefs.DeleteKey(action.bindings[i].action + Application.version);
 				}
@@ -627,7 +633,8 @@ public partial class InputRebindManager : Singleton<InputRebindManager>
 	}
 
 	/// <summary>
-	/// counter is reset to 0 right before the call, so the helper always receives 0.
+	/// counter is the binding's position among bindings that are neither composite parts nor mouse
+	/// bindings, and is passed to the helper.
 	/// </summary>
 	public void ResolveDuplicateMenuMapBindings(InputAction reboundAction)
 	{
@@ -648,7 +655,7 @@ public partial class InputRebindManager : Singleton<InputRebindManager>
 
 			foreach (InputAction action in InputMappings.Instance.playerControlsAsset.FindActionMap("Menu"))
 			{
-				int j = GetMapBindingIndex(action, i);
+				int j = GetMapBindingIndex(action, counter);
 
 				if (reboundAction != action)
 				{
@@ -657,8 +664,6 @@ public partial class InputRebindManager : Singleton<InputRebindManager>
 						InputMappings.Instance.playerControlsAsset.FindAction(action.name).bindings[j].path)
 					{
 						// Changes the path that the left rebound action works with
-						counter = 0;
-
 						if (InputMappings.Instance.playerControlsAsset.Contains(action))
 						{
 							// If the overwritten action is in Menu, rebind accordingly

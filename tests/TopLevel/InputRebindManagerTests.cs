@@ -35,15 +35,15 @@ namespace Tests.TopLevel
                 Assert.StartsWith("< ", status.text);
                 HostRun.Press("<Keyboard>/q");
                 Assert.True(InputRebindManager.CanRebind());
-                // A key is an axis control, so a keyboard rebind ends through the early branch (as canceled, after saving).
-                Assert.Equal(1, ended);
+                // A key is a button control, so a keyboard rebind completes (not canceled).
+                Assert.Equal(0, ended);
                 Assert.Equal("<Keyboard>/q", jump.action.bindings[0].effectivePath);
                 Assert.Equal("<Keyboard>/q", PlayerPrefs.GetString(saved));
                 Assert.Equal("Q", status.text);
 
                 manager.StartRebind(jump, 0, status);
                 HostRun.Press("<Keyboard>/escape");
-                Assert.Equal(2, ended);
+                Assert.Equal(1, ended);
                 Assert.Equal("<Keyboard>/q", jump.action.bindings[0].effectivePath);
                 Assert.True(InputRebindManager.CanRebind());
 
