@@ -208,7 +208,7 @@ public class InputRebindUIHandler : MonoBehaviour
 		{
 			if (inputActionReference.action.bindings[i].isPartOfComposite)
 			{
-				if (inputActionReference.action.bindings[i + 1].groups.Contains(controlScheme))
+				if (i + 1 < inputActionReference.action.bindings.Count && inputActionReference.action.bindings[i + 1].groups.Contains(controlScheme))
 				{
 					return i + 1;
 				}
@@ -413,7 +413,7 @@ public class InputRebindUIHandler : MonoBehaviour
 			if (!Array.Exists(sharedBindings, element => element.Contains(InputRebindManager.GetLastRebindHandler().inputActionReference.action.name)) &&
 				currentBinding.Contains(InputRebindManager.GetLastRebindActionName()))
 			{
-				inputActionReference.action.RemoveBindingOverride(0);
+				inputActionReference.action.RemoveBindingOverride(bindingIndex);
 				bindingDisplayName = InputControlPath.ToHumanReadableString(
 					inputActionReference.action.bindings[GetSelectedBinding()].effectivePath,
 					InputControlPath.HumanReadableStringOptions.OmitDevice
