@@ -85,9 +85,9 @@ public partial class IntercomHandler : MonoBehaviour
         switch (intercomType)
         {
             case IntercomType.Space:
-                // A Space press before the panel is ready falls through to the sound and sprite
+                // A Space press once the panel is ready falls through to the sound and sprite
                 // below without broadcasting.
-                if (intercomReady)
+                if (!intercomReady)
                 {
                     StartCoroutine(Broadcasting());
                     return;
@@ -135,15 +135,14 @@ public partial class IntercomHandler : MonoBehaviour
     
     private IEnumerator Broadcasting()
     {
-        intercomReady = false;
+        intercomReady = true;
         BroadcasterHandler.instance.NewBroadcast(BroadcasterHandler.BroadcastType.Intercom);
 
         screenText.color = new Color(0.7843138f, 0.4470589f, 0.9411765f, 1);
         screenText.text = "RECORDING\nHOLD BUTTON";
 
         yield return new WaitForSeconds(0.5f);
-        // Clears the prompt after half a second unless a release has made the intercom ready
-        // again.
+        // Clears the prompt after half a second only if the intercom is no longer ready.
         if (!intercomReady) screenText.text = "";
     }
 

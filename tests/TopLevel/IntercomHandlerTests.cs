@@ -25,7 +25,7 @@ namespace Tests.TopLevel
         }
 
         [Fact]
-        public void ARetroIntercomBroadcastsWhilePressedAndASpaceOneWaitsForAMessageFirst()
+        public void ARetroIntercomBroadcastsWhilePressedAndASpaceOneOnItsPressAndClosesAfterItsRelease()
         {
             using var kit = new PanelKit();
             var retro = Intercom(kit, "Retro", out var go);
@@ -53,7 +53,8 @@ namespace Tests.TopLevel
             Assert.False(spaceRound.CanAutoClose);
             space.ButtonPressed();
             space.ButtonReleased();
-            Assert.Equal(broadcasts + 1, BroadcasterHandler.instance.GetBroadcastCount(BroadcasterHandler.BroadcastType.Intercom));
+            Assert.Equal(broadcasts + 2, BroadcasterHandler.instance.GetBroadcastCount(BroadcasterHandler.BroadcastType.Intercom));
+            Assert.True(spaceRound.CanAutoClose);
             kit.NoErrors();
         }
     }
