@@ -19,6 +19,7 @@ public class ActivateShuttle : TaskPanel
     private List<ShuttleSlider> sliders;
     private bool didWin;
     private bool navSwitched;
+    private System.Action<GamepadDirection> moveCursor;
 
     /// <summary>
     /// Slider data is built once here from the serialized arrays, so sliderObjs and buttons each
@@ -74,9 +75,8 @@ public class ActivateShuttle : TaskPanel
         StartCoroutine(CallWithDelay(0f, () =>
         {
             var views = gamepadTaskHelper.GetGameObjects();
-            // The handler is added each time the panel is enabled and never removed here, so every
-            // enable adds one more subscriber.
-            ControllerHelper.OnMoveCursor += (direction) =>
+            // The handler is added each time the panel is enabled and removed again in OnDisable.
+            ControllerHelper.OnMoveCursor += moveCursor = (direction) =>
             {
                 if (!views.ContainsKey(direction))
                     return;
@@ -92,6 +92,12 @@ public class ActivateShuttle : TaskPanel
                 GameHelper.SetSelectedGameObject(nextLocation);
             };
         }));
+    }
+
+    protected override void OnDisable()
+    {
+        base.OnDisable();
+        ControllerHelper.OnMoveCursor -= moveCursor;
     }
 
     /// <summary>
