@@ -43,7 +43,7 @@ public partial class SpriteDownload : Download
 		success = true;
 
 		string hash;
-        newFileLocation = Path.Combine(StoragePath, "."+fileName); // Create hash off the write location.
+        newFileLocation = Path.Combine(StoragePath, fileName); // Create hash off the write location.
 		hash = HashToMD5Hex (newFileLocation); // Hash the non-hidden file.
 
         if (hash != this.hash) {
