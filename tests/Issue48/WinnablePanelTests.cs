@@ -322,6 +322,12 @@ namespace Tests.Issue48
             }
             Assert.False(log.gameObject.activeSelf);
             Assert.True(round.IsCompleted);
+
+            // Opened again (the next game's task), the log is whole again with its pieces back in it.
+            go.SetActive(false);
+            go.SetActive(true);
+            Assert.True(log.gameObject.activeSelf);
+            Assert.Same(log.transform, pieces[0].transform.parent);
             foreach (var body in pieces) Object.DestroyImmediate(body.gameObject);
             kit.NoErrors();
         }
