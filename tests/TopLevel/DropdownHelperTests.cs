@@ -28,5 +28,21 @@ namespace Tests.TopLevel
             Assert.Equal("DIFFICULTY_HARD", helper.labelText.text);
             Assert.Equal("DIFFICULTY_HARD", helper.mirrorLabel.text);
         }
+
+        [Fact]
+        public void AHelperWokenOnADropdownWithNoOptionsYetMirrorsTheOptionChosenOnceItIsFilled()
+        {
+            var go = new GameObject("dropdown");
+            go.SetActive(false);
+            var dropdown = go.AddComponent<TMP_Dropdown>();
+            var helper = go.AddComponent<DropdownHelper>();
+            helper.optionTranslateKeys = new string[0];
+            helper.labelText = new GameObject("label").AddComponent<TextMeshProUGUI>();
+            go.SetActive(true);
+
+            helper.SetDropdownValues(new[] { "easy", "hard" }, null);
+            dropdown.value = 1;
+            Assert.Equal("hard", helper.labelText.text);
+        }
     }
 }
