@@ -89,6 +89,10 @@ namespace Tests.TopLevel
                 DataHandler.externalData.flightpasses.Add(new PeacockSOInfo { startDate = EstimatedServerTime.UTCNow() + 3600 });
                 handler.LoadOrRefreshTimers();
                 Assert.False(timer.gameObject.activeSelf);
+                // One saved and not ended: the badge shows with its countdown.
+                PlayerPrefs.SetString("PlayerCache.player_flight_passes", "{\"0\":{\"endDate\":" + (EstimatedServerTime.UTCNow() + 3600) + "}}");
+                handler.LoadOrRefreshTimers();
+                Assert.True(timer.gameObject.activeSelf);
 
                 timer.ShowFlightPass();
                 Assert.Equal(MenuTimerScreens.FlightPassScreen, canvas.openScreen.name);
@@ -99,7 +103,7 @@ namespace Tests.TopLevel
                 timer.ShowFlightPass();
                 Assert.Equal(MenuTimerScreens.PortalScreen, canvas.openScreen.name);
             }
-            finally { CleanUp(timer, handler); Object.DestroyImmediate(canvas.gameObject); }
+            finally { CleanUp(timer, handler); Object.DestroyImmediate(canvas.gameObject); PlayerPrefs.DeleteKey("PlayerCache.player_flight_passes"); }
         }
     }
 }
