@@ -49,5 +49,23 @@ namespace Tests.Match
                 Leave(startScene);
             }
         }
+
+        [Fact]
+        public void AMapWhoseTasksAllSortAfterTheFirstPickStillHandsThemOut()
+        {
+            string startScene = SceneManager.GetActiveScene().name;
+            try
+            {
+                GameManager game = StartToTheLobby(0);
+                GameplayMapManager.Instance.tasksHandler.tasks[0].taskSortIndex = 1;
+                Press("<Keyboard>/enter");
+                Assert.True(RunUntil(game.IsInGame, 300));
+                Assert.Single(PlayerController.LocalPlayerController.GetComponent<EntityTaskComponent>().tasks);
+            }
+            finally
+            {
+                Leave(startScene);
+            }
+        }
     }
 }
