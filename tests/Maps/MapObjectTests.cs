@@ -141,6 +141,9 @@ namespace Tests.Maps
         public void AGooseCantUseAVentAndAProfessionalGoesIntoOneThenOnToTheVentItIsJoinedTo()
         {
             using var stage = new MapStage(EMap.GooseChapel);
+            // Each vent's arrow (the map gives no offset) stands on its vent.
+            foreach (var vent in Object.FindObjectsOfType<global::Handlers.GameHandlers.VentHandlers.VentHandler>())
+                Assert.Equal((Vector2)vent.transform.position, (Vector2)vent.transform.Find("VentArrowContainer").GetChild(0).position);
             Hold("<Keyboard>/a", 60);
             Press("<Keyboard>/e");
             Assert.False(RunUntil(() => Near(stage.Local, StartSettings.Vents[0], 0.01f), 70));
