@@ -25,6 +25,9 @@ namespace Tests.Handlers
                 input.text = "4.5x";
                 Assert.Equal("0", input.text);
                 Assert.Equal(0f, handler.GetValueFromUI());
+
+                handler.SetValueToUI(7f);
+                Assert.Equal("7", input.text);
             }
             finally
             {
