@@ -158,7 +158,7 @@ public class InputRebindUIHandler : MonoBehaviour
 		if (inputActionReference.action.bindings[bindingIndex].isComposite)
 		{
 			string action = "";
-			int index = inputActionReference.action.GetBindingIndexForControl(inputActionReference.action.controls[0]);
+			int index = bindingIndex + 1;
 
 			int lastBinding = 0;
 			if (InputManager.GetGamepadInputs() || InputManager.GetSteamDeckInputs())
