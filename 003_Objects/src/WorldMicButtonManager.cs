@@ -301,10 +301,10 @@ public class WorldMicButtonManager : MicButtonManager
 
             var deafenAction = InputSystem.actions.FindAction("Deafen");
             worldControllerBindUIDeafen.SetBindingDirectToDevice(deafenAction, showKeybind, showIcon);
-            if (deafenAction != null)
+            if (deafenAction != null && deafenAction.controls.Count > 0)
             {
-                // This uses the binding behind the first resolved control and fails if the action
-                // has no controls.
+                // This uses the binding behind the first resolved control, so it needs the action
+                // to have at least one.
                 var bindingIndex = deafenAction.GetBindingIndexForControl(deafenAction.controls[0]);
                 var deafenActionBinding = deafenAction.bindings[bindingIndex];
                 
@@ -324,7 +324,7 @@ public class WorldMicButtonManager : MicButtonManager
 
             var muteAction = InputSystem.actions.FindAction("Mute");
             worldControllerBindUIMute.SetBindingDirectToDevice(muteAction, showKeybind, showIcon);
-            if (muteAction != null)
+            if (muteAction != null && muteAction.controls.Count > 0)
             {
                 var bindingIndex = muteAction.GetBindingIndexForControl(muteAction.controls[0]);
                 var muteActionBinding = muteAction.bindings[bindingIndex];
