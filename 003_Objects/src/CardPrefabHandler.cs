@@ -39,11 +39,11 @@ public class CardPrefabHandler : BaseUnlockablePrefabHandler
                 (!string.IsNullOrEmpty(unlockableInfo.remoteLink) && !unlockableInfo.isRemoteDone))
             {
                 loadingAnim.SetActive(true);
-                image.enabled = true;
             }
             else
             {
                 image.sprite = unlockableInfo.sprite;
+                image.enabled = true;
             }
         }
 
