@@ -86,6 +86,7 @@ public class GrabAndReleaseInTarget_IO : DraggableTaskPanel, IGamepadCursor, IGa
 
         if (BriveriaGame.instance.IsGamepadConnected())
         {
+            moveForGamePad = true;
             base.MovementControlsContainer.SetActive(true);
             base.playableInputArea.SetActive(false);
             base.movementCursor.SetActive(true);
@@ -209,7 +210,7 @@ public class GrabAndReleaseInTarget_IO : DraggableTaskPanel, IGamepadCursor, IGa
 	{
 		if (this.selectedDraggable != null)
 		{
-            if (moveForGamePad == false)
+            if (moveForGamePad)
 			{
 				// Right stick maps straight to a position inside this panel: full tilt reaches the
 				// edge minus half the element's size, so the element stays inside.
