@@ -45,6 +45,9 @@ namespace Tests
             // object is no C# null: `??` and `is null` would hand the next test the dead one, as in a fresh start it is null.
             foreach (FieldInfo field in ObjectStatics())
                 if (field.GetValue(null) is UnityEngine.Object o && !o) field.SetValue(null, null);
+            // So do the playable entities listed under their ids whose objects are gone (the AIs a test's manager registered).
+            foreach (string id in global::Handlers.GameHandlers.PlayerHandlers.PlayableEntity.PlayableEntities.Where(e => !e.Value).Select(e => e.Key).ToList())
+                global::Handlers.GameHandlers.PlayerHandlers.PlayableEntity.PlayableEntities.Remove(id);
             PlayerPrefs.DeleteAll();
             // The player's saved data as loaded (its flight passes...) goes with the saved settings.
             PlayerDataManager.playerData = new PlayerData();
