@@ -57,7 +57,9 @@ namespace Tests.Handlers
             var (shown, shownToggle) = ToggleSetting(105);
             var (hidden, hiddenToggle) = ToggleSetting(106);
             hidden.gameObject.SetActive(false);
-            ui.SettingObjects.AddRange(new[] { source, shown, hidden });
+            var (fov, fovToggle) = ToggleSetting(107);
+            fov.type = BaseSetting.SettingType.FOV;
+            ui.SettingObjects.AddRange(new[] { source, shown, hidden, fov });
             try
             {
                 sourceToggle.isOn = true;
@@ -67,34 +69,13 @@ namespace Tests.Handlers
                 Assert.Equal(1f, SettingsController.GetFloatSetting(BaseSetting.SettingType.General, BaseSetting.SettingType.SensitivityYK, 105, 0));
                 Assert.False(hiddenToggle.isOn);
                 Assert.Equal(0f, hidden.value);
-            }
-            finally
-            {
-                foreach (var obj in new Object[] { ui.gameObject, source.gameObject, shown.gameObject, hidden.gameObject })
-                    Object.DestroyImmediate(obj);
-            }
-        }
-
-        [Fact]
-        public void ASensitivityChangeLeavesAShownFovSettingAlone()
-        {
-            var ui = new GameObject("settings ui").AddComponent<SettingsUIController>();
-            var (source, sourceToggle) = ToggleSetting(107);
-            source.type = BaseSetting.SettingType.SensitivityXK;
-            source.parentToToggle = BaseSetting.SettingType.SensitivityXK;
-            var (fov, fovToggle) = ToggleSetting(108);
-            fov.type = BaseSetting.SettingType.FOV;
-            ui.SettingObjects.AddRange(new[] { source, fov });
-            try
-            {
-                sourceToggle.isOn = true;
-
+                // Only the sensitivity settings take it: a shown FOV setting keeps its own.
                 Assert.False(fovToggle.isOn);
                 Assert.Equal(0f, fov.value);
             }
             finally
             {
-                foreach (var obj in new Object[] { ui.gameObject, source.gameObject, fov.gameObject })
+                foreach (var obj in new Object[] { ui.gameObject, source.gameObject, shown.gameObject, hidden.gameObject, fov.gameObject })
                     Object.DestroyImmediate(obj);
             }
         }
