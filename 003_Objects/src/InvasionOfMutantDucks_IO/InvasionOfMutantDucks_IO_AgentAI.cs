@@ -30,7 +30,7 @@ namespace InvasionOfMutantDucks_IO {
 			type						= _type;
 			rail						= _rail;
 
-			progressIsIncreasing		= false;
+			progressIsIncreasing		= rail.cycling != ERailCycling.Wrap;
 			progress					= 0f;
 			isLooping					= rail.cycling == ERailCycling.Wrap;
 
@@ -52,16 +52,16 @@ namespace InvasionOfMutantDucks_IO {
 			//Advance on the rail
 			float _progressDelta = (progressIsIncreasing ? 1.0f : -1.0f) * (1 / rail.duration) * Time.deltaTime;
 			// Progress is a 0..1 fraction of the rail; with duration 2 s and a 0.02 s step it
-			// moves 0.01 per physics step. progressIsIncreasing starts false, so a fresh agent
-			// runs the rail backwards from 0.
+			// moves 0.01 per physics step. progressIsIncreasing starts false on a wrapping rail, so a
+			// fresh agent runs it backwards from its end; on any other rail it runs forwards from 0.
 			progress += _progressDelta;
 
 			//Try to progress
 			int _maxTries = 200;
 
 			// Without pingpong the loop always exits after one pass. With pingpong it repeats only
-			// while progress is invalid, so 200 passes bound the case where Clean keeps running
-			// without progress coming back into range.
+			// while progress is invalid, so 200 passes bound the case where progress keeps
+			// failing to come back into range.
 			while (_maxTries > 0) {
 				bool _isProgressValid = true;
 
@@ -72,8 +72,12 @@ namespace InvasionOfMutantDucks_IO {
 					if (isLooping) {
 						targetPosition		= rail.GetPosition(0);
 						progress			-= 1.0f;
+					} else if (rail.pingpong) {
+						progressIsIncreasing	= !progressIsIncreasing;
+						progress			= 2.0f - progress;
+						_isProgressValid	= false;
 					} else {
-						// A non-wrapping rail ends the agent here. Clean starts a fade coroutine
+						// A non-wrapping rail without pingpong ends the agent here. Clean starts a fade coroutine
 						// on every call, so repeated calls start more than one fade.
 						Clean();
 						_isProgressValid	= false;
@@ -82,6 +86,10 @@ namespace InvasionOfMutantDucks_IO {
 					if (isLooping) {
 						targetPosition		= rail.GetPosition(1);
 						progress			+= 1.0f;
+					} else if (rail.pingpong) {
+						progressIsIncreasing	= !progressIsIncreasing;
+						progress			= -progress;
+						_isProgressValid	= false;
 					} else {
 						Clean();
 						_isProgressValid	= false;
