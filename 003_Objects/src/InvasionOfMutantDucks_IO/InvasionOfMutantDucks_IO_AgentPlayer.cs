@@ -95,7 +95,7 @@ namespace InvasionOfMutantDucks_IO {
 				_projectile.transform.rotation = projectileMuzzles[_i].rotation;
 
 				// The handler is replaced each time a shot is fired, so only the most recent one
-				// runs. Anything hit that is not a tile obstacle is treated as an agent and adds
+				// runs. Any agent hit that is not a tile obstacle is hit and adds
 				// to the score multiplier.
 				_projectile.OnCollideWithSomethingDelegate		= (_collider, _projectileSource) => {
 					//Hit result
@@ -105,11 +105,12 @@ namespace InvasionOfMutantDucks_IO {
 						if(_tileObstacle) {
 							_tileObstacle.Hit(this, ((_collider.transform.position - transform.position)).normalized, projectileDamage);
 						} else {
-							IOMD_IO_ValueHolder.Inst.PlayerInventoryLoaded.CP_AddScoreTimeMultiplier(1);
-
 							InvasionOfMutantDucks_IO_AgentBase _agent	= _collider.GetComponent<InvasionOfMutantDucks_IO_AgentBase>();
 
-							_agent.Hit(projectileDamage);
+							if(_agent) {
+								IOMD_IO_ValueHolder.Inst.PlayerInventoryLoaded.CP_AddScoreTimeMultiplier(1);
+								_agent.Hit(projectileDamage);
+							}
 						}
 					}
 				};
