@@ -90,9 +90,8 @@ namespace InvasionOfMutantDucks_IO
                         if (this.anim.gameObject.activeInHierarchy && this.anim.enabled)
                             this.anim.Play("None", -1, 1.0f);
 
-                        // Stopping also stamps the time, which holds off a replay for the next 0.1
-                        // s.
-                        this.lastPlayTime = Time.time;
+                        // Stopping clears the time, so a replay right after a stop is not held off.
+                        this.lastPlayTime = 0.0f;
                     }
 
                     if (stopParticles)
