@@ -85,9 +85,10 @@ namespace InvasionOfMutantDucks_IO
                     Vector2 translate = direction * speed * Time.deltaTime;
                     // Hit checks are spread over the step: moving 0.5 units with an offset of 0.1
                     // runs the check five times, so thin colliders are not skipped. Each check
-                    // starts from the same position, since the move happens afterwards.
-                    for (int i = 0; i < speed * Time.deltaTime / DA_SD.FIRE_HIT_CHECK_OFFSET; i++)
-                        CheckHit(direction, DA_SD.FIRE_HIT_CHECK_OFFSET);
+                    // starts from the same position, since the move happens afterwards, and reaches
+                    // one offset further; the first hit ends the step's checks.
+                    for (int i = 0; isReady && i < speed * Time.deltaTime / DA_SD.FIRE_HIT_CHECK_OFFSET; i++)
+                        if (CheckHit(direction, DA_SD.FIRE_HIT_CHECK_OFFSET * (i + 1))) break;
 
                     transform.localPosition += (Vector3)translate;
                 }
@@ -98,7 +99,7 @@ namespace InvasionOfMutantDucks_IO
 
         #region SENSORS
 
-        private void CheckHit(Vector2 _direction, float _length)
+        private bool CheckHit(Vector2 _direction, float _length)
         {
             // Declare variables.
             Vector2 origin = GetPosition();
@@ -159,13 +160,14 @@ namespace InvasionOfMutantDucks_IO
 
                             // Moves the projectile by the reflected direction, then relaunches
                             // with the original direction and stats, which restarts its lifetime.
-                            transform.localPosition += (Vector3)(Vector2.Reflect(hitDir, hit.normal) * Vector2.Distance(hit.point, GetPosition()));
+                            Vector3 bouncePosition = transform.localPosition + (Vector3)(Vector2.Reflect(hitDir, hit.normal) * Vector2.Distance(hit.point, GetPosition()));
                             Launch(level, type, power, speed, direction, activeDuration); //Preserve momentum.
+                            transform.localPosition = bouncePosition;
                             break;
                     }
                     // Any block ends the check for this step, whether it stopped or bounced the
                     // projectile.
-                    break;
+                    return true;
                 }
                 else if (agent != null) // If I hit an agent.
                 {
@@ -173,11 +175,12 @@ namespace InvasionOfMutantDucks_IO
                     // consumed.
                     agent.TakeHit(power, EKillerType.PLAYER);
                     Stop();
-                    break;
+                    return true;
                 }
                 else
                     break;
             }
+            return false;
         }
 
         #endregion
