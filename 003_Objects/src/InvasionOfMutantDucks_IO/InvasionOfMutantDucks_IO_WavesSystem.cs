@@ -51,6 +51,7 @@ namespace InvasionOfMutantDucks_IO
 			this.currentWaveIndex++;
 			int				currentIndex = this.currentWaveIndex;
 			InvasionOfMutantDucks_IO_LevelBalancing.Wave	wave = this.balancing.Waves[currentIndex];
+			this.waveThreadCoroutines.Clear();
 
 			for (int i = 0; i < wave.Threads.Length; i++)
 			{
@@ -89,10 +90,23 @@ namespace InvasionOfMutantDucks_IO
 
 		/// <summary>
 		/// Wave advance is only checked here. A null _AI still runs the check; it only skips
-		/// removal from the list. The finished check runs before _AI is removed from activeAIs.
+		/// removal from the list. The finished check runs after _AI is removed from activeAIs.
 		/// </summary>
 		public void	OnAIDisappeared(InvasionOfMutantDucks_IO_AgentBase _AI)
 		{
+			if (_AI != null)
+			{
+				for (int i = 0; i < this.activeAIs.Count; i++) 
+				{
+					// Matches on Id rather than reference, and removes only the first match.
+					if (this.activeAIs[i].Id == _AI.Id)
+					{
+						this.activeAIs.RemoveAt(i);
+						break;
+					}
+				}
+			}
+
 			// check if the current wave is done spawning AIs
 			if (this.waveCoroutine == null)
 			{
@@ -110,21 +124,6 @@ namespace InvasionOfMutantDucks_IO
 					{
 						this.onWaveFinished();
 					}
-				}
-			}
-
-			if (_AI == null) 
-			{
-				return;
-			}
-
-			for (int i = 0; i < this.activeAIs.Count; i++) 
-			{
-				// Matches on Id rather than reference, and removes only the first match.
-				if (this.activeAIs[i].Id == _AI.Id)
-				{
-					this.activeAIs.RemoveAt(i);
-					break;
 				}
 			}
 		}
@@ -206,8 +205,17 @@ namespace InvasionOfMutantDucks_IO
 		private IEnumerator C_SpawnWave(InvasionOfMutantDucks_IO_LevelBalancing.Wave _wave)
 		{
 			// this loop goal is to destroy a lot of AI after they can attack the player
-			while (this.IsWaveFinished() == false)
+			while (true)
 			{
+				Coroutine	ownCoroutine = this.waveCoroutine;
+				this.waveCoroutine = null;
+				bool		finished = this.IsWaveFinished();
+				this.waveCoroutine = ownCoroutine;
+				if (finished)
+				{
+					break;
+				}
+
 				// Polls once per second instead of every frame.
 				yield return new WaitForSeconds(1.0f);
 
@@ -215,6 +223,8 @@ namespace InvasionOfMutantDucks_IO
 			}
 
 			this.waveCoroutine = null;
+			// The last AI reported itself while this poll still ran, so the advance is checked here.
+			this.OnAIDisappeared(null);
 		}
 
 		private IEnumerator C_SpawnWaveThread(int _coroutineIndex, InvasionOfMutantDucks_IO_LevelBalancing.Wave.WaveThread _waveThread)
