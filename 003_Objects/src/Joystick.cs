@@ -241,6 +241,13 @@ public class Joystick : MonoBehaviour, IDragHandler, IPointerDownHandler, IPoint
 
     public void OnPointerUp(PointerEventData eventData) 
     {
+        // A locked handle still sits in the zone, so it is centred or Update locks it again.
+        if (lockJoystick)
+        {
+            input = Vector2.zero;
+            handle.anchoredPosition = Vector2.zero;
+        }
+        lockJoystick = false;
     }
 
     public void OnPointerDown(PointerEventData eventData) 
