@@ -110,6 +110,8 @@ public class LightCandlesDesert : DraggableTaskPanel, GamepadCursor.IGamepadCurs
         // With a gamepad, the taper stays grabbed and the cancel button is blocked. Disconnecting
         // restores both.
         cancelButton.interactable = false;
+        crank.enabled = false;
+        heldCandle.SetActive(true);
 
         ChangeCandleGrabbed(true);
     }
