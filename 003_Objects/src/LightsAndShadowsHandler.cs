@@ -179,6 +179,7 @@ public class LightsAndShadowsHandler : MonoBehaviour
             new Vector3(_topRight.x, _bottomLeft.y, -1f),
             _topRight //3
             };
+            meshToFill.Clear();
             meshToFill.vertices = _wuv;
             Vector3[] _normals = new Vector3[4]
             {
@@ -188,8 +189,8 @@ public class LightsAndShadowsHandler : MonoBehaviour
             new Vector3(0, 0f, 1f),
             };
             meshToFill.normals = _normals;
-            // The quad is built from triangles 0-1-2 and 3-1-2.
-            int[] _indices = new int[6] { 0, 1, 2, 3, 1, 2 };
+            // The quad is built from triangles 0-1-2 and 3-2-1.
+            int[] _indices = new int[6] { 0, 1, 2, 3, 2, 1 };
             meshToFill.triangles = _indices;
 
             Vector2 _bottomLeftUV = new Vector2(0f, 0f);

@@ -119,6 +119,15 @@ namespace UnityEngine
         public Vector2[] uv { get; set; } = Array.Empty<Vector2>();
 
         public Color[] colors { get; set; } = Array.Empty<Color>();
+
+        public void Clear()
+        {
+            vertices = Array.Empty<Vector3>();
+            triangles = Array.Empty<int>();
+            normals = Array.Empty<Vector3>();
+            uv = Array.Empty<Vector2>();
+            colors = Array.Empty<Color>();
+        }
     }
 
     public class MeshFilter : Component
