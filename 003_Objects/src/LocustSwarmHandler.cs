@@ -60,6 +60,7 @@ public class LocustSwarmHandler : MonoBehaviour
             this.swarms[i].swarmSprite.gameObject.SetActive(false);
         }
         NewMain.ChangeFogOpacity(0f);
+        this.timeSinceRoomStart = float.MaxValue;
         this.locustStarted = false;
     }
 
@@ -147,12 +148,12 @@ public class LocustSwarmHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Stores a 0–1 fraction (for example time 30 of 60 gives 0.5) in a field that FixedUpdate
-    /// treats as seconds. roomName is not used.
+    /// Stores time in seconds (for example time 30 of 60 resumes the ramp halfway) in the field that
+    /// FixedUpdate reads. roomName and totalTime are not used.
     /// </summary>
     public void SetTime(string roomName, int time, int totalTime)
     {
-        this.timeSinceRoomStart = (float)time / (float)totalTime;
+        this.timeSinceRoomStart = (float)time;
     }
 
     public static LocustSwarmHandler Instance;
