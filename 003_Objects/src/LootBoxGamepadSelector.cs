@@ -98,10 +98,11 @@ public class LootBoxGamepadSelector : MonoBehaviour, ISelectHandler, IDeselectHa
 			else
 				firstIndex = lastIndex - ((visibleRows - 1) * levelLootBox.LootBoxManager.ColumnCount);
 
-			// The difference is divided in float, but gridNumElements / ColumnCount is integer
-			// division. For example, with 4 columns, 20 elements, 2 visible rows and index 9:
-			// firstIndex 5, (1 + 4/4) / 5 = 0.4.
-			scrollRect.verticalNormalizedPosition = (1 + ((lastIndex - firstIndex) / levelLootBox.LootBoxManager.ColumnCount)) / (gridNumElements / levelLootBox.LootBoxManager.ColumnCount);
+			// The first shown row is measured against the rows that can scroll past the top.
+			// For example, with 4 columns, 20 elements, 2 visible rows and index 9:
+			// firstIndex 5, first row 1, 1 - 1/3 = 0.67.
+			float totalRows = Mathf.Ceil((float)gridNumElements / levelLootBox.LootBoxManager.ColumnCount);
+			scrollRect.verticalNormalizedPosition = 1f - Mathf.Floor(firstIndex / levelLootBox.LootBoxManager.ColumnCount) / (totalRows - visibleRows);
 		}
 	}
 }
