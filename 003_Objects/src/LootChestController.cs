@@ -85,8 +85,10 @@ public partial class LootChestController : MonoBehaviour
 
 		if (Connector.Instance && Connector.Instance.source)
 			Connector.Instance.source.PlayOneShot(ChestClips[1]);
-		else
+		else if (Connector.Instance)
 			AudioSource.PlayClipAtPoint(ChestClips[1], Connector.Instance.transform.position);
+		else
+			AudioSource.PlayClipAtPoint(ChestClips[1], Camera.main.transform.position);
 
 		choseChest = 1;
 	}
