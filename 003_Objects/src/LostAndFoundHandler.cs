@@ -73,7 +73,7 @@ public class LostAndFoundHandler : MallRoomHandler
         LostAndFoundItem item = lostAndFound.Items[rand];
 
         // Call Received time right away
-        MonoBehaviourHelper.Instance.mainThreadOps.Enqueue(() => { ReceivedItem(true, ""); });
+        MonoBehaviourHelper.Instance.mainThreadOps.Enqueue(() => { StartCoroutine(ReceivedItem(true, "")); });
     }
 
     public IEnumerator ReceivedItem(bool pickedUp, string error)
