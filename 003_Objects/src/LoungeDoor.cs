@@ -79,11 +79,11 @@ public class LoungeDoor:MonoBehaviour
             }
         };
         
-        // Hold applies only to a closed door. Reset runs before the toggle so the same press does
-        // not also count as a click.
+        // Hold applies only to a closed door or one in DoNotDisturb. Reset runs before the toggle
+        // so the same press does not also count as a click.
         interactable.OnHold += () =>
         {
-            if(state != DoorState.Closed) return;
+            if(state != DoorState.Closed && state != DoorState.DoNotDisturb) return;
             
             interactable.Reset();
             ToggleDND();
