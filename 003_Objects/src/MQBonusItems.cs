@@ -134,6 +134,7 @@ public partial class MQBonusItems : MonoBehaviour
                 if (activeBonusItems[i].collider != null && activeBonusItems[i].collider.IsTouching(player.GetComponent<Collider2D>()))
                 {
                     if (onMQBonusItemEvent != null) onMQBonusItemEvent(MQTBonusItemEvents.Pickup, activeBonusItems[i].image.sprite);
+                    activeBonusItems[i].image.gameObject.Deactivate();
                     activeBonusItems.RemoveAt(i);
                     if (activeBonusItems.Count == 0) break;
                 }
