@@ -20,6 +20,8 @@ public class MagicMirrorHandler : Singleton<MagicMirrorHandler>
     public Transform joystickAnchor;
     public Transform mirrorJoysticAnchor;
 
+    private CameraControlAgent[] savedCameraAgents;
+
     public void OpenPanel()
     {
         // Input is taken from the current gamepad listener so the overlay alone drives the
@@ -47,6 +49,7 @@ public class MagicMirrorHandler : Singleton<MagicMirrorHandler>
 
         // Only the first camera agent is kept while the mirror is open, and the camera switches to
         // it with colliders off.
+        if (savedCameraAgents == null) savedCameraAgents = currentCameraController.cameraAgents;
         currentCameraController.cameraAgents = new CameraControlAgent[]{cameraAgent};
 
         ICommand command = new ChangeCamera(cameraAgent, currentCameraController.transform);
@@ -71,14 +74,16 @@ public class MagicMirrorHandler : Singleton<MagicMirrorHandler>
         PlayerController.locked = false;
 
         CameraController currentCameraController = Camera.main.GetComponent<CameraController>();
-        CameraControlAgent comandoAgent = currentCameraController.cameraAgents[2];
+        CameraControlAgent[] agents = savedCameraAgents ?? currentCameraController.cameraAgents;
+        savedCameraAgents = null;
+        CameraControlAgent comandoAgent = agents[2];
         comandoAgent.useCollider = false;
         currentCameraController.currentCameraAgent.useCollider = false;
         // The camera list is rebuilt with three entries, and the camera changes to the third.
         currentCameraController.cameraAgents = new CameraControlAgent[]
         {
-            currentCameraController.cameraAgents[0],
-            currentCameraController.cameraAgents[1],
+            agents[0],
+            agents[1],
             comandoAgent
         };
 
