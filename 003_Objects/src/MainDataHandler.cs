@@ -354,7 +354,7 @@ public class MainDataHandler : Singleton<MainDataHandler>
 
         GGDDataBody[] ancestors = ggddata.ancestors;
 
-        if (ggddata.user != null && ancestors != null && ancestors.Length > 0)
+        if (ggddata.user != null && ancestors != null && ancestors.Length > 0 && ggddata.user.ancestors != null && ggddata.user.ancestors.Any())
         {
             var result = await ProcessGGDDataAndContinue(ggddata, attemptNumber + 1);
 
