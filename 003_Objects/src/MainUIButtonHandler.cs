@@ -157,7 +157,7 @@ public partial class MainUIButtonHandler : SimpleUIButtonHandler
                 button.enabled = !isInactive;
             }
 
-            if ((!Application.isPlaying || lockInButton && isInactive) && TweaksMainWeek4.currentMainButton == this)
+            if ((!Application.isPlaying || !isInactive) && TweaksMainWeek4.currentMainButton == this)
             {
                 finalMotion.currentImage = null;
 
