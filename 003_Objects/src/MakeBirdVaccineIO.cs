@@ -135,12 +135,12 @@ public class MakeBirdVaccineIO : TaskPanel, GamepadTaskHelper.IGamepadTask
                         }
                     }
                     //Loop through symbols (doesn't matter what order these are populated in)
-                    if (colors[generatedIndex] == colors[i])
+                    if (colorsToSelect[generatedIndex] == colors[i])
                     {
                         symbolToSelect = i;
                     }
                 }
-                selectableElements[selectColors].colorImage.color = colors[generatedIndex];
+                selectableElements[selectColors].colorImage.color = colorsToSelect[generatedIndex];
                 selectableElements[selectColors].symbolImage.sprite = symbols[symbolToSelect];
                 //Remove index to ensure no reselecting, break out of the loop
                 colorsToSelect.RemoveAt(generatedIndex);
@@ -191,11 +191,12 @@ public class MakeBirdVaccineIO : TaskPanel, GamepadTaskHelper.IGamepadTask
         //Check if the last inputted color is correct based on the solution fluid arrary by colors
         for (int solutionIndex = 0; solutionIndex < 3; ++solutionIndex)
         {
-            // Any solution slot whose colour differs marks the choice as wrong, so a choice counts
-            // only when all three slots share its colour.
-            if (solutionFluid[solutionIndex].color != selectableElements[selectedElementIndex].colorImage.color)
+            // The choice is wrong only when no solution slot shares its colour.
+            if (solutionFluid[solutionIndex].color == selectableElements[selectedElementIndex].colorImage.color)
+                break;
+            if (solutionIndex == 2)
             {
-                //Not correct, reset the count to -1 (will convert to 0 when subtraction occurs)
+                //Not correct, mark the choice with -1 so it drains and is not counted
                 currentEnteredElements = -1;
                 break;
             }
@@ -218,8 +219,8 @@ public class MakeBirdVaccineIO : TaskPanel, GamepadTaskHelper.IGamepadTask
         }
         //Remove once coroutines start to break things
         if (breakOut) return;
-        //Subtract to ensure that enteredElements is also set to 0 at starting point
-        enteredElements = ++currentEnteredElements - 1;
+        //Advance the count of entered elements
+        enteredElements = ++currentEnteredElements;
     }
 
     private IEnumerator CheckWinCondition()
@@ -294,14 +295,14 @@ public class MakeBirdVaccineIO : TaskPanel, GamepadTaskHelper.IGamepadTask
             // The alpha accumulates in the local copy, so each step adds rateOfChange to the
             // previous value.
             fluidObject.color = new Color(currentColor.r, currentColor.g, currentColor.b, currentColor.a += rateOfChange);
-            ((RectTransform)fluidObject.transform).SetAnchoredPositionY(ELEMENT_STARTING_HEIGHT + (duration * (currentColor.a + (rateOfChange * 100))));
+            ((RectTransform)fluidObject.transform).SetAnchoredPositionY(ELEMENT_STARTING_HEIGHT + (duration * currentColor.a));
             if (!switchColor)
             {
                 // Once full, the pour sound plays and the level stops rising.
                 if (fluidObject.color.a >= 1f)
                 {
                     AudioHelper.CreateAudioHelper(sfx[2], transform);
-                    ((RectTransform)fluidObject.transform).SetAnchoredPositionY(ELEMENT_STARTING_HEIGHT + (duration * (currentColor.a + (rateOfChange * 100))));
+                    ((RectTransform)fluidObject.transform).SetAnchoredPositionY(ELEMENT_STARTING_HEIGHT + (duration * currentColor.a));
                     preCheckResult = PreCheckWinCondition();
                     break;
                 }
@@ -313,7 +314,7 @@ public class MakeBirdVaccineIO : TaskPanel, GamepadTaskHelper.IGamepadTask
                     AudioHelper.CreateAudioHelper(sfx[2], transform);
                     // The drained slot takes the given colour, which makes it count as empty.
                     fluidObject.color = newColor;
-                    ((RectTransform)fluidObject.transform).SetAnchoredPositionY(ELEMENT_STARTING_HEIGHT + (duration * -(currentColor.a + (rateOfChange * 100))));
+                    ((RectTransform)fluidObject.transform).SetAnchoredPositionY(ELEMENT_STARTING_HEIGHT + (duration * -(currentColor.a)));
                     break;
                 }
             }
