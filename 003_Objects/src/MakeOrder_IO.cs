@@ -628,11 +628,18 @@ public class MakeOrder_IO : TaskPanel, GamepadTaskHelper.IGamepadTask, GamepadCu
 	private void CheckWinCondition() {
 		int length = activeOrder.FindAll(_activeSlot => _activeSlot.IsValid()).Count;
 		int y = 0;
+		HashSet<Vector2Int> used = new HashSet<Vector2Int>();
 		for (int i = 0; i < activeOrder.Count; i++) {
 			if (!activeOrder[i].IsValid()) continue;
-			for (int j = 0; j < activeBaskets.Count; j++) {
-				if (activeBaskets[j].Exists(_activeSlot => _activeSlot.IsValid() && _activeSlot.IsCorrespondingTo(activeOrder[i]))) {
+			bool found = false;
+			for (int j = 0; j < activeBaskets.Count && !found; j++) {
+				for (int k = 0; k < activeBaskets[j].Count; k++) {
+					if (used.Contains(new Vector2Int(j, k))) continue;
+					if (!activeBaskets[j][k].IsValid() || !activeBaskets[j][k].IsCorrespondingTo(activeOrder[i])) continue;
+					used.Add(new Vector2Int(j, k));
 					y++;
+					found = true;
+					break;
 				}
 			}
 		}
