@@ -134,7 +134,8 @@ public class MakeWithdrawal: DraggableTaskPanel, IGamepadCursor {
     public void CheckWin() {
         // The dragged item's world position is taken into pouchTrigger's local space before
         // testing against its rect.
-        if (currentDragging == item && pouchTrigger.rect.Contains(pouchTrigger.InverseTransformPoint(((RectTransform)currentDragging.item).position))) {
+        if (currentDragging != null && pouchTrigger.rect.Contains(pouchTrigger.InverseTransformPoint(((RectTransform)currentDragging.item).position))) {
+            item = currentDragging;
             ReleaseObject();
         }
     }
