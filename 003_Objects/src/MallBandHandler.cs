@@ -56,11 +56,6 @@ public class MallBandHandler : MonoBehaviour
         {
             case MallBandState.Idle:
                 SwitchState(MallBandState.PowerOn);
-                // Sets the total run time. With numOfCycles = 3 that is 2.7 + 5.2 * 3 = 18.3
-                // seconds, then it powers off. This coroutine is not kept in stateCoroutine, so a
-                // later PowerOff does not stop it. If it fires when the band is already Idle, the
-                // guard ignores it.
-                DelaySwitchState(MallBandState.PowerOff, PowerOn_Time + (PlayingCycle_Time * numOfCycles));
                 break;
             case MallBandState.PowerOn:
             case MallBandState.Playing:
@@ -98,8 +93,8 @@ public class MallBandHandler : MonoBehaviour
         if (newState == MallBandState.PowerOff && state == MallBandState.Idle)
             return;
 
-        // Any state other than Playing cancels the pending per-cycle PowerOff. Playing is excluded
-        // because it is reached from inside the PowerOn call and sets its own timer below.
+        // Any state other than Playing cancels the pending state timer. Playing is excluded
+        // because it is reached from the PowerOn timer and sets its own timer below.
         if (newState != MallBandState.Playing && stateCoroutine != null)
         {
             StopCoroutine(stateCoroutine);
@@ -109,17 +104,29 @@ public class MallBandHandler : MonoBehaviour
         state = newState;
         PlayAnimationByState(newState);
 
-        // PowerOn moves on to Playing at once, in the same call. As a result, state is never left
-        // at PowerOn once this returns.
+        // PowerOn moves on to Playing once the power-on clip has had time to play.
         if (newState == MallBandState.PowerOn)
-            SwitchState(MallBandState.Playing);
+            stateCoroutine = StartCoroutine(C_SwitchState(MallBandState.Playing, PowerOn_Time));
 
         if (newState == MallBandState.Playing)
-            stateCoroutine = StartCoroutine(C_SwitchState(MallBandState.PowerOff, PlayingCycle_Time));
+            stateCoroutine = StartCoroutine(C_PlayCycles());
 
         // Once the power-off clip has played the band is idle again and can be started anew.
         if (newState == MallBandState.PowerOff)
             stateCoroutine = StartCoroutine(C_SwitchState(MallBandState.Idle, PowerOff_Time));
+    }
+
+    private IEnumerator C_PlayCycles()
+    {
+        yield return new WaitForSeconds(PlayingCycle_Time);
+
+        while (currentCycle < numOfCycles)
+        {
+            PlayAnimationByState(MallBandState.Playing);
+            yield return new WaitForSeconds(PlayingCycle_Time);
+        }
+
+        SwitchState(MallBandState.PowerOff);
     }
 
     private void PlayAnimationByState(MallBandState bandState)
