@@ -97,7 +97,7 @@ public class MallClawMachine_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCu
         else if (ClawParent.localPosition.x > next.x) 
           ClawAnimation.SetInteger("direction", 1);
         // Position claw
-        ClawParent.localPosition = next;
+        ClawParent.localPosition = new Vector3(next.x, ClawParent.localPosition.y, ClawParent.localPosition.z);
     }
     
     private Vector2 ClampedDrag(Vector3 pos)
