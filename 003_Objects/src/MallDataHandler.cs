@@ -6,10 +6,10 @@ public partial class MallDataHandler : MonoBehaviour
     #region Variables
 
     /// <summary>
-    /// Never assigned in the code shown. RefreshMallPackage writes into it, so it must be set
+    /// Created with the handler. RefreshMallPackage writes into it, so it must be set
     /// before data arrives.
     /// </summary>
-    private MallPackage mallPackage = default;
+    private MallPackage mallPackage = new MallPackage();
     private MallRoomHandler currentRoomHandler = default;
 
     public MallRoomHandler CurrentRoomHandler => currentRoomHandler;
