@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using GooseGoosePlugin.Engine.AI;
 using Objects;
 using UnityEngine;
@@ -207,10 +208,10 @@ namespace Managers.GameManagers
             string[] polygonParams = ((string)_eventData[7])?.Split("_");
             if (polygonParams != null && polygonParams.Length == 2)
             {
-                // float.Parse uses the current culture, so the decimal separator depends on the
-                // device locale.
-                polygonPath[0] = float.Parse(polygonParams[0].Replace("x", ""));
-                polygonPath[1] = float.Parse(polygonParams[1].Replace("y", ""));
+                // float.Parse uses the invariant culture, so the decimal separator does not depend
+                // on the device locale.
+                polygonPath[0] = float.Parse(polygonParams[0].Replace("x", ""), CultureInfo.InvariantCulture);
+                polygonPath[1] = float.Parse(polygonParams[1].Replace("y", ""), CultureInfo.InvariantCulture);
             }
             // Only one point is built from the string, so the polygon template always has a single
             // vertex.
