@@ -480,7 +480,7 @@ namespace Managers.GameManagers {
 
                 case ECurrentPanel.Voting:
                     SoundManager.PlaySfx(ESoundSFX.VOTING_CLOSE);
-                    sabotagePanelHandler.Close();
+                    votingPanelHandler.ClosePanel();
                     break;
 
                 case ECurrentPanel.Cuckoo:
