@@ -683,8 +683,9 @@ namespace Managers.GameManagers {
 
 					// Shader values are written only to the minimap copy (index 1); the full map
 					// copy keeps its prefab material.
+					this.circles[1].material = this.materialInstance;
 					Material _circleMaterial =
-					   this.circles[1].materialForRendering;
+					   this.materialInstance;
 
 					_circleMaterial.SetFloat(
 						HootAndSeekManager.CST_CIRCLE_MINIMAP_SHADER_ALPHA, 
