@@ -19,6 +19,7 @@ namespace Managers.GameManagers
         private MallDataHandler mallDataHandler;
         private string currentLoadedScene;
         private MallEvents eventsModule;
+        private bool isLoadingLobby;
         
         public static MallManager Instance => Mall.Instance;
         
@@ -97,11 +98,15 @@ namespace Managers.GameManagers
             // Returns the player to the lobby when their scene is neither the lobby nor this
             // room's mall level, e.g. level 3 expects "Mall_3".
             if (PhotonRoomManager.IsPlayerConnectedAndReadyInRoom 
+                && !isLoadingLobby
                 && currentLoadedScene == "Monke_Lobby" 
                 && !string.IsNullOrEmpty(Player.Instance.CurrentSceneName) 
                 && Player.Instance.CurrentSceneName != "Monke_Lobby"
                 && Player.Instance.CurrentSceneName != "Mall_" + GameManager.Instance.RoomInfo.CurrentLevel)
+            {
+                isLoadingLobby = true;
                 StartCoroutine(LoadLobby());
+            }
         }
 
         public void OnMapEventReceive(object[] _eventData)
@@ -125,6 +130,7 @@ namespace Managers.GameManagers
             {
                 GameManager.Instance.SetCurrentMap(MapType.Lobby);
                 currentLoadedScene = "Monke_Lobby";
+                isLoadingLobby = false;
                 AnalyticsManager.Instance.SetMapName(currentLoadedScene);
             };
         }
