@@ -31,9 +31,12 @@ namespace Managers.GameManagers
             // Points that are not used stay in this list so the extra NPCs later take them as
             // spawns and path stops.
             List<GameObject> spawnPoints = new (GameObject.FindGameObjectsWithTag("NPCSpawnPoint"));
-            // Old NPC objects are destroyed, but the two dictionaries are not cleared here, so a
-            // second spawn with a name already present makes Add throw.
+            // Old NPC objects and chat panels are destroyed and the two dictionaries are cleared,
+            // so a second spawn may reuse names already present.
             foreach (NPCHandler npc in FindObjectsOfType<NPCHandler>()) Destroy(npc.gameObject);
+            foreach (NPCChatPanelHandler chat in npcChats.Values) if (chat != null) Destroy(chat.gameObject);
+            npcChats.Clear();
+            this.npcs.Clear();
             
             NPC[] npcs = JsonUtility.FromJson<NPCModel>(data).npc;
 
