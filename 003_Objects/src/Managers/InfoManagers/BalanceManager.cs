@@ -167,7 +167,8 @@ namespace Managers.InfoManagers
                                               bool convertToReadableCost = true,
                                               string beforeCostString = "")
         {
-            var topRating = unlockableCost.topSeasonRating is 0 or 100 ? 25 :
+            var topRating = unlockableCost.topSeasonRating is 0 ? 0 :
+                            unlockableCost.topSeasonRating is 100 ? 25 :
                             unlockableCost.topSeasonRating is >= 1 and <= 25 ? 14 :
                             unlockableCost.topSeasonRating is > 25 and <= 50 ? 13 :
                             unlockableCost.topSeasonRating is > 50 and <= 75 ? 9 : 5;
