@@ -548,7 +548,7 @@ namespace Managers
                         }
                     }
                     
-                    InvokeRepeating(nameof(ReqPatch), 5, 15);
+                    StartCoroutine(RepeatEvery(5, 15, ReqPatch));
                 }
 
                 loadingScene.GenerateSearchFilterMaps(new List<GameObject> {
@@ -573,7 +573,7 @@ namespace Managers
 
                 if (debugSettings.enableLeakDetection)
                 {
-                    InvokeRepeating(nameof(LagDetection), 0, 1);
+                    StartCoroutine(RepeatEvery(0, 1, LagDetection));
                 
                     void LagDetection()
                     {
@@ -622,6 +622,15 @@ namespace Managers
             }
 #endif
             yield return null;
+        }
+        private IEnumerator RepeatEvery(float delay, float period, Action action)
+        {
+            yield return new WaitForSeconds(delay);
+            while (true)
+            {
+                action();
+                yield return new WaitForSeconds(period);
+            }
         }
         #endregion
         #region Methods
@@ -1043,9 +1052,9 @@ namespace Managers
         public bool IsMinimumVersionMet(string minimumVersion) 
         {
             string[] minVersion = GetNormalizedVersionWithHotfix(minimumVersion);
-            return int.Parse(minVersion[0]) >= int.Parse(GetNormalizedVersionWithHotfix(Version.VersionHotFix)[0]) &&
-                   int.Parse(minVersion[1]) >= int.Parse(GetNormalizedVersionWithHotfix(Version.VersionHotFix)[1]) &&
-                   int.Parse(minVersion[3]) >= int.Parse(GetNormalizedVersionWithHotfix(Version.VersionHotFix)[3]);
+            return int.Parse(minVersion[0]) <= int.Parse(GetNormalizedVersionWithHotfix(Version.VersionHotFix)[0]) &&
+                   int.Parse(minVersion[1]) <= int.Parse(GetNormalizedVersionWithHotfix(Version.VersionHotFix)[1]) &&
+                   int.Parse(minVersion[3]) <= int.Parse(GetNormalizedVersionWithHotfix(Version.VersionHotFix)[3]);
         }
         
         public bool IsUnderVersion(string maxVersion) 
