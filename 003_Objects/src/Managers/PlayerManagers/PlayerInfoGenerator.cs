@@ -17,8 +17,8 @@ namespace Managers.PlayerManagers
 
             foreach (var spectatorInitPlayerInfo in pp.spectatorInfos)
             {
-                playerInfo.iosSpectatorIndex = spectatorInitPlayerInfo.iosSpectatorIndex;
-                var currentTeam = Teams.GetTeam(spectatorInitPlayerInfo.playerId);
+                if (spectatorInitPlayerInfo.playerId == playerId) playerInfo.iosSpectatorIndex = spectatorInitPlayerInfo.iosSpectatorIndex;
+                var currentTeam = Teams.GetTeam(playerId);
 
                 playerInfo.spectatorPlayerInfo[playerInfo.spectatorPlayerInfo.Count - 1].currentTeam = currentTeam;
                 playerInfo.spectatorPlayerInfo[playerInfo.spectatorPlayerInfo.Count - 1].isDead = currentTeam == TeamType.Spectators;
@@ -35,8 +35,8 @@ namespace Managers.PlayerManagers
 
             foreach (var spectatorInitPlayerInfo in pp.spectatorInfos)
             {
-                playerInfo.iosSpectatorIndex = spectatorInitPlayerInfo.iosSpectatorIndex;
-                var currentTeam = Teams.GetTeam(spectatorInitPlayerInfo.playerId);
+                if (spectatorInitPlayerInfo.playerId == playerId) playerInfo.iosSpectatorIndex = spectatorInitPlayerInfo.iosSpectatorIndex;
+                var currentTeam = Teams.GetTeam(playerId);
 
                 playerInfo.spectatorPlayerInfo[playerInfo.spectatorPlayerInfo.Count - 1].currentTeam = currentTeam;
                 playerInfo.spectatorPlayerInfo[playerInfo.spectatorPlayerInfo.Count - 1].isDead = currentTeam == TeamType.Spectators;
