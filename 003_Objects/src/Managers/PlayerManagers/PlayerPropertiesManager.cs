@@ -92,7 +92,7 @@ namespace Managers.PlayerManagers
 
             var propertyMap = new Dictionary<string, string>
             {
-                { Key.P_PLAYERSTATE, $"{properties.playerState}" },
+                { Key.P_PLAYERSTATE, $"{(int)properties.playerState}" },
                 { Key.P_MAP, properties.map },
                 { Key.P_NICKNAME, properties.nickname },
                 { Key.P_NOMICMODE, properties.noMicMode.ToString().ToLower() },
@@ -110,7 +110,7 @@ namespace Managers.PlayerManagers
 
             int spectatorIndex = 0;
 
-            propertyMap.Add("ls" + spectatorIndex++, null);
+            propertyMap.Add("ls" + spectatorIndex++, "");
 
             foreach (var spectatorInfo in properties.spectatorInfos)
             {
@@ -202,7 +202,7 @@ namespace Managers.PlayerManagers
         {
             var propertyMap = new Dictionary<string, string>
             {
-                { Key.P_PLAYERSTATE, $"{playerProperties.playerState}" },
+                { Key.P_PLAYERSTATE, $"{(int)playerProperties.playerState}" },
                 { Key.P_MAP, playerProperties.map },
                 { Key.P_NICKNAME, playerProperties.nickname },
                 { Key.P_NOMICMODE, playerProperties.noMicMode.ToString().ToLower() },
