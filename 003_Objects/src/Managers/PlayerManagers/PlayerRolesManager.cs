@@ -107,21 +107,21 @@ namespace Managers.PlayerManagers
                 probability -= 10;
             }
 
-            if (playerCount <= 12 && rand <= probability)
+            if (playerCount <= 12 && rand < probability)
             {
                 Debug.Log($"<color=blue>Spawn Special {rand} of {probability} for {playerCount} players</color>");
 
                 return true;
             }
 
-            if (playerCount is >= 13 and <= 15 && rand <= probability)
+            if (playerCount is >= 13 and <= 15 && rand < probability)
             {
                 Debug.Log($"<color=yellow>Spawn Special {rand} of {probability} for {playerCount} players</color>");
 
                 return true;
             }
 
-            while (playerCount > 15 && rand <= probability)
+            while (playerCount > 15 && rand < probability)
             {
                 Debug.Log($"<color=green>Spawn Special {rand} of {probability} for {playerCount} players</color>");
 
@@ -139,7 +139,7 @@ namespace Managers.PlayerManagers
             int rand = Random.Range(0, 100);
             int probability = getProbability(state);
 
-            if (rand <= probability)
+            if (rand < probability)
             {
                 Debug.Log($"<color=blue>Generate Double {rand} of {probability}</color>");
 
