@@ -158,9 +158,9 @@ namespace Managers
 
             // Any type whose full name contains System.Collections.Generic counts as a list. This
             // also catches generic dictionaries other than Dictionary<string, object>, which are
-            // serialized as arrays. LINQ iterators do not match this test and fall through to
-            // "null".
-            if (!(obj is Dictionary<string, object>) && obj.GetType().FullName != null && obj.GetType().FullName!.Contains("System.Collections.Generic"))
+            // serialized as arrays. Any other IEnumerable, such as a LINQ iterator, also counts
+            // as a list.
+            if (!(obj is Dictionary<string, object>) && (obj is IEnumerable || (obj.GetType().FullName != null && obj.GetType().FullName!.Contains("System.Collections.Generic"))))
             {
                 var value = "[";
                 var items = GetList(obj);
@@ -321,7 +321,7 @@ namespace Managers
                 { "reporters", GameTask.ReportersForTask().Where(x => x != null).Select(t => new GameTask(t)) },
                 {
                     "assigned",
-                    new Dictionary<string, IEnumerable<GameTask>>
+                    new Dictionary<string, object>
                     {
                         { "only_role", TaskManager.PlayerAssignedTasks.Select(x => new GameTask(x)) },
                         {
