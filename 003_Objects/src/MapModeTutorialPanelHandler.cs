@@ -151,7 +151,7 @@ public class MapModeTutorialPanelHandler : MonoBehaviour
 		CurrentSlideIndex++;
 		if (CurrentSlideIndex >= BuiltGameModeReferences[SelectedGameMode].Count) CurrentSlideIndex = 0;
 
-		LeftButton.sprite = CurrentSlideIndex > 0 ? BuiltGameModeReferences[SelectedGameMode][CurrentSlideIndex - 1].AbilityImage2 : RestartButtonImage;
+		LeftButton.sprite = CurrentSlideIndex > 0 ? RightButtonImage : RestartButtonImage;
 
 		RightButton.sprite = CurrentSlideIndex == BuiltGameModeReferences[SelectedGameMode].Count - 1 ? RestartButtonImage : RightButtonImage;
 
