@@ -22,8 +22,9 @@ public class MaskSwitcher : MonoBehaviour
 
     void Update()
     {
-        // Keeps searching every frame until a player instance is found; once assigned it is never
-        // searched again even if destroyed.
+        // Keeps searching every frame until a player instance is found; once assigned it is
+        // searched again only if destroyed.
+        if (_playerAssigned && _player == null) _playerAssigned = false;
         if(!_playerAssigned) FindPlayerClone();
         if (_playerAssigned)
         {
