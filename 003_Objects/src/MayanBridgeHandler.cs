@@ -26,8 +26,8 @@ public class MayanBridgeHandler : Singleton<MayanBridgeHandler>
     }
 
     /// <summary>
-    /// Only the local impostor, outside Prop Hunt, runs the fall timers. Each time a timer crosses
-    /// 0.15 s, one kill sweep starts. This assumes bridgeAnimators has at most two entries,
+    /// Only the local impostor, outside Prop Hunt, runs the fall timers. Each time the timer of a
+    /// dropped bridge crosses 0.15 s, one kill sweep starts. This assumes bridgeAnimators has at most two entries,
     /// matching the timer arrays.
     /// </summary>
     private void Update()
@@ -45,7 +45,7 @@ public class MayanBridgeHandler : Singleton<MayanBridgeHandler>
             this.timeSinceBridgesFell[i] += Time.deltaTime;
             Debug.Log("Time since bridges fell to east: " + timeSinceBridgesFell[0]);
             Debug.Log("Time since bridges fell to west: " + timeSinceBridgesFell[1]);
-            if (this.timeSinceBridgesFell[i] >= 0.15f && this.oldTimeSinceBridgesFell[i] < 0.15f)
+            if (this.timeSinceBridgesFell[i] >= 0.15f && this.oldTimeSinceBridgesFell[i] < 0.15f && this.bridgeAnimators[i].GetBool(this.bridgeDownHash))
             {
                 base.StartCoroutine(this.KillFallingPlayers());
             }
@@ -122,6 +122,8 @@ public class MayanBridgeHandler : Singleton<MayanBridgeHandler>
         MayanBridgeHandler.Instance.bridgeColliders[0].gameObject.SetActive(false);
         MayanBridgeHandler.Instance.bridgeColliders[1].gameObject.SetActive(false);
         Debug.Log("DropBridge(int index)");
+        this.ResetBridgeFallTimers();
+        Array.Clear(this.oldTimeSinceBridgesFell, 0, this.oldTimeSinceBridgesFell.Length);
         for (int i = 0; i < this.bridgeAnimators.Length; i++)
         {
             // All bridges are parked at SpecialIslandPos first. Then the two used ones are put
