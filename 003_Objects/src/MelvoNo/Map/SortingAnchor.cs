@@ -17,7 +17,8 @@ namespace MelvoNo.Map
         public int GetSortingOrder()
         {
             // Each sorting layer gets its own block of 1000 orders, so layer 3 starts at 3000.
-            return (CST_sortingOffset * sortingLayer);
+            Vector3 anchor = transform.TransformPoint(localAnchor);
+            return (CST_sortingOffset * sortingLayer) - Mathf.RoundToInt(anchor.y * CST_sortingScale);
         }
     }
 }
