@@ -153,6 +153,8 @@ namespace MelvoNo
 
 				Dictionary<NavMeshPoint, int> dictionary2 = new Dictionary<NavMeshPoint, int>();
 
+				HashSet<NavMeshPoint> closedSet = new HashSet<NavMeshPoint>();
+
 				NavMeshPoint navMeshPoint3 = navMeshPoint;
 				navMeshPoint3.gCost = 0;
 				navMeshPoint3.hCost = GetDistance(navMeshPoint3, navMeshPoint2);
@@ -174,6 +176,7 @@ namespace MelvoNo
 						return list;
 					}
 					list2.Remove(Cheapest);
+					closedSet.Add(Cheapest);
 					// Points are matched by pointIndex, not by reference.
 					if (Cheapest.pointIndex == navMeshPoint2.pointIndex)
 					{
@@ -187,6 +190,7 @@ namespace MelvoNo
 						Cheapest.type = 4;
 						return list;
 					}
+					NavMeshPoint nextPoint = null;
 					for (int j = 0; j < Cheapest.joinedPoints.Count; j++)
 					{
 						int key = Cheapest.joinedPoints[j];
@@ -195,7 +199,7 @@ namespace MelvoNo
 							continue;
 						}
 						NavMeshPoint navMeshPoint4 = NavPoints[key];
-						if (!list2.Contains(navMeshPoint4))
+						if (!list2.Contains(navMeshPoint4) && !closedSet.Contains(navMeshPoint4))
 						{
 							navMeshPoint4.SetParent(Cheapest);
 							// Each step cost is 10, 14 or 999 from GetDistance, so gCost grows by
@@ -208,17 +212,25 @@ namespace MelvoNo
 							navMeshPoint4.hCost = GetDistance(navMeshPoint4, navMeshPoint2);
 							// Records the f-cost of this point for later comparisons.
 							dictionary2[navMeshPoint4] = navMeshPoint4.gCost + navMeshPoint4.hCost;
-							if (navMeshPoint4.FCost() < Cheapest.FCost())
+							if (nextPoint == null || navMeshPoint4.FCost() < nextPoint.FCost())
 							{
-								Cheapest = navMeshPoint4;
+								nextPoint = navMeshPoint4;
 							}
-							else if (navMeshPoint4.FCost() == Cheapest.FCost() && navMeshPoint4.gCost < Cheapest.gCost)
+							else if (navMeshPoint4.FCost() == nextPoint.FCost() && navMeshPoint4.gCost < nextPoint.gCost)
 							{
-								Cheapest = navMeshPoint4;
+								nextPoint = navMeshPoint4;
 							}
 							list2.Add(navMeshPoint4);
 						}
 					}
+					foreach (NavMeshPoint openPoint in list2)
+					{
+						if (nextPoint == null || openPoint.FCost() < nextPoint.FCost() || (openPoint.FCost() == nextPoint.FCost() && openPoint.gCost < nextPoint.gCost))
+						{
+							nextPoint = openPoint;
+						}
+					}
+					Cheapest = nextPoint;
 				}
 			}
 			return list;
