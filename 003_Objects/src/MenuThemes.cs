@@ -212,8 +212,8 @@ public partial class MenuThemes : RaldeTra
         public string GetMenuThemeLeadIn()
         {
             // An empty base lead in is returned as it is, so a date override alone never supplies
-            // a lead in.
-            if (string.IsNullOrEmpty(menuThemeLeadIn))
+            // a lead in; with no date list the base lead in is returned.
+            if (string.IsNullOrEmpty(menuThemeLeadIn) || availableDates == null || availableDates.Count == 0)
                 return menuThemeLeadIn;
             
             foreach (var chosenFirstTheme in availableDates)
@@ -239,7 +239,7 @@ public partial class MenuThemes : RaldeTra
         {
             // Same rule as the lead in: the base theme must be set before any date override is
             // looked at.
-            if (string.IsNullOrEmpty(menuTheme))
+            if (string.IsNullOrEmpty(menuTheme) || availableDates == null || availableDates.Count == 0)
                 return menuTheme;
             
             foreach (var chosenFirstTheme in availableDates)
@@ -260,9 +260,8 @@ public partial class MenuThemes : RaldeTra
         /// </summary>
         public string GetMenuSplash()
         {
-            // Same rule again for the splash; with a set splash and a null date list this loop
-            // throws.
-            if (string.IsNullOrEmpty(menuSplash))
+            // Same rule again for the splash; with no date list the base splash is returned.
+            if (string.IsNullOrEmpty(menuSplash) || availableDates == null || availableDates.Count == 0)
                 return menuSplash;
             
             foreach (var chosenFirstTheme in availableDates)
