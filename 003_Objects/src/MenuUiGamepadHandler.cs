@@ -516,10 +516,9 @@ public class MenuUiGamepadHandler : MonoBehaviour
 
     private void HideCodeButtonPressed(InputAction.CallbackContext obj)
     {
-        // Invokes onValueChanged with the flipped value without changing isOn. Listeners receive
-        // the new state while the toggle itself keeps its old one.
+        // Flips isOn, which also sends the new state to the onValueChanged listeners.
         if(roomCodeEye.gameObject.activeInHierarchy)
-            roomCodeEye.onValueChanged.Invoke(!roomCodeEye.isOn);
+            roomCodeEye.isOn = !roomCodeEye.isOn;
     } // hide/show room code - start game menu
 
     /// <summary>
