@@ -27,8 +27,7 @@ public class MobileAnchor : MonoBehaviour
         }
         else if (rect != null)
         {
-            rect.sizeDelta = oldScale;
-            rect.SetParent(oldAnchor);
+            rect.sizeDelta = newScale;
         }
 #endif
     }
