@@ -85,18 +85,13 @@ public partial class ModeSelectHandler : MonoBehaviour
         // OrderBy is stable, so playable modes come first and keep their library order among
         // themselves; unplayable ones follow in theirs.
         order = order.OrderBy(x => x.Item2.Playable ? (byte) 0 : (byte) 1).ToList();
+        int firstSib = this.bubblesPool.Min(b => b.transform.GetSiblingIndex());
         for (int i = 0; i < this.bubblesPool.Length; i++)
         {
-            // The slot's current hierarchy position picks which sorted mode it should show; the
+            // The i-th sorted mode's slot is moved to the i-th position of the block; the
             // cast to int assumes each mode's enum value equals its pool index.
-            var sibIndex = this.bubblesPool[i].transform.GetSiblingIndex();
-
-            // Swap
-            (this.bubblesPool[(int) order[sibIndex].mode], this.bubblesPool[i]) =
-                (this.bubblesPool[i], this.bubblesPool[(int) order[sibIndex].mode]);
-            // Sibling order drives the on-screen layout, so the swapped object is put back at the
-            // position that was read.
-            this.bubblesPool[i].transform.SetSiblingIndex(sibIndex);
+            // Sibling order drives the on-screen layout, so the pool itself keeps its mode order.
+            this.bubblesPool[(int) order[i].mode].transform.SetSiblingIndex(firstSib + i);
         }
 
         for (int i = 0; i < this.bubblesPool.Length; i++)
