@@ -59,18 +59,18 @@ public class ModeUiGamepadHighlighter : MonoBehaviour, ISelectHandler, IEventSys
 			LocalClient.instance.CloseLobbyParameters();
 		}
 		Button button = default(Button);
-		// A known mode makes the button non-interactable, and an unknown one makes it interactable
+		// A known mode makes the button interactable, and an unknown one makes it non-interactable
 		// again.
 		if (GameModesManager.App.ModeIDExists(modeId))
 		{
 			if (TryGetComponent<Button>(out var component))
 			{
-				component.interactable = false;
+				component.interactable = true;
 			}
 		}
 		else if (TryGetComponent<Button>(out button))
 		{
-			button.interactable = true;
+			button.interactable = false;
 		}
 	}
 
@@ -148,9 +148,9 @@ public class ModeUiGamepadHighlighter : MonoBehaviour, ISelectHandler, IEventSys
 			if (TryGetComponent<Button>(out button) && button.interactable)
 			{
 				SelectableNavigationListener.instance.SubmitButton();
-				// Mode 4 also enters the creation session when the child label, in lower case,
+				// Mode 4 also enters the creation session when the child label, ignoring case,
 				// equals the localized "LobbyHall" string.
-				if (GetComponentInChildren<TMP_Text>() != null && GetComponentInChildren<TextMeshProUGUI>().text.ToLowerInvariant() == LocalizationGeneralHandler.GetLocalizedString("LobbyHall", "Find Under.Uk"))
+				if (GetComponentInChildren<TMP_Text>() != null && GetComponentInChildren<TextMeshProUGUI>().text.ToLowerInvariant() == LocalizationGeneralHandler.GetLocalizedString("LobbyHall", "Find Under.Uk").ToLowerInvariant())
 				{
 					LobbyElementsNavigation.instance.EnterCreationSession();
 				}
