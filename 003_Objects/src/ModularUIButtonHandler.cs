@@ -181,6 +181,10 @@ public partial class ModularUIButtonHandler : MonoBehaviour
     /// </summary>
     public void UpdateButton()
     {
+        // Runs first for every type, so every part and group is shown unless the type is Hide;
+        // the switch below then turns off the groups its type hides.
+        UpdateButtonVisualOnSelected(buttonType);
+
         switch (buttonType)
         {
                 
@@ -208,8 +212,8 @@ public partial class ModularUIButtonHandler : MonoBehaviour
                     fill.sprite = fillSide;
                 }
 
-                // Both groups are turned off here, yet the visibility pass at the end of
-                // UpdateButton turns every group back on for all types but Hide.
+                // Both groups are turned off here, after the visibility pass at the start of
+                // UpdateButton has shown every group.
                 SetGroupActive(nonSelectedObjs, false);
                 SetGroupActive(inactiveObjs, false);
                 
@@ -261,11 +265,6 @@ public partial class ModularUIButtonHandler : MonoBehaviour
 
                 break;
         }
-        
-        
-        // Runs for every type, so any group or part turned off above is shown again unless the
-        // type is Hide.
-        UpdateButtonVisualOnSelected(buttonType);
     }
 
     #region MAIN
