@@ -100,6 +100,7 @@ public partial class MultiSelectDropdown : TMP_Dropdown
     {
         // Create blocker GameObject.
         GameObject blocker = new GameObject("Blocker");
+        blocker.transform.SetParent(rootCanvas.transform, false);
 
         // Setup blocker RectTransform to cover entire root canvas area.
         RectTransform blockerRect = blocker.AddComponent<RectTransform>();
@@ -118,14 +119,16 @@ public partial class MultiSelectDropdown : TMP_Dropdown
         // it is blocked.
         blockerCanvas.sortingOrder = dropdownCanvas.sortingOrder - 1;
 
-        // Add a transparent image and keep the blocker inactive.
+        // Add a transparent image and keep the blocker active.
         Image blockerImage = blocker.AddComponent<Image>();
         // Alpha 0 keeps the blocker invisible, but the Image still receives raycasts.
         blockerImage.color = new Color32(200, 200, 200, 0);
-        blocker.SetActive(false);
+        blocker.SetActive(true);
 
         // The raycaster lets the blocker's own canvas catch clicks.
         blocker.AddComponent<GraphicRaycaster>();
+        Button blockerButton = blocker.AddComponent<Button>();
+        blockerButton.onClick.AddListener(Hide);
         return blocker;
     }
 
@@ -208,6 +211,7 @@ public partial class MultiSelectDropdown : TMP_Dropdown
     /// <param name="isOn"></param>
     private void OnItemClicked(int index, bool isOn)
     {
+        AddOrRemoveIndex(index, isOn);
         // Rebinding is deferred one frame so the item list reflects the click before toggles are
         // bound again.
         this.StartCoroutine(RebindTogglesNextFrame());
@@ -239,6 +243,16 @@ public partial class MultiSelectDropdown : TMP_Dropdown
 
     private void AddOrRemoveIndex(int index, bool add)
     {
+        if (add)
+        {
+            if (!selectedIndices.Contains(index))
+            {
+                selectedIndices.Add(index);
+                selectedIndices.Sort();
+            }
+        }
+        else
+            selectedIndices.Remove(index);
     }
 
     public void SetValues(List<int> values)
