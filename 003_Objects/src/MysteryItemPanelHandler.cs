@@ -92,8 +92,9 @@ public partial class MysteryItemPanelHandler : MonoBehaviour
         if (this.gooseObj.activeSelf == true)
             EmptyParent(tierToShow.GetVisualContainer());
 
-        // activeInHierarchy also needs every parent active, so cosmetics are not set up while the
-        // panel itself is still hidden.
+        this.gameObject.SetActive(true);
+
+        // The panel is shown first, since activeInHierarchy also needs every parent active.
         if (this.gooseObj.activeInHierarchy == true)
         {
             this.ResetGooseCosmetics(tierToShow.GetInfo().itemType);
@@ -122,8 +123,6 @@ public partial class MysteryItemPanelHandler : MonoBehaviour
                     this.SetGooseActive((int)state - 1);
             }
         }
-        
-        this.gameObject.SetActive(true);
     }
 
     private void OrderPrizes(ref List<ClawMachinePrizeUI> prizes, Transform container)
