@@ -1009,8 +1009,10 @@ public class NFTGenerator : MonoBehaviour
             }                
         }
 
-        // No EMPTY is added in this method, so an empty list throws here. A hit on EMPTY can only
-        // come from a sprite with that exact name.
+        // No EMPTY is added in this method, so an empty list keeps the first pick. A hit on EMPTY
+        // can only come from a sprite with that exact name.
+        if (tempSpritesUniques.Count == 0)
+            return;
         int randNum = Random.Range(0, tempSpritesUniques.Count);
         if (tempSpritesUniques[randNum] == "EMPTY")
         {
@@ -1031,6 +1033,8 @@ public class NFTGenerator : MonoBehaviour
 
         if (tempSpritesUniques[randNum].Split("_")[(int)section.layer] == "Hat" || tempSpritesUniques[randNum].Split("_")[(int)section.layer] == "HeadPiece")
         {
+            foreach (UnityEngine.Rendering.Universal.Light2D _oldLight in _layerRenderer.GetComponents<UnityEngine.Rendering.Universal.Light2D>())
+                DestroyImmediate(_oldLight);
             UnityEngine.Rendering.Universal.Light2D _light = _layerRenderer.gameObject.AddComponent<Light2D>() as UnityEngine.Rendering.Universal.Light2D;
             _light.color = Color.white;
             _light.intensity = 0.25f;
@@ -1047,7 +1051,8 @@ public class NFTGenerator : MonoBehaviour
         }
 
 
-        UnityEngine.Rendering.Universal.Light2D _light1 = _layerRenderer.GetComponent<UnityEngine.Rendering.Universal.Light2D>();
+        UnityEngine.Rendering.Universal.Light2D[] _lights = _layerRenderer.GetComponents<UnityEngine.Rendering.Universal.Light2D>();
+        UnityEngine.Rendering.Universal.Light2D _light1 = _lights.Length > 0 ? _lights[_lights.Length - 1] : null;
         // The light takes the palette colour from the sprite's Color part minus 1, so that part
         // must be a number from 1 to the length of colors, or Parse or the index throws.
         if (_light1 != null && !path.Contains("Eyewear"))
