@@ -109,8 +109,8 @@ public partial class NPCMessageHandler : MonoBehaviour {
 		if(messageTextNormal.gameObject.activeSelf) {
 			messageTextOverflowed.text = text;
 			// Adds words until the measured width reaches the limit. When everything fits, newText
-			// has one leading space per word, so the lengths only match in the cases the code
-			// allows. Otherwise the overflow layout is used.
+			// is the text with one leading space, so its length is one more than the text's.
+			// Otherwise the overflow layout is used.
 			string[] words = text.Split(' ');
 			string newText = "";
 			foreach(var word in words) {
@@ -124,7 +124,7 @@ public partial class NPCMessageHandler : MonoBehaviour {
 					newText = $"{newText} {word}";
 				}
 			}
-			if(text.Length == newText.Length) {
+			if(text.Length == newText.Length - 1) {
 				messageTextOverflowed.gameObject.SetActive(false);
 				messageTextNormal.gameObject.SetActive(true);
 				messageTextNormal.text = text;
@@ -205,7 +205,7 @@ public partial class NPCMessageHandler : MonoBehaviour {
 		this.isSystem = false;
 
 		this.sender = (string)npc.Owner;
-		this.message = (string)npc.Messaging.LastMessage?.Message;
+		this.message = (string)npc.Messaging.LastMessage?.Message ?? "";
 		
 		List<Objects.UnlockableInfo> unlockables = UnlockableHelper.GetOrderedUnlockablesInUse(npc.UnlockableAppearance);
 		
@@ -225,8 +225,7 @@ public partial class NPCMessageHandler : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Appends on a new line and forces a resize. Throws if message is null, for example when the
-	/// NPC had no last message.
+	/// Appends on a new line and forces a resize. Throws if message is null.
 	/// </summary>
 	public void AppendMessage(string append) {
 		if(message.Length == 0){
@@ -246,7 +245,7 @@ public partial class NPCMessageHandler : MonoBehaviour {
 			background.color = backgroundColors[0];
 			// The material is looked up by property name on the material set. If it is missing the
 			// result is null and the SetColor calls below throw.
-			background.material = UnlockableHelper.Instance.unlockableMaterials.GetType().GetProperty("npc_gradient")?.GetValue(UnlockableHelper.Instance.unlockableMaterials) as Material;
+			background.material = UnlockableHelper.Instance.unlockableMaterials.GetType().GetProperty("npc_gradient")?.GetValue(UnlockableHelper.Instance.unlockableMaterials) is Material npcGradient ? new Material(npcGradient) : null;
 			background.material.SetColor("_UpDownUpColor", playerInfo.NPCData.Appearance.Colors.StartColor.HexCodeToColor());
 			background.material.SetColor("_UpDownDownColor", playerInfo.NPCData.Appearance.Colors.EndColor.HexCodeToColor());
 			background.material.SetColor("_UpDownOutline", playerInfo.NPCData.Appearance.Colors.OutlineColor.HexCodeToColor());
@@ -301,7 +300,7 @@ public partial class NPCMessageHandler : MonoBehaviour {
 		if(imageToSet) {
 			imageToSet.gameObject.SetActive(true);
 			imageToSet.sprite = spriteToGet;
-			imageToSet.material = UnlockableHelper.Instance.unlockableMaterials.GetType().GetProperty(unlockable.Type.ToLower())?.GetValue(UnlockableHelper.Instance.unlockableMaterials) as Material;
+			imageToSet.material = UnlockableHelper.Instance.unlockableMaterials.GetType().GetProperty(unlockable.Type.ToLower())?.GetValue(UnlockableHelper.Instance.unlockableMaterials) is Material unlockableSource ? new Material(unlockableSource) : null;
 		}
 		
 
