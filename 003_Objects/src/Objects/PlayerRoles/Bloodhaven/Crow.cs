@@ -594,13 +594,19 @@ namespace Objects.PlayerRoles.Bloodhaven
 				}
 
 				// make the players glow for a while
-				localPlayer.CurrentRoomHandler.SetGlowingTargets(players);
+				var glowRoomHandler = localPlayer.CurrentRoomHandler;
+				if (glowRoomHandler == null)
+					break;
+				glowRoomHandler.SetGlowingTargets(players);
 				// Glow lasts 5 seconds, then crow corruption visuals reload in the room the local
 				// player is in by then.
 				VisualHandler.Instance.PerformAction(new VisualEffect() { Icon = this, Priority = 10 }, () => 
 				{
-					localPlayer.CurrentRoomHandler.ClearGlowingTargets(); 
-					localPlayer.CurrentRoomHandler.LoadCrowCorruption();
+					var currentRoomHandler = localPlayer.CurrentRoomHandler;
+					if (currentRoomHandler == null)
+						return;
+					currentRoomHandler.ClearGlowingTargets(); 
+					currentRoomHandler.LoadCrowCorruption();
 				}, 5f);
 				break;
 			}
