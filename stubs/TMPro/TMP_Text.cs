@@ -266,6 +266,7 @@ namespace TMPro
 
     public class TextMeshProUGUI : TMP_Text { }
 
+    [RequireComponent(typeof(RectTransform))]
     public class TextMeshPro : TMP_Text
     {
         public Renderer renderer => GetComponent<Renderer>();

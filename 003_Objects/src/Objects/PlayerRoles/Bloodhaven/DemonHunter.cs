@@ -120,6 +120,14 @@ namespace Objects.PlayerRoles.Bloodhaven
 			// Grab it this round.
 			killButton = LocalPlayer.KillButtonHandler.UIButton;
 
+			// Rebuild the text destroyed at the end of the previous round.
+			if (killLockText == null)
+			{
+				killLockText = new GameObject("BloodHavenLockInText").AddComponent<TextMeshPro>();
+				killLockText.transform.SetParent(RoleSolidCanvas);
+				UpdateKillLockText();
+			}
+
 			// Sub to tick notif event.
 			killButton.OnClickPre += OnKillClick;
 
@@ -145,8 +153,7 @@ namespace Objects.PlayerRoles.Bloodhaven
 
 			killButton.OnClickPre -= OnKillClick;
 
-			// Text is destroyed each round, so later rounds hit the null guard in
-			// UpdateKillLockText and show no text.
+			// Text is destroyed each round and rebuilt on round start.
 			Destroy(killLockText.gameObject);
 			killLockText = null;
 		}
@@ -164,7 +171,8 @@ namespace Objects.PlayerRoles.Bloodhaven
 				killButton.OnClickPre -= OnKillClick;
 
 			// Finish up the rest of the sequence required to quit the round.
-			Destroy(killLockText.gameObject);
+			if (killLockText != null)
+				Destroy(killLockText.gameObject);
 
 			killLockText = null;
 		}
@@ -244,7 +252,7 @@ namespace Objects.PlayerRoles.Bloodhaven
 			else if (killButton != null)
 				// Turn off killButton.
 				UpdateKillLockText(killButton.Interactable);
-			else
+			else if (killLockText != null)
 				killLockText.gameObject.SetActive(false);
 		}
 
