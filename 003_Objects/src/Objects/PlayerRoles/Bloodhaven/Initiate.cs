@@ -121,17 +121,21 @@ namespace Objects.PlayerRoles.Bloodhaven
 				return;
 			}
 			this.SetCycleState(GameHandler.Instance.SettingsHandler.GetSettingAsEnum<CycleState>(LevelSetting.CYCLE_STATE_IDENTIFIER), false);
-			// At night no body is destroyed. A body that passes the checks only brings up the
+			// At night the last stolen body is used. A body that fails the checks only brings up the
 			// failure message and the failed analytics event.
 			if (this.isNight)
 			{
 				BodyHandler lastStolenBody = this.playableEntity.roleController.lastStolenBody;
 				if (!this.CanPerformRitualOn(lastStolenBody))
 				{
+					Utils.SendCustomMessage("The ritual failed!", "Unfortunately, the body may have been altered, recently stolen, destroyed or from a non-fighting side", this.playableEntity.playerCanvas.gameIgnoreCanvasGroup, false, false, false, false);
+					GameAnalytics.NewDesignEvent("RoleAbility:OnUse:BHC_InitiateFailed", 0f);
 					return;
 				}
-				Utils.SendCustomMessage("The ritual failed!", "Unfortunately, the body may have been altered, recently stolen, destroyed or from a non-fighting side", this.playableEntity.playerCanvas.gameIgnoreCanvasGroup, false, false, false, false);
-				GameAnalytics.NewDesignEvent("RoleAbility:OnUse:BHC_InitiateFailed", 0f);
+				BodyHandler.DestroyBody(lastStolenBody);
+				BodyHandler.PlayBodyDestroyedEffects(lastStolenBody);
+				this.playableEntity.statsManager.IncrementStat(StatsManager.StoreValues.RitualSuccessful, 1);
+				GameAnalytics.NewDesignEvent("RoleAbility:OnUse:BHC_InitiateSuccess", 0f);
 			}
 			else
 			{
