@@ -508,7 +508,7 @@ namespace Objects.PlayerRoles.Classic
         {
             if (PlayerAccessor(true, out LocalGameplayPlayer player))
             {
-                if (TryRemoveMark(true) || !PlayerIsTargeteer)
+                if (!TryRemoveMark(true) || !PlayerIsTargeteer)
                 {
                     LayoutView.Instance.targeteeAlert.SetVisibility(false);
                 }
