@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Handlers;
 using Handlers.GameHandlers.PlayerHandlers;
@@ -21,6 +22,7 @@ namespace Objects.PlayerRoles.Classic
         /// </summary>
         private const float HELIUM_COOLDOWN = 20f;
         private UICooldownButton heliumPrank;
+        private readonly List<GameObject> heliumRefObjects = new List<GameObject>();
         public override string Name => "Clown";
         public override string SpotlightText => "Your funniest friend is the Saboteur.";
         public override int Difficulty => 0;
@@ -99,12 +101,11 @@ namespace Objects.PlayerRoles.Classic
 
                     foreach (var t in PlayManager.Instance.GetAllPlayers())
                     {
-                        var playerObj = t.gameObject;
-                        // Reads the sprite renderer before the null check on the next line, so a
-                        // destroyed entry throws here.
-                        var flipX = playerObj.GetComponent<SpriteRenderer>().flipX;
-
                         if (t == null || t.PlayerId != PlayerId) continue;
+
+                        var playerObj = t.gameObject;
+                        // Reads the sprite renderer after the null check above.
+                        var flipX = playerObj.GetComponent<SpriteRenderer>().flipX;
 
                         if (flipX)
                         {
@@ -127,6 +128,7 @@ namespace Objects.PlayerRoles.Classic
                         // A hidden, persistent copy of the player gives a reference scale for
                         // placing the hat in the listener below.
                         GameObject refObject = Instantiate(playerObj, playerObj.transform, true);
+                        heliumRefObjects.Add(refObject);
 
                         DontDestroyOnLoad(refObject);
                         refObject.SetActive(false);
@@ -188,6 +190,10 @@ namespace Objects.PlayerRoles.Classic
         }
 
         public override void OnDestroy() {
+
+            foreach (var refObject in heliumRefObjects)
+                if (refObject != null) Destroy(refObject);
+            heliumRefObjects.Clear();
 
             // Resets flipped local shoe displays for this player when the role is destroyed.
             Object[] shoes = FindObjectsOfType(typeof(ShoeDisplay));
