@@ -261,6 +261,7 @@ namespace Objects.PlayerRoles.Classic
 		public void SetMaxEggs(int max, float holdTime)
 		{
 			maxEggs = max;
+			eggsLaid = max;
 			maxHeldTime = holdTime;
 
 			SetLayEggCount();
@@ -274,7 +275,7 @@ namespace Objects.PlayerRoles.Classic
 			layEggButton.SetCounterText(eggsLaid);
 			// The button is usable only while alive and with at least one egg left. For example,
 			// eggsLaid = 0 disables it.
-			layEggButton.IsEnabled = !IsDead && eggsLaid > 0;
+			layEggButton.IsEnabled = !IsDead && eggsLaid > 0 && !LocalData.LockdownIsActive;
 		}
 
 		private void OnLayEggStart()
@@ -341,7 +342,7 @@ namespace Objects.PlayerRoles.Classic
 			SetLayEggCount();
 			ZoneManager.GetZoneFromPosition(targetTransform.position, out Zone layEggZone);
 
-			Chat.ShortNotification(ExtendedStrings.CuckooLayedEgg(layEggZone.Name, eggSize.ToString("0.0")));
+			Chat.ShortNotification(ExtendedStrings.CuckooLayedEgg(layEggZone != null ? layEggZone.Name : string.Empty, eggSize.ToString("0.0")));
 			// Freezes movement for the 2.5 s linear curve, then restores it.
 			Instance.StartNewCoroutine(Lerp.AnimateCurve(AnimationCurve.Linear(0f, 0f, 2.5f, 2.5f), (fx) => Player.CanMove = false, () => Player.CanMove = true));
 
@@ -409,8 +410,8 @@ namespace Objects.PlayerRoles.Classic
 						break;
 					}
 				}
-				// Scans the room's staches from the end and stops at the first vent. Only that
-				// vent is distance-checked, with a 0.5 radius.
+				// Scans the room's staches from the end. Every vent is distance-checked, with a
+				// 0.5 radius.
 				for (int i = zone.StacheCount - 1; i >= 0; i--)
 				{
 					Stache stache = StacheManager.GetStacheFromID(zone.RoomStaches[i]);
@@ -422,7 +423,7 @@ namespace Objects.PlayerRoles.Classic
 							return false;
 						}
 
-						break;
+						continue;
 					}
 				}
 				if (targetRoomIsForbidden)
