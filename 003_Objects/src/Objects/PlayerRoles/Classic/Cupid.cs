@@ -245,10 +245,10 @@ namespace Objects.PlayerRoles.Classic
 							}
 
 							if (!linkedPlayer.IsDead)
-								UnLinkPlayer(linkedPlayer);
+								UnLinkPlayer(linkedPlayer, true);
 
 							if (!IsDead)
-								UnLinkPlayer(Player);
+								UnLinkPlayer(Player, true);
 
 							Utils.Log($"[Cupid-OnReplication] Player should be unlinked by now.");
 
