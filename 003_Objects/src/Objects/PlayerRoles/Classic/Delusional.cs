@@ -30,7 +30,7 @@ namespace Objects.PlayerRoles.Classic
 				config.OverlayIcon = ResourceHandler.GetSprite("DelusionalKillButtonBG.png");
 			});
 			// Replaces the Duck kill handler with the Delusional one.
-			killButton.OnHoldEnd = OnKillClick;
+			killButton.OnHoldEnd = OnKillClickNew;
 
 			// Called once at start, so the kill button begins with the capped cooldown below.
 			OnKillClickNew();
