@@ -149,7 +149,7 @@ namespace Objects.PlayerRoles.Classic
 					}
 					else
 					{
-						for (int i = stacheGroupsSorted.Count - 1; i >= 0; i--)
+						for (int i = 0; i < stacheGroupsSorted.Count; i++)
 						{
 							if (dist <= stacheGroupsSorted[i].Item2)
 							{
