@@ -171,8 +171,8 @@ public class DuelingDodo : Dodo, IKillerRole
         // killButton is null on clients other than the Dodo target.
         if (killButton != null)
             killButton.gameObject.SetActive(false);
-        // Zeroing the counter cannot add the find task, because the count is not going down.
-        TasksUntilReveal = 0;
+        // Zeroing the field directly bypasses the setter, so it cannot add the find task.
+        tasksUntilReveal = 0;
 
         if (!Equals(ClientManager.LocalRealPlayer, ClientManager.Instance.LocalDodoTarget))
             return;
