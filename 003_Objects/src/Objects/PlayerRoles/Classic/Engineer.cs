@@ -81,6 +81,7 @@ public partial class Engineer : Goose
         // The flag stops the zoom from being reapplied each frame; it is cleared when entering a
         // vent.
         ventInteractableSet = true;
+        stockViewDist = Camera.main.orthographicSize;
         IngameCameraManager.Instance.MiniMap.SetViewSize(new Vector2(6f, 6f));
         IngameCameraManager.Instance.SmoothZoomCamera(5.5f);
     }
@@ -90,8 +91,7 @@ public partial class Engineer : Goose
     {
         base.OnEnterVent(vent, setCooldown);
 
-        // stockViewDist is never assigned in this file, so the zoom restored here is the field's
-        // default value.
+        // stockViewDist holds the camera size recorded just before the long-vent zoom was applied.
         if (!ventInteractableSet)
             return;
 
