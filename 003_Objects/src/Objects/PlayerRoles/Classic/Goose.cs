@@ -20,10 +20,9 @@ namespace Objects.PlayerRoles.Classic
         public override string SpotlightText => General.Phrases.Role_Goose_Spotlight;
 
         /// <summary>
-        /// Green only while Instance is null; once an instance exists the colour is the all-zero
-        /// default, fully transparent black.
+        /// Green, whether or not an instance exists.
         /// </summary>
-        public override Color Color => this.Instance == null ? Color.green : default(UnityEngine.Color);
+        public override Color Color => Color.green;
 
         protected override bool CanVent => false;
 
