@@ -382,8 +382,9 @@ namespace Objects.PlayerRoles.Classic
                     continue;
                 }
 
-                // OnAtomicBreathZoneExit runs for every tracked entity whether or not it has left
+                // OnAtomicBreathZoneExit runs only for tracked entities that no longer overlap
                 // the area. It also lowers currentBlindness by 0.008 for each call.
+                if (atomicBreathCollision.Any(c => c != null && c.GetComponent<PlayerRoleMovement>() && c.GetComponent<PlayerRoleMovement>().Entity == playableEntity)) continue;
                 OnAtomicBreathZoneExit(playableEntity);
             }
 
