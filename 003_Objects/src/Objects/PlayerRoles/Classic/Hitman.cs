@@ -165,10 +165,18 @@ namespace Objects.PlayerRoles.Classic
                 
                 if (VIP is null || _killed.Data.PlayerId != VIP.Get().Data.PlayerId) return;
                 
-                InGamePanel.Instance.DisplayAnnouncement(Language.Instance.GetString(
-                                                             LocalizationKeys
-                                                                .ANNOUNCE_KILLER_AND_VICTIM_INTRO__PART1_DEFAULT,
-                                                             _killer.Data.Nickname));
+                if (_isKillerKnown)
+                {
+                    InGamePanel.Instance.DisplayAnnouncement(Language.Instance.GetString(
+                                                                 LocalizationKeys
+                                                                    .ANNOUNCE_KILLER_AND_VICTIM_INTRO__PART1_DEFAULT,
+                                                                 _killer.Data.Nickname));
+                }
+                else
+                {
+                    InGamePanel.Instance.DisplayAnnouncement(Language
+                           .Instance.GetString(LocalizationKeys.JESTER_MOJO_YOUARE_PART1___PART2_BECOMING_DEFAULT));
+                }
             }
         }
 
