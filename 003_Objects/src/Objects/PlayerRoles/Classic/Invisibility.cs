@@ -20,6 +20,7 @@ namespace Objects.PlayerRoles.Classic
 
         private UICooldownButton invisibilityButton;
         private MorphButtonState state;
+        private float invisibilityEndTime;
         
         #endregion
 
@@ -52,9 +53,9 @@ namespace Objects.PlayerRoles.Classic
         /// <inheritdoc cref="Role.Update" />
         public override void Update()
         {
-            // OnInvisibilityReady is called on every frame that state is READY, so its effects
-            // repeat on every frame of that state.
-            if (state == MorphButtonState.READY) OnInvisibilityReady();
+            // OnInvisibilityReady is called once, on the first frame after the 5.5 s of
+            // invisibility have passed, and it sets the state back to READY.
+            if (state == MorphButtonState.SEARCHING && Time.time >= invisibilityEndTime) OnInvisibilityReady();
         }
 
         /// <inheritdoc cref="Role.OnStartRound" />
@@ -81,6 +82,7 @@ namespace Objects.PlayerRoles.Classic
             // repeat clicks until the state is READY again.
             if (state != MorphButtonState.READY) return;
             state = MorphButtonState.SEARCHING;
+            invisibilityEndTime = Time.time + 5.5f;
 
             invisibilityButton.StopCooldown();
 
