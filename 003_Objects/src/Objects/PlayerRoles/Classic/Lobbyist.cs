@@ -172,7 +172,7 @@ namespace Objects.PlayerRoles.Classic
             killSearchAnimation.PerformAnimation(KillingRadiusAnimation.AnimationType.Idling);
 
             // Setup the kill button
-            SetKillButtonCount(1);
+            SetKillButtonCount(totalVotesNeeded);
         }
 
         /// <inheritdoc cref="Role.OnStartRound" />
@@ -417,7 +417,8 @@ namespace Objects.PlayerRoles.Classic
                     break;
                 }
                 
-                case >= 3 or >=2 when !Owner.IsReady:
+                case >= 3:
+                case >= 2 when !Owner.IsReady:
                 {
                     KillSearchManager.SearchWithFunctionality(Owner, PerformKill, ShowVisualizer, CancelKill, true);
                     break;
