@@ -155,9 +155,8 @@ namespace Objects.PlayerRoles.Classic
         {
             base.Update();
 
-            // Runs only until the button first becomes interactive; after that the flag stops any
-            // further checks.
-            if (!implantKillInteractive && PhotonNetwork.LocalPlayer.Get<string>(EPlayerProperty.PlayerId) == implantedPlayerId &&
+            // Runs every frame while carried, so the button follows whether a victim is in range.
+            if (PhotonNetwork.LocalPlayer.Get<string>(EPlayerProperty.PlayerId) == implantedPlayerId &&
                 isInCarrier && GameManager.Instance.gameInProgress)
                 implantKillInteractive = implantKillButton.Interactivity = CanImplantKill();
         }
@@ -266,10 +265,10 @@ namespace Objects.PlayerRoles.Classic
                 // processed in the order they were added.
                 var predeterminedEvents = new List<(string, string, List<string>)>();
                 predeterminedEvents.Add(("INHERIT", "ButtonCreate", new List<string>())); // Pelican makes the next one when a kill occurs
-                    // Quote rows are chosen by role type minus one, while the column range uses
-                    // the outer array's length.
+                    // Quote rows are chosen by role type minus one, and the column range uses
+                    // that row's length.
                     string quote = PlayableEntity.chatQuotes[(int)Player.playerRoleTypeClassic - 1][
-                        UnityEngine.Random.Range(0, PlayableEntity.chatQuotes.Length)]; // chats a quote after killing
+                        UnityEngine.Random.Range(0, PlayableEntity.chatQuotes[(int)Player.playerRoleTypeClassic - 1].Length)]; // chats a quote after killing
                     predeterminedEvents.Add(("INHERIT", "ChatDeath",
                         new List<string>() { $"{Player.playerName}¤{quote}" }));
 
