@@ -59,13 +59,14 @@ namespace Objects.PlayerRoles.Classic
             if (GameManager.Instance.IsLocalPlayersTurn() && !playableEntity.isDead)
             {
                 button.ApplyEffect();
+                canUse = false;
                 
                 // Find non-dead player and check for synergy!
                 foreach (var player in GameManager.Instance.GetLivingPlayerIds())
                     if (player != PhotonNetwork.LocalPlayer.Get<string>(EPlayerProperty.PlayerId))
                     {
                         var targetsRole = GameManager.Instance.GetPlayerRole(GameManager.Instance.GetPlayerEntity(player));
-                        canUse = targetsRole.CanUseSecretPassageways() || targetsRole.CanVent();
+                        canUse |= targetsRole.CanUseSecretPassageways() || targetsRole.CanVent();
                     }
             }
         }
