@@ -69,10 +69,9 @@ namespace Objects.PlayerRoles.Classic
                                                                                                                 id))
                                                                                                    .OrderBy(x =>
                                                                                                    {
-                                                                                                       // A new Random is made for each element, so the sort
-                                                                                                       // keys depend on how those instances are seeded.
-                                                                                                       System.Random rng = new();
-                                                                                                       return rng.Next();
+                                                                                                       // One shared generator supplies every sort key, so the
+                                                                                                       // keys differ between elements.
+                                                                                                       return UnityEngine.Random.value;
                                                                                                    }).Take(1)).Where(a =>
                 {
                     if (a.isDead)
