@@ -157,7 +157,7 @@ public partial class Sensor : Goose {
 		}
 		
 		Owner.TriggerScanRelatedReset();
-		Owner.Subroutine(MiniMapDetect());
+		radiusDetectCoroutine = Owner.Subroutine(MiniMapDetect());
 	}
 
 	private IEnumerator MiniMapDetect() {
@@ -231,7 +231,7 @@ public partial class Sensor : Goose {
 			if (RoleBlocker.Blocked) return;
 
 			PlayerManager.PlayerProcess(x => {
-				if (x.role is Sensor) return;
+				if (x.role is Sensor && !x.IsMe()) return;
 				x.TrySendRpc(nameof(Player.TriggerShowAllNameTagsRpc), true);
 			});
 
