@@ -102,7 +102,8 @@ public partial class SerialKiller : Duck {
 			// The target is read when the click happens, not when the handler is set, so a later
 			// target change takes effect.
 			KillButton.OnClickOverride = () => {
-				Owner.TrySendRpcGroup(nameof(Player.KillPlayerRpc), target.SourceNetId, conf => conf.SendImmediately = true);
+				if (this.target == null) return;
+				Owner.TrySendRpcGroup(nameof(Player.KillPlayerRpc), this.target.SourceNetId, conf => conf.SendImmediately = true);
 			};
 		}
 
