@@ -63,7 +63,7 @@ public partial class Sheriff : Goose, IKillerRole {
 	}
 
 	public bool KillTargetPredicate(PlayableEntity target) => 
-		target.IsTargetable && target.role is not ImmuneRole && target.KillImmunity is not (KillImmunityFlags.SilencerKill or KillImmunityFlags.TypicalKill);
+		target.IsTargetable && target.role is not ImmuneRole && (target.KillImmunity & (KillImmunityFlags.SilencerKill | KillImmunityFlags.TypicalKill)) == 0;
 
 	public UIButton GetKillButton() => killButton;
 }
