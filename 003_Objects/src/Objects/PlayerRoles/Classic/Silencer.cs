@@ -103,7 +103,7 @@ public partial class Silencer : Duck {
                 }
 
                 canSilence = true;
-                KillButton.IsActive = true;
+                if (KillButton != null) KillButton.IsActive = true;
                 PlayableEntity silencedPlayer = GetObjectCallback<PlayableEntity>(replicationData[1], out bool foundSilencedPlayer);
 
                 // The flag is only ever set here, never cleared, so it stays until something
