@@ -179,6 +179,7 @@ namespace Objects.PlayerRoles.Classic
 								dragButton.StartCooldown();
 
 								ShowDragWarning();
+								break;
 							}
 						}
 					}
