@@ -133,6 +133,11 @@ namespace Objects.PlayerRoles.HootAndSeek
 
         private void CleanRole()
         {
+            if (sensorSoundCoroutine != null)
+            {
+                EntityManager.Self_Self().StopCoroutine(sensorSoundCoroutine);
+            }
+            isSensorActive = false;
             sensorSoundCoroutine = null;
         }
         public override void Update()
@@ -502,10 +507,14 @@ namespace Objects.PlayerRoles.HootAndSeek
             }
         }
         /// <summary>
-        /// The buttons must already exist; GenerateButtons runs in Start.
+        /// GenerateButtons runs in Start; buttons removed on death are generated again here.
         /// </summary>
         private void SetButtonsReady()
         {
+            if (morphButton == null)
+            {
+                GenerateButtons();
+            }
             morphButton.SetActive(true);
             pickpocketButton.SetActive(true);
             UpdateGlobalAbilities();
