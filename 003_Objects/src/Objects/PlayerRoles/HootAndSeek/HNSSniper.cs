@@ -233,9 +233,13 @@ public class HNSSniper : HNSHunter
 		else
 		{
 			AudioManager.PlayRoleSFX(ESoundSFX.Toggle2);
-			// The 10 second unscope cooldown ends by clearing the transition flag, reopening
-			// input.
-			scopeCooldownButton.SetSecondsToCooldown(10f, OnButtonHasTransitionedToState);
+			// The 10 second unscope cooldown ends by setting buttonState back to ReadyToScope and
+			// clearing the transition flag, reopening input.
+			scopeCooldownButton.SetSecondsToCooldown(10f, delegate
+			{
+				buttonState = SniperButtonState.ReadyToScope;
+				OnButtonHasTransitionedToState();
+			});
 		}
 		// The crosshair is hidden on both paths; on the dead path this runs twice.
 		OnExitScopeModeWithCrosshair();
@@ -289,9 +293,9 @@ public class HNSSniper : HNSHunter
 			scopeCooldownButton.SetIcon(EAbilityContext.ScopeOff);
 			scopeCooldownButton.SetSecondsToCooldown(1f, delegate
 			{
-				// Entering scope ends by resetting buttonState to ReadyToScope and restarting
-				// crosshair tracking.
-				SetButtonsReady();
+				// Entering scope ends by setting buttonState to Scoping and restarting crosshair
+				// tracking.
+				buttonState = SniperButtonState.Scoping;
 				StartCrosshairCoroutines();
 				OnButtonHasTransitionedToState();
 			});
@@ -421,6 +425,8 @@ public class HNSSniper : HNSHunter
 
 	private IEnumerator C_SendCrosshairPosition()
 	{
+		// Lets StartCoroutine return so the handle is stored before the loop checks it.
+		yield return null;
 		while (isDead)
 		{
 			yield return null;
