@@ -28,12 +28,12 @@ namespace Objects.PlayerRoles.TastesLikeChicken
 
             // Only a victim whose role is TLCHunter is recorded; kills of any other role add
             // nothing to the dead-hunter list.
-            if(killedPlayer.role is TLCHunter)
+            if(killedPlayer != null && killedPlayer.role is TLCHunter)
             {
                 var diff = DifficultyGameMode.Instance;
 
                 // The hunter is recorded by the user id read back from the entity, so a victimId
-                // that resolves to no entity fails on the role check above before reaching here.
+                // that resolves to no entity is skipped by the check above before reaching here.
                 diff.AddDeadHunter(killedPlayer.GetUserId());
             }
         }
