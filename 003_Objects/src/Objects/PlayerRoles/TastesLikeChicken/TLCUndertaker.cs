@@ -115,9 +115,8 @@ namespace Objects.PlayerRoles.TastesLikeChicken
 
                 EntityControllerManager.Instance.StartCooldownOnButton(dragButton.GetDefaultButton(), DRAG_BUTTON_COOLDOWN);
                 this.drag_cooldown_timer = DRAG_BUTTON_COOLDOWN;
-                // The drag stop is sent only when the dragged entity's role belongs to the local
-                // user.
-                if (currentlyDragging != null && currentlyDragging.role != null && currentlyDragging.role.player == Client.Instance.UserId)
+                // The drag stop is sent whenever a body is currently held.
+                if (currentlyDragging != null)
                 {
                     StopDraggingPlayer();
                 }
