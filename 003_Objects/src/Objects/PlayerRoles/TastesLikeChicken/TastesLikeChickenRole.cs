@@ -337,9 +337,9 @@ namespace Objects.PlayerRoles.TastesLikeChicken
                                                     }
                                                 }
 
-                                                if(validTarget && killableTarget != null)
+                                                if(validTarget && pe != null)
                                                 {
-                                                    foreach (var role in killableTarget.role.role_Actions)
+                                                    foreach (var role in pe.role.role_Actions)
                                                     {
                                                         if (role is Role)
                                                         {
