@@ -10,7 +10,7 @@ public struct GodzillaConnectRooms
 
 	public GodzillaConnectRooms(params int[] _rooms)
 	{
-		rooms = null;
+		rooms = _rooms;
 	}
 
 	/// <summary>
