@@ -399,6 +399,11 @@ public partial class OfferCardHandler : MonoBehaviour
     public void SetupOffer(ShopConfirmationHandler handler, OfferSpriteData offerSpriteData,
                            OfferCardDisplay display, bool isOfferConfirmation, bool resetScale = true)
     {
+        // This is stored before ResetCard runs, so ResetCard and its async frame request see the
+        // unlockable from this call. SelectCard and the OfferUnlockable property read this
+        // value.
+        this.cachedUnlockable = display.unlockable;
+
         //Reset UI modifications
         this.ResetCard(resetScale);
 
@@ -432,10 +437,6 @@ public partial class OfferCardHandler : MonoBehaviour
         }
         #endregion
         
-        // This is stored after ResetCard has run, so ResetCard and its async frame request see the
-        // unlockable from before this call. SelectCard and the OfferUnlockable property read this
-        // value.
-        this.cachedUnlockable = display.unlockable;
         this.shopHandler = handler;
 
         #region Loading Offer Visual
@@ -458,7 +459,7 @@ public partial class OfferCardHandler : MonoBehaviour
             this.card.sprite = this.defaultCard;
             // Outside confirmation the card starts face down with the default back. RevealCard
             // later swaps in the frame.
-            this.frame.sprite = this.defaultCard;
+            this.frame.sprite = display.style.frame;
             this.frame.gameObject.SetActive(false);
             this.card.gameObject.SetActive(true);
 
@@ -534,6 +535,11 @@ public partial class OfferCardHandler : MonoBehaviour
                     this.SwitchUnlockableSprite(display.unlockable.unlockable.type, display.unlockable.unlockable);
                 }
             );
+        }
+        else
+        {
+            //No sprite to load, so clear the loading display
+            SetLoadingObj(false);
         }
         #endregion
         
@@ -1022,14 +1028,18 @@ public partial class OfferCardHandler : MonoBehaviour
         {
             // A static card stops when both rotation and scale reach their unselected values,
             // compared with Unity's approximate Vector3 and Quaternion equality. If it is already
-            // there, the coroutine exits at once.
+            // there, the coroutine clears its handle after one frame and exits.
             if(this.isRotationStatic)
             {
                 //Determine if the card is not self-rotating that it is unselected
                 if(this.gameObject.transform.localRotation
                    == Quaternion.Euler(this.unselectedRotation)
                    && this.gameObject.transform.localScale == this.unselectedScale)
+                {
+                    yield return null;
+                    this.selectCoroutine = null;
                     yield break;
+                }
 
                 //Demonstrate an unselected card that is not able to flip
                 while(true)
