@@ -74,7 +74,6 @@ public class Orarry : Prefabs.UI.Task_Panels.Common.TaskPanel
         {
             Debug.Log($"Keys: \n\tDefault: {conf.defaultSolution.Join()}\n\tAlternative: {conf.alternativeSolution.Join()}");
         }
-        for (int i = 0; i < 3; i++)
         {
             if (random == 0)
             {
@@ -94,7 +93,9 @@ public class Orarry : Prefabs.UI.Task_Panels.Common.TaskPanel
                     : GameController.GetOrarryConfs()[1].alternativeSolution;
                 Debug.Log($"Which it uses: {(useDefault ? "Default" : "Alternative")} - Target Ring(s) at 1: {targetRingRotations.Join()}");
             }
-
+        }
+        for (int i = 0; i < 3; i++)
+        {
             // The outer ring's outline marks its target by rotation. The inner rings' outlines are
             // offset 0.3 along the target angle.
             if (i == 0)
