@@ -86,7 +86,10 @@ public class OrganizeHairProducts: DraggableTaskPanel, IGamepadCursor {
                 // name; renaming either breaks the lookup.
                 GameObject.Find("Button Task 7 " + heldBottle.name + "(Clone)").GetComponent<Button>().interactable = true;
                 TaskManager.Instance.SetCurrentTaskCloseButton(GameObject.Find("Button Task 7 " + heldBottle.name + "(Clone)").GetComponent<Button>());
-                heldBottle.transform.position = bottles[System.Array.IndexOf(transform.Find("Hair Products").Cast<Transform>().Select(x => x.GetComponent<Image>()).ToArray(), heldBottle.GetComponent<Image>())];
+                int heldIndex = System.Array.IndexOf(transform.Find("Hair Products").Cast<Transform>().Select(x => x.GetComponent<Image>()).ToArray(), heldBottle.GetComponent<Image>());
+                if (heldIndex != -1) {
+                    heldBottle.transform.position = bottles[heldIndex];
+                }
 
                 // A negative close y marks a hidden close position, and the debugger marker is
                 // then set to NaN.
