@@ -92,7 +92,7 @@ public partial class OrganizePotions_IO : TaskPanel
 
     /// <summary>
     /// Assumes four reference potions and at least four source colours; each target takes two
-    /// distinct colours out of the pool, so four targets would need eight.
+    /// colours out of the pool, which is refilled once fewer than two are left.
     /// </summary>
     private void RandomizePotions()
     {
@@ -107,11 +107,19 @@ public partial class OrganizePotions_IO : TaskPanel
 
         for (int i = 0; i < referencePotions.Length; i++)
         {
+            if (colors.Count < 2)
+            {
+                colors.Clear();
+                for (int k = 0; k < 4; k++)
+                    colors.Add(sourcePotionColor[k]);
+            }
+
             Color color1 = colors.RandomValue();
             Color color2 = colors.RandomValue();
 
-            // Removing both picks keeps later targets from reusing a colour, but color1 and color2
-            // can be the same entry, leaving that target as one unmixed colour.
+            // Removing both picks keeps the next target from reusing a colour until the pool is
+            // refilled, but color1 and color2 can be the same entry, leaving that target as one
+            // unmixed colour.
             colors.Remove(color1);
             colors.Remove(color2);
 
