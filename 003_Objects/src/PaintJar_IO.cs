@@ -109,6 +109,8 @@ public class PaintJar_IO : DraggableTaskPanel
         switch (brushColor)
         {
             case 0:
+                brushColor = i;
+                brushChild.color = jarColors[i >= 8 ? i - 8 : i + 8];
                 PlayRandomSound(sfx, 1, 3);
                 break;
             default:
