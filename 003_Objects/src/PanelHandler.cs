@@ -12,20 +12,30 @@ public class PanelHandler : MonoBehaviour {
     [SerializeField] private Button closeButton;
     [SerializeField] private ScrollRect scrollRect;
 
+    private bool escapeReleased;
+
     void Start()
     {
         closeButton.onClick.AddListener(() => ClosePanel());
     }
 
     /// <summary>
-    /// Input.GetKeyUp is per-frame, and FixedUpdate may skip frames, so an Escape release can be
-    /// missed.
+    /// Input.GetKeyUp is per-frame, and FixedUpdate may skip frames, so an Escape release is
+    /// recorded in Update.
     /// </summary>
+    void Update()
+    {
+        if (Input.GetKeyUp(KeyCode.Escape))
+            escapeReleased = true;
+    }
+
     void FixedUpdate()
     {
+        bool escape = escapeReleased;
+        escapeReleased = false;
         if (IsPanelOpened())
         {
-            if (Input.GetKeyUp(KeyCode.Escape))
+            if (escape)
             {
                 ClosePanel();
             }
@@ -34,8 +44,8 @@ public class PanelHandler : MonoBehaviour {
             {
                 if (panel.transform.GetChild(0).Find("ScrollView") != null)
                 {
-                    // The wheel delta is added here and, for the cached rect, subtracted further
-                    // down, so the two can cancel when they point to the same ScrollView.
+                    // The wheel delta is added here and subtracted further down only for a
+                    // cached rect that is not this same ScrollView.
                     panel.transform.GetChild(0).Find("ScrollView").GetComponent<ScrollRect>().verticalScrollbar.value += Input.GetAxis("Mouse ScrollWheel");
                 }
             }
@@ -67,7 +77,9 @@ public class PanelHandler : MonoBehaviour {
             {
                 if (scrollRect.verticalScrollbar != null)
                 {
-                    if (scrollRect.verticalScrollbar.gameObject.activeInHierarchy)
+                    if (scrollRect.verticalScrollbar.gameObject.activeInHierarchy &&
+                        (panel.transform.GetChild(0).Find("ScrollView") == null ||
+                         panel.transform.GetChild(0).Find("ScrollView").GetComponent<ScrollRect>() != scrollRect))
                     {
                         scrollRect.verticalScrollbar.value -= Input.GetAxis("Mouse ScrollWheel");
                     }
