@@ -26,8 +26,8 @@ public class ParallaxFloorHandler : MonoBehaviour
         // and slows as it gets near.
         floor.transform.position = Vector3.MoveTowards(
             floor.transform.position,
-            mainCamera.transform.position,
-            Time.deltaTime * (floor.transform.position - mainCamera.transform.position).magnitude * effectTransitionSpeed);
+            new Vector3(mainCamera.transform.position.x, mainCamera.transform.position.y, floor.transform.position.z),
+            Time.deltaTime * Vector2.Distance(floor.transform.position, mainCamera.transform.position) * effectTransitionSpeed);
         
         
         // Once inside the snap distance the floor locks onto the camera, so the easing never
