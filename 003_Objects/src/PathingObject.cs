@@ -63,13 +63,16 @@ public partial class PathingObject : MonoBehaviour
         // The upper bound is exclusive, so at least four garbage objects must be assigned.
         int skinIndex = Random.Range(0, 4);
         pathIndex = Random.Range(0, paths.Length);
+        pointsIndex = 0;
         foreach (GarbageObject go in garbageObjects)
         {
+            go.gameObject.SetActive(false);
             go.sprite.sortingLayerName = "Characters";
             go.sprite.sortingOrder = 1;
         }
 
         garbageObjects[skinIndex].gameObject.SetActive(true);
+        garbageObjects[skinIndex].sprite.color = opaque;
         currentGarbageObject = garbageObjects[skinIndex];
 
     }
@@ -85,7 +88,8 @@ public partial class PathingObject : MonoBehaviour
         setObject.sprite.sortingOrder = 1;
         currentGarbageObject = setObject;
 
-        EnableGarbageObject();
+        pathIndex = Random.Range(0, paths.Length);
+        pointsIndex = 0;
     }
 
 
@@ -100,6 +104,7 @@ public partial class PathingObject : MonoBehaviour
         else
         {
             transform.position = Vector3.MoveTowards(transform.position, paths[pathIndex].pathingPoints[pointsIndex].position, movementSpeed * Time.deltaTime);
+            if (transform.position == paths[pathIndex].pathingPoints[pointsIndex].position && pointsIndex < paths[pathIndex].pathingPoints.Length - 1) pointsIndex++;
 
             float rotationAmount = 4;
             // Spins one way until path point 4 and the other way after.
