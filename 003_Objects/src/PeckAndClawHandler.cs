@@ -184,14 +184,14 @@ public partial class PeckAndClawHandler : MallRoomHandler
 			else
 			{
 				// Checks the first 12 claw machine tasks in order; each one not yet achieved is
-				// marked achieved when the prize falls outside that task's category and is not the
+				// marked achieved when the prize falls within that task's category and is not the
 				// latest ticket.
 				for (int i = 0; i < 12; i++)
 				{
 					if (!Utilities.Utilities.CreateTaskAchieved(MainTasks.CLAW_MACHINE_PRIZE + i))
 					{
 						GachaCategory taskCol = GachaPrizeDetailsList.Instance.categories[i];
-						if (collectionName != taskCol.collectionName && prizeName != peckAndClaw.ticketingSwitcher._latestSO.ticketName)
+						if (collectionName == taskCol.collectionName && prizeName != peckAndClaw.ticketingSwitcher._latestSO.ticketName)
 						{
 							Utilities.Utilities.NotifyTaskAchieved(MainTasks.CLAW_MACHINE_PRIZE + i);
 						}
