@@ -125,6 +125,10 @@ public partial class PlayDodgeball_IO : TaskPanel
     {
         base.OnEnable();
 
+        Image projectileImage = projectile.GetComponentInChildren<Image>();
+        if (projectileImage != null)
+            projectileImage.enabled = true;
+
         // Set projectile targets.
         for (int i = 0; i < projectileTargets.Length; i++)
         {
@@ -205,6 +209,9 @@ public partial class PlayDodgeball_IO : TaskPanel
 
     public void Throw()
     {
+        if (playerThrowCoroutine != null)
+            return;
+
         // Update enemy debrisImages.
         foreach (Image debrisImage in debrisImages)
         {
@@ -286,6 +293,8 @@ public partial class PlayDodgeball_IO : TaskPanel
         animator.ResetTrigger(throwAnimationHash);
 
         DebugLogPopup.Instance?.BrokenProjectile();
+
+        playerThrowCoroutine = null;
 
         isThrowing = false;
 
