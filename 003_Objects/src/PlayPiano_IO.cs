@@ -46,6 +46,7 @@ public class PlayPiano_IO : DraggableTaskPanel {
       foreach (Transform child in notesParent) {
          Destroy(child.gameObject);
       }
+      notes.Clear();
         
       completedPanel.SetActive(false);
       isMistake = false;
@@ -74,7 +75,8 @@ public class PlayPiano_IO : DraggableTaskPanel {
       notes.Add(noteHandler);
 
       // Interval to the next regular spawn: 0.25s after notes 3 and 6, 0.125s after 10, 15 and 21,
-      // 0.083s after 27 to 45, otherwise back to 0.4s.
+      // 0.083s after 27 to 45 (an extra note queued by one of these keeps its interval), otherwise
+      // back to 0.4s.
       switch (notesSpawned) {
          case 3:
          case 6:
@@ -82,13 +84,19 @@ public class PlayPiano_IO : DraggableTaskPanel {
             break;
          case 10:
          case 15:
+         case 16:
          case 21:
+         case 22:
             spawnNoteDelay = 0.125f;
             break;
          case 27:
+         case 28:
          case 33:
+         case 34:
          case 39:
+         case 40:
          case 45:
+         case 46:
             spawnNoteDelay = 0.083f;
             break;
          default:
