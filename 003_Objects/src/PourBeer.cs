@@ -112,13 +112,16 @@ public class PourBeer : DraggableTaskPanel, GamepadCursor.IGamepadCursor, Gamepa
     {
         if (InputDeviceManager.DeviceType != InputDevice.Gamepad)
         {
-            if (jugItem.dragging)
+            if (gamepadCursor != null)
             {
-                gamepadCursor.Lock(jugItem.dragOffset + new Vector2(-70f, 80f));
-            }
-            else
-            {
-                gamepadCursor.Unlock();
+                if (jugItem.dragging)
+                {
+                    gamepadCursor.Lock(jugItem.dragOffset + new Vector2(-70f, 80f));
+                }
+                else
+                {
+                    gamepadCursor.Unlock();
+                }
             }
 
             isPouring = false;
@@ -164,9 +167,9 @@ public class PourBeer : DraggableTaskPanel, GamepadCursor.IGamepadCursor, Gamepa
             }
         }
 
-        // Rotate adds to the rotation. Localrotation is reset only on the mouse path, so on
-        // gamepad the -30 tilt keeps adding up each frame while the jug is dragged.
-        float jugRot = jugItem.dragging ? -30 : 0;
+        // Rotate adds to the rotation. Localrotation is reset on the mouse path above; on
+        // gamepad the tilt is reset and applied in OnGamepadUpdate instead.
+        float jugRot = jugItem.dragging && InputDeviceManager.DeviceType != InputDevice.Gamepad ? -30 : 0;
         jug.transform.Rotate(new Vector3(0.0f, 0.0f, jugRot), Space.Self);
 
     }
@@ -318,6 +321,7 @@ public class PourBeer : DraggableTaskPanel, GamepadCursor.IGamepadCursor, Gamepa
             }
             if (!isPouring)
                 SetPouring(false, null);
+            jug.transform.localRotation = Quaternion.identity;
         }
         float jugRot = jugItem.gamepadDragging ? -30 : 0;
         jug.transform.Rotate(new Vector3(0.0f, 0.0f, jugRot), Space.Self);
