@@ -148,6 +148,7 @@ public class PourTea : DraggableTaskPanel, GamepadCursor.IGamepadCursor, Gamepad
       pot.transform.localEulerAngles = Vector3.zero;
       stream.SetActive(false);
       sfx.Pause();
+      isPouring = false;
       CancelInvoke(nameof(FinishPouring));
    }
 
