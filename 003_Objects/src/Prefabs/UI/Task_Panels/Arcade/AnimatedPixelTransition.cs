@@ -31,6 +31,7 @@ namespace Prefabs.UI.Task_Panels.Arcade
 
         // Runtime
         private System.Action onTransitionAnimationFinished;
+        private bool isSelfDisabling;
 
 
         #region Getters/Setters.
@@ -53,7 +54,7 @@ namespace Prefabs.UI.Task_Panels.Arcade
         /// Disabling the object cancels any running transition and still raises the finish event,
         /// so listeners waiting on it are not left hanging.
         /// </summary>
-        private void OnDisable() { Stop(); }
+        private void OnDisable() { if (!isSelfDisabling) Stop(); }
 
         #region External Actions.
         /**
@@ -74,7 +75,9 @@ namespace Prefabs.UI.Task_Panels.Arcade
                 // With no animation selected, listeners are told right away and the component
                 // turns itself off. The material and the sprite are left untouched.
                 onTransitionAnimationFinished?.Invoke();
+                isSelfDisabling = true;
                 enabled = false;
+                isSelfDisabling = false;
                 return;
             }
 
@@ -147,8 +150,7 @@ namespace Prefabs.UI.Task_Panels.Arcade
          */
         public void Stop(float _setProgress = 1)
         {
-            // Stop always raises the finish event, even if nothing was playing. Listeners can
-            // therefore be called by both Stop and a coroutine's own end.
+            // Stop always raises the finish event, even if nothing was playing.
             StopAllCoroutines();
             onTransitionAnimationFinished?.Invoke();
 
@@ -158,7 +160,9 @@ namespace Prefabs.UI.Task_Panels.Arcade
             // reverse run starts from.
             transitionImage.raycastTarget = false;
 
+            isSelfDisabling = true;
             enabled = false;
+            isSelfDisabling = false;
         }
         #endregion
 
@@ -189,7 +193,9 @@ namespace Prefabs.UI.Task_Panels.Arcade
             if (transitionDurationOffset > 0)
                 yield return new WaitForSeconds(transitionDurationOffset);
 
+            isSelfDisabling = true;
             enabled = false;
+            isSelfDisabling = false;
 
             onTransitionAnimationFinished?.Invoke();
         }
@@ -217,7 +223,9 @@ namespace Prefabs.UI.Task_Panels.Arcade
             if (transitionDurationOffset > 0)
                 yield return new WaitForSeconds(transitionDurationOffset);
 
+            isSelfDisabling = true;
             enabled = false;
+            isSelfDisabling = false;
 
             onTransitionAnimationFinished?.Invoke();
         }
