@@ -158,7 +158,14 @@ namespace Prefabs.UI.Task_Panels.Arcade
         {
             if (!usingKeyboard)
             {
-               return; 
+               usingKeyboard = InputManager.Instance.IsKeyPressed(InputManager.EInputAction_GameControls.KB_UI_MoveRight)
+                               || InputManager.Instance.IsKeyPressed(InputManager.EInputAction_GameControls.KB_UI_MoveUp)
+                               || InputManager.Instance.IsKeyPressed(InputManager.EInputAction_GameControls.KB_UI_MoveDown)
+                               || InputManager.Instance.IsKeyPressed(InputManager.EInputAction_GameControls.KB_UI_MoveLeft);
+               if (!usingKeyboard)
+               {
+                  return; 
+               }
             }
             
             if (InputManager.Instance.IsKeyPressed(InputManager.EInputAction_GameControls.KB_UI_MoveRight))
