@@ -174,9 +174,8 @@ public partial class CCCart : MonoBehaviour
 		if (numberOfBombsLoaded[bombColour] >= maxBombsPerColour) {
 			//If we are at the maximum, reset the counter to 0
 			numberOfBombsLoaded[bombColour] = 0;
-			// (byte)-max is reinterpreted as an sbyte in UpdateBombCounter. For example, a max of
-			// 3 becomes byte 253, which reads back as -3.
-			UpdateBombCounter(bombColour, (byte) -maxBombsPerColour);
+			// Zero is written as an absolute count, so the next increment shows 1.
+			UpdateBombCounter(bombColour, 0);
 		}
 		//Update values and CC_PUSHBOMB
 		if (bombColour == CartSections.Green) {
