@@ -48,6 +48,7 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineLoop.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => invokes.Clear();
         public void CancelInvoke(string methodName) => invokes.RemoveAll(i => i.methodName == methodName);
+        public bool IsInvoking(string methodName) => invokes.Exists(i => i.methodName == methodName);
 
         internal MethodInfo FindMethod(string methodName)
         {

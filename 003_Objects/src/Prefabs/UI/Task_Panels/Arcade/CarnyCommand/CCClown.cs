@@ -107,11 +107,13 @@ namespace Prefabs.UI.Task_Panels.Arcade.CarnyCommand
         {
             // Runs on the fixed timestep, so fallSpeed is a distance per physics step, not per
             // second.
-            if (clownState == ClownState.Floating || clownState == ClownState.Hit) UpdateFalling();
+            if (clownState == ClownState.Floating || clownState == ClownState.Hit
+                || (clownState == ClownState.Dead && !IsInvoking("OnUpdateSpriteCycle"))) UpdateFalling();
         }
 
         private void OnReset()
         {
+            CancelInvoke("OnUpdateSpriteCycle");
             body.rectTransform.localPosition = Vector3.zero;
             currentSpriteIndex = 0;
             currentHitAnimationState = 0F;
@@ -177,7 +179,12 @@ namespace Prefabs.UI.Task_Panels.Arcade.CarnyCommand
 
             // Calls at 0, 0.2, 0.4 and 0.6 s raise the index to 4, so Landed is set on the fourth
             // call.
-            if(currentSpriteIndex > 3) clownState = ClownState.Landed;
+            if(currentSpriteIndex > 3)
+            {
+                clownState = ClownState.Landed;
+                CancelInvoke("OnUpdateSpriteCycle");
+                CheckToDespawnClown();
+            }
         }
 
         public void OnLose()
