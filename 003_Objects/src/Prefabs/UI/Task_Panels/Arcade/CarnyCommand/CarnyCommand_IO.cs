@@ -289,6 +289,7 @@ namespace Prefabs.UI.Task_Panels.Arcade.CarnyCommand
         }
         private void OnDisable()
         {
+            animatedPixelTransition.OnTransitionShowFinished -= ResetGameLocal;
             GamepadOnDisable();
         }
 
@@ -313,6 +314,7 @@ namespace Prefabs.UI.Task_Panels.Arcade.CarnyCommand
             }
             for (byte i = 0; i < clowns.Length; i++)
             {
+                clowns[i].OnClownEvent -= OnClownEvent;
                 clowns[i].OnClownEvent += OnClownEvent;
             }
 
@@ -406,10 +408,10 @@ namespace Prefabs.UI.Task_Panels.Arcade.CarnyCommand
                         // The >= check means the win still triggers if the count passes the
                         // target. WinGame only sets isGameOver, so later downed events can still
                         // reach this branch.
+                        UpdateScore();
                         if (downedClowns >= downedClownsToWin)
                         {
                             WinGame();
-                            UpdateScore();
                         }
                         return;
                     }
@@ -1043,7 +1045,7 @@ namespace Prefabs.UI.Task_Panels.Arcade.CarnyCommand
         {
             // The action references are looked up once by name. Later enable and disable calls
             // find the map again.
-            using (InputActionMap gameplayActions = playerInput.actions.FindActionMap("CarnyCommandIO", false))
+            InputActionMap gameplayActions = playerInput.actions.FindActionMap("CarnyCommandIO", false);
             {
                 //Horizontal
                 leftShoulderAction = gameplayActions.FindAction("LeftShoulder", false);
@@ -1055,9 +1057,12 @@ namespace Prefabs.UI.Task_Panels.Arcade.CarnyCommand
         private void GamepadOnEnable()
         {
 
-            using (InputActionMap gameplayActions = playerInput.actions.FindActionMap("CarnyCommandIO", false))
+            InputActionMap gameplayActions = playerInput.actions.FindActionMap("CarnyCommandIO", false);
             {
-                // These handlers are added on each enable, and ResetGameLocal calls this as well.
+                // These handlers are replaced on each enable, and ResetGameLocal calls this as well.
+                leftShoulderAction.performed -= LeftShoulderClicked;
+                rightShoulderAction.performed -= RightShoulderClicked;
+                useAction.performed -= UseClicked;
                 leftShoulderAction.performed += LeftShoulderClicked;
                 rightShoulderAction.performed += RightShoulderClicked;
                 useAction.performed += UseClicked;
@@ -1068,8 +1073,11 @@ namespace Prefabs.UI.Task_Panels.Arcade.CarnyCommand
         }
         private void GamepadOnDisable()
         {
-            using (InputActionMap gameplayActions = playerInput.actions.FindActionMap("CarnyCommandIO", false))
+            InputActionMap gameplayActions = playerInput.actions.FindActionMap("CarnyCommandIO", false);
             {
+                leftShoulderAction.performed -= LeftShoulderClicked;
+                rightShoulderAction.performed -= RightShoulderClicked;
+                useAction.performed -= UseClicked;
                 gameplayActions.Disable();
             }
         }
