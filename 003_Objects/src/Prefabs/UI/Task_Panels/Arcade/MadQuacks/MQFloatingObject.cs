@@ -51,7 +51,7 @@ namespace Prefabs.UI.Task_Panels.Arcade.MadQuacks
             RectTransform imageObjectRectTransform = imageObject.rectTransform;
             RectTransform quadrantsBorderContainerRectTransform = playerCollider.transform.parent.GetComponent<RectTransform>();
 
-            Vector2 objectExtents = GetExtents2D();
+            Vector2 objectExtents = GetExtents2D() / 2;
             
             // Compares local positions of the image and the container on each side. The event
             // repeats every tick while the object stays over the edge.
