@@ -61,6 +61,7 @@ namespace Prefabs.UI.Task_Panels.Arcade.MadQuacks
     private byte needleStageIndex;
     private uint score;
     private uint currentBonusItemIndex;
+    private float scoreNextUpdateTime;
 
     public event MQTimerEvent OnMQTimerEvent
     {
@@ -99,9 +100,12 @@ namespace Prefabs.UI.Task_Panels.Arcade.MadQuacks
       currentBonusItemIndex = 0;
       timerActive = true;
 
-      // This lowers the value instead of setting it; UpdateTimer clamps it back to zero on the
-      // next tick.
-      needleNextUpdateTime -= 3;
+      scoreNextUpdateTime = numberOfSecondsBetweenScoreDecrease;
+
+      // The needle advances one stage each time this countdown runs down to zero.
+      needleStageLength = (float)timerLength / timerNeedleStages.Length;
+      needleNextUpdateTime = needleStageLength;
+      needleStageIndex = 0;
     }
 
     private void UpdateTimer()
@@ -144,11 +148,12 @@ namespace Prefabs.UI.Task_Panels.Arcade.MadQuacks
 
     private void UpdateTimerNeedle()
     {
-      // The value being compared never rises above zero, so once it has run down a stage advances
-      // on every tick until the stages run out.
-      if ((needleNextUpdateTime / (needleStageLength * Time.fixedDeltaTime)) <= (needleStageIndex + .5f))
+      // Once the countdown has run down a stage advances and the countdown restarts for the next
+      // stage.
+      if (needleNextUpdateTime <= 0)
       {
         needleStageIndex++;
+        needleNextUpdateTime = needleStageLength;
 
         if (timerNeedleStages.Length <= needleStageIndex)
         {
@@ -177,9 +182,13 @@ namespace Prefabs.UI.Task_Panels.Arcade.MadQuacks
 
     private void CheckForScoreUpdate()
     {
-      // Lowers the score by one on every physics tick; numberOfSecondsBetweenScoreDecrease has no
-      // effect here.
-      UpdateScore(-1);
+      // Lowers the score by one each time numberOfSecondsBetweenScoreDecrease has passed.
+      scoreNextUpdateTime -= Time.fixedDeltaTime;
+      if (scoreNextUpdateTime <= 0)
+      {
+        scoreNextUpdateTime += numberOfSecondsBetweenScoreDecrease;
+        UpdateScore(-1);
+      }
     }
 
     private void OnBonusItemEvent(MQBonusItems.MQTBonusItemEvents bonusItemEvent, Sprite itemSprite)
