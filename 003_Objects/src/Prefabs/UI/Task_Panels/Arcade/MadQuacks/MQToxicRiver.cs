@@ -133,7 +133,10 @@ public class MQToxicRiver : MonoBehaviour
 						floatingObjects[num].MoveFloatingObject();
 					}
 				}
-				CheckForPlayerOnFloatingObject();
+				if (!CheckForPlayerOnFloatingObject())
+				{
+					CheckForPlayerInRiver();
+				}
 				// The spawn timer counts down 20 per physics step, so min and max are in those
 				// units rather than in steps.
 				floatingObjectSpawnTimer -= 20;
@@ -383,6 +386,7 @@ public class MQToxicRiver : MonoBehaviour
 					num4 -= (float)num6 * (float)Math.Sin(num3);
 					num5 -= (float)num6 * (float)Math.Cos(num3);
 					num6 += 8;
+					vector = new Vector2(point.x + num4, point.y + num5);
 				}
 				else
 				{
