@@ -231,6 +231,9 @@ public partial class MadQuacks_IO: TaskPanel
 
             //check if we're spawning this car within another car.
 
+            // The spot is kept unless an overlap with an active vehicle is found below.
+            foundSpot = true;
+
             for (var i = 0; i < vehicles.Length; i++)
             {
                 if (vehicles[i].isActiveAndEnabled == false)
@@ -255,6 +258,7 @@ public partial class MadQuacks_IO: TaskPanel
                 //the new vehicle is stuck on a different vehicle
                 //start all over again with a different vehicle and spawn position
 
+                foundSpot = false;
                 attempts++;
 
                 // Overlaps are counted across vehicles and passes; after 7 the counter resets and
@@ -269,9 +273,6 @@ public partial class MadQuacks_IO: TaskPanel
                 break;
             }
 
-            // The check for overlap only decides whether the counter grows, so the loop always
-            // ends after one pass and the vehicle spawns where it was last placed.
-            foundSpot = true;
         }
 
         // index still refers to the vehicle placed in the last pass, so the spawned vehicle
