@@ -93,6 +93,8 @@ namespace Prefabs.UI.Task_Panels.Carnival
 
         private readonly Vector2 duckLocalStartingPosition;
         private readonly Vector2 duckInTankLocalStartingPosition;
+        private Quaternion duckStartingRotation;
+        private Quaternion duckInTankStartingRotation;
 
         private Coroutine ballCoroutine;
         private Coroutine duckTankCoroutine;
@@ -120,6 +122,8 @@ namespace Prefabs.UI.Task_Panels.Carnival
         protected override void Awake()
         {
             base.Awake();
+            duckStartingRotation = duck.rectTransform.localRotation;
+            duckInTankStartingRotation = duckInTank.rectTransform.localRotation;
         }
 
         protected override void OnEnable()
@@ -257,16 +261,15 @@ namespace Prefabs.UI.Task_Panels.Carnival
             {
                 case WindStrength.Weak:
                     // The shift is largest when flagSpriteIndex is 3 and shrinks by one per index
-                    // step away from it; for Weak at index 3 that is 4 * (Left 0 - 2) = -8, or 4 *
-                    // (Right 1 - 2) = -4. Because windDirection - 2 is negative for both
-                    // directions, the x velocity always decreases here.
-                    ballVelocity += new Vector3((4 - Math.Abs(flagSpriteIndex - 3)) * ((int)windDirection - 2), 0f, 0f);
+                    // step away from it; for Weak at index 3 that is 4 * (Left 0 * 2 - 1) = -4, or
+                    // 4 * (Right 1 * 2 - 1) = 4. Left lowers the x velocity and Right raises it.
+                    ballVelocity += new Vector3((4 - Math.Abs(flagSpriteIndex - 3)) * ((int)windDirection * 2 - 1), 0f, 0f);
                     break;
                 case WindStrength.Medium:
-                    ballVelocity += new Vector3((6 - Math.Abs(flagSpriteIndex - 3)) * ((int)windDirection - 2), 0f, 0f);
+                    ballVelocity += new Vector3((6 - Math.Abs(flagSpriteIndex - 3)) * ((int)windDirection * 2 - 1), 0f, 0f);
                     break;
                 default:
-                    ballVelocity += new Vector3((8 - Math.Abs(flagSpriteIndex - 3)) * ((int)windDirection - 2), 0f, 0f);
+                    ballVelocity += new Vector3((8 - Math.Abs(flagSpriteIndex - 3)) * ((int)windDirection * 2 - 1), 0f, 0f);
                     break;
             }
 
@@ -316,13 +319,13 @@ namespace Prefabs.UI.Task_Panels.Carnival
                 ball.rectTransform.localScale = new Vector3(ballScale * hitCurve.Evaluate(i), ballScale * hitCurve.Evaluate(i), 1f);
 
                 // Reaching the rest height ends the flight: y is clamped there and the follow-up
-                // coroutine is chosen from the same x range.
+                // coroutine is chosen from the verdict EvaluateHit left on the sitting board.
                 if (ball.rectTransform.localPosition.y >= BALL_REST_POSITION_Y)
                 {
                     ball.rectTransform.localPosition = new Vector3(ball.rectTransform.localPosition.x, BALL_REST_POSITION_Y, 0f);
                     ball.rectTransform.localScale = Vector3.one;
 
-                    if(ball.rectTransform.localPosition.x >= HIT_OBJECT_RANGE_X_MIN && ball.rectTransform.localPosition.x <= HIT_OBJECT_RANGE_X_MAX)
+                    if(sittingBoard.sprite == sittingBoardDown)
                     {
                         // The new coroutine replaces the handle, so RemoveBallCoroutine stops
                         // whichever stage is current.
@@ -338,6 +341,8 @@ namespace Prefabs.UI.Task_Panels.Carnival
 
                 yield return null;
             }
+
+            ballCoroutine = StartCoroutine(C_MissAnimation());
         }
 
         private IEnumerator C_HitAnimation()
@@ -518,9 +523,11 @@ namespace Prefabs.UI.Task_Panels.Carnival
             duckInTank.sprite = duckFalling;
             duckInTank.color = Color.clear;
             duckInTank.rectTransform.anchoredPosition = duckInTankLocalStartingPosition;
+            duckInTank.rectTransform.localRotation = duckInTankStartingRotation;
 
             duck.sprite = duckSitting;
             duck.rectTransform.SetParent(sittingBoard.transform);
+            duck.rectTransform.localRotation = duckStartingRotation;
             duck.rectTransform.anchoredPosition = duckLocalStartingPosition;
 
             sittingBoard.sprite = sittingBoardUp;
