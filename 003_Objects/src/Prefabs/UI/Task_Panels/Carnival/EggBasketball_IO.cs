@@ -142,8 +142,9 @@ namespace Prefabs.UI.Task_Panels.Carnival
                 }
 
                 // Check if ball fell through the basket. If it did, increase the score
-                if (activeBalls[i].collider.bounds.Intersects(scoringCollider.bounds))
+                if (!activeBalls[i].scored && activeBalls[i].collider.bounds.Intersects(scoringCollider.bounds))
                 {
+                    activeBalls[i].scored = true;
                     score++;
                     scoreText.SetText(score + " / " + BALLS_TO_SCORE);
                     SoundManager.PlaySound(ballHitSfx);
@@ -283,6 +284,7 @@ namespace Prefabs.UI.Task_Panels.Carnival
             public Rigidbody2D rigidbody;
             public Collider2D collider;
             public ushort timer;
+            public bool scored;
 
             /// <summary>
             /// The collider is passed in as given. The other constructor reads it from the
