@@ -71,16 +71,19 @@ namespace Prefabs.UI.Task_Panels.Carnival {
                     IntroController.ShowTutorialPointer();
             }
 
-            // Reset values.
+            // Reset values. Closing the panel stopped any flip coroutine, so the handles go too.
             firstPickedCardIndex = -1;
+            secondCardFlipCoroutine = null;
+            wrongFlipOverCoroutine = null;
             for (int i = 0; i < cards.Length; i++) {
                 // Reset values.
                 cards[i].isMatched = false;
                 
                 // Reset sprites.
                 cards[i].cardBack.sprite = cardBack;
-                // Only the icon is turned off here; the back image keeps whatever enabled state it
-                // had before.
+                // The back image is shown and upright again, and the icon is turned off.
+                cards[i].cardBack.enabled = true;
+                cards[i].cardBack.transform.rotation = Quaternion.identity;
                 cards[i].cardIcon.enabled = false;
             }
             
