@@ -138,7 +138,7 @@ namespace Prefabs.UI.Task_Panels.Carnival
 				.SetEase(Ease.OutSine);
 
 			var ringPositionSecondHalfSequence = DOTween
-				.To(() => initialY, value => rings[currentStepIndex].rectTransform.anchoredPosition = value, rings[currentStepIndex].rectTransform.anchoredPosition + ringDropDisplacement, RING_FALL_FRAMES / 30f - 8 / 30f)
+				.To(() => rings[currentStepIndex].rectTransform.anchoredPosition, value => rings[currentStepIndex].rectTransform.anchoredPosition = value, rings[currentStepIndex].rectTransform.anchoredPosition + ringHorizontalStatueDisplacement + ringDropDisplacement, RING_FALL_FRAMES / 30f - 8 / 30f)
 				.SetEase(Ease.InSine);
 
 			var ringRotationSequence = DOTween
