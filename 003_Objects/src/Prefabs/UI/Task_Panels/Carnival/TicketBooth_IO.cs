@@ -90,9 +90,9 @@ public partial class TicketBooth_IO : DraggableTaskPanel, GamepadCursor.IGamepad
 		{
 			selectionOverride.GetComponent<DraggableItem>().Select();
 		}
-		if (GetCursorType() == CursorType.Arrow)
+		if (GetCursorType() == CursorType.Arrow && selectionOverride != null)
 		{
-			GetCursor().ActivateExternalCursorIndicator(GetSelectionOverride().GetComponent<DraggableItem>().transform);
+			GetCursor().ActivateExternalCursorIndicator(selectionOverride.GetComponent<DraggableItem>().transform);
 		}
 	}
 
