@@ -82,6 +82,7 @@ public partial class WheelOfEffects_IO : TaskPanel
 			// The fill amount accumulates the spin function each physics step; fillAmount is
 			// clamped to 0..1 by Unity UI.
 			wheelSpeed += spinFunction.GetSpinFunction(spinTimer);
+			spinTimer++;
 			wheel.fillAmount = wheelSpeed;
 		}
 	}
