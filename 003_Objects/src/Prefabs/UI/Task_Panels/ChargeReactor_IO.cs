@@ -20,6 +20,7 @@ namespace Prefabs.UI.Task_Panels
         private int animCount;
         private Image leverImage;
         private float chargeTimer;
+        private bool chargeSpeedHalved;
         private Slider sliderValue;
         private Image sliderFillColor;
         private AudioSource secondaryAudioSource;
@@ -129,13 +130,15 @@ namespace Prefabs.UI.Task_Panels
             }
             else
             {
-                // While released with the timer between 0.75 and 0.85, chargeSpeed is halved on
-                // every fixed step, so this can run many times.
+                // While released with the timer between 0.75 and 0.85, chargeSpeed is halved
+                // once.
                 if (CompoundTaskManager.Get().OnlyTaskLeft()
+                    && !chargeSpeedHalved
                     && chargeTimer >= 0.75f
                     && chargeTimer <= 0.85f)
                 {
                     chargeSpeed = chargeSpeed / 2;
+                    chargeSpeedHalved = true;
                 }
 
                 if (sliderValue != null)
