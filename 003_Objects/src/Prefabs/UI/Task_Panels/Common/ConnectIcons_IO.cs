@@ -57,6 +57,8 @@ public class ConnectIcons_IO : TaskPanel, IDestructableTask
 
 	private int currentIndex;
 
+	private int currentSketch;
+
 	/// <summary>
 	/// Changes colors only on panels that use the inside-task logic; otherwise it does nothing.
 	/// </summary>
@@ -98,17 +100,17 @@ public class ConnectIcons_IO : TaskPanel, IDestructableTask
 		{
 			// Wraps to the next sketch: with 3 sketches, index 2 goes to 0. The double modulo also
 			// keeps a negative index in range.
-			currentIndex = ((currentIndex + 1) % sketches.Length + sketches.Length) % sketches.Length;
+			currentSketch = ((currentSketch + 1) % sketches.Length + sketches.Length) % sketches.Length;
 		}
+		currentIndex = currentSketch;
 		background.sprite = sketches[currentIndex];
 		background.SetNativeSize();
 		for (int i = 0; i < sketchImages.Length; i++)
 		{
 			sketchImages[i].gameObject.SetActive(value: false);
 		}
-		// Treats sketchImages as sketches.Length blocks of sketchImages.Length each, yet the loop
-		// indexes the same array, so any index above 0 reads past its end.
-		for (int j = currentIndex * sketchImages.Length; j < (currentIndex + 1) * sketchImages.Length; j++)
+		// Every sketch shares the same sketchImages, so all of them are shown again here.
+		for (int j = 0; j < sketchImages.Length; j++)
 		{
 			sketchImages[j].gameObject.SetActive(value: true);
 		}
@@ -130,7 +132,7 @@ public class ConnectIcons_IO : TaskPanel, IDestructableTask
 			sketchHighlights[k].gameObject.SetActive(value: false);
 			// Each highlight takes the color of the image it overlays; on sketch 1, highlights 1
 			// and 2 follow the swapped images 3 and 4.
-			sketchHighlights[k].color = sketchImages[k + currentIndex * sketchImages.Length].color;
+			sketchHighlights[k].color = sketchImages[k].color;
 			if (currentIndex == 1)
 			{
 				if (k == 1)
@@ -200,7 +202,7 @@ public class ConnectIcons_IO : TaskPanel, IDestructableTask
 		List<int> list = new List<int>();
 		for (int i = 0; i < sketchImages.Length - sketchHighlights.Length; i++)
 		{
-			list.Add(i + currentIndex * sketchImages.Length);
+			list.Add(i);
 		}
 		int num = 0;
 		if (currentIndex == 1)
@@ -209,6 +211,7 @@ public class ConnectIcons_IO : TaskPanel, IDestructableTask
 			// at positions 2 and 3.
 			list.RemoveAt(2);
 			list.RemoveAt(2);
+			correctIndicesOrder = new int[list.Count];
 		}
 		List<int> list2 = list.ToList();
 		while (true)
@@ -222,8 +225,8 @@ public class ConnectIcons_IO : TaskPanel, IDestructableTask
 				list.Remove(num);
 			}
 			// The order is checked against necessaryLines, which only EnableLine fills in. With
-			// currentIndex 1 the condition can never pass, so the loop keeps shuffling.
-			if (!necessaryLines.Contains(lines[2]) && !necessaryLines.Contains(lines[3]) && !necessaryLines.Contains(lines[4]) && !necessaryLines.Contains(lines[5]) && !necessaryLines.Contains(lines[7]) && !necessaryLines.Contains(lines[12]) && (!(background.sprite == sketches[1]) || ((!necessaryLines.Contains(lines[0]) || !necessaryLines.Contains(lines[1])) && (!necessaryLines.Contains(lines[1]) || !necessaryLines.Contains(lines[6])) && (!necessaryLines.Contains(lines[6]) || !necessaryLines.Contains(lines[11]))) && currentIndex != 1))
+			// currentIndex 1 any draw is accepted.
+			if (!necessaryLines.Contains(lines[2]) && !necessaryLines.Contains(lines[3]) && !necessaryLines.Contains(lines[4]) && !necessaryLines.Contains(lines[5]) && !necessaryLines.Contains(lines[7]) && !necessaryLines.Contains(lines[12]) && (!(background.sprite == sketches[1]) || ((!necessaryLines.Contains(lines[0]) || !necessaryLines.Contains(lines[1])) && (!necessaryLines.Contains(lines[1]) || !necessaryLines.Contains(lines[6])) && (!necessaryLines.Contains(lines[6]) || !necessaryLines.Contains(lines[11]))) || currentIndex == 1))
 			{
 				break;
 			}
@@ -388,9 +391,8 @@ public class ConnectIcons_IO : TaskPanel, IDestructableTask
 		}
 		else
 		{
-			// On sketch 1's background this writes slot currentIndex, not currentIndex - 1, and
-			// picks among lines drawn earlier; on the last step the index is one past the array's
-			// end.
+			// On sketch 1's background this writes slot currentIndex - 1, like the branches above,
+			// and picks among lines drawn earlier.
 			switch (correctIndicesOrder[currentIndex])
 			{
 			case 0:
@@ -399,153 +401,153 @@ public class ConnectIcons_IO : TaskPanel, IDestructableTask
 					if (!necessaryLines.Contains(lines[6]))
 					{
 						lines[6].gameObject.SetActive(value: true);
-						necessaryLines[currentIndex] = lines[6];
+						necessaryLines[currentIndex - 1] = lines[6];
 					}
 					else
 					{
 						lines[13].gameObject.SetActive(value: true);
-						necessaryLines[currentIndex] = lines[13];
+						necessaryLines[currentIndex - 1] = lines[13];
 					}
 				}
 				else
 				{
 					lines[0].gameObject.SetActive(value: true);
-					necessaryLines[currentIndex] = lines[0];
+					necessaryLines[currentIndex - 1] = lines[0];
 				}
 				break;
 			case 1:
 				if (necessaryLines.Contains(lines[0]) && !necessaryLines.Contains(lines[2]))
 				{
 					lines[2].gameObject.SetActive(value: true);
-					necessaryLines[currentIndex] = lines[2];
+					necessaryLines[currentIndex - 1] = lines[2];
 				}
 				else if (necessaryLines.Contains(lines[0]) && necessaryLines.Contains(lines[6]))
 				{
 					lines[8].gameObject.SetActive(value: true);
-					necessaryLines[currentIndex] = lines[8];
+					necessaryLines[currentIndex - 1] = lines[8];
 				}
 				else if (necessaryLines.Contains(lines[0]) && necessaryLines.Contains(lines[13]))
 				{
 					lines[20].gameObject.SetActive(value: true);
-					necessaryLines[currentIndex] = lines[20];
+					necessaryLines[currentIndex - 1] = lines[20];
 				}
 				else
 				{
 					lines[2].gameObject.SetActive(value: true);
-					necessaryLines[currentIndex] = lines[2];
+					necessaryLines[currentIndex - 1] = lines[2];
 				}
 				break;
 			case 2:
 				if (necessaryLines.Contains(lines[6]) && !necessaryLines.Contains(lines[12]))
 				{
 					lines[12].gameObject.SetActive(value: true);
-					necessaryLines[currentIndex] = lines[12];
+					necessaryLines[currentIndex - 1] = lines[12];
 				}
 				else if (necessaryLines.Contains(lines[6]) && necessaryLines.Contains(lines[13]))
 				{
 					lines[16].gameObject.SetActive(value: true);
-					necessaryLines[currentIndex] = lines[16];
+					necessaryLines[currentIndex - 1] = lines[16];
 				}
 				else if (necessaryLines.Contains(lines[7]) && necessaryLines.Contains(lines[11]))
 				{
 					lines[12].gameObject.SetActive(value: true);
-					necessaryLines[currentIndex] = lines[12];
+					necessaryLines[currentIndex - 1] = lines[12];
 				}
 				else if (necessaryLines.Contains(lines[6]))
 				{
 					lines[12].gameObject.SetActive(value: true);
-					necessaryLines[currentIndex] = lines[12];
+					necessaryLines[currentIndex - 1] = lines[12];
 				}
 				else if (necessaryLines.Contains(lines[13]))
 				{
 					lines[19].gameObject.SetActive(value: true);
-					necessaryLines[currentIndex] = lines[19];
+					necessaryLines[currentIndex - 1] = lines[19];
 				}
 				break;
 			case 3:
 				if (!necessaryLines.Contains(lines[1]))
 				{
 					lines[1].gameObject.SetActive(value: true);
-					necessaryLines[currentIndex] = lines[1];
+					necessaryLines[currentIndex - 1] = lines[1];
 				}
 				else if (necessaryLines.Contains(lines[1]) && !necessaryLines.Contains(lines[5]))
 				{
 					lines[5].gameObject.SetActive(value: true);
-					necessaryLines[currentIndex] = lines[5];
+					necessaryLines[currentIndex - 1] = lines[5];
 				}
 				else if (!necessaryLines.Contains(lines[6]) && necessaryLines.Contains(lines[4]) && (!necessaryLines.Contains(lines[5]) || !necessaryLines.Contains(lines[9])))
 				{
 					lines[11].gameObject.SetActive(value: true);
-					necessaryLines[currentIndex] = lines[11];
+					necessaryLines[currentIndex - 1] = lines[11];
 				}
 				else if (necessaryLines.Contains(lines[1]) && necessaryLines.Contains(lines[5]) && (!necessaryLines.Contains(lines[9]) || !necessaryLines.Contains(lines[17])))
 				{
 					lines[18].gameObject.SetActive(value: true);
-					necessaryLines[currentIndex] = lines[18];
+					necessaryLines[currentIndex - 1] = lines[18];
 				}
 				else if (necessaryLines.Contains(lines[5]) && necessaryLines.Contains(lines[9]) && (!necessaryLines.Contains(lines[13]) || !necessaryLines.Contains(lines[7])))
 				{
 					lines[17].gameObject.SetActive(value: true);
-					necessaryLines[currentIndex] = lines[17];
+					necessaryLines[currentIndex - 1] = lines[17];
 				}
 				else if (necessaryLines.Contains(lines[7]) && necessaryLines.Contains(lines[11]))
 				{
 					lines[17].gameObject.SetActive(value: true);
-					necessaryLines[currentIndex] = lines[17];
+					necessaryLines[currentIndex - 1] = lines[17];
 				}
 				else if (necessaryLines.Contains(lines[4]))
 				{
 					lines[9].gameObject.SetActive(value: true);
-					necessaryLines[currentIndex] = lines[9];
+					necessaryLines[currentIndex - 1] = lines[9];
 				}
 				else
 				{
 					lines[11].gameObject.SetActive(value: true);
-					necessaryLines[currentIndex] = lines[11];
+					necessaryLines[currentIndex - 1] = lines[11];
 				}
 				break;
 			case 4:
 				if (necessaryLines.Contains(lines[3]) && (!necessaryLines.Contains(lines[9]) || !necessaryLines.Contains(lines[8])))
 				{
 					lines[9].gameObject.SetActive(value: true);
-					necessaryLines[currentIndex] = lines[9];
+					necessaryLines[currentIndex - 1] = lines[9];
 				}
 				else if (!necessaryLines.Contains(lines[3]))
 				{
 					lines[3].gameObject.SetActive(value: true);
-					necessaryLines[currentIndex] = lines[3];
+					necessaryLines[currentIndex - 1] = lines[3];
 				}
 				else
 				{
 					lines[12].gameObject.SetActive(value: true);
-					necessaryLines[currentIndex] = lines[12];
+					necessaryLines[currentIndex - 1] = lines[12];
 				}
 				break;
 			case 5:
 				if (necessaryLines.Contains(lines[7]) && !necessaryLines.Contains(lines[10]))
 				{
 					lines[10].gameObject.SetActive(value: true);
-					necessaryLines[currentIndex] = lines[10];
+					necessaryLines[currentIndex - 1] = lines[10];
 				}
 				else if (necessaryLines.Contains(lines[7]) && necessaryLines.Contains(lines[10]) && (!necessaryLines.Contains(lines[14]) || !necessaryLines.Contains(lines[15])))
 				{
 					lines[16].gameObject.SetActive(value: true);
-					necessaryLines[currentIndex] = lines[16];
+					necessaryLines[currentIndex - 1] = lines[16];
 				}
 				else if (necessaryLines.Contains(lines[16]) && (!necessaryLines.Contains(lines[14]) || !necessaryLines.Contains(lines[10])))
 				{
 					lines[15].gameObject.SetActive(value: true);
-					necessaryLines[currentIndex] = lines[15];
+					necessaryLines[currentIndex - 1] = lines[15];
 				}
 				else if (necessaryLines.Contains(lines[15]) && necessaryLines.Contains(lines[16]))
 				{
 					lines[14].gameObject.SetActive(value: true);
-					necessaryLines[currentIndex] = lines[14];
+					necessaryLines[currentIndex - 1] = lines[14];
 				}
 				else
 				{
 					lines[15].gameObject.SetActive(value: true);
-					necessaryLines[currentIndex] = lines[15];
+					necessaryLines[currentIndex - 1] = lines[15];
 				}
 				break;
 			}
@@ -601,7 +603,7 @@ public class ConnectIcons_IO : TaskPanel, IDestructableTask
 		}
 		// A correct click must hit the expected highlight and have a parent that is the expected
 		// sketch image.
-		if (dot == sketchHighlights[correctIndicesOrder[currentIndex]] && dot.transform.parent.GetComponent<Image>() == sketchImages[correctIndicesOrder[currentIndex] + currentIndex * sketchImages.Length])
+		if (dot == sketchHighlights[correctIndicesOrder[currentIndex]] && dot.transform.parent.GetComponent<Image>() == sketchImages[correctIndicesOrder[currentIndex]])
 		{
 			TaskSoundManager.Instance.PlayMiniTaskComplete();
 			EnableLine();
@@ -624,8 +626,8 @@ public class ConnectIcons_IO : TaskPanel, IDestructableTask
 			}
 			dot.color = sketchHighlights[1].color;
 			UpdateDots();
-			// currentIndex is also the sketch index used by ResetTask, so advancing it here
-			// changes which sketch the next reset shows.
+			// ResetTask restores currentIndex from currentSketch, so advancing it here does not
+			// change which sketch the next reset shows.
 			currentIndex++;
 			selectedDot = null;
 			// Finishing the last pair ends the task after one second; a wrong click fails it after
