@@ -157,6 +157,9 @@ public class DropObject_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor, G
 			if(InputHandler.mouseButtonPressed)
 			{
 				
+				if (draggableItem.target == null)
+					return;
+
 				float dist = Vector3.Distance
 				(
 					draggableItem.target.transform.position,
@@ -174,7 +177,7 @@ public class DropObject_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor, G
 					return;   
 
 				draggableItem.Position = restrictedPos;
-				draggableItem.target.transform.localPosition =
+				draggableItem.target.transform.position =
 				draggableItem.target.transform.parent.TransformPoint(draggableItem.Position);
 			}
 			else if (
@@ -195,7 +198,7 @@ public class DropObject_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor, G
 				}   
 
 				draggableItem.Position = restrictedPos;
-				draggableItem.target.transform.localPosition =
+				draggableItem.target.transform.position =
 				draggableItem.target.transform.parent.TransformPoint(draggableItem.Position);   
 
 				draggableItem.Reset();
@@ -210,7 +213,7 @@ public class DropObject_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor, G
 			// The y value is negated, so the item rests at -yDropPoint while dragging and at
 			// -yOffFramePoint otherwise.
 			draggableItem.Position = new Vector2(draggableItem.Position.x, -releasePoint);
-			draggableItem.target.transform.localPosition =
+			draggableItem.target.transform.position =
 			draggableItem.target.transform.parent.TransformPoint(draggableItem.Position);
 		}
 
