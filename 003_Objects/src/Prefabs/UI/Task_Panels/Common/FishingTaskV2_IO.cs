@@ -480,6 +480,7 @@ public class FishingTaskV2_IO : TaskPanel, GamepadTaskHelper.IGamepadTask
 	private void OnReelInFailed()
 	{
 		isReelingIn = false;
+		reelInFailCounter = 0;
 		animator.SetBool("reel", value: false);
 		ResetAnimation();
 	}
