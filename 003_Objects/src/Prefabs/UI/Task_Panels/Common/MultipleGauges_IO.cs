@@ -273,9 +273,9 @@ namespace Prefabs.UI.Task_Panels.Common
                         }
                         
                         if (changePos_reverse)
-                            currentGoalPos = Mathf.InverseLerp(PingPong( Time.time + (rdmOffset * 10), 1), 0f, 1f);
+                            currentGoalPos = Mathf.InverseLerp(0f, 1f, PingPong( Time.time + (rdmOffset * 10), 1));
                         else
-                            currentGoalPos = Mathf.InverseLerp(PingPong(Time.time + (rdmOffset * 10), 1), 0f, 1f);
+                            currentGoalPos = Mathf.InverseLerp(0f, 1f, PingPong(Time.time + (rdmOffset * 10), 1));
 
                         // Keeps the ping-pong result inside goalLimits before noise is added.
                         currentGoalPos = Mathf.Max(Mathf.Min(currentGoalPos, goalLimits.RangeEnd), goalLimits.RangeStart);
@@ -296,7 +296,7 @@ namespace Prefabs.UI.Task_Panels.Common
                             currentGoalPos = goalLimits.RangeStart;
                     }
                     else
-                        currentGoalPos = Mathf.InverseLerp(PingPong(Time.time, currentGaugePosSpeed), 0, 1);
+                        currentGoalPos = Mathf.InverseLerp(0, 1, PingPong(Time.time, currentGaugePosSpeed));
                 }
 
                 if (isGoalWidthAnimated)
@@ -315,9 +315,9 @@ namespace Prefabs.UI.Task_Panels.Common
                         }
 
                         if (changeWidth_reverse)
-                            currentGoalWidth = Mathf.InverseLerp(PingPong(Time.time + (rdmOffset * 10), 1), 0f, 1f);
+                            currentGoalWidth = Mathf.InverseLerp(0f, 1f, PingPong(Time.time + (rdmOffset * 10), 1));
                         else
-                            currentGoalWidth = Mathf.InverseLerp(PingPong(Time.time + (rdmOffset * 10), 1), 0f, 1f);
+                            currentGoalWidth = Mathf.InverseLerp(0f, 1f, PingPong(Time.time + (rdmOffset * 10), 1));
 
                         // Clamps to the serialized goalWidth range. The noise added next can raise
                         // the width by up to half of itself; for example, 0.2 can become as much
@@ -329,7 +329,7 @@ namespace Prefabs.UI.Task_Panels.Common
                         currentGoalWidth = (currentGoalWidth + (Mathf.PerlinNoise(animPos, animPos) * currentGoalWidth/2));
                     }
                     else
-                        currentGoalWidth = Mathf.InverseLerp(PingPong(Time.time, currentGaugeWidthSpeed), 0, 1);
+                        currentGoalWidth = Mathf.InverseLerp(0, 1, PingPong(Time.time, currentGaugeWidthSpeed));
                 }
 
                 RefreshUISizesAndPoses();
