@@ -234,6 +234,10 @@ public class RemoveObjects_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 
 	private void CollectObject()
 	{
+		if (removedObject == EMPTY_OBJECT_INDEX)
+		{
+			return;
+		}
 		if (removedObject == 0)
 		{
 			Vector2 canvasPosition = Utilities.Utilities.CanvasPosition;
@@ -294,8 +298,8 @@ public class RemoveObjects_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 			int collectedIndex = removedObject;
 			int previousIndex = removedObject - 1;
 			dragging = false;
-			// Setting -1 (EMPTY_OBJECT_INDEX) ends the sequence. Every branch then misses, because
-			// no target matches -1.
+			// Setting -1 (EMPTY_OBJECT_INDEX) ends the sequence. Later collect checks then return
+			// at once.
 			removedObject = -1;
 			ObjectResetTransform[] resetTransforms = objectsToRemove[collectedIndex].resetTransforms;
 			for (int i = 0; i < resetTransforms.Length; i++)
