@@ -175,8 +175,8 @@ public class WipeDown_IO : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 			if (debrisImage != stain)
 			{
 				Vector2 canvasPosition = Utilities.Utilities.CanvasPosition;
-				// Subtracting the negated half size gives the same centre shift as above.
-				canvasPosition -= new Vector2((0f - wipeTool.rectTransform.sizeDelta.x) / 2f, (0f - wipeTool.rectTransform.sizeDelta.y) / 2f);
+				// Subtracting the opposite of the half-size shift gives the same centre shift as above.
+				canvasPosition -= new Vector2((0f - wipeTool.rectTransform.sizeDelta.x) / 2f, wipeTool.rectTransform.sizeDelta.y / 2f);
 				Vector2 debrisPosition = debrisImage.rectTransform.anchoredPosition;
 				float debrisCanvasScale = transform.parent.parent.localScale.x;
 				RectTransform debrisSizeRect = debrisImage.gameObject.GetComponent<RectTransform>();
