@@ -95,6 +95,7 @@ namespace Prefabs.UI.Task_Panels.Consulting
 
             //Reset initial values
             win = false;
+            switchingWheels = false;
             isOnBrokenWheel = true;
 
             //Reset wheel position and rotation
