@@ -180,7 +180,7 @@ namespace Prefabs.UI.Task_Panels
 				// game is paused or slowed.
 				duration = 1.67f;
 				progress = (Time.unscaledTime - startTime) / duration;
-				if (progress <= 1f)
+				if (progress < 1f + Time.unscaledDeltaTime / duration)
 				{
 					for (int i = 0; i < dirtPiles.Length; i++)
 					{
@@ -190,11 +190,9 @@ namespace Prefabs.UI.Task_Panels
 							{
 								if (dirtPileImages[i] != null)
 								{
-									// Alpha starts at 1.6 and falls with progress, so it only
-									// reaches 0 once progress hits 1.6, past the 1.0 cutoff above;
-									// a pile within 150 units drops to about 0.6 alpha per spray
-									// rather than vanishing in one spray.
-									dirtPileImages[i].color = new Color(dirtPileImages[i].color.r, dirtPileImages[i].color.g, dirtPileImages[i].color.b, 1.6f - progress);
+									// Alpha starts at 1 and falls with progress, so a pile within
+									// 150 units reaches 0 and vanishes by the end of one spray.
+									dirtPileImages[i].color = new Color(dirtPileImages[i].color.r, dirtPileImages[i].color.g, dirtPileImages[i].color.b, Mathf.Max(0f, 1f - progress));
 									if (dirtPileImages[i].color.a <= 0f)
 									{
 										dirtPileImages[i].gameObject.SetActive(false);
@@ -229,7 +227,7 @@ namespace Prefabs.UI.Task_Panels
 				{
 					if (gettingSprayed[j])
 					{
-						if (handleImage.sprite != bottleImages[1])
+						if (!spraying)
 						{
 							handleImage.sprite = bottleImages[1];
 							Spray();
@@ -261,11 +259,11 @@ namespace Prefabs.UI.Task_Panels
 				{
 					continue;
 				}
-				if (!(handleImage.sprite != bottleImages[1]))
+				if (handleImage.sprite == bottleImages[0] || handleImage.sprite == bottleImages[1])
 				{
-					if (!(activeTarget == targets[i]))
+					if (activeTarget == targets[i])
 					{
-						// Child 0 of each target is hidden while the spray sprite is showing, and
+						// Child 0 of the active target is hidden while it is held, and
 						// shown again below when the loop is not skipped.
 						targets[i].transform.GetChild(0).gameObject.SetActive(false);
 						if (!(Vector2.Distance(handle.GetComponent<RectTransform>().anchoredPosition, targets[i].GetComponent<RectTransform>().anchoredPosition) < 150f))
