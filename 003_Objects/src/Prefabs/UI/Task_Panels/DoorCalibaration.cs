@@ -54,6 +54,8 @@ namespace Prefabs.UI.Task_Panels
 				// steps, so any num above 10 still stops at a 10-step shift.
 				int num = (int)(Random.value * 20f);
 				float num2 = 0f;
+				// The value is recorded before the shift, so each slider is moved off its own mark.
+				sliderValueAtRandom.Add(item.value);
 				// Sliders near either end of the 0..300 range shift inward; otherwise a coin flip
 				// picks the direction.
 				if (Mathf.RoundToInt(item.value) - 10 < 0)
@@ -63,11 +65,6 @@ namespace Prefabs.UI.Task_Panels
 						if (num2 < (float)num)
 						{
 							item.value = i;
-							// A value is added on every step taken, so the list holds each
-							// intermediate value and not one per slider; Update reads only indices
-							// 0..3, which come from the first slider's steps, and num 0 leaves the
-							// list empty so indexing it throws.
-							sliderValueAtRandom.Add(item.value);
 						}
 						num2 += 1f;
 					}
@@ -79,7 +76,6 @@ namespace Prefabs.UI.Task_Panels
 						if (num2 < (float)num)
 						{
 							item.value = j;
-							sliderValueAtRandom.Add(item.value);
 						}
 						num2 += 1f;
 					}
@@ -91,7 +87,6 @@ namespace Prefabs.UI.Task_Panels
 						if (num2 < (float)num)
 						{
 							item.value = k;
-							sliderValueAtRandom.Add(item.value);
 						}
 						num2 += 1f;
 					}
@@ -103,7 +98,6 @@ namespace Prefabs.UI.Task_Panels
 						if (num2 < (float)num)
 						{
 							item.value = l;
-							sliderValueAtRandom.Add(item.value);
 						}
 						num2 += 1f;
 					}
