@@ -105,6 +105,7 @@ public class EmergencyBell : EmergencyButtonIO
 			// runs every step.
 			GamepadHelper.ControllerSwitched -= GamepadHelper_ControllerSwitched;
 			GamepadHelper.ControllerSwitched += GamepadHelper_ControllerSwitched;
+			bellButton.gameObject.SetActive(true);
 			bellButton.interactable = true;
 		}
 		else
@@ -120,6 +121,7 @@ public class EmergencyBell : EmergencyButtonIO
 			bellUsable = false;
 			bellButton.interactable = false;
 			remainingText.enabled = false;
+			SetRinging(state: false);
 		}
 		// rotation.z is a quaternion part, not an angle, so the 0.03 and -0.05 swing limits are in
 		// quaternion units. The gap between them keeps the direction from flipping on every step.
