@@ -20,8 +20,8 @@ namespace Prefabs.UI.Task_Panels
         [SerializeField] private RectTransform levelRect;
         [SerializeField] private Vector2 upPosition;
         [SerializeField] private Vector2 downPosition;
-        private Vector3 upScale;
-        private Vector3 downScale;
+        private Vector3 upScale = Vector3.one;
+        private Vector3 downScale = Vector3.one;
 
         [Header("Audio")]
         [SerializeField] private AudioSource source;
@@ -124,7 +124,7 @@ namespace Prefabs.UI.Task_Panels
                 }
                 
                 // Make sure the panel gets removed from everyone's client and disable the ability
-                if (holdingInput)
+                if (holdingLever)
                 {
                     // The meeting is marked used and the switch is locked before authorizing, so
                     // later frames fall into the "used" display branch.
@@ -198,7 +198,7 @@ namespace Prefabs.UI.Task_Panels
         public void LeverClicked()
         {
             // In the task's completion, where CheckCompletion is not called in OnEnable & the lever position is not updated
-            if (!holdingInput || holdingLever || PhotonRoomController.Instance.EmergencyMeetingUsed)
+            if (!holdingInput || holdingLever || !PhotonRoomController.Instance.EmergencyMeetingUsed)
             {
                 holdingInput = false;
             }
