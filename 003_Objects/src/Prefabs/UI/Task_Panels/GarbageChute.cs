@@ -41,6 +41,7 @@ namespace Prefabs.UI.Task_Panels
 		private bool leverActivated;
 		private bool buttonHeld;
 		Vector2 homePosVector;
+		private Vector3[] trashStartPositions;
 
 		
 		protected override void Awake()
@@ -58,6 +59,12 @@ namespace Prefabs.UI.Task_Panels
 			newColor.pressedColor = new Color(1f, 196f/255f, 211f/255f, 1f);
 			chute.GetComponent<Button>().colors = newColor;
 			
+			TrashFalling[] pieces = trash.GetComponentsInChildren<TrashFalling>(true);
+			trashStartPositions = new Vector3[pieces.Length];
+			for (int i = 0; i < pieces.Length; i++)
+			{
+				trashStartPositions[i] = pieces[i].transform.localPosition;
+			}
 		}
 
 		protected override void OnEnable()
@@ -97,6 +104,13 @@ namespace Prefabs.UI.Task_Panels
 			foreach (TrashFalling trashy in trashPrefab.GetComponents<TrashFalling>())
 			{
 				trashy.isFalling = false;
+			}
+			TrashFalling[] trashPieces = trash.GetComponentsInChildren<TrashFalling>(true);
+			for (int i = 0; i < trashPieces.Length; i++)
+			{
+				trashPieces[i].isFalling = false;
+				trashPieces[i].transform.localPosition = trashStartPositions[i];
+				trashPieces[i].gameObject.SetActive(true);
 			}
 			trash.SetActive(true);
 
