@@ -585,7 +585,7 @@ namespace Prefabs.UI.Task_Panels
                         continue;
                     }
                         
-                    if (gamepadCursor.targets.Contains(objectsHit[i].gameObject))
+                    if (gamepadCursor.targets.Contains(objectsHit[i].gameObject) && batteryBody)
                     {
                         PickUpBattery(objectsHit[i].gameObject);
                         resChk = true;
