@@ -24,14 +24,14 @@ public class GodzillaWarning_IO : TaskPanel {
 	private void FixedUpdate() => UpdateEllipse();
 
 	private void UpdateEllipse() {
-		// Resize and move the Ellipse to enlarge on targeted building and expand to close the task:
+		// Resize and move the Ellipse to shrink onto the targeted building over the time span:
 		float timeLength = 2;
 
 		// https://en.m.wikipedia.org/wiki/Smoothstep
 		ellipse.rectTransform.sizeDelta = new Vector2(ELLIPSE_START_SIZE, ELLIPSE_START_SIZE) *
-		                                  (-2f * (float)Math.Pow((Time.time - startTime) / timeLength, 3) +
-		                                   3f * (float)Math.Pow((Time.time - startTime) / timeLength, 2) +
-		                                   (1 - (Time.time - startTime) / timeLength));
+		                                  (2f * (float)Math.Pow(Mathf.Clamp01((Time.time - startTime) / timeLength), 3) -
+		                                   3f * (float)Math.Pow(Mathf.Clamp01((Time.time - startTime) / timeLength), 2) +
+		                                   1f);
 		// Eases toward the building's screen position each fixed step; positions are converted
 		// through the main camera.
 		ellipse.rectTransform.position = Vector3.Lerp(ellipse.rectTransform.position,
