@@ -120,11 +120,11 @@ namespace Prefabs.UI.Task_Panels.Godzilla
 
         public void DropMangaBook()
         {
-            // The item goes back to its start position before the buy check, so the check reads
-            // the start position, not where it was dropped.
+            // The buy check reads where the item was dropped; it goes back to its start position
+            // afterwards.
             drag.DropItem();
-            drag.ResetToStartPosition();
             CheckToBuyManga();
+            drag.ResetToStartPosition();
         }
 
         private void CheckToBuyManga()
@@ -135,13 +135,11 @@ namespace Prefabs.UI.Task_Panels.Godzilla
             // Resizes the panel rect itself to 540 by 370 on every check, so the panel's size
             // changes as a side effect.
             buyArea.sizeDelta = new Vector2(540f, 370f);
-            // Bottom-left corner of the dragged item: anchored position minus half its size on
-            // each axis, e.g. (100,50) with size (80,120) gives (60,-10).
-            Vector2 dropCornerPoint = new Vector2(dragRect.anchoredPosition.x - dragRect.sizeDelta.x * 0.5f, dragRect.anchoredPosition.y - dragRect.sizeDelta.y * 0.5f);
+            // Bottom-left corner of the dragged item in world space.
+            Vector3 dropCornerPoint = dragRect.TransformPoint(dragRect.rect.min);
 
-            // A null camera makes the point count as screen space, but an anchored-position corner
-            // is passed in.
-            if (RectTransformUtility.RectangleContainsScreenPoint(buyArea, dropCornerPoint, null))
+            // The corner is tested in the buy area's local space, and only the chosen book counts.
+            if (grabbedMangaIndex == chosenMangaIndex && buyArea.rect.Contains(buyArea.InverseTransformPoint(dropCornerPoint)))
             {
                 drag.FollowMouse = false;
                 drag.FinalizeItem(true);
