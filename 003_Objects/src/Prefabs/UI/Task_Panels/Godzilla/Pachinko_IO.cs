@@ -279,14 +279,16 @@ namespace Prefabs.UI.Task_Panels.Godzilla
 
         public void BallHitGoal(Rigidbody2D _ballBody, byte _goalValue)
         {
+            if (ballsCollected >= COLLECTED_BALLS_TO_WIN) return;
+
             // Byte sum: values summing past 255 wrap around.
             ballsCollected += _goalValue;
 
             if (ballsCollected >= COLLECTED_BALLS_TO_WIN)
             {
-                // On a win the count is held at 12, so later goals keep going through this branch
-                // and can call CompleteTask again until the canvas gate stops things.
-                ballsCollected = COLLECTED_BALLS_TO_WIN - 1;
+                // On a win the count is held at 13, so later goals return early until the panel
+                // is enabled again.
+                ballsCollected = COLLECTED_BALLS_TO_WIN;
                 ScoreEarned();
                 CompleteAndClose();
                 GameCanvas.interactable = false;
