@@ -225,6 +225,8 @@ public class ServePatrons_IO : DraggableTaskPanel, GamepadTaskHelper.IGamepadTas
 					SoundPlayer.PlayAudioClip(eatSound, gameObject.transform.position.x);
 				}
 				FinishTask();
+				// Finished once: the order stops being checked.
+				currentOrder.state = Order.State.Pending;
 			}
 		}
 	}
@@ -264,6 +266,7 @@ public class ServePatrons_IO : DraggableTaskPanel, GamepadTaskHelper.IGamepadTas
 		{
 			val = finalFoodImage.gameObject.AddComponent<EventTrigger>();
 		}
+		val.triggers.Clear();
 		EventTrigger.Entry val2 = new EventTrigger.Entry();
 		val2.eventID = EventTriggerType.Drag;
 		val2.callback.AddListener(delegate { FinishTask(); });
@@ -285,6 +288,7 @@ public class ServePatrons_IO : DraggableTaskPanel, GamepadTaskHelper.IGamepadTas
 		for (int n = 0; n < ingredients.Count; n++)
 		{
 			EventTrigger val7 = ingredientTriggers[n];
+			val7.triggers.Clear();
 			EventTrigger.Entry val8 = new EventTrigger.Entry();
 			val8.eventID = EventTriggerType.PointerEnter;
 			// Copied into a per-iteration local so each listener keeps its own ingredient.
@@ -298,6 +302,7 @@ public class ServePatrons_IO : DraggableTaskPanel, GamepadTaskHelper.IGamepadTas
 		}
 
 		EventTrigger eventTrigger = dropIngredientSlot.eventTrigger;
+		eventTrigger.triggers.Clear();
 		// The draggable starts with the first ingredient's id and sprite, hidden. ingredients must
 		// not be empty.
 		draggableIngredient.Initialize(ingredients[0]);
@@ -305,7 +310,6 @@ public class ServePatrons_IO : DraggableTaskPanel, GamepadTaskHelper.IGamepadTas
 		val10.eventID = EventTriggerType.Drag;
 		val10.callback.AddListener(delegate
 		{
-			FinishTask();
 			if (!isIngredientPicked)
 			{
 				DropIngredient();
@@ -341,9 +345,7 @@ public class ServePatrons_IO : DraggableTaskPanel, GamepadTaskHelper.IGamepadTas
 		{
 			return;
 		}
-		// The list is emptied before the new id is added, so after this call it holds exactly that
-		// one id.
-		currentIngredients.Clear();
+		// The new id is appended to the ids already added.
 		for (int i = 0; i < noteIngredients.Length; i++)
 		{
 			// Each note slot is assumed to have at least two children. Only the first two are
@@ -412,9 +414,9 @@ public class ServePatrons_IO : DraggableTaskPanel, GamepadTaskHelper.IGamepadTas
 		orderImage.sprite = currentOrder.recipe.sprite;
 		ResetAssembleArea();
 		isIngredientPicked = false;
-		// The order goes back to Pending only after the delayed reset, so the new recipe is
+		// The order becomes InProgress only after the delayed reset, so the new recipe is
 		// visible before the state changes.
-		currentOrder.state = Order.State.Pending;
+		currentOrder.state = Order.State.InProgress;
 	}
 
 	private IEnumerator AssembleIngredientsCoroutine()
@@ -437,6 +439,7 @@ public class ServePatrons_IO : DraggableTaskPanel, GamepadTaskHelper.IGamepadTas
 
 	private void PickIngredient(IngredientData ingredient)
 	{
+		draggableIngredient.Initialize(ingredient);
 		draggableIngredient.ingredientImage.sprite = ingredient.spritePicked;
 		draggableIngredient.ingredientImage.color = new Color(draggableIngredient.ingredientImage.color.r, draggableIngredient.ingredientImage.color.g, draggableIngredient.ingredientImage.color.b, 1f);
 		draggableIngredient.Enable();
@@ -474,10 +477,10 @@ public class ServePatrons_IO : DraggableTaskPanel, GamepadTaskHelper.IGamepadTas
 			}
 		}
 
-		// While the dish is incomplete, the next empty note slot is highlighted. It sits at index
-		// currentIngredients.Count, so noteIngredients needs more entries than the number of
-		// ingredients added.
-		if (currentIngredients.Count != order.recipe.ingredients.Count)
+		// While fewer ingredients than the recipe's are added, the next empty note slot is
+		// highlighted. It sits at index currentIngredients.Count, so noteIngredients needs as many
+		// entries as the recipe has ingredients.
+		if (currentIngredients.Count < order.recipe.ingredients.Count)
 		{
 			noteIngredients[currentIngredients.Count].transform.GetChild(0).gameObject
 				.SetActive(true);
