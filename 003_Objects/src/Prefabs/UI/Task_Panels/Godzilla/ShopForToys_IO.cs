@@ -152,6 +152,13 @@ namespace Prefabs.UI.Task_Panels.Godzilla
 				  numberImages.raycastTarget = true;
 				}
 			}
+
+			//Pick the toys on the list from the toys on the shelf
+			firstChosenToy = toysOnShelf[UnityEngine.Random.Range(0, toysOnShelf.Length)].type;
+			ToyBox[] otherToys = Array.FindAll(toysOnShelf, t => t.type != firstChosenToy);
+			secondChosenToy = otherToys.Length > 0 ? otherToys[UnityEngine.Random.Range(0, otherToys.Length)].type : firstChosenToy;
+			toysOnList[0].image.sprite = GetToyBoxSprite(toysOnList[0].type = firstChosenToy);
+			toysOnList[1].image.sprite = GetToyBoxSprite(toysOnList[1].type = secondChosenToy);
 		}
 
 		/// <summary>
