@@ -183,7 +183,7 @@ namespace Prefabs.UI.Task_Panels
                     }
                     else
                     {
-                        _IDCard.transform.position = new Vector3(posX, posY, 0f);
+                        _IDCard.transform.position = mainFrame.TransformPoint(new Vector3(posX, posY, 0f));
                     }
                 }
             }
@@ -370,7 +370,9 @@ namespace Prefabs.UI.Task_Panels
         public void OnGamepadConnected()
         {
             MiniGameController.GamepadConnected -= OnGamepadConnected;
+            MiniGameController.GamepadDisconnected -= OnGamepadDisconnected;
             MiniGameController.GamepadDisconnected += OnGamepadDisconnected;
+            MiniGameController.GamepadUpdate -= OnGamepadUpdate;
             MiniGameController.GamepadUpdate += OnGamepadUpdate;
                 
             gamepadCursor.gameObject.SetActive(true);
