@@ -81,7 +81,7 @@ namespace Prefabs.UI.Task_Panels
         {
             // The panel's current position is captured as its home, and FixedUpdate snaps back to
             // it every tick so the shake never drifts.
-            frameHomePosVector = transform.position;
+            frameHomePosVector = transform.localPosition;
 
             shake = false;
             progress = 0;
