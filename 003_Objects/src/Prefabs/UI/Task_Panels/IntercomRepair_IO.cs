@@ -119,9 +119,9 @@ namespace Prefabs.UI.Task_Panels
                     Input.mousePosition, canvas.worldCamera,
                     out pos);
 
-                // The mouse point is converted to canvas-local space and then back into world
-                // space before clamping, so the clamp bounds apply to that world-space value.
-                dragItemRct.anchoredPosition = ClampedDrag(canvas.transform.TransformPoint(pos));
+                // The mouse point is converted to canvas-local space before clamping, so the
+                // clamp bounds apply to that local value.
+                dragItemRct.anchoredPosition = ClampedDrag(pos);
             }
 
             //Pick up plug
