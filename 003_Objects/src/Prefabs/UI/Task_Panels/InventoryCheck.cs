@@ -112,17 +112,17 @@ public class InventoryCheck : TaskPanel
 	}
 
 	/// <summary>
-	/// Shelf sprites are drawn at random with repeats from the full list, so a round can hold fewer
-	/// than three targets or none. The task can then only finish after a wrong click, which redraws
-	/// the shelf.
+	/// Three shuffled shelf slots always show the target; the rest are drawn at random with repeats
+	/// from the full list.
 	/// </summary>
 	private void InventroyListAtStart()
 	{
 		List<GameObject> list = ShuffleListObjects(buttons);
+		int placed = 0;
 		foreach (GameObject item in list)
 		{
 			int index = Random.Range(0, sprites.Count);
-			Sprite sprite = sprites[index];
+			Sprite sprite = placed++ < 3 ? selectSprite : sprites[index];
 			item.GetComponent<Image>().sprite = sprite;
 		}
 	}
