@@ -117,8 +117,8 @@ namespace Prefabs.UI.Task_Panels
         }
 
         /// <summary>
-        /// Letting go before the end puts the lever back to the first frame. Once the lever is down
-        /// it stays there.
+        /// Letting go before the end, or at the end while the door may not open yet, puts the lever
+        /// back to the first frame. Once the door opens the lever stays down.
         /// </summary>
         public void ReleaseLever()
         {
@@ -160,8 +160,9 @@ namespace Prefabs.UI.Task_Panels
                 // Time left until 10 s after the door's unclog time, as m:ss, e.g. 65 s gives
                 // 1:05.
                 var dif = GameManager.Instance.detectorsManager.cargoDoorDetector.unclogTimestamp?.AddSeconds(10) - System.DateTime.Now;
-                text.text = ((int?)dif?.Minutes).ToString() + ":" + (dif?.Seconds < 10 ? "0" + dif?.Seconds : dif.Value.Seconds.ToString());
+                text.text = ((int?)dif?.Minutes).ToString() + ":" + (dif?.Seconds < 10 ? "0" + dif?.Seconds : dif?.Seconds.ToString());
                 text.gameObject.SetActive(true);
+                isDown = false;
             }
         }
     }
