@@ -50,19 +50,19 @@ namespace Prefabs.UI.Task_Panels
                 {
                     // The match is on GameObject.ToString, which is the name plus "
                     // (UnityEngine.GameObject)".
-                    if (TO.ToString().Contains("Paper") && shelves[0].activeSelf && activeShelf.ToString() == "Shelf_1 (UnityEngine.GameObject)")
+                    if (TO.ToString().Contains("Paper") && shelves[0].activeSelf && activeShelf?.ToString() == "Shelf_1 (UnityEngine.GameObject)")
                     {
                         gamepadCursor.Unlock();
                         gamepadCursor.targetObject = TO;
                         gamepadCursor.Lock();
                     }
-                    else if(TO.ToString().Contains("Paper") && shelves[1].activeSelf && activeShelf.ToString() == "Shelf_2 (UnityEngine.GameObject)")
+                    else if(TO.ToString().Contains("Paper") && shelves[1].activeSelf && activeShelf?.ToString() == "Shelf_2 (UnityEngine.GameObject)")
                     {
                         gamepadCursor.Unlock();
                         gamepadCursor.targetObject = TO;
                         gamepadCursor.Lock();
                     }
-                    else if(TO.ToString().Contains("Paper") && shelves[2].activeSelf && activeShelf.ToString() == "Shelf_3 (UnityEngine.GameObject)")
+                    else if(TO.ToString().Contains("Paper") && shelves[2].activeSelf && activeShelf?.ToString() == "Shelf_3 (UnityEngine.GameObject)")
                     {
                         gamepadCursor.Unlock();
                         gamepadCursor.targetObject = TO;
@@ -233,8 +233,8 @@ namespace Prefabs.UI.Task_Panels
                     pos = gamepadCursor.CurrentPos;
                 
                 var vec = ClampedDrag(pos);
-                // The y offset is taken from the mouse even when the pad drives the drag.
-                dragItemRct.transform.position = new Vector2(vec.x, vec.y + ((posY - Input.mousePosition.y) * (float).7));
+                // The y offset is taken from the same cursor position that drives the drag.
+                dragItemRct.transform.position = new Vector2(vec.x, vec.y + ((posY - pos.y) * (float).7));
                 
             }
         }
