@@ -29,6 +29,14 @@ namespace Prefabs.UI.Task_Panels
 
         private void Start()
         {
+            SetDefaultTargetValueRange();
+
+            // this has to be set here (timer)
+            GetComponentInParent<TaskBarClock>().SetTimer((int)_gameManager.TaskManager.CurrentTask.taskTimer);
+        }
+
+        private void SetDefaultTargetValueRange()
+        {
             // An empty inspector array gets three equal thresholds picked by player count, and
             // four or more players keep the 0.21 default.
             if (targetValueRange.Length == 0)
@@ -47,9 +55,6 @@ namespace Prefabs.UI.Task_Panels
                         break;
                 }
             }
-
-            // this has to be set here (timer)
-            GetComponentInParent<TaskBarClock>().SetTimer((int)_gameManager.TaskManager.CurrentTask.taskTimer);
         }
 
         protected override void OnEnable()
@@ -62,6 +67,8 @@ namespace Prefabs.UI.Task_Panels
             // Random.Range with ints excludes the upper bound, so between one and three sliders
             // take part in the win check.
             int numberOfTargets = Random.Range(1, 4);
+
+            SetDefaultTargetValueRange();
 
             targetValueSolution = new float[numberOfTargets];
 
@@ -80,11 +87,11 @@ namespace Prefabs.UI.Task_Panels
 
             // Randomly select targets to activate
             List<GameObject> selectedTargets = new List<GameObject>();
-            // Indices are drawn with replacement, so the same target can be picked more than once
-            // and fewer distinct targets may light up.
+            // Targets are taken in order so the lit targets match the sliders in the win check,
+            // wrapping if there are fewer targets than picked.
             for (int i = 0; i < numberOfTargets && targets.Length > 0; i++)
             {
-                int randomIndex = Random.Range(0, targets.Length);
+                int randomIndex = i % targets.Length;
                 selectedTargets.Add(targets[randomIndex]);
             }
 
