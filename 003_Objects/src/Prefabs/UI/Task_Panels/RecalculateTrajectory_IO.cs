@@ -134,6 +134,8 @@ namespace Prefabs.UI.Task_Panels
                 // Associate this planet directly with its corresponding outline
                 _planetToOutlineMap[planet] = _outlines[randomIndex];
             }
+            // The selected planets are placed in array order.
+            System.Array.Sort(_selectedPlanetIndices);
             
             IronSourceManager.Instance.MinigameAdSpawner.Init();
         }
@@ -159,7 +161,9 @@ namespace Prefabs.UI.Task_Panels
 
             if (draggingPlanet)
             {
-                var mouseDrag = ClampedDrag(targetMiddle);
+                RectTransformUtility.ScreenPointToLocalPointInRectangle((RectTransform)canvas.transform,
+                    Input.mousePosition, null, out var pointerLocal);
+                var mouseDrag = ClampedDrag(pointerLocal);
                 dragItemRct.anchoredPosition = mouseDrag;
 
                 // Check distance between selected planet and effect target
@@ -168,7 +172,7 @@ namespace Prefabs.UI.Task_Panels
                     targetMiddle);
                 
                 // Get the correct planet size based on selected planet index
-                float planetSize = _planetSizes[placementCounter];
+                float planetSize = _planetSizes[_selectedPlanetIndices[placementCounter]];
 
                 // Inside half the planet's width the dragged planet snaps to the target and the
                 // drag sound stops, and outside it the sound plays unless the trajectory message
@@ -233,7 +237,7 @@ namespace Prefabs.UI.Task_Panels
             if (draggingPlanet)
             {
                 // Use the correct planet size based on the currently selected planet
-                float currentPlanetSize = _planetSizes[placementCounter];
+                float currentPlanetSize = _planetSizes[_selectedPlanetIndices[placementCounter]];
 
                 // The bounds are the canvas pixel size minus half the planet size divided by 1.7,
                 // for example an 800-wide canvas with a 170 planet clamps x to ±350.
@@ -255,9 +259,9 @@ namespace Prefabs.UI.Task_Panels
         {
             if (_solvedPlanets.Contains(item)) return;
 
-            // Only the planet at placementCounter can be picked up, and any other item, or one
+            // Only the selected planet at placementCounter can be picked up, and any other item, or one
             // already solved, is ignored.
-            var selectedPlanet = _planets[placementCounter];
+            var selectedPlanet = _planets[_selectedPlanetIndices[placementCounter]];
             var rct = selectedPlanet.GetComponentInChildren<RectTransform>();
 
             if (item != selectedPlanet) return;
@@ -292,10 +296,10 @@ namespace Prefabs.UI.Task_Panels
             if (_solvedPlanets.Contains(item)) return;
 
             // Get the current planet size
-            float currentPlanetSize = _planetSizes[placementCounter];
+            float currentPlanetSize = _planetSizes[_selectedPlanetIndices[placementCounter]];
             
             // Check if we're releasing the correct planet
-            var selectedPlanet = _planets[placementCounter];
+            var selectedPlanet = _planets[_selectedPlanetIndices[placementCounter]];
             if (item != selectedPlanet) return;
             
             // Reset outline colors
@@ -322,7 +326,7 @@ namespace Prefabs.UI.Task_Panels
             {
                 if (item.TryGetComponent(out RectTransform rct))
                 {
-                    rct.anchoredPosition = homePos[placementCounter];
+                    rct.anchoredPosition = homePos[_selectedPlanetIndices[placementCounter]];
                 }
                 return;
             }
@@ -337,7 +341,7 @@ namespace Prefabs.UI.Task_Panels
             if (_solvedPlanets.Contains(item)) return;
             
             // Verify we're solving the correct planet
-            var selectedPlanet = _planets[placementCounter];
+            var selectedPlanet = _planets[_selectedPlanetIndices[placementCounter]];
             if (item != selectedPlanet) return;
 
             // Keep track of solved planets
@@ -353,13 +357,13 @@ namespace Prefabs.UI.Task_Panels
             
             // Activate the next planet if we haven't solved all planets
             var nextPlanetIndex = placementCounter + 1;
-            // Progress moves to the next planet by array index, showing that planet and its
+            // Progress moves to the next selected planet by array index, showing that planet and its
             // outline, until RandomAmount planets are placed.
             if (nextPlanetIndex < _selectedPlanetIndices.Length)
             {
-                _planets[nextPlanetIndex].SetActive(true);
+                _planets[_selectedPlanetIndices[nextPlanetIndex]].SetActive(true);
                 placementCounter = nextPlanetIndex;
-                _outlines[placementCounter].SetActive(true);
+                _outlines[_selectedPlanetIndices[placementCounter]].SetActive(true);
             }
             else
             {
