@@ -83,9 +83,11 @@ namespace Prefabs.UI.Task_Panels
         {
             if (draggingItem)
             {
-                // The chip's anchor follows the raw mouse position, clamped to half the canvas
-                // pixel size minus half the chip's size.
-                Vector2 mouseDrag = ClampedDrag(Input.mousePosition);
+                // The chip's anchor follows the mouse position in its parent's local space, clamped
+                // to half the canvas pixel size minus half the chip's size.
+                RectTransformUtility.ScreenPointToLocalPointInRectangle((RectTransform)dragItemRct.parent, Input.mousePosition,
+                    canvas.renderMode == RenderMode.ScreenSpaceOverlay ? null : canvas.worldCamera, out Vector2 localMouse);
+                Vector2 mouseDrag = ClampedDrag(localMouse);
                 dragItemRct.anchoredPosition = mouseDrag;
                 // Returning here skips the layout refresh and the ad UI update for as long as a
                 // drag lasts.
@@ -155,6 +157,11 @@ namespace Prefabs.UI.Task_Panels
         {
             // Arbitrary Task Progress Value
             float progress = TaskManager.Instance.GetTaskProgressNormalized(_taskType);
+
+            foreach (GameObject solution in _solution)
+            {
+                solution.SetActive(false);
+            }
 
             // Without a gamepad only layout 0 or 3 is used, with 0 only at full progress, and with
             // a gamepad the thresholds 0.67 and 0.34 pick layout 0, 1 or 2.
