@@ -123,10 +123,10 @@ namespace Prefabs.UI.Task_Panels
             }
             else
                 ledImage.sprite = ledSprites[1];
-            // Card grows by 7.5 per frame in each axis while wider than the anchor's size; once at
+            // Card shrinks by 7.5 per frame in each axis while wider than the anchor's size; once at
             // or below that width it is left alone.
             if (card.GetComponent<RectTransform>().sizeDelta.x <= originalScale.x) return;
-            card.GetComponent<RectTransform>().sizeDelta = new Vector2(7.5f, 7.5f) + card.GetComponent<RectTransform>().sizeDelta;
+            card.GetComponent<RectTransform>().sizeDelta = card.GetComponent<RectTransform>().sizeDelta - new Vector2(7.5f, 7.5f);
         }
 
         private void ChangeLEDBrightness()
@@ -168,7 +168,7 @@ namespace Prefabs.UI.Task_Panels
                     return new Vector2(pos.x - position.x, this.mainFrame.sizeDelta.y - padding);
                 return !pastBottom || !(pastRight || pastLeft) ? (Vector2)(pos - position) : new Vector2(pos.x - position.x, -mainFrame.sizeDelta.y + padding);
             }
-            var cursorPosition = this.xformUI.TransformPoint(this.gamepadCursor.GetXform().position);
+            var cursorPosition = this.xformUI.InverseTransformPoint(this.gamepadCursor.GetXform().position);
             var cursorPastRight = cursorPosition.x > this.mainFrame.sizeDelta.x;
             var cursorPastLeft = cursorPosition.x < -this.mainFrame.sizeDelta.x;
             var cursorPastTop = cursorPosition.y > this.mainFrame.sizeDelta.y;
