@@ -247,7 +247,12 @@ namespace Prefabs.UI.Task_Panels
             // re-resolving them before it is used again.
             Destroy(ducks);
             Destroy(explosions);
-            Destroy(turret);
+        }
+
+        private void OnDestroy()
+        {
+            if (turret)
+                Destroy(turret);
         }
 #endregion
 
