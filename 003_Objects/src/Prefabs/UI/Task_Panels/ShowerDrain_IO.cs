@@ -81,7 +81,7 @@ namespace Prefabs.UI.Task_Panels
         {
             if (!draggingItem) return;
 
-            dragItemRct.position = ClampedDrag(Input.mousePosition);
+            dragItemRct.anchoredPosition = ClampedDrag(Input.mousePosition);
         }
 
         /// <summary>
