@@ -155,6 +155,7 @@ namespace Prefabs.UI.Task_Panels
             {
                 nextPress = startPress;
                 startPress = 0;
+                return;
             }
             else if (nextPress > 0)
             {
@@ -182,6 +183,7 @@ namespace Prefabs.UI.Task_Panels
             {
                 nextPress = startPress;
                 startPress = 0;
+                return;
             }
             else if (nextPress > 0)
             {
