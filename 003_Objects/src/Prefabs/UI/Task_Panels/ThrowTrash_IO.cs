@@ -111,9 +111,9 @@ namespace Prefabs.UI.Task_Panels
                     pos = gamepadCursor.CurrentPos;
                 Vector2 vec = ClampedDrag(pos);
 
-                // The y offset uses the mouse y even when a gamepad drives the position, and it is
+                // The y offset uses the y of whichever cursor drives the position, and it is
                 // scaled by 0.7.
-                trashBody.transform.position = new Vector3(vec.x, vec.y + ((posY - Input.mousePosition.y) * .7f), 10f);
+                trashBody.transform.position = new Vector3(vec.x, vec.y + ((posY - pos.y) * .7f), 10f);
                 // The bin collider is off only when the point is above 1760 and between 555 and
                 // 4395 on x, so the trash can fall in from above. Everywhere else it is on.
                 trashcanCollider.enabled = !(vec.y > 1760) || !(vec.x > 555) || !(vec.x < 4395);
@@ -216,7 +216,7 @@ namespace Prefabs.UI.Task_Panels
                     pos = gamepadCursor.CurrentPos;
                 Vector2 vec = ClampedDrag(pos);
 
-                trashBody.transform.position = new Vector3(vec.x, vec.y + ((posY - Input.mousePosition.y) * .7f), 10f);
+                trashBody.transform.position = new Vector3(vec.x, vec.y + ((posY - pos.y) * .7f), 10f);
                 trashcanCollider.enabled = !(vec.y > 1760) || !(vec.x > 555) || !(vec.x < 4395);
 
                 // Select ends the drag. The gamepad path has no release callback of its own.
