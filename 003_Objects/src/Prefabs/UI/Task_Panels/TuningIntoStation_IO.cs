@@ -58,15 +58,15 @@ namespace Prefabs.UI.Task_Panels {
                 // Works out the signed step since the last tick and treats a jump across the 0/360
                 // seam as a small step, not a near-full turn. For example, going from 350 to 10
                 // gives +20. Cases that match no branch keep the previous movingR.
-                if (rAnglePrev > 90) {
+                if (rAnglePrev > 90 && rAnglePrev < 270) {
                     if (rAngle < 270) {
-                        movingR = Mathf.Abs(rAngle - rAnglePrev);
+                        movingR = rAngle - rAnglePrev;
                     } else {
-                        movingR = 360 - rAngle + rAnglePrev;
+                        movingR = rAngle - rAnglePrev;
                     }
                 } else if (rAnglePrev < 270) {
                     if (rAngle < 90) {
-                        movingR = -Mathf.Abs(rAngle - rAnglePrev);
+                        movingR = rAngle - rAnglePrev;
                     } else if (rAngle > 270) {
                         movingR = -(rAnglePrev + (360 - rAngle));
                     }
@@ -75,7 +75,7 @@ namespace Prefabs.UI.Task_Panels {
                         movingR = rAngle + (360 - rAnglePrev);
                     }
                 } else if (rAngle > 270) {
-                    movingR = Mathf.Abs(rAngle - rAnglePrev);
+                    movingR = rAngle - rAnglePrev;
                 }
                 rAnglePrev = rAngle;
                 rTotal += movingR;
@@ -89,15 +89,15 @@ namespace Prefabs.UI.Task_Panels {
             // left side
             if (holdingL) {
                 float lAngle = knobL.transform.localEulerAngles.z;
-                if (lAnglePrev > 90) {
+                if (lAnglePrev > 90 && lAnglePrev < 270) {
                     if (lAngle < 270) {
-                        movingL = Mathf.Abs(lAngle - lAnglePrev);
+                        movingL = lAngle - lAnglePrev;
                     } else {
-                        movingL = 360 - lAngle + lAnglePrev;
+                        movingL = lAngle - lAnglePrev;
                     }
                 } else if (lAnglePrev < 270) {
                     if (lAngle < 90) {
-                        movingL = -Mathf.Abs(lAngle - lAnglePrev);
+                        movingL = lAngle - lAnglePrev;
                     } else if (lAngle > 270) {
                         movingL = -(lAnglePrev + (360 - lAngle));
                     }
@@ -106,7 +106,7 @@ namespace Prefabs.UI.Task_Panels {
                         movingL = lAngle + (360 - lAnglePrev);
                     }
                 } else if (lAngle > 270) {
-                    movingL = Mathf.Abs(lAngle - lAnglePrev);
+                    movingL = lAngle - lAnglePrev;
                 }
                 lAnglePrev = lAngle;
                 lTotal += movingL;
@@ -114,7 +114,7 @@ namespace Prefabs.UI.Task_Panels {
                 // knob.
                 solutionR.transform.Rotate(0,0,-movingL);
                 sltnFactor = (Mathf.Abs(solutionR.transform.localEulerAngles.z % 360 - 180) / 180);
-                lineL.transform.rotation = Quaternion.AngleAxis(Mathf.Lerp(0,180,sltnFactor),Vector3.forward);
+                lineL.transform.rotation = Quaternion.AngleAxis(Mathf.Lerp(180,0,sltnFactor),Vector3.forward);
                 sltnFactor *= 180;
                 // The solution is only checked while the left knob is held, so turning the right
                 // knob alone never completes the task.
