@@ -20,6 +20,7 @@ namespace Prefabs.UI.Task_Panels
         private float posY;
         private bool draggingItem;
         private RectTransform dragItemRct;
+        private float grabOffsetY;
 
         /// <summary>
         /// items and _itemAnchor are read by the same index, so _itemAnchor needs at least
@@ -71,7 +72,7 @@ namespace Prefabs.UI.Task_Panels
 
                 // The offset is added only when it is positive, so the item is never pushed below
                 // the pointer.
-                dragItemRct.transform.position = new Vector2(vec.x, vec.y + (posY - Input.mousePosition.y < 0 ? 0 : (posY - Input.mousePosition.y)));
+                dragItemRct.transform.position = new Vector2(vec.x, vec.y + (grabOffsetY < 0 ? 0 : grabOffsetY));
             }
         }
 
@@ -92,6 +93,7 @@ namespace Prefabs.UI.Task_Panels
             {
                 posX = item.transform.position.x;
                 posY = item.transform.position.y;
+                grabOffsetY = posY - Input.mousePosition.y;
                 draggingItem = true;
                 dragItemRct = item.GetComponent<RectTransform>();
             }
