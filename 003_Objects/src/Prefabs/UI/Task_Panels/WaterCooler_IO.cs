@@ -134,9 +134,9 @@ namespace Prefabs.UI.Task_Panels {
 
             gamepadCursor.EndLeverRotate();
             
-            // Not plugged in yet: the plug snaps back to its rest spot, so a failed drop resets
-            // it.
-            if (!cord.activeSelf) {
+            // Not plugged in and not over a socket: the plug snaps back to its rest spot, so a
+            // failed drop resets it.
+            if (!cord.activeSelf && activeSocket == null) {
                 plugPos.y = posY - (mainFrame.sizeDelta.y / 2) + padding+100;
                 plugPos.x = posX+ (mainFrame.sizeDelta.y / 2) + padding;
                 plug.transform.position = plugPos;
@@ -169,7 +169,7 @@ namespace Prefabs.UI.Task_Panels {
             // Outside it, the cursor moves by the unit sine/cosine of the angle plus 90 from the
             // stored gamepad position. The names cursorY and cursorX are swapped compared with
             // their use below.
-            var cursorY = gamepadCursor.currentGamepadAngle is <90 or >270 ? gamepadCursor.memoryX + (float)Math.Sin((Math.PI / 180) * (gamepadCursor.currentGamepadAngle + 90)) : gamepadCursor.currentGamepadX;
+            var cursorY = gamepadCursor.currentGamepadAngle is <90 or >270 ? gamepadCursor.currentGamepadX + (float)Math.Sin((Math.PI / 180) * (gamepadCursor.currentGamepadAngle + 90)) : gamepadCursor.memoryX;
             var cursorX = gamepadCursor.currentGamepadAngle is <90 or >270 ? gamepadCursor.currentGamepadY + (float)Math.Cos((Math.PI / 180) * (gamepadCursor.currentGamepadAngle + 90)) : gamepadCursor.memoryY;
 
             Vector2 mousePos = new Vector2(cursorY, cursorX + 50);
