@@ -54,6 +54,7 @@ namespace Prefabs.UI.Task_Panels {
 
         protected override void OnEnable() {
             base.OnEnable();
+            if (plantImages == null) Start();
             for (int i = 0; i < plantObjects.Length; i++) {
                 // Plants already healed earlier keep their finished sprite, because the state
                 // lives in TaskHandler and not in this panel.
