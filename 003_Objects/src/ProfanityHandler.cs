@@ -338,7 +338,7 @@ public partial class ProfanityHandler : Singleton<ProfanityHandler>
         string noun = PolishedTextSaid.instance.GetMessage("Nickname_Nouns");
         string tempName = adjective + " " + noun;
         // If the generated name is itself blocked, a "PlayerN" name with N from 0 to 998 is used.
-        // Any text containing "Player" passes ContainsUBLWords.
+        // Names of exactly that form pass ContainsUBLWords.
         if (ContainsUBLWords(tempName))
         {
             return $"Player{UnityEngine.Random.Range(0, 999)}";
@@ -389,16 +389,16 @@ public partial class ProfanityHandler : Singleton<ProfanityHandler>
      */
     public bool ContainsUBLWords(string text, string customLanguageIndex = "")
     {
-        // Any text containing "Player" is always accepted, case-sensitively, so generated fallback
-        // names pass.
-        if (text.Contains("Player"))
+        // Text that is exactly a generated fallback name ("Player" plus digits) is always accepted.
+        if (Regex.IsMatch(text, @"^Player\d+$"))
         {
             return false;
         }
 
-        // Only these keys are screened. Any other key, including the default empty string and the
+        // Only these keys, and the default empty string, are screened. Any other key, including the
         // Chinese keys, returns false without checking.
-        if (customLanguageIndex == "SkipNameScan" || 
+        if (string.IsNullOrEmpty(customLanguageIndex) ||
+            customLanguageIndex == "SkipNameScan" || 
             customLanguageIndex == "name" ||
             customLanguageIndex == "English" ||
             customLanguageIndex == "en" ||
