@@ -217,22 +217,38 @@ public class PumpBalloon_IO : TaskPanel
 
 		// Actions are fetched and the click handler is hooked only once the helper's dialog ends,
 		// so the gamepad input stays inert before that.
-		gamepadTaskHelper.OnDialogOver += () =>
+		gamepadTaskHelper.OnDialogOver -= OnGamepadDialogOver;
+		gamepadTaskHelper.OnDialogOver += OnGamepadDialogOver;
+
+		gamepadTaskHelper.OnDisabled -= OnGamepadHelperDisabled;
+		gamepadTaskHelper.OnDisabled += OnGamepadHelperDisabled;
+	}
+
+	private void OnGamepadDialogOver()
+	{
+		gamepadStep = EGamepadStep.Pump;
+		balloonRect.sizeDelta = balloonStartSize;
+
+		stickValue = Vector2.zero;
+		leftStickAction = InputManager.Instance.GetAction("UI", "Navigate");
+		useButtonAction = InputManager.Instance.GetAction("UI", "Click");
+
+		if (useButtonAction != null)
 		{
-			gamepadStep = EGamepadStep.Pump;
-			balloonRect.sizeDelta = balloonStartSize;
+			useButtonAction.performed -= OnClickGamepad;
+			useButtonAction.performed += OnClickGamepad;
+			useButtonAction.canceled -= OnReleaseGamepad;
+			useButtonAction.canceled += OnReleaseGamepad;
+		}
+	}
 
-			stickValue = Vector2.zero;
-			leftStickAction = InputManager.Instance.GetAction("UI", "Navigate");
-			useButtonAction = InputManager.Instance.GetAction("UI", "Click");
-
-			if (useButtonAction != null) useButtonAction.performed += OnClickGamepad;
-		};
-
-		gamepadTaskHelper.OnDisabled += () =>
+	private void OnGamepadHelperDisabled()
+	{
+		if (useButtonAction != null)
 		{
-			if (useButtonAction != null) useButtonAction.performed -= OnClickGamepad;
-		};
+			useButtonAction.performed -= OnClickGamepad;
+			useButtonAction.canceled -= OnReleaseGamepad;
+		}
 	}
 
 	private void OnDisable()
@@ -330,7 +346,8 @@ public class PumpBalloon_IO : TaskPanel
 
 		// Size and position share ballonPositionCurve, so they grow in step.
 		balloonRect.sizeDelta = Vector2.Lerp(balloonStartSize, balloonEndSize, ballonPositionCurve.Evaluate(pumpProgress));
-		balloonRect.anchoredPosition = Vector2.Lerp(balloonStartAnchoredPos, balloonEndAnchoredPos, ballonPositionCurve.Evaluate(pumpProgress));
+		if (gamepadStep == EGamepadStep.Pump && !isDetachedBalloon)
+			balloonRect.anchoredPosition = Vector2.Lerp(balloonStartAnchoredPos, balloonEndAnchoredPos, ballonPositionCurve.Evaluate(pumpProgress));
 		
 		if (isDetachedBalloon)
 		{
@@ -775,9 +792,9 @@ public class PumpBalloon_IO : TaskPanel
 		pumpProgress = progressCurve.Evaluate(MathUtils.Remap(air, 0f, airNeeded, 0f, 1f));
 		shakeBallooon = shakeBalloonThroughProgress.Evaluate(MathUtils.Remap(pumpProgress, 0f, 1f, 0f, 1f)) * shakeBalloonSensitivity;
 
-		// The handle is placed from raw air, not from pumpProgress. With air 0.5 it sits halfway
-		// between pumpMinPumpPos and pumpMaxPumpPos.
-		handlePumpRect.localPosition = new Vector2(handlePumpRect.localPosition.x, pumpMinPumpPos + air * (pumpMaxPumpPos - pumpMinPumpPos));
+		// The handle is placed from air normalised over airNeeded, not from pumpProgress. With air
+		// at half of airNeeded it sits halfway between pumpMinPumpPos and pumpMaxPumpPos.
+		handlePumpRect.localPosition = new Vector2(handlePumpRect.localPosition.x, pumpMinPumpPos + MathUtils.Remap(air, 0f, airNeeded, 0f, 1f) * (pumpMaxPumpPos - pumpMinPumpPos));
 	}
 
 	private Vector2 IntersectionBetweenTwoLines(Vector2 _startPoint1, Vector2 _vector1, Vector2 _startPoint2, Vector2 _vector2)
