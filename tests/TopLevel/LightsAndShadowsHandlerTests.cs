@@ -24,7 +24,7 @@ namespace Tests.TopLevel
             {
                 lights.SetUp();
                 Assert.Equal(new[] { new Vector3(2f, 2f, -1f), new Vector3(2f, 8f, -1f), new Vector3(8f, 2f, -1f), new Vector3(8f, 8f, -1f) }, mesh.vertices);
-                Assert.Equal(new[] { 0, 1, 2, 3, 1, 2 }, mesh.triangles);
+                Assert.Equal(new[] { 0, 1, 2, 3, 2, 1 }, mesh.triangles);
                 Assert.All(mesh.colors, c => Assert.Equal(new Color(0.2f, 0.4f, 0.6f, 0.25f), c));
                 Assert.Equal(5, edge.positionCount);
                 Assert.True(edge.loop && !edge.useWorldSpace);
