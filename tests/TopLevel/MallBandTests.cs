@@ -23,21 +23,27 @@ namespace Tests.TopLevel
         static bool Is(Animator animator, string state) => animator.GetCurrentAnimatorStateInfo(0).IsName(state);
 
         [Fact]
-        public void ATapPlaysOneCycleThenTheBandPowersOffAndIsIdleAgainForTheNextTap()
+        public void ATapPowersOnPlaysItsThreeCyclesThenTheBandPowersOffAndIsIdleAgainForTheNextTap()
         {
             var band = Make(out Animator main, out Animator pyro);
             Assert.True(Is(main, "Idle_Off"));
 
             band.InteractWithBand();
+            Assert.True(Is(main, "Power_On") && Is(pyro, "PyroIdle"));
+
+            Frames.Wait(2.8f);
             Assert.True(Is(main, "Playing_Cycle") && Is(pyro, "PyroPlay"));
 
-            Frames.Wait(5.3f);
+            Frames.Wait(15f);
+            Assert.True(Is(main, "Playing_Cycle"));
+
+            Frames.Wait(0.8f);
             Assert.True(Is(main, "Power_Off") && Is(pyro, "PyroIdle"));
 
             Frames.Wait(2.8f);
             Assert.True(Is(main, "Idle_Off"));
             band.InteractWithBand();
-            Assert.True(Is(main, "Playing_Cycle"));
+            Assert.True(Is(main, "Power_On"));
         }
 
         [Fact]
@@ -54,6 +60,18 @@ namespace Tests.TopLevel
             Frames.Wait(2.8f);
             band.InteractWithBand();
             Frames.Wait(3f);
+            Assert.True(Is(main, "Playing_Cycle"));
+        }
+
+        [Fact]
+        public void ARunStartedAfterAStoppedOneKeepsItsFullLength()
+        {
+            var band = Make(out Animator main, out _);
+            band.InteractWithBand();
+            band.InteractWithBand();
+            Frames.Wait(2.8f);
+            band.InteractWithBand();
+            Frames.Wait(16f);
             Assert.True(Is(main, "Playing_Cycle"));
         }
     }
