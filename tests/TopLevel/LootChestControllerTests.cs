@@ -54,5 +54,33 @@ namespace Tests.TopLevel
                 Object.DestroyImmediate(connectorObject);
             }
         }
+
+        [Fact]
+        public void WithoutAConnectorThePickIsStillTaken()
+        {
+            var camera = new GameObject("camera") { tag = "MainCamera" }.AddComponent<Camera>();
+            var panel = new GameObject("loot panel");
+            try
+            {
+                var controller = panel.AddComponent<LootChestController>();
+                var grid = Parts.Child(controller, "grid").AddComponent<RewardGrid>();
+                grid.lootboxes = new[] { Parts.Child(grid, "box 0"), Parts.Child(grid, "box 1") };
+                var chests = new[] { Parts.Child(controller, "chest 0").AddComponent<Animator>(), Parts.Child(controller, "chest 1").AddComponent<Animator>() };
+                Set(controller, "RewardGridAnimator", panel.AddComponent<Animator>());
+                Set(controller, "LootChestAnimator", chests);
+                Set(controller, "RewardGridContainer", grid);
+                controller.ChestClips = new[] { new AudioClip { samples = 44100 }, new AudioClip { samples = 44100 }, new AudioClip { samples = 44100 } };
+
+                controller.OpenLootPanel();
+                controller.ChoseChest(1);
+                Assert.True(chests[0].GetCurrentAnimatorStateInfo(0).IsName("ImmediateIdle"));
+                Assert.Equal(1, Get(controller, "choseChest"));
+            }
+            finally
+            {
+                Object.DestroyImmediate(panel);
+                Object.DestroyImmediate(camera.gameObject);
+            }
+        }
     }
 }
