@@ -56,6 +56,12 @@ namespace Tests.Managers
                 Frames.Wait(3.1f);
                 Assert.False(shown.activeSelf);
 
+                // The same NPCs enabled again replace the first ones, chat panels too.
+                manager.OnNPCChatEventReceived(new object[] { (int)EventCodes.EnableNPCs, "{\"npc\":[{\"name\":\"Gus\"},{\"name\":\"Mae\"}]}" });
+                EngineLoop.RunFrame();
+                Assert.Equal(2, npcParent.childCount);
+                Assert.Equal(2, ((Transform)Get(manager, "npcChatParent")).childCount);
+
                 manager.ClearAllNPCs();
                 EngineLoop.RunFrame();
                 Assert.Empty(manager.GetNPCData());
