@@ -53,7 +53,9 @@ namespace Tests.TopLevel
                 Assert.Equal(1, friends);
                 Assert.Equal(1, settings);
                 Assert.True(eye);
-                Assert.False(roomCodeEye.isOn);
+                Assert.True(roomCodeEye.isOn);
+                Tap("<Gamepad>/buttonNorth");
+                Assert.False(eye);
 
                 menu.mainMenuSettingsButton.gameObject.SetActive(false);
                 Tap("<Gamepad>/select");
