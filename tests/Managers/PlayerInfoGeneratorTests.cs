@@ -25,7 +25,9 @@ namespace Tests.Managers
                 PlayableEntityInfo info = PlayerInfoGenerator.GeneratePlayerInfo(local);
                 Assert.Equal("Honk", info.DisplayName);
                 Assert.Equal("#1", info.extraInfo.userTag);
-                Assert.Equal(4, info.iosSpectatorIndex);
+                Assert.Equal(0, info.iosSpectatorIndex);
+                Assert.NotEqual(TeamType.Spectators, info.spectatorPlayerInfo[0].currentTeam);
+                Assert.False(info.spectatorPlayerInfo[0].isDead);
                 Assert.Equal(TeamType.Spectators, info.spectatorsInfo[ghost].spectatorPlayerInfo[0].currentTeam);
 
                 Assert.Equal(3, PlayerInfoGenerator.GenerateAllPlayersInfo(true).Count);
