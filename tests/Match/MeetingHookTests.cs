@@ -35,5 +35,22 @@ namespace Tests.Match
             Assert.Equal(2, (int)Get(lobbyist, "_votesReceived"));
             Assert.Empty(stage.Errors);
         }
+
+        [Fact]
+        public void ALobbyistWhoseVotesReachTheTargetOverTwoMeetingsHasItsKillButtonArmed()
+        {
+            using var stage = new RoleStage("meeting-room", 4);
+            var lobbyist = stage.Deal<Lobbyist>(stage.Local, RoleType.Lobbyist);
+            EngineLoop.RunFrame();
+
+            // Four votes twice are two points twice: the default target of four.
+            lobbyist.OnReceiveVotes(4);
+            EngineLoop.RunFrame();
+            Assert.False(lobbyist.CheckKillButtonActive());
+            lobbyist.OnReceiveVotes(4);
+            Assert.True(lobbyist.CheckKillButtonActive());
+            Assert.Equal(lobbyist.GetTotalVotesNeeded(), lobbyist.GetKillButtonCount());
+            Assert.Empty(stage.Errors);
+        }
     }
 }
