@@ -85,5 +85,16 @@ namespace Tests.Roles
             }
             finally { MapHandler.CurrentAreaType = default; }
         }
+
+        [Fact]
+        public void ADealtGooseIsColouredGreen()
+        {
+            using var stage = new RoleStage("goose-room", 1);
+            var goose = stage.Deal<Goose>(stage.Local, RoleType.Goose);
+
+            Assert.Same(goose, stage.Local.PlayerRole);
+            Assert.Equal(Color.green, goose.Color);
+            Assert.Contains("#00FF00", goose.RoleColoredName);
+        }
     }
 }
