@@ -44,5 +44,21 @@ namespace Tests.Roles
             Assert.Equal(2, Detections(stage.Local));
             Assert.Empty(stage.Errors);
         }
+
+        [Fact]
+        public void ADealtDemonHuntersKillLockTextIsBuiltAgainForItsNextRound()
+        {
+            using var stage = new RoleStage("bloodhaven-rules", 1);
+            var hunter = stage.DealRoles<DemonHunter>(RoleType.BHCDemonHunter, RoleType.Goose);
+            stage.StartRound();
+            Assert.NotNull(Get(hunter, "killLockText"));
+
+            stage.Game.OnRoundStopEvent();
+            Assert.Null(Get(hunter, "killLockText"));
+            stage.Game.OnRoundStartEvent(false);
+            EngineLoop.RunFrame();
+            Assert.NotNull(Get(hunter, "killLockText"));
+            Assert.Empty(stage.Errors);
+        }
     }
 }
