@@ -63,6 +63,7 @@ namespace Tests.Prefabs
                 Set(clown, "master", master);
                 Set(clown, "body", kit.Image("body", go.transform));
                 Set(clown, "fallingAnimation", new[] { new Sprite { name = "falling" } });
+                Set(clown, "deadAnimation", new[] { new Sprite { name = "dead" } });
                 Set(clown, "index", index);
                 Set(clown, "fallSpeed", 10f);
                 clown.OnClownEvent += (e, i) => heard.Add((e, i));
