@@ -87,6 +87,36 @@ namespace Tests.Prefabs
             Assert.DoesNotContain(heard, h => h.Item2 == 3 && h.Item1 != CCClown.ClownEvents.Kill);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void CarnyCommandAClownKilledInTheAirFallsToTheGroundPlaysItsDeathAndIsDespawned()
+        {
+            using var kit = new PanelKit();
+            var master = kit.Keep(Frames.Inactive("carny command")).AddComponent<CarnyCommand_IO>();
+            var carts = kit.Rect("carts");
+            carts.localPosition = new Vector3(0, -100, 0);
+            Set(master, "cartLayer", carts);
+            var go = kit.Keep(Frames.Inactive("clown"));
+            var clown = go.AddComponent<CCClown>();
+            Set(clown, "master", master);
+            Set(clown, "body", kit.Image("body", go.transform));
+            Set(clown, "fallingAnimation", new[] { new Sprite { name = "falling" } });
+            Set(clown, "deadAnimation", new[] { new Sprite { name = "dead" } });
+            Set(clown, "index", (byte)5);
+            Set(clown, "fallSpeed", 10f);
+            var heard = new List<(CCClown.ClownEvents, byte)>();
+            clown.OnClownEvent += (e, i) => heard.Add((e, i));
+            go.SetActive(true);
+
+            // Clicked, it is killed; it falls on to the ground (25.2 over the carts), shows its death there and is despawned, not lost.
+            go.GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
+            for (int i = 0; i < 120 && heard.Count < 2; i++) EngineLoop.RunFrame();
+            Assert.Equal(new[] { (CCClown.ClownEvents.Kill, (byte)5), (CCClown.ClownEvents.Despawn, (byte)5) }, heard);
+            Assert.True(clown.Position.y <= -74.8f && clown.Position.y > -84.8f);
+            Assert.Equal("dead", ((UnityEngine.UI.Image)Get(clown, "body")).sprite.name);
+            Assert.Equal(Clown_IO.ClownState.InCart, clown.CurrentClownState);
+            kit.NoErrors();
+        }
     
         [Fact]
         public void MadQuacksVehicleDrivesAcrossTheBoardAndIsPutAwayAtTheFarEdgeOnlyAfterTheMiddle()
