@@ -28,6 +28,7 @@ namespace Tests.Prefabs
             Set(side, "bounsItemSlots", new UnityEngine.UI.Image[0]);
             Set(side, "timerSlots", timer);
             Set(side, "timerNeedle", kit.Image("needle", go.transform));
+            Set(side, "timerNeedleStages", System.Array.CreateInstance(Type(side, "timerNeedleStages").GetElementType(), 2));
             Set(side, "startingScore", 30u);
             Set(side, "timerLength", 2u);
             go.SetActive(true);
