@@ -48,6 +48,40 @@ namespace Tests.Prefabs
             Assert.Equal("000", Shown(score));
             kit.NoErrors();
         }
+
+        [Fact]
+        public void MadQuacksSidePanelTakesAPointASecondAndRunsOutOfTimeOnceAfterItsLength()
+        {
+            using var kit = new PanelKit();
+            var go = kit.Keep(Frames.Inactive("side panel"));
+            var side = go.AddComponent<MQSidePanel>();
+            Set(side, "timerFont", new Utilities.SerializableDictionary<char, Sprite>());
+            Set(side, "bonusItems", kit.Keep(Frames.Inactive("bonus items")).AddComponent<MQBonusItems>());
+            Set(side, "scoreSlots", new UnityEngine.UI.Image[0]);
+            Set(side, "bounsItemSlots", new UnityEngine.UI.Image[0]);
+            Set(side, "timerSlots", new UnityEngine.UI.Image[0]);
+            Set(side, "timerNeedle", kit.Image("needle", go.transform));
+            Set(side, "timerNeedleStages", System.Array.CreateInstance(Type(side, "timerNeedleStages").GetElementType(), 4));
+            Set(side, "startingScore", 30u);
+            Set(side, "numberOfSecondsBetweenScoreDecrease", 1u);
+            Set(side, "timerLength", 2u);
+            int ended = 0;
+            side.OnMQTimerEvent += e => ended++;
+            go.SetActive(true);
+
+            // Halfway through its two seconds: a point off the score, time left.
+            Frames.Wait(1.5f);
+            Assert.Equal(29u, (uint)Get(side, "score"));
+            Assert.Equal(0, ended);
+
+            // Past them the time has run out, once; a new round has its whole length again.
+            Frames.Wait(1.5f);
+            Assert.Equal(1, ended);
+            side.ResetTimers();
+            Frames.Wait(1.5f);
+            Assert.Equal(1, ended);
+            kit.NoErrors();
+        }
             [Fact]
         public void CarnyCommandClownFallsTillTheGroundWhereItIsLostUnlessAClickKillsItFirst()
         {
