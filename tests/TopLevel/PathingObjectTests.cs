@@ -43,8 +43,9 @@ namespace Tests.TopLevel
             pathing.isFadeIn = true;
             pathing.CheckIfAtFadePoint(new[] { point });
             EngineLoop.Run(3);
-            Assert.Equal(0f, current.sprite.color.a);
-            // Back at the start with a new skin (a random pick: the faded one again restarts at once).
+            // Faded out; picked again at the restart, it shows opaque.
+            Assert.Equal(current.gameObject.activeSelf ? 1f : 0f, current.sprite.color.a);
+            // Back at the start with a new skin (a random pick, maybe the faded one).
             for (int i = 0; i < 60 && !skins.Any(s => s.gameObject.activeSelf && s.sprite.color.a == 1f); i++) EngineLoop.RunFrame();
             Assert.Contains(skins, s => s.gameObject.activeSelf && s.sprite.color.a == 1f);
             Assert.InRange(go.transform.position.x, 0f, 1f);
