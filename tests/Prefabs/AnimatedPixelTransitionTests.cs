@@ -48,6 +48,34 @@ namespace Tests.Prefabs
         }
 
         [Fact]
+        public void ATransitionThatRunsToItsEndTellsItsListenersOnce()
+        {
+            var transition = Make(out Image image, ScriptableObject.CreateInstance<AnimatedPixelTransitionData>(), EAnimation.Simple, false);
+            int finished = 0;
+            transition.OnTransitionAnimationFinished += () => finished++;
+
+            transition.Play();
+            EngineLoop.Run(12);
+            Assert.Equal(1, finished);
+        }
+
+        [Fact]
+        public void AReverseTransitionThatRunsToItsEndKeepsItsEndProgress()
+        {
+            var data = ScriptableObject.CreateInstance<AnimatedPixelTransitionData>();
+            data.textures = new SerializableDictionary<EAnimation, AnimatedPixelTransitionData.AnimationData>
+            {
+                [EAnimation.Cone] = new() { sprite = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero), useAsRandom = false },
+            };
+            var transition = Make(out Image image, data, EAnimation.Cone, false);
+
+            transition.Play(true);
+            EngineLoop.Run(12);
+            Assert.False(transition.enabled);
+            Assert.Equal(0f, image.material.GetFloat("_Progress"));
+        }
+
+        [Fact]
         public void InReverseTheSpriteComesFromTheDataAndWithoutOneNothingPlays()
         {
             var data = ScriptableObject.CreateInstance<AnimatedPixelTransitionData>();
