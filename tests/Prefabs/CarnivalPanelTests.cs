@@ -194,13 +194,15 @@ namespace Tests.Prefabs
             Assert.Equal("up", board.sprite.name);
             EngineLoop.Run(300);
             Assert.Equal(-470f, ball.rectTransform.localPosition.y);
+            Assert.Same(board.transform, duck.transform.parent);
+            Assert.False(go.GetComponent<Task>().IsComplete);
 
             ball.rectTransform.localPosition = new Vector3(150, -470);
             panel.ThrowBall();
             Assert.Equal("down", board.sprite.name);
             Assert.Equal(150f, board.rectTransform.localPosition.x);
             Assert.True(HostRun.RunUntil(() => duck.transform.parent == tank, 600));
-            EngineLoop.Run(40);
+            EngineLoop.Run(80);
             Assert.Equal(Color.white, duckInTank.color);
             EngineLoop.Run(150);
             Assert.Same(board.transform, duck.transform.parent);
