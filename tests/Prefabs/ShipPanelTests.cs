@@ -85,6 +85,15 @@ namespace Tests.Prefabs
                 go.SetActive(true);
                 marks = (List<float>)Get(panel, "sliderValueAtRandom");
             }
+            // One mark a slider, each slider moved off its mark: let go as opened, the task stays open (the lights
+            // latched meanwhile are cleared by reopening).
+            Assert.Equal(4, marks.Count);
+            EngineLoop.Run(1);
+            panel.OnRelease();
+            Assert.False(task.IsComplete);
+            go.SetActive(false);
+            go.SetActive(true);
+            marks = (List<float>)Get(panel, "sliderValueAtRandom");
             for (int i = 0; i < 3; i++) sliders[i].value = marks[i];
             sliders[3].value = marks[3] + 20;
             EngineLoop.Run(1);
