@@ -69,6 +69,35 @@ namespace Tests.Prefabs
         }
 
         [Fact]
+        public void MemoryCardsClosedOnAWrongPairShowsEveryBackOnReopeningAndItsPairsStillComplete()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<MemoryCards_IO>(out var go);
+            var backs = Enumerable.Range(0, 16).Select(i => kit.Image("back" + i, go.transform)).ToArray();
+            var icons = Enumerable.Range(0, 16).Select(i => kit.Image("icon" + i, go.transform)).ToArray();
+            Set(panel, "cards", Structs(typeof(MemoryCards_IO), "Card", 16, i => Struct(typeof(MemoryCards_IO), "Card", ("cardBack", backs[i]), ("cardIcon", icons[i]))));
+            Set(panel, "cardIcons", Structs(typeof(MemoryCards_IO), "CardIcons", 8, s => Struct(typeof(MemoryCards_IO), "CardIcons", ("sprite", new Sprite { name = "suit" + s }))));
+            Set(panel, "cardBack", new Sprite());
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+
+            int other = Array.FindIndex(icons, i => i.sprite != icons[0].sprite);
+            panel.PickCard(0);
+            panel.PickCard(other);
+            Frames.Wait(0.26f);
+            Assert.False(backs[0].enabled || backs[other].enabled);
+            go.SetActive(false);
+            go.SetActive(true);
+            Assert.All(backs, b => Assert.True(b.enabled));
+
+            foreach (var pair in Enumerable.Range(0, 16).GroupBy(i => icons[i].sprite))
+                foreach (int i in pair) panel.PickCard(i);
+            Assert.True(task.IsComplete);
+            kit.NoErrors();
+        }
+
+        [Fact]
         public void EggBasketballBallsThroughTheBasketScoreAndTheFourthWinsWhileBallsOffTheCourtAreRemoved()
         {
             using var kit = new PanelKit();
