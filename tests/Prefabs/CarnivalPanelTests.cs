@@ -150,6 +150,44 @@ namespace Tests.Prefabs
     
 
         [Fact]
+        public void EggBasketballAnEggThatTakesSeveralStepsThroughATallBasketScoresOnce()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<EggBasketball_IO>(out var go);
+            Set(panel, "mainFrame", kit.Rect("frame", go.transform, 1920, 1080));
+            var throwing = kit.Image("throwing ball", go.transform);
+            var ball = new GameObject("egg").AddComponent<Rigidbody2D>();
+            ball.gameObject.AddComponent<CircleCollider2D>().radius = 5;
+            ball.transform.SetParent(throwing.transform, false);
+            ball.gravityScale = 100;
+            var prefab = kit.Keep(new GameObject("egg prefab")).AddComponent<Rigidbody2D>();
+            prefab.gameObject.AddComponent<CircleCollider2D>().radius = 5;
+            Set(panel, "throwingBall", throwing);
+            Set(panel, "ballPrefab", prefab);
+            Set(panel, "frontOfBasketParent", kit.Rect("front", go.transform));
+            Set(panel, "behindOfBasketParent", kit.Rect("behind", go.transform));
+            var backboard = kit.Image("backboard", go.transform);
+            backboard.rectTransform.localPosition = new Vector3(5000, 5000);
+            Set(panel, "backboard", backboard);
+            var basket = kit.Add<BoxCollider2D>("basket", go.transform);
+            basket.size = new Vector2(40, 80);
+            basket.isTrigger = true;
+            basket.transform.localPosition = new Vector3(0, -300);
+            Set(panel, "scoringCollider", basket);
+            var score = kit.Text("score", go.transform);
+            Set(panel, "scoreText", score);
+            Set(panel, "gamepadCursor", kit.Keep(Frames.Inactive("cursor")).AddComponent<GamepadCursor>());
+            go.SetActive(true);
+
+            panel.ThrowBall();
+            Frames.Wait(1.3f);
+            Assert.Equal("1 / 4", score.text);
+            Assert.False(go.GetComponent<Task>().IsComplete);
+            kit.NoErrors();
+        }
+    
+
+        [Fact]
         public void ShootingGalleryOnlyTheRoundsKindScoresAFallingTargetCountsOnceAndTwelveHitsCloseThePanel()
         {
             using var kit = new PanelKit();
