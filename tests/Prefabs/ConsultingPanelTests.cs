@@ -59,6 +59,36 @@ namespace Tests.Prefabs
             kit.NoErrors();
         }
         [Fact]
+        public void ReplaceWheelClosedWhileTheWheelsSwapTurnsTheBrokenWheelAgainOnReopening()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<ReplaceWheel>(out var go);
+            go.AddComponent<MiniGameController>();
+            var hub = kit.Rect("hub", go.transform);
+            hub.position = new Vector3(960, 340);
+            var broken = kit.Rect("broken wheel", go.transform);
+            Set(panel, "rotateObject", hub);
+            Set(panel, "brokenWheel", broken);
+            Set(panel, "newWheel", kit.Rect("new wheel", go.transform));
+            Set(panel, "rotateArrows", Enumerable.Range(0, 2).Select(i => kit.Rect("arrow" + i, go.transform).gameObject).ToArray());
+            Set(panel, "totalRotationNeeded", 100f);
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform));
+            Set(panel, "gamepadCursor", kit.Cursor());
+            kit.TaskFor(go);
+            go.transform.parent.gameObject.AddComponent<SystemGameStates>();
+            go.transform.parent.gameObject.SetActive(true);
+            InputQueue.Move("<Mouse>/position", new Vector2(760, 340));
+            panel.GrabWheel(true);
+            Frames.Wait(1.3f);
+            Assert.NotEqual(new Vector2(-400, 0), broken.anchoredPosition);
+
+            go.SetActive(false);
+            go.SetActive(true);
+            Frames.Wait(0.1f);
+            Assert.NotEqual(Quaternion.identity, broken.rotation);
+            kit.NoErrors();
+        }
+        [Fact]
         public void PullBasketFromWellOpensOnOnePathAndPullingDrawsTheBasketWithThePointerWhileTheWellScrolls()
         {
             using var kit = new PanelKit();
