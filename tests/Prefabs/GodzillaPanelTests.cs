@@ -43,15 +43,15 @@ namespace Tests.Prefabs
             var task = go.GetComponent<Task>();
             Assert.StartsWith("symbol", note.sprite.name);
 
-            // The buy area is the panel's own rect on the screen: away from the held book, a drop poofs.
-            go.transform.position = new Vector3(2000, 2000);
-            panel.OnMangaBookPickup(1);
+            // The buy area is the panel's own rect: the noted book dropped away from it poofs.
+            int noted = note.sprite.name[^1] - '0';
+            panel.OnMangaBookPickup(noted);
+            held.rectTransform.anchoredPosition = new Vector2(0, -400);
             panel.DropMangaBook();
             Assert.Single(go.GetComponentsInChildren<Transform>().Where(t => t.name.StartsWith("poof")));
             Assert.False(task.IsComplete);
 
-            go.transform.position = Vector3.zero;
-            panel.OnMangaBookPickup(1);
+            panel.OnMangaBookPickup(noted);
             panel.DropMangaBook();
             Assert.True(task.IsComplete);
             Frames.Wait(0.5f);

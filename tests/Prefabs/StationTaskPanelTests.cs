@@ -306,6 +306,7 @@ namespace Tests.Prefabs
             Assert.Equal(new Vector3(-200, 100), planets[0].transform.position);
 
             // Let go far from the target, the planet goes home; taken onto it, it is placed.
+            InputQueue.Move("<Mouse>/position", new Vector2(-200, 100));
             for (int i = 1; i < 3; i++)
             {
                 ((RectTransform)planets[i].transform).anchoredPosition = new Vector2(300, 0);
