@@ -51,6 +51,12 @@ namespace Tests.Prefabs
             Assert.Single(go.GetComponentsInChildren<Transform>().Where(t => t.name.StartsWith("poof")));
             Assert.False(task.IsComplete);
 
+            // Another book, dropped in the area, poofs too.
+            panel.OnMangaBookPickup((noted + 1) % 3);
+            panel.DropMangaBook();
+            Assert.Equal(2, go.GetComponentsInChildren<Transform>().Count(t => t.name.StartsWith("poof")));
+            Assert.False(task.IsComplete);
+
             panel.OnMangaBookPickup(noted);
             panel.DropMangaBook();
             Assert.True(task.IsComplete);
@@ -347,6 +353,42 @@ namespace Tests.Prefabs
             Assert.True(go.GetComponent<global::Prefabs.UI.Task_Panels.Common.Task>().IsComplete);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void ShopForToysAListedToyTakenFromTheShelfAndDroppedOnTheCounterIsBought()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<ShopForToys_IO>(out var go);
+            var boxType = typeof(ShopForToys_IO).GetNestedType("ToyBox", System.Reflection.BindingFlags.NonPublic);
+            var images = new Image[6];
+            System.Array Boxes(int from, bool regions)
+            {
+                var boxes = System.Array.CreateInstance(boxType, 3);
+                for (int i = 0; i < 3; i++)
+                {
+                    images[from + i] = kit.Image("box" + (from + i), go.transform);
+                    if (regions) kit.Image("number", kit.Rect("Text Regions", images[from + i].transform));
+                    object box = System.Activator.CreateInstance(boxType);
+                    Set(box, "image", images[from + i]);
+                    boxes.SetValue(box, i);
+                }
+                return boxes;
+            }
+            Set(panel, "toysOnShelf", Boxes(0, true));
+            Set(panel, "toysOnList", Boxes(3, false));
+            Set(panel, "toySprites", Enumerable.Range(0, 7).Select(i => new Sprite { name = "toy" + i }).ToArray());
+            Set(panel, "mainFrame", kit.Rect("frame", go.transform));
+            go.SetActive(true);
+
+            // The list shows toys of the shelf: the first, taken from the shelf onto the counter, is bought.
+            var toy = images.Take(3).FirstOrDefault(t => t.sprite == images[3].sprite);
+            Assert.NotNull(toy);
+            panel.PickUpToy(toy.gameObject);
+            toy.rectTransform.anchoredPosition = new Vector2(300, 0);
+            panel.DropToy();
+            Assert.False(images[3].gameObject.activeSelf);
+            kit.NoErrors();
+        }
     
 
         [Fact]
@@ -445,6 +487,14 @@ namespace Tests.Prefabs
             Assert.True(done[0].activeSelf);
             Assert.Same(recipeSprites[0], done[0].GetComponent<Image>().sprite);
             Assert.True(notes[1].transform.GetChild(0).gameObject.activeSelf);
+
+            // A drag over the slot serves nothing; the second ingredient goes on the note beside the first.
+            slot.GetComponent<UnityEngine.EventSystems.EventTrigger>().OnDrag(pointer);
+            Assert.False(task.IsComplete);
+            triggers[2].OnPointerEnter(pointer);
+            triggers[2].OnPointerExit(pointer);
+            Assert.True(notes[1].transform.GetChild(2).gameObject.activeSelf);
+            Assert.Same(recipeSprites[2], done[1].GetComponent<Image>().sprite);
 
             // Hovering the dish previews the order; dragging it serves the patron.
             food.GetComponent<UnityEngine.EventSystems.EventTrigger>().OnPointerEnter(pointer);

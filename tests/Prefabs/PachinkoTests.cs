@@ -52,6 +52,12 @@ namespace Tests.Prefabs
             Assert.True(completed);
             Assert.False(root.GetComponent<CanvasGroup>().interactable);
             Assert.Equal(1, root.GetComponent<Task>().Progress);
+
+            // A ball still rolling after the win scores nothing more.
+            int completions = 0;
+            panel.OnComplete += ok => completions++;
+            panel.BallHitGoal(ball, 5);
+            Assert.Equal(0, completions);
         }
     
         [Fact]

@@ -87,6 +87,8 @@ namespace Tests.Prefabs
             Assert.Equal("lever11", shutLever.sprite.name);
             Assert.True(wait.gameObject.activeSelf);
             Assert.False(shutGo.GetComponent<Task>().IsComplete);
+            shut.ReleaseLever();
+            Assert.Equal("lever0", shutLever.sprite.name);
 
             // Let go half way, the lever springs back.
             var bay = Open(true, out var go, out var lever, out _);

@@ -64,6 +64,31 @@ namespace Tests.Prefabs
         }
 
         [Fact]
+        public void PowerEnginesOpenedWithNoMarksSetTakesThoseOfThePlayerCountAndStartsFull()
+        {
+            using var kit = new PanelKit();
+            kit.Keep(Parts.TaskInput().gameObject);
+            var panel = kit.Panel<PowerEngines_IO>(out var go);
+            var holder = kit.Rect("holder", go.transform).gameObject;
+            holder.AddComponent<DisableLastChild>();
+            var slider = kit.Add<Slider>("slider", holder.transform);
+            var fill = kit.Rect("fill area", go.transform).gameObject;
+            kit.Image("fill", fill.transform);
+            Set(panel, "sliders", new[] { slider });
+            Set(panel, "sliderFillAreas", new[] { fill });
+            Set(panel, "handles", new[] { kit.Rect("handle", go.transform).gameObject });
+            Set(panel, "targets", new[] { kit.Rect("target", go.transform).gameObject });
+            Set(panel, "targetValueRange", new float[0]);
+            Set(panel, "gamepadTaskHelper", kit.Keep(Frames.Inactive("helper")).AddComponent<GamepadTaskHelper>());
+            var round = kit.TaskFor(go);
+            go.transform.parent.gameObject.AddComponent<TaskBarClock>();
+            round.ToggleInteract();
+            EngineLoop.Run(1);
+            Assert.Equal(1f, slider.value);
+            kit.NoErrors();
+        }
+
+        [Fact]
         public void CleanPoolBallsOnlyTheStainedBallWipesAndItsWipeCompletesTheRoundsTaskHalfASecondLater()
         {
             using var kit = new PanelKit();
@@ -304,6 +329,12 @@ namespace Tests.Prefabs
             Assert.False(outlines[0].gameObject.activeSelf);
             EngineLoop.Run(1);
             Assert.Equal(new Vector3(-200, 100), planets[0].transform.position);
+
+            // Held, a planet follows the pointer.
+            panel.PickUpPlanet(planets[1]);
+            InputQueue.Move("<Mouse>/position", new Vector2(300, 0));
+            EngineLoop.Run(1);
+            Assert.Equal(new Vector2(300, 0), ((RectTransform)planets[1].transform).anchoredPosition);
 
             // Let go far from the target, the planet goes home; taken onto it, it is placed.
             InputQueue.Move("<Mouse>/position", new Vector2(-200, 100));
