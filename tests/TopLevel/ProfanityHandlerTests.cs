@@ -31,15 +31,18 @@ namespace Tests.TopLevel
 
                 Assert.Equal("you are ****!", handler.CensorMessageIfContainsBlockedWord("you are rude!"));
                 Assert.Equal("you are nice", handler.CensorMessageIfContainsBlockedWord("you are nice"));
-                // Disguised letters and words run together still count; unscreened languages and "Player" names pass.
+                // Disguised letters and words run together still count; unscreened languages and "Player" names pass, not "Player" with a blocked word.
                 Assert.True(handler.ContainsUBLWords("b@d word", "en"));
                 Assert.False(handler.ContainsUBLWords("rude", "zh"));
-                Assert.False(handler.ContainsUBLWords("Player rude", "en"));
+                Assert.False(handler.ContainsUBLWords("Player12", "en"));
+                Assert.True(handler.ContainsUBLWords("Player rude", "en"));
 
                 string renamed = handler.CheckNicknameForProfanity(" rude ", "name");
                 Assert.NotEqual(" rude ", renamed);
                 Assert.False(handler.ContainsUBLWords(renamed, "name"));
                 Assert.Equal("Goosey", handler.CheckNicknameForProfanity("Goosey", "name"));
+                // The default key (as the account panel passes it) is screened too.
+                Assert.NotEqual("rude", handler.CheckNicknameForProfanity("rude"));
             }
             finally
             {
