@@ -43,10 +43,10 @@ namespace Tests.Prefabs
                 }
             }
 
-            // The right knob turned by half a turn (100 + 50 + 31 degrees): not tuned while the left is untouched.
+            // The right knob turned by half a turn (100 + 100 - 19 degrees): not tuned while the left is untouched.
             Turn(right, 100);
             panel.GrabKnob(right);
-            Turn(right, 200, 250, 219);
+            Turn(right, 200, 300, 281);
             Assert.False(task.IsComplete);
 
             // The left knob a wrong way (its total not a whole turn): still not tuned.
@@ -54,7 +54,7 @@ namespace Tests.Prefabs
             panel.GrabKnob(left);
             Turn(left, 110);
             Assert.False(task.IsComplete);
-            Turn(left, 101);
+            Turn(left, 119);
             Assert.False(task.IsComplete);
             panel.ReleaseKnob();
             Assert.False(task.IsComplete);
@@ -63,7 +63,7 @@ namespace Tests.Prefabs
             Turn(left, 50);
             panel.GrabKnob(right);
             panel.GrabKnob(left);
-            Turn(left, 68);
+            Turn(left, 32);
             Assert.True(screen.activeSelf);
             Assert.True(task.IsComplete);
             Assert.True(round.IsCompleted);
