@@ -191,6 +191,41 @@ namespace Tests.Prefabs
     
 
         [Fact]
+        public void WaterPlantsOpenedTheFirstTimeTheSprayedPlantCompletesTheTask()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<WaterPlants_IO>(out var go);
+            var bottle = kit.Image("bottle", go.transform).gameObject;
+            bottle.AddComponent<Animator>();
+            var plant = kit.Image("plant", go.transform).gameObject;
+            var target = kit.Rect("dirt", go.transform).gameObject;
+            Set(panel, "bottle", bottle);
+            Set(panel, "handle", kit.Rect("handle", go.transform).gameObject);
+            Set(panel, "plantObjects", new[] { plant });
+            Set(panel, "finishedPlantSprites", Sprites("healed", 1));
+            Set(panel, "startPlantSprites", Sprites("dry", 1));
+            Set(panel, "targets", new[] { target });
+            Set(panel, "mainFrame", kit.Rect("frame", go.transform, 400, 400));
+            Set(panel, "gamepadCursor", kit.Cursor());
+            TaskHandler.instance.plantsNotNeedingWater = new[] { 0 };
+            TaskHandler.instance.totalPlantsNeedingWater = 1;
+            try
+            {
+                go.SetActive(true);
+                panel.SetActiveTarget(target);
+                panel.Spray();
+                Assert.True(go.GetComponent<Task>().IsComplete);
+                kit.NoErrors();
+            }
+            finally
+            {
+                TaskHandler.instance.plantsNotNeedingWater = new int[0];
+                TaskHandler.instance.totalPlantsNeedingWater = 0;
+            }
+        }
+    
+
+        [Fact]
         public void ScanIDCardAScanReadingNoTargetFailsThreeFailuresLockTheScannerAndAMatchingReadingCompletesTheTask()
         {
             using var kit = new PanelKit();
