@@ -226,6 +226,31 @@ namespace Tests.Prefabs
     
 
         [Fact]
+        public void ShootDuckClosedAndOpenedAgainTheTurretStillShoots()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<ShootDuck_IO>(out var go);
+            go.transform.SetParent(kit.Add<Systems.Tasks_Management.TaskLauncher>("launcher").transform, false);
+            var turret = kit.Image("turret", go.transform).gameObject;
+            turret.AddComponent<Animator>();
+            Set(panel, "turret", turret);
+            Set(panel, "targetsToKill", new GameObject[0]);
+            Set(panel, "sfx", new[] { new AudioClip(), new AudioClip(), new AudioClip(), new AudioClip() });
+            Set(panel, "gamepadTaskHelper", kit.Helper());
+            go.SetActive(true);
+            EngineLoop.Run(1);
+            panel.ShootLasers();
+
+            go.SetActive(false);
+            EngineLoop.Run(1);
+            go.SetActive(true);
+            panel.ShootLasers();
+            Assert.True(turret != null);
+            kit.NoErrors();
+        }
+    
+
+        [Fact]
         public void ScanIDCardAScanReadingNoTargetFailsThreeFailuresLockTheScannerAndAMatchingReadingCompletesTheTask()
         {
             using var kit = new PanelKit();
