@@ -380,8 +380,15 @@ namespace Tests.Prefabs
             Assert.InRange(goal, 29, 38);
             Assert.InRange(User(), 18, 23);
 
-            // Held, the temperature keeps climbing; let go, it stops. A wrong one confirmed does nothing in the tutorial.
+            // A tap (let go within two ticks) steps it once.
             int start = User();
+            panel.StartPressing(true);
+            EngineLoop.Run(2);
+            panel.StopPressing();
+            Assert.Equal(start + 1, User());
+
+            // Held, the temperature keeps climbing; let go, it stops. A wrong one confirmed does nothing in the tutorial.
+            start = User();
             panel.StartPressing(true);
             Frames.Wait(0.5f);
             panel.StopPressing();
