@@ -178,10 +178,13 @@ namespace Tests.Prefabs
             Assert.Equal(-90f, Mathf.DeltaAngle(0, plug.transform.localEulerAngles.z), 3);
             Assert.False(go.GetComponent<Task>().IsComplete);
             panel.PickUpPlug(plug);
+            InputQueue.Move("<Mouse>/position", new Vector2(100, 0));
+            EngineLoop.Run(2);
             panel.SetSocket(lower);
             panel.ReleasePlug();
             EngineLoop.Run(1);
             Assert.True(cord.activeSelf);
+            Assert.Equal(new Vector3(100, 0), plug.transform.position);
             Assert.Equal(158.5f, plug.transform.localEulerAngles.z, 3);
             Assert.True(go.GetComponent<Task>().IsComplete);
             Frames.Wait(0.4f);
