@@ -394,6 +394,7 @@ namespace Tests.Prefabs
             panel.StopPressing();
             Assert.True(User() > start + 1);
             Assert.Equal(User() + " \u00b0C", shown.text);
+            if (User() == goal) { panel.StartPressing(true); panel.StopPressing(); }
             panel.Comfirm();
             Assert.False(task.IsComplete);
 
