@@ -28,6 +28,7 @@ namespace Tests.Prefabs
             Set(side, "bounsItemSlots", new UnityEngine.UI.Image[0]);
             Set(side, "timerSlots", timer);
             Set(side, "timerNeedle", kit.Image("needle", go.transform));
+            Set(side, "timerNeedleStages", System.Array.CreateInstance(Type(side, "timerNeedleStages").GetElementType(), 2));
             Set(side, "startingScore", 30u);
             Set(side, "timerLength", 2u);
             go.SetActive(true);
@@ -47,6 +48,40 @@ namespace Tests.Prefabs
             Assert.Equal("000", Shown(score));
             kit.NoErrors();
         }
+
+        [Fact]
+        public void MadQuacksSidePanelTakesAPointASecondAndRunsOutOfTimeOnceAfterItsLength()
+        {
+            using var kit = new PanelKit();
+            var go = kit.Keep(Frames.Inactive("side panel"));
+            var side = go.AddComponent<MQSidePanel>();
+            Set(side, "timerFont", new Utilities.SerializableDictionary<char, Sprite>());
+            Set(side, "bonusItems", kit.Keep(Frames.Inactive("bonus items")).AddComponent<MQBonusItems>());
+            Set(side, "scoreSlots", new UnityEngine.UI.Image[0]);
+            Set(side, "bounsItemSlots", new UnityEngine.UI.Image[0]);
+            Set(side, "timerSlots", new UnityEngine.UI.Image[0]);
+            Set(side, "timerNeedle", kit.Image("needle", go.transform));
+            Set(side, "timerNeedleStages", System.Array.CreateInstance(Type(side, "timerNeedleStages").GetElementType(), 4));
+            Set(side, "startingScore", 30u);
+            Set(side, "numberOfSecondsBetweenScoreDecrease", 1u);
+            Set(side, "timerLength", 2u);
+            int ended = 0;
+            side.OnMQTimerEvent += e => ended++;
+            go.SetActive(true);
+
+            // Halfway through its two seconds: a point off the score, time left.
+            Frames.Wait(1.5f);
+            Assert.Equal(29u, (uint)Get(side, "score"));
+            Assert.Equal(0, ended);
+
+            // Past them the time has run out, once; a new round has its whole length again.
+            Frames.Wait(1.5f);
+            Assert.Equal(1, ended);
+            side.ResetTimers();
+            Frames.Wait(1.5f);
+            Assert.Equal(1, ended);
+            kit.NoErrors();
+        }
             [Fact]
         public void CarnyCommandClownFallsTillTheGroundWhereItIsLostUnlessAClickKillsItFirst()
         {
@@ -63,6 +98,7 @@ namespace Tests.Prefabs
                 Set(clown, "master", master);
                 Set(clown, "body", kit.Image("body", go.transform));
                 Set(clown, "fallingAnimation", new[] { new Sprite { name = "falling" } });
+                Set(clown, "deadAnimation", new[] { new Sprite { name = "dead" } });
                 Set(clown, "index", index);
                 Set(clown, "fallSpeed", 10f);
                 clown.OnClownEvent += (e, i) => heard.Add((e, i));
@@ -84,6 +120,36 @@ namespace Tests.Prefabs
             Assert.True(missed.Position.y <= -74.8f && missed.Position.y > -84.8f);
             Assert.Equal(Clown_IO.ClownState.InCart, missed.CurrentClownState);
             Assert.DoesNotContain(heard, h => h.Item2 == 3 && h.Item1 != CCClown.ClownEvents.Kill);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void CarnyCommandAClownKilledInTheAirFallsToTheGroundPlaysItsDeathAndIsDespawned()
+        {
+            using var kit = new PanelKit();
+            var master = kit.Keep(Frames.Inactive("carny command")).AddComponent<CarnyCommand_IO>();
+            var carts = kit.Rect("carts");
+            carts.localPosition = new Vector3(0, -100, 0);
+            Set(master, "cartLayer", carts);
+            var go = kit.Keep(Frames.Inactive("clown"));
+            var clown = go.AddComponent<CCClown>();
+            Set(clown, "master", master);
+            Set(clown, "body", kit.Image("body", go.transform));
+            Set(clown, "fallingAnimation", new[] { new Sprite { name = "falling" } });
+            Set(clown, "deadAnimation", new[] { new Sprite { name = "dead" } });
+            Set(clown, "index", (byte)5);
+            Set(clown, "fallSpeed", 10f);
+            var heard = new List<(CCClown.ClownEvents, byte)>();
+            clown.OnClownEvent += (e, i) => heard.Add((e, i));
+            go.SetActive(true);
+
+            // Clicked, it is killed; it falls on to the ground (25.2 over the carts), shows its death there and is despawned, not lost.
+            go.GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
+            for (int i = 0; i < 120 && heard.Count < 2; i++) EngineLoop.RunFrame();
+            Assert.Equal(new[] { (CCClown.ClownEvents.Kill, (byte)5), (CCClown.ClownEvents.Despawn, (byte)5) }, heard);
+            Assert.True(clown.Position.y <= -74.8f && clown.Position.y > -84.8f);
+            Assert.Equal("dead", ((UnityEngine.UI.Image)Get(clown, "body")).sprite.name);
+            Assert.Equal(Clown_IO.ClownState.InCart, clown.CurrentClownState);
             kit.NoErrors();
         }
     

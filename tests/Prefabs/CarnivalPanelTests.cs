@@ -69,6 +69,35 @@ namespace Tests.Prefabs
         }
 
         [Fact]
+        public void MemoryCardsClosedOnAWrongPairShowsEveryBackOnReopeningAndItsPairsStillComplete()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<MemoryCards_IO>(out var go);
+            var backs = Enumerable.Range(0, 16).Select(i => kit.Image("back" + i, go.transform)).ToArray();
+            var icons = Enumerable.Range(0, 16).Select(i => kit.Image("icon" + i, go.transform)).ToArray();
+            Set(panel, "cards", Structs(typeof(MemoryCards_IO), "Card", 16, i => Struct(typeof(MemoryCards_IO), "Card", ("cardBack", backs[i]), ("cardIcon", icons[i]))));
+            Set(panel, "cardIcons", Structs(typeof(MemoryCards_IO), "CardIcons", 8, s => Struct(typeof(MemoryCards_IO), "CardIcons", ("sprite", new Sprite { name = "suit" + s }))));
+            Set(panel, "cardBack", new Sprite());
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+
+            int other = Array.FindIndex(icons, i => i.sprite != icons[0].sprite);
+            panel.PickCard(0);
+            panel.PickCard(other);
+            Frames.Wait(0.26f);
+            Assert.False(backs[0].enabled || backs[other].enabled);
+            go.SetActive(false);
+            go.SetActive(true);
+            Assert.All(backs, b => Assert.True(b.enabled));
+
+            foreach (var pair in Enumerable.Range(0, 16).GroupBy(i => icons[i].sprite))
+                foreach (int i in pair) panel.PickCard(i);
+            Assert.True(task.IsComplete);
+            kit.NoErrors();
+        }
+
+        [Fact]
         public void EggBasketballBallsThroughTheBasketScoreAndTheFourthWinsWhileBallsOffTheCourtAreRemoved()
         {
             using var kit = new PanelKit();
@@ -116,6 +145,44 @@ namespace Tests.Prefabs
             Assert.True(task.IsComplete);
             Frames.Wait(0.5f);
             Assert.False(go.activeSelf);
+            kit.NoErrors();
+        }
+    
+
+        [Fact]
+        public void EggBasketballAnEggThatTakesSeveralStepsThroughATallBasketScoresOnce()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<EggBasketball_IO>(out var go);
+            Set(panel, "mainFrame", kit.Rect("frame", go.transform, 1920, 1080));
+            var throwing = kit.Image("throwing ball", go.transform);
+            var ball = new GameObject("egg").AddComponent<Rigidbody2D>();
+            ball.gameObject.AddComponent<CircleCollider2D>().radius = 5;
+            ball.transform.SetParent(throwing.transform, false);
+            ball.gravityScale = 100;
+            var prefab = kit.Keep(new GameObject("egg prefab")).AddComponent<Rigidbody2D>();
+            prefab.gameObject.AddComponent<CircleCollider2D>().radius = 5;
+            Set(panel, "throwingBall", throwing);
+            Set(panel, "ballPrefab", prefab);
+            Set(panel, "frontOfBasketParent", kit.Rect("front", go.transform));
+            Set(panel, "behindOfBasketParent", kit.Rect("behind", go.transform));
+            var backboard = kit.Image("backboard", go.transform);
+            backboard.rectTransform.localPosition = new Vector3(5000, 5000);
+            Set(panel, "backboard", backboard);
+            var basket = kit.Add<BoxCollider2D>("basket", go.transform);
+            basket.size = new Vector2(40, 80);
+            basket.isTrigger = true;
+            basket.transform.localPosition = new Vector3(0, -300);
+            Set(panel, "scoringCollider", basket);
+            var score = kit.Text("score", go.transform);
+            Set(panel, "scoreText", score);
+            Set(panel, "gamepadCursor", kit.Keep(Frames.Inactive("cursor")).AddComponent<GamepadCursor>());
+            go.SetActive(true);
+
+            panel.ThrowBall();
+            Frames.Wait(1.3f);
+            Assert.Equal("1 / 4", score.text);
+            Assert.False(go.GetComponent<Task>().IsComplete);
             kit.NoErrors();
         }
     
@@ -194,13 +261,15 @@ namespace Tests.Prefabs
             Assert.Equal("up", board.sprite.name);
             EngineLoop.Run(300);
             Assert.Equal(-470f, ball.rectTransform.localPosition.y);
+            Assert.Same(board.transform, duck.transform.parent);
+            Assert.False(go.GetComponent<Task>().IsComplete);
 
             ball.rectTransform.localPosition = new Vector3(150, -470);
             panel.ThrowBall();
             Assert.Equal("down", board.sprite.name);
             Assert.Equal(150f, board.rectTransform.localPosition.x);
             Assert.True(HostRun.RunUntil(() => duck.transform.parent == tank, 600));
-            EngineLoop.Run(40);
+            EngineLoop.Run(80);
             Assert.Equal(Color.white, duckInTank.color);
             EngineLoop.Run(150);
             Assert.Same(board.transform, duck.transform.parent);

@@ -87,6 +87,8 @@ namespace Tests.Prefabs
             Assert.Equal("lever11", shutLever.sprite.name);
             Assert.True(wait.gameObject.activeSelf);
             Assert.False(shutGo.GetComponent<Task>().IsComplete);
+            shut.ReleaseLever();
+            Assert.Equal("lever0", shutLever.sprite.name);
 
             // Let go half way, the lever springs back.
             var bay = Open(true, out var go, out var lever, out _);
@@ -176,14 +178,77 @@ namespace Tests.Prefabs
             Assert.Equal(-90f, Mathf.DeltaAngle(0, plug.transform.localEulerAngles.z), 3);
             Assert.False(go.GetComponent<Task>().IsComplete);
             panel.PickUpPlug(plug);
+            InputQueue.Move("<Mouse>/position", new Vector2(100, 0));
+            EngineLoop.Run(2);
             panel.SetSocket(lower);
             panel.ReleasePlug();
             EngineLoop.Run(1);
             Assert.True(cord.activeSelf);
+            Assert.Equal(new Vector3(100, 0), plug.transform.position);
             Assert.Equal(158.5f, plug.transform.localEulerAngles.z, 3);
             Assert.True(go.GetComponent<Task>().IsComplete);
             Frames.Wait(0.4f);
             Assert.False(go.activeSelf);
+            kit.NoErrors();
+        }
+    
+
+        [Fact]
+        public void WaterPlantsOpenedTheFirstTimeTheSprayedPlantCompletesTheTask()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<WaterPlants_IO>(out var go);
+            var bottle = kit.Image("bottle", go.transform).gameObject;
+            bottle.AddComponent<Animator>();
+            var plant = kit.Image("plant", go.transform).gameObject;
+            var target = kit.Rect("dirt", go.transform).gameObject;
+            Set(panel, "bottle", bottle);
+            Set(panel, "handle", kit.Rect("handle", go.transform).gameObject);
+            Set(panel, "plantObjects", new[] { plant });
+            Set(panel, "finishedPlantSprites", Sprites("healed", 1));
+            Set(panel, "startPlantSprites", Sprites("dry", 1));
+            Set(panel, "targets", new[] { target });
+            Set(panel, "mainFrame", kit.Rect("frame", go.transform, 400, 400));
+            Set(panel, "gamepadCursor", kit.Cursor());
+            TaskHandler.instance.plantsNotNeedingWater = new[] { 0 };
+            TaskHandler.instance.totalPlantsNeedingWater = 1;
+            try
+            {
+                go.SetActive(true);
+                panel.SetActiveTarget(target);
+                panel.Spray();
+                Assert.True(go.GetComponent<Task>().IsComplete);
+                kit.NoErrors();
+            }
+            finally
+            {
+                TaskHandler.instance.plantsNotNeedingWater = new int[0];
+                TaskHandler.instance.totalPlantsNeedingWater = 0;
+            }
+        }
+    
+
+        [Fact]
+        public void ShootDuckClosedAndOpenedAgainTheTurretStillShoots()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<ShootDuck_IO>(out var go);
+            go.transform.SetParent(kit.Add<Systems.Tasks_Management.TaskLauncher>("launcher").transform, false);
+            var turret = kit.Image("turret", go.transform).gameObject;
+            turret.AddComponent<Animator>();
+            Set(panel, "turret", turret);
+            Set(panel, "targetsToKill", new GameObject[0]);
+            Set(panel, "sfx", new[] { new AudioClip(), new AudioClip(), new AudioClip(), new AudioClip() });
+            Set(panel, "gamepadTaskHelper", kit.Helper());
+            go.SetActive(true);
+            EngineLoop.Run(1);
+            panel.ShootLasers();
+
+            go.SetActive(false);
+            EngineLoop.Run(1);
+            go.SetActive(true);
+            panel.ShootLasers();
+            Assert.True(turret != null);
             kit.NoErrors();
         }
     

@@ -52,6 +52,13 @@ namespace Tests.TopLevel
                 Assert.False(stream.activeSelf);
                 Assert.Equal(new Vector3(452.03f, 500.08f, 0f), pot.transform.localPosition);
                 Assert.Equal(Vector3.zero, pot.transform.localEulerAngles);
+
+                // Tipped again after its two seconds, it pours again.
+                InputQueue.Press("<Mouse>/leftButton");
+                EngineLoop.Run(2);
+                InputQueue.Release("<Mouse>/leftButton");
+                EngineLoop.Run(1);
+                Assert.True(stream.activeSelf);
             }
             finally
             {
