@@ -162,20 +162,20 @@ public class QuickSwapAccountUI : MonoBehaviour {
                         File.Delete(GGDManager.SavConstants.AccountInfoPaths[slot]);
                         File.Delete(
                             DataManager.ComputePathForCachedAccountInfo(
-                                UserInfoJsonHolder.USER_INFO["PID"]));
+                                saveData.userinfo.pid));
                         File.Delete(DataManager.ComputePathForCachedFileInfo(
-                            UserInfoJsonHolder.USER_INFO["ACCOUNT_ID"], slot));
+                            saveData.userinfo.accountId, slot));
                         File.Delete(DataManager.ComputePathForCachedPlayerInfo(
-                            UserInfoJsonHolder.USER_INFO["ACCOUNT_ID"], slot));
+                            saveData.userinfo.accountId, slot));
 
                         owner.RefreshAvailableAccounts();
                         owner.OnToggleDropDown();
                         popupDialog.Dismiss();
                     }
                     else {
-                        // Non-demo removal branches on USER_INFO's ACCOUNT_TYPE, and only the
+                        // Non-demo removal branches on the slot's login type, and only the
                         // Steam case deletes files.
-                        var accountType = int.Parse(UserInfoJsonHolder.USER_INFO["ACCOUNT_TYPE"].ToString());
+                        var accountType = int.Parse(saveData.userinfo.loginType.ToString());
                         switch (accountType) {
                             case (int)LOGIN_TYPE.FACEBOOK: {
                                 break;
@@ -261,12 +261,13 @@ public class QuickSwapAccountUI : MonoBehaviour {
     /// out, erasing local files and signing in again.
     /// </summary>
     public void OnSwitchAccount(int _choice) {
-        // If the loaded save already matches the signed-in PID and ACCOUNT_ID, only the list is
+        // If the chosen slot already matches the signed-in PID and ACCOUNT_ID, only the list is
         // re-synced.
-        if (UserInfoJsonHolder.USER_INFO["PID"].ToString() == GGDManager.SavConstants.JsonContainer["userinfo"]["pid"]
-                .ToString() &&
+        if (UserInfoJsonHolder.USER_INFO != null &&
+            File.Exists(GGDManager.SavConstants.AccountInfoPaths[_choice]) &&
+            UserInfoJsonHolder.USER_INFO["PID"].ToString() == ReadSlotSave(_choice).userinfo.pid &&
             UserInfoJsonHolder.USER_INFO["ACCOUNT_ID"].ToString() ==
-            GGDManager.SavConstants.JsonContainer["userinfo"]["accountId"].ToString()) {
+            ReadSlotSave(_choice).userinfo.accountId) {
             OnToggleDropDown();
             return;
         }
@@ -387,6 +388,12 @@ public class QuickSwapAccountUI : MonoBehaviour {
         ShowAvailableAccounts();
     }
 
+    private static SaveObject_ACv3 ReadSlotSave(int _slot) {
+        var infoBytes = File.ReadAllBytes(GGDManager.SavConstants.AccountInfoPaths[_slot]);
+        var infoJson = JSON.ParseString(GameServices.Encryptor.Decrypt(infoBytes));
+        return JsonConvert.DeserializeObject<SaveObject_ACv3>(infoJson.ToString());
+    }
+
     /// <summary>
     /// Two passes over three slots: the first fills or hides each row, the second relabels rows by
     /// a save flag. Each pass decrypts every existing file.
@@ -475,9 +482,9 @@ public class QuickSwapAccountUI : MonoBehaviour {
                 // The check-mark test is skipped when no user is loaded or ACCOUNT_ID is empty.
                 if (UserInfoJsonHolder.USER_INFO != null &&
                     !string.IsNullOrEmpty(UserInfoJsonHolder.USER_INFO["ACCOUNT_ID"]))
-                    if (GGDManager.SavConstants.JsonContainer["userinfo"]["pid"] ==
+                    if (saveData.userinfo.pid ==
                         UserInfoJsonHolder.USER_INFO["PID"] &&
-                        GGDManager.SavConstants.JsonContainer["userinfo"]["loginType"] ==
+                        saveData.userinfo.loginType.ToString() ==
                         UserInfoJsonHolder.USER_INFO["ACCOUNT_TYPE"]) {
                         // This is the current account
                         infoSprite = checkMark;
