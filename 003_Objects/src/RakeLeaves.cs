@@ -113,6 +113,10 @@ public class RakeLeaves : DraggableTaskPanel, GamepadCursor.IGamepadCursor, Game
          rake.transform.position = newPosition;
       }
 
+      if (leafImages.Count == 0) {
+         return;
+      }
+
       // Pile zone: within 40 either side of the trigger and above its y minus 20; rakes all
       // visible leaves at once.
       if (
