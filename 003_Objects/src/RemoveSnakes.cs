@@ -171,7 +171,7 @@ public class RemoveSnakes : DraggableTaskPanel
 						{
 							Transform transform4 = gameObject.transform;
 							Vector3 a2 = new Vector3(-0.8f, -0.5f, 0f);
-							Vector3 localScale = this.snakes[0].transform.localScale;
+							Vector3 localScale = ((this.snakes[0] != null) ? this.snakes[0].transform : gameObject.transform).localScale;
 							// On grab the snake sits on the side opposite the stick, raised by 500
 							// times the first snake's scale above 1. With scale 1 there is no
 							// lift.
@@ -181,7 +181,7 @@ public class RemoveSnakes : DraggableTaskPanel
 						{
 							Transform transform5 = gameObject.transform;
 							Vector3 a3 = new Vector3(0.8f, -0.5f, 0f);
-							Vector3 localScale2 = this.snakes[0].transform.localScale;
+							Vector3 localScale2 = ((this.snakes[0] != null) ? this.snakes[0].transform : gameObject.transform).localScale;
 							transform5.localPosition = a3 + new Vector3(0f, 500f * (localScale2.y - 1f));
 						}
 						this.stick.sprite = this.stickSprites[1];
@@ -379,10 +379,11 @@ public class RemoveSnakes : DraggableTaskPanel
 		}
 		// A destroyed snake compares equal to null in Unity, so the count drops as snakes die. An
 		// empty array finishes at once.
+		bool wasFinished = this.finished;
 		this.finished = !(from x in this.snakes
 		where x != null
 		select x).Any<GameObject>();
-		bool finished = this.finished;
+		bool finished = this.finished && !wasFinished;
 		if (finished)
 		{
 			this.CheckWin();
