@@ -228,7 +228,7 @@ public class RequestDelete : MonoBehaviour
 
         if (!canDelete)
         {
-            OnDeleteFailed("Delete confirmation text is incorrect");
+            panelContent.text = "Delete confirmation text is incorrect";
             return;
         }
 
