@@ -38,6 +38,8 @@ public class RobGrave : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpdate
 
 	private Vector3[] treasureLocalPositions;
 
+	private DraggableTaskPanel.DraggableItem[] treasureItems;
+
 	private DraggableTaskPanel.DraggableItem treasureItem;
 
 	private Image selectedTreasure;
@@ -52,6 +54,7 @@ public class RobGrave : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpdate
 		// Saved before OnEnable spreads the treasures, so resets can return them to these exact
 		// spots.
 		this.treasureLocalPositions = new Vector3[this.treasures.Length];
+		this.treasureItems = new DraggableTaskPanel.DraggableItem[this.treasures.Length];
 		for (int i = 0; i < this.treasureLocalPositions.Length; i++)
 		{
 			this.treasureLocalPositions[i] = this.treasures[i].transform.localPosition;
@@ -116,7 +119,7 @@ public class RobGrave : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpdate
 					// Treasures fan out alternately left and right by (j+1)*120: slot 0 at -120,
 					// slot 1 at +240, slot 2 at -360.
 					this.treasures[j].transform.localPosition = this.treasureLocalPositions[j] + new Vector3((float)((j + 1) * ((j % 2 != 0) ? 120 : -120)), 0f, 0f);
-					this.treasureItem = new DraggableTaskPanel.DraggableItem(base.Panel, this.treasures[j].GetComponent<RectTransform>(), null, delegate
+					this.treasureItem = this.treasureItems[j] = new DraggableTaskPanel.DraggableItem(base.Panel, this.treasures[j].GetComponent<RectTransform>(), null, delegate
 					{
 						this.ReleaseTreasure();
 					}, null, null, new Canvas[0]);
@@ -202,9 +205,9 @@ public class RobGrave : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpdate
 				{
 					for (int i = 0; i < this.treasures.Length; i++)
 					{
-						// The return-to-start step only applies to treasures whose parent equals
-						// their grandparent.
-						bool flag7 = this.treasures[i] == null || !this.treasures[i].transform.parent.Equals(this.treasures[i].transform.parent.parent);
+						// The return-to-start step only applies to treasures not yet moved into
+						// the loot parent.
+						bool flag7 = this.treasures[i] == null || this.treasures[i].transform.parent.Equals(this.lootParent);
 						if (!flag7)
 						{
 							bool reducedMotion2 = this.ReducedMotion;
@@ -244,12 +247,14 @@ public class RobGrave : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpdate
 		if (reducedMotion)
 		{
 			this.graveTops[0].transform.localPosition = new Vector3(0f, -150f, 0f);
+			this.topTrigger.enabled = false;
+			this.graveTops[0].transform.GetChild(0).GetComponent<Image>().enabled = true;
+			this.graveOpen = true;
 		}
 		else
 		{
 			this.topTrigger.enabled = false;
-			// The lid lifts 100 units while shaking for 0.4s, then bounces down to -150. graveOpen
-			// is set only in this branch.
+			// The lid lifts 100 units while shaking for 0.4s, then bounces down to -150.
 			Vector3 vector = this.graveTops[0].transform.localPosition + new Vector3(0f, 100f, 0f);
 			this.graveTops[0].transform.GetChild(0).GetComponent<Image>().enabled = true;
 			this.graveTops[0].transform.DOLocalMoveY(vector.y, 0.4f, false).SetEase(Ease.OutCubic);
@@ -265,7 +270,8 @@ public class RobGrave : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpdate
 	public void GrabTreasure(Image treasure)
 	{
 		this.selectedTreasure = treasure;
-		this.mouseItem = this.treasureItem;
+		int index = Array.IndexOf(this.treasures, treasure);
+		this.mouseItem = (index >= 0 && this.treasureItems[index] != null) ? this.treasureItems[index] : this.treasureItem;
 	}
 
 	public void ReleaseTreasure()
