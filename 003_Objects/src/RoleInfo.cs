@@ -51,14 +51,12 @@ public partial class RoleInfo
 		// Token: 0x06002402 RID: 9218
 		public DuoRole(RoleType _type, Type _role, bool _allowDuplicate, bool _allowAssassinateTarget = true)
 		{
-			// A struct constructor must assign every field before it returns. Here each field gets
-			// its default, so type is the zero RoleType, role is null and both flags are false.
-			// That holds for every call, including when the optional allowAssassinateTarget is
-			// left at true.
-			this.type = default(RoleType);
-			this.role = null;
-			this.allowDuplicate = false;
-			this.allowAssassinateTarget = false;
+			// A struct constructor must assign every field before it returns. Here each field takes
+			// the matching argument; allowAssassinateTarget is true when left out.
+			this.type = _type;
+			this.role = _role;
+			this.allowDuplicate = _allowDuplicate;
+			this.allowAssassinateTarget = _allowAssassinateTarget;
 		}
 
 		// Token: 0x04002927 RID: 10535
@@ -80,10 +78,9 @@ public partial class RoleInfo
 		// Token: 0x06002403 RID: 9219
 		public RoleReplacement(RoleType key, SettingsHandler.MaybeToggleSettingValueHandler.MaybeState value)
 		{
-			// Both fields take their defaults whatever key and value were passed: the zero
-			// RoleType and the zero MaybeState.
-			this.key = default(RoleType);
-			this.value = default(SettingsHandler.MaybeToggleSettingValueHandler.MaybeState);
+			// Both fields take the key and value that were passed.
+			this.key = key;
+			this.value = value;
 		}
 
 		// Token: 0x0400292B RID: 10539
