@@ -1,5 +1,6 @@
 using Managers.GameManagers;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using Prefabs.UI.Task_Panels.Arcade;
 using Prefabs.UI.Task_Panels.Common;
@@ -43,6 +44,10 @@ public class RottenEggJump_IO : TaskPanel
     private Coroutine playerCoroutine = null;
 
     private Coroutine ballsCoroutine = null;
+
+    private Coroutine restartCoroutine = null;
+
+    private readonly Dictionary<GameObject, float> lastLerp4T = new Dictionary<GameObject, float>();
     protected override void OnEnable()
     {
         sfx.PlaySFXLooped(cachedAudioSource, 0, true);
@@ -74,6 +79,11 @@ public class RottenEggJump_IO : TaskPanel
         {
             if (isHit)
             {
+                if (restartCoroutine != null)
+                {
+                    StopCoroutine(restartCoroutine);
+                    restartCoroutine = null;
+                }
                 Restart();
                 return;
             }
@@ -188,7 +198,7 @@ public class RottenEggJump_IO : TaskPanel
 
         // The round restarts by itself after 1.5 seconds, or sooner if the player presses during
         // the pause.
-        StartCoroutine(RestartGameAfterDelay(1.5f));
+        restartCoroutine = StartCoroutine(RestartGameAfterDelay(1.5f));
     }
 
     private IEnumerator RestartGameAfterDelay(float delay)
@@ -201,6 +211,7 @@ public class RottenEggJump_IO : TaskPanel
         {
             GameManager.Instance.CompleteTask();
             Deactivate();
+            yield break;
         }
         Restart();
     }
@@ -212,6 +223,13 @@ public class RottenEggJump_IO : TaskPanel
     /// </summary>
     private Vector3 Lerp4(GameObject objToFlip, Vector3 startPosition, Vector3 midPosition1, Vector3 midPosition2, Vector3 endPosition, float t)
     {
+        float prevT;
+        if (!lastLerp4T.TryGetValue(objToFlip, out prevT) || prevT > t)
+        {
+            prevT = 0f;
+        }
+        lastLerp4T[objToFlip] = t;
+
         if (t <= 0.3f)
         {
             t = t / 0.3f;
@@ -220,9 +238,9 @@ public class RottenEggJump_IO : TaskPanel
 
         if (t > 0.3f && t <= 0.6f)
         {
-            // The horizontal flip only happens on a frame whose t falls between 0.3 and 0.31, so
+            // The horizontal flip only happens on the frame whose t first passes 0.3, so
             // it fires at most once per pass through this boundary.
-            if (t > 0.3f && t < 0.31f)
+            if (prevT <= 0.3f)
             {
                 objToFlip.transform.localScale = new Vector3(-objToFlip.transform.localScale.x, objToFlip.transform.localScale.y, objToFlip.transform.localScale.z);
             }
@@ -242,7 +260,7 @@ public class RottenEggJump_IO : TaskPanel
 
         if (t > 0.6f)
         {
-            if (t > 0.6f && t < 0.61f)
+            if (prevT > 0.3f && prevT <= 0.6f)
             {
                 objToFlip.transform.localScale = new Vector3(-objToFlip.transform.localScale.x, objToFlip.transform.localScale.y, objToFlip.transform.localScale.z);
             }
