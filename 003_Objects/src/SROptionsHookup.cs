@@ -109,8 +109,7 @@ public class SROptionsHookup
         var raiseEventOptions = new RaiseEventOptions
         {
             CachingOption = EventCaching.DoNotCache,
-            Receivers = ReceiverGroup.MasterClient,
-            TargetActors = new[] { PhotonNetwork.LocalPlayer.ActorNumber }
+            Receivers = ReceiverGroup.MasterClient
         };
         
         PhotonNetwork.RaiseEvent(adminRequestCodes, null, raiseEventOptions, SendOptions.SendReliable);
