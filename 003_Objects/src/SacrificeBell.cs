@@ -24,15 +24,15 @@ public partial class SacrificeBell : MonoBehaviour
                     if(player.alive == true)
 					{
                         // The static flag alternates between waiting for the first player and
-                        // handling the second. If the same player triggers twice, they fill both
-                        // slots.
+                        // handling the second. A repeat touch by the first player is ignored
+                        // while waiting for a different second player.
                         if(AdventurerEventHandler.sacrificePlayers == false)
 						{
                             AdventurerEventHandler.sacrificePlayers = true;
                             Debug.Log("Other Client = " + AdventurerEventHandler.sacrificePlayers);
                             AdventurerEventHandler.FirstSacrificedPlayer = player.gameObject.GetPhotonView().ViewID;
 						}
-						else
+						else if (player.gameObject.GetPhotonView().ViewID != AdventurerEventHandler.FirstSacrificedPlayer)
 						{
                             Debug.Log("AdventurerEventHandler.SecondSacrificedPlayer");
                             AdventurerEventHandler.SecondSacrificedPlayer = player;
