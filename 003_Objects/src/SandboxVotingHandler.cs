@@ -293,7 +293,8 @@ public class SandboxVotingHandler : MonoBehaviour
             gooseThumbnail.sprite = votingManager.eyeSprites[visual.faceID];
             // Runs after the thumbnail is assigned because the eye type may replace it with the
             // full-colour thumbnail.
-            PlayerUI_CheckEyesSprite(visualUnlockable.id);
+            if (visualUnlockable != null)
+                PlayerUI_CheckEyesSprite(visualUnlockable.eyeId);
         }
         else
         {
@@ -714,10 +715,10 @@ public class SandboxVotingHandler : MonoBehaviour
 
         bool sandboxMode = PhotonRoom.IsSandbox();
         
-        // In sandbox the self vote records the skipping entity, but the remote weight always comes
-        // from noneEntityInfo.
+        // In sandbox the self vote records the skipping entity, and the remote weight comes from
+        // the recorded vote.
         VotingManager.LocalVote = sandboxMode ? votingManager.skippingPhaseEntityInfo : votingManager.noneEntityInfo;
-        votingManager.RemoteEntityVoteRemote(votingManager.noneEntityInfo.voteWeight);
+        votingManager.RemoteEntityVoteRemote(VotingManager.LocalVote.voteWeight);
         votingManager.SendAllVotes();
     }
 
