@@ -115,6 +115,8 @@ public partial class SecretKnock_IO : TaskPanel, IGamepadCursor, IGamepadCursorU
 
         // Hiding the spawn point marks this door as the one that sounded. KnockDoor reads that
         // flag to reject a knock on the same door.
+        foreach (Transform spawnPosition in knockSpawnPositions)
+            spawnPosition.gameObject.SetActive(true);
         knockSpawnPositions[randomSpawn].gameObject.SetActive(false);
     }
 
@@ -127,7 +129,7 @@ public partial class SecretKnock_IO : TaskPanel, IGamepadCursor, IGamepadCursorU
         // before any knock, or this index throws.
         KnockNote knock = knocks[currentKnockZone];
 
-        bool selectedSameDoor = knockSpawnPositions[doorSide].gameObject.activeInHierarchy;
+        bool selectedSameDoor = !knockSpawnPositions[doorSide].gameObject.activeInHierarchy;
         // It is a mistake when more knocks have been played than there are incomplete notes left.
         bool wrongNote = knocksPlayed >= knocks.FindAll(n => n.isComplete == false).Count;
 
@@ -138,8 +140,8 @@ public partial class SecretKnock_IO : TaskPanel, IGamepadCursor, IGamepadCursorU
             if (!selectedSameDoor)
                 FindFirstObjectByType<HallwaySabotageBG>().ToggleWindState(0);
 
-            // A wrong-count knock on the other door re-shows its spawn point, so the next knock
-            // there also counts as the same door.
+            // A wrong-count knock on the other door keeps its spawn point shown, so the next knock
+            // there still counts as the other door.
             if(!selectedSameDoor && wrongNote)
                 knockSpawnPositions[doorSide].gameObject.SetActive(true);
             return;
@@ -171,9 +173,8 @@ public partial class SecretKnock_IO : TaskPanel, IGamepadCursor, IGamepadCursorU
 
         FindFirstObjectByType<HallwaySabotageBG>().ToggleWindState(1);
 
-        // The bound is re-evaluated on every pass, and the loop clears isComplete, so the count of
-        // incomplete notes rises while iterating.
-        for (int i = 0; i < knocks.FindAll(n => n.isComplete == false).Count; i++)
+        // Every note in the list is reset, whether or not it was complete.
+        for (int i = 0; i < knocks.Count; i++)
         {
             KnockNote knock = knocks[i];
 
