@@ -409,8 +409,9 @@ public partial class SettingsGamepadNavigator : MonoBehaviour
 
 	private void ReactivateSelectionIfInactive()
 	{
-		// This throws if nothing is currently selected.
-		if (!EventSystem.current.currentSelectedGameObject.activeSelf)
+		// Selection is also restored when nothing is currently selected.
+		GameObject selected = EventSystem.current.currentSelectedGameObject;
+		if (selected == null || !selected.activeSelf)
 		{
 			SelectableNavigationListener.instance.ReactivateSelect();
 		}
