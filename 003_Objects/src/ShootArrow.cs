@@ -48,6 +48,10 @@ public class ShootArrow : DraggableTaskPanel
 
 	private bool arrowShot;
 
+	private bool missSoundPlayed;
+
+	private bool mouseWasInside;
+
 	private float crosshairTime;
 
 	private bool drawingBow;
@@ -106,13 +110,14 @@ public class ShootArrow : DraggableTaskPanel
 	private void Update()
 	{
 		// This compares the direction from the point (x, 0, z) to the missed arrow with straight
-		// up. For example, any arrow above Y=0 sits within 0.05 of up and replays the miss sound
-		// every frame while arrowShot is true.
-		bool flag = this.arrowShot && Vector3.Distance((this.missedArrowAnimator.transform.position - new Vector3(this.missedArrowAnimator.transform.position.x, 0f, this.missedArrowAnimator.transform.position.z)).normalized, Vector3.up) <= 0.05f;
+		// up. For example, any arrow above Y=0 sits within 0.05 of up and plays the miss sound
+		// once per shot while arrowShot is true.
+		bool flag = this.arrowShot && !this.missSoundPlayed && Vector3.Distance((this.missedArrowAnimator.transform.position - new Vector3(this.missedArrowAnimator.transform.position.x, 0f, this.missedArrowAnimator.transform.position.z)).normalized, Vector3.up) <= 0.05f;
 		if (flag)
 		{
 			this.sfx.SetEvent(1, RuntimeUtils.GetLabelIndex("Sound Model Enum", "bow-arrow-miss-vol2"));
 			this.sfx.Play(1, true);
+			this.missSoundPlayed = true;
 		}
 		float num = this.slider.GetComponent<RectTransform>().anchoredPosition.y - this.sliderMeter.GetComponent<RectTransform>().sizeDelta.y;
 		// The threshold is the target's lower edge raised by sliderTargetHeight. When the slider
@@ -143,8 +148,9 @@ public class ShootArrow : DraggableTaskPanel
 		{
 			DOTween.Kill(this, false);
 		}
-		// Mode 0 or 3 fires on a click inside the frame. Mode 1 fires whenever the mouse is inside
-		// the frame, and mode 2 fires when it is outside.
+		// Mode 0 or 3 fires on a click inside the frame. Mode 1 fires when the mouse enters
+		// the frame, and mode 2 fires when it leaves.
+		bool mouseInside = this.IsMouseInsideRect(this.mainFrame);
 		bool flag4 = (this.mode == 0 || this.mode == 3) && Input.GetMouseButtonDown(0) && this.IsMouseInsideRect(this.mainFrame);
 		if (flag4)
 		{
@@ -153,7 +159,7 @@ public class ShootArrow : DraggableTaskPanel
 		}
 		else
 		{
-			bool flag6 = this.mode == 1 && this.IsMouseInsideRect(this.mainFrame);
+			bool flag6 = this.mode == 1 && mouseInside && !this.mouseWasInside;
 			if (flag6)
 			{
 				this.PushButton();
@@ -161,7 +167,7 @@ public class ShootArrow : DraggableTaskPanel
 			}
 			else
 			{
-				bool flag7 = this.mode == 2 && !this.IsMouseInsideRect(this.mainFrame);
+				bool flag7 = this.mode == 2 && !mouseInside && this.mouseWasInside;
 				if (flag7)
 				{
 					this.PushButton();
@@ -169,6 +175,7 @@ public class ShootArrow : DraggableTaskPanel
 				}
 			}
 		}
+		this.mouseWasInside = mouseInside;
 		bool flag7_1 = this.drawingBow && Input.GetMouseButtonUp(0);
 		if (flag7_1)
 		{
@@ -322,6 +329,7 @@ public class ShootArrow : DraggableTaskPanel
 				this.missedArrowAnimator.GetComponentInChildren<Image>().GetComponent<Animator>().speed = 1f;
 				this.missedArrowAnimator.SetTrigger("Fire");
 				this.arrowShot = true;
+				this.missSoundPlayed = false;
 			}));
 		}
 		else
@@ -399,6 +407,7 @@ public class ShootArrow : DraggableTaskPanel
 	private void FireArrow()
 	{
 		this.arrowShot = true;
+		this.missSoundPlayed = false;
 		this.missedArrowAnimator.speed = 2.5f;
 		this.appleAnimator.speed = 1f;
 		this.missedArrowAnimator.GetComponentInChildren<Image>().GetComponent<Animator>().speed = 1f;
