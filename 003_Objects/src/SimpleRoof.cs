@@ -72,18 +72,19 @@ public partial class SimpleRoof : MonoBehaviour {
         float newAlpha;
         Clock.StartStopwatch();
         
-        // The loop runs only while SameColour reports a match.
-        while (Useful.MathOperations.SameColour(startColor, endColor))
+        // The loop runs until the alpha is within a hundredth of the end colour's (only the
+        // alpha fades; the colour is set to endColor after the loop).
+        while (Mathf.Abs(startColor.a - endColor.a) >= 0.01f)
         {
-            newAlpha = countdown * _alphaPerSecond * -Mathf.Sign(endColor.a - startColor.a);
+            newAlpha = countdown++ * _alphaPerSecond * Mathf.Sign(endColor.a - startColor.a);
             
             startColor.a = startColor.a + (newAlpha / 10000f);
             spriteToFade.color = startColor;
-            if (Useful.MathOperations.SameColour(startColor, endColor))
+            if (Mathf.Abs(startColor.a - endColor.a) < 0.01f)
             {
                 break;
-            } for (countdown = Clock.Stopwatch.ElapsedTicks;
-                Clock.Stopwatch.ElapsedTicks - countdown < 8000;) {}
+            } for (currentTime = Clock.Stopwatch.ElapsedTicks;
+                Clock.Stopwatch.ElapsedTicks - currentTime < 8000;) {}
         }
         
         spriteToFade.color = endColor;
