@@ -103,7 +103,8 @@ public partial class SmashPots : DraggableTaskPanel, GamepadCursor.IGamepadCurso
         }
 
         foreach (var pieceImage in pieceImages)
-            pieceImage.enabled = true;
+            if (pieceImage != null)
+                pieceImage.enabled = true;
 
         heldPot = null;
     }
@@ -145,7 +146,7 @@ public partial class SmashPots : DraggableTaskPanel, GamepadCursor.IGamepadCurso
             var pieces = pot.GetComponentsInChildren<Rigidbody2D>(true);
             // Only the number of matches is used; for each one a random hidden pot among the first
             // four is shown again with a poof.
-            var IndicesToBeActivated = potPieces.Where(x => pieces.Contains(x.attachedRigidbody)).Select(v => v.name)
+            var IndicesToBeActivated = potPieces.Where(x => x != null && pieces.Contains(x.attachedRigidbody)).Select(v => v.name)
                 .ToArray();
             if (IndicesToBeActivated != null && IndicesToBeActivated.Length > 0)
             {
@@ -153,8 +154,10 @@ public partial class SmashPots : DraggableTaskPanel, GamepadCursor.IGamepadCurso
                 {
                     int i = 0;
                     bool found = false;
-                    // Loops until a disabled pot is found among indices 0 to 3, so it never ends
-                    // if all four are enabled; pots needs at least four entries.
+                    // Loops until a disabled pot is found among indices 0 to 3, and stops showing
+                    // pots once all four are enabled; pots needs at least four entries.
+                    if (pots.Take(4).All(p => p.enabled))
+                        break;
                     while (!found)
                     {
                         i = Random.Range(0, 4);
@@ -279,7 +282,8 @@ public partial class SmashPots : DraggableTaskPanel, GamepadCursor.IGamepadCurso
 
         foreach (var image in pieceImages)
         {
-            image.enabled = false;
+            if (image != null)
+                image.enabled = false;
         }
 
 
@@ -332,9 +336,10 @@ public partial class SmashPots : DraggableTaskPanel, GamepadCursor.IGamepadCurso
         if (!pot.TryGetComponent<Image>(out var potImage))
             return;
 
-        var pieces = potPieces.Where(x => x.attachedRigidbody == pot).Select(y => y.name).ToArray();
+        var bodies = pot.GetComponentsInChildren<Rigidbody2D>(true);
+        var pieces = potPieces.Where(x => x != null && bodies.Contains(x.attachedRigidbody)).ToArray();
         var potPieceIndices = pieces
-            .Select(t => Array.IndexOf(potPieces, potPieces.First(tt => tt.name == t))).ToArray();
+            .Select(t => Array.IndexOf(potPieces, t)).ToArray();
 
         var isHeldPot = pot == heldPot;
         foreach (var index in potPieceIndices)
@@ -345,7 +350,7 @@ public partial class SmashPots : DraggableTaskPanel, GamepadCursor.IGamepadCurso
 
             // Each piece adds an impulse and flips the x direction of releaseVelocity, so
             // successive pieces alternate sides; a Linecast hit reverses the vector.
-            pot.AddForce(releaseVelocity, ForceMode2D.Impulse);
+            potPieces[index].attachedRigidbody.AddForce(releaseVelocity, ForceMode2D.Impulse);
             releaseVelocity *= new Vector2(-1, 1);
 
             if (Physics2D.Linecast(pot.position, pot.position + releaseVelocity))
@@ -365,17 +370,18 @@ public partial class SmashPots : DraggableTaskPanel, GamepadCursor.IGamepadCurso
 
     private IEnumerator ClickEmeraldDelay(float delay)
     {
-        // Pot colliders and piece images come back 3 seconds after the emerald is shown, and
-        // emeraldFound is cleared so it can be found again.
+        // Colliders of visible pots and piece images come back 3 seconds after the emerald is
+        // shown, and emeraldFound is cleared so it can be found again.
         yield return new WaitForSeconds(delay);
         foreach (var collider in potColliders)
         {
-            collider.enabled = true;
+            collider.enabled = pots[Array.IndexOf(potColliders, collider)].enabled;
         }
 
         foreach (var image in pieceImages)
         {
-            image.enabled = true;
+            if (image != null)
+                image.enabled = true;
         }
 
 
