@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -70,7 +71,7 @@ namespace SolnoNia
 			float result;
 			// All four tokens are validated before the array is built, so a partial vector is
 			// never returned.
-			if (!float.TryParse(array[0], out result) || !float.TryParse(array[1], out result) || !float.TryParse(array[2], out result) || !float.TryParse(array[3], out result))
+			if (!float.TryParse(array[0], NumberStyles.Float, CultureInfo.InvariantCulture, out result) || !float.TryParse(array[1], NumberStyles.Float, CultureInfo.InvariantCulture, out result) || !float.TryParse(array[2], NumberStyles.Float, CultureInfo.InvariantCulture, out result) || !float.TryParse(array[3], NumberStyles.Float, CultureInfo.InvariantCulture, out result))
 			{
 				Debug.LogError("Failed to parse " + _params);
 				return null;
@@ -78,7 +79,7 @@ namespace SolnoNia
 			float[] array2 = new float[4];
 			for (int i = 0; i < 4; i++)
 			{
-				if (float.TryParse(array[i], out result))
+				if (float.TryParse(array[i], NumberStyles.Float, CultureInfo.InvariantCulture, out result))
 				{
 					array2[i] = result;
 				}
