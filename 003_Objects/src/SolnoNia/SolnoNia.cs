@@ -305,7 +305,8 @@ namespace SolnoNia
         private void FixedUpdate()
         {
             // Pause game ?
-            isPaused = FormInputData.ActivateEscapeKey && !isPaused;
+            if (FormInputData.ActivateEscapeKey && !wasEscapeKeyHeld) isPaused = !isPaused;
+            wasEscapeKeyHeld = FormInputData.ActivateEscapeKey;
 
             if (IsUsingNativeInputs(out var _input))
             {
@@ -486,6 +487,7 @@ namespace SolnoNia
         private Vector2 input = Vector2.zero;
         private bool isInTransition = false;
         private bool isPaused = false;
+        private bool wasEscapeKeyHeld = false;
         private bool hadFirstInput = true;
 
         private Coroutine DelayedLoadCO;
@@ -578,9 +580,9 @@ namespace SolnoNia
                     var threshold = 0.8f;
                     return Mathf.Abs(_value) >= threshold;
                 }) is var nonZero ? nonZero > 0 ? 1 : -1 : 0;
-                // Horizontal is chosen whenever the snapped value differs from h, e.g. h = 0.02, v
-                // = 0.97 gives l = 1 and isX true.
-                var isX = l != h;
+                // Horizontal is chosen when h itself is the strong component, e.g. h = 0.02, v
+                // = 0.97 gives l = 1 and isX false.
+                var isX = Mathf.Abs(h) >= 0.8f;
 
                 _input = isX ? Vector2.right * l : Vector2.up * l;
             }
@@ -626,7 +628,7 @@ namespace SolnoNia
                 else
                     l = 0;
 
-                var isX = l != vector2.x;
+                var isX = Mathf.Abs(vector2.x) >= 0.8f;
 
                 _input = isX ? Vector2.right * l : Vector2.up * l;
             }
