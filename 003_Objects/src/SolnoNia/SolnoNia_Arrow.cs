@@ -47,6 +47,8 @@ namespace SolnoNia
 
             if (_duration > 0)
                 StartCoroutine(C_WaitAndHide(_duration));
+            else
+                StartCoroutine(C_Follow());
         }
         public void Hide()
         {
@@ -67,6 +69,11 @@ namespace SolnoNia
             }
 
             Hide();
+        }
+        private IEnumerator C_Follow()
+        {
+            while (true)
+                yield return C_Wait();
         }
         private IEnumerator C_Wait()
         {
