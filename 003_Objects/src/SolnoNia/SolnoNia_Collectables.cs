@@ -42,6 +42,7 @@ namespace SolnoNia
         private Dictionary<Vector2Int, CollectablePoint> collectablesPerGridPos = new Dictionary<Vector2Int, CollectablePoint>();
         private Dictionary<Vector2Int, SolnoNia_StandaloneCollectable> standaloneCollectablesPerGridPos = new Dictionary<Vector2Int, SolnoNia_StandaloneCollectable>();
         private List<ParticleCollisionEvent> collisionEvents = new List<ParticleCollisionEvent>(); 
+        private List<GameObject> collectableContainers = new List<GameObject>();
         
         private bool isLoaded;
         //-----------------------------------------------------------------------
@@ -258,10 +259,10 @@ namespace SolnoNia
                     
                     if(_hasSpawnedAnotherCollectableTooClose) continue;
                     
-                    LoadStandaloneCollectable(_collectableType, _key, ref _navmeshGridQueue);
-                    // The break comes only after a successful queue removal, so a placement on a
-                    // cell missing from the queue still leads to another try.
+                    // A cell missing from the queue leads to another try before anything is
+                    // placed on it.
                     if(!_navmeshGridQueue.ContainsKey(_key)) continue;
+                    LoadStandaloneCollectable(_collectableType, _key, ref _navmeshGridQueue);
                     _navmeshGridQueue.Remove(_key);
                     _availableKeys.Remove(_key);
                     
@@ -333,6 +334,8 @@ namespace SolnoNia
             collectablesParticleSystemUI.enabled = true;
             StopCoroutine("C_InfiniteLifeTimeParticles");
             
+            foreach(GameObject _container in collectableContainers) if(_container != null) Destroy(_container);
+            collectableContainers.Clear();
             collectablesPerGridPos.Clear();
             
             // POSITION QUEUE EMPLACEMENTS SPAWNS DE BASE
@@ -420,6 +423,7 @@ namespace SolnoNia
                 _collectableContainer = new GameObject();
                 _collectableContainer.transform.parent = _collectableParent.transform;
                 _collectableContainer.transform.position = _pos3Within;
+                collectableContainers.Add(_collectableContainer);
                 
                 GameObject _collectableObject;
                 _collectableObject = new GameObject();
@@ -432,7 +436,7 @@ namespace SolnoNia
                 collectablesPerGridPos.Add(_gridPos, _h);
             }
             
-            collectablesParticleSystem.SetParticles(_particles);
+            collectablesParticleSystem.SetParticles(_particles, j);
             StartCoroutine("C_InfiniteLifeTimeParticles");
             collectablesParticleSystem.Play();
         }
@@ -678,6 +682,7 @@ namespace SolnoNia
             foreach(KeyValuePair<Vector2Int, SolnoNia_StandaloneCollectable> _pair in standaloneCollectablesPerGridPos)
             {
                 if(!_pair.Value.gameObject.activeSelf) continue;
+                if(_pair.Value.GetCollectableType() != _type) continue;
                 
                 float _distance;
                 _distance = Vector2.Distance(_pair.Key, _worldPos);
