@@ -57,8 +57,8 @@ namespace SolnoNia
         public Vector2 GridToWorld(Vector2Int _gridPos)
         {
             float _minRadius = minRadiusToBeWalkable; if (_minRadius <= 0f) _minRadius = 1f;
-            float _x = (float)_gridPos.x / _minRadius;
-            float _y = (float)_gridPos.y / _minRadius;
+            float _x = (float)_gridPos.x * _minRadius;
+            float _y = (float)_gridPos.y * _minRadius;
 
             _x += offset.x;
             _y += offset.y;
@@ -309,6 +309,7 @@ namespace SolnoNia
                 path.Add(currentNode);
                 currentNode = currentNode.Parent;
             }
+            path.Reverse();
 
             if (_startNode != _endNode)
                 path.Insert(0, _startNode);
