@@ -82,8 +82,8 @@ public class SolutionGeneratorTest : MonoBehaviour
         var dauki = 0;
         loop = true;
 
-        // The loop ends only once loop is cleared by the check below. The arrangement that
-        // triggered the exit was already tested at the top of that pass.
+        // The loop ends once loop is cleared by the check below or slot 0 rolls over. The
+        // arrangement that triggered the exit was already tested at the top of that pass.
         while (true)
         {
             if (CheckCriteria())
@@ -95,11 +95,10 @@ public class SolutionGeneratorTest : MonoBehaviour
                 break;
 
             int[] indexes;
-            // Contains returns solution itself as indexes, so max is the value in the last slot,
-            // not an index.
+            // Contains returns solution itself as indexes, and max is its last slot.
             if (Contains(8, out indexes))
             {
-                var max = indexes[indexes.Length - 1];
+                var max = indexes.Length - 1;
 
                 var indexOfEightNatural = Array.IndexOf(solution, 8);
                 if (indexOfEightNatural < max || indexOfEightNatural > max)
@@ -111,10 +110,10 @@ public class SolutionGeneratorTest : MonoBehaviour
             // Odometer step: the last slot is bumped, then carries run from right to left.
             ++solution[N - 1];
 
-            for (int i1 = (N - 1); i1 >= 0; --i1)
+            for (int i1 = (N - 1); i1 > 0; --i1)
             {
-                // Slot i rolls over when it reaches i + 1 and resets to -i. For slot 0 the carry
-                // would index -1 and throw.
+                // Slot i rolls over when it reaches i + 1 and resets to -i. Slot 0 is not reset;
+                // the enumeration ends once it reaches 1.
                 if (solution[i1] == i1 + 1)
                 {
                     solution[i1] = -i1;
@@ -123,6 +122,9 @@ public class SolutionGeneratorTest : MonoBehaviour
             }
 
             dauki++;
+
+            if (solution[0] == 1)
+                break;
         }
 
         // After the loop, one more candidate may be recorded, but only if some slot i holds N - i.
