@@ -68,35 +68,31 @@ public partial class SortScrolls : DraggableTaskPanel, GamepadCursor.IGamepadPic
         scrollsGlowing = new bool[forwardScrolls.Length];
 
         scrollsSpriteIndex = new int[forwardScrolls.Length];
-        for (int i = 0; i < forwardScrolls.Length; i++) {
-            Vector2 pivot = forwardScrolls[i].rectTransform.pivot;
-            // Both sprite arrays are reshuffled on every pass of the loop. The sprites already
-            // assigned to earlier slots can therefore repeat in later ones.
+        // Both sprite arrays are shuffled before the slots take their sprites, so each slot takes
+        // its own entry. The forward sprites are reshuffled as a whole until no slot's sprite
+        // index equals its own position. This loop never ends if the sprite array has length 1.
+        scrollSprites = this.KnuthShuffle(scrollSprites);
+        for (bool matchesSpot = true; matchesSpot; ) {
             forwardScrollSprites = this.KnuthShuffle(forwardScrollSprites);
-            scrollSprites = this.KnuthShuffle(scrollSprites);
-            for (int j = 0; j < forwardScrollSprites.Length; j++) {
-                if (forwardScrolls[i].sprite == forwardScrollSprites[j]) {
-                    scrollsSpriteIndex[i] = j;
-                    break;
-                }
-            }
-            forwardScrolls[i].sprite = forwardScrollSprites[i];
-            scrolls[i].sprite = scrollSprites[i];
-            scrollsGlowing[i] = false;
-
-            // Reshuffles until this slot's sprite index differs from its own position. This loop
-            // never ends if the sprite array has length 1.
-            while (scrollsSpriteIndex[i] % forwardScrollSprites.Length == i) {
-                Log.Debug("Attempted scroll shuffle matches spot " + (i + 1) + ".");
-                forwardScrollSprites = this.KnuthShuffle(forwardScrollSprites);
+            matchesSpot = false;
+            for (int i = 0; i < forwardScrolls.Length; i++) {
                 for (int j = 0; j < forwardScrollSprites.Length; j++) {
                     if (forwardScrolls[i].sprite == forwardScrollSprites[j]) {
                         scrollsSpriteIndex[i] = j;
+                        if (scrollsSpriteIndex[i] % forwardScrollSprites.Length == i) {
+                            Log.Debug("Attempted scroll shuffle matches spot " + (i + 1) + ".");
+                            matchesSpot = true;
+                        }
                         break;
                     }
                 }
-                forwardScrolls[i].sprite = forwardScrollSprites[i];
             }
+        }
+        for (int i = 0; i < forwardScrolls.Length; i++) {
+            Vector2 pivot = forwardScrolls[i].rectTransform.pivot;
+            forwardScrolls[i].sprite = forwardScrollSprites[i];
+            scrolls[i].sprite = scrollSprites[i];
+            scrollsGlowing[i] = false;
 
             // The pivot is saved before the sprite swap and restored here, so that the new sprite
             // does not shift the pivot.
@@ -131,10 +127,12 @@ public partial class SortScrolls : DraggableTaskPanel, GamepadCursor.IGamepadPic
 
         base.UpdateHitState();
 
-        // Only the last trigger's shouldRelease survives this loop. Earlier triggers that cleared
-        // it are overwritten.
-        for (int i = 0; i < dragTriggers.Length; i++)
-            this.HandleTriggerBehavior(dragTriggers[i], i, out shouldRelease);
+        // Any trigger that clears shouldRelease keeps it cleared for the rest of this loop.
+        for (int i = 0; i < dragTriggers.Length; i++) {
+            bool triggerShouldRelease;
+            this.HandleTriggerBehavior(dragTriggers[i], i, out triggerShouldRelease);
+            shouldRelease &= triggerShouldRelease;
+        }
 
         if (Input.GetMouseButtonUp(0) && shouldRelease) {
             this.hitItem = null;
@@ -280,7 +278,7 @@ public partial class SortScrolls : DraggableTaskPanel, GamepadCursor.IGamepadPic
     public void GrabScroll(int index) {
         // A scroll already locked to its own trigger is picked up again by that trigger's index
         // instead of its own.
-        if (scrollsRightLockedToTrigger[index] && triggersOccupied[scrollsLockedToTriggerIndex[index]]) {
+        if (scrollsRightLockedToTrigger[index] && scrollsLockedToTriggerIndex[index] >= 0 && triggersOccupied[scrollsLockedToTriggerIndex[index]]) {
             PickupScroll(scrollsLockedToTriggerIndex[index]);
             scrollsRightLockedToTrigger[index] = false;
         } else {
@@ -326,7 +324,8 @@ public partial class SortScrolls : DraggableTaskPanel, GamepadCursor.IGamepadPic
             // glows. This always throws when nothing is held, because heldScrollIndex is -1.
             if (triggersOccupied[index] && scrollsLockedToTriggerIndex[heldScrollIndex] != index) {
                 scrollsGlowing[index] = false;
-                scrollsGlowing[scrollsLockedToTriggerIndex[heldScrollIndex]] = false;
+                if (scrollsLockedToTriggerIndex[heldScrollIndex] >= 0)
+                    scrollsGlowing[scrollsLockedToTriggerIndex[heldScrollIndex]] = false;
                 scrollsLockedToTriggerIndex[heldScrollIndex] = -1;
                 wouldOverlap = true;
             } else if (scrollsLockedToTriggerIndex[heldScrollIndex] == index) {
@@ -380,7 +379,7 @@ public partial class SortScrolls : DraggableTaskPanel, GamepadCursor.IGamepadPic
 
             // A win needs every scroll locked to the trigger whose index equals its original
             // sprite index.
-            if (scrollsSpriteIndex[scrollsLockedToTriggerIndex[i]] != i) {
+            if (scrollsSpriteIndex[i] != scrollsLockedToTriggerIndex[i]) {
                 didWin = false;
             }
 
