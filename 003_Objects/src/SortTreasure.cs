@@ -296,7 +296,8 @@ public class SortTreasure : DraggableTaskPanel, GamepadCursor.IGamepadCursor
                                 heldTreasure.GetChild(childindex).localPosition = new Vector3(0, childindex * 40);
                             }
 
-                            heldTreasure.GetChild(0).gameObject.SetActive(true);
+                            if (heldTreasure.childCount > 0)
+                                heldTreasure.GetChild(0).gameObject.SetActive(true);
                         }
 
                         sfx.Play();
@@ -315,6 +316,7 @@ public class SortTreasure : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 
                         if (sortedTreasure >= totalActiveTreasure)
                             RequestCommandLocalPlayer(new LobbyCommands.OpenChest { Success = true });
+                        return;
                     }
                 }
             }
@@ -373,7 +375,7 @@ public class SortTreasure : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 
         treasureItem.BeginDrag(RectTransformUtility.WorldToScreenPoint(CameraSystem.Instance.Camera,
             treasureItem.transform.position));
-        heldTreasure = treasureParent;
+        heldTreasure = treasure.rectTransform;
 
         if (LobbyPlayerBase.localMyGamepadCursor != null)
             GamepadCursor.AddGamepadCursorListener(this);
@@ -384,6 +386,7 @@ public class SortTreasure : DraggableTaskPanel, GamepadCursor.IGamepadCursor
         if (treasureItem != null)
             treasureItem.EndDrag();
         treasureItem = null;
+        heldTreasure = null;
 
         if (LobbyPlayerBase.localMyGamepadCursor != null)
             GamepadCursor.RemoveGamepadCursorListener(this);
