@@ -38,8 +38,11 @@ public class SoundUISlider : Slider
     /// </summary>
     public void SetValuesWithoutNotify(float _value, float _min, float _max)
     {
+        SliderEvent listeners = onValueChanged;
+        onValueChanged = new SliderEvent();
         minValue = _min;
         maxValue = _max;
+        onValueChanged = listeners;
         SetValueWithoutNotify(_value);
     }
 }
