@@ -46,21 +46,19 @@ public partial class SpriteButton : MonoBehaviour
         if (bounds == null)
             return false;
 
-        // The rect's x and y are subtracted from its width and height. For a centred 2×2 rect (x =
-        // -1), this gives 3.
-        float width = bounds.rect.width - bounds.rect.x;
-        float height = bounds.rect.height - bounds.rect.y;
+        // The rect's width and height are used as they are, whatever the pivot.
+        float width = bounds.rect.width;
+        float height = bounds.rect.height;
 
         Matrix4x4 localToWorld = bounds.transform.localToWorldMatrix;
-        Vector3 cornerPosition = bounds.transform.position - new Vector3(bounds.pivot.x * width, bounds.pivot.y * height);
 
 
         mouseInside = false;
 
-        // The corner is built in world space and then transformed again by localToWorld, so any
-        // parent scale or offset is applied twice.
-        cornerPosition = localToWorld.MultiplyPoint3x4(cornerPosition);
-        Vector2 size = localToWorld.MultiplyPoint3x4(new Vector3(width, height));
+        // The corner is taken from the rect in local space and transformed once by localToWorld;
+        // the size is transformed as a direction, so no translation is added.
+        Vector3 cornerPosition = localToWorld.MultiplyPoint3x4(new Vector3(bounds.rect.x, bounds.rect.y));
+        Vector2 size = localToWorld.MultiplyVector(new Vector3(width, height));
 
         if (worldMouse.x > cornerPosition.x)
             if (worldMouse.x < cornerPosition.x + size.x)
