@@ -30,8 +30,8 @@ public class SpriteButtonHandler : MonoBehaviour
     private void Update()
     {
         var mainCamera = Camera.main;
-        // The mouse is made relative to the camera position before buttons test it.
-        var mouse = mainCamera.ScreenToWorldPoint(Input.mousePosition) - mainCamera.transform.position;
+        // The mouse is taken in world space before buttons test it.
+        var mouse = mainCamera.ScreenToWorldPoint(Input.mousePosition);
 
         // Handle button mouse inside state here.
         var calls = new List<SpriteButton>();
