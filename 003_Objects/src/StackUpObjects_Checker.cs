@@ -112,11 +112,11 @@ public partial class StackUpObjects_Checker : MonoBehaviour
                     offSetLimit = new Vector3(-95, 50, 0);
                     if(camPos.x + offSetLimit.x < 0)
                         camPos.x = -offSetLimit.x;
-                    else if(camPos.x + offSetLimit.x > mainFrame.rect.width)
-                        camPos.x = mainFrame.rect.width - offSetLimit.x;
+                    else if(camPos.x - offSetLimit.x > mainFrame.rect.width)
+                        camPos.x = mainFrame.rect.width + offSetLimit.x;
 
-                    if(camPos.y + offSetLimit.y < 0)
-                        camPos.y = -offSetLimit.y;
+                    if(camPos.y - offSetLimit.y < 0)
+                        camPos.y = offSetLimit.y;
                     else if(camPos.y + offSetLimit.y > mainFrame.rect.height - 200)
                         camPos.y = mainFrame.rect.height - 200 - offSetLimit.y;
                 }
@@ -127,11 +127,11 @@ public partial class StackUpObjects_Checker : MonoBehaviour
                     offSetLimit = new Vector3(-75, 50, 0);
                     if(camPos.x + offSetLimit.x < 0)
                         camPos.x = -offSetLimit.x;
-                    else if(camPos.x + offSetLimit.x > mainFrame.rect.width)
-                        camPos.x = mainFrame.rect.width - offSetLimit.x;
+                    else if(camPos.x - offSetLimit.x > mainFrame.rect.width)
+                        camPos.x = mainFrame.rect.width + offSetLimit.x;
 
-                    if(camPos.y + offSetLimit.y < 0)
-                        camPos.y = -offSetLimit.y;
+                    if(camPos.y - offSetLimit.y < 0)
+                        camPos.y = offSetLimit.y;
                     else if(camPos.y + offSetLimit.y > mainFrame.rect.height - 100)
                         camPos.y = mainFrame.rect.height - 100 - offSetLimit.y;
                 }
@@ -284,12 +284,12 @@ public partial class StackUpObjects_Checker : MonoBehaviour
         {
             // Polls once per frame until the session ends. OnValidCheck fires on every frame in
             // which the condition holds, not just once.
+            var sessionStartTime = Time.time;
             while(sessionIsFinished == false)
             {
-                // Time.time is absolute time, so once the game has run longer than
-                // durationForAValidStack this part is always true.
+                // The elapsed time is measured from the start of this session.
                 if(CheckPointsConnection()
-                   && Time.time >= durationForAValidStack)
+                   && Time.time - sessionStartTime >= durationForAValidStack)
                     OnValidCheck?.Invoke();
             
                 yield return new WaitForEndOfFrame();
@@ -299,8 +299,8 @@ public partial class StackUpObjects_Checker : MonoBehaviour
         
         private void PlayCountEffect(CounterEffectType _effect)
         {
-            // The scale is reset to zero before either effect starts. The fade-out effect only
-            // restores it to 1 when it finishes.
+            // The scale is reset to zero before either effect starts. The fade-out effect
+            // restores it to 1 as it starts.
             counterCanvas.transform.localScale = new Vector3(0f, 0f, 0f);
             
             if(counterEffectCoroutine != null)
@@ -369,6 +369,7 @@ public partial class StackUpObjects_Checker : MonoBehaviour
             var startTime = Time.time;
             var duration = counterEffect_fadeOutDuration;
             var alpha = counterEffect_fadeOutValue;
+            counterCanvas.transform.localScale = new Vector3(1, 1, 1);
             
             // Once the session is finished the wait length is zero, so this loop is skipped when
             // called from EndCheckSession.
@@ -432,16 +433,15 @@ public partial class StackUpObjects_Checker : MonoBehaviour
 
     /// <summary>
     /// The stack counts as connected when a piece touching the entry line lies near the end line
-    /// along the frame's long axis. Only the first header is actually compared, because every path
-    /// inside the loop returns.
+    /// along the frame's long axis. Each header is compared in turn until one gives a result.
     /// </summary>
     private bool CheckPointsConnection()
     {
         // Preload
         var entryLinePoints = entryLine.points;
-        // Only point [1] of the end line is used, and it is in the edge's local space while piece
-        // positions are in world space.
-        var endLinePoints = endLine.points;
+        // Only point [1] of the end line is used; the points are converted to world space to
+        // match the piece positions.
+        var endLinePoints = Array.ConvertAll(endLine.points, p => (Vector2)endLine.transform.TransformPoint(p));
         
         
         // get colliders will be used as a checker
@@ -457,7 +457,6 @@ public partial class StackUpObjects_Checker : MonoBehaviour
             
         
         // checking stack objects direction
-        CoreCanvasGroupController.Instance.PlaySE(DataSaveSystem.SEType.OK_1);
         foreach (var headerCollider in headers)
         {
             var v2ColliderPos = (Vector2)headerCollider.transform.position;
@@ -475,6 +474,7 @@ public partial class StackUpObjects_Checker : MonoBehaviour
                     foreach (var feedbackImages in feedbackOnValidLine)
                         feedbackImages.color = colorOnValidLine;
 
+                    CoreCanvasGroupController.Instance.PlaySE(DataSaveSystem.SEType.OK_1);
                     return true; 
                 }
                 
@@ -500,6 +500,7 @@ public partial class StackUpObjects_Checker : MonoBehaviour
                     foreach (var feedbackImages in feedbackOnValidLine)
                         feedbackImages.color = colorOnValidLine;
 
+                    CoreCanvasGroupController.Instance.PlaySE(DataSaveSystem.SEType.OK_1);
                     return true; 
                 }
                 
@@ -511,8 +512,6 @@ public partial class StackUpObjects_Checker : MonoBehaviour
                     return false; 
                 }
             }
-
-            return false;
         }
         
         return false;
@@ -590,7 +589,7 @@ public partial class StackUpObjects_Checker : MonoBehaviour
         
         var alreadyDone = new List<Collider2D>();
         while (nonHeadersTemp.Count > 0 
-               || alreadyDone.Count < endColliders.Count)
+               || endColliders.Exists(c => alreadyDone.Contains(c) == false))
         {
             if (nonHeadersTemp.Count > 0)
             {
