@@ -279,6 +279,7 @@ public partial class StealFromMonster_IO : DraggableTaskPanel, GamepadCursor.IGa
         {
             if (monsterEyeCooldown >= 2.5f)
             {
+                monsterEyeCooldown = 0f;
                 monsterEyeState = MonsterEyeState.Closed;
                 UpdateMonsterState(monsterEyeState, monsterEyeStateImgs[(int)lastMonsterEyeState], monsterEyeStateImgs[(int)monsterEyeState]);
                 lastMonsterEyeState = monsterEyeState;
@@ -314,7 +315,7 @@ public partial class StealFromMonster_IO : DraggableTaskPanel, GamepadCursor.IGa
         // Four seconds, counted down in FixedUpdate.
         playerStunCooldown = 4f;
 
-        items[collectedItems - 1].item.gameObject.SetActive(true);
+        items[(collectedItems + items.Length - 1) % items.Length].item.gameObject.SetActive(true);
 
         if (ItemManagmentScript.instance != null)
             ItemManagmentScript.instance.FlipHorizontal();
