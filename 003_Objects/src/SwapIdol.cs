@@ -103,6 +103,7 @@ public partial class SwapIdol : DraggableTaskPanel, IGamepadPickup
             if (taskCompleted && !idolAnimating)
             {
                 idolAnimating = true;
+                timeSinceIdolAnim = 0;
                 idolGlowImage.color = new Vector4(0, 0, 0, 0);
 
                 Sequence sequence = DOTween.Sequence();
@@ -144,7 +145,7 @@ public partial class SwapIdol : DraggableTaskPanel, IGamepadPickup
             }
             else if (timeSinceIdolAnim > 6.0f)
             {
-                idolAnimating = false;
+                idolAnimating = taskCompleted;
                 timeSinceIdolAnim = 0;
                 realIdol.rectTransform.anchoredPosition = new Vector2(outsideBagPos.x, 0);
             }
