@@ -141,6 +141,21 @@ namespace System.Collections.Generic
             _heap[index] = _heap[last];
             _heap.RemoveAt(last);
             
+            // The moved entry may be smaller than its new parent, so let it climb first.
+            while (index > 0 && index < _heap.Count)
+            {
+                int p = (index - 1) / 2;
+                int cmp = _priorityComparer == null
+                    ? _heap[index].Value.CompareTo(_heap[p].Value)
+                    : _priorityComparer.Compare(_heap[index].Value, _heap[p].Value);
+                if (cmp >= 0)
+                {
+                    break;
+                }
+                Swap(p, index);
+                index = p;
+            }
+            
             BubbleDown(index);
 
             return item;
