@@ -64,9 +64,8 @@ public partial class TLCTeamHandler : MonoBehaviour
     public void UpdateState()
     {
         gooseColor.transform.parent.gameObject.SetActive(GameManager.Instance.players.ContainsKey(playerId) ? GameManager.Instance.players[playerId].isRoleDecided : false);
-        // The name is only shown while it contains "...", so only the placeholder text stays
-        // visible for a filled slot.
-        playerName.gameObject.SetActive(playerId != "" && playerName.text.Contains("..."));
+        // The name is shown for a filled slot, and an empty slot shows the "..." placeholder.
+        playerName.gameObject.SetActive(playerId != "" || playerName.text.Contains("..."));
 
         if (playerId != "" && MultiplayerManager.Instance.Chat.groupChats[parentPanel.chatChannelId].getWhoReadyUp() != null && MultiplayerManager.Instance.Chat.groupChats[parentPanel.chatChannelId].getWhoReadyUp().ContainsKey(playerId))
         {
