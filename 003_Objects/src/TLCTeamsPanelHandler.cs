@@ -525,12 +525,18 @@ public partial class TLCTeamsPanelHandler : MonoBehaviour, IGamepadCursor, IGame
                 nextTLCTeamHandler.RemovePlayer(curRandValue, false);
             }
 
+            var nonZeroTeams = spawnedTeamHandlers.Where(t => t.TeamId != 0).ToList();
+            TLCTeamHandler targetTeam = nonZeroTeams.Count > 0 ? nonZeroTeams[rand.Next(nonZeroTeams.Count)] : null;
+
             for (int j = 0; j < spawnedTeamHandlers.Count; j++)
             {
                 TLCTeamHandler team = spawnedTeamHandlers[j];
 
                 // Handlers with TeamId 0 never receive shuffled players.
                 if (team.TeamId == 0)
+                    continue;
+
+                if (team != targetTeam)
                     continue;
 
                 team.AddItem(curRandValue);
