@@ -75,14 +75,14 @@ public class TLCZoneHandler : Singleton<TLCZoneHandler>
             int gridPosition = GameManager.Instance.playerGridPos;
             Vector2 startPos = Vector2.zero;
             Vector2 finalPositionWithMinimumZoneIncluded = Vector2.zero;
-            // A missing spawn area falls back to the origin, but the rect lookups below still
-            // index the same slot.
+            // A missing spawn area falls back to the origin with a zero size.
             Vector2 center = zoneSpawnArea[gridPosition] ? (Vector2)zoneSpawnArea[gridPosition].transform.position : Vector2.zero;
+            Vector2 areaSize = zoneSpawnArea[gridPosition] ? zoneSpawnArea[gridPosition].rect.size : Vector2.zero;
 
             if (!GameManager.Instance.myConfig.optimiseRightSideClient)
             {
-                startPos = new Vector2(UnityEngine.Random.Range(center.x - zoneSpawnArea[gridPosition].rect.width / 2f, center.x + zoneSpawnArea[gridPosition].rect.width / 2f),
-                UnityEngine.Random.Range(center.y - zoneSpawnArea[gridPosition].rect.height / 2f, center.y + zoneSpawnArea[gridPosition].rect.height / 2f));
+                startPos = new Vector2(UnityEngine.Random.Range(center.x - areaSize.x / 2f, center.x + areaSize.x / 2f),
+                UnityEngine.Random.Range(center.y - areaSize.y / 2f, center.y + areaSize.y / 2f));
             }
 
             // This overwrites any random start chosen above, so the start is always derived from
@@ -90,8 +90,8 @@ public class TLCZoneHandler : Singleton<TLCZoneHandler>
             startPos = center;
             // Moves each coordinate a quarter of the area's size toward the origin; e.g. center x
             // 400 with width 200 becomes 350, and -400 becomes -350.
-            startPos.x = startPos.x > 0 ? ((float)Math.Min(startPos.x, startPos.x - 0.25f * zoneSpawnArea[gridPosition].rect.width)) : ((float)Math.Max(startPos.x, startPos.x + 0.25f * zoneSpawnArea[gridPosition].rect.width));
-            startPos.y = startPos.y > 0 ? ((float)Math.Min(startPos.y, startPos.y - 0.25f * zoneSpawnArea[gridPosition].rect.height)) : ((float)Math.Max(startPos.y, startPos.y + 0.25f * zoneSpawnArea[gridPosition].rect.height));
+            startPos.x = startPos.x > 0 ? ((float)Math.Min(startPos.x, startPos.x - 0.25f * areaSize.x)) : ((float)Math.Max(startPos.x, startPos.x + 0.25f * areaSize.x));
+            startPos.y = startPos.y > 0 ? ((float)Math.Min(startPos.y, startPos.y - 0.25f * areaSize.y)) : ((float)Math.Max(startPos.y, startPos.y + 0.25f * areaSize.y));
 
             // Outside the tutorial, a start farther from the origin than firstRadius minus one
             // shrink step is pulled onto that circle, then offset by (1,1).
