@@ -12,7 +12,7 @@ public partial class TaskSpotDetail : MonoBehaviour
 
     [SerializeField] private Image detailImage;
 
-    private GameObject circleObject;
+    [SerializeField] private GameObject circleObject;
     
     [Header("Optional")]
     [SerializeField] private Image circleImage;
@@ -47,10 +47,13 @@ public partial class TaskSpotDetail : MonoBehaviour
         }
         if (circleImage)
         {
+            StopAllCoroutines();
             circleImage.fillAmount = 0;
-            // A fill coroutine starts even when the circle is being hidden, so hiding still runs
-            // the fill animation on the image.
-            StartCoroutine(C_ActiveCircle());
+            // The fill coroutine only starts when the circle is being shown.
+            if (active)
+            {
+                StartCoroutine(C_ActiveCircle());
+            }
         }
     }
 
