@@ -36,8 +36,8 @@ public partial class ThreeCardMonte_IO : TaskPanel
     private float speed;
 
     /// <summary>
-    /// Maps each swap to the swaps allowed to follow it. Every value pair must also be a key,
-    /// because the next lookup uses it; (1,0) and (2,0) are not keys.
+    /// Maps each swap to the swaps allowed to follow it. A value pair that is not a key is
+    /// followed by a fresh pick; (1,0) and (2,0) are not keys.
     /// </summary>
     private static readonly Dictionary<(int, int), (int, int)[]> PossibleShuffles = new()
     {
@@ -81,9 +81,9 @@ public partial class ThreeCardMonte_IO : TaskPanel
             Transform c = cards[card].transform;
             RectTransform rect = c.GetComponent<RectTransform>();
 
-            // Restores the slot positions captured by GenerateCards; before that runs, all of them
-            // are Vector3.zero.
-            rect.position = cardPositions[card];
+            // Restores the slot positions captured by GenerateCards; before that runs, nothing is
+            // restored.
+            if (cardSprites != null) rect.localPosition = cardPositions[card];
 
             cards[card].sprite = FaceDownSprite;
 
@@ -138,12 +138,11 @@ public partial class ThreeCardMonte_IO : TaskPanel
                     card.color = prevColor;
                 }
 
-                // Once past the threshold this runs every frame, because nothing here changes the
-                // phase or resets delta.
+                // Once past the threshold the queen is shown and shuffling begins.
                 if (delta > 0.4f)
                 {
-                    cards[1].sprite = FaceDownSprite;
-                    cards[0].sprite = QueenSprite;
+                    cards[1].sprite = QueenSprite;
+                    cards[0].sprite = FaceDownSprite;
                     cards[2].sprite = FaceDownSprite;
 
                     NativeSize(cards[0]);
@@ -151,6 +150,8 @@ public partial class ThreeCardMonte_IO : TaskPanel
                     NativeSize(cards[2]);
 
                     FixCardsNav(false);
+                    phase = ShufflePhase.Shuffling;
+                    delta = 0;
                 }
                 break;
 
@@ -210,7 +211,7 @@ public partial class ThreeCardMonte_IO : TaskPanel
 
                         // A follow-up swap that is a legal successor, or a self-swap, keeps
                         // shuffling without a pause; any other swap sets breakTime.
-                        if (currentShuffleIndex < shuffles.Length && (shuffles[currentShuffleIndex].Item1 == shuffles[currentShuffleIndex].Item2 || PossibleShuffles[shuffles[currentShuffleIndex - 1]].Contains((shuffles[currentShuffleIndex].Item1, shuffles[currentShuffleIndex].Item2))))
+                        if (currentShuffleIndex < shuffles.Length && (shuffles[currentShuffleIndex].Item1 == shuffles[currentShuffleIndex].Item2 || (PossibleShuffles.TryGetValue(shuffles[currentShuffleIndex - 1], out var allowed) && allowed.Contains((shuffles[currentShuffleIndex].Item1, shuffles[currentShuffleIndex].Item2)))))
                         {
                             phase = ShufflePhase.Shuffling;
                             breakTime = false;
@@ -231,6 +232,8 @@ public partial class ThreeCardMonte_IO : TaskPanel
                         var o = cards[i];
                         cards[i] = cards[j];
                         cards[j] = o;
+                        (cardSprites[i], cardSprites[j]) = (cardSprites[j], cardSprites[i]);
+                        (rightCard[i], rightCard[j]) = (rightCard[j], rightCard[i]);
                         switchedCard = true;
                     }
                 }
@@ -293,11 +296,11 @@ public partial class ThreeCardMonte_IO : TaskPanel
         for (int i = 0; i < 3; i++)
             cards[i].transform.SetSiblingIndex(UnityEngine.Random.Range(0, 3));
 
-        // Sprites are read after the sibling shuffle, but in cards-array order.
-        cardSprites = cards.Select(t => t.sprite).ToArray();
+        // Faces follow the fixed cards-array order set in Awake.
+        cardSprites = new[] { TwoOfHearts, QueenSprite, TenOfSpades };
         for (int i = 0; i < 3; i++)
         {
-            rightCard[i] = cards[i].sprite == QueenSprite;
+            rightCard[i] = cardSprites[i] == QueenSprite;
         }
 
         for (int i = 0; i < 3; i++)
@@ -314,11 +317,11 @@ public partial class ThreeCardMonte_IO : TaskPanel
         (int Item1, int Item2) pair;
         for (int i = 0; i < SHUFFLE_COUNT; i++)
         {
-            if (i > 0)
+            if (i > 0 && PossibleShuffles.TryGetValue(shuffles[i - 1], out var next))
             {
-                // Only the first pick is free; each later pair comes from the list allowed after
-                // the previous one.
-                pair = PossibleShuffles[shuffles[i - 1]][UnityEngine.Random.Range(0, PossibleShuffles[shuffles[i - 1]].Length)];
+                // A later pair comes from the list allowed after the previous one; when the
+                // previous pair is not a key, the pick is free.
+                pair = next[UnityEngine.Random.Range(0, next.Length)];
             }
             else
                 pair = PossibleShuffles.ElementAt(UnityEngine.Random.Range(0, PossibleShuffles.Keys.Count)).Key;
