@@ -167,12 +167,11 @@ public class ThrowCoalInFurnace : DraggableTaskPanel
 
     private Vector3 GetCoalLinePos(float x)
     {
-        var angle = Vector2.SignedAngle(coalDropLine.points[1] - coalDropLine.points[0],
-            new Vector2(-coalDropLine.points[0].x, 0));
+        var delta = coalDropLine.points[1] - coalDropLine.points[0];
 
         // The 210 is a fixed vertical offset added to the line height at x.
-        var offset = (angle / coalDropLine.points[1].x) * x - coalDropLine.points[0].y + 210;
+        var offset = coalDropLine.points[0].y + delta.y / delta.x * (x - coalDropLine.points[0].x) + 210;
 
-        return new Vector3(x + -offset, offset, 0);
+        return new Vector3(x, offset, 0);
     }
 }
