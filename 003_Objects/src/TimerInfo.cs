@@ -30,12 +30,11 @@ public class TimerInfo
 		{
 			if (this.isRunning)
 			{
-				// Seconds times 1000 is passed where the method expects seconds, and the result is
-				// subtracted from the same currentValue as in the seconds property.
-				float intervalInSeconds = this.GetIntervalInSeconds((long)(this.lastUpdateTimeInSeconds * 1000));
-				return this.currentValue - intervalInSeconds;
+				// The remaining value in seconds is converted to milliseconds.
+				float intervalInSeconds = this.GetIntervalInSeconds((long)this.lastUpdateTimeInSeconds);
+				return (this.currentValue - intervalInSeconds) * 1000f;
 			}
-			return this.currentValue;
+			return this.currentValue * 1000f;
 		}
 	}
 
@@ -69,7 +68,7 @@ public class TimerInfo
 		if (GameFlowManager.Instance == null || NetworkManager.Instance == null)
 		{
 			// Without both managers the reference time is zero, so later elapsed-time calculations
-			// measure from the Unix epoch.
+			// count no elapsed time.
 			this.serverTimeInMilliseconds = 0;
 		}
 		else
@@ -86,9 +85,12 @@ public class TimerInfo
 		// Called without a null check on NetworkManager.Instance, so it throws when that manager
 		// is absent. Negative server times are treated as zero.
 		int num = Math.Max(0, NetworkManager.Instance.GetServerTimeInMS());
-		// Time elapsed since the last update is removed first, then the requested amount. The
+		// Time elapsed since the last update of a running timer is removed first, then the requested amount. The
 		// result is clamped at zero before the reference time is reset.
-		this.currentValue -= (float)(num - this.serverTimeInMilliseconds) / 1000f;
+		if (this.isRunning && this.serverTimeInMilliseconds != 0)
+		{
+			this.currentValue -= (float)(num - this.serverTimeInMilliseconds) / 1000f;
+		}
 		this.currentValue -= value;
 		this.currentValue = Math.Max(this.currentValue, 0f);
 		if (GameFlowManager.Instance == null || NetworkManager.Instance == null)
@@ -105,9 +107,13 @@ public class TimerInfo
 	// Token: 0x0600242F RID: 9263 RVA: 0x00757DA0 File Offset: 0x007569A0
 	private float GetIntervalInSeconds(long startTimeInSeconds)
 	{
-		// Compares local UTC wall-clock time with a value derived from server time. Math.Abs hides
+		// Compares current server time with a value derived from server time. Math.Abs hides
 		// ordering, so any clock offset counts as elapsed time in either direction.
-		long num = (long)DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() / 1000L;
+		if (startTimeInSeconds == 0L || NetworkManager.Instance == null)
+		{
+			return 0f;
+		}
+		long num = (long)NetworkManager.Instance.GetServerTimeInMS() / 1000L;
 		return (float)Math.Abs(num - startTimeInSeconds);
 	}
 
