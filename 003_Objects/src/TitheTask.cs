@@ -67,7 +67,7 @@ public class TitheTask : DraggableTaskPanel, GamepadCursor.IGamepadCursor, Gamep
 				this.coinRect.anchoredPosition += new Vector2(-40f, -40f);
 				vector2 = this.coinRect.position;
 				this.coinRect.position = vector;
-				if (RectTransformUtility.RectangleContainsScreenPoint(this.targetArea, vector2))
+				if (this.completeTime == 0f && RectTransformUtility.RectangleContainsScreenPoint(this.targetArea, vector2))
 				{
 					this.sfx.PlaySfx();
 					// Completion is delayed half a second; returning here skips the deadline check
