@@ -40,9 +40,11 @@ public class TossCoinIntoWater : DraggableTaskPanel, IGamepadCursor, IGamepadCur
     {
         base.OnEnable();
 
-        // Hides any fortune and clears the hit flag so the panel can be opened again.
+        // Hides any fortune, shows the coin and clears the hit and falling flags so the panel can be opened again.
         fortuneText.gameObject.SetActive(false);
         coinHitWater = false;
+        coinImage.enabled = true;
+        coinFalling = false;
 
         if (IsGamepadConnected())
         {
