@@ -189,7 +189,11 @@ public class TransformShakerModule : MonoBehaviour
         shakeCoroutines.Clear();
         
         // Stopping snaps the object straight back to rest, with no easing.
-        shakeTransform.localPosition = baseShakePosition;
+        if(baseShakePositionIs)
+        {
+            shakeTransform.localPosition = baseShakePosition;
+        }
+        baseShakePositionIs = false;
     }
 }
 
