@@ -36,6 +36,7 @@ public class TurnOnStove : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpd
     base.Awake();
 
     closed = false;
+    matchPos = matchCollider.transform.localPosition;
   }
 
   protected override void OnEnable() {
@@ -62,12 +63,16 @@ public class TurnOnStove : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpd
         children.Add(child);
       }
     }
-    // Adds one InvertedMaskImage per glow child, Glow1 through Glow4, on every enable; baseMat is
+    // Adds one InvertedMaskImage per glow child, Glow1 through Glow4, if not already present; baseMat is
     // configured each pass but not assigned to the image.
     for(int i = 1; i <= 4; ++i) {
       Material baseMat = ShaderManager.GetMaterial("Shader_Unlit_UI_OutlinedColor");
       baseMat.SetFloat("_OutlineThickness", 0.2f);
-      InvertedMaskImage img = transform.Find("Main Frame/NameBar/Glow" + i).gameObject.AddComponent<InvertedMaskImage>();
+      GameObject glowObject = transform.Find("Main Frame/NameBar/Glow" + i).gameObject;
+      InvertedMaskImage img = glowObject.GetComponent<InvertedMaskImage>();
+      if(img == null) {
+        img = glowObject.AddComponent<InvertedMaskImage>();
+      }
       children.Add(img);
     }
     transform.Find("Main Frame/CentralRegion/MirrorFrame/Text").GetComponent<Graphic>().color = new Color(0f, 235f / 255f, 1f);
@@ -123,7 +128,7 @@ public class TurnOnStove : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpd
   }
 
   private void Update() {
-    if(!PlayerTask.ReadOnlyTask) {
+    if(!PlayerTask.ReadOnlyTask || isGrabbing) {
       if(isGrabbing) {
         if(!IsMouseInUse()) { // Release the match
           match.isDragging = false;
@@ -143,13 +148,13 @@ public class TurnOnStove : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpd
             if(distance > match.radius) {
               PlayerTask.ReadOnlyTask = true;
 
-              matchCollider.transform.position = matchPos;
+              matchCollider.transform.localPosition = matchPos;
               matchCollider.GetComponent<UnityEngine.UI.Image>().enabled = true;
               match = null;
             }
           }
           else {
-            matchCollider.transform.position = matchPos;
+            matchCollider.transform.localPosition = matchPos;
             matchCollider.GetComponent<UnityEngine.UI.Image>().enabled = true;
             match = null;
           }
@@ -211,7 +216,7 @@ public class TurnOnStove : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpd
     }
 
     // The door becomes clickable five seconds after the first burn, unless it is already open.
-    if(Time.time - startBurnTime > 5f && !doorOpen) {
+    if(matchLit && Time.time - startBurnTime > 5f && !doorOpen) {
       door.GetComponent<BoxCollider2D>().enabled = true;
     }
 
