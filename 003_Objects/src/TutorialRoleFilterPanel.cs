@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Filter panel with three tabs (roles, difficulties, maps). It keeps sorted lists of selected ids
-/// that ApplyFilter passes to the tutorial handler. Tab index 2 maps to subPanels[1] in OpenPanel,
+/// that ApplyFilter passes to the tutorial handler. Tab index 2 maps to subPanels[2] in OpenPanel,
 /// and IncreaseTab indexes subPanels and indicators by the tab index, so both arrays must be as
 /// long as tabs.
 /// </summary>
@@ -160,6 +160,7 @@ public class TutorialRoleFilterPanel : MonoBehaviour {
 
         subPanels[0].SetActive(false);
         subPanels[1].SetActive(false);
+        subPanels[2].SetActive(false);
 
         subPanels[0].GetComponent<CanvasGroup>().alpha = 0;
         subPanels[0].GetComponent<CanvasGroup>().interactable = false;
@@ -167,11 +168,15 @@ public class TutorialRoleFilterPanel : MonoBehaviour {
         subPanels[1].GetComponent<CanvasGroup>().alpha = 0;
         subPanels[1].GetComponent<CanvasGroup>().interactable = false;
 
+        subPanels[2].GetComponent<CanvasGroup>().alpha = 0;
+        subPanels[2].GetComponent<CanvasGroup>().interactable = false;
+
         tabs[0].GetComponent<Toggle>().SetIsOnWithoutNotify(true);
 
         // Set Indicator Active
         indicators[0].SetActive(true);
         indicators[1].SetActive(false);
+        indicators[2].SetActive(false);
 
         currentIndex = 0;
 
@@ -196,14 +201,15 @@ public class TutorialRoleFilterPanel : MonoBehaviour {
             // Select Map Filter
             tabs[2].GetComponent<Toggle>().SetIsOnWithoutNotify(true);
 
-            subPanels[1].SetActive(true);
+            subPanels[2].SetActive(true);
 
-            subPanels[1].GetComponent<CanvasGroup>().alpha = 1;
-            subPanels[1].GetComponent<CanvasGroup>().interactable = true;
+            subPanels[2].GetComponent<CanvasGroup>().alpha = 1;
+            subPanels[2].GetComponent<CanvasGroup>().interactable = true;
 
             // Set Indicator Active
             indicators[0].SetActive(false);
-            indicators[1].SetActive(true);
+            indicators[1].SetActive(false);
+            indicators[2].SetActive(true);
 
             currentIndex = 2;
 
