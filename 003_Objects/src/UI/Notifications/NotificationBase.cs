@@ -77,6 +77,7 @@ namespace UI.Notifications
             NotificationHandler.Instance.notifications.Remove(this);
             NotificationHandler.Instance.Buffer.Remove(this);
             // Deactivated rather than destroyed, so the object can be shown again.
+            isBeingDespawned = false;
             gameObject.SetActive(false);
         }
 
