@@ -262,7 +262,12 @@ public static class UISoundExtension
         // Cleanup other trigger to prevent play sound twice.
         foreach (var trigger_entry in trigger.triggers)
         {
-            if (trigger_entry.eventID == EventTriggerType.Submit || trigger_entry.eventID == EventTriggerType.PointerClick)
+            if (trigger_entry.eventID == EventTriggerType.PointerClick)
+            {
+                UnityEventTools.AddObjectPersistentListener(trigger_entry.callback, AudioManager.Instance.PlayUISFX, pressedSound);
+                return;
+            }
+            if (trigger_entry.eventID == EventTriggerType.Submit)
             {
                 trigger.triggers.Remove(trigger_entry);
                 break;
