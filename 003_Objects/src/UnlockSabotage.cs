@@ -27,6 +27,7 @@ public class UnlockSabotage : TaskPanel {
   private float completed;
   private Color clear;
   private float resetRequested;
+  private bool mouseReleased;
   private Image[] dotImgs;
 
   protected override void Awake() {
@@ -132,6 +133,10 @@ public class UnlockSabotage : TaskPanel {
     // The panel is kept unrotated every frame regardless of parent rotation.
     transform.eulerAngles = Vector3.zero;
 
+    if(Input.GetMouseButtonUp(0)) {
+      mouseReleased = true;
+    }
+
     // A negative value means no reset pending; zero starts a 1.5 second countdown to ResetTask.
     if(resetRequested >= 0) {
       resetRequested += Time.deltaTime;
@@ -168,13 +173,14 @@ public class UnlockSabotage : TaskPanel {
               int index = obj.name[obj.name.Length - 1] - 48;
 
               if(index != defaultIndex) {
-                obj.GetComponent<Image>().transform.localPosition = new Vector3(nearestPoint.x, nearestPoint.y, 0f);
+                Vector3 localPoint = obj.transform.parent.InverseTransformPoint(nearestPoint);
+                obj.GetComponent<Image>().transform.localPosition = new Vector3(localPoint.x, localPoint.y, 0f);
               }
             }
           }
         }
       }
-    } else if(isGrabbing && Input.GetMouseButtonUp(0)) {
+    } else if(isGrabbing && mouseReleased) {
       isGrabbing = false;
       EnableLine();
       resetRequested = 0;
@@ -191,14 +197,14 @@ public class UnlockSabotage : TaskPanel {
           if(controllerNavigableUI == null) {
             RectTransform mask = transform.Find("DotMask").transform.Find("Mask").transform as RectTransform;
             Vector2 parentSize = mask.sizeDelta;
-            Vector2 parentPos = mask.position;
+            Vector2 parentPos = obj.transform.parent.InverseTransformPoint(mask.position);
             parentSize.Scale(mask.localScale);
             // Dividing by just under 2 gives the half size, so clamping keeps each dragged dot one
             // dot-size inside the mask edges.
             parentSize /= 1.999999f;
             objPos.x = Mathf.Clamp(objPos.x, parentPos.x - parentSize.x + size.x, parentPos.x + parentSize.x - size.x);
             objPos.y = Mathf.Clamp(objPos.y, parentPos.y - parentSize.y + size.y, parentPos.y + parentSize.y - size.y);
-          } else {
+          } else if(!initial) {
             // In controller mode the dot is offset by the cursor target position instead of being
             // clamped.
             objPos += (Vector2)GetGamepadCursorTarget(controllerNavigableUI).position;
@@ -209,6 +215,8 @@ public class UnlockSabotage : TaskPanel {
 
       initial = true;
     }
+
+    mouseReleased = false;
   }
 
   private void EnableLine() {
