@@ -30,10 +30,13 @@ public partial class WipeChalkboard : DraggableTaskPanel, IGamepadCursor
     private float drawingLockDelay;
     private float lastWipe;
     private float lastWipeSound; 
+    private float wipeVolume;
+    private bool wipeFading;
 
     protected override void Awake()
     {
         base.Awake();
+        wipeVolume = poofSource.volume;
     }
 
     protected override void OnEnable()
@@ -117,6 +120,9 @@ public partial class WipeChalkboard : DraggableTaskPanel, IGamepadCursor
                             poofSource.clip = sfx.clips[UnityEngine.Random.Range(0, sfx.clips.Length)];
                         if (poofSource.clip != null)
                         {
+                            poofSource.DOKill();
+                            poofSource.volume = wipeVolume;
+                            wipeFading = false;
                             poofSource.Play();
                             lastWipeSound = Time.time;
                         }
@@ -135,8 +141,11 @@ public partial class WipeChalkboard : DraggableTaskPanel, IGamepadCursor
             // The wipe sound fades out once no wipe has happened for 0.2 s.
             if (Time.time - lastWipe > 0.2f)
             {
-                if (poofSource.isPlaying)
+                if (poofSource.isPlaying && !wipeFading)
+                {
+                    wipeFading = true;
                     poofSource.DOFade(0, .2f);
+                }
             }
         }
     }
@@ -151,8 +160,11 @@ public partial class WipeChalkboard : DraggableTaskPanel, IGamepadCursor
         justPickedUp = true;
     }
 
-    public void ReleaseItem() =>
+    public void ReleaseItem()
+    {
         heldItem.EndDrag();
+        heldItem = null;
+    }
 
     private void SetSpriteSize(Image image)
     {
