@@ -77,7 +77,7 @@ public partial class WorldControllerBindShower : MonoBehaviour
 
         bool foundSymbol = false;
 
-        // Returns null when no entry matches; reading useSprite then throws.
+        // Gives the default entry, with no sprite, when no entry matches; the fallback text is shown then.
         var controllerBind = UseSprite(newBinding);
         if (controllerBind.useSprite)
         {
@@ -185,6 +185,11 @@ public partial class WorldControllerBindShower : MonoBehaviour
                     found = reference;
                     break;
                 }
+            }
+            if (found == null)
+            {
+                Debug.LogError($"Could not find input action reference for binding {newBinding}");
+                return;
             }
             inputActionReference = found;
         }
