@@ -112,7 +112,7 @@ public class WorldMicButtonManager : MicButtonManager
 
         if(CurrentInputType == MicInputManager.EMicInputType.PushToTalk)
         {
-            // Actions are built lazily from the cached override paths, and only once while they
+            // Actions are built lazily from the cached binding paths, and only once while they
             // stay non-null.
             if ( deafenInputAction == null && !string.IsNullOrEmpty( deafenBinding ) )
             {
@@ -314,11 +314,11 @@ public class WorldMicButtonManager : MicButtonManager
                 {
                     var firstComposite = deafenAction.bindings[bindingIndex + 1];
                     if (firstComposite.isPartOfComposite)
-                        deafenBinding = firstComposite.overridePath;
+                        deafenBinding = firstComposite.effectivePath;
                 }
                 else
                 {
-                    deafenBinding = deafenActionBinding.overridePath;
+                    deafenBinding = deafenActionBinding.effectivePath;
                 }
             }
 
@@ -333,11 +333,11 @@ public class WorldMicButtonManager : MicButtonManager
                 {
                     var firstComposite = muteAction.bindings[bindingIndex + 1];
                     if (firstComposite.isPartOfComposite)
-                        muteBinding = firstComposite.overridePath;
+                        muteBinding = firstComposite.effectivePath;
                 }
                 else
                 {
-                    muteBinding = muteActionBinding.overridePath;
+                    muteBinding = muteActionBinding.effectivePath;
                 }
             }
         }
