@@ -56,5 +56,36 @@ namespace Tests.TopLevel
             }
             finally { InputQueue.Release("<Mouse>/leftButton"); EngineLoop.RunFrame(); }
         }
+
+        [Fact]
+        public void OpenedAgainOnceDoneTheRakeHeldOverThePileRakesNothingAndThrowsNot()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<RakeLeaves>(out var go);
+            var rake = kit.Image("rake", go.transform).gameObject;
+            rake.AddComponent<global::Prefabs.UI.Task_Panels.Common.DraggableTaskPanel.DraggableItem>();
+            var leaf = kit.Image("leaf", go.transform);
+            var pile = kit.Rect("pile", go.transform);
+            pile.position = new Vector3(0, 300);
+            kit.Add<Button>("done button", go.transform).gameObject.AddComponent<GrayscaleButton>();
+            Set(panel, "rake", rake);
+            Set(panel, "leaves", new[] { leaf.gameObject });
+            Set(panel, "pileTrigger", pile);
+            Set(panel, "completedPanel", kit.Rect("completed", go.transform).gameObject);
+            Set(panel, "mainFrame", kit.Rect("frame", go.transform));
+            var gameTask = kit.TaskFor(go);
+            go.GetComponent<Task>().CompleteTask();
+            gameTask.ToggleInteract();
+            try
+            {
+                InputQueue.Move("<Mouse>/position", new Vector2(0, 320));
+                InputQueue.Press("<Mouse>/leftButton");
+                Frames.Wait(0.2f);
+                Assert.InRange(rake.transform.position.y, 319.9f, 320.1f);
+                Assert.False(leaf.gameObject.activeSelf);
+                kit.NoErrors();
+            }
+            finally { InputQueue.Release("<Mouse>/leftButton"); EngineLoop.RunFrame(); }
+        }
     }
 }
