@@ -60,5 +60,38 @@ namespace Tests.TopLevel
             }
             finally { FirebaseAuth.DefaultInstance.SignOut(); }
         }
+
+        [Fact]
+        public void AfterAWrongWordTheConfirmButtonStillDeletesOnceDeleteIsTyped()
+        {
+            Assert.True(FirebaseAuth.DefaultInstance.CreateUserWithEmailAndPasswordAsync("retrying@example.org", "honk-honk").IsCompletedSuccessfully);
+            var go = new GameObject("delete account");
+            var request = go.AddComponent<RequestDelete>();
+            T Part<T>(string name) where T : Component { var part = new GameObject(name, typeof(RectTransform)); part.transform.SetParent(go.transform); return part.AddComponent<T>(); }
+            var title = Part<TextMeshProUGUI>("title");
+            var confirm = Part<Button>("confirm");
+            var input = Part<TMP_InputField>("delete input");
+            Set(request, "loadingPanel", Part<RectTransform>("loading").gameObject);
+            Set(request, "confirmDeletePanel", Part<RectTransform>("confirm panel").gameObject);
+            Set(request, "panelTitle", title);
+            Set(request, "panelContent", Part<TextMeshProUGUI>("content"));
+            Set(request, "panelConfirmInstructions", Part<TextMeshProUGUI>("instructions"));
+            Set(request, "panelButton1Text", UIParts.ModularButton("confirm label"));
+            Set(request, "panelButton1", confirm);
+            Set(request, "panelButton2Text", UIParts.ModularButton("cancel label"));
+            Set(request, "panelButton2", Part<Button>("cancel"));
+            Set(request, "deleteInput", input);
+            try
+            {
+                request.RequestDeletion();
+                input.text = "DELET";
+                confirm.onClick.Invoke();
+                input.text = "DELETE";
+                confirm.onClick.Invoke();
+                Assert.True(ServicesBackend.RunUntil(() => title.text == TraductionKeysUI.DELETE_ACCOUNT_PANEL_SUCCESS_TITLE));
+                Assert.Null(FirebaseAuth.DefaultInstance.CurrentUser);
+            }
+            finally { FirebaseAuth.DefaultInstance.SignOut(); }
+        }
     }
 }
