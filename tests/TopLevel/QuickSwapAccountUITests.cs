@@ -57,5 +57,41 @@ namespace Tests.TopLevel
                 foreach (string path in GGDManager.SavConstants.AccountInfoPaths) File.Delete(path);
             }
         }
+
+        [Fact]
+        public void OnlyTheSignedInAccountsRowGetsTheCheckMark()
+        {
+            var go = Frames.Inactive("quick swap");
+            var ui = go.AddComponent<QuickSwapAccountUI>();
+            var content = new GameObject("content", typeof(RectTransform)).AddComponent<CanvasGroup>();
+            content.transform.SetParent(go.transform);
+            T Part<T>(string name) where T : Component { var p = new GameObject(name, typeof(RectTransform)); p.transform.SetParent(content.transform); return p.AddComponent<T>(); }
+            var pool = Enumerable.Range(0, 3).Select(i => new QuickSwapAccountUI.AccountTemplate(ui,
+                Part<TextMeshProUGUI>("name " + i), Part<EventTrigger>("name button " + i), Part<Image>("icon " + i), Part<EventTrigger>("icon button " + i), i)).ToList();
+            Set(ui, "pool", pool);
+            Set(ui, "contentCanvas", content);
+            Set(ui, "contentParent", content.transform);
+            Set(ui, "checkMark", new Sprite());
+            go.SetActive(true);
+            foreach (var (slot, pid) in new[] { (1, "goose"), (2, "duck") })
+                File.WriteAllText(GGDManager.SavConstants.AccountInfoPaths[slot],
+                    $"{{\"userinfo\":{{\"name\":\"{pid}\",\"level\":1,\"loginType\":{(int)LOGIN_TYPE.STEAM},\"pid\":\"{pid}\",\"accountId\":\"{pid} account\"}},\"individual_save\":{{}}}}");
+            UserInfoJsonHolder.USER_INFO = new Dictionary<string, string> { ["PID"] = "goose", ["ACCOUNT_ID"] = "goose account", ["ACCOUNT_TYPE"] = ((int)LOGIN_TYPE.STEAM).ToString() };
+            // The loaded save is the signed-in account's.
+            var loaded = GGDManager.SavConstants.JsonContainer["userinfo"];
+            GGDManager.SavConstants.JsonContainer["userinfo"] = new Dictionary<string, string> { ["pid"] = "goose", ["accountId"] = "goose account", ["loginType"] = ((int)LOGIN_TYPE.STEAM).ToString() };
+            try
+            {
+                ui.RefreshAvailableAccounts();
+                Assert.Same(Get(ui, "checkMark"), pool[1].icon.sprite);
+                Assert.NotSame(Get(ui, "checkMark"), pool[2].icon.sprite);
+            }
+            finally
+            {
+                UserInfoJsonHolder.USER_INFO = null;
+                GGDManager.SavConstants.JsonContainer["userinfo"] = loaded;
+                foreach (string path in GGDManager.SavConstants.AccountInfoPaths) File.Delete(path);
+            }
+        }
     }
 }
