@@ -102,5 +102,24 @@ namespace Tests.TopLevel
                 Object.DestroyImmediate(root);
             }
         }
+
+        [Fact]
+        public void InTheModeThatShootsAsThePointerLeavesTheFrameAPointerRestingOutsideItShootsNothing()
+        {
+            var (panel, root) = Range();
+            bool? completed = null;
+            panel.onComplete += won => completed = won;
+            try
+            {
+                Set(panel, "mode", 2);
+                Frames.Wait(1f);
+                Assert.Null(completed);
+                Assert.Equal(0, ((GameObject)Get(panel, "sliderTarget")).transform.childCount);
+            }
+            finally
+            {
+                Object.DestroyImmediate(root);
+            }
+        }
     }
 }
