@@ -1,4 +1,5 @@
 using System.Linq;
+using Handlers.GameHandlers.EventHandlers;
 using UnityEngine;
 using Xunit;
 
@@ -32,6 +33,35 @@ namespace Tests.TopLevel
             handler.ClearBell();
             EngineLoop.Run(1);
             Assert.Single(Bells());
+        }
+
+        [Fact]
+        public void APlayerWhoTouchesTheBellTwiceIsNotSacrificedAsTheirOwnPair()
+        {
+            var bell = new GameObject("bell").AddComponent<SacrificeBell>();
+            var go = new GameObject("player");
+            var view = go.AddComponent<Photon.Pun.PhotonView>();
+            view.ViewID = 8301;
+            go.AddComponent<BoxCollider2D>();
+            var player = go.AddComponent<NewMain>();
+            player.photonView = view;
+            player.sacrificedBell = new GameObject("sacrificed bell").AddComponent<Animator>();
+            player.sacrificedBell.gameObject.SetActive(false);
+            try
+            {
+                bell.OnTriggerEnter2D(go.GetComponent<Collider2D>());
+                bell.OnTriggerEnter2D(go.GetComponent<Collider2D>());
+                Assert.False(player.sacrificedBell.gameObject.activeSelf);
+                Assert.False(PlayerEventHandler.Instance.IsRevealed(8301));
+                Assert.True(AdventurerEventHandler.sacrificePlayers);
+            }
+            finally
+            {
+                AdventurerEventHandler.sacrificePlayers = false;
+                Object.DestroyImmediate(player.sacrificedBell.gameObject);
+                Object.DestroyImmediate(go);
+                Object.DestroyImmediate(bell.gameObject);
+            }
         }
     }
 }
