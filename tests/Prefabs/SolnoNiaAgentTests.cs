@@ -66,5 +66,14 @@ namespace Tests.Prefabs
             Assert.True(killed);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void AFoundWayRunsFromItsStartNodeToItsEndNodeInOrder()
+        {
+            using var kit = new PanelKit();
+            var navmesh = Corridor(kit);
+            Assert.True(navmesh.HasFoundPath(Vector2Int.zero, new Vector2Int(0, 4), out var path));
+            Assert.Equal(new[] { 0, 1, 2, 3, 4 }, path.Select(n => n.Pos.y));
+        }
     }
 }
