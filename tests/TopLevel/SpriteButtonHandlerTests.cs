@@ -44,5 +44,37 @@ namespace Tests.TopLevel
             }
             finally { InputQueue.Release("<Mouse>/leftButton"); EngineLoop.RunFrame(); }
         }
+
+        [Fact]
+        public void WithTheCameraAndTheButtonAwayFromTheOriginThePointerOnTheButtonHoversAndPressesItAndOneBesideItDoesNot()
+        {
+            new GameObject("camera") { tag = "MainCamera" }.AddComponent<Camera>().transform.position = new Vector3(5, 3, -10);
+            var buttons = Frames.Inactive("menu buttons");
+            buttons.AddComponent<SpriteButtonHandler>();
+            var go = new GameObject("play", typeof(RectTransform));
+            go.transform.SetParent(buttons.transform);
+            go.transform.position = new Vector3(5, 3, 0);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(2, 2);
+            go.AddComponent<BoxCollider2D>().size = new Vector2(2, 2);
+            var button = go.AddComponent<SpriteButton>();
+            int hovered = 0, pressed = 0;
+            (button.onHover = new UnityEvent()).AddListener(() => hovered++);
+            (button.onPress = new UnityEvent()).AddListener(() => pressed++);
+            (button.onUpdate, button.onRelease) = (new UnityEvent(), new UnityEvent());
+            buttons.SetActive(true);
+            var centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
+            float unit = Screen.height / (2f * Camera.main.orthographicSize);
+            try
+            {
+                InputQueue.Move("<Mouse>/position", centre + new Vector2(1.25f * unit, 0));
+                EngineLoop.Run(2);
+                Assert.Equal(0, hovered);
+                InputQueue.Move("<Mouse>/position", centre);
+                InputQueue.Press("<Mouse>/leftButton");
+                EngineLoop.Run(2);
+                Assert.Equal((1, 1), (hovered, pressed));
+            }
+            finally { InputQueue.Release("<Mouse>/leftButton"); EngineLoop.RunFrame(); }
+        }
     }
 }
