@@ -38,5 +38,17 @@ namespace Tests.Objects
             Assert.Null(queue.Dequeue(3));
             Assert.Equal(new[] { "high", "mid", "low" }, Drain(queue));
         }
+
+        [Fact]
+        public void AnEntryTakenOutByIndexLeavesTheRestInPriorityOrder()
+        {
+            var queue = new Queue();
+            foreach (var (item, priority) in new[] { ("a", 1), ("d", 4), ("b", 2), ("e", 5), ("f", 6), ("g", 7), ("c", 3) })
+                queue.Enqueue(item, priority);
+
+            // The last entry ("c", 3) fills slot 3 under "d" (4): it has to climb above it.
+            Assert.Equal("e", queue.Dequeue(3));
+            Assert.Equal(new[] { "a", "b", "c", "d", "f", "g" }, Drain(queue));
+        }
     }
 }
