@@ -34,5 +34,27 @@ namespace Tests.TopLevel
                 Object.DestroyImmediate(circle.gameObject);
             }
         }
+
+        [Fact]
+        public void AHiddenCircleEmptiesAndStaysEmpty()
+        {
+            var detail = new GameObject("detail").AddComponent<TaskSpotDetail>();
+            var circle = new GameObject("circle").AddComponent<Image>();
+            Set(detail, "circleImage", circle);
+            Set(detail, "animationCircleDuration", 1f);
+            try
+            {
+                detail.SetCircleActive(true);
+                Wait(0.5f);
+                detail.SetCircleActive(false);
+                Wait(1f);
+                Assert.Equal(0f, circle.fillAmount);
+            }
+            finally
+            {
+                Object.DestroyImmediate(detail.gameObject);
+                Object.DestroyImmediate(circle.gameObject);
+            }
+        }
     }
 }
