@@ -152,6 +152,48 @@ namespace Tests.Issue48
         }
 
         [Fact]
+        public void SwapIdolSwappedAfterSixSecondsOpenLetsTheThiefOutOnce()
+        {
+            using var kit = new PanelKit();
+            var door = kit.Keep(new GameObject("main door")).AddComponent<MainDoor>();
+            var animator = door.gameObject.AddComponent<Animator>();
+            Set(door, "animator", animator);
+            var panel = kit.Panel<SwapIdol>(out var go);
+            var fake = kit.Image("fake idol", go.transform);
+            fake.rectTransform.anchoredPosition = new Vector2(-600, -200);
+            Set(panel, "realIdol", kit.Image("real idol", go.transform));
+            Set(panel, "fakeIdol", fake);
+            Set(panel, "realIdolSprites", new[] { Parts.Picture() });
+            Set(panel, "fakeIdolSprites", new[] { Parts.Picture() });
+            Set(panel, "idolGlowImage", kit.Image("glow", go.transform));
+            Set(panel, "insideBag", kit.Rect("inside bag", go.transform));
+            Set(panel, "infrontOfBag", kit.Rect("in front of bag", go.transform));
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform));
+            kit.Cursor().gameObject.SetActive(true);
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            EngineLoop.Run(2);
+            panel.OnGamepadDrop();
+            Frames.Wait(6.5f);
+
+            Point(-600, -200);
+            panel.OnGamepadPickupValid(_ => { });
+            Frames.Wait(0.1f);
+            var item = (global::Prefabs.UI.Task_Panels.Common.DraggableTaskPanel.DraggableItem)Get(panel, "idolItem");
+            Point(30, 20);
+            item.DragItem();
+            panel.OnGamepadDrop();
+            EngineLoop.Run(1);
+            Assert.True(animator.GetBool("Escaped"));
+
+            // The door took its trigger; the finished swap does not open it again.
+            animator.ResetTrigger("Escaped");
+            Frames.Wait(0.2f);
+            Assert.False(animator.GetBool("Escaped"));
+            kit.NoErrors();
+        }
+
+        [Fact]
         public void PutUpTentEachPartPickedFliesToItsSlotAndPutsUpOneStageTheLastPartPutUpWins()
         {
             using var kit = new PanelKit();
