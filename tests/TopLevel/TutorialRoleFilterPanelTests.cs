@@ -31,8 +31,8 @@ namespace Tests.TopLevel
             go.AddComponent<TweenHandler>();
             var panel = go.AddComponent<TutorialRoleFilterPanel>();
             var tabs = Enumerable.Range(0, 3).Select(i => Part<Toggle>("Tab " + i, go.transform)).ToArray();
-            var subPanels = Enumerable.Range(0, 2).Select(i => Part<CanvasGroup>("sub panel " + i, go.transform)).ToArray();
-            var indicators = Enumerable.Range(0, 2).Select(i => Part<Image>("indicator " + i, go.transform).gameObject).ToArray();
+            var subPanels = Enumerable.Range(0, 3).Select(i => Part<CanvasGroup>("sub panel " + i, go.transform)).ToArray();
+            var indicators = Enumerable.Range(0, 3).Select(i => Part<Image>("indicator " + i, go.transform).gameObject).ToArray();
             var roleOptions = new[] { 3, 5 }.Select(id =>
             {
                 var option = Part<RoleOptionHandler>("role " + id, go.transform);
@@ -71,7 +71,7 @@ namespace Tests.TopLevel
             // Offline, the panel opens on the map tab with the role tabs locked.
             panel.OpenPanel();
             Assert.False(tabs[0].interactable || tabs[1].interactable);
-            Assert.True(tabs[2].isOn && subPanels[1].gameObject.activeSelf && indicators[1].activeSelf);
+            Assert.True(tabs[2].isOn && subPanels[2].gameObject.activeSelf && indicators[2].activeSelf);
 
             // The player adds Ann's role, swaps the map for the first hunter map and applies.
             RoleToggle(1).isOn = true;
