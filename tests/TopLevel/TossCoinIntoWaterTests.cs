@@ -61,5 +61,42 @@ namespace Tests.TopLevel
             Assert.False(go.activeInHierarchy);
             kit.NoErrors();
         }
+
+        [Fact]
+        public void ThePanelClosedBeforeTheFortuneEndsAndOpenedAgainStillCompletesTheTask()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<TossCoinIntoWater>(out var go);
+            var ledge = kit.Rect("ledge", go.transform);
+            ledge.position = new Vector3(0, 100);
+            var coin = kit.Image("coin", go.transform);
+            coin.transform.position = new Vector3(50, 60);
+            coin.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0f;
+            Set(panel, "ledgeTrigger", ledge);
+            Set(panel, "coinMask", kit.Rect("coin mask", go.transform));
+            Set(panel, "coinObject", coin.gameObject);
+            Set(panel, "coinImage", coin);
+            Set(panel, "fortuneText", kit.Text("fortune", go.transform));
+            Set(panel, "fortuneTexts", new[] { "fortune_a" });
+            Set(panel, "fortuneKeys", new[] { "A" });
+            Set(panel, "sfx", kit.Add<SfxGroup>("sfx", go.transform));
+            Set(panel, "mainFrame", kit.Rect("frame", go.transform));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+
+            // The coin hits the water; the player closes the panel before the fortune's five seconds are up.
+            panel.PickupCoin();
+            panel.ReleaseCoin();
+            EngineLoop.Run(1);
+            Assert.False(coin.enabled);
+            round.ToggleInteract();
+            Frames.Wait(1f);
+            Assert.False(go.activeInHierarchy);
+
+            round.ToggleInteract();
+            Frames.Wait(5.2f);
+            Assert.True(go.GetComponent<Task>().IsComplete);
+            kit.NoErrors();
+        }
     }
 }
