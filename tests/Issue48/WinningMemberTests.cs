@@ -56,6 +56,31 @@ namespace Tests.Issue48
         }
 
         [Fact]
+        public void TitheTheCoinHeldOnThePlateWhileTheDragGoesOnIsStillGivenHalfASecondLater()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<TitheTask>(out var go);
+            var coin = kit.Rect("coin", go.transform, 50, 50);
+            var plate = kit.Rect("plate", go.transform, 200, 200);
+            plate.anchoredPosition = new Vector2(300, 0);
+            Set(panel, "coinRect", coin);
+            Set(panel, "targetArea", plate);
+            Set(panel, "sfx", kit.Add<SfxGroup>("sfx", go.transform));
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+
+            // The drag goes on over the plate: each frame's drag event grabs the coin again.
+            Point(340, 40);
+            for (int i = 0; i < 60; i++)
+            {
+                panel.GrabCoin();
+                EngineLoop.RunFrame();
+            }
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
         public void SweepStairsEachSweepHidesItsDirtForGoodAndDropsTheBroomAMissDropsItTooTheLastDirtSweptWins()
         {
             using var kit = new PanelKit();
