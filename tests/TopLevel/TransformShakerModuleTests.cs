@@ -44,5 +44,37 @@ namespace Tests.TopLevel
                 Object.DestroyImmediate(go);
             }
         }
+
+        [Fact]
+        public void AfterAStoppedShakeTheObjectMovesAndTheNextShakeEndsAtItsNewRest()
+        {
+            var go = new GameObject("shaken");
+            go.transform.localPosition = new Vector3(5f, 1f, 0f);
+            var shake = ScriptableObject.CreateInstance<TransformShakerModuleParameter>();
+            shake.duration = 0.5f;
+            shake.horizontalMove = shake.verticalMove = AnimationCurve.Constant(0f, 1f, 1f);
+            shake.horizontalRange = new MinMaxRange(0.5f, 1f);
+            shake.verticalRange = new MinMaxRange(0f, 0f);
+            var shaker = go.AddComponent<TransformShakerModule>();
+            Set(shaker, "defaultShake", shake);
+            Set(shaker, "shakeScale", 2f);
+            Set(shaker, "smoothEndLerp", 0.5f);
+            shaker.CallOnAwake();
+            try
+            {
+                shaker.Shake(1f);
+                Wait(0.2f);
+                shaker.StopShake();
+                go.transform.localPosition = new Vector3(-3f, 2f, 0f);
+
+                shaker.Shake(1f);
+                Wait(2f);
+                Assert.Equal(new Vector3(-3f, 2f, 0f), go.transform.localPosition);
+            }
+            finally
+            {
+                Object.DestroyImmediate(go);
+            }
+        }
     }
 }
