@@ -53,5 +53,52 @@ namespace Tests.TopLevel
             }
             finally { InputQueue.Release("<Mouse>/leftButton"); EngineLoop.RunFrame(); }
         }
+
+        [Fact]
+        public void AfterTheClothIsTakenUpAndLetGoClicksOverTheDrawingWipeItAgainWithTheWipeSoundAtItsVolume()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<WipeChalkboard>(out var go);
+            var drawing = kit.Image("drawing", go.transform);
+            drawing.rectTransform.sizeDelta = new Vector2(400, 400);
+            drawing.transform.position = new Vector3(300, 300);
+            var sprites = Enumerable.Range(0, 3).Select(i => Sprite.Create(new Texture2D(40, 10 * (i + 1)), new Rect(0, 0, 40, 10 * (i + 1)), Vector2.zero)).ToArray();
+            drawing.sprite = sprites[0];
+            var sfx = kit.Add<SfxGroup>("sfx", go.transform);
+            sfx.clips = new[] { new AudioClip { samples = 44100 * 5 } };
+            var poofSource = kit.Add<AudioSource>("poof sound", go.transform);
+            poofSource.volume = 0.8f;
+            Set(panel, "drawing", drawing);
+            Set(panel, "drawingSprites", sprites);
+            Set(panel, "heldItemImage", kit.Image("cloth", go.transform));
+            Set(panel, "poofPrefab", kit.Keep(Frames.Inactive("poof")));
+            Set(panel, "poofSource", poofSource);
+            Set(panel, "sfx", sfx);
+            Set(panel, "startedWithClothItem", true);
+            Set(panel, "mainFrame", kit.Rect("frame", go.transform));
+            Set(panel, "canvas", go.AddComponent<Canvas>());
+            kit.TaskFor(go).ToggleInteract();
+            void Click() { InputQueue.Press("<Mouse>/leftButton"); EngineLoop.Run(1); InputQueue.Release("<Mouse>/leftButton"); EngineLoop.Run(1); }
+            try
+            {
+                InputQueue.Move("<Mouse>/position", new Vector2(320, 310));
+                panel.GrabItem();
+                EngineLoop.Run(2);
+                panel.ReleaseItem();
+                // The first click after the pick-up is not a wipe; the next one is.
+                Click();
+                Click();
+                Assert.Same(sprites[1], drawing.sprite);
+
+                // Once the wipes stop the sound fades out; the next wipe plays it at its volume again.
+                Frames.Wait(1f);
+                Click();
+                Assert.Same(sprites[2], drawing.sprite);
+                Assert.True(poofSource.isPlaying);
+                Assert.Equal(0.8f, poofSource.volume);
+                kit.NoErrors();
+            }
+            finally { InputQueue.Release("<Mouse>/leftButton"); EngineLoop.RunFrame(); }
+        }
     }
 }
