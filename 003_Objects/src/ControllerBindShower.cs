@@ -229,7 +229,11 @@ public partial class ControllerBindShower : MonoBehaviour
                     break;
                 }
             }
-            // Set to null when nothing matches, which leads to the error log below.
+            if (found == null)
+            {
+                Debug.LogError($"Could not find input action reference for binding {newBinding}");
+                return;
+            }
             inputActionReference = found;
         }
 
