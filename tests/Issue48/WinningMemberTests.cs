@@ -19,20 +19,49 @@ namespace Tests.Issue48
             EngineLoop.Run(2);
         }
 
-        [Fact]
-        public void TitheTheCoinLetGoOffThePlateGoesBackCarriedOntoItItIsGivenAndHalfASecondLaterTheTaskIsDone()
+        /// <summary>The idol swap panel open with the cursor shown, the fake idol in the bag at (-600, -200), two frames played.</summary>
+        private static SwapIdol SwapIdolPanel(PanelKit kit, out global::Objects.GameTask round)
         {
-            using var kit = new PanelKit();
+            var panel = kit.Panel<SwapIdol>(out var go);
+            var real = kit.Image("real idol", go.transform);
+            var fake = kit.Image("fake idol", go.transform);
+            fake.rectTransform.anchoredPosition = new Vector2(-600, -200);
+            Set(panel, "realIdol", real);
+            Set(panel, "fakeIdol", fake);
+            Set(panel, "realIdolSprites", new[] { Parts.Picture() });
+            Set(panel, "fakeIdolSprites", new[] { Parts.Picture() });
+            Set(panel, "idolGlowImage", kit.Image("glow", go.transform));
+            Set(panel, "insideBag", kit.Rect("inside bag", go.transform));
+            Set(panel, "infrontOfBag", kit.Rect("in front of bag", go.transform));
+            Set(panel, "mainFrame", kit.Rect("main frame", go.transform));
+            kit.Cursor().gameObject.SetActive(true);
+            round = kit.TaskFor(go);
+            round.ToggleInteract();
+            EngineLoop.Run(2);
+            return panel;
+        }
+
+        /// <summary>The tithe panel opened with its coin at (-300, 0) and its plate at (300, 0).</summary>
+        private static TitheTask TithePanel(PanelKit kit, out RectTransform coin, out global::Objects.GameTask round)
+        {
             var panel = kit.Panel<TitheTask>(out var go);
-            var coin = kit.Rect("coin", go.transform, 50, 50);
+            coin = kit.Rect("coin", go.transform, 50, 50);
             coin.anchoredPosition = new Vector2(-300, 0);
             var plate = kit.Rect("plate", go.transform, 200, 200);
             plate.anchoredPosition = new Vector2(300, 0);
             Set(panel, "coinRect", coin);
             Set(panel, "targetArea", plate);
             Set(panel, "sfx", kit.Add<SfxGroup>("sfx", go.transform));
-            var round = kit.TaskFor(go);
+            round = kit.TaskFor(go);
             round.ToggleInteract();
+            return panel;
+        }
+
+        [Fact]
+        public void TitheTheCoinLetGoOffThePlateGoesBackCarriedOntoItItIsGivenAndHalfASecondLaterTheTaskIsDone()
+        {
+            using var kit = new PanelKit();
+            var panel = TithePanel(kit, out var coin, out var round);
 
             // Picked up, the coin follows the pointer; let go short of the plate, it goes back (a second let-go does nothing).
             Point(-300, 0);
@@ -59,15 +88,7 @@ namespace Tests.Issue48
         public void TitheTheCoinHeldOnThePlateWhileTheDragGoesOnIsStillGivenHalfASecondLater()
         {
             using var kit = new PanelKit();
-            var panel = kit.Panel<TitheTask>(out var go);
-            var coin = kit.Rect("coin", go.transform, 50, 50);
-            var plate = kit.Rect("plate", go.transform, 200, 200);
-            plate.anchoredPosition = new Vector2(300, 0);
-            Set(panel, "coinRect", coin);
-            Set(panel, "targetArea", plate);
-            Set(panel, "sfx", kit.Add<SfxGroup>("sfx", go.transform));
-            var round = kit.TaskFor(go);
-            round.ToggleInteract();
+            var panel = TithePanel(kit, out _, out var round);
 
             // The drag goes on over the plate: each frame's drag event grabs the coin again.
             Point(340, 40);
@@ -139,22 +160,7 @@ namespace Tests.Issue48
         {
             using var kit = new PanelKit();
             var door = kit.Keep(new GameObject("main door")).AddComponent<MainDoor>();
-            var panel = kit.Panel<SwapIdol>(out var go);
-            var real = kit.Image("real idol", go.transform);
-            var fake = kit.Image("fake idol", go.transform);
-            fake.rectTransform.anchoredPosition = new Vector2(-600, -200);
-            Set(panel, "realIdol", real);
-            Set(panel, "fakeIdol", fake);
-            Set(panel, "realIdolSprites", new[] { Parts.Picture() });
-            Set(panel, "fakeIdolSprites", new[] { Parts.Picture() });
-            Set(panel, "idolGlowImage", kit.Image("glow", go.transform));
-            Set(panel, "insideBag", kit.Rect("inside bag", go.transform));
-            Set(panel, "infrontOfBag", kit.Rect("in front of bag", go.transform));
-            Set(panel, "mainFrame", kit.Rect("main frame", go.transform));
-            kit.Cursor().gameObject.SetActive(true);
-            var round = kit.TaskFor(go);
-            round.ToggleInteract();
-            EngineLoop.Run(2);
+            var panel = SwapIdolPanel(kit, out var round);
 
             // The real idol, on its platform under the hand, is taken as the panel opens; let go, the fake is still in the bag.
             panel.OnGamepadDrop();
@@ -183,21 +189,7 @@ namespace Tests.Issue48
             var door = kit.Keep(new GameObject("main door")).AddComponent<MainDoor>();
             var animator = door.gameObject.AddComponent<Animator>();
             Set(door, "animator", animator);
-            var panel = kit.Panel<SwapIdol>(out var go);
-            var fake = kit.Image("fake idol", go.transform);
-            fake.rectTransform.anchoredPosition = new Vector2(-600, -200);
-            Set(panel, "realIdol", kit.Image("real idol", go.transform));
-            Set(panel, "fakeIdol", fake);
-            Set(panel, "realIdolSprites", new[] { Parts.Picture() });
-            Set(panel, "fakeIdolSprites", new[] { Parts.Picture() });
-            Set(panel, "idolGlowImage", kit.Image("glow", go.transform));
-            Set(panel, "insideBag", kit.Rect("inside bag", go.transform));
-            Set(panel, "infrontOfBag", kit.Rect("in front of bag", go.transform));
-            Set(panel, "mainFrame", kit.Rect("main frame", go.transform));
-            kit.Cursor().gameObject.SetActive(true);
-            var round = kit.TaskFor(go);
-            round.ToggleInteract();
-            EngineLoop.Run(2);
+            var panel = SwapIdolPanel(kit, out _);
             panel.OnGamepadDrop();
             Frames.Wait(6.5f);
 

@@ -9,20 +9,17 @@ namespace Tests.TopLevel
 {
     public class RequestDeleteTests
     {
-        [Fact]
-        public void ASignedInPlayerMustTypeDeleteToDeleteTheAccountAndAGuestsRequestDeletesTheDevicesOwn()
+        private static RequestDelete DeleteAccountPanel(out GameObject loading, out GameObject confirmPanel, out TextMeshProUGUI title, out TextMeshProUGUI content, out Button confirm, out TMP_InputField input)
         {
-            Assert.True(FirebaseAuth.DefaultInstance.CreateUserWithEmailAndPasswordAsync("leaving@example.org", "honk-honk").IsCompletedSuccessfully);
             var go = new GameObject("delete account");
             var request = go.AddComponent<RequestDelete>();
             T Part<T>(string name) where T : Component { var part = new GameObject(name, typeof(RectTransform)); part.transform.SetParent(go.transform); return part.AddComponent<T>(); }
-            var loading = Part<RectTransform>("loading").gameObject;
-            var confirmPanel = Part<RectTransform>("confirm panel").gameObject;
-            confirmPanel.SetActive(false);
-            var title = Part<TextMeshProUGUI>("title");
-            var content = Part<TextMeshProUGUI>("content");
-            var confirm = Part<Button>("confirm");
-            var input = Part<TMP_InputField>("delete input");
+            loading = Part<RectTransform>("loading").gameObject;
+            confirmPanel = Part<RectTransform>("confirm panel").gameObject;
+            title = Part<TextMeshProUGUI>("title");
+            content = Part<TextMeshProUGUI>("content");
+            confirm = Part<Button>("confirm");
+            input = Part<TMP_InputField>("delete input");
             Set(request, "loadingPanel", loading);
             Set(request, "confirmDeletePanel", confirmPanel);
             Set(request, "panelTitle", title);
@@ -33,6 +30,15 @@ namespace Tests.TopLevel
             Set(request, "panelButton2Text", UIParts.ModularButton("cancel label"));
             Set(request, "panelButton2", Part<Button>("cancel"));
             Set(request, "deleteInput", input);
+            return request;
+        }
+
+        [Fact]
+        public void ASignedInPlayerMustTypeDeleteToDeleteTheAccountAndAGuestsRequestDeletesTheDevicesOwn()
+        {
+            Assert.True(FirebaseAuth.DefaultInstance.CreateUserWithEmailAndPasswordAsync("leaving@example.org", "honk-honk").IsCompletedSuccessfully);
+            var request = DeleteAccountPanel(out var loading, out var confirmPanel, out var title, out var content, out var confirm, out var input);
+            confirmPanel.SetActive(false);
             try
             {
                 request.RequestDeletion();
@@ -65,22 +71,7 @@ namespace Tests.TopLevel
         public void AfterAWrongWordTheConfirmButtonStillDeletesOnceDeleteIsTyped()
         {
             Assert.True(FirebaseAuth.DefaultInstance.CreateUserWithEmailAndPasswordAsync("retrying@example.org", "honk-honk").IsCompletedSuccessfully);
-            var go = new GameObject("delete account");
-            var request = go.AddComponent<RequestDelete>();
-            T Part<T>(string name) where T : Component { var part = new GameObject(name, typeof(RectTransform)); part.transform.SetParent(go.transform); return part.AddComponent<T>(); }
-            var title = Part<TextMeshProUGUI>("title");
-            var confirm = Part<Button>("confirm");
-            var input = Part<TMP_InputField>("delete input");
-            Set(request, "loadingPanel", Part<RectTransform>("loading").gameObject);
-            Set(request, "confirmDeletePanel", Part<RectTransform>("confirm panel").gameObject);
-            Set(request, "panelTitle", title);
-            Set(request, "panelContent", Part<TextMeshProUGUI>("content"));
-            Set(request, "panelConfirmInstructions", Part<TextMeshProUGUI>("instructions"));
-            Set(request, "panelButton1Text", UIParts.ModularButton("confirm label"));
-            Set(request, "panelButton1", confirm);
-            Set(request, "panelButton2Text", UIParts.ModularButton("cancel label"));
-            Set(request, "panelButton2", Part<Button>("cancel"));
-            Set(request, "deleteInput", input);
+            var request = DeleteAccountPanel(out _, out _, out var title, out _, out var confirm, out var input);
             try
             {
                 request.RequestDeletion();

@@ -7,10 +7,9 @@ namespace Tests.TopLevel
 {
     public class TransformShakerModuleTests
     {
-        [Fact]
-        public void AShakeMovesTheObjectOffItsRestEasesBackAndEndsAtRestAndStoppingSnapsBack()
+        private static TransformShakerModule Shaker(out GameObject go)
         {
-            var go = new GameObject("shaken");
+            go = new GameObject("shaken");
             go.transform.localPosition = new Vector3(5f, 1f, 0f);
             var shake = ScriptableObject.CreateInstance<TransformShakerModuleParameter>();
             shake.duration = 0.5f;
@@ -23,6 +22,13 @@ namespace Tests.TopLevel
             Set(shaker, "shakeScale", 2f);
             Set(shaker, "smoothEndLerp", 0.5f);
             shaker.CallOnAwake();
+            return shaker;
+        }
+
+        [Fact]
+        public void AShakeMovesTheObjectOffItsRestEasesBackAndEndsAtRestAndStoppingSnapsBack()
+        {
+            var shaker = Shaker(out var go);
             try
             {
                 shaker.Shake(1f);
@@ -48,18 +54,7 @@ namespace Tests.TopLevel
         [Fact]
         public void AfterAStoppedShakeTheObjectMovesAndTheNextShakeEndsAtItsNewRest()
         {
-            var go = new GameObject("shaken");
-            go.transform.localPosition = new Vector3(5f, 1f, 0f);
-            var shake = ScriptableObject.CreateInstance<TransformShakerModuleParameter>();
-            shake.duration = 0.5f;
-            shake.horizontalMove = shake.verticalMove = AnimationCurve.Constant(0f, 1f, 1f);
-            shake.horizontalRange = new MinMaxRange(0.5f, 1f);
-            shake.verticalRange = new MinMaxRange(0f, 0f);
-            var shaker = go.AddComponent<TransformShakerModule>();
-            Set(shaker, "defaultShake", shake);
-            Set(shaker, "shakeScale", 2f);
-            Set(shaker, "smoothEndLerp", 0.5f);
-            shaker.CallOnAwake();
+            var shaker = Shaker(out var go);
             try
             {
                 shaker.Shake(1f);

@@ -2,6 +2,7 @@ using System.Linq;
 using Tests.Prefabs;
 using UnityEngine;
 using UnityEngine.InputSystem;
+using UnityEngine.UI;
 using Xunit;
 using static Tests.Fields;
 using Task = Prefabs.UI.Task_Panels.Common.Task;
@@ -10,25 +11,33 @@ namespace Tests.TopLevel
 {
     public class WipeChalkboardTests
     {
-        [Fact]
-        public void ClicksWithTheClothOverTheDrawingWipeItASpriteAtATimeAtMostTwiceASecondAndPastTheLastCompleteTheTask()
+        private static WipeChalkboard Chalkboard(PanelKit kit, out GameObject go, out Image drawing, out Sprite[] sprites, out AudioSource poofSource, out SfxGroup sfx)
         {
-            using var kit = new PanelKit();
-            var panel = kit.Panel<WipeChalkboard>(out var go);
-            var drawing = kit.Image("drawing", go.transform);
+            var panel = kit.Panel<WipeChalkboard>(out go);
+            drawing = kit.Image("drawing", go.transform);
             drawing.rectTransform.sizeDelta = new Vector2(400, 400);
             drawing.transform.position = new Vector3(300, 300);
-            var sprites = Enumerable.Range(0, 3).Select(i => Sprite.Create(new Texture2D(40, 10 * (i + 1)), new Rect(0, 0, 40, 10 * (i + 1)), Vector2.zero)).ToArray();
+            sprites = Enumerable.Range(0, 3).Select(i => Sprite.Create(new Texture2D(40, 10 * (i + 1)), new Rect(0, 0, 40, 10 * (i + 1)), Vector2.zero)).ToArray();
             drawing.sprite = sprites[0];
             var poof = kit.Keep(Frames.Inactive("poof"));
+            poofSource = kit.Add<AudioSource>("poof sound", go.transform);
+            sfx = kit.Add<SfxGroup>("sfx", go.transform);
             Set(panel, "drawing", drawing);
             Set(panel, "drawingSprites", sprites);
             Set(panel, "heldItemImage", kit.Image("cloth", go.transform));
             Set(panel, "poofPrefab", poof);
-            Set(panel, "poofSource", kit.Add<AudioSource>("poof sound", go.transform));
-            Set(panel, "sfx", kit.Add<SfxGroup>("sfx", go.transform));
+            Set(panel, "poofSource", poofSource);
+            Set(panel, "sfx", sfx);
             Set(panel, "startedWithClothItem", true);
             Set(panel, "mainFrame", kit.Rect("frame", go.transform));
+            return panel;
+        }
+
+        [Fact]
+        public void ClicksWithTheClothOverTheDrawingWipeItASpriteAtATimeAtMostTwiceASecondAndPastTheLastCompleteTheTask()
+        {
+            using var kit = new PanelKit();
+            var panel = Chalkboard(kit, out var go, out var drawing, out var sprites, out _, out _);
             kit.TaskFor(go).ToggleInteract();
             var task = go.GetComponent<Task>();
             void Click() { InputQueue.Press("<Mouse>/leftButton"); EngineLoop.Run(1); InputQueue.Release("<Mouse>/leftButton"); EngineLoop.Run(1); }
@@ -58,24 +67,9 @@ namespace Tests.TopLevel
         public void AfterTheClothIsTakenUpAndLetGoClicksOverTheDrawingWipeItAgainWithTheWipeSoundAtItsVolume()
         {
             using var kit = new PanelKit();
-            var panel = kit.Panel<WipeChalkboard>(out var go);
-            var drawing = kit.Image("drawing", go.transform);
-            drawing.rectTransform.sizeDelta = new Vector2(400, 400);
-            drawing.transform.position = new Vector3(300, 300);
-            var sprites = Enumerable.Range(0, 3).Select(i => Sprite.Create(new Texture2D(40, 10 * (i + 1)), new Rect(0, 0, 40, 10 * (i + 1)), Vector2.zero)).ToArray();
-            drawing.sprite = sprites[0];
-            var sfx = kit.Add<SfxGroup>("sfx", go.transform);
+            var panel = Chalkboard(kit, out var go, out var drawing, out var sprites, out var poofSource, out var sfx);
             sfx.clips = new[] { new AudioClip { samples = 44100 * 5 } };
-            var poofSource = kit.Add<AudioSource>("poof sound", go.transform);
             poofSource.volume = 0.8f;
-            Set(panel, "drawing", drawing);
-            Set(panel, "drawingSprites", sprites);
-            Set(panel, "heldItemImage", kit.Image("cloth", go.transform));
-            Set(panel, "poofPrefab", kit.Keep(Frames.Inactive("poof")));
-            Set(panel, "poofSource", poofSource);
-            Set(panel, "sfx", sfx);
-            Set(panel, "startedWithClothItem", true);
-            Set(panel, "mainFrame", kit.Rect("frame", go.transform));
             Set(panel, "canvas", go.AddComponent<Canvas>());
             kit.TaskFor(go).ToggleInteract();
             void Click() { InputQueue.Press("<Mouse>/leftButton"); EngineLoop.Run(1); InputQueue.Release("<Mouse>/leftButton"); EngineLoop.Run(1); }
