@@ -7,10 +7,9 @@ namespace Tests.TopLevel
 {
     public class TransformShakerModuleTests
     {
-        [Fact]
-        public void AShakeMovesTheObjectOffItsRestEasesBackAndEndsAtRestAndStoppingSnapsBack()
+        private static TransformShakerModule Shaker(out GameObject go)
         {
-            var go = new GameObject("shaken");
+            go = new GameObject("shaken");
             go.transform.localPosition = new Vector3(5f, 1f, 0f);
             var shake = ScriptableObject.CreateInstance<TransformShakerModuleParameter>();
             shake.duration = 0.5f;
@@ -23,6 +22,13 @@ namespace Tests.TopLevel
             Set(shaker, "shakeScale", 2f);
             Set(shaker, "smoothEndLerp", 0.5f);
             shaker.CallOnAwake();
+            return shaker;
+        }
+
+        [Fact]
+        public void AShakeMovesTheObjectOffItsRestEasesBackAndEndsAtRestAndStoppingSnapsBack()
+        {
+            var shaker = Shaker(out var go);
             try
             {
                 shaker.Shake(1f);
@@ -38,6 +44,27 @@ namespace Tests.TopLevel
                 Assert.NotEqual(5f, go.transform.localPosition.x);
                 shaker.StopShake();
                 Assert.Equal(new Vector3(5f, 1f, 0f), go.transform.localPosition);
+            }
+            finally
+            {
+                Object.DestroyImmediate(go);
+            }
+        }
+
+        [Fact]
+        public void AfterAStoppedShakeTheObjectMovesAndTheNextShakeEndsAtItsNewRest()
+        {
+            var shaker = Shaker(out var go);
+            try
+            {
+                shaker.Shake(1f);
+                Wait(0.2f);
+                shaker.StopShake();
+                go.transform.localPosition = new Vector3(-3f, 2f, 0f);
+
+                shaker.Shake(1f);
+                Wait(2f);
+                Assert.Equal(new Vector3(-3f, 2f, 0f), go.transform.localPosition);
             }
             finally
             {
