@@ -45,8 +45,8 @@ namespace Handlers.CommonHandlers
                 // 50/10 = 5, then 5*1 = 5.
                 voice /= vol switch
                 {
-                    > 0 => (float)100f / SettingsSlider.Max,
-                    < 0 => (float)100f / SettingsSlider.Min + 1
+                    > 0 => 100f / SettingsSlider.Max,
+                    < 0 => 100f / SettingsSlider.Min + 1
                 };
 
                 voice *= -(1 - vol);
