@@ -200,9 +200,7 @@ namespace APIs.Firebase
 
                 // A missing node comes back as the text null, which deserializes to a null Data
                 // with a Success state.
-                var obj = JsonConvert.DeserializeObject<T>(response.Data);
-
-                return new RequestResponse<T>(response.state, obj);
+                return new RequestResponse<T>(response.state, JsonConvert.DeserializeObject<T>(response.Data));
             }
 
             return new RequestResponse<T>(response.state);
