@@ -412,11 +412,11 @@ public static class PhotonAPI
 
 	public static void ChangeLocalUserProperties(string key, object value)
 	{
-		ExitGames.Client.Photon.Hashtable obj = new ExitGames.Client.Photon.Hashtable
+		ExitGames.Client.Photon.Hashtable properties = new ExitGames.Client.Photon.Hashtable
 		{
 			[key] = value
 		};
-		PhotonNetwork.LocalPlayer.SetCustomProperties(obj);
+		PhotonNetwork.LocalPlayer.SetCustomProperties(properties);
 	}
 
 	/// <summary>
@@ -426,11 +426,11 @@ public static class PhotonAPI
 	public static void ChangeRemoteUserProperties(string player, string key, object value)
 	{
 		Player playerFromId = GetPlayerFromId(player);
-		ExitGames.Client.Photon.Hashtable obj = new ExitGames.Client.Photon.Hashtable
+		ExitGames.Client.Photon.Hashtable properties = new ExitGames.Client.Photon.Hashtable
 		{
 			[key] = value
 		};
-		playerFromId.SetCustomProperties(obj);
+		playerFromId.SetCustomProperties(properties);
 	}
 
 	public static object GetLocalUserProperties(string key)
