@@ -77,9 +77,9 @@ public class AlignPlanets_IO : DraggableTaskPanel, IGamepadCursor
 			planet.transform.position = anchors[index].position;
 	}
 
-	private void ReleasePlanetSolved(GameObject obj, int index)
+	private void ReleasePlanetSolved(GameObject planet, int index)
 	{
-		obj.transform.position = outlines[index].transform.position;
+		planet.transform.position = outlines[index].transform.position;
 		outlines[index].enabled = false;
 		unplacedPlanets.Remove(index);
 		sfx.Play("Place");
