@@ -160,11 +160,11 @@ public partial class AlignSatellites_IO : TaskPanel
 			{
 				return;
 			}
-			float num = Mathf.Atan2(this.Parent.gamepadTaskHelper.GetDirection().y, this.Parent.gamepadTaskHelper.GetDirection().x) * 57.29578f;
+			float stickAngle = Mathf.Atan2(this.Parent.gamepadTaskHelper.GetDirection().y, this.Parent.gamepadTaskHelper.GetDirection().x) * 57.29578f;
 			if (knobIndex == 0)
 			{
-				float num2 = num;
-				this.MoveDelta = Mathf.DeltaAngle(this.AnglePrev, num2);
+				float knobAngle = stickAngle;
+				this.MoveDelta = Mathf.DeltaAngle(this.AnglePrev, knobAngle);
 				// The knob turns at a quarter of the stick's rotation: a 40 degree stick sweep
 				// moves it 10 degrees.
 				this.Total += this.MoveDelta * 0.25f;
@@ -172,19 +172,19 @@ public partial class AlignSatellites_IO : TaskPanel
 				// Wraps the running total into 0 to 360, also for negative totals: -30 becomes
 				// 330.
 				this.KnobObj.transform.localEulerAngles = new Vector3(localEulerAngles.x, localEulerAngles.y, (this.Total % 360f + 360f) % 360f);
-				this.AnglePrev = num2;
+				this.AnglePrev = knobAngle;
 				return;
 			}
 			if (knobIndex == 1)
 			{
 				// The second knob negates the stick angle, so the same stick motion turns it the
 				// opposite way.
-				float num3 = -num;
-				this.MoveDelta = Mathf.DeltaAngle(this.AnglePrev, num3);
+				float knobAngle = -stickAngle;
+				this.MoveDelta = Mathf.DeltaAngle(this.AnglePrev, knobAngle);
 				this.Total += this.MoveDelta * 0.25f;
-				Vector3 localEulerAngles2 = this.KnobObj.transform.localEulerAngles;
-				this.KnobObj.transform.localEulerAngles = new Vector3(localEulerAngles2.x, localEulerAngles2.y, (this.Total % 360f + 360f) % 360f);
-				this.AnglePrev = num3;
+				Vector3 localEulerAngles = this.KnobObj.transform.localEulerAngles;
+				this.KnobObj.transform.localEulerAngles = new Vector3(localEulerAngles.x, localEulerAngles.y, (this.Total % 360f + 360f) % 360f);
+				this.AnglePrev = knobAngle;
 			}
 		}
 
