@@ -36,25 +36,24 @@ public static class AdminRequestManager
 		}
 	}
 
-	static private void OnEvent(EventData obj)
+	static private void OnEvent(EventData photonEvent)
 	{
-		Debug.Log($"Rec evt: {obj.Code}");
-		if (obj.Code == AdminRequestCode)
+		Debug.Log($"Rec evt: {photonEvent.Code}");
+		if (photonEvent.Code == AdminRequestCode)
 		{
 			//Only the master client should receive admin packets
 			if (!NetworkManager.Instance.IsMasterClient())
 				return;
 
 			// The payload must be a UTF-8 JSON byte array. Any other type makes the cast throw.
-			byte[] b = (byte[])obj.CustomData;
-			string s = System.Text.Encoding.UTF8.GetString(b);
-			Debug.Log("Received admin request from " + obj.Sender);
-			MessageToMasterClient admin = JsonConvert.DeserializeObject<MessageToMasterClient>(s);
+			string json = System.Text.Encoding.UTF8.GetString((byte[])photonEvent.CustomData);
+			Debug.Log("Received admin request from " + photonEvent.Sender);
+			MessageToMasterClient admin = JsonConvert.DeserializeObject<MessageToMasterClient>(json);
 
-			Debug.Log("Got Admin Jwt from " + obj.Sender);
+			Debug.Log("Got Admin Jwt from " + photonEvent.Sender);
 			// The JWT is checked by DatabaseManager, and the result is stored against the Photon
 			// sender's actor number.
-			PlayerManager.Instance.SetPlayerAdmin(obj.Sender, DatabaseManager.Instance.VerifyJWTAdmin(admin.jwt));
+			PlayerManager.Instance.SetPlayerAdmin(photonEvent.Sender, DatabaseManager.Instance.VerifyJWTAdmin(admin.jwt));
 			return;
 		}
 	}
