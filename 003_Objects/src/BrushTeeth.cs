@@ -75,25 +75,25 @@ public partial class BrushTeeth : DraggableTaskPanel, IGamepadCursor
 		}
 		// Random.Range with ints excludes the upper bound, so between 35 and 40 teeth get the
 		// dirty sprite.
-		int num = UnityEngine.Random.Range(35, 41);
-		int num2 = 0;
-		while (num2 < this.teeth.Length && num2 < num)
+		int dirtyCount = UnityEngine.Random.Range(35, 41);
+		int index = 0;
+		while (index < this.teeth.Length && index < dirtyCount)
 		{
-			this.teeth[num2].sprite = Resources.Load<Sprite>("Teeth/Dirty").texture.ConvertToSprite();
-			num2++;
+			this.teeth[index].sprite = Resources.Load<Sprite>("Teeth/Dirty").texture.ConvertToSprite();
+			index++;
 		}
 		// The dirty and first-cavity groups add up to 76. For example, 38 dirty teeth leave 38 for
 		// Cavity1, and any teeth past index 75 get Cavity2.
-		int num3 = 76 - num;
-		while (num2 < this.teeth.Length && num2 < num + num3)
+		int firstCavityCount = 76 - dirtyCount;
+		while (index < this.teeth.Length && index < dirtyCount + firstCavityCount)
 		{
-			this.teeth[num2].sprite = Resources.Load<Sprite>("Teeth/Cavity1").texture.ConvertToSprite();
-			num2++;
+			this.teeth[index].sprite = Resources.Load<Sprite>("Teeth/Cavity1").texture.ConvertToSprite();
+			index++;
 		}
-		while (num2 < this.teeth.Length)
+		while (index < this.teeth.Length)
 		{
-			this.teeth[num2].sprite = Resources.Load<Sprite>("Teeth/Cavity2").texture.ConvertToSprite();
-			num2++;
+			this.teeth[index].sprite = Resources.Load<Sprite>("Teeth/Cavity2").texture.ConvertToSprite();
+			index++;
 		}
 		// Shuffling after the fill scatters the three sprite kinds across the mouth instead of
 		// leaving them in contiguous runs.
@@ -116,8 +116,7 @@ public partial class BrushTeeth : DraggableTaskPanel, IGamepadCursor
 
 	public void ChangeBroomState(bool pickedUp)
 	{
-		bool reducedMotion = this.ReducedMotion;
-		if (reducedMotion)
+		if (this.ReducedMotion)
 		{
 			this.broom.transform.localScale = (pickedUp ? (Vector3.one * 1.15f) : Vector3.one);
 		}
@@ -131,8 +130,7 @@ public partial class BrushTeeth : DraggableTaskPanel, IGamepadCursor
 
 	private void Update()
 	{
-		bool reducedMotion = this.ReducedMotion;
-		if (reducedMotion)
+		if (this.ReducedMotion)
 		{
 			// In reduced motion the broom stays at its saved spot and never counts as brushing, so
 			// only the finished check runs.
@@ -144,40 +142,34 @@ public partial class BrushTeeth : DraggableTaskPanel, IGamepadCursor
 		}
 		else
 		{
-			bool dragged = base.Panel.Dragged;
-			if (dragged)
+			if (base.Panel.Dragged)
 			{
 				float nearest = float.MaxValue;
 				foreach (Image image in this.teeth)
 				{
-					bool flag2 = image == null;
-					if (!flag2)
+					if (!(image == null))
 					{
 						// Only vertical distance is compared, because X and Z are zeroed. A tooth
 						// within 0.35 units pulls the broom 5% of the remaining gap toward it each
 						// frame.
-						bool flag3 = Vector3.Distance(new Vector3(0f, image.transform.position.y, 0f), new Vector3(0f, this.broom.transform.position.y, 0f)) <= 0.35f;
-						if (flag3)
+						if (Vector3.Distance(new Vector3(0f, image.transform.position.y, 0f), new Vector3(0f, this.broom.transform.position.y, 0f)) <= 0.35f)
 						{
 							this.broom.transform.position = Vector3.MoveTowards(this.broom.transform.position, image.transform.position, Vector3.Distance(this.broom.transform.position, image.transform.position) * 0.05f);
 						}
-						float num = Vector3.Distance(new Vector3(0f, image.transform.position.y, 0f), new Vector3(0f, this.broom.transform.position.y, 0f));
-						nearest = Mathf.Min(nearest, num);
+						nearest = Mathf.Min(nearest, Vector3.Distance(new Vector3(0f, image.transform.position.y, 0f), new Vector3(0f, this.broom.transform.position.y, 0f)));
 					}
 				}
 				// The brush animation plays only while the broom is within 0.25 units of a
 				// tooth vertically. The flag makes sure the speed changes once per enter
 				// or exit, not every frame.
-				bool flag4 = nearest <= 0.25f && !this.brushOnTooth;
-				if (flag4)
+				if (nearest <= 0.25f && !this.brushOnTooth)
 				{
 					this.broom.GetComponentInChildren<Animator>().speed = 1f;
 					this.brushOnTooth = true;
 				}
 				else
 				{
-					bool flag5 = nearest > 0.25f && this.brushOnTooth;
-					if (flag5)
+					if (nearest > 0.25f && this.brushOnTooth)
 					{
 						this.broom.GetComponentInChildren<Animator>().speed = 0f;
 						this.brushOnTooth = false;
@@ -191,13 +183,11 @@ public partial class BrushTeeth : DraggableTaskPanel, IGamepadCursor
 				this.broom.transform.DOLocalMove(this.broomLocal, 0.4f, false).SetEase(Ease.OutCubic);
 				this.brushOnTooth = false;
 			}
-			bool brushOnTooth = this.brushOnTooth;
-			if (brushOnTooth)
+			if (this.brushOnTooth)
 			{
 				// The brushing sound starts once and keeps playing while the broom is on a tooth;
 				// it is stopped as soon as the broom leaves.
-				bool flag6 = !this.sfx.IsPlaying(0);
-				if (flag6)
+				if (!this.sfx.IsPlaying(0))
 				{
 					this.sfx.Play(0, false);
 				}
@@ -214,8 +204,7 @@ public partial class BrushTeeth : DraggableTaskPanel, IGamepadCursor
 
 	private void CheckWin()
 	{
-		bool reducedMotion = this.ReducedMotion;
-		if (reducedMotion)
+		if (this.ReducedMotion)
 		{
 			base.Win(true);
 		}
@@ -229,7 +218,7 @@ public partial class BrushTeeth : DraggableTaskPanel, IGamepadCursor
 			{
 				// Creates an empty centred anchor on each clean tooth to host the sparkle effect.
 				// Setting sizeDelta to 150 is immediately overridden by the tooth's own size.
-				RectTransform component = new GameObject
+				RectTransform sparkleAnchor = new GameObject
 				{
 					transform = 
 					{
@@ -239,19 +228,18 @@ public partial class BrushTeeth : DraggableTaskPanel, IGamepadCursor
 						localPosition = Vector3.zero
 					}
 				}.AddComponent<RectTransform>();
-				component.pivot = new Vector2(0.5f, 0.5f);
-				component.anchorMin = new Vector2(0.5f, 0.5f);
-				component.anchorMax = new Vector2(0.5f, 0.5f);
-				component.sizeDelta = new Vector2(150f, 150f);
-				component.sizeDelta = image.rectTransform.sizeDelta;
-				component.gameObject.AddComponent<LayoutElement>().ignoreLayout = true;
-				ParticleSystem particles = base.EffectsHandler.PlayEffect(2, component, false);
+				sparkleAnchor.pivot = new Vector2(0.5f, 0.5f);
+				sparkleAnchor.anchorMin = new Vector2(0.5f, 0.5f);
+				sparkleAnchor.anchorMax = new Vector2(0.5f, 0.5f);
+				sparkleAnchor.sizeDelta = new Vector2(150f, 150f);
+				sparkleAnchor.sizeDelta = image.rectTransform.sizeDelta;
+				sparkleAnchor.gameObject.AddComponent<LayoutElement>().ignoreLayout = true;
+				ParticleSystem particles = base.EffectsHandler.PlayEffect(2, sparkleAnchor, false);
 				// All tooth pops run joined, so the sequence's OnComplete, and with it Win, fires
 				// after the last 0.5s scale finishes.
 				sequence.Join(image.transform.DOScale(Vector3.one * 1.25f, 0.5f).OnComplete(delegate
 				{
-					bool flag = particles != null;
-					if (flag)
+					if (particles != null)
 					{
 						particles.Stop();
 					}
