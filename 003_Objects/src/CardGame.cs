@@ -195,23 +195,23 @@ public partial class CardGame : MonoBehaviour
                         if (ident == "fr") ident = "fr-FR";
                         if (ident == "de") ident = "de-DE";
                         var culture = new CultureInfo(ident, false);
-                        var text = IncidentDb.get_text("card_game_text_start_1", culture) + " " +
+                        var localizedText = IncidentDb.get_text("card_game_text_start_1", culture) + " " +
                                    IncidentDb.get_text("card_game_text_start_2", culture) + " ";
                         var i2 = 0;
                         foreach (var p in players)
                             if (players.Count > 0 && i2++ > 0)
                                 startingText.text += IncidentDb.get_text("card_game_text_start_3", culture);
 
-                        text += IncidentDb.get_text("card_game_text_start_4", culture);
+                        localizedText += IncidentDb.get_text("card_game_text_start_4", culture);
                         if (culture.ToString() == "de-DE") startingText.text += "DEEEE";
                         else if (culture.ToString() == "fr-FR") startingText.text += "FFFF";
                         else startingText.text += "EEEE";
-                        startingText.text += ":" + text;
+                        startingText.text += ":" + localizedText;
                         if (culture.ToString() == "de-DE") startingText.text += "DDDD";
                         else if (culture.ToString() == "fr-FR") startingText.text += "FFFF";
                         else startingText.text += "EN";
                         startingText.text += "_";
-                        startingTextValue += text;
+                        startingTextValue += localizedText;
                         Debug.Log(startingText.text + " " + startingTextValue);
                     }
                 }
@@ -350,10 +350,10 @@ public partial class CardGame : MonoBehaviour
         var frameList = new List<Frame>();
         // The player count source depends on the network backend: Steam connections or the Photon
         // player list.
-        var num = CsNetworkManager.steam
+        var connectedCount = CsNetworkManager.steam
             ? CsNetworkManager.instance.no_of_players_connected()
             : PhotonNetwork.PlayerList.Length;
-        for (var i = 0; i < num; i++)
+        for (var i = 0; i < connectedCount; i++)
         {
             // Online play uses one member frame per connection slot. Offline play uses the single
             // local Player for every slot.
@@ -422,11 +422,11 @@ public partial class CardGame : MonoBehaviour
                     }
 
                 var j3 = 0;
-                var array2 = player.tokens.ToArray();
+                var tokens = player.tokens.ToArray();
                 // Picks the offset row by this player's token count. For example, 3 tokens use row
                 // 2.
-                var offset = _tokenOffsets[array2.Length - 1];
-                foreach (var token3 in array2)
+                var offset = _tokenOffsets[tokens.Length - 1];
+                foreach (var token3 in tokens)
                 {
                     // A token that has fully arrived at the anchor is moved under tokenParent
                     // without keeping its world position.
@@ -743,7 +743,7 @@ public partial class CardGame : MonoBehaviour
 
         // Setup new shit
         var anchorList = _anchorIndices[playerCount - 1];
-        var array = new CardGamePlayerFrame[playerCount];
+        var seatFrames = new CardGamePlayerFrame[playerCount];
         // Starts as a copy of every known frame. Frames claimed by a seat are removed below, so
         // what is left at the end are unused frames, which get hidden.
         var allFrameCards = new Dictionary<string, CardGamePlayerFrame>(frameDict);
@@ -754,9 +754,8 @@ public partial class CardGame : MonoBehaviour
             // Pre-creates one hidden card per deck slot, up to maxDeckCount, under cardsParent.
             for (var i = 0; i < cardGamePlayer.maxDeckCount; i++)
             {
-                InGameCard inGameCard = (InGameCard)CardGameLobbyCard.Instantiate(cardPrefab, cardsParent.transform);
-                var v = new Vector2(0f, 0f);
-                inGameCard.Offset(v);
+                InGameCard inGameCard = CardGameLobbyCard.Instantiate(cardPrefab, cardsParent.transform);
+                inGameCard.Offset(new Vector2(0f, 0f));
                 inGameCard.gameObject.SetActive(false);
                 cardGamePlayer.cards.Add(inGameCard);
             }
@@ -788,7 +787,7 @@ public partial class CardGame : MonoBehaviour
             frameDict.TryGetValue(account, out var value);
 
             value.player = cardGamePlayer;
-            array[j] = value;
+            seatFrames[j] = value;
             allFrameCards.Remove(account);
             // The frame is dropped from frameDict once it has been bound to its seat.
             frameDict.Remove(cardGamePlayer.playerId + ":" + cardGamePlayer.colorIndex + ":" + j);
@@ -831,16 +830,16 @@ public partial class CardGame : MonoBehaviour
             // Each frame picks a random anchor, so two players may share an anchor.
             var index = Random.Range(0, anchorList.Length);
             var anchor = frameAnchors.GetChild(anchorList[index]);
-            var cardPlayer = array[l];
+            var cardPlayer = seatFrames[l];
             cardPlayer.gameObject.SetActive(true);
 
             cardPlayer.transform.SetParent(anchor);
             // Lerp to anchor position
             if (cardPlayer.transform.localPosition != Vector3.zero)
             {
-                var localPosition2 = cardPlayer.transform.localPosition;
+                var localPosition = cardPlayer.transform.localPosition;
                 cardPlayer.transform.localPosition +=
-                    Vector3.Lerp(localPosition2, Vector3.zero, Time.deltaTime * 10f);
+                    Vector3.Lerp(localPosition, Vector3.zero, Time.deltaTime * 10f);
             }
         }
     }
@@ -855,16 +854,16 @@ public partial class CardGame : MonoBehaviour
                 // Creates one inactive token per deck slot for each player, tinted with that
                 // player's colour.
                 var cardGameToken = Instantiate(CardGameVariables.cardGameToken, tokenParent);
-                var component = cardGameToken.GetComponent<CardGameToken>();
-                component.player = player;
-                component.tokenImage.sprite = tokenSprite;
-                component.tokenImage.color = PlayerPhone.instance.get_color(player.colorIndex);
-                Rigidbody2D rb = component.rb;
+                var token = cardGameToken.GetComponent<CardGameToken>();
+                token.player = player;
+                token.tokenImage.sprite = tokenSprite;
+                token.tokenImage.color = PlayerPhone.instance.get_color(player.colorIndex);
+                Rigidbody2D rb = token.rb;
                 // These are the integer Range overloads, so the maximum is exclusive. x falls in
                 // -15..14 and y in -9..8.
                 rb.position = new Vector2((float)Random.Range(-15, 15), (float)Random.Range(-9, 9));
                 cardGameToken.SetActive(false);
-                player.tokens.Add(component);
+                player.tokens.Add(token);
             }
 
         generatedTokens = true;
@@ -1052,14 +1051,14 @@ public partial class CardGame : MonoBehaviour
 
         // The enum minus one gives ChooseActions 0, ProcessSnitch 1, and so on.
         var i = (int)cardGameState - 1;
-        var str = "Thief";
+        var stateName = "Thief";
         if (i <= 0 || i >= 4)
         {
-            str = "Framing";
+            stateName = "Framing";
             if (i == 5)
-                str += " Trade";
+                stateName += " Trade";
             else if (i != 6)
-                str += ((CardGameLogic.ActionBubble)i).ToString();
+                stateName += ((CardGameLogic.ActionBubble)i).ToString();
         }
     }
 
@@ -1073,10 +1072,10 @@ public partial class CardGame : MonoBehaviour
         foreach (var publicInfo in publicInfos.Where(x =>
                      players.Any(y => y.playerId == x.user_id && x.user_id != localPlayer.playerId)))
         {
-            var text = stealPanel.transform.GetChild(panelIndex).GetChild(0).GetComponent<TMP_Text>();
-            text.font = IncidentDb.instance.get_font(CsLocByCulture.instance.currentCulture);
-            text.color = PlayerPhone.instance.get_color(publicInfo.colorId);
-            text.text = PlayerPhone.instance.get_display_name_formatted(publicInfo.user_name);
+            var nameText = stealPanel.transform.GetChild(panelIndex).GetChild(0).GetComponent<TMP_Text>();
+            nameText.font = IncidentDb.instance.get_font(CsLocByCulture.instance.currentCulture);
+            nameText.color = PlayerPhone.instance.get_color(publicInfo.colorId);
+            nameText.text = PlayerPhone.instance.get_display_name_formatted(publicInfo.user_name);
             panelIndex++;
         }
 
@@ -1260,14 +1259,14 @@ public partial class CardGame : MonoBehaviour
     {
         if (CardGameVariables.online)
         {
-            var num = CsNetworkManager.steam
+            var connectedCount = CsNetworkManager.steam
                 ? CsNetworkManager.instance.no_of_players_connected()
                 : PhotonNetwork.PlayerList.Length;
-            for (var j = 0; j < num; j++)
+            for (var j = 0; j < connectedCount; j++)
             {
                 var currFrame = PlayerPhone.Instance.memberPlayers[j];
 
-                var list = new List<CardGamePlayer>(players);
+                var playersCopy = new List<CardGamePlayer>(players);
 
                 // A member without a frame key takes over the frame of the first player whose
                 // colorIndex is -1. That frame is re-keyed under the member's user_id, colorId and
@@ -1276,7 +1275,7 @@ public partial class CardGame : MonoBehaviour
                         out var frame))
                 {
                     var cardGamePlayer =
-                        list.Find(x => x.colorIndex == -1);
+                        playersCopy.Find(x => x.colorIndex == -1);
                     frameDict.TryGetValue(cardGamePlayer.playerId + ":" + cardGamePlayer.colorIndex + ":" +
                                           cardGamePlayer.index, out frame);
 
@@ -1332,9 +1331,9 @@ public partial class CardGame : MonoBehaviour
                             frame.SetInfo(playerName, currFrame.colorId);
                             foreach (var localLoungeCard in frame.localCards)
                             {
-                                var component = localLoungeCard.GetComponentInChildren<CardGameLobbyCard>(true);
-                                component.Initialize(cardGamePlayer);
-                                component.gameObject.SetActive(true);
+                                var lobbyCard = localLoungeCard.GetComponentInChildren<CardGameLobbyCard>(true);
+                                lobbyCard.Initialize(cardGamePlayer);
+                                lobbyCard.gameObject.SetActive(true);
                             }
 
                             cardGamePlayer.actionSlot = frame.actionSlot.transform;
@@ -1357,9 +1356,9 @@ public partial class CardGame : MonoBehaviour
                         frame.SetInfo(playerName, currFrame.colorId);
                         foreach (var localLoungeCard in frame.localCards)
                         {
-                            var component = localLoungeCard.GetComponentInChildren<CardGameLobbyCard>(true);
-                            component.Initialize(cardGamePlayer);
-                            component.gameObject.SetActive(true);
+                            var lobbyCard = localLoungeCard.GetComponentInChildren<CardGameLobbyCard>(true);
+                            lobbyCard.Initialize(cardGamePlayer);
+                            lobbyCard.gameObject.SetActive(true);
                         }
 
                         cardGamePlayer.actionSlot = frame.actionSlot.transform;
@@ -1383,14 +1382,14 @@ public partial class CardGame : MonoBehaviour
         {
             foreach (var player in Player.all)
             {
-                var list = new List<CardGamePlayer>(players);
+                var playersCopy = new List<CardGamePlayer>(players);
 
                 // Offline frames are keyed by the Unity instance id and animal_id, with slot 0.
                 if (!frameDict.TryGetValue(player.GetInstanceID() + ":" + player.animal_id + ":" + 0,
                         out var frame))
                 {
                     var cardGamePlayer =
-                        list.Find(x => x.colorIndex == -1);
+                        playersCopy.Find(x => x.colorIndex == -1);
                     frameDict.TryGetValue(cardGamePlayer.playerId + ":" + cardGamePlayer.colorIndex + ":" +
                                           cardGamePlayer.index, out frame);
 
@@ -1429,9 +1428,9 @@ public partial class CardGame : MonoBehaviour
                         frame.SetInfo(playerName, player.animal_id);
                         foreach (var localLoungeCard in frame.localCards)
                         {
-                            var component = localLoungeCard.GetComponentInChildren<CardGameLobbyCard>(true);
-                            component.Initialize(cardPlayer);
-                            component.gameObject.SetActive(true);
+                            var lobbyCard = localLoungeCard.GetComponentInChildren<CardGameLobbyCard>(true);
+                            lobbyCard.Initialize(cardPlayer);
+                            lobbyCard.gameObject.SetActive(true);
                         }
 
                         cardPlayer.actionSlot = frame.actionSlot.transform;
