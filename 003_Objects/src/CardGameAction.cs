@@ -145,10 +145,10 @@ public partial class CardGameAction
 							if (playerById.team == "spy")
 							{
 								Debug.Log("Surveilled player is a spy");
-								SpyHideCard component = playerById.GetComponent<SpyHideCard>();
+								SpyHideCard spyHideCard = playerById.GetComponent<SpyHideCard>();
 								// A spy whose SpyHideCard is missing counts as hidden, so the
 								// sighting is recorded.
-								if (component == null || component.hidden)
+								if (spyHideCard == null || spyHideCard.hidden)
 								{
 									Debug.Log("Spy surveillance");
 									CardGamePlayer player2 = parentGame.GetPlayerById(myPlayerId);
@@ -166,8 +166,8 @@ public partial class CardGameAction
 							else if (playerById.team == "saboteur")
 							{
 								Debug.Log("Surveilled player is a saboteur");
-								SaboteurHideCard component2 = playerById.GetComponentInChildren<SaboteurHideCard>();
-								if (component2 == null || component2.hidden)
+								SaboteurHideCard saboteurHideCard = playerById.GetComponentInChildren<SaboteurHideCard>();
+								if (saboteurHideCard == null || saboteurHideCard.hidden)
 								{
 									Debug.Log("Saboteur surveillance");
 									CardGamePlayer player3 = parentGame.GetPlayerById(myPlayerId);
@@ -187,15 +187,15 @@ public partial class CardGameAction
 								// Neither team: the host marks any hide components hidden so a
 								// later surveillance check treats them as hidden.
 								Debug.Log("Surveilled player is not on a team");
-								SaboteurHideCard component3 = playerById.GetComponentInChildren<SaboteurHideCard>();
-								if (component3 != null)
+								SaboteurHideCard saboteurHideCard = playerById.GetComponentInChildren<SaboteurHideCard>();
+								if (saboteurHideCard != null)
 								{
-									component3.hidden = true;
+									saboteurHideCard.hidden = true;
 								}
-								SpyHideCard component4 = playerById.GetComponent<SpyHideCard>();
-								if (component4 != null)
+								SpyHideCard spyHideCard = playerById.GetComponent<SpyHideCard>();
+								if (spyHideCard != null)
 								{
-									component4.hidden = true;
+									spyHideCard.hidden = true;
 								}
 							}
 						}
