@@ -72,9 +72,8 @@ public partial class CardGameLogic : MonoBehaviour
 
 	public void ChooseAction(ActionBubble action)
 	{
-		int num = (int)action;
 		// Unselected (0) is rejected; every real bubble is nonzero.
-		if (num == 0)
+		if (action == ActionBubble.Unselected)
 		{
 			throw new ArgumentOutOfRangeException("action", action, null);
 		}
@@ -144,20 +143,20 @@ public partial class CardGameLogic : MonoBehaviour
 				Debug.LogError("Critical Problem: Could not find any player with id " + playerId + " in game");
 				return;
 			}
-			bool flag = false;
+			bool refillSupply = false;
 			switch (action)
 			{
 				case ActionBubble.Snitch:
 					// Removes the first unexplored card found in order 2, then 1, then 0. A
 					// removed 2 does not set the flag, so no refill happens for it.
-					flag = !Multiplayer.instance.gameInfo.unexploredCards.Remove(2) && (Multiplayer.instance.gameInfo.unexploredCards.Remove(1) || Multiplayer.instance.gameInfo.unexploredCards.Remove(0));
+					refillSupply = !Multiplayer.instance.gameInfo.unexploredCards.Remove(2) && (Multiplayer.instance.gameInfo.unexploredCards.Remove(1) || Multiplayer.instance.gameInfo.unexploredCards.Remove(0));
 					break;
 				case ActionBubble.Trade:
 					// Same pattern with 4, 6, 7: a removed 4 does not set the flag.
-					flag = !Multiplayer.instance.gameInfo.unexploredCards.Remove(4) && (Multiplayer.instance.gameInfo.unexploredCards.Remove(6) || Multiplayer.instance.gameInfo.unexploredCards.Remove(7));
+					refillSupply = !Multiplayer.instance.gameInfo.unexploredCards.Remove(4) && (Multiplayer.instance.gameInfo.unexploredCards.Remove(6) || Multiplayer.instance.gameInfo.unexploredCards.Remove(7));
 					break;
 				case ActionBubble.Stash:
-					flag = false;
+					refillSupply = false;
 					if (Multiplayer.instance.gameInfo.unexploredCards.Contains(5))
 					{
 						// Every 5 is removed; LoseCard fires only if at least one was removed.
@@ -165,14 +164,14 @@ public partial class CardGameLogic : MonoBehaviour
 						{
 							ActionEvents.LoseCard(player.team, action);
 						}
-						flag = true;
+						refillSupply = true;
 					}
 					break;
 				case ActionBubble.Steal:
-					flag = Multiplayer.instance.gameInfo.unexploredCards.Remove(3);
+					refillSupply = Multiplayer.instance.gameInfo.unexploredCards.Remove(3);
 					break;
 				case ActionBubble.Framing:
-					flag = Multiplayer.instance.gameInfo.unexploredCards.Remove(11);
+					refillSupply = Multiplayer.instance.gameInfo.unexploredCards.Remove(11);
 					break;
 				case ActionBubble.Surveillance:
 					// Surveillance removes 9, else 10, and never triggers a refill.
@@ -184,7 +183,7 @@ public partial class CardGameLogic : MonoBehaviour
 			}
 			// The supply is refilled when all actions are spent or when one of the card removals
 			// above set the flag.
-			if (parentGame.AllActionsUsed() || flag)
+			if (parentGame.AllActionsUsed() || refillSupply)
 			{
 				parentGame.RefillActionSupply(action);
 			}
@@ -265,35 +264,35 @@ public partial class CardGameLogic : MonoBehaviour
 		{
 			return false;
 		}
-		bool flag = false;
+		bool myTurn = false;
 		switch (action)
 		{
 			case ActionBubble.Snitch:
 				Debug.Log("SNITCH");
-				flag = true;
+				myTurn = true;
 				break;
 			case ActionBubble.Steal:
 				{
 					Debug.Log("STEAL");
 					List<CardGamePlayer> players = parentGame.GetPlayersCalled("Steal");
-					// Counts Steal callers on my team plus myself; with no callers list, num is 1.
-					int num = ((players == null) ? 1 : (players.Count((CardGamePlayer x) => x.teamIndex == player.teamIndex) + 1));
-					Debug.Log("Teammates: " + num);
+					// Counts Steal callers on my team plus myself; with no callers list, stealCallers is 1.
+					int stealCallers = ((players == null) ? 1 : (players.Count((CardGamePlayer x) => x.teamIndex == player.teamIndex) + 1));
+					Debug.Log("Teammates: " + stealCallers);
 					int value = 0;
 					foreach (CardGamePlayer player2 in parentGame.GetPlayers())
 					{
 						if (player2.state != ActionState.Finish)
 						{
 							Debug.Log(player2.name + " state: " + player2.state);
-							value = num - 1;
+							value = stealCallers - 1;
 							break;
 						}
 					}
 					Func<CardGamePlayer, int, int> setTeammatesSleuthing;
-					// Without the hook, the target count is num - 1 clamped to at least 1. For
-					// example, 3 callers plus me gives num 4 and a target of 3.
-					int num2 = (((setTeammatesSleuthing = CardGame.setTeammatesSleuthing) != null) ? setTeammatesSleuthing(player, value) : Mathf.Clamp(num - 1, 1, int.MaxValue));
-					Debug.Log($"Starting to loop through to assign Saleuth index and check if player's count == {num2}");
+					// Without the hook, the target count is stealCallers - 1 clamped to at least 1. For
+					// example, 3 callers plus me gives stealCallers 4 and a target of 3.
+					int targetCount = (((setTeammatesSleuthing = CardGame.setTeammatesSleuthing) != null) ? setTeammatesSleuthing(player, value) : Mathf.Clamp(stealCallers - 1, 1, int.MaxValue));
+					Debug.Log($"Starting to loop through to assign Saleuth index and check if player's count == {targetCount}");
 					int teammates = 0;
 					foreach (CardGamePlayer player3 in parentGame.GetPlayers())
 					{
@@ -306,13 +305,13 @@ public partial class CardGameLogic : MonoBehaviour
 							// stays false.
 							if (!(player3.state < ActionState.Finish) && !(player3 != player))
 							{
-								flag = false;
+								myTurn = false;
 								player.stashingActions = new Queue<CardGameAction>();
 							}
 							else if (player3.state == ActionState.Start && player3 == player)
 							{
 								Debug.Log("StashingAction");
-								if (teammates == num2)
+								if (teammates == targetCount)
 								{
 									Debug.Log("Stashing Action Started");
 									player3.state = ActionState.ChooseOwnCard;
@@ -320,8 +319,7 @@ public partial class CardGameLogic : MonoBehaviour
 								}
 								else
 								{
-									CardGameAction[] posActionArray = player.posActionArray;
-									foreach (CardGameAction item in posActionArray)
+									foreach (CardGameAction item in player.posActionArray)
 									{
 										player.AddSlotCardToQueue(item);
 									}
@@ -345,33 +343,33 @@ public partial class CardGameLogic : MonoBehaviour
 				}
 			case ActionBubble.Trade:
 				Debug.Log("TRADE");
-				// For Trade, a forced card is cleared here, because flag is still false at this
+				// For Trade, a forced card is cleared here, because myTurn is still false at this
 				// point.
 				if (forcedCard)
 				{
 					Debug.Log("Forced Card Interaction ongoing");
-					if (!flag)
+					if (!myTurn)
 					{
 						forcedCard = false;
 					}
 				}
-				flag = true;
+				myTurn = true;
 				break;
 			default:
 				if (action == ActionBubble.Stash)
 				{
-					flag = true;
+					myTurn = true;
 				}
 				else
 				{
 					Debug.LogError($"Bad action: {action}");
-					flag = true;
+					myTurn = true;
 				}
 				break;
 		}
-		bool flag2 = flag;
-		Debug.Log($"Player state: {player.state}, MyTurnForAction == {flag2}");
-		return flag2;
+		bool isMyTurn = myTurn;
+		Debug.Log($"Player state: {player.state}, MyTurnForAction == {isMyTurn}");
+		return isMyTurn;
 	}
 
 	/// <summary>
@@ -384,8 +382,7 @@ public partial class CardGameLogic : MonoBehaviour
 		if (MyTurnForAction(parentGame.myPlayer, action))
 		{
 			parentGame.myPlayer.posActionArray = new CardGameAction[2];
-			CardGameAction[] posActionArray = parentGame.myPlayer.posActionArray;
-			foreach (CardGameAction cardGameAction in posActionArray)
+			foreach (CardGameAction cardGameAction in parentGame.myPlayer.posActionArray)
 			{
 				if (cardGameAction != null && cardGameAction.parentGame == null)
 				{
@@ -537,7 +534,7 @@ public partial class CardGameLogic : MonoBehaviour
 			return false;
 		}
 		Debug.Log("playerById name: " + playerById.name);
-		bool flag = true;
+		bool allowed = true;
 		Debug.Log("owner is myPlayer");
 		if (myPlayer.state != ActionState.ChoosePlayer && myPlayer.state != ActionState.ChooseOwnCard)
 		{
@@ -570,7 +567,7 @@ public partial class CardGameLogic : MonoBehaviour
 				Debug.Log("Player is not me");
 				return false;
 			}
-			if (flag)
+			if (allowed)
 			{
 				return true;
 			}
@@ -856,11 +853,11 @@ public partial class CardGameLogic : MonoBehaviour
 
 	private CardGamePlayer FindJailedPlayer()
 	{
-		List<CardGamePlayer> list = parentGame.GetPlayers().Where((CardGamePlayer p) => p.caught).ToList();
+		List<CardGamePlayer> caughtPlayers = parentGame.GetPlayers().Where((CardGamePlayer p) => p.caught).ToList();
 		// Sorted by parsed startTime in descending order, so the most recently started caught
 		// player comes first.
-		list.Sort((CardGamePlayer x, CardGamePlayer y) => AGCManager.ParseValue(y.startTime).CompareTo(AGCManager.ParseValue(x.startTime)));
-		return list.FirstOrDefault();
+		caughtPlayers.Sort((CardGamePlayer x, CardGamePlayer y) => AGCManager.ParseValue(y.startTime).CompareTo(AGCManager.ParseValue(x.startTime)));
+		return caughtPlayers.FirstOrDefault();
 	}
 
 	public void CheckWin(bool isHost)
@@ -877,12 +874,12 @@ public partial class CardGameLogic : MonoBehaviour
 			players.Sort((CardGamePlayer x, CardGamePlayer y) => AGCManager.ParseValue(y.startTime).CompareTo(AGCManager.ParseValue(x.startTime)));
 			HashSet<ItemEventType> itemEventEnums = new HashSet<ItemEventType>();
 			npcMaster.logicStatus = StatusManager.GetStatusReport();
-			List<CardGamePlayer> list2 = parentGame.GetPlayers().Where((CardGamePlayer t) => t.team == name).ToList();
+			List<CardGamePlayer> teamPlayers = parentGame.GetPlayers().Where((CardGamePlayer t) => t.team == name).ToList();
 			// A team that is all NPCs or inactive players (an empty team included) hands the win
 			// to every other team, once per player on those teams.
-			bool flag = list2.Aggregate(true, (bool current, CardGamePlayer player) => current && (player.IsNpc || player.isInactive));
-			Debug.Log("spyTeamHasNoRealBuddies == " + flag);
-			if (flag)
+			bool hasNoRealBuddies = teamPlayers.Aggregate(true, (bool current, CardGamePlayer player) => current && (player.IsNpc || player.isInactive));
+			Debug.Log("spyTeamHasNoRealBuddies == " + hasNoRealBuddies);
+			if (hasNoRealBuddies)
 			{
 				Debug.LogWarning($"Team {name} only contains NPCs or I have reason to believe the user is dead");
 				parentGame.GetPlayers().ForEach(delegate (CardGamePlayer p)
@@ -899,8 +896,8 @@ public partial class CardGameLogic : MonoBehaviour
 			{
 				Debug.Log("spyTeamHasNoRealBuddies == false");
 			}
-			list2 = parentGame.GetPlayers().Where((CardGamePlayer t) => t.team == "spy").ToList();
-			bool hasNoRealSpyBuddies = list2.Aggregate(true, (bool current, CardGamePlayer player) => current && (player.IsNpc || player.isInactive));
+			teamPlayers = parentGame.GetPlayers().Where((CardGamePlayer t) => t.team == "spy").ToList();
+			bool hasNoRealSpyBuddies = teamPlayers.Aggregate(true, (bool current, CardGamePlayer player) => current && (player.IsNpc || player.isInactive));
 			Debug.Log("hasNoRealSpyBuddies == " + hasNoRealSpyBuddies);
 			parentGame.GetPlayers().ForEach(delegate (CardGamePlayer p)
 			{
@@ -929,7 +926,7 @@ public partial class CardGameLogic : MonoBehaviour
 					}
 				}
 			});
-			bool flag2 = itemEventEnums.Count > 0;
+			bool hasItemEvent = itemEventEnums.Count > 0;
 			foreach (CardGamePlayer item in players)
 			{
 				name = item.team;
@@ -937,12 +934,12 @@ public partial class CardGameLogic : MonoBehaviour
 				{
 					if (item.caught && npcMaster.ProcessEvent("PlayerCaught", promoteEvent: true))
 					{
-						list2 = parentGame.GetPlayers().Where((CardGamePlayer t) => t.team == name).ToList();
+						teamPlayers = parentGame.GetPlayers().Where((CardGamePlayer t) => t.team == name).ToList();
 						// If the whole team is caught or inactive, the caught player is not
 						// unjailed.
-						bool flag3 = list2.Aggregate(true, (bool current, CardGamePlayer player) => current && (player.caught || player.isInactive));
-						Debug.Log("spyTeamHasAllAgents == " + flag3);
-						if (flag3)
+						bool allCaught = teamPlayers.Aggregate(true, (bool current, CardGamePlayer player) => current && (player.caught || player.isInactive));
+						Debug.Log("spyTeamHasAllAgents == " + allCaught);
+						if (allCaught)
 						{
 							Debug.LogWarning("Caught player wins");
 							continue;
@@ -951,14 +948,14 @@ public partial class CardGameLogic : MonoBehaviour
 						ActionEvents.UnjailPlayerForTeam(item.id, item);
 					}
 				}
-				if (flag2)
+				if (hasItemEvent)
 				{
 					Debug.LogWarning("ITEM EVENT: " + itemEventEnums.First());
 					// Only the first item event is offered, once per player; a spy in that case
 					// gives saboteur the win and stops the loop.
 					if (npcMaster.ProcessEvent(itemEventEnums.First(), promoteEvent: true))
 					{
-						if (flag2 && item.team == "spy")
+						if (hasItemEvent && item.team == "spy")
 						{
 							Debug.Log("FOUND ITEM!!! - WINNER?");
 							ActionEvents.WinGame("saboteur");
