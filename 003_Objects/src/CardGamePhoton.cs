@@ -184,10 +184,9 @@ public partial class CardGamePhoton
             message.gameId = parentGame.gameId;
         }
 
-        string text = parentGame.serialize(message);
         PhotonNetwork.RaiseEvent(
             (byte)CustomCommands.CardCommands.CardGameMessagePlugin,
-            text,
+            parentGame.serialize(message),
             new RaiseEventOptions
             {
                 TargetActors =
@@ -203,11 +202,11 @@ public partial class CardGamePhoton
             ProcessMessage(
                 message);
         if (message is PlayerJoinedMessage) return;
-        string text = parentGame.serialize(message);
+        string serialized = parentGame.serialize(message);
         if (!(PhotonNetwork.CurrentRoom is { PlayerCount: > 1 })) return;
         PhotonNetwork.RaiseEvent(
             (byte)CustomCommands.CardCommands.CardGameMessagePlugin,
-            text,
+            serialized,
             new RaiseEventOptions
             {
                 Receivers = ReceiverGroup.Others
@@ -241,10 +240,10 @@ public partial class CardGamePhoton
                     (PlayerListMessage)cardGameMessage;
                 if (PlayerDataBaseManager.ins.localData.disconnected.Value)
                     break;
-                Dictionary<string, int> dictionary = parentGame.players.ToDictionary(
+                Dictionary<string, int> colorsById = parentGame.players.ToDictionary(
                     player => player.playerId,
                     player => player.color);
-                bool flag = false;
+                bool takeTopTile = false;
                 if (playerListMessage.players.Length == 1 &&
                     parentGame.playerFrames != null)
                 {
@@ -258,7 +257,7 @@ public partial class CardGamePhoton
                         cardGamePlayerFrame.SetPlayer(playerListMessage.players[0].playerId);
                         cardGamePlayerFrame.SetWaiting(CardGamePlayerFrame.WaitingState.None);
                         cardGamePlayerFrame.SelectActionPlayer();
-                        flag = cardGamePlayerFrame.IsLocalPlayer();
+                        takeTopTile = cardGamePlayerFrame.IsLocalPlayer();
                     }
                 }
 
@@ -266,7 +265,7 @@ public partial class CardGamePhoton
                     CardGamePlayer player in
                     playerListMessage.players)
                 {
-                    if (!dictionary.TryGetValue(
+                    if (!colorsById.TryGetValue(
                             player.playerId,
                             out int value)) continue;
                     player.color = value;
@@ -275,7 +274,7 @@ public partial class CardGamePhoton
                 parentGame.players = playerListMessage.players.ToList();
                 parentGame.playerFrames = CardGameGraphics.ins.SetupPlayerFrames(
                     parentGame.players);
-                if (flag) parentGame.TakeTopTile();
+                if (takeTopTile) parentGame.TakeTopTile();
                 break;
             }
             case CardGameMessageType.PlayerJoined:
@@ -301,15 +300,15 @@ public partial class CardGamePhoton
                 if (playerLeftMessage.playerId
                     .Equals(PlayerDataBaseManager.ins.localData.playerId))
                     parentGame.Die(SceneTransitionManager.Location.Title);
-                List<CardGamePlayer> list = parentGame.players.ToList();
-                if (list.Find(
+                List<CardGamePlayer> remainingPlayers = parentGame.players.ToList();
+                if (remainingPlayers.Find(
                         player => player.playerId.Equals(playerLeftMessage.playerId)) !=
                     null)
                 {
-                    list.Remove(
-                        list.Find(
+                    remainingPlayers.Remove(
+                        remainingPlayers.Find(
                             player => player.playerId.Equals(playerLeftMessage.playerId)));
-                    parentGame.players = list;
+                    parentGame.players = remainingPlayers;
                     parentGame.playerFrames =
                         CardGameGraphics.ins.SetupPlayerFrames(parentGame.players);
                 }
@@ -412,18 +411,18 @@ public partial class CardGamePhoton
     public void SendUpdatePlayerList()
     {
         if (!RoomState.Singleton.AmIHost()) return;
-        CardGamePlayer[] array =
+        CardGamePlayer[] players =
             Enumerable.ToArray(
                 RoomState.Singleton.activePlayers
                     .Select(
                         x => new CardGamePlayer(x)));
-        SendToOtherPlayers(new PlayerListMessage(array));
+        SendToOtherPlayers(new PlayerListMessage(players));
     }
     
     public void SendUpdateStash()
     {
         if (!RoomState.Singleton.AmIHost()) return;
-        List<Card> list = new List<Card>();
+        List<Card> stash = new List<Card>();
         for (int i = 0; i < RoomState.Singleton.activePlayers.Count; i++)
         {
             Card[] original =
@@ -433,12 +432,12 @@ public partial class CardGamePhoton
                      parentGame.roundStarters)
                 if (cardGamePlayer.playerId
                     .Equals(RoomState.Singleton.activePlayers[i].playerId))
-                    foreach (Card card2 in original)
-                        if (cardGamePlayer.color == card2.color)
-                            list.Add(card2);
+                    foreach (Card card in original)
+                        if (cardGamePlayer.color == card.color)
+                            stash.Add(card);
         }
 
-        SendToOtherPlayers(new StashMessage(list.ToArray()));
+        SendToOtherPlayers(new StashMessage(stash.ToArray()));
     }
     
     public void SendStartGame()
