@@ -41,7 +41,7 @@ public class ChandelierHandler : MonoBehaviour
         {
             CameraHandler.Instance.TriggerNoise(5f, 0.35f);
         }
-        List<Collider2D> list = new List<Collider2D>();
+        List<Collider2D> squashed = new List<Collider2D>();
         // The layer mask includes both player layers and body colliders, and useTriggers is on so
         // trigger-only player colliders are caught too.
         this.chandelierCollider.OverlapCollider(new ContactFilter2D
@@ -54,8 +54,8 @@ public class ChandelierHandler : MonoBehaviour
                 "BodyColliders(New)"
             }),
             useTriggers = true
-        }, list);
-        List<Collider2D> list2 = new List<Collider2D>();
+        }, squashed);
+        List<Collider2D> close = new List<Collider2D>();
         this.chandelierCloseCollider.OverlapCollider(new ContactFilter2D
         {
             useLayerMask = true,
@@ -66,9 +66,9 @@ public class ChandelierHandler : MonoBehaviour
                 "BodyColliders(New)"
             }),
             useTriggers = true
-        }, list2);
+        }, close);
         // Both lists are passed on, so a player inside both areas appears in each.
-        this.CheckClosePlayers(list, list2);
+        this.CheckClosePlayers(squashed, close);
     }
 
     private void CheckClosePlayers(List<Collider2D> squash, List<Collider2D> close)
