@@ -115,24 +115,23 @@ public partial class CheckForForgeries : TaskPanel
  
      private Sprite GetDetailSprite(string detailId, Sprite exclusion = null)
      {
-          Sprite[] array = this.detailPossibilites
+          Sprite[] sprites = this.detailPossibilites
                .Where((PaintingDetailPossiblity x) => x.detailId == detailId)
                .SelectMany((PaintingDetailPossiblity x) => x.possibleSprites)
                .Where((Sprite x) => x != exclusion)
                .ToArray<Sprite>();
-          if (array.Length == 0)
+          if (sprites.Length == 0)
           {
                return null;
           }
-          return array[UnityEngine.Random.Range(0, array.Length)];
+          return sprites[UnityEngine.Random.Range(0, sprites.Length)];
      }
  
      public void SelectDescrepency(int index)
      {
           // Only a matching index completes the panel; any other pick plays the error sound,
           // shakes the camera and calls Stamp_Tool with 1.
-          bool flag = index == this.differenceIndex;
-          if (flag)
+          if (index == this.differenceIndex)
           {
                UIController.Instance.PlayLocalSound(AudioTypes.UI, "stenoComplete");
                UIController.LocalPlayer.TryTriggerAction(TriggerActions.DL);
