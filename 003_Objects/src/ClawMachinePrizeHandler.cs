@@ -17,33 +17,33 @@ public class ClawMachinePrizeHandler : MonoBehaviour
 	{
 		// Lower-cased once so every lookup and the suffix checks below match regardless of the
 		// key's casing.
-		string text = prizeData.icon.ToLower();
+		string iconKey = prizeData.icon.ToLower();
 		// The currency path places the main image with the shared "credits" offsets; the scale
 		// offset at the end is then added on top of that scale.
 		if (currencySprite)
 		{
 			this.image.sprite = currencySprite;
-			float[] array = this.GetSpriteOffset("credits", true);
-			this.image.rectTransform.anchoredPosition = new Vector2(array[0], array[1]);
-			this.image.rectTransform.sizeDelta = new Vector2(array[2], array[3]);
-			this.image.rectTransform.localScale = new Vector3(array[4], array[5], array[6]);
+			float[] creditsOffset = this.GetSpriteOffset("credits", true);
+			this.image.rectTransform.anchoredPosition = new Vector2(creditsOffset[0], creditsOffset[1]);
+			this.image.rectTransform.sizeDelta = new Vector2(creditsOffset[2], creditsOffset[3]);
+			this.image.rectTransform.localScale = new Vector3(creditsOffset[4], creditsOffset[5], creditsOffset[6]);
 		}
-		this.prizeTypeText.text = this.GetText(text);
+		this.prizeTypeText.text = this.GetText(iconKey);
 		// Extra inventory slot and garage rewards get a second line naming inventory slots under
 		// the usual label.
-		if (text.EndsWith("exslot") || text.EndsWith("exgarage"))
+		if (iconKey.EndsWith("exslot") || iconKey.EndsWith("exgarage"))
 		{
 			this.prizeTypeText.text = this.prizeTypeText.text + "\n" + Localization.Get("InventorySlots");
 		}
-		this.unlockHandler.rewardType = text;
+		this.unlockHandler.rewardType = iconKey;
 		// The offset array is read as position x,y, size x,y and scale x,y,z, so it must hold at
 		// least seven values.
-		float[] spriteOffset = this.GetSpriteOffset(text, false);
-		this.cosmeticImage.sprite = this.GetCosmeticSprite(text);
+		float[] spriteOffset = this.GetSpriteOffset(iconKey, false);
+		this.cosmeticImage.sprite = this.GetCosmeticSprite(iconKey);
 		this.cosmeticImage.rectTransform.anchoredPosition = new Vector2(spriteOffset[0], spriteOffset[1]);
 		this.cosmeticImage.rectTransform.sizeDelta = new Vector2(spriteOffset[2], spriteOffset[3]);
 		this.cosmeticImage.rectTransform.localScale = new Vector3(spriteOffset[4], spriteOffset[5], spriteOffset[6]);
-		Vector3 scaleOffset = this.GetScaleOffset(text, false);
+		Vector3 scaleOffset = this.GetScaleOffset(iconKey, false);
 		// Adds to the current scale rather than replacing it, so calling Init again on the same
 		// card stacks the offset.
 		this.image.rectTransform.localScale = new Vector3(this.image.rectTransform.localScale.x + scaleOffset.x, this.image.rectTransform.localScale.y + scaleOffset.y, this.image.rectTransform.localScale.z + scaleOffset.z);
