@@ -430,8 +430,7 @@ public partial class ClawMachinePrizePanel : MonoBehaviour
 	private void ChangeCosmetics(string unlockableType, string unlockableId, params int[] exclusiveIndexes)
 	{
 		gooseObj.GetComponent<GooseController>().currentUnlockables[unlockableType] = unlockableId;
-		GooseCosmeticUIHandler[] array = gooseUIs;
-		foreach (GooseCosmeticUIHandler gooseCosmeticUIHandler in array)
+		foreach (GooseCosmeticUIHandler gooseCosmeticUIHandler in gooseUIs)
 		{
 			gooseCosmeticUIHandler.gameObject.SetActive(false);
 		}
