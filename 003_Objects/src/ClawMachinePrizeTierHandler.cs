@@ -70,25 +70,25 @@ public partial class ClawMachinePrizeTierHandler : MonoBehaviour
 		switch (prizeTier.prizeTier)
 		{
 			case 0:
-				if (Enum.TryParse<CurrencyTypes>(prizeTier.type, ignoreCase: true, out var result))
+				if (Enum.TryParse<CurrencyTypes>(prizeTier.type, ignoreCase: true, out var currency))
 				{
-					if (currencyDisplays.ContainsKey(result.ToString()))
+					if (currencyDisplays.ContainsKey(currency.ToString()))
 					{
-						currencyDisplays[result.ToString()].background.SetActive(true);
+						currencyDisplays[currency.ToString()].background.SetActive(true);
 						if (prizeTier.amount > 0)
 						{
-							currencyDisplays[result.ToString()].currencyText.transform.parent.gameObject.SetActive(true);
-							currencyDisplays[result.ToString()].currencyText.text = $"{prizeTier.amount}";
+							currencyDisplays[currency.ToString()].currencyText.transform.parent.gameObject.SetActive(true);
+							currencyDisplays[currency.ToString()].currencyText.text = $"{prizeTier.amount}";
 						}
 						else
 						{
-							currencyDisplays[result.ToString()].currencyText.transform.parent.gameObject.SetActive(false);
+							currencyDisplays[currency.ToString()].currencyText.transform.parent.gameObject.SetActive(false);
 						}
 						// Assumes currencyDisplays has a key for every CurrencyTypes value from
 						// HONK up to SIZE; a missing key throws.
 						for (CurrencyTypes currencyTypes = CurrencyTypes.HONK; currencyTypes < CurrencyTypes.SIZE; currencyTypes++)
 						{
-							if (currencyTypes != result)
+							if (currencyTypes != currency)
 							{
 								currencyDisplays[currencyTypes.ToString()].background.SetActive(false);
 							}
@@ -97,15 +97,15 @@ public partial class ClawMachinePrizeTierHandler : MonoBehaviour
 				}
 				else
 				{
-					foreach (var (text2, prizeTierCurrencyDisplay2) in currencyDisplays)
+					foreach (var (key, display) in currencyDisplays)
 					{
-						if (text2 != prizeTier.type)
+						if (key != prizeTier.type)
 						{
-							prizeTierCurrencyDisplay2.background.SetActive(false);
+							display.background.SetActive(false);
 						}
 					}
-					Dictionary<string, UnlockableInfo> unlockableInfoDic2 = Utilities.Utilities.GetUnlockableInfoDic(prizeTier.type);
-					if (unlockableInfoDic2.TryGetValue(prizeTier.unlockableId, out var value2))
+					Dictionary<string, UnlockableInfo> unlockableInfoDic = Utilities.Utilities.GetUnlockableInfoDic(prizeTier.type);
+					if (unlockableInfoDic.TryGetValue(prizeTier.unlockableId, out var value))
 					{
 						// Non-currency types index currencyDisplays by the raw type string, so
 						// each such type needs a matching key or this throws.
@@ -121,10 +121,10 @@ public partial class ClawMachinePrizeTierHandler : MonoBehaviour
 						}
 						// The new badge is hidden when the item is owned in a type that allows
 						// duplicates, or when the banner's pull progress has reached 0.99 or more.
-						if ((TheBigDuck.instance.shared_gameData.UnlockablesList.Contains(value2.ToString()) && !Utilities.Utilities.GetNoDuplicatesList(prizeTier.type)) || bannerTier.pullProgress >= 0.99f)
+						if ((TheBigDuck.instance.shared_gameData.UnlockablesList.Contains(value.ToString()) && !Utilities.Utilities.GetNoDuplicatesList(prizeTier.type)) || bannerTier.pullProgress >= 0.99f)
 						{
-							value2.status = UnlockableInfo.UnlockableStatus.UNLOCKED;
-							value2.source = UnlockableInfo.UnlockableSource.SYSTEM;
+							value.status = UnlockableInfo.UnlockableStatus.UNLOCKED;
+							value.source = UnlockableInfo.UnlockableSource.SYSTEM;
 							newImage.gameObject.SetActive(false);
 						}
 					}
@@ -135,18 +135,18 @@ public partial class ClawMachinePrizeTierHandler : MonoBehaviour
 				}
 				break;
 			case 1:
-				foreach (var (text4, prizeTierCurrencyDisplay4) in currencyDisplays)
+				foreach (var (key, display) in currencyDisplays)
 				{
-					prizeTierCurrencyDisplay4.background.SetActive(false);
+					display.background.SetActive(false);
 				}
 				currencyDisplays[CurrencyTypes.HONK.ToString()].background.SetActive(true);
 				currencyDisplays[CurrencyTypes.HONK.ToString()].currencyText.transform.parent.gameObject.SetActive(true);
 				currencyDisplays[CurrencyTypes.HONK.ToString()].currencyText.text = Utilities.Utilities.FormatHonk(Mathf.FloorToInt(Utilities.Utilities.GetHonksFromTier(2) / 2));
 				break;
 			default:
-				foreach (var (text5, prizeTierCurrencyDisplay5) in currencyDisplays)
+				foreach (var (key, display) in currencyDisplays)
 				{
-					prizeTierCurrencyDisplay5.background.SetActive(false);
+					display.background.SetActive(false);
 				}
 				currencyDisplays[CurrencyTypes.HONK.ToString()].background.SetActive(true);
 				currencyDisplays[CurrencyTypes.HONK.ToString()].currencyText.transform.parent.gameObject.SetActive(true);
@@ -176,30 +176,30 @@ public partial class ClawMachinePrizeTierHandler : MonoBehaviour
 		switch (prizeTier.prizeTier)
 		{
 			case 0:
-				if (Enum.TryParse<CurrencyTypes>(prizeTier.type, ignoreCase: true, out var result))
+				if (Enum.TryParse<CurrencyTypes>(prizeTier.type, ignoreCase: true, out var currency))
 				{
-					if (currencyDisplays.ContainsKey(result.ToString()))
+					if (currencyDisplays.ContainsKey(currency.ToString()))
 					{
-						currencyDisplays[result.ToString()].background.SetActive(true);
+						currencyDisplays[currency.ToString()].background.SetActive(true);
 						if (prizeTier.amount > 0)
 						{
-							currencyDisplays[result.ToString()].currencyText.transform.parent.gameObject.SetActive(true);
+							currencyDisplays[currency.ToString()].currencyText.transform.parent.gameObject.SetActive(true);
 							// When the currency text has two or more children, the first is hidden
 							// and the second is shown.
-							if (currencyDisplays[result.ToString()].currencyText.transform.childCount > 1)
+							if (currencyDisplays[currency.ToString()].currencyText.transform.childCount > 1)
 							{
-								currencyDisplays[result.ToString()].currencyText.transform.GetChild(0).gameObject.SetActive(false);
-								currencyDisplays[result.ToString()].currencyText.transform.GetChild(1).gameObject.SetActive(true);
+								currencyDisplays[currency.ToString()].currencyText.transform.GetChild(0).gameObject.SetActive(false);
+								currencyDisplays[currency.ToString()].currencyText.transform.GetChild(1).gameObject.SetActive(true);
 							}
-							currencyDisplays[result.ToString()].currencyText.text = $"{prizeTier.amount}";
+							currencyDisplays[currency.ToString()].currencyText.text = $"{prizeTier.amount}";
 						}
 						else
 						{
-							currencyDisplays[result.ToString()].currencyText.transform.parent.gameObject.SetActive(false);
+							currencyDisplays[currency.ToString()].currencyText.transform.parent.gameObject.SetActive(false);
 						}
 						for (CurrencyTypes currencyTypes = CurrencyTypes.HONK; currencyTypes < CurrencyTypes.SIZE; currencyTypes++)
 						{
-							if (currencyTypes != result)
+							if (currencyTypes != currency)
 							{
 								currencyDisplays[currencyTypes.ToString()].background.SetActive(false);
 							}
@@ -208,11 +208,11 @@ public partial class ClawMachinePrizeTierHandler : MonoBehaviour
 				}
 				else
 				{
-					foreach (var (text2, prizeTierCurrencyDisplay2) in currencyDisplays)
+					foreach (var (key, display) in currencyDisplays)
 					{
-						if (text2 != prizeTier.type)
+						if (key != prizeTier.type)
 						{
-							prizeTierCurrencyDisplay2.background.SetActive(false);
+							display.background.SetActive(false);
 						}
 					}
 					Dictionary<string, UnlockableInfo> unlockableInfoDic = Utilities.Utilities.GetUnlockableInfoDic(prizeTier.type);
@@ -245,18 +245,18 @@ public partial class ClawMachinePrizeTierHandler : MonoBehaviour
 				}
 				break;
 			case 1:
-				foreach (var (text4, prizeTierCurrencyDisplay4) in currencyDisplays)
+				foreach (var (key, display) in currencyDisplays)
 				{
-					prizeTierCurrencyDisplay4.background.SetActive(false);
+					display.background.SetActive(false);
 				}
 				currencyDisplays[CurrencyTypes.HONK.ToString()].background.SetActive(true);
 				currencyDisplays[CurrencyTypes.HONK.ToString()].currencyText.transform.parent.gameObject.SetActive(true);
 				currencyDisplays[CurrencyTypes.HONK.ToString()].currencyText.text = Utilities.Utilities.FormatHonk(Mathf.FloorToInt(Utilities.Utilities.GetHonksFromTier(2) / 2));
 				break;
 			default:
-				foreach (var (text5, prizeTierCurrencyDisplay5) in currencyDisplays)
+				foreach (var (key, display) in currencyDisplays)
 				{
-					prizeTierCurrencyDisplay5.background.SetActive(false);
+					display.background.SetActive(false);
 				}
 				currencyDisplays[CurrencyTypes.HONK.ToString()].background.SetActive(true);
 				currencyDisplays[CurrencyTypes.HONK.ToString()].currencyText.transform.parent.gameObject.SetActive(true);
