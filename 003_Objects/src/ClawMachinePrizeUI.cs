@@ -121,19 +121,19 @@ public partial class ClawMachinePrizeUI : MonoBehaviour
 		if (type == BaseUnlockablePrefabHandler.UnlockableType.Hat || type == BaseUnlockablePrefabHandler.UnlockableType.Eyes || type == BaseUnlockablePrefabHandler.UnlockableType.Clothes)
 		{
 			Sprite sprite;
-			if (unlockable.materialTexture != null && Cosmeticsv2a.S().TryGetHatCosmeticV2(unlockable.materialTexture, out sprite, out float num))
+			if (unlockable.materialTexture != null && Cosmeticsv2a.S().TryGetHatCosmeticV2(unlockable.materialTexture, out sprite, out float cosmeticScale))
 			{
 				if (unlockable.type == UnlockableType.Eyes)
 				{
 					// Eyes draw at 70% of the scale that the cosmetic lookup returns.
-					num *= 0.7f;
+					cosmeticScale *= 0.7f;
 				}
 				this.unlockableImage.sprite = sprite;
 				this.unlockableImage.rectTransform.localPosition = new Vector3(this.positions[unlockable.materialTexture][0], this.positions[unlockable.materialTexture][1], 0f);
 				this.unlockableImage.rectTransform.localEulerAngles = new Vector3(0f, 0f, this.positions[unlockable.materialTexture][2]);
-				// Example: a scale of 100, num of 1, an offset of 0.25 and the fixed 0.8 factor
+				// Example: a scale of 100, cosmeticScale of 1, an offset of 0.25 and the fixed 0.8 factor
 				// give a size of 100 × 1.25 × 0.8 = 100 on each side.
-				this.unlockableImage.rectTransform.sizeDelta = new Vector2(this.scales[unlockable.materialTexture], this.scales[unlockable.materialTexture]) * num * (1f + this.offsets[unlockable.materialTexture]) * 0.8f;
+				this.unlockableImage.rectTransform.sizeDelta = new Vector2(this.scales[unlockable.materialTexture], this.scales[unlockable.materialTexture]) * cosmeticScale * (1f + this.offsets[unlockable.materialTexture]) * 0.8f;
 				return;
 			}
 			this.unlockableImage.sprite = this.mysteryItemPanelHandler.unlockablePrefabHandler.GetUnlockableMaterialByDataId(unlockable.dataId);
