@@ -115,7 +115,7 @@ public partial class ClawMachineSelectorHandler : MonoBehaviour
 	/// </summary>
 	private void SetupMachineUI()
 	{
-		int num2;
+		int itemsLeft;
 		if (StringProtectedHelper.Contains(this.gachaMachine.displayName.ToLower(), "upcoming") || StringProtectedHelper.Contains(this.gachaMachine.displayName.ToLower(), "premium"))
 		{
 			this.lastPullImage.sprite = this.clawMachineSprites.exhaustedImageSprite;
@@ -179,15 +179,15 @@ public partial class ClawMachineSelectorHandler : MonoBehaviour
 		{
 			// If every unclaimed pull flag is true, the machine is shown as exhausted. An empty
 			// list also counts as all true.
-			bool flag = true;
+			bool allUnclaimed = true;
 			for (int i = 0; i < this.gachaMachine.machineStats.unclaimedPulls.Count; i++)
 			{
 				if (this.gachaMachine.machineStats.unclaimedPulls[i] == false)
 				{
-					flag = false;
+					allUnclaimed = false;
 				}
 			}
-			if (flag)
+			if (allUnclaimed)
 			{
 				this.lastPullImage.sprite = this.clawMachineSprites.exhaustedImageSprite;
 				this.notificationText.color = this.unActiveColor;
@@ -197,15 +197,15 @@ public partial class ClawMachineSelectorHandler : MonoBehaviour
 			}
 			// userPulls is a string. If it fails to parse, or any step in this block throws, the
 			// method returns and leaves the state set above.
-			int num = int.Parse(this.gachaMachine.machineStats.userPulls);
+			int userPulls = int.Parse(this.gachaMachine.machineStats.userPulls);
 			int totalCount = this.gachaMachine.totalCount;
-			num2 = totalCount - num;
+			itemsLeft = totalCount - userPulls;
 		}
 		catch (Exception)
 		{
 			return;
 		}
-		if (num2 <= 0)
+		if (itemsLeft <= 0)
 		{
 			this.lastPullImage.sprite = this.clawMachineSprites.exhaustedImageSprite;
 			this.notificationText.color = this.unActiveColor;
@@ -216,7 +216,7 @@ public partial class ClawMachineSelectorHandler : MonoBehaviour
 		{
 			// Example: with totalCount = 5 and userPulls = "2", the text reads "03 Item(s)
 			// Found!". The leading zero is fixed, so 12 would read "012".
-			this.notificationText.text = "0" + num2.ToString() + " Item(s) Found!";
+			this.notificationText.text = "0" + itemsLeft.ToString() + " Item(s) Found!";
 			this.lastPullImage.sprite = this.clawMachineSprites.surpriseImageSprite;
 			this.lastPullImage.gameObject.SetActive(true);
 		}
@@ -281,42 +281,42 @@ public partial class ClawMachineSelectorHandler : MonoBehaviour
 	/// </summary>
 	private void SetTierObjs(List<GachaPossiblePrize> prizes)
 	{
-		bool flag = false;
+		bool tierFound = false;
 		foreach (GachaPossiblePrize gachaPossiblePrize in prizes)
 		{
 			if (gachaPossiblePrize.prizeCategory.ToLower().Contains("gog"))
 			{
 				this.tierObjs[EUnlockableTier.Gog].SetActive(true);
-				flag = true;
+				tierFound = true;
 				break;
 			}
 			if (gachaPossiblePrize.prizeCategory.ToLower().Contains("premium"))
 			{
 				this.tierObjs[EUnlockableTier.Premium].SetActive(true);
-				flag = true;
+				tierFound = true;
 				break;
 			}
 			if (gachaPossiblePrize.prizeCategory.ToLower().Contains("rare"))
 			{
 				this.tierObjs[EUnlockableTier.Rare].SetActive(true);
 				this.tierObjs[EUnlockableTier.Common].SetActive(true);
-				flag = true;
+				tierFound = true;
 				break;
 			}
 			if (gachaPossiblePrize.prizeCategory.ToLower().Contains("common"))
 			{
 				this.tierObjs[EUnlockableTier.Common].SetActive(true);
-				flag = true;
+				tierFound = true;
 				break;
 			}
 			if (gachaPossiblePrize.prizeCategory.ToLower().Contains("go-duck-badge"))
 			{
 				this.tierObjs[EUnlockableTier.Common].SetActive(true);
-				flag = true;
+				tierFound = true;
 				break;
 			}
 		}
-		if (!flag)
+		if (!tierFound)
 		{
 			this.tierObjs[EUnlockableTier.Common].SetActive(true);
 		}
