@@ -590,7 +590,7 @@ public partial class ClawMachine_IO : DraggableTaskPanel, GamepadCursor.IGamepad
             }
         }
     }
-    void InfoPressed(InputAction.CallbackContext obj)
+    void InfoPressed(InputAction.CallbackContext context)
     {
         // The action only does something if Alpha3 was released this same frame.
         if (Input.GetKeyUp(KeyCode.Alpha3))
@@ -600,7 +600,7 @@ public partial class ClawMachine_IO : DraggableTaskPanel, GamepadCursor.IGamepad
         }
     }
 
-    void ClosePressed(InputAction.CallbackContext obj)
+    void ClosePressed(InputAction.CallbackContext context)
     {
         // Close is ignored while Interact is held, so that press does not also close the info
         // panel.
