@@ -115,8 +115,8 @@ public partial class Conversation : TaskPanel
     protected override void Awake()
     {
         staticImage = videoScreenStatic;
-        staticImage.raycastTarget = false; Color color = staticImage.color;
-        Color colorStatic = color;
+        staticImage.raycastTarget = false;
+        Color colorStatic = staticImage.color;
         colorStatic.a = 0;
         staticImage.color = colorStatic;
 
