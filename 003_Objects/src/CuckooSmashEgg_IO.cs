@@ -321,15 +321,15 @@ public class CuckooSmashEgg_IO : DraggableTaskPanel, GamepadCursor.IGamepadCurso
         EggStates eggState = eggStates[currentState];
         eggState.SetSafeActive(false);
 
-        int num = currentState + 1;
+        int nextState = currentState + 1;
         if (!reset && currentState + 1 < eggStates.Length)
         {
-            eggStates[num].SetSafeActive(true);
+            eggStates[nextState].SetSafeActive(true);
         }
 
         // The stage sent over the network is currentState + 1 even on the last stage, so receivers
         // see a value equal to the stage count there.
-        GodEventManager.Instance.Event_CheFle_Stage(eggSpawn.info.index, num);
+        GodEventManager.Instance.Event_CheFle_Stage(eggSpawn.info.index, nextState);
 
         if (reset)
         {
