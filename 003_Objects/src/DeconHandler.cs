@@ -73,14 +73,14 @@ public class DeconHandler : MonoBehaviour
 			{
 				this.unDeconTime = GameManager.Instance.configData.undeconTime + (GameManager.Instance.configData.deconPenalty ? (Time.time - this.canDeconTime) : 0f);
 			}
-			Collider2D[] array = this.doorColliders;
-			for (int i = 0; i < array.Length; i++)
+			Collider2D[] colliders = this.doorColliders;
+			for (int i = 0; i < colliders.Length; i++)
 			{
 				// Colliders are written only when their state differs, to avoid redundant
 				// assignments.
-				if (array[i].enabled != !adminPreventAction)
+				if (colliders[i].enabled != !adminPreventAction)
 				{
-					array[i].enabled = !adminPreventAction;
+					colliders[i].enabled = !adminPreventAction;
 				}
 			}
 			if (!adminPreventAction)
