@@ -65,8 +65,7 @@ public partial class DropdownHelper : MonoBehaviour
 		{
 			return;
 		}
-		string text = this.GetDropdown().options[arg0].text;
-		this.labelText.SetTextAndTranslate(text, this.mirrorLabel);
+		this.labelText.SetTextAndTranslate(this.GetDropdown().options[arg0].text, this.mirrorLabel);
 		if (this.selectedSound != ESoundUI.None)
 		{
 			SoundUI.Instance.PlaySound(this.selectedSound);
@@ -81,12 +80,12 @@ public partial class DropdownHelper : MonoBehaviour
 		}
 		for (int i = 0; i < this.optionTranslateKeys.Length; i++)
 		{
-			string text = this.optionTranslateKeys[i];
+			string key = this.optionTranslateKeys[i];
 			// Keys beyond the current option count, and empty keys, are skipped. Those options
 			// keep their existing text.
-			if (!string.IsNullOrEmpty(text) && this.GetDropdown().options.Count > i)
+			if (!string.IsNullOrEmpty(key) && this.GetDropdown().options.Count > i)
 			{
-				string translation = LocalizationManager.GetTranslation(text);
+				string translation = LocalizationManager.GetTranslation(key);
 				this.GetDropdown().options[i].text = translation;
 			}
 		}
@@ -122,10 +121,10 @@ public partial class DropdownHelper : MonoBehaviour
 			return;
 		}
 		// An empty key falls back to fallbackValue untranslated.
-		string text = (string.IsNullOrEmpty(translation.key) ? translation.fallbackValue : LocalizationManager.GetTranslation(translation.key));
-		List<TMP_Dropdown.OptionData> list = new List<TMP_Dropdown.OptionData>();
-		list.Add(new TMP_Dropdown.OptionData(text));
-		this.GetDropdown().options.InsertRange(position, list);
+		string label = (string.IsNullOrEmpty(translation.key) ? translation.fallbackValue : LocalizationManager.GetTranslation(translation.key));
+		List<TMP_Dropdown.OptionData> options = new List<TMP_Dropdown.OptionData>();
+		options.Add(new TMP_Dropdown.OptionData(label));
+		this.GetDropdown().options.InsertRange(position, options);
 	}
 
 	public void SetDropdownValues(string[] values, string[] translations)
@@ -136,18 +135,18 @@ public partial class DropdownHelper : MonoBehaviour
 		}
 		// Translations are used only when their count matches values. Otherwise the raw values are
 		// shown.
-		bool flag = translations != null && translations.Length == values.Length;
-		List<TMP_Dropdown.OptionData> list = new List<TMP_Dropdown.OptionData>();
+		bool useTranslations = translations != null && translations.Length == values.Length;
+		List<TMP_Dropdown.OptionData> options = new List<TMP_Dropdown.OptionData>();
 		for (int i = 0; i < values.Length; i++)
 		{
-			string text = values[i];
-			if (flag)
+			string label = values[i];
+			if (useTranslations)
 			{
-				text = LocalizationManager.GetTranslation(translations[i]);
+				label = LocalizationManager.GetTranslation(translations[i]);
 			}
-			list.Add(new TMP_Dropdown.OptionData(text));
+			options.Add(new TMP_Dropdown.OptionData(label));
 		}
-		this.GetDropdown().options = list;
+		this.GetDropdown().options = options;
 	}
 
 	public void SetDropdownValues(TranslationItem[] translationItems)
@@ -156,14 +155,13 @@ public partial class DropdownHelper : MonoBehaviour
 		{
 			return;
 		}
-		List<TMP_Dropdown.OptionData> list = new List<TMP_Dropdown.OptionData>();
+		List<TMP_Dropdown.OptionData> options = new List<TMP_Dropdown.OptionData>();
 		for (int i = 0; i < translationItems.Length; i++)
 		{
 			TranslationItem translationItem = translationItems[i];
-			string text = (string.IsNullOrEmpty(translationItem.key) ? translationItem.fallbackValue : LocalizationManager.GetTranslation(translationItem.key));
-			list.Add(new TMP_Dropdown.OptionData(text));
+			options.Add(new TMP_Dropdown.OptionData(string.IsNullOrEmpty(translationItem.key) ? translationItem.fallbackValue : LocalizationManager.GetTranslation(translationItem.key)));
 		}
-		this.GetDropdown().options = list;
+		this.GetDropdown().options = options;
 	}
 
 	public void ClearDropdownValues()
