@@ -87,7 +87,7 @@ public partial class EggStatue_IO : TaskPanel
 
         // Only when the statue handle pieces are collected are the weapon button and selection UI
         // changed; the flag array order belongs to the UI message.
-        if (handlePiecesCollected.responses.Length > 0 && handlePiecesCollected.responses[0] is bool flag && flag)
+        if (handlePiecesCollected.responses.Length > 0 && handlePiecesCollected.responses[0] is bool collected && collected)
         {
             bool hadTask = false;
             var uiMessage = Messaging.MessagingFactory.GetMessage(200);
