@@ -138,109 +138,109 @@ public class EventPopup : MonoBehaviour
 	{
 		// Builds one string per festivalContent entry, in order, to fill the translation's
 		// positional parameters.
-		string[] array = new string[machine.festivalContent.Length];
-		int num = 0;
+		string[] parameters = new string[machine.festivalContent.Length];
+		int index = 0;
 		GachaContent[] festivalContent = machine.festivalContent;
 		for (int i = 0; i < festivalContent.Length; i++)
 		{
 			GachaContent gachaContent = festivalContent[i];
-			string text;
+			string parameter;
 			switch (gachaContent.type)
 			{
 			case EGachaContent.Message:
-				text = gachaContent.message;
+				parameter = gachaContent.message;
 				break;
 			case EGachaContent.BonusXP:
-				text = "+" + gachaContent.value + "% " + LocalizationManager.GetTranslation("3689");
+				parameter = "+" + gachaContent.value + "% " + LocalizationManager.GetTranslation("3689");
 				break;
 			case EGachaContent.BonusXPGlobal:
-				text = "+" + gachaContent.value + "% " + LocalizationManager.GetTranslation("3703");
+				parameter = "+" + gachaContent.value + "% " + LocalizationManager.GetTranslation("3703");
 				break;
 			case EGachaContent.BonusWinXP:
-				text = "+" + gachaContent.value + " " + LocalizationManager.GetTranslation("3685");
+				parameter = "+" + gachaContent.value + " " + LocalizationManager.GetTranslation("3685");
 				break;
 			case EGachaContent.BonusLoseXP:
-				text = "+" + gachaContent.value + " " + LocalizationManager.GetTranslation("3681");
+				parameter = "+" + gachaContent.value + " " + LocalizationManager.GetTranslation("3681");
 				break;
 			case EGachaContent.BonusLvlFourXP:
-				text = "+" + gachaContent.value + " " + LocalizationManager.GetTranslation("3677");
+				parameter = "+" + gachaContent.value + " " + LocalizationManager.GetTranslation("3677");
 				break;
 			case EGachaContent.BonusLvlThreeXP:
-				text = "+" + gachaContent.value + " " + LocalizationManager.GetTranslation("3673");
+				parameter = "+" + gachaContent.value + " " + LocalizationManager.GetTranslation("3673");
 				break;
 			case EGachaContent.BonusLvlTwoXP:
-				text = "+" + gachaContent.value + " " + LocalizationManager.GetTranslation("3669");
+				parameter = "+" + gachaContent.value + " " + LocalizationManager.GetTranslation("3669");
 				break;
 			case EGachaContent.CoinLootChance:
-				text = "+" + gachaContent.value + "% " + LocalizationManager.GetTranslation("3717");
+				parameter = "+" + gachaContent.value + "% " + LocalizationManager.GetTranslation("3717");
 				break;
 			case EGachaContent.LootTierChance:
-				text = "+" + gachaContent.value + "% " + LocalizationManager.GetTranslation("3722");
+				parameter = "+" + gachaContent.value + "% " + LocalizationManager.GetTranslation("3722");
 				break;
 			case EGachaContent.SurviveChmTime:
-				text = "+" + gachaContent.value + " " + LocalizationManager.GetTranslation("3730");
+				parameter = "+" + gachaContent.value + " " + LocalizationManager.GetTranslation("3730");
 				break;
 			case EGachaContent.StaminaRegen:
-				text = "+" + gachaContent.value + " " + LocalizationManager.GetTranslation("3734");
+				parameter = "+" + gachaContent.value + " " + LocalizationManager.GetTranslation("3734");
 				break;
 			case EGachaContent.DecontaminateTime:
 				// This case uses the same suffix key as BonusXP but with a minus sign.
-				text = "-" + gachaContent.value + " " + LocalizationManager.GetTranslation("3689");
+				parameter = "-" + gachaContent.value + " " + LocalizationManager.GetTranslation("3689");
 				break;
 			case EGachaContent.QuarantineTime:
-				text = "-" + gachaContent.value + " " + LocalizationManager.GetTranslation("3742");
+				parameter = "-" + gachaContent.value + " " + LocalizationManager.GetTranslation("3742");
 				break;
 			case EGachaContent.TotalInfectedPerRound:
-				text = "+" + gachaContent.value + " " + LocalizationManager.GetTranslation("3747");
+				parameter = "+" + gachaContent.value + " " + LocalizationManager.GetTranslation("3747");
 				break;
 			case EGachaContent.KillAll:
-				text = LocalizationManager.GetTranslation("3759");
+				parameter = LocalizationManager.GetTranslation("3759");
 				break;
 			case EGachaContent.InstaChamberCharge:
-				text = LocalizationManager.GetTranslation("3767");
+				parameter = LocalizationManager.GetTranslation("3767");
 				// The translation must hold a {0} placeholder. Any other brace in it makes
 				// string.Format throw.
-				text = string.Format(text, gachaContent.value);
+				parameter = string.Format(parameter, gachaContent.value);
 				break;
 			case EGachaContent.ItemUnlock:
-				text = LocalizationManager.GetTranslation("3776") + gachaContent.itemInfo.displayName;
+				parameter = LocalizationManager.GetTranslation("3776") + gachaContent.itemInfo.displayName;
 				break;
 			case EGachaContent.HideInfectedTag:
-				text = LocalizationManager.GetTranslation("4032");
+				parameter = LocalizationManager.GetTranslation("4032");
 				break;
 			case EGachaContent.PreventAdminControllingVariables:
-				text = LocalizationManager.GetTranslation("4033");
+				parameter = LocalizationManager.GetTranslation("4033");
 				break;
 			case EGachaContent.SafeRoomPreventChmFromEntering:
-				text = LocalizationManager.GetTranslation("4034");
+				parameter = LocalizationManager.GetTranslation("4034");
 				break;
 			case EGachaContent.EnforceHmLimitPerRound:
-				text = LocalizationManager.GetTranslation("4035");
+				parameter = LocalizationManager.GetTranslation("4035");
 				break;
 			case EGachaContent.DisableHighestHpDeath:
-				text = LocalizationManager.GetTranslation("4036");
+				parameter = LocalizationManager.GetTranslation("4036");
 				break;
 			case EGachaContent.LockToFirstPerson:
-				text = LocalizationManager.GetTranslation("4037");
+				parameter = LocalizationManager.GetTranslation("4037");
 				break;
 			case EGachaContent.BonusLvlFiveXP:
-				text = "+" + gachaContent.value + " " + LocalizationManager.GetTranslation("3790");
+				parameter = "+" + gachaContent.value + " " + LocalizationManager.GetTranslation("3790");
 				break;
 			case EGachaContent.BonusQuestXP:
-				text = "+" + gachaContent.value + "% " + LocalizationManager.GetTranslation("3796");
+				parameter = "+" + gachaContent.value + "% " + LocalizationManager.GetTranslation("3796");
 				break;
 			case EGachaContent.KillAllProtectionExpiration:
-				text = LocalizationManager.GetTranslation("4414");
+				parameter = LocalizationManager.GetTranslation("4414");
 				break;
 			default:
 				// Unlisted content types show a fixed English placeholder.
-				text = "Unknown Festival Content";
+				parameter = "Unknown Festival Content";
 				break;
 			}
-			array[num] = text;
-			num++;
+			parameters[index] = parameter;
+			index++;
 		}
-		return array;
+		return parameters;
 	}
 
 	/// <summary>
@@ -249,43 +249,43 @@ public class EventPopup : MonoBehaviour
 	/// </summary>
 	private string RemoveLimitsFromMessage(GachaMachine machine, string message)
 	{
-		string text = ". ";
+		string separator = ". ";
 		string translation = LocalizationManager.GetTranslation("3764");
 		string translation2 = LocalizationManager.GetTranslation("3765");
-		string[] array;
+		string[] parameters;
 		if (machine != null && !machine.usePremadeText)
 		{
-			array = this.ConvertParametersForMessage(machine);
+			parameters = this.ConvertParametersForMessage(machine);
 		}
 		else
 		{
 			// Premade text has no parameters. A single empty entry makes the loop skip them all.
-			array = new string[]
+			parameters = new string[]
 			{
 				string.Empty
 			};
 		}
-		foreach (string text2 in array)
+		foreach (string parameter in parameters)
 		{
-			if (string.IsNullOrEmpty(text2))
+			if (string.IsNullOrEmpty(parameter))
 			{
 				continue;
 			}
-			if (!string.IsNullOrEmpty(translation) && text2.Contains(translation))
+			if (!string.IsNullOrEmpty(translation) && parameter.Contains(translation))
 			{
 				// Phrases are removed from the whole message only when a parameter line contains
 				// them.
 				message = message.Replace(translation, string.Empty);
 			}
-			if (!string.IsNullOrEmpty(translation2) && text2.Contains(translation2))
+			if (!string.IsNullOrEmpty(translation2) && parameter.Contains(translation2))
 			{
 				message = message.Replace(translation2, string.Empty);
 			}
-			message = message.Replace(text2, string.Empty);
+			message = message.Replace(parameter, string.Empty);
 		}
-		if (message.Contains(text))
+		if (message.Contains(separator))
 		{
-			message = message.Replace(text, string.Empty);
+			message = message.Replace(separator, string.Empty);
 		}
 		message = message.Trim();
 		if (!string.IsNullOrEmpty(message) && message.EndsWith("."))
