@@ -44,8 +44,8 @@ public class ExpPopUpHandler : MonoBehaviour
                 ExperienceStorage.CurrentGenderSelection = maleObj;
             else
             {
-                foreach (var obj in genderSelections)
-                    obj.GetComponent<Image>().color = deselectColor;
+                foreach (var genderSelection in genderSelections)
+                    genderSelection.GetComponent<Image>().color = deselectColor;
 
                 ExperienceStorage.CurrentGenderSelection.GetComponent<Image>().color = Color.white;
             }
