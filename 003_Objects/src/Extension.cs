@@ -202,11 +202,11 @@ public static class Extension
 	/// </summary>
 	public static KeyValuePair<TKey, TValue> GetRandomKeyValuePair<TKey, TValue>(this Dictionary<TKey, TValue> _dictionary)
 	{
-		List<TKey> list = new List<TKey>(_dictionary.Keys);
-		list.Shuffle<TKey>();
-		List<TValue> list2 = new List<TValue>(_dictionary.Values);
-		list2.Shuffle<TValue>();
-		TKey key = list[UnityEngine.Random.Range(0, list.Count)];
+		List<TKey> keys = new List<TKey>(_dictionary.Keys);
+		keys.Shuffle<TKey>();
+		List<TValue> values = new List<TValue>(_dictionary.Values);
+		values.Shuffle<TValue>();
+		TKey key = keys[UnityEngine.Random.Range(0, keys.Count)];
 		return new KeyValuePair<TKey, TValue>(key, _dictionary[key]);
 	}
 	public static IEnumerable<DictionaryEntry> CastIEnumerableDictionary(this IDictionary _IDictionary)
@@ -244,10 +244,10 @@ public static class Extension
 	{
 		foreach (Transform child in transform)
 		{
-			Transform component = child.GetComponent<Transform>();
-			if (component && component != transform)
+			Transform childTransform = child.GetComponent<Transform>();
+			if (childTransform && childTransform != transform)
 			{
-				UnityEngine.Object.Destroy(component.gameObject);
+				UnityEngine.Object.Destroy(childTransform.gameObject);
 			}
 		}
 	}
@@ -258,10 +258,10 @@ public static class Extension
 	{
 		foreach (Transform child in transform.Cast<Transform>().ToList())
 		{
-			Transform component = child.GetComponent<Transform>();
-			if (component && component != transform)
+			Transform childTransform = child.GetComponent<Transform>();
+			if (childTransform && childTransform != transform)
 			{
-				UnityEngine.Object.DestroyImmediate(component.gameObject);
+				UnityEngine.Object.DestroyImmediate(childTransform.gameObject);
 			}
 		}
 	}
@@ -297,10 +297,10 @@ public static class Extension
 		transform.layer = layer;
 		foreach (Transform child in transform.transform)
 		{
-			Transform component = child.GetComponent<Transform>();
-			if (component != null)
+			Transform childTransform = child.GetComponent<Transform>();
+			if (childTransform != null)
 			{
-				component.gameObject.SetLayerAllChildren(layer);
+				childTransform.gameObject.SetLayerAllChildren(layer);
 			}
 		}
 	}
@@ -365,10 +365,10 @@ public static class Extension
 		int cornerIndex2 = 2;
 		Vector3 bottomLeft = RuntimeData.mainCamera.WorldToScreenPoint(corners[cornerIndex]);
 		Vector3 topRight = RuntimeData.mainCamera.WorldToScreenPoint(corners[cornerIndex2]);
-		Rect result = default(Rect);
-		result.position = bottomLeft;
-		result.size = topRight - bottomLeft;
-		return result;
+		Rect screenRect = default(Rect);
+		screenRect.position = bottomLeft;
+		screenRect.size = topRight - bottomLeft;
+		return screenRect;
 	}
 	public static Vector3 GetWorldSpaceCenter(this RectTransform _rectTransform)
 	{
