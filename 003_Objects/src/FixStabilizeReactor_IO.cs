@@ -77,8 +77,8 @@ public class FixStabilizeReactor_IO : TaskPanel
                     return;
                 }
 
-                TaskPanel obj = (TaskPanel)otherTaskPanel;
-                FixStabilizeReactor_IO stabilizeReactorSouth = ((obj != null) ? obj.GetComponent<FixStabilizeReactor_IO>() : null);
+                TaskPanel stabilizingPartnerPanel = otherTaskPanel;
+                FixStabilizeReactor_IO stabilizeReactorSouth = ((stabilizingPartnerPanel != null) ? stabilizingPartnerPanel.GetComponent<FixStabilizeReactor_IO>() : null);
                 if (!stabilizeReactorSouth.Stabilized && !stabilizeReactorSouth.done && !Stabilized)
                 {
                     int dotCount = GetDotCount();
@@ -99,8 +99,8 @@ public class FixStabilizeReactor_IO : TaskPanel
                     return;
                 }
 
-                TaskPanel obj2 = (TaskPanel)otherTaskPanel;
-                FixStabilizeReactor_IO stabilizeReactorSouth2 = ((obj2 != null) ? obj2.GetComponent<FixStabilizeReactor_IO>() : null);
+                TaskPanel stabilizedPartnerPanel = otherTaskPanel;
+                FixStabilizeReactor_IO stabilizeReactorSouth2 = ((stabilizedPartnerPanel != null) ? stabilizedPartnerPanel.GetComponent<FixStabilizeReactor_IO>() : null);
                 if (stabilizeReactorSouth2.Stabilized && !done && !Stabilized && stabilizeReactorSouth2.done)
                 {
                     int dotCount2 = GetDotCount();
@@ -120,8 +120,8 @@ public class FixStabilizeReactor_IO : TaskPanel
                 }
             }
 
-            TaskPanel obj3 = (TaskPanel)otherTaskPanel;
-            FixStabilizeReactor_IO stabilizeReactorSouth3 = ((obj3 != null) ? obj3.GetComponent<FixStabilizeReactor_IO>() : null);
+            TaskPanel waitingPartnerPanel = otherTaskPanel;
+            FixStabilizeReactor_IO stabilizeReactorSouth3 = ((waitingPartnerPanel != null) ? waitingPartnerPanel.GetComponent<FixStabilizeReactor_IO>() : null);
             // Runs on every client once this side is done and the partner is not, showing the
             // waiting text until both are finished.
             if (done && !stabilizeReactorSouth3.done)
@@ -147,8 +147,7 @@ public class FixStabilizeReactor_IO : TaskPanel
     {
         // Maps text length to a dot count: any length but 23 gives 3, and exactly 23 gives 1; the
         // 24 check and the cases 1 and 3 are never reached.
-        int num = ((taskText.text.Length != 23) ? 4 : ((taskText.text.Length == 24) ? 3 : 2));
-        switch (num)
+        switch ((taskText.text.Length != 23) ? 4 : ((taskText.text.Length == 24) ? 3 : 2))
         {
             case 1:
                 return 0;
