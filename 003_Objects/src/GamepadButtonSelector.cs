@@ -90,8 +90,7 @@ public class GamepadButtonSelector : MonoBehaviour, ISelectHandler, IEventSystem
 	// Write optional scroll rect
 	public void SetScrollRect(ScrollRect rect)
 	{
-		var rect1 = rect;
-		this.scrollRect = rect1;
+		this.scrollRect = rect;
 	}
 
 	// Write if in collection
@@ -109,41 +108,41 @@ public class GamepadButtonSelector : MonoBehaviour, ISelectHandler, IEventSystem
 	{
 		// Takes the first handler type found, in this fixed order. Later types are only looked up
 		// when every earlier one is missing, so only one handler field is ever set.
-		bool hasButtonHandler = (this.mainUiButtonHandler = this.GetComponent<MainUIButtonHandler>()) != null;
-		this.hasButtonHandler = hasButtonHandler;
-		bool hasButtonHandler2 = hasButtonHandler;
-		if (!hasButtonHandler)
+		bool hasMainHandler = (this.mainUiButtonHandler = this.GetComponent<MainUIButtonHandler>()) != null;
+		this.hasButtonHandler = hasMainHandler;
+		bool hasHandler = hasMainHandler;
+		if (!hasMainHandler)
 		{
-			hasButtonHandler2 = (this.fullScreenTabUIButtonHandler = this.GetComponent<FullScreenTabUIButtonHandler>()) != null;
-			this.hasButtonHandler = hasButtonHandler2;
-			if (!hasButtonHandler2)
+			hasHandler = (this.fullScreenTabUIButtonHandler = this.GetComponent<FullScreenTabUIButtonHandler>()) != null;
+			this.hasButtonHandler = hasHandler;
+			if (!hasHandler)
 			{
-				hasButtonHandler2 = (this.modularUIButtonHandler = this.GetComponent<ModularUIButtonHandler>()) != null;
-				this.hasButtonHandler = hasButtonHandler2;
-				if (!hasButtonHandler2)
+				hasHandler = (this.modularUIButtonHandler = this.GetComponent<ModularUIButtonHandler>()) != null;
+				this.hasButtonHandler = hasHandler;
+				if (!hasHandler)
 				{
-					hasButtonHandler2 = (this.simpleUIButtonHandler = this.GetComponent<SimpleUIButtonHandler>()) != null;
-					this.hasButtonHandler = hasButtonHandler2;
-					if (!hasButtonHandler2)
+					hasHandler = (this.simpleUIButtonHandler = this.GetComponent<SimpleUIButtonHandler>()) != null;
+					this.hasButtonHandler = hasHandler;
+					if (!hasHandler)
 					{
 						this.simpleUiHighlighter = this.GetComponent<SimpleUiHighlighter>();
-						hasButtonHandler2 = this.simpleUiHighlighter != null;
-						this.hasButtonHandler = hasButtonHandler2;
+						hasHandler = this.simpleUiHighlighter != null;
+						this.hasButtonHandler = hasHandler;
 					}
 				}
 			}
 		}
-		var component = this.GetComponent<Selectable>();
-		this.thisSelectable = component;
-		var component1 = this.GetComponent<Toggle>();
-		this.toggle = component1;
-		if (hasButtonHandler2)
+		var selectable = this.GetComponent<Selectable>();
+		this.thisSelectable = selectable;
+		var toggle = this.GetComponent<Toggle>();
+		this.toggle = toggle;
+		if (hasHandler)
 		{
-			bool flag = component1 != null && component1.isOn;
-			this.toggleAlreadyOn = flag;
+			bool alreadyOn = toggle != null && toggle.isOn;
+			this.toggleAlreadyOn = alreadyOn;
 			// A toggle that starts on only gets its border coloured, without running full
 			// selection. Dropdowns are always selected.
-			if (!flag || !component1.isOn || component is TMP_Dropdown)
+			if (!alreadyOn || !toggle.isOn || selectable is TMP_Dropdown)
 			{
 				this.OnButtonSelected();
 			}
@@ -156,65 +155,54 @@ public class GamepadButtonSelector : MonoBehaviour, ISelectHandler, IEventSystem
 
 	private void OnButtonSelected()
 	{
-		bool flag = this.roomPrefabHandler == null;
-		if (flag)
+		if (this.roomPrefabHandler == null)
 		{
 			Transform parent = this.transform.parent;
 			if (parent != null)
 			{
 				this.roomPrefabHandler = parent.GetComponentInParent<RoomPrefabHandler>();
 			}
-			bool flag2 = this.roomPrefabHandler == null;
-			if (flag2)
+			if (this.roomPrefabHandler == null)
 			{
 				this.roomPrefabHandler = UnityEngine.Object.FindObjectOfType<RoomPrefabHandler>();
 			}
 		}
 		// Selection is ignored while this component, or the room handler it belongs to, is
 		// disabled.
-		bool flag7 = this.enabled && (this.roomPrefabHandler == null || this.roomPrefabHandler.enabled);
-		if (flag7)
+		if (this.enabled && (this.roomPrefabHandler == null || this.roomPrefabHandler.enabled))
 		{
 			this.selected = true;
-			bool flag8 = this.hasButtonHandler;
-			if (flag8)
+			if (this.hasButtonHandler)
 			{
-				bool flag9 = this.IsButtonHandlerActive();
-				if (flag9)
+				if (this.IsButtonHandlerActive())
 				{
 					this.RepositionScrollRect();
 				}
-				bool flag10 = this.roomPrefabHandler != null;
-				if (flag10)
+				if (this.roomPrefabHandler != null)
 				{
-					ControlsManager instance = ControlsManager.Instance;
-					bool flag11 = instance != null;
-					if (flag11)
+					ControlsManager controlsManager = ControlsManager.Instance;
+					if (controlsManager != null)
 					{
-						ExpeditionInputHandler inputHandler = instance.InputHandler;
-						bool flag12 = inputHandler != null;
-						if (flag12)
+						ExpeditionInputHandler inputHandler = controlsManager.InputHandler;
+						if (inputHandler != null)
 						{
 							bool controllerUsed = inputHandler.ControllerUsed;
-							bool flag13 = controllerUsed || !inputHandler.MouseTakenControl;
-							if (flag13)
+							if (controllerUsed || !inputHandler.MouseTakenControl)
 							{
 								// The delay is 0 for a controller and 0.1 seconds otherwise. It
 								// only matters for the coroutine path below.
-								float num = controllerUsed ? 0f : 0.1f;
+								float delay = controllerUsed ? 0f : 0.1f;
 								Selectable selectable = this.thisSelectable;
-								bool flag15 = selectable != null;
-								if (flag15)
+								if (selectable != null)
 								{
 									selectable.Select();
 								}
 								else
 								{
-									MainUIButtonHandler componentInChildren = this.GetComponentInChildren<MainUIButtonHandler>(true);
-									bool flag16 = componentInChildren != null;
-									if (flag16)
+									MainUIButtonHandler childHandler = this.GetComponentInChildren<MainUIButtonHandler>(true);
+									if (childHandler != null)
 									{
-										this.StartCoroutine(componentInChildren.SelectNextCoroutine(num));
+										this.StartCoroutine(childHandler.SelectNextCoroutine(delay));
 									}
 								}
 							}
@@ -222,8 +210,7 @@ public class GamepadButtonSelector : MonoBehaviour, ISelectHandler, IEventSystem
 					}
 				}
 			}
-			bool flag19 = !this.toggleAlreadyOn;
-			if (flag19)
+			if (!this.toggleAlreadyOn)
 			{
 				this.SetButtonBorderColour();
 			}
@@ -232,16 +219,14 @@ public class GamepadButtonSelector : MonoBehaviour, ISelectHandler, IEventSystem
 
 	private void SetButtonBorderColour()
 	{
-		bool flag = this.border != null;
-		if (flag)
+		if (this.border != null)
 		{
 			// The border shows the selected colour while selected, while the toggle is on, or when
 			// the room's saved index matches this grid index. The last case only applies outside a
 			// collection.
 			this.border.color = ((this.selected || (this.toggle != null && this.toggle.isOn) || (!this.inCollection && this.roomPrefabHandler != null && this.roomPrefabHandler.savedButtonIndex == this.gridIndex)) ? this.selectedColor : this.normalColor);
 		}
-		bool flag2 = this.featherBorder != null;
-		if (flag2)
+		if (this.featherBorder != null)
 		{
 			// Copies the main border's colour, so this needs border to be set whenever
 			// featherBorder is.
@@ -251,66 +236,52 @@ public class GamepadButtonSelector : MonoBehaviour, ISelectHandler, IEventSystem
 
 	private void OnEnable()
 	{
-		bool init = this.init;
-		bool flag = !init;
-		if (flag)
+		if (!this.init)
 		{
-			Selectable component = this.GetComponent<Selectable>();
+			Selectable selectable = this.GetComponent<Selectable>();
 			// Runs its checks only once, and only for horizontally navigating selectables. The
 			// early returns leave init false, so those checks repeat on every enable.
-			bool flag2 = component != null && component.navigation.mode == Navigation.Mode.Horizontal;
-			if (flag2)
+			if (selectable != null && selectable.navigation.mode == Navigation.Mode.Horizontal)
 			{
-				bool flag3 = this.hasButtonHandler && this.roomPrefabHandler != null;
-				if (flag3)
+				if (this.hasButtonHandler && this.roomPrefabHandler != null)
 				{
-					RoomPrefabHandler roomPrefabHandler = this.roomPrefabHandler;
-					bool flag4 = roomPrefabHandler.GetType() != typeof(QuestsRoomHandler);
-					if (flag4)
+					if (this.roomPrefabHandler.GetType() != typeof(QuestsRoomHandler))
 					{
 						return;
 					}
 				}
-				bool flag5 = this.toggle != null;
-				if (flag5)
+				if (this.toggle != null)
 				{
 					Transform parent = base.transform.parent;
-					bool flag6 = parent != null;
-					if (flag6)
+					if (parent != null)
 					{
-						Transform parent2 = parent.parent;
-						bool flag7 = parent2 != null;
-						if (flag7)
+						Transform grandparent = parent.parent;
+						if (grandparent != null)
 						{
-							bool flag8 = parent2.GetComponent<OptionsUIManager>() == null;
-							if (flag8)
+							if (grandparent.GetComponent<OptionsUIManager>() == null)
 							{
 								return;
 							}
 						}
 					}
 				}
-				List<Selectable> list = this.possibleObjectsOnUp;
-				bool flag9 = list != null && list.Count > 0;
-				if (flag9)
+				List<Selectable> objectsOnUp = this.possibleObjectsOnUp;
+				if (objectsOnUp != null && objectsOnUp.Count > 0)
 				{
 					this.possibleObjectsOnUp.Clear();
 				}
-				List<Selectable> list2 = this.possibleObjectsOnRight;
-				bool flag10 = list2 != null && list2.Count > 0;
-				if (flag10)
+				List<Selectable> objectsOnRight = this.possibleObjectsOnRight;
+				if (objectsOnRight != null && objectsOnRight.Count > 0)
 				{
 					this.possibleObjectsOnRight.Clear();
 				}
-				List<Selectable> list3 = this.possibleObjectsOnLeft;
-				bool flag11 = list3 != null && list3.Count > 0;
-				if (flag11)
+				List<Selectable> objectsOnLeft = this.possibleObjectsOnLeft;
+				if (objectsOnLeft != null && objectsOnLeft.Count > 0)
 				{
 					this.possibleObjectsOnLeft.Clear();
 				}
-				List<Selectable> list4 = this.possibleObjectsOnDown;
-				bool flag12 = list4 != null && list4.Count > 0;
-				if (flag12)
+				List<Selectable> objectsOnDown = this.possibleObjectsOnDown;
+				if (objectsOnDown != null && objectsOnDown.Count > 0)
 				{
 					this.possibleObjectsOnDown.Clear();
 				}
@@ -321,13 +292,11 @@ public class GamepadButtonSelector : MonoBehaviour, ISelectHandler, IEventSystem
 
 	private void OnDisable()
 	{
-		bool flag = this.selected;
-		if (flag)
+		if (this.selected)
 		{
 			// While the shared handler is mass-disabling objects, the selected flag is dropped.
 			// Otherwise the border keeps its current colour.
-			bool disabling = GameManager.Instance.SelectableObjHandler.disabling;
-			if (disabling)
+			if (GameManager.Instance.SelectableObjHandler.disabling)
 			{
 				this.selected = false;
 			}
@@ -344,31 +313,28 @@ public class GamepadButtonSelector : MonoBehaviour, ISelectHandler, IEventSystem
 
 	private void RepositionScrollRect()
 	{
-		bool flag = this.scrollRect != null;
-		if (flag)
+		if (this.scrollRect != null)
 		{
-			float num = 1f;
-			int num2 = this.gridNumElements;
-			bool flag2 = this.visibleRows > 1 && num2 > this.visibleRows;
-			if (flag2)
+			float normalizedPosition = 1f;
+			int elementCount = this.gridNumElements;
+			if (this.visibleRows > 1 && elementCount > this.visibleRows)
 			{
 				// Maps the item's row to a normalized scroll position, where 1 is the top of the
 				// list. With 20 elements, 4 visible rows and index 8, this gives 1 - 8/16 = 0.5.
 				// With visibleRows of 1 or fewer, or no more elements than rows, it stays at 1.
 				// That guard also avoids dividing by zero.
-				num = 1f - (float)this.gridIndex / (float)(num2 - this.visibleRows);
+				normalizedPosition = 1f - (float)this.gridIndex / (float)(elementCount - this.visibleRows);
 			}
-			this.scrollRect.verticalNormalizedPosition = num;
+			this.scrollRect.verticalNormalizedPosition = normalizedPosition;
 			float height = this.scrollRect.viewport.rect.height;
 			RectTransform content = this.scrollRect.content;
 			Vector2 anchoredPosition = content.anchoredPosition;
 			// The content is never scrolled past its scrollable extent. With a content height of 800
 			// and a viewport of 300, anchoredPosition.y is lowered to at most 500.
-			float num3 = content.sizeDelta.y - height;
-			bool flag3 = anchoredPosition.y > num3;
-			if (flag3)
+			float maxY = content.sizeDelta.y - height;
+			if (anchoredPosition.y > maxY)
 			{
-				anchoredPosition.y = num3;
+				anchoredPosition.y = maxY;
 			}
 			content.anchoredPosition = anchoredPosition;
 		}
@@ -381,8 +347,7 @@ public class GamepadButtonSelector : MonoBehaviour, ISelectHandler, IEventSystem
 		bool isMouse = eventData.selectedObject == null;
 		if (isMouse)
 		{
-			bool flag = !this.selected;
-			if (flag)
+			if (!this.selected)
 			{
 				this.OnButtonSelected();
 			}
@@ -395,21 +360,17 @@ public class GamepadButtonSelector : MonoBehaviour, ISelectHandler, IEventSystem
 
 	public void OnDeselect(BaseEventData data)
 	{
-		GameManager instance = GameManager.Instance;
+		GameManager gameManager = GameManager.Instance;
 		this.selected = false;
 		// Skips visual updates during a mass disable, but the selected flag is still cleared
 		// first.
-		bool flag = instance == null || (instance != null && !instance.SelectableObjHandler.disabling);
-		if (flag)
+		if (gameManager == null || (gameManager != null && !gameManager.SelectableObjHandler.disabling))
 		{
-			bool flag2 = this.hasButtonHandler;
-			if (flag2)
+			if (this.hasButtonHandler)
 			{
-				bool flag3 = this.IsButtonHandlerActive();
-				if (flag3)
+				if (this.IsButtonHandlerActive())
 				{
-					bool flag4 = this.hasButtonHandler;
-					if (flag4)
+					if (this.hasButtonHandler)
 					{
 						this.SetButtonBorderColour();
 					}
@@ -420,16 +381,13 @@ public class GamepadButtonSelector : MonoBehaviour, ISelectHandler, IEventSystem
 			{
 				this.SetButtonBorderColour();
 			}
-			bool flag5 = this.roomPrefabHandler != null;
-			if (flag5)
+			if (this.roomPrefabHandler != null)
 			{
 				Transform transform = base.transform;
-				bool flag6 = transform != null;
-				if (flag6)
+				if (transform != null)
 				{
 					Transform parent = transform.parent;
-					bool flag7 = parent != null;
-					if (flag7)
+					if (parent != null)
 					{
 						// Remembers this item's position among its parent's siblings. The room
 						// handler can then restore the highlight through savedButtonIndex.
@@ -445,48 +403,39 @@ public class GamepadButtonSelector : MonoBehaviour, ISelectHandler, IEventSystem
 		// For pointer events, the selected object is filled in with this item so that later
 		// handlers see a target.
 		bool isMouse = eventData.selectedObject == null;
-		bool disabling = isMouse;
-		if (disabling)
+		if (isMouse)
 		{
 			eventData.selectedObject = base.gameObject;
 		}
-		bool flag = this.simpleUiHighlighter != null;
-		if (flag)
+		if (this.simpleUiHighlighter != null)
 		{
 			this.simpleUiHighlighter.MouseHovering = isMouse;
 		}
-		bool flag2 = !this.ignoreBackAction;
-		if (flag2)
+		if (!this.ignoreBackAction)
 		{
-			bool flag3 = this.mainUiButtonHandler != null;
-			if (flag3)
+			if (this.mainUiButtonHandler != null)
 			{
-				ShowPageScreen componentInParent = base.GetComponentInParent<ShowPageScreen>();
-				bool flag4 = componentInParent != null;
-				if (flag4)
+				ShowPageScreen pageScreen = base.GetComponentInParent<ShowPageScreen>();
+				if (pageScreen != null)
 				{
-					bool activeInHierarchy = componentInParent.gameObject.activeInHierarchy;
-					bool flag5 = activeInHierarchy;
-					if (flag5)
+					if (pageScreen.gameObject.activeInHierarchy)
 					{
-						Toggle component = this.mainUiButtonHandler.GetComponent<Toggle>();
+						Toggle handlerToggle = this.mainUiButtonHandler.GetComponent<Toggle>();
 						// Inside a toggle group whose handler is not selected, cancel switches
 						// this tab on. Otherwise it goes back through the page's back button.
-						bool flag6 = component != null && component.group != null && !this.IsButtonHandlerSelected();
-						if (flag6)
+						if (handlerToggle != null && handlerToggle.group != null && !this.IsButtonHandlerSelected())
 						{
-							component.isOn = true;
+							handlerToggle.isOn = true;
 						}
 						else
 						{
-							((EditInfoScreen)((object)componentInParent)).BackButton.onClick.Invoke();
+							((EditInfoScreen)((object)pageScreen)).BackButton.onClick.Invoke();
 						}
 					}
 				}
 			}
 		}
-		bool flag8 = this.ignoreBackAction && isMouse;
-		if (flag8)
+		if (this.ignoreBackAction && isMouse)
 		{
 			this.OnSelect(eventData);
 		}
@@ -495,81 +444,68 @@ public class GamepadButtonSelector : MonoBehaviour, ISelectHandler, IEventSystem
 	public void OnSubmit(BaseEventData eventData)
 	{
 		bool isMouse = eventData.selectedObject == null;
-		bool flag = isMouse;
-		if (flag)
+		if (isMouse)
 		{
 			eventData.selectedObject = base.gameObject;
-			ValueChangeExecutor component = base.GetComponent<ValueChangeExecutor>();
-			bool flag2 = component != null;
-			if (flag2)
+			ValueChangeExecutor valueChangeExecutor = base.GetComponent<ValueChangeExecutor>();
+			if (valueChangeExecutor != null)
 			{
-				component.mouseClickExecution = true;
+				valueChangeExecutor.mouseClickExecution = true;
 			}
 		}
-		bool flag3 = this.simpleUiHighlighter != null;
-		if (flag3)
+		if (this.simpleUiHighlighter != null)
 		{
 			this.simpleUiHighlighter.MouseHovering = isMouse;
 		}
 		Transform transform = base.transform;
 		// A handler on the parent takes precedence over the one on this object.
-		MainUIButtonHandler mainUIButtonHandler = ((transform != null && transform.parent != null) ? transform.parent.GetComponent<MainUIButtonHandler>() : null) ?? this.mainUiButtonHandler;
-		bool flag4 = mainUIButtonHandler != null;
-		if (flag4)
+		MainUIButtonHandler buttonHandler = ((transform != null && transform.parent != null) ? transform.parent.GetComponent<MainUIButtonHandler>() : null) ?? this.mainUiButtonHandler;
+		if (buttonHandler != null)
 		{
-			bool flag5 = mainUIButtonHandler.DisableSubmitSoundEffect && isMouse;
-			if (flag5)
+			if (buttonHandler.DisableSubmitSoundEffect && isMouse)
 			{
-				mainUIButtonHandler.DisableSubmitSoundEffect = false;
-				MainMenuSceneManager edgeInformation = mainUIButtonHandler.edgeInformation;
-				bool flag6 = edgeInformation != null;
-				if (flag6)
+				buttonHandler.DisableSubmitSoundEffect = false;
+				MainMenuSceneManager edgeInformation = buttonHandler.edgeInformation;
+				if (edgeInformation != null)
 				{
 					edgeInformation.SoundEffect = false;
 				}
 			}
-			bool flag7 = this.ignoreBackAction && isMouse;
-			if (flag7)
+			if (this.ignoreBackAction && isMouse)
 			{
 				this.OnSelect(eventData);
 			}
-			bool flag8 = isMouse;
-			if (flag8)
+			if (isMouse)
 			{
 				// A mouse submit sets the static disableClick flag before forwarding the select to
 				// the handler.
 				ValueChangeExecutor.disableClick = true;
-				mainUIButtonHandler.OnSelect(eventData);
+				buttonHandler.OnSelect(eventData);
 			}
 		}
-		PopupSelectorHighlighter component2 = base.GetComponent<PopupSelectorHighlighter>();
-		bool flag9 = component2 != null && component2.assignmentMode;
-		if (flag9)
+		PopupSelectorHighlighter popupHighlighter = base.GetComponent<PopupSelectorHighlighter>();
+		if (popupHighlighter != null && popupHighlighter.assignmentMode)
 		{
-			component2.CallConfirm();
+			popupHighlighter.CallConfirm();
 		}
-		Transform transform2 = base.transform;
-		bool flag10 = transform2 != null;
-		if (flag10)
+		Transform thisTransform = base.transform;
+		if (thisTransform != null)
 		{
 			// If no room handler is above this object, the search falls back to the parent chain
 			// including inactive objects, and only reselects a button there.
-			RoomPrefabHandler roomPrefabHandler = transform2.GetComponentInParent<RoomPrefabHandler>();
-			bool flag11 = roomPrefabHandler != null;
-			if (flag11)
+			RoomPrefabHandler roomPrefabHandler = thisTransform.GetComponentInParent<RoomPrefabHandler>();
+			if (roomPrefabHandler != null)
 			{
 				roomPrefabHandler.OnSubmit(eventData);
 			}
 			else
 			{
-				GameObject gameObject = (transform2.parent != null) ? transform2.parent.gameObject : null;
-				bool flag12 = gameObject != null;
-				if (flag12)
+				GameObject parentObject = (thisTransform.parent != null) ? thisTransform.parent.gameObject : null;
+				if (parentObject != null)
 				{
-					roomPrefabHandler = gameObject.GetComponentInParent<RoomPrefabHandler>(true);
+					roomPrefabHandler = parentObject.GetComponentInParent<RoomPrefabHandler>(true);
 				}
-				bool flag13 = roomPrefabHandler != null;
-				if (flag13)
+				if (roomPrefabHandler != null)
 				{
 					roomPrefabHandler.SelectNewButton(false, 0f);
 				}
@@ -578,38 +514,33 @@ public class GamepadButtonSelector : MonoBehaviour, ISelectHandler, IEventSystem
 		// Highlighter-only items perform their own action. They try a toggle flip, then a button
 		// click, then a value change, then opening a dropdown, and stop at the first component
 		// found.
-		bool flag14 = this.simpleUiHighlighter != null;
-		if (flag14)
+		if (this.simpleUiHighlighter != null)
 		{
-			Toggle component3 = base.GetComponent<Toggle>();
-			bool flag15 = component3 != null;
-			if (flag15)
+			Toggle toggle = base.GetComponent<Toggle>();
+			if (toggle != null)
 			{
-				component3.isOn = !component3.isOn;
+				toggle.isOn = !toggle.isOn;
 			}
 			else
 			{
-				Button component4 = base.GetComponent<Button>();
-				bool flag16 = component4 != null;
-				if (flag16)
+				Button button = base.GetComponent<Button>();
+				if (button != null)
 				{
-					component4.onClick.Invoke();
+					button.onClick.Invoke();
 				}
 				else
 				{
-					ValueChangeExecutor component5 = base.GetComponent<ValueChangeExecutor>();
-					bool flag17 = component5 != null;
-					if (flag17)
+					ValueChangeExecutor valueChangeExecutor = base.GetComponent<ValueChangeExecutor>();
+					if (valueChangeExecutor != null)
 					{
-						component5.ExecuteValueChange();
+						valueChangeExecutor.ExecuteValueChange();
 					}
 					else
 					{
-						TMP_Dropdown component6 = base.GetComponent<TMP_Dropdown>();
-						bool flag18 = component6 != null;
-						if (flag18)
+						TMP_Dropdown dropdown = base.GetComponent<TMP_Dropdown>();
+						if (dropdown != null)
 						{
-							component6.Show();
+							dropdown.Show();
 						}
 					}
 				}
@@ -619,9 +550,8 @@ public class GamepadButtonSelector : MonoBehaviour, ISelectHandler, IEventSystem
 
 	private bool IsButtonHandlerActive()
 	{
-		MainUIButtonHandler mainUiButtonHandler2 = this.mainUiButtonHandler;
-		bool flag = mainUiButtonHandler2 != null && mainUiButtonHandler2.isActiveAndEnabled;
-		if (flag)
+		MainUIButtonHandler mainUiButtonHandler = this.mainUiButtonHandler;
+		if (mainUiButtonHandler != null && mainUiButtonHandler.isActiveAndEnabled)
 		{
 			return true;
 		}
@@ -646,10 +576,10 @@ public class GamepadButtonSelector : MonoBehaviour, ISelectHandler, IEventSystem
 
 	private bool IsButtonHandlerSelected()
 	{
-		MainUIButtonHandler mainUiButtonHandler2 = this.mainUiButtonHandler;
-		bool flag = mainUiButtonHandler2 != null && mainUiButtonHandler2.isActiveAndEnabled;
-		if (flag)
+		MainUIButtonHandler mainUiButtonHandler = this.mainUiButtonHandler;
+		if (mainUiButtonHandler != null && mainUiButtonHandler.isActiveAndEnabled)
 		{
+
 			return true;
 		}
 		FullScreenTabUIButtonHandler fullScreenTabUIButtonHandler = this.fullScreenTabUIButtonHandler;
