@@ -87,8 +87,8 @@ namespace Handlers.GameHandlers
 				do
 				{
 					mapDimensionChange = handler;
-					MapDimensionChange value2 = (MapDimensionChange)Delegate.Combine(mapDimensionChange, value);
-					handler = Interlocked.CompareExchange(ref onMapDimensionChange, value2, mapDimensionChange);
+					MapDimensionChange combined = (MapDimensionChange)Delegate.Combine(mapDimensionChange, value);
+					handler = Interlocked.CompareExchange(ref onMapDimensionChange, combined, mapDimensionChange);
 				}
 				while (handler != mapDimensionChange);
 			}
@@ -99,8 +99,8 @@ namespace Handlers.GameHandlers
 				do
 				{
 					mapDimensionChange = handler;
-					MapDimensionChange value2 = (MapDimensionChange)Delegate.Remove(mapDimensionChange, value);
-					handler = Interlocked.CompareExchange(ref onMapDimensionChange, value2, mapDimensionChange);
+					MapDimensionChange remaining = (MapDimensionChange)Delegate.Remove(mapDimensionChange, value);
+					handler = Interlocked.CompareExchange(ref onMapDimensionChange, remaining, mapDimensionChange);
 				}
 				while (handler != mapDimensionChange);
 			}
@@ -129,36 +129,36 @@ namespace Handlers.GameHandlers
 		/// </summary>
 		private Vector2 CalculateSoundMode(float angle, RaycastHit2D[] hits)
 		{
-			float num = 0f;
-			float num2 = float.PositiveInfinity;
-			Vector2 vector = GetVectorFromAngle(angle - 1f);
-			Vector3 vectorFromAngle = GetVectorFromAngle(angle + 1f);
-			Vector3 vectorFromAngle2 = GetVectorFromAngle(angle);
+			float matchCount = 0f;
+			float minDistance = float.PositiveInfinity;
+			Vector2 lowerDirection = GetVectorFromAngle(angle - 1f);
+			Vector3 upperDirection = GetVectorFromAngle(angle + 1f);
+			Vector3 direction = GetVectorFromAngle(angle);
 			for (int i = 0; i < hits.Length; i++)
 			{
 				Vector2 normal = hits[i].normal;
-				if (Vector2.Angle(normal, vector) < 0.25f)
+				if (Vector2.Angle(normal, lowerDirection) < 0.25f)
 				{
-					num += 1f;
+					matchCount += 1f;
 				}
-				if (Vector2.Angle(normal, vectorFromAngle) < 0.25f)
+				if (Vector2.Angle(normal, upperDirection) < 0.25f)
 				{
-					num += 1f;
+					matchCount += 1f;
 				}
-				float num3 = Vector2.Distance(hits[i].point, base.transform.position + vectorFromAngle2);
-				if (num3 < num2)
+				float distance = Vector2.Distance(hits[i].point, base.transform.position + direction);
+				if (distance < minDistance)
 				{
-					num2 = num3;
+					minDistance = distance;
 				}
 			}
-			return new Vector2(num, num2);
+			return new Vector2(matchCount, minDistance);
 		}
 
 		public Vector3 GetVectorFromAngle(float angle)
 		{
 			// Degrees to radians. Angle 0 points down (0,-1) and 90 points right (1,0).
-			float f = angle * 0.017453292f;
-			return new Vector3(Mathf.Sin(f), -Mathf.Cos(f));
+			float radians = angle * Mathf.Deg2Rad;
+			return new Vector3(Mathf.Sin(radians), -Mathf.Cos(radians));
 		}
 
 		public EMapDimension GetMapDimension()
@@ -239,9 +239,8 @@ namespace Handlers.GameHandlers
 
 		public void UpdateColliders(bool forceUpdate = false)
 		{
-			Vector3 vector = transform.position;
 			// Skips work while the body has not moved since the last LateUpdate unless forced.
-			if (origin.Equals(vector) && !forceUpdate)
+			if (origin.Equals(transform.position) && !forceUpdate)
 			{
 				return;
 			}
@@ -342,7 +341,7 @@ namespace Handlers.GameHandlers
 
 		public Vector2 GetNearestValidLocation()
 		{
-			RaycastHit2D[] array = new RaycastHit2D[6];
+			RaycastHit2D[] hits = new RaycastHit2D[6];
 			ContactFilter2D contactFilter2D = default(ContactFilter2D);
 			contactFilter2D.SetLayerMask(1024);
 			contactFilter2D.useLayerMask = true;
@@ -350,73 +349,73 @@ namespace Handlers.GameHandlers
 			contactFilter2D.useTriggers = true;
 			// First finds the nearest hit named BASE along the diagonal within 1.25 units; with no
 			// BASE hit, point is the body's own position.
-			int num = Physics2D.Raycast(transform.position, new Vector2(1f, 1f), contactFilter2D, array, 1.25f);
+			int hitCount = Physics2D.Raycast(transform.position, new Vector2(1f, 1f), contactFilter2D, hits, 1.25f);
 			Vector2 point = transform.position;
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < hitCount; i++)
 			{
-				if (array[i].collider.name == "BASE")
+				if (hits[i].collider.name == "BASE")
 				{
-					point = array[i].point;
+					point = hits[i].point;
 					break;
 				}
 			}
-			RaycastHit2D[] array2 = new RaycastHit2D[360];
-			int num2 = 0;
-			List<float> list = new List<float>();
+			RaycastHit2D[] candidateHits = new RaycastHit2D[360];
+			int candidateCount = 0;
+			List<float> candidateAngles = new List<float>();
 			// Sweeps 360 one-degree rays; only directions where every hit within 5 units is BASE
 			// are kept. The reused array holds at most 6 hits per ray.
 			for (int j = 0; j < 360; j++)
 			{
-				Vector2 vectorFromAngle = GetVectorFromAngle((float)j);
-				int num3 = Physics2D.Raycast(point, vectorFromAngle, filter, array, 5f);
-				bool flag = true;
-				for (int k = 0; k < num3; k++)
+				Vector2 direction = GetVectorFromAngle((float)j);
+				int rayHitCount = Physics2D.Raycast(point, direction, filter, hits, 5f);
+				bool allBase = true;
+				for (int k = 0; k < rayHitCount; k++)
 				{
-					if (array[k].collider.name != "BASE")
+					if (hits[k].collider.name != "BASE")
 					{
-						flag = false;
+						allBase = false;
 						break;
 					}
 				}
-				if (flag)
+				if (allBase)
 				{
-					array2[num2] = Physics2D.Raycast(point, vectorFromAngle, 100f);
-					list.Add((float)j);
-					num2++;
+					candidateHits[candidateCount] = Physics2D.Raycast(point, direction, 100f);
+					candidateAngles.Add((float)j);
+					candidateCount++;
 				}
 			}
-			float[] array3 = new float[list.Count];
-			Vector2[] array4 = new Vector2[list.Count];
-			Vector2[] array5 = new Vector2[list.Count];
-			for (int l = 0; l < list.Count; l++)
+			float[] matchCounts = new float[candidateAngles.Count];
+			Vector2[] soundModes = new Vector2[candidateAngles.Count];
+			Vector2[] candidatePoints = new Vector2[candidateAngles.Count];
+			for (int l = 0; l < candidateAngles.Count; l++)
 			{
-				array4[l] = CalculateSoundMode(list[l], Physics2D.RaycastAll(array2[l].point, GetVectorFromAngle(list[l] - 90f), 2.5f, layerMask));
-				array3[l] = array4[l].x;
-				array5[l] = array2[l].point;
+				soundModes[l] = CalculateSoundMode(candidateAngles[l], Physics2D.RaycastAll(candidateHits[l].point, GetVectorFromAngle(candidateAngles[l] - 90f), 2.5f, layerMask));
+				matchCounts[l] = soundModes[l].x;
+				candidatePoints[l] = candidateHits[l].point;
 			}
-			if (array3.Length == 0)
+			if (matchCounts.Length == 0)
 			{
 				return point;
 			}
 			// Picks the candidate with the most matching normals, then among ties the one with the
 			// smallest distance from the sound-mode result.
-			float num4 = 0f;
-			Vector2 result = array5[0];
-			for (int m = 0; m < array3.Length; m++)
+			float bestMatchCount = 0f;
+			Vector2 result = candidatePoints[0];
+			for (int m = 0; m < matchCounts.Length; m++)
 			{
-				if (array3[m] > num4)
+				if (matchCounts[m] > bestMatchCount)
 				{
-					num4 = array3[m];
-					result = array5[m];
+					bestMatchCount = matchCounts[m];
+					result = candidatePoints[m];
 				}
 			}
-			float num5 = 100000f;
-			for (int n = 0; n < array3.Length; n++)
+			float bestDistance = 100000f;
+			for (int n = 0; n < matchCounts.Length; n++)
 			{
-				if (array3[n] >= num4 && array4[n].y < num5)
+				if (matchCounts[n] >= bestMatchCount && soundModes[n].y < bestDistance)
 				{
-					num5 = array4[n].y;
-					result = array5[n];
+					bestDistance = soundModes[n].y;
+					result = candidatePoints[n];
 				}
 			}
 			return result;
@@ -433,17 +432,17 @@ namespace Handlers.GameHandlers
 				}
 				// Checks the previous position (origin) for furnace floors and the current one
 				// with radius 0.4 for danger zones; both schedule a fall and pool return.
-				Vector3 vector = transform.transform.position;
-				float num = 0.4f;
+				Vector3 position = transform.transform.position;
+				float dangerZoneRadius = 0.4f;
 				LayerMask mask = 1 << LayerMask.NameToLayer("Prop");
-				Collider2D collider2D = Physics2D.OverlapCircle(origin, colliderSize, mask);
-				Collider2D collider2D2 = Physics2D.OverlapCircle(vector, num, mask);
-				if (collider2D != null)
+				Collider2D originCollider = Physics2D.OverlapCircle(origin, colliderSize, mask);
+				Collider2D positionCollider = Physics2D.OverlapCircle(position, dangerZoneRadius, mask);
+				if (originCollider != null)
 				{
-					FloorInfo component = collider2D.GetComponent<FloorInfo>();
-					if (component != null)
+					FloorInfo originFloor = originCollider.GetComponent<FloorInfo>();
+					if (originFloor != null)
 					{
-						if (component.groundType == EGroundType.FURNACE)
+						if (originFloor.groundType == EGroundType.FURNACE)
 						{
 							fallingPosition = origin;
 							AmongUsClone.EventSystem.Broadcast<GameObject, Vector3>(ECloneEventType.ADD_BODY_DELAYED, gameObject, fallingPosition);
@@ -456,16 +455,16 @@ namespace Handlers.GameHandlers
 						}
 					}
 				}
-				if (collider2D2 == null)
+				if (positionCollider == null)
 				{
 					return true;
 				}
-				FloorInfo component2 = collider2D2.GetComponent<FloorInfo>();
-				if (component2 != null)
+				FloorInfo positionFloor = positionCollider.GetComponent<FloorInfo>();
+				if (positionFloor != null)
 				{
-					if (component2.groundType == EGroundType.DANGER_ZONE)
+					if (positionFloor.groundType == EGroundType.DANGER_ZONE)
 					{
-						fallingPosition = vector;
+						fallingPosition = position;
 						AmongUsClone.EventSystem.Broadcast<GameObject, Vector3>(ECloneEventType.ADD_BODY_DELAYED, gameObject, fallingPosition);
 						StartCoroutine(BodyFallingIntoFurnace());
 						AnalyticsHandler.Instance.LogEventFloat("Environmental Kills", "The Gods Ate The Villagers");
@@ -506,42 +505,41 @@ namespace Handlers.GameHandlers
 			{
 				_bloodRatio = bloodAndBonesRenderer.color.a / bodyRenderer.color.a;
 			}
-			float num = _bloodRatio;
+			float bloodRatio = _bloodRatio;
 			color.a = _currentOpacity;
 			bodyRenderer.color = color;
-			Color color2 = bloodAndBonesRenderer.color;
-			color2.a = color.a * num;
-			bloodAndBonesRenderer.color = color2;
+			Color bloodColor = bloodAndBonesRenderer.color;
+			bloodColor.a = color.a * bloodRatio;
+			bloodAndBonesRenderer.color = bloodColor;
 			// Extra ground or roof fading applies only when the dragging mask equals layer 0
 			// alone.
 			if (draggingLayerMask == 1)
 			{
-				LayerMask layerMask = 516;
-				LayerMask mask = layerMask;
-				Collider2D collider2D = Physics2D.OverlapCircle(origin, colliderSize, mask);
-				if (collider2D != null)
+				LayerMask mask = 516;
+				Collider2D groundCollider = Physics2D.OverlapCircle(origin, colliderSize, mask);
+				if (groundCollider != null)
 				{
-					GroundRenderHandler component = collider2D.GetComponent<GroundRenderHandler>();
-					if (component != null)
+					GroundRenderHandler groundHandler = groundCollider.GetComponent<GroundRenderHandler>();
+					if (groundHandler != null)
 					{
-						SpriteRenderer component2 = component.GetGameObject().GetComponent<SpriteRenderer>();
-						if (component2 != null)
+						SpriteRenderer groundRenderer = groundHandler.GetGameObject().GetComponent<SpriteRenderer>();
+						if (groundRenderer != null)
 						{
-							color.a *= component2.color.a;
+							color.a *= groundRenderer.color.a;
 							bodyRenderer.color = color;
-							Color color3 = bloodAndBonesRenderer.color;
-							color3.a = color.a * num;
-							bloodAndBonesRenderer.color = color3;
+							Color groundBloodColor = bloodAndBonesRenderer.color;
+							groundBloodColor.a = color.a * bloodRatio;
+							bloodAndBonesRenderer.color = groundBloodColor;
 							return;
 						}
-						RoofOpacity component3 = component.GetGameObject().GetComponent<RoofOpacity>();
-						if (component3 != null)
+						RoofOpacity roofOpacity = groundHandler.GetGameObject().GetComponent<RoofOpacity>();
+						if (roofOpacity != null)
 						{
-							color.a *= component3.spriteRenderer.color.a;
+							color.a *= roofOpacity.spriteRenderer.color.a;
 							bodyRenderer.color = color;
-							Color color4 = bloodAndBonesRenderer.color;
-							color4.a = color.a * num;
-							bloodAndBonesRenderer.color = color4;
+							Color roofBloodColor = bloodAndBonesRenderer.color;
+							roofBloodColor.a = color.a * bloodRatio;
+							bloodAndBonesRenderer.color = roofBloodColor;
 
 						}
 					}
@@ -555,27 +553,27 @@ namespace Handlers.GameHandlers
 			{
 				return;
 			}
-			RaycastHit2D[] array = null;
+			RaycastHit2D[] hits = null;
 			Vector3 position = base.transform.position;
-			if (array == null)
+			if (hits == null)
 			{
-				array = Physics2D.CircleCastAll(position, 0.5f, Vector2.zero);
+				hits = Physics2D.CircleCastAll(position, 0.5f, Vector2.zero);
 			}
 			// Target starts at 0 and takes the highest visible ground, wall or roof alpha under a
 			// 0.5 radius, so a body over nothing fades out.
 			_targetOpacity = 0f;
-			if (array != null && array.Length != 0)
+			if (hits != null && hits.Length != 0)
 			{
 				EMapDimension mapDimension = OverheadMapHandler.GetMapDimension();
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < hits.Length; i++)
 				{
-					if (array[i].collider)
+					if (hits[i].collider)
 					{
-						GroundRenderHandler component = array[i].collider.GetComponent<GroundRenderHandler>();
-						SpriteRenderer component2 = array[i].transform.GetComponent<SpriteRenderer>();
-						if (component != null)
+						GroundRenderHandler groundHandler = hits[i].collider.GetComponent<GroundRenderHandler>();
+						SpriteRenderer spriteRenderer = hits[i].transform.GetComponent<SpriteRenderer>();
+						if (groundHandler != null)
 						{
-							BaseOpacityHandler baseOpacityHandler = component.GetBaseOpacityHandler();
+							BaseOpacityHandler baseOpacityHandler = groundHandler.GetBaseOpacityHandler();
 							if (baseOpacityHandler.GetMapDimension() == mapDimension)
 							{
 								SpriteRenderer groundRenderer = baseOpacityHandler.GetGroundRenderer();
@@ -594,12 +592,12 @@ namespace Handlers.GameHandlers
 								}
 							}
 						}
-						else if (component2 != null)
+						else if (spriteRenderer != null)
 						{
-							RoofOpacity component3 = component2.GetComponent<RoofOpacity>();
-							if (component3 != null && component3.spriteRenderer.color.a > _targetOpacity)
+							RoofOpacity roofOpacity = spriteRenderer.GetComponent<RoofOpacity>();
+							if (roofOpacity != null && roofOpacity.spriteRenderer.color.a > _targetOpacity)
 							{
-								_targetOpacity = component3.spriteRenderer.color.a;
+								_targetOpacity = roofOpacity.spriteRenderer.color.a;
 							}
 						}
 					}
@@ -613,64 +611,64 @@ namespace Handlers.GameHandlers
 
 		private bool UpdateOpacityGodzilla()
 		{
-			bool flag = false;
+			bool overlayFound = false;
 			if (!isInsideWall)
 			{
 				LayerMask mask = 70;
-				Collider2D collider2D = Physics2D.OverlapCircle(base.transform.position, 0.01f, mask);
-				if (collider2D != null)
+				Collider2D overlayCollider = Physics2D.OverlapCircle(base.transform.position, 0.01f, mask);
+				if (overlayCollider != null)
 				{
-					SpriteRenderer component = collider2D.GetComponent<SpriteRenderer>();
-					if (component != null)
+					SpriteRenderer overlayRenderer = overlayCollider.GetComponent<SpriteRenderer>();
+					if (overlayRenderer != null)
 					{
-						flag = true;
-						_targetOpacity = component.color.a;
+						overlayFound = true;
+						_targetOpacity = overlayRenderer.color.a;
 						_currentOpacity = Mathf.Lerp(_currentOpacity, _targetOpacity, 2.5f * Time.deltaTime);
 						UpdateOpacity();
 						// The ratio here is body over blood, the inverse of UpdateOpacity's.
-						float num = bodyRenderer.color.a / bloodAndBonesRenderer.color.a;
+						float bodyToBloodRatio = bodyRenderer.color.a / bloodAndBonesRenderer.color.a;
 						Color color = bodyRenderer.color;
 						color.a = _currentOpacity;
 						bodyRenderer.color = color;
-						Color color2 = bloodAndBonesRenderer.color;
-						color2.a = color.a * num;
-						bloodAndBonesRenderer.color = color2;
+						Color bloodColor = bloodAndBonesRenderer.color;
+						bloodColor.a = color.a * bodyToBloodRatio;
+						bloodAndBonesRenderer.color = bloodColor;
 					}
 				}
 			}
-			return flag;
+			return overlayFound;
 		}
 
 		private bool UpdatePassageWaysOpacity()
 		{
 			Vector3 position = base.transform.position;
-			float num = 9999f;
-			bool flag = false;
+			float nearestDistance = 9999f;
+			bool found = false;
 			foreach (PassageWayOpacity passageWayOpacity in FindObjectsOfType<PassageWayOpacity>())
 			{
-				Vector3 vector = position + (bodyRenderer.flipX ? passageWayOpacity.offsetLeft : passageWayOpacity.offsetRight);
-				float distance = Vector2.Distance(position, vector);
-				Vector3 vector2 = vector - position;
-				if (vector2 != Vector3.zero && Quaternion.Angle(Quaternion.LookRotation(vector2), Quaternion.identity) <= passageWayOpacity.rayAngle && KMath.RayTest(position, vector, distance, Color.green))
+				Vector3 target = position + (bodyRenderer.flipX ? passageWayOpacity.offsetLeft : passageWayOpacity.offsetRight);
+				float distance = Vector2.Distance(position, target);
+				Vector3 offset = target - position;
+				if (offset != Vector3.zero && Quaternion.Angle(Quaternion.LookRotation(offset), Quaternion.identity) <= passageWayOpacity.rayAngle && KMath.RayTest(position, target, distance, Color.green))
 				{
-					float num2 = Vector3.Distance(vector, position);
+					float targetDistance = Vector3.Distance(target, position);
 					// An occluder only restores full opacity when it is farther than the nearest
 					// passageway found earlier in the loop.
-					if (passageWayOpacity.isOccluder && num2 > num)
+					if (passageWayOpacity.isOccluder && targetDistance > nearestDistance)
 					{
-						flag = true;
+						found = true;
 						isInsideWall = false;
 						SetOpacity(1f);
 					}
 					else if (!passageWayOpacity.isOccluder)
 					{
-						num = num2;
-						flag = true;
+						nearestDistance = targetDistance;
+						found = true;
 						isInsideWall = true;
 					}
 				}
 			}
-			return flag;
+			return found;
 		}
 
 		private Vector2 DesiredDragDisplacement()
@@ -679,9 +677,9 @@ namespace Handlers.GameHandlers
 			{
 				return Vector2.zero;
 			}
-			Transform transform = (dragTarget.GetIsOtherPlayer() ? dragTarget.graph.transform : dragTarget.GetParentPlayer().transform);
+			Transform draggerTransform = (dragTarget.GetIsOtherPlayer() ? dragTarget.graph.transform : dragTarget.GetParentPlayer().transform);
 			// Offset towards the dragger, sized to just clear both colliders (radius plus 0.23).
-			return ((Vector2)(transform.position - base.transform.position)).normalized * (colliderSize + 0.23f);
+			return ((Vector2)(draggerTransform.position - base.transform.position)).normalized * (colliderSize + 0.23f);
 		}
 
 		private void OnTeleportEvent(EMapDimension newDimension, string teleporterID, bool isLocal)
@@ -691,21 +689,21 @@ namespace Handlers.GameHandlers
 				return;
 			}
 			// GetRoomById must find currentRoom or this throws.
-			bool flag = BodyPool.Instance.GetCurrentMapRoom().GetRoomById(currentRoom).isBelow;
-			int num = 0;
+			bool isBelow = BodyPool.Instance.GetCurrentMapRoom().GetRoomById(currentRoom).isBelow;
+			int layer = 0;
 			if (isBeingDragged)
 			{
 				dragTarget.GetParentPlayer().RevalidateDraggable();
 				bool isMine = dragTarget.GetParentPlayer().CompareTag("LocalPlayer");
 				CursorHandler.Instance.DisableDrag(isMine);
 				isBeingDragged = false;
-				bool flag2 = NetworkHandler.IsMasterClient() && !NetworkHandler.IsLocalPlayer(bodyUserId);
+				bool isMasterAndNotOwner = NetworkHandler.IsMasterClient() && !NetworkHandler.IsLocalPlayer(bodyUserId);
 				// Layer 13 only for a dragged body in a room below on a local teleport; every
 				// other case puts the body on layer 0.
-				if (flag && isLocal)
+				if (isBelow && isLocal)
 				{
-					num = 13;
-					if (!dragTarget.GetParentPlayer().GetIsOtherPlayer() && flag2)
+					layer = 13;
+					if (!dragTarget.GetParentPlayer().GetIsOtherPlayer() && isMasterAndNotOwner)
 					{
 						AnalyticsHandler.Instance.LogEventFloat("Bodies Teleporting Power", "Stairs - Has Body");
 					}
@@ -713,7 +711,8 @@ namespace Handlers.GameHandlers
 			}
 			Debug.Log(bodyUserId);
 			Debug.Log("Finishing Impostor Transform");
-			gameObject.layer = num;
+			gameObject.layer = layer;
+
 		}
 
 		public void SetBodyColor(Color color)
