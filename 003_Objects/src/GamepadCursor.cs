@@ -443,11 +443,11 @@ public partial class GamepadCursor : MonoBehaviour {
 
         if (!pickup) {
                         
-            helper.item.TryGetComponent(out IGamepadPickup component2);
+            helper.item.TryGetComponent(out IGamepadPickup gamepadPickup);
 
-            if (component2 != null) {
+            if (gamepadPickup != null) {
                         
-                component2.OnGamepadDrop();
+                gamepadPickup.OnGamepadDrop();
                         
             }
 
@@ -473,9 +473,9 @@ public partial class GamepadCursor : MonoBehaviour {
 
             if (pickup) {
 
-                helper.item.TryGetComponent(out IGamepadPickup component1);
+                helper.item.TryGetComponent(out IGamepadPickup gamepadPickup);
                 
-                if (component1 != null) {
+                if (gamepadPickup != null) {
                     
                     if (gamepadPickUpValid != null) {
 
@@ -487,7 +487,7 @@ public partial class GamepadCursor : MonoBehaviour {
                                         
                             } else {
 
-                                component1.OnGamepadPickupValid(isValid => {
+                                gamepadPickup.OnGamepadPickupValid(isValid => {
                                 
                                     if (!isValid) {
                                         
@@ -503,7 +503,7 @@ public partial class GamepadCursor : MonoBehaviour {
 
                     } else {
                         
-                        component1.OnGamepadPickupValid(isValid => {
+                        gamepadPickup.OnGamepadPickupValid(isValid => {
                                 
                             if (!isValid) {
                                 
@@ -1011,9 +1011,9 @@ public partial class GamepadCursor : MonoBehaviour {
                     // Right
                     if (col < rowItems.Count - 1) {
                         
-                        var leftHelperIndex = rowItems[col + 1].Item2;
+                        var rightHelperIndex = rowItems[col + 1].Item2;
 
-                        if (currentHelper.explicitNavigations.TrueForAll(existingNav => existingNav.target != leftHelperIndex)) {
+                        if (currentHelper.explicitNavigations.TrueForAll(existingNav => existingNav.target != rightHelperIndex)) {
                             currentHelper.explicitNavigations.Add(new GamepadNavigation {
                                 direction = GamepadDirection.Right,
                                 target = rowItems[col + 1].Item2
@@ -1028,16 +1028,16 @@ public partial class GamepadCursor : MonoBehaviour {
                         var nextRow = rows[row - 1];
 
                         // Find the first item in the previous row that we can add
-                        foreach (var item2 in nextRow) {
+                        foreach (var entry in nextRow) {
 
-                            var nextHelperIndex = item2.Item2;
+                            var nextHelperIndex = entry.Item2;
                             var nextHelper = tab[nextHelperIndex];
                             
                             if (nextHelper.explicitNavigations.TrueForAll(existingNav => existingNav.target != currentHelperIndex)) {
 
                                 currentHelper.explicitNavigations.Add(new GamepadNavigation {
                                     direction = GamepadDirection.Up,
-                                    target = item2.Item2
+                                    target = entry.Item2
                                 });
                                 break;
                             }
@@ -1049,16 +1049,16 @@ public partial class GamepadCursor : MonoBehaviour {
                         var nextRow = rows[row + 1];
 
                         // Find the first item in the next row that we can add
-                        foreach (var item2 in nextRow) {
+                        foreach (var entry in nextRow) {
 
-                            var nextHelperIndex = item2.Item2;
+                            var nextHelperIndex = entry.Item2;
                             var nextHelper = tab[nextHelperIndex];
                             
                             if (nextHelper.explicitNavigations.TrueForAll(existingNav => existingNav.target != currentHelperIndex)) {
 
                                 currentHelper.explicitNavigations.Add(new GamepadNavigation {
                                     direction = GamepadDirection.Down,
-                                    target = item2.Item2
+                                    target = entry.Item2
                                 });
                                 break;
                             }
@@ -1130,9 +1130,9 @@ public partial class GamepadCursor : MonoBehaviour {
                     // Right
                     if (col < rowItems.Count - 1) {
                         
-                        var leftHelperIndex = rowItems[col + 1].Item2;
+                        var rightHelperIndex = rowItems[col + 1].Item2;
 
-                        if (currentHelper.explicitNavigations.TrueForAll(existingNav => existingNav.target != leftHelperIndex)) {
+                        if (currentHelper.explicitNavigations.TrueForAll(existingNav => existingNav.target != rightHelperIndex)) {
                             currentHelper.explicitNavigations.Add(new GamepadNavigation {
                                 direction = GamepadDirection.Right,
                                 target = rowItems[col + 1].Item2
@@ -1143,12 +1143,12 @@ public partial class GamepadCursor : MonoBehaviour {
 
                         var nextRow = rows[row + 1];
 
-                        var leftHelperIndex = nextRow[0].Item2;
+                        var rightHelperIndex = nextRow[0].Item2;
 
-                        if (currentHelper.explicitNavigations.TrueForAll(existingNav => existingNav.target != leftHelperIndex)) {
+                        if (currentHelper.explicitNavigations.TrueForAll(existingNav => existingNav.target != rightHelperIndex)) {
                             currentHelper.explicitNavigations.Add(new GamepadNavigation {
                                 direction = GamepadDirection.Right,
-                                target = leftHelperIndex
+                                target = rightHelperIndex
                             });
                         }
                         
@@ -1707,13 +1707,14 @@ public partial class GamepadCursor : MonoBehaviour {
 
     public void SetLocalPosition(Vector2 pos) {
 
-        Rect rect1 = cursorRect.rect;
-        Vector2 rect2 = gamepadHelperCollection[currentTab].gamepadHelpers[currentIndex].item.GetComponent<RectTransform>().pivot;
+        Rect cursorBounds = cursorRect.rect;
+        Vector2 itemPivot = gamepadHelperCollection[currentTab].gamepadHelpers[currentIndex].item.GetComponent<RectTransform>().pivot;
 
-        float width = rect1.width,
-              height = rect1.height,
-              pivotX = rect2.x,
-              pivotY = rect2.y;
+        float width = cursorBounds.width,
+              height = cursorBounds.height,
+              pivotX = itemPivot.x,
+              pivotY = itemPivot.y;
+
 
         var localPos = pos + new Vector2(width * pivotX, height * pivotY);
         
