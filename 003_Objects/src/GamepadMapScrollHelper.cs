@@ -45,13 +45,11 @@ public class GamepadMapScrollHelper : MonoBehaviour, ISelectHandler, IEventSyste
 
 	private void ExecuteOnSelect()
 	{
-		bool flag = Mouse.current != null;
-		if (flag)
+		if (Mouse.current != null)
 		{
 			// Arrow hover is only checked while the cursor is inside this fixed screen-pixel
 			// rectangle, and only when the current unit uses the mouse.
-			bool flag2 = ControlsManager.Instance.InputHandler.CurrentUnit.usingMouse && Mouse.current.position.x.ReadValue() < 1591f && Mouse.current.position.y.ReadValue() < 911f && Mouse.current.position.x.ReadValue() > 333f && Mouse.current.position.y.ReadValue() > 226f;
-			if (flag2)
+			if (ControlsManager.Instance.InputHandler.CurrentUnit.usingMouse && Mouse.current.position.x.ReadValue() < 1591f && Mouse.current.position.y.ReadValue() < 911f && Mouse.current.position.x.ReadValue() > 333f && Mouse.current.position.y.ReadValue() > 226f)
 			{
 				Vector2 mousePosition = Mouse.current.position.ReadValue();
 				// Counts the cursor as on an arrow when it is within 100 units of that arrow's
@@ -68,8 +66,7 @@ public class GamepadMapScrollHelper : MonoBehaviour, ISelectHandler, IEventSyste
 
 	public void OnSelect(BaseEventData eventData)
 	{
-		bool flag = !this.movedMap;
-		if (flag)
+		if (!this.movedMap)
 		{
 			this.ExecuteOnSelect();
 		}
@@ -80,8 +77,7 @@ public class GamepadMapScrollHelper : MonoBehaviour, ISelectHandler, IEventSyste
 		this.leftArrow.color = this.defaultColorLeft;
 		this.rightArrow.color = this.defaultColorRight;
 		// Stick input is only registered when a gamepad is present at enable time.
-		bool flag = Gamepad.current != null;
-		if (flag)
+		if (Gamepad.current != null)
 		{
 			this.AddInputActions();
 		}
@@ -94,8 +90,7 @@ public class GamepadMapScrollHelper : MonoBehaviour, ISelectHandler, IEventSyste
 
 	private void ExecuteOnDeselect()
 	{
-		bool flag = !this.movedMap;
-		if (flag)
+		if (!this.movedMap)
 		{
 			this.releasedAfterSelecting = false;
 			this.movedMap = false;
@@ -104,9 +99,8 @@ public class GamepadMapScrollHelper : MonoBehaviour, ISelectHandler, IEventSyste
 		{
 			// Arrows that have persistent click listeners behave like oneStep. Their colours and
 			// state reset fully on deselect.
-			int num = (this.leftArrowButton.onClick.GetPersistentEventCount() > 0) ? 1 : 0;
-			bool flag2 = this.oneStep || num != 0;
-			if (flag2)
+			int hasPersistentListeners = (this.leftArrowButton.onClick.GetPersistentEventCount() > 0) ? 1 : 0;
+			if (this.oneStep || hasPersistentListeners != 0)
 			{
 				this.leftArrow.color = this.defaultColorLeft;
 				this.rightArrow.color = this.defaultColorRight;
@@ -133,8 +127,7 @@ public class GamepadMapScrollHelper : MonoBehaviour, ISelectHandler, IEventSyste
 
 	private void RemoveInputActions()
 	{
-		bool flag = this.rJoystickAction != null;
-		if (flag)
+		if (this.rJoystickAction != null)
 		{
 			ControlsManager.Instance.InputHandler.RemoveRJoystickInput(this.ChangeMap);
 			this.rJoystickAction = null;
@@ -143,15 +136,13 @@ public class GamepadMapScrollHelper : MonoBehaviour, ISelectHandler, IEventSyste
 
 	private void ChangeMap(InputAction.CallbackContext context)
 	{
-		bool flag = this.releasedAfterSelecting;
-		if (flag)
+		if (this.releasedAfterSelecting)
 		{
 			// An arrow keeps its default colour at the fill limit it can no longer move past, with
 			// 0 for left and 1 for right. Otherwise it turns white.
 			this.leftArrow.color = ((this.rightArrow.fillAmount == 0f) ? this.defaultColorLeft : Color.white);
 			this.rightArrow.color = ((this.rightArrow.fillAmount == 1f) ? this.defaultColorRight : Color.white);
-			bool phase = context.phase == InputActionPhase.Performed;
-			if (phase)
+			if (context.phase == InputActionPhase.Performed)
 			{
 				// The button value of the stick action picks the direction, with true meaning
 				// right.
@@ -168,10 +159,10 @@ public class GamepadMapScrollHelper : MonoBehaviour, ISelectHandler, IEventSyste
 		this.rightArrow.color = ((!right && this.rightArrow.fillAmount == 1f) ? this.defaultColorRight : Color.white);
 		ControlsManager.Instance.InputHandler.InputHandlerNavigation.ArrowClicked(right, true);
 		yield return null;
-		bool flag = !this.movedMap;
-		if (flag)
+		if (!this.movedMap)
 		{
 			this.releasedAfterSelecting = true;
+
 			this.ExecuteOnSelect();
 		}
 		else
