@@ -572,17 +572,17 @@ public class GoalKeeper_IO : TaskPanel, GamepadTaskHelper.IGamepadTask
         SelectTargetByAngle(l_reflectAngle);
     }
 
-    private float Angle(Vector2 vector2)
+    private float Angle(Vector2 direction)
     {
-        if (vector2.x < 0)
+        if (direction.x < 0)
         {
             // Atan2(x, y) measures clockwise from up. Negative-x results are shifted into the
             // range 0..360.
-            return 360 - (Mathf.Atan2(vector2.x, vector2.y) * Mathf.Rad2Deg * -1);
+            return 360 - (Mathf.Atan2(direction.x, direction.y) * Mathf.Rad2Deg * -1);
         }
         else
         {
-            return Mathf.Atan2(vector2.x, vector2.y) * Mathf.Rad2Deg;
+            return Mathf.Atan2(direction.x, direction.y) * Mathf.Rad2Deg;
         }
     }
 
