@@ -60,9 +60,9 @@ public class GrabIngredients : DraggableTaskPanel
         float xExtents = foodBounds.sizeDelta.x;
         float yExtents = foodBounds.sizeDelta.y;
 
-        int num = 0;
+        int foodIndex = 0;
         foodNeeded.Clear();
-        foreach (Image p in bookFoodImages)
+        foreach (Image bookImage in bookFoodImages)
         {
             int currentInt;
 
@@ -71,28 +71,28 @@ public class GrabIngredients : DraggableTaskPanel
                 // Indices 0 to 9 only, so foodSprites needs at least ten entries, and more book
                 // images than that would make this loop run forever.
                 currentInt = Random.Range(0, 10);
-                p.sprite = foodSprites[currentInt];
-            } while (foodNeeded.Values.Any(needed => needed.sprite == p.sprite));
+                bookImage.sprite = foodSprites[currentInt];
+            } while (foodNeeded.Values.Any(needed => needed.sprite == bookImage.sprite));
 
-            foodNeeded.Add(num, p);
+            foodNeeded.Add(foodIndex, bookImage);
 
             do
             {
                 xPos = xExtents * Random.Range(-0.18f, 0.18f);
                 yPos = yExtents * Random.Range(-0.15f, 0.18f);
 
-                foods[num].rectTransform.anchoredPosition = new Vector2(xPos, yPos);
-            } while (foods.Any(food => (food != foods[num] && Vector2.Distance(food.rectTransform.anchoredPosition, new Vector2(xPos, yPos)) < 300f)));
+                foods[foodIndex].rectTransform.anchoredPosition = new Vector2(xPos, yPos);
+            } while (foods.Any(food => (food != foods[foodIndex] && Vector2.Distance(food.rectTransform.anchoredPosition, new Vector2(xPos, yPos)) < 300f)));
 
-            foods[num].sprite = foodSprites[currentInt];
-            foods[num].enabled = true;
+            foods[foodIndex].sprite = foodSprites[currentInt];
+            foods[foodIndex].enabled = true;
 
-            num++;
+            foodIndex++;
         }
 
         // Remaining food slots receive random filler sprites; their spread grows with
         // restartDelay, so each failure spreads them further.
-        for (int i = 0, x = num; x < foods.Length; i++, x++)
+        for (int i = 0, x = foodIndex; x < foods.Length; i++, x++)
         {
             // With restartDelay at 0.05 after two failures, the spread is 0.45 + 0.005 = 0.455 of
             // the bounds.
