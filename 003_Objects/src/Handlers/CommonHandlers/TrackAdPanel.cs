@@ -124,35 +124,35 @@ namespace Handlers.CommonHandlers
 			{
 				// The shown day counts today once today's reward is achieved: 4 past days plus 1
 				// gives "DAY 5".
-				int num = rewardData.TodayRewardAchieved ? 1 : 0;
-				StreakText.text = "DAY " + (rewardData.CurrentDays + num);
-				DailyCheckinManager instance = DailyCheckinManager.Instance;
-				Color streakColor = instance.GetStreakColor(rewardData.TodayLootBox.Rarity);
-				Color streakColor2 = instance.GetStreakColor(rewardData.StreakWinnerBonusLootBox.Rarity);
+				int todayCounted = rewardData.TodayRewardAchieved ? 1 : 0;
+				StreakText.text = "DAY " + (rewardData.CurrentDays + todayCounted);
+				DailyCheckinManager checkinManager = DailyCheckinManager.Instance;
+				Color todayColor = checkinManager.GetStreakColor(rewardData.TodayLootBox.Rarity);
+				Color bonusColor = checkinManager.GetStreakColor(rewardData.StreakWinnerBonusLootBox.Rarity);
 				// Index 1 takes today's box colour and index 2 the streak bonus colour; a shorter
 				// or null list skips the tint.
-				LevelLootBox levelLootBox = LevelLootBoxes?.Count > 1 ? LevelLootBoxes[1] : null;
-				if (levelLootBox != null)
+				LevelLootBox todayLootBox = LevelLootBoxes?.Count > 1 ? LevelLootBoxes[1] : null;
+				if (todayLootBox != null)
 				{
-					levelLootBox.OverrideLootboxTier(streakColor);
+					todayLootBox.OverrideLootboxTier(todayColor);
 				}
-				LevelLootBox levelLootBox2 = LevelLootBoxes?.Count > 2 ? LevelLootBoxes[2] : null;
-				if (levelLootBox2 != null)
+				LevelLootBox bonusLootBox = LevelLootBoxes?.Count > 2 ? LevelLootBoxes[2] : null;
+				if (bonusLootBox != null)
 				{
-					levelLootBox2.OverrideLootboxTier(streakColor2);
+					bonusLootBox.OverrideLootboxTier(bonusColor);
 				}
 				// Only the text copies get full alpha; the boxes above were tinted with the colour
 				// as returned.
-				streakColor.a = 1f;
-				streakColor2.a = 1f;
-				StreakText.color = streakColor;
-				PromptText.color = streakColor2;
+				todayColor.a = 1f;
+				bonusColor.a = 1f;
+				StreakText.color = todayColor;
+				PromptText.color = bonusColor;
 				PromptText.fontSize = 14;
 				string text = TLocalization.Get(loc.T.general_press_here_to_view_your_streak_rewards_bonus);
 				if (rewardData.TodayRewardAchieved)
 				{
-					// Inside this branch num is always 1, so this inner case never runs.
-					if (num == 0)
+					// Inside this branch todayCounted is always 1, so this inner case never runs.
+					if (todayCounted == 0)
 					{
 						StreakText.text = TLocalization.Get(loc.T.general_select_here_to_recieve_your_streak_reward);
 						StreakText.fontSize = 13;
