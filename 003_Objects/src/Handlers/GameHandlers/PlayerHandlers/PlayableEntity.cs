@@ -235,15 +235,15 @@ namespace Handlers.GameHandlers.PlayerHandlers
                     linkedAnimatorSet = true;
                 }
 
-                var dictionary = emptyOutfit ?
+                var bodyControllers = emptyOutfit ?
                     OutfitsManager.emptyAnimatorDict : thisPlayer.Cosmetics.BodyControllersDictionary;
 
-                if (dictionary == null)
+                if (bodyControllers == null)
                     return;
 
                 if (!linkedAnimatorSet)
                 {
-                    if (!dictionary.TryGetValue(true, out RuntimeAnimatorController controller))
+                    if (!bodyControllers.TryGetValue(true, out RuntimeAnimatorController controller))
                         return;
 
                     animator = thisPlayer.GetPlayerSpriteComponent(PlayerSpriteComponents.Body).GetOrAddComponent<Animator>();
