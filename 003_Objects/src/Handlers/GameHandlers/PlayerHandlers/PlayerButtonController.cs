@@ -348,21 +348,21 @@ namespace Handlers.GameHandlers.PlayerHandlers
                 button = registered as T;
                 return false;
             }
-            GameObject obj = Instantiate(prefab);
-            obj.name = buttonName;
-            MoveButtonToAnchor(anchor, obj);
-            obj.SetActive(true);
-            button = obj.GetComponent<T>();
+            GameObject buttonObject = Instantiate(prefab);
+            buttonObject.name = buttonName;
+            MoveButtonToAnchor(anchor, buttonObject);
+            buttonObject.SetActive(true);
+            button = buttonObject.GetComponent<T>();
             button.keybind = keybind;
             button.Interactable = interactable && !disableButtons;
             RegisteredButtons.Add(buttonName, button);
             return true;
         }
 
-        private static void MoveButtonToAnchor(Transform anchor, GameObject obj)
+        private static void MoveButtonToAnchor(Transform anchor, GameObject buttonObject)
         {
-            obj.transform.SetParent(anchor, false);
-            obj.transform.localPosition = Vector3.zero;
+            buttonObject.transform.SetParent(anchor, false);
+            buttonObject.transform.localPosition = Vector3.zero;
         }
 
         public void DeleteButton(string buttonName)
@@ -443,11 +443,11 @@ namespace Handlers.GameHandlers.PlayerHandlers
         {
             if (registeredHUDText.TryGetValue(HUDTextName, out TMP_Text registered))
                 return registered;
-            GameObject obj = Instantiate(HUDTextPrefab);
-            obj.name = HUDTextName;
-            MoveButtonToAnchor(anchor, obj);
-            obj.SetActive(true);
-            TMP_Text text = obj.GetComponentInChildren<TMP_Text>(true);
+            GameObject textObject = Instantiate(HUDTextPrefab);
+            textObject.name = HUDTextName;
+            MoveButtonToAnchor(anchor, textObject);
+            textObject.SetActive(true);
+            TMP_Text text = textObject.GetComponentInChildren<TMP_Text>(true);
             registeredHUDText.Add(HUDTextName, text);
             return text;
         }
