@@ -121,11 +121,11 @@ namespace Handlers.GameHandlers
 			{
 				if (pootato.activeSelf)
 				{
-					Vector3 v = transform.position - center;
+					Vector3 toPlayer = transform.position - center;
 					// Line of sight: the player counts as seen only when nearer than the first
 					// blocker on the ray. A ray that hits nothing reports distance 0, so open
 					// space with no blocker never counts as in range.
-					if (v.magnitude <= this.playerSoundRange && v.magnitude < Physics2D.Raycast(center, v, playerSoundRange, layerMask).distance)
+					if (toPlayer.magnitude <= this.playerSoundRange && toPlayer.magnitude < Physics2D.Raycast(center, toPlayer, playerSoundRange, layerMask).distance)
 					{
 						// Role change and angry sound fire once per entry; staying in range keeps
 						// returning early without repeating them.
@@ -141,8 +141,8 @@ namespace Handlers.GameHandlers
 				}
 				else
 				{
-					Vector3 v2 = transform.position - center;
-					if (v2.magnitude <= this.playerSoundRange && v2.magnitude < Physics2D.Raycast(center, v2, playerSoundRange, layerMask).distance)
+					Vector3 toPlayer = transform.position - center;
+					if (toPlayer.magnitude <= this.playerSoundRange && toPlayer.magnitude < Physics2D.Raycast(center, toPlayer, playerSoundRange, layerMask).distance)
 					{
 						if (!this.isPlayerInRange)
 						{
@@ -199,17 +199,17 @@ namespace Handlers.GameHandlers
 				return;
 			}
 			Vector3 center = this.soundGenerationPosition.position;
-			Vector3 vector = transform.position - center;
+			Vector3 toPlayer = transform.position - center;
 			int layerMask = LayerMask.GetMask(new string[]
 			{
 				"Entity",
 				"Prop",
 				"PlayerWall"
 			});
-			if (vector.magnitude <= this.playerSoundRange)
+			if (toPlayer.magnitude <= this.playerSoundRange)
 			{
-				RaycastHit2D raycastHit2D = Physics2D.Raycast(center, vector, playerSoundRange, layerMask);
-				if (vector.magnitude < raycastHit2D.distance)
+				RaycastHit2D raycastHit2D = Physics2D.Raycast(center, toPlayer, playerSoundRange, layerMask);
+				if (toPlayer.magnitude < raycastHit2D.distance)
 				{
 					float pitch = UnityEngine.Random.Range(0.7f, 0.85f);
 					// Pitch is re-rolled in 0.7 to 0.85 on each call even while a clip plays, so a
@@ -230,7 +230,7 @@ namespace Handlers.GameHandlers
 		public void playPooMad()
 		{
 			Transform transform = PlayerHandler.Instance.GetMainPlayer().transform;
-			Transform transform2 = this.pootatoAnimator.transform;
+			Transform animatorTransform = this.pootatoAnimator.transform;
 
 			if (this.pootato.activeSelf != true)
 			{
@@ -272,7 +272,7 @@ namespace Handlers.GameHandlers
 			}));
 			// Unlike the pee god, the distance is measured from the player shifted back by the
 			// animator's right vector.
-			if (Vector3.Distance(transform.position - transform2.right, position) < raycastHit2D.distance)
+			if (Vector3.Distance(transform.position - animatorTransform.right, position) < raycastHit2D.distance)
 			{
 				AudioClip clip = godMadSounds[UnityEngine.Random.Range(0, godMadSounds.Length)];
 				audioSource.Stop();
@@ -284,7 +284,7 @@ namespace Handlers.GameHandlers
 		public void playPeeMad()
 		{
 			Transform transform = PlayerHandler.Instance.GetMainPlayer().transform;
-			Transform transform2 = this.peetatoAnimator.transform;
+			Transform animatorTransform = this.peetatoAnimator.transform;
 
 			if (this.peetato.activeSelf != true)
 			{
