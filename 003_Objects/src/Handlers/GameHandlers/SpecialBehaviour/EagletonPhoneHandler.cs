@@ -120,7 +120,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 			{
 				return;
 			}
-			bool flag = (bool)args[3];
+			bool pickedUp = (bool)args[3];
 			string playerID = (string)args[1];
 			string location = (string)args[2];
 			int phoneIndex = Convert.ToInt32(args[0]);
@@ -130,13 +130,13 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 			}
 			// A hang-up stores an empty string rather than null, so one IsNullOrEmpty test covers
 			// both a slot never used and a slot freed.
-			this.usersInPhone[phoneIndex] = (flag ? playerID : string.Empty);
-			string[] array = this.usersInPhone;
+			this.usersInPhone[phoneIndex] = (pickedUp ? playerID : string.Empty);
+			string[] users = this.usersInPhone;
 			// Interaction is switched off only once every slot is empty; a single remaining holder
 			// returns early and leaves the phone as it is.
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < users.Length; i++)
 			{
-				if (!string.IsNullOrEmpty(array[i]))
+				if (!string.IsNullOrEmpty(users[i]))
 				{
 					return;
 				}
@@ -155,11 +155,11 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 			{
 				// The location string is parsed case-insensitively into ECall to find its phone. A
 				// name that does not parse throws, and no matching phone makes First throw.
-				byte b = (byte)Array.IndexOf<PhoneIO>(this.phones, this.phones.First((PhoneIO el) => el.GetCallLocation == (PhoneIO.ECall)Enum.Parse(typeof(PhoneIO.ECall), location, true)));
+				byte phoneIndex = (byte)Array.IndexOf<PhoneIO>(this.phones, this.phones.First((PhoneIO el) => el.GetCallLocation == (PhoneIO.ECall)Enum.Parse(typeof(PhoneIO.ECall), location, true)));
 				// Sent with AllBuffered so players who join later replay the holder table.
 				PhotonView.Get(this).RPC("SetUsersInPhoneRPC", RpcTarget.AllBuffered, new object[]
 				{
-					b,
+					phoneIndex,
 					PlayerManager.LocalEntity.Data.UPlayerId.PlayerId,
 					location,
 					true
@@ -175,10 +175,10 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 			{
 				return;
 			}
-			byte b = (byte)Array.IndexOf<PhoneIO>(this.phones, this.phones.First((PhoneIO el) => el.GetCallLocation == (PhoneIO.ECall)Enum.Parse(typeof(PhoneIO.ECall), location, true)));
+			byte phoneIndex = (byte)Array.IndexOf<PhoneIO>(this.phones, this.phones.First((PhoneIO el) => el.GetCallLocation == (PhoneIO.ECall)Enum.Parse(typeof(PhoneIO.ECall), location, true)));
 			PhotonView.Get(this).RPC("SetUsersInPhoneRPC", RpcTarget.AllBuffered, new object[]
 			{
-				b,
+				phoneIndex,
 				PlayerManager.LocalEntity.Data.UPlayerId.PlayerId,
 				location,
 				false
@@ -205,27 +205,26 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 		private void UpdateEmergencyCondition(PlayableEntity player)
 		{
 			EmergencyPanelHandler emergencyPanelHandler = HUDController.Instance.EmergencyPanelHandler;
-			bool flag = PlayerManager.PlayerList.Any(rte => rte.Value.IsConfirmedHuman && rte.Value.IsFake);
+			bool hasFakes = PlayerManager.PlayerList.Any(rte => rte.Value.IsConfirmedHuman && rte.Value.IsFake);
 			bool right = player.IsFake || MirageManager.Instance.IsFakingMirage;
 			bool hasVisor = player.Role.HasVisor;
-			bool flag2 = PlayerManager.GetAllHumanReadyAlive(default(RoleType[])).Length != 1;
-			bool flag3 = PlayerManager.LocalEntity.Role.IsHuman || player.IsGhost;
-			bool left = !hasVisor || flag3;
+			bool realHumansInGame = PlayerManager.GetAllHumanReadyAlive(default(RoleType[])).Length != 1;
+			bool isReal = PlayerManager.LocalEntity.Role.IsHuman || player.IsGhost;
+			bool left = !hasVisor || isReal;
 			Services.Logger.Debug(string.Format("{0}executeCondition = {1} - hasFakes = {2}({3}) - isFakingMirage = {4}({5}) - hasVisor = {6} - realHumansInGame = {7}({8}) - isReal = {9}", new object[]
 			{
 				"[EagletonPhoneHandler UpdateEmergencyCondition] ",
-				left && right && flag && flag2,
-				flag,
+				left && right && hasFakes && realHumansInGame,
+				hasFakes,
 				PlayerManager.PlayerList.Count(rte => rte.Value.IsConfirmedHuman && rte.Value.IsFake),
 				right,
 				MirageManager.Instance.IsFakingMirage,
 				hasVisor,
-				flag2,
+				realHumansInGame,
 				PlayerManager.GetAllHumanReadyAlive(default(RoleType[])).Length,
-				flag3
+				isReal
 			}));
-			bool flag4 = left && right && flag && flag2;
-			emergencyPanelHandler.executeCondition = flag4;
+			emergencyPanelHandler.executeCondition = left && right && hasFakes && realHumansInGame;
 		}
 
 		[SerializeField]
