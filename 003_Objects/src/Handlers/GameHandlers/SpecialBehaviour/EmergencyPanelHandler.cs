@@ -54,13 +54,13 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 				// While open, this checks whether a call is still allowed here: never from the
 				// graveyard, lobby or a security nest, or when meetings are barred or already
 				// running.
-				bool flag = this.executeCondition && cachedCurrentLocation != ELocation.EAGLETON_GRAVEYARD && cachedCurrentLocation != ELocation.LOBBY && cachedCurrentLocation != ELocation.EAGLETON_SECURITY_NEST0 && cachedCurrentLocation != ELocation.EAGLETON_SECURITY_NEST1 && cachedCurrentLocation != ELocation.EAGLETON_SECURITY_NEST2 && cachedCurrentLocation != ELocation.EAGLETON_SECURITY_NEST3 && cachedCurrentLocation != ELocation.EAGLETON_SECURITY_NEST4 && GameManager.Instance.CanMeet && !GameManager.Instance.IsMeeting;
+				bool canCall = this.executeCondition && cachedCurrentLocation != ELocation.EAGLETON_GRAVEYARD && cachedCurrentLocation != ELocation.LOBBY && cachedCurrentLocation != ELocation.EAGLETON_SECURITY_NEST0 && cachedCurrentLocation != ELocation.EAGLETON_SECURITY_NEST1 && cachedCurrentLocation != ELocation.EAGLETON_SECURITY_NEST2 && cachedCurrentLocation != ELocation.EAGLETON_SECURITY_NEST3 && cachedCurrentLocation != ELocation.EAGLETON_SECURITY_NEST4 && GameManager.Instance.CanMeet && !GameManager.Instance.IsMeeting;
 				// The panel closes on any change of that result, in either direction.
-				if (this._prev != flag)
+				if (this._prev != canCall)
 				{
 					this.ClosePanel();
 				}
-				this._prev = flag;
+				this._prev = canCall;
 			}
 		}
 
