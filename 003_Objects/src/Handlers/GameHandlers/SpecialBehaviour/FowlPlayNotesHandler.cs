@@ -58,7 +58,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 				// The filter has side effects: each disguised-as-chickadee match overwrites the
 				// hat, clothes and skin images, so the last match wins. The panel images are
 				// written while ToList forces the filter to run.
-				IEnumerable<KeyValuePair<byte, RemotePlayer>> enumerable = chameleonsList2.Where(delegate(KeyValuePair<byte, RemotePlayer> chameleon)
+				IEnumerable<KeyValuePair<byte, RemotePlayer>> chickadeeDisguises = chameleonsList2.Where(delegate(KeyValuePair<byte, RemotePlayer> chameleon)
 				{
 					if (chameleon.Value.IsMimic)
 					{
@@ -66,30 +66,30 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 					}
 					if (chameleon.Value.IsDisguised && chameleon.Value.IsDisguisedAsChickadee())
 					{
-						Sprite[] array = chameleon.Value.SpriteHandler.DefaultSprites;
+						Sprite[] sprites = chameleon.Value.SpriteHandler.DefaultSprites;
 						if (chameleon.Value.IsGhost)
 						{
 							chameleon.Value.GhostSpriteHandler.SetSprites(null);
-							array = chameleon.Value.GhostSpriteHandler.DefaultSprites;
+							sprites = chameleon.Value.GhostSpriteHandler.DefaultSprites;
 						}
 						// The sprite arrays are read by fixed index 0 hat, 1 clothes, 2 skin, so
 						// DefaultSprites needs at least three entries.
-						this.hat.sprite = array[0];
-						this.clothes.sprite = array[1];
-						this.skin.sprite = array[2];
+						this.hat.sprite = sprites[0];
+						this.clothes.sprite = sprites[1];
+						this.skin.sprite = sprites[2];
 						this.location.enabled = false;
 						this.location.text = LocationsHandler.GetShortName(chameleon.Value.GetServerLocation());
 						return true;
 					}
 					return false;
 				});
-				IEnumerable<KeyValuePair<byte, RemotePlayer>> enumerable2 = enumerable.Where((KeyValuePair<byte, RemotePlayer> kvp) => kvp.Value.HasMimic).ToList<KeyValuePair<byte, RemotePlayer>>();
-				if (enumerable2 != null)
+				IEnumerable<KeyValuePair<byte, RemotePlayer>> withMimic = chickadeeDisguises.Where((KeyValuePair<byte, RemotePlayer> kvp) => kvp.Value.HasMimic).ToList<KeyValuePair<byte, RemotePlayer>>();
+				if (withMimic != null)
 				{
-					KeyValuePair<byte, RemotePlayer> keyValuePair = enumerable2.FirstOrDefault<KeyValuePair<byte, RemotePlayer>>();
+					KeyValuePair<byte, RemotePlayer> keyValuePair = withMimic.FirstOrDefault<KeyValuePair<byte, RemotePlayer>>();
 					if (keyValuePair.Value != null)
 					{
-						keyValuePair = enumerable2.FirstOrDefault<KeyValuePair<byte, RemotePlayer>>();
+						keyValuePair = withMimic.FirstOrDefault<KeyValuePair<byte, RemotePlayer>>();
 						keyValuePair.Value.AttemptRevealImposterIcon = true;
 					}
 				}
@@ -111,15 +111,15 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 						// is used; remote players use the server values.
 						if (((chameleon.Value != PlayerManager.LocalEntity) ? chameleon.Value.GetServerHP() : chameleon.Value.GetActualHealth()) <= ((chameleon.Value != PlayerManager.LocalEntity) ? chameleon.Value.GetServerMaxHP() : chameleon.Value.GetActualMaxHealth()) * 2 / 3)
 						{
-							Sprite[] array2 = chameleon.Value.SpriteHandler.DefaultSprites;
+							Sprite[] sprites = chameleon.Value.SpriteHandler.DefaultSprites;
 							if (chameleon.Value.IsGhost)
 							{
 								chameleon.Value.GhostSpriteHandler.SetSprites(null);
-								array2 = chameleon.Value.GhostSpriteHandler.DefaultSprites;
+								sprites = chameleon.Value.GhostSpriteHandler.DefaultSprites;
 							}
-							this.hat.sprite = array2[0];
-							this.clothes.sprite = array2[1];
-							this.skin.sprite = array2[2];
+							this.hat.sprite = sprites[0];
+							this.clothes.sprite = sprites[1];
+							this.skin.sprite = sprites[2];
 							this.location.enabled = false;
 							this.location.text = LocationsHandler.GetShortName(chameleon.Value.GetServerLocation());
 							return true;
@@ -145,45 +145,45 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 					{
 						return false;
 					}
-					Sprite[] array;
+					Sprite[] sprites;
 					if (!chameleon.Value.IsGhost)
 					{
-						array = chameleon.Value.SpriteHandler.DefaultSprites;
+						sprites = chameleon.Value.SpriteHandler.DefaultSprites;
 					}
 					else
 					{
 						chameleon.Value.GhostSpriteHandler.SetSprites(null);
-						array = chameleon.Value.GhostSpriteHandler.DefaultSprites;
+						sprites = chameleon.Value.GhostSpriteHandler.DefaultSprites;
 					}
 					// Marks a chicken disguise whose sprites are chickadee-named; that case also
 					// needs the health test. Other chicken disguises also show their location.
-					bool flag = array[0].name.Contains("chickadeeHat") || array[1].name.Contains("chickadee");
-					if (chameleon.Value.IsDisguisedAsChickadee() && (this.hat.sprite != array[0] || this.clothes.sprite != array[1] || this.skin.sprite != array[2]))
+					bool hasChickadeeSprites = sprites[0].name.Contains("chickadeeHat") || sprites[1].name.Contains("chickadee");
+					if (chameleon.Value.IsDisguisedAsChickadee() && (this.hat.sprite != sprites[0] || this.clothes.sprite != sprites[1] || this.skin.sprite != sprites[2]))
 					{
-						this.hat.sprite = array[0];
-						this.clothes.sprite = array[1];
-						this.skin.sprite = array[2];
+						this.hat.sprite = sprites[0];
+						this.clothes.sprite = sprites[1];
+						this.skin.sprite = sprites[2];
 						this.location.enabled = false;
 						this.location.text = LocationsHandler.GetShortName(chameleon.Value.GetServerLocation());
 						return true;
 					}
-					if (flag && chameleon.Value.IsDisguisedAsChicken())
+					if (hasChickadeeSprites && chameleon.Value.IsDisguisedAsChicken())
 					{
-						if (((chameleon.Value != PlayerManager.LocalEntity) ? chameleon.Value.GetServerHP() : chameleon.Value.GetActualHealth()) <= ((chameleon.Value != PlayerManager.LocalEntity) ? chameleon.Value.GetServerMaxHP() : chameleon.Value.GetActualMaxHealth()) * 2 / 3 && (this.hat.sprite != array[0] || this.clothes.sprite != array[1] || this.skin.sprite != array[2]))
+						if (((chameleon.Value != PlayerManager.LocalEntity) ? chameleon.Value.GetServerHP() : chameleon.Value.GetActualHealth()) <= ((chameleon.Value != PlayerManager.LocalEntity) ? chameleon.Value.GetServerMaxHP() : chameleon.Value.GetActualMaxHealth()) * 2 / 3 && (this.hat.sprite != sprites[0] || this.clothes.sprite != sprites[1] || this.skin.sprite != sprites[2]))
 						{
-							this.hat.sprite = array[0];
-							this.clothes.sprite = array[1];
-							this.skin.sprite = array[2];
+							this.hat.sprite = sprites[0];
+							this.clothes.sprite = sprites[1];
+							this.skin.sprite = sprites[2];
 							this.location.enabled = false;
 							this.location.text = LocationsHandler.GetShortName(chameleon.Value.GetServerLocation());
 							return true;
 						}
 					}
-					else if (chameleon.Value.IsDisguisedAsChicken() && (this.hat.sprite != array[0] || this.clothes.sprite != array[1] || this.skin.sprite != array[2]))
+					else if (chameleon.Value.IsDisguisedAsChicken() && (this.hat.sprite != sprites[0] || this.clothes.sprite != sprites[1] || this.skin.sprite != sprites[2]))
 					{
-						this.hat.sprite = array[0];
-						this.clothes.sprite = array[1];
-						this.skin.sprite = array[2];
+						this.hat.sprite = sprites[0];
+						this.clothes.sprite = sprites[1];
+						this.skin.sprite = sprites[2];
 						this.location.enabled = true;
 						this.location.text = LocationsHandler.GetShortName(chameleon.Value.GetServerLocation());
 						return true;
