@@ -39,11 +39,11 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 			// with 8 sprites, values run 0 to 7.99 and floor to 0 to 7. The explosion lasts 0.7 s.
 			LeanTween.value(0f, (float)this.GetTotalExplosionSprites() - 0.01f, 0.7f).setEaseLinear().setLoopClamp(1).setOnUpdate(delegate(float val)
 			{
-				int num = Mathf.FloorToInt(val);
-				if (this.GetExplosionSprite(num) != null && explosionSpriteIndex != num)
+				int spriteIndex = Mathf.FloorToInt(val);
+				if (this.GetExplosionSprite(spriteIndex) != null && explosionSpriteIndex != spriteIndex)
 				{
-					this.UpdateExplosionSprite(num);
-					explosionSpriteIndex = num;
+					this.UpdateExplosionSprite(spriteIndex);
+					explosionSpriteIndex = spriteIndex;
 				}
 			}).setOnStart(delegate()
 			{
