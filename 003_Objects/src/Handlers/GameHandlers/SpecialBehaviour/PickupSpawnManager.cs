@@ -178,15 +178,15 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 						this.spawnedPickups.Remove(_pickupPositionIDs[i]);
 					}
 					Vector3 position = this.pickupSpawnPositions[_pickupPositionIDs[i]].position;
-					object[] array = new object[]
+					object[] instantiationData = new object[]
 					{
 						_pickupPositionIDs[i],
 						GameManager.Instance.IsClassicGamemode(null)
 					};
 					// In non-classic modes, listed positions load the "_Disabled" variant of the
 					// prefab resource, which must exist under the Pickups folder.
-					string text = this.pickupPrefabs[_pickupPrefabIDs[i]].name + ((this.disabledNonClassicSpawnIds.Contains(_pickupPositionIDs[i]) && !GameManager.Instance.IsClassicGamemode(null)) ? "_Disabled" : "");
-					GameObject spawnedObject = PhotonNetwork.InstantiateRoomObject("SpawnableObjects/Pickups/" + text, position, this.pickupSpawnPositions[_pickupPositionIDs[i]].rotation, 0, array);
+					string prefabName = this.pickupPrefabs[_pickupPrefabIDs[i]].name + ((this.disabledNonClassicSpawnIds.Contains(_pickupPositionIDs[i]) && !GameManager.Instance.IsClassicGamemode(null)) ? "_Disabled" : "");
+					GameObject spawnedObject = PhotonNetwork.InstantiateRoomObject("SpawnableObjects/Pickups/" + prefabName, position, this.pickupSpawnPositions[_pickupPositionIDs[i]].rotation, 0, instantiationData);
 					if (spawnedObject != null)
 					{
 						this.spawnedPickups[_pickupPositionIDs[i]] = spawnedObject.GetComponent<Pickup>();
@@ -209,9 +209,9 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 			}
 			for (int j = 0; j < this.disabledNonClassicSpawnIds.Length; j++)
 			{
-				bool flag = PlayerManager.LocalEntity != null && PlayerManager.LocalEntity.Role.IsUnbound;
+				bool isUnbound = PlayerManager.LocalEntity != null && PlayerManager.LocalEntity.Role.IsUnbound;
 				// Every listed position is dimmed in non-classic modes: with ids {3,5}, both.
-				if (!GameManager.Instance.IsClassicGamemode(null) || flag)
+				if (!GameManager.Instance.IsClassicGamemode(null) || isUnbound)
 				{
 					this.UpdatePickupVisual(this.disabledNonClassicSpawnIds[j], false, startRound);
 				}
