@@ -119,10 +119,10 @@ namespace Handlers.GameHandlers.SpecialBehaviour
                     }
 
                     panelAnimator.gameObject.transform.localPosition = ToPosition;
-                    Rigidbody2D component = pc.gameObject.GetComponent<Rigidbody2D>();
-                    if (component != null)
+                    Rigidbody2D body = pc.gameObject.GetComponent<Rigidbody2D>();
+                    if (body != null)
                     {
-                        component.MovePosition(ToPosition);
+                        body.MovePosition(ToPosition);
                     }
 
                     pc.moveable = false;
@@ -199,8 +199,7 @@ namespace Handlers.GameHandlers.SpecialBehaviour
             // passed. landingTimer counts down only while the button is not held.
             if (buttonDown)
             {
-                float num = Time.timeSinceLevelLoad - buttonSpringStartTime;
-                if (num > buttonDownDuration)
+                if (Time.timeSinceLevelLoad - buttonSpringStartTime > buttonDownDuration)
                 {
                     buttonDown = false;
                     button.sprite = buttonImages[0];
