@@ -467,13 +467,13 @@ namespace Handlers.LobbyHandlers
 							unlockableInfos = unlockableInfos.OrderBy(delegate (OutfitUnlockableGridItem x)
 							{
 								UnlockableInfo unlockableInfo = x.unlockableInfo;
-								object obj = (unlockableInfo != null) ? unlockableInfo.name : null;
-								if (obj == null)
+								object itemName = (unlockableInfo != null) ? unlockableInfo.name : null;
+								if (itemName == null)
 								{
 									Unlockable unlockableClass = x.unlockable.GetComponent<OutfitPresetUnlockable>().UnlockableClass;
-									obj = ((unlockableClass != null) ? unlockableClass.Name : null) ?? "";
+									itemName = ((unlockableClass != null) ? unlockableClass.Name : null) ?? "";
 								}
-								return obj;
+								return itemName;
 							}).ToList<OutfitUnlockableGridItem>();
 							break;
 						}
@@ -482,13 +482,13 @@ namespace Handlers.LobbyHandlers
 							unlockableInfos = unlockableInfos.OrderByDescending(delegate (OutfitUnlockableGridItem x)
 							{
 								UnlockableInfo unlockableInfo = x.unlockableInfo;
-								object obj = (unlockableInfo != null) ? unlockableInfo.name : null;
-								if (obj == null)
+								object itemName = (unlockableInfo != null) ? unlockableInfo.name : null;
+								if (itemName == null)
 								{
 									Unlockable unlockableClass = x.unlockable.GetComponent<OutfitPresetUnlockable>().UnlockableClass;
-									obj = ((unlockableClass != null) ? unlockableClass.Name : null) ?? "";
+									itemName = ((unlockableClass != null) ? unlockableClass.Name : null) ?? "";
 								}
-								return obj;
+								return itemName;
 							}).ToList<OutfitUnlockableGridItem>();
 							break;
 						}
@@ -1080,8 +1080,7 @@ namespace Handlers.LobbyHandlers
 
 			while (down && value.x != 0f)
 			{
-				Vector2 value2 = Gamepad.current.rightStick.value;
-				if (value2.x > 0f)
+				if (Gamepad.current.rightStick.value.x > 0f)
 				{
 					this.IncreaseTab(false);
 					break;
