@@ -127,16 +127,16 @@ namespace Handlers.MenuSceneHandlers
         this.menuAudioThemes[1] = Resources.LoadAll<MenuThemes>("Audio").SelectMany((MenuThemes audioThemes) => audioThemes.themes).FirstOrDefault((MenuThemes.MenuTheme m) => m.loopName != this.menuAudioThemes[0].loopName);
         this.themeCycleHandler.Initialize(this.menuAudioThemes, new Action(InitializeAudioPrefs));
       }
-      MenuThemes[] array = Resources.LoadAll<MenuThemes>("Backgrounds");
-      List<MenuThemes.MenuTheme> list = new List<MenuThemes.MenuTheme>();
-      for (int i = 0; i < array.Length; i++)
+      MenuThemes[] backgroundThemeSets = Resources.LoadAll<MenuThemes>("Backgrounds");
+      List<MenuThemes.MenuTheme> backgroundThemes = new List<MenuThemes.MenuTheme>();
+      for (int i = 0; i < backgroundThemeSets.Length; i++)
       {
-        foreach (MenuThemes.MenuTheme menuTheme in array[i].themes)
+        foreach (MenuThemes.MenuTheme menuTheme in backgroundThemeSets[i].themes)
         {
-          list.Add(menuTheme);
+          backgroundThemes.Add(menuTheme);
         }
       }
-      this.menuBackgroundThemes = list.ToArray<MenuThemes.MenuTheme>();
+      this.menuBackgroundThemes = backgroundThemes.ToArray<MenuThemes.MenuTheme>();
       this.backgroundCycleHandler.Initialize(this.menuBackgroundThemes);
     }
 
@@ -168,7 +168,7 @@ namespace Handlers.MenuSceneHandlers
 
     private void SetAvailableThemes(CycleSettingHandler cycleSettingHandler, MenuThemes.MenuTheme[] themesData, ref MenuThemes.MenuTheme[] themes)
     {
-      List<MenuThemes.MenuTheme> list = new List<MenuThemes.MenuTheme>();
+      List<MenuThemes.MenuTheme> availableThemes = new List<MenuThemes.MenuTheme>();
       if (cycleSettingHandler == this.themeCycleHandler)
       {
         // Audio themes are filtered only for null slots, such as slot 1 before its bundle load
@@ -177,7 +177,7 @@ namespace Handlers.MenuSceneHandlers
         {
           if (themesData[i] != null)
           {
-            list.Add(themesData[i]);
+            availableThemes.Add(themesData[i]);
           }
         }
       }
@@ -190,12 +190,12 @@ namespace Handlers.MenuSceneHandlers
           // consequence's string form.
           if (SVSingleton<CosmeticsDatabase>.Instance.HasCosmetic(themesData[j].consequence.ToString()))
           {
-            list.Add(themesData[j]);
+            availableThemes.Add(themesData[j]);
           }
           j++;
         }
       }
-      themes = list.ToArray();
+      themes = availableThemes.ToArray();
     }
 
     private void SetAudioLevels()
@@ -227,11 +227,11 @@ namespace Handlers.MenuSceneHandlers
       }
       if (PlayerPrefs.HasKey("musicVolume"))
       {
-        int num = PlayerPrefs.GetInt("musicVolume");
-        this.globalAudioMixer.SetFloat("MusicVol", (float)Mathf.FloorToInt(((float)num).Remap(0f, 100f, -80f, 20f)));
+        int musicVolume = PlayerPrefs.GetInt("musicVolume");
+        this.globalAudioMixer.SetFloat("MusicVol", (float)Mathf.FloorToInt(((float)musicVolume).Remap(0f, 100f, -80f, 20f)));
         // Music is scaled twice, by the mixer group and by the source itself, so 50 gives -30 dB
         // and a source volume of 0.5.
-        this.musicSource.volume = (float)num / 100f;
+        this.musicSource.volume = (float)musicVolume / 100f;
       }
       else
       {
