@@ -25,10 +25,10 @@ namespace Handlers.Sandbox
         for (int index = 0; index < this.destructionNavHelpers.Length; ++index)
         {
           // Each helper is linked at its own position shifted by navHelpersOffset.
-          int num = index + this.navHelpersOffset;
+          int attachIndex = index + this.navHelpersOffset;
           GamepadNavigationHelper navigationHelper = this.destructionNavHelpers[index];
           foreach (SandboxDestructionUIButton buildingButton in this.buildingButtons)
-            navigationHelper.Attach(buildingButton.navHelper, num);
+            navigationHelper.Attach(buildingButton.navHelper, attachIndex);
           GameModeController instance = SingletonMonoBehaviour<GameModeController>.instance;
           // Destruction navigation is enabled only when the map has destroyable buildings or the
           // mode is the tutorial.
@@ -42,14 +42,14 @@ namespace Handlers.Sandbox
             navigationHelper.navigateToEnabled = false;
             navigationHelper.navigateFromEnabled = false;
           }
-          // Links each helper with every earlier non-null one in both directions, using slot num
-          // toward the new helper and num - 1 toward the earlier one.
+          // Links each helper with every earlier non-null one in both directions, using slot attachIndex
+          // toward the new helper and attachIndex - 1 toward the earlier one.
           for (int previousIndex = 0; previousIndex < index; ++previousIndex)
           {
             if (this.destructionNavHelpers[previousIndex] != null)
             {
-              this.destructionNavHelpers[previousIndex].Attach(navigationHelper.navHelper, num);
-              this.destructionNavHelpers[index].Attach(this.destructionNavHelpers[previousIndex].navHelper, num - 1);
+              this.destructionNavHelpers[previousIndex].Attach(navigationHelper.navHelper, attachIndex);
+              this.destructionNavHelpers[index].Attach(this.destructionNavHelpers[previousIndex].navHelper, attachIndex - 1);
             }
           }
         }
