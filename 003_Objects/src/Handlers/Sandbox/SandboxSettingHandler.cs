@@ -2577,20 +2577,17 @@ namespace Handlers.Sandbox
 
             for (int i = 0; i < gooseUnlockableHolder.childCount; i++)
             {
-                GameObject obj = gooseUnlockableHolder.GetChild(i).gameObject;
-                obj.SetActive(false);
+                gooseUnlockableHolder.GetChild(i).gameObject.SetActive(false);
             }
             
             for (int i = 0; i < gooseBannerUnlockableHolder.childCount; i++)
             {
-                GameObject obj = gooseBannerUnlockableHolder.GetChild(i).gameObject;
-                obj.SetActive(false);
+                gooseBannerUnlockableHolder.GetChild(i).gameObject.SetActive(false);
             }
             
             for (int i = 0; i < gooseCardUnlockableHolder.childCount; i++)
             {
-                GameObject obj = gooseCardUnlockableHolder.GetChild(i).gameObject;
-                obj.SetActive(false);
+                gooseCardUnlockableHolder.GetChild(i).gameObject.SetActive(false);
             }
             
             // Existing selections are re-applied before randomising. An empty selection is removed
