@@ -442,9 +442,8 @@ public partial class HelpPanelHandler : MonoBehaviour
             {
                 // Map feature squares are placed under the Revival grid, reached through the
                 // SetupsMenu singleton rather than this instance.
-                var obj = Instantiate(roleIconData.mapHelpSquarePrefab, SetupsMenu.Instance.helpPanel.gamemodesRoles.Find(m => m.mode == EGameMode.Revival)
-                    .roleParent);
-                obj.SetMapHelpValue(mapHelpValues.Find(m => m.mapHelpInfoType == i).clone);
+                Instantiate(roleIconData.mapHelpSquarePrefab, SetupsMenu.Instance.helpPanel.gamemodesRoles.Find(m => m.mode == EGameMode.Revival)
+                    .roleParent).SetMapHelpValue(mapHelpValues.Find(m => m.mapHelpInfoType == i).clone);
             }
             
             return;
@@ -455,9 +454,8 @@ public partial class HelpPanelHandler : MonoBehaviour
             foreach (var mInfo in allMapInfo.helpInfo)
             {
                 var value = mapHelpValues.Find(v => v.mapHelpInfoType == mInfo);
-                var obj = Instantiate(roleIconData.mapHelpSquarePrefab, SetupsMenu.Instance.helpPanel.gamemodesRoles.Find(m => m.mode == EGameMode.Revival)
-                    .roleParent);
-                obj.SetMapHelpValue(value.clone);
+                Instantiate(roleIconData.mapHelpSquarePrefab, SetupsMenu.Instance.helpPanel.gamemodesRoles.Find(m => m.mode == EGameMode.Revival)
+                    .roleParent).SetMapHelpValue(value.clone);
             }
         }
     }
@@ -621,20 +619,20 @@ public partial class HelpPanelHandler : MonoBehaviour
                         // Takes the larger of the two figures, so turning NEUTRAL_GENERATE off
                         // does not lower the default below the raw neutral share.
                         var defaultChance = Mathf.Max(initialSecondFactionChance, secondFactionChance);
-                        var num = roleHelpValue.mode switch
+                        var maxNumber = roleHelpValue.mode switch
                         {
                             EGameMode.Chaos => 2,
                             _ => 1
                         };
                         bool genGoose = !Mathf.Approximately(G.Sett.GetRoleChance(RoleType.Goose), 0);
                         
-                        if (G.Sett.NEUTRAL_GENERATE && (num > 1 || genGoose || role.type == RoleType.Random))
+                        if (G.Sett.NEUTRAL_GENERATE && (maxNumber > 1 || genGoose || role.type == RoleType.Random))
                         {
                             role.Initialize(G.Sett.NEUTRAL_CHANCE);
                         }
                         else
                         {
-                            role.Initialize(defaultChance, num);
+                            role.Initialize(defaultChance, maxNumber);
                         }
                         
                         break;
@@ -1304,16 +1302,16 @@ public partial class HelpPanelHandler : MonoBehaviour
 
         if (containers[(int)EHelpPanelButton.Roles].activeInHierarchy)
         {
-            var list = roleParent.GetComponentsInChildren<RoleSquareHandler>().ToList<GamepadNavigationGridElement>();
+            var roleSquares = roleParent.GetComponentsInChildren<RoleSquareHandler>().ToList<GamepadNavigationGridElement>();
 
-            list.AddRange(gamemodesRoles.SelectMany(c => c.roleParent.GetComponentsInChildren<RoleSquareHandler>().ToList<GamepadNavigationGridElement>()));
+            roleSquares.AddRange(gamemodesRoles.SelectMany(c => c.roleParent.GetComponentsInChildren<RoleSquareHandler>().ToList<GamepadNavigationGridElement>()));
 
-            list.RemoveAll(data => !data.gameObject.activeInHierarchy);
+            roleSquares.RemoveAll(data => !data.gameObject.activeInHierarchy);
 
             var menu = SettingsHandler.Instance.rolePanel;
 
             Debug.Log("helppanel");
-            list.ForEach(e => e.DeselectButton());
+            roleSquares.ForEach(e => e.DeselectButton());
 
             // The role panel is activated briefly so its inactive children can be found and given
             // the siblings list, then deactivated again.
@@ -1321,7 +1319,7 @@ public partial class HelpPanelHandler : MonoBehaviour
 
             Debug.Log(menu.GetComponentInChildren<NavigationRoleUI>(true));
 
-            menu.GetComponentInChildren<NavigationRoleUI>(true).siblings = list;
+            menu.GetComponentInChildren<NavigationRoleUI>(true).siblings = roleSquares;
 
             menu.SetActive(false);
             StopAddNavigation();
@@ -1363,16 +1361,16 @@ public partial class HelpPanelHandler : MonoBehaviour
         }
         else
         {
-            var list = roleParent.GetComponentsInChildren<RoleSquareHandler>().ToList<GamepadNavigationGridElement>();
+            var roleSquares = roleParent.GetComponentsInChildren<RoleSquareHandler>().ToList<GamepadNavigationGridElement>();
 
-            list.Sort((c1, c2) => String.Compare(c1.gameObject.name, c2.gameObject.name, StringComparison.Ordinal));
+            roleSquares.Sort((c1, c2) => String.Compare(c1.gameObject.name, c2.gameObject.name, StringComparison.Ordinal));
 
             // The plain Goose square is left out of the classic navigation grid. The match is on
             // the name given at spawn (type plus " s"), so renaming those objects breaks this.
-            var remove = list.Find(g => g.gameObject.name.Equals("Goose s"));
-            list.Remove(remove);
+            var remove = roleSquares.Find(g => g.gameObject.name.Equals("Goose s"));
+            roleSquares.Remove(remove);
 
-            first = list;
+            first = roleSquares;
             second = null;
         }
 
