@@ -143,10 +143,10 @@ namespace Handlers.SettingsHandler
                 }
             }
 
-            string value = "";
+            string rarityText = "";
             // With RandomRole both rows keep their defaults: Rarity stays empty and Faction shows
             // "Default".
-            string value2 = "Default";
+            string factionText = "Default";
 
             if (type != RoleType.RandomRole)
             {
@@ -158,13 +158,13 @@ namespace Handlers.SettingsHandler
                 // faction.
                 if (WireframeHandler.SelectableScpConfigs.ContainsKey($"scp{((int)type).ToString()}"))
                 {
-                    value = WireframeHandler.SelectableScpConfigs[$"scp{((int)type).ToString()}"].ToString() + " SCP";
-                    value2 = WireframeHandler.SelectableScpConfigs[$"scp{((int)type).ToString()}"].ToString() + " SCP";
+                    rarityText = WireframeHandler.SelectableScpConfigs[$"scp{((int)type).ToString()}"].ToString() + " SCP";
+                    factionText = WireframeHandler.SelectableScpConfigs[$"scp{((int)type).ToString()}"].ToString() + " SCP";
                 }
                 else
                 {
-                    value = config.Rarity.ToString();
-                    value2 = config.Faction.ToString();
+                    rarityText = config.Rarity.ToString();
+                    factionText = config.Faction.ToString();
                 }
                 
 
@@ -211,12 +211,12 @@ namespace Handlers.SettingsHandler
             var randomObj = Instantiate(infoPrefab, infoParent);
             randomObj.transform.localScale = Vector3.one;
             randomObj.title.text = $"Faction: ";
-            randomObj.value.text = value2;
+            randomObj.value.text = factionText;
 
             var rarityObj = Instantiate(infoPrefab, infoParent);
             rarityObj.title.text = $"Rarity: ";
             rarityObj.transform.localScale = Vector3.one;
-            rarityObj.value.text = value;
+            rarityObj.value.text = rarityText;
 
             foreach (RoleType r in validRoleTypes)
             {
@@ -225,9 +225,9 @@ namespace Handlers.SettingsHandler
                 if (validConfig == null || validConfig.ChangeChance <= 0 || nonSettingsKeysToIgnore.Contains(r))
                     continue;
 
-                var obj = Instantiate(infoPrefab, infoParent);
-                obj.transform.localScale = Vector3.one;
-                obj.title.text = $"{validConfig.RoleName} Chance:";
+                var chanceObj = Instantiate(infoPrefab, infoParent);
+                chanceObj.transform.localScale = Vector3.one;
+                chanceObj.title.text = $"{validConfig.RoleName} Chance:";
 
                 // Returns before the rest when the total is zero, which also skips the gamepad
                 // setup at the end.
@@ -241,9 +241,9 @@ namespace Handlers.SettingsHandler
                 // Only a percentage that rounds to zero can be below 0.01, so "< 1%" appears for
                 // chances under about half a percent.
                 if (percentage < 0.01f)
-                    obj.value.text = $"< 1%";
+                    chanceObj.value.text = $"< 1%";
                 else
-                    obj.value.text = $"{Mathf.RoundToInt(percentage * 100)}%";
+                    chanceObj.value.text = $"{Mathf.RoundToInt(percentage * 100)}%";
             }
 
             if(gameObject.activeInHierarchy)
