@@ -22,14 +22,14 @@ public partial class InGameCard : MonoBehaviour
     public void SetCard(Card card, bool stash = false)
     {
         ArchiveItemAsset archiveItem;
-        int num;
+        int tintIndex;
 
         switch (card.card)
         {
             case Card.Decals.Blank:
                 // Range(0, 4) with ints yields 0 to 3, so values 0 and 1 share the first colour.
-                num = card.random == -1 ? Random.Range(0, 4) : card.random;
-                parts.color = num <= 1 ? global.clrWinterPeak : (num <= 2 ? global.clrSunsetGlow : global.clrSummerSolstice);
+                tintIndex = card.random == -1 ? Random.Range(0, 4) : card.random;
+                parts.color = tintIndex <= 1 ? global.clrWinterPeak : (tintIndex <= 2 ? global.clrSunsetGlow : global.clrSummerSolstice);
                 parts.sprite = blankCard;
 
                 decal.sprite = null;
@@ -38,8 +38,8 @@ public partial class InGameCard : MonoBehaviour
                 break;
             case Card.Decals.Wild:
                 // Range(0, 1) with ints always yields 0.
-                num = card.random == -1 ? Random.Range(0, 1) : card.random;
-                parts.color = num <= 0 ? Color.white : global.clrPlayerWhite;
+                tintIndex = card.random == -1 ? Random.Range(0, 1) : card.random;
+                parts.color = tintIndex <= 0 ? Color.white : global.clrPlayerWhite;
                 parts.sprite = wildCard;
 
                 decal.sprite = null;
