@@ -290,7 +290,7 @@ public class InputFieldGamepadHandler : MonoBehaviour, ISelectHandler, IDeselect
 		}
 	}
 
-	private void NorthButtonPressed(InputAction.CallbackContext obj)
+	private void NorthButtonPressed(InputAction.CallbackContext context)
 	{
 
 	}
