@@ -1015,17 +1015,17 @@ public partial class InputManager : Singleton<InputManager>
         if (GetInputAction(EInputAction_Menus.UserStatus) is InputAction status) status.performed -= UserStatusPressed;
     }
 
-    private void FriendsShowPressed(InputAction.CallbackContext obj)
+    private void FriendsShowPressed(InputAction.CallbackContext context)
     {
         SetActionPressed(true);
     }
 
-    private void FriendsAddPressed(InputAction.CallbackContext obj)
+    private void FriendsAddPressed(InputAction.CallbackContext context)
     {
         SetActionPressed(true);
     }
 
-    private void UserStatusPressed(InputAction.CallbackContext obj)
+    private void UserStatusPressed(InputAction.CallbackContext context)
     {
         SetActionPressed(true);
     }
@@ -1052,14 +1052,14 @@ public partial class InputManager : Singleton<InputManager>
         if (GetInputAction(EInputAction_Menus.CustomizationClawPullSecondButton) is InputAction second) second.performed -= CustomizationClawPullSecondButtonPressed;
     }
 
-    private void CustomizationTabPaintBrushPressed(InputAction.CallbackContext obj)
+    private void CustomizationTabPaintBrushPressed(InputAction.CallbackContext context)
     {
         // The colour palette's button of the customization panel, while it is open.
         if (CustomizationPanelOpen(out Handlers.LobbyHandlers.PlayerCustomizationPanelHandler panel) && panel.colorPaletteButton != null && panel.colorPaletteButton.activeInHierarchy)
             panel.colorPaletteButton.GetComponent<Button>()?.onClick.Invoke();
     }
 
-    private void CustomizationSelectBuyButtons(InputAction.CallbackContext obj)
+    private void CustomizationSelectBuyButtons(InputAction.CallbackContext context)
     {
         // The gamepad moves to the panel's buy button shown (buy, free, craft-buy or craft).
         if (!CustomizationPanelOpen(out Handlers.LobbyHandlers.PlayerCustomizationPanelHandler panel) || EventSystem.current == null)
@@ -1069,7 +1069,7 @@ public partial class InputManager : Singleton<InputManager>
             EventSystem.current.SetSelectedGameObject(shown.gameObject);
     }
 
-    private void CustomizationFavouritePressed(InputAction.CallbackContext obj)
+    private void CustomizationFavouritePressed(InputAction.CallbackContext context)
     {
         // The tile selected is favourited (or no longer), by its favourite button.
         if (!CustomizationPanelOpen(out _) || EventSystem.current == null || EventSystem.current.currentSelectedGameObject == null)
@@ -1079,14 +1079,14 @@ public partial class InputManager : Singleton<InputManager>
             tile.favouriteButton.onClick.Invoke();
     }
 
-    private void CustomizationPetInfoPressed(InputAction.CallbackContext obj)
+    private void CustomizationPetInfoPressed(InputAction.CallbackContext context)
     {
         // The pet's info panel opens, or closes when open.
         if (CustomizationPanelOpen(out Handlers.LobbyHandlers.PlayerCustomizationPanelHandler panel) && panel.petInfoPanel != null)
             panel.petInfoPanel.gameObject.SetActive(!panel.petInfoPanel.gameObject.activeSelf);
     }
 
-    private void CustomizationClawPrizesPressed(InputAction.CallbackContext obj)
+    private void CustomizationClawPrizesPressed(InputAction.CallbackContext context)
     {
         // On the claw machines, the machine's prizes open, or close when open.
         if (!CustomizationPanelOpen(out Handlers.LobbyHandlers.PlayerCustomizationPanelHandler panel) || panel.clawMachinePanel == null || !panel.clawMachinePanel.gameObject.activeInHierarchy || panel.clawMachinePrizePanel == null)
@@ -1097,17 +1097,17 @@ public partial class InputManager : Singleton<InputManager>
             panel.clawMachinePrizePanel.OpenPanel();
     }
 
-    private void CustomizationClawPullFirstButtonPressed(InputAction.CallbackContext obj)
+    private void CustomizationClawPullFirstButtonPressed(InputAction.CallbackContext context)
     {
         SetActionPressed(CustomizationPanelOpen(out _));
     }
 
-    private void CustomizationClawPullSecondButtonPressed(InputAction.CallbackContext obj)
+    private void CustomizationClawPullSecondButtonPressed(InputAction.CallbackContext context)
     {
         SetActionPressed(CustomizationPanelOpen(out _));
     }
 
-    private void SettingsPressed(InputAction.CallbackContext obj)
+    private void SettingsPressed(InputAction.CallbackContext context)
     {
         // Opens the client settings, or closes them when they are open (not while a field is typed in).
         if (!Handlers.CommonHandlers.UIHandlers.GlobalPanelsHandler.HasInstance || IsInputFieldFocused())
@@ -1118,12 +1118,12 @@ public partial class InputManager : Singleton<InputManager>
         settings.gameObject.SetActive(!settings.gameObject.activeSelf);
     }
 
-    private void ClientSettingsTabDownPressed(InputAction.CallbackContext obj)
+    private void ClientSettingsTabDownPressed(InputAction.CallbackContext context)
     {
         SwitchClientSettingsTab(1);
     }
 
-    private void ClientSettingsTabUpPressed(InputAction.CallbackContext obj)
+    private void ClientSettingsTabUpPressed(InputAction.CallbackContext context)
     {
         SwitchClientSettingsTab(-1);
     }
