@@ -42,17 +42,17 @@ public class InputMaterialInventory : TaskPanel
 			foreach (MaterialInventoryIcon x in this.allIcons)
 			{
 				// Alpha drops by 0.05 per fixed step and is clamped to 0 to 1.
-				float num = x.Canister.color.a - 0.05f;
-				Color color = x.Canister.color;
-				color.a = Mathf.Clamp(num, 0f, 1f);
-				x.Canister.color = color;
-				float num2 = x.Computer.color.a - 0.05f;
-				Color color2 = x.Computer.color;
-				color2.a = Mathf.Clamp(num2, 0f, 1f);
-				x.Computer.color = color2;
+				float canisterAlpha = x.Canister.color.a - 0.05f;
+				Color canisterColor = x.Canister.color;
+				canisterColor.a = Mathf.Clamp(canisterAlpha, 0f, 1f);
+				x.Canister.color = canisterColor;
+				float computerAlpha = x.Computer.color.a - 0.05f;
+				Color computerColor = x.Computer.color;
+				computerColor.a = Mathf.Clamp(computerAlpha, 0f, 1f);
+				x.Computer.color = computerColor;
 				// IsFading clears only when both alphas are at 1, which the decreasing fade above
 				// reaches only if they already were.
-				if (color.a >= 1f && color2.a >= 1f)
+				if (canisterColor.a >= 1f && computerColor.a >= 1f)
 				{
 					x.IsFading = false;
 				}
@@ -72,53 +72,53 @@ public class InputMaterialInventory : TaskPanel
 		List<Sprite> usedIcons = new List<Sprite>();
 		for (int i = 0; i < this.computerIcons.Length; i++)
 		{
-			GameObject gameObject = this.computerIcons[i];
-			Image component = gameObject.GetComponent<Image>();
+			GameObject iconObject = this.computerIcons[i];
+			Image iconImage = iconObject.GetComponent<Image>();
 			// The last computer slot is left blank and ends the fill, so it never takes a sprite.
 			if (i == this.computerIcons.Length - 1)
 			{
-				component.sprite = null;
-				component.color = Color.white;
+				iconImage.sprite = null;
+				iconImage.color = Color.white;
 				return;
 			}
 			Sprite sprite = null;
-			List<Sprite> list = new List<Sprite>(this.iconSprites);
+			List<Sprite> candidates = new List<Sprite>(this.iconSprites);
 			// Candidates are drawn at random without replacement until one not used yet is found;
 			// if all are used, the sprite stays null.
-			while (list.Count > 0)
+			while (candidates.Count > 0)
 			{
-				int index = this.rng.Next(0, list.Count);
-				Sprite sprite2 = list[index];
-				list.RemoveAt(index);
-				if (!usedIcons.Contains(sprite2))
+				int index = this.rng.Next(0, candidates.Count);
+				Sprite candidate = candidates[index];
+				candidates.RemoveAt(index);
+				if (!usedIcons.Contains(candidate))
 				{
-					sprite = sprite2;
+					sprite = candidate;
 					break;
 				}
 			}
-			component.sprite = sprite;
+			iconImage.sprite = sprite;
 			// The colour comes from colors at the sprite's index in iconSprites; a null sprite
 			// gives index -1 and throws.
-			component.color = this.colors[System.Array.FindIndex(this.iconSprites, delegate(Sprite x)
+			iconImage.color = this.colors[System.Array.FindIndex(this.iconSprites, delegate(Sprite x)
 			{
-				return x != null && component.sprite != null && x == component.sprite;
+				return x != null && iconImage.sprite != null && x == iconImage.sprite;
 			})];
-			gameObject.transform.localPosition = new Vector3(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y, 0f);
+			iconObject.transform.localPosition = new Vector3(iconObject.transform.localPosition.x, iconObject.transform.localPosition.y, 0f);
 			usedIcons.Add(sprite);
 		}
 	}
 
 	private void GenerateRandomCanisters()
 	{
-		List<int> list = new List<int>();
+		List<int> picks = new List<int>();
 		// Seven distinct indexes are drawn from 0 to 14, so iconSprites needs at least fifteen
 		// entries.
-		while (list.Count < 7)
+		while (picks.Count < 7)
 		{
-			int item = this.rng.Next(0, 15);
-			if (!list.Contains(item))
+			int pick = this.rng.Next(0, 15);
+			if (!picks.Contains(pick))
 			{
-				list.Add(item);
+				picks.Add(pick);
 			}
 		}
 		for (int i = 0; i < this.iconSprites.Length; i++)
@@ -142,27 +142,26 @@ public class InputMaterialInventory : TaskPanel
 		this.allIcons = new List<MaterialInventoryIcon>();
 		for (int j = 0; j < 7; j++)
 		{
-			int num = list[j];
-			Sprite sprite = this.iconSprites[num];
-			Image image = null;
-			Image image2 = null;
+			Sprite sprite = this.iconSprites[picks[j]];
+			Image canister = null;
+			Image computer = null;
 			// Picks 0 to 2 map to the start of the upper half; picks 3 to 6 start again at that
 			// same point, so both map to upper half slots 0 onward.
 			if (j >= 3)
 			{
-				image = this.canisterIcons[j - 3 + this.iconSprites.Length / 2];
-				image2 = this.computerIcons[j].GetComponent<Image>();
+				canister = this.canisterIcons[j - 3 + this.iconSprites.Length / 2];
+				computer = this.computerIcons[j].GetComponent<Image>();
 			}
 			else
 			{
-				image = this.canisterIcons[j + this.iconSprites.Length / 2];
-				image2 = this.computerIcons[j].GetComponent<Image>();
+				canister = this.canisterIcons[j + this.iconSprites.Length / 2];
+				computer = this.computerIcons[j].GetComponent<Image>();
 			}
-			image.canvasRenderer.SetAlpha(0.1f);
-			image.sprite = sprite;
-			image.color = Color.white;
-			image2.color = this.colors[0];
-			this.allIcons.Add(new MaterialInventoryIcon { Canister = image, Computer = image2 });
+			canister.canvasRenderer.SetAlpha(0.1f);
+			canister.sprite = sprite;
+			canister.color = Color.white;
+			computer.color = this.colors[0];
+			this.allIcons.Add(new MaterialInventoryIcon { Canister = canister, Computer = computer });
 		}
 		// The computer starts on the first icon.
 		this.allIcons[0].IsOnComputer = true;
@@ -173,35 +172,34 @@ public class InputMaterialInventory : TaskPanel
 		this.ChangeSelectButtonColor(true);
 		// The icon on the computer is deselected first; it is selected again only when it was not
 		// selected, so the button toggles it.
-		MaterialInventoryIcon materialInventoryIcon = this.allIcons.Find((MaterialInventoryIcon x) => x.IsOnComputer);
-		MaterialInventoryIcon materialInventoryIcon2 = this.allIcons.Find((MaterialInventoryIcon x) => x.IsSelected && x.IsOnComputer);
-		if (materialInventoryIcon != null)
+		MaterialInventoryIcon onComputer = this.allIcons.Find((MaterialInventoryIcon x) => x.IsOnComputer);
+		MaterialInventoryIcon selectedOnComputer = this.allIcons.Find((MaterialInventoryIcon x) => x.IsSelected && x.IsOnComputer);
+		if (onComputer != null)
 		{
-			this.SelectIcon(materialInventoryIcon, false);
+			this.SelectIcon(onComputer, false);
 		}
-		if (materialInventoryIcon2 != null)
+		if (selectedOnComputer != null)
 		{
-			this.SelectIcon(materialInventoryIcon2, false);
+			this.SelectIcon(selectedOnComputer, false);
 		}
 		// With no icon on the computer, selections are cleared and nothing new is chosen.
-		if (materialInventoryIcon == null)
+		if (onComputer == null)
 		{
 			return;
 		}
-		if (materialInventoryIcon == null || materialInventoryIcon2 == null || materialInventoryIcon != materialInventoryIcon2)
+		if (onComputer == null || selectedOnComputer == null || onComputer != selectedOnComputer)
 		{
-			this.SelectIcon(materialInventoryIcon, true);
+			this.SelectIcon(onComputer, true);
 			return;
 		}
-		this.SelectIcon(materialInventoryIcon, false);
+		this.SelectIcon(onComputer, false);
 	}
 
 	public void ChangeSelectButtonColor(bool on)
 	{
 		RectTransform rectTransform = (RectTransform)this.selectBtn.transform;
 		// The select button is pulled to z of -20 each time its colour changes.
-		Vector3 vector = new Vector3(rectTransform.localPosition.x, rectTransform.localPosition.y, -20f);
-		this.selectBtn.transform.localPosition = vector;
+		this.selectBtn.transform.localPosition = new Vector3(rectTransform.localPosition.x, rectTransform.localPosition.y, -20f);
 		this.selectBtn.color = (on ? this.colors[0] : this.disabledColor);
 	}
 
@@ -217,26 +215,26 @@ public class InputMaterialInventory : TaskPanel
 		}
 		else
 		{
-			Image canister2 = icon.Canister;
+			Image canister = icon.Canister;
 			icon.IsSelected = false;
-			canister2.color = this.colors[0];
+			canister.color = this.colors[0];
 		}
 		this.CheckWinCondition();
 	}
 
 	private void CheckWinCondition()
 	{
-		bool flag = true;
+		bool allCleared = true;
 		foreach (MaterialInventoryIcon materialInventoryIcon in this.allIcons)
 		{
 			// The task clears when every icon is either selected or shown on the computer.
 			if (!materialInventoryIcon.IsSelected && !materialInventoryIcon.IsOnComputer)
 			{
-				flag = false;
+				allCleared = false;
 				break;
 			}
 		}
-		if (flag)
+		if (allCleared)
 		{
 			base.RunProgressionSequence(SequenceItemTag.TaskClear, null);
 		}
@@ -250,58 +248,58 @@ public class InputMaterialInventory : TaskPanel
 
 	private void ChangeComputerIcon(bool down)
 	{
-		GameObject gameObject = this.computerIcons[this.computerIcons.Length - 1];
-		if (gameObject != null)
+		GameObject lastSlot = this.computerIcons[this.computerIcons.Length - 1];
+		if (lastSlot != null)
 		{
-			gameObject.transform.localPosition = new Vector3(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y, 0f);
+			lastSlot.transform.localPosition = new Vector3(lastSlot.transform.localPosition.x, lastSlot.transform.localPosition.y, 0f);
 		}
-		MaterialInventoryIcon materialInventoryIcon = null;
-		foreach (MaterialInventoryIcon materialInventoryIcon2 in this.allIcons)
+		MaterialInventoryIcon current = null;
+		foreach (MaterialInventoryIcon icon in this.allIcons)
 		{
-			materialInventoryIcon2.Computer.transform.localPosition = new Vector3(materialInventoryIcon2.Computer.transform.localPosition.x, materialInventoryIcon2.Computer.transform.localPosition.y, 0f);
-			if (materialInventoryIcon2.IsOnComputer)
+			icon.Computer.transform.localPosition = new Vector3(icon.Computer.transform.localPosition.x, icon.Computer.transform.localPosition.y, 0f);
+			if (icon.IsOnComputer)
 			{
-				materialInventoryIcon = materialInventoryIcon2;
+				current = icon;
 			}
 		}
 		// Scrolling happens only if the last computer slot belongs to some icon and one icon is
 		// currently on the computer.
-		if (this.allIcons.Find((MaterialInventoryIcon x) => x.Computer.gameObject == gameObject) != null && materialInventoryIcon != null)
+		if (this.allIcons.Find((MaterialInventoryIcon x) => x.Computer.gameObject == lastSlot) != null && current != null)
 		{
 			if (!down)
 			{
 				// Scrolling up from the first slot wraps to the last slot.
-				if (materialInventoryIcon.Computer.gameObject == this.computerIcons[0])
+				if (current.Computer.gameObject == this.computerIcons[0])
 				{
-					int num = this.computerIcons.Length - 1;
-					MaterialInventoryIcon materialInventoryIcon3 = this.allIcons.Find((MaterialInventoryIcon x) => x.Computer.gameObject == this.computerIcons[num]);
-					materialInventoryIcon.IsOnComputer = false;
-					materialInventoryIcon.IsFading = true;
-					materialInventoryIcon.Canister.gameObject.SetActive(true);
-					materialInventoryIcon.Computer.gameObject.SetActive(false);
-					materialInventoryIcon3.IsOnComputer = true;
-					materialInventoryIcon3.IsFading = true;
-					materialInventoryIcon3.Canister.gameObject.SetActive(false);
-					materialInventoryIcon3.Computer.gameObject.SetActive(true);
+					int lastIndex = this.computerIcons.Length - 1;
+					MaterialInventoryIcon last = this.allIcons.Find((MaterialInventoryIcon x) => x.Computer.gameObject == this.computerIcons[lastIndex]);
+					current.IsOnComputer = false;
+					current.IsFading = true;
+					current.Canister.gameObject.SetActive(true);
+					current.Computer.gameObject.SetActive(false);
+					last.IsOnComputer = true;
+					last.IsFading = true;
+					last.Canister.gameObject.SetActive(false);
+					last.Computer.gameObject.SetActive(true);
 					this.sfx[1].PlaySfx();
 					return;
 				}
 				int i = 0;
 				while (i < this.computerIcons.Length)
 				{
-					if (!(this.computerIcons[i] != materialInventoryIcon.Computer.gameObject))
+					if (!(this.computerIcons[i] != current.Computer.gameObject))
 					{
 						// Otherwise the icon in the slot before the current one takes over the
 						// computer.
-						MaterialInventoryIcon materialInventoryIcon4 = this.allIcons.Find((MaterialInventoryIcon x) => x.Computer.gameObject == this.computerIcons[i - 1]);
-						materialInventoryIcon.IsOnComputer = false;
-						materialInventoryIcon.IsFading = true;
-						materialInventoryIcon.Canister.gameObject.SetActive(true);
-						materialInventoryIcon.Computer.gameObject.SetActive(false);
-						materialInventoryIcon4.IsOnComputer = true;
-						materialInventoryIcon4.IsFading = true;
-						materialInventoryIcon4.Canister.gameObject.SetActive(false);
-						materialInventoryIcon4.Computer.gameObject.SetActive(true);
+						MaterialInventoryIcon previous = this.allIcons.Find((MaterialInventoryIcon x) => x.Computer.gameObject == this.computerIcons[i - 1]);
+						current.IsOnComputer = false;
+						current.IsFading = true;
+						current.Canister.gameObject.SetActive(true);
+						current.Computer.gameObject.SetActive(false);
+						previous.IsOnComputer = true;
+						previous.IsFading = true;
+						previous.Canister.gameObject.SetActive(false);
+						previous.Computer.gameObject.SetActive(true);
 						this.sfx[1].PlaySfx();
 						return;
 					}
@@ -310,34 +308,34 @@ public class InputMaterialInventory : TaskPanel
 				return;
 			}
 			// Scrolling down from the last slot wraps to the first.
-			if (materialInventoryIcon.Computer.gameObject == this.computerIcons[this.computerIcons.Length - 1])
+			if (current.Computer.gameObject == this.computerIcons[this.computerIcons.Length - 1])
 			{
-				MaterialInventoryIcon materialInventoryIcon5 = this.allIcons.Find((MaterialInventoryIcon x) => x.Computer.gameObject == this.computerIcons[0]);
-				materialInventoryIcon.IsOnComputer = false;
-				materialInventoryIcon.IsFading = true;
-				materialInventoryIcon.Canister.gameObject.SetActive(true);
-				materialInventoryIcon.Computer.gameObject.SetActive(false);
-				materialInventoryIcon5.IsOnComputer = true;
-				materialInventoryIcon5.IsFading = true;
-				materialInventoryIcon5.Canister.gameObject.SetActive(false);
-				materialInventoryIcon5.Computer.gameObject.SetActive(true);
+				MaterialInventoryIcon first = this.allIcons.Find((MaterialInventoryIcon x) => x.Computer.gameObject == this.computerIcons[0]);
+				current.IsOnComputer = false;
+				current.IsFading = true;
+				current.Canister.gameObject.SetActive(true);
+				current.Computer.gameObject.SetActive(false);
+				first.IsOnComputer = true;
+				first.IsFading = true;
+				first.Canister.gameObject.SetActive(false);
+				first.Computer.gameObject.SetActive(true);
 				this.sfx[1].PlaySfx();
 				return;
 			}
 			for (int j = 0; j < this.computerIcons.Length; j++)
 			{
-				if (this.computerIcons[j] == materialInventoryIcon.Computer.gameObject)
+				if (this.computerIcons[j] == current.Computer.gameObject)
 				{
 					// Otherwise the icon in the next slot takes over.
-					MaterialInventoryIcon materialInventoryIcon6 = this.allIcons.Find((MaterialInventoryIcon x) => x.Computer.gameObject == this.computerIcons[j + 1]);
-					materialInventoryIcon.IsOnComputer = false;
-					materialInventoryIcon.IsFading = true;
-					materialInventoryIcon.Canister.gameObject.SetActive(true);
-					materialInventoryIcon.Computer.gameObject.SetActive(false);
-					materialInventoryIcon6.IsOnComputer = true;
-					materialInventoryIcon6.IsFading = true;
-					materialInventoryIcon6.Canister.gameObject.SetActive(false);
-					materialInventoryIcon6.Computer.gameObject.SetActive(true);
+					MaterialInventoryIcon next = this.allIcons.Find((MaterialInventoryIcon x) => x.Computer.gameObject == this.computerIcons[j + 1]);
+					current.IsOnComputer = false;
+					current.IsFading = true;
+					current.Canister.gameObject.SetActive(true);
+					current.Computer.gameObject.SetActive(false);
+					next.IsOnComputer = true;
+					next.IsFading = true;
+					next.Canister.gameObject.SetActive(false);
+					next.Computer.gameObject.SetActive(true);
 					this.sfx[1].PlaySfx();
 					return;
 				}
@@ -347,22 +345,22 @@ public class InputMaterialInventory : TaskPanel
 
 	private void DisableAllCanisters()
 	{
-		Image[] array = this.canisterIcons;
-		for (int i = 0; i < array.Length; i++)
+		Image[] canisters = this.canisterIcons;
+		for (int i = 0; i < canisters.Length; i++)
 		{
-			array[i].gameObject.SetActive(false);
+			canisters[i].gameObject.SetActive(false);
 		}
 	}
 
 	public void ReleaseScrollButton()
 	{
-		Image[] array = this.scrollBtns;
+		Image[] scrollButtons = this.scrollBtns;
 		// Each scroll button's first child shows the sprite; index 0 gets the first button sprite
 		// and index 1 the second.
-		Image component = array[0].transform.GetChild(0).GetComponent<Image>();
-		Image component2 = array[1].transform.GetChild(0).GetComponent<Image>();
-		component.sprite = this.btnSprites[0];
-		component2.sprite = this.btnSprites[1];
+		Image firstIcon = scrollButtons[0].transform.GetChild(0).GetComponent<Image>();
+		Image secondIcon = scrollButtons[1].transform.GetChild(0).GetComponent<Image>();
+		firstIcon.sprite = this.btnSprites[0];
+		secondIcon.sprite = this.btnSprites[1];
 	}
 
 	/// <summary>
