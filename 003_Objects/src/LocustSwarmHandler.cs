@@ -127,20 +127,20 @@ public class LocustSwarmHandler : MonoBehaviour
     {
         if (this.timeSinceRoomStart <= this.maxTime)
         {
-            float num = this.timeSinceRoomStart / this.maxTime;
+            float progress = this.timeSinceRoomStart / this.maxTime;
             for (int i = 0; i < this.swarms.Length; i++)
             {
                 this.swarms[i].swarmSprite.material.SetFloat("Vector1_0a1f27528ab84630844f77382adb77e9", this.timeSinceRoomStart / 120f);
-                this.swarms[i].swarmSprite.material.SetVector("Vector2_74761c7a842b4164837c3446c7ee4f70", new Vector4(0f, 0.5f + num, 0f, 0f));
+                this.swarms[i].swarmSprite.material.SetVector("Vector2_74761c7a842b4164837c3446c7ee4f70", new Vector4(0f, 0.5f + progress, 0f, 0f));
                 if (this.swarms[i] == this.targetRoom)
                 {
-                    NewMain.ChangeFogOpacity(0.584f * num);
-                    this.swarms[i].fogSprite.material.SetFloat("_Alpha", 0.584f * num);
-                    this.swarms[i].fogSprite.material.SetFloat("Vector1_0a1f27528ab84630844f77382adb77e9", Mathf.Lerp(0f, 0.25f, num));
+                    NewMain.ChangeFogOpacity(0.584f * progress);
+                    this.swarms[i].fogSprite.material.SetFloat("_Alpha", 0.584f * progress);
+                    this.swarms[i].fogSprite.material.SetFloat("Vector1_0a1f27528ab84630844f77382adb77e9", Mathf.Lerp(0f, 0.25f, progress));
                 }
                 else
                 {
-                    this.swarms[i].fogSprite.material.SetFloat("Vector1_0a1f27528ab84630844f77382adb77e9", Mathf.Lerp(0f, 0.15f, num));
+                    this.swarms[i].fogSprite.material.SetFloat("Vector1_0a1f27528ab84630844f77382adb77e9", Mathf.Lerp(0f, 0.15f, progress));
                 }
             }
             this.timeSinceRoomStart += Time.deltaTime;
