@@ -98,7 +98,7 @@ public partial class MakePopcorn_IO : TaskPanel
         AudioManager.StopSound(flameOnStove);
     }
 
-    private void UseInputAction_performed(InputAction.CallbackContext obj)
+    private void UseInputAction_performed(InputAction.CallbackContext context)
     {
         // Any use input closes the panel by destroying it.
         Destroy(gameObject);
