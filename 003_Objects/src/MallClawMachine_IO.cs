@@ -102,15 +102,15 @@ public class MallClawMachine_IO : DraggableTaskPanel, IGamepadCursor, IGamepadCu
     
     private Vector2 ClampedDrag(Vector3 pos)
     {
-      Transform transform = Joystick;
-      int num1 = MinX + (CostItemMachine.RedeemActivePanels() * 3 / 10);
-      int num2 = MaxX + (CostItemMachine.RedeemActivePanels() * 13 / 10);
-      Vector2 vector2_1 = transform.parent.InverseTransformPoint(new Vector2(pos.x, transform.position.y));
-      Vector2 vector2_2 = Joystick.parent.InverseTransformPoint(new Vector2(0.0f, transform.position.y));
-      vector2_1.x = Mathf.Clamp(vector2_1.x - vector2_2.x, num1, num2);
-      vector2_1.y = ClawParent.localPosition.y;
-      transform.localPosition = vector2_1;
-      return vector2_1;
+      Transform joystick = Joystick;
+      int minX = MinX + (CostItemMachine.RedeemActivePanels() * 3 / 10);
+      int maxX = MaxX + (CostItemMachine.RedeemActivePanels() * 13 / 10);
+      Vector2 dragPoint = joystick.parent.InverseTransformPoint(new Vector2(pos.x, joystick.position.y));
+      Vector2 origin = Joystick.parent.InverseTransformPoint(new Vector2(0.0f, joystick.position.y));
+      dragPoint.x = Mathf.Clamp(dragPoint.x - origin.x, minX, maxX);
+      dragPoint.y = ClawParent.localPosition.y;
+      joystick.localPosition = dragPoint;
+      return dragPoint;
     }
     
     [Serializable]
