@@ -351,7 +351,7 @@ namespace Managers
 
         public static List<PlayerCosmetic> GetSpecificPlayerCosmeticList(string userId)
         {
-            return userId != null && playerCosmetics.TryGetValue(userId, out var list) ? list : null;
+            return userId != null && playerCosmetics.TryGetValue(userId, out var cosmetics) ? cosmetics : null;
         }
     }
 }
