@@ -362,8 +362,7 @@ namespace Managers.GameManagers
                 controller.Stop(_effect.Reason);
                 if (_data.ActivationItemUid.IsValid())
                 {
-                    var obj = GameManager.Instance.interactableEntityManager.GetInteractableEntity(_data.ActivationItemUid);
-                    obj.ModifierManager.GetModule<ModuleObjectSpawnAIEntity>()?.OnAIEntityEffectGenerate(_data, _effect);
+                    GameManager.Instance.interactableEntityManager.GetInteractableEntity(_data.ActivationItemUid).ModifierManager.GetModule<ModuleObjectSpawnAIEntity>()?.OnAIEntityEffectGenerate(_data, _effect);
                 }
             }
         }
