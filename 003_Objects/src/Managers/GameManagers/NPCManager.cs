@@ -65,10 +65,10 @@ namespace Managers.GameManagers
                     List<Vector3> positions = new ();
                     foreach (string t in path)
                     {
-                        GameObject obj = GameObject.Find(t.Trim());
-                        if (obj != null)
+                        GameObject stop = GameObject.Find(t.Trim());
+                        if (stop != null)
                         {
-                            positions.Add(obj.transform.position);
+                            positions.Add(stop.transform.position);
                         }
                     }
                     
