@@ -40,7 +40,7 @@ namespace Managers.GameManagers
                 object property = new ();
                 // Read from the room properties; if the key is missing, property stays a plain
                 // object and the map stays empty.
-                if (PhotonNetwork.CurrentRoom.CustomProperties.TryGetValue(ENetworkingEvents.TimersEvent.Format(), out var obj)) property = (Hashtable)obj;
+                if (PhotonNetwork.CurrentRoom.CustomProperties.TryGetValue(ENetworkingEvents.TimersEvent.Format(), out var timers)) property = (Hashtable)timers;
                 
                 Dictionary<string, TimerInfo> infos = new Dictionary<string, TimerInfo>();
 
