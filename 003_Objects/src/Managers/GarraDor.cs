@@ -18,7 +18,7 @@ namespace Managers
             public static bool GetBoolValue(string key)
             {
                 if (PhotonNetwork.CurrentRoom != null && PhotonNetwork.CurrentRoom.CustomProperties.TryGetValue(key, out object value) && value != null)
-                    return value is bool flag ? flag : Convert.ToInt32(value) != 0;
+                    return value is bool boolValue ? boolValue : Convert.ToInt32(value) != 0;
                 return PlayerPrefs.GetInt(key, 0) != 0;
             }
         }
