@@ -967,20 +967,20 @@ namespace Managers
 
                     bool CheckIfLocalRegionHasAnyPingAppended()
                     {
-                        bool flag;
+                        bool hasPingAppended;
 
                         try
                         {
-                            flag = localRegion.Key.Split('-').All(s => PhotonHostedService.AllRegions.Contains(s.ToEnum<ERegionOptions>()) == false);
+                            hasPingAppended = localRegion.Key.Split('-').All(s => PhotonHostedService.AllRegions.Contains(s.ToEnum<ERegionOptions>()) == false);
                         
-                            flag = !(flag && string.IsNullOrEmpty(localRegion.Key) || string.IsNullOrWhiteSpace(localRegion.Key));
+                            hasPingAppended = !(hasPingAppended && string.IsNullOrEmpty(localRegion.Key) || string.IsNullOrWhiteSpace(localRegion.Key));
                         }
                         catch
                         {
-                            flag = false;
+                            hasPingAppended = false;
                         }
                         
-                        return flag;
+                        return hasPingAppended;
                     }
                     
                     if (CheckIfLocalRegionHasAnyPingAppended() == false)
