@@ -70,7 +70,7 @@ namespace Managers
         public void UserSendInstructionToServer(object sender, object[] instruction)
         {
             Listen();
-            string from = sender is UnityEngine.Object obj ? obj.name : sender?.ToString();
+            string from = sender is UnityEngine.Object unityObject ? unityObject.name : sender?.ToString();
             if (IsHost)
                 InstructionReceived?.Invoke(from, instruction);
             else
