@@ -216,8 +216,7 @@ namespace Managers
                     }
                 }
 
-                var qlist = qitems.Cast<object>().ToList();
-                return qlist;
+                return qitems.Cast<object>().ToList();
             }
         }
 
@@ -242,9 +241,9 @@ namespace Managers
         /// first character is kept as is. Example: "GameData" becomes "Game_data". An empty string
         /// throws IndexOutOfRangeException.
         /// </summary>
-        private static string SnakeCase(string str)
+        private static string SnakeCase(string name)
         {
-            return str[0] + string.Join("", str.Skip(1).Select((x, i) =>
+            return name[0] + string.Join("", name.Skip(1).Select((x, i) =>
             {
                 var lower = char.ToLower(x);
                 return lower != x ? $"_{lower}" : lower.ToString();
