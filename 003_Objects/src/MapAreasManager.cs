@@ -264,46 +264,46 @@ public class MapAreasManager : Singleton<MapAreasManager>
             allTaskIds.AddRange(mapArea.taskIds);
         }
 
-        foreach (ArchivingDevice obj in archivingDevices)
+        foreach (ArchivingDevice device in archivingDevices)
         {
-            if (allTaskIds.Contains(obj.SessionGUID))
+            if (allTaskIds.Contains(device.SessionGUID))
             {
-                obj.gameObject.SetActive(false);
+                device.gameObject.SetActive(false);
             }
         }
-        foreach (DivingDevice obj in divingDevices)
+        foreach (DivingDevice device in divingDevices)
         {
-            if (allTaskIds.Contains(obj.SessionGUID))
+            if (allTaskIds.Contains(device.SessionGUID))
             {
-                obj.gameObject.SetActive(false);
+                device.gameObject.SetActive(false);
             }
         }
-        foreach (EterometerDevice obj in eterometerDevices)
+        foreach (EterometerDevice device in eterometerDevices)
         {
-            if (allTaskIds.Contains(obj.SessionGUID))
+            if (allTaskIds.Contains(device.SessionGUID))
             {
-                obj.gameObject.SetActive(false);
+                device.gameObject.SetActive(false);
             }
         }
-        foreach (MorphogenDevice obj in morphogenDevices)
+        foreach (MorphogenDevice device in morphogenDevices)
         {
-            if (allTaskIds.Contains(obj.SessionGUID))
+            if (allTaskIds.Contains(device.SessionGUID))
             {
-                obj.gameObject.SetActive(false);
+                device.gameObject.SetActive(false);
             }
         }
-        foreach (OxygenConsumptionDevice obj in oxygenConsumptionDevices)
+        foreach (OxygenConsumptionDevice device in oxygenConsumptionDevices)
         {
-            if (allTaskIds.Contains(obj.SessionGUID))
+            if (allTaskIds.Contains(device.SessionGUID))
             {
-                obj.gameObject.SetActive(false);
+                device.gameObject.SetActive(false);
             }
         }
-        foreach (PlantStructuringDevice obj in plantStructuringDevices)
+        foreach (PlantStructuringDevice device in plantStructuringDevices)
         {
-            if (allTaskIds.Contains(obj.SessionGUID))
+            if (allTaskIds.Contains(device.SessionGUID))
             {
-                obj.gameObject.SetActive(false);
+                device.gameObject.SetActive(false);
             }
         }
         
@@ -436,78 +436,78 @@ public class MapAreasManager : Singleton<MapAreasManager>
     /// </summary>
     public static IEnumerable<Vector3> GetSpawnPointsOrDefault(Transform[] _default = null)
     {
-        var spawnPoints1 = Instance.activeSpawnPoints;
+        var activePoints = Instance.activeSpawnPoints;
 
-        if (spawnPoints1.Count == 0)
+        if (activePoints.Count == 0)
         {
             return _default != null ? _default.Select(sp => sp.position) : null;
         }
 
-        var spawnPoints2 = _default != null ? _default.Select(sp => sp.position) : null;
+        var defaultPoints = _default != null ? _default.Select(sp => sp.position) : null;
         // Remove then Add on each element in a matching list rotates nothing: removing the first
         // match and appending it again restores the same order, so the list stays equal.
-        if (spawnPoints2 != null && spawnPoints1.SequenceEqual(spawnPoints2))
+        if (defaultPoints != null && activePoints.SequenceEqual(defaultPoints))
         {
-            foreach (var v3 in spawnPoints1.ToArray()) // loop over copy to avoid potential exceptions
+            foreach (var point in activePoints.ToArray()) // loop over copy to avoid potential exceptions
             {
-                spawnPoints1.Remove(v3);
-                spawnPoints1.Add(v3);
+                activePoints.Remove(point);
+                activePoints.Add(point);
             }
         }
 
-        return spawnPoints1;
+        return activePoints;
     }
 
     public static Vector3 GetSpawnPointOrDefault(int _index, in Transform[] _default = null,
         bool randomStartCheck = true)
     {
-        var spawnPoints1 = Instance.activeSpawnPoints;
+        var activePoints = Instance.activeSpawnPoints;
 
         // With no active points _default must be given; a null _default throws here.
-        if ((spawnPoints1 == null || spawnPoints1.Count == 0))
+        if ((activePoints == null || activePoints.Count == 0))
         {
             // Modulo cycles players over the points, e.g. index 5 with 4 defaults uses point 1.
             return _default[_index % _default.Length].position;
         }
 
-        var spawnPoints2 = _default != null ? _default.Select(sp => sp.position) : null;
-        if (spawnPoints2 != null && spawnPoints1.SequenceEqual(spawnPoints2))
+        var defaultPoints = _default != null ? _default.Select(sp => sp.position) : null;
+        if (defaultPoints != null && activePoints.SequenceEqual(defaultPoints))
         {
-            foreach (var v3 in spawnPoints1.ToArray()) // loop over copy to avoid potential exceptions
+            foreach (var point in activePoints.ToArray()) // loop over copy to avoid potential exceptions
             {
-                spawnPoints1.Remove(v3);
-                spawnPoints1.Add(v3);
+                activePoints.Remove(point);
+                activePoints.Add(point);
             }
         }
 
-        return spawnPoints1[_index % spawnPoints1.Count];
+        return activePoints[_index % activePoints.Count];
     }
 
     public static Vector3 GetSpawnPointOrDefault(int _index, out string _locationName, in Transform[] _default = null)
     {
         _locationName = null;
-        var spawnPoints1 = Instance.activeSpawnPoints;
+        var activePoints = Instance.activeSpawnPoints;
 
         // Unlike the overload above, a null activeSpawnPoints throws here; it is null until
         // ComputeSpawnPoints has run.
-        if (spawnPoints1.Count == 0)
+        if (activePoints.Count == 0)
         {
             _locationName = Instance.GetLocationFromPosition(_default[_index % _default.Length].position);
             return _default[_index % _default.Length].position;
         }
 
-        var spawnPoints2 = _default != null ? _default.Select(sp => sp.position) : null;
-        if (spawnPoints2 != null && spawnPoints1.SequenceEqual(spawnPoints2))
+        var defaultPoints = _default != null ? _default.Select(sp => sp.position) : null;
+        if (defaultPoints != null && activePoints.SequenceEqual(defaultPoints))
         {
-            foreach (var v3 in spawnPoints1.ToArray()) // loop over copy to avoid potential exceptions
+            foreach (var point in activePoints.ToArray()) // loop over copy to avoid potential exceptions
             {
-                spawnPoints1.Remove(v3);
-                spawnPoints1.Add(v3);
+                activePoints.Remove(point);
+                activePoints.Add(point);
             }
         }
 
-        _locationName = Instance.GetLocationFromPosition(spawnPoints1[_index % spawnPoints1.Count]);
-        return spawnPoints1[_index % spawnPoints1.Count];
+        _locationName = Instance.GetLocationFromPosition(activePoints[_index % activePoints.Count]);
+        return activePoints[_index % activePoints.Count];
     }
 
     private string GetLocationFromPosition(Vector3 location)
