@@ -228,9 +228,9 @@ namespace Managers.GameManagers
         public void OnMeetingStart()
         {
             // Only active popcorn machines are cancelled when a meeting starts.
-            foreach(var obj in FindObjectsByType(typeof(PopcornMachine), FindObjectsInactive.Exclude, FindObjectsSortMode.None))
+            foreach(var found in FindObjectsByType(typeof(PopcornMachine), FindObjectsInactive.Exclude, FindObjectsSortMode.None))
             {
-                PopcornMachine machine = obj as PopcornMachine;
+                PopcornMachine machine = found as PopcornMachine;
                 machine.CancelIfOngoing();
             }
         }
@@ -565,8 +565,8 @@ namespace Managers.GameManagers
             // range-checked, so a bad value throws.
             if(!(litterPositionIndex < 0 || litterPositionIndex >= litterSpawns.Length))
             {
-                var obj = litterSpawns[litterPositionIndex];
-                var spawnPosition = new Vector3(obj.position.x, obj.position.y, obj.position.z);
+                var litterSpawn = litterSpawns[litterPositionIndex];
+                var spawnPosition = new Vector3(litterSpawn.position.x, litterSpawn.position.y, litterSpawn.position.z);
                 
                 LitterPickup litter = Instantiate(litterPrefabs[litterPrefabIndex], spawnPosition, Quaternion.identity);
                 // The two indices are joined with no separator, so position 1 with prefab 12 and
@@ -589,9 +589,9 @@ namespace Managers.GameManagers
         public LitterPickup Litter_GetLitterInPosition(int positionIndex)
         {
             // Find the LitterPickup in the correct position
-            foreach(var obj in FindObjectsByType(typeof(LitterPickup), FindObjectsSortMode.None))
+            foreach(var found in FindObjectsByType(typeof(LitterPickup), FindObjectsSortMode.None))
             {
-                LitterPickup pickup = obj as LitterPickup;
+                LitterPickup pickup = found as LitterPickup;
                 if (pickup.positionIndex == positionIndex)
                     return pickup;
             }
@@ -604,9 +604,9 @@ namespace Managers.GameManagers
         public void Litter_DisableLitterInPosition(int positionIndex)
         {
             // Find the LitterPickup in the correct position
-            foreach(var obj in FindObjectsByType(typeof(LitterPickup), FindObjectsSortMode.None))
+            foreach(var found in FindObjectsByType(typeof(LitterPickup), FindObjectsSortMode.None))
             {
-                LitterPickup pickup = obj as LitterPickup;
+                LitterPickup pickup = found as LitterPickup;
                 if(pickup.positionIndex == positionIndex)
                 {
                     pickup.ToggleVisual(false);
@@ -622,9 +622,9 @@ namespace Managers.GameManagers
         public void Litter_DestroyLitterInPosition(int positionIndex)
         {
             //Destroy all LitterPickups in the positionIndex
-            foreach(var obj in FindObjectsByType(typeof(LitterPickup), FindObjectsSortMode.None))
+            foreach(var found in FindObjectsByType(typeof(LitterPickup), FindObjectsSortMode.None))
             {
-                LitterPickup pickup = obj as LitterPickup;
+                LitterPickup pickup = found as LitterPickup;
                 // Litter with an open IO is kept, so a player in the middle of picking it up is
                 // not interrupted.
                 if(pickup.positionIndex == positionIndex && !pickup.HasIO())
@@ -640,9 +640,9 @@ namespace Managers.GameManagers
         private void Litter_Clear()
         {
             //Destroy all Litter pickups not in a mini game
-            foreach(var obj in FindObjectsByType(typeof(LitterPickup), FindObjectsSortMode.None))
+            foreach(var found in FindObjectsByType(typeof(LitterPickup), FindObjectsSortMode.None))
             {
-                LitterPickup pickup = obj as LitterPickup;
+                LitterPickup pickup = found as LitterPickup;
                 // This clears all idle litter on IO reset, while pieces currently in a mini-game
                 // stay.
                 if(!pickup.HasIO())
@@ -893,9 +893,9 @@ namespace Managers.GameManagers
         /// <param name="_enabled">Whether the concussion is enabled or disabled</param>
         private void WheelOfEffects_ConcussionPlayerCosmetics(bool _enabled)
         {
-            foreach(var obj in FindObjectsByType(typeof(Handlers.GameHandlers.PlayerHandlers.PlayerController), FindObjectsSortMode.None))
+            foreach(var found in FindObjectsByType(typeof(Handlers.GameHandlers.PlayerHandlers.PlayerController), FindObjectsSortMode.None))
             {
-                Handlers.GameHandlers.PlayerHandlers.PlayerController player = obj as Handlers.GameHandlers.PlayerHandlers.PlayerController;
+                Handlers.GameHandlers.PlayerHandlers.PlayerController player = found as Handlers.GameHandlers.PlayerHandlers.PlayerController;
                 if (player == null)
                     continue;
                 
