@@ -2444,7 +2444,7 @@ namespace Handlers.Sandbox
             {
                 for (int i = 0; i < cosmeticSandboxUnlockable.prompts.Length; i++)
                 {
-                    for (int j = 1; (int)j < 9; j++)
+                    for (int j = 1; j < 9; j++)
                     {
                         string roleName = EntityRoleHandlers.Instance.FetchRoleFileType((ERole)j);
                         
@@ -2680,7 +2680,7 @@ namespace Handlers.Sandbox
             List<string> getKeys = new List<string>(SandboxSandboxSettingsHandler.Instance.UnlockableSelected.Keys);
             for (int i = 0; i < getKeys.Count; i++)
             {
-                string getUnlockableType = (string)getKeys[i];
+                string getUnlockableType = getKeys[i];
 
                 if (!SandboxSandboxSettingsHandler.Instance.UnlockableSelected[getUnlockableType].EmptyStringId)
                 {
@@ -3540,8 +3540,8 @@ namespace Handlers.Sandbox
                 // across three rows.
                 int localInt = i < UnlockableColorsLength.LUNA
                     ? i
-                    : UnlockableColorsLength.LUNA + ((i + UnlockableColorsLength.LUNA) % 3) *
-                        (UnlockableColorsLength.BATTLE_ROYALE / TRIPLE_ROW) + (i - UnlockableColorsLength.LUNA) / (int)TRIPLE_ROW;
+                    : UnlockableColorsLength.LUNA + ((i + UnlockableColorsLength.LUNA) % TRIPLE_ROW) *
+                        (UnlockableColorsLength.BATTLE_ROYALE / TRIPLE_ROW) + (i - UnlockableColorsLength.LUNA) / TRIPLE_ROW;
 
                 GamepadNavHelper navigation = navigations[localInt];
                 GamepadNavHelper exclusivePrevNavigation = new GamepadNavHelper
