@@ -998,7 +998,7 @@ namespace Managers.GameManagers
             // the animation chain is present. For example, a 0.4 s slide at speed 2 gives 0.1 s.
             float switchTime =  GlobalAnimationSetting.SLIDE_TIME_DURATION/2;
             if (anim is {} && anim.entityManager is {})
-                switchTime /= (float)anim.entityManager.Movement.GetBaseMovementSpeed();
+                switchTime /= anim.entityManager.Movement.GetBaseMovementSpeed();
             
             // Two server timers replicate the boost: one switches the feature on after switchTime,
             // and one switches it off after Server_BoostTimeDuration.
