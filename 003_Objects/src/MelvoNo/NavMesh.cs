@@ -69,12 +69,12 @@ namespace MelvoNo
 			routeQueue = new List<QueuedPath>();
 			NavPoints = _navPoints;
 			nodes = new Dictionary<int, NavMeshPoint>();
-			foreach (KeyValuePair<int, NavMeshPoint> item in _navPoints)
+			foreach (KeyValuePair<int, NavMeshPoint> entry in _navPoints)
 			{
-				NavMeshPoint value = item.Value;
-				if (value.pointIndex > -1)
+				NavMeshPoint point = entry.Value;
+				if (point.pointIndex > -1)
 				{
-					nodes.Add(value.pointIndex, value);
+					nodes.Add(point.pointIndex, point);
 				}
 			}
 			// Holds the last index of the nodes count, so an empty nodes dictionary gives -1.
@@ -84,24 +84,23 @@ namespace MelvoNo
 		// RVA: 0xA5D440 Offset: 0xA5C040 Length: 311
 		public void QueueRoute(Action<List<NavMeshPoint>> callback, bool includeOnlyWalkable = true, Vector2 startPosition = default(Vector2), Vector2 endPosition = default(Vector2), NavMeshPoint startNode = null, NavMeshPoint endNode = null)
 		{
-			QueuedPath item = new QueuedPath(callback, includeOnlyWalkable, startPosition, endPosition, startNode, endNode);
-			routeQueue.Add(item);
+			routeQueue.Add(new QueuedPath(callback, includeOnlyWalkable, startPosition, endPosition, startNode, endNode));
 		}
 
 		// RVA: 0xA5DCB0 Offset: 0xA5C8B0 Length: 539
 		public bool Update()
 		{
-			int num = 0;
+			int startedCount = 0;
 			// Walks backwards so that removing the current entry does not shift entries still to
 			// visit.
-			for (int num2 = routeQueue.Count - 1; num2 >= 0; num2--)
+			for (int index = routeQueue.Count - 1; index >= 0; index--)
 			{
-				QueuedPath queuedPath = routeQueue[num2];
+				QueuedPath queuedPath = routeQueue[index];
 				if (!queuedPath.isProcessing && !queuedPath.isDone)
 				{
 					// At most five new searches start per call; true means the limit was hit and
 					// more may be waiting.
-					num++;
+					startedCount++;
 					queuedPath.isProcessing = true;
 					FindPath(queuedPath);
 				}
@@ -112,7 +111,7 @@ namespace MelvoNo
 					// pass that ran it.
 					routeQueue.Remove(queuedPath);
 				}
-				if (num >= 5)
+				if (startedCount >= 5)
 				{
 					return true;
 				}
@@ -137,58 +136,57 @@ namespace MelvoNo
 		// RVA: 0xA5BFC0 Offset: 0xA5ABC0 Length: 2108
 		public List<NavMeshPoint> FindPath(bool includeOnlyWalkable = true, Vector2 startPosition = default(Vector2), Vector2 endPosition = default(Vector2), NavMeshPoint startNode = null, NavMeshPoint endNode = null, int nodesToSkip = 0)
 		{
-			NavMeshPoint navMeshPoint = null;
+			NavMeshPoint startPoint = null;
 			// A zero start position means "use Start"; a real target at world origin therefore
 			// cannot be requested by position.
-			navMeshPoint = ((startNode != null) ? startNode : ((!(startPosition == Vector2.zero)) ? GetClosestNavPoint(startPosition, includeOnlyWalkable) : Start));
+			startPoint = ((startNode != null) ? startNode : ((!(startPosition == Vector2.zero)) ? GetClosestNavPoint(startPosition, includeOnlyWalkable) : Start));
 
-			NavMeshPoint navMeshPoint2 = null;
+			NavMeshPoint endPoint = null;
 			// The same zero-vector rule applies to the end, which falls back to Finish.
-			navMeshPoint2 = ((endNode != null) ? endNode : ((!(endPosition == Vector2.zero)) ? GetClosestOpenNavPoint(endPosition, includeOnlyWalkable) : Finish));
+			endPoint = ((endNode != null) ? endNode : ((!(endPosition == Vector2.zero)) ? GetClosestOpenNavPoint(endPosition, includeOnlyWalkable) : Finish));
 
-			List<NavMeshPoint> list = new List<NavMeshPoint>();
-			if (navMeshPoint2 != null)
+			List<NavMeshPoint> emptyPath = new List<NavMeshPoint>();
+			if (endPoint != null)
 			{
-				List<NavMeshPoint> list2 = new List<NavMeshPoint>();
+				List<NavMeshPoint> openSet = new List<NavMeshPoint>();
 
-				Dictionary<NavMeshPoint, int> dictionary2 = new Dictionary<NavMeshPoint, int>();
+				Dictionary<NavMeshPoint, int> fCosts = new Dictionary<NavMeshPoint, int>();
 
 				HashSet<NavMeshPoint> closedSet = new HashSet<NavMeshPoint>();
 
-				NavMeshPoint navMeshPoint3 = navMeshPoint;
-				navMeshPoint3.gCost = 0;
-				navMeshPoint3.hCost = GetDistance(navMeshPoint3, navMeshPoint2);
-				navMeshPoint3.SetParent(null);
-				list2.Add(navMeshPoint3);
-				Cheapest = navMeshPoint3;
-				int num = 0;
+				NavMeshPoint searchStart = startPoint;
+				searchStart.gCost = 0;
+				searchStart.hCost = GetDistance(searchStart, endPoint);
+				searchStart.SetParent(null);
+				openSet.Add(searchStart);
+				Cheapest = searchStart;
+				int iterations = 0;
 				while (true)
 				{
-					num++;
+					iterations++;
 					// The search gives up after 250 iterations and returns an empty list.
-					if (num >= 250)
+					if (iterations >= 250)
 					{
-						Debug.Log("Retraced Steps " + num);
-						return list;
+						Debug.Log("Retraced Steps " + iterations);
+						return emptyPath;
 					}
 					if (Cheapest == null)
 					{
-						return list;
+						return emptyPath;
 					}
-					list2.Remove(Cheapest);
+					openSet.Remove(Cheapest);
 					closedSet.Add(Cheapest);
 					// Points are matched by pointIndex, not by reference.
-					if (Cheapest.pointIndex == navMeshPoint2.pointIndex)
+					if (Cheapest.pointIndex == endPoint.pointIndex)
 					{
-						List<NavMeshPoint> list3 = Retrace(navMeshPoint, navMeshPoint2, nodesToSkip);
-						return list3;
+						return Retrace(startPoint, endPoint, nodesToSkip);
 					}
 					// Reaching a point with two or fewer links marks it as type 4 and ends the
 					// search with an empty list.
 					if (Cheapest.joinedPoints.Count <= 2)
 					{
 						Cheapest.type = 4;
-						return list;
+						return emptyPath;
 					}
 					NavMeshPoint nextPoint = null;
 					for (int j = 0; j < Cheapest.joinedPoints.Count; j++)
@@ -198,32 +196,32 @@ namespace MelvoNo
 						{
 							continue;
 						}
-						NavMeshPoint navMeshPoint4 = NavPoints[key];
-						if (!list2.Contains(navMeshPoint4) && !closedSet.Contains(navMeshPoint4))
+						NavMeshPoint neighbor = NavPoints[key];
+						if (!openSet.Contains(neighbor) && !closedSet.Contains(neighbor))
 						{
-							navMeshPoint4.SetParent(Cheapest);
+							neighbor.SetParent(Cheapest);
 							// Each step cost is 10, 14 or 999 from GetDistance, so gCost grows by
 							// at least 10 per step.
-							navMeshPoint4.gCost = navMeshPoint4.Parent().gCost + GetDistance(navMeshPoint4, navMeshPoint4.Parent());
-							if (list2.Contains(navMeshPoint4) && navMeshPoint4.gCost >= dictionary2[navMeshPoint4])
+							neighbor.gCost = neighbor.Parent().gCost + GetDistance(neighbor, neighbor.Parent());
+							if (openSet.Contains(neighbor) && neighbor.gCost >= fCosts[neighbor])
 							{
 								continue;
 							}
-							navMeshPoint4.hCost = GetDistance(navMeshPoint4, navMeshPoint2);
+							neighbor.hCost = GetDistance(neighbor, endPoint);
 							// Records the f-cost of this point for later comparisons.
-							dictionary2[navMeshPoint4] = navMeshPoint4.gCost + navMeshPoint4.hCost;
-							if (nextPoint == null || navMeshPoint4.FCost() < nextPoint.FCost())
+							fCosts[neighbor] = neighbor.gCost + neighbor.hCost;
+							if (nextPoint == null || neighbor.FCost() < nextPoint.FCost())
 							{
-								nextPoint = navMeshPoint4;
+								nextPoint = neighbor;
 							}
-							else if (navMeshPoint4.FCost() == nextPoint.FCost() && navMeshPoint4.gCost < nextPoint.gCost)
+							else if (neighbor.FCost() == nextPoint.FCost() && neighbor.gCost < nextPoint.gCost)
 							{
-								nextPoint = navMeshPoint4;
+								nextPoint = neighbor;
 							}
-							list2.Add(navMeshPoint4);
+							openSet.Add(neighbor);
 						}
 					}
-					foreach (NavMeshPoint openPoint in list2)
+					foreach (NavMeshPoint openPoint in openSet)
 					{
 						if (nextPoint == null || openPoint.FCost() < nextPoint.FCost() || (openPoint.FCost() == nextPoint.FCost() && openPoint.gCost < nextPoint.gCost))
 						{
@@ -233,7 +231,7 @@ namespace MelvoNo
 					Cheapest = nextPoint;
 				}
 			}
-			return list;
+			return emptyPath;
 		}
 
 		// RVA: 0xA5D3D0 Offset: 0xA5BFD0 Length: 97
@@ -252,158 +250,158 @@ namespace MelvoNo
 		// RVA: 0xA5C8C0 Offset: 0xA5B4C0 Length: 464
 		public NavMeshPoint GetClosestNavPoint(Vector2 targetPosition, bool includeOnlyWalkable = true)
 		{
-			float num = 0f;
-			NavMeshPoint navMeshPoint = null;
+			float closestDist = 0f;
+			NavMeshPoint closest = null;
 			foreach (KeyValuePair<int, NavMeshPoint> navPoint in NavPoints)
 			{
-				NavMeshPoint value = navPoint.Value;
+				NavMeshPoint point = navPoint.Value;
 				// Once a point is picked, later ones must be closer; the else branch takes the first
 				// allowed point outright.
-				if (navMeshPoint != null)
+				if (closest != null)
 				{
 					// Manhattan distance: target (0,0) and point (1,2) give 3.
-					float newDist = Math.Abs(value.position.x - targetPosition.x) + Math.Abs(value.position.y - targetPosition.y);
-					if (newDist >= num)
+					float newDist = Math.Abs(point.position.x - targetPosition.x) + Math.Abs(point.position.y - targetPosition.y);
+					if (newDist >= closestDist)
 					{
 						continue;
 					}
 					// With includeOnlyWalkable set, types 1, 4 and 5 are skipped.
-					if (value.type == 5 || value.type == 4)
+					if (point.type == 5 || point.type == 4)
 					{
 						if (includeOnlyWalkable)
 						{
 							continue;
 						}
 					}
-					else if (value.type == 1 && includeOnlyWalkable)
+					else if (point.type == 1 && includeOnlyWalkable)
 					{
 						continue;
 					}
-					num = newDist;
-					navMeshPoint = value;
+					closestDist = newDist;
+					closest = point;
 				}
 				else
 				{
-					float newDist = Math.Abs(value.position.x - targetPosition.x) + Math.Abs(value.position.y - targetPosition.y);
-					if (value.type == 5 || value.type == 4)
+					float newDist = Math.Abs(point.position.x - targetPosition.x) + Math.Abs(point.position.y - targetPosition.y);
+					if (point.type == 5 || point.type == 4)
 					{
 						if (includeOnlyWalkable)
 						{
 							continue;
 						}
 					}
-					else if (value.type == 1 && includeOnlyWalkable)
+					else if (point.type == 1 && includeOnlyWalkable)
 					{
 						continue;
 					}
-					num = newDist;
-					navMeshPoint = value;
+					closestDist = newDist;
+					closest = point;
 				}
 			}
 			// Returns null when NavPoints is empty or every point is filtered out.
-			return navMeshPoint;
+			return closest;
 		}
 
 		// RVA: 0xA5CFA0 Offset: 0xA5BBA0 Length: 1061
 		public NavMeshPoint GetClosestOpenNavPoint(Vector2 targetPosition, bool includeOnlyWalkable, Dictionary<string, AIController> entitesToAvoid = null)
 		{
-			float num = 0f;
-			int num2 = 0;
-			int num3 = 0;
-			NavMeshPoint navMeshPoint = null;
+			float closestDist = 0f;
+			int clearance = 0;
+			int avoidedIndex = 0;
+			NavMeshPoint closest = null;
 			foreach (KeyValuePair<int, NavMeshPoint> navPoint in NavPoints)
 			{
-				NavMeshPoint value = navPoint.Value;
-				if (navMeshPoint != null)
+				NavMeshPoint point = navPoint.Value;
+				if (closest != null)
 				{
-					float newDist = Math.Abs(value.position.x - targetPosition.x) + Math.Abs(value.position.y - targetPosition.y);
-					if (newDist >= num)
+					float newDist = Math.Abs(point.position.x - targetPosition.x) + Math.Abs(point.position.y - targetPosition.y);
+					if (newDist >= closestDist)
 					{
 						continue;
 					}
-					if (value.type == 5 || value.type == 4)
+					if (point.type == 5 || point.type == 4)
 					{
 						if (includeOnlyWalkable)
 						{
 							continue;
 						}
 					}
-					else if (value.type == 1 && includeOnlyWalkable)
+					else if (point.type == 1 && includeOnlyWalkable)
 					{
 						continue;
 					}
 					// Avoidance is consulted only when entitesToAvoid is given; otherwise both
 					// counters are set to 999.
-					NavMeshPoint navMeshPoint2 = (entitesToAvoid != null) ? GetClosestPoint(entitesToAvoid.Values, value) : null;
-					if (navMeshPoint2 == null || num2 > num3)
+					NavMeshPoint avoidedPoint = (entitesToAvoid != null) ? GetClosestPoint(entitesToAvoid.Values, point) : null;
+					if (avoidedPoint == null || clearance > avoidedIndex)
 					{
-						num2 = 999;
-						num3 = 999;
+						clearance = 999;
+						avoidedIndex = 999;
 					}
 					else
 					{
-						num2 = navMeshPoint2.gCost;
-						num3 = navMeshPoint2.pointIndex;
+						clearance = avoidedPoint.gCost;
+						avoidedIndex = avoidedPoint.pointIndex;
 					}
 					// A clearance above 6 accepts the point like a plain nearest search.
-					if (num2 > 6)
+					if (clearance > 6)
 					{
-						num = newDist;
-						navMeshPoint = value;
+						closestDist = newDist;
+						closest = point;
 						continue;
 					}
-					if (num2 > newDist)
+					if (clearance > newDist)
 					{
-						num = newDist;
-						navMeshPoint = value;
+						closestDist = newDist;
+						closest = point;
 						continue;
 					}
 				}
 				else
 				{
-					float newDist = Math.Abs(value.position.x - targetPosition.x) + Math.Abs(value.position.y - targetPosition.y);
-					if (value.type == 5 || value.type == 4)
+					float newDist = Math.Abs(point.position.x - targetPosition.x) + Math.Abs(point.position.y - targetPosition.y);
+					if (point.type == 5 || point.type == 4)
 					{
 						if (includeOnlyWalkable)
 						{
 							continue;
 						}
 					}
-					else if (value.type == 1 && includeOnlyWalkable)
+					else if (point.type == 1 && includeOnlyWalkable)
 					{
 						continue;
 					}
-					NavMeshPoint navMeshPoint3 = (entitesToAvoid != null) ? GetClosestPoint(entitesToAvoid.Values, value) : null;
-					if (navMeshPoint3 == null || num2 > num3)
+					NavMeshPoint avoidedPoint = (entitesToAvoid != null) ? GetClosestPoint(entitesToAvoid.Values, point) : null;
+					if (avoidedPoint == null || clearance > avoidedIndex)
 					{
-						num2 = 999;
-						num3 = 999;
+						clearance = 999;
+						avoidedIndex = 999;
 					}
 					else
 					{
-						num2 = navMeshPoint3.gCost;
-						num3 = navMeshPoint3.pointIndex;
+						clearance = avoidedPoint.gCost;
+						avoidedIndex = avoidedPoint.pointIndex;
 					}
-					if (num2 > 6)
+					if (clearance > 6)
 					{
-						num = newDist;
-						navMeshPoint = value;
+						closestDist = newDist;
+						closest = point;
 						continue;
 					}
-					if (num2 > newDist)
+					if (clearance > newDist)
 					{
-						num = newDist;
-						navMeshPoint = value;
+						closestDist = newDist;
+						closest = point;
 						continue;
 					}
 				}
 			}
 			// With no pick, falls back to the plain nearest-point search.
-			if (navMeshPoint == null)
+			if (closest == null)
 			{
 				return GetClosestNavPoint(targetPosition, includeOnlyWalkable);
 			}
-			return navMeshPoint;
+			return closest;
 		}
 
 		// RVA: 0xA5CAA0 Offset: 0xA5B6A0 Length: 20
@@ -416,52 +414,51 @@ namespace MelvoNo
 		public NavMeshPoint[] GetClosestNavPoints(Vector2 targetPosition, bool includeOnlyWalkable = true, int amount = 1)
 		{
 			Debug.Log(targetPosition);
-			float num = float.MaxValue;
-			List<KeyValuePair<NavMeshPoint, float>> list = new List<KeyValuePair<NavMeshPoint, float>>();
+			float closestDist = float.MaxValue;
+			List<KeyValuePair<NavMeshPoint, float>> candidates = new List<KeyValuePair<NavMeshPoint, float>>();
 			// Searches nodes, not NavPoints, and uses Euclidean distance.
-			foreach (KeyValuePair<int, NavMeshPoint> item in nodes)
+			foreach (KeyValuePair<int, NavMeshPoint> entry in nodes)
 			{
-				NavMeshPoint value = item.Value;
-				float num2 = Vector2.Distance(value.position, targetPosition);
-				if (num2 >= num)
+				NavMeshPoint point = entry.Value;
+				float distance = Vector2.Distance(point.position, targetPosition);
+				if (distance >= closestDist)
 				{
 					continue;
 				}
-				if (value.type == 5 || value.type == 4)
+				if (point.type == 5 || point.type == 4)
 				{
 					if (includeOnlyWalkable)
 					{
 						continue;
 					}
 				}
-				else if (value.type == 1 && includeOnlyWalkable)
+				else if (point.type == 1 && includeOnlyWalkable)
 				{
 					continue;
 				}
-				// num tightens on every accepted point, so later points must be strictly closer to
+				// closestDist tightens on every accepted point, so later points must be strictly closer to
 				// be considered.
-				num = num2;
-				if (list.Count == 0)
+				closestDist = distance;
+				if (candidates.Count == 0)
 				{
-					list.Add(new KeyValuePair<NavMeshPoint, float>(value, num2));
+					candidates.Add(new KeyValuePair<NavMeshPoint, float>(point, distance));
 					continue;
 				}
-				for (int num3 = list.Count - 1; num3 >= 0; num3--)
+				for (int index = candidates.Count - 1; index >= 0; index--)
 				{
-					KeyValuePair<NavMeshPoint, float> item2 = list[num3];
-					float value2 = item2.Value;
-					if (value2 < num2 && list.Count >= amount)
+					float candidateDist = candidates[index].Value;
+					if (candidateDist < distance && candidates.Count >= amount)
 					{
 						continue;
 					}
-					if (list.Count >= amount && list.Count > 0)
+					if (candidates.Count >= amount && candidates.Count > 0)
 					{
-						list.RemoveAt(list.Count - 1);
-						if (list.Count <= 1 || value2 < list[list.Count - 1].Value)
+						candidates.RemoveAt(candidates.Count - 1);
+						if (candidates.Count <= 1 || candidateDist < candidates[candidates.Count - 1].Value)
 						{
-							list.Add(new KeyValuePair<NavMeshPoint, float>(value, num2));
+							candidates.Add(new KeyValuePair<NavMeshPoint, float>(point, distance));
 							// Keeps the candidates sorted by distance from smallest to largest.
-							list.Sort((KeyValuePair<NavMeshPoint, float> a, KeyValuePair<NavMeshPoint, float> b) => (Math.Abs(a.Value) - Math.Abs(b.Value)) switch
+							candidates.Sort((KeyValuePair<NavMeshPoint, float> a, KeyValuePair<NavMeshPoint, float> b) => (Math.Abs(a.Value) - Math.Abs(b.Value)) switch
 							{
 								> 0f => 1, 
 								< 0f => -1, 
@@ -471,117 +468,116 @@ namespace MelvoNo
 						}
 						continue;
 					}
-					if (list.Count > 1 && value2 >= list[list.Count - 1].Value)
+					if (candidates.Count > 1 && candidateDist >= candidates[candidates.Count - 1].Value)
 					{
-						list.Add(new KeyValuePair<NavMeshPoint, float>(value, num2));
+						candidates.Add(new KeyValuePair<NavMeshPoint, float>(point, distance));
 					}
 					break;
 				}
 			}
-			List<NavMeshPoint> list2 = new List<NavMeshPoint>();
-			foreach (KeyValuePair<NavMeshPoint, float> item3 in list)
+			List<NavMeshPoint> points = new List<NavMeshPoint>();
+			foreach (KeyValuePair<NavMeshPoint, float> candidate in candidates)
 			{
-				list2.Add(item3.Key);
+				points.Add(candidate.Key);
 			}
-			return list2.ToArray();
+			return points.ToArray();
 		}
 
 		// RVA: 0xA5D580 Offset: 0xA5C180 Length: 1129
 		public List<NavMeshPoint> Retrace(NavMeshPoint Start, NavMeshPoint Finish, int nodesToSkip = 0)
 		{
-			List<NavMeshPoint> list = new List<NavMeshPoint>();
-			NavMeshPoint navMeshPoint = Finish;
+			List<NavMeshPoint> path = new List<NavMeshPoint>();
+			NavMeshPoint current = Finish;
 			// Walks parent links from Finish back toward Start.
-			while (navMeshPoint != null)
+			while (current != null)
 			{
-				NavMeshPoint navMeshPoint2 = navMeshPoint.Parent();
-				bool flag = false;
-				if (navMeshPoint2 != null)
+				NavMeshPoint parent = current.Parent();
+				bool sharesLink = false;
+				if (parent != null)
 				{
-					foreach (int point in navMeshPoint.joinedPoints)
+					foreach (int point in current.joinedPoints)
 					{
-						if (navMeshPoint2.joinedPoints.Contains(point))
+						if (parent.joinedPoints.Contains(point))
 						{
-							flag = true;
+							sharesLink = true;
 							break;
 						}
 					}
 				}
 				else
 				{
-					flag = true;
+					sharesLink = true;
 				}
 				// A type 5 point is dropped only when it shares a linked point with its parent.
-				if (!flag || navMeshPoint.type != 5)
+				if (!sharesLink || current.type != 5)
 				{
-					list.Add(navMeshPoint);
+					path.Add(current);
 				}
 				// Stops at the point whose pointIndex equals Start's, even if parents continue
 				// past it.
-				if (navMeshPoint.pointIndex == Start.pointIndex)
+				if (current.pointIndex == Start.pointIndex)
 				{
 					break;
 				}
-				navMeshPoint = navMeshPoint.Parent();
+				current = current.Parent();
 			}
 			// Reversed so the list runs from start to finish.
-			list.Reverse();
-			if (list.Count == 0)
+			path.Reverse();
+			if (path.Count == 0)
 			{
 				Debug.Log("Path has no points" + Start.pointIndex);
-				return list;
+				return path;
 			}
 			// Skipping as many points as the path holds or more returns the whole path unchanged.
-			if (nodesToSkip >= list.Count)
+			if (nodesToSkip >= path.Count)
 			{
-				return list;
+				return path;
 			}
-			if (list.Count <= 5)
+			if (path.Count <= 5)
 			{
-				List<NavMeshPoint> list2 = new List<NavMeshPoint>();
-				for (int i = 0; i < list.Count; i++)
+				List<NavMeshPoint> shortPath = new List<NavMeshPoint>();
+				for (int i = 0; i < path.Count; i++)
 				{
-					// The loop adds list[i - nodesToSkip], so the last nodesToSkip entries are
+					// The loop adds path[i - nodesToSkip], so the last nodesToSkip entries are
 					// dropped. Example: 4 points, skip 1, keeps points 0 to 2.
 					if (i - nodesToSkip >= 0)
 					{
-						list2.Add(list[i - nodesToSkip]);
+						shortPath.Add(path[i - nodesToSkip]);
 					}
 				}
-				return list2;
+				return shortPath;
 			}
-			List<UnityEngine.Vector2> list3 = new List<UnityEngine.Vector2>();
-			List<int> list4 = new List<int>();
-			foreach (NavMeshPoint item in list)
+			List<UnityEngine.Vector2> positions = new List<UnityEngine.Vector2>();
+			List<int> seenIndices = new List<int>();
+			foreach (NavMeshPoint pathPoint in path)
 			{
-				if (!list4.Contains(item.pointIndex))
+				if (!seenIndices.Contains(pathPoint.pointIndex))
 				{
-					list4.Add(item.pointIndex);
-					list3.Add(item.position);
+					seenIndices.Add(pathPoint.pointIndex);
+					positions.Add(pathPoint.position);
 				}
 			}
 			// The smoothed points are only drawn for debugging; the returned path is built from
 			// the unsmoothed list.
-			List<UnityEngine.Vector2> list5 = SmoothPath(list3);
-			foreach (UnityEngine.Vector2 item2 in list5)
+			foreach (UnityEngine.Vector2 smoothedPoint in SmoothPath(positions))
 			{
-				Debug.DrawLine(item2, new UnityEngine.Vector2(item2.x, item2.y + 0.25f), Color.blue, 2f);
+				Debug.DrawLine(smoothedPoint, new UnityEngine.Vector2(smoothedPoint.x, smoothedPoint.y + 0.25f), Color.blue, 2f);
 			}
-			List<NavMeshPoint> list6 = new List<NavMeshPoint>();
-			for (int j = 0; j < list.Count; j++)
+			List<NavMeshPoint> trimmedPath = new List<NavMeshPoint>();
+			for (int j = 0; j < path.Count; j++)
 			{
 				if (j - nodesToSkip >= 0)
 				{
-					list6.Add(list[j - nodesToSkip]);
+					trimmedPath.Add(path[j - nodesToSkip]);
 				}
 			}
-			return list6;
+			return trimmedPath;
 		}
 
 		// RVA: 0xA5D9F0 Offset: 0xA5C5F0 Length: 690
 		public List<UnityEngine.Vector2> SmoothPath(List<UnityEngine.Vector2> centers, int segmentsPerCurve = 5)
 		{
-			List<UnityEngine.Vector2> list = new List<UnityEngine.Vector2>();
+			List<UnityEngine.Vector2> smoothed = new List<UnityEngine.Vector2>();
 			// Two or fewer points are returned as the same list instance, not a copy.
 			if (centers.Count <= 2)
 			{
@@ -612,22 +608,21 @@ namespace MelvoNo
 				for (int j = 1; j <= segmentsPerCurve; j++)
 				{
 					float t = (float)j * (1f / (float)segmentsPerCurve);
-					UnityEngine.Vector2 unityVector = CatmullRom(p, p2, p3, p4, t);
-					list.Add(unityVector);
+					smoothed.Add(CatmullRom(p, p2, p3, p4, t));
 				}
 			}
-			return list;
+			return smoothed;
 		}
 
 		// RVA: 0xA5BDB0 Offset: 0xA5A9B0 Length: 523
 		private Vector2 CatmullRom(Vector2 p0, Vector2 p1, Vector2 p2, Vector2 p3, float t)
 		{
-			float num = t * t;
-			float num2 = num * t;
+			float tSquared = t * t;
+			float tCubed = tSquared * t;
 			Vector2 result = default(Vector2);
 			// Uniform Catmull-Rom polynomial: t = 0 yields p1 and t = 1 yields p2.
-			result.x = 0.5f * (2f * p1.x + (0f - p0.x + p2.x) * t + (2f * p0.x - 5f * p1.x + 4f * p2.x - p3.x) * num + (0f - p0.x + 3f * p1.x - 3f * p2.x + p3.x) * num2);
-			result.y = 0.5f * (2f * p1.y + (0f - p0.y + p2.y) * t + (2f * p0.y - 5f * p1.y + 4f * p2.y - p3.y) * num + (0f - p0.y + 3f * p1.y - 3f * p2.y + p3.y) * num2);
+			result.x = 0.5f * (2f * p1.x + (0f - p0.x + p2.x) * t + (2f * p0.x - 5f * p1.x + 4f * p2.x - p3.x) * tSquared + (0f - p0.x + 3f * p1.x - 3f * p2.x + p3.x) * tCubed);
+			result.y = 0.5f * (2f * p1.y + (0f - p0.y + p2.y) * t + (2f * p0.y - 5f * p1.y + 4f * p2.y - p3.y) * tSquared + (0f - p0.y + 3f * p1.y - 3f * p2.y + p3.y) * tCubed);
 			return result;
 		}
 	}
