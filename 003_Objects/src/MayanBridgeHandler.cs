@@ -131,8 +131,8 @@ public class MayanBridgeHandler : Singleton<MayanBridgeHandler>
             this.bridgeAnimators[i].gameObject.transform.position = NewMain.SpecialIslandPos;
         }
         this.bridgeAnimators[index].gameObject.transform.position = Vector3.zero;
-        int num = (index == 0) ? 1 : 0;
-        this.bridgeAnimators[num].gameObject.transform.position = Vector3.zero;
+        int otherIndex = (index == 0) ? 1 : 0;
+        this.bridgeAnimators[otherIndex].gameObject.transform.position = Vector3.zero;
         this.bridgeAnimators[index].SetBool(this.bridgeDownHash, true);
         // NewMain.localPlayer is dereferenced just below without a check, so the code treats it as
         // present.
@@ -145,7 +145,7 @@ public class MayanBridgeHandler : Singleton<MayanBridgeHandler>
         {
             return;
         }
-        this.bridgeAnimators[num].SetBool(this.bridgeDownHash, true);
+        this.bridgeAnimators[otherIndex].SetBool(this.bridgeDownHash, true);
     }
 
     private void ResetBridgeFallTimers()
@@ -170,16 +170,16 @@ public class MayanBridgeHandler : Singleton<MayanBridgeHandler>
             Physics2D.OverlapCircle(new Vector3(this.bridgeAnimators[0].transform.position.x - 3f, this.bridgeAnimators[0].transform.position.y, 0f), 7f, LayerMask.GetMask("Player", "Player New", "BodyColliders(New)")),
             Physics2D.OverlapCircle(new Vector3(this.bridgeAnimators[0].transform.position.x - 3f, this.bridgeAnimators[0].transform.position.y - 4.5f, 0f), 7f, LayerMask.GetMask("Player", "Player New", "BodyColliders(New)"))
         };
-        Collider2D[] array = deathChecks;
-        for (int i = 0; i < array.Length; i++)
+        Collider2D[] checks = deathChecks;
+        for (int i = 0; i < checks.Length; i++)
         {
-            Collider2D deathCheck = array[i];
+            Collider2D deathCheck = checks[i];
             if (deathCheck)
             {
-                NewMain component = deathCheck.GetComponent<NewMain>();
-                if (component)
+                NewMain player = deathCheck.GetComponent<NewMain>();
+                if (player)
                 {
-                    this.DropPlayerOnBridge(component);
+                    this.DropPlayerOnBridge(player);
                 }
             }
         }
