@@ -19,10 +19,10 @@ public class MasterRenderOrderController : Singleton<MasterRenderOrderController
     private void LateUpdate()
     {
         registered.RemoveAll(o => o == null);
-        foreach (var obj in registered)
+        foreach (var registeredObject in registered)
         {
-            int order = -(int)(obj.transform.position.y / unitsPerOrder);
-            foreach (var renderer in obj.GetComponentsInChildren<SpriteRenderer>())
+            int order = -(int)(registeredObject.transform.position.y / unitsPerOrder);
+            foreach (var renderer in registeredObject.GetComponentsInChildren<SpriteRenderer>())
                 renderer.sortingOrder = order;
         }
     }
