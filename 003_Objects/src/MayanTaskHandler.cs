@@ -149,8 +149,7 @@ public class MayanTaskHandler : Singleton<MayanTaskHandler>
 	{
 		for (int i = 0; i < foodSpawnPositions.Length; i++)
 		{
-			GameObject obj = Instantiate(foodPrefabs[int.Parse(foodConfiguration[i].ToString())].gameObject, foodSpawnPositions[i]);
-			MayanFood food = obj.GetComponent<MayanFood>();
+			MayanFood food = Instantiate(foodPrefabs[int.Parse(foodConfiguration[i].ToString())].gameObject, foodSpawnPositions[i]).GetComponent<MayanFood>();
 			food.enabled = false;
 			food.onClick.AddListener(() =>
 			{
