@@ -481,7 +481,7 @@ public class MenuUiGamepadHandler : MonoBehaviour
 
     #region inputs
     
-    private void FriendsPressed(InputAction.CallbackContext obj)
+    private void FriendsPressed(InputAction.CallbackContext context)
     {
         // Each shortcut acts only while its target is active in the hierarchy, so pressing it on
         // another screen does nothing.
@@ -489,7 +489,7 @@ public class MenuUiGamepadHandler : MonoBehaviour
             friendsButton.button.onClick.Invoke();
     } // friends menu - main menu
 
-    private void NewsPressed(InputAction.CallbackContext obj)
+    private void NewsPressed(InputAction.CallbackContext context)
     {
         if(announcementCloseButton.gameObject.activeInHierarchy)
             announcementCloseButton.onClick.Invoke();
@@ -499,7 +499,7 @@ public class MenuUiGamepadHandler : MonoBehaviour
     /// Fires only the first trigger entry on the event trigger, so that entry must be the one that
     /// starts the ad. The handler needs at least one entry.
     /// </summary>
-    private void AdsButtonPressed(InputAction.CallbackContext obj)
+    private void AdsButtonPressed(InputAction.CallbackContext context)
     {
         if(watchAdsButton.gameObject.activeInHierarchy)
             watchAdsButton.triggers[0].callback.Invoke(new BaseEventData(EventSystem.current));
@@ -508,13 +508,13 @@ public class MenuUiGamepadHandler : MonoBehaviour
     /// <summary>
     /// As with ads, only triggers[0] on the filter button is invoked.
     /// </summary>
-    private void FilterButtonPressed(InputAction.CallbackContext obj)
+    private void FilterButtonPressed(InputAction.CallbackContext context)
     {
         if(filterButton.gameObject.activeInHierarchy)
             filterButton.triggers[0].callback.Invoke(new BaseEventData(EventSystem.current));
     } // advanced filter - find game menu
 
-    private void HideCodeButtonPressed(InputAction.CallbackContext obj)
+    private void HideCodeButtonPressed(InputAction.CallbackContext context)
     {
         // Flips isOn, which also sends the new state to the onValueChanged listeners.
         if(roomCodeEye.gameObject.activeInHierarchy)
@@ -524,13 +524,13 @@ public class MenuUiGamepadHandler : MonoBehaviour
     /// <summary>
     /// The Discord shortcut opens settings rather than anything Discord-specific.
     /// </summary>
-    private void DiscordPressed(InputAction.CallbackContext obj)
+    private void DiscordPressed(InputAction.CallbackContext context)
     {
         if(mainMenuSettingsButton.gameObject.activeInHierarchy)
             mainMenuSettingsButton.onClick.Invoke();
     } // toggle settings - main menu
     
-    private void LanguagePressed(InputAction.CallbackContext obj)
+    private void LanguagePressed(InputAction.CallbackContext context)
     {
         // With no GameSettings instance the shortcut is ignored.
         if (GameSettings.Instance == null)
@@ -544,17 +544,17 @@ public class MenuUiGamepadHandler : MonoBehaviour
             : 0;
     } // cycle languages - main menu
 
-    private void Banner1Pressed(InputAction.CallbackContext obj)
+    private void Banner1Pressed(InputAction.CallbackContext context)
     {
         GamepadNavigationManager.Instance.mainMenuHandler.ContactUsButton();
     } // open contact us - main menu
     
-    private void Banner2Pressed(InputAction.CallbackContext obj)
+    private void Banner2Pressed(InputAction.CallbackContext context)
     {
            GamepadNavigationManager.Instance.mainMenuHandler.DodgeButton();
     } // dodge panel - main menu
 
-    private void StartGamePetOfTheWeekUpPressed(InputAction.CallbackContext obj)
+    private void StartGamePetOfTheWeekUpPressed(InputAction.CallbackContext context)
     {
         // This is the reverse of the gifting condition above: the pet-of-the-week shortcut does
         // nothing when Observer.IsAppleReviewed() is true.
@@ -564,12 +564,12 @@ public class MenuUiGamepadHandler : MonoBehaviour
         GamepadNavigationManager.Instance.mainMenuHandler.OpenPetOfTheWeekVotePopup();
     } // open pet of the week vote - main menu
 
-    private void GiftingRefreshPressed(InputAction.CallbackContext obj)
+    private void GiftingRefreshPressed(InputAction.CallbackContext context)
     {
         GamepadNavigationManager.Instance.mainMenuHandler.RefreshGiftButton();
     } // refresh gift list - find game menu
 
-    private void GiftingSendGiftPressed(InputAction.CallbackContext obj)
+    private void GiftingSendGiftPressed(InputAction.CallbackContext context)
     {
         GamepadNavigationManager.Instance.mainMenuHandler.SendGiftButton();
     } // send gift - find game menu
