@@ -334,8 +334,7 @@ public partial class ModularUIButtonHandler : MonoBehaviour
         if (textObj == null)
             textObj = transform.GetChild(3).GetComponent<TextMeshProUGUI>();
 
-        string text = LocalizationManager.Ins.GetEntry(translation, fallback);
-        textObj.SetText(text);
+        textObj.SetText(LocalizationManager.Ins.GetEntry(translation, fallback));
     }
 
     void SetSelectedSprites(bool selected)
