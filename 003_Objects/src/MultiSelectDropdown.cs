@@ -225,16 +225,16 @@ public partial class MultiSelectDropdown : TMP_Dropdown
     {
         // With no enabled items this returns false, so Select All never counts as satisfied on an
         // empty list.
-        bool flag = this.NumberOfEnabledItems() != 0;
+        bool allSelected = this.NumberOfEnabledItems() != 0;
         // Starts at 1 to skip the Select All entry.
         for (int index = 1; index < this.itemList.transform.childCount; ++index)
         {
-            MultiSelectToggle component = this.itemList.transform.GetChild(index).GetComponent<MultiSelectToggle>();
-            if (component.gameObject.activeInHierarchy && !component.isOn)
-                flag = false;
+            MultiSelectToggle toggle = this.itemList.transform.GetChild(index).GetComponent<MultiSelectToggle>();
+            if (toggle.gameObject.activeInHierarchy && !toggle.isOn)
+                allSelected = false;
         }
 
-        return flag;
+        return allSelected;
     }
 
     private void UpdateLabels()
