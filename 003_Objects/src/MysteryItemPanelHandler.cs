@@ -102,15 +102,15 @@ public partial class MysteryItemPanelHandler : MonoBehaviour
             // Enable toggle if cosmetics.
             if (tierToShow.GetInfo().itemType == "gooseCosmetic")
             {
-                GameObject obj = Instantiate(Resources.Load<GameObject>("Cosmetics/Gooses/Hat_" + tierToShow.GetInfo().itemId),
+                GameObject hat = Instantiate(Resources.Load<GameObject>("Cosmetics/Gooses/Hat_" + tierToShow.GetInfo().itemId),
                     tierToShow.GetVisualContainer());
                 // Strips the "(Clone)" suffix that Instantiate adds, so name-based lookups see the
                 // prefab name.
-                obj.name = obj.name.Split('(')[0];
+                hat.name = hat.name.Split('(')[0];
                 
                 // Convert mesh to UI elements.
-                if (obj.TryGetComponent(out UIParticleAttractor attractor) == false)
-                    attractor = obj.AddComponent<UIParticleAttractor>();
+                if (hat.TryGetComponent(out UIParticleAttractor attractor) == false)
+                    attractor = hat.AddComponent<UIParticleAttractor>();
                 
                 attractor.DestroyAfterConversion();
 
@@ -228,7 +228,7 @@ public partial class MysteryItemPanelHandler : MonoBehaviour
             // Enable toggle if cosmetics.
             if (unlockable.itemType == "gooseCosmetic")
             {
-                GameObject obj = Instantiate(Resources.Load<GameObject>("Cosmetics/Gooses/Hat_" + unlockable.itemId),
+                GameObject hat = Instantiate(Resources.Load<GameObject>("Cosmetics/Gooses/Hat_" + unlockable.itemId),
                     tieredContainer);
                 
                 // Load hat on prize UI panel.
