@@ -188,12 +188,12 @@ namespace Objects
             int index = 0;
             while (index < validAchievements.Length)
             {
-                int num = 0;
-                while (num < achievements.Length)
+                int ruleIndex = 0;
+                while (ruleIndex < achievements.Length)
                 {
-                    if (validAchievements[index] == achievements[num])
+                    if (validAchievements[index] == achievements[ruleIndex])
                         return true;
-                    ++num;
+                    ++ruleIndex;
                 }
 
                 ++index;
