@@ -36,14 +36,14 @@ namespace Objects
             if (RoundHandler.instance == null || RoundHandler.instance.isInNoRoomScene)
                 return volume;
             // Throws if the local player lacks this custom property or it is not a boxed int.
-            int num1 = (int)PhotonNetwork.LocalPlayer.CustomProperties[GameVariables.PlayerDataKey.perRoundMusicVolume];
-            int num2 = 50;
-            float num3 = (float)num1 / (float)num2;
-            int num4 = (int)(AudioManager.defaultMusicVolume * (double)num3 * 100.0);
+            int roundSetting = (int)PhotonNetwork.LocalPlayer.CustomProperties[GameVariables.PlayerDataKey.perRoundMusicVolume];
+            int neutralSetting = 50;
+            float multiplier = (float)roundSetting / (float)neutralSetting;
+            int volumePercent = (int)(AudioManager.defaultMusicVolume * (double)multiplier * 100.0);
             // Results below 10 become 0 and results above 100 become 100; -1 marks that no clamp
             // applied.
-            int num5 = num4 < 10 ? 0 : num4 > 100 ? 100 : -1;
-            return num5 != -1 ? num5 : num4;
+            int clampedPercent = volumePercent < 10 ? 0 : volumePercent > 100 ? 100 : -1;
+            return clampedPercent != -1 ? clampedPercent : volumePercent;
         }
 
         public long GetLastChangeTimestamp() { return lastChangeTimestamp; }
