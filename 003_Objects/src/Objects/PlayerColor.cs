@@ -104,23 +104,23 @@ public static class PlayerColor
 		Color[] colorList = ColorList;
 		if (colorList.Any((Color c) => c == (Color)x))
 		{
-			bool flag = false;
-			int num = 0;
+			bool found = false;
+			int matchIndex = 0;
 			foreach (Color color in colorList)
 			{
 				if (color != (Color)x)
 				{
-					if (!flag)
+					if (!found)
 					{
-						num++;
+						matchIndex++;
 					}
 				}
 				else
 				{
-					flag = true;
+					found = true;
 				}
 			}
-			return num;
+			return matchIndex;
 		}
 		return result;
 	}
