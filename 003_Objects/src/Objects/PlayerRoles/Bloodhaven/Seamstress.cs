@@ -62,8 +62,7 @@ namespace Objects.PlayerRoles.Bloodhaven
 		{
 			base.Start();
 			this.playerUserIDListInfo = new List<string>();
-			UICooldownButton component = this.playableEntity.camera.rightHandButtonBaseRef.GetComponent<UICooldownButton>();
-			this.button = UnityEngine.Object.Instantiate<UICooldownButton>(component, this.playableEntity.camera.rightHandButtonBaseRef.transform.parent);
+			this.button = UnityEngine.Object.Instantiate<UICooldownButton>(this.playableEntity.camera.rightHandButtonBaseRef.GetComponent<UICooldownButton>(), this.playableEntity.camera.rightHandButtonBaseRef.transform.parent);
 			this.button.ButtonRef.onClick.AddListener(delegate()
 			{
 				this.OnCompareCorruptionClick();
@@ -203,25 +202,25 @@ namespace Objects.PlayerRoles.Bloodhaven
 		public override void OnReplication(params string[] replicationData)
 		{
 			base.OnReplication(replicationData);
-			bool flag;
+			bool shouldAdd;
 			// Entry 0 is a bool flag and entry 1 is a player user ID. A flag that does not parse,
 			// or is false, is ignored.
-			if (bool.TryParse(replicationData[0], out flag))
+			if (bool.TryParse(replicationData[0], out shouldAdd))
 			{
-				if (flag)
+				if (shouldAdd)
 				{
-					PlayableEntity item = PlayableEntity.PlayerIdToPlayableEntityMap[Utils.ConvertPlayerUserIDToID(replicationData[1])];
+					PlayableEntity player = PlayableEntity.PlayerIdToPlayableEntityMap[Utils.ConvertPlayerUserIDToID(replicationData[1])];
 					// Players already in the list are skipped. The first new entry becomes the
 					// first player and any later entry the second.
-					if (!this.playerUserIDListInfo.Contains(item.PlayerId))
+					if (!this.playerUserIDListInfo.Contains(player.PlayerId))
 					{
 						if (this.playerUserIDListInfo.Count == 0)
 						{
-							this.AddFirstPlayer(item);
+							this.AddFirstPlayer(player);
 						}
 						else
 						{
-							this.AddSecondPlayer(item);
+							this.AddSecondPlayer(player);
 						}
 					}
 				}
