@@ -62,8 +62,8 @@ namespace Objects.PlayerRoles.Classic
 			{
 				PlayableEntity target = buttonTarget.GetComponentInParent<PlayableEntity>();
 				if (LocalData.ImpostorsKillTheirFakeTasks && LocalData.IsFakeTaskPlayer(target) && !target.IsMurdered)
-				Utils.CloneGameObject(Player.MyPlayerBody.MyVision.Circle.transform.parent.gameObject, Player.MyPlayerBody.PlayerSpriteRenderer.transform, posZ: -2f, active: false, onCreated: obj => {
-					foreach (Transform child in obj.transform)
+				Utils.CloneGameObject(Player.MyPlayerBody.MyVision.Circle.transform.parent.gameObject, Player.MyPlayerBody.PlayerSpriteRenderer.transform, posZ: -2f, active: false, onCreated: visionClone => {
+					foreach (Transform child in visionClone.transform)
 					{
 						if (child.GetComponent<BaseVision>())
 							break;
@@ -71,18 +71,18 @@ namespace Objects.PlayerRoles.Classic
 					}
 
 					// Shaking loops forever (-1) on the cloned vision object.
-					obj.transform.DOShakePosition(0.8f, 0.005f, 50).SetLoops(-1);
-					Timer.Add(new SimpleTimer(0.2f, false, () => obj.SetActive(true)));
+					visionClone.transform.DOShakePosition(0.8f, 0.005f, 50).SetLoops(-1);
+					Timer.Add(new SimpleTimer(0.2f, false, () => visionClone.SetActive(true)));
 					// Shrinks the clone from scale 1.5 to 0 over 1.5 s, waits 2 s, then grows it
 					// back over 2 s.
-					Instance.StartNewCoroutine(Lerp.Animate(1.5f, (scale) => obj.transform.localScale = new (1.5f - scale, 1.5f - scale, 1.5f - scale), () => {
+					Instance.StartNewCoroutine(Lerp.Animate(1.5f, (scale) => visionClone.transform.localScale = new (1.5f - scale, 1.5f - scale, 1.5f - scale), () => {
 						Instance.StartNewCoroutine(Lerp.Delay(2f, () => {
-							Instance.StartNewCoroutine(Lerp.Animate(2f, (reverseScale) => obj.transform.localScale = new (reverseScale, reverseScale, 1f)));
-							obj.transform.DOShakePosition(0.8f, 0.005f, 50).SetLoops(-1);
+							Instance.StartNewCoroutine(Lerp.Animate(2f, (reverseScale) => visionClone.transform.localScale = new (reverseScale, reverseScale, 1f)));
+							visionClone.transform.DOShakePosition(0.8f, 0.005f, 50).SetLoops(-1);
 						}));
 					}), 10, false);
 					Transform skeleton = target.MyPlayerBody.transform.Find("Animator/CornValve/TheThing/Skeleton");
-					skeleton.SetParent(obj.transform);
+					skeleton.SetParent(visionClone.transform);
 					skeleton.gameObject.SetActive(true);
 					// The borrowed skeleton is returned to the target's body after 6.1 s.
 					Timer.Add(new SimpleTimer(6.1f, false, () => skeleton.SetParent(target.transform.Find("Animator/CornValve/TheThing"))));
