@@ -30,14 +30,14 @@ public class DuelingDodo : Dodo, IKillerRole
         get { return tasksUntilReveal; }
         set
         {
-            // num is the old count and num2 the new one; the task is only added while the count is
+            // oldCount is the old count and newCount the new one; the task is only added while the count is
             // going down.
-            int num = tasksUntilReveal;
-            int num2 = value;
+            int oldCount = tasksUntilReveal;
+            int newCount = value;
             tasksUntilReveal = value;
             // This uses role-settings index 4, while Start reads index (int)RoleType.Dodo; the
             // threshold lookup must give the same setting in both places.
-            if (num2 < num && (float)tasksUntilReveal / DataManager.Settings.Gameplay.GetAllRoleSettings()[4].GetSettingByName(GameSetting.DuelingDodo_RevealThreshold).GetValueAsFloat() <= 0.5f)
+            if (newCount < oldCount && (float)tasksUntilReveal / DataManager.Settings.Gameplay.GetAllRoleSettings()[4].GetSettingByName(GameSetting.DuelingDodo_RevealThreshold).GetValueAsFloat() <= 0.5f)
             {
                 var rmp = ClientManager.LocalRealPlayer;
                 // Example: with a threshold of 6, the Find Target task is added when the count
@@ -82,13 +82,13 @@ public class DuelingDodo : Dodo, IKillerRole
 
         PlayableEntity.ModifyObject(gameObject, g =>
         {
-            VisionModifier component = g.GetComponent<VisionModifier>();
+            VisionModifier visionModifier = g.GetComponent<VisionModifier>();
             // Gives a full 360° vision circle, radius 1.56, at priority 10.
-            component.priority = 10;
-            component.radius = 1.56f;
-            component.maskScale = 3.46f;
-            component.direction = 0f;
-            component.angle = 360f;
+            visionModifier.priority = 10;
+            visionModifier.radius = 1.56f;
+            visionModifier.maskScale = 3.46f;
+            visionModifier.direction = 0f;
+            visionModifier.angle = 360f;
         });
     }
 
