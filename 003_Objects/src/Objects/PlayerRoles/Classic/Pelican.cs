@@ -186,7 +186,7 @@ namespace Objects.PlayerRoles.Classic
                         stateMediator.RpcToSender(targetId, "AURoleManualConfess", string.Empty);
 
                         // check if there is other killers
-                        var flag = false;
+                        var hasOtherKiller = false;
                         // Any other living player who can use passageways, vent, or is a Thief
                         // counts as a killer.
                         foreach (var id in nonDeadPlayerIds)
@@ -196,13 +196,13 @@ namespace Objects.PlayerRoles.Classic
                                 if (targetsRole.CanUseSecretPassageways() || targetsRole.CanVent() ||
                                     targetsRole.Role == RoleType.Thief)
                                 {
-                                    flag = true;
+                                    hasOtherKiller = true;
                                     break;
                                 }
                             }
 
                         // receive random task if above condition fulfilled
-                        if (flag)
+                        if (hasOtherKiller)
                             stateMediator.RpcToSender(targetId, "ReceiveRandomTask", string.Empty);
                     });
                     break;
