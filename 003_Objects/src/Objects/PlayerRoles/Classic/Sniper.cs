@@ -241,7 +241,7 @@ namespace Objects.PlayerRoles.Classic
         /// </summary>
         public void StopScope()
         {
-            bool flag;
+            bool wasScoping;
             if (this.crosshairTransform == null || this.crosshairTransform.gameObject == null)
             {
                 return;
@@ -252,12 +252,12 @@ namespace Objects.PlayerRoles.Classic
             }
             // Captured before the state is reset: true only when leaving a state other than Scope,
             // which is the only case that plays the down feedback.
-            flag = this.buttonState != HNSSniper.SniperButtonState.Scope;
+            wasScoping = this.buttonState != HNSSniper.SniperButtonState.Scope;
             this.buttonState = HNSSniper.SniperButtonState.Scope;
             this.crosshairTransform.gameObject.SetActive(false);
             HNSSniperCrosshair.Instance.gameObject.SetActive(false);
             this.StartCrosshairCoroutines();
-            if (!flag)
+            if (!wasScoping)
             {
                 this.isButtonStateInTransition = false;
             }
@@ -341,10 +341,10 @@ namespace Objects.PlayerRoles.Classic
                     {
                         // The stun disruption of 2 applies only while a kill check is running and
                         // the target's owner has a State.
-                        PlayableEntity component = this.target.GetComponent<PlayableEntity>();
-                        if (component != null)
+                        PlayableEntity targetEntity = this.target.GetComponent<PlayableEntity>();
+                        if (targetEntity != null)
                         {
-                            Player owner = component.GetOwner();
+                            Player owner = targetEntity.GetOwner();
                             if ((owner == null ? false : owner.State != null))
                             {
                                 Manager_DisruptionInspections.Instance.SetAbilityDisruption(EAbilityDisruptions.Stun, 2f);
