@@ -202,12 +202,12 @@ public class HNSSniper : HNSHunter
 				killButton.SetSecondsToCooldown(4f);
 			}
 			MapController mapController = roleObject.MapController;
-			Vector3[] array = new Vector3[1];
+			Vector3[] headPositions = new Vector3[1];
 			PlayerAvatar.BaseParts baseParts = base.PlayerAvatar.GetBaseParts();
-			array[0] = ((baseParts != null) ? baseParts.head.position : default(Vector3));
+			headPositions[0] = ((baseParts != null) ? baseParts.head.position : default(Vector3));
 			// Reveals downed players within 10 units of the head under the HootFinder tag;
 			// StopScope resets that tag.
-			mapController.SetVisibilityOnRangeWithTag(array, "HootFinder", roleObject, (MapObject _mapObject) => _mapObject is MapPlayer mapPlayer && mapPlayer.IsDowned, 10f, null, PlayerManager.ELayerMask.Default, _enableCulling: false);
+			mapController.SetVisibilityOnRangeWithTag(headPositions, "HootFinder", roleObject, (MapObject _mapObject) => _mapObject is MapPlayer mapPlayer && mapPlayer.IsDowned, 10f, null, PlayerManager.ELayerMask.Default, _enableCulling: false);
 			SwitchAbilitiesEffectsState(_enableState: true, _ignoreOwnership: true);
 			AudioManager.PlayRoleSFX(ESoundSFX.SniperEnterScope);
 		}
@@ -471,7 +471,7 @@ public class HNSSniper : HNSHunter
 			}
 			break;
 		}
-		Vector3 vector = default(Vector3);
+		Vector3 crosshairPosition = default(Vector3);
 		// Runs until StopCrosshairCoroutines clears the handle or the target goes away.
 		while (this.crosshairCoroutine != null && target != null)
 		{
@@ -497,11 +497,11 @@ public class HNSSniper : HNSHunter
 					break;
 				}
 			}
-			vector.x = target_pos.position.x;
-			vector.y = target_pos.position.y;
+			crosshairPosition.x = target_pos.position.x;
+			crosshairPosition.y = target_pos.position.y;
 			// Only x and y follow the target; z stays at the crosshair's own depth.
-			vector.z = crosshairTransform.position.z;
-			crosshairTransform.position = vector;
+			crosshairPosition.z = crosshairTransform.position.z;
+			crosshairTransform.position = crosshairPosition;
 			yield return null;
 		}
 	}
