@@ -117,7 +117,7 @@ public class HNSSpotter : HNSHunter
 		// animation callback.
 		int count = 0;
 		PlayerAvatar.BaseParts baseParts = base.PlayerAvatar.GetBaseParts();
-		float num = 4f;
+		float range = 4f;
 		string tag = isRoomInPowerOffRooms ? "MinifigHost" : "MinifigClient";
 		mapController.SetVisibilityOnRangeWithTag((baseParts != null) ? baseParts.head.position : default(UnityEngine.Vector3), tag, roleObject, delegate(MapObject _mapObject)
 		{
@@ -127,7 +127,7 @@ public class HNSSpotter : HNSHunter
 				return true;
 			}
 			return false;
-		}, num, delegate
+		}, range, delegate
 		{
 			// One downed player picks WaveOne, two or three pick WaveTwo, four picks WaveEnd; any
 			// other count plays no animation.
