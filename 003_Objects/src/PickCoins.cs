@@ -39,8 +39,7 @@ public class PickCoins : TaskPanel
 
 	private void SetRaycast(GameObject obj, bool active)
 	{
-		EventTrigger e = obj.GetComponent<EventTrigger>();
-		e.enabled = active;
+		obj.GetComponent<EventTrigger>().enabled = active;
 	}
 
 	private void CheckWin()
