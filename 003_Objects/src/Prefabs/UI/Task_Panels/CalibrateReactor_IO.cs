@@ -304,13 +304,13 @@ namespace Prefabs.UI.Task_Panels
                 // Go Puzzle Two
                 NumPuzzleTwo = 0;
 
-                foreach (GameObject num in numberSlots)
+                foreach (GameObject slot in numberSlots)
                 {
                     // Random.Range with ints excludes the upper bound: one of puzzleTwoNum's digits.
-                    int tempNum = Random.Range(0, puzzleTwoNum.Length);
+                    int digitIndex = Random.Range(0, puzzleTwoNum.Length);
 
-                    num.transform.GetChild(1).GetComponent<TextMeshProUGUI>().text = tempNum.ToString();
-                    NumPuzzleTwo += puzzleTwoNum[tempNum];
+                    slot.transform.GetChild(1).GetComponent<TextMeshProUGUI>().text = digitIndex.ToString();
+                    NumPuzzleTwo += puzzleTwoNum[digitIndex];
                 }
 
                 // A non-positive total rerolls nothing; it only shows the magnitude with a plus
