@@ -92,20 +92,20 @@ public class MQToxicRiver : MonoBehaviour
 			idleFloatingObjectIDs = new List<byte>();
 			// IDs are the array indices cast to byte, so at most 256 floating objects keep unique
 			// IDs.
-			for (int num = floatingObjects.Length - 1; num >= 0; num--)
+			for (int objectIndex = floatingObjects.Length - 1; objectIndex >= 0; objectIndex--)
 			{
-				floatingObjects[num].SetID((byte)num);
-				floatingObjects[num].OnFloatingObjectEvent += OnFloatingObjectEvent;
-				floatingObjects[num].gameObject.SetActive(value: false);
-				idleFloatingObjectIDs.Add((byte)num);
+				floatingObjects[objectIndex].SetID((byte)objectIndex);
+				floatingObjects[objectIndex].OnFloatingObjectEvent += OnFloatingObjectEvent;
+				floatingObjects[objectIndex].gameObject.SetActive(value: false);
+				idleFloatingObjectIDs.Add((byte)objectIndex);
 			}
 			acidAnimationSpawnTimer = UnityEngine.Random.Range(acidBubbleAnimationTimerRange.min, acidBubbleAnimationTimerRange.max);
 			acidImageQueue = new Queue<byte>();
 			// Each pop image index starts in the free queue; SpawnAcidAnimation dequeues one and
 			// gives it back when done.
-			for (int num2 = acidPopImages.Length - 1; num2 >= 0; num2--)
+			for (int imageIndex = acidPopImages.Length - 1; imageIndex >= 0; imageIndex--)
 			{
-				acidImageQueue.Enqueue((byte)num2);
+				acidImageQueue.Enqueue((byte)imageIndex);
 			}
 		}
 		catch (Exception ex)
@@ -125,12 +125,12 @@ public class MQToxicRiver : MonoBehaviour
 		{
 			if (master.GameSystemState == MadQuacks_IO.GameState.InProgress)
 			{
-				for (int num = floatingObjects.Length - 1; num >= 0; num--)
+				for (int objectIndex = floatingObjects.Length - 1; objectIndex >= 0; objectIndex--)
 				{
-					if (floatingObjects[num].IsActive())
+					if (floatingObjects[objectIndex].IsActive())
 					{
-						floatingObjects[num].UpdateMoveTimer();
-						floatingObjects[num].MoveFloatingObject();
+						floatingObjects[objectIndex].UpdateMoveTimer();
+						floatingObjects[objectIndex].MoveFloatingObject();
 					}
 				}
 				if (!CheckForPlayerOnFloatingObject())
@@ -146,21 +146,21 @@ public class MQToxicRiver : MonoBehaviour
 				{
 					UpdateSpawnFloatingObjectTimer();
 				}
-				for (int num2 = riverAnimations.Length - 1; num2 >= 0; num2--)
+				for (int animationIndex = riverAnimations.Length - 1; animationIndex >= 0; animationIndex--)
 				{
-					riverAnimations[num2].UpdateAnimation();
+					riverAnimations[animationIndex].UpdateAnimation();
 				}
-				for (int num3 = acidPopImages.Length - 1; num3 >= 0; num3--)
+				for (int imageIndex = acidPopImages.Length - 1; imageIndex >= 0; imageIndex--)
 				{
-					if (acidPopImages[num3].gameObject.activeSelf)
+					if (acidPopImages[imageIndex].gameObject.activeSelf)
 					{
 						// Active pop images sink one unit per step and are returned to the queue
 						// once they reach y of -100.
-						acidPopImages[num3].transform.localPosition += Vector3.down;
-						if (acidPopImages[num3].transform.localPosition.y <= -100f)
+						acidPopImages[imageIndex].transform.localPosition += Vector3.down;
+						if (acidPopImages[imageIndex].transform.localPosition.y <= -100f)
 						{
-							acidPopImages[num3].gameObject.SetActive(value: false);
-							acidImageQueue.Enqueue((byte)num3);
+							acidPopImages[imageIndex].gameObject.SetActive(value: false);
+							acidImageQueue.Enqueue((byte)imageIndex);
 						}
 					}
 				}
@@ -180,27 +180,27 @@ public class MQToxicRiver : MonoBehaviour
 		// Every floating object is hidden and marked idle again, so the pool is full after a
 		// reset.
 		idleFloatingObjectIDs.Clear();
-		for (int num = floatingObjects.Length - 1; num >= 0; num--)
+		for (int objectIndex = floatingObjects.Length - 1; objectIndex >= 0; objectIndex--)
 		{
-			floatingObjects[num].gameObject.SetActive(value: false);
-			idleFloatingObjectIDs.Add((byte)num);
+			floatingObjects[objectIndex].gameObject.SetActive(value: false);
+			idleFloatingObjectIDs.Add((byte)objectIndex);
 		}
 		// UpdateRiverStreamSprite increments before showing, so after a reset the first frame
 		// shown is index 1.
 		streamCurrentSpriteIndex = 0u;
 		acidAnimationSpawnTimer = UnityEngine.Random.Range(acidBubbleAnimationTimerRange.min, acidBubbleAnimationTimerRange.max);
 		acidImageQueue.Clear();
-		for (int num2 = acidPopImages.Length - 1; num2 >= 0; num2--)
+		for (int imageIndex = acidPopImages.Length - 1; imageIndex >= 0; imageIndex--)
 		{
-			acidImageQueue.Enqueue((byte)num2);
+			acidImageQueue.Enqueue((byte)imageIndex);
 		}
-		for (int num3 = riverAnimations.Length - 1; num3 >= 0; num3--)
+		for (int animationIndex = riverAnimations.Length - 1; animationIndex >= 0; animationIndex--)
 		{
-			riverAnimations[num3].ResetAnimation();
+			riverAnimations[animationIndex].ResetAnimation();
 		}
-		for (int num4 = acidPopImages.Length - 1; num4 >= 0; num4--)
+		for (int imageIndex = acidPopImages.Length - 1; imageIndex >= 0; imageIndex--)
 		{
-			acidPopImages[num4].gameObject.SetActive(value: false);
+			acidPopImages[imageIndex].gameObject.SetActive(value: false);
 		}
 	}
 
@@ -228,12 +228,12 @@ public class MQToxicRiver : MonoBehaviour
 				Vector2 spawnPosition = new Vector2(position.x, position.y);
 				spawnPosition = CheckSpawnPosition(spawnPosition);
 				floatingObjects[idleFloatingObjectIDs[0]].transform.localPosition = spawnPosition;
-				Rigidbody2D component = floatingObjects[idleFloatingObjectIDs[0]].GetComponent<Rigidbody2D>();
-				component.rotation = floatingObjectsSpawnPositions[index].direction.z;
+				Rigidbody2D body = floatingObjects[idleFloatingObjectIDs[0]].GetComponent<Rigidbody2D>();
+				body.rotation = floatingObjectsSpawnPositions[index].direction.z;
 				// Velocity is cleared so a reused object does not keep the motion it had before it
 				// was despawned.
-				component.velocity = Vector2.zero;
-				component.angularVelocity = 0f;
+				body.velocity = Vector2.zero;
+				body.angularVelocity = 0f;
 			}
 			floatingObjects[idleFloatingObjectIDs[0]].gameObject.SetActive(value: true);
 			// The first idle ID is always the one used, so objects are reused in the order they
@@ -255,35 +255,32 @@ public class MQToxicRiver : MonoBehaviour
 	/// </summary>
 	private Vector2 CheckSpawnPosition(Vector2 spawnPosition)
 	{
-		MQFloatingObject[] array = floatingObjects;
-		foreach (MQFloatingObject mQFloatingObject in array)
+		foreach (MQFloatingObject floatingObject in floatingObjects)
 		{
-			if (mQFloatingObject.IsActive())
+			if (floatingObject.IsActive())
 			{
-				Vector2 point = mQFloatingObject.transform.localPosition;
+				Vector2 point = floatingObject.transform.localPosition;
 				if ((point - spawnPosition).sqrMagnitude < 4096f)
 				{
-					MQMiddleBarrier[] middleBarriers = master.GetMiddleBarriers();
-					foreach (MQMiddleBarrier mQMiddleBarrier in middleBarriers)
+					foreach (MQMiddleBarrier middleBarrier in master.GetMiddleBarriers())
 					{
 						// A point over a middle barrier or a vehicle is returned without moving it
 						// any further.
-						if (mQMiddleBarrier.GetCollider().OverlapPoint(spawnPosition))
+						if (middleBarrier.GetCollider().OverlapPoint(spawnPosition))
 						{
 							return spawnPosition;
 						}
 					}
-					MQVehicle[] vehicles = master.GetVehicles();
-					foreach (MQVehicle mQVehicle in vehicles)
+					foreach (MQVehicle vehicle in master.GetVehicles())
 					{
-						if (mQVehicle.GetCollider().OverlapPoint(spawnPosition))
+						if (vehicle.GetCollider().OverlapPoint(spawnPosition))
 						{
 							return spawnPosition;
 						}
 					}
 					// Each shift calls the check again, so every 256 unit step is tested against
 					// all active objects.
-					spawnPosition = ((!(mQFloatingObject.transform.position.y >= 0f)) ? CheckSpawnPosition(new Vector2(spawnPosition.x, spawnPosition.y - 256f)) : CheckSpawnPosition(new Vector2(spawnPosition.x, spawnPosition.y + 256f)));
+					spawnPosition = ((!(floatingObject.transform.position.y >= 0f)) ? CheckSpawnPosition(new Vector2(spawnPosition.x, spawnPosition.y - 256f)) : CheckSpawnPosition(new Vector2(spawnPosition.x, spawnPosition.y + 256f)));
 					break;
 				}
 			}
@@ -297,19 +294,17 @@ public class MQToxicRiver : MonoBehaviour
 		{
 			if (idleFloatingObjectIDs.Count != 0)
 			{
-				MQFloatingObject mQFloatingObject = floatingObjects[idleFloatingObjectIDs[0]];
+				MQFloatingObject floatingObject = floatingObjects[idleFloatingObjectIDs[0]];
 				int index = UnityEngine.Random.Range(0, 5);
-				Vector2 zero = Vector2.zero;
 				Vector2 position = floatingObjectsSpawnPositions[index].position;
-				float num = Math.Abs(position.x);
+				float sizeX = Math.Abs(position.x);
 				// The x position is random within half its own size on either side, e.g. x 200
 				// gives [100, 300).
-				int num2 = UnityEngine.Random.Range((int)(position.x - num * 0.5f), (int)(position.x + num * 0.5f));
-				float num3 = Math.Abs(position.y);
+				int randomX = UnityEngine.Random.Range((int)(position.x - sizeX * 0.5f), (int)(position.x + sizeX * 0.5f));
+				float sizeY = Math.Abs(position.y);
 				// The y position is always its lower bound, e.g. y 100 gives 50.
-				zero = new Vector2(num2, (int)(position.y - num3 * 0.5f));
-				mQFloatingObject.transform.localPosition = zero;
-				mQFloatingObject.gameObject.SetActive(value: true);
+				floatingObject.transform.localPosition = new Vector2(randomX, (int)(position.y - sizeY * 0.5f));
+				floatingObject.gameObject.SetActive(value: true);
 				idleFloatingObjectIDs.RemoveAt(0);
 			}
 		}
@@ -337,13 +332,13 @@ public class MQToxicRiver : MonoBehaviour
 		{
 			return false;
 		}
-		for (int num = floatingObjects.Length - 1; num >= 0; num--)
+		for (int objectIndex = floatingObjects.Length - 1; objectIndex >= 0; objectIndex--)
 		{
 			// Objects are checked from the last index down, and only the first one touching the
 			// player carries them.
-			if (floatingObjects[num].IsActive() && floatingObjects[num].GetCollider().IsTouching(player.GetCollider()))
+			if (floatingObjects[objectIndex].IsActive() && floatingObjects[objectIndex].GetCollider().IsTouching(player.GetCollider()))
 			{
-				UpdatePlayerPosition(floatingObjects[num]);
+				UpdatePlayerPosition(floatingObjects[objectIndex]);
 				return true;
 			}
 		}
@@ -352,68 +347,67 @@ public class MQToxicRiver : MonoBehaviour
 
 	private void UpdatePlayerPosition(MQFloatingObject floatingObject)
 	{
-		Vector2 normalized = (floatingObject.transform.rotation * Vector2.up).normalized;
-		Vector2 vector = player.transform.localPosition;
-		Vector2 point = floatingObject.transform.localPosition;
+		Vector2 objectUp = (floatingObject.transform.rotation * Vector2.up).normalized;
+		Vector2 playerPosition = player.transform.localPosition;
+		Vector2 objectCenter = floatingObject.transform.localPosition;
 		// On the upper half the point walks from the object's centre away from the player in steps
 		// that grow by 4, until it leaves the collider; the player is placed past that point along
 		// the object's up.
 		if (floatingObject.transform.position.y >= 0f)
 		{
-			Vector2 normalized2 = (point - vector).normalized;
-			Vector2 vector2 = point;
-			float num = 4f;
-			while (floatingObject.GetCollider().OverlapPoint(vector2))
+			Vector2 awayFromPlayer = (objectCenter - playerPosition).normalized;
+			Vector2 probe = objectCenter;
+			float step = 4f;
+			while (floatingObject.GetCollider().OverlapPoint(probe))
 			{
-				vector2 += normalized2 * num;
-				num += 4f;
+				probe += awayFromPlayer * step;
+				step += 4f;
 			}
-			vector = vector2 + normalized * floatingObject.GetPlayerSpawnPoint().y;
+			playerPosition = probe + objectUp * floatingObject.GetPlayerSpawnPoint().y;
 		}
 		else
 		{
 			// On the lower half the player's offset is split with the sine and cosine of its angle
 			// to the object's up, then shrunk in steps that grow by 8.
-			float num2 = Vector2.Angle(normalized, vector - point);
-			float num3 = num2 * ((float)Math.PI / 180f);
-			float num4 = (float)Math.Sin(num3) * Vector2.Distance(point, vector);
-			float num5 = (float)Math.Cos(num3) * Vector2.Distance(point, vector);
-			int num6 = 8;
+			float angle = Vector2.Angle(objectUp, playerPosition - objectCenter);
+			float radians = angle * ((float)Math.PI / 180f);
+			float offsetX = (float)Math.Sin(radians) * Vector2.Distance(objectCenter, playerPosition);
+			float offsetY = (float)Math.Cos(radians) * Vector2.Distance(objectCenter, playerPosition);
+			int step = 8;
 			while (true)
 			{
-				if (floatingObject.GetCollider().OverlapPoint(vector))
+				if (floatingObject.GetCollider().OverlapPoint(playerPosition))
 				{
-					num4 -= (float)num6 * (float)Math.Sin(num3);
-					num5 -= (float)num6 * (float)Math.Cos(num3);
-					num6 += 8;
-					vector = new Vector2(point.x + num4, point.y + num5);
+					offsetX -= (float)step * (float)Math.Sin(radians);
+					offsetY -= (float)step * (float)Math.Cos(radians);
+					step += 8;
+					playerPosition = new Vector2(objectCenter.x + offsetX, objectCenter.y + offsetY);
 				}
 				else
 				{
-					num6 = 8;
-					Vector2 point2 = floatingObject.transform.localPosition;
-					if (!floatingObject.GetCollider().OverlapPoint(vector))
+					step = 8;
+					Vector2 probe = floatingObject.transform.localPosition;
+					if (!floatingObject.GetCollider().OverlapPoint(playerPosition))
 					{
 						// From the object's position it walks along its up vector in steps growing
 						// by 4 until inside the collider, then moves the player that spawn
 						// distance towards it.
-						while (!floatingObject.GetCollider().OverlapPoint(point2))
+						while (!floatingObject.GetCollider().OverlapPoint(probe))
 						{
-							point2 += normalized * ((float)num6 * 0.5f);
-							num6 += 8;
+							probe += objectUp * ((float)step * 0.5f);
+							step += 8;
 						}
-						Vector2 vector3 = (point2 - vector).normalized * floatingObject.GetPlayerSpawnPoint().y;
-						vector = vector + vector3;
+						playerPosition = playerPosition + (probe - playerPosition).normalized * floatingObject.GetPlayerSpawnPoint().y;
 					}
 					else
 					{
-						vector = new Vector2(point.x + num4 + normalized.x * floatingObject.GetPlayerSpawnPoint().y, point.y + num5 + normalized.y * floatingObject.GetPlayerSpawnPoint().y);
+						playerPosition = new Vector2(objectCenter.x + offsetX + objectUp.x * floatingObject.GetPlayerSpawnPoint().y, objectCenter.y + offsetY + objectUp.y * floatingObject.GetPlayerSpawnPoint().y);
 					}
 					break;
 				}
 			}
 		}
-		player.transform.localPosition = vector;
+		player.transform.localPosition = playerPosition;
 		player.gameObject.SetActive(value: true);
 	}
 
@@ -472,8 +466,7 @@ public class MQToxicRiver : MonoBehaviour
 	private IEnumerator SpawnAcidAnimation(byte acidIndex)
 	{
 		Image acidPopImage = acidPopImages[acidIndex];
-		Sprite spr = acidPopSprites[UnityEngine.Random.Range(0, acidPopSprites.Length)];
-		acidPopImage.overrideSprite = spr;
+		acidPopImage.overrideSprite = acidPopSprites[UnityEngine.Random.Range(0, acidPopSprites.Length)];
 		acidPopImage.transform.localPosition = GenerateRandomAcidPoint();
 		acidPopImages[acidIndex].gameObject.SetActive(value: true);
 		// Realtime waits keep a bubble up for 1 to 1.2 seconds even when time scale is changed.
