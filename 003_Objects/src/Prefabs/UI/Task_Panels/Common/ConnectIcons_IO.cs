@@ -177,52 +177,51 @@ public class ConnectIcons_IO : TaskPanel, IDestructableTask
 				image.color = new Color(image.color.r, image.color.g, image.color.b, 0f);
 			}
 		}
-		Image[] array = lines;
-		foreach (Image image2 in array)
+		foreach (Image line in lines)
 		{
-			if (image2.IsActive())
+			if (line.IsActive())
 			{
 				// Every active line shares the alpha of highlight 0, so lines only appear once
 				// that highlight has faded in.
-				image2.color = new Color(image2.color.r, image2.color.g, image2.color.b, sketchHighlights[0].color.a);
-				if (image2.color.a > 1f)
+				line.color = new Color(line.color.r, line.color.g, line.color.b, sketchHighlights[0].color.a);
+				if (line.color.a > 1f)
 				{
-					image2.color = new Color(image2.color.r, image2.color.g, image2.color.b, 1f);
+					line.color = new Color(line.color.r, line.color.g, line.color.b, 1f);
 				}
 			}
 			else
 			{
-				image2.color = new Color(image2.color.r, image2.color.g, image2.color.b, 0f);
+				line.color = new Color(line.color.r, line.color.g, line.color.b, 0f);
 			}
 		}
 	}
 
 	private void GeneratePuzzle()
 	{
-		List<int> list = new List<int>();
+		List<int> remaining = new List<int>();
 		for (int i = 0; i < sketchImages.Length - sketchHighlights.Length; i++)
 		{
-			list.Add(i);
+			remaining.Add(i);
 		}
-		int num = 0;
+		int drawn = 0;
 		if (currentIndex == 1)
 		{
 			// Removes the two swapped-out entries; two RemoveAt(2) calls drop the items that were
 			// at positions 2 and 3.
-			list.RemoveAt(2);
-			list.RemoveAt(2);
-			correctIndicesOrder = new int[list.Count];
+			remaining.RemoveAt(2);
+			remaining.RemoveAt(2);
+			correctIndicesOrder = new int[remaining.Count];
 		}
-		List<int> list2 = list.ToList();
+		List<int> candidates = remaining.ToList();
 		while (true)
 		{
 			// Draws a random order without repeats from a fresh copy of the candidates.
-			list = list2.ToList();
+			remaining = candidates.ToList();
 			for (int j = 0; j < correctIndicesOrder.Length; j++)
 			{
-				num = list[Random.Range(0, list.Count)];
-				correctIndicesOrder[j] = num;
-				list.Remove(num);
+				drawn = remaining[Random.Range(0, remaining.Count)];
+				correctIndicesOrder[j] = drawn;
+				remaining.Remove(drawn);
 			}
 			// The order is checked against necessaryLines, which only EnableLine fills in. With
 			// currentIndex 1 any draw is accepted.
@@ -231,7 +230,7 @@ public class ConnectIcons_IO : TaskPanel, IDestructableTask
 				break;
 			}
 			// Shuffles the candidate list before the next try.
-			list2 = list2.OrderBy((int x) => Random.value).ToList();
+			candidates = candidates.OrderBy((int x) => Random.value).ToList();
 		}
 	}
 
