@@ -249,14 +249,14 @@ public class FishingTaskV2_IO : TaskPanel, GamepadTaskHelper.IGamepadTask
 		// Dropping under -340 counts as the bottom and sets up a fixed scene pose.
 		if (powerBarSlider.rectTransform.anchoredPosition.y < -340f)
 		{
-			int num = 700;
+			int speedFactor = 700;
 			if (reelInCompleteCounter > 350)
 			{
-				num = (int)UnityEngine.Random.Range(550f, 800f);
+				speedFactor = (int)UnityEngine.Random.Range(550f, 800f);
 			}
-			// -5 * num is always -2750 or less, so the clamp always leaves -16, and the final
+			// -5 * speedFactor is always -2750 or less, so the clamp always leaves -16, and the final
 			// speed is -15.9.
-			reelInSpeed = -5 * num;
+			reelInSpeed = -5 * speedFactor;
 			reelInSpeed = Mathf.Clamp(reelInSpeed, -16f, -10f);
 			reelInSpeed += 0.1f;
 			pulledRod.rectTransform.localPosition = new Vector2(-17f, 35f);
@@ -302,24 +302,23 @@ public class FishingTaskV2_IO : TaskPanel, GamepadTaskHelper.IGamepadTask
 			// Progress 0..1 toward completion: at 225 of 450 ticks, t = 0.5 and the hook sits
 			// halfway from (18, -18) to (131.3, -270).
 			float t = (float)reelInCompleteCounter / 450f;
-			float num2 = 131.333328f;
-			float y2 = -270f;
-			float num3 = Mathf.Lerp(18f, num2, t);
-			float y3 = Mathf.Lerp(-18f, y2, t);
-			hookPos = new Vector2(num3, y3);
+			float endX = 131.333328f;
+			float endY = -270f;
+			float hookX = Mathf.Lerp(18f, endX, t);
+			float hookY = Mathf.Lerp(-18f, endY, t);
+			hookPos = new Vector2(hookX, hookY);
 			hook.rectTransform.anchoredPosition = hookPos;
-			bool flag = true;
+			bool isFirst = true;
 			// The first rope point is pulled to a third of its offset from the rope start, and the
 			// others to 85%, each shifted by the same fixed vector.
-			foreach (RigidPoint item in GetComponentInChildren<OR_GravityRopesAndCablesController>().m_Points)
+			foreach (RigidPoint ropePoint in GetComponentInChildren<OR_GravityRopesAndCablesController>().m_Points)
 			{
-				Vector2 vector = item.m_RigidbodyConnect.position - GetComponentInChildren<OR_GravityRopesAndCablesController>().m_Points[0].m_CurrentPosition;
-				Vector2 vector2 = new Vector2(0.093f, -0.159f);
-				item.m_RigidbodyConnect.position = GetComponentInChildren<OR_GravityRopesAndCablesController>().m_Points[0].m_CurrentPosition + vector2 + (flag ? (vector / 3f) : (vector * 0.85f));
-				flag = false;
+				Vector2 offset = ropePoint.m_RigidbodyConnect.position - GetComponentInChildren<OR_GravityRopesAndCablesController>().m_Points[0].m_CurrentPosition;
+				ropePoint.m_RigidbodyConnect.position = GetComponentInChildren<OR_GravityRopesAndCablesController>().m_Points[0].m_CurrentPosition + new Vector2(0.093f, -0.159f) + (isFirst ? (offset / 3f) : (offset * 0.85f));
+				isFirst = false;
 			}
 			lineImage.rectTransform.sizeDelta = new Vector2(lineImage.rectTransform.localPosition.x / 2f, lineImage.rectTransform.sizeDelta.y);
-			lineImage.rectTransform.localPosition = new Vector3(num3 / 2f, y3 - 100f, 0f);
+			lineImage.rectTransform.localPosition = new Vector3(hookX / 2f, hookY - 100f, 0f);
 			if (!reelLoop.isPlaying)
 			{
 				reelLoop.Play();
