@@ -49,81 +49,73 @@ public class RemoveSnakes : DraggableTaskPanel
 		}
 		// Random.Range(0, 2) yields 0 or 1. That snake index keeps its layout; all the others are
 		// repositioned.
-		int num = UnityEngine.Random.Range(0, 2);
+		int keptIndex = UnityEngine.Random.Range(0, 2);
 		// Captures every snake's current local position before any snake is moved, so later
 		// lookups read the original layout.
-		Vector3[] array = new Vector3[this.snakes.Length];
-		for (int i = 0; i < array.Length; i++)
+		Vector3[] positions = new Vector3[this.snakes.Length];
+		for (int i = 0; i < positions.Length; i++)
 		{
-			array[i] = this.snakes[i].transform.localPosition;
+			positions[i] = this.snakes[i].transform.localPosition;
 		}
 		for (int j = 0; j < this.snakes.Length; j++)
 		{
-			int num2 = num;
-			int num3 = j;
+			int keptSnakeIndex = keptIndex;
+			int snakeIndex = j;
 			GameObject snake = this.snakes[j];
-			array[j] = ((snake != null) ? snake.transform.localPosition : default(Vector3));
-			bool flag = num2 != num3;
-			if (flag)
+			positions[j] = ((snake != null) ? snake.transform.localPosition : default(Vector3));
+			if (keptSnakeIndex != snakeIndex)
 			{
 				GameObject snake2 = this.snakes[j];
-				bool flag2 = ((snake2 != null) ? snake2.GetComponent<Image>() : null) != null && this.snakes[j].GetComponent<Image>().sprite == null;
-				if (flag2)
+				if (((snake2 != null) ? snake2.GetComponent<Image>() : null) != null && this.snakes[j].GetComponent<Image>().sprite == null)
 				{
 					GameObject snake3 = this.snakes[j];
-					Transform transform = (snake3 != null) ? snake3.transform : null;
-					Image middle = this.stick;
+					Transform snakeTransform = (snake3 != null) ? snake3.transform : null;
+					Image stickImage = this.stick;
 					// The assignment both moves the snake onto the stick's position and tests the
 					// stick's X. A nested branch can only run when X is greater than zero and then
 					// shifts the snake 200 units left.
-					bool flag3 = (transform.localPosition = ((middle != null) ? middle.transform.localPosition : default(Vector3))).x > 0f;
-					if (flag3)
+					if ((snakeTransform.localPosition = ((stickImage != null) ? stickImage.transform.localPosition : default(Vector3))).x > 0f)
 					{
-						Transform transform3;
+						Transform shiftedTransform;
 						if (this.stick.transform.localPosition.x <= 0f)
 						{
-							Transform transform2 = (transform3 = this.snakes[j].transform);
-							Vector3 a = transform2.localPosition;
-							transform3.localPosition = a + new Vector3(200f, 0f);
+							Transform movedTransform = (shiftedTransform = this.snakes[j].transform);
+							shiftedTransform.localPosition = movedTransform.localPosition + new Vector3(200f, 0f);
 						}
 						else
 						{
-							transform3 = (transform = this.snakes[j].transform);
-							Vector3 a = transform3.localPosition;
-							transform.localPosition = a - new Vector3(200f, 0f);
+							shiftedTransform = (snakeTransform = this.snakes[j].transform);
+							snakeTransform.localPosition = shiftedTransform.localPosition - new Vector3(200f, 0f);
 						}
 					}
 				}
 				else
 				{
 					GameObject snake4 = this.snakes[j];
-					int num4 = (snake4 != null) ? snake4.transform.GetSiblingIndex() : 0;
+					int siblingIndex = (snake4 != null) ? snake4.transform.GetSiblingIndex() : 0;
 					// Snakes are split into halves by sibling index. A snake from one half takes a
-					// position borrowed from the other half, rotated by num8 and pushed 200 units
+					// position borrowed from the other half, rotated by offset and pushed 200 units
 					// or more to the side.
-					int num5 = this.snakes.Length / 2;
-					bool flag4 = num4 >= num5;
-					if (flag4)
+					int half = this.snakes.Length / 2;
+					if (siblingIndex >= half)
 					{
 						int k = 0;
 						while (k < this.snakes.Length)
 						{
-							bool flag5 = this.snakes[k] == null || this.snakes[k].transform.GetSiblingIndex() >= num5;
-							if (!flag5)
+							if (!(this.snakes[k] == null || this.snakes[k].transform.GetSiblingIndex() >= half))
 							{
-								int num6 = array.GetLength(0);
-								int num7 = num5;
-								int num8 = num6 - 1 - num7;
+								int positionCount = positions.GetLength(0);
+								int halfSize = half;
+								int offset = positionCount - 1 - halfSize;
 								// Mathf.Max keeps the sideways multiple at 1 or more. For example,
-								// 6 snakes with num4=4 and num7=3 give 6-4-1-6=-5, which is
+								// 6 snakes with siblingIndex=4 and halfSize=3 give 6-4-1-6=-5, which is
 								// clamped to 1, so the offset is +200.
-								int num9 = Mathf.Max(1, this.snakes.Length - num4 - 1 - num7 * 2);
-								bool flag6 = num8 < 0;
-								if (flag6)
+								int sideMultiple = Mathf.Max(1, this.snakes.Length - siblingIndex - 1 - halfSize * 2);
+								if (offset < 0)
 								{
-									num8 += array.GetLength(0);
+									offset += positions.GetLength(0);
 								}
-								this.snakes[k].transform.localPosition = array[(this.snakes[k].transform.GetSiblingIndex() + num8) % array.GetLength(0)] + new Vector3((float)(num9 * 200), 0f);
+								this.snakes[k].transform.localPosition = positions[(this.snakes[k].transform.GetSiblingIndex() + offset) % positions.GetLength(0)] + new Vector3((float)(sideMultiple * 200), 0f);
 							}
 							k++;
 						}
@@ -132,21 +124,19 @@ public class RemoveSnakes : DraggableTaskPanel
 					{
 						for (int l = 0; l < this.snakes.Length; l++)
 						{
-							bool flag7 = this.snakes[l] == null || this.snakes[l].transform.GetSiblingIndex() < num5;
-							if (!flag7)
+							if (!(this.snakes[l] == null || this.snakes[l].transform.GetSiblingIndex() < half))
 							{
-								int num10 = array.GetLength(0);
-								int num11 = num5;
-								int num12 = num10 - 1 - num11;
-								int num13 = Mathf.Max(1, this.snakes.Length - num4 - num11 * 2);
-								bool flag8 = num12 < 0;
-								if (flag8)
+								int positionCount = positions.GetLength(0);
+								int halfSize = half;
+								int offset = positionCount - 1 - halfSize;
+								int sideMultiple = Mathf.Max(1, this.snakes.Length - siblingIndex - halfSize * 2);
+								if (offset < 0)
 								{
-									num12 += array.GetLength(0);
+									offset += positions.GetLength(0);
 								}
 								// C# % keeps the sign of the dividend, so the index here must stay
 								// non-negative for the array lookup to be valid.
-								this.snakes[l].transform.localPosition = array[(this.snakes[l].transform.GetSiblingIndex() - num12) % array.GetLength(0)] + new Vector3((float)(-(float)num13 * 200), 0f);
+								this.snakes[l].transform.localPosition = positions[(this.snakes[l].transform.GetSiblingIndex() - offset) % positions.GetLength(0)] + new Vector3(-(float)sideMultiple * 200, 0f);
 							}
 						}
 					}
@@ -155,34 +145,31 @@ public class RemoveSnakes : DraggableTaskPanel
 		}
 		for (int m = 0; m < this.snakes.Length; m++)
 		{
-			bool flag9 = this.snakes[m] == null;
-			if (!flag9)
+			if (!(this.snakes[m] == null))
 			{
-				GameObject gameObject = this.snakes[m];
+				GameObject snake = this.snakes[m];
 				// Every remaining snake gets its own drag handler. It captures the snake's
 				// GameObject, so the handler checks for null in case the snake was destroyed.
 				new DraggableTaskPanel.DraggableItem(base.Panel, this.snakes[m].GetComponent<RectTransform>(), delegate
 				{
-					bool flag10 = gameObject == null;
-					if (!flag10)
+					if (!(snake == null))
 					{
-						bool flag11 = this.stick.transform.localPosition.x > 0f;
-						if (flag11)
+						if (this.stick.transform.localPosition.x > 0f)
 						{
-							Transform transform4 = gameObject.transform;
-							Vector3 a2 = new Vector3(-0.8f, -0.5f, 0f);
-							Vector3 localScale = ((this.snakes[0] != null) ? this.snakes[0].transform : gameObject.transform).localScale;
+							Transform snakeTransform = snake.transform;
+							Vector3 basePosition = new Vector3(-0.8f, -0.5f, 0f);
+							Vector3 localScale = ((this.snakes[0] != null) ? this.snakes[0].transform : snake.transform).localScale;
 							// On grab the snake sits on the side opposite the stick, raised by 500
 							// times the first snake's scale above 1. With scale 1 there is no
 							// lift.
-							transform4.localPosition = a2 + new Vector3(0f, 500f * (localScale.y - 1f));
+							snakeTransform.localPosition = basePosition + new Vector3(0f, 500f * (localScale.y - 1f));
 						}
 						else
 						{
-							Transform transform5 = gameObject.transform;
-							Vector3 a3 = new Vector3(0.8f, -0.5f, 0f);
-							Vector3 localScale2 = ((this.snakes[0] != null) ? this.snakes[0].transform : gameObject.transform).localScale;
-							transform5.localPosition = a3 + new Vector3(0f, 500f * (localScale2.y - 1f));
+							Transform snakeTransform = snake.transform;
+							Vector3 basePosition = new Vector3(0.8f, -0.5f, 0f);
+							Vector3 localScale = ((this.snakes[0] != null) ? this.snakes[0].transform : snake.transform).localScale;
+							snakeTransform.localPosition = basePosition + new Vector3(0f, 500f * (localScale.y - 1f));
 						}
 						this.stick.sprite = this.stickSprites[1];
 						this.snakeGrabbed = true;
@@ -190,57 +177,54 @@ public class RemoveSnakes : DraggableTaskPanel
 					}
 				}, delegate
 				{
-					bool flag10 = gameObject == null;
-					if (!flag10)
+					if (!(snake == null))
 					{
 						this.stick.sprite = this.stickSprites[0];
 						// The poof is parented to the stick tip, fades and grows over 0.4s, and is
 						// then destroyed.
-						GameObject gameObject2 = Instantiate<GameObject>(this.poofPrefab, gameObject.transform.position, Quaternion.Euler(0f, 0f, UnityEngine.Random.Range(0, 360)), this.stickTip);
+						GameObject poof = Instantiate<GameObject>(this.poofPrefab, snake.transform.position, Quaternion.Euler(0f, 0f, UnityEngine.Random.Range(0, 360)), this.stickTip);
 						AndroidRumble.Vibrate(50L, 255);
-						Image componentInChildren = gameObject2.GetComponentInChildren<Image>();
-						bool flag11 = componentInChildren != null;
-						if (flag11)
+						Image poofImage = poof.GetComponentInChildren<Image>();
+						if (poofImage != null)
 						{
-							Color color = componentInChildren.color;
-							componentInChildren.transform.DOScale(3f, 0.4f);
-							DOVirtual.Float(1f, 0f, 0.4f, delegate(float a)
+							Color color = poofImage.color;
+							poofImage.transform.DOScale(3f, 0.4f);
+							DOVirtual.Float(1f, 0f, 0.4f, delegate(float alpha)
 							{
-								color.a = a;
-								componentInChildren.color = color;
+								color.a = alpha;
+								poofImage.color = color;
 							}).OnComplete(delegate
 							{
-								UnityEngine.Object.Destroy(gameObject2);
+								UnityEngine.Object.Destroy(poof);
 							});
 						}
 						else
 						{
-							UnityEngine.Object.Destroy(gameObject2);
+							UnityEngine.Object.Destroy(poof);
 						}
-						gameObject.transform.localScale = Vector3.one * 2f;
-						gameObject.GetComponent<Animator>().enabled = true;
-						gameObject.GetComponent<Animator>().Play("Death_00");
+						snake.transform.localScale = Vector3.one * 2f;
+						snake.GetComponent<Animator>().enabled = true;
+						snake.GetComponent<Animator>().Play("Death_00");
 						// After 500 ms the dead snake is destroyed on the captured sync context,
 						// so Destroy runs on Unity's main thread.
 						System.Threading.Tasks.Task.Delay(500).ContinueWith(delegate
 						{
-							UnityEngine.Object.Destroy(gameObject);
+							UnityEngine.Object.Destroy(snake);
 						}, TaskScheduler.FromCurrentSynchronizationContext());
 						this.snakeGrabbed = false;
 					}
 				}, null, null, Array.Empty<Canvas>());
 			}
 		}
-		bool showGamepadUI = GameManager.ShowGamepadUI;
-		if (showGamepadUI)
+		if (GameManager.ShowGamepadUI)
 		{
-			foreach (GameObject gameObject2 in from x in this.snakes
+			foreach (GameObject snake in from x in this.snakes
 			where x != null
 			select x)
 			{
 				// This expects a DraggableItem component on each snake and releases it at once,
 				// which kills every snake under gamepad UI.
-				gameObject2.GetComponent<DraggableTaskPanel.DraggableItem>().ReleasedAction();
+				snake.GetComponent<DraggableTaskPanel.DraggableItem>().ReleasedAction();
 			}
 		}
 	}
@@ -255,95 +239,83 @@ public class RemoveSnakes : DraggableTaskPanel
 
 	private void Update()
 	{
-		// flag is local and starts false every frame, so the stop branches only catch a sound
+		// swatPlaying is local and starts false every frame, so the stop branches only catch a sound
 		// started earlier in the same loop.
-		bool flag = false;
-		bool dragged = base.Panel.Dragged;
-		if (dragged)
+		bool swatPlaying = false;
+		if (base.Panel.Dragged)
 		{
-			foreach (GameObject gameObject in from x in this.snakes
+			foreach (GameObject snake in from x in this.snakes
 			where x != null
 			select x)
 			{
 				// While grabbed, the snake is pulled 4.5% per frame toward X=0.8 on the side
 				// opposite the stick. The swat sound plays within 0.15 units of that point.
-				bool flag2 = this.stick.transform.localPosition.x > 0f && gameObject.transform.localPosition.x < 0f && this.snakeGrabbed;
-				if (flag2)
+				if (this.stick.transform.localPosition.x > 0f && snake.transform.localPosition.x < 0f && this.snakeGrabbed)
 				{
-					gameObject.transform.localPosition = Vector3.MoveTowards(gameObject.transform.localPosition, new Vector3(0.8f, gameObject.transform.localPosition.y, 0f), Vector3.Distance(gameObject.transform.localPosition, new Vector3(0.8f, gameObject.transform.localPosition.y, 0f)) * 0.045f);
-					float num = Vector3.Distance(new Vector3(gameObject.transform.localPosition.x, 0f, 0f), new Vector3(0.8f, 0f, 0f));
-					bool flag3 = num <= 0.15f && !flag;
-					if (flag3)
+					snake.transform.localPosition = Vector3.MoveTowards(snake.transform.localPosition, new Vector3(0.8f, snake.transform.localPosition.y, 0f), Vector3.Distance(snake.transform.localPosition, new Vector3(0.8f, snake.transform.localPosition.y, 0f)) * 0.045f);
+					float distance = Vector3.Distance(new Vector3(snake.transform.localPosition.x, 0f, 0f), new Vector3(0.8f, 0f, 0f));
+					if (distance <= 0.15f && !swatPlaying)
 					{
 						this.sfx.Play(0, false);
-						flag = true;
+						swatPlaying = true;
 						this.sfx.SetFloat(0, "Type", (float)RuntimeUtils.GetLabelIndex("Sound Model Enum", "swatAction"));
 					}
 					else
 					{
-						bool flag4 = num > 0.15f && flag;
-						if (flag4)
+						if (distance > 0.15f && swatPlaying)
 						{
 							this.sfx.Stop(0);
-							flag = false;
+							swatPlaying = false;
 						}
 					}
 				}
 				else
 				{
-					bool flag5 = this.stick.transform.localPosition.x < 0f && gameObject.transform.localPosition.x > 0f && this.snakeGrabbed;
-					if (flag5)
+					if (this.stick.transform.localPosition.x < 0f && snake.transform.localPosition.x > 0f && this.snakeGrabbed)
 					{
-						gameObject.transform.localPosition = Vector3.MoveTowards(gameObject.transform.localPosition, new Vector3(-0.8f, gameObject.transform.localPosition.y, 0f), Vector3.Distance(gameObject.transform.localPosition, new Vector3(-0.8f, gameObject.transform.localPosition.y, 0f)) * 0.045f);
-						float num2 = Vector3.Distance(new Vector3(gameObject.transform.localPosition.x, 0f, 0f), new Vector3(-0.8f, 0f, 0f));
-						bool flag6 = num2 <= 0.15f && !flag;
-						if (flag6)
+						snake.transform.localPosition = Vector3.MoveTowards(snake.transform.localPosition, new Vector3(-0.8f, snake.transform.localPosition.y, 0f), Vector3.Distance(snake.transform.localPosition, new Vector3(-0.8f, snake.transform.localPosition.y, 0f)) * 0.045f);
+						float distance = Vector3.Distance(new Vector3(snake.transform.localPosition.x, 0f, 0f), new Vector3(-0.8f, 0f, 0f));
+						if (distance <= 0.15f && !swatPlaying)
 						{
 							this.sfx.Play(0, false);
-							flag = true;
+							swatPlaying = true;
 							this.sfx.SetFloat(0, "Type", (float)RuntimeUtils.GetLabelIndex("Sound Model Enum", "swatAction"));
 						}
 						else
 						{
-							bool flag7 = num2 > 0.15f && flag;
-							if (flag7)
+							if (distance > 0.15f && swatPlaying)
 							{
 								this.sfx.Stop(0);
-								flag = false;
+								swatPlaying = false;
 							}
 						}
 					}
 					else
 					{
-						bool flag8 = !this.snakeGrabbed;
-						if (flag8)
+						if (!this.snakeGrabbed)
 						{
-							bool reducedMotion = this.ReducedMotion;
-							if (reducedMotion)
+							if (this.ReducedMotion)
 							{
-								gameObject.transform.localPosition = new Vector3(0f, gameObject.transform.localPosition.y, 0f);
+								snake.transform.localPosition = new Vector3(0f, snake.transform.localPosition.y, 0f);
 							}
 							else
 							{
-								bool flag9 = gameObject.transform.localPosition.x != 0f;
-								if (flag9)
+								if (snake.transform.localPosition.x != 0f)
 								{
-									bool flag10 = Mathf.Abs(gameObject.transform.localPosition.x) > 0.05f;
-									if (flag10)
+									if (Mathf.Abs(snake.transform.localPosition.x) > 0.05f)
 									{
-										gameObject.transform.DOLocalMoveX(0f, 0.4f, false).SetEase(Ease.OutCubic);
+										snake.transform.DOLocalMoveX(0f, 0.4f, false).SetEase(Ease.OutCubic);
 									}
 									else
 									{
-										gameObject.transform.DOLocalMoveX(0f, 0.15f, false).SetEase(Ease.OutCubic);
+										snake.transform.DOLocalMoveX(0f, 0.15f, false).SetEase(Ease.OutCubic);
 									}
 								}
 							}
-							bool flag11 = flag;
-							if (flag11)
+							if (swatPlaying)
 							{
 								this.sfx.Stop(0);
-								flag = false;
+								swatPlaying = false;
 							}
 						}
 					}
@@ -352,28 +324,25 @@ public class RemoveSnakes : DraggableTaskPanel
 		}
 		else
 		{
-			foreach (GameObject gameObject2 in from x in this.snakes
+			foreach (GameObject snake in from x in this.snakes
 			where x != null
 			select x)
 			{
-				bool reducedMotion2 = this.ReducedMotion;
-				if (reducedMotion2)
+				if (this.ReducedMotion)
 				{
-					gameObject2.transform.localPosition = new Vector3(0f, gameObject2.transform.localPosition.y, 0f);
+					snake.transform.localPosition = new Vector3(0f, snake.transform.localPosition.y, 0f);
 				}
 				else
 				{
-					bool flag12 = gameObject2.transform.localPosition.x != 0f;
-					if (flag12)
+					if (snake.transform.localPosition.x != 0f)
 					{
-						gameObject2.transform.DOLocalMoveX(0f, 0.4f, false).SetEase(Ease.OutCubic);
+						snake.transform.DOLocalMoveX(0f, 0.4f, false).SetEase(Ease.OutCubic);
 					}
 				}
-				bool flag13 = flag;
-				if (flag13)
+				if (swatPlaying)
 				{
 					this.sfx.Stop(0);
-					flag = false;
+					swatPlaying = false;
 				}
 			}
 		}
@@ -383,8 +352,7 @@ public class RemoveSnakes : DraggableTaskPanel
 		this.finished = !(from x in this.snakes
 		where x != null
 		select x).Any<GameObject>();
-		bool finished = this.finished && !wasFinished;
-		if (finished)
+		if (this.finished && !wasFinished)
 		{
 			this.CheckWin();
 		}
@@ -397,14 +365,13 @@ public class RemoveSnakes : DraggableTaskPanel
 		base.Panel.Dragged = false;
 		base.Panel.Button.interactable = false;
 		this.stick.GetComponent<Image>().enabled = false;
-		Graphic[] componentsInChildren = this.stick.GetComponentsInChildren<Graphic>();
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		Graphic[] graphics = this.stick.GetComponentsInChildren<Graphic>();
+		for (int i = 0; i < graphics.Length; i++)
 		{
-			componentsInChildren[i].enabled = false;
+			graphics[i].enabled = false;
 		}
 		this.stick.sprite = null;
-		bool reducedMotion = this.ReducedMotion;
-		if (reducedMotion)
+		if (this.ReducedMotion)
 		{
 			base.Win(true);
 		}
