@@ -56,38 +56,35 @@ public class PutUpTent : DraggableTaskPanel, IGamepadCursor
 			SoundManager.GetInstance().PlaySound(99);
 		}
 		base.OnEnable();
-		bool flag = !base.Registered;
-		if (!flag)
+		bool unregistered = !base.Registered;
+		if (!unregistered)
 		{
 			this.stage = 0;
-			bool flag2 = this.tentParts.Length > 1;
-			if (flag2)
+			if (this.tentParts.Length > 1)
 			{
 				// After the shuffle, part i sits at slot i's start position shifted sideways. Only
 				// the slot index moves to a new place; the saved start positions are not
 				// reordered.
 				this.tentParts.Shuffle<GameObject>();
 			}
-			bool flag3 = false;
+			bool offsetByOne = false;
 			for (int i = 0; i < this.tentParts.Length; i++)
 			{
-				bool flag4 = this.tentParts[i] == null;
-				if (!flag4)
+				if (!(this.tentParts[i] == null))
 				{
 					int index = i;
-					// flag3 is always false here, so the offset is i*±120. Even slots go left and
+					// offsetByOne is always false here, so the offset is i*±120. Even slots go left and
 					// odd slots go right; for example, slot 3 moves +360 and slot 2 moves -240.
-					this.tentParts[i].transform.localPosition = this.partLocalPositions[i] + new Vector3((float)((i + ((!flag3) ? 0 : 1)) * ((i % 2 != 0) ? 120 : -120)), 0f, 0f);
+					this.tentParts[i].transform.localPosition = this.partLocalPositions[i] + new Vector3((float)((i + ((!offsetByOne) ? 0 : 1)) * ((i % 2 != 0) ? 120 : -120)), 0f, 0f);
 					this.tentPartItem = new DraggableTaskPanel.DraggableItem(base.Panel, this.tentParts[i].GetComponent<RectTransform>(), delegate
 					{
 						this.PickupTentPart(this.tentParts[index]);
 					}, delegate
 					{
 						this.ReleaseTentPart();
-					}, null, delegate(Collider2D x)
+					}, null, delegate(Collider2D slot)
 					{
-						bool flag5 = x == null;
-						return !flag5 && x.name.Equals(index.ToString());
+						return !(slot == null) && slot.name.Equals(index.ToString());
 					}, new Canvas[]
 					{
 						base.Panel.Button.canvas,
@@ -111,11 +108,9 @@ public class PutUpTent : DraggableTaskPanel, IGamepadCursor
 	{
 		// A negative held index means nothing is carried, and that is when the win conditions are
 		// checked.
-		bool flag = this.heldPartIndex < 0;
-		if (flag)
+		if (this.heldPartIndex < 0)
 		{
-			bool flag2 = this.stage == this.tentParts.Length;
-			if (flag2)
+			if (this.stage == this.tentParts.Length)
 			{
 				this.CheckWin();
 			}
@@ -123,8 +118,7 @@ public class PutUpTent : DraggableTaskPanel, IGamepadCursor
 			{
 				// The last stage also counts as done when the final part has no sprite, so a tent
 				// with an empty last part can still finish.
-				bool flag3 = this.stage == this.tentParts.Length - 1 && this.tentParts[this.tentParts.Length - 1].GetComponentInChildren<Image>().sprite == null;
-				if (flag3)
+				if (this.stage == this.tentParts.Length - 1 && this.tentParts[this.tentParts.Length - 1].GetComponentInChildren<Image>().sprite == null)
 				{
 					this.CheckWin();
 				}
@@ -132,47 +126,42 @@ public class PutUpTent : DraggableTaskPanel, IGamepadCursor
 		}
 		else
 		{
-			bool flag4 = this.tentParts[this.heldPartIndex] == null;
-			if (!flag4)
+			if (!(this.tentParts[this.heldPartIndex] == null))
 			{
-				int num = this.stage;
-				// Picking the part for the current stage aims it at the next stage slot. num can
+				int targetStage = this.stage;
+				// Picking the part for the current stage aims it at the next stage slot. targetStage can
 				// reach tentStages.Length only if tentStages is not longer than the part count.
-				bool flag5 = this.stage == this.heldPartIndex;
-				if (flag5)
+				if (this.stage == this.heldPartIndex)
 				{
-					num++;
+					targetStage++;
 				}
-				Vector3 vector = this.tentStages[num].transform.position + Vector3.forward * this.tentStages[num].rectTransform.position.z;
-				bool reducedMotion = this.ReducedMotion;
-				if (reducedMotion)
+				Vector3 targetPosition = this.tentStages[targetStage].transform.position + Vector3.forward * this.tentStages[targetStage].rectTransform.position.z;
+				if (this.ReducedMotion)
 				{
-					this.tentParts[this.heldPartIndex].transform.position = vector;
+					this.tentParts[this.heldPartIndex].transform.position = targetPosition;
 				}
 				else
 				{
 					// Beyond 0.13 units the part moves 15% of the gap each frame. Within that
 					// range it snaps into place and the stage advances.
-					bool flag6 = Vector3.Distance(this.tentParts[this.heldPartIndex].transform.position, vector) > 0.13f;
-					if (flag6)
+					if (Vector3.Distance(this.tentParts[this.heldPartIndex].transform.position, targetPosition) > 0.13f)
 					{
-						this.tentParts[this.heldPartIndex].transform.position = Vector3.MoveTowards(this.tentParts[this.heldPartIndex].transform.position, vector, Vector3.Distance(this.tentParts[this.heldPartIndex].transform.position, vector) * 0.15f);
+						this.tentParts[this.heldPartIndex].transform.position = Vector3.MoveTowards(this.tentParts[this.heldPartIndex].transform.position, targetPosition, Vector3.Distance(this.tentParts[this.heldPartIndex].transform.position, targetPosition) * 0.15f);
 					}
 					else
 					{
 						// Snapped into place, the part is put up and let go: one stage a part.
-						this.tentParts[this.heldPartIndex].transform.position = vector;
+						this.tentParts[this.heldPartIndex].transform.position = targetPosition;
 						this.SetStage(this.stage + 1);
 						this.ReleaseTentPart();
 						return;
 					}
-					this.tentParts[this.heldPartIndex].transform.position = Vector3.MoveTowards(this.tentParts[this.heldPartIndex].transform.position, vector, Vector3.Distance(this.tentParts[this.heldPartIndex].transform.position, vector) * 0.15f);
+					this.tentParts[this.heldPartIndex].transform.position = Vector3.MoveTowards(this.tentParts[this.heldPartIndex].transform.position, targetPosition, Vector3.Distance(this.tentParts[this.heldPartIndex].transform.position, targetPosition) * 0.15f);
 				}
 			}
 			else
 			{
-				bool flag7 = this.heldPartIndex > -1;
-				if (flag7)
+				if (this.heldPartIndex > -1)
 				{
 					this.ReleaseTentPart();
 				}
@@ -199,32 +188,27 @@ public class PutUpTent : DraggableTaskPanel, IGamepadCursor
 	private void SetStage(int stage)
 	{
 		this.stage = stage;
-		bool flag = this.stage == 0;
-		if (flag)
+		if (this.stage == 0)
 		{
 			for (int i = 0; i < this.tentStages.Length; i++)
 			{
 				this.tentStages[i].sprite = null;
 			}
 		}
-		bool flag2 = this.stage != 0;
-		if (flag2)
+		if (this.stage != 0)
 		{
 			for (int j = 0; j < this.tentStages.Length; j++)
 			{
-				bool flag3 = j > stage - 1;
-				if (flag3)
+				if (j > stage - 1)
 				{
 					break;
 				}
 				this.tentStages[j].sprite = this.solidSprites[j];
 			}
 		}
-		bool flag4 = this.stage + 1 < this.tentParts.Length;
-		if (flag4)
+		if (this.stage + 1 < this.tentParts.Length)
 		{
-			bool showGamepadUI = GameManager.ShowGamepadUI;
-			if (showGamepadUI)
+			if (GameManager.ShowGamepadUI)
 			{
 				this.tentStages[this.stage + 1].transform.DOScale(base.Panel.GamepadCursor.EnlargeModifier, (!this.ReducedMotion) ? 0.5f : 0f).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo);
 			}
@@ -240,9 +224,7 @@ public class PutUpTent : DraggableTaskPanel, IGamepadCursor
 	{
 		// The collider bounds are tested against part 1's saved local position read as world X and
 		// Y, with Z taken from the cursor.
-		bool flag = this.currentGame.Equals(Games.PutUpTent) && this.tentParts[1].GetComponent<Collider2D>().bounds.Contains(new Vector3(this.partLocalPositions[1].x, this.partLocalPositions[1].y, base.Panel.GamepadCursor.transform.position.z));
-		bool flag2 = flag && !closingPanel;
-		if (flag2)
+		if (this.currentGame.Equals(Games.PutUpTent) && this.tentParts[1].GetComponent<Collider2D>().bounds.Contains(new Vector3(this.partLocalPositions[1].x, this.partLocalPositions[1].y, base.Panel.GamepadCursor.transform.position.z)) && !closingPanel)
 		{
 			// Part 1 is attached to part 0, and part 2 is shown as the next step, 37.5 units below
 			// its saved height.
@@ -270,11 +252,10 @@ public class PutUpTent : DraggableTaskPanel, IGamepadCursor
 			for (int j = 0; j < this.partLocalPositions.Length; j++)
 			{
 				this.tentParts[j].transform.localPosition = this.partLocalPositions[j] + new Vector3((float)((j + 1) * ((j % 2 != 0) ? 120 : -120)), 0f, 0f);
-				Collider2D component = this.tentParts[j].GetComponent<Collider2D>();
-				bool flag3 = component != null;
-				if (flag3)
+				Collider2D partCollider = this.tentParts[j].GetComponent<Collider2D>();
+				if (partCollider != null)
 				{
-					component.enabled = true;
+					partCollider.enabled = true;
 				}
 			}
 		}
