@@ -123,10 +123,10 @@ public class DrawBath_IO : TaskPanel
 			{
 				startTime = Time.time;
 				water.SetActive(true);
-				GameObject gameObject = water.transform.GetChild(0).gameObject;
-				GameObject gameObject2 = water.transform.GetChild(1).gameObject;
-				gameObject.UIParticlePlay(false);
-				gameObject2.UIParticlePlay(false);
+				GameObject waterChild0 = water.transform.GetChild(0).gameObject;
+				GameObject waterChild1 = water.transform.GetChild(1).gameObject;
+				waterChild0.UIParticlePlay(false);
+				waterChild1.UIParticlePlay(false);
 			}
 			// Counts down in fixed steps, so the run time does not depend on the frame rate.
 			timeRemaining -= Time.fixedDeltaTime;
@@ -134,60 +134,60 @@ public class DrawBath_IO : TaskPanel
 			{
 				// The steam object needs at least 19 children, indices 0 to 18, or GetChild
 				// throws.
-				GameObject gameObject3 = steam.transform.GetChild(0).gameObject;
-				GameObject gameObject4 = steam.transform.GetChild(1).gameObject;
-				GameObject gameObject5 = steam.transform.GetChild(2).gameObject;
-				GameObject gameObject6 = steam.transform.GetChild(3).gameObject;
-				GameObject gameObject7 = steam.transform.GetChild(4).gameObject;
-				GameObject gameObject8 = steam.transform.GetChild(5).gameObject;
-				GameObject gameObject9 = steam.transform.GetChild(6).gameObject;
-				GameObject gameObject10 = steam.transform.GetChild(7).gameObject;
-				GameObject gameObject11 = steam.transform.GetChild(8).gameObject;
-				GameObject gameObject12 = steam.transform.GetChild(9).gameObject;
-				GameObject gameObject13 = steam.transform.GetChild(10).gameObject;
-				GameObject gameObject14 = steam.transform.GetChild(11).gameObject;
-				GameObject gameObject15 = steam.transform.GetChild(12).gameObject;
-				GameObject gameObject16 = steam.transform.GetChild(13).gameObject;
-				GameObject gameObject17 = steam.transform.GetChild(14).gameObject;
-				GameObject gameObject18 = steam.transform.GetChild(15).gameObject;
-				GameObject gameObject19 = steam.transform.GetChild(16).gameObject;
-				GameObject gameObject20 = steam.transform.GetChild(17).gameObject;
-				GameObject gameObject21 = steam.transform.GetChild(18).gameObject;
+				GameObject steamChild0 = steam.transform.GetChild(0).gameObject;
+				GameObject steamChild1 = steam.transform.GetChild(1).gameObject;
+				GameObject steamChild2 = steam.transform.GetChild(2).gameObject;
+				GameObject steamChild3 = steam.transform.GetChild(3).gameObject;
+				GameObject steamChild4 = steam.transform.GetChild(4).gameObject;
+				GameObject steamChild5 = steam.transform.GetChild(5).gameObject;
+				GameObject steamChild6 = steam.transform.GetChild(6).gameObject;
+				GameObject steamChild7 = steam.transform.GetChild(7).gameObject;
+				GameObject steamChild8 = steam.transform.GetChild(8).gameObject;
+				GameObject steamChild9 = steam.transform.GetChild(9).gameObject;
+				GameObject steamChild10 = steam.transform.GetChild(10).gameObject;
+				GameObject steamChild11 = steam.transform.GetChild(11).gameObject;
+				GameObject steamChild12 = steam.transform.GetChild(12).gameObject;
+				GameObject steamChild13 = steam.transform.GetChild(13).gameObject;
+				GameObject steamChild14 = steam.transform.GetChild(14).gameObject;
+				GameObject steamChild15 = steam.transform.GetChild(15).gameObject;
+				GameObject steamChild16 = steam.transform.GetChild(16).gameObject;
+				GameObject steamChild17 = steam.transform.GetChild(17).gameObject;
+				GameObject steamChild18 = steam.transform.GetChild(18).gameObject;
 				water.SetActive(false);
 				water.UIParticleStop(true);
 				steam.SetActive(true);
-				gameObject3.UIParticlePlay(false);
-				gameObject4.UIParticlePlay(false);
-				gameObject5.UIParticlePlay(false);
-				gameObject6.UIParticlePlay(false);
-				gameObject7.UIParticlePlay(false);
-				gameObject8.UIParticlePlay(false);
-				gameObject9.UIParticlePlay(false);
-				gameObject10.UIParticlePlay(false);
-				gameObject11.UIParticlePlay(false);
-				gameObject12.UIParticlePlay(false);
-				gameObject13.UIParticlePlay(false);
-				gameObject14.UIParticlePlay(false);
-				gameObject15.UIParticlePlay(false);
-				gameObject16.UIParticlePlay(false);
-				gameObject17.UIParticlePlay(false);
-				gameObject18.UIParticlePlay(false);
-				gameObject19.UIParticlePlay(false);
-				gameObject20.UIParticlePlay(false);
-				gameObject21.UIParticlePlay(false);
+				steamChild0.UIParticlePlay(false);
+				steamChild1.UIParticlePlay(false);
+				steamChild2.UIParticlePlay(false);
+				steamChild3.UIParticlePlay(false);
+				steamChild4.UIParticlePlay(false);
+				steamChild5.UIParticlePlay(false);
+				steamChild6.UIParticlePlay(false);
+				steamChild7.UIParticlePlay(false);
+				steamChild8.UIParticlePlay(false);
+				steamChild9.UIParticlePlay(false);
+				steamChild10.UIParticlePlay(false);
+				steamChild11.UIParticlePlay(false);
+				steamChild12.UIParticlePlay(false);
+				steamChild13.UIParticlePlay(false);
+				steamChild14.UIParticlePlay(false);
+				steamChild15.UIParticlePlay(false);
+				steamChild16.UIParticlePlay(false);
+				steamChild17.UIParticlePlay(false);
+				steamChild18.UIParticlePlay(false);
 			}
 			else
 			{
 				// Gravity on the water particles grows as time runs out. With timeRemaining at 5.5
 				// it is 5.5, and at 0 it is 11.
-				float num = 5.5f + (5.5f - timeRemaining / 5.5f * 5.5f);
-				water.UISetGravity(new Vector2(0f, 0f - num));
+				float gravity = 5.5f + (5.5f - timeRemaining / 5.5f * 5.5f);
+				water.UISetGravity(new Vector2(0f, 0f - gravity));
 			}
 			// This works out to 255 * timeRemaining / timeToSteam. The knobs fade from white
 			// toward red, and past zero the value goes negative.
-			float num2 = 255f + (timeRemaining / timeToSteam * 255f - 255f);
-			leftKnob.color = new Color(1f, num2 / 255f, num2 / 255f, 1f);
-			rightKnob.color = new Color(1f, num2 / 255f, num2 / 255f, 1f);
+			float knobShade = 255f + (timeRemaining / timeToSteam * 255f - 255f);
+			leftKnob.color = new Color(1f, knobShade / 255f, knobShade / 255f, 1f);
+			rightKnob.color = new Color(1f, knobShade / 255f, knobShade / 255f, 1f);
 			leftKnob.transform.Rotate(Vector3.forward * 50f * Time.deltaTime);
 			if (timeRemaining <= 0f)
 			{
@@ -214,12 +214,12 @@ public class DrawBath_IO : TaskPanel
 				if (Time.time - startTime < 1.5f)
 				{
 					water.SetActive(true);
-					GameObject gameObject23 = water.transform.GetChild(0).gameObject;
-					GameObject gameObject24 = water.transform.GetChild(1).gameObject;
+					GameObject waterChild0 = water.transform.GetChild(0).gameObject;
+					GameObject waterChild1 = water.transform.GetChild(1).gameObject;
 					water.SetActive(false);
 					water.UIParticleStop(true);
-					gameObject23.UIParticlePlay(false);
-					gameObject24.UIParticlePlay(false);
+					waterChild0.UIParticlePlay(false);
+					waterChild1.UIParticlePlay(false);
 				}
 				else
 				{
