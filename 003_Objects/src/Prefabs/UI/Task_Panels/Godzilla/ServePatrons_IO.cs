@@ -43,25 +43,23 @@ public class ServePatrons_IO : DraggableTaskPanel, GamepadTaskHelper.IGamepadTas
 			{
 				return;
 			}
-			bool flag = true;
+			bool allInRecipe = true;
 			foreach (string ingredient in recipe.ingredients)
 			{
-				string id = ingredient;
-				if (ingredients.Find((string x) => x == id) == null)
+				if (ingredients.Find((string x) => x == ingredient) == null)
 				{
 					return;
 				}
 			}
-			foreach (string ingredient2 in ingredients)
+			foreach (string ingredient in ingredients)
 			{
-				string id2 = ingredient2;
-				if (recipe.ingredients.Find((string x) => x == id2) == null)
+				if (recipe.ingredients.Find((string x) => x == ingredient) == null)
 				{
-					flag = false;
+					allInRecipe = false;
 					break;
 				}
 			}
-			state = (flag ? State.Success : State.Fail);
+			state = (allInRecipe ? State.Success : State.Fail);
 		}
 	}
 
@@ -197,12 +195,12 @@ public class ServePatrons_IO : DraggableTaskPanel, GamepadTaskHelper.IGamepadTas
 		base.OnEnable();
 		Initialize();
 		gamepadSelectionHelper.OnEnable(rightStickScroll: true);
-		gamepadSelectionHelper.OnRightStickScroll += delegate(float obj)
+		gamepadSelectionHelper.OnRightStickScroll += delegate(float deflection)
 		{
 			// The stick moves the held ingredient vertically only, and x is pinned to 0. A
 			// deflection of 0.5 moves it 12.5 units per callback.
 			draggableIngredient.rectTransform.anchoredPosition =
-				new Vector2(0.0f, draggableIngredient.rectTransform.anchoredPosition.y + obj * 25f);
+				new Vector2(0.0f, draggableIngredient.rectTransform.anchoredPosition.y + deflection * 25f);
 		};
 	}
 
@@ -261,44 +259,44 @@ public class ServePatrons_IO : DraggableTaskPanel, GamepadTaskHelper.IGamepadTas
 		}
 
 		// Reuses an existing EventTrigger when present, so the component is added at most once.
-		EventTrigger val = finalFoodImage.gameObject.GetComponent<EventTrigger>();
-		if (val == null)
+		EventTrigger foodTrigger = finalFoodImage.gameObject.GetComponent<EventTrigger>();
+		if (foodTrigger == null)
 		{
-			val = finalFoodImage.gameObject.AddComponent<EventTrigger>();
+			foodTrigger = finalFoodImage.gameObject.AddComponent<EventTrigger>();
 		}
-		val.triggers.Clear();
-		EventTrigger.Entry val2 = new EventTrigger.Entry();
-		val2.eventID = EventTriggerType.Drag;
-		val2.callback.AddListener(delegate { FinishTask(); });
-		val.triggers.Add(val2);
-		EventTrigger.Entry val3 = new EventTrigger.Entry();
-		val3.eventID = EventTriggerType.PointerEnter;
+		foodTrigger.triggers.Clear();
+		EventTrigger.Entry dragEntry = new EventTrigger.Entry();
+		dragEntry.eventID = EventTriggerType.Drag;
+		dragEntry.callback.AddListener(delegate { FinishTask(); });
+		foodTrigger.triggers.Add(dragEntry);
+		EventTrigger.Entry enterEntry = new EventTrigger.Entry();
+		enterEntry.eventID = EventTriggerType.PointerEnter;
 		// Hovering previews the ordered dish, and leaving restores whatever the order image
 		// currently shows.
-		val3.callback.AddListener(delegate { finalFoodImage.sprite = currentOrder.recipe.sprite; });
-		val.triggers.Add(val3);
-		EventTrigger.Entry val4 = new EventTrigger.Entry();
-		val4.eventID = EventTriggerType.PointerExit;
-		val4.callback.AddListener(delegate { finalFoodImage.sprite = orderImage.sprite; });
-		val.triggers.Add(val4);
+		enterEntry.callback.AddListener(delegate { finalFoodImage.sprite = currentOrder.recipe.sprite; });
+		foodTrigger.triggers.Add(enterEntry);
+		EventTrigger.Entry exitEntry = new EventTrigger.Entry();
+		exitEntry.eventID = EventTriggerType.PointerExit;
+		exitEntry.callback.AddListener(delegate { finalFoodImage.sprite = orderImage.sprite; });
+		foodTrigger.triggers.Add(exitEntry);
 
 		draggableItem = new DraggableItem(draggableIngredient.rectTransform.gameObject,
 			GetComponent<Canvas>());
 		// ingredientTriggers must have at least as many entries as ingredients, matched by index.
 		for (int n = 0; n < ingredients.Count; n++)
 		{
-			EventTrigger val7 = ingredientTriggers[n];
-			val7.triggers.Clear();
-			EventTrigger.Entry val8 = new EventTrigger.Entry();
-			val8.eventID = EventTriggerType.PointerEnter;
+			EventTrigger ingredientTrigger = ingredientTriggers[n];
+			ingredientTrigger.triggers.Clear();
+			EventTrigger.Entry pickEntry = new EventTrigger.Entry();
+			pickEntry.eventID = EventTriggerType.PointerEnter;
 			// Copied into a per-iteration local so each listener keeps its own ingredient.
 			IngredientData ingredient = ingredients[n];
-			val8.callback.AddListener(delegate { PickIngredient(ingredient); });
-			val7.triggers.Add(val8);
-			EventTrigger.Entry val9 = new EventTrigger.Entry();
-			val9.eventID = EventTriggerType.PointerExit;
-			val9.callback.AddListener(delegate { DropIngredient(); });
-			val7.triggers.Add(val9);
+			pickEntry.callback.AddListener(delegate { PickIngredient(ingredient); });
+			ingredientTrigger.triggers.Add(pickEntry);
+			EventTrigger.Entry dropEntry = new EventTrigger.Entry();
+			dropEntry.eventID = EventTriggerType.PointerExit;
+			dropEntry.callback.AddListener(delegate { DropIngredient(); });
+			ingredientTrigger.triggers.Add(dropEntry);
 		}
 
 		EventTrigger eventTrigger = dropIngredientSlot.eventTrigger;
@@ -306,16 +304,16 @@ public class ServePatrons_IO : DraggableTaskPanel, GamepadTaskHelper.IGamepadTas
 		// The draggable starts with the first ingredient's id and sprite, hidden. ingredients must
 		// not be empty.
 		draggableIngredient.Initialize(ingredients[0]);
-		EventTrigger.Entry val10 = new EventTrigger.Entry();
-		val10.eventID = EventTriggerType.Drag;
-		val10.callback.AddListener(delegate
+		EventTrigger.Entry slotDragEntry = new EventTrigger.Entry();
+		slotDragEntry.eventID = EventTriggerType.Drag;
+		slotDragEntry.callback.AddListener(delegate
 		{
 			if (!isIngredientPicked)
 			{
 				DropIngredient();
 			}
 		});
-		eventTrigger.triggers.Add(val10);
+		eventTrigger.triggers.Add(slotDragEntry);
 		// The first order appears after 10 seconds, without a sound.
 		GenerateOrder(10f, playSound: false);
 	}
@@ -361,8 +359,8 @@ public class ServePatrons_IO : DraggableTaskPanel, GamepadTaskHelper.IGamepadTas
 		{
 			// Ingredient ids must be numeric strings. Here the id is used as a child index under
 			// the note slot, so id "2" activates child 2.
-			int num = int.Parse(currentIngredients[k]);
-			currentIngredientImages[k].transform.parent.GetChild(num).gameObject.SetActive(true);
+			int childIndex = int.Parse(currentIngredients[k]);
+			currentIngredientImages[k].transform.parent.GetChild(childIndex).gameObject.SetActive(true);
 		}
 
 		SetNote(currentOrder);
@@ -492,9 +490,9 @@ public class ServePatrons_IO : DraggableTaskPanel, GamepadTaskHelper.IGamepadTas
 		// The same numeric id also indexes the ingredients list, so ingredients must be ordered so
 		// that entry N has id "N". The completed-note slot is chosen by the id's position in the
 		// recipe, not by its value.
-		int num = int.Parse(id);
+		int ingredientIndex = int.Parse(id);
 		completedNoteIngredients[order.recipe.ingredients.IndexOf(id)].GetComponent<Image>().sprite =
-			ingredients[num].recipeSprite;
+			ingredients[ingredientIndex].recipeSprite;
 		completedNoteIngredients[order.recipe.ingredients.IndexOf(id)].SetActive(true);
 	}
 
