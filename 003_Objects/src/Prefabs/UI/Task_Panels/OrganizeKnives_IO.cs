@@ -80,12 +80,12 @@ public class OrganizeKnives_IO : TaskPanel, IGamepadCursor, IGamepadCursorUpdate
 		// Variant indices come from the first knife's children and are used for every knife, so
 		// every knife needs at least as many children under child 0. GetComponentsInChildren also
 		// counts the parent itself, so one less is rolled.
-		Transform[] componentsInChildren = _knives[0].transform.GetChild(0).GetComponentsInChildren<Transform>(includeInactive: true);
+		Transform[] variantTransforms = _knives[0].transform.GetChild(0).GetComponentsInChildren<Transform>(includeInactive: true);
 		_knivesIndices = new int[_knives.Length];
 		for (int i = 0; i < _knives.Length; i++)
 		{
 			// The variants are rolled once in Awake and kept for every later opening.
-			_knivesIndices[i] = ((componentsInChildren.Length > 1) ? Random.Range(0, componentsInChildren.Length - 1) : 0);
+			_knivesIndices[i] = ((variantTransforms.Length > 1) ? Random.Range(0, variantTransforms.Length - 1) : 0);
 		}
 	}
 
@@ -134,40 +134,39 @@ public class OrganizeKnives_IO : TaskPanel, IGamepadCursor, IGamepadCursorUpdate
 					_knives[l].GetComponent<RectTransform>().localPosition = new Vector2(x, y);
 					homePos[l] = _knives[l].GetComponent<RectTransform>().localPosition;
 				}
-				RectTransform[] outlineImages = _outlineImages;
-				foreach (RectTransform rectTransform in outlineImages)
+				foreach (RectTransform outline in _outlineImages)
 				{
-					rectTransform.GetChild(0).gameObject.SetActive(value: false);
+					outline.GetChild(0).gameObject.SetActive(value: false);
 				}
 				for (int n = 0; n < _outlines.Length; n++)
 				{
 					_outlines[n].SetActive(value: false);
 				}
-				foreach (KeyValuePair<GameObject, GameObject> item in _knviesToOutlineMap)
+				foreach (KeyValuePair<GameObject, GameObject> pair in _knviesToOutlineMap)
 				{
-					Sprite sprite = item.Key.GetComponent<Image>().sprite;
-					for (int num = 0; num < _outlineImages.Length; num++)
+					Sprite sprite = pair.Key.GetComponent<Image>().sprite;
+					for (int outlineIndex = 0; outlineIndex < _outlineImages.Length; outlineIndex++)
 					{
 						// An outline is shown only when its child sprite equals the knife's
 						// sprite, and only the first match for each knife.
-						if (!(_outlineImages[num].GetChild(0).GetComponent<Image>().sprite != sprite))
+						if (!(_outlineImages[outlineIndex].GetChild(0).GetComponent<Image>().sprite != sprite))
 						{
-							_outlines[num].SetActive(value: true);
-							_outlineImages[num].GetChild(0).gameObject.SetActive(value: true);
+							_outlines[outlineIndex].SetActive(value: true);
+							_outlineImages[outlineIndex].GetChild(0).gameObject.SetActive(value: true);
 							break;
 						}
 					}
 				}
-				for (int num2 = 0; num2 < _outlines.Length; num2++)
+				for (int outlineIndex = 0; outlineIndex < _outlines.Length; outlineIndex++)
 				{
-					outlineHomePos[num2] = _outlines[num2].GetComponent<RectTransform>().localPosition;
+					outlineHomePos[outlineIndex] = _outlines[outlineIndex].GetComponent<RectTransform>().localPosition;
 				}
 				// This replaces the grid positions set above: each knife now starts on its own
 				// outline, while homePos still holds the grid position.
-				for (int num3 = 0; num3 < _knives.Length; num3++)
+				for (int knifeIndex = 0; knifeIndex < _knives.Length; knifeIndex++)
 				{
-					_knives[num3].GetComponent<RectTransform>().localPosition = _outlines[num3].GetComponent<RectTransform>().localPosition;
-					_knives[num3].GetComponent<RectTransform>().rotation = Quaternion.Euler(Vector3.zero);
+					_knives[knifeIndex].GetComponent<RectTransform>().localPosition = _outlines[knifeIndex].GetComponent<RectTransform>().localPosition;
+					_knives[knifeIndex].GetComponent<RectTransform>().rotation = Quaternion.Euler(Vector3.zero);
 				}
 			}
 			else
@@ -196,25 +195,25 @@ public class OrganizeKnives_IO : TaskPanel, IGamepadCursor, IGamepadCursorUpdate
 			return;
 		}
 		placementCounter = 0;
-		RectTransform rectTransform = _outlineImages[GetIndex(selectedKnife)];
+		RectTransform outline = _outlineImages[GetIndex(selectedKnife)];
 		// A knife is placed only when fewer than two are solved and the cursor is inside the
 		// outline. A cursor outside sends it back to its home position.
-		if (_solvedKnives.Count >= 2 || !rectTransform.CheckGamepadCursorInside())
+		if (_solvedKnives.Count >= 2 || !outline.CheckGamepadCursorInside())
 		{
-			if (rectTransform.CheckGamepadCursorOutside())
+			if (outline.CheckGamepadCursorOutside())
 			{
 				activeKnife.GetComponent<RectTransform>().localPosition = homePos[GetIndex(activeKnife)];
 			}
 			return;
 		}
 		Vector2 outlineOffset = _knivesOffset[GetIndex(activeKnife)];
-		activeKnife.GetComponent<RectTransform>().localPosition = (Vector2)rectTransform.localPosition + outlineOffset;
+		activeKnife.GetComponent<RectTransform>().localPosition = (Vector2)outline.localPosition + outlineOffset;
 		dragItemRct.localRotation = Quaternion.Euler(Vector3.zero);
 		gamepadCursor.ClearSelection();
 		draggingKnife = false;
 		activeTarget = null;
 		activeKnife = null;
-		rectTransform.GetChild(0).gameObject.SetActive(value: false);
+		outline.GetChild(0).gameObject.SetActive(value: false);
 		_outlines[GetIndex(selectedKnife)].SetActive(value: false);
 		_solvedKnives.Add(selectedKnife);
 		// After the first placement the dialog comments depend on whether knife 3 or knife 6 was
@@ -222,26 +221,26 @@ public class OrganizeKnives_IO : TaskPanel, IGamepadCursor, IGamepadCursorUpdate
 		if (_solvedKnives.Count < 2)
 		{
 			Debug.LogError($"Selected knife is '{selectedKnife.name}' number '{GetIndex(selectedKnife)}' : count '{_solvedKnives.Count}'");
-			bool flag = false;
-			GameObject key = _knives[3];
-			GameObject key2 = _knives[6];
-			if (_solvedKnives.Contains(key))
+			bool anyUnsolved = false;
+			GameObject redDotKnife = _knives[3];
+			GameObject redBeamKnife = _knives[6];
+			if (_solvedKnives.Contains(redDotKnife))
 			{
 				Main.M.Dialog.Say("I think that knive is red_dot_sight");
 			}
 			else
 			{
-				flag = true;
+				anyUnsolved = true;
 			}
-			if (_solvedKnives.Contains(key2))
+			if (_solvedKnives.Contains(redBeamKnife))
 			{
 				Main.M.Dialog.Say("I think that knive is Red Beam");
 			}
 			else
 			{
-				flag = true;
+				anyUnsolved = true;
 			}
-			if (flag)
+			if (anyUnsolved)
 			{
 				Main.M.Dialog.Say("I think that knive is Green Beam");
 			}
@@ -255,54 +254,51 @@ public class OrganizeKnives_IO : TaskPanel, IGamepadCursor, IGamepadCursorUpdate
 	private Vector2 ClampedDrag(Vector3 pos)
 	{
 		// Half the frame size is used as the clamp range, so drags stay inside the frame.
-		Vector2 vector = mainFrame.GetComponent<RectTransform>().sizeDelta * 0.5f;
-		Vector2 vector2 = (Vector2)mainFrame.transform.position - Vector2.Scale(Vector2.Scale(mainFrame.pivot, new Vector2(mainFrame.lossyScale.x, mainFrame.lossyScale.y)), mainFrame.GetComponent<RectTransform>().rect.size);
-		Vector2 vector3 = (Vector2)pos - vector2;
-		Vector2 vector4 = new Vector2(Mathf.Clamp(vector3.x, 0f - vector.x, vector.x), Mathf.Clamp(vector3.y, 0f - vector.y, vector.y));
+		Vector2 halfSize = mainFrame.GetComponent<RectTransform>().sizeDelta * 0.5f;
+		Vector2 frameCorner = (Vector2)mainFrame.transform.position - Vector2.Scale(Vector2.Scale(mainFrame.pivot, new Vector2(mainFrame.lossyScale.x, mainFrame.lossyScale.y)), mainFrame.GetComponent<RectTransform>().rect.size);
+		Vector2 offset = (Vector2)pos - frameCorner;
 		// The result is divided by the canvas scale to turn screen offsets into local units.
-		return vector4 / canvas.transform.localScale.x;
+		return new Vector2(Mathf.Clamp(offset.x, 0f - halfSize.x, halfSize.x), Mathf.Clamp(offset.y, 0f - halfSize.y, halfSize.y)) / canvas.transform.localScale.x;
 	}
 
 	public void PickupRandomKnife()
 	{
-		GameObject[] array = _knives;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject knife in _knives)
 		{
-			GameObject item = gameObject;
+			GameObject candidate = knife;
 			// The loop stops at the first solved knife, or as soon as any knife is active.
-			if (Array.Exists(_knives, (GameObject k) => k.activeSelf) || _solvedKnives.Contains(item))
+			if (Array.Exists(_knives, (GameObject k) => k.activeSelf) || _solvedKnives.Contains(candidate))
 			{
 				break;
 			}
 			// Knives whose sprite already equals their outline's sprite are skipped.
-			if (!(item.transform.GetChild(0).gameObject.GetComponent<Image>().sprite != _outlines[GetIndex(gameObject)].transform.GetChild(0).gameObject.GetComponent<Image>().sprite))
+			if (!(candidate.transform.GetChild(0).gameObject.GetComponent<Image>().sprite != _outlines[GetIndex(knife)].transform.GetChild(0).gameObject.GetComponent<Image>().sprite))
 			{
 				continue;
 			}
-			PickUpKnife(item);
-			GameObject value;
-			bool num = _knviesToOutlineMap.TryGetValue(activeKnife, out value);
-			activeTarget = value;
-			if (num)
+			PickUpKnife(candidate);
+			GameObject outline;
+			bool hasOutline = _knviesToOutlineMap.TryGetValue(activeKnife, out outline);
+			activeTarget = outline;
+			if (hasOutline)
 			{
 				activeTarget.transform.GetChild(0).gameObject.SetActive(value: true);
-				RectTransform component = activeKnife.GetComponent<RectTransform>();
-				Vector2 vector = component.localPosition;
-				vector.x -= 50f * component.rotation.x;
-				vector.y += 50f * component.rotation.y;
-				component.localPosition = vector;
-				RectTransform component2 = activeKnife.GetComponent<RectTransform>();
-				Vector2 vector2 = activeTarget.GetComponent<RectTransform>().localPosition;
-				Vector2 vector3 = _knivesOffset[GetIndex(activeKnife)];
-				vector2 += vector3;
+				RectTransform knifeRect = activeKnife.GetComponent<RectTransform>();
+				Vector2 knifePosition = knifeRect.localPosition;
+				knifePosition.x -= 50f * knifeRect.rotation.x;
+				knifePosition.y += 50f * knifeRect.rotation.y;
+				knifeRect.localPosition = knifePosition;
+				RectTransform dragRect = activeKnife.GetComponent<RectTransform>();
+				Vector2 targetPosition = activeTarget.GetComponent<RectTransform>().localPosition;
+				targetPosition += _knivesOffset[GetIndex(activeKnife)];
 				// A Lerp factor of 1 returns the target, so the knife snaps onto the outline plus
 				// its offset, and the adjustment made above has no effect.
-				component2.localPosition = Vector2.Lerp(vector, vector2, 1f);
-				selectedKnife = item;
+				dragRect.localPosition = Vector2.Lerp(knifePosition, targetPosition, 1f);
+				selectedKnife = candidate;
 				// dragItemRct is set only when the mouse button was not pressed this frame.
 				if (!Input.GetMouseButtonDown(0))
 				{
-					dragItemRct = component2;
+					dragItemRct = dragRect;
 				}
 				placementCounter++;
 				break;
@@ -348,41 +344,41 @@ public class OrganizeKnives_IO : TaskPanel, IGamepadCursor, IGamepadCursorUpdate
 	{
 		// This uses the first outline active in the hierarchy, not the one mapped to the selected
 		// knife.
-		RectTransform rectTransform = Array.Find(_outlineImages, (RectTransform rct) => rct.gameObject.activeInHierarchy);
-		if (rectTransform.CheckGamepadCursorInside())
+		RectTransform outline = Array.Find(_outlineImages, (RectTransform rct) => rct.gameObject.activeInHierarchy);
+		if (outline.CheckGamepadCursorInside())
 		{
-			activeKnife.GetComponent<RectTransform>().localPosition = (Vector2)rectTransform.localPosition + _knivesOffset[GetIndex(activeKnife)];
+			activeKnife.GetComponent<RectTransform>().localPosition = (Vector2)outline.localPosition + _knivesOffset[GetIndex(activeKnife)];
 			dragItemRct.localRotation = Quaternion.Euler(Vector3.zero);
 			gamepadCursor.ClearSelection();
 			draggingKnife = false;
 			activeTarget = null;
 			activeKnife = null;
-			rectTransform.GetChild(0).gameObject.SetActive(value: false);
+			outline.GetChild(0).gameObject.SetActive(value: false);
 			_outlines[GetIndex(selectedKnife)].SetActive(value: false);
 			_solvedKnives.Add(selectedKnife);
 			if (_solvedKnives.Count < 2)
 			{
 				Debug.LogError($"Selected knife is '{selectedKnife.name}' number '{GetIndex(selectedKnife)}' : count '{_solvedKnives.Count}'");
-				bool flag = false;
-				GameObject key = _knives[3];
-				GameObject key2 = _knives[6];
-				if (_solvedKnives.Contains(key))
+				bool anyUnsolved = false;
+				GameObject redDotKnife = _knives[3];
+				GameObject redBeamKnife = _knives[6];
+				if (_solvedKnives.Contains(redDotKnife))
 				{
 					Main.M.Dialog.Say("I think that knive is red_dot_sight");
 				}
 				else
 				{
-					flag = true;
+					anyUnsolved = true;
 				}
-				if (_solvedKnives.Contains(key2))
+				if (_solvedKnives.Contains(redBeamKnife))
 				{
 					Main.M.Dialog.Say("I think that knive is Red Beam");
 				}
 				else
 				{
-					flag = true;
+					anyUnsolved = true;
 				}
-				if (flag)
+				if (anyUnsolved)
 				{
 					Main.M.Dialog.Say("I think that knive is Green Beam");
 				}
@@ -392,7 +388,7 @@ public class OrganizeKnives_IO : TaskPanel, IGamepadCursor, IGamepadCursorUpdate
 				CompleteTask();
 			}
 		}
-		else if (rectTransform.CheckGamepadCursorOutside())
+		else if (outline.CheckGamepadCursorOutside())
 		{
 			activeKnife.GetComponent<RectTransform>().localPosition = homePos[GetIndex(activeKnife)];
 		}
@@ -417,15 +413,15 @@ public class OrganizeKnives_IO : TaskPanel, IGamepadCursor, IGamepadCursorUpdate
 
 	public void OnGamepadDisconnected(bool closingPanel)
 	{
-		foreach (KeyValuePair<GameObject, GameObject> item in _knviesToOutlineMap)
+		foreach (KeyValuePair<GameObject, GameObject> pair in _knviesToOutlineMap)
 		{
-			Sprite sprite = item.Key.GetComponent<Image>().sprite;
-			foreach (RectTransform rectTransform in _outlineImages)
+			Sprite sprite = pair.Key.GetComponent<Image>().sprite;
+			foreach (RectTransform outline in _outlineImages)
 			{
-				if (!(rectTransform.GetChild(0).GetComponent<Image>().sprite != sprite))
+				if (!(outline.GetChild(0).GetComponent<Image>().sprite != sprite))
 				{
-					rectTransform.GetChild(0).gameObject.SetActive(value: false);
-					_outlines[GetIndex(rectTransform.gameObject)].SetActive(value: false);
+					outline.GetChild(0).gameObject.SetActive(value: false);
+					_outlines[GetIndex(outline.gameObject)].SetActive(value: false);
 					break;
 				}
 			}
@@ -442,41 +438,41 @@ public class OrganizeKnives_IO : TaskPanel, IGamepadCursor, IGamepadCursorUpdate
 			return;
 		}
 		placementCounter = 0;
-		RectTransform rectTransform = _outlineImages[GetIndex(selectedKnife)];
-		if (_solvedKnives.Count < 2 && rectTransform.CheckGamepadCursorInside())
+		RectTransform outline = _outlineImages[GetIndex(selectedKnife)];
+		if (_solvedKnives.Count < 2 && outline.CheckGamepadCursorInside())
 		{
-			activeKnife.GetComponent<RectTransform>().localPosition = (Vector2)rectTransform.localPosition + _knivesOffset[GetIndex(activeKnife)];
+			activeKnife.GetComponent<RectTransform>().localPosition = (Vector2)outline.localPosition + _knivesOffset[GetIndex(activeKnife)];
 			dragItemRct.localRotation = Quaternion.Euler(Vector3.zero);
 			gamepadCursor.ClearSelection();
 			draggingKnife = false;
 			activeTarget = null;
 			activeKnife = null;
-			rectTransform.GetChild(0).gameObject.SetActive(value: false);
+			outline.GetChild(0).gameObject.SetActive(value: false);
 			_outlines[GetIndex(selectedKnife)].SetActive(value: false);
 			_solvedKnives.Add(selectedKnife);
 			if (_solvedKnives.Count < 2)
 			{
 				Debug.LogError($"Selected knife is '{selectedKnife.name}' number '{GetIndex(selectedKnife)}' : count '{_solvedKnives.Count}'");
-				bool flag = false;
-				GameObject key = _knives[3];
-				GameObject key2 = _knives[6];
-				if (_solvedKnives.Contains(key))
+				bool anyUnsolved = false;
+				GameObject redDotKnife = _knives[3];
+				GameObject redBeamKnife = _knives[6];
+				if (_solvedKnives.Contains(redDotKnife))
 				{
 					Main.M.Dialog.Say("I think that knive is red_dot_sight");
 				}
 				else
 				{
-					flag = true;
+					anyUnsolved = true;
 				}
-				if (_solvedKnives.Contains(key2))
+				if (_solvedKnives.Contains(redBeamKnife))
 				{
 					Main.M.Dialog.Say("I think that knive is Red Beam");
 				}
 				else
 				{
-					flag = true;
+					anyUnsolved = true;
 				}
-				if (flag)
+				if (anyUnsolved)
 				{
 					Main.M.Dialog.Say("I think that knive is Green Beam");
 				}
@@ -486,7 +482,7 @@ public class OrganizeKnives_IO : TaskPanel, IGamepadCursor, IGamepadCursorUpdate
 				CompleteTask();
 			}
 		}
-		else if (rectTransform.CheckGamepadCursorOutside())
+		else if (outline.CheckGamepadCursorOutside())
 		{
 			activeKnife.GetComponent<RectTransform>().localPosition = homePos[GetIndex(activeKnife)];
 		}
