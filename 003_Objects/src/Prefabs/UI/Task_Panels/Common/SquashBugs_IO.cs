@@ -89,33 +89,33 @@ public class SquashBugs_IO : DraggableTaskPanel
 		if (SafeArea.IsSafeMode())
 		{
 			missedAnt = false;
-			Vector3 zero = Vector3.zero;
+			Vector3 dragDelta = Vector3.zero;
 			if (Input.GetAxisRaw("Horizontal") != 0f || Input.GetAxisRaw("Vertical") != 0f)
 			{
-				Vector2 vector = new Vector2(Input.GetAxisRaw("Horizontal"), Input.GetAxisRaw("Vertical"));
-				zero = new Vector3(vector.x, vector.y) * singleton.xSize * dragSpeed;
-				bool flag = false;
+				Vector2 axisInput = new Vector2(Input.GetAxisRaw("Horizontal"), Input.GetAxisRaw("Vertical"));
+				dragDelta = new Vector3(axisInput.x, axisInput.y) * singleton.xSize * dragSpeed;
+				bool isHit = false;
 				// Walks the list from the end so the newest bug is hit first and RemoveAt does not
 				// shift entries not yet visited.
-				for (int num = antList.Count - 1; num >= 0; num--)
+				for (int antIndex = antList.Count - 1; antIndex >= 0; antIndex--)
 				{
 					Vector2 screenPoint = Camera.ViewportToScreenPoint(new Vector3(0.5f, 0.5f));
-					if (RectTransformUtility.RectangleContainsScreenPoint(antList[num].image.rectTransform, screenPoint, Camera))
+					if (RectTransformUtility.RectangleContainsScreenPoint(antList[antIndex].image.rectTransform, screenPoint, Camera))
 					{
-						HitAnt(num);
+						HitAnt(antIndex);
 						missedAnt = false;
-						flag = true;
+						isHit = true;
 						break;
 					}
 				}
-				if (!flag)
+				if (!isHit)
 				{
 					missedAnt = true;
 				}
 			}
-			if (zero != Vector3.zero)
+			if (dragDelta != Vector3.zero)
 			{
-				flipper.transform.localPosition = ClampedDrag(flipper.transform.localPosition + zero);
+				flipper.transform.localPosition = ClampedDrag(flipper.transform.localPosition + dragDelta);
 				flipper.sprite = flipperSprites[1];
 			}
 			else
@@ -134,12 +134,12 @@ public class SquashBugs_IO : DraggableTaskPanel
 				if ((touch.phase == TouchPhase.Began || touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Stationary) && flipper.rectTransform.rect.Contains(flipper.rectTransform.InverseTransformPoint(touch.position)))
 				{
 					bool isHit = false;
-					for (int num2 = antList.Count - 1; num2 >= 0; num2--)
+					for (int antIndex = antList.Count - 1; antIndex >= 0; antIndex--)
 					{
-						isHit = RectTransformUtility.RectangleContainsScreenPoint(antList[num2].image.rectTransform, touch.position);
+						isHit = RectTransformUtility.RectangleContainsScreenPoint(antList[antIndex].image.rectTransform, touch.position);
 						if (isHit)
 						{
-							HitAnt(num2);
+							HitAnt(antIndex);
 							break;
 						}
 					}
@@ -173,12 +173,12 @@ public class SquashBugs_IO : DraggableTaskPanel
 		{
 			nextAntSpawnTime += 1f;
 		}
-		int num = antList.Count;
+		int antIndex = antList.Count;
 		// Iterates downward because RemoveAt inside the loop would otherwise skip entries.
-		while (--num >= 0)
+		while (--antIndex >= 0)
 		{
-			Ant ant = antList[num];
-			antList[num] = ant;
+			Ant ant = antList[antIndex];
+			antList[antIndex] = ant;
 			if (ant.image.rectTransform != null)
 			{
 				ant.image.rectTransform.anchoredPosition += ant.velocity;
@@ -187,7 +187,7 @@ public class SquashBugs_IO : DraggableTaskPanel
 				if (ant.image.rectTransform.position.x < 0f || ant.image.rectTransform.position.x > 1f || ant.image.rectTransform.position.y < 0f || ant.image.rectTransform.position.y > 1f)
 				{
 					ReduceTargets();
-					RemoveAnt(num);
+					RemoveAnt(antIndex);
 				}
 			}
 		}
@@ -227,28 +227,28 @@ public class SquashBugs_IO : DraggableTaskPanel
 
 	private void SpawnAnt()
 	{
-		float num = Mathf.Sign(Random.Range(-1f, 1f));
+		float direction = Mathf.Sign(Random.Range(-1f, 1f));
 		Image image = Object.Instantiate(antPrefab, antPrefab.transform.parent);
 		image.gameObject.SetActive(value: true);
 		// The sign picks a side: a negative sign starts the bug at x 1015, moving left, and a
 		// positive sign starts it at -35, moving right.
-		float x = ((!(num < 0f)) ? (-35f) : 1015f);
+		float x = ((!(direction < 0f)) ? (-35f) : 1015f);
 		float y = Random.Range(-55f, 1055f);
 		image.rectTransform.anchoredPosition = new Vector2(x, y);
 		// Horizontal speed goes from 12 to 20 as chaosScore goes from 0 to 1; the Lerp clamps
 		// chaosScore into that range.
-		float x2 = 12f + 8f * Mathf.Lerp(0f, 1f, singleton.chaosScore);
-		float y2 = Random.Range(0.1f, 2f);
-		float num2 = 7f + 3f * Mathf.Lerp(0f, 1f, singleton.chaosScore);
+		float speedX = 12f + 8f * Mathf.Lerp(0f, 1f, singleton.chaosScore);
+		float speedY = Random.Range(0.1f, 2f);
+		float chaosSpeed = 7f + 3f * Mathf.Lerp(0f, 1f, singleton.chaosScore);
 		if (chaosDir == ChaosDir.UP)
 		{
-			y2 = num2;
+			speedY = chaosSpeed;
 		}
 		else if (chaosDir == ChaosDir.DOWN)
 		{
-			y2 = 0f - num2;
+			speedY = 0f - chaosSpeed;
 		}
-		Vector2 velocity = new Vector2(num * x2, y2);
+		Vector2 velocity = new Vector2(direction * speedX, speedY);
 		// Atan is used because velocity.x is never 0, being 12 or more in size; it faces the
 		// sprite along its path, with +90 degrees for the sprite's own orientation.
 		float angleDegrees = Mathf.Atan(velocity.y / velocity.x) * 57.29578f + 90f;
@@ -256,19 +256,18 @@ public class SquashBugs_IO : DraggableTaskPanel
 		Ant ant = default(Ant);
 		ant.image = image;
 		ant.velocity = velocity;
-		Ant item = ant;
-		antList.Add(item);
+		antList.Add(ant);
 	}
 
 	private Vector2 ClampedDrag(Vector3 pos)
 	{
-		Vector2 zero = Vector2.zero;
+		Vector2 clamped = Vector2.zero;
 		// Half the play area less half a bug: a 1000-wide parent with 70-wide bugs allows x from
 		// -465 to 465.
-		float num = (antParent.GetComponent<RectTransform>().sizeDelta.x - antPrefab.rectTransform.sizeDelta.x) / 2f;
-		float num2 = (antParent.GetComponent<RectTransform>().sizeDelta.y - antPrefab.rectTransform.sizeDelta.y) / 2f;
-		zero.x = Mathf.Clamp(pos.x, 0f - num, num);
-		zero.y = Mathf.Clamp(pos.y, 0f - num2, num2);
-		return zero;
+		float maxX = (antParent.GetComponent<RectTransform>().sizeDelta.x - antPrefab.rectTransform.sizeDelta.x) / 2f;
+		float maxY = (antParent.GetComponent<RectTransform>().sizeDelta.y - antPrefab.rectTransform.sizeDelta.y) / 2f;
+		clamped.x = Mathf.Clamp(pos.x, 0f - maxX, maxX);
+		clamped.y = Mathf.Clamp(pos.y, 0f - maxY, maxY);
+		return clamped;
 	}
 }
