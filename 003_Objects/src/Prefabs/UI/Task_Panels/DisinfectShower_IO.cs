@@ -152,11 +152,11 @@ namespace Prefabs.UI.Task_Panels
 		{
 			float positionX = GameHandler.Instance.InputHandler.TaskPanelDragGuide.positionX;
 			float positionY = GameHandler.Instance.InputHandler.TaskPanelDragGuide.positionY;
-			float num = (positionX + 1f) / 2f;
-			float num2 = (positionY + 1f) / 2f;
+			float guideX = (positionX + 1f) / 2f;
+			float guideY = (positionY + 1f) / 2f;
 			// Drag guide axes run -1..1 and are remapped to 0..1, then scaled to the canvas pixel
 			// size before clamping; e.g. positionX 0 gives half the width less 10.
-			dragItemRct.anchoredPosition = ClampedDrag(new Vector2(canvas.pixelRect.width - 20, canvas.pixelRect.height) * new Vector3(num, num2, 1f));
+			dragItemRct.anchoredPosition = ClampedDrag(new Vector2(canvas.pixelRect.width - 20, canvas.pixelRect.height) * new Vector3(guideX, guideY, 1f));
 			// This guard comes after the handle has already been moved, so it only protects the
 			// spray and target logic below.
 			if (handle == null || dragItemRct == null || handleImage == null || targets == null)
@@ -294,20 +294,20 @@ namespace Prefabs.UI.Task_Panels
 			{
 				return;
 			}
-			bool[] array = gettingSprayed;
-			for (int i = 0; i < array.Length; i++)
+			bool[] sprayFlags = gettingSprayed;
+			for (int i = 0; i < sprayFlags.Length; i++)
 			{
-				if (array[i])
+				if (sprayFlags[i])
 				{
 					return;
 				}
 			}
 			if (dirtPileImages != null)
 			{
-				Image[] array2 = dirtPileImages;
-				for (int j = 0; j < array2.Length; j++)
+				Image[] pileImages = dirtPileImages;
+				for (int j = 0; j < pileImages.Length; j++)
 				{
-					if (array2[j] != null && array2[j].IsActive())
+					if (pileImages[j] != null && pileImages[j].IsActive())
 					{
 						return;
 					}
