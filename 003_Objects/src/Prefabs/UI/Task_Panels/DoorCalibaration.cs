@@ -48,58 +48,58 @@ namespace Prefabs.UI.Task_Panels
 			sliders[2].value = 150f;
 			sliders[3].value = 150f;
 			sliderValueAtRandom = new List<float>();
-			foreach (var item in sliders)
+			foreach (var slider in sliders)
 			{
-				// num is a whole number from 0 to 19; each loop below moves the slider at most 10
-				// steps, so any num above 10 still stops at a 10-step shift.
-				int num = (int)(Random.value * 20f);
-				float num2 = 0f;
+				// shiftSteps is a whole number from 0 to 19; each loop below moves the slider at most 10
+				// steps, so any shiftSteps above 10 still stops at a 10-step shift.
+				int shiftSteps = (int)(Random.value * 20f);
+				float stepCount = 0f;
 				// The value is recorded before the shift, so each slider is moved off its own mark.
-				sliderValueAtRandom.Add(item.value);
+				sliderValueAtRandom.Add(slider.value);
 				// Sliders near either end of the 0..300 range shift inward; otherwise a coin flip
 				// picks the direction.
-				if (Mathf.RoundToInt(item.value) - 10 < 0)
+				if (Mathf.RoundToInt(slider.value) - 10 < 0)
 				{
-					for (int i = Mathf.RoundToInt(item.value); i < Mathf.RoundToInt(item.value) + 10; i++)
+					for (int i = Mathf.RoundToInt(slider.value); i < Mathf.RoundToInt(slider.value) + 10; i++)
 					{
-						if (num2 < (float)num)
+						if (stepCount < (float)shiftSteps)
 						{
-							item.value = i;
+							slider.value = i;
 						}
-						num2 += 1f;
+						stepCount += 1f;
 					}
 				}
-				else if (Mathf.RoundToInt(item.value) + 10 > 300)
+				else if (Mathf.RoundToInt(slider.value) + 10 > 300)
 				{
-					for (int j = Mathf.RoundToInt(item.value); j > Mathf.RoundToInt(item.value) - 10; j--)
+					for (int j = Mathf.RoundToInt(slider.value); j > Mathf.RoundToInt(slider.value) - 10; j--)
 					{
-						if (num2 < (float)num)
+						if (stepCount < (float)shiftSteps)
 						{
-							item.value = j;
+							slider.value = j;
 						}
-						num2 += 1f;
+						stepCount += 1f;
 					}
 				}
 				else if (Random.value > 0.5f)
 				{
-					for (int k = Mathf.RoundToInt(item.value); k < Mathf.RoundToInt(item.value) + 10; k++)
+					for (int k = Mathf.RoundToInt(slider.value); k < Mathf.RoundToInt(slider.value) + 10; k++)
 					{
-						if (num2 < (float)num)
+						if (stepCount < (float)shiftSteps)
 						{
-							item.value = k;
+							slider.value = k;
 						}
-						num2 += 1f;
+						stepCount += 1f;
 					}
 				}
 				else
 				{
-					for (int l = Mathf.RoundToInt(item.value); l > Mathf.RoundToInt(item.value) - 10; l--)
+					for (int l = Mathf.RoundToInt(slider.value); l > Mathf.RoundToInt(slider.value) - 10; l--)
 					{
-						if (num2 < (float)num)
+						if (stepCount < (float)shiftSteps)
 						{
-							item.value = l;
+							slider.value = l;
 						}
-						num2 += 1f;
+						stepCount += 1f;
 					}
 				}
 			}
