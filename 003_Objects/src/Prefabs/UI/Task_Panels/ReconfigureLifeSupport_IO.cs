@@ -96,26 +96,26 @@ namespace Prefabs.UI.Task_Panels
             else if (shake)
             {
                 // Perform linear interpolation with lerpValue
-                Vector2 item1;
-                Vector2 item2;
+                Vector2 firstSlotPos;
+                Vector2 secondSlotPos;
 
                 if (!draggingItem)
                 {
                     // Only starting slots 0 and 1 are eased back, and t is measured from startTime
                     // across duration.
-                    item1 = Vector2.Lerp(_startingPos[0].GetComponent<RectTransform>().anchoredPosition,
+                    firstSlotPos = Vector2.Lerp(_startingPos[0].GetComponent<RectTransform>().anchoredPosition,
                         _localStartingPos[0],
                         Mathf.Clamp01((Time.time - startTime) / duration));
-                    item2 = Vector2.Lerp(_startingPos[1].GetComponent<RectTransform>().anchoredPosition,
+                    secondSlotPos = Vector2.Lerp(_startingPos[1].GetComponent<RectTransform>().anchoredPosition,
                         _localStartingPos[1],
                         Mathf.Clamp01((Time.time - startTime) / duration));
 
                     // Both slots must reach their saved anchors before they are snapped exactly
                     // and shaking ends.
-                    if (Mathf.Approximately(item1.x, _localStartingPos[0].x) &&
-                        Mathf.Approximately(item1.y, _localStartingPos[0].y) &&
-                        Mathf.Approximately(item2.x, _localStartingPos[1].x) &&
-                        Mathf.Approximately(item2.y, _localStartingPos[1].y))
+                    if (Mathf.Approximately(firstSlotPos.x, _localStartingPos[0].x) &&
+                        Mathf.Approximately(firstSlotPos.y, _localStartingPos[0].y) &&
+                        Mathf.Approximately(secondSlotPos.x, _localStartingPos[1].x) &&
+                        Mathf.Approximately(secondSlotPos.y, _localStartingPos[1].y))
                     {
                         _startingPos[0].GetComponent<RectTransform>().anchoredPosition = _localStartingPos[0];
                         _startingPos[1].GetComponent<RectTransform>().anchoredPosition = _localStartingPos[1];
@@ -255,7 +255,7 @@ namespace Prefabs.UI.Task_Panels
 
             if (chip.TryGetComponent(out RectTransform rct))
             {
-                _ = chip.TryGetComponent(out ChipHandler chip2);
+                _ = chip.TryGetComponent(out ChipHandler chipHandler);
                 _ = itemSlot.TryGetComponent(out Image img);
 
                 // This always passes while the panel has children, and with a gamepad only the
@@ -278,7 +278,7 @@ namespace Prefabs.UI.Task_Panels
                     // The grabbed chip's first inner image stops raycasts and the child at its
                     // Location starts taking them.
                     chip.transform.GetChild(0).GetChild(0).GetComponent<Image>().raycastTarget = false;
-                    chip.transform.GetChild(0).GetChild(chip2.Location).GetComponent<Image>().raycastTarget = true;
+                    chip.transform.GetChild(0).GetChild(chipHandler.Location).GetComponent<Image>().raycastTarget = true;
                 }
                 else
                 {
@@ -288,7 +288,7 @@ namespace Prefabs.UI.Task_Panels
                 img.color = Color.white;
                 // The slot shows the grabbed chip's sprite right away, before the chip is
                 // released.
-                img.sprite = chip2.Item.GetComponent<Image>().sprite;
+                img.sprite = chipHandler.Item.GetComponent<Image>().sprite;
                 img.raycastTarget = false;
 
                 ConstantEffectFix constantEffectFix = activeSolutionContainer.transform.GetChild(0).GetComponentInChildren<ConstantEffectFix>();
@@ -411,9 +411,9 @@ namespace Prefabs.UI.Task_Panels
             for (int i = 0; i < _startingPos.Length; i++)
             {
                 GameObject itemSlot = _startingPos[i];
-                ChipHandler chip2 = itemSlot.GetComponent<ChipHandler>();
+                ChipHandler slotChip = itemSlot.GetComponent<ChipHandler>();
 
-                chip2.TryWhenDisabled();
+                slotChip.TryWhenDisabled();
             }
 
             bool isAttached = false;
@@ -423,7 +423,7 @@ namespace Prefabs.UI.Task_Panels
                 for (int i = 0; i < _startingPos.Length; i++)
                 {
                     GameObject itemSlot = _startingPos[i];
-                    ChipHandler chip2 = itemSlot.GetComponent<ChipHandler>();
+                    ChipHandler slotChip = itemSlot.GetComponent<ChipHandler>();
 
                     // The check does not depend on the loop variable, so isAttached is simply
                     // whether the active container matches the chip's solution.
@@ -438,14 +438,14 @@ namespace Prefabs.UI.Task_Panels
                     for (int i = 0; i < _startingPos.Length; i++)
                     {
                         GameObject itemSlot = _startingPos[i];
-                        ChipHandler chip2 = itemSlot.GetComponent<ChipHandler>();
+                        ChipHandler slotChip = itemSlot.GetComponent<ChipHandler>();
 
                         // Only chips whose first child image is exactly white get their first
                         // child shown, Location 1 alone on a mismatch and every other location on
                         // a match.
-                        if (chip2.transform.GetChild(0).GetComponent<Image>().color == Color.white)
+                        if (slotChip.transform.GetChild(0).GetComponent<Image>().color == Color.white)
                         {
-                            if (chip2.Location != 1) chip2.GetComponent<Transform>().GetChild(0).gameObject.SetActive(true);
+                            if (slotChip.Location != 1) slotChip.GetComponent<Transform>().GetChild(0).gameObject.SetActive(true);
                         }
                     }
                 }
@@ -454,11 +454,11 @@ namespace Prefabs.UI.Task_Panels
                     for (int i = 0; i < _startingPos.Length; i++)
                     {
                         GameObject itemSlot = _startingPos[i];
-                        ChipHandler chip2 = itemSlot.GetComponent<ChipHandler>();
+                        ChipHandler slotChip = itemSlot.GetComponent<ChipHandler>();
 
-                        if (chip2.transform.GetChild(0).GetComponent<Image>().color == Color.white)
+                        if (slotChip.transform.GetChild(0).GetComponent<Image>().color == Color.white)
                         {
-                            if (chip2.Location == 1) chip2.GetComponent<Transform>().GetChild(0).gameObject.SetActive(true);
+                            if (slotChip.Location == 1) slotChip.GetComponent<Transform>().GetChild(0).gameObject.SetActive(true);
                         }
                     }
                 }
@@ -468,9 +468,9 @@ namespace Prefabs.UI.Task_Panels
                 for (int i = 0; i < _startingPos.Length; i++)
                 {
                     GameObject itemSlot = _startingPos[i];
-                    ChipHandler chip2 = itemSlot.GetComponent<ChipHandler>();
+                    ChipHandler slotChip = itemSlot.GetComponent<ChipHandler>();
 
-                    chip2.GetComponent<Transform>().GetChild(0).gameObject.SetActive(false);
+                    slotChip.GetComponent<Transform>().GetChild(0).gameObject.SetActive(false);
                 }
             }
         }
