@@ -278,8 +278,8 @@ namespace Prefabs.UI.Task_Panels
 
 			// Nothing is scored until all three packets have been released at least once since
 			// OnEnable; until then a match is checked but never counted.
-			foreach (var flag in goingHome)
-				if (!flag)
+			foreach (var isGoingHome in goingHome)
+				if (!isGoingHome)
 					return;
 
 			MoveSeedPodsHome();
