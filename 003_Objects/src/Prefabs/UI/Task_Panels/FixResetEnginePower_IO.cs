@@ -72,7 +72,7 @@ namespace Prefabs.UI.Task_Panels
 			if (!taskFinished && pullingDown)
 			{
 				// Frames advance by elapsed time divided by animSpeed, capped at the last frame.
-				float num = (Time.time - startTime) / animSpeed;
+				float frame = (Time.time - startTime) / animSpeed;
 				// Reaching the last frame first sets isDown; the next step sees isDown and marks
 				// power restored.
 				if (leverImage.sprite == leverAnimation[animCount] && isDown)
@@ -89,7 +89,7 @@ namespace Prefabs.UI.Task_Panels
 				}
 				else if (!isDown)
 				{
-					leverImage.sprite = leverAnimation[Mathf.Min((int)num, animCount)];
+					leverImage.sprite = leverAnimation[Mathf.Min((int)frame, animCount)];
 				}
 				// The pull sound is played every physics step while pulling.
 				audioSource.PlayOneShot(sfx[1]);
