@@ -81,11 +81,11 @@ namespace Prefabs.UI.Task_Panels
             }
         }
 
-        private void CheckLeverDown(GameObject obj, Animator objAnim)
+        private void CheckLeverDown(GameObject pulledLever, Animator pulledAnim)
         {
             // The lever's GameObject name must parse as an integer from 1 to 5, otherwise this
             // throws.
-            var index = int.Parse(obj.name);
+            var index = int.Parse(pulledLever.name);
 
             // A lever already down is ignored, so its LED and sound fire only once.
             if (!leverDown[index - 1])
@@ -94,11 +94,11 @@ namespace Prefabs.UI.Task_Panels
                 {
                     leverDown[index - 1] = true;
                     // Resets every lever, including the one just pulled, to its rest pose.
-                    foreach (var i in levers)
+                    foreach (var lever in levers)
                     {
-                        i.GetComponent<RectTransform>().rotation = Quaternion.identity;
-                        i.GetComponent<Animator>().enabled = false;
-                        i.transform.GetChild(1).position = i.transform.GetChild(0).position;
+                        lever.GetComponent<RectTransform>().rotation = Quaternion.identity;
+                        lever.GetComponent<Animator>().enabled = false;
+                        lever.transform.GetChild(1).position = lever.transform.GetChild(0).position;
                     }
 
                     var led = leds[index - 1];
