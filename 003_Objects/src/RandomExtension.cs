@@ -39,7 +39,7 @@ public static class RandomExtension
 			list.Add(i);
 		}
 		list.Shuffle<int>();
-		int[] array = new int[numberOfUniqueNumbers];
+		int[] uniqueNumbers = new int[numberOfUniqueNumbers];
 		// This check comes after the allocation and shuffle. Asking for more values than the range
 		// holds throws.
 		if (numberOfUniqueNumbers > list.Count)
@@ -57,8 +57,8 @@ public static class RandomExtension
 		}
 		for (int j = 0; j < numberOfUniqueNumbers; j++)
 		{
-			array[j] = list[j];
+			uniqueNumbers[j] = list[j];
 		}
-		return array;
+		return uniqueNumbers;
 	}
 }
