@@ -68,14 +68,12 @@ public class RobGrave : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpdate
 			SoundManager.GetInstance().PlaySound(99);
 		}
 		base.OnEnable();
-		bool flag = !base.Registered;
-		if (!flag)
+		if (base.Registered)
 		{
 			this.collectedTreasure = 0;
 			// A grave opened in an earlier run shows its inner image again and drops back with a
 			// bounce. A closed grave is placed at -150 instantly.
-			bool flag2 = this.graveOpen;
-			if (flag2)
+			if (this.graveOpen)
 			{
 				this.graveTops[0].transform.GetChild(0).GetComponent<Image>().enabled = true;
 				this.graveTops[0].transform.DOLocalMoveY(-150f, 1f, false).SetEase(Ease.OutBack);
@@ -87,34 +85,32 @@ public class RobGrave : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpdate
 				localPosition.y = -150f;
 				this.graveTops[0].transform.localPosition = localPosition;
 			}
-			foreach (GameObject gameObject in from x in this.graveTops
+			foreach (GameObject graveTop in from x in this.graveTops
 			where x != null
 			select x)
 			{
 				// Every image except the last child of its parent goes fully transparent, and the
 				// last child of each grave top is painted black. After that, all child images are
 				// disabled.
-				foreach (Image image in from x in gameObject.GetComponentsInChildren<Image>()
+				foreach (Image image in from x in graveTop.GetComponentsInChildren<Image>()
 				where !x.transform.GetSiblingIndex().Equals(x.transform.parent.childCount - 1)
 				select x)
 				{
 					image.color = image.color.WithAlpha(0f);
 				}
-				gameObject.transform.GetChild(gameObject.transform.childCount - 1).GetComponent<Image>().color = Color.black;
-				for (int i = 0; i < gameObject.transform.childCount; i++)
+				graveTop.transform.GetChild(graveTop.transform.childCount - 1).GetComponent<Image>().color = Color.black;
+				for (int i = 0; i < graveTop.transform.childCount; i++)
 				{
-					Image component = gameObject.transform.GetChild(i).GetComponent<Image>();
-					bool flag3 = component != null;
-					if (flag3)
+					Image childImage = graveTop.transform.GetChild(i).GetComponent<Image>();
+					if (childImage != null)
 					{
-						component.enabled = false;
+						childImage.enabled = false;
 					}
 				}
 			}
 			for (int j = 0; j < this.treasures.Length; j++)
 			{
-				bool flag4 = this.treasures[j] == null;
-				if (!flag4)
+				if (!(this.treasures[j] == null))
 				{
 					// Treasures fan out alternately left and right by (j+1)*120: slot 0 at -120,
 					// slot 1 at +240, slot 2 at -360.
@@ -140,54 +136,48 @@ public class RobGrave : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpdate
 	{
 		// Win needs every treasure collected and no item under the mouse. Both a missing mouseItem
 		// and one with no Item count as empty.
-		bool flag = this.collectedTreasure >= this.treasures.Length && (this.mouseItem == null || (this.mouseItem != null && this.mouseItem.Item == null));
-		if (flag)
+		if (this.collectedTreasure >= this.treasures.Length && (this.mouseItem == null || (this.mouseItem != null && this.mouseItem.Item == null)))
 		{
 			this.CheckWin();
 		}
 		else
 		{
-			bool flag2 = this.mouseItem != null && this.mouseItem.Item != null;
-			if (flag2)
+			if (this.mouseItem != null && this.mouseItem.Item != null)
 			{
 				this.selectedTreasure = this.mouseItem.Item.GetComponent<Image>();
 			}
-			bool flag3 = this.selectedTreasure == null;
-			if (!flag3)
+			if (!(this.selectedTreasure == null))
 			{
 				// The drop target sits 2 units ahead on Z of the loot parent, so the treasure
 				// draws in front of it.
-				Vector3 vector = this.lootParent.transform.position + Vector3.forward * 2f;
-				bool reducedMotion = this.ReducedMotion;
-				if (reducedMotion)
+				Vector3 dropTarget = this.lootParent.transform.position + Vector3.forward * 2f;
+				if (this.ReducedMotion)
 				{
-					this.selectedTreasure.transform.position = vector;
+					this.selectedTreasure.transform.position = dropTarget;
 				}
 				else
 				{
 					// Beyond 1.25 units the treasure closes 5% of the gap each frame. Closer than
 					// that it is reparented and counted as collected.
-					bool flag4 = Vector3.Distance(this.selectedTreasure.transform.position, vector) > 1.25f;
-					if (flag4)
+					if (Vector3.Distance(this.selectedTreasure.transform.position, dropTarget) > 1.25f)
 					{
-						this.selectedTreasure.transform.position = Vector3.MoveTowards(this.selectedTreasure.transform.position, vector, Vector3.Distance(this.selectedTreasure.transform.position, vector) * 0.05f);
+						this.selectedTreasure.transform.position = Vector3.MoveTowards(this.selectedTreasure.transform.position, dropTarget, Vector3.Distance(this.selectedTreasure.transform.position, dropTarget) * 0.05f);
 					}
 					else
 					{
 						Ease ease = Ease.OutCubic;
 						SoundManager soundManager = SoundManager.GetInstance();
 						// ease is fixed at OutCubic, so clip 81 is always played.
-						bool flag5 = ease != Ease.OutBack;
-						int num;
-						if (flag5)
+						int clip;
+						if (ease != Ease.OutBack)
 						{
-							num = 81;
+							clip = 81;
 						}
 						else
 						{
-							num = 82;
+							clip = 82;
 						}
-						soundManager.PlayClip(num);
+						soundManager.PlayClip(clip);
 						// The collider is disabled and dragging is stopped before reparenting, so
 						// the collected treasure cannot be grabbed again.
 						this.selectedTreasure.GetComponent<Collider2D>().enabled = false;
@@ -200,31 +190,26 @@ public class RobGrave : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpdate
 			}
 			else
 			{
-				bool flag6 = this.mouseItem == null;
-				if (flag6)
+				if (this.mouseItem == null)
 				{
 					for (int i = 0; i < this.treasures.Length; i++)
 					{
 						// The return-to-start step only applies to treasures not yet moved into
 						// the loot parent.
-						bool flag7 = this.treasures[i] == null || this.treasures[i].transform.parent.Equals(this.lootParent);
-						if (!flag7)
+						if (!(this.treasures[i] == null || this.treasures[i].transform.parent.Equals(this.lootParent)))
 						{
-							bool reducedMotion2 = this.ReducedMotion;
-							if (reducedMotion2)
+							if (this.ReducedMotion)
 							{
 								this.treasures[i].transform.localPosition = this.treasureLocalPositions[i];
 							}
 							else
 							{
-								bool flag8 = this.treasures.isValid(i);
-								if (flag8)
+								if (this.treasures.isValid(i))
 								{
 									// This compares a world X against a saved local X. Either
 									// branch tweens back to the local X; the gap only picks 0.4s
 									// or 0.15s.
-									bool flag9 = Mathf.Abs(this.treasures[i].transform.position.x - this.treasureLocalPositions[i].x) > 0.05f;
-									if (flag9)
+									if (Mathf.Abs(this.treasures[i].transform.position.x - this.treasureLocalPositions[i].x) > 0.05f)
 									{
 										this.treasures[i].transform.DOLocalMoveX(this.treasureLocalPositions[i].x, 0.4f, false).SetEase(Ease.OutCubic);
 									}
@@ -243,8 +228,7 @@ public class RobGrave : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpdate
 
 	public void OpenGrave()
 	{
-		bool reducedMotion = this.ReducedMotion;
-		if (reducedMotion)
+		if (this.ReducedMotion)
 		{
 			this.graveTops[0].transform.localPosition = new Vector3(0f, -150f, 0f);
 			this.topTrigger.enabled = false;
@@ -255,9 +239,9 @@ public class RobGrave : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpdate
 		{
 			this.topTrigger.enabled = false;
 			// The lid lifts 100 units while shaking for 0.4s, then bounces down to -150.
-			Vector3 vector = this.graveTops[0].transform.localPosition + new Vector3(0f, 100f, 0f);
+			Vector3 raisedPosition = this.graveTops[0].transform.localPosition + new Vector3(0f, 100f, 0f);
 			this.graveTops[0].transform.GetChild(0).GetComponent<Image>().enabled = true;
-			this.graveTops[0].transform.DOLocalMoveY(vector.y, 0.4f, false).SetEase(Ease.OutCubic);
+			this.graveTops[0].transform.DOLocalMoveY(raisedPosition.y, 0.4f, false).SetEase(Ease.OutCubic);
 			this.graveTops[0].transform.DOShakePosition(0.4f, 20f, 20, 90f, false, true).OnComplete(delegate
 			{
 				this.graveTops[0].transform.GetChild(0).GetComponent<Image>().enabled = true;
@@ -285,13 +269,11 @@ public class RobGrave : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpdate
 		{
 			this.treasures[i].transform.localPosition = this.treasureLocalPositions[i];
 		}
-		bool flag = !this.ReducedMotion && this.graveTops != null && this.graveTops.Length != 0;
-		if (flag)
+		if (!this.ReducedMotion && this.graveTops != null && this.graveTops.Length != 0)
 		{
 			this.graveTops[0].transform.DOShakePosition(1f, 7f, 20, 90f, false, true).OnComplete(delegate
 			{
-				bool flag2 = this.graveTops != null;
-				if (flag2)
+				if (this.graveTops != null)
 				{
 					this.OpenGrave();
 				}
@@ -314,8 +296,7 @@ public class RobGrave : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpdate
 			DraggableTaskPanel.DraggableItem draggableItem;
 			// The NullReferenceException is caught so that disconnecting with no drag stack, or a
 			// half-built one, does not break the reset.
-			bool flag = base.Panel.Dragging.TryPeek(out draggableItem);
-			if (flag)
+			if (base.Panel.Dragging.TryPeek(out draggableItem))
 			{
 				draggableItem.Item = null;
 				draggableItem.ReleasedAction();
@@ -325,8 +306,7 @@ public class RobGrave : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpdate
 		{
 		}
 		// A lid raised above -150 is snapped back to its closed height.
-		bool flag2 = this.graveTops[0].transform.localPosition.y > -150f;
-		if (flag2)
+		if (this.graveTops[0].transform.localPosition.y > -150f)
 		{
 			this.graveTops[0].transform.localPosition = new Vector3(0f, -150f, 0f);
 		}
@@ -334,15 +314,12 @@ public class RobGrave : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpdate
 
 	public void OnGamepadUpdate()
 	{
-		bool showGamepadUI = GameManager.ShowGamepadUI;
-		if (showGamepadUI)
+		if (GameManager.ShowGamepadUI)
 		{
 			this.selectedTreasure = this.GamepadGrabNextTreasure();
-			bool flag = this.selectedTreasure != null;
-			if (flag)
+			if (this.selectedTreasure != null)
 			{
-				bool reducedMotion = this.ReducedMotion;
-				if (reducedMotion)
+				if (this.ReducedMotion)
 				{
 					this.selectedTreasure.transform.position = base.Panel.GamepadCursor.transform.position + Vector3.forward * this.selectedTreasure.rectTransform.position.z;
 				}
@@ -353,21 +330,19 @@ public class RobGrave : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpdate
 						Vector3 mousePosition = InputHandler.MousePosition;
 						// ClosestIndex is an extension whose contract is not shown here. A result
 						// of 0 or less is replaced by a random 0 or 1.
-						int num = this.treasureLocalPositions.ClosestIndex(mousePosition.x, (float xx) => Mathf.Abs(xx), 1);
-						bool flag2 = num <= 0;
-						if (flag2)
+						int index = this.treasureLocalPositions.ClosestIndex(mousePosition.x, (float xx) => Mathf.Abs(xx), 1);
+						if (index <= 0)
 						{
-							num = UnityEngine.Random.Range(0, 2);
+							index = UnityEngine.Random.Range(0, 2);
 						}
-						this.mouseItem = this.treasures[num].GetComponent<DraggableTaskPanel.DraggableItem>();
+						this.mouseItem = this.treasures[index].GetComponent<DraggableTaskPanel.DraggableItem>();
 						this.selectedTreasure = null;
 					});
 				}
 			}
 			else
 			{
-				bool reducedMotion2 = this.ReducedMotion;
-				if (reducedMotion2)
+				if (this.ReducedMotion)
 				{
 					for (int i = 0; i < this.treasures.Length; i++)
 					{
@@ -378,11 +353,9 @@ public class RobGrave : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpdate
 				{
 					for (int j = 0; j < this.treasures.Length; j++)
 					{
-						bool flag3 = this.treasures[j] == null;
-						if (!flag3)
+						if (!(this.treasures[j] == null))
 						{
-							bool flag4 = Mathf.Abs(this.treasures[j].transform.localPosition.x - this.treasureLocalPositions[j].x) > 0.05f;
-							if (flag4)
+							if (Mathf.Abs(this.treasures[j].transform.localPosition.x - this.treasureLocalPositions[j].x) > 0.05f)
 							{
 								this.treasures[j].transform.DOLocalMoveX(this.treasureLocalPositions[j].x, 0.4f, false).SetEase(Ease.OutCubic);
 							}
@@ -401,11 +374,10 @@ public class RobGrave : DraggableTaskPanel, IGamepadCursor, IGamepadCursorUpdate
 	{
 		// Treasures are sorted nearest first to the loot parent, and the first one not yet inside
 		// it is returned. It returns null when all are collected.
-		List<Image> list = new List<Image>(this.treasures.OrderBy((Image tt) => Vector2.Distance(tt.transform.position, this.lootParent.transform.position)));
-		foreach (Image image in list)
+		List<Image> nearestFirst = new List<Image>(this.treasures.OrderBy((Image tt) => Vector2.Distance(tt.transform.position, this.lootParent.transform.position)));
+		foreach (Image image in nearestFirst)
 		{
-			bool flag = image != null && !image.transform.parent.Equals(this.lootParent);
-			if (flag)
+			if (image != null && !image.transform.parent.Equals(this.lootParent))
 			{
 				return image;
 			}
