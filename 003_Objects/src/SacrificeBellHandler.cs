@@ -41,23 +41,20 @@ public class SacrificeBellHandler : Singleton<SacrificeBellHandler>
         switch (config)
         {
             case 0:
-                GameObject gameObject1 = GameObject.Instantiate(prefab.gameObject);
-                bellInstance = gameObject1.GetComponent<SacrificeBell>();
+                bellInstance = GameObject.Instantiate(prefab.gameObject).GetComponent<SacrificeBell>();
                 bellInstance.transform.position = spawnPositions[0].position;
                 bellInstance.Initialize(3);
                 break;
 
             case 1:
-                GameObject gameObject2 = GameObject.Instantiate(prefab.gameObject);
-                bellInstance = gameObject2.GetComponent<SacrificeBell>();
+                bellInstance = GameObject.Instantiate(prefab.gameObject).GetComponent<SacrificeBell>();
                 bellInstance.transform.position = spawnPositions[1].position;
                 Debug.Log("BELL INSTANCE IS NULL " + (bellInstance == null));
                 bellInstance.Initialize(2);
                 break;
 
             case 2:
-                GameObject gameObject3 = GameObject.Instantiate(prefab.gameObject);
-                bellInstance = gameObject3.GetComponent<SacrificeBell>();
+                bellInstance = GameObject.Instantiate(prefab.gameObject).GetComponent<SacrificeBell>();
                 bellInstance.transform.position = spawnPositions[0].position;
                 bellInstance.Initialize(2);
                 break;
