@@ -77,8 +77,7 @@ public class ShootArrow : DraggableTaskPanel
 			SoundManager.GetInstance().PlaySound(99);
 		}
 		base.OnEnable();
-		bool reducedMotion = this.ReducedMotion;
-		if (reducedMotion)
+		if (this.ReducedMotion)
 		{
 			// In reduced motion the slider target is moved up to its grandparent, and
 			// sliderTargetHeight stays at its default of 0.
@@ -112,25 +111,22 @@ public class ShootArrow : DraggableTaskPanel
 		// This compares the direction from the point (x, 0, z) to the missed arrow with straight
 		// up. For example, any arrow above Y=0 sits within 0.05 of up and plays the miss sound
 		// once per shot while arrowShot is true.
-		bool flag = this.arrowShot && !this.missSoundPlayed && Vector3.Distance((this.missedArrowAnimator.transform.position - new Vector3(this.missedArrowAnimator.transform.position.x, 0f, this.missedArrowAnimator.transform.position.z)).normalized, Vector3.up) <= 0.05f;
-		if (flag)
+		if (this.arrowShot && !this.missSoundPlayed && Vector3.Distance((this.missedArrowAnimator.transform.position - new Vector3(this.missedArrowAnimator.transform.position.x, 0f, this.missedArrowAnimator.transform.position.z)).normalized, Vector3.up) <= 0.05f)
 		{
 			this.sfx.SetEvent(1, RuntimeUtils.GetLabelIndex("Sound Model Enum", "bow-arrow-miss-vol2"));
 			this.sfx.Play(1, true);
 			this.missSoundPlayed = true;
 		}
-		float num = this.slider.GetComponent<RectTransform>().anchoredPosition.y - this.sliderMeter.GetComponent<RectTransform>().sizeDelta.y;
+		float sliderLevel = this.slider.GetComponent<RectTransform>().anchoredPosition.y - this.sliderMeter.GetComponent<RectTransform>().sizeDelta.y;
 		// The threshold is the target's lower edge raised by sliderTargetHeight. When the slider
 		// passes below it, tweens with this panel as target are killed.
-		float num2 = this.sliderTarget.GetComponent<RectTransform>().anchoredPosition.y - this.sliderTarget.GetComponent<RectTransform>().sizeDelta.y / 2f + this.sliderTargetHeight;
+		float threshold = this.sliderTarget.GetComponent<RectTransform>().anchoredPosition.y - this.sliderTarget.GetComponent<RectTransform>().sizeDelta.y / 2f + this.sliderTargetHeight;
 		// The 2s linear sweep restarts whenever no tween runs on the slider, and the restart time
 		// is stored for the quick-shot window in PushButton.
-		bool flag2 = !DOTween.IsTweening(this.slider.GetComponent<RectTransform>(), false);
-		if (flag2)
+		if (!DOTween.IsTweening(this.slider.GetComponent<RectTransform>(), false))
 		{
 			this.crosshairTime = Time.time;
-			bool reducedMotion = this.ReducedMotion;
-			if (reducedMotion)
+			if (this.ReducedMotion)
 			{
 				this.slider.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, this.slider.GetComponent<RectTransform>().anchoredPosition.y);
 				this.target.transform.localPosition = this.slider.transform.localPosition - new Vector3(0f, this.sliderMeter.GetComponent<RectTransform>().sizeDelta.y / 2f, 0f);
@@ -143,32 +139,28 @@ public class ShootArrow : DraggableTaskPanel
 				});
 			}
 		}
-		bool flag3 = num < num2;
-		if (flag3)
+		if (sliderLevel < threshold)
 		{
 			DOTween.Kill(this, false);
 		}
 		// Mode 0 or 3 fires on a click inside the frame. Mode 1 fires when the mouse enters
 		// the frame, and mode 2 fires when it leaves.
 		bool mouseInside = this.IsMouseInsideRect(this.mainFrame);
-		bool flag4 = (this.mode == 0 || this.mode == 3) && Input.GetMouseButtonDown(0) && this.IsMouseInsideRect(this.mainFrame);
-		if (flag4)
+		if ((this.mode == 0 || this.mode == 3) && Input.GetMouseButtonDown(0) && this.IsMouseInsideRect(this.mainFrame))
 		{
 			this.PushButton();
 			this.target.GetComponent<Collider2D>().enabled = false;
 		}
 		else
 		{
-			bool flag6 = this.mode == 1 && mouseInside && !this.mouseWasInside;
-			if (flag6)
+			if (this.mode == 1 && mouseInside && !this.mouseWasInside)
 			{
 				this.PushButton();
 				this.target.GetComponent<Collider2D>().enabled = false;
 			}
 			else
 			{
-				bool flag7 = this.mode == 2 && !mouseInside && this.mouseWasInside;
-				if (flag7)
+				if (this.mode == 2 && !mouseInside && this.mouseWasInside)
 				{
 					this.PushButton();
 					this.target.GetComponent<Collider2D>().enabled = false;
@@ -176,17 +168,14 @@ public class ShootArrow : DraggableTaskPanel
 			}
 		}
 		this.mouseWasInside = mouseInside;
-		bool flag7_1 = this.drawingBow && Input.GetMouseButtonUp(0);
-		if (flag7_1)
+		if (this.drawingBow && Input.GetMouseButtonUp(0))
 		{
 			this.drawingBow = false;
 			this.bowAnimator.Play(this.aimLoopHash);
 		}
-		bool flag8 = this.drawingBow;
-		if (flag8)
+		if (this.drawingBow)
 		{
-			bool reducedMotion2 = this.ReducedMotion;
-			if (!reducedMotion2)
+			if (!this.ReducedMotion)
 			{
 				this.target.transform.position = InputHandler.MousePosition + new Vector3(0f, 0f, -this.target.transform.position.z + this.target.GetComponent<RectTransform>().position.z);
 			}
@@ -196,14 +185,12 @@ public class ShootArrow : DraggableTaskPanel
 		}
 		// Once the apple's StopAppleMotion clip has played past its end, a new random mode (0 to
 		// 3) is chosen and the target returns to the slider.
-		bool flag9 = this.arrowShot && this.appleAnimator.GetCurrentAnimatorClipInfo(0)[this.appleAnimator.GetCurrentAnimatorClipInfo(0).Length - 1].clip.name.Contains("StopAppleMotion") && this.appleAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime > 1f;
-		if (flag9)
+		if (this.arrowShot && this.appleAnimator.GetCurrentAnimatorClipInfo(0)[this.appleAnimator.GetCurrentAnimatorClipInfo(0).Length - 1].clip.name.Contains("StopAppleMotion") && this.appleAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime > 1f)
 		{
 			this.arrowShot = false;
 			this.mode = UnityEngine.Random.Range(0, 4);
 			Sequence sequence = DOTween.Sequence();
-			bool reducedMotion3 = this.ReducedMotion;
-			if (reducedMotion3)
+			if (this.ReducedMotion)
 			{
 				this.target.transform.position = this.slider.transform.position;
 				this.target.transform.localPosition = new Vector3(this.target.transform.localPosition.x, this.slider.transform.localPosition.y - this.sliderMeter.GetComponent<RectTransform>().sizeDelta.y / 2f, this.target.transform.localPosition.z);
@@ -218,8 +205,7 @@ public class ShootArrow : DraggableTaskPanel
 				this.target.GetComponent<Collider2D>().enabled = true;
 				this.button.sprite = this.buttonSprites[1];
 				Sequence sequence2 = DOTween.Sequence();
-				bool reducedMotion4 = this.ReducedMotion;
-				if (reducedMotion4)
+				if (this.ReducedMotion)
 				{
 					this.sliderMeter.transform.localPosition = this.slider.transform.localPosition - new Vector3(0f, 150f, 0f);
 					// The meter is drawn just after the slider target, and the slider is placed
@@ -251,8 +237,7 @@ public class ShootArrow : DraggableTaskPanel
 		{
 			// Outside mode 0, the missed arrow is reset to Prepare once its animation finishes. In
 			// mode 3 this waits until the bow is no longer being drawn.
-			bool flag10 = this.mode != 0 && ((this.mode == 3 && !this.drawingBow) || this.mode != 3) && (this.missedArrowAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1f || this.missedArrowAnimator.GetCurrentAnimatorClipInfo(0)[this.missedArrowAnimator.GetCurrentAnimatorClipInfo(0).Length - 1].clip.name.Contains("Prepare"));
-			if (flag10)
+			if (this.mode != 0 && ((this.mode == 3 && !this.drawingBow) || this.mode != 3) && (this.missedArrowAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1f || this.missedArrowAnimator.GetCurrentAnimatorClipInfo(0)[this.missedArrowAnimator.GetCurrentAnimatorClipInfo(0).Length - 1].clip.name.Contains("Prepare")))
 			{
 				this.missedArrowAnimator.Play(this.resetHash);
 				this.missedArrowAnimator.SetTrigger("Prepare");
@@ -265,17 +250,14 @@ public class ShootArrow : DraggableTaskPanel
 		DOTween.Kill(this.slider.GetComponent<RectTransform>(), false);
 		// A hit needs the slider within 15 units of the hit line, and also either a press within
 		// 0.125s of the sweep restart or mode 3.
-		bool flag = Mathf.Abs(this.slider.GetComponent<RectTransform>().anchoredPosition.y - (this.sliderTarget.GetComponent<RectTransform>().anchoredPosition.y - this.sliderTarget.GetComponent<RectTransform>().sizeDelta.y / 2f + this.sliderTargetHeight)) <= 15f;
-		if (flag)
+		if (Mathf.Abs(this.slider.GetComponent<RectTransform>().anchoredPosition.y - (this.sliderTarget.GetComponent<RectTransform>().anchoredPosition.y - this.sliderTarget.GetComponent<RectTransform>().sizeDelta.y / 2f + this.sliderTargetHeight)) <= 15f)
 		{
-			bool flag2 = Time.time - this.crosshairTime <= 0.125f || this.mode == 3;
-			if (flag2)
+			if (Time.time - this.crosshairTime <= 0.125f || this.mode == 3)
 			{
 				this.sfx.Stop(1);
 				this.sfx.SetEvent(0, RuntimeUtils.GetLabelIndex("Sound Model Enum", "bow-arrow-hit"));
 				this.sfx.Play(0, true);
-				bool reducedMotion = this.ReducedMotion;
-				if (reducedMotion)
+				if (this.ReducedMotion)
 				{
 					this.sliderTarget.transform.SetParent(this.sliderTarget.transform.parent.parent);
 					base.Win(true);
@@ -309,11 +291,9 @@ public class ShootArrow : DraggableTaskPanel
 		this.sliderTarget.transform.localScale = Vector3.one;
 		// Modes other than 2 play the miss arrow once the Fire animation ends. Mode 2 bursts
 		// particles and replays the arrow at speed 1000.
-		bool flag3 = this.mode != 2;
-		if (flag3)
+		if (this.mode != 2)
 		{
-			bool reducedMotion2 = this.ReducedMotion;
-			if (reducedMotion2)
+			if (this.ReducedMotion)
 			{
 				this.sfx.SetEvent(0, RuntimeUtils.GetLabelIndex("Sound Model Enum", "bow-arrow-miss-vol2"));
 				this.sfx.Play(0, true);
@@ -334,7 +314,7 @@ public class ShootArrow : DraggableTaskPanel
 		}
 		else
 		{
-			RectTransform component = new GameObject
+			RectTransform effectAnchor = new GameObject
 			{
 				transform = 
 				{
@@ -344,15 +324,14 @@ public class ShootArrow : DraggableTaskPanel
 					localPosition = Vector3.zero
 				}
 			}.AddComponent<RectTransform>();
-			component.pivot = new Vector2(0.5f, 0.5f);
-			component.anchorMin = new Vector2(0.5f, 0.5f);
-			component.anchorMax = new Vector2(0.5f, 0.5f);
-			component.sizeDelta = new Vector2(150f, 150f);
-			component.gameObject.AddComponent<LayoutElement>().ignoreLayout = true;
-			ParticleSystem particles = base.EffectsHandler.PlayEffect(2, component, false);
+			effectAnchor.pivot = new Vector2(0.5f, 0.5f);
+			effectAnchor.anchorMin = new Vector2(0.5f, 0.5f);
+			effectAnchor.anchorMax = new Vector2(0.5f, 0.5f);
+			effectAnchor.sizeDelta = new Vector2(150f, 150f);
+			effectAnchor.gameObject.AddComponent<LayoutElement>().ignoreLayout = true;
+			ParticleSystem particles = base.EffectsHandler.PlayEffect(2, effectAnchor, false);
 			this.sliderTarget.transform.localScale = Vector3.zero;
-			bool reducedMotion3 = this.ReducedMotion;
-			if (reducedMotion3)
+			if (this.ReducedMotion)
 			{
 				SoundManager.GetInstance();
 				this.sfx.PlayClip(RuntimeUtils.GetLabelIndex("Sound Model Enum", "bow-arrow-miss-vol2"));
@@ -377,11 +356,10 @@ public class ShootArrow : DraggableTaskPanel
 			{
 				// After 2 s the effect is stopped and its anchor destroyed, on the main-thread
 				// context captured when the delay was scheduled.
-				bool flag4 = particles.gameObject != null;
-				if (flag4)
+				if (particles.gameObject != null)
 				{
 					particles.Stop();
-					UnityEngine.Object.Destroy(component.gameObject);
+					UnityEngine.Object.Destroy(effectAnchor.gameObject);
 				}
 			}, TaskScheduler.FromCurrentSynchronizationContext());
 		}
@@ -392,16 +370,15 @@ public class ShootArrow : DraggableTaskPanel
 
 	private bool IsMouseInsideRect(RectTransform rect)
 	{
-		Vector2 vector = rect.sizeDelta / 2f;
-		Vector2 a = Vector2.zero;
-		bool flag = rect != null && rect.parent != null;
-		if (flag)
+		Vector2 halfSize = rect.sizeDelta / 2f;
+		Vector2 center = Vector2.zero;
+		if (rect != null && rect.parent != null)
 		{
 			// Builds a rectangle the size of the frame, centred at the parent canvas's pixel size
 			// times anchorMin plus the local position, and tests the mouse in that pixel space.
-			a = new Vector2(rect.parent.GetComponent<Canvas>().pixelRect.width * rect.anchorMin.x + rect.localPosition.x, rect.parent.GetComponent<Canvas>().pixelRect.height * rect.anchorMin.y + rect.localPosition.y);
+			center = new Vector2(rect.parent.GetComponent<Canvas>().pixelRect.width * rect.anchorMin.x + rect.localPosition.x, rect.parent.GetComponent<Canvas>().pixelRect.height * rect.anchorMin.y + rect.localPosition.y);
 		}
-		return new Rect(a - vector, vector * 2f).Contains(InputHandler.MousePosition);
+		return new Rect(center - halfSize, halfSize * 2f).Contains(InputHandler.MousePosition);
 	}
 
 	private void FireArrow()
