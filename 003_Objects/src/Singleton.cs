@@ -22,9 +22,9 @@ public partial class Singleton<T> : MonoBehaviour where T : Singleton<T>
                 instance = FindObjectOfType<T>();
                 if (instance == null && !typeof(T).IsAbstract)
                 {
-                    GameObject obj = new();
-                    instance = obj.AddComponent<T>();
-                    obj.name = typeof(T).ToString();
+                    GameObject holder = new();
+                    instance = holder.AddComponent<T>();
+                    holder.name = typeof(T).ToString();
                 }
             }
 
