@@ -13,7 +13,7 @@ public static class SingletonComponent<T> where T : class
     {
         get
         {
-            if (found is Object obj ? obj == null : found == null)
+            if (found is Object unityObject ? unityObject == null : found == null)
                 found = typeof(Object).IsAssignableFrom(typeof(T))
                     ? Object.FindObjectOfType(typeof(T)) as T
                     : typeof(T).GetProperty("Instance", BindingFlags.Public | BindingFlags.Static)?.GetValue(null) as T;
