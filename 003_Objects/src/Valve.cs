@@ -11,14 +11,14 @@ public class Valve
 		this.dir = this.validDir;
 		if (!valid)
 		{
-			int num = UnityEngine.Random.Range(0, this.directions.Length);
+			int direction = UnityEngine.Random.Range(0, this.directions.Length);
 			// With one direction or fewer this loop never ends, so directions needs at least two
 			// entries.
-			while (num == this.validDir)
+			while (direction == this.validDir)
 			{
-				num = global::UnityEngine.Random.Range(0, this.directions.Length);
+				direction = global::UnityEngine.Random.Range(0, this.directions.Length);
 			}
-			this.dir = num;
+			this.dir = direction;
 		}
 		this.UpdateAngle();
 	}
