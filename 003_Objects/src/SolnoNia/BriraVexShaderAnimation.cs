@@ -24,8 +24,7 @@ namespace SolnoNia
 			if (floatParams != null)
 			{
 				Vector4 position = new Vector4(floatParams[0], floatParams[1], floatParams[2], floatParams[3]);
-				Graphic[] array = renderers;
-				foreach (Graphic graphic in array)
+				foreach (Graphic graphic in renderers)
 				{
 					// The vector is written once for each pass of the rendering material; every
 					// graphic in the array receives the same value.
@@ -45,8 +44,7 @@ namespace SolnoNia
 			if (floatParams != null)
 			{
 				Vector4 size = new Vector4(floatParams[0], floatParams[1], floatParams[2], floatParams[3]);
-				Graphic[] array = renderers;
-				foreach (Graphic graphic in array)
+				foreach (Graphic graphic in renderers)
 				{
 					for (int j = 0; j < graphic.materialForRendering.passCount; j++)
 					{
@@ -62,8 +60,8 @@ namespace SolnoNia
 		{
 			// Splits on single spaces only, so a double space yields an empty token and the length
 			// check fails.
-			string[] array = _params.Split(' ');
-			if (array.Length != 4)
+			string[] tokens = _params.Split(' ');
+			if (tokens.Length != 4)
 			{
 				Debug.LogError("Failed to parse " + _params);
 				return null;
@@ -71,20 +69,20 @@ namespace SolnoNia
 			float result;
 			// All four tokens are validated before the array is built, so a partial vector is
 			// never returned.
-			if (!float.TryParse(array[0], NumberStyles.Float, CultureInfo.InvariantCulture, out result) || !float.TryParse(array[1], NumberStyles.Float, CultureInfo.InvariantCulture, out result) || !float.TryParse(array[2], NumberStyles.Float, CultureInfo.InvariantCulture, out result) || !float.TryParse(array[3], NumberStyles.Float, CultureInfo.InvariantCulture, out result))
+			if (!float.TryParse(tokens[0], NumberStyles.Float, CultureInfo.InvariantCulture, out result) || !float.TryParse(tokens[1], NumberStyles.Float, CultureInfo.InvariantCulture, out result) || !float.TryParse(tokens[2], NumberStyles.Float, CultureInfo.InvariantCulture, out result) || !float.TryParse(tokens[3], NumberStyles.Float, CultureInfo.InvariantCulture, out result))
 			{
 				Debug.LogError("Failed to parse " + _params);
 				return null;
 			}
-			float[] array2 = new float[4];
+			float[] values = new float[4];
 			for (int i = 0; i < 4; i++)
 			{
-				if (float.TryParse(array[i], NumberStyles.Float, CultureInfo.InvariantCulture, out result))
+				if (float.TryParse(tokens[i], NumberStyles.Float, CultureInfo.InvariantCulture, out result))
 				{
-					array2[i] = result;
+					values[i] = result;
 				}
 			}
-			return array2;
+			return values;
 		}
 
 		// RVA: 0x5398D0 Offset: 0x5384D0 Length: 7
