@@ -575,16 +575,16 @@ namespace SolnoNia
             // component of at least 0.8 in magnitude picks the sign.
             if (values.CheckIfOneValueIsInBetweenOfAnotherGivenValues(-0.05f, 0.05f, 0.95f, 1.05f))
             {
-                var l = System.Linq.Enumerable.FirstOrDefault(values, _value =>
+                var sign = System.Linq.Enumerable.FirstOrDefault(values, _value =>
                 {
                     var threshold = 0.8f;
                     return Mathf.Abs(_value) >= threshold;
                 }) is var nonZero ? nonZero > 0 ? 1 : -1 : 0;
                 // Horizontal is chosen when h itself is the strong component, e.g. h = 0.02, v
-                // = 0.97 gives l = 1 and isX false.
+                // = 0.97 gives sign = 1 and isX false.
                 var isX = Mathf.Abs(h) >= 0.8f;
 
-                _input = isX ? Vector2.right * l : Vector2.up * l;
+                _input = isX ? Vector2.right * sign : Vector2.up * sign;
             }
 
             return true;
@@ -595,9 +595,9 @@ namespace SolnoNia
         /// </summary>
         private bool IsUsingArcadeJoystickInputs(out Vector2 _input)
         {
-            var vector2 = input;
+            var currentInput = input;
 
-            _input = vector2;
+            _input = currentInput;
 
             // Reads keyboard axes unless the on-screen joystick is held or keyboard-anytime is
             // active, in which case the last polled input is reused.
@@ -606,31 +606,31 @@ namespace SolnoNia
                 var horizontal = Input.GetAxis("Horizontal");
                 var vertical = Input.GetAxis("Vertical");
 
-                vector2 = new Vector2(horizontal, vertical);
+                currentInput = new Vector2(horizontal, vertical);
             }
 
-            _input = vector2;
+            _input = currentInput;
 
-            var values = new[] { vector2.x, vector2.y };
+            var values = new[] { currentInput.x, currentInput.y };
 
             if (values.CheckIfOneValueIsInBetweenOfAnotherGivenValues(-0.05f, 0.05f, 0.95f, 1.05f))
             {
-                float l;
+                float sign;
                 if (values.FirstOrDefault(_value =>
                 {
                     var threshold = 0.8f;
                     return Mathf.Abs(_value) >= threshold;
                 }) is var nonZero)
                 {
-                    if (nonZero > 0) l = 1;
-                    else l = -1;
+                    if (nonZero > 0) sign = 1;
+                    else sign = -1;
                 }
                 else
-                    l = 0;
+                    sign = 0;
 
-                var isX = Mathf.Abs(vector2.x) >= 0.8f;
+                var isX = Mathf.Abs(currentInput.x) >= 0.8f;
 
-                _input = isX ? Vector2.right * l : Vector2.up * l;
+                _input = isX ? Vector2.right * sign : Vector2.up * sign;
             }
 
             return true;
