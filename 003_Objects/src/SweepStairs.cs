@@ -109,27 +109,27 @@ public class SweepStairs : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 					this.broomSprites[5]
 				}, 20f, false, 0f);
 			}
-			SpriteRenderer component = this.broom.GetComponent<SpriteRenderer>();
+			SpriteRenderer broomRenderer = this.broom.GetComponent<SpriteRenderer>();
 			this.broom.transform.localScale = new Vector2(1f, -1f);
-			component.sprite = this.broomSprites[0];
-			component.color = this.startingColor;
+			broomRenderer.sprite = this.broomSprites[0];
+			broomRenderer.color = this.startingColor;
 			broomRect.position = ControlHandler.GetMousePos();
 		}
 		else if (this.broomDrag != null && this.broomDrag.IsDragging)
 		{
-			SpriteRenderer component2 = this.broom.GetComponent<SpriteRenderer>();
+			SpriteRenderer broomRenderer = this.broom.GetComponent<SpriteRenderer>();
 			this.broom.transform.localScale = new Vector2(1f, -1f);
-			component2.sprite = this.broomSprites[0];
-			component2.color = this.startingColor;
+			broomRenderer.sprite = this.broomSprites[0];
+			broomRenderer.color = this.startingColor;
 			broomRect.position = ControlHandler.GetMousePos();
 		}
 		else
 		{
 			GamepadCursorManager.Instance.RegisterGamepadInterface(this);
 			this.broom.GetComponent<SpriteRenderer>().color = this.startingColor;
-			SpriteRenderer component3 = this.broom.GetComponent<SpriteRenderer>();
-			component3.sprite = this.broomSprites[0];
-			component3.color = Color.green;
+			SpriteRenderer broomRenderer = this.broom.GetComponent<SpriteRenderer>();
+			broomRenderer.sprite = this.broomSprites[0];
+			broomRenderer.color = Color.green;
 		}
 		// This is a separate check after the branch above, so a reset can happen on the same tick
 		// as the usable timer firing.
@@ -142,10 +142,8 @@ public class SweepStairs : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 				this.TryDropItem(this.broomDrag, true, false, false);
 			}
 			this.broom.GetComponent<SpriteRenderer>().color = this.startingColor;
-			SpriteRenderer comp = this.broom.GetComponent<SpriteRenderer>();
-			comp.sprite = this.broomSprites[0];
-			Vector3 localPosition = new Vector3(this.broomPos.x, this.broomPos.y, broomRect.localPosition.z);
-			broomRect.localPosition = localPosition;
+			this.broom.GetComponent<SpriteRenderer>().sprite = this.broomSprites[0];
+			broomRect.localPosition = new Vector3(this.broomPos.x, this.broomPos.y, broomRect.localPosition.z);
 		}
 	}
 
@@ -161,45 +159,45 @@ public class SweepStairs : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 		// Each clean pushes the broom reset to three seconds from now.
 		this.resetBroom = Time.time + 3f;
 		this.broom.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, 45f));
-		bool flag = true;
+		bool othersClean = true;
 		if (this.broomDrag != null && this.broomDrag.IsDragging)
 		{
-			int num = -1;
+			int hitIndex = -1;
 			int i = 0;
-			// The scan records the index of the dirt that was hit and clears flag if any other
+			// The scan records the index of the dirt that was hit and clears othersClean if any other
 			// dirt is still active in the hierarchy.
 			while (i < this.dirts.Length)
 			{
-				GameObject gameObject = this.dirts[i];
-				if (dirt.transform == gameObject.transform)
+				GameObject candidate = this.dirts[i];
+				if (dirt.transform == candidate.transform)
 				{
-					num = i;
+					hitIndex = i;
 				}
-				else if (gameObject.activeInHierarchy)
+				else if (candidate.activeInHierarchy)
 				{
-					flag = false;
+					othersClean = false;
 				}
 				i++;
 			}
 			// Work is done when the hit object is one of the dirts, or when other dirts remain
 			// active.
-			if (num >= 0 || !flag)
+			if (hitIndex >= 0 || !othersClean)
 			{
 				this.ReleaseMouseButton();
-				if (num >= 0)
+				if (hitIndex >= 0)
 				{
 					this.sfx.PlaySfx();
 					EventCenter center = EventCenter.getInstance();
-					GameObject g = this.dirts[num];
-					center.send(new TasksObjectStateChangeEvent(g, "Dirt", "Collected", "Main"));
+					GameObject hitDirt = this.dirts[hitIndex];
+					center.send(new TasksObjectStateChangeEvent(hitDirt, "Dirt", "Collected", "Main"));
 					// The dirt is hidden before the poof spawns; the poof is placed at the dirt's
 					// world x and y with z forced to 0.
 					dirt.SetActive(false);
-					Vector3 position = g.transform.position;
-					GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(this.poofPrefab);
-					gameObject2.transform.position = new Vector3(position.x, position.y, 0f);
+					Vector3 position = hitDirt.transform.position;
+					GameObject poof = UnityEngine.Object.Instantiate<GameObject>(this.poofPrefab);
+					poof.transform.position = new Vector3(position.x, position.y, 0f);
 					// The hit dirt is hidden now, so the check sees the stairs clean when it was the last.
-					if (flag)
+					if (othersClean)
 					{
 						this.CheckWinCondition();
 					}
@@ -216,15 +214,14 @@ public class SweepStairs : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 				// enough to know the stairs are not clean.
 				if (dirt.transform != this.dirts[j].transform && this.dirts[j].activeInHierarchy)
 				{
-					flag = false;
+					othersClean = false;
 					break;
 				}
 				j++;
 			}
 			this.broom.GetComponent<SpriteRenderer>().color = Color.white;
-			SpriteRenderer component = this.broom.GetComponent<SpriteRenderer>();
-			component.sprite = this.broomSprites[1];
-			if (flag)
+			this.broom.GetComponent<SpriteRenderer>().sprite = this.broomSprites[1];
+			if (othersClean)
 			{
 				this.CheckWinCondition();
 			}
@@ -250,24 +247,23 @@ public class SweepStairs : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 
 	private void CheckWinCondition()
 	{
-		bool flag = true;
+		bool allClean = true;
 		int i = 0;
 		while (i < this.dirts.Length)
 		{
 			if (this.dirts[i].activeInHierarchy)
 			{
-				flag = false;
+				allClean = false;
 			}
 			i++;
 		}
-		if (flag)
+		if (allClean)
 		{
 			// The broom event is sent only while the panel is active, but the head is disabled and
 			// the sequence started either way.
 			if (base.gameObject.activeInHierarchy)
 			{
-				GameObject g = this.broom.transform.gameObject;
-				EventCenter.getInstance().send(new TasksObjectStateChangeEvent(g, "Broom", "Collected", "Start"));
+				EventCenter.getInstance().send(new TasksObjectStateChangeEvent(this.broom.transform.gameObject, "Broom", "Collected", "Start"));
 			}
 			this.broomHead.enabled = false;
 			base.StartCoroutine(this.RunProgressionSequence(SequenceItemTag.TaskClear, null));
@@ -289,8 +285,7 @@ public class SweepStairs : DraggableTaskPanel, GamepadCursor.IGamepadCursor
 			this.broomDrag = null;
 		}
 		this.broom.GetComponent<SpriteRenderer>().color = this.startingColor;
-		SpriteRenderer component = this.broom.GetComponent<SpriteRenderer>();
-		component.sprite = this.broomSprites[0];
+		this.broom.GetComponent<SpriteRenderer>().sprite = this.broomSprites[0];
 		// When the panel is closing, the position is left alone and OnEnable resets it next time.
 		if (!closingPanel)
 		{
