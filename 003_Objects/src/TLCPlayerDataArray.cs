@@ -15,12 +15,12 @@ public class TLCPlayerDataArray
 	{
 		// Each element becomes its own nested object[], so the result is an array of arrays. A
 		// null array or null element throws.
-		object[] array = new object[_data.array.Length];
+		object[] encoded = new object[_data.array.Length];
 		for (int i = 0; i < _data.array.Length; i++)
 		{
-			array[i] = TLCPlayerData.Encode(_data.array[i]);
+			encoded[i] = TLCPlayerData.Encode(_data.array[i]);
 		}
-		return array;
+		return encoded;
 	}
 
 	// Token: 0x0600241F RID: 9247 RVA: 0x007572C0 File Offset: 0x00755EC0
@@ -28,12 +28,12 @@ public class TLCPlayerDataArray
 	{
 		// Every entry must itself be an object[] produced by TLCPlayerData.Encode, or the cast
 		// throws. An empty input yields an empty array.
-		TLCPlayerData[] array = new TLCPlayerData[_data.Length];
+		TLCPlayerData[] players = new TLCPlayerData[_data.Length];
 		for (int i = 0; i < _data.Length; i++)
 		{
-			array[i] = TLCPlayerData.Decode((object[])_data[i]);
+			players[i] = TLCPlayerData.Decode((object[])_data[i]);
 		}
-		return new TLCPlayerDataArray(array);
+		return new TLCPlayerDataArray(players);
 	}
 
 	// Token: 0x040029FB RID: 10747
