@@ -771,12 +771,12 @@ public partial class TLCTeamsPanelHandler : MonoBehaviour, IGamepadCursor, IGame
         ResetActiveContainer();
     }
 
-    private void ButtonNorthClicked(InputAction.CallbackContext obj)
+    private void ButtonNorthClicked(InputAction.CallbackContext context)
     {
         var result = new List<RaycastResult>();
 
         // The canvas camera is swapped to the main camera only for the raycast and then restored.
-        var gmp = canvas.worldCamera;
+        var originalCamera = canvas.worldCamera;
         canvas.worldCamera = Camera.main;
 
         EventSystem.current.RaycastAll(new PointerEventData(EventSystem.current)
@@ -784,7 +784,7 @@ public partial class TLCTeamsPanelHandler : MonoBehaviour, IGamepadCursor, IGame
             position = gamepadCursor.Rect.position
         }, result);
 
-        canvas.worldCamera = gmp;
+        canvas.worldCamera = originalCamera;
 
         if (result.Count <= 0)
             return;
