@@ -53,9 +53,9 @@ public class TimerInfo
 		if (this.isRunning)
 		{
 			long startTimeInSeconds = (long)this.lastUpdateTimeInSeconds;
-			double num = this.GetIntervalInSeconds(startTimeInSeconds);
+			double elapsedSeconds = this.GetIntervalInSeconds(startTimeInSeconds);
 			// Clamped so a running timer never reports below zero.
-			return Math.Max(0f, this.currentValue - (float)num);
+			return Math.Max(0f, this.currentValue - (float)elapsedSeconds);
 		}
 		return this.currentValue;
 	}
@@ -84,12 +84,12 @@ public class TimerInfo
 	{
 		// Called without a null check on NetworkManager.Instance, so it throws when that manager
 		// is absent. Negative server times are treated as zero.
-		int num = Math.Max(0, NetworkManager.Instance.GetServerTimeInMS());
+		int nowInMilliseconds = Math.Max(0, NetworkManager.Instance.GetServerTimeInMS());
 		// Time elapsed since the last update of a running timer is removed first, then the requested amount. The
 		// result is clamped at zero before the reference time is reset.
 		if (this.isRunning && this.serverTimeInMilliseconds != 0)
 		{
-			this.currentValue -= (float)(num - this.serverTimeInMilliseconds) / 1000f;
+			this.currentValue -= (float)(nowInMilliseconds - this.serverTimeInMilliseconds) / 1000f;
 		}
 		this.currentValue -= value;
 		this.currentValue = Math.Max(this.currentValue, 0f);
@@ -113,8 +113,8 @@ public class TimerInfo
 		{
 			return 0f;
 		}
-		long num = (long)NetworkManager.Instance.GetServerTimeInMS() / 1000L;
-		return (float)Math.Abs(num - startTimeInSeconds);
+		long nowInSeconds = (long)NetworkManager.Instance.GetServerTimeInMS() / 1000L;
+		return (float)Math.Abs(nowInSeconds - startTimeInSeconds);
 	}
 
 	/// <summary>
