@@ -45,29 +45,29 @@ public class TitheTask : DraggableTaskPanel, GamepadCursor.IGamepadCursor, Gamep
 
 	private void Update()
 	{
-		// vector holds the cursor position and vector2 the point 40 units down and left of it in
+		// cursorPosition holds the cursor position and testPoint the point 40 units down and left of it in
 		// anchored space, which is what gets tested against the target area.
-		UnityEngine.Vector2 vector;
-		Vector2 vector2;
+		UnityEngine.Vector2 cursorPosition;
+		Vector2 testPoint;
 		if (this.coin != null)
 		{
 			this.sfx.PlaySfx();
 			this.coinRect.position = ControlHandler.GetMousePos();
-			vector = this.coinRect.position;
+			cursorPosition = this.coinRect.position;
 			this.coinRect.anchoredPosition += new Vector2(-40f, -40f);
-			vector2 = this.coinRect.position;
+			testPoint = this.coinRect.position;
 			// The coin is put back at the cursor after the offset point is read, so only the test
 			// uses the offset.
-			this.coinRect.position = vector;
-			if (RectTransformUtility.RectangleContainsScreenPoint(this.targetArea, vector2))
+			this.coinRect.position = cursorPosition;
+			if (RectTransformUtility.RectangleContainsScreenPoint(this.targetArea, testPoint))
 			{
 				this.ReleaseCoin();
 				this.coinRect.position = ControlHandler.GetMousePos();
-				vector = this.coinRect.position;
+				cursorPosition = this.coinRect.position;
 				this.coinRect.anchoredPosition += new Vector2(-40f, -40f);
-				vector2 = this.coinRect.position;
-				this.coinRect.position = vector;
-				if (this.completeTime == 0f && RectTransformUtility.RectangleContainsScreenPoint(this.targetArea, vector2))
+				testPoint = this.coinRect.position;
+				this.coinRect.position = cursorPosition;
+				if (this.completeTime == 0f && RectTransformUtility.RectangleContainsScreenPoint(this.targetArea, testPoint))
 				{
 					this.sfx.PlaySfx();
 					// Completion is delayed half a second; returning here skips the deadline check
