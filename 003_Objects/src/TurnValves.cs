@@ -18,14 +18,14 @@ public class TurnValves : TaskPanel
 		{
 			this.valves[i].Reset(false);
 		}
-		List<int> list = new List<int>();
-		while (list.Count < 3)
+		List<int> correctValves = new List<int>();
+		while (correctValves.Count < 3)
 		{
-			int num = UnityEngine.Random.Range(0, this.valves.Length);
-			if (!list.Contains(num))
+			int index = UnityEngine.Random.Range(0, this.valves.Length);
+			if (!correctValves.Contains(index))
 			{
-				this.valves[num].Reset(true);
-				list.Add(num);
+				this.valves[index].Reset(true);
+				correctValves.Add(index);
 			}
 		}
 	}
@@ -46,26 +46,25 @@ public class TurnValves : TaskPanel
 			EventCenter center = EventCenter.getInstance();
 			int dir = this.valves[valveIndex].dir;
 			int validDir = this.valves[valveIndex].validDir;
-			int num = valveIndex;
 			bool isResolved = dir == validDir;
-			center.send(new TasksValveMoveEvent(dir, validDir, num, isResolved));
+			center.send(new TasksValveMoveEvent(dir, validDir, valveIndex, isResolved));
 		}
 	}
 
 	private void CheckWin()
 	{
-		bool flag = true;
+		bool allMatch = true;
 		int i = 0;
 		while (i < this.valves.Length)
 		{
 			if (this.valves[i].dir != this.valves[i].validDir)
 			{
-				flag = false;
+				allMatch = false;
 				break;
 			}
 			i++;
 		}
-		if (flag)
+		if (allMatch)
 		{
 			base.RunProgressionSequence(SequenceItemTag.TaskClear, null);
 		}
