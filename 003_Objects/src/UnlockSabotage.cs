@@ -78,11 +78,11 @@ public class UnlockSabotage : TaskPanel {
   }
 
   private void ResetTask() {
-    foreach(GameObject obj in dots) {
-      obj.SetActive(false);
-      obj.transform.parent.Find("InnerLine").gameObject.SetActive(false);
-      obj.transform.parent.Find("OuterLine").gameObject.SetActive(false);
-      obj.transform.SetPositionAndRotation(new Vector3(1040f, 625f, 0f), Quaternion.Euler(0f, 0f, 0f));
+    foreach(GameObject dot in dots) {
+      dot.SetActive(false);
+      dot.transform.parent.Find("InnerLine").gameObject.SetActive(false);
+      dot.transform.parent.Find("OuterLine").gameObject.SetActive(false);
+      dot.transform.SetPositionAndRotation(new Vector3(1040f, 625f, 0f), Quaternion.Euler(0f, 0f, 0f));
     }
 
     // Places dots 0 and 1 at opposite corners 54 units from centre; Pow with exponent 1 leaves 0
@@ -147,8 +147,8 @@ public class UnlockSabotage : TaskPanel {
       }
     }
 
-    foreach(GameObject obj in dotCircles) {
-      obj.GetComponent<Animator>().SetInteger("Direction", direction);
+    foreach(GameObject dotCircle in dotCircles) {
+      dotCircle.GetComponent<Animator>().SetInteger("Direction", direction);
     }
   }
 
@@ -157,24 +157,24 @@ public class UnlockSabotage : TaskPanel {
       Raycast hit = new Raycast();
       if(Raycaster.SingleRayFromMouse(ref hit)) {
         for(int i = 0; i < dots.Length; ++i) {
-          RectTransform rekt = dots[i].GetComponent<RectTransform>();
-          RectTransformUtility.ScreenPointToWorldPointInRectangle(rekt, hit.screenPosition, Camera.main, out Vector3 nearestPoint);
-          bool rectContains = RectTransformUtility.RectangleContainsScreenPoint(rekt, hit.screenPosition, Camera.main);
+          RectTransform dotRect = dots[i].GetComponent<RectTransform>();
+          RectTransformUtility.ScreenPointToWorldPointInRectangle(dotRect, hit.screenPosition, Camera.main, out Vector3 nearestPoint);
+          bool rectContains = RectTransformUtility.RectangleContainsScreenPoint(dotRect, hit.screenPosition, Camera.main);
 
           if(rectContains) {
             isGrabbing = true;
 
             selectedDot = dots[i];
 
-            foreach(GameObject obj in dots) {
+            foreach(GameObject dot in dots) {
               // Dot indices come from the last character of the name, so names must end in a
               // single digit; subtracting 48 converts the character '0'..'9' to its number.
               int defaultIndex = int.Parse(selectedDot.name[selectedDot.name.Length - 1].ToString());
-              int index = obj.name[obj.name.Length - 1] - 48;
+              int index = dot.name[dot.name.Length - 1] - 48;
 
               if(index != defaultIndex) {
-                Vector3 localPoint = obj.transform.parent.InverseTransformPoint(nearestPoint);
-                obj.GetComponent<Image>().transform.localPosition = new Vector3(localPoint.x, localPoint.y, 0f);
+                Vector3 localPoint = dot.transform.parent.InverseTransformPoint(nearestPoint);
+                dot.GetComponent<Image>().transform.localPosition = new Vector3(localPoint.x, localPoint.y, 0f);
               }
             }
           }
@@ -187,29 +187,29 @@ public class UnlockSabotage : TaskPanel {
     }
 
     if(isGrabbing) {
-      foreach(GameObject obj in dots) {
+      foreach(GameObject dot in dots) {
         int defaultIndex = int.Parse(selectedDot.name[selectedDot.name.Length - 1].ToString());
-        int index = obj.name[obj.name.Length - 1] - 48;
+        int index = dot.name[dot.name.Length - 1] - 48;
 
         if(index != defaultIndex) {
           Vector2 size = dots[0].GetComponent<RectTransform>().sizeDelta;
-          Vector2 objPos = obj.transform.localPosition;
+          Vector2 dotPos = dot.transform.localPosition;
           if(controllerNavigableUI == null) {
             RectTransform mask = transform.Find("DotMask").transform.Find("Mask").transform as RectTransform;
             Vector2 parentSize = mask.sizeDelta;
-            Vector2 parentPos = obj.transform.parent.InverseTransformPoint(mask.position);
+            Vector2 parentPos = dot.transform.parent.InverseTransformPoint(mask.position);
             parentSize.Scale(mask.localScale);
             // Dividing by just under 2 gives the half size, so clamping keeps each dragged dot one
             // dot-size inside the mask edges.
             parentSize /= 1.999999f;
-            objPos.x = Mathf.Clamp(objPos.x, parentPos.x - parentSize.x + size.x, parentPos.x + parentSize.x - size.x);
-            objPos.y = Mathf.Clamp(objPos.y, parentPos.y - parentSize.y + size.y, parentPos.y + parentSize.y - size.y);
+            dotPos.x = Mathf.Clamp(dotPos.x, parentPos.x - parentSize.x + size.x, parentPos.x + parentSize.x - size.x);
+            dotPos.y = Mathf.Clamp(dotPos.y, parentPos.y - parentSize.y + size.y, parentPos.y + parentSize.y - size.y);
           } else if(!initial) {
             // In controller mode the dot is offset by the cursor target position instead of being
             // clamped.
-            objPos += (Vector2)GetGamepadCursorTarget(controllerNavigableUI).position;
+            dotPos += (Vector2)GetGamepadCursorTarget(controllerNavigableUI).position;
           }
-          obj.transform.localPosition = objPos;
+          dot.transform.localPosition = dotPos;
         }
       }
 
@@ -220,14 +220,14 @@ public class UnlockSabotage : TaskPanel {
   }
 
   private void EnableLine() {
-    foreach(GameObject obj in dots) {
-      Image img = obj.GetComponent<Image>();
+    foreach(GameObject dot in dots) {
+      Image img = dot.GetComponent<Image>();
 
       // Gray marks the dot chosen as the line end; the line is drawn from selectedDot to it.
       if(img.color == Color.gray) {
         Image startImg = selectedDot.GetComponent<Image>();
 
-        int endHotSpot = int.Parse(obj.name[obj.name.Length - 1].ToString());
+        int endHotSpot = int.Parse(dot.name[dot.name.Length - 1].ToString());
         int startHotSpot = int.Parse(startImg.name[startImg.name.Length - 1].ToString());
         startImg.color = dotColors[startHotSpot - 1];
 
@@ -239,7 +239,7 @@ public class UnlockSabotage : TaskPanel {
           if(line.name == "Line" + startHotSpot + " " + endHotSpot || line.name == "Line" + endHotSpot + " " + startHotSpot) {
             Vector3 dir = Vector3.zero;
             int startNum = startImg.name[startImg.name.Length - 1] - 48;
-            int endNum = obj.name[obj.name.Length - 1] - 48;
+            int endNum = dot.name[dot.name.Length - 1] - 48;
 
             // Ends at dot 1 or starts at 4 run downward, ends at 2 or starts at 3 run left; other
             // pairs use no direction offset.
@@ -249,23 +249,23 @@ public class UnlockSabotage : TaskPanel {
               dir = new Vector3(-1f, 0f);
             }
 
-            foreach(Image i in line.GetComponentsInChildren<Image>(true)) {
-              if(i.name != "Image") {
-                i.fillOrigin = (int)(i.name == "OuterGlow" ? 1 : 0);
+            foreach(Image segment in line.GetComponentsInChildren<Image>(true)) {
+              if(segment.name != "Image") {
+                segment.fillOrigin = segment.name == "OuterGlow" ? 1 : 0;
               }
 
-              RectTransform rect = i.GetComponent<RectTransform>();
+              RectTransform rect = segment.GetComponent<RectTransform>();
 
               // Length is the distance along each axis, lengthened by the element size when the
               // offset opposes dir and shortened when it agrees.
               float distanceSetting = (Mathf.Abs(distance.x) + ((rect.sizeDelta.x * Mathf.Abs(dir.x)) * (Mathf.Sign(distance.x) != Mathf.Sign(dir.x) ? 1 : -1))) + (Mathf.Abs(distance.y) + ((rect.sizeDelta.y * Mathf.Abs(dir.y)) * (Mathf.Sign(distance.y) != Mathf.Sign(dir.y) ? 1 : -1)));
 
-              i.fillAmount = (line.name == "Line" + startHotSpot + " " + endHotSpot ? 1f : 0f);
+              segment.fillAmount = (line.name == "Line" + startHotSpot + " " + endHotSpot ? 1f : 0f);
 
               if((startNum != 3 && startNum != 4) && (endNum != 1 && endNum != 2)) {
-                i.GetComponent<RectTransform>().sizeDelta = new Vector2(distanceSetting, i.GetComponent<RectTransform>().sizeDelta.y);
+                segment.GetComponent<RectTransform>().sizeDelta = new Vector2(distanceSetting, segment.GetComponent<RectTransform>().sizeDelta.y);
               } else {
-                i.GetComponent<RectTransform>().sizeDelta = new Vector2(distanceSetting / i.transform.parent.localScale.x, i.GetComponent<RectTransform>().sizeDelta.y);
+                segment.GetComponent<RectTransform>().sizeDelta = new Vector2(distanceSetting / segment.transform.parent.localScale.x, segment.GetComponent<RectTransform>().sizeDelta.y);
               }
 
               line.transform.localPosition = startImg.transform.localPosition;
@@ -391,20 +391,20 @@ public class UnlockSabotage : TaskPanel {
           }
         }
 
-        coverImgs.Where((x) => x.sprite == null).FirstOrDefault().Try((x) => {
+        coverImgs.Where((x) => x.sprite == null).FirstOrDefault().Try((cover) => {
           if(int.TryParse(button.gameObject.name[3].ToString(), out int buttonVal) && buttonVal - 1 < dotColors.Length && dotColors[buttonVal - 1].a > 0.95f) {
-            x.color = Color.white;
+            cover.color = Color.white;
             // Fewer than four opaque inner-line images means the dot is still open for navigation
             // and gets the next numbered hover sprite.
             if(dots[buttonVal - 1].transform.parent.Find("InnerLine").GetComponentsInChildren<Image>(true).Where(i => i.color.a > 0.95f).Count() < 4) {
               Navigation nav = button.navigation;
               nav.selectOnUp = dotButtons.Where((x) => int.TryParse(x.gameObject.name[3].ToString(), out int xVal) && xVal - 1 < dotColors.Length && int.Parse(x.gameObject.name[3].ToString()) == buttonVal).FirstFromCollection();
               button.navigation = nav;
-              x.sprite = ResourcesLoader.instance.FetchSprite("CreatureDP_FigureTask_OuterDotsHovered_" + ((coverNum++) + 1));
+              cover.sprite = ResourcesLoader.instance.FetchSprite("CreatureDP_FigureTask_OuterDotsHovered_" + ((coverNum++) + 1));
             }
           }
           else {
-            x.color = clear;
+            cover.color = clear;
             controllerNavigableUI = coverImgs.Where((x) => x.color.a < 0.95f).FirstOrDefault();
             controllerNavigableUI.Try((x) => {
               x.transform.parent.GetComponentInParent<InteractableButton>(true)?.EnableAllHighlights();
@@ -416,7 +416,7 @@ public class UnlockSabotage : TaskPanel {
           }
 
           dot.transform.parent.GetComponentInParent<InteractableButton>(true)?.DisableAllHighlights();
-          return x;
+          return cover;
         });
       }
       else {
