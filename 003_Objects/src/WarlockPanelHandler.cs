@@ -34,10 +34,10 @@ public class WarlockPanelHandler : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        SabotageButtonHandler[] array = this.locustButtons;
-        for (int i = 0; i < array.Length; i++)
+        SabotageButtonHandler[] buttons = this.locustButtons;
+        for (int i = 0; i < buttons.Length; i++)
         {
-            array[i].CheckDuration(SabotageManager.Instance.GetTimer(PhotonNetwork.CurrentRoom.Name, "LocustSwarm"));
+            buttons[i].CheckDuration(SabotageManager.Instance.GetTimer(PhotonNetwork.CurrentRoom.Name, "LocustSwarm"));
         }
         if (AmbianceManager.locustCooldown >= 0f)
         {
@@ -54,32 +54,32 @@ public class WarlockPanelHandler : MonoBehaviour
     /// </summary>
     public void AddButtons()
     {
-        foreach (string item in this.locustRooms)
+        foreach (string roomName in this.locustRooms)
         {
-            if (MapRoomsHandler.Instance.GetCemeteryMapsByName(item))
+            if (MapRoomsHandler.Instance.GetCemeteryMapsByName(roomName))
             {
                 SabotageButtonHandler sabotageButtonHandler = ButtonHandler.Instance.AddButton(this.locustData, ESabotageType.NONE);
                 if (sabotageButtonHandler != null && sabotageButtonHandler.animatedButtonHandler != null)
                 {
-                    sabotageButtonHandler.animatedButtonHandler.AddRoom(item);
+                    sabotageButtonHandler.animatedButtonHandler.AddRoom(roomName);
                     this.locustButtons = this.locustButtons.Append(sabotageButtonHandler).ToArray<SabotageButtonHandler>();
                 }
             }
         }
         // The button for the room the player is standing in picks up the running swarm timer.
-        foreach (SabotageButtonHandler sabotageButtonHandler2 in this.locustButtons)
+        foreach (SabotageButtonHandler locustButton in this.locustButtons)
         {
-            if (sabotageButtonHandler2.animatedButtonHandler.room == RoomChecker.Instance.CurrentLocation.gameObject)
+            if (locustButton.animatedButtonHandler.room == RoomChecker.Instance.CurrentLocation.gameObject)
             {
-                sabotageButtonHandler2.SetSabotageDuration(SabotageManager.Instance.GetTimer(PhotonNetwork.CurrentRoom.Name, "LocustSwarm"));
+                locustButton.SetSabotageDuration(SabotageManager.Instance.GetTimer(PhotonNetwork.CurrentRoom.Name, "LocustSwarm"));
                 NewMain.localPlayer.CmdSendSabotageSupportMessage("LocustSwarm", 0, 0);
             }
         }
-        // The impostor assigns the locust task to every other living player in a locust room. num
+        // The impostor assigns the locust task to every other living player in a locust room. assignedCount
         // is counted but not read.
         if (NewMain.localPlayer.role == NewMain.ERole.Impostor)
         {
-            int num = 0;
+            int assignedCount = 0;
             for (int j = 0; j < PM.currentPlayers.Count; j++)
             {
                 NewMain newMain = PM.currentPlayers[j];
@@ -91,7 +91,7 @@ public class WarlockPanelHandler : MonoBehaviour
                         {
                             if (newMain.virtualRoom.name == name)
                             {
-                                num++;
+                                assignedCount++;
                                 newMain.AddTask(this.locustData.sabotageTaskId, 10f, true, false);
                             }
                         }
@@ -133,10 +133,10 @@ public class WarlockPanelHandler : MonoBehaviour
     {
         GameHandler.Instance.SetLocustEffect(false);
         GameHandler.Instance.SetLocusts(false);
-        SabotageButtonHandler[] array = this.locustButtons;
-        for (int i = 0; i < array.Length; i++)
+        SabotageButtonHandler[] buttons = this.locustButtons;
+        for (int i = 0; i < buttons.Length; i++)
         {
-            ButtonHandler.Instance.RemoveButton(array[i]);
+            ButtonHandler.Instance.RemoveButton(buttons[i]);
         }
         this.locustButtons = new SabotageButtonHandler[0];
         foreach (NewMain newMain in PM.currentPlayers)
