@@ -369,8 +369,8 @@ public partial class SortScrolls : DraggableTaskPanel, GamepadCursor.IGamepadPic
         bool didWin = true;
 
         for (int i = 0; i < forwardScrolls.Length; i++) {
-            RectTransform transform = forwardScrolls[i].rectTransform;
-            RectTransform transform2 = scrolls[i].rectTransform;
+            RectTransform forwardRect = forwardScrolls[i].rectTransform;
+            RectTransform scrollRect = scrolls[i].rectTransform;
 
             if (scrollsLockedToTriggerIndex[i] < 0) {
                 didWin = false;
@@ -387,23 +387,23 @@ public partial class SortScrolls : DraggableTaskPanel, GamepadCursor.IGamepadPic
             // image is allowed 80 units vertically. The lock must also be mutual between the two
             // indices.
             if ((
-                this.PointInsideAreaAroundOrigin(transform.position - dragTriggers[scrollsLockedToTriggerIndex[i]].position, new Vector2(lockDistance, lockDistance)) &&
-                this.PointInsideAreaAroundOrigin(transform2.position - dragTriggers[scrollsLockedToTriggerIndex[i]].position, new Vector2(lockDistance, 80f))
+                this.PointInsideAreaAroundOrigin(forwardRect.position - dragTriggers[scrollsLockedToTriggerIndex[i]].position, new Vector2(lockDistance, lockDistance)) &&
+                this.PointInsideAreaAroundOrigin(scrollRect.position - dragTriggers[scrollsLockedToTriggerIndex[i]].position, new Vector2(lockDistance, 80f))
             ) && scrollsLockedToTriggerIndex[scrollsLockedToTriggerIndex[i]] == i) {
-                if (heldScroll == null || heldScroll != transform) {
-                    transform2.transform.position = new Vector3(
+                if (heldScroll == null || heldScroll != forwardRect) {
+                    scrollRect.transform.position = new Vector3(
                         dragTriggers[scrollsLockedToTriggerIndex[i]].transform.position.x,
-                        transform2.transform.position.y,
+                        scrollRect.transform.position.y,
                         0f
                     );
-                    transform.transform.position = new Vector3(
+                    forwardRect.transform.position = new Vector3(
                         dragTriggers[scrollsLockedToTriggerIndex[i]].transform.position.x,
-                        transform.transform.position.y,
+                        forwardRect.transform.position.y,
                         0f
                     );
                 }
 
-                if (heldScroll != null && heldScroll == transform) {
+                if (heldScroll != null && heldScroll == forwardRect) {
                     if (this.PointInsideAreaAroundOrigin(heldScroll.rectTransform.position - dragTriggers[heldScrollIndex].position, new Vector2(lockDistance, lockDistance))) {
                         this.scrollItem.Invoke("OnRelease", 0f);
                         shouldRelease = false;
