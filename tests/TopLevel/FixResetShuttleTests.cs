@@ -60,11 +60,11 @@ namespace Tests.TopLevel
                 InputQueue.Press("<Mouse>/leftButton");
                 foreach (int y in new[] { 7, 5, 6, 5, 4, 3, 2, 1 })
                 {
-                    Tests.Issue48.WinningMemberTests.Point(0, 420 - 120 * y);
+                    Tests.TaskPanelWins.WinningMemberTests.Point(0, 420 - 120 * y);
                     Assert.False(round.IsCompleted);
                 }
                 Assert.False((bool)Get(squares.GetValue(2, 0), "Lit"));
-                Tests.Issue48.WinningMemberTests.Point(0, 420);
+                Tests.TaskPanelWins.WinningMemberTests.Point(0, 420);
                 Assert.True(round.IsCompleted);
             }
             finally { InputQueue.Release("<Mouse>/leftButton"); EngineLoop.RunFrame(); }

@@ -5,10 +5,10 @@ using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using Xunit;
 using static Tests.Fields;
-using static Tests.Issue48.WinningMemberTests;
+using static Tests.TaskPanelWins.WinningMemberTests;
 using Task = Prefabs.UI.Task_Panels.Common.Task;
 
-namespace Tests.Issue48
+namespace Tests.TaskPanelWins
 {
     /// <summary>Panels of the list of those with no completion call (issue 48 item 5), won by the player's moves through their code.</summary>
     public class ListedPanelTests

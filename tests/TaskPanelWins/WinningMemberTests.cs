@@ -7,7 +7,7 @@ using Xunit;
 using static Tests.Fields;
 using Task = Prefabs.UI.Task_Panels.Common.Task;
 
-namespace Tests.Issue48
+namespace Tests.TaskPanelWins
 {
     /// <summary>The panels one member kept from their win, each won by the player's moves through its own code.</summary>
     public class WinningMemberTests

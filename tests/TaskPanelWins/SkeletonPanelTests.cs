@@ -6,10 +6,10 @@ using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using Xunit;
 using static Tests.Fields;
-using static Tests.Issue48.WinningMemberTests;
+using static Tests.TaskPanelWins.WinningMemberTests;
 using DraggableItem = Prefabs.UI.Task_Panels.Common.DraggableTaskPanel.DraggableItem;
 
-namespace Tests.Issue48
+namespace Tests.TaskPanelWins
 {
     /// <summary>The panels whose every member was a skeleton, each won by the player's moves through its code.</summary>
     public class SkeletonPanelTests

@@ -6,9 +6,9 @@ using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using Xunit;
 using static Tests.Fields;
-using static Tests.Issue48.WinningMemberTests;
+using static Tests.TaskPanelWins.WinningMemberTests;
 
-namespace Tests.Issue48
+namespace Tests.TaskPanelWins
 {
     /// <summary>The listed panels whose win their names, fields and neighbours imply (issue 48 item 5), won by the player's moves.</summary>
     public class ImpliedWinTests

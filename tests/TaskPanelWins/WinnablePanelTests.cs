@@ -9,10 +9,10 @@ using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using Xunit;
 using static Tests.Fields;
-using static Tests.Issue48.WinningMemberTests;
+using static Tests.TaskPanelWins.WinningMemberTests;
 using DraggableItem = Prefabs.UI.Task_Panels.Common.DraggableTaskPanel.DraggableItem;
 
-namespace Tests.Issue48
+namespace Tests.TaskPanelWins
 {
     /// <summary>The panels their own code left unwinnable, each won by the player's moves through that code.</summary>
     public class WinnablePanelTests
