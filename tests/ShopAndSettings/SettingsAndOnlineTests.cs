@@ -9,7 +9,7 @@ using Xunit;
 using static Tests.HostRun;
 using Tab = Handlers.CommonHandlers.ClientSettings.EClientSettingsTabs;
 
-namespace Tests.Panels46
+namespace Tests.ShopAndSettings
 {
     /// <summary>Screen 0's client settings, Try Online and find-game filter, from the start by a player's clicks (issue 46).</summary>
     public class SettingsAndOnlineTests

@@ -7,7 +7,7 @@ using PlayerLegacyArcade;
 using UnityEngine;
 using Xunit;
 
-namespace Tests.Panels46
+namespace Tests.ShopAndSettings
 {
     /// <summary>The shop's purchase through its pack (issue 46): the backend refuses what the wallet can't pay.</summary>
     public class ShopTests

@@ -10,7 +10,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using static Tests.HostRun;
 
-namespace Tests.Panels46
+namespace Tests.ShopAndSettings
 {
     /// <summary>The shop's packs and the customization panel's owned items, from the start by a player's clicks (issue 46).</summary>
     public class CustomizationTests

@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using static Tests.HostRun;
 
-namespace Tests.Panels46
+namespace Tests.ShopAndSettings
 {
     /// <summary>The email sign-up's verification from the start, by a player's clicks and keys (issue 46).</summary>
     public class VerificationTests
