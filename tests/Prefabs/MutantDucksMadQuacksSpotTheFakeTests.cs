@@ -13,7 +13,7 @@ using Task = Prefabs.UI.Task_Panels.Common.Task;
 namespace Tests.Prefabs
 {
     /// <summary>The panels under Prefabs whose skeletons issue 38 left (second pass), won through their own code.</summary>
-    public class Panels2Tests
+    public class MutantDucksMadQuacksSpotTheFakeTests
     {
         [Fact]
         public void MutantDucksAShipHitToDeathStopsFiringPlaysItsDeathAndIsNoLongerHittableUntilItStartsAgain()
