@@ -8,7 +8,7 @@ using static Tests.Fields;
 
 namespace Tests.Prefabs
 {
-    public class ArcadePanelTests2
+    public class ArcadeSidePanelAndMoverTests
     {
         [Fact]
         public void MadQuacksSidePanelCountsTheClockDownAndTheScoreDownToZeroOnItsDigits()
