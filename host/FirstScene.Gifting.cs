@@ -8,7 +8,7 @@ using static Host.SceneBuilder;
 namespace Host
 {
     /// <summary>
-    /// Gifting a friend (issue 58), on the scene's canvas given (the menu's popup canvas, the match's HUD): the friend row's
+    /// Gifting a friend, on the scene's canvas given (the menu's popup canvas, the match's HUD): the friend row's
     /// gift button (it opens the gifting panel for the row's friend), the gift boxes' rules (GiftBoxManager), and the
     /// gifting panel (covering the screen): its row of gift boxes (the template first, the boxes of the rules cloned beside it), its row of gifts (a
     /// toggle a gift on offer, made as the panel opens), the nickname and message fields (the message's at its place), Send and Back, and the UI manager

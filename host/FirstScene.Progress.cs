@@ -13,7 +13,7 @@ using static Host.SceneBuilder;
 namespace Host
 {
     /// <summary>
-    /// The player's progress between matches (issue 51), on the first scene: the main manager's balance manager (the
+    /// The player's progress between matches, on the first scene: the main manager's balance manager (the
     /// wallet the start-up reads), its geese-lost and gifts managers, the customization panel's currency counters
     /// (the wallet's balances shown when the panel opens), screen 0's daily login panel, and the flight pass (screen 0's
     /// badge and the pass screen).

@@ -8,7 +8,7 @@ using static Host.SceneBuilder;
 namespace Host
 {
     /// <summary>
-    /// The game's end (issue 51), in the match's scene: the transition screen on the game manager's object (its
+    /// The game's end, in the match's scene: the transition screen on the game manager's object (its
     /// animator shows the win screen; its pictures lie on no canvas, so they take no clicks), and in the HUD the lobby's
     /// panel with its summary button, and the summary of the last game (a panel on the left, with its close button).
     /// </summary>

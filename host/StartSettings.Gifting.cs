@@ -4,7 +4,7 @@ using UnityEngine;
 namespace Host
 {
     /// <summary>
-    /// The serialized values of gifting a friend (issue 58): the gift boxes' rules, the gifts on offer with their prices in
+    /// The serialized values of gifting a friend: the gift boxes' rules, the gifts on offer with their prices in
     /// gold (the backend's PAX), and the places of the gifting panel's parts and of the friend row's gift button.
     /// </summary>
     public static partial class StartSettings

@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Host
 {
     /// <summary>
-    /// The serialized values of the player's progress between matches (issue 51): the wallet's currencies (their
+    /// The serialized values of the player's progress between matches: the wallet's currencies (their
     /// colours), the customization panel's currency counters.
     /// </summary>
     public static partial class StartSettings

@@ -1,4 +1,4 @@
-// Stand-in for the game's backend server, the player's progress between matches (issue 51): the daily login bonus (a
+// Stand-in for the game's backend server, the player's progress between matches: the daily login bonus (a
 // collect a day, the days' rewards deposited in the wallet; a second collect the same day refused with the time left),
 // the season's flight pass (the Cloud Functions getFlightPasses and claimFlightPassReward: a reward the player's
 // miles reached claimed once, its deposit into the wallet), gifts (the gifting panel's gold and wait, a gift given to a

@@ -46,7 +46,7 @@ namespace Tests.Login
                 Type("goose@pond.org");
                 Click("Password");
                 Type("honkhonk");
-                // Nobody has registered the address yet: its sign-in is refused (issue 59).
+                // Nobody has registered the address yet: its sign-in is refused.
                 Click("Create Sign In");
                 Assert.True(HostRun.RunUntil(() => LastNotification == "There is no user record corresponding to this identifier.", 60));
                 Click("Repeat Password");
@@ -58,7 +58,7 @@ namespace Tests.Login
                 Assert.True(HostRun.RunUntil(() => LastNotification == "The email address is already in use by another account.", 60));
                 Click("Cancel");
                 Assert.False(ui.createAccountPanel.activeSelf);
-                // A restart once the accounts are kept (the sign-in service made again): the account is still there (issue 68).
+                // A restart once the accounts are kept (the sign-in service made again): the account is still there.
                 System.Threading.Thread.Sleep(System.TimeSpan.FromSeconds(4 * LocalServer.KeepDelay));
                 typeof(FirebaseAuth).GetProperty(nameof(FirebaseAuth.DefaultInstance)).SetValue(null, new FirebaseAuth());
 

@@ -59,7 +59,7 @@ namespace Tests.MenuPanels
                 ClientSettings settings = GlobalPanelsHandler.Instance.ClientSettingsPanel;
                 Click(StartSettings.MenuButtons["Settings"]);
                 Assert.True(settings.gameObject.activeSelf);
-                // They open on their first tab (issue 59): page down goes to the next; before the first tab comes the last.
+                // They open on their first tab: page down goes to the next; before the first tab comes the last.
                 Assert.True(settings.GetVerticalTabs()[(int)ClientSettings.EClientSettingsTabs.Sound].Selected);
                 Press("<Keyboard>/pageDown");
                 Assert.True(settings.GetVerticalTabs()[(int)ClientSettings.EClientSettingsTabs.Gameplay].Selected);

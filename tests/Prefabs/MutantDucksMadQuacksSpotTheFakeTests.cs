@@ -12,7 +12,7 @@ using Task = Prefabs.UI.Task_Panels.Common.Task;
 
 namespace Tests.Prefabs
 {
-    /// <summary>The panels under Prefabs whose skeletons issue 38 left (second pass), won through their own code.</summary>
+    /// <summary>The panels under Prefabs written out from their skeletons, won through their own code.</summary>
     public class MutantDucksMadQuacksSpotTheFakeTests
     {
         [Fact]

@@ -10,7 +10,7 @@ using Task = Prefabs.UI.Task_Panels.Common.Task;
 
 namespace Tests.Prefabs
 {
-    /// <summary>The panels of issue 38 whose slips are mended, each won by the player's moves through its own code.</summary>
+    /// <summary>Task panels, each won by the player's moves through its own code.</summary>
     public class TaskPanelPlayTests
     {
         [Fact]

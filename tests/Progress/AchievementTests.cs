@@ -10,7 +10,7 @@ using static Tests.HostRun;
 
 namespace Tests.Progress
 {
-    /// <summary>The customization panel's achievements tab from screen 0: a met achievement's reward redeemed by a click on its tile (issues 51, 60).</summary>
+    /// <summary>The customization panel's achievements tab from screen 0: a met achievement's reward redeemed by a click on its tile.</summary>
     public class AchievementTests
     {
         static Rect Tile(int index) => StartSettings.AchievementTiles[index];

@@ -7,7 +7,7 @@ using static Tests.HostRun;
 
 namespace Tests.Progress
 {
-    /// <summary>Screen 0's daily login panel from the start: today's reward collected into the wallet once (issue 51).</summary>
+    /// <summary>Screen 0's daily login panel from the start: today's reward collected into the wallet once.</summary>
     public class DailyLoginTests
     {
         [Fact]

@@ -11,7 +11,7 @@ using static Tests.HostRun;
 
 namespace Tests.Progress
 {
-    /// <summary>A game's end from the start: the win screen, the lobby's summary and the geese lost reported (issue 51).</summary>
+    /// <summary>A game's end from the start: the win screen, the lobby's summary and the geese lost reported.</summary>
     public class EndOfGameTests
     {
         /// <summary>From the lobby: the game started, an emergency meeting called, the vote skipped, the result shown.</summary>

@@ -7,7 +7,7 @@ using static Tests.HostRun;
 
 namespace Tests.Progress
 {
-    /// <summary>The flight pass from screen 0: its tiers listed, a reached one claimed on the backend, one not reached refused (issue 51).</summary>
+    /// <summary>The flight pass from screen 0: its tiers listed, a reached one claimed on the backend, one not reached refused.</summary>
     public class FlightPassTests
     {
         static Rect FirstTab => new Rect(StartSettings.FlightPassTabs.x - StartSettings.FlightPassTabs.width / 2 + StartSettings.FlightPassTab.x / 2, StartSettings.FlightPassTabs.y, 10, 10);

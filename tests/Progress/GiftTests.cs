@@ -14,7 +14,7 @@ using static Tests.HostRun;
 
 namespace Tests.Progress
 {
-    /// <summary>Gifts: a friend gifted from the friends panel in a room's lobby, a gift received opened and worn (issues 58, 60).</summary>
+    /// <summary>Gifts: a friend gifted from the friends panel in a room's lobby, a gift received opened and worn.</summary>
     public class GiftTests
     {
         /// <summary>

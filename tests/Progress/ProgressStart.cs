@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Tests.Progress
 {
-    /// <summary>This machine's account on the backend, as the start signs it in (issue 51).</summary>
+    /// <summary>This machine's account on the backend, as the start signs it in.</summary>
     static class ProgressStart
     {
         /// <summary>This machine's account (made now if no start made it yet), with the balance of PAX given.</summary>

@@ -7,7 +7,7 @@ using static Tests.HostRun;
 
 namespace Tests.Progress
 {
-    /// <summary>The wallet read at the start and shown where the menu's currency counters read it (issue 51).</summary>
+    /// <summary>The wallet read at the start and shown where the menu's currency counters read it.</summary>
     public class WalletTests
     {
         [Fact]

@@ -12,7 +12,7 @@ using static Tests.HostRun;
 
 namespace Tests.ShopAndSettings
 {
-    /// <summary>The shop's packs and the customization panel's owned items, from the start by a player's clicks (issue 46).</summary>
+    /// <summary>The shop's packs and the customization panel's owned items, from the start by a player's clicks.</summary>
     public class CustomizationTests
     {
         /// <summary>The start to the menu, with the amount of the game's currency in the player's wallet; the shop shown, its packs listed.</summary>
@@ -74,7 +74,7 @@ namespace Tests.ShopAndSettings
                 BaseUnlockablePrefabHandler[] before = Object.FindObjectsOfType<BaseUnlockablePrefabHandler>(true);
                 Click(MatchScene.LeaveButton);
                 Assert.True(Await(() => global::Managers.GameManagers.GameManager.Instance == null && MenuSceneHandler.Instance != null));
-                // The wallet grows on the backend (as a claim grows it) since the shop was shown (issue 74).
+                // The wallet grows on the backend (as a claim grows it) since the shop was shown.
                 account.Wallets["PAX"] += 100;
                 Click(StartSettings.MenuButtons["Customize"]);
                 Assert.True(Await(() => Object.FindObjectsOfType<BaseUnlockablePrefabHandler>().Any(tile => tile.unlockableInfo.uniqueName == "CrownHat" && !before.Contains(tile))));
@@ -120,7 +120,7 @@ namespace Tests.ShopAndSettings
                 Assert.False(PhotonNetwork.InRoom);
 
                 // Left, then opened by Customize: the shop's packs are hidden with their tab (the crown hat's purchase
-                // button lies under the customize tab's first tile), and a click there buys nothing (issue 59).
+                // button lies under the customize tab's first tile), and a click there buys nothing.
                 Click(StartSettings.PanelButtons["Back"]);
                 Click(StartSettings.MenuButtons["Customize"]);
                 Click(Buy(0));

@@ -11,7 +11,7 @@ using Tab = Handlers.CommonHandlers.ClientSettings.EClientSettingsTabs;
 
 namespace Tests.ShopAndSettings
 {
-    /// <summary>Screen 0's client settings, Try Online and find-game filter, from the start by a player's clicks (issue 46).</summary>
+    /// <summary>Screen 0's client settings, Try Online and find-game filter, from the start by a player's clicks.</summary>
     public class SettingsAndOnlineTests
     {
         /// <summary>The place of a tab's control (StartSettings.Settings' grid).</summary>
@@ -66,7 +66,7 @@ namespace Tests.ShopAndSettings
                 LeaveTheRoom();
 
                 // A new run (the engine cleaned as after a test) reads the prefs from their file: the censor is on from
-                // the start (issue 58), and the panel shows the saved options.
+                // the start, and the panel shows the saved options.
                 new CleanEngineAttribute().After(null);
                 (ClientSettings.CensorChat, AudioListener.volume) = (false, 1f);
                 typeof(PlayerPrefs).GetField("values", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests.ShopAndSettings
 {
-    /// <summary>The shop's purchase through its pack (issue 46): the backend refuses what the wallet can't pay.</summary>
+    /// <summary>The shop's purchase through its pack: the backend refuses what the wallet can't pay.</summary>
     public class ShopTests
     {
         /// <summary>The backend's account of this machine's player (the start's device sign-in makes it), and the stats' balances read from it.</summary>

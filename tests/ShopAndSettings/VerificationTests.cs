@@ -10,7 +10,7 @@ using static Tests.HostRun;
 
 namespace Tests.ShopAndSettings
 {
-    /// <summary>The email sign-up's verification from the start, by a player's clicks and keys (issue 46).</summary>
+    /// <summary>The email sign-up's verification from the start, by a player's clicks and keys.</summary>
     public class VerificationTests
     {
         /// <summary>A click on the place, and a tenth of a second for what it opens.</summary>
@@ -57,7 +57,7 @@ namespace Tests.ShopAndSettings
                 TextMeshProUGUI text = ui.verificationPanel.GetComponentsInChildren<TextMeshProUGUI>(true).First(t => t.name == "verificationText");
                 Click(StartSettings.VerifyButtons[0]);
                 Assert.True(HostRun.RunUntil(() => text.text.StartsWith("!!Mail gönderildi!!"), 60));
-                // Checked before the mail's link is followed, the address is not verified (issue 59).
+                // Checked before the mail's link is followed, the address is not verified.
                 Click(StartSettings.VerifyButtons[1]);
                 Assert.True(HostRun.RunUntil(() => text.text.StartsWith("Hesabınız doğrulanmadı"), 60));
                 // The link of the last mail sent (logged: there is no mail service) followed, Check logs the player in,

@@ -10,7 +10,7 @@ using static Tests.TaskPanelWins.WinningMemberTests;
 
 namespace Tests.TaskPanelWins
 {
-    /// <summary>The listed panels whose win their names, fields and neighbours imply (issue 48 item 5), won by the player's moves.</summary>
+    /// <summary>The listed panels whose win their names, fields and neighbours imply, won by the player's moves.</summary>
     public class ImpliedWinTests
     {
         /// <summary>The left button pressed (and held) at the place.</summary>

@@ -10,7 +10,7 @@ using Task = Prefabs.UI.Task_Panels.Common.Task;
 
 namespace Tests.TaskPanelWins
 {
-    /// <summary>Panels of the list of those with no completion call (issue 48 item 5), won by the player's moves through their code.</summary>
+    /// <summary>Panels of the list of those with no completion call, won by the player's moves through their code.</summary>
     public class ListedPanelTests
     {
         /// <summary>A click of the mouse at the place.</summary>

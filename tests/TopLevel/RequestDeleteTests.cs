@@ -57,7 +57,7 @@ namespace Tests.TopLevel
                 Assert.True(FirebaseAuth.DefaultInstance.CreateUserWithEmailAndPasswordAsync("leaving@example.org", "a new password").IsCompletedSuccessfully);
                 FirebaseAuth.DefaultInstance.SignOut();
 
-                // Signed out, the request is the guest's (this device's player, issue 68): its account on the backend goes.
+                // Signed out, the request is the guest's (this device's player): its account on the backend goes.
                 GameBackend.SignIn(SystemInfo.deviceUniqueIdentifier, true, out _);
                 request.RequestDeletion();
                 Assert.True(ServicesBackend.RunUntil(() => !loading.activeSelf));
