@@ -6,11 +6,11 @@ using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using Xunit;
 using static Tests.Fields;
-using static Tests.Issue48.WinningMemberTests;
+using static Tests.TaskPanelWins.WinningMemberTests;
 
-namespace Tests.Issue48
+namespace Tests.TaskPanelWins
 {
-    /// <summary>The listed panels whose win their names, fields and neighbours imply (issue 48 item 5), won by the player's moves.</summary>
+    /// <summary>The listed panels whose win their names, fields and neighbours imply, won by the player's moves.</summary>
     public class ImpliedWinTests
     {
         /// <summary>The left button pressed (and held) at the place.</summary>
