@@ -151,7 +151,7 @@ public partial class AIController : PlayableEntity, IPetOwner
 				bool checkPlayersDistance = this.networkDistanceActivator > 0f && !this.photonView.IsVisible;
 				if (checkPlayersDistance)
 				{
-					bool isFarFromPlayer = false;
+					bool isFarFromPlayer = true;
 					Vector2 position = base.Rigidbody.position;
 					foreach (KeyValuePair<int, Vector2> playerPosition in LevelManager.PositionOfAllPlayers)
 					{
@@ -163,19 +163,19 @@ public partial class AIController : PlayableEntity, IPetOwner
 							Vector2 otherPosition = playerPosition.Value;
 							Vector2 distance = position - otherPosition;
 							// Each axis of the returned distance is tested on its own, so being
-							// past the limit on either x or y is enough.
+							// past the limit on either x or y is enough to be far from that player.
 							bool isFarOnX = Mathf.Abs(distance.x) > this.networkDistanceActivator;
 							if (isFarOnX)
 							{
-								isFarFromPlayer = true;
-								break;
+								continue;
 							}
 							bool isFarOnY = Mathf.Abs(distance.y) > this.networkDistanceActivator;
 							if (isFarOnY)
 							{
-								isFarFromPlayer = true;
-								break;
+								continue;
 							}
+							isFarFromPlayer = false;
+							break;
 						}
 					}
 					if (isFarFromPlayer)

@@ -2,6 +2,9 @@ using GooseGoosePlugin.Engine.AI;
 using Handlers.GameHandlers;
 using Handlers.GameHandlers.PlayerHandlers;
 using Managers;
+using Photon.Pun;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static Tests.Fields;
@@ -39,6 +42,44 @@ namespace Tests.AI
                 PlayableEntity.PlayableEntities.Remove("bot-1");
                 Object.DestroyImmediate(holder);
                 Object.DestroyImmediate(maps.gameObject);
+            }
+        }
+
+        [Fact]
+        public void AnOwnedBotOutOfSightCloseToOneRemotePlayerIsPinnedThoughAnotherIsFar()
+        {
+            var go = new GameObject("bot");
+            go.SetActive(false);
+            var bot = go.AddComponent<AIControllerSpotter>();
+            var view = go.AddComponent<PhotonView>();
+            view.IsVisible = false;
+            Set(bot, "photonView", view);
+            var body = go.AddComponent<Rigidbody2D>();
+            Set(bot, "rigidBody", body);
+            Set(bot, "networkDistanceActivator", 5f);
+            body.position = new Vector2(2f, 0f);
+            var players = new[] { 3f, 50f }.Select((x, i) =>
+            {
+                var p = new GameObject("player" + i);
+                p.SetActive(false);
+                p.transform.position = new Vector3(x, 0f, 0f);
+                var player = p.AddComponent<PlayerController>();
+                Set(player, "photonView", p.AddComponent<PhotonView>());
+                player.PhotonView.OwnerActorNr = PhotonNetwork.LocalPlayer.ActorNumber + 1 + i;
+                PlayableEntity.PlayableEntities["remote-" + i] = player;
+                return p;
+            }).ToArray();
+            try
+            {
+                typeof(AIController).GetMethod("FixedUpdate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bot, null);
+                Assert.Equal(Vector2.zero, body.position);
+            }
+            finally
+            {
+                PlayableEntity.PlayableEntities.Remove("remote-0");
+                PlayableEntity.PlayableEntities.Remove("remote-1");
+                foreach (var p in players) Object.DestroyImmediate(p);
+                Object.DestroyImmediate(go);
             }
         }
 
