@@ -42,6 +42,13 @@ namespace Tests.AWS
         }
 
         [Fact]
+        public void AnEncodedHeaderHoldsItsHostKeyAndToken()
+        {
+            var json = JObject.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(new BetterHeader("h", "k", "t").GetEncodedHeader())));
+            Assert.Equal(("h", "k", "t"), ((string)json["host"], (string)json["apiKey"], (string)json["Authorization"]));
+        }
+
+        [Fact]
         public async Task SubscriptionGetsItsDataAndErrorsUntilComplete()
         {
             var listener = LocalBackend.Listen(out string url);
