@@ -14,8 +14,8 @@ public class ActivateTeleporter : TaskPanel
     [SerializeField] private GameObject[] innerSymbols;
     [SerializeField] private Sprite[] symbolSprites;
     [SerializeField] private AudioClip[] sfx;
-    private Color correctColor;
-    private Color invalidColor;
+    [SerializeField] private Color correctColor;
+    [SerializeField] private Color invalidColor;
 
     private System.Random rng;
     private int currentSymbol;

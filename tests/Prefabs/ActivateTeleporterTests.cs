@@ -37,5 +37,19 @@ namespace Tests.Prefabs
             panel.PressSymbol(1);
             Assert.Equal(Color.red, inner[0].GetComponent<SpriteRenderer>().color);
         }
+
+        [Fact]
+        public void ACopyOfTheConfiguredPanelColoursACorrectTapWithItsCorrectColour()
+        {
+            var root = new GameObject("teleporter");
+            root.AddComponent<AudioSource>();
+            var panel = root.AddComponent<ActivateTeleporter>();
+            GameObject[] inner = Symbols(2);
+            Set(panel, "innerSymbols", inner);
+            Set(panel, "correctColor", Color.green);
+
+            Object.Instantiate(panel).PressSymbol(0);
+            Assert.Equal(Color.green, inner[0].GetComponent<SpriteRenderer>().color);
+        }
     }
 }
