@@ -257,5 +257,36 @@ namespace Tests.Managers
                 Object.DestroyImmediate(map.gameObject);
             }
         }
+
+        [Fact]
+        public void TheMovingCartsSoundPansTowardTheSideItIsOn()
+        {
+            var map = Carnival();
+            using var stage = new MapScene(map, 1);
+            var audio = new GameObject("audio").AddComponent<AudioManager>();
+            var ride = map.GetRollercoasterFeature();
+            stage.Local.gameObject.AddComponent<BindableSprite>();
+            var cart = new GameObject("cart sound");
+            var source = cart.AddComponent<AudioSource>();
+            Set(ride, "soundGenerationPosition", cart.transform);
+            Set(ride, "audioSource", source);
+            try
+            {
+                ride.SetCartIsMoving(true);
+                cart.transform.position = stage.Local.transform.position + Vector3.right;
+                Frames.Wait(2f);
+                Assert.InRange(source.panStereo, 0.9f, 1f);
+                cart.transform.position = stage.Local.transform.position + Vector3.left;
+                Frames.Wait(2f);
+                Assert.InRange(source.panStereo, -1f, -0.9f);
+            }
+            finally
+            {
+                ride.SetCartIsMoving(false);
+                Object.DestroyImmediate(map.gameObject);
+                Object.DestroyImmediate(audio.gameObject);
+                Object.DestroyImmediate(cart);
+            }
+        }
     }
 }

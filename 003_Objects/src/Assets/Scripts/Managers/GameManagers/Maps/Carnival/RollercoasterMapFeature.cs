@@ -729,10 +729,9 @@ namespace Assets.Scripts.Managers.GameManagers.Maps.Carnival
 
                 float alignment = Vector3.Dot(localPlayer.bindable.GetTransform().right.normalized, relativeToListener.normalized);
 
-                // Maps the dot product from [-1, 1] to a pan in [0, 1]. A source along the
-                // player's right gives 0, along the left gives 1, and straight ahead or behind
-                // gives 0.5.
-                panToUse = 1f - ((alignment + 1f) / 2f);
+                // The dot product is the pan in [-1, 1]. A source along the player's right gives
+                // 1, along the left gives -1, and straight ahead or behind gives 0.
+                panToUse = alignment;
             }
 
             targetPan = panToUse;
