@@ -84,10 +84,10 @@ public partial class BattlePassTabHandler : MonoBehaviour {
 	}
 
 	public void Initialize(BattlePassPanelHandler handler, FlightPass pass, ToggleGroup toggleGroup) {
+		this.panel = handler;
 		toggleGroup.RegisterToggle(tabHandler.Tab);
-		// The colour callback reads panel, which is assigned only at the end of Initialize, so it
-		// must not run before then. A pass with every reached step claimed, or with no block pass
-		// or rewards, gets white and yellow colours.
+		// The colour callback reads panel. A pass with every reached step claimed, or with no
+		// block pass or rewards, gets white and yellow colours.
 		tabHandler.SetCustomColor(() => {
 			FlightPass blockPass = panel.GetBlockPass();
 			bool allRewardsClaimed = !blockPass?.Rewards?.Any(rewardPair => {
@@ -119,8 +119,6 @@ public partial class BattlePassTabHandler : MonoBehaviour {
 		// replaces this text straight after.
 		tabHandler.SetStatusText($"Level {Mathf.CeilToInt(pass.Miles / 4000f)}");
 
-		// Checked before panel is assigned, so a first Initialize call always finds nothing to
-		// claim and uses the plain icon.
 		if(PassHasAnItemToClaim()) {
 			tabHandler.SetIcon(Utilities.Utilities.LoadAsset<Sprite>($"Battle_Pass/{pass.GachaBoxIconId}", nameof(Sprite)));
 		}
@@ -132,8 +130,6 @@ public partial class BattlePassTabHandler : MonoBehaviour {
 		SetTimer(pass.EndTimestamp);
 
 		SetNotificationIconActive(PassHasAnItemToClaim());
-
-		this.panel = handler;
 	}
 
 	public void SetSelectedPathIconActive(bool active) {

@@ -59,5 +59,26 @@ namespace Tests.TopLevel
                 Object.DestroyImmediate(prefabs);
             }
         }
+
+        [Fact]
+        public void ATabFirstInitializedForAPassWithClaimsShowsItsNotification()
+        {
+            var tab = Parts.Fill(new GameObject("tab").AddComponent<BattlePassTabHandler>());
+            Set(tab, "tabHandler", Parts.Fill(Parts.Child(tab, "tabButton").AddComponent<FullScreenTabUIButtonHandler>()));
+            var panel = Parts.Fill(Frames.Inactive("battlePass").AddComponent<BattlePassPanelHandler>());
+            Set(panel, "flightPassTabs", new Dictionary<string, BattlePassTabHandler> { ["spring"] = tab });
+            Set(panel, "selectedPass", "spring");
+            var pass = new FlightPass { id = "spring", endDate = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 86400, rewards = new Dictionary<string, FlightPassReward>(), claimedRewardKeys = new[] { "1" } };
+            try
+            {
+                tab.Initialize(panel, pass, new GameObject("group").AddComponent<ToggleGroup>());
+                Assert.True(((GameObject)Get(tab, "notification")).activeSelf);
+            }
+            finally
+            {
+                Object.DestroyImmediate(tab.gameObject);
+                Object.DestroyImmediate(panel.gameObject);
+            }
+        }
     }
 }
