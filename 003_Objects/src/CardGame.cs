@@ -325,7 +325,7 @@ public partial class CardGame : MonoBehaviour
         if (!CardGameVariables.online || ControllerManager.TimerDuration(ControllerManager.TimerTypes.CardGameEnd) >
             3f)
         {
-            if (!CardGameVariables.online) StopGame();
+            if (!CardGameVariables.online && state != CardGameState.NotStarted) StopGame();
             StopAllCoroutines();
             StartCoroutine(panelHandler.Close(soundDelay));
         }

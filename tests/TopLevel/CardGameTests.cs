@@ -135,5 +135,20 @@ namespace Tests.TopLevel
                 Object.DestroyImmediate(prefab);
             }
         }
+
+        [Fact]
+        public void StoppingARunningGameOfflineEndsIt()
+        {
+            using var lounge = new CardLounge("offline-room");
+            CardGame game = lounge.Game;
+            EngineLoop.Run(5);
+            game.SendStartGame();
+            Frames.Wait(2f);
+            PhotonNetwork.LeaveRoom();
+            EngineLoop.Run(2);
+            game.StopGame();
+            Assert.Equal(CardGame.CardGameState.NotStarted, game.state);
+            Assert.All(game.players, p => Assert.Equal(0, p.deckCount));
+        }
     }
 }
