@@ -544,9 +544,9 @@ public partial class CardGameLogic : MonoBehaviour
 		Debug.Log($"cardIndex {cardIndex}");
 		ActionBubble actionState = parentGame.GetPlayerById(ownerId).actionState;
 		Debug.Log(myPlayer.GetComponent<SleuthSeeCardColors>());
-		// Steal picks only colour-0 cards unless the owner has SleuthSeeCardColors; this check
-		// indexes cards without a bounds check first.
-		if (actionState == ActionBubble.Steal && myPlayer.cards[cardIndex].color != 0 && playerById.GetComponent<SleuthSeeCardColors>() == null)
+		// Steal picks only colour-0 cards unless the owner has SleuthSeeCardColors; a
+		// player-level pick (-1) has no card to check.
+		if (actionState == ActionBubble.Steal && cardIndex >= 0 && myPlayer.cards[cardIndex].color != 0 && playerById.GetComponent<SleuthSeeCardColors>() == null)
 		{
 			return false;
 		}
@@ -585,7 +585,7 @@ public partial class CardGameLogic : MonoBehaviour
 			{
 				return false;
 			}
-			if (actionState == ActionBubble.Steal && playerById.cards[cardIndex].color != 0 && playerById.GetComponent<SleuthSeeCardColors>() == null)
+			if (actionState == ActionBubble.Steal && cardIndex >= 0 && playerById.cards[cardIndex].color != 0 && playerById.GetComponent<SleuthSeeCardColors>() == null)
 			{
 				return false;
 			}

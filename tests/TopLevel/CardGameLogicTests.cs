@@ -196,6 +196,10 @@ namespace Tests.TopLevel
             Assert.False(logic.CanSelectActionCard(me.playerId, 1));
             me.actionState = CardGameLogic.ActionBubble.Steal;
             Assert.False(logic.CanSelectActionCard(me.playerId, 0));
+            Assert.False(logic.CanSelectActionCard(me.playerId, -1));
+            me.state = CardGameLogic.ActionState.ChoosePlayer;
+            Assert.False(logic.CanSelectActionCard(me.playerId, -1));
+            me.state = CardGameLogic.ActionState.ChooseOwnCard;
             me.actionState = CardGameLogic.ActionBubble.Trade;
             me.cardsHidden = true;
             Assert.False(logic.CanSelectActionCard(me.playerId, 0));
