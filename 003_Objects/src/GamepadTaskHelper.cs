@@ -1477,7 +1477,7 @@ public partial class GamepadTaskHelper : MonoBehaviour
                     {
                         // The start tab is skipped, and so is any tab whose stored index differs
                         // from currentIndex.
-                        if (i == index || currentIndex != gamepadHelperCollection[i].GetIndex())
+                        if (i == index || (i < gamepadHelperCollection.Count && currentIndex != gamepadHelperCollection[i].GetIndex()))
                             continue;
 
                         if (i >= gamepadHelperCollection.Count)
@@ -1494,7 +1494,7 @@ public partial class GamepadTaskHelper : MonoBehaviour
 
                             for (int j = jDash; true; j += 1)
                             {
-                                if (j >= gamepadHelperCollection[index].GetHelperCount() || j == currentIndex)
+                                if (j < 0 || j >= gamepadHelperCollection[index].GetHelperCount() || j == currentIndex)
                                     break;
 
                                 if (gamepadHelperCollection[index].GetHelpers()[j].IsButton() &&
@@ -1545,6 +1545,10 @@ public partial class GamepadTaskHelper : MonoBehaviour
 
                             return;
                         }
+
+                        // A search in the start tab that found nothing ends here.
+                        if (i == index)
+                            break;
                     }
                 }
                 
@@ -1553,7 +1557,7 @@ public partial class GamepadTaskHelper : MonoBehaviour
                 if (isVertical) {
                     for (int i = index; true; i += 1)
                     {
-                        if (i == index || currentIndex != gamepadHelperCollection[i].GetIndex())
+                        if (i == index || (i < gamepadHelperCollection.Count && currentIndex != gamepadHelperCollection[i].GetIndex()))
                             continue;
 
                         if (i >= gamepadHelperCollection.Count)
@@ -1570,7 +1574,7 @@ public partial class GamepadTaskHelper : MonoBehaviour
 
                             for (int j = jDash; true; j += 1)
                             {
-                                if (j >= gamepadHelperCollection[index].GetHelperCount() || j == currentIndex)
+                                if (j < 0 || j >= gamepadHelperCollection[index].GetHelperCount() || j == currentIndex)
                                     break;
 
                                 if (gamepadHelperCollection[index].GetHelpers()[j].IsButton() &&
@@ -1616,6 +1620,10 @@ public partial class GamepadTaskHelper : MonoBehaviour
                             Navigate();
                             return;
                         }
+
+                        // A search in the start tab that found nothing ends here.
+                        if (i == index)
+                            break;
                     }
                 }
 
@@ -1626,7 +1634,7 @@ public partial class GamepadTaskHelper : MonoBehaviour
                     // below 0 wraps to the tab's last helper.
                     for (int i = index; true; i -= 1)
                     {
-                        if (i == index || currentIndex != gamepadHelperCollection[i].GetIndex())
+                        if (i == index || (i >= 0 && currentIndex != gamepadHelperCollection[i].GetIndex()))
                             continue;
 
                         if (i < 0) {
@@ -1642,7 +1650,7 @@ public partial class GamepadTaskHelper : MonoBehaviour
 
                             for (int j = jDash; true; j -= 1)
                             {
-                                if (j < 0 || j == currentIndex)
+                                if (j < 0 || j >= gamepadHelperCollection[index].GetHelperCount() || j == currentIndex)
                                     break;
 
                                 if (gamepadHelperCollection[index].GetHelpers()[j].IsButton() &&
@@ -1688,6 +1696,10 @@ public partial class GamepadTaskHelper : MonoBehaviour
                             Navigate();
                             return;
                         }
+
+                        // A search in the start tab that found nothing ends here.
+                        if (i == index)
+                            break;
                     }
                 }
 
@@ -1696,7 +1708,7 @@ public partial class GamepadTaskHelper : MonoBehaviour
                 if (isHorizontal) {
                     for (int i = index; true; i -= 1)
                     {
-                        if (i == index || currentIndex != gamepadHelperCollection[i].GetIndex())
+                        if (i == index || (i >= 0 && currentIndex != gamepadHelperCollection[i].GetIndex()))
                             continue;
 
                         if (i < 0)
@@ -1713,7 +1725,7 @@ public partial class GamepadTaskHelper : MonoBehaviour
 
                             for (int j = jDash; true; j -= 1)
                             {
-                                if (j < 0 || j == currentIndex)
+                                if (j < 0 || j >= gamepadHelperCollection[index].GetHelperCount() || j == currentIndex)
                                     break;
 
                                 if (gamepadHelperCollection[index].GetHelpers()[j].IsButton() &&
@@ -1760,6 +1772,10 @@ public partial class GamepadTaskHelper : MonoBehaviour
                             Navigate();
                             return;
                         }
+
+                        // A search in the start tab that found nothing ends here.
+                        if (i == index)
+                            break;
                     }
                 }
 
