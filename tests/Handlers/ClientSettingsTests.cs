@@ -65,5 +65,13 @@ namespace Tests.Handlers
             settings.DefaultSettings();
             Assert.False(Toggle("censorChatToggle").isOn);
         }
+
+        [Fact]
+        public void TheListViewOfAShortRoomListShowsItsPlayers()
+        {
+            RoomSystem.ReceivedRoomList = new RoomSystem.RoomPlayerData[0];
+            settings.TogglePlayerListView();
+            Assert.Equal(new Vector3(0f, 0f, -0.089f), ((GameObject)Fields.Get(settings, "playerListParent")).transform.localPosition);
+        }
     }
 }

@@ -1667,7 +1667,7 @@ public partial class ClientSettings : MonoBehaviour
         {
             playersListRect.localScale = Vector3.one;
             playersListRect.localPosition = new Vector3(403f, -34.4f, 0f);
-            maxCount = 6;
+            maxCount = Mathf.Min(maxCount, 6);
         }
 
         for (int i = startIndex; i < maxCount; i += increaseAmount)
