@@ -28,7 +28,9 @@ namespace Tests.Handlers
                 Assert.Equal(-20f, decibels, 3);
 
                 audio.ChangeRemoteUserVolume(10);
-                Assert.Equal(45f, remote.remotePlayerVolOverride);
+                Assert.Equal(50f, remote.remotePlayerVolOverride);
+                audio.ChangeRemoteUserVolume(1);
+                Assert.Equal(5f, remote.remotePlayerVolOverride);
                 audio.ChangeRemoteUserVolume(0);
                 Assert.Equal(0f, remote.remotePlayerVolOverride);
             }

@@ -41,15 +41,15 @@ namespace Handlers.CommonHandlers
             if (vol != 0)
             {
                 // A positive vol divides by 100/Max and a negative one by 100/Min+1, then the
-                // result is multiplied by vol-1. For example, with voice 50, Max 10 and vol 2:
-                // 50/10 = 5, then 5*1 = 5.
+                // result is multiplied by vol. For example, with voice 50, Max 10 and vol 2:
+                // 50/10 = 5, then 5*2 = 10.
                 voice /= vol switch
                 {
                     > 0 => 100f / SettingsSlider.Max,
                     < 0 => 100f / SettingsSlider.Min + 1
                 };
 
-                voice *= -(1 - vol);
+                voice *= vol;
                 voice = Mathf.RoundToInt(voice);
             }
             else
