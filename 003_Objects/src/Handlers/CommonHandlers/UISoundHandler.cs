@@ -185,10 +185,10 @@ namespace Handlers.CommonHandlers
 
         public void PlaySliderSound(float _value, ESoundUI _sound)
         {
-            // Only the mic volume slider, and only in the lobby or main menu, is divided by that
-            // scene's slider maximum before scaling.
+            // Only the mic volume slider, and only in the lobby or main menu, is brought from that
+            // scene's slider maximum to the 0..100 of the other sliders before scaling.
             if(_sound == ESoundUI.ui_account_gear_micVolume && AudioHandler.Instance.SceneName is Scenes.Lobby or Scenes.MainMenu)
-                _value /= SettingsMenu.Instance.ingameMicrophoneSlider.maxValue;
+                _value *= 100 / SettingsMenu.Instance.ingameMicrophoneSlider.maxValue;
                 
             // The value is rounded in steps of 10 before scaling: 47 gives round(4.7) = 5, so 5 *
             // 0.0125 = 0.0625 volume; any value under 5 rounds to zero volume.
