@@ -51,5 +51,23 @@ namespace Tests.Handlers
                 PlayerPrefs.DeleteKey(StorageHandler.VOLUME_Music);
             }
         }
+
+        [Fact]
+        public void ADelayedSoundEffectPlaysOnTheFoleyOnlyAfterItsDelay()
+        {
+            var sounds = UIParts.Prefab<MapSoundHandler>("map sounds");
+            var mixer = new AudioMixer();
+            foreach (var field in new[] { "masterGlobalMixer", "musicGlobalMixer", "sfxGlobalMixer", "masterVoiceMixer", "heliumVoiceMixer", "clownHeliumVoiceMixer" })
+                Set(sounds, field, new AudioMixerGroup { audioMixer = mixer });
+            var bank = ScriptableObject.CreateInstance<MapSoundBank>();
+            bank.specificSfxs = new SoundBankDictionary { [ESoundSFX.Toggle1] = new GenericSoundBank.Sound { clips = new[] { new AudioClip { samples = 44100 } } } };
+            Set(sounds, "sounds", bank);
+            sounds.gameObject.SetActive(true);
+            var foley = (AudioSource)Get(sounds, "foley_source");
+            sounds.PlaySound_SFX(ESoundSFX.Toggle1, 0.5f);
+            Assert.False(foley.isPlaying);
+            Frames.Wait(0.6f);
+            Assert.True(foley.isPlaying);
+        }
     }
 }

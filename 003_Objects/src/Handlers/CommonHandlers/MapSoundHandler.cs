@@ -597,10 +597,22 @@ namespace Handlers.CommonHandlers
                 return;
             }
 
+            // A delayed request plays after its delay with its other arguments.
+            if (_delay > 0)
+            {
+                StartCoroutine(Lerp.Delay(_delay, () => PlaySound_SFX(_sound, 0, _volumeScale, _forcedIndex, _cutPreviousSfxClips, _skipCache)));
+                return;
+            }
+
             SPEED = HELIUM_TIME;
 
-            // The immediate play uses VOLUME_SFX as its volume.
-            foley_source.PlayOneShot(sound.clip, VOLUME_SFX);
+            // As in the base handler, a clip at the forced index steps to the next one; the cut
+            // option stops the foley's previous clips. The play's volume is VOLUME_SFX scaled.
+            AudioClip clip = sound.clip;
+            if (sound.clips?.Length >= 2 && Array.IndexOf(sound.clips, clip) == _forcedIndex)
+                clip = sound.clips[(_forcedIndex + 1) % sound.clips.Length];
+            if (_cutPreviousSfxClips) foley_source.Stop();
+            foley_source.PlayOneShot(clip, VOLUME_SFX * _volumeScale);
         }
 
         /********************** BOMB TICK **********************/
