@@ -37,5 +37,12 @@ namespace Tests.Entity
                 }
             }
         }
+
+        [Fact]
+        public void RemotePlayersKeepTheirOwnersActorNumbers()
+        {
+            using var stage = new Tests.Roles.RoleStage("actors", 2);
+            Assert.Equal(2, stage.Players[2].GetNormalizedActorNumber());
+        }
     }
 }

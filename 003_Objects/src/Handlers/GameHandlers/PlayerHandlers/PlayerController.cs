@@ -114,14 +114,13 @@ namespace Handlers.GameHandlers.PlayerHandlers
         protected override bool AddEntityToPlayableList => false;
 
         /// <summary>
-        /// Only the owning client records actorNumber, so on other clients ActorNumber keeps its
-        /// default of 0. Sorting and normalized indices depend on this value.
+        /// Every client records the owner's actorNumber. Sorting and normalized indices depend on this value.
         /// </summary>
         public override void Spawn()
         {
+            actorNumber = photonView.OwnerActorNr;
             if (photonView.IsMine)
             {
-                actorNumber = photonView.OwnerActorNr;
                 LocalPlayer.Instance.controller = this;
                 // Interest groups and the speaker are set up only when the voice client is already
                 // connected at spawn time.
