@@ -163,5 +163,36 @@ namespace Tests.Handlers
             Object.DestroyImmediate(overlay.gameObject);
             Object.DestroyImmediate(player.gameObject);
         }
+
+        [Fact]
+        public void ATaskFarmingIntroWithFourPlayersFillsThePodiumsThreePlaces()
+        {
+            var replay = new GameObject("replay");
+            var recap = replay.AddComponent<global::Managers.ReplayGameManager>();
+            recap.inRecap = true;
+            replay.AddComponent<ColorDictionaryHolder>().colors.Add(null);
+            var progression = new GardenGnomeSO.GardenGnomeProgression();
+            GardenGnomeSO.Instance.gardenGnomeProgressionMatch.Add(progression);
+            var tasks = new Dictionary<string, Dictionary<byte, int>>();
+            for (int i = 0; i < 4; i++)
+            {
+                new GameObject("p" + i, typeof(ReplayPlayerHandler)).transform.SetParent(replay.transform);
+                replay.transform.GetChild(i).GetComponent<ReplayPlayerHandler>().playerData.uid = "p" + i;
+                tasks["p" + i] = new Dictionary<byte, int>();
+            }
+            foreach (var place in new[] { "FirstPlace", "SecondPlace", "ThirdPlace" })
+                ((Component)Fields.Get(screen, place)).gameObject.AddComponent<Animator>();
+            try
+            {
+                screen.TaskFarmingSpotLightScreen(true, global::RoleType.Crewmate, tasks);
+                Assert.Equal("0", ((TransitionPlayerHandler)Fields.Get(screen, "ThirdPlace")).currentXp.text);
+            }
+            finally
+            {
+                recap.inRecap = false;
+                GardenGnomeSO.Instance.gardenGnomeProgressionMatch.Remove(progression);
+                Object.DestroyImmediate(replay);
+            }
+        }
     }
 }

@@ -1830,10 +1830,12 @@ namespace Handlers.GameHandlers.TransitionHandlers
                     TransitionPlayerHandler transitionPlayerHandler;
                     GardenGnomeSO.GardenGnomeProgression progression;
                     
+                    // The podium has three handlers, so only the first three entries are shown.
+                    if (i >= handlers.Length)
+                        return;
+
                     if (NetworkedManager.Instance.IsOnline)
                     {
-                        // The podium has three handlers, so more than three entries would index
-                        // past the array.
                         transitionPlayerHandler = handlers[i];
                         i++;
 
