@@ -83,6 +83,34 @@ namespace Tests.Progress
         }
 
         [Fact]
+        public void AtTheDaysGiftLimitThePanelOpensWithNoGiftListedAndLiftsTheBlockerItSet()
+        {
+            string startScene = SceneManager.GetActiveScene().name;
+            GameObject blocker = null;
+            try
+            {
+                StartWithAFriend(100, inALobby: true);
+                blocker = new GameObject("UI Blocker");
+                GameBackend.Account account = GameBackend.FindAccount(VerificationHandler.I.userId);
+                (account.GiftsSentDay, account.GiftsSent) = (System.DateTime.UtcNow.Date, GameBackend.MaxGiftsPerDay);
+                UiBlockerManager.Instance.BlockerSet = blocker;
+                Click(StartSettings.FriendRowGiftButton);
+                var panel = Object.FindObjectOfType<GiftingPanelHandler>();
+                Assert.True(blocker.activeSelf);
+                Assert.True(ServicesBackend.RunUntil(() => panel.GetDailyGiftWaitTime() > 0));
+                Assert.False(blocker.activeSelf);
+                Assert.Equal(0, ((Transform)Fields.Get(panel, "giftsContent")).childCount);
+            }
+            finally
+            {
+                UiBlockerManager.Instance.BlockerSet = null;
+                Object.Destroy(blocker);
+                Leave(startScene);
+                ServicesBackend.NewMachine();
+            }
+        }
+
+        [Fact]
         public void AGiftAFriendSentIsOpenedFromTheGiftsPanelThenListedInTheCustomizationPanelAndWorn()
         {
             try

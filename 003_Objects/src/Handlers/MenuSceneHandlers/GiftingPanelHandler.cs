@@ -101,10 +101,12 @@ namespace Handlers.MenuSceneHandlers
             {
                 // The wait is the current UTC time minus the returned time, in milliseconds. A
                 // positive result stops the coroutine before the gift list is built, so the scroll
-                // view stays empty while the daily limit applies.
+                // view stays empty while the daily limit applies; the blocker set in OpenPanel is
+                // lifted, as the list's wallet step would have done.
                 dailyGiftWaitTime = (long) (DateTime.UtcNow - getTimeTask.Result.Data).TotalMilliseconds;
                 if (dailyGiftWaitTime > 0)
                 {
+                    DisableUIBlocker();
                     yield break;
                 }
             }
