@@ -147,6 +147,23 @@ namespace Tests.Menu
         }
 
         [Fact]
+        public void ASandboxRoomMadeWithItsInfoIsTravelledToAndJoinedThroughThePublicConnection()
+        {
+            string startScene = SceneManager.GetActiveScene().name;
+            try
+            {
+                StartToTheMenu();
+                MenuSceneHandler.Instance.CreateRoomNew(false, false, EGameMode.Sandbox, EMap.GooseChapel, null, new global::Objects.SandboxInfo());
+                // The room is made at once; the sandbox's step then travels to it through the public connection.
+                Assert.True(Photon.Pun.PhotonNetwork.InRoom);
+                Assert.Equal(GameCreator.LastJoinedRoom, DisconnectRooms.Instance.PublicConnected.roomName);
+                Assert.True(RunUntil(InLobby, 120));
+                Assert.Equal(EGameMode.Sandbox, MainManager.I.roomManager.GetCurrentGameMode());
+            }
+            finally { Leave(startScene); }
+        }
+
+        [Fact]
         public void EveryMapsRoomHostedFromItsTileIsLeftWithTheHudsLeaveAndTheMenuComesBackWithoutAFault()
         {
             string startScene = SceneManager.GetActiveScene().name;

@@ -285,16 +285,14 @@ namespace Handlers.MenuSceneHandlers
             GameCreator.Instance.CreateHandler.IsSandbox = sandboxInfo != null;
             GameCreator.Instance.CreateHandler.IsTutorial = tutorialInfo != null;
 
-            // Null infos are replaced with empty instances so that CreateHandler never holds null.
-            // The local isTutorialOrSandbox flag was captured before this replacement.
+            // CreateHandler is given empty instances for null infos so that it never holds null.
+            // The sandbox and tutorial infos themselves stay as given, as the closures below test them.
             hangingOutInfo ??= new Objects.HangingOutInfo(null);
             GameCreator.Instance.CreateHandler.HangingOutInfo = hangingOutInfo;
 
-            sandboxInfo ??= new Objects.SandboxInfo(null, null, null, null);
-            GameCreator.Instance.CreateHandler.SandboxInfo = sandboxInfo;
+            GameCreator.Instance.CreateHandler.SandboxInfo = sandboxInfo ?? new Objects.SandboxInfo(null, null, null, null);
 
-            tutorialInfo ??= new Objects.TutorialInfo(null);
-            GameCreator.Instance.CreateHandler.TutorialInfo = tutorialInfo;
+            GameCreator.Instance.CreateHandler.TutorialInfo = tutorialInfo ?? new Objects.TutorialInfo(null);
 
             // An empty LastJoinedRoom is the "not joined yet" marker that the polling loops below
             // wait on, so it must be cleared before CreateRoom runs.
