@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using ExitGames.Client.Photon;
 using Handlers.MenuSceneHandlers;
 using Objects.UI;
@@ -43,6 +44,31 @@ namespace Tests.Handlers
             Assert.Equal(new[] { "ann", "cal", "bea" }, OnScreen());
             Assert.Same(list.emptySprite, list.nameImage.sprite);
             Assert.Same(list.descendingArrowSprite, list.gamemodeImage.sprite);
+        }
+
+        [Fact]
+        public void ChangesDiscardedOnTheListOfAReloadedSceneGoBackToTheFiltersTheSessionApplied()
+        {
+            var lobby = Frames.Inactive("Lobby").AddComponent<LobbyMainPanelHandler>();
+            lobby.createRoomButton = UIParts.Prefab<MainUIButtonHandler>("Create Room");
+            lobby.gameObject.SetActive(true);
+            try
+            {
+                var first = UIParts.Prefab<RoomsListHandler>("Rooms List");
+                first.gameObject.SetActive(true);
+                first.ApplyFilters(false);
+
+                // The scene reloaded: a new list, whose mature filter the player ticks, then discards.
+                var reloaded = UIParts.Prefab<RoomsListHandler>("Rooms List");
+                reloaded.gameObject.SetActive(true);
+                reloaded.matureFilterToggle.SetIsOnWithoutNotify(true);
+                reloaded.DiscardFilters();
+                Assert.False(reloaded.matureFilterToggle.isOn);
+            }
+            finally
+            {
+                typeof(RoomsListHandler).GetField("SessionModeValue", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            }
         }
 
         private static RoomInfo Listed(string name, string region, int maxPlayers) => RoomInfo.From(new Room(name, new RoomOptions

@@ -131,15 +131,15 @@ namespace Handlers.MenuSceneHandlers {
 		/// </summary>
 		public void DiscardFilters() {
 			if (SessionModeValue != null) {
-				for (int i = 0; i < tempModeValue.Count; i++) {
-					gameModeFilterDropdown.SetValue(tempModeValue[i]);
+				for (int i = 0; i < SessionModeValue.Count; i++) {
+					gameModeFilterDropdown.SetValue(SessionModeValue[i]);
 				}
 
-				matureFilterToggle.SetIsOnWithoutNotify(tempMatureValue);
-				levelGateFilterToggle.SetIsOnWithoutNotify(tempLevelGateValue);
+				matureFilterToggle.SetIsOnWithoutNotify(SessionMatureValue);
+				levelGateFilterToggle.SetIsOnWithoutNotify(SessionLevelGateValue);
 				
-				for (int i = 0; i < tempMapValue.Count; i++) {
-					mapFilterDropdown.SetValue(tempMapValue[i]);
+				for (int i = 0; i < SessionMapValue.Count; i++) {
+					mapFilterDropdown.SetValue(SessionMapValue[i]);
 				}
 
 				languageFilterDropdown.SetValueWithoutNotify(tempLanguageValue);
