@@ -111,6 +111,25 @@ namespace Tests.Progress
         }
 
         [Fact]
+        public void OnTheMenuWithNoRoomThePanelOpenedFromAFriendsRowClosesByBack()
+        {
+            try
+            {
+                StartWithAFriend(100);
+                Click(StartSettings.FriendRowGiftButton);
+                var panel = Object.FindObjectOfType<GiftingPanelHandler>();
+                Assert.True(ServicesBackend.RunUntil(() => ((TMPro.TMP_Text)Fields.Get(panel, "goldOwnedText")).text == "100"));
+                Click(StartSettings.PanelButtons["Back"]);
+                Assert.True(RunUntil(() => !panel.gameObject.activeInHierarchy, 60));
+            }
+            finally
+            {
+                HostRun.LeaveTheRoom();
+                ServicesBackend.NewMachine();
+            }
+        }
+
+        [Fact]
         public void AGiftAFriendSentIsOpenedFromTheGiftsPanelThenListedInTheCustomizationPanelAndWorn()
         {
             try

@@ -266,7 +266,7 @@ namespace Handlers.MenuSceneHandlers
 
         public void ClosePanel()
         {
-            PhotonNetwork.CurrentRoom.IsOpen = true;
+            if (PhotonNetwork.InRoom) PhotonNetwork.CurrentRoom.IsOpen = true;
 
             globalCanvasScaler.referenceResolution = originalReferenceResolution;
             ModularUI.CloseCurrent();
