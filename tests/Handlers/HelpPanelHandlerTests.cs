@@ -57,6 +57,26 @@ namespace Tests.Handlers
         }
 
         [Fact]
+        public void HidingTheRegularGooseAfterTheRolesAreMadeMovesItsDraftEntryToTheUnavailableRoles()
+        {
+            var settings = new GameObject("settings").AddComponent<global::Handlers.SettingsHandler.SettingsHandler>();
+            settings.gooseChance = new GameObject("goose chance").AddComponent<RoleChanceHandler>();
+            var help = UIParts.Prefab<HelpPanelHandler>("help panel");
+            Set(help, "roleIconData", ScriptableObject.CreateInstance<RoleIconData>());
+            new GameObject("icon", typeof(RectTransform), typeof(UnityEngine.UI.Image)).transform.SetParent(((DraftBanRoleHandler)Get(help, "draftBanRolePrefab")).copy.transform);
+            Set(help, "gamepadNavHelper", Parts.Child(help, "navigation").AddComponent<GamepadNavHelper>());
+            help.showRegularGoose = true;
+            help.gameObject.SetActive(true);
+            help.Initialize();
+            bool GooseIn(string group) => ((Transform)Get(help, group)).GetComponentsInChildren<DraftBanRoleHandler>(true).Any(d => d.type == RoleType.Goose);
+            Assert.True(GooseIn("draftAvailableRoles"));
+
+            help.HideRegularGooseRole();
+            Assert.False(GooseIn("draftAvailableRoles"));
+            Assert.True(GooseIn("draftUnavailableRoles"));
+        }
+
+        [Fact]
         public void TheHelpsTabsOpenTheirPagesWithTheRolesOnTheSabotagesPageWhileTheModesScreenIsThereAndOnlyTheRolesWithoutIt()
         {
             var settingsPanel = Parts.Lists(Frames.Inactive("settings panel").AddComponent<NewSettingsPanelHandler>());

@@ -1044,8 +1044,8 @@ public partial class HelpPanelHandler : MonoBehaviour
 
     public void HideRegularGooseRole()
     {
-        // Indexes directly, so this throws if GooseDraftBan is not in draftBanRoles.
-        var transform = this.draftBanRoles[RoleType.GooseDraftBan]
+        // Indexes directly, so this throws if the regular Goose is not in draftBanRoles.
+        var transform = this.draftBanRoles[RoleType.Goose]
             .transform;
         if (transform.parent == draftUnavailableRoles)
         {
