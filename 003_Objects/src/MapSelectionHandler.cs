@@ -85,12 +85,11 @@ public abstract partial class MapSelectionHandler : MonoBehaviour
                 case GameModesData.ESelectMap.ONLINE_MULTI_INVITE:
                 case GameModesData.ESelectMap.STEAM_MULTI_INVITE:
                 {
-                    // Steam invites look the map up by the lobby's map ID; others take validMaps
-                    // at the same index the map has in mapsData.maps, so both lists must be in the
-                    // same order.
+                    // Steam invites look the map up by the lobby's map ID; others by the session's
+                    // map ID.
                     _usableBubbles.Add(GameManager.instance.GetCurrentGameMode() == GameModesData.ESelectMap.STEAM_MULTI_INVITE
                         ? validMaps.Find(x => x.mapId == MenuSteamSettings.Instance.SettingsMatch._mapId)
-                        : validMaps[mapsData.maps.IndexOf(mapsData.maps.Find(x => x.mapId == GameManager.instance._map))]);
+                        : validMaps.Find(x => x.mapId == GameManager.instance._map));
                 }
                     break;
             }
@@ -173,7 +172,7 @@ public abstract partial class MapSelectionHandler : MonoBehaviour
                 {
                     _usableBubbles.Add(GameManager.instance.GetCurrentGameMode() == GameModesData.ESelectMap.STEAM_MULTI_INVITE
                         ? validMaps.Find(x => x.mapId == MenuSteamSettings.Instance.SettingsMatch._mapId)
-                        : validMaps[mapsData.maps.IndexOf(mapsData.maps.Find(x => x.mapId == GameManager.instance._map))]);
+                        : validMaps.Find(x => x.mapId == GameManager.instance._map));
                 }
                     break;
             }

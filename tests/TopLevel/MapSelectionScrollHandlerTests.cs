@@ -57,5 +57,35 @@ namespace Tests.TopLevel
                 FirebaseRemoteConfigManager.updated.RemoveAllListeners();
             }
         }
+
+        [Fact]
+        public void AnOnlineInviteeIsShownTheMatchsMapWhenAMapBeforeItIsLeftOutOnline()
+        {
+            var pause = new GameObject("pause").AddComponent<PauseManager>();
+            var game = new GameObject("game").AddComponent<global::Managers.GameManagers.GameManager>();
+            (game.ModeChoosen, game._map) = (NetworkGameController.ModeEnum.INVITE, EMap.MallardManor);
+            var maps = ScriptableObject.CreateInstance<MapsData>();
+            maps.mapsInfo = new[] { EMap.BlackSwan, EMap.MallardManor, EMap.NexusColony }
+                .Select(m => new MapsData.MapBubble { mapId = m, name = m.ToString(), canShowInMapSelect = true, isMapInBeta = m == EMap.BlackSwan }).ToArray();
+            var carousel = UIParts.Prefab<MapSelectionScrollHandler>("map carousel");
+            Set(carousel, "mapsData", maps);
+            Set(carousel, "gameModesData", ScriptableObject.CreateInstance<GameModesData>());
+            Set(carousel, "isOnlineSelection", true);
+            try
+            {
+                carousel.gameObject.SetActive(true);
+                Assert.Equal(EMap.MallardManor, carousel.selectedMapId);
+                game._map = EMap.NexusColony;
+                carousel.UpdateAccordingGamemode();
+                Assert.Equal(EMap.NexusColony, carousel.selectedMapId);
+            }
+            finally
+            {
+                Object.DestroyImmediate(carousel.gameObject);
+                Object.DestroyImmediate(game.gameObject);
+                Object.DestroyImmediate(pause.gameObject);
+                FirebaseRemoteConfigManager.updated.RemoveAllListeners();
+            }
+        }
     }
 }
