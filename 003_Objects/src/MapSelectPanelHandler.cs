@@ -12,7 +12,7 @@ public class MapSelectPanelHandler : MonoBehaviour
     public void PlayClicked()
     {
         createGameCanvas.blocksRaycasts = false;
-        playButton.SetCTA();
+        playButton.SetInactive();
 
         GetComponentInParent<MainMenuHandler>().BeginPlayingMap();
     }
@@ -20,6 +20,6 @@ public class MapSelectPanelHandler : MonoBehaviour
     public void MapSelected()
     {
         createGameCanvas.blocksRaycasts = true;
-        playButton.SetInactive();
+        playButton.SetCTA();
     }
 }

@@ -8,7 +8,7 @@ namespace Tests.TopLevel
     public class MapSelectPanelHandlerTests
     {
         [Fact]
-        public void PlayingLocksTheCreateScreenLightsPlayAndLoadsTheChosenMapAndPickingAMapUnlocksIt()
+        public void PickingAMapUnlocksTheCreateScreenAndLightsPlayAndPlayingLocksItTurnsPlayOffAndLoadsTheChosenMap()
         {
             var menu = new GameObject("main menu").AddComponent<MainMenuHandler>();
             menu.selectedMap = "Mall_1";
@@ -24,11 +24,12 @@ namespace Tests.TopLevel
             {
                 panel.MapSelected();
                 Assert.True(canvas.blocksRaycasts);
-                Assert.True((bool)Get(play, "isInactive"));
+                Assert.True(play.interactable);
+                Assert.Equal(new Color(1f, 0.7843137f, 0f), play.GetFill().color);
 
                 panel.PlayClicked();
                 Assert.False(canvas.blocksRaycasts);
-                Assert.Equal(new Color(1f, 0.7843137f, 0f), play.GetFill().color);
+                Assert.False(play.interactable);
                 Assert.Equal("Mall_1", GameSceneManager.State.currentScene);
                 EngineLoop.RunFrame();
                 Assert.Equal("Mall_1", SceneManager.GetActiveScene().name);
