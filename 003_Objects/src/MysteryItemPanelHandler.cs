@@ -32,6 +32,7 @@ public partial class MysteryItemPanelHandler : MonoBehaviour
     [SerializeField] private GamepadNavHelper gamepadNavHelper;
 
     private List<ClawMachinePrizeUI> tieredPrizes = new List<ClawMachinePrizeUI>();
+    private ClawMachinePrizeUI featuredPrize;
 
     public void OpenPanel(PlayerOffers offer)
     {
@@ -67,6 +68,7 @@ public partial class MysteryItemPanelHandler : MonoBehaviour
         var tierToShow = tieredPrizes
             .OrderBy(x => GetIndex(x))
             .Last();
+        featuredPrize = tierToShow;
         // The featured top tier is taken out of the list, so later navigation and selection cover
         // only the other tiers.
         tieredPrizes.Remove(tierToShow);
@@ -213,12 +215,12 @@ public partial class MysteryItemPanelHandler : MonoBehaviour
 
         this.gooseObj.SetActive(unlockable.itemType == "gooseCosmetic");
 
-        // Clears the container, including the tier entries, before spawning the hat model into it;
-        // children with UIHatAttributes are kept.
+        // Clears the featured tier's visual before spawning the hat model into it; children with
+        // UIHatAttributes are kept.
         if (this.gooseObj.activeSelf == true)
         {
             // Reset current and activate goose visual.
-            EmptyParent(tieredContainer);
+            EmptyParent(featuredPrize.GetVisualContainer());
             // Clears the visual container on the prefab asset, not on an instance, so the change
             // affects the shared prefab.
             EmptyParent(prizeUIPrefab.GetVisualContainer());
@@ -229,7 +231,7 @@ public partial class MysteryItemPanelHandler : MonoBehaviour
             if (unlockable.itemType == "gooseCosmetic")
             {
                 GameObject hat = Instantiate(Resources.Load<GameObject>("Cosmetics/Gooses/Hat_" + unlockable.itemId),
-                    tieredContainer);
+                    featuredPrize.GetVisualContainer());
                 
                 // Load hat on prize UI panel.
                 if (this.tieredPrizes.Count > 0)
