@@ -81,7 +81,8 @@ public class InvertedMaskImage : Image {
   protected override void OnDestroy() {
     base.OnDestroy();
 
-    // The material is destroyed with the image; it may be one shared by ShaderManager.
-    DestroyImmediate(materialInstance);
+    // A material made for this image is destroyed with it; the image's own material, which other
+    // graphics may share, is left.
+    if(materialInstance != material) DestroyImmediate(materialInstance);
   }
 }

@@ -29,5 +29,23 @@ namespace Tests.TopLevel
             }
             finally { Object.DestroyImmediate(mask); }
         }
+
+        [Fact]
+        public void AnImageWithNoMaskAndNoSpriteLeavesTheMaterialItSharesWithOtherGraphicsWhenDestroyed()
+        {
+            var shared = new Material(Shader.Find("UI/Default"));
+            var other = new GameObject("other", typeof(RectTransform)).AddComponent<Image>();
+            other.material = shared;
+            var go = new GameObject("hole", typeof(RectTransform));
+            var image = go.AddComponent<InvertedMaskImage>();
+            image.material = shared;
+            try
+            {
+                Assert.Same(shared, image.materialForRendering);
+                Object.DestroyImmediate(go);
+                Assert.True(other.material == shared && shared);
+            }
+            finally { Object.DestroyImmediate(other.gameObject); }
+        }
     }
 }
