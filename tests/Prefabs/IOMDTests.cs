@@ -26,6 +26,30 @@ namespace Tests.Prefabs
             return agent;
         }
 
+        /// <summary>The panel opened on one level with no waves, its prefab list holding an empty slot too; its ship.</summary>
+        static InvasionOfMutantDucks_IO_AgentPlayer Opened(PanelKit kit, out GameObject go)
+        {
+            var level = kit.Keep(Frames.Inactive("level prefab")).AddComponent<InvasionOfMutantDucks_IO_Level>();
+            var panel = kit.Panel<Iomd>(out go);
+            var ship = Agent<InvasionOfMutantDucks_IO_AgentPlayer>(kit, "ship", go.transform);
+            Set(panel, "player", ship);
+            Set(panel, "levels", new[] { level, null });
+            go.SetActive(true);
+            return ship;
+        }
+
+        [Fact]
+        public void ClosedWithAnEmptyLevelSlotItPutsItsLevelAndShipAway()
+        {
+            using var kit = new PanelKit();
+            var ship = Opened(kit, out var go);
+            var played = go.GetComponentInChildren<InvasionOfMutantDucks_IO_Level>();
+            Assert.True(ship.gameObject.activeSelf && played.gameObject.activeSelf);
+            go.SetActive(false);
+            Assert.False(ship.gameObject.activeSelf || played.gameObject.activeSelf);
+            kit.NoErrors();
+        }
+
         [Fact]
         public void OpenedItStartsTheFirstLevelWhoseWaveSpawnsItsEnemiesRunningOnTheRailAndTheArrowsMoveTheShipWithinTheScreen()
         {

@@ -209,7 +209,7 @@ namespace InvasionOfMutantDucks_IO
             {
                 for (int i = 0; i < levels.Length; ++i)
                 {
-                    levels[i].gameObject.SetActive(false);
+                    if (levels[i] != null) levels[i].gameObject.SetActive(false);
                 }
             }
 
@@ -405,6 +405,7 @@ namespace InvasionOfMutantDucks_IO
                 {
                     for (int i = 0; i < levels.Length; ++i)
                     {
+                        if (levels[i] == null) continue;
                         levels[i].ClearAgents();
                         levels[i].ClearProjectiles();
                         levels[i].ClearDummies();
