@@ -51,6 +51,40 @@ namespace Tests.Prefabs
         }
 
         [Fact]
+        public void StartedALevelWhoseLastWaveRunsLosesWhenTheShipIsKilled()
+        {
+            using var kit = new PanelKit();
+            kit.Keep(new GameObject("camera") { tag = "MainCamera" }).AddComponent<Camera>();
+            var level = kit.Keep(new GameObject("level")).AddComponent<InvasionOfMutantDucks_IO_Level>();
+            var waves = kit.Add<InvasionOfMutantDucks_IO_WavesSystem>("waves", level.transform);
+            var rails = new Rails();
+            rails.Add(new Rail(Vector3.zero, 1f) { Positions = new[] { kit.Rect("rail start", waves.transform), kit.Rect("rail end", waves.transform) } });
+            Set(waves, "rails", rails);
+            var balancing = ScriptableObject.CreateInstance<InvasionOfMutantDucks_IO_LevelBalancing>();
+            balancing.WaveAIPrefabs = new[] { Agent<InvasionOfMutantDucks_IO_AgentAI>(kit, "duck prefab", null).gameObject };
+            balancing.waves = new[] { new InvasionOfMutantDucks_IO_LevelBalancing.Wave { threads = new[] {
+                new InvasionOfMutantDucks_IO_LevelBalancing.Wave.WaveThread { EnemyTypes = new[] { EEnemyType.Regular }, EnemiesProbabilities = new[] { 1 }, SpawnCount = 1 } } } };
+            Set(level, "waveSystem", waves);
+            Set(level, "balancingsByDifficulty", new[] { balancing });
+            var ship = Agent<InvasionOfMutantDucks_IO_AgentPlayer>(kit, "ship", null);
+            ship.gameObject.SetActive(true);
+            ship.Setup(level.GetDummies()[0]);
+            var ended = new System.Collections.Generic.List<bool>();
+            level.OnLevelEnded += ended.Add;
+            level.Init(0);
+            level.StartLevel(0f, Vector2.zero, ship, null, new InvasionOfMutantDucks_IO_Projectile[0], null, 0,
+                ScriptableObject.CreateInstance<InvasionOfMutantDucks_IO_GameBalancing>(), Box.Default());
+            Frames.Wait(0.5f);
+            Assert.Equal(1, level.GetAliveCount());
+
+            ship.Stop(true);
+            Assert.Empty(ended);
+            Frames.Wait(2.1f);
+            Assert.Equal(new[] { false }, ended);
+            kit.NoErrors();
+        }
+
+        [Fact]
         public void OpenedItStartsTheFirstLevelWhoseWaveSpawnsItsEnemiesRunningOnTheRailAndTheArrowsMoveTheShipWithinTheScreen()
         {
             using var kit = new PanelKit();

@@ -271,9 +271,6 @@ namespace InvasionOfMutantDucks_IO
             // than reporting it twice.
             StopLoseCoroutine();
             loseCoroutine = StartCoroutine(C_WaitAndLose());
-            // Dying on the last wave counts as a win; the delayed loss just started is stopped by
-            // Win.
-            if (waveSystem.IsLastWave) Win();
         }
         /// <summary>
         /// Called when a AI is killed.
