@@ -93,12 +93,14 @@ public class InputFieldGamepadHandler : MonoBehaviour, ISelectHandler, IDeselect
 	}
 
 	/// <summary>
-	/// Disabling must unsubscribe too, or the shared actions would keep calling into an inactive
-	/// object.
+	/// Disabling the selected field must unsubscribe too, or the shared actions would keep calling
+	/// into an inactive object. A field that is not selected holds none of them, and leaves them to
+	/// the field that does.
 	/// </summary>
 	public void OnDisable()
 	{
-		ExecuteOnDeselect();
+		if (EventSystem.current == null || EventSystem.current.currentSelectedGameObject == gameObject)
+			ExecuteOnDeselect();
 	}
 
 	private void ExecuteOnDeselect()
