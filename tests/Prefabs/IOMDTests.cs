@@ -51,6 +51,26 @@ namespace Tests.Prefabs
         }
 
         [Fact]
+        public void AnEffectOfATypePastThePoolsCountPlaysFromItsPool()
+        {
+            using var kit = new PanelKit();
+            Opened(kit, out var go);
+            var holder = kit.Rect("effects", go.transform).gameObject;
+            holder.SetActive(false);
+            var effects = holder.AddComponent<InvasionOfMutantDucks_IO_Effects>();
+            var explosion = kit.Add<Coffee.UIExtensions.UIParticle>("explosion", effects.transform);
+            var effect = new InvasionOfMutantDucks_IO_Effects.EffectQueue.Effect();
+            Set(effect, "root", explosion.gameObject);
+            Set(effect, "particles", explosion);
+            Set(effects, "poolEffects", new Utilities.SerializableDictionary<EEffectType, InvasionOfMutantDucks_IO_Effects.EffectQueue>
+                { [EEffectType.EXPLOSION] = new InvasionOfMutantDucks_IO_Effects.EffectQueue { effects = new[] { effect } } });
+            holder.SetActive(true);
+            effects.Play(EEffectType.EXPLOSION, Vector3.zero);
+            Assert.True(explosion.isPlaying);
+            kit.NoErrors();
+        }
+
+        [Fact]
         public void StartedALevelWhoseLastWaveRunsLosesWhenTheShipIsKilled()
         {
             using var kit = new PanelKit();

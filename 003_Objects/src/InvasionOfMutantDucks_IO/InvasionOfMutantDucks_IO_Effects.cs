@@ -183,7 +183,7 @@ namespace InvasionOfMutantDucks_IO
         #region Engine methods.
         void Awake()
         {
-            this.nextRunningEffectIndex = new int[this.poolEffects.Count];
+            this.nextRunningEffectIndex = new int[(int)EEffectType.COUNT];
             this.runningEffects = new List<EffectQueue.Effect>();
         }
 
@@ -217,8 +217,7 @@ namespace InvasionOfMutantDucks_IO
                     for (int count = 0; chosenEffect == null && count < queue.effects.Length; ++count)
                     {
                         // Advances the per-type cursor so successive hits rotate through the pool;
-                        // the array is sized from the pool count in Awake, so the enum value must
-                        // stay below that count.
+                        // the array holds one cursor for each effect type.
                         this.nextRunningEffectIndex[typeId] = this.nextRunningEffectIndex[typeId].Next(queue.effects.Length);
 
                         if (!this.runningEffects.Contains(queue.effects[this.nextRunningEffectIndex[typeId]]))
