@@ -66,10 +66,19 @@ namespace Tests.Prefabs
             Set(mover, "speed", 2f);
             mover.SetDirection(Vector3.right);
             go.SetActive(true);
+            // A floating object on the river steps the same speed once a tick.
+            var log = kit.Keep(Frames.Inactive("log"));
+            var floating = log.AddComponent<MQFloatingObject>();
+            var logImage = kit.Image("log image", log.transform);
+            Set(floating, "imageObject", logImage);
+            Set(floating, "speed", 2f);
+            Set(floating, "playerCollider", kit.Add<BoxCollider2D>("duck", kit.Rect("board", null, 4000, 4000)));
+            floating.SetDirection(Vector3.right);
+            log.SetActive(true);
 
             var seen = new System.Collections.Generic.List<string>();
             void Step() => seen.Add(image.sprite == null ? null : image.sprite.name);
-            float x = image.transform.position.x;
+            float x = image.transform.position.x, logX = logImage.transform.position.x;
             EngineLoop.FixedStepDone += Step;
             try { Frames.Wait(0.2f); }
             finally { EngineLoop.FixedStepDone -= Step; }
@@ -78,6 +87,7 @@ namespace Tests.Prefabs
             for (int i = 1; i < seen.Count; i++)
                 Assert.Equal("frame" + (int.Parse(seen[i - 1].Substring(5)) + 1) % 3, seen[i]);
             Assert.True(image.transform.position.x > x);
+            Assert.Equal(logX + 2f * seen.Count, logImage.transform.position.x, 3);
             kit.NoErrors();
         }
 

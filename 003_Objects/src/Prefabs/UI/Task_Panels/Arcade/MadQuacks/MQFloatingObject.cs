@@ -46,8 +46,6 @@ namespace Prefabs.UI.Task_Panels.Arcade.MadQuacks
         
         protected override void FixedUpdate()
         {
-            imageObject.transform.position += new Vector3(speed * direction.x, speed * direction.y, 0);
-
             RectTransform imageObjectRectTransform = imageObject.rectTransform;
             RectTransform quadrantsBorderContainerRectTransform = playerCollider.transform.parent.GetComponent<RectTransform>();
 
