@@ -205,10 +205,9 @@ namespace Tests.Prefabs
             // The setup frame, then two frames: at least one physics step whatever the step's phase.
             EngineLoop.Run(3);
 
-            // The round shoots bees or bears (odd or even pegs); the pool is shuffled, so targets are found by their peg.
+            // The round shoots bees or bears (odd or even pegs); each peg's click passes its own place in the pool.
             int wanted = (bool)Get(panel, "shootOnlyBees") ? 1 : 0;
-            var pool = (Array)Get(panel, "targetPool");
-            int Slot(Image peg) => Enumerable.Range(0, 24).First(i => Get(pool.GetValue(i), "peg") == peg);
+            int Slot(Image peg) => Array.IndexOf(pegs, peg);
             var right = pegs.Where((p, i) => i % 2 == wanted).ToArray();
             var wrong = pegs.First(p => Array.IndexOf(pegs, p) % 2 != wanted);
             Assert.True(right[0].rectTransform.anchoredPosition.x > 0);

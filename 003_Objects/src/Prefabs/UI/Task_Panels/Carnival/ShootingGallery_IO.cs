@@ -47,9 +47,8 @@ namespace Prefabs.UI.Task_Panels.Carnival
                 GamepadCursor.SetGamepadState(true);
                 GamepadCursor.canChangeGamepadState = false;
 
-                // Shuffling a clone and writing back in index order gives targetPool a random
-                // order. The slot indices that OnTargetClicked receives then map to different
-                // targets each round.
+                // The shuffled copy is not written back: each target is reset in its own slot, as
+                // the slot index that OnTargetClicked receives is fixed by the target's click handler.
                 var targets = (Target[])targetPool.Clone();
 
                 targets.Shuffle();
@@ -58,7 +57,7 @@ namespace Prefabs.UI.Task_Panels.Carnival
 
                 for (ushort i = 0; i < targetPool.Length; i++)
                 {
-                    var tempTarget = targets[i];
+                    var tempTarget = targetPool[i];
 
                     tempTarget.peg.rectTransform.anchoredPosition = Vector2.zero;
 
