@@ -172,6 +172,12 @@ namespace Tests.Prefabs
             panel.StopSpray();
             Assert.InRange(piles[1].color.a, 0.1f, 0.9f);
             Assert.False(task.IsComplete);
+            // A second spray goes on from where the first stopped.
+            float left = piles[1].color.a;
+            panel.Spray();
+            Frames.Wait(0.5f);
+            panel.StopSpray();
+            Assert.True(piles[1].color.a < left - 0.1f);
 
             // Sprayed again (the first pile no longer marked as sprayed) through the full 3 s, every pile is clear.
             panel.Spray();

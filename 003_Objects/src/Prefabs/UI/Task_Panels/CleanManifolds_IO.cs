@@ -163,7 +163,7 @@ namespace Prefabs.UI.Task_Panels
 
         /// <summary>
         /// Completion needs no pile marked as sprayed and all three alphas at exactly 0, reached
-        /// when progress hits 1, after a full 3 s spray.
+        /// when progress hits 1, after 3 s of spraying.
         /// </summary>
         private void CheckWinCondition()
         {
@@ -212,8 +212,8 @@ namespace Prefabs.UI.Task_Panels
         }
 
         /// <summary>
-        /// A second Spray call while one is running is ignored. Otherwise startTime resets to 0 and
-        /// the flag is set for the pile whose name matches activeTarget.
+        /// A second Spray call while one is running is ignored. Otherwise the spray goes on from the
+        /// time left by the last one and the flag is set for the pile whose name matches activeTarget.
         /// </summary>
         public void Spray()
         {
@@ -223,7 +223,6 @@ namespace Prefabs.UI.Task_Panels
             }
 
             spraying = true;
-            startTime = 0;
 
             if (activeTarget.name == "a_UI_Left_Dirt_Pile")
             {
