@@ -122,9 +122,13 @@ namespace Tests.Managers
                 map.WheelOfEffects_OnSpinAttempt(true, EWheelEffects.SpeedBoost);
                 Frames.Wait(0.5f);
                 Assert.True(map.WheelOfEffects_IsBoosted());
+                // The boost's end takes the local player's body out of its slide.
+                var anim = stage.Local.character.visual.gameObject.AddComponent<GlobalAnimation>();
+                anim.status = GlobalAnimation.PlayerState.Sliding;
 
                 map.OnMapGenericMeetingStart();
                 Assert.False(map.WheelOfEffects_IsBoosted());
+                Assert.Equal(GlobalAnimation.PlayerState.None, anim.status);
             }
             finally
             {

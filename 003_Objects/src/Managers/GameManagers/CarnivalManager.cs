@@ -1037,7 +1037,7 @@ namespace Managers.GameManagers
                 {
                     GlobalAnimation.PlayerState state = anim.status;
                     if(anim.status == GlobalAnimation.PlayerState.Sliding)
-                        anim.status = state;
+                        anim.status = GlobalAnimation.PlayerState.None;
                 }
             }
         }
