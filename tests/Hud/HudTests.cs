@@ -207,6 +207,15 @@ namespace Tests.Hud
                     Assert.True(tutorial.clippyInstance.IsAlive);
                     new TutorialEvents { Owner = tutorial }.SendGameModeEvent(ETutorialEvent.PLAY_CLIPPY_SCRIPT, Photon.Pun.RpcTarget.All, false, false);
                     Assert.False(tutorial.clippyInstance.IsAlive);
+
+                    // Next on a step that closes the guide itself (the after-scan tasks, which the game's animator moves on) leaves it closed.
+                    ClippyTutorialManager guide = MainManager.I.clippyHandler;
+                    GameplayManager.Instance.gameAnimator = GameplayManager.Instance.gameObject.AddComponent<Animator>();
+                    guide.SetState(EClippyTutorialState.GooseTutorial_AfterScan);
+                    guide.SetCurrentIndex(EClippyTutorialScript.GooseTutorial_AfterScan_Tasks);
+                    guide.StartScript(EClippyTutorialScript.GooseTutorial_AfterScan, new ClippyTutorialArrows(), false);
+                    guide.ShowNextMessage();
+                    Assert.False(guide.IsTutorialMessageOpened());
                 });
         }
 

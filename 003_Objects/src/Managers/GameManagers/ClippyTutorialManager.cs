@@ -1548,7 +1548,7 @@ namespace Managers.GameManagers
 
                         // At the end of the script the message is closed; indices past the last
                         // message never reach ShowTutorialMessage.
-                        if (messageIndex >= currentScript.messages.Length)
+                        if (currentScript == null || messageIndex >= currentScript.messages.Length)
                         {
                             CloseTutorialMessage();
                             break;
