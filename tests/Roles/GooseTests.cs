@@ -43,6 +43,20 @@ namespace Tests.Roles
         }
 
         [Fact]
+        public void AGooseHoldingTheBombHandsItToItsBombTargetOnTouch()
+        {
+            using var stage = new RoleStage("bomb-room", 1);
+            var goose = stage.DealRoles<Goose>(RoleType.Goose, RoleType.Goose);
+            stage.StartRound();
+            stage.Place(0, 0.3f);
+            goose.bombTarget = stage.Players[1];
+            EngineLoop.RunFrame();
+            EngineLoop.RunFrame();
+            Assert.True(stage.Players[1].bombed);
+            Assert.Empty(stage.Errors);
+        }
+
+        [Fact]
         public void ADealtMediumHoldsASeanceOnceTheRoundStartsWithTheButtonItCopiedFromTheHud()
         {
             using var stage = new RoleStage("medium-room", 2);

@@ -264,15 +264,16 @@ namespace Objects.PlayerRoles.Classic
 
         /// <summary>
         /// Hands the held bomb to bombTarget. It returns early while no target is set, while the
-        /// two are still touching, or when the target already holds a bomb.
+        /// two are still touching (save for the pass check's handoff on touch, onTouch), or when
+        /// the target already holds a bomb.
         /// </summary>
-        public void OnBomb()
+        public void OnBomb(bool onTouch = false)
         {
             // bombTarget hasn't been decided yet, don't handoff bomb
             if (bombTarget == null) return;
             
             // bombTarget hasn't been completely disabled yet, don't handoff bomb
-            if (Physics2D.IsTouching(bombTarget.myInteractable, myInteractable)) return;
+            if (!onTouch && Physics2D.IsTouching(bombTarget.myInteractable, myInteractable)) return;
             
             // your bomb has been handed off to another player, don't handoff bomb
             if (bombTarget.bombed) return;
@@ -310,7 +311,7 @@ namespace Objects.PlayerRoles.Classic
                 {
                     if (Physics2D.IsTouching(bombTarget.myInteractable, myInteractable))
                     {
-                        OnBomb();
+                        OnBomb(true);
                     }
                     else if (Vector3.Distance(bombTarget.myInteractable.transform.position,
                                  myInteractable.transform.position) > 0.5f)
