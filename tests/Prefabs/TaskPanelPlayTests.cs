@@ -335,6 +335,68 @@ namespace Tests.Prefabs
         }
 
         [Fact]
+        public void RerouteConnectionsANodeReleasedWithTheMouseGoesHomeAndNoLongerFollowsThePointer()
+        {
+            using var kit = new PanelKit();
+            var panel = kit.Panel<RerouteConnections_IO>(out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(1000, 800);
+            var canvas = go.AddComponent<Canvas>();
+            canvas.worldCamera = kit.Keep(new GameObject("camera")).AddComponent<Camera>();
+            var nodes = Enumerable.Range(0, 5).Select(i => kit.Add<RawImage>("node" + i, go.transform).gameObject).ToArray();
+            var wires = Enumerable.Range(0, 5).Select(i =>
+            {
+                var wire = kit.Image("wire" + i, go.transform).gameObject;
+                wire.SetActive(false);
+                return wire;
+            }).ToArray();
+            var targets = Enumerable.Range(0, 5).Select(i =>
+            {
+                var target = kit.Rect("target" + i, go.transform).gameObject;
+                var marker = kit.Add<RawImage>("marker", target.transform).gameObject;
+                marker.AddComponent<Animator>();
+                marker.SetActive(false);
+                return target;
+            }).ToArray();
+            Set(panel, "colors", Enumerable.Range(0, 5).Select(i => new Color(i / 5f, 1f - i / 5f, 0.5f)).ToArray());
+            Set(panel, "nodes", nodes);
+            Set(panel, "nodesSymbols", Enumerable.Range(0, 5).Select(i => kit.Image("node symbol" + i, nodes[i].transform)).ToArray());
+            Set(panel, "targets", targets);
+            Set(panel, "targetsSymbols", Enumerable.Range(0, 5).Select(i => kit.Image("target symbol" + i, targets[i].transform)).ToArray());
+            Set(panel, "buttonsImage", Enumerable.Range(0, 5).Select(i => kit.Image("button" + i, go.transform)).ToArray());
+            Set(panel, "symbols", Enumerable.Range(0, 8).Select(i => new Sprite { name = "symbol" + i }).ToArray());
+            Set(panel, "sfx", new[] { new AudioClip { name = "connect" }, new AudioClip { name = "drop" } });
+            Set(panel, "mouseAnchor", kit.Rect("mouse anchor", go.transform).gameObject);
+            Set(panel, "wires", wires);
+            Set(panel, "gamepadTaskHelper", kit.Helper());
+            kit.TaskFor(go).ToggleInteract();
+            try
+            {
+                // Held, the node follows the pointer.
+                InputQueue.Move("<Mouse>/position", new Vector2(700, 500));
+                EngineLoop.RunFrame();
+                panel.SelectNode(nodes[1]);
+                EngineLoop.Run(2);
+                Assert.NotEqual(Vector3.zero, nodes[1].transform.localPosition);
+                Assert.True(wires[0].activeSelf);
+
+                // Let go with the mouse, it goes home with its wire hidden, and stays there as the pointer moves on.
+                panel.ReleaseNode();
+                Assert.Equal(Vector3.zero, nodes[1].transform.localPosition);
+                Assert.False(wires[0].activeSelf);
+                InputQueue.Move("<Mouse>/position", new Vector2(500, 300));
+                EngineLoop.Run(2);
+                Assert.Equal(Vector3.zero, nodes[1].transform.localPosition);
+                Assert.False(wires[0].activeSelf);
+                kit.NoErrors();
+            }
+            finally
+            {
+                InputQueue.Move("<Mouse>/position", Vector2.zero);
+                EngineLoop.RunFrame();
+            }
+        }
+
+        [Fact]
         public void PlacePosterTheSlidInPosterStaysOpenAndPushedPastItsMarkByTheHeldMouseCompletesTheTask()
         {
             using var kit = new PanelKit();

@@ -305,8 +305,8 @@ namespace Prefabs.UI.Task_Panels
                 this.nodesSymbols[index].color = new Color(this.nodesSymbols[index].color.r, this.nodesSymbols[index].color.g, this.nodesSymbols[index].color.b, 1f);
                 this.buttonsImage[index].color = new Color(this.buttonsImage[index].color.r, this.buttonsImage[index].color.g, this.buttonsImage[index].color.b, BUTTON_COLOUR_ALPHA);
             }
-            // Gamepad release clears all drag state here; the mouse path leaves dragItemRct set
-            // until the next selection.
+            // A release ends the drag, so the node no longer follows the pointer; gamepad release
+            // also clears the rest of the drag state here.
             if (this.gamepadTaskHelper.CurrentlyUsingGamepad())
             {
                 this.wire.SetActive(false);
@@ -316,8 +316,8 @@ namespace Prefabs.UI.Task_Panels
                 this.wireRect = (RectTransform)null;
                 this.activeNode = (GameObject)null;
                 this.activeTarget = (GameObject)null;
-                this.dragItemRct = (RectTransform)null;
             }
+            this.dragItemRct = (RectTransform)null;
             this.CheckWinCondition();
         }
 
