@@ -190,12 +190,12 @@ namespace Tests.Prefabs
             kit.NoErrors();
         }
 
-        [Fact]
-        public void WasteSortEachItemDroppedInItsBinCountsTheFourthCompletesAWrongBinSendsItBackAndDraggingGoesOnAfterADrop()
+        /// <summary>A waste sort panel with its bins and four items (two organic, two to recycle), each at a spot of its own.</summary>
+        static WasteSort WastePanel(PanelKit kit, out GameObject go)
         {
-            using var kit = new PanelKit();
-            var panel = kit.Panel<WasteSort>(out var go);
-            go.SetActive(false);
+            var panel = kit.Panel<WasteSort>(out var root);
+            go = root;
+            root.SetActive(false);
             string[] names = { "Apple", "Banana", "Newspaper", "Soda Can" };
             var prefabs = names.Select(n =>
             {
@@ -208,7 +208,7 @@ namespace Tests.Prefabs
             foreach (var p in prefabs) p.gameObject.SetActive(true);
             Transform Bin(string name, string tag)
             {
-                var bin = kit.Rect(name, go.transform).gameObject;
+                var bin = kit.Rect(name, root.transform).gameObject;
                 bin.tag = tag;
                 bin.AddComponent<BoxCollider2D>();
                 return bin.transform;
@@ -218,12 +218,20 @@ namespace Tests.Prefabs
             Set(panel, "recyclingRepo", Bin("recycling repo", "Recycle").gameObject);
             Set(panel, "organicDrop", Bin("organic drop", "GarbageDrop"));
             Set(panel, "recyclingDrop", Bin("recycling drop", "GarbageDrop"));
-            Set(panel, "organic", kit.Rect("organic bin", go.transform).gameObject);
-            Set(panel, "recycling", kit.Rect("recycling bin", go.transform).gameObject);
+            Set(panel, "organic", kit.Rect("organic bin", root.transform).gameObject);
+            Set(panel, "recycling", kit.Rect("recycling bin", root.transform).gameObject);
             Set(panel, "trashPrefabs", prefabs);
-            Set(panel, "trashPrefabLocations", names.Select(n => kit.Rect(n + " spot", go.transform).gameObject).ToArray());
+            Set(panel, "trashPrefabLocations", names.Select(n => kit.Rect(n + " spot", root.transform).gameObject).ToArray());
             Set(panel, "sfx", Enumerable.Range(0, 12).Select(i => new AudioClip { name = "sfx" + i }).ToArray());
             Set(panel, "gamepadTaskHelper", kit.Helper());
+            return panel;
+        }
+
+        [Fact]
+        public void WasteSortEachItemDroppedInItsBinCountsTheFourthCompletesAWrongBinSendsItBackAndDraggingGoesOnAfterADrop()
+        {
+            using var kit = new PanelKit();
+            var panel = WastePanel(kit, out var go);
             var round = kit.TaskFor(go);
             round.ToggleInteract();
             var task = go.GetComponent<Task>();
@@ -255,6 +263,50 @@ namespace Tests.Prefabs
             Assert.True(task.IsComplete);
             Assert.True(round.IsCompleted);
             kit.NoErrors();
+        }
+
+        [Fact]
+        public void WasteSortAnItemPressedWithTheMouseIsDraggedAndLetGoWhenTheButtonIsReleased()
+        {
+            using var kit = new PanelKit();
+            var panel = WastePanel(kit, out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(1000, 800);
+            var events = kit.Keep(new GameObject("event system"));
+            events.AddComponent<UnityEngine.EventSystems.EventSystem>();
+            events.AddComponent<UnityEngine.InputSystem.UI.InputSystemUIInputModule>();
+            kit.TaskFor(go).ToggleInteract();
+            go.transform.parent.gameObject.AddComponent<Canvas>();
+            go.transform.parent.gameObject.AddComponent<GraphicRaycaster>();
+            var apple = go.transform.parent.GetComponentsInChildren<WastePointerHandler>().Single(i => i.name == "Apple").transform;
+            apple.position = new Vector3(300, 300);
+            try
+            {
+                // Pressed, the apple is picked up and follows the pointer.
+                InputQueue.Move("<Mouse>/position", new Vector2(300, 300));
+                EngineLoop.RunFrame();
+                InputQueue.Press("<Mouse>/leftButton");
+                EngineLoop.RunFrame();
+                Assert.Equal(new Vector3(1.2f, 1.2f, 1.2f), apple.localScale);
+                InputQueue.Move("<Mouse>/position", new Vector2(350, 320));
+                EngineLoop.Run(2);
+                var carried = apple.position;
+                Assert.NotEqual(new Vector3(300, 300), carried);
+
+                // Released, it is let go where it was carried, and stays as the pointer moves on.
+                InputQueue.Release("<Mouse>/leftButton");
+                EngineLoop.RunFrame();
+                Assert.Equal(new Vector3(1.05f, 1.05f, 1.05f), apple.localScale);
+                InputQueue.Move("<Mouse>/position", new Vector2(100, 100));
+                EngineLoop.Run(2);
+                Assert.Equal(carried, apple.position);
+                kit.NoErrors();
+            }
+            finally
+            {
+                InputQueue.Release("<Mouse>/leftButton");
+                InputQueue.Move("<Mouse>/position", Vector2.zero);
+                EngineLoop.RunFrame();
+            }
         }
 
         [Fact]

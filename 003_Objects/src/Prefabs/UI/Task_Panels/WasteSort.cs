@@ -165,8 +165,7 @@ namespace Prefabs.UI.Task_Panels
         {
             selectedItem = item;
             // Picking up a bin object itself selects that bin as the active target; a trash item
-            // ("Handler") clears the target and disables its own pointer handler so the drag is
-            // not interrupted.
+            // ("Handler") clears the target, and its own pointer handler's release drops it.
             if (selectedItem.Equals(organic))
             {
                 PlaySound(sfx[0]);
@@ -181,7 +180,6 @@ namespace Prefabs.UI.Task_Panels
             {
 
                 PlaySound(sfx[0]);
-                item.GetComponent<WastePointerHandler>().enabled = false;
                 activeGarbageType = null;
             }
 
