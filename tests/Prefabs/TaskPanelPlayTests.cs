@@ -310,6 +310,43 @@ namespace Tests.Prefabs
         }
 
         [Fact]
+        public void WasteSortClosedWithItemsSortedOpensAgainWithAllFourToSortAndOnlyTheFourthOfThemCompletes()
+        {
+            using var kit = new PanelKit();
+            var panel = WastePanel(kit, out var go);
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            void Sort(string name, int bin)
+            {
+                var item = go.transform.parent.GetComponentsInChildren<WastePointerHandler>().Single(i => i.name == name).gameObject;
+                panel.PickUp(item);
+                panel.HandleDrop(bin);
+                panel.Drop();
+                Frames.Wait(0.2f);
+            }
+
+            // Three sorted, then the panel closed and opened again: the trash is back, all four items.
+            Sort("Apple", 0);
+            Sort("Banana", 0);
+            Sort("Newspaper", 1);
+            round.ToggleInteract();
+            round.ToggleInteract();
+            EngineLoop.RunFrame();
+            Assert.Equal(4, go.transform.parent.GetComponentsInChildren<WastePointerHandler>().Length);
+
+            Sort("Soda Can", 1);
+            Assert.False(task.IsComplete);
+            Sort("Apple", 0);
+            Sort("Banana", 0);
+            Assert.False(task.IsComplete);
+            Sort("Newspaper", 1);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
         public void CalibrateLasersEachNodeWiredToTheTargetOfItsColourFromEitherEndConnectsAWrongColourReshufflesAndAllNineComplete()
         {
             using var kit = new PanelKit();

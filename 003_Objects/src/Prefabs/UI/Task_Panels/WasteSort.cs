@@ -94,6 +94,7 @@ namespace Prefabs.UI.Task_Panels
         private void ResetIO()
         {
             currentItem = 0;
+            itemCollideCheck = 0;
         }
 
         private void DestroyOldTrash()
@@ -356,8 +357,8 @@ namespace Prefabs.UI.Task_Panels
         {
             itemCollideCheck += 1;
 
-            // Exactly four correct drops win; a fifth would not trigger again. The counter is not
-            // reset on enable, so it carries across openings.
+            // Exactly four correct drops win; a fifth would not trigger again. The counter is
+            // reset on enable with the new trash, so each opening sorts all four again.
             if (itemCollideCheck == 4)
             {
                 print("Win");
