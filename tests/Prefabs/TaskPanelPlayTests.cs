@@ -423,24 +423,24 @@ namespace Tests.Prefabs
             kit.NoErrors();
         }
 
-        [Fact]
-        public void RerouteConnectionsANodeReleasedWithTheMouseGoesHomeAndNoLongerFollowsThePointer()
+        /// <summary>A reroute panel (1000 by 800, on its own canvas) with its five nodes, wires and targets, and eight symbols.</summary>
+        static RerouteConnections_IO ReroutePanel(PanelKit kit, out GameObject go)
         {
-            using var kit = new PanelKit();
-            var panel = kit.Panel<RerouteConnections_IO>(out var go);
-            ((RectTransform)go.transform).sizeDelta = new Vector2(1000, 800);
-            var canvas = go.AddComponent<Canvas>();
+            var panel = kit.Panel<RerouteConnections_IO>(out var root);
+            go = root;
+            ((RectTransform)root.transform).sizeDelta = new Vector2(1000, 800);
+            var canvas = root.AddComponent<Canvas>();
             canvas.worldCamera = kit.Keep(new GameObject("camera")).AddComponent<Camera>();
-            var nodes = Enumerable.Range(0, 5).Select(i => kit.Add<RawImage>("node" + i, go.transform).gameObject).ToArray();
+            var nodes = Enumerable.Range(0, 5).Select(i => kit.Add<RawImage>("node" + i, root.transform).gameObject).ToArray();
             var wires = Enumerable.Range(0, 5).Select(i =>
             {
-                var wire = kit.Image("wire" + i, go.transform).gameObject;
+                var wire = kit.Image("wire" + i, root.transform).gameObject;
                 wire.SetActive(false);
                 return wire;
             }).ToArray();
             var targets = Enumerable.Range(0, 5).Select(i =>
             {
-                var target = kit.Rect("target" + i, go.transform).gameObject;
+                var target = kit.Rect("target" + i, root.transform).gameObject;
                 var marker = kit.Add<RawImage>("marker", target.transform).gameObject;
                 marker.AddComponent<Animator>();
                 marker.SetActive(false);
@@ -451,12 +451,22 @@ namespace Tests.Prefabs
             Set(panel, "nodesSymbols", Enumerable.Range(0, 5).Select(i => kit.Image("node symbol" + i, nodes[i].transform)).ToArray());
             Set(panel, "targets", targets);
             Set(panel, "targetsSymbols", Enumerable.Range(0, 5).Select(i => kit.Image("target symbol" + i, targets[i].transform)).ToArray());
-            Set(panel, "buttonsImage", Enumerable.Range(0, 5).Select(i => kit.Image("button" + i, go.transform)).ToArray());
+            Set(panel, "buttonsImage", Enumerable.Range(0, 5).Select(i => kit.Image("button" + i, root.transform)).ToArray());
             Set(panel, "symbols", Enumerable.Range(0, 8).Select(i => new Sprite { name = "symbol" + i }).ToArray());
             Set(panel, "sfx", new[] { new AudioClip { name = "connect" }, new AudioClip { name = "drop" } });
-            Set(panel, "mouseAnchor", kit.Rect("mouse anchor", go.transform).gameObject);
+            Set(panel, "mouseAnchor", kit.Rect("mouse anchor", root.transform).gameObject);
             Set(panel, "wires", wires);
             Set(panel, "gamepadTaskHelper", kit.Helper());
+            return panel;
+        }
+
+        [Fact]
+        public void RerouteConnectionsANodeReleasedWithTheMouseGoesHomeAndNoLongerFollowsThePointer()
+        {
+            using var kit = new PanelKit();
+            var panel = ReroutePanel(kit, out var go);
+            var nodes = (GameObject[])Get(panel, "nodes");
+            var wires = (GameObject[])Get(panel, "wires");
             kit.TaskFor(go).ToggleInteract();
             try
             {
@@ -483,6 +493,24 @@ namespace Tests.Prefabs
                 InputQueue.Move("<Mouse>/position", Vector2.zero);
                 EngineLoop.RunFrame();
             }
+        }
+
+        [Fact]
+        public void RerouteConnectionsOpenedAgainDealsFiveOfItsSymbolsEachTime()
+        {
+            using var kit = new PanelKit();
+            var panel = ReroutePanel(kit, out var go);
+            var round = kit.TaskFor(go);
+            var nodeSymbols = (Image[])Get(panel, "nodesSymbols");
+            for (int opening = 1; opening <= 3; opening++)
+            {
+                // Each opening deals five different symbols of the eight, one to each node; then the panel is closed.
+                var open = System.Threading.Tasks.Task.Run(round.ToggleInteract);
+                Assert.True(open.Wait(System.TimeSpan.FromSeconds(5)), "opening " + opening + " never ends");
+                Assert.Equal(5, nodeSymbols.Select(symbol => symbol.sprite).Distinct().Count());
+                round.ToggleInteract();
+            }
+            kit.NoErrors();
         }
 
         [Fact]

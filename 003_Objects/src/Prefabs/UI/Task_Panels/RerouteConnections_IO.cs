@@ -83,8 +83,9 @@ namespace Prefabs.UI.Task_Panels
                 this.wires[index].GetComponent<Image>().color = this.colors[index];
             }
             // Picks five distinct symbols by retrying on duplicates. symbols must hold at least
-            // five sprites or this loop never ends, and numberList is never cleared here, so a
-            // second enable needs five symbols beyond those already stored.
+            // five sprites or this loop never ends; numberList is cleared first, so each enable
+            // picks from all of them.
+            this.numberList.Clear();
             var nodeNumber = 0;
             while (nodeNumber < 5)
             {
