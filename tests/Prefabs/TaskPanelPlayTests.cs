@@ -190,12 +190,12 @@ namespace Tests.Prefabs
             kit.NoErrors();
         }
 
-        [Fact]
-        public void WasteSortEachItemDroppedInItsBinCountsTheFourthCompletesAWrongBinSendsItBackAndDraggingGoesOnAfterADrop()
+        /// <summary>A waste sort panel with its bins and four items (two organic, two to recycle), each at a spot of its own.</summary>
+        static WasteSort WastePanel(PanelKit kit, out GameObject go)
         {
-            using var kit = new PanelKit();
-            var panel = kit.Panel<WasteSort>(out var go);
-            go.SetActive(false);
+            var panel = kit.Panel<WasteSort>(out var root);
+            go = root;
+            root.SetActive(false);
             string[] names = { "Apple", "Banana", "Newspaper", "Soda Can" };
             var prefabs = names.Select(n =>
             {
@@ -208,7 +208,7 @@ namespace Tests.Prefabs
             foreach (var p in prefabs) p.gameObject.SetActive(true);
             Transform Bin(string name, string tag)
             {
-                var bin = kit.Rect(name, go.transform).gameObject;
+                var bin = kit.Rect(name, root.transform).gameObject;
                 bin.tag = tag;
                 bin.AddComponent<BoxCollider2D>();
                 return bin.transform;
@@ -218,12 +218,20 @@ namespace Tests.Prefabs
             Set(panel, "recyclingRepo", Bin("recycling repo", "Recycle").gameObject);
             Set(panel, "organicDrop", Bin("organic drop", "GarbageDrop"));
             Set(panel, "recyclingDrop", Bin("recycling drop", "GarbageDrop"));
-            Set(panel, "organic", kit.Rect("organic bin", go.transform).gameObject);
-            Set(panel, "recycling", kit.Rect("recycling bin", go.transform).gameObject);
+            Set(panel, "organic", kit.Rect("organic bin", root.transform).gameObject);
+            Set(panel, "recycling", kit.Rect("recycling bin", root.transform).gameObject);
             Set(panel, "trashPrefabs", prefabs);
-            Set(panel, "trashPrefabLocations", names.Select(n => kit.Rect(n + " spot", go.transform).gameObject).ToArray());
+            Set(panel, "trashPrefabLocations", names.Select(n => kit.Rect(n + " spot", root.transform).gameObject).ToArray());
             Set(panel, "sfx", Enumerable.Range(0, 12).Select(i => new AudioClip { name = "sfx" + i }).ToArray());
             Set(panel, "gamepadTaskHelper", kit.Helper());
+            return panel;
+        }
+
+        [Fact]
+        public void WasteSortEachItemDroppedInItsBinCountsTheFourthCompletesAWrongBinSendsItBackAndDraggingGoesOnAfterADrop()
+        {
+            using var kit = new PanelKit();
+            var panel = WastePanel(kit, out var go);
             var round = kit.TaskFor(go);
             round.ToggleInteract();
             var task = go.GetComponent<Task>();
@@ -252,6 +260,87 @@ namespace Tests.Prefabs
             panel.PickUp(items["Soda Can"]);
             panel.HandleDrop(1);
             Frames.Wait(0.2f);
+            Assert.True(task.IsComplete);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void WasteSortAnItemPressedWithTheMouseIsDraggedAndLetGoWhenTheButtonIsReleased()
+        {
+            using var kit = new PanelKit();
+            var panel = WastePanel(kit, out var go);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(1000, 800);
+            var events = kit.Keep(new GameObject("event system"));
+            events.AddComponent<UnityEngine.EventSystems.EventSystem>();
+            events.AddComponent<UnityEngine.InputSystem.UI.InputSystemUIInputModule>();
+            kit.TaskFor(go).ToggleInteract();
+            go.transform.parent.gameObject.AddComponent<Canvas>();
+            go.transform.parent.gameObject.AddComponent<GraphicRaycaster>();
+            var apple = go.transform.parent.GetComponentsInChildren<WastePointerHandler>().Single(i => i.name == "Apple").transform;
+            apple.position = new Vector3(300, 300);
+            try
+            {
+                // Pressed, the apple is picked up and follows the pointer.
+                InputQueue.Move("<Mouse>/position", new Vector2(300, 300));
+                EngineLoop.RunFrame();
+                InputQueue.Press("<Mouse>/leftButton");
+                EngineLoop.RunFrame();
+                Assert.Equal(new Vector3(1.2f, 1.2f, 1.2f), apple.localScale);
+                InputQueue.Move("<Mouse>/position", new Vector2(350, 320));
+                EngineLoop.Run(2);
+                var carried = apple.position;
+                Assert.NotEqual(new Vector3(300, 300), carried);
+
+                // Released, it is let go where it was carried, and stays as the pointer moves on.
+                InputQueue.Release("<Mouse>/leftButton");
+                EngineLoop.RunFrame();
+                Assert.Equal(new Vector3(1.05f, 1.05f, 1.05f), apple.localScale);
+                InputQueue.Move("<Mouse>/position", new Vector2(100, 100));
+                EngineLoop.Run(2);
+                Assert.Equal(carried, apple.position);
+                kit.NoErrors();
+            }
+            finally
+            {
+                InputQueue.Release("<Mouse>/leftButton");
+                InputQueue.Move("<Mouse>/position", Vector2.zero);
+                EngineLoop.RunFrame();
+            }
+        }
+
+        [Fact]
+        public void WasteSortClosedWithItemsSortedOpensAgainWithAllFourToSortAndOnlyTheFourthOfThemCompletes()
+        {
+            using var kit = new PanelKit();
+            var panel = WastePanel(kit, out var go);
+            var round = kit.TaskFor(go);
+            round.ToggleInteract();
+            var task = go.GetComponent<Task>();
+            void Sort(string name, int bin)
+            {
+                var item = go.transform.parent.GetComponentsInChildren<WastePointerHandler>().Single(i => i.name == name).gameObject;
+                panel.PickUp(item);
+                panel.HandleDrop(bin);
+                panel.Drop();
+                Frames.Wait(0.2f);
+            }
+
+            // Three sorted, then the panel closed and opened again: the trash is back, all four items.
+            Sort("Apple", 0);
+            Sort("Banana", 0);
+            Sort("Newspaper", 1);
+            round.ToggleInteract();
+            round.ToggleInteract();
+            EngineLoop.RunFrame();
+            Assert.Equal(4, go.transform.parent.GetComponentsInChildren<WastePointerHandler>().Length);
+
+            Sort("Soda Can", 1);
+            Assert.False(task.IsComplete);
+            Sort("Apple", 0);
+            Sort("Banana", 0);
+            Assert.False(task.IsComplete);
+            Sort("Newspaper", 1);
             Assert.True(task.IsComplete);
             Assert.True(round.IsCompleted);
             kit.NoErrors();
@@ -331,6 +420,96 @@ namespace Tests.Prefabs
             }
             Assert.True(task.IsComplete);
             Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        /// <summary>A reroute panel (1000 by 800, on its own canvas) with its five nodes, wires and targets, and eight symbols.</summary>
+        static RerouteConnections_IO ReroutePanel(PanelKit kit, out GameObject go)
+        {
+            var panel = kit.Panel<RerouteConnections_IO>(out var root);
+            go = root;
+            ((RectTransform)root.transform).sizeDelta = new Vector2(1000, 800);
+            var canvas = root.AddComponent<Canvas>();
+            canvas.worldCamera = kit.Keep(new GameObject("camera")).AddComponent<Camera>();
+            var nodes = Enumerable.Range(0, 5).Select(i => kit.Add<RawImage>("node" + i, root.transform).gameObject).ToArray();
+            var wires = Enumerable.Range(0, 5).Select(i =>
+            {
+                var wire = kit.Image("wire" + i, root.transform).gameObject;
+                wire.SetActive(false);
+                return wire;
+            }).ToArray();
+            var targets = Enumerable.Range(0, 5).Select(i =>
+            {
+                var target = kit.Rect("target" + i, root.transform).gameObject;
+                var marker = kit.Add<RawImage>("marker", target.transform).gameObject;
+                marker.AddComponent<Animator>();
+                marker.SetActive(false);
+                return target;
+            }).ToArray();
+            Set(panel, "colors", Enumerable.Range(0, 5).Select(i => new Color(i / 5f, 1f - i / 5f, 0.5f)).ToArray());
+            Set(panel, "nodes", nodes);
+            Set(panel, "nodesSymbols", Enumerable.Range(0, 5).Select(i => kit.Image("node symbol" + i, nodes[i].transform)).ToArray());
+            Set(panel, "targets", targets);
+            Set(panel, "targetsSymbols", Enumerable.Range(0, 5).Select(i => kit.Image("target symbol" + i, targets[i].transform)).ToArray());
+            Set(panel, "buttonsImage", Enumerable.Range(0, 5).Select(i => kit.Image("button" + i, root.transform)).ToArray());
+            Set(panel, "symbols", Enumerable.Range(0, 8).Select(i => new Sprite { name = "symbol" + i }).ToArray());
+            Set(panel, "sfx", new[] { new AudioClip { name = "connect" }, new AudioClip { name = "drop" } });
+            Set(panel, "mouseAnchor", kit.Rect("mouse anchor", root.transform).gameObject);
+            Set(panel, "wires", wires);
+            Set(panel, "gamepadTaskHelper", kit.Helper());
+            return panel;
+        }
+
+        [Fact]
+        public void RerouteConnectionsANodeReleasedWithTheMouseGoesHomeAndNoLongerFollowsThePointer()
+        {
+            using var kit = new PanelKit();
+            var panel = ReroutePanel(kit, out var go);
+            var nodes = (GameObject[])Get(panel, "nodes");
+            var wires = (GameObject[])Get(panel, "wires");
+            kit.TaskFor(go).ToggleInteract();
+            try
+            {
+                // Held, the node follows the pointer.
+                InputQueue.Move("<Mouse>/position", new Vector2(700, 500));
+                EngineLoop.RunFrame();
+                panel.SelectNode(nodes[1]);
+                EngineLoop.Run(2);
+                Assert.NotEqual(Vector3.zero, nodes[1].transform.localPosition);
+                Assert.True(wires[0].activeSelf);
+
+                // Let go with the mouse, it goes home with its wire hidden, and stays there as the pointer moves on.
+                panel.ReleaseNode();
+                Assert.Equal(Vector3.zero, nodes[1].transform.localPosition);
+                Assert.False(wires[0].activeSelf);
+                InputQueue.Move("<Mouse>/position", new Vector2(500, 300));
+                EngineLoop.Run(2);
+                Assert.Equal(Vector3.zero, nodes[1].transform.localPosition);
+                Assert.False(wires[0].activeSelf);
+                kit.NoErrors();
+            }
+            finally
+            {
+                InputQueue.Move("<Mouse>/position", Vector2.zero);
+                EngineLoop.RunFrame();
+            }
+        }
+
+        [Fact]
+        public void RerouteConnectionsOpenedAgainDealsFiveOfItsSymbolsEachTime()
+        {
+            using var kit = new PanelKit();
+            var panel = ReroutePanel(kit, out var go);
+            var round = kit.TaskFor(go);
+            var nodeSymbols = (Image[])Get(panel, "nodesSymbols");
+            for (int opening = 1; opening <= 3; opening++)
+            {
+                // Each opening deals five different symbols of the eight, one to each node; then the panel is closed.
+                var open = System.Threading.Tasks.Task.Run(round.ToggleInteract);
+                Assert.True(open.Wait(System.TimeSpan.FromSeconds(5)), "opening " + opening + " never ends");
+                Assert.Equal(5, nodeSymbols.Select(symbol => symbol.sprite).Distinct().Count());
+                round.ToggleInteract();
+            }
             kit.NoErrors();
         }
 

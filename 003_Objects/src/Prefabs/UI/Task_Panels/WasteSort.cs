@@ -94,6 +94,7 @@ namespace Prefabs.UI.Task_Panels
         private void ResetIO()
         {
             currentItem = 0;
+            itemCollideCheck = 0;
         }
 
         private void DestroyOldTrash()
@@ -165,8 +166,7 @@ namespace Prefabs.UI.Task_Panels
         {
             selectedItem = item;
             // Picking up a bin object itself selects that bin as the active target; a trash item
-            // ("Handler") clears the target and disables its own pointer handler so the drag is
-            // not interrupted.
+            // ("Handler") clears the target, and its own pointer handler's release drops it.
             if (selectedItem.Equals(organic))
             {
                 PlaySound(sfx[0]);
@@ -181,7 +181,6 @@ namespace Prefabs.UI.Task_Panels
             {
 
                 PlaySound(sfx[0]);
-                item.GetComponent<WastePointerHandler>().enabled = false;
                 activeGarbageType = null;
             }
 
@@ -358,8 +357,8 @@ namespace Prefabs.UI.Task_Panels
         {
             itemCollideCheck += 1;
 
-            // Exactly four correct drops win; a fifth would not trigger again. The counter is not
-            // reset on enable, so it carries across openings.
+            // Exactly four correct drops win; a fifth would not trigger again. The counter is
+            // reset on enable with the new trash, so each opening sorts all four again.
             if (itemCollideCheck == 4)
             {
                 print("Win");
