@@ -202,15 +202,14 @@ public partial class SandboxManager : GameModeManager, IGameMode, IGameModeUpdat
     // turn the sandbox hud on and off
     private void ToggleDisableSandboxHUD() {
         disableSandboxHUD = !disableSandboxHUD;
-        // Scheduled rather than sent immediately. The sent value is 1 or 0 from the new flag
-        // state.
+        // Scheduled rather than sent immediately. The sent value is the new flag state.
         Managers.Rpc.ScheduleCallback(() => {
             Managers.Connection.BroadcastDataAndInvokeFunction(Objects.Enums.EPlayerConnectionFlags.Reliable,
                 (reader, info) => {
                     bool toggletarget = (bool) reader[0];
                     toggletarget = !toggletarget;
                     return new object[] {toggletarget};
-                }, params_in: new object[] {disableSandboxHUD ? 1 : 0},
+                }, params_in: new object[] {disableSandboxHUD},
                 RpcTarget.All);
         });
     }

@@ -86,5 +86,26 @@ namespace Tests.TopLevel
                 Object.DestroyImmediate(manager.gameObject);
             }
         }
+
+        [Fact]
+        public void TogglingTheSandboxHUDBroadcastsTheNewFlagOnTheNextFrameWithoutAnError()
+        {
+            var manager = new GameObject("sandbox").AddComponent<SandboxManager>();
+            string exception = null;
+            Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) exception = text; };
+            Application.logMessageReceived += log;
+            try
+            {
+                typeof(SandboxManager).GetMethod("ToggleDisableSandboxHUD", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(manager, null);
+                Assert.True(manager.IsSandboxHUDDisabled());
+                Frames.Wait(0.1f);
+                Assert.Null(exception);
+            }
+            finally
+            {
+                Application.logMessageReceived -= log;
+                Object.DestroyImmediate(manager.gameObject);
+            }
+        }
     }
 }
