@@ -99,10 +99,10 @@ public partial class SimpleInteractions_IO : DraggableTaskPanel, GamepadCursor.I
             masterTransform = _masterTransform;
             soundSource = _soundSource;
 
-            // A Swipe step starts with a single -1 entry rather than one entry per element. Every
-            // other type lists every element index from 0 to Length - 1.
+            // A Swipe step waits for every element, from 0 to Length - 1, as every other type does;
+            // only the random spawn below leaves its list whole.
             if (type == WorkflowType.Swipe)
-                waitingToProgressInteractiveElementIndexes = new List<int>() { -1 };
+                waitingToProgressInteractiveElementIndexes = Enumerable.Range(0, interactiveElements.Length).ToList();
             else {
                 waitingToProgressInteractiveElementIndexes = new List<int>();
                 for (int i = 0; i < interactiveElements.Length; i++) {

@@ -53,5 +53,46 @@ namespace Tests.TopLevel
                 Object.DestroyImmediate(element.Element.gameObject);
             }
         }
+
+        [Fact]
+        public void ASwipeStepEndsOnceEveryElementIsSwipedAndItsEndCompletesThePanel()
+        {
+            var go = Frames.Inactive("swipe leaves");
+            go.AddComponent<RectTransform>();
+            var panel = go.AddComponent<SimpleInteractions_IO>();
+            Set(panel, "mainFrame", new GameObject("frame").AddComponent<RectTransform>());
+            Set(panel, "curFrame", new GameObject("cur frame").AddComponent<RectTransform>());
+            var step = new Step();
+            Set(step, "type", Step.WorkflowType.Swipe);
+            var leaves = new[] { new SimpleInteractions_IO.InteractiveElement(), new SimpleInteractions_IO.InteractiveElement() };
+            foreach (var leaf in leaves)
+            {
+                var image = new GameObject("leaf", typeof(RectTransform)).AddComponent<UnityEngine.UI.Image>();
+                image.transform.SetParent(go.transform);
+                Set(leaf, "element", image);
+            }
+            Set(step, "interactiveElements", leaves);
+            Set(step, "stepSfx", new AudioClip[0]);
+            Set(panel, "steps", new List<Step> { step });
+            bool? completed = null;
+            try
+            {
+                go.SetActive(true);
+                panel.onComplete += done => completed = done;
+
+                panel.ProgressClick(leaves[0].Element);
+                Assert.False(step.IsComplete());
+                Assert.Null(completed);
+                panel.ProgressClick(leaves[1].Element);
+                Assert.True(step.IsComplete());
+                Assert.True(completed);
+                Assert.True(go.GetComponent<global::Prefabs.UI.Task_Panels.Common.Task>().IsComplete);
+            }
+            finally
+            {
+                PlayerPrefs.DeleteKey("swipe leaves/completedTasks");
+                Object.DestroyImmediate(go);
+            }
+        }
     }
 }
