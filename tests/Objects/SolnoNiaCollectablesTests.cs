@@ -111,5 +111,26 @@ namespace Tests.Objects
             Assert.Equal(new[] { true }, ended);
             Assert.True(level.IsFinished());
         }
+
+        [Fact]
+        public void AFrenzyThatRunsOutGivesThePelicanBackItsSpeedAndTheCollectablesTheirLook()
+        {
+            var level = Maze(5, c => true, out _, out var fish, out var pelican);
+            var look = fish.AddComponent<UnityEngine.UI.Image>();
+            var balancing = ((SolnoNia_LevelBalancing[])Get(level, "balancingsByDifficulty"))[0];
+            balancing.frenzyModePlayerSpeedMultiplier = 2f;
+            balancing.frenzyModeDuration = 0.5f;
+            var player = pelican.AddComponent<SolnoNia_AgentPlayer>();
+            level.StartLevel(0f, player, new SolnoNia_AgentAI[0], 0, out _);
+            Assert.Equal(3f, (float)Get(player, "speed"));
+
+            typeof(SolnoNia_Level).GetMethod("EnterFrenzyMode", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(level, null);
+            Assert.Equal(6f, (float)Get(player, "speed"));
+            Assert.NotEqual(Color.white, look.color);
+
+            Frames.Wait(0.7f);
+            Assert.Equal(3f, (float)Get(player, "speed"));
+            Assert.Equal(Color.white, look.color);
+        }
     }
 }

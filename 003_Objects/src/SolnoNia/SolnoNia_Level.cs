@@ -405,7 +405,7 @@ namespace SolnoNia
             }
 
             //Stop everything
-            StopFrenzyModeCoroutine();
+            ResetFrenzyMode();
         }
         #endregion
 
