@@ -299,6 +299,7 @@ public partial class SortScrolls : DraggableTaskPanel, GamepadCursor.IGamepadPic
         }
 
         heldScroll = scrolls[index];
+        scrollItem = heldScroll.GetComponent<DraggableItem>();
         heldScrollIndex = index;
 
         this.UpdateFullScrollRender();

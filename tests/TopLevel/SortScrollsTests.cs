@@ -42,5 +42,46 @@ namespace Tests.TopLevel
                 go.SetActive(false);
             }
         }
+
+        [Fact]
+        public void AGamepadGrabWhileAScrollIsHeldLetsTheHeldScrollGo()
+        {
+            var go = Frames.Inactive("sort scrolls");
+            var panel = go.AddComponent<SortScrolls>();
+            Image[] forward = Parts<Image>(go, "forward");
+            Sprite[] sprites = Enumerable.Range(0, 5).Select(_ => new Sprite()).ToArray();
+            for (int i = 0; i < 5; i++)
+                forward[i].sprite = sprites[i];
+            Image[] scrolls = Parts<Image>(go, "scroll");
+            var items = scrolls.Select(scroll => scroll.gameObject.AddComponent<SortScrolls.DraggableItem>()).ToArray();
+            Set(panel, "forwardScrolls", forward);
+            Set(panel, "scrolls", scrolls);
+            Set(panel, "forwardScrollSprites", sprites);
+            Set(panel, "scrollSprites", Enumerable.Range(0, 5).Select(_ => new Sprite()).ToArray());
+            Set(panel, "unrolledScrollMasks", Parts<RectTransform>(go, "mask"));
+            Set(panel, "unrolledScrolls", Parts<Image>(go, "unrolled"));
+            RectTransform[] triggers = Parts<RectTransform>(go, "trigger");
+            foreach (var trigger in triggers)
+                trigger.position = new Vector3(5000f, 5000f, 0f);
+            Set(panel, "dragTriggers", triggers);
+            Set(panel, "sfx", go.AddComponent<SfxGroup>());
+            Set(panel, "mainFrame", Parts<RectTransform>(go, "frame")[0]);
+            try
+            {
+                go.SetActive(true);
+                items[0].isDragging = true;
+                panel.GrabScroll(0);
+                items[1].isDragging = true;
+                panel.GrabScroll(1);
+                Frames.Wait(0.1f);
+                Assert.False(items[0].isDragging);
+                Assert.True(items[1].isDragging);
+                Assert.True(((Image[])Get(panel, "unrolledScrolls"))[1].enabled);
+            }
+            finally
+            {
+                Object.DestroyImmediate(go);
+            }
+        }
     }
 }
