@@ -225,7 +225,7 @@ public partial class UICooldownButton : UIButton
         interactableOverride = true;
         
         // Searches this button's siblings, including inactive ones, for a single T. A predicate
-        // narrows the matches. More than one match throws.
+        // narrows the matches. More than one match throws; none leaves the target graphic as it is.
         var components = transform.parent.GetComponentsInChildren<T>(true);
         
         switch (predicate)
@@ -237,11 +237,12 @@ public partial class UICooldownButton : UIButton
         
         switch (components.Length)
         {
+            case 0:
+                return;
             case > 1:
                 throw new Exception("There is more than 1 " + typeof(T).Name);
         }
 
-        // Zero matches passes the length check, and then indexing the empty array throws.
         button.targetGraphic = components[0].GetComponent<Graphic>();
     }
 

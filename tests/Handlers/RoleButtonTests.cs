@@ -5,6 +5,7 @@ using Managers.GameManagers;
 using Objects.UI;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Handlers
@@ -44,6 +45,35 @@ namespace Tests.Handlers
             {
                 Object.DestroyImmediate(properties.gameObject);
                 Object.DestroyImmediate(button.gameObject);
+            }
+        }
+
+        [Fact]
+        public void AButtonAimedAtATypeNoSiblingHoldsOrThePredicateRejectsKeepsItsGraphicAndOneMatchBecomesIt()
+        {
+            var hud = new GameObject("hud");
+            var go = new GameObject("kill");
+            go.transform.SetParent(hud.transform);
+            var own = go.AddComponent<Image>();
+            go.AddComponent<Button>().targetGraphic = own;
+            var button = go.AddComponent<UICooldownButton>();
+            var ann = Frames.Inactive("ann");
+            ann.transform.SetParent(hud.transform);
+            var annImage = ann.AddComponent<Image>();
+            ann.AddComponent<PlayerController>().enabled = false;
+            try
+            {
+                button.SetupTargetPredicate<MapRoom>();
+                Assert.Same(own, go.GetComponent<Button>().targetGraphic);
+                button.SetupTargetPredicate<PlayableEntity>(target => target.name != "ann");
+                Assert.Same(own, go.GetComponent<Button>().targetGraphic);
+
+                button.SetupTargetPredicate<PlayableEntity>();
+                Assert.Same(annImage, go.GetComponent<Button>().targetGraphic);
+            }
+            finally
+            {
+                Object.DestroyImmediate(hud);
             }
         }
 
