@@ -82,14 +82,10 @@ public class ThrowTomatoes : TaskPanel
                 }
             }
 
-            // Holding on a button for over 1.5 seconds acts: with the font multiplier at exactly 1
-            // it completes the task, otherwise it fires.
+            // Holding on a button for over 1.5 seconds fires a tomato.
             if (crosshairTime > 1.5f)
             {
-                if(Mathf.Approximately(FontManager.Instance.FontSizeMultiplier, 1f))
-                    CompleteTask();
-                else
-                    FireTomato();
+                FireTomato();
 
                 crosshairTime = 0f;
                 AudioManager.Instance.PlaySound(1);

@@ -9,7 +9,7 @@ namespace Tests.TopLevel
     public class ThrowTomatoesTests
     {
         [Fact]
-        public void AfterTheOpeningPauseTheCrosshairHeldOnTheButtonForOneAndAHalfSecondsThrowsATomatoOrAtNormalTextSizeCompletesTheTask()
+        public void AfterTheOpeningPauseTheCrosshairHeldOnTheButtonForOneAndAHalfSecondsThrowsATomatoAtAnyTextSize()
         {
             using var kit = new PanelKit();
             kit.Keep(new GameObject("camera") { tag = "MainCamera" }).AddComponent<Camera>();
@@ -40,14 +40,17 @@ namespace Tests.TopLevel
                 Assert.InRange(tomato.transform.position.y, -2.5f, -2.09f);
                 Assert.False(task.IsComplete);
 
+                // At normal text size the hold throws too: the game is played, not skipped.
                 FontManager.Instance.FontSizeMultiplier = 1f;
+                tomato.gameObject.SetActive(false);
                 panel.SetOnButton(false);
                 EngineLoop.Run(2);
                 panel.SetOnButton(true);
                 Frames.Wait(1.4f);
-                Assert.False(task.IsComplete);
+                Assert.False(tomato.gameObject.activeSelf);
                 Frames.Wait(0.2f);
-                Assert.True(task.IsComplete);
+                Assert.True(tomato.gameObject.activeSelf);
+                Assert.False(task.IsComplete);
                 kit.NoErrors();
             }
             finally { PlayerPrefs.DeleteKey("FontSizeMultiplier"); }
