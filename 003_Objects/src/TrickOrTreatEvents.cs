@@ -82,7 +82,8 @@ public class TrickOrTreatEvents : GameModeEvents<TrickOrTreatManager, ETrickOrTr
         RoleType _roleToMorphInto = (RoleType)_eventData[1];
         int _eventPriority = (int)_eventData[2];
 
-        // Both lookups use the same uid, so the old and new entities are the same object.
+        // The player has one entity: it is kept under the role it morphs into, let go under its
+        // old one, and then takes the new role.
         PlayableEntity newRoleEntity = Sandbox.GetEntityFromUniqueId(_targetPlayerUniqueId);
         PlayableEntity oldRoleEntity = Sandbox.GetEntityFromUniqueId(_targetPlayerUniqueId);
 
@@ -104,11 +105,13 @@ public class TrickOrTreatEvents : GameModeEvents<TrickOrTreatManager, ETrickOrTr
         newRoleEntity.PlayerController.transform.up = oldUp;
 
         // lock the new valid role entity into sanbox, we don't really need to retain this across rounds
-        Sandbox.BypassDisableLock(newRoleEntity.PlayerController.name, newRoleEntity.Playable.EntityType);
+        Sandbox.BypassDisableLock(newRoleEntity.PlayerController.name, _roleToMorphInto);
         Sandbox.PlaceEntityWithinTheSandbox(newRoleEntity);
 
         // unlock the old locked stuff
         Sandbox.BypassEnableLock(oldRoleEntity.PlayerController.name, oldRoleEntity.Playable.EntityType);
+
+        Objects.PlayerRoles.RoleAssigner.ChangePlayerRole(newRoleEntity, _roleToMorphInto);
     }
 
     [Obfuscation(Exclude = false)]

@@ -65,6 +65,27 @@ namespace Tests.TopLevel
         }
 
         [Fact]
+        public void AMorphedPlayerTakesTheRoleItMorphsIntoAndStaysWhereItStands()
+        {
+            var manager = new GameObject("tot").AddComponent<TrickOrTreatManager>();
+            var events = new TrickOrTreatEvents { Owner = manager };
+            PlayerController player = Player("morpher", new Vector3(2f, 3f, 0f), active: true);
+            try
+            {
+                events.OnGameModeEventReceive(ETrickOrTreatEvent.MORPH_INTO_MUMMY, new object[] { player.UniqueId, RoleType.Duck, 1 });
+                Assert.IsType<Duck>(player.PlayerRole);
+                Assert.Equal(RoleType.Duck, player.Playable.EntityType);
+                Assert.True(player.gameObject.activeSelf);
+                Assert.Equal(new Vector3(2f, 3f, 0f), player.transform.position);
+            }
+            finally
+            {
+                Clear(player);
+                Object.DestroyImmediate(manager.gameObject);
+            }
+        }
+
+        [Fact]
         public void TheLocalThrallIsFrozenHiddenAndShieldedAChosenMonsterMorphsToItsMarkerAndTheBoostEnds()
         {
             var manager = new GameObject("tot").AddComponent<TrickOrTreatManager>();
