@@ -42,7 +42,7 @@ public class DustCarpet : DraggableTaskPanel, GamepadCursor.IGamepadCursor {
     {
         base.OnEnable();
 
-        dustBallGone = false;
+        dustBallGone = dustBall == null;
 
         resetBroom = 0f;
         broomUsable = 0f;

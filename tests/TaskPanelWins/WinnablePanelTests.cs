@@ -332,10 +332,9 @@ namespace Tests.TaskPanelWins
             kit.NoErrors();
         }
 
-        [Fact]
-        public void DustCarpetTheBroomLetGoOnADirtSweepsItAndTheDustBallSweptLastLeavesTheCarpetCleanAndTheTaskDone()
+        /// <summary>The carpet panel opened with its broom, dirts at (-300, 300) and (300, 300) and the dust ball at (0, -300), two frames played.</summary>
+        private static DustCarpet DustCarpetPanel(PanelKit kit, out Image broom, out GameObject[] dirts, out global::Objects.GameTask round)
         {
-            using var kit = new PanelKit();
             var panel = kit.Panel<DustCarpet>(out var go);
             var controller = kit.Keep(new GameObject("global controller")).AddComponent<GlobalController>();
             var cursor = kit.Cursor();
@@ -345,10 +344,10 @@ namespace Tests.TaskPanelWins
             ((RectTransform)go.transform).sizeDelta = new Vector2(2000, 2000);
             var carpet = kit.Rect("carpet", go.transform, 2000, 2000);
             kit.Rect("spawn point", carpet).gameObject.SetActive(false);
-            var broom = kit.Image("broom", go.transform);
+            broom = kit.Image("broom", go.transform);
             var head = kit.Rect("head", broom.transform, 40, 40).gameObject.AddComponent<BoxCollider2D>();
             head.size = new Vector2(40, 40);
-            var dirts = new[] { -300f, 300f }.Select(x =>
+            dirts = new[] { -300f, 300f }.Select(x =>
             {
                 var dirt = kit.Rect("dirt", go.transform, 40, 40);
                 dirt.anchoredPosition = new Vector2(x, 300);
@@ -366,31 +365,62 @@ namespace Tests.TaskPanelWins
             Set(panel, "dustBall", ball.gameObject);
             Set(panel, "poofPrefab", kit.Keep(new GameObject("poof")));
             Set(panel, "mainFrame", kit.Rect("main frame", go.transform));
-            var round = kit.TaskFor(go);
+            round = kit.TaskFor(go);
             round.ToggleInteract();
             EngineLoop.Run(2);
+            return panel;
+        }
 
-            // The broom taken up where it lies, carried and let go.
-            void Sweep(float x, float y)
-            {
-                Point(broom.transform.position.x, broom.transform.position.y);
-                panel.PickUpBroom(broom.gameObject);
-                Point(x, y);
-                Frames.Wait(0.1f);
-                panel.ReleaseMouseButton();
-            }
+        /// <summary>The carpet's broom taken up where it lies, carried to the place and let go.</summary>
+        private static void Sweep(DustCarpet panel, Image broom, float x, float y)
+        {
+            Point(broom.transform.position.x, broom.transform.position.y);
+            panel.PickUpBroom(broom.gameObject);
+            Point(x, y);
+            Frames.Wait(0.1f);
+            panel.ReleaseMouseButton();
+        }
+
+        [Fact]
+        public void DustCarpetTheBroomLetGoOnADirtSweepsItAndTheDustBallSweptLastLeavesTheCarpetCleanAndTheTaskDone()
+        {
+            using var kit = new PanelKit();
+            var panel = DustCarpetPanel(kit, out var broom, out var dirts, out var round);
 
             // Carried over the first dirt and let go there, the broom sweeps it away; let go on nothing, it sweeps nothing.
-            Sweep(-300, 300);
+            Sweep(panel, broom, -300, 300);
             Assert.False(dirts[0].activeSelf);
-            Sweep(0, 300);
+            Sweep(panel, broom, 0, 300);
             Assert.True(dirts[1].activeSelf);
-            Sweep(300, 300);
+            Sweep(panel, broom, 300, 300);
             Assert.False(dirts[1].activeSelf);
             Assert.False(round.IsCompleted);
 
             // The dust ball, touched by the broom, goes in a poof: the carpet is clean.
-            Sweep(0, -300);
+            Sweep(panel, broom, 0, -300);
+            EngineLoop.Run(2);
+            Assert.True(round.IsCompleted);
+            kit.NoErrors();
+        }
+
+        [Fact]
+        public void DustCarpetClosedAfterTheDustBallWentAndOpenedAgainGoesOnWithoutItAndTheLastDirtSweptLeavesTheCarpetClean()
+        {
+            using var kit = new PanelKit();
+            var panel = DustCarpetPanel(kit, out var broom, out var dirts, out var round);
+
+            // The dust ball swept first goes in a poof; the dirts are left.
+            Sweep(panel, broom, 0, -300);
+            EngineLoop.Run(2);
+            Assert.False(round.IsCompleted);
+
+            // Closed and opened again, the panel plays on with the dust ball gone: the dirts swept, the carpet is clean.
+            panel.gameObject.SetActive(false);
+            panel.gameObject.SetActive(true);
+            Frames.Wait(0.5f);
+            kit.NoErrors();
+            Sweep(panel, broom, -300, 300);
+            Sweep(panel, broom, 300, 300);
             EngineLoop.Run(2);
             Assert.True(round.IsCompleted);
             kit.NoErrors();
