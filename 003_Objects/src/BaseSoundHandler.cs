@@ -219,9 +219,8 @@ public partial class BaseSoundHandler<TClipType> : MonoBehaviour
             audioSource.volume = 0;
             StartCoroutine(Timer.OverTimeUS(delegate (float v)
             {
-                // Starting from zero, this sum stays zero, so the volume only rises if it is
-                // already above zero.
-                audioSource.volume = Mathf.Clamp(audioSource.volume+(audioSource.volume * (v + 0.1f)),0,volGate);
+                // The volume rises from zero with the fade's progress, to the full volume at its end.
+                audioSource.volume = Mathf.Clamp(volGate * v,0,volGate);
             },_sound.fadeOutIntroDuration));
         }
 

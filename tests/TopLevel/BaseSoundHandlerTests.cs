@@ -58,5 +58,32 @@ namespace Tests.TopLevel
                 Object.DestroyImmediate(game.gameObject);
             }
         }
+
+        [Fact]
+        public void ALoopWithAnIntroFadeStartsSilentAndRisesToTheSettingsVolumeOverTheFade()
+        {
+            var game = new GameObject("handler").AddComponent<GameHandler>();
+            var music = new AudioClip { samples = 44100 };
+            var loop = new GenericSoundBank.Sound { clips = new[] { music }, volume = 1f, fadeOutIntroDuration = 1f };
+            GameObject go = Frames.Inactive("ui sounds");
+            go.AddComponent<AudioSource>();
+            var sounds = go.AddComponent<UISoundHandler>();
+            go.SetActive(true);
+            try
+            {
+                sounds.PlayAudioLoop(loop);
+                var loopSource = Assert.Single(go.GetComponents<AudioSource>().Where(s => s.clip == music && s.isPlaying));
+                Assert.Equal(0f, loopSource.volume);
+                Frames.Wait(0.5f);
+                Assert.InRange(loopSource.volume, 0.1f * 0.6f, 0.9f * 0.6f);
+                Frames.Wait(0.7f);
+                Assert.Equal(0.6f, loopSource.volume, 3);
+            }
+            finally
+            {
+                Object.DestroyImmediate(go);
+                Object.DestroyImmediate(game.gameObject);
+            }
+        }
     }
 }
