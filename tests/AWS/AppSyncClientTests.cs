@@ -83,6 +83,21 @@ namespace Tests.AWS
         }
 
         [Fact]
+        public async Task TheConnectionIsAcknowledgedAtItsFirstInitAndTheClientSendsNoMore()
+        {
+            var listener = LocalBackend.Listen(out string url);
+            var received = new BlockingCollection<JObject>();
+            _ = Serve(listener, received);
+
+            var client = new BetterAppSyncClient(url.Replace("http", "ws") + "/graphql");
+            Assert.True(await client.Connect<object>());
+            await Task.Delay(500);
+            Assert.All(received, m => Assert.Equal("connection_init", (string)m["type"]));
+            Assert.InRange(received.Count, 1, 3);
+            listener.Stop();
+        }
+
+        [Fact]
         public async Task AQueryIsPostedWithItsApiKeyAndItsAnswerIsReadWithItsErrors()
         {
             var listener = LocalBackend.Listen(out string url);

@@ -113,8 +113,6 @@ namespace AWS.AppSync.Client {
 		        // Must be assigned before SendInitMessage, because SendMessage reads _client.
 		        _client = websocket;
 
-		        await SendInitMessage();
-
 		        // With API key auth and no key, the receive loop is never started.
 		        if (type == AuthType.APIKey && api_key == null) {
 			        
@@ -125,6 +123,8 @@ namespace AWS.AppSync.Client {
 			        ReceiveMessage();
 
 		        }
+
+		        await SendInitMessage();
 		        
 
 	        } catch (WebSocketException e) {
