@@ -112,6 +112,7 @@ public class UnlockSabotage : TaskPanel {
 
     initial = false;
     selectedDot = null;
+    isGrabbing = false;
     taskFinished = false;
     UpdateProgress(0f);
     GamepadCursorManager.instance.HideCursorWhenTimerUp();
