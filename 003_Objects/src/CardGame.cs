@@ -451,8 +451,8 @@ public partial class CardGame : MonoBehaviour
                     {
                         // x and y read the same entry, because x is evaluated before j3 is
                         // incremented in the y expression. The counter only advances for tokens
-                        // laid out here.
-                        token3.transform.localPosition = new Vector3(offset[j3].x, offset[j3++].y, 0f);
+                        // laid out here, and wraps to the row's first entry once the row runs out.
+                        token3.transform.localPosition = new Vector3(offset[j3 % offset.Length].x, offset[j3++ % offset.Length].y, 0f);
                     }
                 }
             }

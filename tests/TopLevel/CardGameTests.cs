@@ -97,6 +97,25 @@ namespace Tests.TopLevel
         }
     
         [Fact]
+        public void InARunningGameEachSeatsFourTokensAreLaidOutOnTheEntriesOfTheirRowInTurn()
+        {
+            using var lounge = new CardLounge("token-room");
+            CardGame game = lounge.Game;
+            EngineLoop.Run(5);
+            game.SendStartGame();
+            Frames.Wait(2f);
+            // Every seat has its action, and the button on the table, off the anchors, takes the tokens to their seats.
+            foreach (var player in game.players) player.currentAction = new CardGameAction(CardGameLogic.ActionBubble.Steal, player.playerId, game);
+            var button = new GameObject("button").AddComponent<SpriteButton>();
+            button.transform.SetParent((Transform)Get(game, "tokenParent"));
+            button.transform.localPosition = new Vector3(4f, 2f, 0f);
+            EngineLoop.Run(5);
+            var laidOut = new[] { new Vector2(1f, 20f), new Vector2(10f, 45f), new Vector2(-1f, -22f), new Vector2(1f, 20f) };
+            Assert.All(game.players, p => Assert.Equal(laidOut, p.tokens.Select(t => (Vector2)t.transform.localPosition)));
+            Assert.True(lounge.Errors.Count == 0, string.Join("\n", lounge.Errors));
+        }
+
+        [Fact]
         public void AGuestsMessagesReachTheHostsTableByGameAndAreHandedOnToTheOthers()
         {
             using var lounge = new CardLounge("message-room");
