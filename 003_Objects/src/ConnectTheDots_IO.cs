@@ -120,15 +120,14 @@ public partial class ConnectTheDots_IO : Prefabs.UI.Task_Panels.Common.TaskPanel
         mainFrame.GetChild(selectedIndex % 2 == 0 ? selectedIndex : selectedIndex-1).GetChild(0).gameObject.SetActive(true);
 
         // Offsets the group index by axis and input mode: gamepad 8 or 9, mouse 10, no axis 13 or
-        // 18. selectedIndex 0 with gamepad on either axis gives 8.
-        currentIndex = ((Extensions.RoughlyEqual(selectedIndex, 3) && GamepadActive && gamepadTaskHelper.OriginalDirection == TaskAxis.Horizontal) ?
+        // 18 (selectedIndex 0 with gamepad on either axis takes 8), wrapped round the groups there are.
+        currentIndex = (((Extensions.RoughlyEqual(selectedIndex, 3) && GamepadActive && gamepadTaskHelper.OriginalDirection == TaskAxis.Horizontal) ?
             9 : gamepadTaskHelper.OriginalDirection == TaskAxis.Horizontal ?
             (selectedIndex == 0 && GamepadActive ? 8 : (GamepadActive ? 9 : 10)) :
             gamepadTaskHelper.OriginalDirection == TaskAxis.Vertical ?
             (selectedIndex == 0 && GamepadActive ? 8 : (GamepadActive ? 9 : 10)) :
             (GamepadActive ? 13 : 18))
-            + selectedIndex;
-        // Needs dotGroups long enough for the offset index, at least nine entries.
+            + selectedIndex) % dotGroups.Length;
         currentGroup = dotGroups[currentIndex];
 
         switch (gamepadTaskHelper.OriginalDirection)
