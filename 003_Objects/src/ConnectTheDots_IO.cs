@@ -93,15 +93,15 @@ public partial class ConnectTheDots_IO : Prefabs.UI.Task_Panels.Common.TaskPanel
                 dotGroups[i].dotCircles[0].SetActive(false);
 
 
-                dotGroups[i].dotCircles[0].GetComponentInChildren<Image>().fillAmount = 0;
-                dotGroups[i].dotCircles[0].GetComponentInChildren<Image>().color = dotColors[0];
+                dotGroups[i].dotCircles[0].GetComponentInChildren<Image>(true).fillAmount = 0;
+                dotGroups[i].dotCircles[0].GetComponentInChildren<Image>(true).color = dotColors[0];
 
                 if (i > 1)
                     dotGroups[i].dotCircles[3].SetActive(false);
                 dotGroups[i].dotCircles[2].SetActive(false);
 
-                dotGroups[i].dotCircles[2].GetComponentInChildren<Image>().fillAmount = 0;
-                dotGroups[i].dotCircles[2].GetComponentInChildren<Image>().color = dotColors[0];
+                dotGroups[i].dotCircles[2].GetComponentInChildren<Image>(true).fillAmount = 0;
+                dotGroups[i].dotCircles[2].GetComponentInChildren<Image>(true).color = dotColors[0];
             }
 
         }
@@ -178,11 +178,11 @@ public partial class ConnectTheDots_IO : Prefabs.UI.Task_Panels.Common.TaskPanel
         {
             // Horizontal and vertical checks circle 0 when (axis - 1) / 2 rounds to 0, and circle
             // 3 when it rounds to 1.
-            if (Extensions.RoughlyEqual(currentGroup.dotCircles[3 * Mathf.CeilToInt(((int)(gamepadTaskHelper.OriginalDirection) - 1) / 2f)].GetComponentInChildren<Image>().fillAmount, 1))
+            if (Extensions.RoughlyEqual(currentGroup.dotCircles[3 * Mathf.CeilToInt(((int)(gamepadTaskHelper.OriginalDirection) - 1) / 2f)].GetComponentInChildren<Image>(true).fillAmount, 1))
             {
                 UpdateDots();
             }
-            else if (gamepadTaskHelper.OriginalDirection == TaskAxis.Horizontal && Extensions.RoughlyEqual(currentGroup.dotCircles[2 - 2 * Mathf.CeilToInt(((int)(gamepadTaskHelper.OriginalDirection) - 1) / 2f)].GetComponentInChildren<Image>().fillAmount, 0.5f))
+            else if (gamepadTaskHelper.OriginalDirection == TaskAxis.Horizontal && Extensions.RoughlyEqual(currentGroup.dotCircles[2 - 2 * Mathf.CeilToInt(((int)(gamepadTaskHelper.OriginalDirection) - 1) / 2f)].GetComponentInChildren<Image>(true).fillAmount, 0.5f))
             {
                 UpdateDots();
             }

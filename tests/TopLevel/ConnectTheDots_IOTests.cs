@@ -11,6 +11,8 @@ namespace Tests.TopLevel
     {
         [Theory]
         [InlineData(2)]
+        [InlineData(3)]
+        [InlineData(4)]
         public void OpenedWithTheMouseThePanelPlaysOneOfItsGroupsAndClearsTheOthers(int groups)
         {
             using var kit = new PanelKit();
