@@ -645,7 +645,7 @@ public partial class CardGameLogic : MonoBehaviour
 			// Rejects a card already used by a filled slot on either side for the same bubble.
 			foreach (CardGameAction cardGameAction2 in posActionArray)
 			{
-				if (cardGameAction2.type == (int)actionState && cardGameAction2.myCardIndex == cardIndex)
+				if (cardGameAction2 != null && cardGameAction2.type == (int)actionState && cardGameAction2.myCardIndex == cardIndex)
 				{
 					Debug.Log(cardGameAction2.type + " type" + cardGameAction2.myCardIndex + " MyCardIndex");
 					return false;
@@ -655,7 +655,7 @@ public partial class CardGameLogic : MonoBehaviour
 			posActionArray = playerById.posActionArray;
 			foreach (CardGameAction cardGameAction3 in posActionArray)
 			{
-				if (cardGameAction3.type == (int)actionState && cardGameAction3.otherCardIndex == cardIndex)
+				if (cardGameAction3 != null && cardGameAction3.type == (int)actionState && cardGameAction3.otherCardIndex == cardIndex)
 				{
 					Debug.Log(cardGameAction3.type + " type" + cardGameAction3.otherCardIndex + " otherCardIndex");
 					return false;

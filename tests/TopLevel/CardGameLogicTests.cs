@@ -214,6 +214,27 @@ namespace Tests.TopLevel
         }
 
         [Fact]
+        public void APickOfAnotherSeatsCardPassesOverTheEmptySlotsAndRefusesOnlyTheCardAFilledSlotHolds()
+        {
+            using var lounge = new CardLounge("slot-room");
+            CardGame game = lounge.Game;
+            var logic = game.GetComponent<CardGameLogic>();
+            CardGamePlayer me = game.localPlayer, other = game.players[1];
+            other.cards.AddRange(new[] { new Card { color = 1 }, new Card { color = 2 } });
+            me.state = CardGameLogic.ActionState.ChooseOwnCard;
+            other.state = CardGameLogic.ActionState.ChooseOtherCard;
+            other.actionState = CardGameLogic.ActionBubble.Trade;
+
+            // Both seats' slots are fresh, with nothing in them yet.
+            Assert.True(logic.CanSelectActionCard(other.playerId, 0));
+            me.posActionArray[0] = new CardGameAction(CardGameLogic.ActionBubble.Trade, me.playerId, game) { myCardIndex = 1 };
+            Assert.False(logic.CanSelectActionCard(other.playerId, 1));
+            Assert.True(logic.CanSelectActionCard(other.playerId, 0));
+            other.posActionArray[1] = new CardGameAction(CardGameLogic.ActionBubble.Trade, other.playerId, game) { otherCardIndex = 0 };
+            Assert.False(logic.CanSelectActionCard(other.playerId, 0));
+        }
+
+        [Fact]
         public void AStashChosenAtTheStartIsPutAsideAndTheNextRoundPlaysIt()
         {
             using var lounge = new CardLounge("stash-room");
