@@ -591,7 +591,7 @@ public partial class CardGameLogic : MonoBehaviour
 			}
 			CardGameAction[] posActionArray;
 			// An out-of-range own index is allowed only for Stash, and only if no slot already
-			// holds that bubble with that index. Null slots would throw here.
+			// holds that bubble with that index; empty slots are passed over.
 			if (cardIndex > playerById.cards.Length - 1 || cardIndex < 0)
 			{
 				if (actionState != ActionBubble.Stash)
@@ -610,7 +610,7 @@ public partial class CardGameLogic : MonoBehaviour
 				posActionArray = playerById.posActionArray;
 				foreach (CardGameAction cardGameAction in posActionArray)
 				{
-					if (cardGameAction.type == (int)actionState && cardGameAction.myCardIndex == cardIndex)
+					if (cardGameAction != null && cardGameAction.type == (int)actionState && cardGameAction.myCardIndex == cardIndex)
 					{
 						Debug.Log(cardGameAction.type + " type" + cardGameAction.myCardIndex + " MyCardIndex");
 						return false;

@@ -214,7 +214,7 @@ namespace Tests.TopLevel
         }
 
         [Fact]
-        public void APickOfAnotherSeatsCardPassesOverTheEmptySlotsAndRefusesOnlyTheCardAFilledSlotHolds()
+        public void APickPassesOverTheEmptySlotsAndRefusesOnlyTheCardAFilledSlotHolds()
         {
             using var lounge = new CardLounge("slot-room");
             CardGame game = lounge.Game;
@@ -232,6 +232,13 @@ namespace Tests.TopLevel
             Assert.True(logic.CanSelectActionCard(other.playerId, 0));
             other.posActionArray[1] = new CardGameAction(CardGameLogic.ActionBubble.Trade, other.playerId, game) { otherCardIndex = 0 };
             Assert.False(logic.CanSelectActionCard(other.playerId, 0));
+
+            // A stash of my own with no card (-1) passes over my empty slot too, and a slot holding it already refuses it.
+            me.actionState = CardGameLogic.ActionBubble.Stash;
+            me.posActionArray = new CardGameAction[2];
+            Assert.True(logic.CanSelectActionCard(me.playerId, -1));
+            me.posActionArray[0] = new CardGameAction(CardGameLogic.ActionBubble.Stash, me.playerId, game) { myCardIndex = -1 };
+            Assert.False(logic.CanSelectActionCard(me.playerId, -1));
         }
 
         [Fact]
