@@ -78,9 +78,9 @@ public class DocumentComparison
                 ageRange[1] = Mathf.Min(ageRange[1], ((ruleItems[2].Equals) ? 0 : 1) + ruleItems[2].Value);
             }
 
-            // Only rows 0 and 1 have a string rule, so row 2 only narrows ranges and can't set the
-            // document values.
-            StampDocuments.StringsRuleItem ruleItem = ((k == 0) ? stringsRules[3] : ((k == 1) ? stringsRules[4] : null));
+            // Each row sets the document values by its own first string rule, over those of the
+            // rows before it.
+            StampDocuments.StringsRuleItem ruleItem = ruleItems2[0];
             if (ruleItem != null)
             {
                 if (ruleItem.IsInversion ? !ruleItem.Options.Contains(possibleOptions[0]) : ruleItem.Options.Contains(possibleOptions[0]))

@@ -922,6 +922,36 @@ namespace Tests.Prefabs
         }
 
         [Fact]
+        public void StampDocumentsEachRowOfRulesColoursTheFeathersByItsOwnFeatherRuleAndTheLastRowsColourStands()
+        {
+            string[] red = { "red", "blue", "green" }, others = { "black", "purple", "yellow" };
+            DocumentComparison Document(params string[][] featherRules)
+            {
+                var numberRules = new StampDocuments.NumberRuleItem[15];
+                var stringsRules = new StampDocuments.StringsRuleItem[15];
+                for (int row = 0; row < 3; row++)
+                {
+                    for (int i = 0; i < 3; i++)
+                        numberRules[row * 5 + i] = new StampDocuments.NumberRuleItem(50, i);
+                    stringsRules[row * 5 + 3] = new StampDocuments.StringsRuleItem(featherRules[row * 2], 3, 0);
+                    stringsRules[row * 5 + 4] = new StampDocuments.StringsRuleItem(featherRules[row * 2 + 1], 3, 0);
+                }
+                // Red is the one bad colour to draw.
+                return DocumentComparison.RandomDocument(new[] { 100, 200 }, new[] { 50f, 200f }, new[] { 1, 100 },
+                    new[] { (int)C2_Comparison.SymbolicationColor.RED }, numberRules, stringsRules);
+            }
+
+            // The last row's first rule names red, so the feathers are red, whatever the rows above say.
+            var document = Document(others, others, others, others, red, others);
+            Assert.Equal((int)C2_Comparison.SymbolicationColor.RED, document.color);
+            Assert.True(document.BadColor);
+            // The first row's second rule naming red makes no row's colour red.
+            document = Document(others, red, others, others, others, others);
+            Assert.NotEqual((int)C2_Comparison.SymbolicationColor.RED, document.color);
+            Assert.False(document.BadColor);
+        }
+
+        [Fact]
         public void AirHockeyThePuckShotIntoTheGoalOnTheAIsSideWinsIntoThePlayersOwnGoalItDoesNot()
         {
             using var kit = new PanelKit();
