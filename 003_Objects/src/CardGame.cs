@@ -846,8 +846,12 @@ public partial class CardGame : MonoBehaviour
 
     private void GenerateTokens()
     {
-        // A seat holds only the tokens of the last generation.
-        foreach (var player in players) player.tokens.Clear();
+        // A seat holds only the tokens of the last generation; the ones before are destroyed.
+        foreach (var player in players)
+        {
+            foreach (var token in player.tokens.Where(token => token != null)) Destroy(token.gameObject);
+            player.tokens.Clear();
+        }
         foreach (var player in players)
             for (var j = 0; j < player.maxDeckCount; j++)
             {

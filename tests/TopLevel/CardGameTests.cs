@@ -97,6 +97,21 @@ namespace Tests.TopLevel
         }
     
         [Fact]
+        public void TheTokensOfARunningGameAreMadeAgainInPlaceOfTheOldOnesNotBesideThem()
+        {
+            using var lounge = new CardLounge("regenerate-room");
+            CardGame game = lounge.Game;
+            EngineLoop.Run(5);
+            game.SendStartGame();
+            Frames.Wait(2f);
+            // No seat has its action yet, so the tokens are made again every other step.
+            var tokens = (Transform)Get(game, "tokenParent");
+            EngineLoop.Run(100);
+            Assert.Equal(game.players.Sum(p => p.maxDeckCount), tokens.GetComponentsInChildren<CardGameToken>(true).Length);
+            Assert.True(lounge.Errors.Count == 0, string.Join("\n", lounge.Errors));
+        }
+
+        [Fact]
         public void InARunningGameEachSeatsFourTokensAreLaidOutOnTheEntriesOfTheirRowInTurn()
         {
             using var lounge = new CardLounge("token-room");
