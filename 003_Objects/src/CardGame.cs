@@ -451,8 +451,8 @@ public partial class CardGame : MonoBehaviour
                     {
                         // x and y read the same entry, because x is evaluated before j3 is
                         // incremented in the y expression. The counter only advances for tokens
-                        // laid out here.
-                        token3.transform.localPosition = new Vector3(offset[j3].x, offset[j3++].y, 0f);
+                        // laid out here, and wraps to the row's first entry once the row runs out.
+                        token3.transform.localPosition = new Vector3(offset[j3 % offset.Length].x, offset[j3++ % offset.Length].y, 0f);
                     }
                 }
             }
@@ -846,8 +846,12 @@ public partial class CardGame : MonoBehaviour
 
     private void GenerateTokens()
     {
-        // A seat holds only the tokens of the last generation.
-        foreach (var player in players) player.tokens.Clear();
+        // A seat holds only the tokens of the last generation; the ones before are destroyed.
+        foreach (var player in players)
+        {
+            foreach (var token in player.tokens.Where(token => token != null)) Destroy(token.gameObject);
+            player.tokens.Clear();
+        }
         foreach (var player in players)
             for (var j = 0; j < player.maxDeckCount; j++)
             {
