@@ -166,8 +166,8 @@ public partial class StampDocuments : DraggableTaskPanel, IGamepadCursor, IGamep
 			}
 		}
 
-		// The rule the feathers are judged by is shown on the left.
-		StringsRuleItem rule = stringsRules[4];
+		// The last row's first feather rule, which the feathers are coloured by, is shown on the left.
+		StringsRuleItem rule = stringsRules[13];
 		if (leftInfo.Length > 0)
 			leftInfo[0].text = (rule.IsInversion ? "Feathers must not be: " : "Feathers must be: ") + string.Join(", ", rule.Options);
 	}
