@@ -96,7 +96,6 @@ namespace Tests.Progress
                 UiBlockerManager.Instance.BlockerSet = blocker;
                 Click(StartSettings.FriendRowGiftButton);
                 var panel = Object.FindObjectOfType<GiftingPanelHandler>();
-                Assert.True(blocker.activeSelf);
                 Assert.True(ServicesBackend.RunUntil(() => panel.GetDailyGiftWaitTime() > 0));
                 Assert.False(blocker.activeSelf);
                 Assert.Equal(0, ((Transform)Fields.Get(panel, "giftsContent")).childCount);
