@@ -93,15 +93,15 @@ public partial class ConnectTheDots_IO : Prefabs.UI.Task_Panels.Common.TaskPanel
                 dotGroups[i].dotCircles[0].SetActive(false);
 
 
-                dotGroups[i].dotCircles[0].GetComponentInChildren<Image>().fillAmount = 0;
-                dotGroups[i].dotCircles[0].GetComponentInChildren<Image>().color = dotColors[0];
+                dotGroups[i].dotCircles[0].GetComponentInChildren<Image>(true).fillAmount = 0;
+                dotGroups[i].dotCircles[0].GetComponentInChildren<Image>(true).color = dotColors[0];
 
                 if (i > 1)
                     dotGroups[i].dotCircles[3].SetActive(false);
                 dotGroups[i].dotCircles[2].SetActive(false);
 
-                dotGroups[i].dotCircles[2].GetComponentInChildren<Image>().fillAmount = 0;
-                dotGroups[i].dotCircles[2].GetComponentInChildren<Image>().color = dotColors[0];
+                dotGroups[i].dotCircles[2].GetComponentInChildren<Image>(true).fillAmount = 0;
+                dotGroups[i].dotCircles[2].GetComponentInChildren<Image>(true).color = dotColors[0];
             }
 
         }
@@ -120,15 +120,14 @@ public partial class ConnectTheDots_IO : Prefabs.UI.Task_Panels.Common.TaskPanel
         mainFrame.GetChild(selectedIndex % 2 == 0 ? selectedIndex : selectedIndex-1).GetChild(0).gameObject.SetActive(true);
 
         // Offsets the group index by axis and input mode: gamepad 8 or 9, mouse 10, no axis 13 or
-        // 18. selectedIndex 0 with gamepad on either axis gives 8.
-        currentIndex = ((Extensions.RoughlyEqual(selectedIndex, 3) && GamepadActive && gamepadTaskHelper.OriginalDirection == TaskAxis.Horizontal) ?
+        // 18 (selectedIndex 0 with gamepad on either axis takes 8), wrapped round the groups there are.
+        currentIndex = (((Extensions.RoughlyEqual(selectedIndex, 3) && GamepadActive && gamepadTaskHelper.OriginalDirection == TaskAxis.Horizontal) ?
             9 : gamepadTaskHelper.OriginalDirection == TaskAxis.Horizontal ?
             (selectedIndex == 0 && GamepadActive ? 8 : (GamepadActive ? 9 : 10)) :
             gamepadTaskHelper.OriginalDirection == TaskAxis.Vertical ?
             (selectedIndex == 0 && GamepadActive ? 8 : (GamepadActive ? 9 : 10)) :
             (GamepadActive ? 13 : 18))
-            + selectedIndex;
-        // Needs dotGroups long enough for the offset index, at least nine entries.
+            + selectedIndex) % dotGroups.Length;
         currentGroup = dotGroups[currentIndex];
 
         switch (gamepadTaskHelper.OriginalDirection)
@@ -179,11 +178,11 @@ public partial class ConnectTheDots_IO : Prefabs.UI.Task_Panels.Common.TaskPanel
         {
             // Horizontal and vertical checks circle 0 when (axis - 1) / 2 rounds to 0, and circle
             // 3 when it rounds to 1.
-            if (Extensions.RoughlyEqual(currentGroup.dotCircles[3 * Mathf.CeilToInt(((int)(gamepadTaskHelper.OriginalDirection) - 1) / 2f)].GetComponentInChildren<Image>().fillAmount, 1))
+            if (Extensions.RoughlyEqual(currentGroup.dotCircles[3 * Mathf.CeilToInt(((int)(gamepadTaskHelper.OriginalDirection) - 1) / 2f)].GetComponentInChildren<Image>(true).fillAmount, 1))
             {
                 UpdateDots();
             }
-            else if (gamepadTaskHelper.OriginalDirection == TaskAxis.Horizontal && Extensions.RoughlyEqual(currentGroup.dotCircles[2 - 2 * Mathf.CeilToInt(((int)(gamepadTaskHelper.OriginalDirection) - 1) / 2f)].GetComponentInChildren<Image>().fillAmount, 0.5f))
+            else if (gamepadTaskHelper.OriginalDirection == TaskAxis.Horizontal && Extensions.RoughlyEqual(currentGroup.dotCircles[2 - 2 * Mathf.CeilToInt(((int)(gamepadTaskHelper.OriginalDirection) - 1) / 2f)].GetComponentInChildren<Image>(true).fillAmount, 0.5f))
             {
                 UpdateDots();
             }

@@ -83,8 +83,9 @@ namespace Prefabs.UI.Task_Panels
                 this.wires[index].GetComponent<Image>().color = this.colors[index];
             }
             // Picks five distinct symbols by retrying on duplicates. symbols must hold at least
-            // five sprites or this loop never ends, and numberList is never cleared here, so a
-            // second enable needs five symbols beyond those already stored.
+            // five sprites or this loop never ends; numberList is cleared first, so each enable
+            // picks from all of them.
+            this.numberList.Clear();
             var nodeNumber = 0;
             while (nodeNumber < 5)
             {
@@ -305,8 +306,8 @@ namespace Prefabs.UI.Task_Panels
                 this.nodesSymbols[index].color = new Color(this.nodesSymbols[index].color.r, this.nodesSymbols[index].color.g, this.nodesSymbols[index].color.b, 1f);
                 this.buttonsImage[index].color = new Color(this.buttonsImage[index].color.r, this.buttonsImage[index].color.g, this.buttonsImage[index].color.b, BUTTON_COLOUR_ALPHA);
             }
-            // Gamepad release clears all drag state here; the mouse path leaves dragItemRct set
-            // until the next selection.
+            // A release ends the drag, so the node no longer follows the pointer; gamepad release
+            // also clears the rest of the drag state here.
             if (this.gamepadTaskHelper.CurrentlyUsingGamepad())
             {
                 this.wire.SetActive(false);
@@ -316,8 +317,8 @@ namespace Prefabs.UI.Task_Panels
                 this.wireRect = (RectTransform)null;
                 this.activeNode = (GameObject)null;
                 this.activeTarget = (GameObject)null;
-                this.dragItemRct = (RectTransform)null;
             }
+            this.dragItemRct = (RectTransform)null;
             this.CheckWinCondition();
         }
 
