@@ -16,22 +16,30 @@ namespace Tests.TopLevel
                 return go.GetComponent<T>() ?? go.AddComponent<T>();
             }).ToArray();
 
-        [Fact]
-        public void EachOpeningDealsEveryScrollItsOwnSpriteAwayFromItsSpot()
+        /// <summary>The panel with its five scrolls, their sprites, masks and unrolled views, and its frame.</summary>
+        static SortScrolls Panel(out GameObject go, out Image[] forward, out Image[] scrolls)
         {
-            var go = Frames.Inactive("sort scrolls");
+            go = Frames.Inactive("sort scrolls");
             var panel = go.AddComponent<SortScrolls>();
-            Image[] forward = Parts<Image>(go, "forward");
+            forward = Parts<Image>(go, "forward");
             Sprite[] sprites = Enumerable.Range(0, 5).Select(_ => new Sprite()).ToArray();
             for (int i = 0; i < 5; i++)
                 forward[i].sprite = sprites[i];
+            scrolls = Parts<Image>(go, "scroll");
             Set(panel, "forwardScrolls", forward);
-            Set(panel, "scrolls", Parts<Image>(go, "scroll"));
+            Set(panel, "scrolls", scrolls);
             Set(panel, "forwardScrollSprites", sprites);
             Set(panel, "scrollSprites", Enumerable.Range(0, 5).Select(_ => new Sprite()).ToArray());
             Set(panel, "unrolledScrollMasks", Parts<RectTransform>(go, "mask"));
             Set(panel, "unrolledScrolls", Parts<Image>(go, "unrolled"));
             Set(panel, "mainFrame", Parts<RectTransform>(go, "frame")[0]);
+            return panel;
+        }
+
+        [Fact]
+        public void EachOpeningDealsEveryScrollItsOwnSpriteAwayFromItsSpot()
+        {
+            var panel = Panel(out GameObject go, out Image[] forward, out _);
 
             for (int opening = 0; opening < 20; opening++)
             {
@@ -46,26 +54,13 @@ namespace Tests.TopLevel
         [Fact]
         public void AGamepadGrabWhileAScrollIsHeldLetsTheHeldScrollGo()
         {
-            var go = Frames.Inactive("sort scrolls");
-            var panel = go.AddComponent<SortScrolls>();
-            Image[] forward = Parts<Image>(go, "forward");
-            Sprite[] sprites = Enumerable.Range(0, 5).Select(_ => new Sprite()).ToArray();
-            for (int i = 0; i < 5; i++)
-                forward[i].sprite = sprites[i];
-            Image[] scrolls = Parts<Image>(go, "scroll");
+            var panel = Panel(out GameObject go, out _, out Image[] scrolls);
             var items = scrolls.Select(scroll => scroll.gameObject.AddComponent<SortScrolls.DraggableItem>()).ToArray();
-            Set(panel, "forwardScrolls", forward);
-            Set(panel, "scrolls", scrolls);
-            Set(panel, "forwardScrollSprites", sprites);
-            Set(panel, "scrollSprites", Enumerable.Range(0, 5).Select(_ => new Sprite()).ToArray());
-            Set(panel, "unrolledScrollMasks", Parts<RectTransform>(go, "mask"));
-            Set(panel, "unrolledScrolls", Parts<Image>(go, "unrolled"));
             RectTransform[] triggers = Parts<RectTransform>(go, "trigger");
             foreach (var trigger in triggers)
                 trigger.position = new Vector3(5000f, 5000f, 0f);
             Set(panel, "dragTriggers", triggers);
             Set(panel, "sfx", go.AddComponent<SfxGroup>());
-            Set(panel, "mainFrame", Parts<RectTransform>(go, "frame")[0]);
             try
             {
                 go.SetActive(true);
