@@ -96,7 +96,7 @@ public class ExpPopUpHandler : MonoBehaviour
     public void CatchUpXP(int gamesPlayed)
     {
         // Base XP calc (sigmoid)
-        int baseCalcXP = 100 * (int)(1 / (1 + Mathf.Exp((float)-1 / 3)) + 1 / (1 + Mathf.Exp((float)-40 / 3000)) * Mathf.Exp((float)Mathf.Clamp(gamesPlayed, 0, 40) / 20));
+        int baseCalcXP = (int)(100 * (1 / (1 + Mathf.Exp((float)-1 / 3)) + 1 / (1 + Mathf.Exp((float)-40 / 3000)) * Mathf.Exp((float)Mathf.Clamp(gamesPlayed, 0, 40) / 20)));
         baseXPText.text = "+" + baseCalcXP + " XP";
 
         // Bonus XP calc (Based on profile completion)

@@ -35,12 +35,12 @@ namespace Tests.TopLevel
                 Assert.NotNull(GameObject.Find("ProfileComplete"));
 
                 popup.CatchUpXP(0);
-                Assert.Equal(("+100 XP", "+100 XP"), (popup.baseXPText.text, popup.bonusXPText.text));
+                Assert.Equal(("+108 XP", "+108 XP"), (popup.baseXPText.text, popup.bonusXPText.text));
                 ExperienceStorage.InitialDOBState = "10-12-100";
                 ExperienceStorage.InitialGenderState = "Male";
                 ExperienceStorage.BonusXP = 1200;
                 popup.CatchUpXP(40);
-                Assert.Equal(("+400 XP", "+600 XP"), (popup.baseXPText.text, popup.bonusXPText.text));
+                Assert.Equal(("+430 XP", "+645 XP"), (popup.baseXPText.text, popup.bonusXPText.text));
             }
             finally
             {
