@@ -31,6 +31,12 @@ public class GamepadMapScrollHelper : MonoBehaviour, ISelectHandler, IEventSyste
 
 	private InputAction rJoystickAction;
 
+	private void Awake()
+	{
+		this.defaultColorLeft = this.leftArrow.color;
+		this.defaultColorRight = this.rightArrow.color;
+	}
+
 	private void Start()
 	{
 		this.leftArrowButton.onClick.AddListener(delegate ()

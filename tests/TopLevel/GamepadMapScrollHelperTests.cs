@@ -39,6 +39,26 @@ namespace Tests.TopLevel
         }
 
         [Fact]
+        public void TheArrowsKeepTheColourTheyWereGivenAsTheScrollerComesOn()
+        {
+            var go = Frames.Inactive("map scroll");
+            var helper = go.AddComponent<GamepadMapScrollHelper>();
+            Parts.Fill(helper);
+            var left = (Image)Fields.Get(helper, "leftArrow");
+            left.color = Color.gray;
+            try
+            {
+                go.SetActive(true);
+                Assert.Equal(Color.gray, left.color);
+                Assert.Equal(Color.white, ((Image)Fields.Get(helper, "rightArrow")).color);
+            }
+            finally
+            {
+                Object.DestroyImmediate(go);
+            }
+        }
+
+        [Fact]
         public void TheRightStickMovesTheMapOnceAPushWhileTheScrollerIsOnAndNotAtAllOnceItIsOffOrGone()
         {
             var pad = InputSystem.AddDevice("Gamepad");
