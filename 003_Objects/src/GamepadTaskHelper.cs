@@ -1210,8 +1210,9 @@ public partial class GamepadTaskHelper : MonoBehaviour
     // Called in update
     public void CheckAndNavigate()
     {
-        // Skipped while any slider is moving, because stick input then belongs to the slider.
-        if (canNavigate == false || leftSliderMoving || rightSliderMoving || isSliding != 0)
+        // Runs while a slider is moving too: the slider polling below is what lets it go, and
+        // the stick handlers themselves skip while isSliding is set.
+        if (canNavigate == false)
             return;
         // Without a detected gamepad, activity on the nav or use actions (and the rotate action
         // when right-stick rotation is enabled) counts as a connect and fires onConnect once.
@@ -1249,6 +1250,7 @@ public partial class GamepadTaskHelper : MonoBehaviour
 
             // Sliders are driven only in layouts that do not need the D-pad.
             if (needsDPad == false) {
+                isSliding = 0;
                 LStickSlider();
                 RStickSlider();
             }

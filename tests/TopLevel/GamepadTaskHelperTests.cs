@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.InputSystem;
 using Xunit;
 using static Tests.Fields;
 
@@ -39,6 +40,38 @@ namespace Tests.TopLevel
             finally
             {
                 Object.DestroyImmediate(go);
+            }
+        }
+
+        [Fact]
+        public void ASliderStickPushedBackAndLetGoFreesTheSliderAndTheStick()
+        {
+            var pad = InputSystem.AddDevice("Gamepad");
+            var input = Parts.TaskInput();
+            var go = Frames.Inactive("task helper");
+            var helper = Parts.Lists(go.AddComponent<GamepadTaskHelper>());
+            var slider = Parts.Child(helper, "slider").AddComponent<JoystickSliderHelper>();
+            slider.slider = slider.gameObject.AddComponent<UnityEngine.UI.Slider>();
+            helper.SetHelpers(new GamepadHelperCollection { gamepadHelpers = new List<GamepadHelper> { slider }, columnLength = 1 }, 0);
+            Set(helper, "needsLJoyStickSlider", true);
+            go.SetActive(true);
+            helper.SetNavigation(true);
+            helper.SetCanSlide(true);
+            helper.OnGamepadConnected();
+            try
+            {
+                InputQueue.Move("<Gamepad>/leftStick", new Vector2(-1, 0));
+                Frames.Wait(0.05f);
+                Assert.True(helper.GetLeftSliderMoving() && helper.GetIsSliding(1));
+                InputQueue.Move("<Gamepad>/leftStick", Vector2.zero);
+                Frames.Wait(0.05f);
+                Assert.False(helper.GetLeftSliderMoving() || helper.GetIsSliding(1));
+            }
+            finally
+            {
+                Object.DestroyImmediate(go);
+                Object.DestroyImmediate(input.gameObject);
+                InputSystem.RemoveDevice(pad);
             }
         }
     }
