@@ -40,7 +40,8 @@ namespace Tests.Handlers
             foreach (var field in new[] { "downloadBar", "loadingText" })
                 Fields.Set(handler, field, new GameObject(field));
             Fields.Set(handler, "downloadTitle", new GameObject("title").AddComponent<TextMeshProUGUI>());
-            Fields.Set(handler, "downloadPercentage", new GameObject("percentage").AddComponent<TextMeshProUGUI>());
+            var percentage = new GameObject("percentage").AddComponent<TextMeshProUGUI>();
+            Fields.Set(handler, "downloadPercentage", percentage);
             Fields.Set(handler, "downloadFill", new GameObject("fill").transform);
             go.SetActive(true);
             try
@@ -58,8 +59,12 @@ namespace Tests.Handlers
                 handler.StartCoroutine(handler.InitializeDownloadData(new List<DownloadPackage> { package }));
                 EngineLoop.RunFrame();
                 Assert.True(downloadCanvas.activeSelf);
-                for (int i = 0; i < 500 && downloadCanvas.activeSelf; i++) { EngineLoop.RunFrame(); System.Threading.Thread.Sleep(5); }
+                // The bar's percentage goes with the files downloaded, never past 100%.
+                var shown = new List<string>();
+                for (int i = 0; i < 500 && downloadCanvas.activeSelf; i++) { EngineLoop.RunFrame(); shown.Add(percentage.text); System.Threading.Thread.Sleep(5); }
                 Assert.Equal(1, done);
+                Assert.Contains("50%", shown);
+                Assert.All(shown, text => Assert.True(int.Parse(text.TrimEnd('%')) <= 100, text));
                 Assert.False(downloadCanvas.activeSelf);
                 Assert.False(popupCanvas.activeSelf);
 

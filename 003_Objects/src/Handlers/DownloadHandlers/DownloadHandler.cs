@@ -58,13 +58,13 @@ namespace Handlers.DownloadHandlers
                 return;
             
             // Fill position is a linear interpolation across the 200-unit track, e.g. index 2 of 4
-            // packages gives 0.5, placing the fill at x = 60 + 0.5 * 200 = 160.
-            float transition = (float)downloadBatchIndex / downloadPackages.Count;
+            // items gives 0.5, placing the fill at x = 60 + 0.5 * 200 = 160.
+            float transition = (float)downloadBatchIndex / maxDownloads;
             float downloadFilePosition = (transition * (endPos.x - startPos.x)) + startPos.x;
             downloadFill.localPosition = new Vector3(downloadFilePosition, endPos.y, endPos.z);
-            // Percentage is computed in float before rounding, e.g. 3 completed over 4 packages
+            // Percentage is computed in float before rounding, e.g. 3 completed over 4 items
             // gives 75%.
-            downloadPercentage.text = Math.Round((100 * currentDownload / (float)downloadPackages.Count)) + "%";
+            downloadPercentage.text = Math.Round((100 * currentDownload / (float)maxDownloads)) + "%";
         }
 
         public IEnumerator InitializeDownloadData(List<DownloadPackage> packages)
@@ -125,13 +125,13 @@ namespace Handlers.DownloadHandlers
 
                 foreach ( var batch in batches )
                 {
-                    SetDownloadInfo( $"Downloading {downloadBatchIndex} / {downloadPackages.Count} BATCHED FILES", 0, 1 );
+                    SetDownloadInfo( $"Downloading {downloadBatchIndex} / {maxDownloads} BATCHED FILES", 0, 1 );
                     SetDownloadBarActive( true );
 
                     string errorText = default;
                     yield return ContentDeliveryAPIManager.Instance.DownloadBundles( batch,
-                        progressPercentage => SetDownloadInfo( $"downloading... {downloadBatchIndex} / {downloadPackages.Count}", 
-                            progressPercentage, downloadPackages.Count ), 
+                        progressPercentage => SetDownloadInfo( $"downloading... {downloadBatchIndex} / {maxDownloads}", 
+                            progressPercentage, 100 ), 
                         downloadError =>
                         {
                             // Any non-default error type aborts handling of this result and raises
