@@ -394,9 +394,8 @@ namespace Handlers.Eagleton
         /// </summary>
         public bool IsCorruptedRoom(string roomName)
         {
-            // Dictionary lookups throw on a null key, so calling this before any sabotage call
-            // would throw.
-            if (!roomNameForEachSabotage.TryGetValue(currentSabotageID, out string sabRoomName))
+            // Before any sabotage call there is no ID, so no room is corrupted.
+            if (currentSabotageID == null || !roomNameForEachSabotage.TryGetValue(currentSabotageID, out string sabRoomName))
                 return false;
                 
             if (sabRoomName != roomName)
