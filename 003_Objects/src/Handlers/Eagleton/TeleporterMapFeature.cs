@@ -94,8 +94,8 @@ namespace Handlers.Eagleton
         {
             gameManager.OnRoundStart += OnRoundStart;
             
-            // Teleporters that are disabled for the current mode get no listeners, so enabling
-            // them later with SetActive leaves them without hover or use actions.
+            // Teleporters that are disabled for the current mode start hidden but get their
+            // listeners too, so enabling them later with TeleporterSetActive makes them usable.
             foreach (KeyValuePair<string, TeleportLocation> kvp in teleporters)
             {
                 if (kvp.Value.EnabledByDefault(gameManager.modeOfPlay))
@@ -105,7 +105,6 @@ namespace Handlers.Eagleton
                 else
                 {
                     kvp.Value.InteractableObject().gameObject.SetActive(false);
-                    continue;
                 }
 
                 // Outlines the group only when one of the hovering controllers is local.

@@ -35,7 +35,7 @@ namespace Handlers.Eagleton
                 if (trickOrTreatSharedTeleporters.TryGetValue(teleporter.Key, out string destinationTeleporter))
                 {
                     // A paired teleporter still has to be enabled by default for this mode to be
-                    // shown and get listeners.
+                    // shown; it gets its listeners either way, for TeleporterSetActive to turn it on.
                     if (teleporter.Value.EnabledByDefault(gameManager.modeOfPlay))
                     {
                         teleporter.Value.InteractableObject().gameObject.SetActive(true);   
@@ -43,7 +43,6 @@ namespace Handlers.Eagleton
                     else
                     {
                         teleporter.Value.InteractableObject().gameObject.SetActive(false);
-                        continue;
                     }
                     
                     teleporter.Value.InteractableObject().OnHover.AddListener(
