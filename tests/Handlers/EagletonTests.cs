@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using APIs.DragAndDrop;
 using Handlers.Eagleton;
+using Handlers.GameHandlers.PlayerHandlers;
 using Managers.GameManagers;
 using Networking;
 using Photon.Pun;
@@ -73,6 +75,7 @@ namespace Tests.Handlers
             go.SetActive(true);
             try
             {
+                Assert.False(sabotages.IsCorruptedRoom("Kitchen"));
                 Assert.True(sabotages.OnSabotage("ES_OvenSabotageStart"));
                 Assert.True(corruption.GetBool("Oven_SabotageActive"));
                 Assert.True(sabotages.IsSabotageActiveInRoom("Kitchen"));
@@ -91,6 +94,37 @@ namespace Tests.Handlers
             {
                 Object.DestroyImmediate(go);
                 Object.DestroyImmediate(bus);
+            }
+        }
+    
+        [Fact]
+        public void ATeleporterOffInTheModeThatASabotageTurnsOnLaterIsOutlinedForTheLocalPlayerInReach()
+        {
+            var go = Frames.Inactive("teleporters");
+            var feature = go.AddComponent<TeleporterMapFeature>();
+            var pad = Frames.Inactive("garage up").AddComponent<Interactable>();
+            var outline = pad.gameObject.AddComponent<SpriteOutlineController>();
+            object location = new TeleporterMapFeature.TeleportLocation();
+            Fields.Set(location, "interactableObject", pad);
+            Fields.Set(location, "enabledInGamemodeByDefault", new EGameMode[0]);
+            Fields.Set(feature, "teleporters", new SerializableDictionary<string, TeleporterMapFeature.TeleportLocation>
+                { ["ES_GarageUp"] = (TeleporterMapFeature.TeleportLocation)location });
+            go.SetActive(true);
+            var local = Frames.Inactive("local player").AddComponent<PlayerController>();
+            local.IsLocal = true;
+            try
+            {
+                feature.SetFeature(true);
+                Assert.False(pad.gameObject.activeSelf);
+                feature.TeleporterSetActive("ES_GarageUp", true);
+                Assert.True(pad.gameObject.activeSelf);
+                pad.OnHover.Invoke(new List<PlayableEntity> { local });
+                Assert.True(outline.IsOutlined);
+            }
+            finally
+            {
+                foreach (var obj in new Object[] { go, pad.gameObject, local.gameObject })
+                    Object.DestroyImmediate(obj);
             }
         }
     
