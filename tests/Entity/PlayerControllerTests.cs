@@ -1,4 +1,8 @@
+using System.Collections.Generic;
 using Handlers.GameHandlers.PlayerHandlers;
+using Photon.Pun;
+using Photon.Voice.PUN;
+using Photon.Voice.Unity;
 using UnityEngine;
 using Xunit;
 using static Tests.Fields;
@@ -43,6 +47,35 @@ namespace Tests.Entity
         {
             using var stage = new Tests.Roles.RoleStage("actors", 2);
             Assert.Equal(2, stage.Players[2].GetNormalizedActorNumber());
+        }
+
+        [Fact]
+        public void ARemotePlayerWakingAfterTheLocalOneLeavesTheLocalRecorderPrimary()
+        {
+            using var stage = new Tests.Roles.RoleStage("recorders", 1);
+            var woken = new List<GameObject>();
+            Recorder Wake(PlayerController owner)
+            {
+                var go = new GameObject("player");
+                go.SetActive(false);
+                woken.Add(go);
+                var recorder = go.AddComponent<Recorder>();
+                var view = go.AddComponent<PhotonView>();
+                view.OwnerActorNr = owner.ActorNumber;
+                Set(go.AddComponent<PlayerController>(), "photonView", view);
+                go.SetActive(true);
+                return recorder;
+            }
+            try
+            {
+                Recorder local = Wake(stage.Local);
+                Wake(stage.Players[1]);
+                Assert.Same(local, PhotonVoiceNetwork.Instance.PrimaryRecorder);
+            }
+            finally
+            {
+                foreach (var go in woken) Object.DestroyImmediate(go);
+            }
         }
     }
 }

@@ -213,9 +213,10 @@ namespace Handlers.GameHandlers.PlayerHandlers
 
         protected void Awake()
         {
-            // Each controller that wakes replaces the primary recorder, so the last one to wake
-            // wins.
-            PhotonVoiceNetwork.Instance.PrimaryRecorder = GetComponent<Recorder>();
+            // Only the owner's controller holds the primary recorder; a remote player's waking
+            // later leaves it be.
+            if (IsMine)
+                PhotonVoiceNetwork.Instance.PrimaryRecorder = GetComponent<Recorder>();
         }
         
         protected virtual void Start()
