@@ -343,17 +343,16 @@ namespace Handlers.GameHandlers
 		}
 
 		/// <summary>
-		/// Note the inversion against ActivateGod: number 0 sets pootato's animator here, while 0
-		/// shows peetato there.
+		/// Sets the shown god's animator, as ActivateGod picks it: number 0 is peetato's.
 		/// </summary>
 		public void SetActiveGodToMad(bool status)
 		{
 			if (AFSManager.Instance.GodNumber == 0)
 			{
-				this.pootatoAnimator.SetBool("isMad", status);
+				this.peetatoAnimator.SetBool("isMad", status);
 				return;
 			}
-			this.peetatoAnimator.SetBool("isMad", status);
+			this.pootatoAnimator.SetBool("isMad", status);
 		}
 	}
 }
