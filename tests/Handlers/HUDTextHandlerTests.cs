@@ -33,5 +33,18 @@ namespace Tests.Handlers
             Frames.Wait(3f);
             Assert.Equal(0f, mesh.color.a, 2);
         }
+
+        [Fact]
+        public void ATextEditedWhileNoneIsShownShowsItsNewWordsOnceEnabled()
+        {
+            var hud = UIParts.Prefab<HUDTextHandler>("hud text");
+            var mesh = (TextMeshProUGUI)Fields.Get(hud, "HUDTextMesh");
+            hud.AddText("last", "Last one standing", Priority.LastPeasant);
+
+            hud.EditText("last", "Only you left");
+            hud.EnableText("last");
+            Assert.Equal("Only you left", mesh.text);
+            Object.DestroyImmediate(hud.gameObject);
+        }
     }
 }

@@ -259,8 +259,8 @@ namespace Handlers.GameHandlers.SpecialBehaviour
 		/// </summary>
 		private void UpdateText()
 		{
-			// Throws KeyNotFoundException if the highest-priority key is null or no longer
-			// registered, which happens after a reset or when nothing is enabled.
+			// With nothing enabled (or after a reset) there is no shown text to refresh.
+			if (string.IsNullOrEmpty(highestPriorityText.Key)) return;
 			HUDTextMesh.text = highestPriorityText.Key != hudTexts[highestPriorityText.Key].text 
 				? hudTexts[highestPriorityText.Key].text : highestPriorityText.Value.text;
 		}
