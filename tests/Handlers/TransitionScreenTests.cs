@@ -164,9 +164,16 @@ namespace Tests.Handlers
             Object.DestroyImmediate(player.gameObject);
         }
 
-        [Fact]
-        public void ATaskFarmingIntroWithFourPlayersFillsThePodiumsThreePlaces()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)] // the recap viewed while in an online room
+        public void ATaskFarmingIntroWithFourPlayersFillsThePodiumsThreePlaces(bool online)
         {
+            if (online)
+            {
+                Photon.Pun.PhotonNetwork.ConnectToRegion("eu");
+                Photon.Pun.PhotonNetwork.CreateRoom("recap");
+            }
             var replay = new GameObject("replay");
             var recap = replay.AddComponent<global::Managers.ReplayGameManager>();
             recap.inRecap = true;
@@ -189,6 +196,7 @@ namespace Tests.Handlers
             }
             finally
             {
+                if (online) Photon.Pun.PhotonNetwork.Disconnect();
                 recap.inRecap = false;
                 GardenGnomeSO.Instance.gardenGnomeProgressionMatch.Remove(progression);
                 Object.DestroyImmediate(replay);

@@ -1834,7 +1834,7 @@ namespace Handlers.GameHandlers.TransitionHandlers
                     if (i >= handlers.Length)
                         return;
 
-                    if (NetworkedManager.Instance.IsOnline)
+                    if (player != null)
                     {
                         transitionPlayerHandler = handlers[i];
                         i++;
