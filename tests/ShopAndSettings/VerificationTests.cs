@@ -57,6 +57,9 @@ namespace Tests.ShopAndSettings
                 TextMeshProUGUI text = ui.verificationPanel.GetComponentsInChildren<TextMeshProUGUI>(true).First(t => t.name == "verificationText");
                 Click(StartSettings.VerifyButtons[0]);
                 Assert.True(HostRun.RunUntil(() => text.text.StartsWith("!!Mail gönderildi!!"), 60));
+                // Pressed again within the minute's cooldown that the mail started, Resend Mail sends none.
+                Click(StartSettings.VerifyButtons[0]);
+                Assert.Equal(2, links.Count);
                 // Checked before the mail's link is followed, the address is not verified.
                 Click(StartSettings.VerifyButtons[1]);
                 Assert.True(HostRun.RunUntil(() => text.text.StartsWith("Hesabınız doğrulanmadı"), 60));

@@ -26,6 +26,7 @@ namespace Handlers.LoginSceneHandlers
 
         public void ResendVerificationEmail()
         {
+            if (onCooldown) return;
             StartCoroutine(ResendVerificationEmailCoroutine());
         }
         private IEnumerator ResendVerificationEmailCoroutine()
