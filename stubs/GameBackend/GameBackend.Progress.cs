@@ -193,18 +193,17 @@ public static partial class GameBackend
 
     /// <summary>
     /// The gifting routes: users/wallet (the gold a gift is paid in, the account's PAX, and the gifts it may send a day),
-    /// users/gifts/wait-time (a time the client sets its clock against: its clock less this time is the wait before the
-    /// player may gift again; the day's end while it has gifts left today, else now less the time left until the next
-    /// day), users/{id}/give-gift (POST: the gift of the body's unlockable to the account of that id; body 0, or 1 when it
-    /// has it already) and users/gifts/{id}/open-gift (POST: the caller's unopened gift of that unlockable opened, which
-    /// makes the unlockable its own; 404 when it has none).
+    /// users/gifts/wait-time (the time the player may gift again: the day's end once it has sent the day's gifts, else
+    /// the day's start), users/{id}/give-gift (POST: the gift of the body's unlockable to the account of that id; body 0,
+    /// or 1 when it has it already) and users/gifts/{id}/open-gift (POST: the caller's unopened gift of that unlockable
+    /// opened, which makes the unlockable its own; 404 when it has none).
     /// </summary>
     private static object Gifts(string path, string body, Account account, ref int status)
     {
         DateTime tomorrow = DateTime.UtcNow.Date.AddDays(1);
         if (path == "users/wallet") return new { gold = account.Wallets["PAX"], maxGiftsPerDay = MaxGiftsPerDay };
         if (path == "users/gifts/wait-time")
-            return account.GiftsSentDay == DateTime.UtcNow.Date && account.GiftsSent >= MaxGiftsPerDay ? DateTime.UtcNow - (tomorrow - DateTime.UtcNow) : tomorrow;
+            return account.GiftsSentDay == DateTime.UtcNow.Date && account.GiftsSent >= MaxGiftsPerDay ? tomorrow : DateTime.UtcNow.Date;
         string[] parts = path.Split('/');
         if (parts.Length == 4 && parts[1] == "gifts" && parts[3] == "open-gift")
         {

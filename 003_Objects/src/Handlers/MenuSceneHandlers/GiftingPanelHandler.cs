@@ -99,11 +99,11 @@ namespace Handlers.MenuSceneHandlers
 
             if (getTimeTask.Result.Success)
             {
-                // The wait is the current UTC time minus the returned time, in milliseconds. A
+                // The wait is the returned time minus the current UTC time, in milliseconds. A
                 // positive result stops the coroutine before the gift list is built, so the scroll
                 // view stays empty while the daily limit applies; the blocker set in OpenPanel is
                 // lifted, as the list's wallet step would have done.
-                dailyGiftWaitTime = (long) (DateTime.UtcNow - getTimeTask.Result.Data).TotalMilliseconds;
+                dailyGiftWaitTime = (long) (getTimeTask.Result.Data - DateTime.UtcNow).TotalMilliseconds;
                 if (dailyGiftWaitTime > 0)
                 {
                     DisableUIBlocker();
