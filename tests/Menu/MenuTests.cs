@@ -39,5 +39,23 @@ namespace Tests.Menu
                 Leave(startScene);
             }
         }
+
+        [Fact]
+        public void ExploringTheLoungeWithTheWarningsOnMakesItsRoomAndShowsThePublicRoomWarning()
+        {
+            string startScene = SceneManager.GetActiveScene().name;
+            try
+            {
+                StartToTheMenu();
+                Assert.True(RunUntil(() => MenuSceneHandler.Instance != null, 60));
+                MenuSceneHandler.Instance.Explore(EMap.Lounge);
+                Assert.True(PublicGameWarning.Instance.ForCreating);
+                Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "GameScene_Lounge", 120));
+            }
+            finally
+            {
+                Leave(startScene);
+            }
+        }
     }
 }

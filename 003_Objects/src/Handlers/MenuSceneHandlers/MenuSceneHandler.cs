@@ -378,7 +378,7 @@ namespace Handlers.MenuSceneHandlers
                 
                 // A public room on a map other than the lounge runs both delegates. Each one
                 // calls CreateRoom and starts its own polling loop, so the room creation path runs
-                // twice here.
+                // twice here. A public room on the lounge, which asks no maturity, runs the public one.
                 if (!doNotCheckPublicity && !isPrivate && map != EMap.Lounge)
                 {
                     createPublic();
@@ -386,6 +386,8 @@ namespace Handlers.MenuSceneHandlers
                 }
                 else if (!doNotCheckMaturity && map != EMap.Lounge)
                     createMature();
+                else
+                    createPublic();
             }
             else
             {
@@ -476,8 +478,8 @@ namespace Handlers.MenuSceneHandlers
                     AttachMatureWarning(true, () => 
                     {
                         CreateRoom(false);
-                    });
-                });
+                    })();
+                })();
             }
             else
             {
