@@ -144,9 +144,9 @@ public class MainMenuTimer : MonoBehaviour
         if (noticeText != null && noticeText.gameObject.activeSelf)
             numEnabled++;
 
-        // With the notice object shown but neither its symbol nor text, the badge is hidden along
+        // With no notice shown, neither its object nor its symbol or text, the badge is hidden along
         // with its parent.
-        if (noticeObj.activeSelf && numEnabled == 0)
+        if (!noticeObj.activeSelf && numEnabled == 0)
         {
             gameObject.SetActive(false);
             ShouldHideParent();

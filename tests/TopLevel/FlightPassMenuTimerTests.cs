@@ -69,6 +69,25 @@ namespace Tests.TopLevel
         }
 
         [Fact]
+        public void AStartedPassWithNothingToClaimHidesTheBadgeAndItsBarWhenTheCountdownEnds()
+        {
+            var (handler, timer) = Menu<FlightPassMenuTimer>();
+            PlayerDataManager.playerData = new PlayerData { FlightPassData = new PlayerData.FlightPassProgress() };
+            DataHandler.externalData.flightpasses.Add(new PeacockSOInfo { icon = "wings.png", startDate = EstimatedServerTime.UTCNow() - 5, unlockedLevel = 5 });
+            try
+            {
+                handler.LoadOrRefreshTimers();
+                Assert.True(timer.gameObject.activeInHierarchy);
+                Assert.False(((GameObject)Get(timer, "noticeObj")).activeSelf);
+
+                Frames.Wait(0.1f);
+                Assert.False(timer.gameObject.activeSelf);
+                Assert.False(timer.transform.parent.gameObject.activeSelf);
+            }
+            finally { CleanUp(timer, handler); }
+        }
+
+        [Fact]
         public void WithoutAPassTheBadgeKeepsItsDefaultLookOrHidesAndAClickOpensThePassOrPortalScreenUnlessBlocked()
         {
             var (handler, timer) = Menu<FlightPassMenuTimer>();
