@@ -261,9 +261,9 @@ namespace Objects.PlayerRoles.Classic {
                     if (replicationData[2] != OwnerEntity.Player.FriendCode) {
                         return;
                     }
-                    // float.Parse uses the current culture, and text that is not a number throws
-                    // an exception.
-                    float cooldown = float.Parse(replicationData[1]);
+                    // The seconds are read in the invariant culture, as network data is written;
+                    // text that is not a number throws an exception.
+                    float cooldown = float.Parse(replicationData[1], System.Globalization.CultureInfo.InvariantCulture);
                     // The button goes back to Mark first, then the received cooldown replaces the
                     // short cooldown that Mark sets.
                     OnStartMimeReady();

@@ -83,7 +83,7 @@ namespace Objects.PlayerRoles.Classic {
                     if (replicationData[2] != OwnerEntity.Player.FriendCode) {
                         return;
                     }
-                    float cooldown = float.Parse(replicationData[1]);
+                    float cooldown = float.Parse(replicationData[1], System.Globalization.CultureInfo.InvariantCulture);
                     button.isCoolingDown = true;
                     button.CooldownInSeconds = cooldown;
                     button.ResetCooldown(cooldown);
