@@ -31,5 +31,18 @@ namespace Tests.Roles
             finally { CultureInfo.CurrentCulture = culture; }
             Assert.Empty(stage.Errors);
         }
+
+        [Fact]
+        public void APartysClickReplicatedToAnotherClientHeliumsNoOneThere()
+        {
+            using var stage = new RoleStage("party-room", 2);
+            stage.DealRoles<Goose>(RoleType.Goose, RoleType.Party, RoleType.Goose);
+            stage.StartRound();
+
+            // The party's click (its player id, "Click") reaches this client's copy of its role.
+            global::Managers.PlayerManager.Instance.Broadcast(stage.Players[1].UserID, "Click");
+            foreach (var player in stage.Players) Assert.False(player.PlayerGameComponent.PlayerMovement.PlayerBeingHelieumed);
+            Assert.Empty(stage.Errors);
+        }
     }
 }

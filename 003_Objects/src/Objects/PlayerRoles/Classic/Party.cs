@@ -138,6 +138,8 @@ namespace Objects.PlayerRoles.Classic
             switch (method)
             {
                 case "Click":
+                    // The click is the holder's: only its client picks the target (another client would pick its own).
+                    if (!photonView.IsMine) break;
                     Debug.Log("Party: " + Time.realtimeSinceStartup);
                     OnHeliumClick();
                     break;
