@@ -44,5 +44,31 @@ namespace Tests.Roles
             foreach (var player in stage.Players) Assert.False(player.PlayerGameComponent.PlayerMovement.PlayerBeingHelieumed);
             Assert.Empty(stage.Errors);
         }
+
+        [Fact]
+        public void AProfessionalsRoundStartNamesTheKillerOfEachBodyItReported()
+        {
+            using var stage = new RoleStage("professional-room", 3);
+            stage.DealRoles<Professional>(RoleType.Professional, RoleType.Goose, RoleType.Goose, RoleType.Goose);
+            string[] names = { "pro", "abe", "bea", "cid" };
+            for (int i = 0; i < names.Length; i++) stage.Players[i].Player.playerProps.NickName = names[i];
+            stage.Place(0, 100, 110, 120);
+            stage.Game.StartGame();
+            // Cid kills Abe, and Abe kills Bea before; the professional reported both bodies.
+            stage.Players[1].Player.CmdCheckMurder(stage.Players[2].Player);
+            stage.Players[3].Player.CmdCheckMurder(stage.Players[1].Player);
+            foreach (var victim in new[] { stage.Players[1], stage.Players[2] })
+                victim.Player.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { EPlayerProperty.PlayerReportedId, stage.Local.UserID } });
+
+            var whispers = new GameObject("state").AddComponent<global::Managers.StateMediator>().Handled;
+            stage.Game.OnRoundStartEvent(false);
+            EngineLoop.RunFrame();
+            EngineLoop.RunFrame();
+            var reports = whispers.FindAll(w => w.name == "ChatWhisper").ConvertAll(w => w.data);
+            Assert.Equal(2, reports.Count);
+            Assert.Contains(reports, r => r.EndsWith("<b><b>abe</b></b> was killed by <b><b>cid</b></b>!"));
+            Assert.Contains(reports, r => r.EndsWith("<b><b>bea</b></b> was killed by <b><b>abe</b></b>!"));
+            Assert.Empty(stage.Errors);
+        }
     }
 }

@@ -95,9 +95,9 @@ namespace Objects.PlayerRoles.Classic
                     // reporter test, so at least one does.
                     var claim = (
                             from c in list
-                            where c.isDead && c.PlayerRole.role.Player.Get<string>(EPlayerProperty.PlayerReportedId) ==
+                            where c == playableEntity && c.isDead && c.PlayerRole.role.Player.Get<string>(EPlayerProperty.PlayerReportedId) ==
                                 PhotonNetwork.LocalPlayer.Get<string>(EPlayerProperty.PlayerId)
-                            select c.PlayerRole.role.Player.Get<string>(EPlayerProperty.PlayerId)
+                            select c.Data.KillerId
                                 into id
                             select string.Concat("<b>", ColorExtension.Bold(GameManager.Instance.GetPlayerEntity(id).Player
                                 .Get<string>(EPlayerProperty.PlayerName)), "</b>")).First();
