@@ -41,8 +41,7 @@ namespace Handlers.Eagleton
         /// </summary>
         private string currentSabotageID;
         /// <summary>
-        /// Keyed by the "...Start" IDs; a "...Completed" ID only removes itself, so the matching
-        /// Start entry stays in the set.
+        /// Keyed by the "...Start" IDs; a "...Completed" ID removes its matching Start entry.
         /// </summary>
         private HashSet<string> activeSabotages;
 
@@ -321,8 +320,8 @@ namespace Handlers.Eagleton
                     return false;
                 }
                 
-                // Removes the Completed ID from the set, not its Start ID, and then runs the
-                // restore case.
+                // Removes the Completed ID's Start entry from the set, and then runs the restore
+                // case.
                 RemoveAnyESSabotage();
             }
             else if (sabotageID.EqualsAny("ES_BusUpdateSmearedBody", "ES_GenericParticleFlurry", "ES_BusSpawn",
