@@ -50,8 +50,9 @@ namespace Tests.Roles
         {
             using var stage = new RoleStage("professional-room", 3);
             stage.DealRoles<Professional>(RoleType.Professional, RoleType.Goose, RoleType.Goose, RoleType.Goose);
-            string[] names = { "pro", "abe", "bea", "cid" };
-            for (int i = 0; i < names.Length; i++) stage.Players[i].Player.playerProps.NickName = names[i];
+            // The other clients' names (the local player's is shared by later tests and stays as it is).
+            string[] names = { "abe", "bea", "cid" };
+            for (int i = 0; i < names.Length; i++) stage.Players[i + 1].Player.playerProps.NickName = names[i];
             stage.Place(0, 100, 110, 120);
             stage.Game.StartGame();
             // Cid kills Abe, and Abe kills Bea before; the professional reported both bodies.
