@@ -118,7 +118,8 @@ namespace Tests.TopLevel
             CardGame game = lounge.Game;
             EngineLoop.Run(5);
             game.SendStartGame();
-            Frames.Wait(2f);
+            // Half a second off the state timer's ticks, each of which clears the table, whatever the clock reads.
+            Frames.Wait(2.5f);
             // Every seat has its action, and the button on the table, off the anchors, takes the tokens to their seats.
             foreach (var player in game.players) player.currentAction = new CardGameAction(CardGameLogic.ActionBubble.Steal, player.playerId, game);
             var button = new GameObject("button").AddComponent<SpriteButton>();
